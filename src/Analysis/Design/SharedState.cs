@@ -1,0 +1,420 @@
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using Microsoft.VisualBasic;
+
+namespace Analysis.Design
+{
+    /// <summary>
+    /// Global state shared by the design pass and its progress form. Arrays are indexed from 1 and
+    /// must be sized by the caller.
+    /// </summary>
+    internal static class SharedState
+    {
+        public const int FlagMaskA = 0x1000000;
+        public const int FlagMaskB = 0x20000000;
+        public const double Pi = 3.141592654;
+
+        public enum PhaseKind
+        {
+            Alpha = 1,
+            Beta,
+            Gamma,
+            Delta
+        }
+
+        public enum ViewKind
+        {
+            Compact = 1,
+            Expanded
+        }
+
+        public enum FlagKind
+        {
+            Unset = 0,
+            Set
+        }
+
+        public enum LevelKind
+        {
+            Low = 1,
+            High
+        }
+
+        public enum ChoiceKind
+        {
+            Declined = 0,
+            Accepted
+        }
+
+        public enum ToggleKind
+        {
+            Hidden = 0,
+            Shown
+        }
+
+        public enum ModeKind
+        {
+            Primary = 1,
+            Secondary
+        }
+
+        public enum SwitchKind
+        {
+            Closed = 0,
+            Open
+        }
+
+        public enum StageKind
+        {
+            Initial = 0,
+            Middle,
+            Final
+        }
+
+        public enum GradeKind
+        {
+            Lowest = 0,
+            LowGrade,
+            HighGrade,
+            Highest
+        }
+
+        public enum StateKind
+        {
+            Idle = 0,
+            Busy
+        }
+
+        public enum RegionKind
+        {
+            Coastal = 0,
+            Plains,
+            Upland,
+            Valley,
+            Mountain
+        }
+
+        public enum SideKind
+        {
+            Left = 0,
+            Right
+        }
+
+        public enum TrendKind
+        {
+            Falling = 0,
+            Rising
+        }
+
+        public enum PhaseSetKind
+        {
+            Before = 0,
+            After
+        }
+
+        /// <summary>
+        /// RunState is read by WaitWhileSuspended: 1 means suspended, and 2 means cancel was
+        /// requested and an error is raised at the next check.
+        /// </summary>
+        public static byte RunState;
+        public static short FirstIndex;
+        public static short SecondIndex;
+        public static short ThirdIndex;
+        public static string ErrorText;
+        public static byte StatusFlag;
+        public static byte EngineMode;
+        public static byte ResultCode;
+        /// <summary>
+        /// Set to 1 while the design form is open. The UI helpers touch form labels only when this
+        /// is 1.
+        /// </summary>
+        public static byte DisplayActive;
+        public const double Tolerance = 0.0001;
+
+        /// <summary>
+        /// Used as the error number raised on cancel. It is cast to int where it is raised.
+        /// </summary>
+        public const decimal CheckValue = -2147220991m;
+
+        public static double WorkValue;
+        public static byte ToggleFlag;
+        public static string PrimaryText;
+        public static string SecondaryText;
+        public static string TertiaryText;
+        public static string QuaternaryText;
+
+        public static FeaAnalysis.AnalysisSolver Solver;
+        public static short LoadCount;
+        public static short SectionCount;
+        public static short MinIndex;
+        public static short ElementCount;
+        public static short[] ActiveFlags;
+        public static float[] FloatBufferA;
+        public static double[] DoubleBufferA;
+        public static byte[] ByteBufferA;
+        public static double[] DoubleBufferB;
+        public static double[] DoubleBufferC;
+        public static double[] DoubleBufferD;
+        public static double[] DoubleBufferE;
+        public static double[] DoubleBufferF;
+        public static double[] DoubleBufferG;
+        public static short[] ShortBufferA;
+        public static float[,] FloatMatrixA;
+        public static byte[] ByteBufferB;
+        public static byte[] ByteBufferC;
+
+        public static double[] DoubleBufferH;
+        public static double[] DoubleBufferI;
+        public static short[] ShortBufferB;
+
+        public static double[] DoubleBufferJ;
+        public static double[] DoubleBufferK;
+        public static double[] DoubleBufferL;
+        public static byte[] ByteBufferD;
+
+        public static double[] DoubleBufferM;
+        public static double[] DoubleBufferN;
+        public static double[] DoubleBufferO;
+        public static double[] DoubleBufferP;
+        public static double[] DoubleBufferQ;
+        public static short[] ShortBufferC;
+
+        public static float[,] FloatMatrixB;
+        public static float[,] FloatMatrixC;
+        public static byte[] ByteBufferE;
+        public static double[,] DoubleMatrixA;
+        public static double[,] DoubleMatrixB;
+        public static short ActiveIndex;
+
+        public static double[] MaxFirstValue;
+        public static short[] MaxFirstIndex;
+        public static double[] MinFirstValue;
+        public static short[] MinFirstIndex;
+        public static double[] MaxSecondValue;
+        public static short[] MaxSecondIndex;
+        public static double[] MinSecondValue;
+        public static short[] MinSecondIndex;
+        public static double[] MaxThirdValue;
+        public static short[] MaxThirdIndex;
+        public static double[] MinThirdValue;
+        public static short[] MinThirdIndex;
+
+        public static double[] DoubleBufferR;
+        public static float[] FloatBufferB;
+        public static short[] ShortBufferD;
+
+        public static double[] DoubleBufferS;
+        public static double[] DoubleBufferT;
+        public static short[] ShortBufferE;
+
+        public static double[] DoubleBufferU;
+        public static float[] FloatBufferC;
+        public static short[] ShortBufferF;
+        public static double[] DoubleBufferV;
+        public static double[] DoubleBufferW;
+        public static short[] ShortBufferG;
+
+        public static double[,] DoubleMatrixC;
+        public static double[,] DoubleMatrixD;
+        public static short[,] ShortMatrixA;
+        public static double[,] DoubleMatrixE;
+        public static double[,] DoubleMatrixF;
+        public static short[,] ShortMatrixB;
+
+        public static double[,] DoubleMatrixG;
+        public static double[,] DoubleMatrixH;
+        public static short[,] ShortMatrixC;
+        public static short[,] ShortMatrixD;
+
+        public static float[,] FloatMatrixD;
+        public static float[,] FloatMatrixE;
+        public static float[,] FloatMatrixF;
+        public static float[,] FloatMatrixG;
+
+        public static byte[] ByteBufferF;
+        public static double[] DoubleBufferX;
+        public static float[] FloatBufferD;
+        public static short[] ShortBufferH;
+        public static double[] DoubleBufferY;
+        public static double[] DoubleBufferZ;
+        public static double[] DoubleBufferAA;
+        public static short[] ShortBufferI;
+        public static double[] DoubleBufferAB;
+        public static short[] ShortBufferJ;
+        public static double[] DoubleBufferAC;
+        public static double[] DoubleBufferAD;
+        public static double[] DoubleBufferAE;
+        public static double[] DoubleBufferAF;
+        public static double[] DoubleBufferAG;
+        public static short[] ShortBufferK;
+        public static double[] DoubleBufferAH;
+        public static double[] DoubleBufferAI;
+        public static double[] DoubleBufferAJ;
+        public static double[] DoubleBufferAK;
+        public static double[] DoubleBufferAL;
+        public static double[] DoubleBufferAM;
+        public static short[] ShortBufferL;
+        public static double[] DoubleBufferAN;
+        public static double[] DoubleBufferAO;
+        public static double[] DoubleBufferAP;
+        public static short[] ShortBufferM;
+        public static double[] DoubleBufferAQ;
+        public static short[] ShortBufferN;
+
+        public static float BaseFactor;
+        public static float FactorB;
+        public static float FactorC;
+        public static float FactorD;
+        public static float FactorE;
+        public static float FactorF;
+        public static float FactorG;
+        public static float FactorH;
+        public static float EfficiencyReference;
+        public static float EfficiencyMax;
+        public static float EfficiencySlope;
+        public static float EfficiencyMin;
+        public static float FactorI;
+        public static float FactorJ;
+        public static float FactorK;
+        public static float FactorL;
+        public static float FactorM;
+        public static float FactorN;
+        public static float FactorO;
+        /// <summary>
+        /// Length 4 so that indices 1 to 3 can be used directly.
+        /// </summary>
+        public static float[] Coefficients = new float[4];
+        /// <summary>
+        /// Length 3 so that indices 1 and 2 can be used directly.
+        /// </summary>
+        public static float[] PointValues = new float[3];
+
+        public static float SettingA;
+        public static float SettingB;
+        public static float SettingC;
+        public static float SettingD;
+        public static float SettingE;
+        public static float SettingF;
+        public static float SettingG;
+
+        public static double Scale;
+
+        public static float AuxA;
+        public static float AuxB;
+
+        public static float AuxC;
+        public static float AuxD;
+
+        public static float AuxE;
+        public static float AuxF;
+        public static float AuxG;
+        public static float AuxH;
+        public static float AuxI;
+        public static float AuxJ;
+        public static float AuxK;
+
+        /// <summary>
+        /// Kept so that the suspend text can be appended to the current status and the status
+        /// restored afterwards.
+        /// </summary>
+        private static string StatusText; //Hold a copy of the Status displayed on the design dashboard
+
+        [DllImport("user32", EntryPoint = "EnableWindow", SetLastError = true, CharSet = CharSet.Ansi, ExactSpelling = true)]
+        public static extern int EnableWindow(int p0, int p1);
+
+        [DllImport("user32", EntryPoint = "SetActiveWindow", SetLastError = true, CharSet = CharSet.Ansi, ExactSpelling = true)]
+        public static extern int SetActiveWindow(int p0);
+
+        [DllImport("user32", EntryPoint = "ShowWindow", SetLastError = true, CharSet = CharSet.Ansi, ExactSpelling = true)]
+        public static extern int ShowWindow(int p0, int p1);
+
+        [DllImport("kernel32.dll", EntryPoint = "Sleep", SetLastError = true, CharSet = CharSet.Ansi, ExactSpelling = true)]
+        private static extern void Sleep(int p0);
+
+        /// <summary>
+        /// The text is trimmed before display. DoEvents runs even when the form is not open.
+        /// </summary>
+        public static void UpdateCounterText(ref string text)
+        {
+
+            if (SharedState.DisplayActive == 1)
+            {
+                FormHolder.frmDesign.lblCounter.Text = Strings.Trim(text);
+            }
+
+            Application.DoEvents();
+
+        }
+
+
+        /// <summary>
+        /// The text is always stored for GetStatusText, even when no form is open to show it.
+        /// </summary>
+        public static void UpdateStatusText(ref string text)
+        {
+
+            SharedState.StatusText = text;
+
+            if (SharedState.DisplayActive == 1)
+            {
+                FormHolder.frmDesign.lblStatus.Text = text;
+            }
+
+            Application.DoEvents();
+
+        }
+
+
+        public static string GetStatusText()
+        {
+            string status;
+
+            status = SharedState.StatusText;
+            return status;
+        }
+
+
+        /// <summary>
+        /// Blocks while RunState is 1, rechecking once a second and keeping the UI responsive. When
+        /// not suspended it returns straight away unless cancel was requested.
+        /// </summary>
+        public static void WaitWhileSuspended()
+        {
+
+            while (RunState == 1)
+            {
+
+                if (DisplayActive == 1)
+                {
+                    FormHolder.frmDesign.lblStatus.Text = GetStatusText() + " - Design suspended";
+                }
+
+                Application.DoEvents();
+
+                // Sleeping a full second means a Resume takes up to one second to take effect.
+                Sleep(1000);
+
+            }
+
+            // Restores the plain status text once the suspension ends.
+            if (DisplayActive == 1)
+            {
+                FormHolder.frmDesign.lblStatus.Text = GetStatusText();
+            }
+
+            Application.DoEvents();
+
+            // Cancel is checked after the suspend loop, so cancelling while suspended also ends
+            // the run here. Callers must treat the raised error as a cancellation.
+            if (RunState == 2)
+            {
+
+
+                ErrorText = "";
+                Information.Err().Raise((int)CheckValue);
+
+            }
+
+        }
+    }
+}

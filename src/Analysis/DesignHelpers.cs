@@ -1,0 +1,301 @@
+#pragma warning disable 1591
+
+namespace Analysis
+{
+    using Microsoft.VisualBasic;
+    using System.Runtime.CompilerServices;
+    using System.Windows.Forms;
+    internal sealed class DesignHelpers
+    {
+        /// <summary>
+        /// Builds the service-load envelope for every section: the maximum and minimum of the first
+        /// three service forces, and the combination that governs each.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoOptimization)]
+        public static void ComputeEnvelopeBounds()
+        {
+            float forceA = default;
+            float forceB = default;
+            float forceC = default;
+            float forceD = default;
+            float forceE = default;
+            float forceF = default;
+            DesignState.doubleBufferI = new double[checked(DesignState.highLimit + 1)];
+            DesignState.shortBufferC = new short[checked(DesignState.highLimit + 1)];
+            DesignState.doubleBufferJ = new double[checked(DesignState.highLimit + 1)];
+            DesignState.shortBufferD = new short[checked(DesignState.highLimit + 1)];
+            DesignState.doubleBufferK = new double[checked(DesignState.highLimit + 1)];
+            DesignState.shortBufferE = new short[checked(DesignState.highLimit + 1)];
+            DesignState.doubleBufferL = new double[checked(DesignState.highLimit + 1)];
+            DesignState.shortBufferF = new short[checked(DesignState.highLimit + 1)];
+            DesignState.doubleBufferM = new double[checked(DesignState.highLimit + 1)];
+            DesignState.shortBufferG = new short[checked(DesignState.highLimit + 1)];
+            DesignState.doubleBufferN = new double[checked(DesignState.highLimit + 1)];
+            DesignState.shortBufferH = new short[checked(DesignState.highLimit + 1)];
+            short firstCombo = 0;
+            short comboLimit = DesignState.lowLimit;
+            short combo = 1;
+            for (; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
+            {
+                // The first service combination (type 0) is the combination recorded when no force
+                // ever passes the zero start.
+                if (DesignState.combinationTypes[combo] == 0)
+                {
+                    firstCombo = combo;
+                    break;
+                }
+            }
+
+            // With no service combination, the run stops through VB error 6 with errorMessage set.
+            if (firstCombo == 0)
+            {
+                DesignState.errorMessage = "There is no Service-load combination defined";
+                Information.Err().Clear();
+                Information.Err().Raise(6, null, null, null, null);
+            }
+
+            {
+                for (short sectionLimit = DesignState.highLimit, section = 1; section <= sectionLimit; section = checked((short)unchecked(section + 1)))
+                {
+                    string progress = section.ToString() + "/" + DesignState.highLimit.ToString();
+                    Application.DoEvents();
+                    DesignState.WaitWhileSuspended();
+                    string progressText = progress;
+                    DesignState.SetCounterText(ref progressText);
+                    // Every envelope starts at zero, so a maximum is never below 0 and a minimum
+                    // is never above 0. A section whose force is always positive reports a minimum
+                    // of 0 against the first service combination.
+                    DesignState.doubleBufferI[section] = 0.0;
+                    DesignState.shortBufferC[section] = firstCombo;
+                    DesignState.doubleBufferJ[section] = 0.0;
+                    DesignState.shortBufferD[section] = firstCombo;
+                    DesignState.doubleBufferK[section] = 0.0;
+                    DesignState.shortBufferE[section] = firstCombo;
+                    DesignState.doubleBufferL[section] = 0.0;
+                    DesignState.shortBufferF[section] = firstCombo;
+                    DesignState.doubleBufferM[section] = 0.0;
+                    DesignState.shortBufferG[section] = firstCombo;
+                    DesignState.doubleBufferN[section] = 0.0;
+                    DesignState.shortBufferH[section] = firstCombo;
+                    short innerComboLimit = DesignState.lowLimit;
+                    combo = 1;
+                    for (; combo <= innerComboLimit; combo = checked((short)unchecked(combo + 1)))
+                    {
+                        if (DesignState.combinationTypes[combo] == 0)
+                        {
+                            byte readResult = DesignState.dataModel.GetServiceForces(section, combo, ref forceA, ref forceB, ref forceC, ref forceD, ref forceE, ref forceF);
+                            // A read result of 1 raises error 6 with an empty message, which ends
+                            // the whole envelope run.
+                            if (readResult == 1)
+                            {
+                                DesignState.errorMessage = "";
+                                Information.Err().Clear();
+                                Information.Err().Raise(6, null, null, null, null);
+                            }
+
+                            // Comparisons are strict, so on a tie the earlier combination keeps
+                            // the slot.
+                            if (forceA > DesignState.doubleBufferI[section])
+                            {
+                                DesignState.doubleBufferI[section] = forceA;
+                                DesignState.shortBufferC[section] = combo;
+                            }
+
+                            if (forceA < DesignState.doubleBufferJ[section])
+                            {
+                                DesignState.doubleBufferJ[section] = forceA;
+                                DesignState.shortBufferD[section] = combo;
+                            }
+
+                            if (forceB > DesignState.doubleBufferK[section])
+                            {
+                                DesignState.doubleBufferK[section] = forceB;
+                                DesignState.shortBufferE[section] = combo;
+                            }
+
+                            if (forceB < DesignState.doubleBufferL[section])
+                            {
+                                DesignState.doubleBufferL[section] = forceB;
+                                DesignState.shortBufferF[section] = combo;
+                            }
+
+                            if (forceC > DesignState.doubleBufferM[section])
+                            {
+                                DesignState.doubleBufferM[section] = forceC;
+                                DesignState.shortBufferG[section] = combo;
+                            }
+
+                            if (forceC < DesignState.doubleBufferN[section])
+                            {
+                                DesignState.doubleBufferN[section] = forceC;
+                                DesignState.shortBufferH[section] = combo;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Drops the input arrays so they can be collected. Any later design run needs them
+        /// reloaded first.
+        /// </summary>
+        public static void ReleaseLoadArrays()
+        {
+            DesignState.combinationTypes = null;
+            DesignState.inputVectorA = null;
+            DesignState.sampleVectorA = null;
+            DesignState.inputVectorB = null;
+            DesignState.inputVectorC = null;
+            DesignState.temperatureProfileA = null;
+            DesignState.densityProfileA = null;
+            DesignState.velocityProfileA = null;
+            DesignState.heightProfileA = null;
+            DesignState.widthProfileA = null;
+            DesignState.coefficientGridA = null;
+            DesignState.sectionShapes = null;
+            DesignState.doubleBufferA = null;
+            DesignState.doubleBufferB = null;
+            DesignState.doubleBufferC = null;
+            DesignState.densityClasses = null;
+            DesignState.doubleBufferD = null;
+            DesignState.doubleBufferE = null;
+            DesignState.doubleBufferF = null;
+            DesignState.doubleBufferG = null;
+            DesignState.doubleBufferH = null;
+            DesignState.coverModes = null;
+            DesignState.floatGridA = null;
+            DesignState.floatGridB = null;
+            DesignState.sectionOrientations = null;
+            DesignState.barAreaGrid = null;
+            DesignState.barSpacingGrid = null;
+            DesignState.flagsA = null;
+            DesignState.flagsB = null;
+            DesignState.ratioProfileA = null;
+            DesignState.ratioProfileB = null;
+        }
+
+        /// <summary>
+        /// Zeroes every count and limit and drops all result buffers, so later loops over them run
+        /// zero times until data is loaded again.
+        /// </summary>
+        public static void ResetDesignData()
+        {
+            DesignState.itemCount = 0;
+            DesignState.lowLimit = 0;
+            DesignState.highLimit = 0;
+            DesignState.stepCount = 0;
+            DesignState.gridSize = 0;
+            DesignState.doubleBufferI = null;
+            DesignState.shortBufferC = null;
+            DesignState.doubleBufferJ = null;
+            DesignState.shortBufferD = null;
+            DesignState.doubleBufferK = null;
+            DesignState.shortBufferE = null;
+            DesignState.doubleBufferL = null;
+            DesignState.shortBufferF = null;
+            DesignState.doubleBufferM = null;
+            DesignState.shortBufferG = null;
+            DesignState.doubleBufferN = null;
+            DesignState.shortBufferH = null;
+            DesignState.doubleBufferO = null;
+            DesignState.envelopeBufferA = null;
+            DesignState.shortBufferI = null;
+            DesignState.doubleBufferP = null;
+            DesignState.doubleBufferQ = null;
+            DesignState.envelopeBufferB = null;
+            DesignState.doubleBufferR = null;
+            DesignState.floatBufferB = null;
+            DesignState.envelopeBufferC = null;
+            DesignState.doubleBufferS = null;
+            DesignState.doubleBufferT = null;
+            DesignState.envelopeBufferD = null;
+            DesignState.envelopeBufferE = null;
+            DesignState.doubleGridD = null;
+            DesignState.shortGridA = null;
+            DesignState.doubleGridE = null;
+            DesignState.envelopeGridA = null;
+            DesignState.envelopeGridB = null;
+            DesignState.doubleGridG = null;
+            DesignState.envelopeGridC = null;
+            DesignState.envelopeGridD = null;
+            DesignState.envelopeGridE = null;
+            // The optional buffers are released only when optionalDataMode is nonzero. Otherwise
+            // they keep their contents.
+            if (DesignState.optionalDataMode != 0)
+            {
+                DesignState.optionalBufferA = null;
+                DesignState.optionalBufferB = null;
+                DesignState.optionalBufferC = null;
+                DesignState.optionalBufferD = null;
+            }
+
+            DesignState.doubleBufferU = null;
+            DesignState.floatBufferC = null;
+            DesignState.momentCombinations = null;
+            DesignState.doubleBufferV = null;
+            DesignState.doubleBufferW = null;
+            DesignState.doubleBufferX = null;
+            DesignState.momentStatuses = null;
+            DesignState.doubleBufferY = null;
+            DesignState.shearCombinationsA = null;
+            DesignState.doubleBufferZ = null;
+            DesignState.doubleBufferAA = null;
+            DesignState.doubleBufferAB = null;
+            DesignState.doubleBufferAC = null;
+            DesignState.doubleBufferAD = null;
+            DesignState.shearCombinationsB = null;
+            DesignState.doubleBufferAE = null;
+            DesignState.doubleBufferAF = null;
+            DesignState.doubleBufferAG = null;
+            DesignState.doubleBufferAH = null;
+            DesignState.doubleBufferAI = null;
+            DesignState.doubleBufferAJ = null;
+            DesignState.torsionCombinations = null;
+            DesignState.doubleBufferAK = null;
+            DesignState.doubleBufferAL = null;
+            DesignState.doubleBufferAM = null;
+            DesignState.shortBufferR = null;
+            DesignState.doubleBufferAN = null;
+            DesignState.shortBufferS = null;
+        }
+
+        /// <summary>
+        /// Returns second on a tie, and also when either argument is NaN.
+        /// </summary>
+        public static double LargerOf(double first, double second)
+        {
+            double result;
+            if (first > second)
+            {
+                result = first;
+            }
+            else
+            {
+                result = second;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// A negative first argument is ignored and second is returned, so a negative value is only
+        /// returned when it is the second argument. For example, SmallerOf(−1, 5) is 5 and
+        /// SmallerOf(3, 5) is 3.
+        /// </summary>
+        public static double SmallerOf(double first, double second)
+        {
+            double result;
+            if (first > second | first < 0.0)
+            {
+                result = second;
+            }
+            else
+            {
+                result = first;
+            }
+
+            return result;
+        }
+    }
+}

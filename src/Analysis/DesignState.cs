@@ -1,0 +1,542 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+
+namespace Analysis
+{
+	[StandardModule]
+	internal sealed class DesignState
+	{
+		/// <summary>
+		/// 16777216 is 2^24.
+		/// </summary>
+		public const int StorageLimitLow = 16777216;
+
+		/// <summary>
+		/// 536870912 is 2^29.
+		/// </summary>
+		public const int StorageLimitHigh = 536870912;
+
+		public const double PiValue = 3.141592654;
+
+		/// <summary>
+		/// 0 running, 1 suspended, 2 cancel requested; WaitWhileSuspended acts on 1 and 2.
+		/// </summary>
+		public static byte runState;
+
+		public static short timeStepLimit;
+
+		public static short shortValueB;
+
+		public static short shortValueC;
+
+		public static string resultText;
+
+		public static byte byteFlagA;
+
+		public static byte byteFlagB;
+
+		public static byte designCompleted;
+
+		/// <summary>
+		/// 1 only while the design window is open; every label write below checks it so nothing
+		/// touches a closed form.
+		/// </summary>
+		public static byte displayEnabled;
+
+		public const double Tolerance = 0.0001;
+
+		public static double doubleValueA;
+
+		public static byte byteFlagC;
+
+		public static string statusTextCache;
+
+		public static string buildTag;
+
+		public static string inputPath;
+
+		public static string auxText;
+
+		public static FeaAnalysis.AnalysisSolver dataModel;
+
+		public static short lowLimit;
+
+		public static short highLimit;
+
+		public static short stepCount;
+
+		public static short gridSize;
+
+		public static short[] indexTableA;
+
+		public static float[] floatSeriesA;
+
+		public static double[] sampleVectorA;
+
+		public static byte[] byteBufferA;
+
+		public static double[] sampleVectorB;
+
+		public static double[] temperatureProfileA;
+
+		public static double[] densityProfileA;
+
+		public static double[] velocityProfileA;
+
+		public static double[] heightProfileA;
+
+		public static double[] widthProfileA;
+
+		public static short[] indexTableB;
+
+		public static float[,] coefficientGridA;
+
+		public static byte[] flagsA;
+
+		public static byte[] flagsB;
+
+		public static double[] ratioProfileA;
+
+		public static double[] ratioProfileB;
+
+		public static short[] shortBufferA;
+
+		public static double[] doubleBufferA;
+
+		public static double[] doubleBufferB;
+
+		public static double[] doubleBufferC;
+
+		public static byte[] flagsC;
+
+		public static double[] doubleBufferD;
+
+		public static double[] doubleBufferE;
+
+		public static double[] doubleBufferF;
+
+		public static double[] doubleBufferG;
+
+		public static double[] doubleBufferH;
+
+		public static short[] shortBufferB;
+
+		public static float[,] floatGridA;
+
+		public static float[,] floatGridB;
+
+		public static byte[] flagsD;
+
+		public static double[,] doubleGridA;
+
+		public static double[,] doubleGridB;
+
+		public static short shortLimitA;
+
+		public static double[] doubleBufferI;
+
+		public static short[] shortBufferC;
+
+		public static double[] doubleBufferJ;
+
+		public static short[] shortBufferD;
+
+		public static double[] doubleBufferK;
+
+		public static short[] shortBufferE;
+
+		public static double[] doubleBufferL;
+
+		public static short[] shortBufferF;
+
+		public static double[] doubleBufferM;
+
+		public static short[] shortBufferG;
+
+		public static double[] doubleBufferN;
+
+		public static short[] shortBufferH;
+
+		public static double[] doubleBufferO;
+
+		public static float[] floatBufferA;
+
+		public static short[] shortBufferI;
+
+		public static double[] doubleBufferP;
+
+		public static double[] doubleBufferQ;
+
+		public static short[] shortBufferJ;
+
+		public static double[] doubleBufferR;
+
+		public static float[] floatBufferB;
+
+		public static short[] shortBufferK;
+
+		public static double[] doubleBufferS;
+
+		public static double[] doubleBufferT;
+
+		public static short[] shortBufferL;
+
+		public static double[,] doubleGridC;
+
+		public static double[,] doubleGridD;
+
+		public static short[,] shortGridA;
+
+		public static double[,] doubleGridE;
+
+		public static double[,] doubleGridF;
+
+		public static short[,] shortGridB;
+
+		public static double[,] doubleGridG;
+
+		public static double[,] doubleGridH;
+
+		public static short[,] shortGridC;
+
+		public static short[,] shortGridD;
+
+		public static float[,] floatGridC;
+
+		public static float[,] floatGridD;
+
+		public static float[,] floatGridE;
+
+		public static float[,] floatGridF;
+
+		public static byte[] flagsE;
+
+		public static double[] doubleBufferU;
+
+		public static float[] floatBufferC;
+
+		public static short[] shortBufferM;
+
+		public static double[] doubleBufferV;
+
+		public static double[] doubleBufferW;
+
+		public static double[] doubleBufferX;
+
+		public static short[] shortBufferN;
+
+		public static double[] doubleBufferY;
+
+		public static short[] shortBufferO;
+
+		public static double[] doubleBufferZ;
+
+		public static double[] doubleBufferAA;
+
+		public static double[] doubleBufferAB;
+
+		public static double[] doubleBufferAC;
+
+		public static double[] doubleBufferAD;
+
+		public static short[] shortBufferP;
+
+		public static double[] doubleBufferAE;
+
+		public static double[] doubleBufferAF;
+
+		public static double[] doubleBufferAG;
+
+		public static double[] doubleBufferAH;
+
+		public static double[] doubleBufferAI;
+
+		public static double[] doubleBufferAJ;
+
+		public static short[] shortBufferQ;
+
+		public static double[] doubleBufferAK;
+
+		public static double[] doubleBufferAL;
+
+		public static double[] doubleBufferAM;
+
+		public static short[] shortBufferR;
+
+		public static double[] doubleBufferAN;
+
+		public static short[] shortBufferS;
+
+		public static float initialRate;
+
+		public static float baseFactorA;
+
+		public static float baseFactorB;
+
+		public static float baseFactorC;
+
+		public static float upperFactorA;
+
+		public static float lowerFactorA;
+
+		public static float lowerFactorB;
+
+		public static float decayRate;
+
+		public static float referencePressure;
+
+		public static float maxFactor;
+
+		public static float slopeFactor;
+
+		public static float minFactor;
+
+		public static float thresholdFactor;
+
+		public static float capacityA;
+
+		public static float capacityB;
+
+		public static float limitA;
+
+		public static float limitB;
+
+		public static float spareFactor;
+
+		public static float stepFactor;
+
+		public static float scaleA;
+
+		public static float scaleB;
+
+		public static float scaleC;
+
+		public static float scaleD;
+
+		public static float scaleE;
+
+		public static float scaleF;
+
+		public static float scaleG;
+
+		public static double doubleValueB;
+
+		public static float floatValueA;
+
+		public static float floatValueB;
+
+		public static float floatValueC;
+
+		public static float floatValueD;
+
+		public static float floatValueE;
+
+		public static float floatValueF;
+
+		public static float floatValueG;
+
+		public static float floatValueH;
+
+		public static float floatValueI;
+
+		public static float floatValueJ;
+
+		public static float floatValueK;
+
+		private static string currentStatus;
+
+		[DllImport("user32", EntryPoint = "EnableWindow", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
+		public static extern int EnableWindow(int p0, int p1);
+
+		[DllImport("user32", EntryPoint = "SetActiveWindow", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
+		public static extern int SetActiveWindow(int p0);
+
+		[DllImport("user32", EntryPoint = "ShowWindow", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
+		public static extern int ShowWindow(int p0, int p1);
+
+		[DllImport("kernel32.dll", EntryPoint = "Sleep", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
+		private static extern void Sleep(int p0);
+
+		/// <summary>
+		/// Same value as the error raised on cancel in WaitWhileSuspended, so callers can compare
+		/// the caught number with it.
+		/// </summary>
+		public const decimal CancelErrorCode = -2147220991m;
+
+		/// <summary>
+		/// Four slots, with indices 1 to 3 filled by InitializeDefaults.
+		/// </summary>
+		public static float[] scaleTableA = new float[4];
+
+		/// <summary>
+		/// Three slots, with indices 1 and 2 filled by InitializeDefaults.
+		/// </summary>
+		public static float[] scaleTableB = new float[3];
+
+		/// <summary>
+		/// The text is trimmed before display. Messages are pumped even when no form is shown.
+		/// </summary>
+		public static void SetCounterText(ref string strinfo)
+		{
+			if (displayEnabled == 1)
+			{
+				FormHolder.frmDesign.lblCounter.Text = Strings.Trim(strinfo);
+			}
+			System.Windows.Forms.Application.DoEvents();
+		}
+
+		public static void SetStatusText(ref string strinfo)
+		{
+			// Cached before the display check so GetStatusText still returns the last status after
+			// the window closes.
+			currentStatus = strinfo;
+			if (displayEnabled == 1)
+			{
+				FormHolder.frmDesign.lblStatus.Text = strinfo;
+			}
+			System.Windows.Forms.Application.DoEvents();
+		}
+
+		/// <summary>
+		/// Returns null until SetStatusText has first been called.
+		/// </summary>
+		public static string GetStatusText()
+		{
+			return currentStatus;
+		}
+
+		/// <summary>
+		/// Optimization is turned off so the loop rereads runState each pass; the click handler
+		/// changes it during DoEvents.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoOptimization)]
+		public static void WaitWhileSuspended()
+		{
+			// Blocks the design thread while suspended, pumping messages so the buttons can still
+			// change runState, and polls once per second.
+			while (runState == 1)
+			{
+				if (displayEnabled == 1)
+				{
+					FormHolder.frmDesign.lblStatus.Text = GetStatusText() + " - Design suspended";
+				}
+				System.Windows.Forms.Application.DoEvents();
+				Sleep(1000); //go to sleep, wait 1 sec, then test again!
+			}
+			// Restores the plain status text once the suspended suffix is no longer needed.
+			if (displayEnabled == 1)
+			{
+				FormHolder.frmDesign.lblStatus.Text = GetStatusText();
+			}
+			System.Windows.Forms.Application.DoEvents();
+			// Cancel is delivered as an error on the caller's thread, so design code unwinds
+			// through its normal error handling.
+			if (runState == 2)
+			{
+				//oncancel
+				resultText = "";
+				Information.Err().Raise(-2147220991);
+			}
+		}
+
+		public enum StepKind
+		{
+			Started = 1,
+			Running = 2,
+			Stopping = 3,
+			Finished = 4
+		}
+
+		public enum ResumeKind
+		{
+			Resume = 1,
+			Abort = 2
+		}
+
+		public enum FlagKind
+		{
+			Off = 0,
+			On = 1
+		}
+
+		public enum LevelKind
+		{
+			Low = 1,
+			High = 2
+		}
+
+		public enum ModeKind
+		{
+			Manual = 0,
+			Automatic = 1
+		}
+
+		public enum ToggleKind
+		{
+			Disabled = 0,
+			Enabled = 1
+		}
+
+		public enum PhaseKind
+		{
+			First = 1,
+			Second = 2
+		}
+
+		public enum ScanKind
+		{
+			Idle = 0,
+			Scanning = 1
+		}
+
+		public enum SourceKind
+		{
+			SourceA = 0,
+			SourceB = 1,
+			SourceC = 2
+		}
+
+		public enum TargetKind
+		{
+			TargetA = 0,
+			TargetB = 1,
+			TargetC = 2,
+			TargetD = 3
+		}
+
+		public enum OutcomeKind
+		{
+			Failure = 0,
+			Success = 1
+		}
+
+		public enum GradeKind
+		{
+			GradeA = 0,
+			GradeB = 1,
+			GradeC = 2,
+			GradeD = 3,
+			GradeE = 4
+		}
+
+		public enum ViewKind
+		{
+			Normal = 0,
+			Detailed = 1
+		}
+
+		public enum LayoutKind
+		{
+			LayoutTable = 0,
+			LayoutList = 1
+		}
+
+		public enum SizeKind
+		{
+			SizeSmall = 0,
+			SizeLarge = 1
+		}
+	}
+}

@@ -1,0 +1,296 @@
+using App.Support;
+
+namespace App.Design
+{
+    [global::System.Runtime.InteropServices.ClassInterface(global::System.Runtime.InteropServices.ClassInterfaceType.None)]
+    [global::Microsoft.VisualBasic.ComClass]
+    [global::System.Runtime.InteropServices.ProgId("bridaTixDesignCSA14.clsDesign")]
+    internal class CsaDesign : CsaDesign.ICsaDesign
+    {
+        public CsaDesign()
+        {
+        }
+
+        /// <summary>
+        /// The flag and input are passed through untouched, so any null handling of input rests
+        /// with LogForwarder.avvk.
+        /// </summary>
+        public byte Evaluate(bool flag, DesignInput input)
+        {
+            byte result = LogForwarder.avvk(flag, input);
+            return result;
+        }
+
+        public byte Initialize()
+        {
+            byte result = LogForwarder.avvl();
+            return result;
+        }
+
+        /// <summary>
+        /// The state byte is passed by reference, so whatever LogForwarder.avvm writes into it
+        /// reaches the COM caller.
+        /// </summary>
+        public byte ReadState(ref byte state)
+        {
+            byte result = LogForwarder.avvm(ref state);
+            return result;
+        }
+
+        public byte ApplyState(byte state)
+        {
+            byte result = LogForwarder.avvn(state);
+            return result;
+        }
+
+        public byte GetValueByIndex(int index)
+        {
+            byte result = LogForwarder.avvo(index);
+            return result;
+        }
+
+        public byte GetLimitByIndex(int index)
+        {
+            byte result = LogForwarder.avvp(index);
+            return result;
+        }
+
+        /// <summary>
+        /// All nineteen values keep their declared order and types on the way through; the byte and
+        /// float positions must match the interface entry with DispId 7 exactly.
+        /// </summary>
+        public byte CalculateSection(int index, float value1, float value2, float value3, float value4, byte value5, float value6, float value7, float value8, float value9, float value10, float value11, byte value12, byte value13, byte value14, float value15, float value16, float value17, float value18)
+        {
+            byte result = LogForwarder.avvq(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18);
+            return result;
+        }
+
+        public byte GetSectionByIndex(int index)
+        {
+            byte result = LogForwarder.avvr(index);
+            return result;
+        }
+
+        /// <summary>
+        /// The argument list must stay identical to the interface entry with DispId 9, since
+        /// late-bound callers rely on position and type.
+        /// </summary>
+        public byte CalculateDetail(int index, byte value1, byte value2, float value3, float value4, float value5, float value6, float value7, float value8, float value9, byte value10, float value11, float value12, float value13, float value14, float value15, byte value16, float value17, float value18, float value19, float value20, byte value21)
+        {
+            byte result = LogForwarder.avvs(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18, value19, value20, value21);
+            return result;
+        }
+
+        public byte GetDetailByIndex(int index)
+        {
+            byte result = LogForwarder.avvt(index);
+            return result;
+        }
+
+        public byte ApplyDetail(short value1, byte value2)
+        {
+            byte result = LogForwarder.avvu(value1, value2);
+            return result;
+        }
+
+        /// <summary>
+        /// Results come back through the ref arguments; the float and short values alternate in
+        /// pairs in a fixed order, and reordering them would break existing callers.
+        /// </summary>
+        public byte ReadReinforcement(int index, ref float value1, ref short value2, ref float value3, ref short value4, ref float value5, ref short value6, ref float value7, ref short value8, ref float value9, ref short value10, ref float value11, ref short value12)
+        {
+            byte result = LogForwarder.avvv(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12);
+            return result;
+        }
+
+        public byte ReadPanels(int index, ref byte value1, ref float value2, ref float value3, ref float value4, ref float value5, ref short value6, ref byte value7, ref float value8, ref float value9, ref float value10, ref float value11, ref short value12, ref byte value13)
+        {
+            byte result = LogForwarder.avvw(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
+            return result;
+        }
+
+        public byte ReadOpenings(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref byte value7)
+        {
+            byte result = LogForwarder.avvx(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7);
+            return result;
+        }
+
+        public byte ReadPiers(int index, ref float value1, ref short value2, ref float value3, ref float value4, ref float value5, ref float value6, ref float value7, ref short value8, ref float value9, ref float value10, ref float value11, ref float value12, ref byte value13)
+        {
+            byte result = LogForwarder.avvy(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
+            return result;
+        }
+
+        public byte ReadLoads(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref float value7, ref byte value8, ref byte value9)
+        {
+            byte result = LogForwarder.avvz(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9);
+            return result;
+        }
+
+        public byte ReadBoundaries(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte value7, ref byte value8)
+        {
+            byte result = LogForwarder.avwa(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8);
+            return result;
+        }
+
+        /// <summary>
+        /// Text arrives by reference, so the string the caller holds afterwards is whatever
+        /// LogForwarder.avwb leaves in it.
+        /// </summary>
+        public byte ReadText(ref string text, int index)
+        {
+            byte result = LogForwarder.avwb(ref text, index);
+            return result;
+        }
+
+        public byte ReadNamedValue(ref string text, ref int value)
+        {
+            byte result = LogForwarder.avwc(ref text, ref value);
+            return result;
+        }
+
+        public byte ComputeRatios(float value1, float value2, byte value3, ref float value4, ref float value5)
+        {
+            byte result = LogForwarder.avwd(value1, value2, value3, ref value4, ref value5);
+            return result;
+        }
+
+        public byte ApplyOptions(byte value1, byte value2)
+        {
+            byte result = LogForwarder.avwe(value1, value2);
+            return result;
+        }
+
+        /// <summary>
+        /// Mode and index are passed by value; only the six trailing ref arguments carry results
+        /// back.
+        /// </summary>
+        public byte ComputeSpacing(byte mode, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short value5, ref byte value6)
+        {
+            byte result = LogForwarder.avwf(mode, index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6);
+            return result;
+        }
+
+        public byte ComputeBars(byte mode, int index, ref float value1, ref float value2, ref short value3, ref byte value4)
+        {
+            byte result = LogForwarder.avwg(mode, index, ref value1, ref value2, ref value3, ref value4);
+            return result;
+        }
+
+        public byte ComputeLoads(int index, short value1, byte value2, ref float value3, ref float value4)
+        {
+            byte result = LogForwarder.avwh(index, value1, value2, ref value3, ref value4);
+            return result;
+        }
+
+        public byte ComputeMoments(int index, short value1, float value2, float value3)
+        {
+            byte result = LogForwarder.avwi(index, value1, value2, value3);
+            return result;
+        }
+
+        /// <summary>
+        /// The members are numbered 0 to 8 in declaration order, so inserting or reordering one
+        /// shifts the integer every later member stands for.
+        /// </summary>
+        public enum CsaOption : int
+        {
+            Value0,
+            Value1,
+            Value2,
+            Value3,
+            Value4,
+            Value5,
+            Value6,
+            Value7,
+            Value8
+        }
+
+        /// <summary>
+        /// Late-bound clients call members by these DispId numbers; renumbering or reusing one
+        /// breaks compiled callers even if the names stay the same.
+        /// </summary>
+        [global::System.Runtime.InteropServices.ComVisible(true)]
+        public interface ICsaDesign
+        {
+            /// <summary>
+            /// DispId 1 through 25 are assigned consecutively, and each signature here must match
+            /// the implementing method in the class exactly.
+            /// </summary>
+            [global::System.Runtime.InteropServices.DispId(1)]
+            byte Evaluate(bool flag, DesignInput input);
+
+            [global::System.Runtime.InteropServices.DispId(2)]
+            byte Initialize();
+
+            [global::System.Runtime.InteropServices.DispId(3)]
+            byte ReadState(ref byte state);
+
+            [global::System.Runtime.InteropServices.DispId(4)]
+            byte ApplyState(byte state);
+
+            [global::System.Runtime.InteropServices.DispId(5)]
+            byte GetValueByIndex(int index);
+
+            [global::System.Runtime.InteropServices.DispId(6)]
+            byte GetLimitByIndex(int index);
+
+            [global::System.Runtime.InteropServices.DispId(7)]
+            byte CalculateSection(int index, float value1, float value2, float value3, float value4, byte value5, float value6, float value7, float value8, float value9, float value10, float value11, byte value12, byte value13, byte value14, float value15, float value16, float value17, float value18);
+
+            [global::System.Runtime.InteropServices.DispId(8)]
+            byte GetSectionByIndex(int index);
+
+            [global::System.Runtime.InteropServices.DispId(9)]
+            byte CalculateDetail(int index, byte value1, byte value2, float value3, float value4, float value5, float value6, float value7, float value8, float value9, byte value10, float value11, float value12, float value13, float value14, float value15, byte value16, float value17, float value18, float value19, float value20, byte value21);
+
+            [global::System.Runtime.InteropServices.DispId(10)]
+            byte GetDetailByIndex(int index);
+
+            [global::System.Runtime.InteropServices.DispId(11)]
+            byte ApplyDetail(short value1, byte value2);
+
+            [global::System.Runtime.InteropServices.DispId(12)]
+            byte ReadReinforcement(int index, ref float value1, ref short value2, ref float value3, ref short value4, ref float value5, ref short value6, ref float value7, ref short value8, ref float value9, ref short value10, ref float value11, ref short value12);
+
+            [global::System.Runtime.InteropServices.DispId(13)]
+            byte ReadPanels(int index, ref byte value1, ref float value2, ref float value3, ref float value4, ref float value5, ref short value6, ref byte value7, ref float value8, ref float value9, ref float value10, ref float value11, ref short value12, ref byte value13);
+
+            [global::System.Runtime.InteropServices.DispId(14)]
+            byte ReadOpenings(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref byte value7);
+
+            [global::System.Runtime.InteropServices.DispId(15)]
+            byte ReadPiers(int index, ref float value1, ref short value2, ref float value3, ref float value4, ref float value5, ref float value6, ref float value7, ref short value8, ref float value9, ref float value10, ref float value11, ref float value12, ref byte value13);
+
+            [global::System.Runtime.InteropServices.DispId(16)]
+            byte ReadLoads(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref float value7, ref byte value8, ref byte value9);
+
+            [global::System.Runtime.InteropServices.DispId(17)]
+            byte ReadBoundaries(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte value7, ref byte value8);
+
+            [global::System.Runtime.InteropServices.DispId(18)]
+            byte ReadText(ref string text, int index);
+
+            [global::System.Runtime.InteropServices.DispId(19)]
+            byte ReadNamedValue(ref string text, ref int value);
+
+            [global::System.Runtime.InteropServices.DispId(20)]
+            byte ComputeRatios(float value1, float value2, byte value3, ref float value4, ref float value5);
+
+            [global::System.Runtime.InteropServices.DispId(21)]
+            byte ApplyOptions(byte value1, byte value2);
+
+            [global::System.Runtime.InteropServices.DispId(22)]
+            byte ComputeSpacing(byte mode, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short value5, ref byte value6);
+
+            [global::System.Runtime.InteropServices.DispId(23)]
+            byte ComputeBars(byte mode, int index, ref float value1, ref float value2, ref short value3, ref byte value4);
+
+            [global::System.Runtime.InteropServices.DispId(24)]
+            byte ComputeLoads(int index, short value1, byte value2, ref float value3, ref float value4);
+
+            [global::System.Runtime.InteropServices.DispId(25)]
+            byte ComputeMoments(int index, short value1, float value2, float value3);
+        }
+    }
+}

@@ -1,0 +1,469 @@
+using System;
+using System.Runtime.InteropServices;
+using Microsoft.VisualBasic.CompilerServices;
+using System.Runtime.CompilerServices;
+using Microsoft.VisualBasic;
+
+namespace App.Design
+{
+    [StandardModule]
+    internal sealed class DesignState
+    {
+        public enum SuspendPhase
+        {
+            Started = 1,
+            Running,
+            Paused,
+            Stopped
+        }
+
+        public enum ReportLevel
+        {
+            Summary = 1,
+            Detailed
+        }
+
+        public enum ComparisonMode
+        {
+            Strict,
+            Relaxed
+        }
+
+        public enum SectionGrade
+        {
+            Primary = 1,
+            Secondary
+        }
+
+        public const int ErrorCodeBase = 16777216;
+        public const int WarningCodeBase = 536870912;
+
+        public const double PiApprox = 3.141592654;
+
+        /// <summary>
+        /// Run control flag: 0 running, 1 suspended, 2 cancel requested, as read by
+        /// WaitWhileSuspended and set by the form.
+        /// </summary>
+        public static byte DesignStatus;
+
+        public const decimal ErrorNumber = -2147220991m;
+
+        public static short SelectedPanel;
+        public static short SelectedRow;
+        public static short SelectedColumn;
+        public static string ErrorText;
+
+        public static byte ResultCode;
+
+        public static byte ModeFlag;
+
+        public static byte DesignPassed;
+
+        /// <summary>
+        /// 1 while the design form is loaded; label updates are skipped otherwise, so the helpers
+        /// may be called with no form present.
+        /// </summary>
+        public static byte FormReady;
+
+        public const double Tolerance = 0.0001;
+
+        public static double CheckRatio;
+
+        public static byte AnalysisFlag;
+
+        public static string PrefixText;
+
+        public static string UnitsText;
+
+        public static string NoteText;
+
+        public static string TitleText;
+
+        public static FeaAnalysis.AnalysisSolver InputRecord;
+
+        public static short MemberCount;
+
+        public static short NodeCount;
+
+        public static short LoadCount;
+
+        public static short SectionCount;
+
+        public static short[] ActiveSectionFlags;
+
+        public static float[] SectionAreas;
+
+        public static double[] NodeDepths;
+
+        public static byte[] SectionClasses;
+
+        public static double[] LoadEccentricities;
+        public static double[] AxialCapacities;
+        public static double[] MomentCapacities;
+        public static double[] TorsionCapacities;
+        public static double[] ShearCapacities;
+        public static double[] BendingStresses;
+
+        public static short[] BraceCounts;
+        public static float[,] NodeStiffnessMatrix;
+
+        public static byte[] ColumnTypes;
+        public static byte[] BeamTypes;
+        public static double[] DeflectionLimits;
+        public static double[] Spans;
+
+        public static short[] RebarCounts;
+
+        public static double[] RebarAreas;
+        public static double[] RebarSpacings;
+        public static double[] ConcreteStrengths;
+
+        public static byte[] SupportTypes;
+
+        public static double[] SupportStiffnesses;
+        public static double[] PlateThicknesses;
+        public static double[] WebThicknesses;
+        public static double[] FlangeWidths;
+        public static double[] FlangeThicknesses;
+
+        public static short[] StiffenerCounts;
+        public static float[,] PanelLoadMatrix;
+        public static float[,] PanelStressMatrix;
+
+        public static byte[] PanelOrientations;
+
+        public static double[,] InfluenceMatrix;
+        public static double[,] CompatibilityMatrix;
+        public static short ActiveLoadCases;
+
+        public static double[] JointRotations;
+
+        public static short[] JointIndices;
+
+        public static double[] JointDisplacements;
+
+        public static short[] MemberIds;
+
+        public static double[] MemberForces;
+
+        public static short[] MemberGroups;
+
+        public static double[] MemberLengths;
+
+        public static short[] MemberSections;
+
+        public static double[] MemberMoments;
+
+        public static short[] BoltGroupCounts;
+
+        public static double[] BoltForces;
+
+        public static short[] WeldGroupCounts;
+
+        public static double[] WeldForces;
+
+        public static float[] WeldSizes;
+
+        public static short[] HoleCounts;
+
+        public static double[] HoleDiameters;
+        public static double[] EdgeDistances;
+
+        public static short[] ConnectorTypes;
+
+        public static double[] ConnectorCapacities;
+        public static float[] ConnectorSpacings;
+
+        public static short[] AnchorCounts;
+
+        public static double[] AnchorLoads;
+        public static double[] AnchorCapacities;
+
+        public static short[] PierCounts;
+
+        public static double[,] PierForceMatrix;
+        public static double[,] PierMomentMatrix;
+        public static short[,] PierIndexMatrix;
+        public static double[,] PierStiffnessMatrix;
+
+        public static double[,] BraceForceMatrix;
+
+        public static short[,] PierNodeMatrix;
+
+        public static double[,] BraceStiffnessMatrix;
+
+        public static double[,] BraceFlexibilityMatrix;
+
+        public static short[,] BraceNodeMatrix;
+
+        public static short[,] ShellNodeMatrix;
+
+        public static float[,] ShellStressMatrix;
+
+        public static float[,] ShellForceMatrix;
+        public static float[,] ShellDampingMatrix;
+        public static float[,] ShellMomentMatrix;
+
+        public static byte[] ShellTypes;
+        public static double[] ShellThicknesses;
+        public static float[] ShellAngles;
+        public static short[] ShellCounts;
+        public static double[] ShellAreas;
+
+        public static double[] ShellLoads;
+
+        public static double[] ShellMoments;
+        public static short[] SoilLayerCounts;
+        public static double[] SoilLayerDepths;
+
+        public static short[] SoilTypes;
+
+        public static double[] SoilPressures;
+        public static double[] SoilDensities;
+        public static double[] SoilCohesions;
+        public static double[] SoilFrictions;
+
+        public static double[] SoilModuli;
+        public static short[] FootingCounts;
+        public static double[] FootingDepths;
+        public static double[] FootingLengths;
+        public static double[] FootingLoads;
+        public static double[] FootingMoments;
+        public static double[] FootingCapacities;
+
+        public static double[] FootingWidths;
+
+        public static short[] FootingTypes;
+
+        public static double[] CableTensions;
+        public static double[] CableLengths;
+        public static double[] CableSags;
+
+        public static short[] CableCounts;
+
+        public static double[] TendonForces;
+
+        public static short[] TendonCounts;
+
+        public enum DesignSide
+        {
+            Front,
+            Back
+        }
+
+        public enum BearingType
+        {
+            Pinned,
+            Fixed
+        }
+
+        public enum MemberRole
+        {
+            Column = 1,
+            Beam
+        }
+
+        public enum ConnectionKind
+        {
+            Bolted,
+            Welded
+        }
+
+        public enum LoadDirection
+        {
+            Vertical,
+            Horizontal,
+            Lateral
+        }
+
+        public enum SupportCondition
+        {
+            Free,
+            Pinned,
+            Roller,
+            Fixed
+        }
+
+        public enum ShellForm
+        {
+            Flat,
+            Curved
+        }
+
+        public enum AnalysisMethod
+        {
+            Linear,
+            Nonlinear,
+            Elastic,
+            Plastic,
+            Mixed
+        }
+
+        public enum UnitSystem2
+        {
+            Metric,
+            Imperial
+        }
+
+        public enum ExportFormat
+        {
+            Text,
+            Binary
+        }
+
+        public enum ZoneType
+        {
+            Seismic,
+            Wind
+        }
+
+
+        public static float[] Tolerances = new float[4];
+
+        public static float[] Weights = new float[3];
+
+        public static float Coefficient01;
+
+        public static float Coefficient02;
+
+        public static float Coefficient03;
+
+        public static float Coefficient04;
+
+        public static float Coefficient05;
+
+        public static float Coefficient06;
+        public static float Coefficient07;
+
+        public static float Coefficient08;
+        public static float Coefficient09;
+
+        public static float Coefficient10;
+        public static float Coefficient11;
+
+        public static float Coefficient12;
+        public static float Coefficient13;
+        public static float Coefficient14;
+
+        public static float Coefficient15;
+
+        public static float Coefficient16;
+        public static float Coefficient17;
+        public static float Coefficient18;
+
+        public static float Coefficient19;
+
+        public static float Coefficient20;
+
+        public static float Coefficient21;
+
+        public static float Coefficient22;
+        public static float Coefficient23;
+
+        public static float Coefficient24;
+        public static float Coefficient25;
+
+        public static float Coefficient26;
+
+        public static double MomentArm;
+        public static float Coefficient27;
+
+        public static float Coefficient28;
+
+        public static float Coefficient29;
+        public static float Coefficient30;
+
+        public static float Coefficient31;
+
+        public static float Coefficient32;
+
+        public static float Coefficient33;
+
+        public static float Coefficient34;
+
+        public static float Coefficient35;
+
+        public static float Coefficient36;
+
+        public static float Coefficient37;
+
+        private static string statusText;
+
+        [DllImport("User32", ExactSpelling = true, EntryPoint = "EnableWindow", SetLastError = true)]
+        public static extern int EnableWindow(int p0, int p1);
+
+
+        [DllImport("User32", ExactSpelling = true, EntryPoint = "SetActiveWindow", SetLastError = true)]
+        public static extern int SetActiveWindow(int p0);
+
+
+        [DllImport("User32", ExactSpelling = true, EntryPoint = "ShowWindow", SetLastError = true)]
+        public static extern int ShowWindow(int p0, int p1);
+
+        [DllImport("Kernel32", ExactSpelling = true, EntryPoint = "Sleep", SetLastError = true)]
+        private static extern void Sleep(int p0);
+
+
+        /// <summary>
+        /// Counter text is trimmed before display; DoEvents keeps the UI and its buttons responsive
+        /// during a long run.
+        /// </summary>
+        public static void ShowCounterText(ref string text)
+        {
+            if (FormReady == 1)
+                DesignFormHolder.frmDesign.lblCounter.Text = Strings.Trim(text);
+            System.Windows.Forms.Application.DoEvents();
+        }
+
+
+        /// <summary>
+        /// The text is stored even when no form is present, so GetStatusText can restore it after a
+        /// suspend or cancel suffix has been appended.
+        /// </summary>
+        public static void ShowStatusText(ref string text)
+        {
+            statusText = text;
+            if (FormReady == 1)
+                DesignFormHolder.frmDesign.lblStatus.Text = text;
+            System.Windows.Forms.Application.DoEvents();
+        }
+
+
+        public static string GetStatusText()
+        {
+            string text = statusText;
+            return text;
+        }
+
+        /// <summary>
+        /// Called from the design loop at points where a pause or cancel may take effect. Blocks
+        /// while suspended, polling once per second, then restores the plain status text.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoOptimization)]
+        public static void WaitWhileSuspended()
+        {
+            checked
+            {
+                while (DesignStatus == 1)
+                {
+                    if (FormReady == 1)
+                        DesignFormHolder.frmDesign.lblStatus.Text = GetStatusText() + " - Design suspended";
+                    System.Windows.Forms.Application.DoEvents();
+                    // The one-second sleep keeps the polling loop from spinning the CPU; button
+                    // clicks are picked up by the DoEvents just before it.
+                    Sleep(1000);
+                }
+                if (FormReady == 1)
+                    DesignFormHolder.frmDesign.lblStatus.Text = GetStatusText();
+                System.Windows.Forms.Application.DoEvents();
+                // Cancellation is raised as an error so it unwinds out of the running design
+                // instead of returning normally.
+                if (DesignStatus == 2)
+                {
+                    ErrorText = "";
+                    Information.Err().Raise(-2147220991);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,867 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using Microsoft.VisualBasic;
+using App.Support;
+
+namespace App.Design
+{
+	internal sealed class CombinationAnalysis
+	{
+		/// <summary>
+		/// NoOptimization stops the JIT from optimizing this method. The body relies on shared
+		/// static state in DesignState and Solver2 being read and written in exactly the order
+		/// shown.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoOptimization)]
+		public static void RunCombinations()
+		{
+			float[] demandValues = new float[3];
+			float[] extraValuesA = new float[3];
+			float[] extraValuesB = new float[3];
+			float[] upperValues = new float[3];
+			float[] extraValuesC = new float[3];
+			float[] lowerValues = new float[3];
+			DesignState.ShellTypes = new byte[DesignState.SectionCount + 1];
+			DesignState.ShellFlows = new double[DesignState.SectionCount + 1];
+			DesignState.ShellAngles = new float[DesignState.SectionCount + 1];
+			DesignState.ShellCombinations = new short[DesignState.SectionCount + 1];
+			DesignState.ShellFactorsA = new double[DesignState.SectionCount + 1];
+			DesignState.ShellFactorsB = new double[DesignState.SectionCount + 1];
+			DesignState.ShellValues = new double[DesignState.SectionCount + 1];
+			DesignState.ShellStatuses = new short[DesignState.SectionCount + 1];
+			DesignState.SoilYields = new double[DesignState.SectionCount + 1];
+			DesignState.SoilCombinations = new short[DesignState.SectionCount + 1];
+			DesignState.SoilPressures = new double[DesignState.SectionCount + 1];
+			DesignState.SoilDensities = new double[DesignState.SectionCount + 1];
+			DesignState.SoilCohesions = new double[DesignState.SectionCount + 1];
+			DesignState.SoilFrictions = new double[DesignState.SectionCount + 1];
+			DesignState.FootingYields = new double[DesignState.SectionCount + 1];
+			DesignState.FootingCounts = new short[DesignState.SectionCount + 1];
+			DesignState.FootingDepths = new double[DesignState.SectionCount + 1];
+			DesignState.FootingLengths = new double[DesignState.SectionCount + 1];
+			DesignState.FootingLoads = new double[DesignState.SectionCount + 1];
+			DesignState.FootingMoments = new double[DesignState.SectionCount + 1];
+			DesignState.FootingCapacities = new double[DesignState.SectionCount + 1];
+			DesignState.FootingPressures = new double[DesignState.SectionCount + 1];
+			DesignState.FootingTypes = new short[DesignState.SectionCount + 1];
+			DesignState.CableTensions = new double[DesignState.SectionCount + 1];
+			DesignState.CableLengths = new double[DesignState.SectionCount + 1];
+			DesignState.CableSags = new double[DesignState.SectionCount + 1];
+			DesignState.CableCounts = new short[DesignState.SectionCount + 1];
+			DesignState.TendonForces = new double[DesignState.SectionCount + 1];
+			DesignState.SectionStatuses = new short[DesignState.SectionCount + 1];
+			Solver2.Demand = new double[DesignState.MemberCount + 1, 3];
+			Solver2.ExtraA = new double[DesignState.MemberCount + 1, 3];
+			Solver2.ExtraB = new double[DesignState.MemberCount + 1, 3];
+			Solver2.DemandUpper = new double[DesignState.MemberCount + 1, 3];
+			Solver2.DemandLower = new double[DesignState.MemberCount + 1, 3];
+			Solver2.ExtraC = new double[DesignState.MemberCount + 1, 3];
+			Solver2.ExtraD = new double[DesignState.MemberCount + 1, 3];
+			Solver2.Sensitivity = new double[DesignState.MemberCount + 1, 3];
+			Solver2.Scores = new double[DesignState.MemberCount + 1];
+			Solver2.Iterations = 0;
+			short memberCount = DesignState.MemberCount;
+			short combination;
+			// Solver2.Iterations becomes the first combination flagged 1, the first ultimate
+			// combination. It is the default "governing combination" stored for any section where
+			// nothing governs.
+			for (combination = 1; combination <= memberCount; combination++)
+			{
+				if (DesignState.ActiveSectionFlags[combination] == 1)
+				{
+					Solver2.Iterations = combination;
+					break;
+				}
+			}
+			// Every output slot is reset before the check below raises. If the run aborts, the
+			// arrays exist and hold zeros and the default combination instead of data from an
+			// earlier run.
+			short sectionCount = DesignState.SectionCount;
+			short section;
+			for (section = 1; section <= sectionCount; section++)
+			{
+				DesignState.ShellTypes[section] = 0;
+				DesignState.ShellFlows[section] = 0.0;
+				DesignState.ShellAngles[section] = 0f;
+				DesignState.ShellCombinations[section] = Solver2.Iterations;
+				DesignState.ShellFactorsA[section] = 0.0;
+				DesignState.ShellFactorsB[section] = 0.0;
+				DesignState.ShellValues[section] = 0.0;
+				DesignState.ShellStatuses[section] = 0;
+				DesignState.SoilYields[section] = 0.0;
+				DesignState.SoilCombinations[section] = Solver2.Iterations;
+				DesignState.SoilPressures[section] = 0.0;
+				DesignState.SoilDensities[section] = 0.0;
+				DesignState.SoilCohesions[section] = 0.0;
+				DesignState.SoilFrictions[section] = 0.0;
+				DesignState.FootingYields[section] = 0.0;
+				DesignState.FootingCounts[section] = Solver2.Iterations;
+				DesignState.FootingDepths[section] = 0.0;
+				DesignState.FootingLengths[section] = 0.0;
+				DesignState.FootingLoads[section] = 0.0;
+				DesignState.FootingMoments[section] = 0.0;
+				DesignState.FootingCapacities[section] = 0.0;
+				DesignState.FootingPressures[section] = 0.0;
+				DesignState.FootingTypes[section] = Solver2.Iterations;
+				DesignState.CableTensions[section] = 0.0;
+				DesignState.CableLengths[section] = 0.0;
+				DesignState.CableSags[section] = 0.0;
+				DesignState.TendonForces[section] = 0.0;
+				DesignState.SectionStatuses[section] = 0;
+			}
+			// Raises Visual Basic runtime error 6 through the Err object, so callers see it as an
+			// ordinary VB error. ErrorText is set first so the handler can show the reason.
+			if (Solver2.Iterations == 0)
+			{
+				DesignState.ErrorText = "There is no ultimate-load combination defined";
+				Information.Err().Clear();
+				Information.Err().Raise(6, null, null, null, null);
+			}
+			short lastSection = DesignState.SectionCount;
+			for (section = 1; section <= lastSection; section++)
+			{
+				string progress = section.ToString() + "/" + DesignState.SectionCount.ToString();
+				string counterText = progress;
+				// DoEvents keeps the form responsive during the long loop and lets the user
+				// suspend. Any UI handler that changes DesignState can run here, between sections.
+				DesignState.ShowCounterText(ref counterText);
+				Application.DoEvents();
+				DesignState.WaitWhileSuspended();
+				Solver2.Status = 0;
+				Solver2.ShapeType = DesignState.RebarCounts[section];
+				Solver2.Breadth = DesignState.SectionBreadths[section] * DesignState.Coefficient35;
+				Solver2.Length = DesignState.RebarAreas[section] * DesignState.Coefficient35;
+				Solver2.LoadType = DesignState.PanelOrientations[section];
+				Solver2.LoadMagnitudes[1] = DesignState.InfluenceMatrix[section, 1];
+				Solver2.LoadMagnitudes[2] = DesignState.InfluenceMatrix[section, 2];
+				Solver2.LoadOffsets[1] = DesignState.CompatibilityMatrix[section, 1];
+				Solver2.LoadOffsets[2] = DesignState.CompatibilityMatrix[section, 2];
+				Solver2.Mode = 0;
+				// Any in-plane load magnitude above 0.0001 switches the section to Mode 1. In that
+				// mode the primary-direction design further down is skipped.
+				if (Solver2.LoadMagnitudes[1] > 0.0001 | Solver2.LoadMagnitudes[2] > 0.0001)
+				{
+					Solver2.Mode = 1;
+				}
+				// The same thickness is capped three times with different ceilings (Coefficient14,
+				// 15 and 16), then each is scaled by Coefficient04. UpperLimit and LowerLimit are
+				// those capped values divided by the web-based TimeStep. LowerLimit is always the
+				// negative one.
+				Solver2.InitialStress = DesignState.PlateThicknesses[section] * DesignState.Coefficient31;
+				if (Solver2.InitialStress > DesignState.Coefficient14)
+				{
+					Solver2.InitialStress = DesignState.Coefficient14;
+				}
+				Solver2.InitialStress *= DesignState.Coefficient04;
+				Solver2.TotalVolume = DesignState.PlateThicknesses[section] * DesignState.Coefficient31;
+				if (Solver2.TotalVolume > DesignState.Coefficient15)
+				{
+					Solver2.TotalVolume = DesignState.Coefficient15;
+				}
+				Solver2.TotalVolume *= DesignState.Coefficient04;
+				Solver2.SectionWidth = DesignState.PlateThicknesses[section] * DesignState.Coefficient31;
+				if (Solver2.SectionWidth > DesignState.Coefficient16)
+				{
+					Solver2.SectionWidth = DesignState.Coefficient16;
+				}
+				Solver2.SectionWidth *= DesignState.Coefficient04;
+				Solver2.TimeStep = DesignState.Coefficient04 * DesignState.WebThicknesses[section] * DesignState.Coefficient31;
+				Solver2.UpperLimit = Solver2.InitialStress / Solver2.TimeStep;
+				Solver2.LowerLimit = -Solver2.TotalVolume / Solver2.TimeStep;
+				double concreteStrength = DesignState.ConcreteStrengths[section] * DesignState.Coefficient31;
+				float strengthFactor = MemberFactors.ConcreteStrengthFactor((float)concreteStrength);
+				Solver2.StepRatio = MemberFactors.SteelStrengthFactor((float)concreteStrength);
+				Solver2.Mass = strengthFactor * DesignDefaults.GetMaterialFactor(DesignState.SupportTypes[section]) * concreteStrength;
+				Solver2.SectionHeight = concreteStrength;
+				if (Solver2.SectionHeight > DesignState.Coefficient17)
+				{
+					Solver2.SectionHeight = DesignState.Coefficient17;
+				}
+				Solver2.GapWidth = DesignDefaults.GetMaterialFactor(DesignState.SupportTypes[section]) * Math.Sqrt(Solver2.SectionHeight);
+				Solver2.SectionHeight = DesignDefaults.GetMaterialFactor(DesignState.SupportTypes[section]) * Solver2.SectionHeight;
+				double density = DesignState.AggregateFactors[section] * DesignState.Coefficient37;
+				double coefficient = Solver2.LookupCoefficient(ref density);
+				Solver2.Viscosity = coefficient * Solver2.SectionHeight;
+				Solver2.Damping = coefficient * Solver2.GapWidth;
+				// Strength is divided back by Coefficient31 so ComputeElasticModulus gets the
+				// value in its input units. Its result is then scaled again.
+				float fcu = (float)(concreteStrength / DesignState.Coefficient31);
+				Solver2.Stiffness = DesignDefaults.ComputeElasticModulus(ref fcu, ref DesignState.SupportTypes[section]) * DesignState.Coefficient31;
+				Solver2.SectionKind = DesignState.StiffenerCounts[section];
+				Solver2.EdgeOffsetY = DesignState.PanelLoadMatrix[section, 2] * DesignState.Coefficient35;
+				Solver2.EdgeOffsetX = DesignState.PanelLoadMatrix[section, 1] * DesignState.Coefficient35;
+				Solver2.InnerOffsetY = DesignState.PanelStressMatrix[section, 2] * DesignState.Coefficient35;
+				Solver2.InnerOffsetX = DesignState.PanelStressMatrix[section, 1] * DesignState.Coefficient35;
+				// For SectionKind 3 the offset along the longer side is moved by half the
+				// difference in sides. Example: Breadth 0.6 and Length 0.4 give EdgeOffsetX =
+				// EdgeOffsetY + 0.1. In the else branch the X values must be copied before Y is
+				// rebuilt from them.
+				if (Solver2.SectionKind == 3)
+				{
+					if (Solver2.Breadth >= Solver2.Length)
+					{
+						Solver2.EdgeOffsetX = Solver2.EdgeOffsetY + 0.5 * (Solver2.Breadth - Solver2.Length);
+						Solver2.InnerOffsetX = Solver2.InnerOffsetY + 0.5 * (Solver2.Breadth - Solver2.Length);
+					}
+					else
+					{
+						Solver2.EdgeOffsetX = Solver2.EdgeOffsetY;
+						Solver2.InnerOffsetX = Solver2.InnerOffsetY;
+						Solver2.EdgeOffsetY = Solver2.EdgeOffsetX + 0.5 * (Solver2.Length - Solver2.Breadth);
+						Solver2.InnerOffsetY = Solver2.InnerOffsetX + 0.5 * (Solver2.Length - Solver2.Breadth);
+					}
+				}
+				// Offsets are floored at 0.01 so no later division or geometry step sees a zero or
+				// negative offset.
+				if (Solver2.EdgeOffsetY < 0.01)
+				{
+					Solver2.EdgeOffsetY = 0.01;
+				}
+				if (Solver2.EdgeOffsetX < 0.01)
+				{
+					Solver2.EdgeOffsetX = 0.01;
+				}
+				if (Solver2.InnerOffsetY < 0.01)
+				{
+					Solver2.InnerOffsetY = 0.01;
+				}
+				if (Solver2.InnerOffsetX < 0.01)
+				{
+					Solver2.InnerOffsetX = 0.01;
+				}
+				// Status 5 marks a section whose doubled offsets leave no room inside the breadth
+				// or length, with a 0.0001 tolerance. A nonzero status skips the whole design
+				// branch, and only the status is stored.
+				if (2.0 * Solver2.EdgeOffsetX > Solver2.Breadth - 0.0001)
+				{
+					Solver2.Status = 5;
+				}
+				if (2.0 * Solver2.EdgeOffsetY > Solver2.Length - 0.0001)
+				{
+					Solver2.Status = 5;
+				}
+				if (2.0 * Solver2.InnerOffsetX > Solver2.Breadth - 0.0001)
+				{
+					Solver2.Status = 5;
+				}
+				if (2.0 * Solver2.InnerOffsetY > Solver2.Length - 0.0001)
+				{
+					Solver2.Status = 5;
+				}
+				if (Solver2.Status == 0)
+				{
+					Solver2.MinAngle = DesignState.FlangeWidths[section] / 100.0;
+					Solver2.MaxAngle = DesignState.FlangeThicknesses[section] / 100.0;
+					// Status 6 (min above max angle) does not leave the branch. Initialize and the
+					// force loop still run, but bracketing and refining are skipped, so the stored
+					// shell result stays at the zero defaults.
+					if (Solver2.MinAngle > Solver2.MaxAngle)
+					{
+						Solver2.Status = 6;
+					}
+					Solver2.Flow = 0.0;
+					Solver2.Angle = 0.0;
+					Solver2.BestSegment = Solver2.Iterations;
+					Solver2.BestFactorA = 0.0;
+					Solver2.BestFactorB = 0.0;
+					Solver2.BestValue = 0.0;
+					Solver2.Initialize();
+					short lastCombination = DesignState.MemberCount;
+					for (combination = 1; combination <= lastCombination; combination++)
+					{
+						// Forces are re-read from InputRecord in each of the four passes. Each
+						// pass fills different Solver2 arrays from different output slots of the
+						// same call.
+						byte errorFlag = DesignState.InputRecord.GetUltimateForces(section, combination, ref demandValues[1], ref extraValuesB[1], ref extraValuesC[1], ref extraValuesA[1], ref upperValues[1], ref lowerValues[1], ref demandValues[2], ref extraValuesB[2], ref extraValuesC[2], ref extraValuesA[2], ref upperValues[2], ref lowerValues[2]);
+						if (errorFlag == 1)
+						{
+							DesignState.ErrorText = "";
+							Information.Err().Clear();
+							Information.Err().Raise(6, null, null, null, null);
+						}
+						short direction = 1;
+						do
+						{
+							Solver2.Demand[combination, direction] = demandValues[direction] * DesignState.Coefficient29;
+							Solver2.DemandUpper[combination, direction] = upperValues[direction] * DesignState.Coefficient30;
+							Solver2.DemandLower[combination, direction] = lowerValues[direction] * DesignState.Coefficient30;
+							direction++;
+						}
+						while (direction <= 2);
+						if (DesignState.ActiveSectionFlags[combination] == 1)
+						{
+							// The score is at least 10, or 1% of the direction-1 demand if that is
+							// larger. Example: a demand of -2500 gives 25.
+							Solver2.Scores[combination] = 10.0;
+							if (Solver2.Scores[combination] < 0.01 * Math.Abs(Solver2.Demand[combination, 1]))
+							{
+								Solver2.Scores[combination] = 0.01 * Math.Abs(Solver2.Demand[combination, 1]);
+							}
+							direction = 1;
+							do
+							{
+								// The lower demand is forced to at least 0.0001 so the Atan ratio
+								// below never divides by zero. A tiny value of either sign becomes
+								// +0.0001, which is harmless because only magnitudes are used.
+								if (Math.Abs(Solver2.DemandLower[combination, direction]) < 0.0001)
+								{
+									Solver2.DemandLower[combination, direction] = 0.0001;
+								}
+								Solver2.Sensitivity[combination, direction] = Math.Atan(Math.Abs(Solver2.DemandUpper[combination, direction]) / Math.Abs(Solver2.DemandLower[combination, direction]));
+								direction++;
+							}
+							while (direction <= 2);
+						}
+					}
+					if (Solver2.Status == 0)
+					{
+						Solver2.InitialBracket();
+					}
+					if (Solver2.Status == 0)
+					{
+						Solver2.RefineBound();
+					}
+					// Results are divided or multiplied by the same coefficients used to scale the
+					// inputs, so the stored values return to input units.
+					DesignState.ShellFlows[section] = Solver2.Flow * DesignState.Coefficient34;
+					DesignState.ShellAngles[section] = (float)(Solver2.Angle * 100.0);
+					DesignState.ShellCombinations[section] = Solver2.BestSegment;
+					DesignState.ShellFactorsA[section] = Solver2.BestFactorA / DesignState.Coefficient30;
+					DesignState.ShellFactorsB[section] = Solver2.BestFactorB / DesignState.Coefficient30;
+					DesignState.ShellValues[section] = Solver2.BestValue / DesignState.Coefficient29;
+					DesignState.ShellStatuses[section] = Solver2.Status;
+					Solver2.ComputeLimits();
+					// The status is cleared after the shell result is stored, so a shell failure
+					// does not block the directional and shear designs below.
+					Solver2.Status = 0;
+					short secondLastCombination = DesignState.MemberCount;
+					for (combination = 1; combination <= secondLastCombination; combination++)
+					{
+						byte errorFlag = DesignState.InputRecord.GetUltimateForces(section, combination, ref demandValues[1], ref extraValuesB[1], ref extraValuesC[1], ref extraValuesA[1], ref upperValues[1], ref lowerValues[1], ref demandValues[2], ref extraValuesB[2], ref extraValuesC[2], ref extraValuesA[2], ref upperValues[2], ref lowerValues[2]);
+						if (errorFlag == 1)
+						{
+							DesignState.ErrorText = "";
+							Information.Err().Clear();
+							Information.Err().Raise(6, null, null, null, null);
+						}
+						short direction = 1;
+						do
+						{
+							// ExtraB holds extraValuesB here for the primary design. The next pass
+							// overwrites it with extraValuesC before the secondary design, so
+							// these passes must stay in order.
+							Solver2.ExtraB[combination, direction] = extraValuesB[direction] * DesignState.Coefficient29;
+							Solver2.ExtraA[combination, direction] = extraValuesA[direction] * DesignState.Coefficient30;
+							direction++;
+						}
+						while (direction <= 2);
+					}
+					Solver2.DesignLoad = SectionDesigner.GetPrimaryLoad();
+					// The primary design uses Length as depth and Breadth as span. The secondary
+					// design swaps them. ShapeType 1 scales the depth by Coefficient27 in both.
+					Solver2.CoverDepth = Solver2.Length;
+					if (Solver2.ShapeType == 1)
+					{
+						Solver2.CoverDepth = DesignState.Coefficient27 * Solver2.CoverDepth;
+					}
+					Solver2.SpanLength = Solver2.Breadth;
+					// Bias starts at -1 and the other results at zero. A direction whose design is
+					// skipped stores these defaults with the first ultimate combination.
+					Solver2.Bias = -1.0;
+					Solver2.YieldValue = 0.0;
+					Solver2.BestValue = 0.0;
+					Solver2.ErrorMargin = 0.0;
+					Solver2.Baseline = 0.0;
+					Solver2.BestSegment = Solver2.Iterations;
+					// The primary design runs only for Mode 0. With in-plane loads present the
+					// primary results keep their defaults.
+					if (Solver2.Mode == 0)
+					{
+						byte primaryCheck = 1;
+						SectionDesigner.ValidateDesignSection(ref primaryCheck);
+						if (Solver2.Status == 0)
+						{
+							SectionDesigner.SelectCriticalSection(DesignState.SupportTypes[section]);
+						}
+					}
+					DesignState.SoilYields[section] = Solver2.YieldValue * DesignState.Coefficient33;
+					DesignState.SoilCombinations[section] = Solver2.BestSegment;
+					DesignState.SoilPressures[section] = Solver2.BestValue / DesignState.Coefficient29;
+					DesignState.SoilDensities[section] = Solver2.ErrorMargin / DesignState.Coefficient30;
+					DesignState.SoilCohesions[section] = Solver2.Baseline / DesignState.Coefficient29;
+					DesignState.SoilFrictions[section] = Solver2.Bias / DesignState.Coefficient35;
+					// SectionStatuses is overwritten after each design, so it ends up holding the
+					// status left by the secondary design.
+					DesignState.SectionStatuses[section] = Solver2.Status;
+					short thirdLastCombination = DesignState.MemberCount;
+					for (combination = 1; combination <= thirdLastCombination; combination++)
+					{
+						byte errorFlag = DesignState.InputRecord.GetUltimateForces(section, combination, ref demandValues[1], ref extraValuesB[1], ref extraValuesC[1], ref extraValuesA[1], ref upperValues[1], ref lowerValues[1], ref demandValues[2], ref extraValuesB[2], ref extraValuesC[2], ref extraValuesA[2], ref upperValues[2], ref lowerValues[2]);
+						if (errorFlag == 1)
+						{
+							DesignState.ErrorText = "";
+							Information.Err().Clear();
+							Information.Err().Raise(6, null, null, null, null);
+						}
+						short direction = 1;
+						do
+						{
+							Solver2.ExtraB[combination, direction] = extraValuesC[direction] * DesignState.Coefficient29;
+							direction++;
+						}
+						while (direction <= 2);
+					}
+					Solver2.DesignLoad = SectionDesigner.GetSecondaryLoad();
+					Solver2.CoverDepth = Solver2.Breadth;
+					if (Solver2.ShapeType == 1)
+					{
+						Solver2.CoverDepth = DesignState.Coefficient27 * Solver2.CoverDepth;
+					}
+					Solver2.SpanLength = Solver2.Length;
+					Solver2.Bias = -1.0;
+					Solver2.YieldValue = 0.0;
+					Solver2.BestValue = 0.0;
+					Solver2.ErrorMargin = 0.0;
+					Solver2.Baseline = 0.0;
+					Solver2.BestSegment = Solver2.Iterations;
+					// Unlike the primary design, the secondary design is gated only by status, not
+					// by Mode.
+					if (Solver2.Status == 0)
+					{
+						byte secondaryCheck = 0;
+						SectionDesigner.ValidateDesignSection(ref secondaryCheck);
+					}
+					if (Solver2.Status == 0)
+					{
+						SectionDesigner.SelectCriticalSection(DesignState.SupportTypes[section]);
+					}
+					DesignState.FootingYields[section] = Solver2.YieldValue * DesignState.Coefficient33;
+					DesignState.FootingCounts[section] = Solver2.BestSegment;
+					DesignState.FootingDepths[section] = Solver2.BestValue / DesignState.Coefficient29;
+					DesignState.FootingLengths[section] = Solver2.ErrorMargin / DesignState.Coefficient30;
+					DesignState.FootingLoads[section] = Solver2.Baseline / DesignState.Coefficient29;
+					DesignState.FootingMoments[section] = Solver2.Bias / DesignState.Coefficient35;
+					DesignState.SectionStatuses[section] = Solver2.Status;
+					short fourthLastCombination = DesignState.MemberCount;
+					for (combination = 1; combination <= fourthLastCombination; combination++)
+					{
+						byte errorFlag = DesignState.InputRecord.GetUltimateForces(section, combination, ref demandValues[1], ref extraValuesB[1], ref extraValuesC[1], ref extraValuesA[1], ref upperValues[1], ref lowerValues[1], ref demandValues[2], ref extraValuesB[2], ref extraValuesC[2], ref extraValuesA[2], ref upperValues[2], ref lowerValues[2]);
+						if (errorFlag == 1)
+						{
+							DesignState.ErrorText = "";
+							Information.Err().Clear();
+							Information.Err().Raise(6, null, null, null, null);
+						}
+						short direction = 1;
+						do
+						{
+							Solver2.ExtraC[combination, direction] = extraValuesB[direction] * DesignState.Coefficient29;
+							Solver2.ExtraD[combination, direction] = extraValuesC[direction] * DesignState.Coefficient29;
+							direction++;
+						}
+						while (direction <= 2);
+					}
+					// The shear design reads ExtraC and ExtraD, filled in the pass just above.
+					if (Solver2.Status == 0)
+					{
+						SectionDesigner.SelectShearSection();
+					}
+					DesignState.FootingCapacities[section] = Solver2.Reserve * DesignState.Coefficient33;
+					DesignState.FootingPressures[section] = Solver2.Pressure * DesignState.Coefficient34;
+					DesignState.FootingTypes[section] = Solver2.BestSegment;
+					DesignState.CableTensions[section] = Solver2.BestValue / DesignState.Coefficient29;
+					DesignState.CableLengths[section] = Solver2.ErrorMargin / DesignState.Coefficient30;
+					DesignState.CableSags[section] = Solver2.Baseline / DesignState.Coefficient29;
+					DesignState.TendonForces[section] = Solver2.Bias / DesignState.Coefficient35;
+				}
+				else
+				{
+					DesignState.ShellStatuses[section] = Solver2.Status;
+					DesignState.SectionStatuses[section] = Solver2.Status;
+				}
+			}
+		}
+	}
+
+	internal sealed class EnvelopeCalculator
+	{
+		[MethodImpl(MethodImplOptions.NoOptimization)]
+		public static void ComputeEnvelopes()
+		{
+			float valueA = 0f;
+			float valueB = 0f;
+			float valueC = 0f;
+			float valueD = 0f;
+			float valueE = 0f;
+			float valueF = 0f;
+			DesignState.JointRotations = new double[DesignState.NodeCount + 1];
+			DesignState.JointIndices = new short[DesignState.NodeCount + 1];
+			DesignState.JointDisplacements = new double[DesignState.NodeCount + 1];
+			DesignState.MemberIds = new short[DesignState.NodeCount + 1];
+			DesignState.MemberForces = new double[DesignState.NodeCount + 1];
+			DesignState.MemberGroups = new short[DesignState.NodeCount + 1];
+			DesignState.MemberLengths = new double[DesignState.NodeCount + 1];
+			DesignState.MemberSections = new short[DesignState.NodeCount + 1];
+			DesignState.MemberMoments = new double[DesignState.NodeCount + 1];
+			DesignState.BoltGroupCounts = new short[DesignState.NodeCount + 1];
+			DesignState.BoltForces = new double[DesignState.NodeCount + 1];
+			DesignState.WeldGroupCounts = new short[DesignState.NodeCount + 1];
+			short serviceCombination = 0;
+			short memberCount = DesignState.MemberCount;
+			short combination;
+			// The first service combination, flag 0, is the default index stored when no
+			// combination beats the initial zero.
+			for (combination = 1; combination <= memberCount; combination++)
+			{
+				if (DesignState.ActiveSectionFlags[combination] == 0)
+				{
+					serviceCombination = combination;
+					break;
+				}
+			}
+			if (serviceCombination == 0)
+			{
+				DesignState.ErrorText = "There is no Service-load combination defined";
+				Information.Err().Clear();
+				Information.Err().Raise(6, null, null, null, null);
+			}
+			short nodeCount = DesignState.NodeCount;
+			for (short node = 1; node <= nodeCount; node++)
+			{
+				string progress = node.ToString() + "/" + DesignState.NodeCount.ToString();
+				Application.DoEvents();
+				DesignState.WaitWhileSuspended();
+				string counterText = progress;
+				DesignState.ShowCounterText(ref counterText);
+				// Maxima start at 0 and minima start at 0. So a maximum is never below zero and a
+				// minimum never above zero. If all values are positive, the minimum stays 0 with
+				// the default combination.
+				DesignState.JointRotations[node] = 0.0;
+				DesignState.JointIndices[node] = serviceCombination;
+				DesignState.JointDisplacements[node] = 0.0;
+				DesignState.MemberIds[node] = serviceCombination;
+				DesignState.MemberForces[node] = 0.0;
+				DesignState.MemberGroups[node] = serviceCombination;
+				DesignState.MemberLengths[node] = 0.0;
+				DesignState.MemberSections[node] = serviceCombination;
+				DesignState.MemberMoments[node] = 0.0;
+				DesignState.BoltGroupCounts[node] = serviceCombination;
+				DesignState.BoltForces[node] = 0.0;
+				DesignState.WeldGroupCounts[node] = serviceCombination;
+				short lastCombination = DesignState.MemberCount;
+				for (combination = 1; combination <= lastCombination; combination++)
+				{
+					if (DesignState.ActiveSectionFlags[combination] == 0)
+					{
+						byte errorFlag = DesignState.InputRecord.GetServiceForces(node, combination, ref valueA, ref valueB, ref valueC, ref valueD, ref valueE, ref valueF);
+						if (errorFlag == 1)
+						{
+							DesignState.ErrorText = "";
+							Information.Err().Clear();
+							Information.Err().Raise(6, null, null, null, null);
+						}
+						// A strict comparison keeps the earliest combination when two combinations
+						// tie.
+						if (valueA > DesignState.JointRotations[node])
+						{
+							DesignState.JointRotations[node] = valueA;
+							DesignState.JointIndices[node] = combination;
+						}
+						if (valueA < DesignState.JointDisplacements[node])
+						{
+							DesignState.JointDisplacements[node] = valueA;
+							DesignState.MemberIds[node] = combination;
+						}
+						if (valueB > DesignState.MemberForces[node])
+						{
+							DesignState.MemberForces[node] = valueB;
+							DesignState.MemberGroups[node] = combination;
+						}
+						if (valueB < DesignState.MemberLengths[node])
+						{
+							DesignState.MemberLengths[node] = valueB;
+							DesignState.MemberSections[node] = combination;
+						}
+						if (valueC > DesignState.MemberMoments[node])
+						{
+							DesignState.MemberMoments[node] = valueC;
+							DesignState.BoltGroupCounts[node] = combination;
+						}
+						if (valueC < DesignState.BoltForces[node])
+						{
+							DesignState.BoltForces[node] = valueC;
+							DesignState.WeldGroupCounts[node] = combination;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Drops the input arrays so they can be collected. Any later access to them throws until
+		/// they are reloaded.
+		/// </summary>
+		public static void ReleaseArrays()
+		{
+			DesignState.ActiveSectionFlags = null;
+			DesignState.SectionAreas = null;
+			DesignState.NodeDepths = null;
+			DesignState.SectionClasses = null;
+			DesignState.LoadEccentricities = null;
+			DesignState.AxialCapacities = null;
+			DesignState.MomentCapacities = null;
+			DesignState.TorsionCapacities = null;
+			DesignState.ShearCapacities = null;
+			DesignState.BendingStresses = null;
+			DesignState.NodeStiffnessMatrix = null;
+			DesignState.RebarCounts = null;
+			DesignState.RebarAreas = null;
+			DesignState.SectionBreadths = null;
+			DesignState.ConcreteStrengths = null;
+			DesignState.SupportTypes = null;
+			DesignState.AggregateFactors = null;
+			DesignState.PlateThicknesses = null;
+			DesignState.WebThicknesses = null;
+			DesignState.FlangeWidths = null;
+			DesignState.FlangeThicknesses = null;
+			DesignState.StiffenerCounts = null;
+			DesignState.PanelLoadMatrix = null;
+			DesignState.PanelStressMatrix = null;
+			DesignState.PanelOrientations = null;
+			DesignState.InfluenceMatrix = null;
+			DesignState.CompatibilityMatrix = null;
+			DesignState.ColumnTypes = null;
+			DesignState.BeamTypes = null;
+			DesignState.DeflectionLimits = null;
+			DesignState.Spans = null;
+		}
+
+		/// <summary>
+		/// Clears counts and result arrays. The shell matrices are released only when ModeFlag is
+		/// nonzero and are kept otherwise.
+		/// </summary>
+		public static void ResetState()
+		{
+			DesignState.DesignPassed = 0;
+			DesignState.MemberCount = 0;
+			DesignState.NodeCount = 0;
+			DesignState.LoadCount = 0;
+			DesignState.SectionCount = 0;
+			DesignState.JointRotations = null;
+			DesignState.JointIndices = null;
+			DesignState.JointDisplacements = null;
+			DesignState.MemberIds = null;
+			DesignState.MemberForces = null;
+			DesignState.MemberGroups = null;
+			DesignState.MemberLengths = null;
+			DesignState.MemberSections = null;
+			DesignState.MemberMoments = null;
+			DesignState.BoltGroupCounts = null;
+			DesignState.BoltForces = null;
+			DesignState.WeldGroupCounts = null;
+			DesignState.WeldForces = null;
+			DesignState.WeldSizes = null;
+			DesignState.HoleCounts = null;
+			DesignState.HoleDiameters = null;
+			DesignState.EdgeDistances = null;
+			DesignState.ConnectorTypes = null;
+			DesignState.ConnectorCapacities = null;
+			DesignState.ConnectorSpacings = null;
+			DesignState.AnchorCounts = null;
+			DesignState.AnchorLoads = null;
+			DesignState.AnchorCapacities = null;
+			DesignState.AnchorSpacings = null;
+			DesignState.AnchorEmbedments = null;
+			DesignState.PierCounts = null;
+			DesignState.PierLoads = null;
+			DesignState.PierMoments = null;
+			DesignState.PierCapacities = null;
+			DesignState.PierNodeMatrix = null;
+			DesignState.BraceStiffnessMatrix = null;
+			DesignState.BraceFlexibilityMatrix = null;
+			DesignState.BraceForces = null;
+			DesignState.BraceLengths = null;
+			if (DesignState.ModeFlag != 0)
+			{
+				DesignState.ShellMassMatrix = null;
+				DesignState.ShellStiffnessMatrix = null;
+				DesignState.ShellDampingMatrix = null;
+				DesignState.ShellLoadMatrix = null;
+			}
+			DesignState.ShellFlows = null;
+			DesignState.ShellAngles = null;
+			DesignState.ShellCombinations = null;
+			DesignState.ShellFactorsA = null;
+			DesignState.ShellFactorsB = null;
+			DesignState.ShellValues = null;
+			DesignState.ShellStatuses = null;
+			DesignState.SoilYields = null;
+			DesignState.SoilCombinations = null;
+			DesignState.SoilPressures = null;
+			DesignState.SoilDensities = null;
+			DesignState.SoilCohesions = null;
+			DesignState.SoilFrictions = null;
+			DesignState.FootingYields = null;
+			DesignState.FootingCounts = null;
+			DesignState.FootingDepths = null;
+			DesignState.FootingLengths = null;
+			DesignState.FootingLoads = null;
+			DesignState.FootingMoments = null;
+			DesignState.FootingCapacities = null;
+			DesignState.FootingPressures = null;
+			DesignState.FootingTypes = null;
+			DesignState.CableTensions = null;
+			DesignState.CableLengths = null;
+			DesignState.CableSags = null;
+			DesignState.CableCounts = null;
+			DesignState.TendonForces = null;
+			DesignState.SectionStatuses = null;
+		}
+
+		public static double Maximum(double first, double second)
+		{
+			double result;
+			if (first > second)
+			{
+				result = first;
+			}
+			else
+			{
+				result = second;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Returns first only when it is non-negative and not larger than second. Examples: (3, 5)
+		/// gives 3, (-1, 5) gives 5, (7, 5) gives 5. If both are negative, the result is second,
+		/// which is still negative.
+		/// </summary>
+		public static double PositiveMinimum(double first, double second)
+		{
+			double result;
+			if (first > second | first < 0.0)
+			{
+				result = second;
+			}
+			else
+			{
+				result = first;
+			}
+			return result;
+		}
+	}
+
+	internal sealed class MemberFactors
+	{
+		/// <summary>
+		/// Returns the ratio of effective to gross inertia, within 0 to 1. The result is 1 when the
+		/// neutral axis lies at or beyond the effective depth, or when the applied moment does not
+		/// exceed the cracking moment.
+		/// </summary>
+		public static double ComputeCapacityRatio(double concreteStrength, double concreteModulus, double density, double yieldStrength, double steelModulus, double stressBlockFactor, double thickness, double steelArea, double effectiveDepth, double maximumMoment, double axialLoad, double appliedMoment, short method)
+		{
+			// The strength factor is taken from DesignState.MomentArm, not from the
+			// concreteStrength argument.
+			double factor = (double)MemberFactors.ConcreteStrengthFactor((float)DesignState.MomentArm);
+			double blockDepth = steelArea * yieldStrength / (factor * DesignState.Coefficient01 * concreteStrength);
+			double neutralAxis = blockDepth / stressBlockFactor;
+			double result;
+			if (effectiveDepth <= neutralAxis)
+			{
+				result = 1.0;
+			}
+			else
+			{
+				double modularRatio = steelModulus / concreteModulus;
+				double crackedInertia = modularRatio * steelArea * Math.Pow(effectiveDepth - neutralAxis, 2.0) + Math.Pow(neutralAxis, 3.0) / 3.0;
+				double sectionDepth = thickness;
+				double grossInertia = Math.Pow(thickness, 3.0) / 12.0;
+				double sectionModulus = Math.Pow(thickness, 2.0) / 6.0;
+				double lambda = Solver2.LookupCoefficient(ref density);
+				double ruptureModulus = 0.6 * lambda * Math.Pow(concreteStrength, 0.5);
+				// A large axial term can push the cracking moment below zero. It is clamped to 0,
+				// and then any applied moment counts as cracking.
+				double crackingMoment = sectionModulus * (ruptureModulus - axialLoad / sectionDepth);
+				if (crackingMoment < 0.0)
+				{
+					crackingMoment = 0.0;
+				}
+				if (crackingMoment < Math.Abs(appliedMoment))
+				{
+					// Method 1 interpolates between cracking and maximum moment. The result is
+					// bounded between cracked/gross inertia and 1.
+					if (method == 1)
+					{
+						crackedInertia *= DesignState.Coefficient07;
+						double ratio = (Math.Abs(appliedMoment) - crackingMoment) / (Math.Abs(maximumMoment) - crackingMoment);
+						double effectiveMoment = crackingMoment + ratio * (Math.Abs(maximumMoment) * (grossInertia / crackedInertia) - crackingMoment);
+						result = Math.Abs(appliedMoment) / effectiveMoment;
+						if (result > 1.0)
+						{
+							result = 1.0;
+						}
+						else if (result < crackedInertia / grossInertia)
+						{
+							result = crackedInertia / grossInertia;
+						}
+					}
+					else
+					{
+						// The other method weights by the cube of the moment ratio. Example: a
+						// cracking/applied ratio of 0.5 gives 0.125. With cracked/gross inertia
+						// 0.3 the result is 0.125 + 0.875 × 0.3 = 0.3875.
+						double ratio = Math.Pow(crackingMoment / Math.Abs(appliedMoment), 3.0);
+						result = ratio + (1.0 - ratio) * (crackedInertia / grossInertia);
+						if (result > 1.0)
+						{
+							result = 1.0;
+						}
+						else if (result < 0.0)
+						{
+							result = 0.0;
+						}
+					}
+				}
+				else
+				{
+					result = 1.0;
+				}
+			}
+			return result;
+		}
+
+		public static float ConcreteStrengthFactor(float strength)
+		{
+			// The factor falls linearly with strength and is floored at 0.67, which is reached at
+			// strength 120. Example: 40 gives 0.85 - 0.06 = 0.79.
+			float factor = (float)(0.85 - 0.0015 * (double)strength);
+			if (factor < 0.67)
+			{
+				factor = 0.67f;
+			}
+			return factor;
+		}
+
+		public static float SteelStrengthFactor(float strength)
+		{
+			// The factor falls linearly and is floored at 0.67, which is reached at strength 120.
+			// Example: 40 gives 0.97 - 0.10 = 0.87.
+			float factor = (float)(0.97 - 0.0025 * (double)strength);
+			if (factor < 0.67)
+			{
+				factor = 0.67f;
+			}
+			return factor;
+		}
+	}
+
+	internal sealed class LogForwarder
+	{
+		private static void ForwardError(string message)
+		{
+			LegacyEngineState.ThrowLegacyError(message);
+		}
+	}
+}

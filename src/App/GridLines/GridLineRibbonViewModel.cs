@@ -1,0 +1,234 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using App.Diagrams;
+using EditorEvents;
+using EditorSupport;
+using gq;
+using jo;
+using MeldaZa.Products.Wall.Editor.API;
+using MeldaZa.Products.Wall.Editor.Grid;
+using Telerik.Windows.Controls;
+using ViewEvents;
+
+namespace App.GridLines
+{
+    /// <summary>
+    /// Ribbon model for the grid line tools. It keeps one wrapper per button, switches tools, and
+    /// enables move and delete from the grid selection.
+    /// </summary>
+    internal sealed class GridLineRibbonViewModel : LoadSelectionToolBase, INotifyPropertyChanged, IActivatableTool, IToolWrapperOwner
+    {
+        private readonly ToolServices services;
+        private readonly MoveGridLineTool2 moveGridLineTool;
+        private readonly IWallEditorEvents messageBus;
+
+        private readonly ToolWrapper addVerticalWrapper;
+        private readonly ToolWrapper addHorizontalWrapper;
+        private readonly ToolWrapper generateWrapper = new ToolWrapper();
+        private readonly ToolWrapper menuWrapper = new ToolWrapper();
+        private readonly ToolWrapper offsetWrapper = new ToolWrapper();
+        private readonly ToolWrapper copyWrapper = new ToolWrapper();
+        private readonly ToolWrapper mirrorWrapper = new ToolWrapper();
+        private readonly ToolWrapper rotateWrapper = new ToolWrapper();
+        private readonly ToolWrapper moveWrapper;
+        private readonly ToolWrapper deleteWrapper = new ToolWrapper();
+        private readonly ToolWrapper selectWrapper;
+
+        public GridLineRibbonViewModel(ToolServices services, IGridLineTool addGridLineTool, IGridToolOptions selectGridLineTool, 
+            MoveGridLineTool2 moveGridLineTool, IWallEditorEvents messageBus) : base(services.Viewports, services.MessageBus)
+        {
+            if (selectGridLineTool == null) throw new ArgumentNullException(nameof(selectGridLineTool));
+
+            this.services = services;
+            this.moveGridLineTool = moveGridLineTool ?? throw new ArgumentNullException(nameof(moveGridLineTool));
+            this.messageBus = messageBus ?? throw new ArgumentNullException(nameof(messageBus));
+
+            AddGridLineTool = addGridLineTool ?? throw new ArgumentNullException(nameof(addGridLineTool));
+            // Both add buttons wrap the same tool instance. ToggleTool sets its direction before
+            // activating it.
+            addVerticalWrapper = new ToolWrapper((IEditorTool)addGridLineTool);
+            addHorizontalWrapper = new ToolWrapper((IEditorTool)addGridLineTool);
+            moveWrapper = new ToolWrapper((IEditorTool)moveGridLineTool);
+            selectWrapper = new ToolWrapper((IEditorTool)selectGridLineTool);
+
+            DeleteGridLineCommand = new DelegateCommand(DeleteGridLine, CanDeleteGridLine);
+
+            // These subscriptions are never removed, so the bus holds this view model for as long
+            // as the bus lives.
+            messageBus.GridSelectionChanged += OnEditorContextSelectionChanged;
+            messageBus.ToggleToolRequested += OnActiveToolChanged;
+        }
+
+        public IGridLineTool AddGridLineTool { get; }
+
+        public ToolWrapper AddVerticalWrapper => addVerticalWrapper;
+
+        public ToolWrapper AddHorizontalWrapper => addHorizontalWrapper;
+
+        public ToolWrapper GenerateWrapper => generateWrapper;
+
+        public ToolWrapper MenuWrapper => menuWrapper;
+
+        public ToolWrapper OffsetWrapper => offsetWrapper;
+
+        public ToolWrapper CopyWrapper => copyWrapper;
+
+        public ToolWrapper MirrorWrapper => mirrorWrapper;
+
+        public ToolWrapper RotateWrapper => rotateWrapper;
+
+        public ToolWrapper MoveWrapper => moveWrapper;
+
+        public ToolWrapper DeleteWrapper => deleteWrapper;
+
+        public ToolWrapper SelectWrapper => selectWrapper;
+
+        public DelegateCommand DeleteGridLineCommand { get; }
+
+        public override void OnActivated()
+        {
+            base.OnActivated();
+            // Activating the ribbon always starts in select mode.
+            ToggleTool(SelectWrapper);
+        }
+
+        public override void OnDeactivated()
+        {
+            base.OnDeactivated();
+            // Cancels the active tool first, then toggles it off, so no tool stays selected once
+            // the ribbon is inactive.
+            ActiveTool?.Tool?.Cancel();
+
+            if (ActiveTool != null)
+                ToggleTool(ActiveTool);
+        }
+
+        protected override void ToggleTool(object commandParameter)
+        {
+            if (!(commandParameter is ToolWrapper viewModel))
+                return;
+
+            // Move does not go through the base toggle. It turns the move tool on or off in place
+            // and leaves the active tool as it is.
+            if (viewModel == MoveWrapper)
+            {
+                viewModel.IsSelected = !viewModel.IsSelected;
+                moveGridLineTool.IsEnabled = viewModel.IsSelected;
+                Viewports.Renderer.RedrawScene();
+                Viewports.Renderer.UpdateGridLinesTooltipVisibility();
+                EditorViewport.Editor.Focus();
+            }
+            else if (viewModel == AddVerticalWrapper)
+            {
+                ((IGridLineTool)viewModel.Tool).Horizontal = false;
+                base.ToggleTool(commandParameter);
+            }
+            else if (viewModel == AddHorizontalWrapper)
+            {
+                ((IGridLineTool)viewModel.Tool).Horizontal = true;
+                base.ToggleTool(commandParameter);
+            }
+            else
+            {
+                base.ToggleTool(commandParameter);
+            }
+
+            NotifyToolActivationChanged(new ToolActivatedEventArgs(viewModel));
+
+            // Turning off the last tool falls back to select, so an active ribbon always has a
+            // tool.
+            if (IsActive && ActiveTool == null)
+                base.ToggleTool(SelectWrapper);
+        }
+
+        protected override void AdjustWrappersProperties()
+        {
+            OffsetWrapper.IsVisible = IsInSelectMode;
+            CopyWrapper.IsVisible = IsInSelectMode;
+            MirrorWrapper.IsVisible = IsInSelectMode;
+            RotateWrapper.IsVisible = IsInSelectMode;
+
+            MoveWrapper.IsVisible = true;
+            // Move and delete are always shown but work only with a current context that has
+            // selected grid lines.
+            MoveWrapper.IsEnabled = Context != null && Context.Selection.Grid.Any;
+            AdjustToolWrapperParameter(MoveWrapper);
+
+            DeleteWrapper.IsVisible = true;
+            DeleteWrapper.IsEnabled = Context != null && Context.Selection.Grid.Any;
+
+            // These tools are shown in select mode but always disabled.
+            OffsetWrapper.IsEnabled = false;
+            CopyWrapper.IsEnabled = false;
+            MirrorWrapper.IsEnabled = false;
+            RotateWrapper.IsEnabled = false;
+        }
+
+        private void OnActiveToolChanged(object sender, ToolEventArgs e)
+        {
+            // Reacts only when the requested tool's own button is selected. Toggling that button
+            // turns the tool off and keeps the button state in step.
+            if ((object)e.Tool == moveGridLineTool && MoveWrapper.IsSelected)
+            {
+                ToggleTool(MoveWrapper);
+            }
+            else if ((object)e.Tool == AddGridLineTool && AddVerticalWrapper.IsSelected)
+            {
+                ToggleTool(AddVerticalWrapper);
+            }
+            else if ((object)e.Tool == AddGridLineTool && AddHorizontalWrapper.IsSelected)
+            {
+                ToggleTool(AddHorizontalWrapper);
+            }
+        }
+
+        private void OnEditorContextSelectionChanged(object sender, GridLinesChangedEventArgs e)
+        {
+            AdjustWrappersProperties();
+        }
+
+        private bool CanDeleteGridLine(object obj)
+        {
+            // Deletion is always allowed. An empty selection is handled inside DeleteGridLine.
+            return true;
+        }
+
+        private void DeleteGridLine(object obj)
+        {
+            if (IsInSelectMode)
+            {
+                // Cancels a running move before reading the selection, so the delete acts on
+                // committed positions.
+                if (MoveWrapper?.Tool is IChildWallEditorTool tool && tool.IsEnabled)
+                {
+                    tool.Cancel();
+                }
+            }
+
+            var selectedGridLines = Context.Selection.Grid.SelectedObjects.ToList();
+
+            if (!selectedGridLines.Any())
+                return;
+
+            // The move tool is switched off before deleting, so it never works on lines that have
+            // been removed.
+            if (moveGridLineTool.IsEnabled)
+            {
+                ToggleTool(MoveWrapper);
+            }
+
+            WallGridHelper.DeleteGridLines(Context, messageBus, services.Editor, selectedGridLines);
+
+            // Refreshes snapping after the delete so later snaps do not land on removed lines.
+            EditorViewport.EditorContext.SnappingCache.AddOrUpdateModel(EditorViewport.EditorContext.ProjectContext);
+            Draw();
+        }
+
+        private void Draw()
+        {
+            Viewports.Renderer.RedrawScene();
+            Viewports.Renderer.UpdateGridLinesTooltipVisibility();
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using MeldaZa.Products.Wall.Viewports;
+using MeldaZa.Products.Wall.Viewports.API;
+
+namespace App.Rendering
+{
+    using CustomEntities;
+    /// <summary>
+    ///     Forwards model rendering to all editor viewports.
+    /// </summary>
+    internal sealed class RendererForwarder : IDisposable, ExtrudedModelRendererBase
+    {
+        /// <summary>
+        ///     The viewports.
+        /// </summary>
+        private readonly ViewportsManager _viewports;
+
+        /// <summary>
+        ///     Initializes a new instance of the <see cref="RendererForwarder" /> class.
+        /// </summary>
+        /// <param name="viewports">Object containing geometric model viewports.</param>
+        public RendererForwarder(ViewportsManager viewports)
+        {
+            // The manager is not checked for null here.
+            this._viewports = viewports;
+        }
+
+        /// <summary>
+        ///     Renders the model in all viewports with the given mode.
+        /// </summary>
+        /// <param name="mode">The render mode.</param>
+        public void RenderWith(RenderMode mode = RenderMode.All)
+        {
+            // Every viewport renders with the same mode. The default mode is All.
+            foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
+            {
+                viewport.Renderer.RenderModel(mode);
+            }
+        }
+
+        /// <inheritdoc />
+        public void Unrender()
+        {
+            foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
+            {
+                // Clears the whole model render in each viewport.
+                viewport.Renderer.Unrender();
+            }
+        }
+
+        /// <inheritdoc />
+        public void Dispose()
+        {
+        }
+    }
+}

@@ -1,0 +1,69 @@
+#region Using Directives
+using System;
+using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
+using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;
+using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tabular;
+
+#endregion Using Directives
+namespace App.Reporting.Tabular
+{ 
+	/// <summary>
+	/// Spreadsheet report that sets its column widths through ColumnWidthProvider.
+	/// </summary>
+	internal sealed class ExcelTableOfContentsReport : fl.crs
+	{
+		private readonly MeldaZa.CoreAssets.AppManager.Wall.Reporting.WallDocumentContentOptions options;
+        private readonly MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel model;
+		private readonly ReportGeneration.ReporterSettings2 settings;
+		private readonly Formatting.IColumnMapper columnMapper;
+
+		public ExcelTableOfContentsReport(
+		MeldaZa.CoreAssets.AppManager.Wall.Reporting.WallDocumentContentOptions options,
+		MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel model,
+		ReportGeneration.ReporterSettings2 settings,
+		bool flag)
+			: base(new fl.cro((fl.crm)(new RichTextWriter())), flag)
+		{
+			if (options == null)
+			{
+				throw new System.ArgumentNullException("options");
+			}
+
+			this.options = options;
+			this.model = model ?? throw new System.ArgumentNullException("model");
+			// Unlike the text report, settings is required here.
+			this.settings = settings ?? throw new System.ArgumentNullException("settings");
+			// Passing false means widths are scaled up by 1.1 rather than reduced.
+			this.columnMapper = new ColumnWidthProvider(model, false);
+
+			WallTabularReportDefinition wallTabularReportDefinition = new WallTabularReportDefinition(options, model, true);
+			this.abjt(wallTabularReportDefinition);
+		}
+		#region Methods
+		protected override int[] __ndae66c146b3547226e4f0c24(cz.GridRowData row)
+		{
+			// A null result means the row type has no fixed widths; handling that is left to the
+			// base.
+			return this.columnMapper.__n08cbecc4936e6601058cc7b4(row);
+		}
+
+		protected override void BuildSections()
+		{
+			// Sections, and the contents bookmark set just before them, are built only when the
+			// contents option allows it; otherwise the report has no sections.
+			if (this.options.Contents.akos())
+			{
+				// Must be set before base.BuildSections so the contents bookmark is ready when
+				// sections are written.
+				this.TableOfContentsBookmarkName = this.options.Contents.BookmarkName;
+				base.BuildSections();
+			}
+		}
+
+		protected override void AddParagraph(string text, cz.GridRowData row)
+		{
+			base.AddParagraph(text, row);
+		}
+		#endregion Methods
+	}
+}

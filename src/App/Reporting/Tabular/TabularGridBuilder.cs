@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using cp;
+using cz;
+using Formatting;
+using fz;
+using ReportHelpers;
+using ReportGeneration;
+using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tabular;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Tabular.TelerikGrid;
+
+namespace App.Reporting.Tabular
+{
+	/// <summary>
+	/// Grid builder for the wall tabular report. It keeps its own list of loaded tables and clears
+	/// that list whenever the base resets its tables.
+	/// </summary>
+	internal sealed class TabularGridBuilder : GridRendererBase
+	{
+		private readonly WallTabularReportDefinition definition;
+
+		private readonly ReporterSettings2 settings;
+
+		private readonly IColumnMapper columnMapper;
+
+		private readonly List<TableSpecification> tables = new List<TableSpecification>();
+
+		public List<TableSpecification> LoadedTables => tables;
+
+		public TabularGridBuilder(TelerikGridRenderer gridRenderer, WallTabularReportDefinition definition, ReporterSettings2 settings)
+			: base(gridRenderer)
+		{
+			if (gridRenderer == null)
+			{
+				throw new ArgumentNullException("gridRenderer");
+			}
+			this.definition = definition ?? throw new ArgumentNullException("definition");
+			this.settings = settings;
+			// Runs with the checked definition before the column mapper is built, so anything it
+			// sets up precedes width lookups.
+			abjt(definition);
+			// Widths always come from the PDF layout, whatever the output target.
+			columnMapper = new ColumnWidthProvider(definition.Model, isPdf: true);
+		}
+
+		protected override void ResetTables()
+		{
+			// Cleared before the base reset so no stale tables outlive it.
+			LoadedTables.Clear();
+			base.ResetTables();
+		}
+
+		protected override int[] __ndae66c146b3547226e4f0c24(GridRowData row)
+		{
+			return columnMapper.__n08cbecc4936e6601058cc7b4(row);
+		}
+
+		protected override void RenderGrid(GridRenderArgs args)
+		{
+			base.RenderGrid(args);
+		}
+	}
+}

@@ -1,0 +1,307 @@
+#pragma warning disable
+using System;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using global::Microsoft.VisualBasic;
+using global::Microsoft.VisualBasic.CompilerServices;
+
+namespace App.Sections
+{
+	[StandardModule]
+	internal sealed partial class DesignSearch
+	{
+		/// <summary>
+		/// Scans every enabled service-load combination for each service and records, per service,
+		/// the largest and smallest of three solver outputs together with the combination number
+		/// that produced each. Arrays are sized ServiceCount + 1 so services index from 1; slot 0
+		/// is never written here.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoOptimization)]
+		public static void RunDesignSearch()
+		{
+			float valueI = default(float);
+			float valueL = default(float);
+			float valueM = default(float);
+			float valueN = default(float);
+			float valueO = default(float);
+			float valueP = default(float);
+			DesignState.MaxIValues = new double[checked(DesignState.ServiceCount + 1)];
+			DesignState.MaxIIndexes = new short[checked(DesignState.ServiceCount + 1)];
+			DesignState.MinIValues = new double[checked(DesignState.ServiceCount + 1)];
+			DesignState.MinIIndexes = new short[checked(DesignState.ServiceCount + 1)];
+			DesignState.MaxLValues = new double[checked(DesignState.ServiceCount + 1)];
+			DesignState.MaxLIndexes = new short[checked(DesignState.ServiceCount + 1)];
+			DesignState.MinLValues = new double[checked(DesignState.ServiceCount + 1)];
+			DesignState.MinLIndexes = new short[checked(DesignState.ServiceCount + 1)];
+			DesignState.MaxMValues = new double[checked(DesignState.ServiceCount + 1)];
+			DesignState.MaxMIndexes = new short[checked(DesignState.ServiceCount + 1)];
+			DesignState.MinMValues = new double[checked(DesignState.ServiceCount + 1)];
+			DesignState.MinMIndexes = new short[checked(DesignState.ServiceCount + 1)];
+			// Finds the first enabled combination, meaning the first whose ComboMask entry is
+			// zero. It seeds every index array, so a service where no result beats the zero start
+			// still reports a real combination rather than 0.
+			short firstCombo = 0;
+			short comboCount = DesignState.CombinationCount;
+			short combo = 1;
+			for (; combo <= comboCount; combo = checked((short)(combo + 1)))
+			{
+				if (DesignState.ComboMask[combo] == 0)
+				{
+					firstCombo = combo;
+					break;
+				}
+			}
+			// Zero means no combination has a zero mask, including when CombinationCount is zero.
+			// The run stops with error 6 and this message before any service is visited.
+			if (firstCombo == 0)
+			{
+				DesignState.ErrorMessage = "There is no Service-load combination defined";
+				Information.Err().Clear();
+				Information.Err().Raise(6, null, null, null, null);
+			}
+			short serviceCount = DesignState.ServiceCount;
+			for (short service = 1; service <= serviceCount; service = checked((short)(service + 1)))
+			{
+				// Counter text reads "current/total", for example "3/12" on the third of twelve
+				// services.
+				string text = service.ToString() + "/" + DesignState.ServiceCount.ToString();
+				// Pumps messages and honours Suspend or Cancel once per service, before its work
+				// starts. A cancel therefore raises out of this method here, leaving earlier
+				// services filled and later ones still at their array defaults.
+				Application.DoEvents();
+				DesignState.WaitWhileSuspended();
+				string text2 = text;
+				DesignState.UpdateCounter(ref text2);
+				// Extremes start at 0.0, not at the first result. A maximum that stays negative
+				// over every combination is reported as 0 with the first enabled combination as
+				// its index, and likewise a minimum that stays positive.
+				DesignState.MaxIValues[service] = 0.0;
+				DesignState.MaxIIndexes[service] = firstCombo;
+				DesignState.MinIValues[service] = 0.0;
+				DesignState.MinIIndexes[service] = firstCombo;
+				DesignState.MaxLValues[service] = 0.0;
+				DesignState.MaxLIndexes[service] = firstCombo;
+				DesignState.MinLValues[service] = 0.0;
+				DesignState.MinLIndexes[service] = firstCombo;
+				DesignState.MaxMValues[service] = 0.0;
+				DesignState.MaxMIndexes[service] = firstCombo;
+				DesignState.MinMValues[service] = 0.0;
+				DesignState.MinMIndexes[service] = firstCombo;
+				// CombinationCount is read again for each service, so the inner loop uses the
+				// value current when that service starts.
+				comboCount = DesignState.CombinationCount;
+				for (combo = 1; combo <= comboCount; combo = checked((short)(combo + 1)))
+				{
+					if (DesignState.ComboMask[combo] == 0)
+					{
+						// Only the I, L and M outputs are tracked; N, O and P are filled by the
+						// solver but not compared. The float results are widened to double when
+						// stored.
+						byte status = DesignState.Solver.__nda5e4ea0c5f418993220b483(service, combo, ref valueI, ref valueL, ref valueM, ref valueN, ref valueO, ref valueP);
+						// Status 1 stops the whole run with error 6 and an empty message.
+						if (status == 1)
+						{
+							DesignState.ErrorMessage = "";
+							Information.Err().Clear();
+							Information.Err().Raise(6, null, null, null, null);
+						}
+						// Strict comparisons keep the earliest combination on ties, so a later
+						// combination with an equal value does not replace the stored index.
+						if (valueI > DesignState.MaxIValues[service])
+						{
+							DesignState.MaxIValues[service] = valueI;
+							DesignState.MaxIIndexes[service] = combo;
+						}
+						if (valueI < DesignState.MinIValues[service])
+						{
+							DesignState.MinIValues[service] = valueI;
+							DesignState.MinIIndexes[service] = combo;
+						}
+						if (valueL > DesignState.MaxLValues[service])
+						{
+							DesignState.MaxLValues[service] = valueL;
+							DesignState.MaxLIndexes[service] = combo;
+						}
+						if (valueL < DesignState.MinLValues[service])
+						{
+							DesignState.MinLValues[service] = valueL;
+							DesignState.MinLIndexes[service] = combo;
+						}
+						if (valueM > DesignState.MaxMValues[service])
+						{
+							DesignState.MaxMValues[service] = valueM;
+							DesignState.MaxMIndexes[service] = combo;
+						}
+						if (valueM < DesignState.MinMValues[service])
+						{
+							DesignState.MinMValues[service] = valueM;
+							DesignState.MinMIndexes[service] = combo;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Drops the combination mask and the per-run working arrays so they can be reclaimed.
+		/// Everything that reads them must reallocate before the next use.
+		/// </summary>
+		public static void ReleaseArrays()
+		{
+			DesignState.ComboMask = null;
+			DesignState.ScoreBuffer = null;
+			DesignState.Weights = null;
+			DesignState.Flags = null;
+			DesignState.LowerBounds = null;
+			DesignState.UpperBounds = null;
+			DesignState.Means = null;
+			DesignState.Deviations = null;
+			DesignState.MinTotals = null;
+			DesignState.MaxTotals = null;
+			DesignState.GridScores = null;
+			DesignState.BestChoices = null;
+			DesignState.CostTotals = null;
+			DesignState.CostMinimums = null;
+			DesignState.CostMaximums = null;
+			DesignState.ActiveFlags = null;
+			DesignState.SignalSums = null;
+			DesignState.SignalMeans = null;
+			DesignState.SignalVariances = null;
+			DesignState.SignalMinimums = null;
+			DesignState.SignalMaximums = null;
+			DesignState.SignalIndexes = null;
+			DesignState.LoadMatrix = null;
+			DesignState.ScaleMatrix = null;
+			DesignState.PairFlags = null;
+			DesignState.PairCosts = null;
+			DesignState.PairWeights = null;
+			DesignState.VisitedFlags = null;
+			DesignState.ExcludedFlags = null;
+			DesignState.MinRatios = null;
+			DesignState.MaxRatios = null;
+		}
+
+		/// <summary>
+		/// Clears the counts and every result array so the next run starts empty. DesignSucceeded
+		/// returns to 0, so a stale success flag is not read after a reset.
+		/// </summary>
+		public static void ResetState()
+		{
+			DesignState.DesignSucceeded = 0;
+			DesignState.CombinationCount = 0;
+			DesignState.ServiceCount = 0;
+			DesignState.ItemCountA = 0;
+			DesignState.ItemCountB = 0;
+
+			DesignState.MaxIValues = null;
+			DesignState.MaxIIndexes = null;
+			DesignState.MinIValues = null;
+			DesignState.MinIIndexes = null;
+			DesignState.MaxLValues = null;
+			DesignState.MaxLIndexes = null;
+			DesignState.MinLValues = null;
+			DesignState.MinLIndexes = null;
+			DesignState.MaxMValues = null;
+			DesignState.MaxMIndexes = null;
+			DesignState.MinMValues = null;
+			DesignState.MinMIndexes = null;
+			DesignState.TotalsA = null;
+			DesignState.ScratchA = null;
+			DesignState.RankA = null;
+			DesignState.TotalsB = null;
+			DesignState.TotalsC = null;
+			DesignState.RankB = null;
+			DesignState.TotalsD = null;
+			DesignState.ScratchB = null;
+			DesignState.RankC = null;
+			DesignState.TotalsE = null;
+			DesignState.TotalsF = null;
+			DesignState.RankD = null;
+			DesignState.MatrixA = null;
+			DesignState.MatrixB = null;
+			DesignState.IndexMatrixA = null;
+			DesignState.MatrixC = null;
+			DesignState.MatrixD = null;
+			DesignState.IndexMatrixB = null;
+			DesignState.MatrixE = null;
+			DesignState.MatrixF = null;
+			DesignState.IndexMatrixC = null;
+			DesignState.IndexMatrixD = null;
+			// The four float matrices are released only when UseAltResults is nonzero; otherwise
+			// they keep their current contents.
+			if (DesignState.UseAltResults != 0)
+			{
+				DesignState.FloatMatrixA = null;
+				DesignState.FloatMatrixB = null;
+				DesignState.FloatMatrixC = null;
+				DesignState.FloatMatrixD = null;
+			}
+			DesignState.ValuesA = null;
+			DesignState.FloatValuesA = null;
+			DesignState.CountsA = null;
+			DesignState.ValuesB = null;
+			DesignState.ValuesC = null;
+			DesignState.ValuesD = null;
+			DesignState.CountsB = null;
+			DesignState.ValuesE = null;
+			DesignState.CountsC = null;
+			DesignState.ValuesF = null;
+			DesignState.ValuesG = null;
+			DesignState.ValuesH = null;
+			DesignState.ValuesI = null;
+			DesignState.ValuesJ = null;
+			DesignState.CountsD = null;
+			DesignState.ValuesK = null;
+			DesignState.ValuesL = null;
+			DesignState.ValuesM = null;
+			DesignState.ValuesN = null;
+			DesignState.ValuesO = null;
+			DesignState.ValuesP = null;
+			DesignState.CountsE = null;
+			DesignState.ValuesQ = null;
+			DesignState.ValuesR = null;
+			DesignState.ValuesS = null;
+			DesignState.CountsF = null;
+			DesignState.ValuesT = null;
+			DesignState.CountsG = null;
+		}
+
+		/// <summary>
+		/// Returns right when the two are equal, and also when either is NaN, since both
+		/// comparisons with NaN are false.
+		/// </summary>
+		public static double Maximum(double left, double right)
+		{
+			bool flag = left > right;
+			double result;
+			if (flag)
+			{
+				result = left;
+			}
+			else
+			{
+				result = right;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Returns limit when value is negative or above limit; otherwise returns value unchanged.
+		/// For example, with limit 10, value 12 gives 10, -1 gives 10 and 4 gives 4.
+		/// </summary>
+		public static double SelectBounded(double value, double limit)
+		{
+			bool flag = value > limit | value < 0.0;
+			double result;
+			if (flag)
+			{
+				result = limit;
+			}
+			else
+			{
+				result = value;
+			}
+			return result;
+		}
+	}
+}

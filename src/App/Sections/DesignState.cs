@@ -1,0 +1,538 @@
+#pragma warning disable
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using FeaAnalysis;
+using global::Microsoft.VisualBasic;
+using global::Microsoft.VisualBasic.CompilerServices;
+
+namespace App.Sections
+{
+	[StandardModule]
+	internal sealed class DesignState
+	{
+		/// <summary>
+		/// These window handles are passed as 32-bit integers.
+		/// </summary>
+		[DllImport("user32", EntryPoint = "EnableWindow", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
+		public static extern int EnableWindow(int p0, int p1);
+
+		[DllImport("user32", EntryPoint = "SetActiveWindow", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
+		public static extern int SetActiveWindow(int p0);
+
+		[DllImport("user32", EntryPoint = "ShowWindow", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
+		public static extern int ShowWindow(int p0, int p1);
+
+		/// <summary>
+		/// Counter text is trimmed; DoEvents runs even when no form is showing.
+		/// </summary>
+		public static void UpdateCounter(ref string text)
+		{
+			bool flag = DesignState.ShowProgress == 1;
+			if (flag)
+			{
+				FormHolder.frmDesign.lblCounter.Text = Strings.Trim(text);
+			}
+			Application.DoEvents();
+		}
+
+		/// <summary>
+		/// The status text is always stored, so GetStatus can return it even when progress display
+		/// is off.
+		/// </summary>
+		public static void UpdateStatus(ref string text)
+		{
+			DesignState.statusText = text;
+			bool flag = DesignState.ShowProgress == 1;
+			if (flag)
+			{
+				FormHolder.frmDesign.lblStatus.Text = text;
+			}
+			Application.DoEvents();
+		}
+
+		public static string GetStatus()
+		{
+			return DesignState.statusText;
+		}
+
+		[DllImport("kernel32.dll", EntryPoint = "Sleep", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
+		private static extern void Sleep(int p0);
+
+		/// <summary>
+		/// Blocks while RunState is 1, polling once a second and pumping messages so Suspend and
+		/// Cancel can still be clicked. A RunState of 2 raises the cancel error, whose number
+		/// equals CancelCode. Callers must therefore be ready to handle that error at every call.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoOptimization)]
+		public static void WaitWhileSuspended()
+		{
+			while (DesignState.RunState == 1)
+			{
+				bool flag = DesignState.ShowProgress == 1;
+				if (flag)
+				{
+					FormHolder.frmDesign.lblStatus.Text = DesignState.GetStatus() + " - Design suspended";
+				}
+				Application.DoEvents();
+				DesignState.Sleep(1000);
+			}
+			bool flag2 = DesignState.ShowProgress == 1;
+			if (flag2)
+			{
+				FormHolder.frmDesign.lblStatus.Text = DesignState.GetStatus();
+			}
+			Application.DoEvents();
+			bool flag3 = DesignState.RunState == 2;
+			if (flag3)
+			{
+				DesignState.ErrorMessage = "";
+				Information.Err().Raise(-2147220991, null, null, null, null);
+			}
+		}
+
+		public static float[] ParamBuffer4 = new float[4];
+
+		public static float[] ParamBuffer3 = new float[3];
+
+		/// <summary>
+		/// 0 means running, 1 means suspended and 2 means cancel requested.
+		/// </summary>
+		public static byte RunState;
+
+		public static short StartIndex;
+
+		public static short StepIndex;
+
+		public static short StepCount;
+
+		public static string ErrorMessage;
+
+		public static byte ModeFlag;
+
+		public static byte UseAltResults;
+
+		public static byte DesignSucceeded;
+
+		/// <summary>
+		/// 1 only while the progress form is open; UI writes are guarded on it.
+		/// </summary>
+		public static byte ShowProgress;
+
+		/// <summary>
+		/// Equals the error number that WaitWhileSuspended raises on cancel.
+		/// </summary>
+		public const decimal CancelCode = -2147220991m;
+
+		public const double Tolerance = 0.0001;
+
+		public static double LastValue;
+
+		public static byte ResultFlag;
+
+		public static string StartTimeText;
+
+		public static string LoadName;
+
+		public static string ComboLabel;
+
+		public static string DescriptionText;
+
+		public static AnalysisSolver Solver;
+
+		public static short CombinationCount;
+
+		public static short ServiceCount;
+
+		public static short ItemCountA;
+
+		public static short ItemCountB;
+
+		/// <summary>
+		/// Indexed by combination from 1 to CombinationCount. Zero marks an enabled combination and
+		/// any other value skips it.
+		/// </summary>
+		public static short[] ComboMask;
+
+		public static float[] ScoreBuffer;
+
+		public static double[] Weights;
+
+		public static byte[] Flags;
+
+		public static double[] LowerBounds;
+
+		public static double[] UpperBounds;
+
+		public static double[] Means;
+
+		public static double[] Deviations;
+
+		public static double[] MinTotals;
+
+		public static double[] MaxTotals;
+
+		public static short[] SortedIndexes;
+
+		public static float[,] GridScores;
+
+		public static byte[] VisitedFlags;
+
+		public static byte[] ExcludedFlags;
+
+		public static double[] MinRatios;
+
+		public static double[] MaxRatios;
+
+		public static short[] BestChoices;
+
+		public static double[] CostTotals;
+
+		public static double[] CostMinimums;
+
+		public static double[] CostMaximums;
+
+		public static byte[] ActiveFlags;
+
+		public static double[] SignalSums;
+
+		public static double[] SignalMeans;
+
+		public static double[] SignalVariances;
+
+		public static double[] SignalMinimums;
+
+		public static double[] SignalMaximums;
+
+		public static short[] SignalIndexes;
+
+		public static float[,] LoadMatrix;
+
+		public static float[,] ScaleMatrix;
+
+		public static byte[] PairFlags;
+
+		public static double[,] PairCosts;
+
+		public static double[,] PairWeights;
+
+		public static short CurrentPair;
+
+		public static double[] MaxIValues;
+
+		public static short[] MaxIIndexes;
+
+		public static double[] MinIValues;
+
+		public static short[] MinIIndexes;
+
+		public static double[] MaxLValues;
+
+		public static short[] MaxLIndexes;
+
+		public static double[] MinLValues;
+
+		public static short[] MinLIndexes;
+
+		public static double[] MaxMValues;
+
+		public static short[] MaxMIndexes;
+
+		public static double[] MinMValues;
+
+		public static short[] MinMIndexes;
+
+		public static double[] TotalsA;
+
+		public static float[] ScratchA;
+
+		public static short[] RankA;
+
+		public static double[] TotalsB;
+
+		public static double[] TotalsC;
+
+		public static short[] RankB;
+
+		public static double[] TotalsD;
+
+		public static float[] ScratchB;
+
+		public static short[] RankC;
+
+		public static double[] TotalsE;
+
+		public static double[] TotalsF;
+
+		public static short[] RankD;
+
+		public static double[,] MatrixA;
+
+		public static double[,] MatrixB;
+
+		public static short[,] IndexMatrixA;
+
+		public static double[,] MatrixC;
+
+		public static double[,] MatrixD;
+
+		public static short[,] IndexMatrixB;
+
+		public static double[,] MatrixE;
+
+		public static double[,] MatrixF;
+
+		public static short[,] IndexMatrixC;
+
+		public static short[,] IndexMatrixD;
+
+		public static float[,] FloatMatrixA;
+
+		public static float[,] FloatMatrixB;
+
+		public static float[,] FloatMatrixC;
+
+		public static float[,] FloatMatrixD;
+
+		public static byte[] FlagsA;
+
+		public static double[] ValuesA;
+
+		public static float[] FloatValuesA;
+
+		public static short[] CountsA;
+
+		public static double[] ValuesB;
+
+		public static double[] ValuesC;
+
+		public static double[] ValuesD;
+
+		public static short[] CountsB;
+
+		public static double[] ValuesE;
+
+		public static short[] CountsC;
+
+		public static double[] ValuesF;
+
+		public static double[] ValuesG;
+
+		public static double[] ValuesH;
+
+		public static double[] ValuesI;
+
+		public static double[] ValuesJ;
+
+		public static short[] CountsD;
+
+		public static double[] ValuesK;
+
+		public static double[] ValuesL;
+
+		public static double[] ValuesM;
+
+		public static double[] ValuesN;
+
+		public static double[] ValuesO;
+
+		public static double[] ValuesP;
+
+		public static short[] CountsE;
+
+		public static double[] ValuesQ;
+
+		public static double[] ValuesR;
+
+		public static double[] ValuesS;
+
+		public static short[] CountsF;
+
+		public static double[] ValuesT;
+
+		public static short[] CountsG;
+
+		public static float ScalarA;
+
+		public static float ScalarB;
+
+		public static float ScalarC;
+
+		public static float ScalarD;
+
+		public static float ScalarE;
+
+		public static float ScalarF;
+
+		public static float ScalarG;
+
+		public static float ScalarH;
+
+		public static float ScalarI;
+
+		public static float ScalarJ;
+
+		public static float ScalarK;
+
+		public static float ScalarL;
+
+		public static float ScalarM;
+
+		public static float ScalarN;
+
+		public static float ScalarO;
+
+		public static float ScalarP;
+
+		public static float ScalarQ;
+
+		public static float ScalarR;
+
+		public static float ScalarS;
+
+		public static float ScalarT;
+
+		public static float ScalarU;
+
+		public static float ScalarV;
+
+		public static float ScalarW;
+
+		public static float ScalarX;
+
+		public static float ScalarY;
+
+		public static float ScalarZ;
+
+		public static double ScalarDouble;
+
+		public static float ScalarAA;
+
+		public static float ScalarAB;
+
+		public static float ScalarAC;
+
+		public static float ScalarAD;
+
+		public static float ScalarAE;
+
+		public static float ScalarAF;
+
+		public static float ScalarAG;
+
+		public static float ScalarAH;
+
+		public static float ScalarAI;
+
+		public static float ScalarAJ;
+
+		public static float ScalarAK;
+
+		private static string statusText;
+
+		public const int MaximizeStyleBit = 16777216;
+
+		public const int PopupStyleBit = 536870912;
+
+		public const double PiValue = 3.141592654;
+
+		public enum PhaseKind
+		{
+			Initial = 1,
+			Running,
+			Paused,
+			Finished
+		}
+
+		public enum LoadKind
+		{
+			Single = 1,
+			Combined
+		}
+
+		public enum ResultKind
+		{
+			Off,
+			On
+		}
+
+		public enum SortKind
+		{
+			First = 1,
+			Second
+		}
+
+		public enum ScanKind
+		{
+			Min,
+			Max
+		}
+
+		public enum ModeKind
+		{
+			Forward,
+			Backward
+		}
+
+		public enum StepKind
+		{
+			Low = 1,
+			High
+		}
+
+		public enum ToggleKind
+		{
+			Disabled,
+			Enabled
+		}
+
+		public enum LevelKind
+		{
+			None,
+			Partial,
+			Full
+		}
+
+		public enum QualityKind
+		{
+			Coarse,
+			Medium,
+			Fine,
+			Exact
+		}
+
+		public enum OrderKind
+		{
+			Ascending,
+			Descending
+		}
+
+		public enum ServiceKind
+		{
+			Alpha,
+			Beta,
+			Gamma,
+			Delta,
+			Epsilon
+		}
+
+		public enum ChannelKind
+		{
+			Primary,
+			Secondary
+		}
+
+		public enum DirectionKind
+		{
+			Up,
+			Down
+		}
+
+		public enum BoundKind
+		{
+			Lower,
+			Upper
+		}
+	}
+}

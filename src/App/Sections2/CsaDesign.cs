@@ -1,0 +1,411 @@
+using System.Runtime.InteropServices;
+using Microsoft.VisualBasic;
+
+namespace App.Sections2
+{
+	/// <summary>
+	/// This ProgId is the name scripting hosts use to create the object; it must stay distinct from
+	/// the other adapter's so both can be registered at once. ClassInterfaceType.None exposes only
+	/// ICsaDesign to COM.
+	/// </summary>
+	[
+		ProgId("spWallDesignCSA04.clsDesign"),
+		ComClass,
+		ClassInterface(ClassInterfaceType.None)
+	]
+	class CsaDesign : CsaDesign.ICsaDesign
+	{
+		/// <summary>
+		/// COM activation needs a public parameterless constructor, so keep this even though it is
+		/// empty.
+		/// </summary>
+		public CsaDesign() : base()
+		{
+		}
+
+		/// <summary>
+		/// Each method passes its arguments unchanged to MessageLogger and returns its byte status;
+		/// this class performs no validation of its own.
+		/// </summary>
+		public byte Evaluate(bool flag, App.Support.DesignInput input)
+		{
+			byte result = MessageLogger.avde(flag, input);
+			return result;
+		}
+
+		public byte GetResult()
+		{
+			byte result = MessageLogger.avdf();
+			return result;
+		}
+
+		/// <summary>
+		/// Being ref, the byte is marshalled back to the caller after MessageLogger.avdg runs, so
+		/// any change it makes is visible there.
+		/// </summary>
+		public byte AdjustByte(ref byte value)
+		{
+			byte result = MessageLogger.avdg(ref value);
+			return result;
+		}
+
+		public byte ApplyByte(byte value)
+		{
+			byte result = MessageLogger.avdh(value);
+			return result;
+		}
+
+		public byte SetLevel(int level)
+		{
+			byte result = MessageLogger.avdi(level);
+			return result;
+		}
+
+		public byte SetCount(int count)
+		{
+			byte result = MessageLogger.avdj(count);
+			return result;
+		}
+
+		/// <summary>
+		/// The argument order must match MessageLogger.avdk; many adjacent parameters share a type,
+		/// so a misordering compiles and silently passes wrong values.
+		/// </summary>
+		public byte ComputeSection(
+			int index,
+			float value1,
+			float value2,
+			float value3,
+			float value4,
+			byte option1,
+			float value5,
+			float value6,
+			float value7,
+			float value8,
+			float value9,
+			float value10,
+			byte option2,
+			byte option3,
+			byte option4,
+			float value11,
+			float value12,
+			float value13,
+			float value14)
+		{
+			byte result = MessageLogger.avdk(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
+			return result;
+		}
+
+		public byte SelectBar(int bar)
+		{
+			byte result = MessageLogger.avdl(bar);
+			return result;
+		}
+
+		/// <summary>
+		/// Floats and bytes are interleaved; keep this signature, the ICsaDesign member and the
+		/// avdm call in identical order.
+		/// </summary>
+		public byte ComputeDesign(
+			int index,
+			byte option1,
+			byte option2,
+			float value1,
+			float value2,
+			float value3,
+			float value4,
+			float value5,
+			float value6,
+			float value7,
+			byte option3,
+			float value8,
+			float value9,
+			float value10,
+			float value11,
+			float value12,
+			byte option4,
+			float value13,
+			float value14,
+			float value15,
+			float value16,
+			byte option5)
+		{
+			byte result = MessageLogger.avdm(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
+			return result;
+		}
+
+		public byte SetGrade(int grade)
+		{
+			byte result = MessageLogger.avdn(grade);
+			return result;
+		}
+
+		public byte ComputeShear(short value, byte option)
+		{
+			byte result = MessageLogger.avdo(value, option);
+			return result;
+		}
+
+		/// <summary>
+		/// Every float is paired with the short after it, and all are ref, so computed values come
+		/// back through the arguments rather than the return byte.
+		/// </summary>
+		public byte ComputeLoads(
+			int index,
+			ref float value1,
+			ref short count1,
+			ref float value2,
+			ref short count2,
+			ref float value3,
+			ref short count3,
+			ref float value4,
+			ref short count4,
+			ref float value5,
+			ref short count5,
+			ref float value6,
+			ref short count6)
+		{
+			byte result = MessageLogger.avdp(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
+			return result;
+		}
+
+		/// <summary>
+		/// Output travels through the ref arguments; the returned byte is only the status code.
+		/// </summary>
+		public byte ComputeDetails(
+			int index,
+			ref byte option1,
+			ref float value1,
+			ref float value2,
+			ref float value3,
+			ref float value4,
+			ref short count1,
+			ref byte option2,
+			ref float value5,
+			ref float value6,
+			ref float value7,
+			ref float value8,
+			ref short count2,
+			ref byte option3)
+		{
+			byte result = MessageLogger.avdq(index, ref option1, ref value1, ref value2, ref value3, ref value4, ref count1, ref option2, ref value5, ref value6, ref value7, ref value8, ref count2, ref option3);
+			return result;
+		}
+
+		public byte ComputeBars(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option)
+		{
+			byte result = MessageLogger.avdr(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref option);
+			return result;
+		}
+
+		public byte ComputeMoments(
+			int index,
+			ref float value1,
+			ref short count1,
+			ref float value2,
+			ref float value3,
+			ref float value4,
+			ref float value5,
+			ref float value6,
+			ref short count2,
+			ref float value7,
+			ref float value8,
+			ref float value9,
+			ref float value10,
+			ref byte option)
+		{
+			byte result = MessageLogger.avds(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref option);
+			return result;
+		}
+
+		public byte ComputeStrain(
+			int index,
+			ref float value1,
+			ref float value2,
+			ref short count,
+			ref float value3,
+			ref float value4,
+			ref float value5,
+			ref float value6,
+			ref byte option1,
+			ref byte option2)
+		{
+			byte result = MessageLogger.avdt(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
+			return result;
+		}
+
+		public byte ComputeCover(
+			int index,
+			ref float value1,
+			ref float value2,
+			ref float value3,
+			ref float value4,
+			ref float value5,
+			ref float value6,
+			ref byte option1,
+			ref byte option2)
+		{
+			byte result = MessageLogger.avdu(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
+			return result;
+		}
+
+		/// <summary>
+		/// The title is passed by ref alongside an explicit length, both forwarded unchanged to
+		/// MessageLogger.avdv.
+		/// </summary>
+		public byte WriteTitle(ref string title, int length)
+		{
+			byte result = MessageLogger.avdv(ref title, length);
+			return result;
+		}
+
+		/// <summary>
+		/// Title and length are both ref, so MessageLogger.avdw may replace either before
+		/// returning.
+		/// </summary>
+		public byte ReadTitle(ref string title, ref int length)
+		{
+			byte result = MessageLogger.avdw(ref title, ref length);
+			return result;
+		}
+
+		/// <summary>
+		/// result1 and result2 are ref outputs; the first three arguments go in by value.
+		/// </summary>
+		public byte ComputeDeflection(float value1, float value2, byte option, ref float result1, ref float result2)
+		{
+			byte result = MessageLogger.avdx(value1, value2, option, ref result1, ref result2);
+			return result;
+		}
+
+		public byte ApplyOptions(byte option1, byte option2)
+		{
+			byte result = MessageLogger.avdy(option1, option2);
+			return result;
+		}
+
+		public byte ComputeCapacity(byte option1, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short count, ref byte option2)
+		{
+			byte result = MessageLogger.avdz(option1, index, ref value1, ref value2, ref value3, ref value4, ref count, ref option2);
+			return result;
+		}
+
+		public byte ComputeStress(byte option1, int index, ref float value1, ref float value2, ref short count, ref byte option2)
+		{
+			byte result = MessageLogger.avea(option1, index, ref value1, ref value2, ref count, ref option2);
+			return result;
+		}
+
+		public byte ComputeFactor(int index, short count, byte option, ref float value1, ref float value2)
+		{
+			byte result = MessageLogger.aveb(index, count, option, ref value1, ref value2);
+			return result;
+		}
+
+		public byte ComputeLength(int index, short count, float value1, float value2)
+		{
+			byte result = MessageLogger.avec(index, count, value1, value2);
+			return result;
+		}
+
+		/// <summary>
+		/// Members take 0 to 8 in declaration order, so inserting or moving a member renumbers what
+		/// callers receive.
+		/// </summary>
+		public enum CsaCode : int
+		{
+			Code0, Code1, Code2, Code3, Code4, Code5, Code6, Code7, Code8
+		}
+
+		/// <summary>
+		/// Late-bound hosts call through these dispatch IDs; changing or reusing one breaks
+		/// existing callers even when the name is unchanged.
+		/// </summary>
+		[ComVisible(true)]
+		public interface ICsaDesign
+		{
+			/// <summary>
+			/// The DispIds run 1 to 25 and mirror the other adapter's numbering, so a script can
+			/// switch ProgId without other changes; keep the two lists aligned.
+			/// </summary>
+			[DispId(1)]
+			byte Evaluate(bool flag, App.Support.DesignInput input);
+
+			[DispId(2)]
+			byte GetResult();
+
+			[DispId(3)]
+			byte AdjustByte(ref byte value);
+
+			[DispId(4)]
+			byte ApplyByte(byte value);
+
+			[DispId(5)]
+			byte SetLevel(int level);
+
+			[DispId(6)]
+			byte SetCount(int count);
+
+			[DispId(7)]
+			byte ComputeSection(int index, float value1, float value2, float value3, float value4, byte option1, float value5, float value6, float value7, float value8, float value9, float value10, byte option2, byte option3, byte option4, float value11, float value12, float value13, float value14);
+
+			[DispId(8)]
+			byte SelectBar(int bar);
+
+			[DispId(9)]
+			byte ComputeDesign(int index, byte option1, byte option2, float value1, float value2, float value3, float value4, float value5, float value6, float value7, byte option3, float value8, float value9, float value10, float value11, float value12, byte option4, float value13, float value14, float value15, float value16, byte option5);
+
+			[DispId(10)]
+			byte SetGrade(int grade);
+
+			[DispId(11)]
+			byte ComputeShear(short value, byte option);
+
+			/// <summary>
+			/// This must match ComputeLoads in the class exactly, including each ref, or the class
+			/// stops implementing the interface.
+			/// </summary>
+			[DispId(12)]
+			byte ComputeLoads(int index, ref float value1, ref short count1, ref float value2, ref short count2, ref float value3, ref short count3, ref float value4, ref short count4, ref float value5, ref short count5, ref float value6, ref short count6);
+
+			[DispId(13)]
+			byte ComputeDetails(int index, ref byte option1, ref float value1, ref float value2, ref float value3, ref float value4, ref short count1, ref byte option2, ref float value5, ref float value6, ref float value7, ref float value8, ref short count2, ref byte option3);
+
+			[DispId(14)]
+			byte ComputeBars(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option);
+
+			[DispId(15)]
+			byte ComputeMoments(int index, ref float value1, ref short count1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref short count2, ref float value7, ref float value8, ref float value9, ref float value10, ref byte option);
+
+			[DispId(16)]
+			byte ComputeStrain(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref float value6, ref byte option1, ref byte option2);
+
+			[DispId(17)]
+			byte ComputeCover(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte option1, ref byte option2);
+
+			[DispId(18)]
+			byte WriteTitle(ref string title, int length);
+
+			[DispId(19)]
+			byte ReadTitle(ref string title, ref int length);
+
+			[DispId(20)]
+			byte ComputeDeflection(float value1, float value2, byte option, ref float result1, ref float result2);
+
+			[DispId(21)]
+			byte ApplyOptions(byte option1, byte option2);
+
+			[DispId(22)]
+			byte ComputeCapacity(byte option1, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short count, ref byte option2);
+
+			[DispId(23)]
+			byte ComputeStress(byte option1, int index, ref float value1, ref float value2, ref short count, ref byte option2);
+
+			[DispId(24)]
+			byte ComputeFactor(int index, short count, byte option, ref float value1, ref float value2);
+
+			[DispId(25)]
+			byte ComputeLength(int index, short count, float value1, float value2);
+		}
+	}
+}

@@ -1,0 +1,375 @@
+#region Using directives
+
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Microsoft.VisualBasic;
+#endregion
+namespace App.Sections2
+{
+    [Microsoft.VisualBasic.CompilerServices.StandardModule()]
+    internal sealed class DesignModule
+    {
+      #region Modules
+      /// <summary>
+      /// 16777216 is 2^24 and 536870912 is 2^29.
+      /// </summary>
+      public const int FlagBit24 = 16777216;
+      public const int FlagBit29 = 536870912;
+      public const double Pi = 3.141592654;
+      #endregion
+      #region ENUMS
+      public enum StepKind
+      {
+        None = 0,
+        Alpha,
+        Beta,
+        Gamma,
+        Delta
+      }
+      public enum FillState
+      {
+        Empty = 0,
+        Full
+      }
+      public enum SideKind
+      {
+        Left = 0,
+        Right
+      }
+      public enum DirectionKind
+      {
+        Up = 0,
+        Down
+      }
+      public enum IdleState
+      {
+        Idle = 0,
+        Busy
+      }
+      public enum VisibilityState
+      {
+        Hidden = 0,
+        Visible
+      }
+      public enum StartStop
+      {
+        Start = 1,
+        Stop
+      }
+      public enum CheckState
+      {
+        Unchecked = 0,
+        Checked
+      }
+      public enum LevelKind
+      {
+        Low = 0,
+        Medium,
+        High
+      }
+      public enum CountKind
+      {
+        Zero = 0,
+        One,
+        Two,
+        Three
+      }
+      public enum ChoiceKind
+      {
+        Nothing = 0,
+        Something
+      }
+      /// <summary>
+      /// These values start at 1, so a default of 0 is not any outcome.
+      /// </summary>
+      public enum DesignOutcome
+      {
+        Completed = 1,
+        Canceled,
+        Suspended,
+        Failed
+      }
+      public enum SuspendState
+      {
+        Active = 1,
+        Inactive
+      }
+      public enum ToggleState
+      {
+        Off = 0,
+        On
+      }
+      public enum CancelMode
+      {
+        First = 1,
+        Second
+      }
+      #endregion
+      /// <summary>
+      /// DesignState: 0 means running, 1 means suspended (WaitWhileSuspended waits), and 2 means
+      /// cancelled (WaitWhileSuspended raises the cancel error).
+      /// </summary>
+      public static byte DesignState;
+      public static short ShortValueEx;
+      public static short ShortValueEy;
+      public static short ShortValueEz;
+      public static string TextValueFa;
+      public static byte ByteValueFb;
+      public static byte ByteValueFc;
+      /// <summary>
+      /// DesignCompletedFlag is 1 only after the design returns zero, and 0 after a cancellation.
+      /// </summary>
+      public static byte DesignCompletedFlag;
+      /// <summary>
+      /// FormLoadedFlag is 1 only between the form's Load and FormClosed events. Every label write
+      /// in this module checks it first.
+      /// </summary>
+      public static byte FormLoadedFlag;
+      public const double Epsilon = 0.0001;
+      public static double DoubleValueFg;
+      public static byte ByteValueFh;
+      public static string TextValueFi;
+      public static string TextValueFj;
+      public static string TextValueFk;
+      public static string TextValueFl;
+      public static FeaAnalysis.AnalysisSolver ActiveSettings;
+      public static short ShortValueFn;
+      public static short ShortValueFo;
+      public static short ShortValueFp;
+      public static short ShortValueFq;
+      public static short[] ShortBufferFr;
+      public static float[] FloatBufferFs;
+      public static double[] DoubleBufferFt;
+      public static byte[] ByteBufferFu;
+      public static double[] DoubleBufferFv;
+      public static double[] DoubleBufferFw;
+      public static double[] DoubleBufferFx;
+      public static double[] DoubleBufferFy;
+      public static double[] DoubleBufferFz;
+      public static double[] DoubleBufferGa;
+      public static short[] ShortBufferGb;
+      public static float[,] FloatGridGc;
+      public static byte[] ByteBufferGd;
+      public static byte[] ByteBufferGe;
+      public static double[] DoubleBufferGf;
+      public static double[] DoubleBufferGg;
+      public static short[] ShortBufferGh;
+      public static double[] DoubleBufferGi;
+      public static double[] DoubleBufferGj;
+      public static double[] DoubleBufferGk;
+      public static byte[] ByteBufferGl;
+      public static double[] DoubleBufferGm;
+      public static double[] DoubleBufferGn;
+      public static double[] DoubleBufferGo;
+      public static double[] DoubleBufferGp;
+      public static double[] DoubleBufferGq;
+      public static short[] ShortBufferGr;
+      public static float[,] FloatGridGs;
+      public static float[,] FloatGridGt;
+      public static byte[] ByteBufferGu;
+      public static double[,] DoubleGridGv;
+      public static double[,] DoubleGridGw;
+      public static short ShortValueGx;
+      public static double[] DoubleBufferGy;
+      public static short[] ShortBufferGz;
+      public static double[] DoubleBufferHa;
+      public static short[] ShortBufferHb;
+      public static double[] DoubleBufferHc;
+      public static short[] ShortBufferHd;
+      public static double[] DoubleBufferHe;
+      public static short[] ShortBufferHf;
+      public static double[] DoubleBufferHg;
+      public static short[] ShortBufferHh;
+      public static double[] DoubleBufferHi;
+      public static short[] ShortBufferHj;
+      public static double[] DoubleBufferHk;
+      public static float[] FloatBufferHl;
+      public static short[] ShortBufferHm;
+      public static double[] DoubleBufferHn;
+      public static double[] DoubleBufferHo;
+      public static short[] ShortBufferHp;
+      public static double[] DoubleBufferHq;
+      public static float[] FloatBufferHr;
+      public static short[] ShortBufferHs;
+      public static double[] DoubleBufferHt;
+      public static double[] DoubleBufferHu;
+      public static short[] ShortBufferHv;
+      public static double[,] DoubleGridHw;
+      public static double[,] DoubleGridHx;
+      public static short[,] ShortGridHy;
+      public static double[,] DoubleGridHz;
+      public static double[,] DoubleGridIa;
+      public static short[,] ShortGridIb;
+      public static double[,] DoubleGridIc;
+      public static double[,] DoubleGridId;
+      public static short[,] ShortGridIe;
+      public static short[,] ShortGridIf;
+      public static float[,] FloatGridIg;
+      public static float[,] FloatGridIh;
+      public static float[,] FloatGridIi;
+      public static float[,] FloatGridIj;
+      public static byte[] ByteBufferIk;
+      public static double[] DoubleBufferIl;
+      public static float[] FloatBufferIm;
+      public static short[] ShortBufferIn;
+      public static double[] DoubleBufferIo;
+      public static double[] DoubleBufferIp;
+      public static double[] DoubleBufferIq;
+      public static short[] ShortBufferIr;
+      public static double[] DoubleBufferIs;
+      public static short[] ShortBufferIt;
+      public static double[] DoubleBufferIu;
+      public static double[] DoubleBufferIv;
+      public static double[] DoubleBufferIw;
+      public static double[] DoubleBufferIx;
+      public static double[] DoubleBufferIy;
+      public static short[] ShortBufferIz;
+      public static double[] DoubleBufferJa;
+      public static double[] DoubleBufferJb;
+      public static double[] DoubleBufferJc;
+      public static double[] DoubleBufferJd;
+      public static double[] DoubleBufferJe;
+      public static double[] DoubleBufferJf;
+      public static short[] ShortBufferJg;
+      public static double[] DoubleBufferJh;
+      public static double[] DoubleBufferJi;
+      public static double[] DoubleBufferJj;
+      public static short[] ShortBufferJk;
+      public static double[] DoubleBufferJl;
+      public static short[] ShortBufferJm;
+      public static float FloatValueJn;
+      public static float FloatValueJo;
+      public static float FloatValueJp;
+      public static float FloatValueJq;
+      public static float FloatValueJr;
+      public static float FloatValueJs;
+      public static float FloatValueJt;
+      public static float FloatValueJu;
+      public static float FloatValueJv;
+      public static float FloatValueJw;
+      public static float FloatValueJx;
+      public static float FloatValueJy;
+      public static float FloatValueJz;
+      public static float FloatValueKa;
+      public static float FloatValueKb;
+      public static float FloatValueKc;
+      public static float FloatValueKd;
+      public static float FloatValueKe;
+      public static float FloatValueKf;
+      /// <summary>
+      /// The buffers Kg and Kh are the only ones created here, with sizes 4 and 3; every other
+      /// array stays null until something assigns it.
+      /// </summary>
+      public static float[] FloatBufferKg = new float[4];
+      public static float FloatValueKi;
+      public static float FloatValueKj;
+      public static float FloatValueKk;
+      public static float FloatValueKl;
+      public static float FloatValueKm;
+      public static float FloatValueKn;
+      public static float FloatValueKo;
+      public static double DoubleValueKp;
+      public static float FloatValueKq;
+      public static float FloatValueKr;
+      public static float FloatValueKs;
+      public static float FloatValueKt;
+      public static float FloatValueKu;
+      public static float FloatValueKv;
+      public static float FloatValueKw;
+      public static float FloatValueKx;
+      public static float FloatValueKy;
+      public static float FloatValueKz;
+      public static float FloatValueLa;
+      public static float[] FloatBufferKh = new float[3];
+      /// <summary>
+      /// statusText holds the plain status so the suspended and cancelling suffixes can be appended
+      /// to it and later removed.
+      /// </summary>
+      private static string statusText;
+
+      [DllImport("user32", EntryPoint = "EnableWindow", ExactSpelling = true,
+    CharSet = CharSet.Ansi, SetLastError = true)]
+      public static extern int EnableWindow(int p0, int p1);
+      [DllImport("user32", EntryPoint = "SetActiveWindow", ExactSpelling = true,
+    CharSet = CharSet.Ansi, SetLastError = true)]
+      public static extern int SetActiveWindow(int p0);
+      [DllImport("user32", EntryPoint = "ShowWindow", ExactSpelling = true,
+    CharSet = CharSet.Ansi, SetLastError = true)]
+      public static extern int ShowWindow(int p0, int p1);
+      [DllImport("kernel32.dll", EntryPoint = "Sleep", ExactSpelling = true,
+    CharSet = CharSet.Ansi, SetLastError = true)]
+      private static extern void Sleep(int p0);
+      /// <summary>
+      /// This is the same number WaitWhileSuspended passes to Err().Raise, kept as a decimal.
+      /// </summary>
+      public static readonly decimal CancelErrorCode = -2147220991m;
+      /// <summary>
+      /// The text is passed by ref but never changed. It is trimmed only for display.
+      /// </summary>
+      public static void ShowCounterText(ref string text)
+      {
+        if (FormLoadedFlag == 1)
+        {
+          DesignFormHost.frmDesign.lblCounter.Text = Strings.Trim(text);
+        }
+        // DoEvents runs even when no form is shown, so clicks and repaints are still handled
+        // during a long design.
+        System.Windows.Forms.Application.DoEvents();
+      }
+
+      public static void SetStatusText(ref string text)
+      {
+        // The text is stored before the form check, so GetStatusText still returns it when no form
+        // is loaded.
+        statusText = text;
+        if (FormLoadedFlag == 1)
+        {
+          DesignFormHost.frmDesign.lblStatus.Text = text;
+        }
+        System.Windows.Forms.Application.DoEvents();
+      }
+
+      public static string GetStatusText()
+      {
+        string result = statusText;
+        return result;
+      }
+
+      /// <summary>
+      /// NoOptimization keeps the static DesignState from being read once and cached, because it is
+      /// only changed by button handlers that run inside DoEvents.
+      /// </summary>
+      [MethodImpl(MethodImplOptions.NoOptimization)]
+      public static void WaitWhileSuspended()
+      {
+        // Each pass runs DoEvents and then sleeps for one second, so a resume or cancel takes
+        // effect within about a second.
+        while (DesignState == 1)
+        {
+          if (FormLoadedFlag == 1)
+          { 
+            DesignFormHost.frmDesign.lblStatus.Text = GetStatusText() + " - Design suspended";
+          }
+          System.Windows.Forms.Application.DoEvents();
+          Sleep(1000);
+        }
+        // Once the loop exits, the suspended suffix is removed by writing back the plain status.
+        if (FormLoadedFlag == 1)
+        {
+          DesignFormHost.frmDesign.lblStatus.Text = GetStatusText();
+        }
+        System.Windows.Forms.Application.DoEvents();
+        // Cancellation is only noticed here, so a design stops only at the points where it calls
+        // WaitWhileSuspended.
+        if (DesignState == 2)
+        {
+          // TextValueFa is cleared before the raise, because code after the Raise does not run.
+          TextValueFa = "";
+          // The Raise sends the cancel up to the caller as a Visual Basic error, which ends the
+          // run.
+          Microsoft.VisualBasic.Information.Err().Raise(-2147220991, null, null, null, null);
+        }
+      }
+    }
+}

@@ -1,0 +1,1066 @@
+using System;
+using System.Runtime.CompilerServices;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+
+namespace App.Sections2
+{
+	[StandardModule]
+	internal sealed class SectionAnalysis
+	{
+		public static double Depth;
+
+		public static double StressBoundTop;
+
+		public static double StressBoundBottom;
+
+		public static double Capacity;
+
+		public static double ElasticModulus;
+
+		public static double LowerRatio;
+
+		public static double UpperRatio;
+
+		public static double BlockFactor;
+
+		public static short LayerCount;
+
+		public static double FirstLayerValue;
+
+		public static double SecondLayerValue;
+
+		public static double[,] Strains;
+
+		public static double[,] Stresses;
+
+		public static double CurvatureRatio;
+
+		public static double ResultRatio;
+
+		public static short BestCombination;
+
+		public static double BestStress;
+
+		public static double BestStrain;
+
+		public static short Status;
+
+		public static bool LimitExceeded;
+
+		public static double LastResult;
+
+		public static double[,,] LayerStresses;
+
+		public static double[,,] LayerStrains;
+
+		public static double LowerMoment;
+
+		public static double UpperMoment;
+
+		public static double StiffnessB;
+
+		public static double StiffnessA;
+
+		public static double ActiveStiffness;
+
+		public static double NearLayerDepth;
+
+		public static double FarLayerDepth;
+
+		public static double CentroidOffset;
+
+		public static double BottomStrainLimit;
+
+		public static double TopStrainLimit;
+
+		public static double ScaleFactor;
+
+		/// <summary>
+		/// Returns an upper and lower bound around baseValue widened by |delta|. When divisor +
+		/// |delta| is negative (upper side) or divisor - |delta| is positive (lower side), the
+		/// widening is delta²/divisor instead. Example: base 10, divisor 4, delta 2 gives upper 12
+		/// and lower 10 - 4/4 = 9.
+		/// </summary>
+		public static void ComputeBounds(ref double baseValue, ref double divisor, ref double delta, ref double upper, ref double lower)
+		{
+			upper = baseValue + Math.Abs(delta);
+			double num = divisor + Math.Abs(delta);
+			if (num < 0.0)
+			{
+				upper = baseValue + Math.Abs(delta * delta / divisor);
+			}
+			lower = baseValue - Math.Abs(delta);
+			num = divisor - Math.Abs(delta);
+			if (num > 0.0)
+			{
+				lower = baseValue - Math.Abs(delta * delta / divisor);
+			}
+		}
+
+		/// <summary>
+		/// Takes a trial neutral-axis depth and writes the net axial force and moment about
+		/// CentroidOffset. The return value is the larger layer strain term (far layer only when
+		/// LayerCount is 2), which SolveSection passes to GetUnitFactor.
+		/// </summary>
+		public static double ComputeForces(ref double depth, ref double force, ref double moment)
+		{
+			// The compression block depth is BlockFactor times the axis depth, capped at the
+			// section Depth so the block can never extend past the section.
+			double num = BlockFactor * depth;
+			if (num > Depth)
+			{
+				num = Depth;
+			}
+			double num2 = num * Capacity;
+			double num3 = CentroidOffset - 0.5 * num;
+			// A LayerCount of zero is forced to 1, which stops the division below by zero and also
+			// changes the stored value for later callers.
+			if (LayerCount == 0)
+			{
+				LayerCount = 1;
+			}
+			// CurvatureRatio is split evenly between the layers, so each layer carries half when
+			// there are two layers.
+			double num4 = CurvatureRatio / (double)LayerCount;
+			double num5 = DesignModule.FloatValueJu * (NearLayerDepth - depth) / depth;
+			double num6 = num5;
+			// The layer strain is clamped to the range [-BottomStrainLimit, TopStrainLimit] before
+			// it is multiplied by the modulus, so the stress never exceeds the yield bounds
+			// derived from it.
+			if (num6 < 0f - BottomStrainLimit)
+			{
+				num6 = 0f - BottomStrainLimit;
+			}
+			else if (num6 > TopStrainLimit)
+			{
+				num6 = TopStrainLimit;
+			}
+			double num7 = num6 * num4 * ElasticModulus;
+			double num8 = CentroidOffset - NearLayerDepth;
+			// A layer lying inside the compression block adds back the block capacity over its own
+			// area, because that area was already counted in num2.
+			if (NearLayerDepth < num)
+			{
+				num7 += num4 * Capacity;
+			}
+			double num9 = num5;
+			double num11;
+			double num12;
+			if (LayerCount == 2)
+			{
+				double num10 = DesignModule.FloatValueJu * (FarLayerDepth - depth) / depth;
+				num6 = num10;
+				if (num6 < 0f - BottomStrainLimit)
+				{
+					num6 = 0f - BottomStrainLimit;
+				}
+				else if (num6 > TopStrainLimit)
+				{
+					num6 = TopStrainLimit;
+				}
+				num11 = num6 * num4 * ElasticModulus;
+				num12 = CentroidOffset - FarLayerDepth;
+				if (FarLayerDepth < num)
+				{
+					num11 += num4 * Capacity;
+				}
+				if (num10 > num5)
+				{
+					num9 = num10;
+				}
+			}
+			else
+			{
+				num11 = 0.0;
+				num12 = 0.0;
+			}
+			// Force is positive when the layer forces exceed the block force. In the moment, each
+			// term's lever arm is measured from CentroidOffset.
+			force = num7 + num11 - num2;
+			moment = (0.0 - num7) * num8 - num11 * num12 + num2 * num3;
+			return num9;
+		}
+
+		/// <summary>
+		/// Tries each active combination (ShortBufferFr == 1) with both strain bounds and both
+		/// stress bounds, i.e. four cases. It records the case with the highest ratio, and sets
+		/// Status to 3 when that ratio exceeds 1.
+		/// </summary>
+		public static void FindCriticalCombination()
+		{
+			double num = default(double);
+			Status = 0;
+			// Starting just below zero lets a ratio of exactly zero still select a combination.
+			double maxRatio = -0.0001;
+			short num2 = DesignModule.ShortValueFn;
+			checked
+			{
+				for (short num3 = 1; num3 <= num2; num3 = (short)unchecked(num3 + 1))
+				{
+					short num4 = 1;
+					do
+					{
+						double num5 = Strains[num3, num4];
+						double num6 = ComputeSlope(ref num5);
+						short num7 = 1;
+						do
+						{
+							double num8 = Stresses[num3, num7];
+							num8 += num5 * num6;
+							// A negative stress flips the section: the layer roles and the
+							// stiffness are swapped, the centroid is mirrored, and the stress is
+							// made positive, so SolveSection always sees a non-negative moment.
+							if (!(num8 >= 0.0))
+							{
+								NearLayerDepth = FirstLayerValue;
+								FarLayerDepth = Depth - SecondLayerValue;
+								ActiveStiffness = StiffnessA;
+								CentroidOffset = num6 + 0.5 * Depth;
+								num8 = 0.0 - num8;
+							}
+							else
+							{
+								NearLayerDepth = SecondLayerValue;
+								FarLayerDepth = Depth - FirstLayerValue;
+								ActiveStiffness = StiffnessB;
+								CentroidOffset = 0.0 - num6 + 0.5 * Depth;
+							}
+							double num9 = SolveSection(ref num5, ref num8, ref num);
+							// A neutral axis deeper than the near layer is flagged.
+							// RunFullAnalysis uses this flag for status 1 in the second direction.
+							if (num > NearLayerDepth)
+							{
+								LimitExceeded = true;
+							}
+							if (DesignModule.ShortBufferFr[num3] == 1 && num9 > maxRatio)
+							{
+								BestCombination = num3;
+								BestStrain = Strains[num3, num4];
+								BestStress = Stresses[num3, num7];
+								maxRatio = num9;
+							}
+							// Detail arrays exist only when ByteValueFc is nonzero; they are
+							// allocated under the same condition.
+							if (DesignModule.ByteValueFc != 0)
+							{
+								LayerStresses[num3, num4, num7] = FarLayerDepth;
+								LayerStrains[num3, num4, num7] = LastResult;
+							}
+							num7 = (short)unchecked(num7 + 1);
+						}
+						while (num7 <= 2);
+						num4 = (short)unchecked(num4 + 1);
+					}
+					while (num4 <= 2);
+				}
+				if (maxRatio > 1.0)
+				{
+					Status = 3;
+				}
+			}
+		}
+
+		/// <summary>
+		/// First checks the lower ratio. If it already passes (Status 0), that result stands. If
+		/// the upper ratio fails with Status 3, that failure stands. Otherwise it bisects the ratio
+		/// between the two until the gap is below 5E-05, keeping the smallest ratio that passes.
+		/// </summary>
+		public static void BisectNeutralAxis()
+		{
+			double num = default(double);
+			short num3 = default(short);
+			double num4 = default(double);
+			double num5 = default(double);
+			CurvatureRatio = LowerMoment;
+			ResultRatio = LowerRatio;
+			LimitExceeded = false;
+			FindCriticalCombination();
+			if (Status != 0)
+			{
+				CurvatureRatio = UpperMoment;
+				ResultRatio = UpperRatio;
+				LimitExceeded = false;
+				FindCriticalCombination();
+				if (Status != 3)
+				{
+					double num6 = LowerMoment / Depth;
+					double num7 = UpperMoment / Depth;
+					do
+					{
+						num = 0.5 * (num6 + num7);
+						CurvatureRatio = num * Depth;
+						LimitExceeded = false;
+						FindCriticalCombination();
+						// A failing midpoint raises the lower end; a passing one lowers the upper
+						// end and saves its governing case. That saved case is restored after the
+						// loop, because the last call may have been a failing one.
+						if (Status != 0)
+						{
+							num6 = num;
+							continue;
+						}
+						num3 = BestCombination;
+						num4 = BestStress;
+						num5 = BestStrain;
+						num7 = num;
+					}
+					while (!(num7 - num6 < 5E-05));
+					Status = 0;
+					BestCombination = num3;
+					BestStress = num4;
+					BestStrain = num5;
+					CurvatureRatio = num7 * Depth;
+					ResultRatio = num7;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Returns the eccentricity offset used to shift the centroid. A positive force uses the
+		/// geometric half-distance; otherwise the offset is weighted by how much steel area stands
+		/// in for concrete area.
+		/// </summary>
+		public static double ComputeSlope(ref double force)
+		{
+			double num = 0.0;
+			double num2;
+			double num3;
+			if (LayerCount == 2)
+			{
+				if (force > 0.0)
+				{
+					num = 0.5 * (FirstLayerValue - SecondLayerValue);
+				}
+				else
+				{
+					num2 = 0.5 * CurvatureRatio * (StressBoundBottom - Capacity) * (FirstLayerValue - SecondLayerValue);
+					num3 = CurvatureRatio * (StressBoundBottom - Capacity) + Depth * Capacity;
+					num = num2 / num3;
+				}
+			}
+			else
+			{
+				num3 = 0.5 * Depth - SecondLayerValue;
+				if (force > 0.0)
+				{
+					num = num3;
+				}
+				else
+				{
+					num2 = CurvatureRatio * num3 * (StressBoundBottom - Capacity);
+					num3 = CurvatureRatio * (StressBoundBottom - Capacity) + Depth * Capacity;
+					num = num2 / num3;
+				}
+			}
+			return num;
+		}
+
+		/// <summary>
+		/// Returns true when value is within 0.0001 of target. Otherwise it replaces the high or
+		/// low end of the bracket with this value and position, so the bracket always keeps target
+		/// between its two ends.
+		/// </summary>
+		public static bool UpdateBracket(ref double target, ref double value, ref double position, ref double lowValue, ref double highValue, ref double lowPosition, ref double highPosition)
+		{
+			bool result = true;
+			if (!(Math.Abs(target - value) <= 0.0001))
+			{
+				result = false;
+				if (value > target)
+				{
+					highValue = value;
+					highPosition = position;
+				}
+				else
+				{
+					lowValue = value;
+					lowPosition = position;
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Finds the neutral-axis depth at which the section's axial force matches the applied
+		/// force. It returns the utilisation: the larger of moment over capacity and force over the
+		/// axial limit. The depth found is written to the depth parameter.
+		/// </summary>
+		public static double SolveSection(ref double force, ref double moment, ref double depth)
+		{
+			double num = default(double);
+			// BottomStrainLimit is kept below FloatValueJu so that the num10 denominator below
+			// stays positive.
+			if (BottomStrainLimit > DesignModule.FloatValueJu - 0.0001)
+			{
+				BottomStrainLimit = DesignModule.FloatValueJu - 0.0001;
+			}
+			double num11 = 0.0 - DesignModule.FloatValueJs * ((StressBoundBottom - Capacity) * CurvatureRatio + Capacity * Depth);
+			double num12 = num11;
+			double num13 = Depth / BlockFactor;
+			double num10 = DesignModule.FloatValueJu * FarLayerDepth / (DesignModule.FloatValueJu - BottomStrainLimit);
+			if (num13 < num10)
+			{
+				num13 = num10;
+			}
+			double num14 = DesignModule.FloatValueJr * (StressBoundTop * CurvatureRatio);
+			double num15 = num14;
+			double num16 = 0;
+			// Force is capped at 95% of the axial capacity so the iteration can converge. When the
+			// cap applies, flag scales the capacity down afterwards.
+			double num17 = 0.95 * num14;
+			bool flag = false;
+			double clamped;
+			if (force <= num17)
+			{
+				clamped = force;
+			}
+			else
+			{
+				clamped = num17;
+				flag = true;
+			}
+			double num18 = DesignModule.FloatValueJu * FarLayerDepth / (DesignModule.FloatValueJu + TopStrainLimit);
+			ComputeForces(ref num18, ref num17, ref num);
+			double num8 = DesignModule.FloatValueJs;
+			num17 *= num8;
+			bool num9;
+			if (!(num9 = UpdateBracket(ref clamped, ref num17, ref num18, ref num11, ref num14, ref num13, ref num16)))
+			{
+				num18 = DesignModule.FloatValueJu * FarLayerDepth / (DesignModule.FloatValueJu + DesignModule.FloatValueKf);
+				ComputeForces(ref num18, ref num17, ref num);
+				num8 = DesignModule.FloatValueJr;
+				num17 *= num8;
+				num9 = UpdateBracket(ref clamped, ref num17, ref num18, ref num11, ref num14, ref num13, ref num16);
+			}
+			if (!num9)
+			{
+				// Odd steps bisect and even steps use linear interpolation on the bracket.
+				// Alternating the two mixes guaranteed progress with faster convergence. The loop
+				// ends only when UpdateBracket reports a match.
+				short num3 = 0;
+				do
+				{
+					num3 = checked((short)(num3 + 1));
+					short num5 = checked((short)(num3 % 2));
+					if (num5 == 0)
+					{
+						num18 = (num14 - clamped) * num13 + (clamped - num11) * num16;
+						num18 /= num14 - num11;
+					}
+					else
+					{
+						num18 = 0.5 * (num16 + num13);
+					}
+					double num4 = ComputeForces(ref num18, ref num17, ref num);
+					num8 = Factors.GetUnitFactor(ref num4);
+					num17 *= num8;
+					num9 = UpdateBracket(ref clamped, ref num17, ref num18, ref num11, ref num14, ref num13, ref num16);
+				}
+				while (!num9);
+			}
+			LastResult = num;
+			depth = num18;
+			num *= num8;
+			if (flag)
+			{
+				// Capped forces cut the moment capacity linearly: the factor is 1 at the cap and
+				// falls toward 1 minus 19 times the overshoot fraction.
+				num *= 20.0 - 19.0 * force / clamped;
+			}
+			// The capacity is floored at 0.0001 so the division below cannot divide by zero.
+			if (num < 0.0001)
+			{
+				num = 0.0001;
+			}
+			double num7 = moment / num;
+			double num6;
+			if (force <= 0.0)
+			{
+				num6 = force / num12;
+			}
+			else
+			{
+				num6 = force / num15;
+			}
+			if (num7 < num6)
+			{
+				num7 = num6;
+			}
+			return num7;
+		}
+
+		/// <summary>
+		/// Converts the percentage to a ratio. When ByteBufferGe is 0, a floor applies:
+		/// FloatValueKo if ByteBufferFu is set, otherwise FloatValueKk.
+		/// </summary>
+		public static double GetMinimumRatio(short index)
+		{
+			double num = DesignModule.DoubleBufferFx[index] / 100.0;
+			if (DesignModule.ByteBufferGe[index] == 0)
+			{
+				if (DesignModule.ByteBufferFu[index] != 0)
+				{
+					if (num < DesignModule.FloatValueKo)
+					{
+						num = DesignModule.FloatValueKo;
+					}
+				}
+				else if (num < DesignModule.FloatValueKk)
+				{
+					num = DesignModule.FloatValueKk;
+				}
+			}
+			return num;
+		}
+
+		public static double GetMaximumRatio(short index)
+		{
+			double num = DesignModule.DoubleBufferFz[index] / 100.0;
+			if (DesignModule.ByteBufferGe[index] == 0)
+			{
+				if (DesignModule.ByteBufferFu[index] != 0)
+				{
+					if (num < DesignModule.FloatValueKo)
+					{
+						num = DesignModule.FloatValueKo;
+					}
+				}
+				else if (num < DesignModule.FloatValueKj)
+				{
+					num = DesignModule.FloatValueKj;
+				}
+			}
+			return num;
+		}
+
+		/// <summary>
+		/// Raises LowerRatio to the least ratio needed for the extreme active strains, each scaled
+		/// by 1.0001 as margin. Sets Status 3 and stops when either need exceeds UpperRatio.
+		/// </summary>
+		public static void ComputeLimits()
+		{
+			short num = default(short);
+			LowerMoment = LowerRatio * Depth;
+			UpperMoment = UpperRatio * Depth;
+			double num3 = 0.0;
+			double num4 = 0.0;
+			CurvatureRatio = 0.0;
+			ResultRatio = 0.0;
+			BestCombination = 0;
+			BestStress = 0.0;
+			BestStrain = 0.0;
+			short num5 = DesignModule.ShortValueFn;
+			short num6 = default(short);
+			checked
+			{
+				for (short num7 = 1; num7 <= num5; num7 = (short)unchecked(num7 + 1))
+				{
+					if (DesignModule.ShortBufferFr[num7] == 1)
+					{
+						if (num3 < Strains[num7, 1])
+						{
+							num3 = Strains[num7, 1];
+							num = num7;
+						}
+						if (num4 > Strains[num7, 2])
+						{
+							num4 = Strains[num7, 2];
+							num6 = num7;
+						}
+					}
+				}
+				num4 *= 1.0001;
+				num3 *= 1.0001;
+				double num8 = (0.0 - num4 / (DesignModule.FloatValueJs * DesignModule.FloatValueJz * Depth) - Capacity) / (StressBoundBottom - Capacity);
+				if (num8 > UpperRatio)
+				{
+					Status = 3;
+					BestCombination = num6;
+					BestStrain = num4;
+					return;
+				}
+				double num9 = num8 * Depth;
+				if (num9 > LowerMoment)
+				{
+					LowerRatio = num8;
+					LowerMoment = num9;
+				}
+				num8 = 1.01 * num3 / (DesignModule.FloatValueJr * Depth * StressBoundTop);
+				if (num8 > UpperRatio)
+				{
+					Status = 3;
+					BestCombination = num;
+					BestStrain = num3;
+					return;
+				}
+				num9 = num8 * Depth;
+				if (num9 > LowerMoment)
+				{
+					LowerRatio = num8;
+					LowerMoment = num9;
+				}
+				StiffnessB = Factors.GetSqrtFactor(ref FirstLayerValue);
+				StiffnessA = Factors.GetSqrtFactor(ref SecondLayerValue);
+			}
+		}
+
+		/// <summary>
+		/// Optimisation is disabled for this method. Every section is analysed in direction 1 and
+		/// then direction 2. Results go into the display arrays, and the governing one of the
+		/// minimum and the computed value is recorded in grids Ic to If.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoOptimization)]
+		public static void RunFullAnalysis()
+		{
+			int n = default(int);
+			bool flag = default(bool);
+			float num12 = default(float);
+			float num13 = default(float);
+			float num14 = default(float);
+			float num15 = default(float);
+			float num16 = default(float);
+			float num17 = default(float);
+			float num18 = default(float);
+			float num24 = default(float);
+			float num25 = default(float);
+			float num26 = default(float);
+			float num27 = default(float);
+			float num28 = default(float);
+			float num29 = default(float);
+			double num30 = default(double);
+			double num31 = default(double);
+			double num9;
+			double num10;
+			double num11;
+			DesignModule.DoubleBufferHk = new double[checked(DesignModule.ShortValueFp + 1)];
+			DesignModule.FloatBufferHl = new float[checked(DesignModule.ShortValueFp + 1)];
+			DesignModule.ShortBufferHm = new short[checked(DesignModule.ShortValueFp + 1)];
+			DesignModule.DoubleBufferHn = new double[checked(DesignModule.ShortValueFp + 1)];
+			DesignModule.DoubleBufferHo = new double[checked(DesignModule.ShortValueFp + 1)];
+			DesignModule.ShortBufferHp = new short[checked(DesignModule.ShortValueFp + 1)];
+			DesignModule.DoubleBufferHq = new double[checked(DesignModule.ShortValueFp + 1)];
+			DesignModule.FloatBufferHr = new float[checked(DesignModule.ShortValueFp + 1)];
+			DesignModule.ShortBufferHs = new short[checked(DesignModule.ShortValueFp + 1)];
+			DesignModule.DoubleBufferHt = new double[checked(DesignModule.ShortValueFp + 1)];
+			DesignModule.DoubleBufferHu = new double[checked(DesignModule.ShortValueFp + 1)];
+			DesignModule.ShortBufferHv = new short[checked(DesignModule.ShortValueFp + 1)];
+			Strains = new double[checked(DesignModule.ShortValueFn + 1), 3];
+			Stresses = new double[checked(DesignModule.ShortValueFn + 1), 3];
+			DesignModule.DoubleGridHw = new double[checked(DesignModule.ShortValueFp + 1), 4];
+			DesignModule.DoubleGridHx = new double[checked(DesignModule.ShortValueFp + 1), 4];
+			DesignModule.ShortGridHy = new short[checked(DesignModule.ShortValueFp + 1), 4];
+			DesignModule.DoubleGridHz = new double[checked(DesignModule.ShortValueFp + 1), 4];
+			DesignModule.DoubleGridIa = new double[checked(DesignModule.ShortValueFp + 1), 4];
+			DesignModule.ShortGridIb = new short[checked(DesignModule.ShortValueFp + 1), 4];
+			DesignModule.DoubleGridIc = new double[checked(DesignModule.ShortValueFp + 1), 3];
+			DesignModule.DoubleGridId = new double[checked(DesignModule.ShortValueFp + 1), 3];
+			DesignModule.ShortGridIe = new short[checked(DesignModule.ShortValueFp + 1), 3];
+			DesignModule.ShortGridIf = new short[checked(DesignModule.ShortValueFp + 1), 3];
+			if (DesignModule.ByteValueFc != 0)
+			{
+				LayerStresses = new double[checked(DesignModule.ShortValueFn + 1), 3, 3];
+				LayerStrains = new double[checked(DesignModule.ShortValueFn + 1), 3, 3];
+				DesignModule.FloatGridIi = checked(new float[DesignModule.ShortValueFp + 1, DesignModule.ShortValueFn + 1]);
+				DesignModule.FloatGridIj = checked(new float[DesignModule.ShortValueFp + 1, DesignModule.ShortValueFn + 1]);
+			}
+			short num = 0;
+			short num2 = DesignModule.ShortValueFn;
+			checked
+			{
+				for (short num3 = 1; num3 <= num2; num3 = (short)unchecked(num3 + 1))
+				{
+					if (DesignModule.ShortBufferFr[num3] == 1)
+					{
+						num = num3;
+						break;
+					}
+				}
+				short savedCounter = DesignModule.ShortValueEy;
+				short num4 = DesignModule.ShortValueFp;
+				for (short num5 = 1; num5 <= num4; num5 = (short)unchecked(num5 + 1))
+				{
+					DesignModule.DoubleBufferHk[num5] = 0.0;
+					DesignModule.FloatBufferHl[num5] = 0f;
+					DesignModule.ShortBufferHm[num5] = num;
+					DesignModule.DoubleBufferHn[num5] = 0.0;
+					DesignModule.DoubleBufferHo[num5] = 0.0;
+					DesignModule.ShortBufferHp[num5] = 0;
+					DesignModule.DoubleBufferHq[num5] = 0.0;
+					DesignModule.FloatBufferHr[num5] = 0f;
+					DesignModule.ShortBufferHs[num5] = num;
+					DesignModule.DoubleBufferHt[num5] = 0.0;
+					DesignModule.DoubleBufferHu[num5] = 0.0;
+					DesignModule.ShortBufferHv[num5] = 0;
+					byte index = 1;
+					do
+					{
+						DesignModule.DoubleGridHw[num5, index] = 0.0;
+						DesignModule.DoubleGridHx[num5, index] = 0.0;
+						DesignModule.ShortGridHy[num5, index] = num;
+						DesignModule.DoubleGridHz[num5, index] = 0.0;
+						DesignModule.DoubleGridIa[num5, index] = 0.0;
+						DesignModule.ShortGridIb[num5, index] = 0;
+						index = (byte)unchecked(index + 1);
+					}
+					while (index <= 3u);
+					index = 1;
+					do
+					{
+						DesignModule.DoubleGridIc[num5, index] = 0.0;
+						DesignModule.DoubleGridId[num5, index] = 0.0;
+						DesignModule.ShortGridIe[num5, index] = num;
+						DesignModule.ShortGridIf[num5, index] = 0;
+						index = (byte)unchecked(index + 1);
+					}
+					while (index <= 2u);
+				}
+				// With no active combination, an error is raised through the VB Err object. Every
+				// result slot was already set to 0 before this point.
+				if (num == 0)
+				{
+					DesignModule.TextValueFa = "There is no ultimate-load combination defined";
+					Information.Err().Clear();
+					Information.Err().Raise(6);
+				}
+				short num6 = DesignModule.ShortValueFp;
+				for (short num7 = 1; num7 <= num6; num7 = (short)unchecked(num7 + 1))
+				{
+					// The counter is reset each section, then advanced once per direction.
+					DesignModule.ShortValueEy = savedCounter;
+					string text = num7 + "/" + DesignModule.ShortValueFp;
+					DesignModule.ShowCounterText(ref text);
+					System.Windows.Forms.Application.DoEvents();
+					DesignModule.WaitWhileSuspended();
+					Depth = DesignModule.FloatBufferFs[num7] * DesignModule.FloatValueKy;
+					StressBoundTop = DesignModule.DoubleBufferFv[num7] * DesignModule.FloatValueKu;
+					if (StressBoundTop > DesignModule.FloatValueKa)
+					{
+						StressBoundTop = DesignModule.FloatValueKa;
+					}
+					StressBoundTop *= DesignModule.FloatValueJq;
+					StressBoundBottom = DesignModule.DoubleBufferFv[num7] * DesignModule.FloatValueKu;
+					if (StressBoundBottom > DesignModule.FloatValueKb)
+					{
+						StressBoundBottom = DesignModule.FloatValueKb;
+					}
+					StressBoundBottom *= DesignModule.FloatValueJq;
+					ElasticModulus = DesignModule.FloatValueJq * DesignModule.DoubleBufferFw[num7] * DesignModule.FloatValueKu;
+					TopStrainLimit = StressBoundTop / ElasticModulus;
+					BottomStrainLimit = StressBoundBottom / ElasticModulus;
+					DesignModule.DoubleValueKp = DesignModule.DoubleBufferFt[num7] * DesignModule.FloatValueKu;
+					float num8 = ReductionFactors.ComputeReductionFactorA((float)DesignModule.DoubleValueKp);
+					BlockFactor = ReductionFactors.ComputeReductionFactorB((float)DesignModule.DoubleValueKp);
+					Capacity = num8 * WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferFu[num7]) * DesignModule.DoubleValueKp;
+					ScaleFactor = 1.0;
+					LayerCount = DesignModule.ShortBufferGb[num7];
+					byte resultCode = DesignModule.ActiveSettings.ReadSectionCapacity(num7, 1, ref n, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
+					if (resultCode == 1)
+					{
+						DesignModule.TextValueFa = "";
+						Information.Err().Clear();
+						Information.Err().Raise(6);
+					}
+					double num21 = num14 * (DesignModule.FloatValueKu / StressBoundTop) / DesignModule.FloatValueKv;
+					num13 = (float)(num13 * (DesignModule.FloatValueKu / StressBoundTop));
+					num12 = (float)ServiceLoadModule.Larger(num12, num13);
+					num17 = num17 * DesignModule.FloatValueKy * DesignModule.FloatValueKz;
+					num18 = num18 * DesignModule.FloatValueKy * DesignModule.FloatValueKz;
+					DesignModule.ShortValueEy = checked((short)(DesignModule.ShortValueEy + 1));
+					Status = 0;
+					FirstLayerValue = DesignModule.FloatGridGc[num7, 1] * DesignModule.FloatValueKy;
+					if (FirstLayerValue < 1.0)
+					{
+						FirstLayerValue = 1.0;
+					}
+					if (LayerCount == 2)
+					{
+						SecondLayerValue = DesignModule.FloatGridGc[num7, 3] * DesignModule.FloatValueKy;
+						if (SecondLayerValue < 1.0)
+						{
+							SecondLayerValue = 1.0;
+						}
+						// Two layers whose cover adds up to the full depth leave no room for the
+						// section, so Status becomes 5.
+						if (FirstLayerValue + SecondLayerValue > Depth - 0.0001)
+						{
+							Status = 5;
+						}
+					}
+					else
+					{
+						SecondLayerValue = Depth - FirstLayerValue;
+						if (DesignModule.ByteBufferGd[num7] == 0 & Depth > DesignModule.FloatValueKi + 0.0001)
+						{
+							Status = 2;
+						}
+					}
+					if (FirstLayerValue >= Depth - 0.0001 || SecondLayerValue >= Depth - 0.0001)
+					{
+						Status = 4;
+					}
+					LowerRatio = GetMinimumRatio(num7);
+					UpperRatio = DesignModule.DoubleBufferFy[num7] / 100.0;
+					if (LowerRatio > UpperRatio)
+					{
+						Status = 6;
+					}
+					if (Status == 0)
+					{
+						short num22 = DesignModule.ShortValueFn;
+						for (short num23 = 1; num23 <= num22; num23 = (short)unchecked(num23 + 1))
+						{
+							resultCode = DesignModule.ActiveSettings.ReadCombinationForces(num7, num23, ref num24, ref num25, ref num26, ref num27, ref num28, ref num29);
+							if (resultCode == 1)
+							{
+								DesignModule.TextValueFa = "";
+								Information.Err().Clear();
+								Information.Err().Raise(6);
+							}
+							num9 = num24 * DesignModule.FloatValueKq;
+							num10 = num25 * DesignModule.FloatValueKq;
+							num11 = num26 * DesignModule.FloatValueKq;
+							ComputeBounds(ref num9, ref num10, ref num11, ref Strains[num23, 1], ref Strains[num23, 2]);
+							num9 = num27 * DesignModule.FloatValueKr;
+							num10 = num28 * DesignModule.FloatValueKr;
+							num11 = num29 * DesignModule.FloatValueKr;
+							ComputeBounds(ref num9, ref num10, ref num11, ref Stresses[num23, 1], ref Stresses[num23, 2]);
+						}
+						ComputeLimits();
+						if (DesignModule.ByteBufferGe[num7] == 1)
+						{
+							num12 = 0f;
+						}
+						DesignModule.DoubleGridHw[num7, 1] = ServiceLoadModule.Larger(num21, num12 * Depth) * DesignModule.FloatValueKv;
+						DesignModule.DoubleGridHx[num7, 1] = ServiceLoadModule.Larger(num12, num21 / Depth) * 100.0;
+						DesignModule.DoubleGridHz[num7, 1] = num15;
+						DesignModule.DoubleGridIa[num7, 1] = num16;
+						DesignModule.ShortGridHy[num7, 1] = checked((short)n);
+						if (flag)
+						{
+							DesignModule.ShortGridIb[num7, 1] = 0;
+						}
+						else
+						{
+							DesignModule.ShortGridIb[num7, 1] = 3;
+						}
+						if (Status == 0)
+						{
+							BisectNeutralAxis();
+						}
+						if (DesignModule.ByteValueFc != 0)
+						{
+							num30 = DesignModule.DoubleBufferGf[num7] * DesignModule.FloatValueKu;
+							num31 = DesignModule.DoubleBufferGg[num7] * DesignModule.FloatValueLa;
+							short num32 = DesignModule.ShortValueFn;
+							for (short num33 = 1; num33 <= num32; num33 = (short)unchecked(num33 + 1))
+							{
+								DesignModule.FloatGridIi[num7, num33] = 1f;
+								DesignModule.FloatGridIj[num7, num33] = 1f;
+								short num34 = 1;
+								do
+								{
+									short num35 = 1;
+									do
+									{
+										double num36 = ReductionFactors.CalculateReductionFactor(DesignModule.DoubleValueKp, num30, num31, StressBoundTop, ElasticModulus, BlockFactor, Depth, CurvatureRatio / (double)LayerCount, LayerStresses[num33, num34, num35], LayerStrains[num33, num34, num35], Strains[num33, num34], Stresses[num33, num35], DesignModule.ShortBufferFr[num33]);
+										DesignModule.FloatGridIj[num7, num33] = (float)ServiceLoadModule.SelectBounded(DesignModule.FloatGridIj[num7, num33], num36);
+										num35 = (short)unchecked(num35 + 1);
+									}
+									while (num35 <= 2);
+									num34 = (short)unchecked(num34 + 1);
+								}
+								while (num34 <= 2);
+							}
+						}
+						DesignModule.DoubleBufferHk[num7] = CurvatureRatio * DesignModule.FloatValueKv;
+						DesignModule.FloatBufferHl[num7] = (float)(ResultRatio * 100.0);
+						DesignModule.ShortBufferHm[num7] = BestCombination;
+						DesignModule.DoubleBufferHn[num7] = BestStress / DesignModule.FloatValueKr;
+						DesignModule.DoubleBufferHo[num7] = BestStrain / DesignModule.FloatValueKq;
+						DesignModule.ShortBufferHp[num7] = Status;
+					}
+					else
+					{
+						DesignModule.ShortBufferHp[num7] = Status;
+					}
+					if (DesignModule.DoubleBufferHk[num7] < DesignModule.DoubleGridHw[num7, 1])
+					{
+						DesignModule.DoubleGridIc[num7, 1] = DesignModule.DoubleGridHw[num7, 1];
+						DesignModule.DoubleGridId[num7, 1] = DesignModule.DoubleGridHx[num7, 1];
+						DesignModule.ShortGridIe[num7, 1] = DesignModule.ShortGridHy[num7, 1];
+						DesignModule.ShortGridIf[num7, 1] = DesignModule.ShortGridIb[num7, 1];
+					}
+					else
+					{
+						DesignModule.DoubleGridIc[num7, 1] = DesignModule.DoubleBufferHk[num7];
+						DesignModule.DoubleGridId[num7, 1] = DesignModule.FloatBufferHl[num7];
+						DesignModule.ShortGridIe[num7, 1] = DesignModule.ShortBufferHm[num7];
+						DesignModule.ShortGridIf[num7, 1] = DesignModule.ShortBufferHp[num7];
+					}
+					// A capacity reading flagged 3 forces the governing state to 3, even when the
+					// computed value governs.
+					if (DesignModule.ShortGridIb[num7, 1] == 3 || DesignModule.ShortBufferHp[num7] == 3)
+					{
+						DesignModule.ShortGridIf[num7, 1] = 3;
+					}
+					DesignModule.ShortValueEy = checked((short)(DesignModule.ShortValueEy + 1));
+					Status = 0;
+					FirstLayerValue = DesignModule.FloatGridGc[num7, 2] * DesignModule.FloatValueKy;
+					if (FirstLayerValue < 1.0)
+					{
+						FirstLayerValue = 1.0;
+					}
+					if (LayerCount == 2)
+					{
+						SecondLayerValue = DesignModule.FloatGridGc[num7, 4] * DesignModule.FloatValueKy;
+						if (SecondLayerValue < 1.0)
+						{
+							SecondLayerValue = 1.0;
+						}
+						if (FirstLayerValue + SecondLayerValue > Depth - 0.0001)
+						{
+							Status = 5;
+						}
+					}
+					else
+					{
+						SecondLayerValue = Depth - FirstLayerValue;
+						if (DesignModule.ByteBufferGd[num7] == 0 & Depth > DesignModule.FloatValueKi + 0.0001)
+						{
+							Status = 2;
+						}
+					}
+					if (FirstLayerValue >= Depth - 0.0001 || SecondLayerValue >= Depth - 0.0001)
+					{
+						Status = 4;
+					}
+					LowerRatio = GetMaximumRatio(num7);
+					num12 = (float)Factors.EvaluateRatio(num7, num17, num18, num21);
+					num21 = num12 * Depth;
+					DesignModule.DoubleGridHw[num7, 2] = num21 * DesignModule.FloatValueKv;
+					DesignModule.DoubleGridHx[num7, 2] = num12 * 100.0;
+					DesignModule.DoubleGridHz[num7, 2] = 0.0;
+					DesignModule.DoubleGridIa[num7, 2] = 0.0;
+					DesignModule.ShortGridHy[num7, 2] = checked((short)n);
+					DesignModule.ShortGridIb[num7, 2] = 0;
+					UpperRatio = DesignModule.DoubleBufferGa[num7] / 100.0;
+					if (LowerRatio > UpperRatio)
+					{
+						Status = 6;
+					}
+					if (Status == 0)
+					{
+						short num37 = DesignModule.ShortValueFn;
+						for (short num38 = 1; num38 <= num37; num38 = (short)unchecked(num38 + 1))
+						{
+							resultCode = DesignModule.ActiveSettings.ReadCombinationForces(num7, num38, ref num24, ref num25, ref num26, ref num27, ref num28, ref num29);
+							if (resultCode == 1)
+							{
+								DesignModule.TextValueFa = "";
+								Information.Err().Clear();
+								Information.Err().Raise(6);
+							}
+							// For direction 2, the first two force components are swapped before
+							// the bounds are computed.
+							num10 = num24 * DesignModule.FloatValueKq;
+							num9 = num25 * DesignModule.FloatValueKq;
+							num11 = num26 * DesignModule.FloatValueKq;
+							ComputeBounds(ref num9, ref num10, ref num11, ref Strains[num38, 1], ref Strains[num38, 2]);
+							num10 = num27 * DesignModule.FloatValueKr;
+							num9 = num28 * DesignModule.FloatValueKr;
+							num11 = num29 * DesignModule.FloatValueKr;
+							ComputeBounds(ref num9, ref num10, ref num11, ref Stresses[num38, 1], ref Stresses[num38, 2]);
+						}
+						ComputeLimits();
+						if (Status == 0)
+						{
+							BisectNeutralAxis();
+						}
+						if (DesignModule.ByteValueFc != 0)
+						{
+							short num39 = DesignModule.ShortValueFn;
+							for (short num40 = 1; num40 <= num39; num40 = (short)unchecked(num40 + 1))
+							{
+								short num34 = 1;
+								do
+								{
+									short num35 = 1;
+									do
+									{
+										double num36 = ReductionFactors.CalculateReductionFactor(DesignModule.DoubleValueKp, num30, num31, StressBoundTop, ElasticModulus, BlockFactor, Depth, CurvatureRatio / (double)LayerCount, LayerStresses[num40, num34, num35], LayerStrains[num40, num34, num35], Strains[num40, num34], Stresses[num40, num35], DesignModule.ShortBufferFr[num40]);
+										DesignModule.FloatGridIj[num7, num40] = (float)ServiceLoadModule.SelectBounded(DesignModule.FloatGridIj[num7, num40], num36);
+										num35 = (short)unchecked(num35 + 1);
+									}
+									while (num35 <= 2);
+									num34 = (short)unchecked(num34 + 1);
+								}
+								while (num34 <= 2);
+							}
+						}
+						DesignModule.DoubleBufferHq[num7] = CurvatureRatio * DesignModule.FloatValueKv;
+						DesignModule.FloatBufferHr[num7] = (float)(ResultRatio * 100.0);
+						DesignModule.ShortBufferHs[num7] = BestCombination;
+						DesignModule.DoubleBufferHt[num7] = BestStress / DesignModule.FloatValueKr;
+						DesignModule.DoubleBufferHu[num7] = BestStrain / DesignModule.FloatValueKq;
+						DesignModule.ShortBufferHv[num7] = Status;
+					}
+					else
+					{
+						DesignModule.ShortBufferHv[num7] = Status;
+					}
+					// A passing result whose ratio is at least FloatValueKm and whose neutral axis
+					// lay past the near layer is marked with status 1.
+					if (DesignModule.ShortBufferHv[num7] == 0 && ResultRatio >= DesignModule.FloatValueKm & LimitExceeded)
+					{
+						DesignModule.ShortBufferHv[num7] = 1;
+					}
+					if (DesignModule.DoubleBufferHq[num7] < DesignModule.DoubleGridHw[num7, 2])
+					{
+						DesignModule.DoubleGridIc[num7, 2] = DesignModule.DoubleGridHw[num7, 2];
+						DesignModule.DoubleGridId[num7, 2] = DesignModule.DoubleGridHx[num7, 2];
+						DesignModule.ShortGridIe[num7, 2] = DesignModule.ShortGridHy[num7, 2];
+						DesignModule.ShortGridIf[num7, 2] = DesignModule.ShortGridIb[num7, 2];
+					}
+					else
+					{
+						DesignModule.DoubleGridIc[num7, 2] = DesignModule.DoubleBufferHq[num7];
+						DesignModule.DoubleGridId[num7, 2] = DesignModule.FloatBufferHr[num7];
+						DesignModule.ShortGridIe[num7, 2] = DesignModule.ShortBufferHs[num7];
+						DesignModule.ShortGridIf[num7, 2] = DesignModule.ShortBufferHv[num7];
+					}
+					if (DesignModule.ShortGridIb[num7, 2] == 3 || DesignModule.ShortBufferHv[num7] == 3)
+					{
+						DesignModule.ShortGridIf[num7, 2] = 3;
+					}
+					resultCode = DesignModule.ActiveSettings.ReadSectionCapacity(num7, 2, ref n, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
+					if (resultCode == 1)
+					{
+						DesignModule.TextValueFa = "";
+						Information.Err().Clear();
+						Information.Err().Raise(6);
+					}
+					num21 = num14 * (DesignModule.FloatValueKu / StressBoundTop) / DesignModule.FloatValueKv;
+					num13 = (float)(num13 * (DesignModule.FloatValueKu / StressBoundTop));
+					num12 = (float)ServiceLoadModule.Larger(num12, num13);
+					num17 = num17 * DesignModule.FloatValueKy * DesignModule.FloatValueKz;
+					num18 = num18 * DesignModule.FloatValueKy * DesignModule.FloatValueKz;
+					num21 = ServiceLoadModule.Larger(num21, num12 * num18);
+					DesignModule.DoubleGridHw[num7, 3] = num21 * DesignModule.FloatValueKv;
+					DesignModule.DoubleGridHx[num7, 3] = ServiceLoadModule.Larger(num12, num21 / num18) * 100.0;
+					DesignModule.DoubleGridHz[num7, 3] = num15;
+					DesignModule.DoubleGridIa[num7, 3] = num16;
+					DesignModule.ShortGridHy[num7, 3] = checked((short)n);
+					if (flag)
+					{
+						DesignModule.ShortGridIb[num7, 3] = 0;
+					}
+					else
+					{
+						DesignModule.ShortGridIb[num7, 3] = 3;
+					}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,281 @@
+namespace App.Sections2
+{
+    /// <summary>
+    /// Builds the service-load envelope: for each section, the max and min of three result
+    /// components over all service combinations, plus which combination set each one.
+    /// </summary>
+    internal static class ServiceLoadModule
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoOptimization)]
+        public static void CalculateServiceLoadEnvelope()
+        {
+            float num = default(float);
+            float num2 = default(float);
+            float num3 = default(float);
+            float num4 = default(float);
+            float num5 = default(float);
+            float num6 = default(float);
+            DesignModule.DoubleBufferGy = new double[checked(DesignModule.ShortValueFo + 1)];
+            DesignModule.ShortBufferGz = new short[checked(DesignModule.ShortValueFo + 1)];
+            DesignModule.DoubleBufferHa = new double[checked(DesignModule.ShortValueFo + 1)];
+            DesignModule.ShortBufferHb = new short[checked(DesignModule.ShortValueFo + 1)];
+            DesignModule.DoubleBufferHc = new double[checked(DesignModule.ShortValueFo + 1)];
+            DesignModule.ShortBufferHd = new short[checked(DesignModule.ShortValueFo + 1)];
+            DesignModule.DoubleBufferHe = new double[checked(DesignModule.ShortValueFo + 1)];
+            DesignModule.ShortBufferHf = new short[checked(DesignModule.ShortValueFo + 1)];
+            DesignModule.DoubleBufferHg = new double[checked(DesignModule.ShortValueFo + 1)];
+            DesignModule.ShortBufferHh = new short[checked(DesignModule.ShortValueFo + 1)];
+            DesignModule.DoubleBufferHi = new double[checked(DesignModule.ShortValueFo + 1)];
+            DesignModule.ShortBufferHj = new short[checked(DesignModule.ShortValueFo + 1)];
+            short num7 = 0;
+            short num8 = DesignModule.ShortValueFn;
+            short num9 = 1;
+            // The first combination with ShortBufferFr 0 is taken as the service default. It is
+            // stored as the governing index wherever no value beats zero.
+            while (num9 <= num8)
+            {
+                if (DesignModule.ShortBufferFr[num9] == 0)
+                {
+                    num7 = num9;
+                    break;
+                }
+
+                num9 = checked((short)unchecked(num9 + 1));
+            }
+
+            if (num7 == 0)
+            {
+                DesignModule.TextValueFa = "There is no Service-load combination defined";
+                Microsoft.VisualBasic.Information.Err().Clear();
+                Microsoft.VisualBasic.Information.Err().Raise(6);
+            }
+
+            short num10 = DesignModule.ShortValueFo;
+            for (short num11 = 1; num11 <= num10; num11 = checked((short)unchecked(num11 + 1)))
+            {
+                string text = num11.ToString() + "/" + DesignModule.ShortValueFo.ToString();
+                System.Windows.Forms.Application.DoEvents();
+                DesignModule.WaitWhileSuspended();
+                string text2 = text;
+                DesignModule.ShowCounterText(ref text2);
+                // Extremes start at 0, not at the first value. A maximum therefore never goes
+                // below 0 and a minimum never above 0, and all-negative or all-positive data leave
+                // the default index on one side.
+                DesignModule.DoubleBufferGy[num11] = 0.0;
+                DesignModule.ShortBufferGz[num11] = num7;
+                DesignModule.DoubleBufferHa[num11] = 0.0;
+                DesignModule.ShortBufferHb[num11] = num7;
+                DesignModule.DoubleBufferHc[num11] = 0.0;
+                DesignModule.ShortBufferHd[num11] = num7;
+                DesignModule.DoubleBufferHe[num11] = 0.0;
+                DesignModule.ShortBufferHf[num11] = num7;
+                DesignModule.DoubleBufferHg[num11] = 0.0;
+                DesignModule.ShortBufferHh[num11] = num7;
+                DesignModule.DoubleBufferHi[num11] = 0.0;
+                DesignModule.ShortBufferHj[num11] = num7;
+                short num12 = DesignModule.ShortValueFn;
+                num9 = 1;
+                while (true)
+                {
+                    if (num9 > num12)
+                    {
+                        break;
+                    }
+
+                    if (DesignModule.ShortBufferFr[num9] == 0)
+                    {
+                        byte b = DesignModule.ActiveSettings.ReadServiceLoadResults(num11, num9, ref num, ref num2, ref num3, ref num4, ref num5, ref num6);
+                        if (b == 1)
+                        {
+                            DesignModule.TextValueFa = "";
+                            Microsoft.VisualBasic.Information.Err().Clear();
+                            Microsoft.VisualBasic.Information.Err().Raise(6);
+                        }
+
+                        // Strict comparisons mean that with ties, the earliest combination
+                        // reaching the extreme is kept.
+                        if ((double)num > DesignModule.DoubleBufferGy[num11])
+                        {
+                            DesignModule.DoubleBufferGy[num11] = num;
+                            DesignModule.ShortBufferGz[num11] = num9;
+                        }
+
+                        if ((double)num < DesignModule.DoubleBufferHa[num11])
+                        {
+                            DesignModule.DoubleBufferHa[num11] = num;
+                            DesignModule.ShortBufferHb[num11] = num9;
+                        }
+
+                        if ((double)num2 > DesignModule.DoubleBufferHc[num11])
+                        {
+                            DesignModule.DoubleBufferHc[num11] = num2;
+                            DesignModule.ShortBufferHd[num11] = num9;
+                        }
+
+                        if ((double)num2 < DesignModule.DoubleBufferHe[num11])
+                        {
+                            DesignModule.DoubleBufferHe[num11] = num2;
+                            DesignModule.ShortBufferHf[num11] = num9;
+                        }
+
+                        if ((double)num3 > DesignModule.DoubleBufferHg[num11])
+                        {
+                            DesignModule.DoubleBufferHg[num11] = num3;
+                            DesignModule.ShortBufferHh[num11] = num9;
+                        }
+
+                        if ((double)num3 < DesignModule.DoubleBufferHi[num11])
+                        {
+                            DesignModule.DoubleBufferHi[num11] = num3;
+                            DesignModule.ShortBufferHj[num11] = num9;
+                        }
+                    }
+
+                    num9 = checked((short)unchecked(num9 + 1));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Drops the input arrays so they are rebuilt on the next load. Code reading them
+        /// afterwards gets null.
+        /// </summary>
+        public static void ClearResultArrays()
+        {
+            DesignModule.ShortBufferFr = null;
+            DesignModule.FloatBufferFs = null;
+            DesignModule.DoubleBufferFt = null;
+            DesignModule.ByteBufferFu = null;
+            DesignModule.DoubleBufferFv = null;
+            DesignModule.DoubleBufferFw = null;
+            DesignModule.DoubleBufferFx = null;
+            DesignModule.DoubleBufferFy = null;
+            DesignModule.DoubleBufferFz = null;
+            DesignModule.DoubleBufferGa = null;
+            DesignModule.FloatGridGc = null;
+            DesignModule.ShortBufferGh = null;
+            DesignModule.DoubleBufferGi = null;
+            DesignModule.DoubleBufferGj = null;
+            DesignModule.DoubleBufferGk = null;
+            DesignModule.ByteBufferGl = null;
+            DesignModule.DoubleBufferGm = null;
+            DesignModule.DoubleBufferGn = null;
+            DesignModule.DoubleBufferGo = null;
+            DesignModule.DoubleBufferGp = null;
+            DesignModule.DoubleBufferGq = null;
+            DesignModule.BufferGr = null;
+            DesignModule.FloatGridGs = null;
+            DesignModule.FloatGridGt = null;
+            DesignModule.ByteBufferGu = null;
+            DesignModule.DoubleGridGv = null;
+            DesignModule.DoubleGridGw = null;
+            DesignModule.ByteBufferGd = null;
+            DesignModule.BufferGe = null;
+            DesignModule.DoubleBufferGf = null;
+            DesignModule.DoubleBufferGg = null;
+        }
+
+        /// <summary>
+        /// Resets the counts to 0 and releases the result arrays. Anything sized from the counts
+        /// must be reallocated before reuse.
+        /// </summary>
+        public static void ResetSessionData()
+        {
+            DesignModule.DesignCompletedFlag = 0;
+            DesignModule.ShortValueFn = 0;
+            DesignModule.ShortValueFo = 0;
+            DesignModule.ShortValueFp = 0;
+            DesignModule.ShortValueFq = 0;
+            DesignModule.DoubleBufferGy = null;
+            DesignModule.ShortBufferGz = null;
+            DesignModule.DoubleBufferHa = null;
+            DesignModule.ShortBufferHb = null;
+            DesignModule.DoubleBufferHc = null;
+            DesignModule.ShortBufferHd = null;
+            DesignModule.DoubleBufferHe = null;
+            DesignModule.ShortBufferHf = null;
+            DesignModule.DoubleBufferHg = null;
+            DesignModule.ShortBufferHh = null;
+            DesignModule.DoubleBufferHi = null;
+            DesignModule.ShortBufferHj = null;
+            DesignModule.DoubleBufferHk = null;
+            DesignModule.FloatBufferHl = null;
+            DesignModule.ShortBufferHm = null;
+            DesignModule.DoubleBufferHn = null;
+            DesignModule.DoubleBufferHo = null;
+            DesignModule.ShortBufferHp = null;
+            DesignModule.DoubleBufferHq = null;
+            DesignModule.FloatBufferHr = null;
+            DesignModule.ShortBufferHs = null;
+            DesignModule.DoubleBufferHt = null;
+            DesignModule.DoubleBufferHu = null;
+            DesignModule.ShortBufferHv = null;
+            DesignModule.DoubleGridHw = null;
+            DesignModule.DoubleGridHx = null;
+            DesignModule.ShortGridHy = null;
+            DesignModule.DoubleGridHz = null;
+            DesignModule.BufferIa = null;
+            DesignModule.BufferIb = null;
+            DesignModule.BufferIc = null;
+            DesignModule.BufferId = null;
+            DesignModule.BufferIe = null;
+            DesignModule.BufferIf = null;
+            // This group is cleared only when ByteValueFc is nonzero. Otherwise it survives the
+            // reset.
+            if (DesignModule.ByteValueFc != 0)
+            {
+                DesignModule.BufferIg = null;
+                DesignModule.FloatGridIh = null;
+                DesignModule.FloatGridIi = null;
+                DesignModule.FloatGridIj = null;
+            }
+            DesignModule.DoubleBufferIl = null;
+            DesignModule.FloatBufferIm = null;
+            DesignModule.ShortBufferIn = null;
+            DesignModule.DoubleBufferIo = null;
+            DesignModule.DoubleBufferIp = null;
+            DesignModule.DoubleBufferIq = null;
+            DesignModule.ShortBufferIr = null;
+            DesignModule.DoubleBufferIs = null;
+            DesignModule.ShortBufferIt = null;
+            DesignModule.DoubleBufferIu = null;
+            DesignModule.DoubleBufferIv = null;
+            DesignModule.DoubleBufferIw = null;
+            DesignModule.DoubleBufferIx = null;
+            DesignModule.DoubleBufferIy = null;
+            DesignModule.ShortBufferIz = null;
+            DesignModule.DoubleBufferJa = null;
+            DesignModule.DoubleBufferJb = null;
+            DesignModule.DoubleBufferJc = null;
+            DesignModule.DoubleBufferJd = null;
+            DesignModule.DoubleBufferJe = null;
+            DesignModule.DoubleBufferJf = null;
+            DesignModule.ShortBufferJg = null;
+            DesignModule.DoubleBufferJh = null;
+            DesignModule.DoubleBufferJi = null;
+            DesignModule.DoubleBufferJj = null;
+            DesignModule.ShortBufferJk = null;
+            DesignModule.DoubleBufferJl = null;
+            DesignModule.ShortBufferJm = null;
+        }
+
+        /// <summary>
+        /// Returns b when the values are equal.
+        /// </summary>
+        public static double Larger(double a, double b)
+        {
+            double result = ((!(a > b)) ? b : a);
+            return result;
+        }
+
+        /// <summary>
+        /// Returns a only when it lies in [0, b]. Otherwise it returns b, so a negative a is always
+        /// replaced.
+        /// </summary>
+        public static double SelectBounded(double a, double b)
+        {
+            double result = ((a > b || a < 0.0) ? b : a);
+            return result;
+        }
+    }
+}

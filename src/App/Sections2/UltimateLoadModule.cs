@@ -1,0 +1,585 @@
+namespace App.Sections2
+{
+    /// <summary>
+    /// Per wall section, runs every ultimate-load combination through the section solver and stores
+    /// capacity, shear in both directions and total demand, each with its governing combination and
+    /// status. All result arrays are 1-based and sized ShortValueFq + 1, so index 0 is never used.
+    /// </summary>
+    internal static class UltimateLoadModule
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoOptimization)]
+        public static void CalculateUltimateLoads()
+        {
+            // Two-slot scratch arrays filled by ReadUltimateLoadResults; only indices 1 and 2 are
+            // read, one per direction.
+            float[] a = new float[3];
+            float[] b = new float[3];
+            float[] c = new float[3];
+            float[] d = new float[3];
+            float[] e = new float[3];
+            float[] f = new float[3];
+            DesignModule.ByteBufferIk = new byte[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferIl = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.FloatBufferIm = new float[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.ShortBufferIn = new short[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferIo = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferIp = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferIq = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.ShortBufferIr = new short[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferIs = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.ShortBufferIt = new short[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferIu = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferIv = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferIw = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferIx = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferIy = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.ShortBufferIz = new short[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferJa = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferJb = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferJc = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferJd = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferJe = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferJf = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.ShortBufferJg = new short[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferJh = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferJi = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferJj = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.ShortBufferJk = new short[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.DoubleBufferJl = new double[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.ShortBufferJm = new short[checked(DesignModule.ShortValueFq + 1)];
+            // Per-combination solver tables are 1-based with columns 1 and 2 per direction; column
+            // 0 and row 0 stay unused.
+            SectionSolver.Strains = new double[checked(DesignModule.ShortValueFn + 1), 3];
+            SectionSolver.SectionMoments = new double[checked(DesignModule.ShortValueFn + 1), 3];
+            SectionSolver.SectionForces = new double[checked(DesignModule.ShortValueFn + 1), 3];
+            SectionSolver.ForceX = new double[checked(DesignModule.ShortValueFn + 1), 3];
+            SectionSolver.ForceY = new double[checked(DesignModule.ShortValueFn + 1), 3];
+            SectionSolver.ResidualY = new double[checked(DesignModule.ShortValueFn + 1), 3];
+            SectionSolver.Weights = new double[checked(DesignModule.ShortValueFn + 1), 3];
+            SectionSolver.Demand = new double[checked(DesignModule.ShortValueFn + 1), 3];
+            SectionSolver.Curvatures = new double[checked(DesignModule.ShortValueFn + 1)];
+            // Flag ends as the first combination whose ShortBufferFr entry is 1, or 0 when none
+            // is. It is the default governing combination for every section.
+            SectionSolver.Flag = 0;
+            short num = DesignModule.ShortValueFn;
+            short num2 = 1;
+            while (true)
+            {
+                if (num2 > num)
+                {
+                    break;
+                }
+                if (DesignModule.ShortBufferFr[num2] == 1)
+                {
+                    SectionSolver.Flag = num2;
+                    break;
+                }
+                num2 = checked((short)unchecked(num2 + 1));
+            }
+            short num3 = DesignModule.ShortValueFq;
+            short num4 = 1;
+            while (true)
+            {
+                if (num4 > num3)
+                {
+                    break;
+                }
+                // Every section starts zeroed with Flag as its governing combination, so a section
+                // that later fails a check still reports a valid combination index.
+                DesignModule.ByteBufferIk[num4] = 0;
+                DesignModule.DoubleBufferIl[num4] = 0.0;
+                DesignModule.FloatBufferIm[num4] = 0f;
+                DesignModule.ShortBufferIn[num4] = SectionSolver.Flag;
+                DesignModule.DoubleBufferIo[num4] = 0.0;
+                DesignModule.DoubleBufferIp[num4] = 0.0;
+                DesignModule.DoubleBufferIq[num4] = 0.0;
+                DesignModule.ShortBufferIr[num4] = 0;
+                DesignModule.DoubleBufferIs[num4] = 0.0;
+                DesignModule.ShortBufferIt[num4] = SectionSolver.Flag;
+                DesignModule.DoubleBufferIu[num4] = 0.0;
+                DesignModule.DoubleBufferIv[num4] = 0.0;
+                DesignModule.DoubleBufferIw[num4] = 0.0;
+                DesignModule.DoubleBufferIx[num4] = 0.0;
+                DesignModule.DoubleBufferIy[num4] = 0.0;
+                DesignModule.ShortBufferIz[num4] = SectionSolver.Flag;
+                DesignModule.DoubleBufferJa[num4] = 0.0;
+                DesignModule.DoubleBufferJb[num4] = 0.0;
+                DesignModule.DoubleBufferJc[num4] = 0.0;
+                DesignModule.DoubleBufferJd[num4] = 0.0;
+                DesignModule.DoubleBufferJe[num4] = 0.0;
+                DesignModule.DoubleBufferJf[num4] = 0.0;
+                DesignModule.ShortBufferJg[num4] = SectionSolver.Flag;
+                DesignModule.DoubleBufferJh[num4] = 0.0;
+                DesignModule.DoubleBufferJi[num4] = 0.0;
+                DesignModule.DoubleBufferJj[num4] = 0.0;
+                DesignModule.DoubleBufferJl[num4] = 0.0;
+                DesignModule.ShortBufferJm[num4] = 0;
+                num4 = checked((short)unchecked(num4 + 1));
+            }
+
+            // Raising VB error 6 with TextValueFa set hands the message to the caller's error
+            // handling. Nothing below runs without at least one ultimate combination.
+            if (SectionSolver.Flag == 0)
+            {
+                DesignModule.TextValueFa = "There is no ultimate-load combination defined";
+                Microsoft.VisualBasic.Information.Err().Clear();
+                Microsoft.VisualBasic.Information.Err().Raise(6);
+            }
+
+            short num5 = DesignModule.ShortValueFq;
+            num4 = 1;
+            while (true)
+            {
+                if (num4 > num5)
+                {
+                    break;
+                }
+
+                string text = num4.ToString() + "/" + DesignModule.ShortValueFq.ToString();
+                string text2 = text;
+                DesignModule.ShowCounterText(ref text2);
+                // DoEvents keeps the form responsive and lets a pause request be seen by
+                // WaitWhileSuspended before each section.
+                System.Windows.Forms.Application.DoEvents();
+                DesignModule.WaitWhileSuspended();
+                // Status 0 means no problem so far. Each check below may set it nonzero, and later
+                // steps run only while it stays 0.
+                SectionSolver.Status = 0;
+                SectionSolver.Shape = DesignModule.ShortBufferGh[num4];
+                SectionSolver.Length = DesignModule.DoubleBufferGj[num4] * DesignModule.ValueKy;
+                SectionSolver.Width = DesignModule.DoubleBufferGi[num4] * DesignModule.ValueKy;
+                SectionSolver.SupportMode = DesignModule.ByteBufferGu[num4];
+                SectionSolver.FlangeWidth[1] = DesignModule.DoubleGridGv[num4, 1];
+                SectionSolver.FlangeWidth[2] = DesignModule.DoubleGridGv[num4, 2];
+                SectionSolver.FlangeThickness[1] = DesignModule.DoubleGridGw[num4, 1];
+                SectionSolver.FlangeThickness[2] = DesignModule.DoubleGridGw[num4, 2];
+                SectionSolver.Variant = 0;
+                // Any flange wider than 0.0001 marks the section as flanged (Variant 1). The
+                // first-direction shear check is skipped for flanged sections.
+                if (SectionSolver.FlangeWidth[1] > 0.0001 | SectionSolver.FlangeWidth[2] > 0.0001)
+                {
+                    SectionSolver.Variant = 1;
+                }
+
+                // The three limits come from the same input scaled by FloatValueKu, each capped by
+                // its own ceiling (Ka, Kb, Kc) before the FloatValueJq factor. Capping before
+                // scaling means the caps apply to unfactored values.
+                SectionSolver.Thickness = DesignModule.DoubleBufferGn[num4] * DesignModule.FloatValueKu;
+                if (SectionSolver.Thickness > DesignModule.FloatValueKa)
+                {
+                    SectionSolver.Thickness = DesignModule.FloatValueKa;
+                }
+
+                SectionSolver.Thickness *= DesignModule.FloatValueJq;
+                SectionSolver.SecondaryThickness = DesignModule.DoubleBufferGn[num4] * DesignModule.FloatValueKu;
+                if (SectionSolver.SecondaryThickness > DesignModule.FloatValueKb)
+                {
+                    SectionSolver.SecondaryThickness = DesignModule.FloatValueKb;
+                }
+
+                SectionSolver.SecondaryThickness *= DesignModule.FloatValueJq;
+                SectionSolver.Ratio = DesignModule.DoubleBufferGn[num4] * DesignModule.FloatValueKu;
+                if (SectionSolver.Ratio > DesignModule.FloatValueKc)
+                {
+                    SectionSolver.Ratio = DesignModule.FloatValueKc;
+                }
+
+                SectionSolver.Ratio *= DesignModule.FloatValueJq;
+
+                SectionSolver.Stiffness = DesignModule.FloatValueJq * DesignModule.DoubleBufferGo[num4] * DesignModule.FloatValueKu;
+                // Both limits divide by Stiffness, so a zero DoubleBufferGo entry gives infinities
+                // here. LowerLimit is negative by construction.
+                SectionSolver.UpperLimit = SectionSolver.Thickness / SectionSolver.Stiffness;
+                SectionSolver.LowerLimit = (0.0 - SectionSolver.SecondaryThickness) / SectionSolver.Stiffness;
+
+                double num6 = DesignModule.DoubleBufferGk[num4] * DesignModule.FloatValueKu;
+                // num6 is the scaled strength value. Factor A ranges from 0.85 down to a floor of
+                // 0.67. For example, 40 gives 0.85 − 0.06 = 0.79.
+                float num7 = ReductionFactors.ComputeReductionFactorA((float)num6);
+                SectionSolver.Damping = ReductionFactors.ComputeReductionFactorB((float)num6);
+                SectionSolver.Hardening = num7 * WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferGl[num4]) * num6;
+                SectionSolver.Spacing = num6;
+                // Spacing is capped at FloatValueKd before the square root and material factor.
+                // Load therefore uses the capped value while Hardening uses the uncapped num6.
+                if (SectionSolver.Spacing > DesignModule.FloatValueKd)
+                {
+                    SectionSolver.Spacing = DesignModule.FloatValueKd;
+                }
+
+                SectionSolver.Load = WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferGl[num4]) * System.Math.Sqrt(SectionSolver.Spacing);
+                SectionSolver.Spacing = WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferGl[num4]) * SectionSolver.Spacing;
+
+                double num9 = DesignModule.DoubleBufferGm[num4] * DesignModule.ValueLa;
+                double num10 = SectionSolver.LookupFactor(ref num9);
+                SectionSolver.Moment = num10 * SectionSolver.Spacing;
+                SectionSolver.Mass = num10 * SectionSolver.Load;
+
+                // num6 is converted back to unscaled units for the modulus lookup, and the result
+                // is rescaled by FloatValueKu.
+                float num11 = (float)(num6 / DesignModule.FloatValueKu);
+                SectionSolver.Pressure = WallDesignDefaults.GetElasticModulus(ref num11, ref DesignModule.ByteBufferGl[num4]) * DesignModule.FloatValueKu;
+                SectionSolver.EdgeMode = DesignModule.BufferGr[num4];
+                SectionSolver.WidthCoverTop = DesignModule.FloatGridGs[num4, 2] * DesignModule.ValueKy;
+                SectionSolver.LengthCoverTop = DesignModule.FloatGridGs[num4, 1] * DesignModule.ValueKy;
+                SectionSolver.WidthCoverBottom = DesignModule.FloatGridGt[num4, 2] * DesignModule.ValueKy;
+                SectionSolver.LengthCoverBottom = DesignModule.FloatGridGt[num4, 1] * DesignModule.ValueKy;
+                // With EdgeMode 3, the shorter side's covers are copied to the longer side and
+                // increased by half the length difference. This centres the same inset on both
+                // axes. For example, Length 1.0, Width 0.6 and WidthCoverTop 0.05 give
+                // LengthCoverTop 0.05 + 0.2 = 0.25.
+                if (SectionSolver.EdgeMode == 3)
+                {
+                    if (SectionSolver.Length >= SectionSolver.Width)
+                    {
+                        SectionSolver.LengthCoverTop = SectionSolver.WidthCoverTop + 0.5 * (SectionSolver.Length - SectionSolver.Width);
+                        SectionSolver.LengthCoverBottom = SectionSolver.WidthCoverBottom + 0.5 * (SectionSolver.Length - SectionSolver.Width);
+                    }
+                    else
+                    {
+                        SectionSolver.LengthCoverTop = SectionSolver.WidthCoverTop;
+                        SectionSolver.LengthCoverBottom = SectionSolver.WidthCoverBottom;
+                        SectionSolver.WidthCoverTop = SectionSolver.LengthCoverTop + 0.5 * (SectionSolver.Width - SectionSolver.Length);
+                        SectionSolver.WidthCoverBottom = SectionSolver.LengthCoverBottom + 0.5 * (SectionSolver.Width - SectionSolver.Length);
+                    }
+                }
+
+                // Covers are floored at 0.01 so later depth computations never see zero or
+                // negative cover.
+                if (SectionSolver.WidthCoverTop < 0.01)
+                {
+                    SectionSolver.WidthCoverTop = 0.01;
+                }
+
+                if (SectionSolver.LengthCoverTop < 0.01)
+                {
+                    SectionSolver.LengthCoverTop = 0.01;
+                }
+
+                if (SectionSolver.WidthCoverBottom < 0.01)
+                {
+                    SectionSolver.WidthCoverBottom = 0.01;
+                }
+
+                if (SectionSolver.LengthCoverBottom < 0.01)
+                {
+                    SectionSolver.LengthCoverBottom = 0.01;
+                }
+
+                // Status 5 means the covers on a side meet or overlap within 0.0001, so no core is
+                // left. The checks are independent, and any one is enough.
+                if (2.0 * SectionSolver.LengthCoverTop > SectionSolver.Length - 0.0001)
+                {
+                    SectionSolver.Status = 5;
+                }
+
+                if (2.0 * SectionSolver.WidthCoverTop > SectionSolver.Width - 0.0001)
+                {
+                    SectionSolver.Status = 5;
+                }
+
+                if (2.0 * SectionSolver.LengthCoverBottom > SectionSolver.Length - 0.0001)
+                {
+                    SectionSolver.Status = 5;
+                }
+
+                if (2.0 * SectionSolver.WidthCoverBottom > SectionSolver.Width - 0.0001)
+                {
+                    SectionSolver.Status = 5;
+                }
+
+                if (SectionSolver.Status == 0)
+                {
+                    // Inputs are percentages, so 1.5 becomes 0.015. A minimum above the maximum
+                    // sets Status 6, but the solver tables are still reset below.
+                    SectionSolver.MinRatio = DesignModule.DoubleBufferGp[num4] / 100.0;
+                    SectionSolver.MaxRatio = DesignModule.DoubleBufferGq[num4] / 100.0;
+                    if (SectionSolver.MinRatio > SectionSolver.MaxRatio)
+                    {
+                        SectionSolver.Status = 6;
+                    }
+
+                    SectionSolver.AxialCapacity = 0.0;
+                    SectionSolver.ReinforcementRatio = 0.0;
+                    SectionSolver.GoverningCombination = SectionSolver.Flag;
+                    SectionSolver.MomentX = 0.0;
+                    SectionSolver.MomentY = 0.0;
+                    SectionSolver.AxialForce = 0.0;
+                    SectionSolver.InitializeTables();
+
+                    short num12 = DesignModule.ShortValueFn;
+                    num2 = 1;
+                    while (true)
+                    {
+                        if (num2 > num12)
+                        {
+                            break;
+                        }
+
+                        // A return value of 1 means the stored results for this section and
+                        // combination could not be read, and it aborts the whole run through VB
+                        // error 6.
+                        int num13 = DesignModule.ActiveSettings.ReadUltimateLoadResults(num4, num2, ref a[1], ref b[1], ref c[1], ref d[1], ref e[1], ref f[1], ref a[2], ref b[2], ref c[2], ref d[2], ref e[2], ref f[2]);
+                        if (num13 == 1)
+                        {
+                            DesignModule.TextValueFa = "";
+                            Microsoft.VisualBasic.Information.Err().Clear();
+                            Microsoft.VisualBasic.Information.Err().Raise(6);
+                        }
+
+                        int num14 = 1;
+                        do
+                        {
+                            SectionSolver.Strains[num2, num14] = a[num14] * DesignModule.ValueKs;
+                            SectionSolver.ForceX[num2, num14] = e[num14] * DesignModule.FloatValueKt;
+                            SectionSolver.ForceY[num2, num14] = f[num14] * DesignModule.FloatValueKt;
+                            num14++;
+                        }
+                        while (num14 <= 2);
+
+                        // Only ultimate combinations get a curvature seed and force angles. The
+                        // seed is 10, or 1% of the direction-1 strain when that is larger. For
+                        // example, a strain of 2000 gives 20.
+                        if (DesignModule.ShortBufferFr[num2] == 1)
+                        {
+                            SectionSolver.Curvatures[num2] = 10.0;
+                            if (SectionSolver.Curvatures[num2] < 0.01 * System.Math.Abs(SectionSolver.Strains[num2, 1]))
+                            {
+                                SectionSolver.Curvatures[num2] = 0.01 * System.Math.Abs(SectionSolver.Strains[num2, 1]);
+                            }
+
+                            int num15 = 1;
+                            while (true)
+                            {
+                                // ForceY is floored at 0.0001 in magnitude so the Atan ratio never
+                                // divides by zero. This also overwrites the stored ForceY,
+                                // including its sign when it was near zero.
+                                if (System.Math.Abs(SectionSolver.ForceY[num2, num15]) < 0.0001)
+                                {
+                                    SectionSolver.ForceY[num2, num15] = 0.0001;
+                                }
+
+                                SectionSolver.Demand[num2, num15] = System.Math.Atan(System.Math.Abs(SectionSolver.ForceX[num2, num15]) / System.Math.Abs(SectionSolver.ForceY[num2, num15]));
+                                num15++;
+                                if (num15 > 2)
+                                {
+                                    break;
+                                }
+                            }
+                        }
+
+                        num2 = checked((short)unchecked(num2 + 1));
+                    }
+
+                    // Each stage checks Status again because EstimateBounds can itself set a
+                    // failure that RefineLimit must not run past.
+                    if (SectionSolver.Status == 0)
+                    {
+                        SectionSolver.EstimateBounds();
+                    }
+
+                    if (SectionSolver.Status == 0)
+                    {
+                        SectionSolver.RefineLimit();
+                    }
+
+                    // Results are converted back to display units by dividing out the input scale
+                    // factors used when loading them.
+                    DesignModule.DoubleBufferIl[num4] = SectionSolver.AxialCapacity * DesignModule.FloatValueKx;
+                    DesignModule.FloatBufferIm[num4] = (float)(SectionSolver.ReinforcementRatio * 100.0);
+                    DesignModule.ShortBufferIn[num4] = SectionSolver.GoverningCombination;
+                    DesignModule.DoubleBufferIo[num4] = SectionSolver.MomentX / DesignModule.FloatValueKt;
+                    DesignModule.DoubleBufferIp[num4] = SectionSolver.MomentY / DesignModule.FloatValueKt;
+                    DesignModule.DoubleBufferIq[num4] = SectionSolver.AxialForce / DesignModule.ValueKs;
+                    DesignModule.ShortBufferIr[num4] = SectionSolver.Status;
+
+                    SectionSolver.ComputeGeometry();
+                    // Status is reset after the capacity results are stored. A capacity-stage
+                    // failure then does not block the shear checks, and it stays recorded in
+                    // ShortBufferIr.
+                    SectionSolver.Status = 0;
+                    short num16 = DesignModule.ShortValueFn;
+                    num2 = 1;
+                    while (true)
+                    {
+                        if (num2 > num16)
+                        {
+                            break;
+                        }
+
+                        // The result set is reread because the capacity stage may have replaced
+                        // the solver tables. Here b and d feed the first-direction shear check.
+                        int num13 = DesignModule.ActiveSettings.ReadUltimateLoadResults(num4, num2, ref a[1], ref b[1], ref c[1], ref d[1], ref e[1], ref f[1], ref a[2], ref b[2], ref c[2], ref d[2], ref e[2], ref f[2]);
+                        if (num13 == 1)
+                        {
+                            DesignModule.TextValueFa = "";
+                            Microsoft.VisualBasic.Information.Err().Clear();
+                            Microsoft.VisualBasic.Information.Err().Raise(6);
+                        }
+
+                        int num14 = 1;
+                        do
+                        {
+                            SectionSolver.SectionForces[num2, num14] = b[num14] * DesignModule.ValueKs;
+                            SectionSolver.SectionMoments[num2, num14] = d[num14] * DesignModule.FloatValueKt;
+                            num14++;
+                        }
+                        while (num14 <= 2);
+                        num2 = checked((short)unchecked(num2 + 1));
+                    }
+
+                    SectionSolver.ShearFactor = WallShearCalculator.GetPrimaryFactor();
+                    // First-direction shear uses Width as depth and Length as span. The second
+                    // direction below swaps them. Shape 1 reduces depth by FloatValueKn.
+                    SectionSolver.EffectiveDepth = SectionSolver.Width;
+                    if (SectionSolver.Shape == 1)
+                    {
+                        SectionSolver.EffectiveDepth = DesignModule.FloatValueKn * SectionSolver.EffectiveDepth;
+                    }
+
+                    SectionSolver.Span = SectionSolver.Length;
+                    // CriticalLocation −1 marks "not found". It is stored divided by ValueKy, so
+                    // an unchecked direction reports −1/ValueKy.
+                    SectionSolver.CriticalLocation = -1.0;
+                    SectionSolver.ShearCapacity = 0.0;
+                    SectionSolver.AxialForce = 0.0;
+                    SectionSolver.Margin = 0.0;
+                    SectionSolver.Tolerance = 0.0;
+                    SectionSolver.GoverningCombination = SectionSolver.Flag;
+                    // The first-direction check runs only for unflanged sections. For flanged ones
+                    // the zeroed defaults above are stored.
+                    if (SectionSolver.Variant == 0)
+                    {
+                        byte b2 = 1;
+                        WallShearCalculator.CheckShearCapacity(ref b2);
+                        if (SectionSolver.Status == 0)
+                        {
+                            WallShearCalculator.FindGoverningShearSection(DesignModule.ByteBufferGl[num4]);
+                        }
+                    }
+
+                    DesignModule.DoubleBufferIs[num4] = SectionSolver.ShearCapacity * DesignModule.FloatValueKw;
+                    DesignModule.ShortBufferIt[num4] = SectionSolver.GoverningCombination;
+                    DesignModule.DoubleBufferIu[num4] = SectionSolver.AxialForce / DesignModule.ValueKs;
+                    DesignModule.DoubleBufferIv[num4] = SectionSolver.Margin / DesignModule.FloatValueKt;
+                    DesignModule.DoubleBufferIw[num4] = SectionSolver.Tolerance / DesignModule.ValueKs;
+                    DesignModule.DoubleBufferIx[num4] = SectionSolver.CriticalLocation / DesignModule.ValueKy;
+                    DesignModule.ShortBufferJm[num4] = SectionSolver.Status;
+
+                    short num17 = DesignModule.ShortValueFn;
+                    num2 = 1;
+                    while (true)
+                    {
+                        if (num2 > num17)
+                        {
+                            break;
+                        }
+
+                        int num13 = DesignModule.ActiveSettings.ReadUltimateLoadResults(num4, num2, ref a[1], ref b[1], ref c[1], ref d[1], ref e[1], ref f[1], ref a[2], ref b[2], ref c[2], ref d[2], ref e[2], ref f[2]);
+                        if (num13 == 1)
+                        {
+                            DesignModule.TextValueFa = "";
+                            Microsoft.VisualBasic.Information.Err().Clear();
+                            Microsoft.VisualBasic.Information.Err().Raise(6);
+                        }
+
+                        int num14 = 1;
+                        do
+                        {
+                            SectionSolver.SectionForces[num2, num14] = c[num14] * DesignModule.ValueKs;
+                            num14++;
+                        }
+                        while (num14 <= 2);
+                        num2 = checked((short)unchecked(num2 + 1));
+                    }
+
+                    // Second direction: SectionForces is refilled from c and run with argument 0.
+                    // ShortBufferJm is overwritten here, so it keeps the later status of the two
+                    // directions.
+                    SectionSolver.ShearFactor = WallShearCalculator.GetSecondaryFactor();
+                    SectionSolver.EffectiveDepth = SectionSolver.Length;
+                    if (SectionSolver.Shape == 1)
+                    {
+                        SectionSolver.EffectiveDepth = DesignModule.FloatValueKn * SectionSolver.EffectiveDepth;
+                    }
+
+                    SectionSolver.Span = SectionSolver.Width;
+                    SectionSolver.CriticalLocation = -1.0;
+                    SectionSolver.ShearCapacity = 0.0;
+                    SectionSolver.AxialForce = 0.0;
+                    SectionSolver.Margin = 0.0;
+                    SectionSolver.Tolerance = 0.0;
+                    SectionSolver.GoverningCombination = SectionSolver.Flag;
+                    if (SectionSolver.Status == 0)
+                    {
+                        byte b3 = 0;
+                        WallShearCalculator.CheckShearCapacity(ref b3);
+                    }
+
+                    if (SectionSolver.Status == 0)
+                    {
+                        WallShearCalculator.FindGoverningShearSection(DesignModule.ByteBufferGl[num4]);
+                    }
+
+                    DesignModule.DoubleBufferIy[num4] = SectionSolver.ShearCapacity * DesignModule.FloatValueKw;
+                    DesignModule.ShortBufferIz[num4] = SectionSolver.GoverningCombination;
+                    DesignModule.DoubleBufferJa[num4] = SectionSolver.AxialForce / DesignModule.ValueKs;
+                    DesignModule.DoubleBufferJb[num4] = SectionSolver.Margin / DesignModule.FloatValueKt;
+                    DesignModule.DoubleBufferJc[num4] = SectionSolver.Tolerance / DesignModule.ValueKs;
+                    DesignModule.DoubleBufferJd[num4] = SectionSolver.CriticalLocation / DesignModule.ValueKy;
+                    DesignModule.ShortBufferJm[num4] = SectionSolver.Status;
+                    short num18 = DesignModule.ShortValueFn;
+                    num2 = 1;
+                    while (true)
+                    {
+                        if (num2 > num18)
+                        {
+                            break;
+                        }
+
+                        int num13 = DesignModule.ActiveSettings.ReadUltimateLoadResults(num4, num2, ref a[1], ref b[1], ref c[1], ref d[1], ref e[1], ref f[1], ref a[2], ref b[2], ref c[2], ref d[2], ref e[2], ref f[2]);
+                        if (num13 == 1)
+                        {
+                            DesignModule.TextValueFa = "";
+                            Microsoft.VisualBasic.Information.Err().Clear();
+                            Microsoft.VisualBasic.Information.Err().Raise(6);
+                        }
+
+                        int num14 = 1;
+                        do
+                        {
+                            // ResidualY and Weights take both directional force sets before the
+                            // combined section demand is computed.
+                            SectionSolver.ResidualY[num2, num14] = b[num14] * DesignModule.ValueKs;
+                            SectionSolver.Weights[num2, num14] = c[num14] * DesignModule.ValueKs;
+                            num14++;
+                        }
+                        while (num14 <= 2);
+                        num2 = checked((short)unchecked(num2 + 1));
+                    }
+
+                    if (SectionSolver.Status == 0)
+                    {
+                        WallShearCalculator.ComputeTotalSectionDemand();
+                    }
+
+                    DesignModule.DoubleBufferJe[num4] = SectionSolver.TotalCapacity * DesignModule.FloatValueKw;
+                    DesignModule.DoubleBufferJf[num4] = SectionSolver.TotalDemandRatio * DesignModule.FloatValueKx;
+                    DesignModule.ShortBufferJg[num4] = SectionSolver.GoverningCombination;
+                    DesignModule.DoubleBufferJh[num4] = SectionSolver.AxialForce / DesignModule.ValueKs;
+                    DesignModule.DoubleBufferJi[num4] = SectionSolver.Margin / DesignModule.FloatValueKt;
+                    DesignModule.DoubleBufferJj[num4] = SectionSolver.Tolerance / DesignModule.ValueKs;
+                    DesignModule.DoubleBufferJl[num4] = SectionSolver.CriticalLocation / DesignModule.ValueKy;
+                }
+                else
+                {
+                    // When the geometry checks fail, only the two status arrays record why. All
+                    // other results keep their zero defaults.
+                    DesignModule.ShortBufferIr[num4] = SectionSolver.Status;
+                    DesignModule.ShortBufferJm[num4] = SectionSolver.Status;
+                }
+
+                num4 = checked((short)unchecked(num4 + 1));
+            }
+        }
+    }
+}

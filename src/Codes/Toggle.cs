@@ -1,0 +1,14 @@
+using System.Security;
+using MeldaZa.CoreAssets.AppFramework;
+
+namespace Codes
+{
+    /// <summary>
+    /// Off is zero, so an unset or default value reads as Off.
+    /// </summary>
+    public enum Toggle
+    {
+        Off,
+        On
+    }
+}

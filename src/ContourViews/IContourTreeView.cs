@@ -1,0 +1,21 @@
+using System.ComponentModel;
+using App.Diagrams;
+using EditorScopes;
+using MeldaZa.Products.Wall.Editor.Results.Contours;
+using WallInfrastructure;
+
+namespace ContourViews
+{
+    /// <summary>
+    /// Contour tree panel view model.
+    /// </summary>
+    internal interface IContourTreeView : INotifyPropertyChanged, IScopeViewModel<ContourTreePanel>, IViewHost<ContourTreePanel>, IPanelViewModel
+    {
+        void RefreshTree();
+
+        /// <summary>
+        /// Selects the item; the sender identifies where the selection came from.
+        /// </summary>
+        void SelectItem(object sender, ContourTreeItem item);
+    }
+}

@@ -1,0 +1,30 @@
+namespace CursorTools
+{
+    internal class CustomCursorTool : MeldaZa.Products.Wall.Editor.Core.Tools.BaseToolWithCustomCursor, jo.IEditorTool, gq.ICursorProvider
+	{
+		public CustomCursorTool(jo.ToolServices iToolInfo) : base(iToolInfo)
+        {
+
+		}
+
+		public override void HandleBeginMouseMove(System.Windows.Input.MouseEventArgs args, System.Drawing.Point screenPosition, devDept.Geometry.Point3D planePosition)
+        {
+            base.HandleBeginMouseMove(args, screenPosition, planePosition);
+
+			// While the left panel reports errors, tools are blocked and the cursor is left
+			// unchanged to signal that.
+			if (!Services.ToolsContext.ToolsBlockedByErrorsInLeftPanel)
+			{
+				SetCursor();
+			}
+		}
+        
+		/// <summary>
+		/// Every tool derived from this one shows the black arrow.
+		/// </summary>
+		protected override void SetCursor()
+		{
+			ApplyCursor(MeldaZa.Products.Wall.Resources.WallResources.Black_Arrow_CursorData);
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace CustomEntities
+{
+    /// <summary>
+    /// Begin and End are separate calls. This contract does not enforce pairing them.
+    /// </summary>
+    internal interface AnalyticalModelRendererBase
+    {
+        void Begin();
+        void End();
+    }
+}

@@ -1,0 +1,12 @@
+namespace CustomEntities
+{
+    /// <summary>
+    /// Implementations are started and stopped by callers. This contract sets no rule on order or
+    /// repeated calls.
+    /// </summary>
+    internal interface INodesRenderer
+    {
+        void Start();
+        void Stop();
+    }
+}

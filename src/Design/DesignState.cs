@@ -1,0 +1,539 @@
+namespace Design;
+
+using FeaAnalysis;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+[StandardModule]
+internal sealed class DesignState
+{
+    [DllImport("kernel32.dll", CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
+    private static extern void Sleep(int p0);
+
+    /// <summary>
+    /// The label is written only while the form is visible, but messages are pumped either way so
+    /// the UI stays responsive during long runs.
+    /// </summary>
+    public static void ShowCounter(ref string text)
+    {
+        if (FormVisible == 1)
+        {
+            FormHolder.frmDesign.lblCounter.Text = Strings.Trim(text);
+        }
+        Application.DoEvents();
+    }
+
+    /// <summary>
+    /// StatusText is always stored, even when the form is hidden, so GetStatus can add suspend and
+    /// cancel suffixes to the last status.
+    /// </summary>
+    public static void ShowStatus(ref string text)
+    {
+        StatusText = text;
+        if (FormVisible == 1)
+        {
+            FormHolder.frmDesign.lblStatus.Text = text;
+        }
+        Application.DoEvents();
+    }
+
+    public static string GetStatus()
+    {
+        var str = StatusText;
+        return str;
+    }
+
+    [DllImport("user32", CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
+    public static extern int EnableWindow(int p0, int p1);
+
+    [DllImport("user32", CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
+    public static extern int SetActiveWindow(int p0);
+
+    [DllImport("user32", CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
+    public static extern int ShowWindow(int p0, int p1);
+
+    /// <summary>
+    /// Called from the design loop as a checkpoint. RunState 1 means paused, 2 means cancel
+    /// requested, and any other value lets the loop continue.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoOptimization)]
+    public static void WaitWhileSuspended()
+    {
+        // Polls once a second. Messages are pumped before each sleep so a button click can change
+        // RunState; without that the loop would never exit.
+        while (RunState == 1)
+        {
+            if (FormVisible == 1)
+            {
+                FormHolder.frmDesign.lblStatus.Text = DesignState.GetStatus() + " - Design suspended";
+            }
+            Application.DoEvents();
+            DesignState.Sleep(1000);
+        }
+        if (FormVisible == 1)
+        {
+            FormHolder.frmDesign.lblStatus.Text = DesignState.GetStatus();
+        }
+        Application.DoEvents();
+        // A cancel is reported by raising CancelErrorNumber through the Visual Basic Err object,
+        // which unwinds the design run back to its caller. ErrorMessage is cleared first so a
+        // cancel carries no error text.
+        if (RunState == 2)
+        {
+            ErrorMessage = "";
+            Information.Err().Raise(-2147220991);
+        }
+    }
+
+    public enum Material2
+    {
+        Concrete = 1,
+        Masonry = 2,
+        Steel = 3,
+        Timber = 4
+    }
+
+    public enum Orientation2
+    {
+        Horizontal = 1,
+        Vertical = 2
+    }
+
+    public enum Toggle
+    {
+        Off,
+        On
+    }
+
+    public enum Side
+    {
+        Left = 1,
+        Right = 2
+    }
+
+    public enum Visibility2
+    {
+        Hidden,
+        Visible
+    }
+
+    public enum Direction
+    {
+        Forward,
+        Backward
+    }
+
+    public enum Grade
+    {
+        Normal = 1,
+        High = 2
+    }
+
+    public enum Mode
+    {
+        Manual,
+        Automatic
+    }
+
+    public enum Level2
+    {
+        Low,
+        Medium,
+        High
+    }
+
+    public enum Stage
+    {
+        Initial,
+        Preliminary,
+        Detailed,
+        Final
+    }
+
+    public enum Choice
+    {
+        No,
+        Yes
+    }
+
+    public enum Zone
+    {
+        ZoneA,
+        ZoneB,
+        ZoneC,
+        ZoneD,
+        ZoneE
+    }
+
+    public enum Flow
+    {
+        Inflow,
+        Outflow
+    }
+
+    public enum Alignment2
+    {
+        Start,
+        End
+    }
+
+    public enum Polarity
+    {
+        Positive,
+        Negative
+    }
+
+    public const int WsMaximize = 0x1000000;
+
+    public const int WsMinimize = 0x20000000;
+
+    public const double Pi = 3.141592654;
+
+    /// <summary>
+    /// This is the same number that WaitWhileSuspended raises, so callers can tell a user cancel
+    /// apart from other errors.
+    /// </summary>
+    public const decimal CancelErrorNumber = -2147220991m;
+
+    /// <summary>
+    /// 0 means running, 1 paused, 2 cancel requested. The Activated handler resets it to 0 before
+    /// each run.
+    /// </summary>
+    public static byte RunState;
+
+    public static short SectionCount;
+
+    public static short LayerCount;
+
+    public static short CaseCount;
+
+    public static string ErrorMessage;
+
+    public static byte PhaseOne;
+
+    public static byte PhaseTwo;
+
+    public static byte DesignCompleted;
+
+    public static byte FormVisible;
+
+    public const double Tolerance = 0.0001;
+
+    public static double TotalLength;
+
+    public static byte UnitSystem;
+
+    public static string ProjectTitle;
+
+    public static string CodeName;
+
+    public static string ReportTitle;
+
+    public static string Remarks;
+
+    public static AnalysisSolver Solver;
+
+    public static short RowCount;
+
+    public static short ColumnCount;
+
+    public static short GridColumns;
+
+    public static short GridRows;
+
+    public static short[] CellTypes;
+
+    public static float[] CellWidths;
+
+    public static double[] CellAreas;
+
+    public static byte[] CellFlags;
+
+    public static double[] CellX;
+
+    public static double[] CellY;
+
+    public static double[] CellZ;
+
+    public static double[] CellDx;
+
+    public static double[] CellDy;
+
+    public static double[] CellDz;
+
+    public static short[] Indices;
+
+    public static float[,] CellMatrix;
+
+    public static byte[] IndexFlags;
+
+    public static byte[] IndexKinds;
+
+    public static double[] Offsets;
+
+    public static double[] Lengths;
+
+    public static short[] Links;
+
+    public static double[] Gains;
+
+    public static double[] Losses;
+
+    public static double[] Outputs;
+
+    public static byte[] States;
+
+    public static double[] Forces;
+
+    public static double[] Moments;
+
+    public static double[] Shears;
+
+    public static double[] Deflections;
+
+    public static double[] Rotations;
+
+    public static short[] Groups;
+
+    public static float[,] LoadTable;
+
+    public static float[,] ResponseTable;
+
+    public static byte[] GroupFlags;
+
+    public static double[,] StiffnessMatrix;
+
+    public static double[,] MassMatrix;
+
+    public static short BucketCount;
+
+    public static double[] BucketValues;
+
+    public static short[] Buckets;
+
+    public static double[] PhaseValues;
+
+    public static short[] Phases;
+
+    public static double[] OrderValues;
+
+    public static short[] Orders;
+
+    public static double[] LevelValues;
+
+    public static short[] Levels;
+
+    public static double[] StepValues;
+
+    public static short[] Steps;
+
+    public static double[] Rates;
+
+    public static short[] RateIndices;
+
+    public static double[] Weights;
+
+    public static float[] Factors;
+
+    public static short[] Sequences;
+
+    public static double[] Means;
+
+    public static double[] Variances;
+
+    public static short[] Counts;
+
+    public static double[] Widths;
+
+    public static float[] Heights;
+
+    public static short[] DepthIndices;
+
+    public static double[] Depths;
+
+    public static double[] Areas;
+
+    public static short[] AreaIndices;
+
+    public static double[,] Flexibilities;
+
+    public static double[,] Compliances;
+
+    public static short[,] ComplianceIndices;
+
+    public static double[,] Tensions;
+
+    public static double[,] Stresses;
+
+    public static short[,] Masses;
+
+    public static double[,] Strains;
+
+    public static double[,] Energies;
+
+    public static short[,] MassIndices;
+
+    public static short[,] Thicknesses;
+
+    public static float[,] Alphas;
+
+    public static float[,] Betas;
+
+    public static float[,] Gammas;
+
+    public static float[,] Deltas;
+
+    public static byte[] Marks;
+
+    public static double[] Totals;
+
+    public static float[] WeightFactors;
+
+    public static short[] Cycles;
+
+    public static double[] Amplitudes;
+
+    public static double[] Noise;
+
+    public static double[] Signals;
+
+    public static short[] Paths;
+
+    public static double[] PathLengths;
+
+    public static short[] Nodes;
+
+    public static double[] Edges;
+
+    public static double[] EdgeLengths;
+
+    public static double[] EdgeAngles;
+
+    public static double[] Normals;
+
+    public static double[] Tangents;
+
+    public static short[] NormalIndices;
+
+    public static double[] Curvatures;
+
+    public static double[] Splines;
+
+    public static double[] Segments;
+
+    public static double[] SegmentLengths;
+
+    public static double[] Beams;
+
+    public static double[] BeamLengths;
+
+    public static short[] BeamIndices;
+
+    public static double[] Slabs;
+
+    public static double[] Plates;
+
+    public static double[] PlateAreas;
+
+    public static short[] PlateIndices;
+
+    public static double[] Intensities;
+
+    public static short[] Pixels;
+
+    public static float BaseFactor;
+
+    public static float LoadFactor;
+
+    public static float DampingFactor;
+
+    public static float SpeedFactor;
+
+    public static float MaxSpeed;
+
+    public static float LowRatio;
+
+    public static float MidRatio;
+
+    public static float MinStrain;
+
+    public static float RatioThreshold;
+
+    public static float MaxRatio;
+
+    public static float RatioSlope;
+
+    public static float MinRatio;
+
+    public static float Efficiency;
+
+    public static float MaxLoad;
+
+    public static float MaxCapacity;
+
+    public static float NominalLoad;
+
+    public static float MinLoad;
+
+    public static float Margin;
+
+    public static float Threshold;
+
+    /// <summary>
+    /// Indexes 1 to 3 are used; index 0 is left unused.
+    /// </summary>
+    public static float[] LoadFactors = new float[4];
+
+    /// <summary>
+    /// Indexes 1 and 2 are used; index 0 is left unused.
+    /// </summary>
+    public static float[] Limits = new float[3];
+
+    public static float Timestep;
+
+    public static float Viscosity;
+
+    public static float Diffusion;
+
+    public static float MaxIterations;
+
+    public static float Leakage;
+
+    public static float Scale;
+
+    public static float Epsilon;
+
+    public static double Residual;
+
+    public static float ConvergenceLimit;
+
+    public static float Elasticity;
+
+    public static float Alpha;
+
+    public static float Beta;
+
+    public static float Gamma;
+
+    public static float Delta;
+
+    public static float Kappa;
+
+    public static float Lambda;
+
+    public static float Mu;
+
+    public static float Nu;
+
+    public static float Omega;
+
+    /// <summary>
+    /// Holds the last status text without suffixes so suspend and cancel messages can be built on
+    /// top of it.
+    /// </summary>
+    private static string StatusText;
+}

@@ -1,0 +1,24 @@
+namespace Design;
+
+
+internal sealed class FormHolder
+{
+    internal static DesignForm frmDesign
+    {
+        get
+        {
+            var form = designForm;
+            return form;
+        }
+    }
+
+    /// <summary>
+    /// A closed form cannot be shown again, so a new instance is needed before each run.
+    /// </summary>
+    internal static void ResetDesignForm()
+    {
+        designForm = new DesignForm();
+    }
+
+    private static DesignForm designForm = new();
+}

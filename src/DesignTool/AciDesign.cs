@@ -1,0 +1,408 @@
+using System.Runtime.InteropServices;
+using Microsoft.VisualBasic;
+
+namespace DesignTool
+{
+	[
+		ComClass,
+		ClassInterface(ClassInterfaceType.None),
+		ProgId("spWallDesignACI05.clsDesign")
+	]
+	class AciDesign : AciDesign.IAciDesign
+	{
+		/// <summary>
+		/// COM activation needs a public parameterless constructor, so this must stay even though
+		/// it does nothing.
+		/// </summary>
+		public AciDesign() : base()
+		{
+		}
+
+		/// <summary>
+		/// Every method here forwards its arguments unchanged to StatusMessenger and returns the
+		/// byte it gives back; no checking or conversion happens in this class.
+		/// </summary>
+		public byte Evaluate(bool flag, App.Support.DesignInput input)
+		{
+			byte result = StatusMessenger.asir(flag, input);
+			return result;
+		}
+
+		public byte GetResult()
+		{
+			byte result = StatusMessenger.asis();
+			return result;
+		}
+
+		/// <summary>
+		/// The ref parameter is marshalled both ways, so a value changed by StatusMessenger.asit
+		/// reaches the caller's variable.
+		/// </summary>
+		public byte AdjustByte(ref byte value)
+		{
+			byte result = StatusMessenger.asit(ref value);
+			return result;
+		}
+
+		public byte ApplyByte(byte value)
+		{
+			byte result = StatusMessenger.asiu(value);
+			return result;
+		}
+
+		public byte SetLevel(int level)
+		{
+			byte result = StatusMessenger.asiv(level);
+			return result;
+		}
+
+		public byte SetCount(int count)
+		{
+			byte result = StatusMessenger.asiw(count);
+			return result;
+		}
+
+		/// <summary>
+		/// Argument order must match StatusMessenger.asix exactly; many neighbouring parameters
+		/// share a type, so a swap still compiles but passes the wrong value.
+		/// </summary>
+		public byte ComputeSection(
+			int index,
+			float value1,
+			float value2,
+			float value3,
+			float value4,
+			byte option1,
+			float value5,
+			float value6,
+			float value7,
+			float value8,
+			float value9,
+			float value10,
+			byte option2,
+			byte option3,
+			byte option4,
+			float value11,
+			float value12,
+			float value13,
+			float value14)
+		{
+			byte result = StatusMessenger.asix(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
+			return result;
+		}
+
+		public byte SelectBar(int bar)
+		{
+			byte result = StatusMessenger.asiy(bar);
+			return result;
+		}
+
+		/// <summary>
+		/// Floats and bytes alternate here, so reordering parameters will not always fail to
+		/// compile; keep this list, the interface member and the asiz call in the same order.
+		/// </summary>
+		public byte ComputeDesign(
+			int index,
+			byte option1,
+			byte option2,
+			float value1,
+			float value2,
+			float value3,
+			float value4,
+			float value5,
+			float value6,
+			float value7,
+			byte option3,
+			float value8,
+			float value9,
+			float value10,
+			float value11,
+			float value12,
+			byte option4,
+			float value13,
+			float value14,
+			float value15,
+			float value16,
+			byte option5)
+		{
+			byte result = StatusMessenger.asiz(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
+			return result;
+		}
+
+		public byte SetGrade(int grade)
+		{
+			byte result = StatusMessenger.asja(grade);
+			return result;
+		}
+
+		public byte ComputeShear(short value, byte option)
+		{
+			byte result = StatusMessenger.asjb(value, option);
+			return result;
+		}
+
+		/// <summary>
+		/// Each float is followed by the short paired with it; all twelve are ref, so results come
+		/// back through these arguments and the return byte carries only the status.
+		/// </summary>
+		public byte ComputeLoads(
+			int index,
+			ref float value1,
+			ref short count1,
+			ref float value2,
+			ref short count2,
+			ref float value3,
+			ref short count3,
+			ref float value4,
+			ref short count4,
+			ref float value5,
+			ref short count5,
+			ref float value6,
+			ref short count6)
+		{
+			byte result = StatusMessenger.asjc(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
+			return result;
+		}
+
+		/// <summary>
+		/// Results are returned through the ref arguments; a caller reading only the return value
+		/// gets the status and none of the computed data.
+		/// </summary>
+		public byte ComputeDetails(
+			int index,
+			ref byte option1,
+			ref float value1,
+			ref float value2,
+			ref float value3,
+			ref float value4,
+			ref short count1,
+			ref byte option2,
+			ref float value5,
+			ref float value6,
+			ref float value7,
+			ref float value8,
+			ref short count2,
+			ref byte option3)
+		{
+			byte result = StatusMessenger.asjd(index, ref option1, ref value1, ref value2, ref value3, ref value4, ref count1, ref option2, ref value5, ref value6, ref value7, ref value8, ref count2, ref option3);
+			return result;
+		}
+
+		public byte ComputeBars(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option)
+		{
+			byte result = StatusMessenger.asje(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref option);
+			return result;
+		}
+
+		public byte ComputeMoments(
+			int index,
+			ref float value1,
+			ref short count1,
+			ref float value2,
+			ref float value3,
+			ref float value4,
+			ref float value5,
+			ref float value6,
+			ref short count2,
+			ref float value7,
+			ref float value8,
+			ref float value9,
+			ref float value10,
+			ref byte option)
+		{
+			byte result = StatusMessenger.asjf(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref option);
+			return result;
+		}
+
+		public byte ComputeStrain(
+			int index,
+			ref float value1,
+			ref float value2,
+			ref short count,
+			ref float value3,
+			ref float value4,
+			ref float value5,
+			ref float value6,
+			ref byte option1,
+			ref byte option2)
+		{
+			byte result = StatusMessenger.asjg(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
+			return result;
+		}
+
+		public byte ComputeCover(
+			int index,
+			ref float value1,
+			ref float value2,
+			ref float value3,
+			ref float value4,
+			ref float value5,
+			ref float value6,
+			ref byte option1,
+			ref byte option2)
+		{
+			byte result = StatusMessenger.asjh(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
+			return result;
+		}
+		
+		/// <summary>
+		/// The string is passed by ref together with a separate length; the two are handed on
+		/// unchanged for StatusMessenger.asji to use.
+		/// </summary>
+		public byte WriteTitle(ref string title, int length)
+		{
+			byte result = StatusMessenger.asji(ref title, length);
+			return result;
+		}
+
+		/// <summary>
+		/// Both the title and its length are ref, so either may be replaced by StatusMessenger.asjj
+		/// before the call returns.
+		/// </summary>
+		public byte ReadTitle(ref string title, ref int length)
+		{
+			byte result = StatusMessenger.asjj(ref title, ref length);
+			return result;
+		}
+
+		/// <summary>
+		/// The first three arguments go in by value; result1 and result2 are ref and carry values
+		/// back to the caller.
+		/// </summary>
+		public byte ComputeDeflection(float value1, float value2, byte option, ref float result1, ref float result2)
+		{
+			byte result = StatusMessenger.asjk(value1, value2, option, ref result1, ref result2);
+			return result;
+		}
+
+		public byte ApplyOptions(byte option1, byte option2)
+		{
+			byte result = StatusMessenger.asjl(option1, option2);
+			return result;
+		}
+
+		public byte ComputeCapacity(byte option1, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short count, ref byte option2)
+		{
+			byte result = StatusMessenger.asjm(option1, index, ref value1, ref value2, ref value3, ref value4, ref count, ref option2);
+			return result;
+		}
+		
+		public byte ComputeStress(byte option1, int index, ref float value1, ref float value2, ref short count, ref byte option2)
+		{
+			byte result = StatusMessenger.asjn(option1, index, ref value1, ref value2, ref count, ref option2);
+			return result;
+		}
+
+		public byte ComputeFactor(int index, short count, byte option, ref float value1, ref float value2)
+		{
+			byte result = StatusMessenger.asjo(index, count, option, ref value1, ref value2);
+			return result;
+		}
+
+		public byte ComputeLength(int index, short count, float value1, float value2)
+		{
+			byte result = StatusMessenger.asjp(index, count, value1, value2);
+			return result;
+		}
+
+		/// <summary>
+		/// The enum's members take the values 0 to 8 in declaration order, so inserting or
+		/// reordering members changes the numbers callers see.
+		/// </summary>
+		public enum AciCode : int
+		{
+			Code0, Code1, Code2, Code3, Code4, Code5, Code6, Code7, Code8
+		}
+
+		/// <summary>
+		/// Dispatch IDs are what late-bound scripting hosts resolve names to; changing or reusing a
+		/// DispId breaks compiled callers even if the method name stays.
+		/// </summary>
+		[ComVisible(true)]
+		public interface IAciDesign
+		{
+			/// <summary>
+			/// The DispIds run 1 to 25 in the same order as the class methods; a new member needs
+			/// the next unused number rather than a slot in the middle.
+			/// </summary>
+			[DispId(1)]
+			byte Evaluate(bool flag, App.Support.DesignInput input);
+
+			[DispId(2)]
+			byte GetResult();
+
+			[DispId(3)]
+			byte AdjustByte(ref byte value);
+
+			[DispId(4)]
+			byte ApplyByte(byte value);
+
+			[DispId(5)]
+			byte SetLevel(int level);
+
+			[DispId(6)]
+			byte SetCount(int count);
+
+			[DispId(7)]
+			byte ComputeSection(int index, float value1, float value2, float value3, float value4, byte option1, float value5, float value6, float value7, float value8, float value9, float value10, byte option2, byte option3, byte option4, float value11, float value12, float value13, float value14);
+
+			[DispId(8)]
+			byte SelectBar(int bar);
+
+			[DispId(9)]
+			byte ComputeDesign(int index, byte option1, byte option2, float value1, float value2, float value3, float value4, float value5, float value6, float value7, byte option3, float value8, float value9, float value10, float value11, float value12, byte option4, float value13, float value14, float value15, float value16, byte option5);
+
+			[DispId(10)]
+			byte SetGrade(int grade);
+
+			[DispId(11)]
+			byte ComputeShear(short value, byte option);
+
+			/// <summary>
+			/// The signature must match ComputeLoads in the class word for word, including every
+			/// ref, or the class no longer implements this interface.
+			/// </summary>
+			[DispId(12)]
+			byte ComputeLoads(int index, ref float value1, ref short count1, ref float value2, ref short count2, ref float value3, ref short count3, ref float value4, ref short count4, ref float value5, ref short count5, ref float value6, ref short count6);
+
+			[DispId(13)]
+			byte ComputeDetails(int index, ref byte option1, ref float value1, ref float value2, ref float value3, ref float value4, ref short count1, ref byte option2, ref float value5, ref float value6, ref float value7, ref float value8, ref short count2, ref byte option3);
+
+			[DispId(14)]
+			byte ComputeBars(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option);
+
+			[DispId(15)]
+			byte ComputeMoments(int index, ref float value1, ref short count1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref short count2, ref float value7, ref float value8, ref float value9, ref float value10, ref byte option);
+
+			[DispId(16)]
+			byte ComputeStrain(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref float value6, ref byte option1, ref byte option2);
+
+			[DispId(17)]
+			byte ComputeCover(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte option1, ref byte option2);
+
+			[DispId(18)]
+			byte WriteTitle(ref string title, int length);
+
+			[DispId(19)]
+			byte ReadTitle(ref string title, ref int length);
+
+			[DispId(20)]
+			byte ComputeDeflection(float value1, float value2, byte option, ref float result1, ref float result2);
+
+			[DispId(21)]
+			byte ApplyOptions(byte option1, byte option2);
+
+			[DispId(22)]
+			byte ComputeCapacity(byte option1, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short count, ref byte option2);
+
+			[DispId(23)]
+			byte ComputeStress(byte option1, int index, ref float value1, ref float value2, ref short count, ref byte option2);
+
+			[DispId(24)]
+			byte ComputeFactor(int index, short count, byte option, ref float value1, ref float value2);
+
+			[DispId(25)]
+			byte ComputeLength(int index, short count, float value1, float value2);
+		}
+	}
+}

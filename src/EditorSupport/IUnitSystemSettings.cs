@@ -1,0 +1,12 @@
+using MeldaZa.CoreAssets.Units;
+
+namespace EditorSupport
+{
+    /// <summary>
+    /// Holds the active unit system.
+    /// </summary>
+    internal interface IUnitSystemSettings
+    {
+        UnitSystem CurrentUnitsystem { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace EditorSupport
+{
+    /// <summary>
+    /// Lifecycle of one solver run; a controller's State property holds one of these values.
+    /// </summary>
+    internal enum SolverState
+    {
+        Idle = 0,
+        Solving = 1,
+        Solved = 2
+    }
+}

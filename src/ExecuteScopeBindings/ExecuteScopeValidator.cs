@@ -1,0 +1,31 @@
+using EditorSupport;
+using FluentValidation;
+using MeldaZa.CoreAssets.AppManager.Wall.BLL.Helpers;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.ModelProjection;
+using MeldaZa.Products.Wall.Editor.Execute;
+
+namespace ExecuteScopeBindings
+{
+	internal sealed class ExecuteScopeValidator : kg.ScopeValidatorBase<ExecuteEditorScopePanelViewModel>
+	{
+		private readonly IWallProjectContext projectContext;
+
+		public ExecuteScopeValidator(IWallProjectContext projectContext) => this.projectContext = projectContext;
+
+		public override FluentValidation.Results.ValidationResult Validate(ExecuteEditorScopePanelViewModel viewModel)
+		{
+			// A fresh validation context is taken from the current model on every call, so the
+			// rules see the model as it is now rather than when this validator was built.
+			var validator = new ExecuteSolverOptionsValidator(projectContext.Model.CreateValidationContext());
+			return validator.Validate(viewModel);
+		}
+
+		/// <summary>
+		/// The copy shares the same project context; no validation state is held here to duplicate.
+		/// </summary>
+		public override kx.IValidatable Clone()
+		{
+			return new ExecuteScopeValidator(this.projectContext);
+		}
+	}
+}

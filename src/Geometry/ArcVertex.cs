@@ -1,0 +1,56 @@
+namespace Geometry
+{
+	using ah;
+
+	using gk;
+
+	using MeldaZa.CoreAssets.DataExchange.ExternFormat;
+
+	/// <summary>
+	/// A point with an optional arc; the single-argument constructor leaves the arc null, so
+	/// callers must check Arc before using it.
+	/// </summary>
+	internal sealed class ArcVertex : IVertex
+	{
+		private brt arc;
+		private IPoint point;
+
+		public brt Arc
+		{
+			get
+			{
+				return this.arc;
+			}
+			set
+			{
+				this.arc = value;
+			}
+		}
+
+		public IPoint Point
+		{
+			get
+			{
+				return this.point;
+			}
+			set
+			{
+				this.point = value;
+			}
+		}
+
+		public ArcVertex(bsl point)
+		{
+			this.Point = point;
+
+			this.Arc = null;
+		}
+
+		public ArcVertex(bsl point, bsa arc)
+		{
+			this.Point = point;
+
+			this.Arc = arc;
+		}
+	}
+}

@@ -1,0 +1,61 @@
+namespace Geometry
+{
+	using ah;
+
+	using gk;
+
+	using MeldaZa.CoreAssets.DataExchange.ExternFormat;
+
+	[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "DXFX")]
+	internal sealed class LayeredRay : brp, brv
+	{
+		private IPoint direction;
+		private IPoint origin;
+		private brq layer;
+
+		public IPoint Direction
+		{
+			get
+			{
+				return this.direction;
+			}
+			set
+			{
+				this.direction = value;
+			}
+		}
+
+		public IPoint Origin
+		{
+			get
+			{
+				return this.origin;
+			}
+			set
+			{
+				this.origin = value;
+			}
+		}
+
+		public brq Layer
+		{
+			get
+			{
+				return this.layer;
+			}
+			set
+			{
+				this.layer = value;
+			}
+		}
+
+		public LayeredRay(bsl origin, bsl direction, brq layer)
+		{
+			this.Origin = origin;
+
+			this.Direction = direction;
+
+			this.Layer = layer;
+		}
+	}
+}

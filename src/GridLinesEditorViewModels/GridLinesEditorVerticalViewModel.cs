@@ -1,0 +1,35 @@
+using System.ComponentModel;
+using Services2;
+using MeldaZa.Products.Wall.Editor.Grid;
+using MeldaZa.Products.Wall.ViewModels.Core.API;
+using Validation2;
+using WallInfrastructure;
+
+namespace GridLinesEditorViewModels
+{
+    /// <summary>
+    /// Although named Vertical, this binds to the horizontal view and is exposed as
+    /// IHorizontalGridEditorViewModel, with the vertical caption passed to the base.
+    /// </summary>
+    internal sealed class GridLinesEditorVerticalViewModel : GridLinesEditorViewModelBase<IGridLinesEditorHorizontalView>, INotifyPropertyChanged, IGridLinesEditorViewModel<IGridLinesEditorHorizontalView>, IViewHost<IGridLinesEditorHorizontalView>, IProjectDataPanel, IDefinitionPanel, IHorizontalGridEditorViewModel
+    {
+        /// <summary>
+        /// The true flag and the caption are forwarded to the base unchanged. Their meaning is
+        /// defined there.
+        /// </summary>
+        public GridLinesEditorVerticalViewModel(System.Lazy<IGridLinesEditorHorizontalView> lazyView, IServiceContainer services, IGridLinesToolbarManager toolbarManager, MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.IWallLimits wallLimits, MeldaZa.Products.Wall.ViewModels.Definitions.IDefinitionsContext definitionsContext) : base(MeldaZa.CoreAssets.Localizer.Strings.StringVertical_UPPER, lazyView, services, true, toolbarManager, wallLimits, definitionsContext)
+        {
+        }
+
+        /// <summary>
+        /// Explicit implementation that forwards to the base IsValid member.
+        /// </summary>
+        bool IGridLinesEditorViewModel<IGridLinesEditorHorizontalView>.IsValid
+        {
+            get
+            {
+                return IsValid;
+            }
+        }
+    }
+}

@@ -1,0 +1,183 @@
+using Aspose.Words;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents;
+using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;
+using MeldaZa.CoreAssets.Infrastructure.Extensions;
+using MeldaZa.CoreAssets.Localizer;
+using MeldaZa.CoreAssets.Units;
+using MeldaZa.CoreAssets.Units.Formatters;
+using MeldaZa.Kernel.CoreAssets.Analytical.CSICOL;
+using MeldaZa.Kernel.CoreAssets.Engine.DataClasses;
+using cz;
+using Pagination;
+using lh;
+using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;
+using Conversions;
+
+namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.Envelope {
+    /// <summary>
+    /// Envelope table of plate flexure reinforcement; each plate element gives a horizontal row
+    /// then a vertical row, with failure messages replacing missing values.
+    /// </summary>
+    internal sealed class PlateFlexureReinforcementTable : WallTableBase {
+        public PlateFlexureReinforcementTable(WallReportingModel model) : base(model) {
+        }
+
+        public override void Generate(DocumentBuilder2 builder) {
+            ColumnWidths widths = new ColumnWidths(new double[9] { 2.3, (double)2, 2.5, 2.5, 2.5, 2.25, 2.5, 2.5, 0.75 });
+            using (TableWriter table = builder.__n78d6a4bdf62a3d512695e640(2, widths.abiq())) {
+                this.WriteHeader(table);
+                this.WriteRows(table);
+                TableLayout.aiug(table, 100f);
+            }
+        }
+
+        public override IEnumerable<string> GetAffectedItems() {
+            List<string> notes = new List<string>();
+            // The ties note is added only when some envelope's vertical status is Pass_UseTies,
+            // matching the "*" written in WriteRows.
+            if (Enumerable.Any<PlateFlexureReinforcementEnvelope>((IEnumerable<PlateFlexureReinforcementEnvelope>)this.Model.Results.EngineResultsCacheInUserUnits.PlateFlexureReinforcementEnvelopes, (Func<PlateFlexureReinforcementEnvelope, bool>)((PlateFlexureReinforcementEnvelope envelope) => envelope.DesignStatus_v == DesignStatus.Pass_UseTies))) {
+                notes.Add(((string)Strings.StringNote_UPPER_Colon) + ((string)Strings.StringTiesRequiredForVerticalReinforcementInCompressionWithBarSizesAbove20M));
+                notes.Add(string.Empty);
+            }
+            notes.AddRange((IEnumerable<string>)new string[1] { (string)Strings.StringGlobalCordinates });
+            return (IEnumerable<string>)notes;
+        }
+
+        private void WriteHeader(TableWriter table) {
+            string momentSymbol = UnitsMetadata.ForcesMomentPerLengthSymbol.Symbol;
+            string areaSymbol = UnitsMetadata.ReinforcementAreaPerLengthSymbol.Symbol;
+            string forceSymbol = UnitsMetadata.ForcesForcePerLengthSymbol.Symbol;
+            string percentSymbol = UnitsMetadata.PercentSymbol.Symbol;
+            table.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Right);
+            // Column 5 holds the load combination label, which is text, so it is left aligned.
+            table.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Left, new int[1] { 5 });
+            // Only the moment and axial headings depend on the design code; the units and column
+            // count do not.
+            if (DesignCodeExtensions.IsAciDesignCodeAlt(this.Model.Input.ModelInfo.DesignCode)) {
+                table.__n10afa212ce4e3ca3d9156737(new string[9] {
+                    (string)Strings.StringElement,
+                    (string)Strings.StringCurtains,
+                    (string)Strings.StringDirection,
+                    (string)Strings.StringMuxdy,
+                    (string)Strings.StringNuxdy,
+                    (string)Strings.StringLdComb,
+                    (string)Strings.StringAsxdy,
+                    (string)Strings.StringRho,
+                    (string)Strings.StringTie
+                });
+            } else {
+                table.__n10afa212ce4e3ca3d9156737(new string[9] {
+                    (string)Strings.StringElement,
+                    (string)Strings.StringCurtains,
+                    (string)Strings.StringDirection,
+                    (string)Strings.StringMfxdy,
+                    (string)Strings.StringNfxdy,
+                    (string)Strings.StringLdComb,
+                    (string)Strings.StringAsxdy,
+                    (string)Strings.StringRho,
+                    (string)Strings.StringTie
+                });
+            }
+            table.__n10afa212ce4e3ca3d9156737(new string[9] { string.Empty, string.Empty, string.Empty, momentSymbol, forceSymbol, string.Empty, areaSymbol, percentSymbol, string.Empty });
+        }
+
+        private void WriteRows(TableWriter table) {
+            IUnitValueFormatter bendingMomentPerLinearMeterFormatter = UnitsMetadata.ForcesMomentPerLengthFormatter;
+            IUnitValueFormatter reinforcementAreaPerLinearMeterFormatter = UnitsMetadata.ReinforcementAreaPerLengthFormatter;
+            IUnitValueFormatter componentPerLinearMeterFormatter = UnitsMetadata.ForcesForcePerLengthFormatter;
+            IUnitValueFormatter percentFormatter = UnitsMetadata.PercentFormatter;
+            List<PlateFlexureReinforcementEnvelope> envelopes = this.Model.Results.EngineResultsCacheInUserUnits.PlateFlexureReinforcementEnvelopes;
+            bool hasDesignFailure = false;
+            bool hasExceededMaximum = false;
+            foreach (PlateFlexureReinforcementEnvelope envelope in envelopes) {
+                if (this.IsInPlateRange(table, envelope.ElementId)) {
+                    string elementId = envelope.ElementId.ToString();
+                    string curtains = envelope.NumCurtains.ToString();
+                    string mu_v = bendingMomentPerLinearMeterFormatter.CreateDisplayValue((double)envelope.Mu_v);
+                    string mu_h = bendingMomentPerLinearMeterFormatter.CreateDisplayValue((double)envelope.Mu_h);
+                    string pu_v = componentPerLinearMeterFormatter.CreateDisplayValue((double)envelope.Pu_v);
+                    string pu_h = componentPerLinearMeterFormatter.CreateDisplayValue((double)envelope.Pu_h);
+                    // A negative combination index means no governing combination, shown as not
+                    // applicable.
+                    string comb_v = envelope.CombinationIndex_v < 0 ? (string)Strings.StringNA : this.GetCombinationLabel(envelope.CombinationIndex_v);
+                    string comb_h = envelope.CombinationIndex_h < 0 ? (string)Strings.StringNA : this.GetCombinationLabel(envelope.CombinationIndex_h);
+                    string as_v = reinforcementAreaPerLinearMeterFormatter.CreateDisplayValue((double)envelope.AreaOfSteel_v);
+                    string as_h = reinforcementAreaPerLinearMeterFormatter.CreateDisplayValue((double)envelope.AreaOfSteel_h);
+                    string rho_v = percentFormatter.CreateDisplayValue((double)envelope.RatioOfSteel_v);
+                    string rho_h = percentFormatter.CreateDisplayValue((double)envelope.RatioOfSteel_h);
+                    string text = string.Empty;
+                    // Any status other than Pass or Pass_UseTies is a failure; the exceed-maximum
+                    // case still shows forces and combination, other failures show only a message.
+                    if (envelope.DesignStatus_h != DesignStatus.Pass_UseTies && envelope.DesignStatus_h != DesignStatus.Pass) {
+                        if (envelope.DesignStatus_h == DesignStatus.Fail_RequiredRFTExceedMaximum) {
+                            // Six cells are written, then the merged message fills the remaining
+                            // columns of the row.
+                            table.__n10afa212ce4e3ca3d9156737(new string[6] { elementId, curtains, (string)Strings.StringHorizontal, mu_h, pu_h, comb_h });
+                            table.__na5a6c21deb6b2f90f72abb58(new string[1] { ((string)Strings.StringExceedMaximum).anmg(false) });
+                            hasExceededMaximum = true;
+                        } else {
+                            // Only the first three cells are written; the centred failure message
+                            // spans the rest, since no forces or areas are reported.
+                            table.__n10afa212ce4e3ca3d9156737(elementId, curtains, (string)Strings.StringHorizontal);
+                            table.__na5a6c21deb6b2f90f72abb58(ParagraphAlignment.Center, new string[1] { this.GetFailureMessage(envelope.DesignStatus_h) });
+                            hasDesignFailure = true;
+                        }
+                    } else {
+                        table.__n10afa212ce4e3ca3d9156737(new string[9] { elementId, curtains, (string)Strings.StringHorizontal, mu_h, pu_h, comb_h, as_h, rho_h, string.Empty });
+                    }
+                    if (envelope.DesignStatus_v != DesignStatus.Pass_UseTies && envelope.DesignStatus_v != DesignStatus.Pass) {
+                        if (envelope.DesignStatus_v == DesignStatus.Fail_RequiredRFTExceedMaximum) {
+                            table.__n10afa212ce4e3ca3d9156737(new string[6] { string.Empty, string.Empty, (string)Strings.StringVertical, mu_v, pu_v, comb_v });
+                            table.__na5a6c21deb6b2f90f72abb58(new string[1] { ((string)Strings.StringExceedMaximum).anmg(false) });
+                            hasExceededMaximum = true;
+                        } else {
+                            table.__n10afa212ce4e3ca3d9156737(string.Empty, string.Empty, (string)Strings.StringVertical);
+                            table.__na5a6c21deb6b2f90f72abb58(ParagraphAlignment.Center, new string[1] { this.GetFailureMessage(envelope.DesignStatus_v) });
+                            hasDesignFailure = true;
+                        }
+                    } else {
+                        // The "*" in the Tie column refers to the ties note from GetAffectedItems;
+                        // horizontal rows never get it.
+                        if (envelope.DesignStatus_v == DesignStatus.Pass_UseTies) {
+                            text = "*";
+                        }
+                        table.__n10afa212ce4e3ca3d9156737(new string[9] { string.Empty, string.Empty, (string)Strings.StringVertical, mu_v, pu_v, comb_v, as_v, rho_v, text });
+                    }
+                }
+            }
+            // These styles run after all rows, using flags set while writing, so they reflect
+            // whether any row failed.
+            DocumentStyles.abie(table, 3, hasDesignFailure);
+            DocumentStyles.abie(table, 6, hasExceededMaximum);
+        }
+
+        private string GetFailureMessage(DesignStatus status) {
+            switch (status) {
+                case DesignStatus.Fail_MustUseTwoCurtains:
+                    return " --- Design failed: Two curtains must be used ---";
+                // Every status not listed, including any added later, reports the
+                // minimum-exceeds-maximum message.
+                default:
+                    return " --- Design failed: Minimum RFT exceeds maximum ---";
+                case DesignStatus.Fail_RFTOutOfSection:
+                    return " --- Design failed: RFT lies outside section ---";
+                case DesignStatus.Fail_CoverTooLarge:
+                    return " --- Design failed: Cover is too large ---";
+            }
+        }
+
+        private string GetCombinationLabel(int combinationIndex) {
+            // Combination indices count service combinations first and ultimate after, so
+            // subtracting the service count gives the ultimate list position; with 4 service
+            // combinations, index 6 maps to ultimate entry 2. Service combinations give a negative
+            // result and show as not applicable.
+            int num = combinationIndex - this.Model.Input.ServiceLoadCombinations.Count;
+            string text = (string)((num < 0) ? Strings.StringNA : this.Model.Input.UltimateLoadCombinations[num].Label);
+            return GetTruncatedText(text);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace MeldaZa.CoreAssets.GUI.Framework;
+
+public interface IApplicationInfoProvider
+{
+	string ApplicationName { get; }
+}

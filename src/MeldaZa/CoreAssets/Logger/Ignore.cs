@@ -1,0 +1,9 @@
+namespace MeldaZa.CoreAssets.Logger
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public static class Ignore
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using MeldaZa.Products.Wall.Editor.API.Settings;
+using MeldaZa.Products.Wall.Editor.API.Tools;
+
+namespace MeldaZa.Products.Wall.Editor.API
+{
+    /// <summary>
+    /// A tool that sits under a parent editor tool and can be switched on or off without being
+    /// removed.
+    /// </summary>
+    interface IChildWallEditorTool : IEditorTool
+    {
+        bool IsEnabled { get; set; }
+    }
+}

@@ -1,0 +1,54 @@
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using Helpers2;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Utils;
+using MeldaZa.CoreAssets.Wall.Core.Core.App;
+using Telerik.Windows.Controls;
+using VisualTree;
+using WallInfrastructure;
+
+namespace MeldaZa.Products.Wall.Editor.Grid.Generator;
+
+public sealed partial class GridGeneratorView : WallBaseWindow, IDockableHost, IDockLayoutHost, ICommandRegistrar, IPanelView, jo.IGridGeneratorView
+{
+	public GridGeneratorView()
+	{
+		InitializeComponent();
+	}
+
+	/// <summary>
+	/// Pushes the pending text of every enabled box into its binding so validation runs before
+	/// Generate reads the values; disabled boxes are skipped so switched-off directions raise no
+	/// errors.
+	/// </summary>
+	public void ValidateControls()
+	{
+		this.ChildrenOfType<TextBox>().Where((TextBox item) => item.IsEnabled).ForEach(SimulateEnterPreviewKeyUpOnCustomTextBox);
+		this.ChildrenOfType<RadWatermarkTextBox>().Where((RadWatermarkTextBox item) => item.IsEnabled).ForEach(SimulateEnterPreviewKeyUpOnCustomTextBox);
+	}
+
+	/// <summary>
+	/// The spacing boxes commit their text to the view model only on Enter, so a half-typed pattern
+	/// is not parsed on every keystroke.
+	/// </summary>
+	private void UIElement_OnKeyUp(object sender, KeyEventArgs e)
+	{
+		if (e.Key == Key.Return)
+		{
+			BindingHelper.UpdateBindingSource((DependencyObject)sender, false);
+		}
+	}
+
+	/// <summary>
+	/// Fakes an Enter key-up so the same handler commits the binding as if the user pressed it.
+	/// </summary>
+	private void SimulateEnterPreviewKeyUpOnCustomTextBox(TextBox textBox)
+	{
+		textBox.RaiseEvent(new KeyEventArgs(Keyboard.PrimaryDevice, PresentationSource.FromVisual(textBox), 0, Key.Return)
+		{
+			RoutedEvent = Keyboard.PreviewKeyUpEvent
+		});
+	}
+}

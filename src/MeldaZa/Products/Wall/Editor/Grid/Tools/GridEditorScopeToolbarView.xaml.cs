@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+using VisualTree;
+using WallInfrastructure;
+
+namespace MeldaZa.Products.Wall.Editor.Grid.Tools
+{
+	internal sealed partial class GridEditorScopeToolbarView : MeldaZa.CoreAssets.Wall.Core.Core.App.BaseView, IDockLayoutHost, IPanelView, global::IEditorScope
+	{
+		public GridEditorScopeToolbarView()
+		{
+			// Loads the XAML layout; named elements stay null until this runs.
+			InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+using MeldaZa.Kernel.CoreAssets.Validation.API.Generic;
+
+namespace MeldaZa.Products.Wall.Model.Validation.API
+{
+    /// <summary>
+    /// Validates stiffener definitions, using the full definitions and design criteria sets.
+    /// </summary>
+    internal interface IStiffenerDefinitionValidator : IEntityValidator<IStiffenerDefinitionItem>, IValidatable
+    {
+        IEnumerable<IStiffenerDefinitionItem> TotalStiffenerDefinitions { get; set; }
+        IEnumerable<IStiffenerDesignCriteriaItem> ToataStiffenerDesignCriterias { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+using MeldaZa.Kernel.CoreAssets.Validation.API.Generic;
+
+namespace MeldaZa.Products.Wall.Model.Validation.API
+{
+    /// <summary>
+    /// Validates stiffener design criteria against the full set.
+    /// </summary>
+    internal interface IStiffenerDesignCriteriaValidator : IEntityValidator<IStiffenerDesignCriteriaItem>, IValidatable
+    {
+        IEnumerable<IStiffenerDesignCriteriaItem> ToataStiffenerDesignCriterias { get; set; }
+    }
+}

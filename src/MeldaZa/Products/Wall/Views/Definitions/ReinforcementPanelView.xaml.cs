@@ -1,0 +1,53 @@
+using MeldaZa.CoreAssets.Application.Wall.ViewModels.Core;
+using MeldaZa.CoreAssets.ExceptionHandling;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Extensions;
+using MeldaZa.CoreAssets.Unit;
+using MeldaZa.Framework.Data;
+using MeldaZa.Products.Wall.Model.Entities.Definitions;
+using System.Windows;
+using Telerik.Windows.Controls.GridView;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Utilities.Backup;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Utilities.Validator;
+using MeldaZa.Products.Wall.Extensions;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Utilities.Extensions;
+using MeldaZa.Products.Wall.Views.Core;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Grid;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Grid.ColumnBuilder.Builder.Custom;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Grid.Data;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Grid.GridColumn;
+using VisualTree;
+using WallInfrastructure;
+using Views2;
+using Color = System.Windows.Media.Color;
+namespace MeldaZa.Products.Wall.Views.Definitions
+{
+	/// <summary>
+	///     Interaction logic for ReinforcementPanelView.xaml
+	/// </summary>
+	public sealed partial class ReinforcementPanelView : BaseDefinitionView, IDockLayoutHost, IPanelView, IDefinitionView, IReinforcementPanel
+	{
+		#region Constructors
+
+		/// <summary>
+		/// Builds the reinforcement panel around the one grid declared in its markup.
+		/// </summary>
+		public ReinforcementPanelView()
+		{
+			// Loads the markup and assigns ReinforcementGrid. Before this call the field, and so
+			// DefinitionGrid, is null.
+			InitializeComponent();
+		}
+
+		#endregion
+
+		#region Properties
+
+		/// <summary>
+		/// Returns the reinforcement grid from the markup. It is null only before
+		/// InitializeComponent, and a single instance afterwards.
+		/// </summary>
+		public BaseGridControl DefinitionGrid => ReinforcementGrid;
+
+		#endregion
+	}
+}

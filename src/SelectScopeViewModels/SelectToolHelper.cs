@@ -1,0 +1,67 @@
+namespace SelectScopeViewModels
+{
+    internal static class SelectToolHelper
+    {
+        /// <summary>
+        /// Clears cached snapping data and recomputes the selection bounds, so they are not kept
+        /// from before a change.
+        /// </summary>
+        public static void ResetEditorState(App.Diagrams.EditorContext2 editorContext)
+        {
+            editorContext.SnappingCache.TemporaryExtendedLines.Clear();
+            editorContext.SnappingCache.Reset();
+            editorContext.Selection.RefreshBoundingBox();
+        }
+
+        /// <summary>
+        /// Pushes pending definition changes to the model and redraws every view that shows the
+        /// selection; the active editor is used here without a null check.
+        /// </summary>
+        public static void RefreshViewports(Services2.IServiceContainer services, SelectStateInvalidator invalidator)
+        {
+            MeldaZa.Products.Wall.Viewports.API.IModelEditorViewport activeEditor = services.Viewports.ActiveEditor;
+            // Returns whether the change assigned something, which decides if the full renderer
+            // refresh below is needed.
+            bool wallAssigned = MeldaZa.Products.Wall.Model.WallModelHelper.ApplyDefinitionChanges(services.ProjectContext);
+            // Temporary assignments are cleared only after ApplyDefinitionChanges has used them.
+            services.ProjectContext.TemporaryAssignments.Clear();
+            activeEditor.EditorContext.Selection.State.Reset();
+            activeEditor.EditorContext.Selection.ClearExcludedTypes();
+            SelectToolHelper.ResetEditorState(activeEditor.EditorContext);
+            using (services.Viewports.ActiveEditor.Renderer.SuspendRendering())
+            {
+                if (wallAssigned)
+                {
+                    ((CustomEntities.ViewportRenderer)services.Viewports.Renderer).RefreshAll(true, false, true);
+                }
+                services.Viewports.ActiveEditor.Renderer.NodesRenderer.Invalidate();
+                services.Viewports.ActiveEditor.Renderer.Refresh();
+                services.MessageBus.InvalidateNodes();
+                // Loads are kept, not invalidated, because only the selection display changed
+                // here.
+                services.MessageBus.InvalidateLinearObjects(new ViewEvents.InvalidateLoadsEventArgs
+                {
+                    InvalidateLoads = false
+                });
+                services.Renderer.StiffenersRenderer.Regenerate();
+                services.MessageBus.InvalidateSlabs();
+                services.Renderer.SlabsRenderer.Rebuild();
+                if (activeEditor != null && invalidator != null)
+                {
+                    // Runs after the invalidations so the load editors read the selection that is
+                    // now shown; force is false so unchanged selections are not pushed again.
+                    invalidator.SynchronizeSelection(activeEditor.EditorContext, false, true);
+                }
+                if (!(activeEditor == null))
+                {
+                    activeEditor.Renderer.DynamicDimensionsRenderer.Refresh();
+                }
+                if (activeEditor == null)
+                {
+                    return;
+                }
+                activeEditor.Renderer.Refresh();
+            }
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using App.Diagrams;
+using EditorSupport;
+using MeldaZa.CoreAssets.Localizer;
+using WallInfrastructure;
+
+namespace StiffenerEditing
+{
+    /// <summary>
+    /// Editor scope for stiffeners; the panel view model is connected to the scope's lifecycle.
+    /// </summary>
+    internal sealed class StiffenersEditorScope : MeldaZa.Products.Wall.Editor.Core.EditorScope, jo.IEditorScope,
+        IStiffenersEditorScope
+    {
+        private readonly StiffenersPanelViewModel viewModel;
+
+        public StiffenersEditorScope(IWallProjectContext model, StiffenersPanelViewModel vm)
+            : base(MeldaZa.CoreAssets.Localizer.Strings.StringStiffeners, model)
+        {
+            viewModel = vm;
+        }
+
+        public override jo.IPanelViewModel PanelViewModel
+        {
+            get { return viewModel; }
+        }
+
+        public override IPanelView PanelView
+        {
+            get { return viewModel.View; }
+        }
+
+        public override bool IsPanelViewCreated
+        {
+            get { return viewModel.IsViewCreated; }
+        }
+
+        public override void Activate(ScopeActivationParameters param)
+        {
+            // The panel is activated before the base scope activation and deactivated before the
+            // base deactivation, so the panel is ready before the scope becomes current.
+            viewModel.Activate();
+            base.Activate(param);
+        }
+
+        public override void Deactivate(ScopeActivationParameters param)
+        {
+            viewModel.Deactivate();
+            base.Deactivate(param);
+        }
+    }
+}

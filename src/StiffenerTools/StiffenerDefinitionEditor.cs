@@ -1,0 +1,15 @@
+using EditorSupport;
+
+namespace StiffenerTools
+{
+    /// <summary>
+    /// Starts with no stiffener definition; one must be set before the tool has anything to edit.
+    /// </summary>
+    internal sealed class StiffenerDefinitionEditor : StiffenerToolBase, jo.IEditorTool, IStiffenerDefinitionEditor
+    {
+        public StiffenerDefinitionEditor(jo.ToolServices services, ILayerVisibility layerVisibility) : base(services, layerVisibility)
+        {
+            StiffenerDefinition = null;
+        }
+    }
+}

@@ -1,0 +1,140 @@
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Connectivity;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core;
+using MeldaZa.CoreAssets.Infrastructure.Extensions;
+
+namespace ValidationMetadata
+{
+    /// <summary>
+    /// Each method fixes the ItemType and forwards the remaining arguments to a
+    /// ValidatedItemMetadata constructor. The choice of overload decides which of the index, sub
+    /// index or load case fields stay null.
+    /// </summary>
+    internal static class MetadataFactory
+    {
+        /// <summary>
+        /// Type0 through Type12 and Type20 use the two-argument constructor. Their metadata has no
+        /// index, sub index or load case, so it identifies the item type and error only.
+        /// </summary>
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType0Metadata(ValidationErrorCode a)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type0, a);
+        }
+
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType1Metadata(ValidationErrorCode a)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type1, a);
+        }
+
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType2Metadata(ValidationErrorCode a)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type2, a);
+        }
+
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType3Metadata(ValidationErrorCode a)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type3, a);
+        }
+
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType4Metadata(ValidationErrorCode a)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type4, a);
+        }
+
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType5Metadata(ValidationErrorCode a)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type5, a);
+        }
+
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType6Metadata(ValidationErrorCode a)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type6, a);
+        }
+
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType7Metadata(ValidationErrorCode a)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type7, a);
+        }
+
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType8Metadata(ValidationErrorCode a)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type8, a);
+        }
+
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType9Metadata(ValidationErrorCode a)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type9, a);
+        }
+
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType10Metadata(ValidationErrorCode a)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type10, a);
+        }
+
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType11Metadata(ValidationErrorCode a)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type11, a);
+        }
+
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType12Metadata(ValidationErrorCode a)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type12, a);
+        }
+
+        /// <summary>
+        /// Uses the index-and-load-case overload. The index may be null, and the load case is
+        /// stored as given.
+        /// </summary>
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType13WithCase(ValidationErrorCode a, int? b, string c)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type13, a, b, c);
+        }
+
+        /// <summary>
+        /// Builds metadata identical to CreateItemType13WithCase: the same ItemType.Type13, the
+        /// same constructor and the same arguments.
+        /// </summary>
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType13WithCaseAlt(ValidationErrorCode a, int? b, string c)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type13, a, b, c);
+        }
+
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType15WithCase(ValidationErrorCode a, int? b, string c)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type15, a, b, c);
+        }
+
+        /// <summary>
+        /// The linear area load validator calls this with a null index when the plate is null, so
+        /// the result then names the load case but no panel.
+        /// </summary>
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType16WithCase(ValidationErrorCode a, int? b, string c)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type16, a, b, c);
+        }
+
+        /// <summary>
+        /// The (int?)null cast picks the index and sub index overload rather than the load case
+        /// one, which would otherwise be ambiguous for a bare null. The sub index therefore stays
+        /// null.
+        /// </summary>
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType19WithIndex(ValidationErrorCode a, int? b)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type19, a, b, (int?)null);
+        }
+
+        /// <summary>
+        /// Same overload selection as the Type19 method, so only the item type differs between the
+        /// two.
+        /// </summary>
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType18WithIndex(ValidationErrorCode a, int? b)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type18, a, b, (int?)null);
+        }
+
+        public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType20Metadata(ValidationErrorCode a)
+        {
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type20, a);
+        }
+    }
+}

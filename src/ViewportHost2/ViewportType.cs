@@ -1,0 +1,11 @@
+namespace ViewportHost2
+{
+    internal enum ViewportType
+    {
+        /// <summary>
+        /// Default is 0, so a zero-initialised ViewportType is Default.
+        /// </summary>
+        Default = 0,
+        Edit = 1,
+    }
+}

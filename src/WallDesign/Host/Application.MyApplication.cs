@@ -1,0 +1,15 @@
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using Microsoft.VisualBasic.ApplicationServices;
+
+namespace WallDesign.Host
+{
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    [GeneratedCode("MyTemplate", "11.0.0.0")]
+    internal sealed class MyApplication : ApplicationBase
+    {
+        public MyApplication()
+        {
+        }
+    }
+}
