@@ -81,7 +81,7 @@ namespace CommandlineSupport
                     activateEyeshotAsync.Wait();
 
                     var executionHost = registration.Resolve<IExecutionHost>();
-                    executionHost.WallExecute(commandlineParameters);
+                    executionHost.Execute(commandlineParameters);
                 }
             }
             catch (Exception ex)

@@ -19,6 +19,7 @@ using MeldaZa.CoreAssets.GUI.Framework.Tools;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
 using ViewEvents;
 using WallStorage;
+using hq;
 
 namespace EditorSupport
 {
@@ -690,7 +691,7 @@ namespace EditorSupport
                 {
                     // The stream is closed before the project is marked saved. A failed write
                     // leaves the change flag set.
-                    this.storageProvider.SaveModel(currentStorageModel, stream, new CompatibilitySettings(), SaveFormat.ForwardCompatible);
+                    this.storageProvider.SaveModel(currentStorageModel, stream, new CompatibilitySettings(), SaveFormat.Json);
                 }
 
                 this.changeTracker.MarkAsSaved();

@@ -8,6 +8,7 @@ namespace Interop
         Unlicensed,
         Trial,
         Licensed,
-        Expired
+        Expired,
+        Server
     }
 }

@@ -1,5 +1,5 @@
 using System.Runtime.InteropServices;
-using Licensing;
+using Interop.Structs;
 
 namespace Native32
 {

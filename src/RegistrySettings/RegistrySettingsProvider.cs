@@ -48,7 +48,7 @@ namespace RegistrySettings {
         /// <summary>Tries to get value.</summary>
         /// <remarks>In case the key does not exist in the registry the key is saved with default value.</remarks>
         [SecuritySafeCritical]
-        public bool TryGetValue(
+        public bool TryReadSetting(
             string key,
             string defaultValue,
             out string value) {
@@ -90,7 +90,7 @@ namespace RegistrySettings {
         }
 
         /// <summary>Stores a value.</summary>
-        public void SetValue(
+        public void WriteSetting(
             string key,
             string value) {
             #region Code Contracts

@@ -20,10 +20,10 @@ namespace Settings
             this.values = new Dictionary<string, string>();
         }
 
-        public string GetProperty(string propertyName)
+        public string GetValue(string propertyName)
         {
             // A missing key returns null rather than throwing; a stored null value also returns
-            // null, so use HasProperty to tell the two apart.
+            // null, so use ContainsKey to tell the two apart.
             if (this.values.ContainsKey(propertyName))
             {
                 return this.values[propertyName];
@@ -32,7 +32,7 @@ namespace Settings
             return null;
         }
 
-        public bool HasProperty(string propertyName)
+        public bool ContainsKey(string propertyName)
         {
             return this.values.ContainsKey(propertyName);
         }

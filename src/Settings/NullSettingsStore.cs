@@ -9,14 +9,14 @@ namespace Settings
         {
         }
 
-        public string GetProperty(string propertyName)
+        public string GetValue(string propertyName)
         {
             // Returns null as for any unknown property, so callers cannot tell this store from an
             // empty one.
             return null;
         }
 
-        public bool HasProperty(string propertyName)
+        public bool ContainsKey(string propertyName)
         {
             return false;
         }

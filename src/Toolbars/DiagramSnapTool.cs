@@ -71,7 +71,7 @@ namespace Toolbars
                 // With 3 service combinations, tree index 1 becomes cache index 4.
                 var loadCombinationIndex = currentItem.CombinationIndex + results.Input.ServiceLoadCombinations.Count;
                 var loadUnitService = currentItem.GetEffectiveUnit();
-                var unitSymbol = loadUnitService != null ? UnitSymbolProvider.GetSymbolByUnit(loadUnitService).Symbol : string.Empty;
+                var unitSymbol = loadUnitService != null ? UnitSymbolProvider.GetUnitSymbol(loadUnitService).Symbol : string.Empty;
 
                 if (DiagramCategoryMapper.IsStiffenerForceType(currentDiagramCategory))
                 {

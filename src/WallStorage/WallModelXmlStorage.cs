@@ -27,7 +27,7 @@ namespace WallStorage
 			{
 				throw new ArgumentNullException("model");
 			}
-			IStorageEntry storageEntry = storage.__nc57b8ec6d393ea2c576b2f38("Version_1.0.0/Model.xml", this.SupportedVersion);
+			IStorageEntry storageEntry = storage.CreateEntry("Version_1.0.0/Model.xml", this.SupportedVersion);
 			MemoryStream memoryStream = new MemoryStream();
 			// Point is passed as a known type so the serializer accepts it wherever the model
 			// holds it through a base or object type.
@@ -37,8 +37,8 @@ namespace WallStorage
 			}, this.namespaceRemaps);
 			// The stream is left at its end after writing; this call must come before handing it
 			// to the entry, or the entry would receive no data.
-			StreamExtensions.anli(memoryStream);
-			storageEntry.__n5b99de09f6693a2571042aa3(memoryStream);
+			StreamExtensions.SeekToBeginning(memoryStream);
+			storageEntry.SetStream(memoryStream);
 		}
 
 		public override WallStorageModel Load(StorageArchive storage)
@@ -56,7 +56,7 @@ namespace WallStorage
 			{
 				throw new InvalidOperationException();
 			}
-			WallStorageModel wallStorageModel = XmlStorageBase.ReadXml<WallStorageModel>(source[0].__n2d06cd0efbe93dd29bd58b91());
+			WallStorageModel wallStorageModel = XmlStorageBase.ReadXml<WallStorageModel>(source[0].GetStream());
 			// Shape ids are renewed on the loaded plates before the model is copied, so the
 			// returned model holds the new ids.
 			WallStorageModel.ReAssignUniqueShapeId(wallStorageModel.Plates);

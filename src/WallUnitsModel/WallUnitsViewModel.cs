@@ -131,7 +131,7 @@ namespace WallUnitsModel {
                 dimensionStructure = value;
                 // The symbol is resolved on every assignment, with no equality check, so assigning
                 // the same unit again still raises PropertyChanged.
-                this.Metadata.DimensionStructureSymbol = UnitSymbolProvider.Resolve(dimensionStructure);
+                this.Metadata.DimensionStructureSymbol = UnitSymbolProvider.GetUnitSymbol(dimensionStructure);
                 RaisePropertyChanged(nameof(DimensionStructure));
             }
         }
@@ -157,7 +157,7 @@ namespace WallUnitsModel {
             get { return dimensionSection; }
             set {
                 dimensionSection = value;
-                this.Metadata.DimensionSectionSymbol = UnitSymbolProvider.Resolve(dimensionSection);
+                this.Metadata.DimensionSectionSymbol = UnitSymbolProvider.GetUnitSymbol(dimensionSection);
                 RaisePropertyChanged(nameof(DimensionSection));
             }
         }
@@ -179,7 +179,7 @@ namespace WallUnitsModel {
             get { return dimensionAngle; }
             set {
                 dimensionAngle = value;
-                this.Metadata.DimensionAngleSymbol = UnitSymbolProvider.Resolve(dimensionAngle);
+                this.Metadata.DimensionAngleSymbol = UnitSymbolProvider.GetUnitSymbol(dimensionAngle);
                 RaisePropertyChanged(nameof(DimensionAngle));
             }
         }
@@ -197,7 +197,7 @@ namespace WallUnitsModel {
             get { return materialWeightVolume; }
             set {
                 materialWeightVolume = value;
-                this.Metadata.MaterialWeightVolumeSymbol = UnitSymbolProvider.Resolve(materialWeightVolume);
+                this.Metadata.MaterialWeightVolumeSymbol = UnitSymbolProvider.GetUnitSymbol(materialWeightVolume);
                 RaisePropertyChanged(nameof(MaterialWeightVolume));
             }
         }
@@ -215,7 +215,7 @@ namespace WallUnitsModel {
             get { return materialYoungModulus; }
             set {
                 materialYoungModulus = value;
-                this.Metadata.MaterialYoungModulusSymbol = UnitSymbolProvider.Resolve(materialYoungModulus);
+                this.Metadata.MaterialYoungModulusSymbol = UnitSymbolProvider.GetUnitSymbol(materialYoungModulus);
                 RaisePropertyChanged(nameof(MaterialYoungModulus));
             }
         }
@@ -232,7 +232,7 @@ namespace WallUnitsModel {
             get { return materialStrength; }
             set {
                 materialStrength = value;
-                this.Metadata.MaterialStrengthSymbol = UnitSymbolProvider.Resolve(materialStrength);
+                this.Metadata.MaterialStrengthSymbol = UnitSymbolProvider.GetUnitSymbol(materialStrength);
                 RaisePropertyChanged(nameof(MaterialStrength));
             }
         }
@@ -254,7 +254,7 @@ namespace WallUnitsModel {
             get { return materialStrain; }
             set {
                 materialStrain = value;
-                this.Metadata.MaterialStrainSymbol = UnitSymbolProvider.Resolve(materialStrain);
+                this.Metadata.MaterialStrainSymbol = UnitSymbolProvider.GetUnitSymbol(materialStrain);
                 RaisePropertyChanged(nameof(MaterialStrain));
             }
         }
@@ -272,7 +272,7 @@ namespace WallUnitsModel {
             get { return materialStress; }
             set {
                 materialStress = value;
-                this.Metadata.MaterialStressSymbol = UnitSymbolProvider.Resolve(materialStress);
+                this.Metadata.MaterialStressSymbol = UnitSymbolProvider.GetUnitSymbol(materialStress);
                 RaisePropertyChanged(nameof(MaterialStress));
             }
         }
@@ -290,7 +290,7 @@ namespace WallUnitsModel {
             get { return springLinearStiffness; }
             set {
                 springLinearStiffness = value;
-                this.Metadata.SpringLinearStiffnessSymbol = UnitSymbolProvider.Resolve(springLinearStiffness);
+                this.Metadata.SpringLinearStiffnessSymbol = UnitSymbolProvider.GetUnitSymbol(springLinearStiffness);
                 RaisePropertyChanged(nameof(SpringLinearStiffness));
             }
         }
@@ -308,7 +308,7 @@ namespace WallUnitsModel {
             get { return springRotationalStiffness; }
             set {
                 springRotationalStiffness = value;
-                this.Metadata.SpringRotationalStiffnessSymbol = UnitSymbolProvider.Resolve(springRotationalStiffness);
+                this.Metadata.SpringRotationalStiffnessSymbol = UnitSymbolProvider.GetUnitSymbol(springRotationalStiffness);
                 RaisePropertyChanged(nameof(SpringRotationalStiffness));
             }
         }
@@ -326,7 +326,7 @@ namespace WallUnitsModel {
             get { return forcesForce; }
             set {
                 forcesForce = value;
-                this.Metadata.ForcesForceSymbol = UnitSymbolProvider.Resolve(forcesForce);
+                this.Metadata.ForcesForceSymbol = UnitSymbolProvider.GetUnitSymbol(forcesForce);
                 RaisePropertyChanged(nameof(ForcesForce));
             }
         }
@@ -344,7 +344,7 @@ namespace WallUnitsModel {
             get { return forcesForcePerLength; }
             set {
                 forcesForcePerLength = value;
-                this.Metadata.ForcesForcePerLengthSymbol = UnitSymbolProvider.Resolve(forcesForcePerLength);
+                this.Metadata.ForcesForcePerLengthSymbol = UnitSymbolProvider.GetUnitSymbol(forcesForcePerLength);
                 RaisePropertyChanged(nameof(ForcesForcePerLength));
             }
         }
@@ -362,7 +362,7 @@ namespace WallUnitsModel {
             get { return forcesForcePerArea; }
             set {
                 forcesForcePerArea = value;
-                this.Metadata.ForcesForcePerAreaSymbol = UnitSymbolProvider.Resolve(forcesForcePerArea);
+                this.Metadata.ForcesForcePerAreaSymbol = UnitSymbolProvider.GetUnitSymbol(forcesForcePerArea);
                 RaisePropertyChanged(nameof(ForcesForcePerArea));
             }
         }
@@ -380,7 +380,7 @@ namespace WallUnitsModel {
             get { return forcesMoment; }
             set {
                 forcesMoment = value;
-                this.Metadata.ForcesMomentSymbol = UnitSymbolProvider.Resolve(forcesMoment);
+                this.Metadata.ForcesMomentSymbol = UnitSymbolProvider.GetUnitSymbol(forcesMoment);
                 RaisePropertyChanged(nameof(ForcesMoment));
             }
         }
@@ -398,7 +398,7 @@ namespace WallUnitsModel {
             get { return forcesMomentPerLength; }
             set {
                 forcesMomentPerLength = value;
-                this.Metadata.ForcesMomentPerLengthSymbol = UnitSymbolProvider.Resolve(forcesMomentPerLength);
+                this.Metadata.ForcesMomentPerLengthSymbol = UnitSymbolProvider.GetUnitSymbol(forcesMomentPerLength);
                 RaisePropertyChanged(nameof(ForcesMomentPerLength));
             }
         }
@@ -420,7 +420,7 @@ namespace WallUnitsModel {
             get { return displacementRotation; }
             set {
                 displacementRotation = value;
-                this.Metadata.DisplacementRotationSymbol = UnitSymbolProvider.Resolve(displacementRotation);
+                this.Metadata.DisplacementRotationSymbol = UnitSymbolProvider.GetUnitSymbol(displacementRotation);
                 RaisePropertyChanged(nameof(DisplacementRotation));
             }
         }
@@ -442,7 +442,7 @@ namespace WallUnitsModel {
             get { return displacementTranslation; }
             set {
                 displacementTranslation = value;
-                this.Metadata.DisplacementTranslationSymbol = UnitSymbolProvider.Resolve(displacementTranslation);
+                this.Metadata.DisplacementTranslationSymbol = UnitSymbolProvider.GetUnitSymbol(displacementTranslation);
                 RaisePropertyChanged(nameof(DisplacementTranslation));
             }
         }
@@ -460,7 +460,7 @@ namespace WallUnitsModel {
             get { return reinforcementArea; }
             set {
                 reinforcementArea = value;
-                this.Metadata.ReinforcementAreaSymbol = UnitSymbolProvider.Resolve(reinforcementArea);
+                this.Metadata.ReinforcementAreaSymbol = UnitSymbolProvider.GetUnitSymbol(reinforcementArea);
                 RaisePropertyChanged(nameof(ReinforcementArea));
             }
         }
@@ -478,7 +478,7 @@ namespace WallUnitsModel {
             get { return reinforcementAreaPerLength; }
             set {
                 reinforcementAreaPerLength = value;
-                this.Metadata.ReinforcementAreaPerLengthSymbol = UnitSymbolProvider.Resolve(reinforcementAreaPerLength);
+                this.Metadata.ReinforcementAreaPerLengthSymbol = UnitSymbolProvider.GetUnitSymbol(reinforcementAreaPerLength);
                 RaisePropertyChanged(nameof(ReinforcementAreaPerLength));
             }
         }

@@ -334,7 +334,7 @@ namespace lh
                 return "Empty";
             // The separator depends on the provider so that it does not clash with the decimal
             // separator of a culture that uses commas in numbers.
-            char sep = dgi.anqi(provider);
+            char sep = ListSeparatorHelper.GetListSeparator(provider);
             // Index 0 is the separator and indexes 1 to 3 are the components. With format "F1" and
             // separator ';' the size (1, 2, 3) prints as "1.0;2.0;3.0". A null format gives
             // "{1:}", which uses the default numeric format.

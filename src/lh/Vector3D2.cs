@@ -412,7 +412,7 @@ namespace lh
         /// <returns>A <see cref="String"/> representing this <see cref="Vector3D2"/> instance.</returns>
         internal string FormatWith(string format, IFormatProvider provider)
         {
-            char sep = dgi.anqi(provider);
+            char sep = ListSeparatorHelper.GetListSeparator(provider);
             return string.Format(provider,
                "{1:" + format + "}{0}{2:" + format + "}{0}{3:" + format + "}",
                 new object[] { sep, XValue, YValue, ZValue });

@@ -7,7 +7,7 @@ namespace App.Bootstrap
     internal sealed class NullSettingsProvider : ISettingsProvider
     {
         // Return a specific setting and indicate that the setting doesn't exist to the caller
-        public bool GetSetting( string keyPath, string defaultSettingValue, out string value ) {
+        public bool TryReadSetting( string keyPath, string defaultSettingValue, out string value ) {
 
             // The caller always receives its own default value.
             value = defaultSettingValue;
@@ -18,7 +18,7 @@ namespace App.Bootstrap
         }
 
         // Do nothing
-        public void SetValue( string keyPath, string settingValue ) {
+        public void WriteSetting( string keyPath, string settingValue ) {
         }
     }
 }

@@ -313,7 +313,7 @@ namespace Wall.SettingsPanels
             LengthUnit fromUnit = inch ? LengthUnit.Inch : LengthUnit.Meter;
             double fromValue = inch ? InchedDefaultValue : MetricDefaultValue;
             LengthUnit toUnit = Services.ProjectContext.Model.Units.DimensionStructure;
-            return _lengthConverter.ConvertLengthValue(fromUnit, toUnit, fromValue);
+            return _lengthConverter.Convert(fromUnit, toUnit, fromValue);
         }
 
         private void CommitChangesToModel()

@@ -128,7 +128,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Storage
             var tempInputFileStorageProvider = new FileInputStorageProvider(stream);
 
             // Open the temp to determine the file format version
-            var tempOpenedWallStore = tempInputFileStorageProvider.OpenStore(this);
+            var tempOpenedWallStore = tempInputFileStorageProvider.Load(this);
 
             // Select a supported file format
             var requestedFileVersion = tempOpenedWallStore.Entries.Where(x => x.Version <= DefaultInputFileVersion).OrderByDescending(x => x.Version).FirstOrDefault();
@@ -276,7 +276,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Storage
                     try
                     {
                         var currentAssemlyVersion = (Assembly.GetEntryAssembly()?.GetName().Version?.ToString(3) ?? "10.0.0");
-                        var targetOutputProvider = targetStream.ReCreateStore(new ArchiveHeader("spWall Project", currentAssemlyVersion, DateTime.Now, DateTime.Now, EncryptionMethod.None));
+                        var targetOutputProvider = targetStream.CreateStorage(new ArchiveHeader("spWall Project", currentAssemlyVersion, DateTime.Now, DateTime.Now, EncryptionMethod.None));
 
                         // Compatibility mode writes an entry for every registered writer;
                         // otherwise only the writer for the current version is written.
@@ -289,7 +289,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Storage
                             adapter.SaveModel(targetOutputProvider, wallStorageModel);
                         }
 
-                        targetStream.SaveStore(targetOutputProvider, this);
+                        targetStream.Write(targetOutputProvider, this);
                     }
                     finally
                     {
@@ -309,7 +309,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Storage
             outputStorage = null;
             try
             {
-                var existingStorage = inputStorage.OpenStore(null);
+                var existingStorage = inputStorage.Load(null);
                 // Only files holding entries newer than this build ask the user; anything else is
                 // overwritten without a prompt.
                 if (existingStorage.Entries.Any(x => x.Version > DefaultInputFileVersion))
@@ -324,11 +324,11 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Storage
                         default:
                             throw new ArgumentOutOfRangeException();
 
-                        case FileAction.Overwrite:
+                        case FileAction.OverwriteFile:
                             outputStorage = inputStorage;
                             return true;
 
-                        case FileAction.SaveAs:
+                        case FileAction.SaveInSuggestedLocation:
                             outputStorage = new FileInputStorageProvider(e.FileName);
                             return true;
 
@@ -368,12 +368,12 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Storage
         /// </summary>
         private SaveFormat? GetInputFileFormat(string path)
         {
-            if (hq.FileExtensionInfo.IsLegacyFile(path))
+            if (hq.FileExtensionInfo.IsLegacyInputFile(path))
             {
                 return SaveFormat.Legacy;
             }
 
-            if (hq.FileExtensionInfo.IsJsonFile(path))
+            if (hq.FileExtensionInfo.HasWalxExtension(path))
             {
                 return SaveFormat.Json;
             }

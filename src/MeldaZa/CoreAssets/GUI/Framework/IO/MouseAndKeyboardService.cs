@@ -120,7 +120,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.IO
 
                 // Only the first attached BoundValueInfoBehavior is used. Text boxes without one
                 // keep their error display.
-                var revertToLastValueBehavior = Interaction.GetBehaviors(textBox).OfType<BoundValueInfoBehavior>().FirstOrDefault();
+                var revertToLastValueBehavior = System.Windows.Interactivity.Interaction.GetBehaviors(textBox).OfType<BoundValueInfoBehavior>().FirstOrDefault();
                 revertToLastValueBehavior?.RevertToLastValue(null, false);
             }
         }
@@ -295,7 +295,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.IO
                     // committed. Elements without a BoundValueInfoBehavior are left as they are.
                     if (Validation.GetHasError(frameworkElement) || !BoundValueInfo.GetIsBoundValueCommitted(frameworkElement))
                     {
-                        var revertToLastValueBehavior = Interaction.GetBehaviors(frameworkElement).OfType<BoundValueInfoBehavior>().FirstOrDefault();
+                        var revertToLastValueBehavior = System.Windows.Interactivity.Interaction.GetBehaviors(frameworkElement).OfType<BoundValueInfoBehavior>().FirstOrDefault();
                         revertToLastValueBehavior?.RevertToLastValue(null, false);
                     }
                 }
@@ -445,7 +445,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.IO
                 // because value committed does not change due to the conversion (used to have 2.0, but conversion from UnitValueTextBox
                 // corrects this to 2.0 inches) then BoundValueInfo is no longer able to detect when to revert back to last value.
 
-                var revertToLastValueBehavior = Interaction.GetBehaviors(textBox).OfType<BoundValueInfoBehavior>().FirstOrDefault();
+                var revertToLastValueBehavior = System.Windows.Interactivity.Interaction.GetBehaviors(textBox).OfType<BoundValueInfoBehavior>().FirstOrDefault();
                 // With no cache entry, the committed flag decides. The commit runs only if the
                 // bound value is not yet committed. With neither a behavior nor an entry,
                 // commitControl stays true.

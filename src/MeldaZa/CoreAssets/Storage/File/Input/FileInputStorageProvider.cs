@@ -209,7 +209,7 @@ namespace MeldaZa.CoreAssets.Storage.File.Input
 				throw new DefaultErrorException(Strings.StringTheDataIsInvalid.AppendPeriod(),
 				                                       "{ac7c6a5a-b4b6-4d50-9087-c65e7bed659a}",
 				                                       Infrastructure.Exceptions.Component.StorageFile,
-				                                       ErrorCode.InputInvalid,
+				                                       ErrorCode.WrongFormat,
 				                                       ErrorCode2.Invalid_storage_input,
 				                                       invalidDataException);
 			}

@@ -175,7 +175,7 @@ namespace MeldaZa.CoreAssets.Storage.File.Settings {
         /// <c>True</c> if the setting exists
         /// <c>False</c> if a new setting was created(with default value)
         /// </returns>
-        public bool TryGetValue(string key, string defaultValue, out string value) {
+        public bool TryReadSetting(string key, string defaultValue, out string value) {
             CoreUtilities.Guard.RequireNotEmpty(key, "key", Component.StorageFile, "{A1F9BAA7-3A2B-419A-A58A-52C78BBCD283}");
             if (String.IsNullOrEmpty(defaultValue)) {
                 defaultValue = string.Empty;
@@ -215,7 +215,7 @@ namespace MeldaZa.CoreAssets.Storage.File.Settings {
         /// </summary>
         /// <param name="key">The unique key used to store and retrieve the setting</param>
         /// <param name="value">The value associated with the given key</param>
-        public void SetValue(string key, string value) {
+        public void WriteSetting(string key, string value) {
             CoreUtilities.Guard.RequireNotEmpty(key, "key", Component.StorageFile, "{1D1A5E64-AC13-43AB-937E-53D468416F00}");
             try {
                 // Looks only at direct children of the root, matching the key case sensitively.

@@ -225,19 +225,19 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Solver.Contours
             MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others.WallUnits displayUnits = engineData.Input.Units;
 
             // Assigning Unit based on userseletion in case of Displacement.
-            string dispUnit = UnitSymbolProvider.GetUnitInfo((Enum)displayUnits.DisplacementTranslation).Symbol;
+            string dispUnit = UnitSymbolProvider.GetUnitSymbol((Enum)displayUnits.DisplacementTranslation).Symbol;
             float unitConversionDisplacement = (float)LengthConverter.GetFactor(siUnits.DisplacementTranslation, displayUnits.DisplacementTranslation);
 
             // Assigning Unit based on userseletion in case of ReinforcementAreaPerLength.
-            string reinfUnit = UnitSymbolProvider.GetUnitInfo(displayUnits.ReinforcementAreaPerLength).Symbol;
+            string reinfUnit = UnitSymbolProvider.GetUnitSymbol(displayUnits.ReinforcementAreaPerLength).Symbol;
             float unitConversionReinforcementAreaPerLength = (float)UnitConversion.AreaPerLengthConverter.GetFactor(siUnits.ReinforcementAreaPerLength, displayUnits.ReinforcementAreaPerLength);
 
             // Assigning Unit based on userseletion in case of ForcesForcePerLength.
-            string nForceUnit = UnitSymbolProvider.GetUnitInfo(displayUnits.ForcesForcePerLength).Symbol;
+            string nForceUnit = UnitSymbolProvider.GetUnitSymbol(displayUnits.ForcesForcePerLength).Symbol;
             float unitConversionForcesForcePerLength = (float)UnitConversion.ForcePerLengthUnitConverter.GetFactor(siUnits.ForcesForcePerLength, displayUnits.ForcesForcePerLength);
 
             // Assigning Unit based on userseletion in case of ForcesMomentPerLength.
-            string mForceUnit = UnitSymbolProvider.GetUnitInfo(displayUnits.ForcesMomentPerLength).Symbol;
+            string mForceUnit = UnitSymbolProvider.GetUnitSymbol(displayUnits.ForcesMomentPerLength).Symbol;
             float unitConversionForcesMomentPerLength = (float)UnitConversion.MomentPerLengthConverter.GetFactor(siUnits.ForcesMomentPerLength, displayUnits.ForcesMomentPerLength);
 
             if (contourType == ContourSelectionType.Envelope)

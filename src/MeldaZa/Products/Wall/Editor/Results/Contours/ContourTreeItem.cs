@@ -149,7 +149,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
       // (mm)".
       if (!IsHeader && unit != null)
       {
-        string symbol = UnitSymbolProvider.GetUnitInfo(unit).Symbol;
+        string symbol = UnitSymbolProvider.GetUnitSymbol(unit).Symbol;
 
         return $"{path} ({symbol})";
       }

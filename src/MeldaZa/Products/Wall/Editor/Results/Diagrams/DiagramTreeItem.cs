@@ -177,7 +177,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 
 			var unit = GetEffectiveUnit();
 			if (!IsHeader && unit != null)
-				return unitConverterTitle + " (" + UnitSymbolProvider.Get(unit).Symbol + ")";
+				return unitConverterTitle + " (" + UnitSymbolProvider.GetUnitSymbol(unit).Symbol + ")";
 
 			return unitConverterTitle ?? "";
 		}

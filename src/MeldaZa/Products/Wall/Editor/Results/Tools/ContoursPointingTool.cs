@@ -90,7 +90,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Tools
 
             ContourTreeItem info = (EditorContext.Contours.SelectedItem as ContourTreeItem);
             Enum unit = info?.FindUnit();
-            string unitSymbol = unit != null ? UnitSymbolProvider.GetUnitSymbolFor(unit).Symbol : string.Empty;
+            string unitSymbol = unit != null ? UnitSymbolProvider.GetUnitSymbol(unit).Symbol : string.Empty;
 
             // Stiffener snapping takes priority over the mesh lookup and is tried only when the
             // selected contour can deform along some axis.

@@ -1,0 +1,9 @@
+namespace MeldaZa.CoreAssets.Storage.Settings
+{
+    /// <summary>
+    /// Marks a settings provider that keeps its settings in a file.
+    /// </summary>
+    public interface IFileSettingsProvider
+    {
+    }
+}
