@@ -1,0 +1,266 @@
+// Stand-in for devDept Eyeshot: the viewport control (WorkspaceBase/Workspace) as a plain WPF control that
+// keeps its document state (entities, layers, blocks, materials, camera, viewports) and renders nothing;
+// image export gives a blank bitmap.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using devDept.Eyeshot.Entities;
+using devDept.Eyeshot.Labels;
+using devDept.Geometry;
+using devDept.Graphics;
+
+namespace devDept.Eyeshot
+{
+    public enum viewType
+    {
+        Top,
+        Bottom,
+        Front,
+        Rear,
+        Left,
+        Right,
+        Isometric,
+        Trimetric,
+        Dimetric,
+        Axonometric,
+        Axonometric1,
+        Lat3Dy,
+        Other,
+    }
+
+    public enum actionType
+    {
+        None,
+        SelectByPick,
+        SelectByBox,
+        Pan,
+        Rotate,
+        Zoom,
+    }
+
+    public enum coordinateSystemPositionType
+    {
+        BottomLeft,
+        BottomRight,
+        TopLeft,
+        TopRight,
+    }
+
+    public enum zoomStyleType
+    {
+        AtCursorLocation,
+        AtScreenCenter,
+    }
+
+    public enum projectionType
+    {
+        Perspective,
+        Orthographic,
+    }
+
+    public class EyeshotException : Exception
+    {
+        public EyeshotException(string message) : base(message) { }
+    }
+
+    /// <summary>Render context of the stand-in: no renderer, every call does nothing.</summary>
+    internal sealed class NullRenderContext : RenderContextBase
+    {
+    }
+
+    public abstract class WorkspaceBase : System.Windows.Controls.Control, IDisposable
+    {
+        private readonly RenderContextBase context = new NullRenderContext();
+
+        public RenderContextBase renderContext => context;
+
+        public bool IsDisposed { get; private set; }
+
+        public bool HandleCreated { get; private set; }
+
+        public bool IsHardwareAccelerated => false;
+
+        public void CreateControl() => HandleCreated = true;
+
+        public void RemoveMessageFilter()
+        {
+        }
+
+        public virtual void Dispose()
+        {
+            IsDisposed = true;
+        }
+    }
+
+    public class Workspace : WorkspaceBase
+    {
+        public class DrawSceneParams
+        {
+        }
+
+        public class CameraMoveEventArgs : EventArgs
+        {
+        }
+
+        public Workspace()
+        {
+            Viewports.Add(new Viewport());
+        }
+
+        public EntityList Entities { get; } = new EntityList();
+        public LayerKeyedCollection Layers { get; } = new LayerKeyedCollection();
+        public BlockKeyedCollection Blocks { get; } = new BlockKeyedCollection();
+        public MaterialKeyedCollection Materials { get; } = new MaterialKeyedCollection();
+        public TextStyleKeyedCollection TextStyles { get; } = new TextStyleKeyedCollection();
+        public List<Label> Labels { get; } = new List<Label>();
+        public List<Viewport> Viewports { get; } = new List<Viewport>();
+        public Viewport ActiveViewport => Viewports[0];
+        public Camera Camera => ActiveViewport.Camera;
+        public ZoomSettings Zoom { get; } = new ZoomSettings();
+        public BackfaceSettings Backface { get; } = new BackfaceSettings();
+        public actionType ActionMode { get; set; }
+        public bool KeepSceneUpright { get; set; }
+
+        /// <summary>Lower corner of the bounding box of the visible entities (from UpdateBoundingBox).</summary>
+        public Point3D BoundingBoxMin { get; private set; } = new Point3D();
+
+        /// <summary>Upper corner of the bounding box of the visible entities (from UpdateBoundingBox).</summary>
+        public Point3D BoundingBoxMax { get; private set; } = new Point3D();
+
+        public event EventHandler<CameraMoveEventArgs> CameraMoveBegin;
+        public event EventHandler<CameraMoveEventArgs> CameraMoveEnd;
+
+        protected virtual void OnCameraMoveBegin(CameraMoveEventArgs e) => CameraMoveBegin?.Invoke(this, e);
+        protected virtual void OnCameraMoveEnd(CameraMoveEventArgs e) => CameraMoveEnd?.Invoke(this, e);
+
+        /// <summary>Nothing is drawn here: a request for a repaint does nothing.</summary>
+        public void Invalidate()
+        {
+        }
+
+        public void PaintBackBufferAndSwapBuffers()
+        {
+        }
+
+        public void CompileUserInterfaceElements()
+        {
+        }
+
+        public void AdjustNearAndFarPlanes()
+        {
+        }
+
+        public void SetFocus(object target)
+        {
+            Focus();
+        }
+
+        protected virtual void DrawOverlay(DrawSceneParams data)
+        {
+        }
+
+        protected virtual void ClearBackground(DrawSceneParams data)
+        {
+        }
+
+        public void UpdateBoundingBox()
+        {
+            Entities.UpdateBoundingBox();
+            var boxes = Entities.Where(e => e.Visible && e.BoxMin != null && e.BoxMax != null).ToList();
+            if (boxes.Count == 0)
+            {
+                BoundingBoxMin = new Point3D();
+                BoundingBoxMax = new Point3D();
+                return;
+            }
+            BoundingBoxMin = new Point3D(boxes.Min(e => e.BoxMin.X), boxes.Min(e => e.BoxMin.Y), boxes.Min(e => e.BoxMin.Z));
+            BoundingBoxMax = new Point3D(boxes.Max(e => e.BoxMax.X), boxes.Max(e => e.BoxMax.Y), boxes.Max(e => e.BoxMax.Z));
+        }
+
+        /// <summary>Centres the camera on the entities' bounding box and scales it to fill the control.</summary>
+        public void ZoomFit()
+        {
+            UpdateBoundingBox();
+            var min = BoundingBoxMin;
+            var max = BoundingBoxMax;
+            Camera.Target = (min + max) / 2;
+            double w = Math.Max(max.X - min.X, 1e-9), h = Math.Max(max.Y - min.Y, 1e-9);
+            double pw = ActualWidth > 0 ? ActualWidth : 1, ph = ActualHeight > 0 ? ActualHeight : 1;
+            Camera.ZoomFactor = Math.Min(pw / w, ph / h) * (1 - 2 * Zoom.FitMargin / 100.0);
+            OnCameraMoveEnd(new CameraMoveEventArgs());
+        }
+
+        /// <summary>
+        /// Screen position of a world point (top view, orthographic): pixels from the left and from the
+        /// bottom of the control, with the camera target at the centre; Z is kept as depth.
+        /// </summary>
+        public Point3D WorldToScreen(Point3D p)
+        {
+            double s = Camera.ZoomFactor;
+            return new Point3D((p.X - Camera.Target.X) * s + ActualWidth / 2,
+                               (p.Y - Camera.Target.Y) * s + ActualHeight / 2,
+                               p.Z);
+        }
+
+        public Point3D[] WorldToScreen(IList<Point3D> points) => points.Select(WorldToScreen).ToArray();
+
+        public Point3D[] WorldToScreen(Point3D[] points) => points.Select(WorldToScreen).ToArray();
+
+        /// <summary>The world point (on the Z = 0 plane) under a screen position, inverse of WorldToScreen.</summary>
+        public Point3D ScreenToWorld(System.Drawing.Point screen)
+        {
+            double s = Camera.ZoomFactor;
+            return new Point3D((screen.X - ActualWidth / 2) / s + Camera.Target.X,
+                               (ActualHeight - screen.Y - ActualHeight / 2) / s + Camera.Target.Y);
+        }
+
+        /// <summary>No renderer here: a blank (white) bitmap of the control's size.</summary>
+        public Bitmap RenderToBitmap()
+        {
+            return RenderToBitmap(new Size(Math.Max(1, (int)ActualWidth), Math.Max(1, (int)ActualHeight)));
+        }
+
+        /// <summary>No renderer here: a blank (white) bitmap of the given size.</summary>
+        public Bitmap RenderToBitmap(Size size)
+        {
+            var bitmap = new Bitmap(Math.Max(1, size.Width), Math.Max(1, size.Height));
+            using (var g = System.Drawing.Graphics.FromImage(bitmap)) g.Clear(Color.White);
+            return bitmap;
+        }
+
+        private BackgroundWorker worker;
+
+        public bool IsBusy => worker != null && worker.IsBusy;
+
+        /// <summary>Runs the work unit's DoWork on a background worker, then its WorkCompleted (or WorkFailed).</summary>
+        public void StartWork(WorkUnit workUnit)
+        {
+            if (IsBusy) throw new EyeshotException("A work unit is already running.");
+            worker = new BackgroundWorker { WorkerSupportsCancellation = true, WorkerReportsProgress = true };
+            worker.DoWork += (s, e) => workUnit.DoWork((BackgroundWorker)s, e);
+            worker.RunWorkerCompleted += (s, e) =>
+            {
+                if (e.Error != null) workUnit.WorkFailed(e.Error);
+                else if (!e.Cancelled) workUnit.WorkCompleted(this);
+            };
+            worker.RunWorkerAsync();
+        }
+
+        public void CancelWork() => worker?.CancelAsync();
+    }
+
+    public class ZoomSettings
+    {
+        public int FitMargin { get; set; }
+        public Camera.perspectiveFitType PerspectiveFitMode { get; set; }
+        public double Speed { get; set; } = 1;
+        public zoomStyleType ZoomStyle { get; set; }
+    }
+
+    public class BackfaceSettings
+    {
+        public Color Color { get; set; } = Color.Gray;
+    }
+}
