@@ -171,6 +171,8 @@ namespace Telerik.Windows.Controls
 		public object OldData { get; }
 
 		public object NewData { get; }
+
+		public T GetDataItem<T>() where T : class => Cell?.DataContext as T;
 	}
 }
 

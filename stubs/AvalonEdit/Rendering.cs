@@ -1,0 +1,232 @@
+// Stand-in for ICSharpCode.AvalonEdit.Rendering: the TextView (document, renderers, transformers,
+// services, scroll offset, positions computed from a fixed line height and character width), visual
+// lines, layers, colorizers. Nothing is laid out or drawn, so there are no visual lines.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Design;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Media.TextFormatting;
+using ICSharpCode.AvalonEdit.Document;
+
+namespace ICSharpCode.AvalonEdit.Rendering
+{
+	public enum KnownLayer
+	{
+		Background,
+		Selection,
+		Text,
+		Caret,
+	}
+
+	public enum VisualYPosition
+	{
+		LineTop,
+		TextTop,
+		LineBottom,
+		TextBottom,
+	}
+
+	public interface IBackgroundRenderer
+	{
+		KnownLayer Layer { get; }
+
+		void Draw(TextView textView, DrawingContext drawingContext);
+	}
+
+	public interface IVisualLineTransformer
+	{
+		void Transform(ITextRunConstructionContext context, IList<VisualLineElement> elements);
+	}
+
+	public interface ITextViewConnect
+	{
+		void AddToTextView(TextView textView);
+
+		void RemoveFromTextView(TextView textView);
+	}
+
+	public interface ITextRunConstructionContext
+	{
+		TextDocument Document { get; }
+
+		TextView TextView { get; }
+
+		VisualLine VisualLine { get; }
+	}
+
+	public class TextView : FrameworkElement
+	{
+		private TextDocument document;
+		private Vector scrollOffset;
+
+		public TextView()
+		{
+			VisualLines = new ReadOnlyCollection<VisualLine>(new List<VisualLine>());
+		}
+
+		public event EventHandler DocumentChanged;
+
+		public event EventHandler VisualLinesChanged;
+
+		public event EventHandler ScrollOffsetChanged;
+
+		public TextDocument Document
+		{
+			get => document;
+			set
+			{
+				if (document == value)
+					return;
+				document = value;
+				DocumentChanged?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		public IList<IBackgroundRenderer> BackgroundRenderers { get; } = new ObservableCollection<IBackgroundRenderer>();
+
+		public IList<IVisualLineTransformer> LineTransformers { get; } = new ObservableCollection<IVisualLineTransformer>();
+
+		public ServiceContainer Services { get; } = new ServiceContainer();
+
+		public ReadOnlyCollection<VisualLine> VisualLines { get; }
+
+		public bool VisualLinesValid => false;
+
+		public Vector ScrollOffset => scrollOffset;
+
+		public double HorizontalOffset => scrollOffset.X;
+
+		public double VerticalOffset => scrollOffset.Y;
+
+		public double DefaultLineHeight => 16;
+
+		public double WideSpaceWidth => 8;
+
+		public Point GetVisualPosition(TextViewPosition position, VisualYPosition yPositionMode)
+		{
+			var top = (position.Line - 1) * DefaultLineHeight;
+			var y = yPositionMode == VisualYPosition.LineBottom || yPositionMode == VisualYPosition.TextBottom ? top + DefaultLineHeight : top;
+			var column = position.VisualColumn >= 0 ? position.VisualColumn : position.Column - 1;
+			return new Point(column * WideSpaceWidth, y);
+		}
+
+		public TextViewPosition? GetPositionFloor(Point visualPosition)
+		{
+			if (document == null)
+				return null;
+			var line = (int)Math.Floor(visualPosition.Y / DefaultLineHeight) + 1;
+			if (line < 1 || line > document.LineCount)
+				return null;
+			var column = Math.Max(0, (int)Math.Floor(visualPosition.X / WideSpaceWidth));
+			column = Math.Min(column, document.GetLineByNumber(line).Length);
+			return new TextViewPosition(line, column + 1, column);
+		}
+
+		public VisualLine GetVisualLine(int documentLineNumber) => null;
+
+		public void InvalidateLayer(KnownLayer knownLayer) => InvalidateVisual();
+
+		public void Redraw()
+		{
+			InvalidateVisual();
+			VisualLinesChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		internal void MakeVisible(int lineNumber)
+		{
+			var top = (lineNumber - 1) * DefaultLineHeight;
+			if (top < scrollOffset.Y || top + DefaultLineHeight > scrollOffset.Y + ActualHeight)
+			{
+				scrollOffset = new Vector(scrollOffset.X, Math.Max(0, top));
+				ScrollOffsetChanged?.Invoke(this, EventArgs.Empty);
+			}
+		}
+	}
+
+	public class VisualLine
+	{
+		internal VisualLine(DocumentLine firstDocumentLine)
+		{
+			FirstDocumentLine = firstDocumentLine;
+		}
+
+		public DocumentLine FirstDocumentLine { get; }
+
+		public ReadOnlyCollection<TextLine> TextLines { get; } = new ReadOnlyCollection<TextLine>(new List<TextLine>());
+
+		public double VisualTop { get; internal set; }
+
+		public double Height { get; internal set; }
+
+		public double GetTextLineVisualYPosition(TextLine textLine, VisualYPosition yPositionMode)
+			=> yPositionMode == VisualYPosition.LineBottom || yPositionMode == VisualYPosition.TextBottom ? VisualTop + Height : VisualTop;
+	}
+
+	public class VisualLineElement
+	{
+		public VisualLineElement(int relativeTextOffset, int documentLength)
+		{
+			RelativeTextOffset = relativeTextOffset;
+			DocumentLength = documentLength;
+			TextRunProperties = new VisualLineElementTextRunProperties();
+		}
+
+		public int RelativeTextOffset { get; }
+
+		public int DocumentLength { get; }
+
+		public VisualLineElementTextRunProperties TextRunProperties { get; }
+	}
+
+	public class VisualLineElementTextRunProperties
+	{
+		public Brush ForegroundBrush { get; private set; }
+
+		public void SetForegroundBrush(Brush foregroundBrush) => ForegroundBrush = foregroundBrush;
+	}
+
+	/// <summary>Colours parts of each document line; ColorizeLine is called per line with CurrentContext set.</summary>
+	public abstract class DocumentColorizingTransformer : IVisualLineTransformer
+	{
+		private IList<VisualLineElement> currentElements;
+		private int currentLineOffset;
+
+		protected ITextRunConstructionContext CurrentContext { get; private set; }
+
+		public void Transform(ITextRunConstructionContext context, IList<VisualLineElement> elements)
+		{
+			if (context == null)
+				throw new ArgumentNullException(nameof(context));
+			CurrentContext = context;
+			currentElements = elements;
+			var line = context.VisualLine.FirstDocumentLine;
+			currentLineOffset = line.Offset;
+			try
+			{
+				ColorizeLine(line);
+			}
+			finally
+			{
+				CurrentContext = null;
+				currentElements = null;
+			}
+		}
+
+		protected abstract void ColorizeLine(DocumentLine line);
+
+		protected void ChangeLinePart(int startOffset, int endOffset, Action<VisualLineElement> action)
+		{
+			if (currentElements == null)
+				return;
+			foreach (var element in currentElements)
+			{
+				var elementStart = currentLineOffset + element.RelativeTextOffset;
+				var elementEnd = elementStart + element.DocumentLength;
+				if (elementStart < endOffset && elementEnd > startOffset)
+					action(element);
+			}
+		}
+	}
+}
