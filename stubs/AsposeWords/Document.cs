@@ -166,6 +166,9 @@ namespace Aspose.Words
 
         /// <summary>Font of the paragraph mark: gives the height of an empty paragraph.</summary>
         internal Font MarkFont = new Font();
+
+        /// <summary>True once a paragraph break ended it; the builder does not write into it again.</summary>
+        internal bool Ended;
     }
 
     /// <summary>The nodes GetChildNodes found, in document order.</summary>

@@ -297,7 +297,9 @@ namespace Aspose.Words
         /// <summary>Ends the paragraph (an empty one if none is open); the next text starts a new one.</summary>
         private void EndParagraph()
         {
-            Current().MarkFont = Font.Clone();
+            Paragraph p = Current();
+            p.MarkFont = Font.Clone();
+            p.Ended = true;
             _paragraph = null;
             ParagraphFormat.Linked = null;
         }
@@ -313,13 +315,17 @@ namespace Aspose.Words
             _tables.Clear();
             CellFormat.Linked = null;
             RowFormat.Linked = null;
-            EndOpenParagraph();
+            _paragraph = null;
+            ParagraphFormat.Linked = null;
         }
 
-        /// <summary>Continues in the last paragraph of the story, as the cursor stands at its end.</summary>
+        /// <summary>
+        /// Continues in the last paragraph of the story unless a paragraph break ended it: the
+        /// cursor stands at the story's end.
+        /// </summary>
         private void Reopen()
         {
-            _paragraph = _blocks.Count > 0 ? _blocks[_blocks.Count - 1] as Paragraph : null;
+            _paragraph = _blocks.Count > 0 && _blocks[_blocks.Count - 1] is Paragraph { Ended: false } last ? last : null;
             ParagraphFormat.Linked = _paragraph?.ParagraphFormat;
             if (_paragraph != null)
                 _paragraph.ParagraphFormat.CopyTo(ParagraphFormat);
