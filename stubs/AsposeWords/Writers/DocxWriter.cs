@@ -201,7 +201,9 @@ namespace Aspose.Words.Writers
             if (!font.Color.IsEmpty)
                 rPr.Append(new W.Color { Val = $"{font.Color.R:X2}{font.Color.G:X2}{font.Color.B:X2}" });
             rPr.Append(new W.FontSize { Val = ((int)Math.Round(font.Size * 2)).ToString(CultureInfo.InvariantCulture) });
-            return new W.Run(rPr, new W.Text(text ?? string.Empty) { Space = SpaceProcessingModeValues.Preserve });
+            // Control characters other than tab cannot stand in XML text.
+            string clean = new string((text ?? string.Empty).Where(ch => ch >= ' ' || ch == '\t').ToArray());
+            return new W.Run(rPr, new W.Text(clean) { Space = SpaceProcessingModeValues.Preserve });
         }
 
         private W.Table Table(Table table, double width)

@@ -203,7 +203,7 @@ namespace Aspose.Words.Writers
         {
             ParagraphFormat pf = p.ParagraphFormat;
             int level = pf.HeadingLevel;
-            if (level > 0 && _y > _top + 0.01)
+            if (level > 0 && mode.Paginate && _y > _top + 0.01)
                 _y += 10;
             List<Line> lines = BuildLines(p, width, level);
             if (level > 0 && mode.Draw && _inBody && mode.Paginate && _options.OutlineOptions.HeadingsOutlineLevels >= level)
@@ -314,7 +314,8 @@ namespace Aspose.Words.Writers
                 return;
             XFont xf = FontFor(font, level);
             XBrush brush = new XSolidBrush(font.Color.IsEmpty ? XColors.Black : XColor.FromArgb(font.Color.A, font.Color.R, font.Color.G, font.Color.B));
-            foreach (Match m in Words.Matches(text.Replace('\t', ' ')))
+            text = new string(text.Select(ch => ch == '\t' ? ' ' : ch).Where(ch => ch >= ' ').ToArray());
+            foreach (Match m in Words.Matches(text))
             {
                 tokens.Add(new Token
                 {
