@@ -70,6 +70,14 @@ namespace ICSharpCode.AvalonEdit.Document
 
 		public static bool operator !=(TextLocation left, TextLocation right) => !left.Equals(right);
 
+		public static bool operator <(TextLocation left, TextLocation right) => left.CompareTo(right) < 0;
+
+		public static bool operator >(TextLocation left, TextLocation right) => left.CompareTo(right) > 0;
+
+		public static bool operator <=(TextLocation left, TextLocation right) => left.CompareTo(right) <= 0;
+
+		public static bool operator >=(TextLocation left, TextLocation right) => left.CompareTo(right) >= 0;
+
 		public override string ToString() => $"(Line {Line}, Col {Column})";
 	}
 
@@ -97,10 +105,6 @@ namespace ICSharpCode.AvalonEdit.Document
 		public int DelimiterLength { get; }
 
 		public int TotalLength => Length + DelimiterLength;
-
-		public DocumentLine NextLine => LineNumber < Document.LineCount ? Document.GetLineByNumber(LineNumber + 1) : null;
-
-		public DocumentLine PreviousLine => LineNumber > 1 ? Document.GetLineByNumber(LineNumber - 1) : null;
 
 		public override string ToString() => $"[DocumentLine Number={LineNumber} Offset={Offset} Length={Length}]";
 	}
@@ -131,6 +135,50 @@ namespace ICSharpCode.AvalonEdit.Document
 		int ISegment.Offset => StartOffset;
 	}
 
+	/// <summary>Segments kept sorted by start offset.</summary>
+	public sealed class TextSegmentCollection<T> : ICollection<T> where T : TextSegment
+	{
+		private readonly List<T> segments = new List<T>();
+
+		public int Count => segments.Count;
+
+		public bool IsReadOnly => false;
+
+		public T FirstSegment => segments.Count == 0 ? null : segments[0];
+
+		public T LastSegment => segments.Count == 0 ? null : segments[segments.Count - 1];
+
+		public T FindFirstSegmentWithStartAfter(int startOffset) => segments.FirstOrDefault(s => s.StartOffset >= startOffset);
+
+		public T GetPreviousSegment(T segment)
+		{
+			var index = segments.IndexOf(segment);
+			if (index < 0)
+				throw new ArgumentException("The segment is not in this collection.", nameof(segment));
+			return index == 0 ? null : segments[index - 1];
+		}
+
+		public void Add(T item)
+		{
+			if (item == null)
+				throw new ArgumentNullException(nameof(item));
+			var index = segments.FindIndex(s => s.StartOffset > item.StartOffset);
+			segments.Insert(index < 0 ? segments.Count : index, item);
+		}
+
+		public bool Remove(T item) => segments.Remove(item);
+
+		public void Clear() => segments.Clear();
+
+		public bool Contains(T item) => segments.Contains(item);
+
+		public void CopyTo(T[] array, int arrayIndex) => segments.CopyTo(array, arrayIndex);
+
+		public IEnumerator<T> GetEnumerator() => segments.GetEnumerator();
+
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+	}
+
 	/// <summary>A segment that follows the text as the document changes around it.</summary>
 	public sealed class AnchorSegment : ISegment
 	{
@@ -157,7 +205,7 @@ namespace ICSharpCode.AvalonEdit.Document
 		public int EndOffset => Math.Max(start.Offset, end.Offset);
 	}
 
-	public sealed class TextAnchor
+	internal sealed class TextAnchor
 	{
 		internal TextAnchor(int offset, AnchorMovementType movementType)
 		{
@@ -186,7 +234,7 @@ namespace ICSharpCode.AvalonEdit.Document
 		}
 	}
 
-	public class DocumentChangeEventArgs : EventArgs
+	internal sealed class DocumentChangeEventArgs : EventArgs
 	{
 		public DocumentChangeEventArgs(int offset, string removedText, string insertedText)
 		{
@@ -316,15 +364,9 @@ namespace ICSharpCode.AvalonEdit.Document
 			RebuildLines();
 		}
 
-		public event EventHandler<DocumentChangeEventArgs> Changing;
-
-		public event EventHandler<DocumentChangeEventArgs> Changed;
+		internal event EventHandler<DocumentChangeEventArgs> Changed;
 
 		public event EventHandler TextChanged;
-
-		public event EventHandler UpdateStarted;
-
-		public event EventHandler UpdateFinished;
 
 		public UndoStack UndoStack { get; }
 
@@ -341,10 +383,6 @@ namespace ICSharpCode.AvalonEdit.Document
 		public int TextLength => text.Length;
 
 		public int LineCount => lines.Count;
-
-		public IList<DocumentLine> Lines => lines.AsReadOnly();
-
-		public bool IsInUpdate => updateDepth > 0;
 
 		public char GetCharAt(int offset)
 		{
@@ -428,7 +466,6 @@ namespace ICSharpCode.AvalonEdit.Document
 			BeginUpdate();
 			try
 			{
-				Changing?.Invoke(this, args);
 				text = text.Substring(0, offset) + newText + text.Substring(offset + length);
 				RebuildLines();
 				UpdateAnchors(offset, length, newText.Length);
@@ -447,7 +484,6 @@ namespace ICSharpCode.AvalonEdit.Document
 			if (updateDepth++ == 0)
 			{
 				UndoStack.StartUndoGroup();
-				UpdateStarted?.Invoke(this, EventArgs.Empty);
 			}
 		}
 
@@ -460,7 +496,6 @@ namespace ICSharpCode.AvalonEdit.Document
 				UndoStack.EndUndoGroup();
 				var fireTextChanged = changedDuringUpdate;
 				changedDuringUpdate = false;
-				UpdateFinished?.Invoke(this, EventArgs.Empty);
 				if (fireTextChanged)
 					TextChanged?.Invoke(this, EventArgs.Empty);
 			}
@@ -478,7 +513,7 @@ namespace ICSharpCode.AvalonEdit.Document
 			return new Disposer(UndoStack.EndUndoGroup);
 		}
 
-		public TextAnchor CreateAnchor(int offset, AnchorMovementType movementType = AnchorMovementType.Default)
+		internal TextAnchor CreateAnchor(int offset, AnchorMovementType movementType = AnchorMovementType.Default)
 		{
 			if (offset < 0 || offset > text.Length)
 				throw new ArgumentOutOfRangeException(nameof(offset));

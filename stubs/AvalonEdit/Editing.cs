@@ -170,8 +170,6 @@ namespace ICSharpCode.AvalonEdit.Editing
 
 		public void Show() => IsVisible = true;
 
-		public void Hide() => IsVisible = false;
-
 		public void BringCaretToView() => textArea.TextView.MakeVisible(Location.Line);
 
 		internal void OnDocumentChanged(DocumentChangeEventArgs e)

@@ -22,8 +22,6 @@ namespace ICSharpCode.AvalonEdit.Folding
 				throw new ArgumentException("'start' must be less than 'end'");
 			StartOffset = start;
 			EndOffset = end;
-			Name = null;
-			DefaultClosed = false;
 		}
 
 		public int StartOffset { get; set; }
@@ -31,8 +29,6 @@ namespace ICSharpCode.AvalonEdit.Folding
 		public int EndOffset { get; set; }
 
 		public string Name { get; set; }
-
-		public bool DefaultClosed { get; set; }
 
 		int ISegment.Offset => StartOffset;
 
@@ -81,7 +77,7 @@ namespace ICSharpCode.AvalonEdit.Folding
 			return new FoldingManager(textArea.Document);
 		}
 
-		public FoldingSection CreateFolding(int startOffset, int endOffset)
+		private FoldingSection CreateFolding(int startOffset, int endOffset)
 		{
 			if (startOffset >= endOffset)
 				throw new ArgumentException("startOffset must be less than endOffset");
@@ -122,7 +118,7 @@ namespace ICSharpCode.AvalonEdit.Folding
 				var existing = old.FirstOrDefault(f => f.StartOffset == newFolding.StartOffset && f.EndOffset == newFolding.EndOffset);
 				var section = CreateFolding(newFolding.StartOffset, newFolding.EndOffset);
 				section.Title = newFolding.Name;
-				section.IsFolded = existing?.IsFolded ?? newFolding.DefaultClosed;
+				section.IsFolded = existing?.IsFolded ?? false;
 			}
 		}
 	}

@@ -46,8 +46,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 		public string Name { get; set; }
 
 		public HighlightingBrush Foreground { get; set; }
-
-		public HighlightingBrush Background { get; set; }
 	}
 
 	public class HighlightingRule
@@ -63,13 +61,7 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 
 		public Regex EndExpression { get; set; }
 
-		public HighlightingRuleSet RuleSet { get; set; }
-
-		public HighlightingColor StartColor { get; set; }
-
 		public HighlightingColor SpanColor { get; set; }
-
-		public HighlightingColor EndColor { get; set; }
 
 		public bool SpanColorIncludesStart { get; set; }
 
@@ -97,12 +89,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 		{
 			lock (lockObj)
 				return name != null && byName.TryGetValue(name, out var definition) ? definition : null;
-		}
-
-		public IHighlightingDefinition GetDefinitionByExtension(string extension)
-		{
-			lock (lockObj)
-				return extension != null && byExtension.TryGetValue(extension, out var definition) ? definition : null;
 		}
 
 		public void RegisterHighlighting(string name, string[] extensions, IHighlightingDefinition highlighting)

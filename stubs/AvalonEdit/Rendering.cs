@@ -66,22 +66,12 @@ namespace ICSharpCode.AvalonEdit.Rendering
 			VisualLines = new ReadOnlyCollection<VisualLine>(new List<VisualLine>());
 		}
 
-		public event EventHandler DocumentChanged;
-
 		public event EventHandler VisualLinesChanged;
-
-		public event EventHandler ScrollOffsetChanged;
 
 		public TextDocument Document
 		{
 			get => document;
-			set
-			{
-				if (document == value)
-					return;
-				document = value;
-				DocumentChanged?.Invoke(this, EventArgs.Empty);
-			}
+			internal set => document = value;
 		}
 
 		public IList<IBackgroundRenderer> BackgroundRenderers { get; } = new ObservableCollection<IBackgroundRenderer>();
@@ -95,8 +85,6 @@ namespace ICSharpCode.AvalonEdit.Rendering
 		public bool VisualLinesValid => false;
 
 		public Vector ScrollOffset => scrollOffset;
-
-		public double HorizontalOffset => scrollOffset.X;
 
 		public double VerticalOffset => scrollOffset.Y;
 
@@ -138,10 +126,7 @@ namespace ICSharpCode.AvalonEdit.Rendering
 		{
 			var top = (lineNumber - 1) * DefaultLineHeight;
 			if (top < scrollOffset.Y || top + DefaultLineHeight > scrollOffset.Y + ActualHeight)
-			{
 				scrollOffset = new Vector(scrollOffset.X, Math.Max(0, top));
-				ScrollOffsetChanged?.Invoke(this, EventArgs.Empty);
-			}
 		}
 	}
 

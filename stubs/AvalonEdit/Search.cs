@@ -1,4 +1,4 @@
-// Stand-in for ICSharpCode.AvalonEdit.Search: regex-based search strategies (normal, wildcard and
+// Stand-in for ICSharpCode.AvalonEdit.Search: regex-based search strategies (normal and
 // regular-expression modes, case and whole-word options) that really find matches, search results
 // with $-group replacement, the search commands, the input handler that carries them, the result
 // highlighter and the adorner that hosts a search panel over the text area.
@@ -24,7 +24,6 @@ namespace ICSharpCode.AvalonEdit.Search
 	{
 		Normal,
 		RegEx,
-		Wildcard,
 	}
 
 	public interface ISearchResult : ISegment
@@ -32,7 +31,7 @@ namespace ICSharpCode.AvalonEdit.Search
 		string ReplaceWith(string replacement);
 	}
 
-	public interface ISearchStrategy : IEquatable<ISearchStrategy>
+	public interface ISearchStrategy
 	{
 		IEnumerable<ISearchResult> FindAll(ITextSource document, int offset, int length);
 
@@ -78,15 +77,8 @@ namespace ICSharpCode.AvalonEdit.Search
 			var options = RegexOptions.Compiled | RegexOptions.Multiline;
 			if (ignoreCase)
 				options |= RegexOptions.IgnoreCase;
-			switch (mode)
-			{
-				case SearchMode.Normal:
-					searchPattern = Regex.Escape(searchPattern);
-					break;
-				case SearchMode.Wildcard:
-					searchPattern = ConvertWildcardsToRegex(searchPattern);
-					break;
-			}
+			if (mode == SearchMode.Normal)
+				searchPattern = Regex.Escape(searchPattern);
 			try
 			{
 				return new RegexSearchStrategy(new Regex(searchPattern, options), matchWholeWords);
@@ -95,29 +87,6 @@ namespace ICSharpCode.AvalonEdit.Search
 			{
 				throw new SearchPatternException(ex.Message, ex);
 			}
-		}
-
-		private static string ConvertWildcardsToRegex(string searchPattern)
-		{
-			if (string.IsNullOrEmpty(searchPattern))
-				return string.Empty;
-			var builder = new StringBuilder();
-			foreach (var ch in searchPattern)
-			{
-				switch (ch)
-				{
-					case '?':
-						builder.Append('.');
-						break;
-					case '*':
-						builder.Append(".*");
-						break;
-					default:
-						builder.Append(Regex.Escape(ch.ToString()));
-						break;
-				}
-			}
-			return builder.ToString();
 		}
 	}
 
@@ -147,12 +116,6 @@ namespace ICSharpCode.AvalonEdit.Search
 		}
 
 		public ISearchResult FindNext(ITextSource document, int offset, int length) => FindAll(document, offset, length).FirstOrDefault();
-
-		public bool Equals(ISearchStrategy other)
-			=> other is RegexSearchStrategy strategy
-			   && strategy.searchPattern.ToString() == searchPattern.ToString()
-			   && strategy.searchPattern.Options == searchPattern.Options
-			   && strategy.matchWholeWords == matchWholeWords;
 
 		private static bool IsWordBorder(ITextSource document, int offset)
 		{
@@ -198,7 +161,7 @@ namespace ICSharpCode.AvalonEdit.Search
 	/// <summary>Keeps the current search results of a text view for highlighting.</summary>
 	public class SearchResultBackgroundRenderer : IBackgroundRenderer
 	{
-		public ObservableCollection<SearchResult> CurrentResults { get; } = new ObservableCollection<SearchResult>();
+		public TextSegmentCollection<SearchResult> CurrentResults { get; } = new TextSegmentCollection<SearchResult>();
 
 		public KnownLayer Layer => KnownLayer.Selection;
 

@@ -166,48 +166,15 @@ namespace ICSharpCode.AvalonEdit
 			set => TextArea.Caret.Offset = value;
 		}
 
-		public int SelectionStart
-		{
-			get => TextArea.Selection.IsEmpty ? TextArea.Caret.Offset : TextArea.Selection.SurroundingSegment.Offset;
-			set => Select(value, SelectionLength);
-		}
+		public int SelectionStart => TextArea.Selection.IsEmpty ? TextArea.Caret.Offset : TextArea.Selection.SurroundingSegment.Offset;
 
-		public int SelectionLength
-		{
-			get => TextArea.Selection.Length;
-			set => Select(SelectionStart, value);
-		}
+		public int SelectionLength => TextArea.Selection.Length;
+
+		public int LineCount => Document?.LineCount ?? 1;
 
 		public bool CanUndo => Document?.UndoStack.CanUndo ?? false;
 
 		public bool CanRedo => Document?.UndoStack.CanRedo ?? false;
-
-		public bool Undo()
-		{
-			if (!CanUndo)
-				return false;
-			Document.UndoStack.Undo();
-			return true;
-		}
-
-		public bool Redo()
-		{
-			if (!CanRedo)
-				return false;
-			Document.UndoStack.Redo();
-			return true;
-		}
-
-		public void Select(int start, int length)
-		{
-			var textLength = Document?.TextLength ?? 0;
-			if (start < 0 || start > textLength)
-				throw new ArgumentOutOfRangeException(nameof(start));
-			if (length < 0 || start + length > textLength)
-				throw new ArgumentOutOfRangeException(nameof(length));
-			TextArea.Selection = Selection.Create(TextArea, start, start + length);
-			TextArea.Caret.Offset = start + length;
-		}
 
 		public void BeginChange() => GetDocument().BeginUpdate();
 
@@ -216,6 +183,8 @@ namespace ICSharpCode.AvalonEdit
 		public IDisposable DeclareChangeBlock() => GetDocument().RunUpdate();
 
 		public void ScrollTo(int line, int column) => TextArea.TextView.MakeVisible(line);
+
+		public void ScrollToLine(int line) => ScrollTo(line, -1);
 
 		private TextDocument GetDocument() => Document ?? throw new InvalidOperationException("The editor has no document.");
 

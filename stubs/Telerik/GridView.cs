@@ -213,11 +213,10 @@ namespace Telerik.Windows.Controls.GridView
 				scrollFinishedCallback?.Invoke(ItemContainerGenerator.ContainerFromItem(item) as FrameworkElement)));
 		}
 
-		public bool BeginEdit(GridViewRow row)
-		{
-			rowInEditMode = row;
-			return true;
-		}
+		public void InvalidateScrollbarsAsync()
+			=> Dispatcher.BeginInvoke(new Action(InvalidateMeasure));
+
+		internal void BeginEdit(GridViewRow row) => rowInEditMode = row;
 
 		public bool CommitEdit()
 		{
@@ -233,19 +232,6 @@ namespace Telerik.Windows.Controls.GridView
 			EditCanceled?.Invoke(this, EventArgs.Empty);
 			return true;
 		}
-
-		public bool ValidateCell(GridViewCellValidatingEventArgs args)
-		{
-			CellValidating?.Invoke(this, args);
-			return args.IsValid;
-		}
-
-		public bool Delete(IEnumerable<object> items)
-		{
-			var args = new GridViewDeletingEventArgs(items);
-			Deleting?.Invoke(this, args);
-			return !args.Cancel;
-		}
 	}
 
 	public class GridViewRow : Control
@@ -257,11 +243,8 @@ namespace Telerik.Windows.Controls.GridView
 	{
 		public GridViewColumn Column { get; set; }
 
-		public bool IsInEditMode { get; private set; }
-
 		public void BeginEdit()
 		{
-			IsInEditMode = true;
 			this.ParentOfType<GridViewDataControl>()?.BeginEdit(this.ParentOfType<GridViewRow>());
 		}
 	}
