@@ -49,7 +49,7 @@ namespace Aspose.Words
 
         public int Count => _items.Count;
 
-        public Section this[int index] => _items[index];
+        internal Section this[int index] => _items[index];
 
         public void Add(Section section) => _items.Add(section ?? throw new ArgumentNullException(nameof(section)));
 
@@ -67,7 +67,7 @@ namespace Aspose.Words
             Document = document ?? throw new ArgumentNullException(nameof(document));
         }
 
-        public Document Document { get; }
+        internal Document Document { get; }
 
         public PageSetup PageSetup { get; } = new PageSetup();
 
@@ -94,7 +94,7 @@ namespace Aspose.Words
             HeaderFooterType = type;
         }
 
-        public HeaderFooterType HeaderFooterType { get; }
+        internal HeaderFooterType HeaderFooterType { get; }
 
         internal readonly List<object> Blocks = new List<object>();
     }
@@ -181,7 +181,7 @@ namespace Aspose.Words
             _nodes = nodes;
         }
 
-        public int Count => _nodes.Count;
+        internal int Count => _nodes.Count;
 
         public IEnumerator GetEnumerator() => _nodes.GetEnumerator();
 
@@ -254,7 +254,7 @@ namespace Aspose.Words.Bookmarks
             Name = name;
         }
 
-        public string Name { get; }
+        internal string Name { get; }
     }
 }
 
