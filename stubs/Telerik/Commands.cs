@@ -29,11 +29,8 @@ namespace Telerik.Windows.Controls
 
 		public bool CanExecute(object parameter) => canExecute == null || canExecute(parameter);
 
-		public void Execute(object parameter)
-		{
-			if (CanExecute(parameter))
-				execute(parameter);
-		}
+		// Runs the action without consulting CanExecute (callers check it themselves).
+		public void Execute(object parameter) => execute(parameter);
 
 		public void InvalidateCanExecute() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
 	}
