@@ -19,7 +19,6 @@ namespace devDept.Eyeshot
         public string Name { get; }
         public Color Color { get; set; } = Color.Black;
         public float LineWeight { get; set; } = 1f;
-        public bool Visible { get; set; } = true;
     }
 
     public class Block

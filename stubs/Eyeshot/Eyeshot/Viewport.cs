@@ -139,7 +139,6 @@ namespace devDept.Eyeshot
     public class ToolBar
     {
         public bool Visible { get; set; } = true;
-        public List<ToolBarButton> Buttons { get; } = new List<ToolBarButton>();
     }
 
     public class ToolBarButton

@@ -216,6 +216,57 @@ namespace devDept.Eyeshot
                                (ActualHeight - screen.Y - ActualHeight / 2) / s + Camera.Target.Y);
         }
 
+        /// <summary>Indices of the visible entities whose bounding box, on screen, lies within a few pixels of the point.</summary>
+        public int[] GetAllEntitiesUnderMouseCursor(System.Drawing.Point mousePosition, bool firstOnly)
+        {
+            const double tolerance = 5;
+            var result = new List<int>();
+            for (int i = 0; i < Entities.Count; i++)
+            {
+                var e = Entities[i];
+                if (!e.Visible) continue;
+                if (e.BoxMin == null) e.UpdateBox();
+                if (e.BoxMin == null || e.BoxMax == null) continue;
+                var a = WorldToScreen(e.BoxMin);
+                var b = WorldToScreen(e.BoxMax);
+                double y = ActualHeight - mousePosition.Y;
+                if (mousePosition.X >= Math.Min(a.X, b.X) - tolerance && mousePosition.X <= Math.Max(a.X, b.X) + tolerance
+                    && y >= Math.Min(a.Y, b.Y) - tolerance && y <= Math.Max(a.Y, b.Y) + tolerance)
+                {
+                    result.Add(i);
+                    if (firstOnly) break;
+                }
+            }
+            return result.ToArray();
+        }
+
+        /// <summary>
+        /// Finds the mesh triangle under the screen point (top view). Returns 1 and the world point on the
+        /// triangle and its index when one is hit, otherwise 0.
+        /// </summary>
+        public double FindClosestTriangle(Mesh mesh, System.Drawing.Point mousePosition, out Point3D point, out int triangleIndex)
+        {
+            point = null;
+            triangleIndex = -1;
+            double x = mousePosition.X, y = ActualHeight - mousePosition.Y;
+            for (int i = 0; i < mesh.Triangles.Length; i++)
+            {
+                var t = mesh.Triangles[i];
+                Point3D p1 = mesh.Vertices[t.V1], p2 = mesh.Vertices[t.V2], p3 = mesh.Vertices[t.V3];
+                Point3D a = WorldToScreen(p1), b = WorldToScreen(p2), c = WorldToScreen(p3);
+                double d = (b.Y - c.Y) * (a.X - c.X) + (c.X - b.X) * (a.Y - c.Y);
+                if (d == 0) continue;
+                double l1 = ((b.Y - c.Y) * (x - c.X) + (c.X - b.X) * (y - c.Y)) / d;
+                double l2 = ((c.Y - a.Y) * (x - c.X) + (a.X - c.X) * (y - c.Y)) / d;
+                double l3 = 1 - l1 - l2;
+                if (l1 < 0 || l2 < 0 || l3 < 0) continue;
+                point = new Point3D(l1 * p1.X + l2 * p2.X + l3 * p3.X, l1 * p1.Y + l2 * p2.Y + l3 * p3.Y, l1 * p1.Z + l2 * p2.Z + l3 * p3.Z);
+                triangleIndex = i;
+                return 1;
+            }
+            return 0;
+        }
+
         /// <summary>No renderer here: a blank (white) bitmap of the control's size.</summary>
         public Bitmap RenderToBitmap()
         {
@@ -248,7 +299,6 @@ namespace devDept.Eyeshot
             worker.RunWorkerAsync();
         }
 
-        public void CancelWork() => worker?.CancelAsync();
     }
 
     public class ZoomSettings

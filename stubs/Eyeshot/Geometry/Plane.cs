@@ -47,8 +47,6 @@ namespace devDept.Geometry
         public static Plane XY => new Plane(new Point3D(0, 0, 0), Vector3D.AxisX, Vector3D.AxisY);
         public static Plane YX => new Plane(new Point3D(0, 0, 0), Vector3D.AxisY, Vector3D.AxisX);
 
-        public Vector3D Normal => AxisZ;
-
         public Point3D PointAt(double u, double v) =>
             new Point3D(Origin.X + u * AxisX.X + v * AxisY.X,
                         Origin.Y + u * AxisX.Y + v * AxisY.Y,

@@ -17,11 +17,7 @@ namespace devDept.Geometry
             Y = y;
         }
 
-        public static Point2D Origin => new Point2D(0, 0);
-
         public virtual object Clone() => new Point2D(X, Y);
-
-        public double DistanceTo(Point2D other) => Distance(this, other);
 
         public static double Distance(Point2D a, Point2D b)
         {
@@ -72,8 +68,6 @@ namespace devDept.Geometry
         {
             Z = z;
         }
-
-        public static new Point3D Origin => new Point3D(0, 0, 0);
 
         public Vector3D AsVector => new Vector3D(X, Y, Z);
 

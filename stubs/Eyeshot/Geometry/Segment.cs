@@ -13,8 +13,6 @@ namespace devDept.Geometry
             P0 = p0;
             P1 = p1;
         }
-
-        public double Length => Point2D.Distance(P0, P1);
     }
 
     public class Segment3D
@@ -34,14 +32,14 @@ namespace devDept.Geometry
         public Point3D PointAt(double t) =>
             new Point3D(P0.X + (P1.X - P0.X) * t, P0.Y + (P1.Y - P0.Y) * t, P0.Z + (P1.Z - P0.Z) * t);
 
-        /// <summary>The point of the segment nearest to p.</summary>
-        public Point3D ClosestPointTo(Point3D p)
+        /// <summary>Parameter (0 at P0, 1 at P1) of the segment point nearest to p.</summary>
+        public double ClosestPointTo(Point3D p)
         {
             var d = Vector3D.Subtract(P1, P0);
             double l2 = Vector3D.Dot(d, d);
-            if (l2 == 0) return (Point3D)P0.Clone();
+            if (l2 == 0) return 0;
             double t = Vector3D.Dot(Vector3D.Subtract(p, P0), d) / l2;
-            return PointAt(Math.Max(0, Math.Min(1, t)));
+            return Math.Max(0, Math.Min(1, t));
         }
     }
 }

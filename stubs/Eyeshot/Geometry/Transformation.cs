@@ -33,19 +33,6 @@ namespace devDept.Geometry
                 m[2, 0] * v.X + m[2, 1] * v.Y + m[2, 2] * v.Z);
         }
 
-        public static Transformation operator *(Transformation a, Transformation b)
-        {
-            var r = new Transformation();
-            for (int i = 0; i < 4; i++)
-                for (int j = 0; j < 4; j++)
-                {
-                    double s = 0;
-                    for (int k = 0; k < 4; k++) s += a.Matrix[i, k] * b.Matrix[k, j];
-                    r.Matrix[i, j] = s;
-                }
-            return r;
-        }
-
         public virtual object Clone()
         {
             var t = new Transformation();

@@ -17,8 +17,6 @@ namespace devDept.Geometry
             Y = y;
         }
 
-        public Vector2D(Point2D from, Point2D to) : this(to.X - from.X, to.Y - from.Y) { }
-
         public virtual double Length => Math.Sqrt(X * X + Y * Y);
 
         public virtual object Clone() => new Vector2D(X, Y);
@@ -36,8 +34,6 @@ namespace devDept.Geometry
         {
             return Math.Atan2(a.X * b.Y - a.Y * b.X, a.X * b.X + a.Y * b.Y);
         }
-
-        public static double Dot(Vector2D a, Vector2D b) => a.X * b.X + a.Y * b.Y;
 
         public static Vector2D operator +(Vector2D a, Vector2D b) => new Vector2D(a.X + b.X, a.Y + b.Y);
         public static Vector2D operator -(Vector2D a, Vector2D b) => new Vector2D(a.X - b.X, a.Y - b.Y);
@@ -87,13 +83,6 @@ namespace devDept.Geometry
             new Vector3D(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
 
         public static double Dot(Vector3D a, Vector3D b) => a.X * b.X + a.Y * b.Y + a.Z * b.Z;
-
-        public static double AngleBetween(Vector3D a, Vector3D b)
-        {
-            double l = a.Length * b.Length;
-            if (l == 0) return 0;
-            return Math.Acos(Math.Max(-1, Math.Min(1, Dot(a, b) / l)));
-        }
 
         public static Vector3D operator +(Vector3D a, Vector3D b) => new Vector3D(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Vector3D operator -(Vector3D a, Vector3D b) => new Vector3D(a.X - b.X, a.Y - b.Y, a.Z - b.Z);

@@ -53,6 +53,16 @@ namespace devDept.Graphics
         CCW_PolygonFill_NoCullFace_NoPolygonOffset,
     }
 
+    public enum primitiveType
+    {
+        Points,
+        Lines,
+        LineStrip,
+        LineLoop,
+        Triangles,
+        TriangleStrip,
+    }
+
     /// <summary>Graphics data compiled for an entity (vertex buffers); here it holds nothing.</summary>
     public class EntityGraphicsData : IDisposable
     {
@@ -118,7 +128,12 @@ namespace devDept.Graphics
         public void DrawQuad(RectangleF rectangle) { }
         public void EndDrawBufferedLines() { }
 
+        public void ClearColor(Color color) { }
+
+        /// <summary>No device here: a null handle.</summary>
+        public IntPtr DeviceContext() => IntPtr.Zero;
+
         public void Compile(EntityGraphicsData data, Action<RenderContextBase, object> drawCallback, object parameters) { }
-        public void Draw(EntityGraphicsData data, object parameters = null) { }
+        public void Draw(EntityGraphicsData data, primitiveType primitive) { }
     }
 }

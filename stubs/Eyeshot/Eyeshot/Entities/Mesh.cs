@@ -59,7 +59,7 @@ namespace devDept.Eyeshot.Entities
             MaterialName = materialName;
         }
 
-        protected void DrawEdges(DrawParams data)
+        protected virtual void DrawEdges(DrawParams data)
         {
         }
 

@@ -45,6 +45,8 @@ namespace devDept.Eyeshot.Entities
 
         public Color EdgeColor { get; set; } = Color.Black;
 
+        public float LineSize { get; set; } = 1f;
+
         public static Region CreatePolygon(params Point3D[] points) =>
             new Region(new List<ICurve> { new LinearPath(points) }, Plane.XY, true);
 
@@ -120,7 +122,7 @@ namespace devDept.Eyeshot.Entities
                 for (int i = 0; i < ring.Count; i++)
                 {
                     var seg = new Segment3D(ring[i], ring[(i + 1) % ring.Count]);
-                    if (Point3D.Distance(seg.ClosestPointTo(point), point) <= tolerance) return true;
+                    if (Point3D.Distance(seg.PointAt(seg.ClosestPointTo(point)), point) <= tolerance) return true;
                 }
             }
             return false;
