@@ -25,23 +25,17 @@ namespace devDept.Geometry
             return Math.Sqrt(dx * dx + dy * dy);
         }
 
+        /// <summary>Equal X and Y (a null operand equals only null).</summary>
         public static bool operator ==(Point2D a, Point2D b)
         {
             if (ReferenceEquals(a, b)) return true;
             if (a is null || b is null) return false;
-            return a.ValueEquals(b);
+            return a.X == b.X && a.Y == b.Y;
         }
 
         public static bool operator !=(Point2D a, Point2D b) => !(a == b);
 
-        protected virtual bool ValueEquals(Point2D other)
-        {
-            double z = other is Point3D p ? p.Z : 0;
-            double thisZ = this is Point3D q ? q.Z : 0;
-            return X == other.X && Y == other.Y && thisZ == z;
-        }
-
-        public override bool Equals(object obj) => obj is Point2D p && this == p;
+        public override bool Equals(object obj) => obj is Point2D p && !(obj is Point3D) && !(this is Point3D) && this == p;
 
         public override int GetHashCode() => X.GetHashCode() ^ (Y.GetHashCode() * 397);
 
@@ -81,12 +75,19 @@ namespace devDept.Geometry
             return Math.Sqrt(dx * dx + dy * dy + dz * dz);
         }
 
-        public override bool Equals(object obj) => base.Equals(obj);
+        public override bool Equals(object obj) => obj is Point3D p && this == p;
 
         public override int GetHashCode() => base.GetHashCode() ^ (Z.GetHashCode() * 31);
 
-        public static bool operator ==(Point3D a, Point3D b) => (Point2D)a == (Point2D)b;
-        public static bool operator !=(Point3D a, Point3D b) => !((Point2D)a == (Point2D)b);
+        /// <summary>Equal X, Y and Z (a null operand equals only null).</summary>
+        public static bool operator ==(Point3D a, Point3D b)
+        {
+            if (ReferenceEquals(a, b)) return true;
+            if (a is null || b is null) return false;
+            return a.X == b.X && a.Y == b.Y && a.Z == b.Z;
+        }
+
+        public static bool operator !=(Point3D a, Point3D b) => !(a == b);
 
         public static Point3D operator +(Point3D a, Point3D b) => new Point3D(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Point3D operator +(Point3D a, Vector3D b) => new Point3D(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
