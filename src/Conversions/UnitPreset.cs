@@ -54,15 +54,15 @@ namespace Conversions
         readonly int reinforcementAreaPerLengthPrecision;
 
         /// <summary>
-        /// Each list is picked by comparing only against UnitSystem.Imperial, so any other
+        /// Each list is picked by comparing only against UnitSystem.USCustomary, so any other
         /// UnitSystem value gets the metric lists. The precisions do not depend on the system.
         /// </summary>
         public UnitPreset(UnitSystem system)
         {
             unitSystem = system;
-            dimensionStructure = system == UnitSystem.Imperial ? new[] { LengthUnit.Yard, LengthUnit.Foot, LengthUnit.Inch, LengthUnit.FootInch } : new[] { LengthUnit.Meter, LengthUnit.Centimeter };
+            dimensionStructure = system == UnitSystem.USCustomary ? new[] { LengthUnit.Yard, LengthUnit.Foot, LengthUnit.Inch, LengthUnit.FootInch } : new[] { LengthUnit.Meter, LengthUnit.Centimeter };
             dimensionStructurePrecision = 4;
-            dimensionSection = system == UnitSystem.Imperial ? new[] { LengthUnit.Foot, LengthUnit.Inch, LengthUnit.FootInch } : new[] { LengthUnit.Centimeter, LengthUnit.Millimeter };
+            dimensionSection = system == UnitSystem.USCustomary ? new[] { LengthUnit.Foot, LengthUnit.Inch, LengthUnit.FootInch } : new[] { LengthUnit.Centimeter, LengthUnit.Millimeter };
             dimensionSectionPrecision = 4;
             // A one-element array holds the enum's default (zero) value, not an empty list, so
             // callers always see exactly one angle unit. The system is not consulted here.
@@ -71,32 +71,32 @@ namespace Conversions
             // The metric branch is a one-element array holding the enum's default (zero) value,
             // while Imperial names PoundForcePerCubicFoot explicitly. Both branches yield one
             // entry.
-            materialWeightVolume = system == UnitSystem.Imperial ? new[] { DensityAndUnitWeightUnit.PoundForcePerCubicFoot } : new DensityAndUnitWeightUnit[1];
+            materialWeightVolume = system == UnitSystem.USCustomary ? new[] { DensityAndUnitWeightUnit.PoundForcePerCubicFoot } : new DensityAndUnitWeightUnit[1];
             materialWeightVolumePrecision = 4;
-            materialYoungModulus = system == UnitSystem.Imperial ? new[] { ForcePerAreaUnit.KiloPoundForcePerSquareInch, ForcePerAreaUnit.PoundForcePerSquareInch, ForcePerAreaUnit.KiloPoundForcePerSquareFoot } : new[] { ForcePerAreaUnit.GigaPascal, ForcePerAreaUnit.MegaPascal };
+            materialYoungModulus = system == UnitSystem.USCustomary ? new[] { ForcePerAreaUnit.KiloPoundForcePerSquareInch, ForcePerAreaUnit.PoundForcePerSquareInch, ForcePerAreaUnit.KiloPoundForcePerSquareFoot } : new[] { ForcePerAreaUnit.GigaPascal, ForcePerAreaUnit.MegaPascal };
             materialYoungModulusPrecision = 4;
-            materialStrength = system == UnitSystem.Imperial ? new[] { ForcePerAreaUnit.KiloPoundForcePerSquareInch, ForcePerAreaUnit.PoundForcePerSquareInch, ForcePerAreaUnit.KiloPoundForcePerSquareFoot } : new[] { ForcePerAreaUnit.MegaPascal, ForcePerAreaUnit.Kilopascal };
+            materialStrength = system == UnitSystem.USCustomary ? new[] { ForcePerAreaUnit.KiloPoundForcePerSquareInch, ForcePerAreaUnit.PoundForcePerSquareInch, ForcePerAreaUnit.KiloPoundForcePerSquareFoot } : new[] { ForcePerAreaUnit.MegaPascal, ForcePerAreaUnit.Kilopascal };
             materialStrengthPrecision = 4;
             // Strain is dimensionless, so the same three units serve both systems.
             materialStrain = new[] { DimensionlessUnit.ConstantValue, DimensionlessUnit.Percent, DimensionlessUnit.PerMille };
             materialStrainPrecision = 4;
-            materialStress = system == UnitSystem.Imperial ? new[] { ForcePerAreaUnit.KiloPoundForcePerSquareInch, ForcePerAreaUnit.PoundForcePerSquareInch, ForcePerAreaUnit.KiloPoundForcePerSquareFoot } : new[] { ForcePerAreaUnit.MegaPascal, ForcePerAreaUnit.Kilopascal };
+            materialStress = system == UnitSystem.USCustomary ? new[] { ForcePerAreaUnit.KiloPoundForcePerSquareInch, ForcePerAreaUnit.PoundForcePerSquareInch, ForcePerAreaUnit.KiloPoundForcePerSquareFoot } : new[] { ForcePerAreaUnit.MegaPascal, ForcePerAreaUnit.Kilopascal };
             materialStressPrecision = 4;
             // Linear spring stiffness and forces per length share ForcePerLengthUnit but keep
             // separate lists. Changing one does not change the other.
-            springLinearStiffness = system == UnitSystem.Imperial ? new[] { ForcePerLengthUnit.KiloPoundForcePerFoot, ForcePerLengthUnit.PoundForcePerFoot, ForcePerLengthUnit.KiloPoundForcePerInch, ForcePerLengthUnit.PoundForcePerInch } : new[] { ForcePerLengthUnit.MegaNewtonPerMeter, ForcePerLengthUnit.KiloNewtonPerMeter, ForcePerLengthUnit.KiloNewtonPerMillimeter };
+            springLinearStiffness = system == UnitSystem.USCustomary ? new[] { ForcePerLengthUnit.KiloPoundForcePerFoot, ForcePerLengthUnit.PoundForcePerFoot, ForcePerLengthUnit.KiloPoundForcePerInch, ForcePerLengthUnit.PoundForcePerInch } : new[] { ForcePerLengthUnit.MegaNewtonPerMeter, ForcePerLengthUnit.KiloNewtonPerMeter, ForcePerLengthUnit.KiloNewtonPerMillimeter };
             springLinearStiffnessPrecision = 4;
-            springRotationalStiffness = system == UnitSystem.Imperial ? new[] { MomentPerAngleUnit.FootKiloPoundForcePerRadian, MomentPerAngleUnit.InchPoundForcePerRadian } : new[] { MomentPerAngleUnit.MegaNewtonMeterPerRadian, MomentPerAngleUnit.KiloNewtonMeterPerRadian };
+            springRotationalStiffness = system == UnitSystem.USCustomary ? new[] { MomentPerAngleUnit.FootKiloPoundForcePerRadian, MomentPerAngleUnit.InchPoundForcePerRadian } : new[] { MomentPerAngleUnit.MegaNewtonMeterPerRadian, MomentPerAngleUnit.KiloNewtonMeterPerRadian };
             springRotationalStiffnessPrecision = 4;
-            forcesForce = system == UnitSystem.Imperial ? new[] { ForceUnit.KiloPoundForce, ForceUnit.PoundForce } : new[] { ForceUnit.KiloNewton, ForceUnit.Newton };
+            forcesForce = system == UnitSystem.USCustomary ? new[] { ForceUnit.KiloPoundForce, ForceUnit.PoundForce } : new[] { ForceUnit.KiloNewton, ForceUnit.Newton };
             forcesForcePrecision = 4;
-            forcesForcePerLength = system == UnitSystem.Imperial ? new[] { ForcePerLengthUnit.KiloPoundForcePerFoot, ForcePerLengthUnit.PoundForcePerFoot, ForcePerLengthUnit.PoundForcePerInch } : new[] { ForcePerLengthUnit.KiloNewtonPerMeter, ForcePerLengthUnit.NewtonPerMeter };
+            forcesForcePerLength = system == UnitSystem.USCustomary ? new[] { ForcePerLengthUnit.KiloPoundForcePerFoot, ForcePerLengthUnit.PoundForcePerFoot, ForcePerLengthUnit.PoundForcePerInch } : new[] { ForcePerLengthUnit.KiloNewtonPerMeter, ForcePerLengthUnit.NewtonPerMeter };
             forcesForcePerLengthPrecision = 4;
-            forcesForcePerArea = system == UnitSystem.Imperial ? new[] { ForcePerAreaUnit.KiloPoundForcePerSquareFoot, ForcePerAreaUnit.PoundForcePerSquareFoot } : new[] { ForcePerAreaUnit.KiloNewtonPerSquareMeter, ForcePerAreaUnit.Kilopascal, ForcePerAreaUnit.Pascal };
+            forcesForcePerArea = system == UnitSystem.USCustomary ? new[] { ForcePerAreaUnit.KiloPoundForcePerSquareFoot, ForcePerAreaUnit.PoundForcePerSquareFoot } : new[] { ForcePerAreaUnit.KiloNewtonPerSquareMeter, ForcePerAreaUnit.Kilopascal, ForcePerAreaUnit.Pascal };
             forcesForcePerAreaPrecision = 4;
-            forcesMoment = system == UnitSystem.Imperial ? new[] { MomentUnit.FootKiloPoundForce, MomentUnit.FootPoundForce, MomentUnit.InchKiloPoundForce, MomentUnit.InchPoundForce } : new[] { MomentUnit.KiloNewtonMeter, MomentUnit.NewtonMeter, MomentUnit.NewtonMillimeter };
+            forcesMoment = system == UnitSystem.USCustomary ? new[] { MomentUnit.FootKiloPoundForce, MomentUnit.FootPoundForce, MomentUnit.InchKiloPoundForce, MomentUnit.InchPoundForce } : new[] { MomentUnit.KiloNewtonMeter, MomentUnit.NewtonMeter, MomentUnit.NewtonMillimeter };
             forcesMomentPrecision = 4;
-            forcesMomentPerLength = system == UnitSystem.Imperial ? new[] { MomentPerLengthUnit.FootKiloPoundForcePerFoot, MomentPerLengthUnit.InchPoundForcePerInch } : new[] { MomentPerLengthUnit.KiloNewtonMeterPerMeter, MomentPerLengthUnit.NewtonMeterPerMeter };
+            forcesMomentPerLength = system == UnitSystem.USCustomary ? new[] { MomentPerLengthUnit.FootKiloPoundForcePerFoot, MomentPerLengthUnit.InchPoundForcePerInch } : new[] { MomentPerLengthUnit.KiloNewtonMeterPerMeter, MomentPerLengthUnit.NewtonMeterPerMeter };
             forcesMomentPerLengthPrecision = 4;
             // Rotations use radians only, in both systems, unlike DimensionAngle.
             displacementRotation = new[] { AngleUnit.Radian };
@@ -105,11 +105,11 @@ namespace Conversions
             displacementRotationPrecision = 7;
             // The imperial list here includes LengthUnit.Point alongside Inch, which the structure
             // and section lists do not.
-            displacementTranslation = system == UnitSystem.Imperial ? new[] { LengthUnit.Inch, LengthUnit.Point } : new[] { LengthUnit.Centimeter, LengthUnit.Millimeter };
+            displacementTranslation = system == UnitSystem.USCustomary ? new[] { LengthUnit.Inch, LengthUnit.Point } : new[] { LengthUnit.Centimeter, LengthUnit.Millimeter };
             displacementTranslationPrecision = 7;
-            reinforcementArea = system == UnitSystem.Imperial ? new[] { AreaUnit.InchSquared } : new[] { AreaUnit.CentimeterSquared, AreaUnit.MillimeterSquared };
+            reinforcementArea = system == UnitSystem.USCustomary ? new[] { AreaUnit.InchSquared } : new[] { AreaUnit.CentimeterSquared, AreaUnit.MillimeterSquared };
             reinforcementAreaPrecision = 4;
-            reinforcementAreaPerLength = system == UnitSystem.Imperial ? new[] { AreaPerLengthUnit.InchSquaredPerFoot, AreaPerLengthUnit.InchSquaredPerInch } : new[] { AreaPerLengthUnit.CentimeterSquaredPerMeter, AreaPerLengthUnit.MillimeterSquaredPerMeter };
+            reinforcementAreaPerLength = system == UnitSystem.USCustomary ? new[] { AreaPerLengthUnit.InchSquaredPerFoot, AreaPerLengthUnit.InchSquaredPerInch } : new[] { AreaPerLengthUnit.CentimeterSquaredPerMeter, AreaPerLengthUnit.MillimeterSquaredPerMeter };
             reinforcementAreaPerLengthPrecision = 4;
         }
 

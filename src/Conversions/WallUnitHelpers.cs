@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 
-using ce;
-
 using JetBrains.Annotations;
 
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;

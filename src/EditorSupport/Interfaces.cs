@@ -171,7 +171,7 @@ namespace EditorSupport
 			}
 			// A pending null cannot be told apart from no entry: either way the node's current
 			// model assignment is returned.
-			return DictionaryExtensions.GetValueOrDefault(this.NodeSupportAssignments, node) ?? node.Assignments.SupportDefinition;
+			return DictionaryExtensions.GetValue(this.NodeSupportAssignments, node) ?? node.Assignments.SupportDefinition;
 		}
 		public SpringDefinitionModel GetNodeSpring(NodeModel node)
 		{
@@ -179,7 +179,7 @@ namespace EditorSupport
 			{
 				throw new ArgumentNullException("node");
 			}
-			return DictionaryExtensions.GetValueOrDefault(this.NodeSpringsAssignments, node) ?? node.Assignments.SpringDefinition;
+			return DictionaryExtensions.GetValue(this.NodeSpringsAssignments, node) ?? node.Assignments.SpringDefinition;
 		}
 		public SupportDefinitionModel GetStiffenerSupport(LinearObjectModel linearObject)
 		{
@@ -187,7 +187,7 @@ namespace EditorSupport
 			{
 				throw new ArgumentNullException("support");
 			}
-			return DictionaryExtensions.GetValueOrDefault(this.StiffenerSupportAssignments, linearObject) ?? linearObject.LinearObjectAssignments.SupportDefinition;
+			return DictionaryExtensions.GetValue(this.StiffenerSupportAssignments, linearObject) ?? linearObject.LinearObjectAssignments.SupportDefinition;
 		}
 		public void SetShapePlate(ShapeModel shape, PlateDefinitionModel plate)
 		{
@@ -204,7 +204,7 @@ namespace EditorSupport
 			{
 				return null;
 			}
-			PlateDefinitionModel plateDefinitionModel = DictionaryExtensions.GetValueOrDefault(this.ShapeAssignments, shape);
+			PlateDefinitionModel plateDefinitionModel = DictionaryExtensions.GetValue(this.ShapeAssignments, shape);
 			return plateDefinitionModel ?? shape.Assignments.PlateDefinition;
 		}
 		/// <summary>
@@ -242,7 +242,7 @@ namespace EditorSupport
 			{
 				throw new ArgumentNullException("linearObject");
 			}
-			StiffenerDefinitionModel stiffenerDefinitionModel = DictionaryExtensions.GetValueOrDefault(this.StiffenerAssignments, linearObject);
+			StiffenerDefinitionModel stiffenerDefinitionModel = DictionaryExtensions.GetValue(this.StiffenerAssignments, linearObject);
 			return stiffenerDefinitionModel ?? linearObject.LinearObjectAssignments.StiffenerDefinition;
 		}
 		/// <summary>

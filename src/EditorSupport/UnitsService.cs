@@ -64,7 +64,7 @@ namespace EditorSupport
             if (units == null)
             {
                 // Every system other than English falls back to the model's metric units.
-                if (unitSystem != UnitSystem.English)
+                if (unitSystem != UnitSystem.USCustomary)
                 {
                     targetUnits = this.projectContext.Model.MetricUnits.ToWallUnits();
                 }
@@ -83,7 +83,7 @@ namespace EditorSupport
             converter.ConvertStorageModel(storageModel);
             storageModel.ModelInfo.UnitSystem = unitSystem;
 
-            if (unitSystem == UnitSystem.English)
+            if (unitSystem == UnitSystem.USCustomary)
             {
                 storageModel.EnglishUnits = new WallUnits(units);
             }

@@ -10,5 +10,14 @@ namespace EngineSupport
         Warning = 2,
         Error = 3,
         Fatal = 4,
+
+        /// <summary>
+        /// Stages of a run: the analysis model is built, the analysis runs, the design is prepared
+        /// and runs, and the results are read back.
+        /// </summary>
+        Prepare = 5,
+        Analysis = 6,
+        Design = 7,
+        Completed = 8,
     }
 }

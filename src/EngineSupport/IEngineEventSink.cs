@@ -16,9 +16,10 @@ namespace EngineSupport
             get;
         }
 
-        void AddInfo(string message);
-        void AddError(string message, Exception exception);
-        void AddException(Exception exception);
-        void Report(EngineMessage message);
+        void WriteMessage(string message);
+        void AddNoteItem(string message);
+        void ReportError(string message, Exception exception);
+        void WriteException(Exception exception);
+        void ReportProgress(EngineMessage message);
     }
 }

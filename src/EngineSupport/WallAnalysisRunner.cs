@@ -566,7 +566,7 @@ namespace EngineSupport
         /// Writes an indented message to the event sink.
         /// </summary>
         /// <param name="message">The message.</param>
-        public void LogInfo(string message)
+        public void Post(string message)
         {
             eventSink?.WriteMessage($"    > {message}");
         }
@@ -634,7 +634,7 @@ namespace EngineSupport
 
         private bool BuildAnalysisModel()
         {
-            eventSink?.ReportProgress(EngineMessage.BuildingAnalysisModel);
+            eventSink?.ReportProgress(EngineMessage.Prepare);
             return (AnalysisModelBuilder.BuildAnalysisModel(
                 Model,
                 Analyzer,
@@ -650,7 +650,7 @@ namespace EngineSupport
         {
             string outFile = Path.Combine(
                 settings.ResultsFilesPath,
-                OutputFileSet.BuildFileName(OutputFileKind.Output, 52));
+                OutputFileSet.BuildFileName(OutputFileKind.Wall, 52));
 
             // A return code of 0 from LoadResults means success. The existence check avoids
             // calling the loader on a missing file.
@@ -663,7 +663,7 @@ namespace EngineSupport
         {
             string outFile = Path.Combine(
                 settings.ResultsFilesPath,
-                OutputFileSet.BuildFileName(OutputFileKind.Output, 53));
+                OutputFileSet.BuildFileName(OutputFileKind.Wall, 53));
 
             return File.Exists(outFile) && Designer.LoadResults(
                 ref outFile,
@@ -674,7 +674,7 @@ namespace EngineSupport
         {
             try
             {
-                eventSink?.ReportProgress(EngineMessage.RunningAnalysis);
+                eventSink?.ReportProgress(EngineMessage.Analysis);
 
                 string outFile = WallFileHelper.CombineOutput52(settings.ResultsFilesPath);
                 // lineNumber is passed by reference and advanced by WriteResults.
@@ -699,7 +699,7 @@ namespace EngineSupport
                     if (!LoadAnalysisResults())
                     {
                         eventSink?.ReportError(
-                            an.Messages.StringAnalysisResultsFileNotFound,
+                            MeldaZa.CoreAssets.Localizer.Strings.StringAnalysisResultsFileNotFound,
                             null);
                         return false;
                     }
@@ -723,7 +723,7 @@ namespace EngineSupport
             catch (Exception ex)
             {
                 eventSink?.ReportError(
-                    an.Messages.StringAnUnexpectedErrorOccurredWhenExecutingAnalysis,
+                    MeldaZa.CoreAssets.Localizer.Strings.StringAnUnexpectedErrorOccurredWhenExecutingAnalysis,
                     ex);
                 return false;
             }
@@ -738,7 +738,7 @@ namespace EngineSupport
 
         private bool PrepareDesign()
         {
-            eventSink?.ReportProgress(EngineMessage.PreparingDesign);
+            eventSink?.ReportProgress(EngineMessage.Design);
 
             return (AnalysisModelBuilder.ValidateModelInputs(Model, Designer));
         }
@@ -747,7 +747,7 @@ namespace EngineSupport
         {
             try
             {
-                eventSink?.ReportProgress(EngineMessage.RunningDesign);
+                eventSink?.ReportProgress(EngineMessage.Design);
 
                 eventSink?.WriteMessage("================================================");
                 eventSink?.WriteMessage("                RUNNING DESIGN");
@@ -756,7 +756,7 @@ namespace EngineSupport
 
                 string outFile = Path.Combine(
                     settings.ResultsFilesPath,
-                    OutputFileSet.BuildFileName(OutputFileKind.Output, 53));
+                    OutputFileSet.BuildFileName(OutputFileKind.Wall, 53));
 
                 // This runner is passed in as the DesignInput the designer reads from.
                 Designer.RunDesign(settings.ShowEngineForms, this);
@@ -775,7 +775,7 @@ namespace EngineSupport
             catch (Exception ex)
             {
                 eventSink?.ReportError(
-                    an.Messages.StringAnUnexpectedErrorOccurredWhenExecutingDesign,
+                    MeldaZa.CoreAssets.Localizer.Strings.StringAnUnexpectedErrorOccurredWhenExecutingDesign,
                     ex);
 
                 return false;
@@ -791,7 +791,7 @@ namespace EngineSupport
 
         private bool TryGetResults(AnalysisStatus runState, out Results results)
         {
-            eventSink?.ReportProgress(EngineMessage.ReadingResults);
+            eventSink?.ReportProgress(EngineMessage.Completed);
 
             // Design results are read only when the design completed. A null designer limits
             // loading to analysis results.

@@ -13,17 +13,17 @@ internal static class WallFileHelper
     /// </summary>
     public static string CombineOutput52(string dir)
     {
-        return Path.Combine(dir, OutputFileSet.BuildFileName(OutputFileKind.BoostMKL, 52));
+        return Path.Combine(dir, OutputFileSet.BuildFileName(OutputFileKind.Wall, 52));
     }
 
     public static string CombineOutput53(string dir)
     {
-        return Path.Combine(dir, OutputFileSet.BuildFileName(OutputFileKind.BoostMKL, 53));
+        return Path.Combine(dir, OutputFileSet.BuildFileName(OutputFileKind.Wall, 53));
     }
 
     public static string CombineOutput1(string dir)
     {
-        return Path.Combine(dir, OutputFileSet.BuildFileName(OutputFileKind.BoostMKL, 1));
+        return Path.Combine(dir, OutputFileSet.BuildFileName(OutputFileKind.Wall, 1));
     }
 
     /// <summary>

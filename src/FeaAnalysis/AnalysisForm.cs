@@ -12,6 +12,7 @@ using System.Windows.Forms;
 
 namespace FeaAnalysis
 {
+    using Conversions = Microsoft.VisualBasic.CompilerServices.Conversions;
     [global::Microsoft.VisualBasic.CompilerServices.DesignerGenerated()]
     internal sealed partial class AnalysisForm : global::System.Windows.Forms.Form
     {

@@ -89,6 +89,6 @@ internal static class SpacingDefaults
 	/// </summary>
 	internal static SpacingPair GetDefaultSpacing(LengthUnit unit)
 	{
-		return Defaults.GetValueOrDefault(unit);
+		return Defaults.GetValue(unit);
 	}
 }

@@ -161,6 +161,30 @@ namespace Helpers2
       foreach (T item in hashSet)
         action(item, idx++);
     }
+
+    /// <summary>
+    /// Executes the provided action per each item in the collection (same as ForEachIndexed).
+    /// </summary>
+    public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+    {
+      ForEachIndexed(items, action);
+    }
+
+    /// <summary>
+    /// Adds the items to the set (same as AddAll).
+    /// </summary>
+    public static void AddRange<T>(this ISet<T> set, IEnumerable<T> items)
+    {
+      AddAll(set, items);
+    }
+
+    /// <summary>
+    /// Executes the provided action per each item in the collection.
+    /// </summary>
+    public static void angp<T>(IEnumerable<T> items, Action<T> action)
+    {
+      ForEachIndexed(items, action);
+    }
     #endregion
   } // CollectionExtensions2
 } // Helpers2

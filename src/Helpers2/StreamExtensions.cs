@@ -44,6 +44,26 @@ namespace Helpers2
             }
         }
 
+        /// <summary>
+        /// Throws <see cref="ArgumentNullException"/> when the stream is null.
+        /// </summary>
+        public static void ThrowIfNull(this Stream a)
+        {
+            if (a == null)
+                throw new ArgumentNullException("stream");
+        }
+
+        /// <summary>
+        /// Disposes the stream when the process exits, for streams handed to work that outlives
+        /// the caller (e.g. a legacy import running in the background).
+        /// </summary>
+        public static void TrackLargeStreamForDisposal(this Stream a)
+        {
+            ThrowIfNull(a);
+
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => a.Dispose();
+        }
+
         public static MemoryStream ToStream(this byte[] array)
         {
             if (array == null)

@@ -7,5 +7,6 @@ namespace Internal
         /// </summary>
         Written = 0,
         Skipped = 1,
+        None = 2,
     }
 }

@@ -58,7 +58,7 @@ namespace LegacyImport2
             }
             catch (Exception exception)
             {
-                logger.LogLine(LoggingLevel.Error, exception);
+                logger.Log(LoggingLevel.Error, exception);
                 // Cancellation also ends up here, because the exception type is checked later by
                 // the subscriber.
                 onUiThreadImportingProgressUpdated(EditorSlot.FinishedAndFailed, exception: exception);

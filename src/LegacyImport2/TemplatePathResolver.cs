@@ -60,7 +60,7 @@ namespace LegacyImport2
             // Throws for a design code that has no label in the available codes, so template
             // lookup fails for such a code.
             var designCodeLabel = new DefaultLocalization().AvailableDesignCodes.GetValueOrThrow(designCode);
-            return string.Format("{0} {1} Template.{2}", designCodeLabel, unitSystemLabel, FileExtensionInfo.ModelFileExtension);
+            return string.Format("{0} {1} Template.{2}", designCodeLabel, unitSystemLabel, FileExtensionInfo.InputFileExtension);
         }
 
         private string ResolveTemplatePath(UnitSystem unitSystem, DesignCode designCode)

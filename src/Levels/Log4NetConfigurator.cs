@@ -91,7 +91,7 @@ namespace Levels
             {
                 // The configuration's type name serves as the message, so an unknown appender type
                 // is named in the error.
-                throw new ComponentException(appenderConfiguration.GetType().Name, "{5d3cc038-bace-4cec-983c-18d173fc3cf7}", Component.LoggerLog4Net, ErrorCode.Configuration);
+                throw new Internal.ComponentException(appenderConfiguration.GetType().Name, "{5d3cc038-bace-4cec-983c-18d173fc3cf7}", Component.LoggerLog4Net, Failures.ErrorCode.Configuration);
             }
 
             return appender;

@@ -44,7 +44,7 @@ namespace Levels
             foreach (var extension in this.extensions)
             {
                 // A sink returning true stops the loop and the event is not written at all.
-                if (extension.PreLog(level, ref message, exception))
+                if (extension.Write(level, ref message, exception) == LogAction.Skipped)
                 {
                     return;
                 }

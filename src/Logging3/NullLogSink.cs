@@ -19,7 +19,7 @@ namespace Logging3
         /// <summary>
         /// Always returns LogAction.None, whatever the level, message or exception.
         /// </summary>
-        public LogAction WriteLog( LoggingLevel loggingLevel, ref string message, System.Exception exc ) {
+        public LogAction Write( LoggingLevel loggingLevel, ref string message, System.Exception exc ) {
 
             return LogAction.None;
         }

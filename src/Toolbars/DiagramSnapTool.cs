@@ -61,7 +61,7 @@ namespace Toolbars
 
             var currentItem = EditorContext.Diagrams.SelectedItem as DiagramTreeItem;
             var resultsCache = this.presenter.Results;
-            var results = resultsCache?.AnalyzerResult == WallAnalysisRunner.AnalysisStatus.Success ? this.presenter.Results : null;
+            var results = resultsCache?.AnalyzerResult == WallAnalysisRunner.AnalysisStatus.Completed ? this.presenter.Results : null;
 
             if (currentItem != null && results != null)
             {

@@ -1,5 +1,5 @@
 using System;
-using ca;
+using UnitSetTypes;
 using CoreUtilities;
 using Failures;
 using MeldaZa.CoreAssets.Infrastructure.Exceptions;

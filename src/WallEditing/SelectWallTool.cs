@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Input;
 using CustomEntities;
-using devDept.Eyeshot.Workspace;
+using static devDept.Eyeshot.Workspace;
 using devDept.Geometry;
 using EditorSupport;
 using jo;

@@ -320,8 +320,8 @@ namespace WallImportExport
             var lengthUnit = model.Units.DimensionStructure;
             var validator = new MergingToleranceValidator(lengthUnit, model);
             var message = CreateMergingMessage();
-            var minValue = model.ModelInfo.UnitSystem == UnitSystem.SI ? 0.01 : 0.001;
-            var sourceUnit = model.ModelInfo.UnitSystem == UnitSystem.SI ? LengthUnit.meter : LengthUnit.inch;
+            var minValue = model.ModelInfo.UnitSystem == UnitSystem.SIMetric ? 0.01 : 0.001;
+            var sourceUnit = model.ModelInfo.UnitSystem == UnitSystem.SIMetric ? LengthUnit.Meter : LengthUnit.Inch;
             var converter = new LengthConverter();
 
             var defaultValue = converter.Convert(sourceUnit, lengthUnit, minValue);

@@ -246,7 +246,7 @@ namespace WallAnalysis.Presentation
         /// Completed counts as Design and Error counts as SolverResultsPreparation. This does not
         /// mark processing completed.
         /// </summary>
-        public void UpdateStateFromRunState(EngineMessage state)
+        public void ReportProgress(EngineMessage state)
         {
             switch (state)
             {
@@ -269,7 +269,7 @@ namespace WallAnalysis.Presentation
             RaiseUIUpdateRequest();
         }
 
-        public void SetProcessingState(SolverEventArgs processingState)
+        public void OnWorkFinished(SolverEventArgs processingState)
         {
             ProcessingState = processingState;
             // Only the three terminal states count as completed, and that is what lets the close
@@ -331,7 +331,7 @@ namespace WallAnalysis.Presentation
             }
         }
 
-        public void AnalysisViewModel_AddMessageItem(string message)
+        public void WriteMessage(string message)
         {
             Items.Add(new EngineFeedbackItem(EngineFeedbackItemType.Info, message, null));
             // The first message is stored as it is; later ones are joined with a newline. For
@@ -339,6 +339,8 @@ namespace WallAnalysis.Presentation
             AnalysisReport = string.IsNullOrWhiteSpace(AnalysisReport) ? message : AnalysisReport + Environment.NewLine + message;
             RaiseUIUpdateRequest();
         }
+
+        public void AddNoteItem(string message) => WriteMessage(message);
 
         /// <summary>
         /// Can be called from the solver thread. A thread abort counts as a cancellation, not an
@@ -375,7 +377,7 @@ namespace WallAnalysis.Presentation
             }
         }
 
-        public void LogWarning(Exception ex)
+        public void WriteException(Exception ex)
         {
             Logger.Log(LoggingLevel.Warning, ex);
         }
@@ -580,7 +582,7 @@ namespace WallAnalysis.Presentation
 
         private void ThreadIsAborted()
         {
-            SetProcessingState(SolverEventArgs.Cancelled);
+            OnWorkFinished(SolverEventArgs.Cancelled);
             LayoutHelper.BeginInvokeOnApplicationThread(ThreadIsAborted_InvokeAction);
         }
 
@@ -605,7 +607,7 @@ namespace WallAnalysis.Presentation
                 // A null model counts as not solved.
                 if (model?.IsSolved ?? false)
                 {
-                    SetProcessingState(SolverEventArgs.Finished);
+                    OnWorkFinished(SolverEventArgs.Finished);
                     // The results and Complete state are set before the results scope is
                     // published, because ResultsEditorScope.CanActivate needs State == Complete.
                     solveSucceeded = true;
@@ -683,8 +685,8 @@ namespace WallAnalysis.Presentation
                     LayoutHelper.BeginInvokeOnApplicationThread(() =>
                     {
                         solverController.StartSolver();
-                        SetProcessingState(SolverEventArgs.Failed);
-                        AnalysisViewModel_AddMessageItem(message);
+                        OnWorkFinished(SolverEventArgs.Failed);
+                        WriteMessage(message);
                     });
 
                     // Shown asynchronously so that this background thread does not block on the

@@ -20,6 +20,7 @@ namespace MeldaZa.CoreAssets.Localizer
         public const string StringAllowOneCurtainInThickWalls = "Allow one curtain in thick walls";
         public const string StringAllowOneCurtainInWallsThickerThan10In = "Allow one curtain in walls thicker than 10 in.";
         public const string StringAllowOneCurtainInWallsThickerThan250Mm = "Allow one curtain in walls thicker than 250 mm";
+        public const string StringAnAttemptWasMadeToCreateANewEntryInTheReadOnlyStorageModel = "An attempt was made to create a new entry in the read only storage model";
         public const string StringAnErrorOccurredWhileExecutingRedo = "An error occurred while executing redo";
         public const string StringAnErrorOccurredWhileExecutingUndo = "An error occurred while executing undo";
         public const string StringAnErrorOccurredWhileOpeningTheFile = "An error occurred while opening the file";
@@ -29,6 +30,8 @@ namespace MeldaZa.CoreAssets.Localizer
         public const string StringAnErrorOccurredWhileValidatingTheManifest = "An error occurred while validating the manifest";
         public const string StringAnErrorOccurredWhileValidatingTheSettings = "An error occurred while validating the settings";
         public const string StringAnErrorOccurredWhileValidatingTheXmlData = "An error occurred while validating the XML data";
+        public const string StringAnUnexpectedErrorOccurredWhenExecutingAnalysis = "An unexpected error occurred when executing analysis";
+        public const string StringAnUnexpectedErrorOccurredWhenExecutingDesign = "An unexpected error occurred when executing design";
         public const string StringAnUnexpectedErrorOccurredWhileEmptyingTheStorage = "An unexpected error occurred while emptying the storage";
         public const string StringAnUnexpectedErrorOccurredWhileReadingTheInputData = "An unexpected error occurred while reading the input data";
         public const string StringAnUnexpectedErrorOccurredWhileReadingTheSettingsFile = "An unexpected error occurred while reading the settings file";
@@ -36,6 +39,7 @@ namespace MeldaZa.CoreAssets.Localizer
         public const string StringAnUnknownErrorOccrued = "An unknown error occrued";
         public const string StringAnalysisAndDesign_CAMEL = "Analysis And Design";
         public const string StringAnalysisIsNotDone = "Analysis is not done";
+        public const string StringAnalysisResultsFileNotFound = "Analysis results file not found";
         public const string StringAnalyticalModel_CAMEL = "Analytical Model";
         public const string StringAngle = "Angle";
         public const string StringAnotherGridLineAlreadyExistsAtTheSpecifiedLocation = "Another grid line already exists at the specified location";
@@ -414,6 +418,7 @@ namespace MeldaZa.CoreAssets.Localizer
         public const string StringNoDot = "No.";
         public const string StringNoLicenseFound = "No license found";
         public const string StringNoNonNullStiffenersPresentInTheModel = "No non null stiffeners present in the model";
+        public const string StringNoOfColumnDefinitionsShouldBeLessOrEqualToX = "No. of column definitions should be less or equal to {0}";
         public const string StringNoOfConcreteDefinitionsShouldBeLessOrEqualToX = "No. of concrete definitions should be less or equal to {0}";
         public const string StringNoOfElementsExceedsProgramLimitationOf0 = "No. of elements exceeds program limitation of {0}";
         public const string StringNoOfHorizontalGridLinesShouldBeLessOrEqualToX = "No. of horizontal grid lines should be less or equal to {0}";

@@ -29,7 +29,7 @@ namespace Wall.Editor.DisplayOptions
         {
             // Null from a missing key is turned into an empty list so callers can iterate without
             // a check.
-            var result = DictionaryExtensions.GetOrDefault(ContourScopeOptions, rendersToDelete);
+            var result = DictionaryExtensions.GetValue(ContourScopeOptions, rendersToDelete);
             return result ?? new List<RenderContextKey>();
         }
 

@@ -236,7 +236,7 @@ namespace MeldaZa.CoreAssets.DataExchange.CSV
 			using (var memStream = new MemoryStream())
 			{
 				WriteRows(rows, memStream, columnSeparator, true);
-				StreamExtensions.RewindStream(memStream);
+				StreamExtensions.SeekToBeginning(memStream);
 				// The writer was not disposed because leaveOpen was true, so the memory stream is
 				// still readable here.
 				var result = new StreamReader(memStream, Encoding.UTF8, true, BufferSize).ReadToEnd();
@@ -267,7 +267,7 @@ namespace MeldaZa.CoreAssets.DataExchange.CSV
 
 			// Writing starts at position zero, but the stream is not truncated; longer old content
 			// past the new data remains.
-			StreamExtensions.RewindStream(stream);
+			StreamExtensions.SeekToBeginning(stream);
 			StreamWriter csvWriter = null;
 			try
 			{

@@ -8,11 +8,17 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
 	[Serializable]
 	public struct Point3D : IComparable<Point3D>
 	{
+		internal double XField;
+
+		internal double YField;
+
+		internal double ZField;
+
 		public Point3D(double x, double y, double z)
 		{
-			X = x;
-			Y = y;
-			Z = z;
+			XField = x;
+			YField = y;
+			ZField = z;
 		}
 
 		public Point3D(double x, double y)
@@ -25,11 +31,23 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
 		{
 		}
 
-		public double X { get; set; }
+		public double X
+		{
+			get { return XField; }
+			set { XField = value; }
+		}
 
-		public double Y { get; set; }
+		public double Y
+		{
+			get { return YField; }
+			set { YField = value; }
+		}
 
-		public double Z { get; set; }
+		public double Z
+		{
+			get { return ZField; }
+			set { ZField = value; }
+		}
 
 		public int CompareTo(Point3D other)
 		{

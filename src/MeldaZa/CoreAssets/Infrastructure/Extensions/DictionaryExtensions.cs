@@ -38,6 +38,19 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
     } // GetValue
 
     /// <summary>
+    /// Gets the value associated with the specified key; a missing key throws
+    /// KeyNotFoundException.
+    /// </summary>
+    public static TValue GetValueOrThrow<TKey, TValue>(this IDictionary<TKey, TValue> dictionary,
+        TKey key)
+    {
+      Guard.RequireNotNull(dictionary, "dictionary", Exceptions.Component.Infrastructure,
+              "{99F7C483-C286-4F80-A858-98C62950C78A}");
+
+      return dictionary[key];
+    } // GetValueOrThrow
+
+    /// <summary>
     /// Same lookup as GetValue, for the IReadOnlyDictionary interface, which is not an IDictionary.
     /// </summary>
     public static TValue GetReadOnlyValue<TKey, TValue>(this IReadOnlyDictionary<TKey, TValue> dictionary, TKey key)

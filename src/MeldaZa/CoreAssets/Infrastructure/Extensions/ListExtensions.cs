@@ -21,7 +21,7 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
             // ArrayList.Adapter wraps the list without copying it, so the sort rearranges the
             // caller's list directly. The cast throws if the list does not also implement the
             // non-generic IList.
-            ArrayList.Adapter((IList)list).Sort(new Sorter<T>(comparer));
+            ArrayList.Adapter((IList)list).Sort(new ComparisonComparer<T>(comparer));
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
   /// <summary>
   /// Extensions for <see cref="System.String"/>.
   /// </summary>
-  public static class StringExtensions
+  public static partial class StringExtensions
   {
     #region Fields
     /// <summary>

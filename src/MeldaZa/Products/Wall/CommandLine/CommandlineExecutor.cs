@@ -88,30 +88,32 @@ namespace MeldaZa.Products.Wall.CommandLine
 			}
 		}
 
-		public void AddInfoItem(string message)
+		public void WriteMessage(string message)
 		{
 			this.Items.Add(new EngineFeedbackItem(EngineFeedbackItemType.Info, message, null));
 		}
 
+		public void AddNoteItem(string message) => WriteMessage(message);
+
 		/// <summary>
 		/// Besides recording the item, errors are echoed to the console so batch output shows them.
 		/// </summary>
-		public void AddErrorItem(string message, Exception exception)
+		public void ReportError(string message, Exception exception)
 		{
 			this.Items.Add(new EngineFeedbackItem(EngineFeedbackItemType.Error, message, exception));
 			ConsoleLog.WriteError(message + Environment.NewLine + ExceptionFormatter.Format(exception), true);
 		}
 
-		public void LogWarning(Exception exception)
+		public void WriteException(Exception exception)
 		{
 			this.logger.Log(LoggingLevel.Warning, exception);
 		}
 
-		public void HandleEngineMessage(EngineMessage message)
+		public void ReportProgress(EngineMessage message)
 		{
 		}
 
-		public void HandleSolverEvent(SolverEventArgs eventArgs)
+		public void OnWorkFinished(SolverEventArgs eventArgs)
 		{
 		}
 

@@ -353,7 +353,7 @@ namespace MeldaZa.Products.Wall.Model
 		{
 			// The exact type must match, so a subclass of the foot-inch formatter gets the decimal
 			// range.
-			return formatter.GetType() == typeof(ce.FootInchUnitValueFormatter)
+			return formatter.GetType() == typeof(CoreAssets.Units.Formatters.FootInchUnitValueFormatter)
 				? WallModelHelper.CreateStandardPrecisions()
 				: WallModelHelper.CreatePrecisionRange(precision);
 		}

@@ -137,7 +137,7 @@ namespace MeldaZa.Products.Wall.Services
                 throw new ArgumentNullException(nameof(shape));
             }
 
-            return _geometryByShape.GetValueOrDefault(shape);
+            return _geometryByShape.GetValue(shape);
         }
 
         public void UpdateGeometries()

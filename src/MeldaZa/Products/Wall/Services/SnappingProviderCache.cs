@@ -819,7 +819,7 @@ namespace MeldaZa.Products.Wall.Services
                                         .Concat(hForIntersections.Take(10000))
                                         .ToList();
 
-            CollectionExtensions2.DoForEach(vAndHDrawingGridLines, q => GetSegmentToSegmentsIntersections(results, q, shapeSegments));
+            CollectionExtensions2.ForEach(vAndHDrawingGridLines, q => GetSegmentToSegmentsIntersections(results, q, shapeSegments));
         }
 
         private IEnumerable<Point3D> GetStructuralGridToDrawingGridIntersections(WallModel model)

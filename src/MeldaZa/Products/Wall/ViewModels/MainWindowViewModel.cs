@@ -1399,7 +1399,7 @@ namespace MeldaZa.Products.Wall.ViewModels
                 {
                     var filterLoadCase = !isInternalChange
                                              ? activeLoadCase?.Case
-                                             : viewPortFilterLoadCases.GetValueOrDefault(modelEditorViewport) ?? activeLoadCase?.Case;
+                                             : viewPortFilterLoadCases.GetValue(modelEditorViewport) ?? activeLoadCase?.Case;
                 
                     modelEditorViewport.EditorContext.RenderOptions.NodesLoadCasePointLoadColorFilter = filterLoadCase;
 

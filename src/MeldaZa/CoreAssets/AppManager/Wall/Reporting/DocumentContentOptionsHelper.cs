@@ -66,8 +66,8 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting
             // Results count as available only when the analysis ended in one of the two success
             // states. Any other status, or no results object, disables the whole results subtree.
             bool resultsAvailable = Model.Results != null &&
-                                    (Model.Results?.AnalyzerResult == WallAnalysisRunner.AnalysisStatus.SuccessCanDesign ||
-                                     Model.Results?.AnalyzerResult == WallAnalysisRunner.AnalysisStatus.SuccessCannotDesign);
+                                    (Model.Results?.AnalyzerResult == WallAnalysisRunner.AnalysisStatus.Completed ||
+                                     Model.Results?.AnalyzerResult == WallAnalysisRunner.AnalysisStatus.AnalysisOnly);
 
             // Every option is re-enabled first, so a section hidden by an earlier call can come
             // back once the model defines it. The update calls below can only narrow this state,

@@ -886,7 +886,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting
 		{
 			// This returns null when no option has the given bookmark. The lookup is on the
 			// bookmark string, not on the id passed to AddOption.
-			return allIdsNew.GetValueOrDefault(bookmarkName);
+			return allIdsNew.GetValue(bookmarkName);
 		}
 	}
 }

@@ -78,10 +78,10 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Solver
         }
 
         /// <summary>
-        /// SucceededWithWarnings is not counted as acceptable here, although GetResultMessage gives
-        /// it no message. A null status is never acceptable.
+        /// A finished analysis is acceptable with or without its design. A null status is never
+        /// acceptable.
         /// </summary>
-        public static bool IsResultAcceptable(AnalysisStatus? result) => result == AnalysisStatus.DesignNotDone || result == AnalysisStatus.Succeeded;
+        public static bool IsResultAcceptable(AnalysisStatus? result) => result == AnalysisStatus.AnalysisOnly || result == AnalysisStatus.Completed;
 
         /// <summary>
         /// Returns an empty string for the success states. Any status not listed throws.
@@ -90,24 +90,23 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Solver
         {
             switch (result)
             {
-                case AnalysisStatus.DesignNotDone:
+                case AnalysisStatus.AnalysisOnly:
                     return "Design not done".Localize();
-                case AnalysisStatus.Succeeded:
-                case AnalysisStatus.SucceededWithWarnings:
+                case AnalysisStatus.Completed:
                     return string.Empty;
-                case AnalysisStatus.CouldNotBuildAnalysisModel:
+                case AnalysisStatus.ModelBuildFailed:
                     return "Could not build analysis model".Localize();
-                case AnalysisStatus.Canceled:
+                case AnalysisStatus.AnalysisFailed:
                     return "Analysis failed".Localize();
-                case AnalysisStatus.CouldNotBuildDesignModel:
+                case AnalysisStatus.DesignPreparationFailed:
                     return "Could not build design model".Localize();
-                case AnalysisStatus.DesignCanceled:
+                case AnalysisStatus.DesignFailed:
                     return "Design failed".Localize();
-                case AnalysisStatus.CouldNotReadAnalyzerResults:
+                case AnalysisStatus.ResultsReadFailed:
                     return "Could not read analyzer results".Localize();
-                case AnalysisStatus.CouldNotSaveAnalyzerResults:
+                case AnalysisStatus.ResultsSaveFailed:
                     return "Could not save analyzer results".Localize();
-                case AnalysisStatus.CannotExecuteDesign:
+                case AnalysisStatus.InvalidParameters:
                     return Strings.StringCannotExecuteDesign.Localize().AppendNewLine().AppendNewLine() + Strings.StringAnalysisIsNotDone.Localize();
                 default:
                     throw new ArgumentOutOfRangeException(nameof(result), result, null);

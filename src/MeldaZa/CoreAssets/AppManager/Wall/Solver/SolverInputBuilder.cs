@@ -173,9 +173,9 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Solver
                     {
                         if (Enum.TryParse(loadCaseDefinition.Case, out LoadCases loadCase))
                         {
-                            var uniformLoad = elementUniformAreaLoadsByCase.GetValueOrDefault(
+                            var uniformLoad = elementUniformAreaLoadsByCase.GetValue(
                                 ItemIndex.NormalizeLabel(loadCaseDefinition.Case));
-                            var linearLoad = elementLinearAreaLoadsByCase.GetValueOrDefault(
+                            var linearLoad = elementLinearAreaLoadsByCase.GetValue(
                                 ItemIndex.NormalizeLabel(loadCaseDefinition.Case));
                             // The uniform and linear parts for one case are merged into a single
                             // uniform load; either may be null, and a null result means nothing to

@@ -341,7 +341,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Storage
             {
                 // A stream that is not a readable archive, such as a new empty file, counts as
                 // safe to overwrite; any other failure propagates.
-                if (scvf.ErrorType != ErrorCode.WrongFormat)
+                if (scvf.ErrorCode != ErrorCode.WrongFormat)
                 {
                     throw;
                 }

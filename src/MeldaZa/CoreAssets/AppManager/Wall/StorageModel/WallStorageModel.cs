@@ -269,7 +269,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel
 			// keep them.
 			if (polygons.Select(item => item.Assignments.PlateId).Distinct().Count() != polygons.Count)
 			{
-				CollectionExtensions2.Each(polygons, item => item.Assignments.PlateId = 0);
+				CollectionExtensions2.ForEach(polygons, item => item.Assignments.PlateId = 0);
 				ReassignId(polygons);
 			}
 		}

@@ -269,7 +269,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Model
             // Tries the exact-key dictionary lookup first. If that misses, it falls back to a
             // linear scan with ShapeSegmentHelper.AreSegmentsEqual, which can match a segment that
             // is not an identical dictionary key. Returns null if neither matches.
-            return gridLineDefinitionsDictionary.GetValueOrDefault(segment) ?? GridLines.FirstOrDefault(item => ShapeSegmentHelper.AreSegmentsEqual(item.GridLineData.LineSegment, segment));
+            return gridLineDefinitionsDictionary.GetValue(segment) ?? GridLines.FirstOrDefault(item => ShapeSegmentHelper.AreSegmentsEqual(item.GridLineData.LineSegment, segment));
         }
 
         public void MoveGridLineDefinition(GridLineDefinitionModel gridLineDefinition, int index)

@@ -98,7 +98,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
             // matching source get the default value rather than throwing.
             shapesData.ForEach(shape =>
             {
-                shape.AnalyticalShapeData = originalAnalyticalModelShapeDataMapper.GetOrDefault(shape.Shape);
+                shape.AnalyticalShapeData = originalAnalyticalModelShapeDataMapper.GetValue(shape.Shape);
             });
 
             //Store geometry data.

@@ -73,7 +73,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
             foreach (var p in plates)
             {
                 var key = GetKey(p.Plate);
-                var entity = LEntitiesByPlates.GetOrDefault(key);
+                var entity = LEntitiesByPlates.GetValue(key);
                 // Plates with no entity yet, or with more than one polygon, are skipped here;
                 // RebuildAllPlates creates or drops them.
                 if (entity == null) continue;
@@ -225,7 +225,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
             {
                 var plate = plates[i];
                 var key = GetKey(plate);
-                var existEntity = LEntitiesByPlates.GetOrDefault(key);
+                var existEntity = LEntitiesByPlates.GetValue(key);
                 // Only single-polygon plates are drawn; an entity left from an earlier pass is
                 // thrown away.
                 if (plate.PolygonsCount != 1)
@@ -238,7 +238,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
                     continue;
                 }
 
-                var existPoints = LPolygons.GetOrDefault(plate.Assignments.PlateId)?.Points;
+                var existPoints = LPolygons.GetValue(plate.Assignments.PlateId)?.Points;
                 var zVisualOrder = GetPlateOffset(plate, i);
                 LPolygons[plate.Assignments.PlateId] = new EyeshotPolygon(plate.GetPolygonsPoints()
                     .Select(p => p.ConvertD3D(zVisualOrder)));

@@ -87,15 +87,15 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
         /// </summary>
         private bool HasRestraints(INode node) =>
             DefinitionsHelper.HasSupportOrSpringLabel(node) ||
-            Context.TemporaryAssignments.NodeSupportAssignments.GetOrDefault(node.Id) != null ||
-            Context.TemporaryAssignments.NodeSpringsAssignments.GetOrDefault(node.Id) != null;
+            Context.TemporaryAssignments.NodeSupportAssignments.GetValue(node.Id) != null ||
+            Context.TemporaryAssignments.NodeSpringsAssignments.GetValue(node.Id) != null;
 
         /// <summary>
         /// Stiffener temporary assignments are keyed by the assignment id, not by the object id.
         /// </summary>
         private bool HasRestraints(ILinearObject linearObject) =>
             DefinitionsHelper.HasSupportLabel(linearObject) ||
-            Context.TemporaryAssignments.StiffenerSupportAssignments.GetOrDefault(linearObject.Assignments.Id) != null;
+            Context.TemporaryAssignments.StiffenerSupportAssignments.GetValue(linearObject.Assignments.Id) != null;
 
         private void BuildEntities()
         {
@@ -158,8 +158,8 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
 
                 // A temporary assignment takes priority over the labelled definition. An unknown
                 // label with no temporary assignment is skipped.
-                var support = Context.TemporaryAssignments.StiffenerSupportAssignments.GetOrDefault(linearObject.Assignments.Id) ??
-                    Context.Definitions.Supports.GetOrDefault(linearObject.Assignments.SupportLabel);
+                var support = Context.TemporaryAssignments.StiffenerSupportAssignments.GetValue(linearObject.Assignments.Id) ??
+                    Context.Definitions.Supports.GetValue(linearObject.Assignments.SupportLabel);
                 if (support is null)
                     continue;
 
@@ -209,7 +209,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
                     // Either a spring label or a temporary spring assignment is enough to draw a
                     // spring, even when no spring definition is looked up.
                     if (!string.IsNullOrWhiteSpace(node.Assignments.SpringLabel) ||
-                      Context.TemporaryAssignments.NodeSpringsAssignments.GetOrDefault(node.Id) != null)
+                      Context.TemporaryAssignments.NodeSpringsAssignments.GetValue(node.Id) != null)
                     {
                         restraintTypes.Add(RenderType.Spring);
                     }
@@ -218,12 +218,12 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
                 if (showSupports)
                 {
                     if (!string.IsNullOrWhiteSpace(node.Assignments.SupportLabel) ||
-                        Context.TemporaryAssignments.NodeSupportAssignments.GetOrDefault(node.Id) != null)
+                        Context.TemporaryAssignments.NodeSupportAssignments.GetValue(node.Id) != null)
                     {
                         // As with stiffeners, a temporary support assignment takes priority over
                         // the label.
-                        var support = Context.TemporaryAssignments.NodeSupportAssignments.GetOrDefault(node.Id) ??
-                                       Context.Definitions.Supports.GetOrDefault(node.Assignments.SupportLabel);
+                        var support = Context.TemporaryAssignments.NodeSupportAssignments.GetValue(node.Id) ??
+                                       Context.Definitions.Supports.GetValue(node.Assignments.SupportLabel);
                         if (support != null)
                         {
                             restraintTypes.AddRange(GetSupportRenderType(support));

@@ -279,7 +279,7 @@ namespace MeldaZa.Products.Wall.Editor.Core
         {
             // A cache hit skips the editor entirely, so no editor is created for views already
             // rendered.
-            byte[] image = DictionaryExtensions.GetOrDefault(originIndicatorCache, view);
+            byte[] image = DictionaryExtensions.GetValue(originIndicatorCache, view);
             if (image != null)
             {
                 return image;

@@ -83,13 +83,13 @@ internal sealed class WallEditor : EyeshotEditor
         }
 
         var unitSystem = _project.ProjectContext.Model.ModelInfo.UnitSystem;
-        LengthUnit origDataDisplayLengthUnit = unitSystem == UnitSystem.US_IMPERIAL
-            ? LengthUnit.FEET_DECIMAL
-            : LengthUnit.METERS;
-        var modelMin = unitSystem == UnitSystem.US_IMPERIAL
+        LengthUnit origDataDisplayLengthUnit = unitSystem == UnitSystem.USCustomary
+            ? LengthUnit.Foot
+            : LengthUnit.Meter;
+        var modelMin = unitSystem == UnitSystem.USCustomary
             ? new devDept.Geometry.Point3D(-7, -7)
             : new devDept.Geometry.Point3D(-2, -2);
-        var modelMax = unitSystem == UnitSystem.US_IMPERIAL
+        var modelMax = unitSystem == UnitSystem.USCustomary
             ? new devDept.Geometry.Point3D(50, 27)
             : new devDept.Geometry.Point3D(15, 8);
 

@@ -770,7 +770,7 @@ namespace MeldaZa.Products.Wall.Editor.Core
             {
                 // Errors are logged and rethrown. ActiveScope may stay null if the failure came
                 // after the deactivation above.
-                logger.LogMessage(LoggingLevel.Error, ex);
+                logger.Log(LoggingLevel.Error, ex);
                 throw;
             }
         }
@@ -871,7 +871,7 @@ namespace MeldaZa.Products.Wall.Editor.Core
             }
             catch (Exception ex)
             {
-                logger.LogMessage(LoggingLevel.Warning, () => "Could not deactivate scope.", ex);
+                logger.Log(LoggingLevel.Warning, () => "Could not deactivate scope.", ex);
             }
 
             if (scope == ActiveScope)

@@ -34,7 +34,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
                 elevationThreshold = 3;
                 referenceUnit = LengthUnit.Meter;
             }
-            else if (dataConnectionManager.Model.ModelInfo.UnitSystem == UnitSystem.US)
+            else if (dataConnectionManager.Model.ModelInfo.UnitSystem == UnitSystem.USCustomary)
             {
                 elevationThreshold = 10;
             }

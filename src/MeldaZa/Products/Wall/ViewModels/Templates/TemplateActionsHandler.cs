@@ -240,7 +240,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
       {
          var capacityChecker = new DefaultLocalization();
          _services.GuiController.StatusBar.DesignCode.Value =
-            capacityChecker.AvailableDesignCodes.GetValueOrDefault(model.ModelInfo.DesignCode);
+            capacityChecker.AvailableDesignCodes.GetValue(model.ModelInfo.DesignCode);
       }
 
       /// <summary>

@@ -204,7 +204,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
         public void RefreshDiagrams()
         {
             DiagramTreeItem selectedDiagram = EditorContext.Diagrams.SelectedItem as DiagramTreeItem;
-            bool hasAnalyzerResult = solverController.Results?.AnalyzerResult == WallAnalysisRunner.AnalysisStatus.SuccessfulExecution;
+            bool hasAnalyzerResult = solverController.Results?.AnalyzerResult == WallAnalysisRunner.AnalysisStatus.Completed;
 
             WallSolverState results = hasAnalyzerResult ? solverController.Results : null;
             if (Options.ShowDiagrams && selectedDiagram != null && results != null)

@@ -153,13 +153,13 @@ public sealed class AnalyticalModel
 	/// <summary>
 	/// Find the stiffener at a given index.
 	/// </summary>
-	public LinearMeshElement? GetStiffenerElement(int index) => linearMeshElementsById.GetValueOrDefault(index);
+	public LinearMeshElement? GetStiffenerElement(int index) => linearMeshElementsById.GetValue(index);
 
 	/// <summary>
 	/// Find the joint at a given index.
 	/// Return null if the joint could not be found.
 	/// </summary>
-	public MeshJoint? FindJoint(int index) => jointsById.GetValueOrDefault(index);
+	public MeshJoint? FindJoint(int index) => jointsById.GetValue(index);
 
 	/// <summary>
 	/// Find the joint at a given index.
@@ -167,7 +167,7 @@ public sealed class AnalyticalModel
 	/// </summary>
 	public MeshJoint GetJoint(int index)
 	{
-		var joint = jointsById.GetValueOrDefault(index);
+		var joint = jointsById.GetValue(index);
 		if (joint == null)
 		{
 			throw new AnalyticalModelException($"Joint at index ({index}) could not be found".ToText(),
@@ -187,7 +187,7 @@ public sealed class AnalyticalModel
 	/// Find the element at a given index.
 	/// Return null if the element could not be found.
 	/// </summary>
-	public MeshElement? FindElement(int index) => elementsById.GetValueOrDefault(index);
+	public MeshElement? FindElement(int index) => elementsById.GetValue(index);
 
 	/// <summary>
 	/// This exposes the live list, which BuildIndexes rebuilds in place, so callers see it change

@@ -70,7 +70,7 @@ public sealed class AnalyticalModelGenerator
         // ToDictionary throws on a duplicate key, so each plate's shape data must be a distinct
         // instance.
         analyticalModelShapeData = analyticalModelShapeDatas.ToDictionary(p => p.Geometry, p => p);
-        shapeGeometries.ForEach(p => p.AnalyticalShapeData = analyticalModelShapeData.GetValueOrDefault(p.Shape));
+        shapeGeometries.ForEach(p => p.AnalyticalShapeData = analyticalModelShapeData.GetValue(p.Shape));
 
         // Zero-radius circles are dropped, and the rest are ordered by descending Order.
         // p.AnalyticalShapeData is read without a null check, so every shape returned must map

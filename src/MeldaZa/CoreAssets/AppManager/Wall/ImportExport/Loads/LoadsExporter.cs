@@ -109,7 +109,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads
                 {
                     // Letters between 'A' and the bound with no matching definition are skipped,
                     // so gaps in the case sequence write no rows.
-                    var loadCase = lcMap.GetValueOrDefault(lcType.ToString());
+                    var loadCase = lcMap.GetValue(lcType.ToString());
                     if (loadCase is null)
                         continue;
 

@@ -82,7 +82,7 @@ public sealed class LoadCombinationFactors
     public double GetFactor(LoadCaseType loadCaseType)
     {
         // A type that is absent reads as the default double, which is 0.
-        return _factorsByType.GetOrDefault(loadCaseType);
+        return _factorsByType.GetValue(loadCaseType);
     }
 
     public bool HasCaseType(LoadCaseType loadCaseType)

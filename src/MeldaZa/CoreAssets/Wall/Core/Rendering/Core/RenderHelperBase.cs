@@ -131,7 +131,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Core
     /// </summary>
     protected double GetPlateOffset(Plate plate, int additionalOffsetLayerCount)
     {
-      var shape = Context.Geometry.Plates.GetValueOrDefault(plate.Assignments.PlateId);
+      var shape = Context.Geometry.Plates.GetValue(plate.Assignments.PlateId);
       if (shape != null)
       {
         return plate.Assignments.PlateType == ShapeType.Opening

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor;
-using devDept.Eyeshot.Workspace;
+using static devDept.Eyeshot.Workspace;
 using devDept.Geometry;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 

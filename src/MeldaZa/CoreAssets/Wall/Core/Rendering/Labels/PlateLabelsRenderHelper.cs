@@ -102,10 +102,10 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Labels
             // The temporary assignment for the plate ID wins over the stored definition; the label
             // lookup is skipped when the plate has no label, so a missing definition yields null
             // and the Thickness case returns an empty string.
-            IPlateDefinition definition = ModelContext.TemporaryAssignments.PlateAssignments.GetValueOrDefault(plate.Assignments.PlateId)
+            IPlateDefinition definition = ModelContext.TemporaryAssignments.PlateAssignments.GetValue(plate.Assignments.PlateId)
                                           ?? (string.IsNullOrWhiteSpace(plate.Assignments.PlateLabel)
                                               ? null
-                                              : this.ModelContext.Definitions.PlateDefinitions.GetValueOrDefault(plate.Assignments.PlateLabel));
+                                              : this.ModelContext.Definitions.PlateDefinitions.GetValue(plate.Assignments.PlateLabel));
 
             switch (this.Options.SelectedPlateTextCategory)
             {
@@ -146,7 +146,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Labels
         private (Point Position, ContentAlignment Align) GetPlatePointInPolygon(Plate plate)
         {
             var solids = this.ModelContext.Geometry.SolidsCentroids;
-            var centroidInfo = solids.GetValueOrDefault(plate.Assignments.PlateId);
+            var centroidInfo = solids.GetValue(plate.Assignments.PlateId);
 
             // The centroid is used only when it exists and lies inside the shape; for concave or
             // holed plates it may fall outside and the label would land off the plate.

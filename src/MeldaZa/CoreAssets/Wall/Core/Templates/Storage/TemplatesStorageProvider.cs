@@ -60,7 +60,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Templates.Storage
         {
           traversers.Save(fileOut, traverser);
         }
-        fileInput.FinalizeOutput(fileOut, this);
+        fileInput.Write(fileOut, this);
       }
     }
 

@@ -356,7 +356,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.ViewModels.Templates
             // Keys are trimmed both here and when the cache is built, so surrounding whitespace
             // does not affect lookup.
             key = key.Trim();
-            return allParametersCache.GetValueOrDefault(key);
+            return allParametersCache.GetValue(key);
         }
 
         private void Setup()

@@ -405,20 +405,20 @@ namespace MeldaZa.Kernel.CoreAssets.Engine.Wall.Business
         /// </summary>
         /// <param name="path">The path.</param>
         /// <returns></returns>
-        public static IList<SolverMessage> ReadSolverMessages(string path)
+        public static IList<MeldaZa.CoreAssets.AppManager.Wall.Solver.Results.OutputMessage> ReadSolverMessages(string path)
         {
-            List<SolverMessage> errW = new List<SolverMessage>();
+            List<MeldaZa.CoreAssets.AppManager.Wall.Solver.Results.OutputMessage> errW = new List<MeldaZa.CoreAssets.AppManager.Wall.Solver.Results.OutputMessage>();
 
             // The warnings file name comes from OutputFileSet for kind Not_Specified with number
             // 22.
-            var warningFilename = Path.Combine(path, OutputFileSet.BuildFileName(OutputFileKind.Not_Specified, 22));
+            var warningFilename = Path.Combine(path, OutputFileSet.BuildFileName(OutputFileKind.Wall, 22));
             // A missing file means there are no messages, so an empty list is returned and nothing
             // is thrown.
             if (File.Exists(warningFilename))
             {
-                // Each line of the file, including blank ones, becomes one SolverMessage in file
+                // Each line of the file, including blank ones, becomes one OutputMessage in file
                 // order.
-                errW.AddRange(File.ReadAllLines(warningFilename).Select(x => new SolverMessage(x)));
+                errW.AddRange(File.ReadAllLines(warningFilename).Select(x => new MeldaZa.CoreAssets.AppManager.Wall.Solver.Results.OutputMessage(x)));
             }
 
             return errW;

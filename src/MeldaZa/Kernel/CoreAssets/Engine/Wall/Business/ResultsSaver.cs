@@ -121,7 +121,7 @@ namespace MeldaZa.Kernel.CoreAssets.Engine.Wall.Business {
             // Writes one line for each note recorded so far, so it should be called after
             // SaveResults if the save notes are to be included.
             IEnumerable<string> lines = channel.Items.Select(e => e.Text);
-            File.WriteAllLines(Path.Combine(dir, OutputFileSet.BuildFileName(OutputFileKind.Info, (int)FileIdentifiers.SolverMessages)), lines);
+            File.WriteAllLines(Path.Combine(dir, OutputFileSet.BuildFileName(OutputFileKind.Wall, (int)FileIdentifiers.SolverMessages)), lines);
         }
 
         private static void SaveNodeDisplacementsAndRotationsData(Model model, Results results) {

@@ -8,7 +8,7 @@ using System.Windows.Input;
 
 namespace MeldaZa.Products.Wall.Editor.Core.Tools
 {
-    using devDept.Eyeshot.Workspace;
+    using static devDept.Eyeshot.Workspace;
     using devDept.Geometry;
     using jo;
 

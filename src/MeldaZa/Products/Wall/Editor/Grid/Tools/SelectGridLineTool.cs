@@ -1,5 +1,5 @@
 using App.Diagrams;
-using devDept.Eyeshot.Workspace;
+using static devDept.Eyeshot.Workspace;
 using devDept.Geometry;
 using GeometryCalculations;
 using gq;

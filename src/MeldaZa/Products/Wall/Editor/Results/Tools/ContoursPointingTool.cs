@@ -217,7 +217,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Tools
         {
             var element = model.FindElement(triangleId);
 
-            var shellStress = element != null ? data.ElementNodalValues.GetValueOrDefault(element.Id) : null;
+            var shellStress = element != null ? data.ElementNodalValues.GetValue(element.Id) : null;
 
             if (element == null || shellStress == null)
                 return;
@@ -282,7 +282,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Tools
                     if (stressData != null)
                     {
                         CornerValues elementNodal =
-                            stressData.ElementNodalValues.GetValueOrDefault(elementId.Value);
+                            stressData.ElementNodalValues.GetValue(elementId.Value);
                         // Design failure of the stiffener element takes precedence over showing
                         // its value.
                         if (elementNodal != null && elementNodal.DesignFailed)

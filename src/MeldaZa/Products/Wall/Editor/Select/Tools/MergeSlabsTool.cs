@@ -70,7 +70,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
 					if (!canUseSlabsFromSelection && value)
 					{
-						UpdatePromptWithUpdateMessage(Localizer.Strings.StringSelectReferenceObject, select: true, useCommandLine: true, forceRedraw: false);
+						UpdatePromptWithUpdateMessage(CoreAssets.Localizer.Strings.StringSelectReferenceObject, select: true, useCommandLine: true, forceRedraw: false);
 					}
 					else
 					{

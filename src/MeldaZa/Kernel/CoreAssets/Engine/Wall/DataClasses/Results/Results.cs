@@ -131,7 +131,7 @@ namespace MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results
         /// Gets the solver items.
         /// </summary>
         /// <value>The solver items.</value>
-        public List<SolverMessage> SolverItems { get; } = new List<SolverMessage>();
+        public List<MeldaZa.CoreAssets.AppManager.Wall.Solver.Results.OutputMessage> SolverItems { get; } = new List<MeldaZa.CoreAssets.AppManager.Wall.Solver.Results.OutputMessage>();
 
         #region Wall Design Results
         /// <summary>

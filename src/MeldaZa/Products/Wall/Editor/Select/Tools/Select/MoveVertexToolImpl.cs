@@ -8,7 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using devDept.Eyeshot.Workspace;
+using static devDept.Eyeshot.Workspace;
 using devDept.Geometry;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using devDept.Eyeshot.Workspace;
+using static devDept.Eyeshot.Workspace;
 using devDept.Geometry;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using Point = System.Drawing.Point;

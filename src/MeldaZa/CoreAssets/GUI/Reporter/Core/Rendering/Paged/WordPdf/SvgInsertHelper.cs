@@ -157,7 +157,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
       {
         // Every call with the same bookmarkBefore advances that group's count, even if later
         // insertion fails.
-        var drawingCountInThisGroup = _drawingCountPerDrawingGroup.GetValueOrDefault(bookmarkBefore, 0);
+        var drawingCountInThisGroup = _drawingCountPerDrawingGroup.GetValue(bookmarkBefore, 0);
         // Example in portrait (2 per page): the third and fifth drawing of a group start a new
         // page; the first never does.
         if (drawingCountInThisGroup > 0 && drawingCountInThisGroup % NumberOfDrawingsPerPage == 0)

@@ -71,7 +71,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
                 {
                     // A plate whose label has no matching definition shows a thickness of zero
                     // rather than failing the report.
-                    var thickness = plateDefinitions.GetValueOrDefault(plate.ModelShape.Assignments.PlateLabel)?.Thickness ?? 0;
+                    var thickness = plateDefinitions.GetValue(plate.ModelShape.Assignments.PlateLabel)?.Thickness ?? 0;
 
                     var plateNo = plate.Id.ToString();
                     // Joint columns go bottom-left, bottom-right, top-left, top-right, matching

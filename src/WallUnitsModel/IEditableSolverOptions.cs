@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the bindable edit model of the solver options.
+/// </summary>
+internal interface IEditableSolverOptions
+{
+}

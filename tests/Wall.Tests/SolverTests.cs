@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using FeaAnalysis;
+using Xunit;
+
+namespace Wall.Tests
+{
+    public class SolverTests
+    {
+        private const short ServiceCombination = 1;
+        private const short UltimateCombination = 2;
+        private const int NodesPerRow = 6;
+
+        /// <summary>
+        /// The engine model of ENGINE.md (e), fed to the solver as AnalysisModelBuilder does: 6 x 5
+        /// grid lines (0.6 m apart across, 0.6 m up), 30 nodes numbered row by row from the base,
+        /// 20 plates t = 0.2 m, E = 25 278 730 kPa, nu = 0.2, the six base nodes fixed, Pz = -5
+        /// kN/m2 in case A, S1 = 1.0 A and U1 = 1.4 A, metric units, no self weight.
+        /// </summary>
+        private static AnalysisSolver CreateMinimalWall(bool supported)
+        {
+            var solver = new AnalysisSolver();
+            float[] xs = { 0f, 0.6f, 1.2f, 1.8f, 2.4f, 3.0f };
+            float[] ys = { 0f, 0.6f, 1.2f, 1.8f, 2.4f };
+            solver.clearAnalysisModel();
+            Assert.Equal(0, solver.setEngineUnits(1));
+            Assert.Equal(0, solver.setModelOptions(0, 0, 0, 7));
+            Assert.Equal(0, solver.setNumberOfGridRows(ys.Length));
+            for (int i = 0; i < ys.Length; i++)
+            {
+                Assert.Equal(0, solver.setCoordinatesOfGridRow(i + 1, ys[i]));
+            }
+            Assert.Equal(0, solver.setNumberOfNodes(30));
+            for (int j = 0; j < ys.Length; j++)
+            {
+                for (int i = 0; i < xs.Length; i++)
+                {
+                    Assert.Equal(0, solver.setCoordinatesOfStructureNode(j * NodesPerRow + i + 1, xs[i], ys[j]));
+                }
+            }
+            Assert.Equal(0, solver.setNumberOfPlates(20));
+            int element = 0;
+            for (int j = 0; j < 4; j++)
+            {
+                for (int i = 0; i < 5; i++)
+                {
+                    element++;
+                    int bottomLeft = j * NodesPerRow + i + 1;
+                    Assert.Equal(0, solver.setPlate(element, bottomLeft, bottomLeft + 1, bottomLeft + NodesPerRow + 1, bottomLeft + NodesPerRow,
+                        0.2f, 25278730f, 0.2f, 23.56f, 1f, 1f, 1f, 1f, 0.05f, 0.15f, 25000f, 1f, 0f, 420000f));
+                }
+            }
+            Assert.Equal(0, solver.setNumberOfStiffeners(0));
+            Assert.Equal(0, solver.setNumberOfPointSupport(supported ? NodesPerRow : 0));
+            if (supported)
+            {
+                for (int i = 1; i <= NodesPerRow; i++)
+                {
+                    Assert.Equal(0, solver.setPointSupport(i, i, 1, 1, 1, 1, 1, 1));
+                }
+            }
+            Assert.Equal(0, solver.setNumberOfSprings(0));
+            Assert.Equal(0, solver.setNumberOfLoadCases(6, 0));
+            for (int e = 1; e <= 20; e++)
+            {
+                Assert.Equal(0, solver.setSurfaceLoad(1, e, 0f, 0f, -5f));
+            }
+            Assert.Equal(0, solver.setNumberOfLoadCombinations(2, 1, 1));
+            Assert.Equal(0, solver.setNumberOfCases(ServiceCombination, 0));
+            Assert.Equal(0, solver.setNumberOfCases(UltimateCombination, 1));
+            for (short loadCase = 1; loadCase <= 6; loadCase++)
+            {
+                Assert.Equal(0, solver.setLoadCaseFactor(ServiceCombination, loadCase, loadCase == 1 ? 1.0f : 0f));
+                Assert.Equal(0, solver.setLoadCaseFactor(UltimateCombination, loadCase, loadCase == 1 ? 1.4f : 0f));
+            }
+            return solver;
+        }
+
+        private static List<string> Solve(AnalysisSolver solver)
+        {
+            var messages = new List<string>();
+            solver.Run(1, 1, false, Path.GetTempPath(), (ref string message) => messages.Add(message));
+            return messages;
+        }
+
+        private static float[] SectionForces(AnalysisSolver solver, short row, short cut, short combination)
+        {
+            byte valid = 0;
+            float x = 0, vux = 0, nuy = 0, vuz = 0, mux = 0, muy = 0, muz = 0;
+            Assert.Equal(0, solver.getCrossSectionalForces(row, cut, combination, ref valid, ref x, ref vux, ref nuy, ref vuz, ref mux, ref muy, ref muz));
+            return new float[] { valid, x, vux, nuy, vuz, mux, muy, muz };
+        }
+
+        private static float[] ReactionSums(AnalysisSolver solver, short combination)
+        {
+            float fx = 0, fy = 0, fz = 0, mx = 0, my = 0, mz = 0;
+            Assert.Equal(0, solver.getNodeSumOfReactionsAtGravityCenter(combination, ref fx, ref fy, ref fz, ref mx, ref my, ref mz));
+            return new[] { fx, fy, fz, mx, my, mz };
+        }
+
+        private static float TopDeflection(AnalysisSolver solver, short combination)
+        {
+            // Node 27 is on the top edge (y = 2.4 m) at x = 1.2 m, next to the middle.
+            float dx = 0, dy = 0, dz = 0, rx = 0, ry = 0, rz = 0;
+            Assert.Equal(0, solver.getNodeDisplacements(27, combination, ref dx, ref dy, ref dz, ref rx, ref ry, ref rz));
+            return dz;
+        }
+
+        [Fact]
+        public void MinimalWall_ReactionsBalanceTheAppliedLoad()
+        {
+            AnalysisSolver solver = CreateMinimalWall(true);
+            Solve(solver);
+            byte status = 0;
+            solver.GetAnalysisStatus(ref status);
+            Assert.Equal(1, status);
+
+            // 5 kN/m2 x 3.0 m x 2.4 m = 36 kN, and 1.4 x 36 = 50.4 kN, pushing along -Z.
+            float[] loads = new float[6];
+            Assert.Equal(0, solver.getSumOfLoadsAtGravityCenter(ServiceCombination, ref loads[0], ref loads[1], ref loads[2], ref loads[3], ref loads[4], ref loads[5]));
+            Assert.Equal(-36.0, loads[2], 3);
+            Assert.Equal(36.0, ReactionSums(solver, ServiceCombination)[2], 3);
+            Assert.Equal(50.4, ReactionSums(solver, UltimateCombination)[2], 3);
+
+            int count = 0;
+            solver.getNumberNodalReactions(ref count);
+            Assert.Equal(NodesPerRow, count);
+            double sum = 0.0;
+            for (int j = 1; j <= count; j++)
+            {
+                int node = 0;
+                float fx = 0, fy = 0, fz = 0, mx = 0, my = 0, mz = 0;
+                Assert.Equal(0, solver.getNodalReaction(j, UltimateCombination, ref node, ref fx, ref fy, ref fz, ref mx, ref my, ref mz));
+                Assert.InRange(node, 1, NodesPerRow);
+                sum += fz;
+            }
+            Assert.Equal(50.4, sum, 3);
+        }
+
+        [Fact]
+        public void MinimalWall_BaseMomentIsLoadTimesHalfHeight()
+        {
+            AnalysisSolver solver = CreateMinimalWall(true);
+            Solve(solver);
+
+            // The cut just above the base row carries the whole wall: V = 36 kN and M = 36 x 1.2 =
+            // 43.2 kN.m for S1, 60.48 kN.m for U1. Equilibrium makes these exact up to rounding.
+            float[] service = SectionForces(solver, 1, 2, ServiceCombination);
+            Assert.Equal(1f, service[0]);
+            Assert.Equal(1.5, service[1], 3);
+            Assert.Equal(36.0, service[4], 2);
+            Assert.Equal(43.2, Math.Abs(service[5]), 2);
+            Assert.Equal(60.48, Math.Abs(SectionForces(solver, 1, 2, UltimateCombination)[5]), 2);
+            // Nothing lies below the base row.
+            Assert.Equal(0f, SectionForces(solver, 1, 1, ServiceCombination)[0]);
+        }
+
+        [Fact]
+        public void MinimalWall_TipDeflectionNearCantileverStrip()
+        {
+            AnalysisSolver solver = CreateMinimalWall(true);
+            Solve(solver);
+
+            // Strip in cylindrical bending: w H^4 / (8 D), D = E t^3 / (12 (1 - nu^2)) = 17 555
+            // kN.m, gives 1.18 mm. With free sides the plate lies between that strip and a beam of
+            // E t^3 / 12 (1.18 / (1 - nu^2) = 1.23 mm, 4 % more), and five elements over the
+            // height add a few percent of discretisation error; 10 % covers both.
+            double expected = 5.0 * Math.Pow(2.4, 4) / (8.0 * 25278730.0 * Math.Pow(0.2, 3) / (12.0 * (1.0 - 0.04)));
+            Assert.InRange(-TopDeflection(solver, ServiceCombination), 0.9 * expected, 1.1 * expected);
+            Assert.InRange(-TopDeflection(solver, UltimateCombination), 0.9 * 1.4 * expected, 1.1 * 1.4 * expected);
+        }
+
+        [Fact]
+        public void MinimalWall_ResultsWrittenAndLoadedBackAreTheSame()
+        {
+            AnalysisSolver solver = CreateMinimalWall(true);
+            Solve(solver);
+            string folder = Path.Combine(Path.GetTempPath(), "SolverTests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string file = Path.Combine(folder, "wall0052.res");
+                int line = 0;
+                Assert.Equal(0, solver.WriteResults(ref file, ref line));
+                Assert.True(File.Exists(file));
+
+                // The reuse path builds the model again on a new solver, then loads the file.
+                AnalysisSolver reloaded = CreateMinimalWall(true);
+                Assert.Equal(0, reloaded.LoadResults(ref file, 1));
+                byte status = 0;
+                reloaded.GetAnalysisStatus(ref status);
+                Assert.Equal(1, status);
+                Assert.Equal(TopDeflection(solver, ServiceCombination), TopDeflection(reloaded, ServiceCombination));
+                Assert.Equal(ReactionSums(solver, UltimateCombination), ReactionSums(reloaded, UltimateCombination));
+                Assert.Equal(SectionForces(solver, 2, 1, ServiceCombination), SectionForces(reloaded, 2, 1, ServiceCombination));
+                float[] before = new float[6], after = new float[6];
+                Assert.Equal(0, solver.getPlateInternalForcesAndMoments(3, ServiceCombination, ref before[0], ref before[1], ref before[2], ref before[3], ref before[4], ref before[5]));
+                Assert.Equal(0, reloaded.getPlateInternalForcesAndMoments(3, ServiceCombination, ref after[0], ref after[1], ref after[2], ref after[3], ref after[4], ref after[5]));
+                Assert.Equal(before, after);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void ModelWithoutSupport_IsReportedNotSolved()
+        {
+            AnalysisSolver solver = CreateMinimalWall(false);
+            List<string> messages = Solve(solver);
+
+            byte status = 1;
+            solver.GetAnalysisStatus(ref status);
+            Assert.Equal(0, status);
+            Assert.Contains(messages, m => m.StartsWith("Error") && m.Contains("support"));
+            float dx = 0, dy = 0, dz = 0, rx = 0, ry = 0, rz = 0;
+            Assert.Equal(1, solver.getNodeDisplacements(27, ServiceCombination, ref dx, ref dy, ref dz, ref rx, ref ry, ref rz));
+        }
+    }
+}
