@@ -126,6 +126,11 @@ namespace devDept.Eyeshot
         public Transformation Transformation { get; set; } = new Identity();
         public bool Lighting { get; set; }
 
+        /// <summary>Applies the icon's label font to its labels; there is no renderer, so nothing to update.</summary>
+        protected static void UpdateLabelFont(CoordinateSystemIcon icon)
+        {
+        }
+
         protected virtual void CreateLabels(RenderContextBase renderContext, Point3D posLabelAxisX, string textAxisX, Point3D posLabelAxisY, string textAxisY, Point3D posLabelAxisZ, string textAxisZ, Point3D posLabelOrigin, string textOrigin, Viewport viewport, ContentAlignment originNameAlignment = ContentAlignment.BottomLeft)
         {
         }

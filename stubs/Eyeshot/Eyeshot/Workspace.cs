@@ -121,6 +121,20 @@ namespace devDept.Eyeshot
         public ZoomSettings Zoom { get; } = new ZoomSettings();
         public BackfaceSettings Backface { get; } = new BackfaceSettings();
         public actionType ActionMode { get; set; }
+
+        /// <summary>View of the 2D home command.</summary>
+        public viewType ViewHomeView { get; set; } = viewType.Top;
+
+        /// <summary>View of the 3D home command.</summary>
+        public viewType ViewHome3DView { get; set; } = viewType.Isometric;
+
+        /// <summary>Camera rotation of the 3D home command.</summary>
+        public Quaternion ViewHome3DRotation { get; set; } = new Quaternion();
+
+        /// <summary>True after FlipViewCubeOrientation was called an odd number of times.</summary>
+        public bool ViewCubeFlipped { get; private set; }
+
+        public void FlipViewCubeOrientation() => ViewCubeFlipped = !ViewCubeFlipped;
         public bool KeepSceneUpright { get; set; }
 
         /// <summary>Lower corner of the bounding box of the visible entities (from UpdateBoundingBox).</summary>
