@@ -25,7 +25,7 @@ namespace Analysis
         /// The return value is MessageRelay's status byte, passed back unchanged. Nothing here
         /// checks or maps it.
         /// </summary>
-        public byte RunDesignCheck(bool flag, App.Support.DesignInput input)
+        public byte RunDesign(bool flag, App.Support.DesignInput input)
         {
             byte result = MessageRelay.RunDesignCheck(flag, input);
             return result;
@@ -40,25 +40,25 @@ namespace Analysis
         /// <summary>
         /// The flag is ref so the value MessageRelay writes is returned to the COM caller.
         /// </summary>
-        public byte ReadFlag(ref byte flag)
+        public byte GetDesignStatus(ref byte flag)
         {
             byte result = MessageRelay.ReadFlag(ref flag);
             return result;
         }
 
-        public byte SetFlag(byte flag)
+        public byte setEngineUnits(byte flag)
         {
             byte result = MessageRelay.SetFlag(flag);
             return result;
         }
 
-        public byte GetBarSize(int index)
+        public byte setNumberOfNodes(int index)
         {
             byte result = MessageRelay.GetBarSize(index);
             return result;
         }
 
-        public byte GetBarSpacing(int index)
+        public byte setNumberOfPlates(int index)
         {
             byte result = MessageRelay.GetBarSpacing(index);
             return result;
@@ -68,13 +68,13 @@ namespace Analysis
         /// Arguments are forwarded strictly by position. Many share a type, so a swap would compile
         /// and still corrupt the shear calculation.
         /// </summary>
-        public byte ComputeShearCapacity(int index, float arg1, float arg2, float arg3, float arg4, byte arg5, float arg6, float arg7, float arg8, float arg9, float arg10, float arg11, byte arg12, byte arg13, byte arg14, float arg15, float arg16, float arg17, float arg18)
+        public byte setPlate(int index, float arg1, float arg2, float arg3, float arg4, byte arg5, float arg6, float arg7, float arg8, float arg9, float arg10, float arg11, byte arg12, byte arg13, byte arg14, float arg15, float arg16, float arg17, float arg18)
         {
             byte result = MessageRelay.ComputeShearCapacity(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18);
             return result;
         }
 
-        public byte GetBarArea(int index)
+        public byte setNumberOfStiffeners(int index)
         {
             byte result = MessageRelay.GetBarArea(index);
             return result;
@@ -85,19 +85,19 @@ namespace Analysis
         /// index, floats and bytes are interleaved, and a misordering is only caught when the types
         /// differ.
         /// </summary>
-        public byte ComputeFlexure(int index, byte arg1, byte arg2, float arg3, float arg4, float arg5, float arg6, float arg7, float arg8, float arg9, byte arg10, float arg11, float arg12, float arg13, float arg14, float arg15, byte arg16, float arg17, float arg18, float arg19, float arg20, byte arg21)
+        public byte setStiffener(int index, byte arg1, byte arg2, float arg3, float arg4, float arg5, float arg6, float arg7, float arg8, float arg9, byte arg10, float arg11, float arg12, float arg13, float arg14, float arg15, byte arg16, float arg17, float arg18, float arg19, float arg20, byte arg21)
         {
             byte result = MessageRelay.ComputeFlexure(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18, arg19, arg20, arg21);
             return result;
         }
 
-        public byte GetBarCount(int index)
+        public byte setNumberOfLoadCombinations(int index)
         {
             byte result = MessageRelay.GetBarCount(index);
             return result;
         }
 
-        public byte ComputeAxialLimit(short arg0, byte arg1)
+        public byte setNumberOfCases(short arg0, byte arg1)
         {
             byte result = MessageRelay.ComputeAxialLimit(arg0, arg1);
             return result;
@@ -107,7 +107,7 @@ namespace Analysis
         /// The ref float and short outputs alternate in six pairs. Every ref must stay a ref for
         /// the results to reach the caller.
         /// </summary>
-        public byte ComputeSectionProperties(int index, ref float arg1, ref short arg2, ref float arg3, ref short arg4, ref float arg5, ref short arg6, ref float arg7, ref short arg8, ref float arg9, ref short arg10, ref float arg11, ref short arg12)
+        public byte getEnvelopedNodeDisplacements(int index, ref float arg1, ref short arg2, ref float arg3, ref short arg4, ref float arg5, ref short arg6, ref float arg7, ref short arg8, ref float arg9, ref short arg10, ref float arg11, ref short arg12)
         {
             byte result = MessageRelay.ComputeSectionProperties(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12);
             return result;
@@ -117,31 +117,31 @@ namespace Analysis
         /// The byte, float and short ref outputs are written back after MessageRelay returns.
         /// Turning one into a value parameter would lose that output without error.
         /// </summary>
-        public byte ComputeReinforcement(int index, ref byte arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7, ref float arg8, ref float arg9, ref float arg10, ref float arg11, ref short arg12, ref byte arg13)
+        public byte getDesignPlate(int index, ref byte arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7, ref float arg8, ref float arg9, ref float arg10, ref float arg11, ref short arg12, ref byte arg13)
         {
             byte result = MessageRelay.ComputeReinforcement(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
             return result;
         }
 
-        public byte ComputeBoundaryZone(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7)
+        public byte getDesignStiffFlex(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7)
         {
             byte result = MessageRelay.ComputeBoundaryZone(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7);
             return result;
         }
 
-        public byte ComputeDetailing(int index, ref float arg1, ref short arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref short arg8, ref float arg9, ref float arg10, ref float arg11, ref float arg12, ref byte arg13)
+        public byte getDesignStiffShear(int index, ref float arg1, ref short arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref short arg8, ref float arg9, ref float arg10, ref float arg11, ref float arg12, ref byte arg13)
         {
             byte result = MessageRelay.ComputeDetailing(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
             return result;
         }
 
-        public byte ComputeLoadCombination(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref byte arg8, ref byte arg9)
+        public byte getTorsionNeededStif(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref byte arg8, ref byte arg9)
         {
             byte result = MessageRelay.ComputeLoadCombination(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9);
             return result;
         }
 
-        public byte ComputeEdgeMembers(int index, ref float arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7, ref byte arg8)
+        public byte getSegmentResultsUsage(int index, ref float arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7, ref byte arg8)
         {
             byte result = MessageRelay.ComputeEdgeMembers(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8);
             return result;
@@ -150,7 +150,7 @@ namespace Analysis
         /// <summary>
         /// The name is ref, so MessageRelay may replace the caller's string.
         /// </summary>
-        public byte StoreSectionIndex(ref string name, int index)
+        public byte LoadResults(ref string name, int index)
         {
             byte result = MessageRelay.StoreSectionIndex(ref name, index);
             return result;
@@ -159,13 +159,13 @@ namespace Analysis
         /// <summary>
         /// Both the name and the index may be rewritten by MessageRelay and returned to the caller.
         /// </summary>
-        public byte LoadSectionIndex(ref string name, ref int index)
+        public byte WriteResults(ref string name, ref int index)
         {
             byte result = MessageRelay.LoadSectionIndex(ref name, ref index);
             return result;
         }
 
-        public byte ComputeSlenderness(float arg0, float arg1, byte arg2, ref float arg3, ref float arg4)
+        public byte getCodeConcreteModulusParameters(float arg0, float arg1, byte arg2, ref float arg3, ref float arg4)
         {
             byte result = MessageRelay.ComputeSlenderness(arg0, arg1, arg2, ref arg3, ref arg4);
             return result;
@@ -174,7 +174,7 @@ namespace Analysis
         /// <summary>
         /// The option bytes are forwarded without any check against Aci11Option.
         /// </summary>
-        public byte SetOptions(byte arg0, byte arg1)
+        public byte setModelOptions(byte arg0, byte arg1)
         {
             byte result = MessageRelay.SetOptions(arg0, arg1);
             return result;
@@ -233,67 +233,67 @@ namespace Analysis
             /// including every ref.
             /// </summary>
             [DispId(1)]
-            byte RunDesignCheck(bool flag, App.Support.DesignInput input);
+            byte RunDesign(bool flag, App.Support.DesignInput input);
 
             [DispId(2)]
             byte GetStatusCode();
 
             [DispId(3)]
-            byte ReadFlag(ref byte flag);
+            byte GetDesignStatus(ref byte flag);
 
             [DispId(4)]
-            byte SetFlag(byte flag);
+            byte setEngineUnits(byte flag);
 
             [DispId(5)]
-            byte GetBarSize(int index);
+            byte setNumberOfNodes(int index);
 
             [DispId(6)]
-            byte GetBarSpacing(int index);
+            byte setNumberOfPlates(int index);
 
             [DispId(7)]
-            byte ComputeShearCapacity(int index, float arg1, float arg2, float arg3, float arg4, byte arg5, float arg6, float arg7, float arg8, float arg9, float arg10, float arg11, byte arg12, byte arg13, byte arg14, float arg15, float arg16, float arg17, float arg18);
+            byte setPlate(int index, float arg1, float arg2, float arg3, float arg4, byte arg5, float arg6, float arg7, float arg8, float arg9, float arg10, float arg11, byte arg12, byte arg13, byte arg14, float arg15, float arg16, float arg17, float arg18);
 
             [DispId(8)]
-            byte GetBarArea(int index);
+            byte setNumberOfStiffeners(int index);
 
             [DispId(9)]
-            byte ComputeFlexure(int index, byte arg1, byte arg2, float arg3, float arg4, float arg5, float arg6, float arg7, float arg8, float arg9, byte arg10, float arg11, float arg12, float arg13, float arg14, float arg15, byte arg16, float arg17, float arg18, float arg19, float arg20, byte arg21);
+            byte setStiffener(int index, byte arg1, byte arg2, float arg3, float arg4, float arg5, float arg6, float arg7, float arg8, float arg9, byte arg10, float arg11, float arg12, float arg13, float arg14, float arg15, byte arg16, float arg17, float arg18, float arg19, float arg20, byte arg21);
 
             [DispId(10)]
-            byte GetBarCount(int index);
+            byte setNumberOfLoadCombinations(int index);
 
             [DispId(11)]
-            byte ComputeAxialLimit(short arg0, byte arg1);
+            byte setNumberOfCases(short arg0, byte arg1);
 
             [DispId(12)]
-            byte ComputeSectionProperties(int index, ref float arg1, ref short arg2, ref float arg3, ref short arg4, ref float arg5, ref short arg6, ref float arg7, ref short arg8, ref float arg9, ref short arg10, ref float arg11, ref short arg12);
+            byte getEnvelopedNodeDisplacements(int index, ref float arg1, ref short arg2, ref float arg3, ref short arg4, ref float arg5, ref short arg6, ref float arg7, ref short arg8, ref float arg9, ref short arg10, ref float arg11, ref short arg12);
 
             [DispId(13)]
-            byte ComputeReinforcement(int index, ref byte arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7, ref float arg8, ref float arg9, ref float arg10, ref float arg11, ref short arg12, ref byte arg13);
+            byte getDesignPlate(int index, ref byte arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7, ref float arg8, ref float arg9, ref float arg10, ref float arg11, ref short arg12, ref byte arg13);
 
             [DispId(14)]
-            byte ComputeBoundaryZone(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7);
+            byte getDesignStiffFlex(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7);
 
             [DispId(15)]
-            byte ComputeDetailing(int index, ref float arg1, ref short arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref short arg8, ref float arg9, ref float arg10, ref float arg11, ref float arg12, ref byte arg13);
+            byte getDesignStiffShear(int index, ref float arg1, ref short arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref short arg8, ref float arg9, ref float arg10, ref float arg11, ref float arg12, ref byte arg13);
 
             [DispId(16)]
-            byte ComputeLoadCombination(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref byte arg8, ref byte arg9);
+            byte getTorsionNeededStif(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref byte arg8, ref byte arg9);
 
             [DispId(17)]
-            byte ComputeEdgeMembers(int index, ref float arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7, ref byte arg8);
+            byte getSegmentResultsUsage(int index, ref float arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7, ref byte arg8);
 
             [DispId(18)]
-            byte StoreSectionIndex(ref string name, int index);
+            byte LoadResults(ref string name, int index);
 
             [DispId(19)]
-            byte LoadSectionIndex(ref string name, ref int index);
+            byte WriteResults(ref string name, ref int index);
 
             [DispId(20)]
-            byte ComputeSlenderness(float arg0, float arg1, byte arg2, ref float arg3, ref float arg4);
+            byte getCodeConcreteModulusParameters(float arg0, float arg1, byte arg2, ref float arg3, ref float arg4);
 
             [DispId(21)]
-            byte SetOptions(byte arg0, byte arg1);
+            byte setModelOptions(byte arg0, byte arg1);
 
             [DispId(22)]
             byte ComputeStressBlock(byte arg0, int arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7);

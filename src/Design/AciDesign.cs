@@ -27,7 +27,7 @@ namespace Design
 		/// Calls share that static state, not per-instance state, so two instances of this class
 		/// see the same results.
 		/// </summary>
-		public byte CheckInput(bool validate, App.Support.DesignInput input)
+		public byte RunDesign(bool validate, App.Support.DesignInput input)
 		{
 			byte result = AciCalculator.CheckInput(validate, input);
 			return result;
@@ -43,25 +43,25 @@ namespace Design
 		/// The flag is passed by reference so the calculator can write its value back to the COM
 		/// caller. The returned byte is a status, not the flag.
 		/// </summary>
-		public byte ReadFlag(ref byte flag)
+		public byte GetDesignStatus(ref byte flag)
 		{
 			byte result = AciCalculator.ReadFlag(ref flag);
 			return result;
 		}
 
-		public byte SetFlag(byte flag)
+		public byte setEngineUnits(byte flag)
 		{
 			byte result = AciCalculator.SetFlag(flag);
 			return result;
 		}
 
-		public byte GetIntResult(int index)
+		public byte setNumberOfNodes(int index)
 		{
 			byte result = AciCalculator.GetIntResult(index);
 			return result;
 		}
 
-		public byte GetIntCode(int index)
+		public byte setNumberOfPlates(int index)
 		{
 			byte result = AciCalculator.GetIntCode(index);
 			return result;
@@ -71,13 +71,13 @@ namespace Design
 		/// The argument order must match AciCalculator exactly. Every parameter is a plain float or
 		/// byte, so a swapped pair still compiles and silently feeds the wrong value.
 		/// </summary>
-		public byte ComputeSectionCapacity(int index, float value1, float value2, float value3, float value4, byte option1, float value5, float value6, float value7, float value8, float value9, float value10, byte option2, byte option3, byte option4, float value11, float value12, float value13, float value14)
+		public byte setPlate(int index, float value1, float value2, float value3, float value4, byte option1, float value5, float value6, float value7, float value8, float value9, float value10, byte option2, byte option3, byte option4, float value11, float value12, float value13, float value14)
 		{
 			byte result = AciCalculator.ComputeSectionCapacity(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
 			return result;
 		}
 
-		public byte ComputeIndexValue(int index)
+		public byte setNumberOfStiffeners(int index)
 		{
 			byte result = AciCalculator.ComputeIndexValue(index);
 			return result;
@@ -87,19 +87,19 @@ namespace Design
 		/// This forwards twenty-two positional arguments. Reordering the signature changes the COM
 		/// binding and the meaning of each slot for callers that pass them by position.
 		/// </summary>
-		public byte SetDesignParameters(int index, byte option1, byte option2, float value1, float value2, float value3, float value4, float value5, float value6, float value7, byte option3, float value8, float value9, float value10, float value11, float value12, byte option4, float value13, float value14, float value15, float value16, byte option5)
+		public byte setStiffener(int index, byte option1, byte option2, float value1, float value2, float value3, float value4, float value5, float value6, float value7, byte option3, float value8, float value9, float value10, float value11, float value12, byte option4, float value13, float value14, float value15, float value16, byte option5)
 		{
 			byte result = AciCalculator.SetDesignParameters(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
 			return result;
 		}
 
-		public byte GetRebarSize(int index)
+		public byte setNumberOfLoadCombinations(int index)
 		{
 			byte result = AciCalculator.GetRebarSize(index);
 			return result;
 		}
 
-		public byte ComputeSpacing(short size, byte option)
+		public byte setNumberOfCases(short size, byte option)
 		{
 			byte result = AciCalculator.ComputeSpacing(size, option);
 			return result;
@@ -109,37 +109,37 @@ namespace Design
 		/// Each float output is paired with a short count, and both are written back through ref.
 		/// Keep the pairs in this order, because the interface below declares the same sequence.
 		/// </summary>
-		public byte ReadSectionProperties(int index, ref float value1, ref short count1, ref float value2, ref short count2, ref float value3, ref short count3, ref float value4, ref short count4, ref float value5, ref short count5, ref float value6, ref short count6)
+		public byte getEnvelopedNodeDisplacements(int index, ref float value1, ref short count1, ref float value2, ref short count2, ref float value3, ref short count3, ref float value4, ref short count4, ref float value5, ref short count5, ref float value6, ref short count6)
 		{
 			byte result = AciCalculator.ReadSectionProperties(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
 			return result;
 		}
 
-		public byte ReadReinforcement(int index, ref byte flag1, ref float value1, ref float value2, ref float value3, ref float value4, ref short count1, ref byte flag2, ref float value5, ref float value6, ref float value7, ref float value8, ref short count2, ref byte flag3)
+		public byte getDesignPlate(int index, ref byte flag1, ref float value1, ref float value2, ref float value3, ref float value4, ref short count1, ref byte flag2, ref float value5, ref float value6, ref float value7, ref float value8, ref short count2, ref byte flag3)
 		{
 			byte result = AciCalculator.ReadReinforcement(index, ref flag1, ref value1, ref value2, ref value3, ref value4, ref count1, ref flag2, ref value5, ref value6, ref value7, ref value8, ref count2, ref flag3);
 			return result;
 		}
 
-		public byte ReadLoadFactors(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte flag)
+		public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte flag)
 		{
 			byte result = AciCalculator.ReadLoadFactors(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref flag);
 			return result;
 		}
 
-		public byte ReadMomentValues(int index, ref float value1, ref short count1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref short count2, ref float value7, ref float value8, ref float value9, ref float value10, ref byte flag)
+		public byte getDesignStiffShear(int index, ref float value1, ref short count1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref short count2, ref float value7, ref float value8, ref float value9, ref float value10, ref byte flag)
 		{
 			byte result = AciCalculator.ReadMomentValues(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref flag);
 			return result;
 		}
 
-		public byte ReadShearValues(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref float value6, ref byte flag1, ref byte flag2)
+		public byte getTorsionNeededStif(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref float value6, ref byte flag1, ref byte flag2)
 		{
 			byte result = AciCalculator.ReadShearValues(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref flag1, ref flag2);
 			return result;
 		}
 
-		public byte ReadDevelopmentLengths(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte flag1, ref byte flag2)
+		public byte getSegmentResultsUsage(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte flag1, ref byte flag2)
 		{
 			byte result = AciCalculator.ReadDevelopmentLengths(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref flag1, ref flag2);
 			return result;
@@ -149,7 +149,7 @@ namespace Design
 		/// The string comes back through ref. Its text is whatever AciCalculator assigns for the
 		/// given index.
 		/// </summary>
-		public byte ReadString(ref string text, int index)
+		public byte LoadResults(ref string text, int index)
 		{
 			byte result = AciCalculator.ReadString(ref text, index);
 			return result;
@@ -159,19 +159,19 @@ namespace Design
 		/// The count is both sent in and returned through ref, so the caller's value may be
 		/// replaced.
 		/// </summary>
-		public byte ReadStringWithCount(ref string text, ref int count)
+		public byte WriteResults(ref string text, ref int count)
 		{
 			byte result = AciCalculator.ReadStringWithCount(ref text, ref count);
 			return result;
 		}
 
-		public byte ComputeBearingStress(float value1, float value2, byte option, ref float output1, ref float output2)
+		public byte getCodeConcreteModulusParameters(float value1, float value2, byte option, ref float output1, ref float output2)
 		{
 			byte result = AciCalculator.ComputeBearingStress(value1, value2, option, ref output1, ref output2);
 			return result;
 		}
 
-		public byte SetOptions(byte option1, byte option2)
+		public byte setModelOptions(byte option1, byte option2)
 		{
 			byte result = AciCalculator.SetOptions(option1, option2);
 			return result;
@@ -226,51 +226,51 @@ namespace Design
 		public interface IAciDesign
 		{
 			[DispId(1)]
-			byte CheckInput(bool validate, App.Support.DesignInput input);
+			byte RunDesign(bool validate, App.Support.DesignInput input);
 			[DispId(2)]
 			byte GetStatus();
 			[DispId(3)]
-			byte ReadFlag(ref byte flag);
+			byte GetDesignStatus(ref byte flag);
 			[DispId(4)]
-			byte SetFlag(byte flag);
+			byte setEngineUnits(byte flag);
 			[DispId(5)]
-			byte GetIntResult(int index);
+			byte setNumberOfNodes(int index);
 			[DispId(6)]
-			byte GetIntCode(int index);
+			byte setNumberOfPlates(int index);
 			/// <summary>
 			/// The signature must stay identical to the class method above, or the class no longer
 			/// implements the interface.
 			/// </summary>
 			[DispId(7)]
-			byte ComputeSectionCapacity(int index, float value1, float value2, float value3, float value4, byte option1, float value5, float value6, float value7, float value8, float value9, float value10, byte option2, byte option3, byte option4, float value11, float value12, float value13, float value14);
+			byte setPlate(int index, float value1, float value2, float value3, float value4, byte option1, float value5, float value6, float value7, float value8, float value9, float value10, byte option2, byte option3, byte option4, float value11, float value12, float value13, float value14);
 			[DispId(8)]
-			byte ComputeIndexValue(int index);
+			byte setNumberOfStiffeners(int index);
 			[DispId(9)]
-			byte SetDesignParameters(int index, byte option1, byte option2, float value1, float value2, float value3, float value4, float value5, float value6, float value7, byte option3, float value8, float value9, float value10, float value11, float value12, byte option4, float value13, float value14, float value15, float value16, byte option5);
+			byte setStiffener(int index, byte option1, byte option2, float value1, float value2, float value3, float value4, float value5, float value6, float value7, byte option3, float value8, float value9, float value10, float value11, float value12, byte option4, float value13, float value14, float value15, float value16, byte option5);
 			[DispId(10)]
-			byte GetRebarSize(int index);
+			byte setNumberOfLoadCombinations(int index);
 			[DispId(11)]
-			byte ComputeSpacing(short size, byte option);
+			byte setNumberOfCases(short size, byte option);
 			[DispId(12)]
-			byte ReadSectionProperties(int index, ref float value1, ref short count1, ref float value2, ref short count2, ref float value3, ref short count3, ref float value4, ref short count4, ref float value5, ref short count5, ref float value6, ref short count6);
+			byte getEnvelopedNodeDisplacements(int index, ref float value1, ref short count1, ref float value2, ref short count2, ref float value3, ref short count3, ref float value4, ref short count4, ref float value5, ref short count5, ref float value6, ref short count6);
 			[DispId(13)]
-			byte ReadReinforcement(int index, ref byte flag1, ref float value1, ref float value2, ref float value3, ref float value4, ref short count1, ref byte flag2, ref float value5, ref float value6, ref float value7, ref float value8, ref short count2, ref byte flag3);
+			byte getDesignPlate(int index, ref byte flag1, ref float value1, ref float value2, ref float value3, ref float value4, ref short count1, ref byte flag2, ref float value5, ref float value6, ref float value7, ref float value8, ref short count2, ref byte flag3);
 			[DispId(14)]
-			byte ReadLoadFactors(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte flag);
+			byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte flag);
 			[DispId(15)]
-			byte ReadMomentValues(int index, ref float value1, ref short count1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref short count2, ref float value7, ref float value8, ref float value9, ref float value10, ref byte flag);
+			byte getDesignStiffShear(int index, ref float value1, ref short count1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref short count2, ref float value7, ref float value8, ref float value9, ref float value10, ref byte flag);
 			[DispId(16)]
-			byte ReadShearValues(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref float value6, ref byte flag1, ref byte flag2);
+			byte getTorsionNeededStif(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref float value6, ref byte flag1, ref byte flag2);
 			[DispId(17)]
-			byte ReadDevelopmentLengths(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte flag1, ref byte flag2);
+			byte getSegmentResultsUsage(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte flag1, ref byte flag2);
 			[DispId(18)]
-			byte ReadString(ref string text, int index);
+			byte LoadResults(ref string text, int index);
 			[DispId(19)]
-			byte ReadStringWithCount(ref string text, ref int count);
+			byte WriteResults(ref string text, ref int count);
 			[DispId(20)]
-			byte ComputeBearingStress(float value1, float value2, byte option, ref float output1, ref float output2);
+			byte getCodeConcreteModulusParameters(float value1, float value2, byte option, ref float output1, ref float output2);
 			[DispId(21)]
-			byte SetOptions(byte option1, byte option2);
+			byte setModelOptions(byte option1, byte option2);
 			[DispId(22)]
 			byte ComputeStirrupSpacing(byte option, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short count, ref byte flag);
 			[DispId(23)]

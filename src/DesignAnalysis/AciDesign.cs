@@ -15,7 +15,7 @@ namespace DesignAnalysis
         /// The flag and input are passed through untouched, so any null handling of input rests
         /// with MessageRelay.aulg.
         /// </summary>
-        public byte Evaluate(bool flag, DesignInput input)
+        public byte RunDesign(bool flag, DesignInput input)
         {
             byte result = MessageRelay.aulg(flag, input);
             return result;
@@ -31,25 +31,25 @@ namespace DesignAnalysis
         /// The state byte is passed by reference, so whatever MessageRelay.auli writes into it
         /// reaches the COM caller.
         /// </summary>
-        public byte ReadState(ref byte state)
+        public byte GetDesignStatus(ref byte state)
         {
             byte result = MessageRelay.auli(ref state);
             return result;
         }
 
-        public byte ApplyState(byte state)
+        public byte setEngineUnits(byte state)
         {
             byte result = MessageRelay.aulj(state);
             return result;
         }
 
-        public byte GetValueByIndex(int index)
+        public byte setNumberOfNodes(int index)
         {
             byte result = MessageRelay.aulk(index);
             return result;
         }
 
-        public byte GetLimitByIndex(int index)
+        public byte setNumberOfPlates(int index)
         {
             byte result = MessageRelay.aull(index);
             return result;
@@ -59,13 +59,13 @@ namespace DesignAnalysis
         /// All nineteen values keep their declared order and types on the way through; the
         /// positions must match the interface entry with DispId 7 exactly.
         /// </summary>
-        public byte CalculateSection(int index, float value1, float value2, float value3, float value4, byte value5, float value6, float value7, float value8, float value9, float value10, float value11, byte value12, byte value13, byte value14, float value15, float value16, float value17, float value18)
+        public byte setPlate(int index, float value1, float value2, float value3, float value4, byte value5, float value6, float value7, float value8, float value9, float value10, float value11, byte value12, byte value13, byte value14, float value15, float value16, float value17, float value18)
         {
             byte result = MessageRelay.aulm(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18);
             return result;
         }
 
-        public byte GetSectionByIndex(int index)
+        public byte setNumberOfStiffeners(int index)
         {
             byte result = MessageRelay.auln(index);
             return result;
@@ -75,19 +75,19 @@ namespace DesignAnalysis
         /// The argument list must stay identical to the interface entry with DispId 9, since
         /// late-bound callers rely on position and type.
         /// </summary>
-        public byte CalculateDetail(int index, byte value1, byte value2, float value3, float value4, float value5, float value6, float value7, float value8, float value9, byte value10, float value11, float value12, float value13, float value14, float value15, byte value16, float value17, float value18, float value19, float value20, byte value21)
+        public byte setStiffener(int index, byte value1, byte value2, float value3, float value4, float value5, float value6, float value7, float value8, float value9, byte value10, float value11, float value12, float value13, float value14, float value15, byte value16, float value17, float value18, float value19, float value20, byte value21)
         {
             byte result = MessageRelay.aulo(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18, value19, value20, value21);
             return result;
         }
 
-        public byte GetDetailByIndex(int index)
+        public byte setNumberOfLoadCombinations(int index)
         {
             byte result = MessageRelay.aulp(index);
             return result;
         }
 
-        public byte ApplyDetail(short value1, byte value2)
+        public byte setNumberOfCases(short value1, byte value2)
         {
             byte result = MessageRelay.aulq(value1, value2);
             return result;
@@ -97,37 +97,37 @@ namespace DesignAnalysis
         /// Results come back through the ref arguments as alternating float and short pairs in a
         /// fixed order.
         /// </summary>
-        public byte ReadReinforcement(int index, ref float value1, ref short value2, ref float value3, ref short value4, ref float value5, ref short value6, ref float value7, ref short value8, ref float value9, ref short value10, ref float value11, ref short value12)
+        public byte getEnvelopedNodeDisplacements(int index, ref float value1, ref short value2, ref float value3, ref short value4, ref float value5, ref short value6, ref float value7, ref short value8, ref float value9, ref short value10, ref float value11, ref short value12)
         {
             byte result = MessageRelay.aulr(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12);
             return result;
         }
 
-        public byte ReadPanels(int index, ref byte value1, ref float value2, ref float value3, ref float value4, ref float value5, ref short value6, ref byte value7, ref float value8, ref float value9, ref float value10, ref float value11, ref short value12, ref byte value13)
+        public byte getDesignPlate(int index, ref byte value1, ref float value2, ref float value3, ref float value4, ref float value5, ref short value6, ref byte value7, ref float value8, ref float value9, ref float value10, ref float value11, ref short value12, ref byte value13)
         {
             byte result = MessageRelay.auls(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
             return result;
         }
 
-        public byte ReadOpenings(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref byte value7)
+        public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref byte value7)
         {
             byte result = MessageRelay.ault(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7);
             return result;
         }
 
-        public byte ReadPiers(int index, ref float value1, ref short value2, ref float value3, ref float value4, ref float value5, ref float value6, ref float value7, ref short value8, ref float value9, ref float value10, ref float value11, ref float value12, ref byte value13)
+        public byte getDesignStiffShear(int index, ref float value1, ref short value2, ref float value3, ref float value4, ref float value5, ref float value6, ref float value7, ref short value8, ref float value9, ref float value10, ref float value11, ref float value12, ref byte value13)
         {
             byte result = MessageRelay.aulu(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
             return result;
         }
 
-        public byte ReadLoads(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref float value7, ref byte value8, ref byte value9)
+        public byte getTorsionNeededStif(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref float value7, ref byte value8, ref byte value9)
         {
             byte result = MessageRelay.aulv(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9);
             return result;
         }
 
-        public byte ReadBoundaries(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte value7, ref byte value8)
+        public byte getSegmentResultsUsage(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte value7, ref byte value8)
         {
             byte result = MessageRelay.aulw(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8);
             return result;
@@ -137,25 +137,25 @@ namespace DesignAnalysis
         /// Text arrives by reference, so the caller's string afterwards is whatever
         /// MessageRelay.aulx leaves in it.
         /// </summary>
-        public byte ReadText(ref string text, int index)
+        public byte LoadResults(ref string text, int index)
         {
             byte result = MessageRelay.aulx(ref text, index);
             return result;
         }
 
-        public byte ReadNamedValue(ref string text, ref int value)
+        public byte WriteResults(ref string text, ref int value)
         {
             byte result = MessageRelay.auly(ref text, ref value);
             return result;
         }
 
-        public byte ComputeRatios(float value1, float value2, byte value3, ref float value4, ref float value5)
+        public byte getCodeConcreteModulusParameters(float value1, float value2, byte value3, ref float value4, ref float value5)
         {
             byte result = MessageRelay.aulz(value1, value2, value3, ref value4, ref value5);
             return result;
         }
 
-        public byte ApplyOptions(byte value1, byte value2)
+        public byte setModelOptions(byte value1, byte value2)
         {
             byte result = MessageRelay.auma(value1, value2);
             return result;
@@ -214,67 +214,67 @@ namespace DesignAnalysis
             /// with the same dispatch numbers.
             /// </summary>
             [global::System.Runtime.InteropServices.DispId(1)]
-            byte Evaluate(bool flag, DesignInput input);
+            byte RunDesign(bool flag, DesignInput input);
 
             [global::System.Runtime.InteropServices.DispId(2)]
             byte Initialize();
 
             [global::System.Runtime.InteropServices.DispId(3)]
-            byte ReadState(ref byte state);
+            byte GetDesignStatus(ref byte state);
 
             [global::System.Runtime.InteropServices.DispId(4)]
-            byte ApplyState(byte state);
+            byte setEngineUnits(byte state);
 
             [global::System.Runtime.InteropServices.DispId(5)]
-            byte GetValueByIndex(int index);
+            byte setNumberOfNodes(int index);
 
             [global::System.Runtime.InteropServices.DispId(6)]
-            byte GetLimitByIndex(int index);
+            byte setNumberOfPlates(int index);
 
             [global::System.Runtime.InteropServices.DispId(7)]
-            byte CalculateSection(int index, float value1, float value2, float value3, float value4, byte value5, float value6, float value7, float value8, float value9, float value10, float value11, byte value12, byte value13, byte value14, float value15, float value16, float value17, float value18);
+            byte setPlate(int index, float value1, float value2, float value3, float value4, byte value5, float value6, float value7, float value8, float value9, float value10, float value11, byte value12, byte value13, byte value14, float value15, float value16, float value17, float value18);
 
             [global::System.Runtime.InteropServices.DispId(8)]
-            byte GetSectionByIndex(int index);
+            byte setNumberOfStiffeners(int index);
 
             [global::System.Runtime.InteropServices.DispId(9)]
-            byte CalculateDetail(int index, byte value1, byte value2, float value3, float value4, float value5, float value6, float value7, float value8, float value9, byte value10, float value11, float value12, float value13, float value14, float value15, byte value16, float value17, float value18, float value19, float value20, byte value21);
+            byte setStiffener(int index, byte value1, byte value2, float value3, float value4, float value5, float value6, float value7, float value8, float value9, byte value10, float value11, float value12, float value13, float value14, float value15, byte value16, float value17, float value18, float value19, float value20, byte value21);
 
             [global::System.Runtime.InteropServices.DispId(10)]
-            byte GetDetailByIndex(int index);
+            byte setNumberOfLoadCombinations(int index);
 
             [global::System.Runtime.InteropServices.DispId(11)]
-            byte ApplyDetail(short value1, byte value2);
+            byte setNumberOfCases(short value1, byte value2);
 
             [global::System.Runtime.InteropServices.DispId(12)]
-            byte ReadReinforcement(int index, ref float value1, ref short value2, ref float value3, ref short value4, ref float value5, ref short value6, ref float value7, ref short value8, ref float value9, ref short value10, ref float value11, ref short value12);
+            byte getEnvelopedNodeDisplacements(int index, ref float value1, ref short value2, ref float value3, ref short value4, ref float value5, ref short value6, ref float value7, ref short value8, ref float value9, ref short value10, ref float value11, ref short value12);
 
             [global::System.Runtime.InteropServices.DispId(13)]
-            byte ReadPanels(int index, ref byte value1, ref float value2, ref float value3, ref float value4, ref float value5, ref short value6, ref byte value7, ref float value8, ref float value9, ref float value10, ref float value11, ref short value12, ref byte value13);
+            byte getDesignPlate(int index, ref byte value1, ref float value2, ref float value3, ref float value4, ref float value5, ref short value6, ref byte value7, ref float value8, ref float value9, ref float value10, ref float value11, ref short value12, ref byte value13);
 
             [global::System.Runtime.InteropServices.DispId(14)]
-            byte ReadOpenings(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref byte value7);
+            byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref byte value7);
 
             [global::System.Runtime.InteropServices.DispId(15)]
-            byte ReadPiers(int index, ref float value1, ref short value2, ref float value3, ref float value4, ref float value5, ref float value6, ref float value7, ref short value8, ref float value9, ref float value10, ref float value11, ref float value12, ref byte value13);
+            byte getDesignStiffShear(int index, ref float value1, ref short value2, ref float value3, ref float value4, ref float value5, ref float value6, ref float value7, ref short value8, ref float value9, ref float value10, ref float value11, ref float value12, ref byte value13);
 
             [global::System.Runtime.InteropServices.DispId(16)]
-            byte ReadLoads(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref float value7, ref byte value8, ref byte value9);
+            byte getTorsionNeededStif(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref float value7, ref byte value8, ref byte value9);
 
             [global::System.Runtime.InteropServices.DispId(17)]
-            byte ReadBoundaries(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte value7, ref byte value8);
+            byte getSegmentResultsUsage(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte value7, ref byte value8);
 
             [global::System.Runtime.InteropServices.DispId(18)]
-            byte ReadText(ref string text, int index);
+            byte LoadResults(ref string text, int index);
 
             [global::System.Runtime.InteropServices.DispId(19)]
-            byte ReadNamedValue(ref string text, ref int value);
+            byte WriteResults(ref string text, ref int value);
 
             [global::System.Runtime.InteropServices.DispId(20)]
-            byte ComputeRatios(float value1, float value2, byte value3, ref float value4, ref float value5);
+            byte getCodeConcreteModulusParameters(float value1, float value2, byte value3, ref float value4, ref float value5);
 
             [global::System.Runtime.InteropServices.DispId(21)]
-            byte ApplyOptions(byte value1, byte value2);
+            byte setModelOptions(byte value1, byte value2);
 
             [global::System.Runtime.InteropServices.DispId(22)]
             byte ComputeSpacing(byte mode, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short value5, ref byte value6);

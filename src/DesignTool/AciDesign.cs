@@ -22,7 +22,7 @@ namespace DesignTool
 		/// Every method here forwards its arguments unchanged to StatusMessenger and returns the
 		/// byte it gives back; no checking or conversion happens in this class.
 		/// </summary>
-		public byte Evaluate(bool flag, App.Support.DesignInput input)
+		public byte RunDesign(bool flag, App.Support.DesignInput input)
 		{
 			byte result = StatusMessenger.asir(flag, input);
 			return result;
@@ -38,25 +38,25 @@ namespace DesignTool
 		/// The ref parameter is marshalled both ways, so a value changed by StatusMessenger.asit
 		/// reaches the caller's variable.
 		/// </summary>
-		public byte AdjustByte(ref byte value)
+		public byte GetDesignStatus(ref byte value)
 		{
 			byte result = StatusMessenger.asit(ref value);
 			return result;
 		}
 
-		public byte ApplyByte(byte value)
+		public byte setEngineUnits(byte value)
 		{
 			byte result = StatusMessenger.asiu(value);
 			return result;
 		}
 
-		public byte SetLevel(int level)
+		public byte setNumberOfNodes(int level)
 		{
 			byte result = StatusMessenger.asiv(level);
 			return result;
 		}
 
-		public byte SetCount(int count)
+		public byte setNumberOfPlates(int count)
 		{
 			byte result = StatusMessenger.asiw(count);
 			return result;
@@ -66,7 +66,7 @@ namespace DesignTool
 		/// Argument order must match StatusMessenger.asix exactly; many neighbouring parameters
 		/// share a type, so a swap still compiles but passes the wrong value.
 		/// </summary>
-		public byte ComputeSection(
+		public byte setPlate(
 			int index,
 			float value1,
 			float value2,
@@ -91,7 +91,7 @@ namespace DesignTool
 			return result;
 		}
 
-		public byte SelectBar(int bar)
+		public byte setNumberOfStiffeners(int bar)
 		{
 			byte result = StatusMessenger.asiy(bar);
 			return result;
@@ -101,7 +101,7 @@ namespace DesignTool
 		/// Floats and bytes alternate here, so reordering parameters will not always fail to
 		/// compile; keep this list, the interface member and the asiz call in the same order.
 		/// </summary>
-		public byte ComputeDesign(
+		public byte setStiffener(
 			int index,
 			byte option1,
 			byte option2,
@@ -129,13 +129,13 @@ namespace DesignTool
 			return result;
 		}
 
-		public byte SetGrade(int grade)
+		public byte setNumberOfLoadCombinations(int grade)
 		{
 			byte result = StatusMessenger.asja(grade);
 			return result;
 		}
 
-		public byte ComputeShear(short value, byte option)
+		public byte setNumberOfCases(short value, byte option)
 		{
 			byte result = StatusMessenger.asjb(value, option);
 			return result;
@@ -145,7 +145,7 @@ namespace DesignTool
 		/// Each float is followed by the short paired with it; all twelve are ref, so results come
 		/// back through these arguments and the return byte carries only the status.
 		/// </summary>
-		public byte ComputeLoads(
+		public byte getEnvelopedNodeDisplacements(
 			int index,
 			ref float value1,
 			ref short count1,
@@ -168,7 +168,7 @@ namespace DesignTool
 		/// Results are returned through the ref arguments; a caller reading only the return value
 		/// gets the status and none of the computed data.
 		/// </summary>
-		public byte ComputeDetails(
+		public byte getDesignPlate(
 			int index,
 			ref byte option1,
 			ref float value1,
@@ -188,13 +188,13 @@ namespace DesignTool
 			return result;
 		}
 
-		public byte ComputeBars(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option)
+		public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option)
 		{
 			byte result = StatusMessenger.asje(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref option);
 			return result;
 		}
 
-		public byte ComputeMoments(
+		public byte getDesignStiffShear(
 			int index,
 			ref float value1,
 			ref short count1,
@@ -214,7 +214,7 @@ namespace DesignTool
 			return result;
 		}
 
-		public byte ComputeStrain(
+		public byte getTorsionNeededStif(
 			int index,
 			ref float value1,
 			ref float value2,
@@ -230,7 +230,7 @@ namespace DesignTool
 			return result;
 		}
 
-		public byte ComputeCover(
+		public byte getSegmentResultsUsage(
 			int index,
 			ref float value1,
 			ref float value2,
@@ -249,7 +249,7 @@ namespace DesignTool
 		/// The string is passed by ref together with a separate length; the two are handed on
 		/// unchanged for StatusMessenger.asji to use.
 		/// </summary>
-		public byte WriteTitle(ref string title, int length)
+		public byte LoadResults(ref string title, int length)
 		{
 			byte result = StatusMessenger.asji(ref title, length);
 			return result;
@@ -259,7 +259,7 @@ namespace DesignTool
 		/// Both the title and its length are ref, so either may be replaced by StatusMessenger.asjj
 		/// before the call returns.
 		/// </summary>
-		public byte ReadTitle(ref string title, ref int length)
+		public byte WriteResults(ref string title, ref int length)
 		{
 			byte result = StatusMessenger.asjj(ref title, ref length);
 			return result;
@@ -269,13 +269,13 @@ namespace DesignTool
 		/// The first three arguments go in by value; result1 and result2 are ref and carry values
 		/// back to the caller.
 		/// </summary>
-		public byte ComputeDeflection(float value1, float value2, byte option, ref float result1, ref float result2)
+		public byte getCodeConcreteModulusParameters(float value1, float value2, byte option, ref float result1, ref float result2)
 		{
 			byte result = StatusMessenger.asjk(value1, value2, option, ref result1, ref result2);
 			return result;
 		}
 
-		public byte ApplyOptions(byte option1, byte option2)
+		public byte setModelOptions(byte option1, byte option2)
 		{
 			byte result = StatusMessenger.asjl(option1, option2);
 			return result;
@@ -326,71 +326,71 @@ namespace DesignTool
 			/// the next unused number rather than a slot in the middle.
 			/// </summary>
 			[DispId(1)]
-			byte Evaluate(bool flag, App.Support.DesignInput input);
+			byte RunDesign(bool flag, App.Support.DesignInput input);
 
 			[DispId(2)]
 			byte GetResult();
 
 			[DispId(3)]
-			byte AdjustByte(ref byte value);
+			byte GetDesignStatus(ref byte value);
 
 			[DispId(4)]
-			byte ApplyByte(byte value);
+			byte setEngineUnits(byte value);
 
 			[DispId(5)]
-			byte SetLevel(int level);
+			byte setNumberOfNodes(int level);
 
 			[DispId(6)]
-			byte SetCount(int count);
+			byte setNumberOfPlates(int count);
 
 			[DispId(7)]
-			byte ComputeSection(int index, float value1, float value2, float value3, float value4, byte option1, float value5, float value6, float value7, float value8, float value9, float value10, byte option2, byte option3, byte option4, float value11, float value12, float value13, float value14);
+			byte setPlate(int index, float value1, float value2, float value3, float value4, byte option1, float value5, float value6, float value7, float value8, float value9, float value10, byte option2, byte option3, byte option4, float value11, float value12, float value13, float value14);
 
 			[DispId(8)]
-			byte SelectBar(int bar);
+			byte setNumberOfStiffeners(int bar);
 
 			[DispId(9)]
-			byte ComputeDesign(int index, byte option1, byte option2, float value1, float value2, float value3, float value4, float value5, float value6, float value7, byte option3, float value8, float value9, float value10, float value11, float value12, byte option4, float value13, float value14, float value15, float value16, byte option5);
+			byte setStiffener(int index, byte option1, byte option2, float value1, float value2, float value3, float value4, float value5, float value6, float value7, byte option3, float value8, float value9, float value10, float value11, float value12, byte option4, float value13, float value14, float value15, float value16, byte option5);
 
 			[DispId(10)]
-			byte SetGrade(int grade);
+			byte setNumberOfLoadCombinations(int grade);
 
 			[DispId(11)]
-			byte ComputeShear(short value, byte option);
+			byte setNumberOfCases(short value, byte option);
 
 			/// <summary>
 			/// The signature must match ComputeLoads in the class word for word, including every
 			/// ref, or the class no longer implements this interface.
 			/// </summary>
 			[DispId(12)]
-			byte ComputeLoads(int index, ref float value1, ref short count1, ref float value2, ref short count2, ref float value3, ref short count3, ref float value4, ref short count4, ref float value5, ref short count5, ref float value6, ref short count6);
+			byte getEnvelopedNodeDisplacements(int index, ref float value1, ref short count1, ref float value2, ref short count2, ref float value3, ref short count3, ref float value4, ref short count4, ref float value5, ref short count5, ref float value6, ref short count6);
 
 			[DispId(13)]
-			byte ComputeDetails(int index, ref byte option1, ref float value1, ref float value2, ref float value3, ref float value4, ref short count1, ref byte option2, ref float value5, ref float value6, ref float value7, ref float value8, ref short count2, ref byte option3);
+			byte getDesignPlate(int index, ref byte option1, ref float value1, ref float value2, ref float value3, ref float value4, ref short count1, ref byte option2, ref float value5, ref float value6, ref float value7, ref float value8, ref short count2, ref byte option3);
 
 			[DispId(14)]
-			byte ComputeBars(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option);
+			byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option);
 
 			[DispId(15)]
-			byte ComputeMoments(int index, ref float value1, ref short count1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref short count2, ref float value7, ref float value8, ref float value9, ref float value10, ref byte option);
+			byte getDesignStiffShear(int index, ref float value1, ref short count1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref short count2, ref float value7, ref float value8, ref float value9, ref float value10, ref byte option);
 
 			[DispId(16)]
-			byte ComputeStrain(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref float value6, ref byte option1, ref byte option2);
+			byte getTorsionNeededStif(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref float value6, ref byte option1, ref byte option2);
 
 			[DispId(17)]
-			byte ComputeCover(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte option1, ref byte option2);
+			byte getSegmentResultsUsage(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte option1, ref byte option2);
 
 			[DispId(18)]
-			byte WriteTitle(ref string title, int length);
+			byte LoadResults(ref string title, int length);
 
 			[DispId(19)]
-			byte ReadTitle(ref string title, ref int length);
+			byte WriteResults(ref string title, ref int length);
 
 			[DispId(20)]
-			byte ComputeDeflection(float value1, float value2, byte option, ref float result1, ref float result2);
+			byte getCodeConcreteModulusParameters(float value1, float value2, byte option, ref float result1, ref float result2);
 
 			[DispId(21)]
-			byte ApplyOptions(byte option1, byte option2);
+			byte setModelOptions(byte option1, byte option2);
 
 			[DispId(22)]
 			byte ComputeCapacity(byte option1, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short count, ref byte option2);

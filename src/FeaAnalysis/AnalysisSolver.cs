@@ -29,6 +29,7 @@ namespace FeaAnalysis
         private const byte UltimateLevel = 1;
         private const double ShearStrengthFactor = 0.75;
         private const string ResultsFileName = "wall0052.res";
+        private const string MessagesFileName = "wall0022.res";
         private const string ResultsFileTag = "FeaAnalysis.wall0052";
 
         private struct PointLoad
@@ -102,6 +103,7 @@ namespace FeaAnalysis
         private double[,] sectionDepth = new double[1, 3];
 
         private SolverMessageHandler messageHandler;
+        private readonly List<string> messages = new List<string>();
 
         public byte clearAnalysisModel()
         {
@@ -366,12 +368,14 @@ namespace FeaAnalysis
         }
 
         /// <summary>
-        /// Solves the model. With showForms the progress window runs the solve. Returns 0 when
-        /// the analysis succeeded; GetAnalysisStatus then reports 1.
+        /// Solves the model. With showForms the progress window runs the solve. The messages go
+        /// to onMessage and, when resultsPath is a folder, one per line to its wall0022.res.
+        /// Returns 0 when the analysis succeeded; GetAnalysisStatus then reports 1.
         /// </summary>
         public byte Run(byte mode, int lineStart, bool showForms, string resultsPath, SolverMessageHandler onMessage)
         {
             messageHandler = onMessage;
+            messages.Clear();
             AnalysisState.ProjectPath = resultsPath ?? "";
             if (showForms)
             {
@@ -380,6 +384,10 @@ namespace FeaAnalysis
             else
             {
                 Solve();
+            }
+            if (!string.IsNullOrEmpty(resultsPath) && Directory.Exists(resultsPath))
+            {
+                File.WriteAllLines(Path.Combine(resultsPath, MessagesFileName), messages);
             }
             return (byte)(analysisStatus == 1 ? 0 : 1);
         }
@@ -487,7 +495,7 @@ namespace FeaAnalysis
         /// in plane (Vc = 0.17 sqrt(f'c) t 0.8L in MPa units), check 2 out of plane (Vc = 0.17
         /// sqrt(f'c) L d), phi 0.75. Gives the governing combination with its Nu, Mu, Vu and
         /// phiVc; flag is 0 when no check was possible, 1 when Vu is within phiVc, 2 when it
-        /// exceeds it.
+        /// exceeds it. f'c is taken in the stress unit of E: kPa with metric units, else ksf.
         /// </summary>
         public byte getParticularPierCheckStatus(short row, short cut, short check, ref byte flag, ref short combination,
             ref float nu, ref float mu, ref float vu, ref float phiVc, ref float unused1, ref float unused2, ref float unused3, ref float unused4)
@@ -1624,6 +1632,7 @@ namespace FeaAnalysis
 
         private void Message(string text)
         {
+            messages.Add(text);
             if (messageHandler != null) messageHandler(ref text);
         }
 

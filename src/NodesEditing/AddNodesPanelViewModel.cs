@@ -218,7 +218,7 @@ namespace NodesEditing
         {
             var intervalComputer = new RangeValidator(minValue, maxValue, lowLimitCheck, highLimitCheck);
             var formatter = this.Project.Model.Units.Metadata.DimensionStructureFormatter;
-            var computerResult = intervalComputer.CreateResult(formatter, value);
+            var computerResult = intervalComputer.FormatValue(formatter, value, string.Empty);
             // Null result counts as invalid but adds no error message.
             if (computerResult?.IsValid == true)
             {

@@ -1,6 +1,7 @@
 using App.Diagrams;
 using App.Restraints.Editors;
 using devDept.Geometry;
+using Point3D = devDept.Geometry.Point3D;
 using EditorSupport;
 using gq;
 using jo;

@@ -1,4 +1,5 @@
 using MeldaZa.CoreAssets.Units.Formatters;
+using Validation3;
 
 namespace UnitFormatting
 {

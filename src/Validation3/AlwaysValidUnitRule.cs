@@ -1,6 +1,7 @@
 namespace Validation3
 {
     using MeldaZa.CoreAssets.Units.Formatters;
+    using UnitFormatting;
 
     /// <summary>
     /// A rule that accepts every value.

@@ -322,7 +322,7 @@ namespace WallImportExport
             var message = CreateMergingMessage();
             var minValue = model.ModelInfo.UnitSystem == UnitSystem.SIMetric ? 0.01 : 0.001;
             var sourceUnit = model.ModelInfo.UnitSystem == UnitSystem.SIMetric ? LengthUnit.Meter : LengthUnit.Inch;
-            var converter = new LengthConverter();
+            var converter = new MeldaZa.CoreAssets.Units.LengthConverter();
 
             var defaultValue = converter.Convert(sourceUnit, lengthUnit, minValue);
             var promt = new PromptOptions

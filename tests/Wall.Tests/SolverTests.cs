@@ -77,10 +77,10 @@ namespace Wall.Tests
             return solver;
         }
 
-        private static List<string> Solve(AnalysisSolver solver)
+        private static List<string> Solve(AnalysisSolver solver, string folder = null)
         {
             var messages = new List<string>();
-            solver.Run(1, 1, false, Path.GetTempPath(), (ref string message) => messages.Add(message));
+            solver.Run(1, 1, false, folder, (ref string message) => messages.Add(message));
             return messages;
         }
 
@@ -209,14 +209,25 @@ namespace Wall.Tests
         public void ModelWithoutSupport_IsReportedNotSolved()
         {
             AnalysisSolver solver = CreateMinimalWall(false);
-            List<string> messages = Solve(solver);
+            string folder = Path.Combine(Path.GetTempPath(), "SolverTests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                List<string> messages = Solve(solver, folder);
 
-            byte status = 1;
-            solver.GetAnalysisStatus(ref status);
-            Assert.Equal(0, status);
-            Assert.Contains(messages, m => m.StartsWith("Error") && m.Contains("support"));
-            float dx = 0, dy = 0, dz = 0, rx = 0, ry = 0, rz = 0;
-            Assert.Equal(1, solver.getNodeDisplacements(27, ServiceCombination, ref dx, ref dy, ref dz, ref rx, ref ry, ref rz));
+                byte status = 1;
+                solver.GetAnalysisStatus(ref status);
+                Assert.Equal(0, status);
+                Assert.Contains(messages, m => m.StartsWith("Error") && m.Contains("support"));
+                // The same lines go to the messages file that ResultsReader.ReadSolverMessages reads.
+                Assert.Equal(messages, File.ReadAllLines(Path.Combine(folder, "wall0022.res")));
+                float dx = 0, dy = 0, dz = 0, rx = 0, ry = 0, rz = 0;
+                Assert.Equal(1, solver.getNodeDisplacements(27, ServiceCombination, ref dx, ref dy, ref dz, ref rx, ref ry, ref rz));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }

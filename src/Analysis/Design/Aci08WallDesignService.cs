@@ -20,7 +20,7 @@ namespace Analysis.Design
         /// The flag and input are passed through as given. The returned byte is Notifier's status
         /// and is not inspected or translated here.
         /// </summary>
-        public byte RunDesignCheck(bool flag, App.Support.DesignInput input)
+        public byte RunDesign(bool flag, App.Support.DesignInput input)
         {
             byte result = Notifier.RunDesignCheck(flag, input);
             return result;
@@ -35,25 +35,25 @@ namespace Analysis.Design
         /// <summary>
         /// The flag is passed by reference so the value Notifier writes reaches the COM caller.
         /// </summary>
-        public byte ReadFlag(ref byte flag)
+        public byte GetDesignStatus(ref byte flag)
         {
             byte result = Notifier.ReadFlag(ref flag);
             return result;
         }
 
-        public byte SetFlag(byte flag)
+        public byte setEngineUnits(byte flag)
         {
             byte result = Notifier.SetFlag(flag);
             return result;
         }
 
-        public byte GetBarSize(int index)
+        public byte setNumberOfNodes(int index)
         {
             byte result = Notifier.GetBarSize(index);
             return result;
         }
 
-        public byte GetBarSpacing(int index)
+        public byte setNumberOfPlates(int index)
         {
             byte result = Notifier.GetBarSpacing(index);
             return result;
@@ -64,13 +64,13 @@ namespace Analysis.Design
         /// and byte has a distinct role there, and swapping two of the same type compiles but gives
         /// wrong results.
         /// </summary>
-        public byte ComputeShearCapacity(int index, float arg1, float arg2, float arg3, float arg4, byte arg5, float arg6, float arg7, float arg8, float arg9, float arg10, float arg11, byte arg12, byte arg13, byte arg14, float arg15, float arg16, float arg17, float arg18)
+        public byte setPlate(int index, float arg1, float arg2, float arg3, float arg4, byte arg5, float arg6, float arg7, float arg8, float arg9, float arg10, float arg11, byte arg12, byte arg13, byte arg14, float arg15, float arg16, float arg17, float arg18)
         {
             byte result = Notifier.ComputeShearCapacity(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18);
             return result;
         }
 
-        public byte GetBarArea(int index)
+        public byte setNumberOfStiffeners(int index)
         {
             byte result = Notifier.GetBarArea(index);
             return result;
@@ -81,19 +81,19 @@ namespace Analysis.Design
         /// same order. As with shear, reordering arguments of the same type is not caught by the
         /// compiler.
         /// </summary>
-        public byte ComputeFlexure(int index, byte arg1, byte arg2, float arg3, float arg4, float arg5, float arg6, float arg7, float arg8, float arg9, byte arg10, float arg11, float arg12, float arg13, float arg14, float arg15, byte arg16, float arg17, float arg18, float arg19, float arg20, byte arg21)
+        public byte setStiffener(int index, byte arg1, byte arg2, float arg3, float arg4, float arg5, float arg6, float arg7, float arg8, float arg9, byte arg10, float arg11, float arg12, float arg13, float arg14, float arg15, byte arg16, float arg17, float arg18, float arg19, float arg20, byte arg21)
         {
             byte result = Notifier.ComputeFlexure(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18, arg19, arg20, arg21);
             return result;
         }
 
-        public byte GetBarCount(int index)
+        public byte setNumberOfLoadCombinations(int index)
         {
             byte result = Notifier.GetBarCount(index);
             return result;
         }
 
-        public byte ComputeAxialLimit(short arg0, byte arg1)
+        public byte setNumberOfCases(short arg0, byte arg1)
         {
             byte result = Notifier.ComputeAxialLimit(arg0, arg1);
             return result;
@@ -104,7 +104,7 @@ namespace Analysis.Design
         /// caller. Float and short outputs alternate in pairs, and the pattern must stay aligned
         /// with Notifier.
         /// </summary>
-        public byte ComputeSectionProperties(int index, ref float arg1, ref short arg2, ref float arg3, ref short arg4, ref float arg5, ref short arg6, ref float arg7, ref short arg8, ref float arg9, ref short arg10, ref float arg11, ref short arg12)
+        public byte getEnvelopedNodeDisplacements(int index, ref float arg1, ref short arg2, ref float arg3, ref short arg4, ref float arg5, ref short arg6, ref float arg7, ref short arg8, ref float arg9, ref short arg10, ref float arg11, ref short arg12)
         {
             byte result = Notifier.ComputeSectionProperties(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12);
             return result;
@@ -114,31 +114,31 @@ namespace Analysis.Design
         /// The ref byte, float and short outputs are copied back to the caller after the call.
         /// Changing any ref to a value parameter would silently drop that result.
         /// </summary>
-        public byte ComputeReinforcement(int index, ref byte arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7, ref float arg8, ref float arg9, ref float arg10, ref float arg11, ref short arg12, ref byte arg13)
+        public byte getDesignPlate(int index, ref byte arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7, ref float arg8, ref float arg9, ref float arg10, ref float arg11, ref short arg12, ref byte arg13)
         {
             byte result = Notifier.ComputeReinforcement(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
             return result;
         }
 
-        public byte ComputeBoundaryZone(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7)
+        public byte getDesignStiffFlex(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7)
         {
             byte result = Notifier.ComputeBoundaryZone(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7);
             return result;
         }
 
-        public byte ComputeDetailing(int index, ref float arg1, ref short arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref short arg8, ref float arg9, ref float arg10, ref float arg11, ref float arg12, ref byte arg13)
+        public byte getDesignStiffShear(int index, ref float arg1, ref short arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref short arg8, ref float arg9, ref float arg10, ref float arg11, ref float arg12, ref byte arg13)
         {
             byte result = Notifier.ComputeDetailing(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
             return result;
         }
 
-        public byte ComputeLoadCombination(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref byte arg8, ref byte arg9)
+        public byte getTorsionNeededStif(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref byte arg8, ref byte arg9)
         {
             byte result = Notifier.ComputeLoadCombination(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9);
             return result;
         }
 
-        public byte ComputeEdgeMembers(int index, ref float arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7, ref byte arg8)
+        public byte getSegmentResultsUsage(int index, ref float arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7, ref byte arg8)
         {
             byte result = Notifier.ComputeEdgeMembers(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8);
             return result;
@@ -147,7 +147,7 @@ namespace Analysis.Design
         /// <summary>
         /// The name is passed by ref, so Notifier may replace the caller's string.
         /// </summary>
-        public byte StoreSectionIndex(ref string name, int index)
+        public byte LoadResults(ref string name, int index)
         {
             byte result = Notifier.StoreSectionIndex(ref name, index);
             return result;
@@ -156,13 +156,13 @@ namespace Analysis.Design
         /// <summary>
         /// Both the name and the index are ref, so either may come back changed from Notifier.
         /// </summary>
-        public byte LoadSectionIndex(ref string name, ref int index)
+        public byte WriteResults(ref string name, ref int index)
         {
             byte result = Notifier.LoadSectionIndex(ref name, ref index);
             return result;
         }
 
-        public byte ComputeSlenderness(float arg0, float arg1, byte arg2, ref float arg3, ref float arg4)
+        public byte getCodeConcreteModulusParameters(float arg0, float arg1, byte arg2, ref float arg3, ref float arg4)
         {
             byte result = Notifier.ComputeSlenderness(arg0, arg1, arg2, ref arg3, ref arg4);
             return result;
@@ -171,7 +171,7 @@ namespace Analysis.Design
         /// <summary>
         /// Both option bytes are forwarded raw. No range check against Aci08Option is made here.
         /// </summary>
-        public byte SetOptions(byte arg0, byte arg1)
+        public byte setModelOptions(byte arg0, byte arg1)
         {
             byte result = Notifier.SetOptions(arg0, arg1);
             return result;
@@ -231,67 +231,67 @@ namespace Analysis.Design
             /// declaration, not by the class.
             /// </summary>
             [DispId(1)]
-            byte RunDesignCheck(bool flag, App.Support.DesignInput input);
+            byte RunDesign(bool flag, App.Support.DesignInput input);
 
             [DispId(2)]
             byte GetStatusCode();
 
             [DispId(3)]
-            byte ReadFlag(ref byte flag);
+            byte GetDesignStatus(ref byte flag);
 
             [DispId(4)]
-            byte SetFlag(byte flag);
+            byte setEngineUnits(byte flag);
 
             [DispId(5)]
-            byte GetBarSize(int index);
+            byte setNumberOfNodes(int index);
 
             [DispId(6)]
-            byte GetBarSpacing(int index);
+            byte setNumberOfPlates(int index);
 
             [DispId(7)]
-            byte ComputeShearCapacity(int index, float arg1, float arg2, float arg3, float arg4, byte arg5, float arg6, float arg7, float arg8, float arg9, float arg10, float arg11, byte arg12, byte arg13, byte arg14, float arg15, float arg16, float arg17, float arg18);
+            byte setPlate(int index, float arg1, float arg2, float arg3, float arg4, byte arg5, float arg6, float arg7, float arg8, float arg9, float arg10, float arg11, byte arg12, byte arg13, byte arg14, float arg15, float arg16, float arg17, float arg18);
 
             [DispId(8)]
-            byte GetBarArea(int index);
+            byte setNumberOfStiffeners(int index);
 
             [DispId(9)]
-            byte ComputeFlexure(int index, byte arg1, byte arg2, float arg3, float arg4, float arg5, float arg6, float arg7, float arg8, float arg9, byte arg10, float arg11, float arg12, float arg13, float arg14, float arg15, byte arg16, float arg17, float arg18, float arg19, float arg20, byte arg21);
+            byte setStiffener(int index, byte arg1, byte arg2, float arg3, float arg4, float arg5, float arg6, float arg7, float arg8, float arg9, byte arg10, float arg11, float arg12, float arg13, float arg14, float arg15, byte arg16, float arg17, float arg18, float arg19, float arg20, byte arg21);
 
             [DispId(10)]
-            byte GetBarCount(int index);
+            byte setNumberOfLoadCombinations(int index);
 
             [DispId(11)]
-            byte ComputeAxialLimit(short arg0, byte arg1);
+            byte setNumberOfCases(short arg0, byte arg1);
 
             [DispId(12)]
-            byte ComputeSectionProperties(int index, ref float arg1, ref short arg2, ref float arg3, ref short arg4, ref float arg5, ref short arg6, ref float arg7, ref short arg8, ref float arg9, ref short arg10, ref float arg11, ref short arg12);
+            byte getEnvelopedNodeDisplacements(int index, ref float arg1, ref short arg2, ref float arg3, ref short arg4, ref float arg5, ref short arg6, ref float arg7, ref short arg8, ref float arg9, ref short arg10, ref float arg11, ref short arg12);
 
             [DispId(13)]
-            byte ComputeReinforcement(int index, ref byte arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7, ref float arg8, ref float arg9, ref float arg10, ref float arg11, ref short arg12, ref byte arg13);
+            byte getDesignPlate(int index, ref byte arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7, ref float arg8, ref float arg9, ref float arg10, ref float arg11, ref short arg12, ref byte arg13);
 
             [DispId(14)]
-            byte ComputeBoundaryZone(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7);
+            byte getDesignStiffFlex(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7);
 
             [DispId(15)]
-            byte ComputeDetailing(int index, ref float arg1, ref short arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref short arg8, ref float arg9, ref float arg10, ref float arg11, ref float arg12, ref byte arg13);
+            byte getDesignStiffShear(int index, ref float arg1, ref short arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref short arg8, ref float arg9, ref float arg10, ref float arg11, ref float arg12, ref byte arg13);
 
             [DispId(16)]
-            byte ComputeLoadCombination(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref byte arg8, ref byte arg9);
+            byte getTorsionNeededStif(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref byte arg8, ref byte arg9);
 
             [DispId(17)]
-            byte ComputeEdgeMembers(int index, ref float arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7, ref byte arg8);
+            byte getSegmentResultsUsage(int index, ref float arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7, ref byte arg8);
 
             [DispId(18)]
-            byte StoreSectionIndex(ref string name, int index);
+            byte LoadResults(ref string name, int index);
 
             [DispId(19)]
-            byte LoadSectionIndex(ref string name, ref int index);
+            byte WriteResults(ref string name, ref int index);
 
             [DispId(20)]
-            byte ComputeSlenderness(float arg0, float arg1, byte arg2, ref float arg3, ref float arg4);
+            byte getCodeConcreteModulusParameters(float arg0, float arg1, byte arg2, ref float arg3, ref float arg4);
 
             [DispId(21)]
-            byte SetOptions(byte arg0, byte arg1);
+            byte setModelOptions(byte arg0, byte arg1);
 
             [DispId(22)]
             byte ComputeStressBlock(byte arg0, int arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7);

@@ -11,6 +11,7 @@ using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Services;
 using devDept.Eyeshot;
 using devDept.Geometry;
+using Point3D = devDept.Geometry.Point3D;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
 using MeldaZa.CoreAssets.Infrastructure;

@@ -27,7 +27,7 @@ namespace App.Sections2
 		/// Each method passes its arguments unchanged to MessageLogger and returns its byte status;
 		/// this class performs no validation of its own.
 		/// </summary>
-		public byte Evaluate(bool flag, App.Support.DesignInput input)
+		public byte RunDesign(bool flag, App.Support.DesignInput input)
 		{
 			byte result = MessageLogger.avde(flag, input);
 			return result;
@@ -43,25 +43,25 @@ namespace App.Sections2
 		/// Being ref, the byte is marshalled back to the caller after MessageLogger.avdg runs, so
 		/// any change it makes is visible there.
 		/// </summary>
-		public byte AdjustByte(ref byte value)
+		public byte GetDesignStatus(ref byte value)
 		{
 			byte result = MessageLogger.avdg(ref value);
 			return result;
 		}
 
-		public byte ApplyByte(byte value)
+		public byte setEngineUnits(byte value)
 		{
 			byte result = MessageLogger.avdh(value);
 			return result;
 		}
 
-		public byte SetLevel(int level)
+		public byte setNumberOfNodes(int level)
 		{
 			byte result = MessageLogger.avdi(level);
 			return result;
 		}
 
-		public byte SetCount(int count)
+		public byte setNumberOfPlates(int count)
 		{
 			byte result = MessageLogger.avdj(count);
 			return result;
@@ -71,7 +71,7 @@ namespace App.Sections2
 		/// The argument order must match MessageLogger.avdk; many adjacent parameters share a type,
 		/// so a misordering compiles and silently passes wrong values.
 		/// </summary>
-		public byte ComputeSection(
+		public byte setPlate(
 			int index,
 			float value1,
 			float value2,
@@ -96,7 +96,7 @@ namespace App.Sections2
 			return result;
 		}
 
-		public byte SelectBar(int bar)
+		public byte setNumberOfStiffeners(int bar)
 		{
 			byte result = MessageLogger.avdl(bar);
 			return result;
@@ -106,7 +106,7 @@ namespace App.Sections2
 		/// Floats and bytes are interleaved; keep this signature, the ICsaDesign member and the
 		/// avdm call in identical order.
 		/// </summary>
-		public byte ComputeDesign(
+		public byte setStiffener(
 			int index,
 			byte option1,
 			byte option2,
@@ -134,13 +134,13 @@ namespace App.Sections2
 			return result;
 		}
 
-		public byte SetGrade(int grade)
+		public byte setNumberOfLoadCombinations(int grade)
 		{
 			byte result = MessageLogger.avdn(grade);
 			return result;
 		}
 
-		public byte ComputeShear(short value, byte option)
+		public byte setNumberOfCases(short value, byte option)
 		{
 			byte result = MessageLogger.avdo(value, option);
 			return result;
@@ -150,7 +150,7 @@ namespace App.Sections2
 		/// Every float is paired with the short after it, and all are ref, so computed values come
 		/// back through the arguments rather than the return byte.
 		/// </summary>
-		public byte ComputeLoads(
+		public byte getEnvelopedNodeDisplacements(
 			int index,
 			ref float value1,
 			ref short count1,
@@ -172,7 +172,7 @@ namespace App.Sections2
 		/// <summary>
 		/// Output travels through the ref arguments; the returned byte is only the status code.
 		/// </summary>
-		public byte ComputeDetails(
+		public byte getDesignPlate(
 			int index,
 			ref byte option1,
 			ref float value1,
@@ -192,13 +192,13 @@ namespace App.Sections2
 			return result;
 		}
 
-		public byte ComputeBars(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option)
+		public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option)
 		{
 			byte result = MessageLogger.avdr(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref option);
 			return result;
 		}
 
-		public byte ComputeMoments(
+		public byte getDesignStiffShear(
 			int index,
 			ref float value1,
 			ref short count1,
@@ -218,7 +218,7 @@ namespace App.Sections2
 			return result;
 		}
 
-		public byte ComputeStrain(
+		public byte getTorsionNeededStif(
 			int index,
 			ref float value1,
 			ref float value2,
@@ -234,7 +234,7 @@ namespace App.Sections2
 			return result;
 		}
 
-		public byte ComputeCover(
+		public byte getSegmentResultsUsage(
 			int index,
 			ref float value1,
 			ref float value2,
@@ -253,7 +253,7 @@ namespace App.Sections2
 		/// The title is passed by ref alongside an explicit length, both forwarded unchanged to
 		/// MessageLogger.avdv.
 		/// </summary>
-		public byte WriteTitle(ref string title, int length)
+		public byte LoadResults(ref string title, int length)
 		{
 			byte result = MessageLogger.avdv(ref title, length);
 			return result;
@@ -263,7 +263,7 @@ namespace App.Sections2
 		/// Title and length are both ref, so MessageLogger.avdw may replace either before
 		/// returning.
 		/// </summary>
-		public byte ReadTitle(ref string title, ref int length)
+		public byte WriteResults(ref string title, ref int length)
 		{
 			byte result = MessageLogger.avdw(ref title, ref length);
 			return result;
@@ -272,13 +272,13 @@ namespace App.Sections2
 		/// <summary>
 		/// result1 and result2 are ref outputs; the first three arguments go in by value.
 		/// </summary>
-		public byte ComputeDeflection(float value1, float value2, byte option, ref float result1, ref float result2)
+		public byte getCodeConcreteModulusParameters(float value1, float value2, byte option, ref float result1, ref float result2)
 		{
 			byte result = MessageLogger.avdx(value1, value2, option, ref result1, ref result2);
 			return result;
 		}
 
-		public byte ApplyOptions(byte option1, byte option2)
+		public byte setModelOptions(byte option1, byte option2)
 		{
 			byte result = MessageLogger.avdy(option1, option2);
 			return result;
@@ -329,71 +329,71 @@ namespace App.Sections2
 			/// switch ProgId without other changes; keep the two lists aligned.
 			/// </summary>
 			[DispId(1)]
-			byte Evaluate(bool flag, App.Support.DesignInput input);
+			byte RunDesign(bool flag, App.Support.DesignInput input);
 
 			[DispId(2)]
 			byte GetResult();
 
 			[DispId(3)]
-			byte AdjustByte(ref byte value);
+			byte GetDesignStatus(ref byte value);
 
 			[DispId(4)]
-			byte ApplyByte(byte value);
+			byte setEngineUnits(byte value);
 
 			[DispId(5)]
-			byte SetLevel(int level);
+			byte setNumberOfNodes(int level);
 
 			[DispId(6)]
-			byte SetCount(int count);
+			byte setNumberOfPlates(int count);
 
 			[DispId(7)]
-			byte ComputeSection(int index, float value1, float value2, float value3, float value4, byte option1, float value5, float value6, float value7, float value8, float value9, float value10, byte option2, byte option3, byte option4, float value11, float value12, float value13, float value14);
+			byte setPlate(int index, float value1, float value2, float value3, float value4, byte option1, float value5, float value6, float value7, float value8, float value9, float value10, byte option2, byte option3, byte option4, float value11, float value12, float value13, float value14);
 
 			[DispId(8)]
-			byte SelectBar(int bar);
+			byte setNumberOfStiffeners(int bar);
 
 			[DispId(9)]
-			byte ComputeDesign(int index, byte option1, byte option2, float value1, float value2, float value3, float value4, float value5, float value6, float value7, byte option3, float value8, float value9, float value10, float value11, float value12, byte option4, float value13, float value14, float value15, float value16, byte option5);
+			byte setStiffener(int index, byte option1, byte option2, float value1, float value2, float value3, float value4, float value5, float value6, float value7, byte option3, float value8, float value9, float value10, float value11, float value12, byte option4, float value13, float value14, float value15, float value16, byte option5);
 
 			[DispId(10)]
-			byte SetGrade(int grade);
+			byte setNumberOfLoadCombinations(int grade);
 
 			[DispId(11)]
-			byte ComputeShear(short value, byte option);
+			byte setNumberOfCases(short value, byte option);
 
 			/// <summary>
 			/// This must match ComputeLoads in the class exactly, including each ref, or the class
 			/// stops implementing the interface.
 			/// </summary>
 			[DispId(12)]
-			byte ComputeLoads(int index, ref float value1, ref short count1, ref float value2, ref short count2, ref float value3, ref short count3, ref float value4, ref short count4, ref float value5, ref short count5, ref float value6, ref short count6);
+			byte getEnvelopedNodeDisplacements(int index, ref float value1, ref short count1, ref float value2, ref short count2, ref float value3, ref short count3, ref float value4, ref short count4, ref float value5, ref short count5, ref float value6, ref short count6);
 
 			[DispId(13)]
-			byte ComputeDetails(int index, ref byte option1, ref float value1, ref float value2, ref float value3, ref float value4, ref short count1, ref byte option2, ref float value5, ref float value6, ref float value7, ref float value8, ref short count2, ref byte option3);
+			byte getDesignPlate(int index, ref byte option1, ref float value1, ref float value2, ref float value3, ref float value4, ref short count1, ref byte option2, ref float value5, ref float value6, ref float value7, ref float value8, ref short count2, ref byte option3);
 
 			[DispId(14)]
-			byte ComputeBars(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option);
+			byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option);
 
 			[DispId(15)]
-			byte ComputeMoments(int index, ref float value1, ref short count1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref short count2, ref float value7, ref float value8, ref float value9, ref float value10, ref byte option);
+			byte getDesignStiffShear(int index, ref float value1, ref short count1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref short count2, ref float value7, ref float value8, ref float value9, ref float value10, ref byte option);
 
 			[DispId(16)]
-			byte ComputeStrain(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref float value6, ref byte option1, ref byte option2);
+			byte getTorsionNeededStif(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref float value6, ref byte option1, ref byte option2);
 
 			[DispId(17)]
-			byte ComputeCover(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte option1, ref byte option2);
+			byte getSegmentResultsUsage(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte option1, ref byte option2);
 
 			[DispId(18)]
-			byte WriteTitle(ref string title, int length);
+			byte LoadResults(ref string title, int length);
 
 			[DispId(19)]
-			byte ReadTitle(ref string title, ref int length);
+			byte WriteResults(ref string title, ref int length);
 
 			[DispId(20)]
-			byte ComputeDeflection(float value1, float value2, byte option, ref float result1, ref float result2);
+			byte getCodeConcreteModulusParameters(float value1, float value2, byte option, ref float result1, ref float result2);
 
 			[DispId(21)]
-			byte ApplyOptions(byte option1, byte option2);
+			byte setModelOptions(byte option1, byte option2);
 
 			[DispId(22)]
 			byte ComputeCapacity(byte option1, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short count, ref byte option2);

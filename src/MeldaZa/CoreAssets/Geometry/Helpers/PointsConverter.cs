@@ -4,7 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using ClipperLib;
 using MeldaZa.CoreAssets.Infrastructure.Data;
-using Exceptions = MeldaZa.CoreAssets.Infrastructure.Exceptions;
+using MeldaZa.CoreAssets.Infrastructure.Exceptions;
 
 namespace MeldaZa.CoreAssets.Geometry.Helpers
 {
@@ -38,8 +38,8 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
 
         public static List<Point> CommonPoints(IEnumerable<Point> points1, IEnumerable<Point> points2)
         {
-            CoreUtilities.Guard.RequireNotNull(points1, "points1", Exceptions.Component.Geometry, "{57241A02-ED68-4B06-B52F-5AAC4F9DC591}");
-            CoreUtilities.Guard.RequireNotNull(points2, "points2", Exceptions.Component.Geometry, "{95B5E9AB-B600-43B6-8AAD-82D0181774CE}");
+            CoreUtilities.Guard.RequireNotNull(points1, "points1", Component.Geometry, "{57241A02-ED68-4B06-B52F-5AAC4F9DC591}");
+            CoreUtilities.Guard.RequireNotNull(points2, "points2", Component.Geometry, "{95B5E9AB-B600-43B6-8AAD-82D0181774CE}");
 
             // Keeps the order and repeats of points1. points2 is enumerated again for every
             // element, so it should be a materialized collection.
@@ -48,8 +48,8 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
 
         public static IEnumerable<Point> ExcludePoints(this IEnumerable<Point> points1, IEnumerable<Point> points2)
         {
-            CoreUtilities.Guard.RequireNotNull(points1, "points1", Exceptions.Component.Geometry, "{8892A0E3-5DC2-413A-A5AD-2EE1708974DF}");
-            CoreUtilities.Guard.RequireNotNull(points2, "points2", Exceptions.Component.Geometry, "{F813D3FD-9A47-4AAA-B2BA-7A8B0E6486A8}");
+            CoreUtilities.Guard.RequireNotNull(points1, "points1", Component.Geometry, "{8892A0E3-5DC2-413A-A5AD-2EE1708974DF}");
+            CoreUtilities.Guard.RequireNotNull(points2, "points2", Component.Geometry, "{F813D3FD-9A47-4AAA-B2BA-7A8B0E6486A8}");
 
             // The result is lazy. Both inputs are read only when it is enumerated, so later
             // changes to them affect the result.
@@ -58,8 +58,8 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
 
         public static bool ShareAnyPoint(IEnumerable<Point> points1, IEnumerable<Point> points2)
         {
-            CoreUtilities.Guard.RequireNotNull(points1, "points1", Exceptions.Component.Geometry, "{5F022D00-0A0C-40A3-A331-C7454FDCA959}");
-            CoreUtilities.Guard.RequireNotNull(points2, "points2", Exceptions.Component.Geometry, "{532C983A-4352-4672-A093-612119143AF6}");
+            CoreUtilities.Guard.RequireNotNull(points1, "points1", Component.Geometry, "{5F022D00-0A0C-40A3-A331-C7454FDCA959}");
+            CoreUtilities.Guard.RequireNotNull(points2, "points2", Component.Geometry, "{532C983A-4352-4672-A093-612119143AF6}");
 
             // Stops at the first pair found within the tolerance. An empty input gives false.
             return points1.Any(p => points2.Any(p2 => ArePointsNear(p, p2)));
@@ -67,8 +67,8 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
 
         public static List<Point> UniqueCommonPoints(IEnumerable<Point> points1, IEnumerable<Point> points2)
         {
-            CoreUtilities.Guard.RequireNotNull(points1, "points1", Exceptions.Component.Geometry, "{43135AD6-31C0-4F52-BDD9-025FD7EB7CA3}");
-            CoreUtilities.Guard.RequireNotNull(points2, "points2", Exceptions.Component.Geometry, "{160FAD90-DF0A-4065-A8B0-0FBBE21E074D}");
+            CoreUtilities.Guard.RequireNotNull(points1, "points1", Component.Geometry, "{43135AD6-31C0-4F52-BDD9-025FD7EB7CA3}");
+            CoreUtilities.Guard.RequireNotNull(points2, "points2", Component.Geometry, "{160FAD90-DF0A-4065-A8B0-0FBBE21E074D}");
 
             // Distinct uses Point equality, not the tolerance. Entries of points1 that are near
             // each other but not equal all remain.
@@ -144,7 +144,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "DXZ", Justification = "Reviewed. OK.")]
         public static List<Point> ToPoints(IReadOnlyCollection<Point3D> points3D)
         {
-            CoreUtilities.Guard.RequireNotNull(points3D, "points3D", Exceptions.Component.Geometry, "{8CAB657D-0B81-44E9-8E75-A08B9BD32A68}");
+            CoreUtilities.Guard.RequireNotNull(points3D, "points3D", Component.Geometry, "{8CAB657D-0B81-44E9-8E75-A08B9BD32A68}");
 
             // One extra slot of capacity leaves room for a closing point to be appended without
             // regrowing the list.
@@ -159,7 +159,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "DXZ", Justification = "Reviewed. OK.")]
         public static List<Point> ToPoints(IList<Point3D> points3D)
         {
-            CoreUtilities.Guard.RequireNotNull(points3D, "points3D", Exceptions.Component.Geometry, "{8CAB657D-0B81-44E9-8E75-A08B9BD32A68}");
+            CoreUtilities.Guard.RequireNotNull(points3D, "points3D", Component.Geometry, "{8CAB657D-0B81-44E9-8E75-A08B9BD32A68}");
 
             var points2D = new List<Point>(points3D.Count + 1);
 
@@ -172,7 +172,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "DXZ", Justification = "Reviewed. OK.")]
         public static List<Point> ToPoints(List<Point3D> points3D)
         {
-            CoreUtilities.Guard.RequireNotNull(points3D, "points3D", Exceptions.Component.Geometry, "{8CAB657D-0B81-44E9-8E75-A08B9BD32A68}");
+            CoreUtilities.Guard.RequireNotNull(points3D, "points3D", Component.Geometry, "{8CAB657D-0B81-44E9-8E75-A08B9BD32A68}");
 
             var points2D = new List<Point>(points3D.Count + 1);
 
@@ -207,7 +207,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "DXZ", Justification = "Reviewed. OK.")]
         public static List<Point3D> ToPoints3D(IEnumerable<Point> points2D)
         {
-            CoreUtilities.Guard.RequireNotNull(points2D, "points2D", Exceptions.Component.Geometry, "{0B2E3995-0E67-4A97-ADC4-EC79366E41FA}");
+            CoreUtilities.Guard.RequireNotNull(points2D, "points2D", Component.Geometry, "{0B2E3995-0E67-4A97-ADC4-EC79366E41FA}");
 
             var points3D = new List<Point3D>();
 
@@ -223,7 +223,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
         /// </summary>
         internal static List<IntPoint> FromClipperPoints(IReadOnlyCollection<Point> points)
         {
-            CoreUtilities.Guard.RequireNotNull(points, "points", Exceptions.Component.Geometry, "{95B92B1D-B986-4353-BE55-ED0C14D159AD}");
+            CoreUtilities.Guard.RequireNotNull(points, "points", Component.Geometry, "{95B92B1D-B986-4353-BE55-ED0C14D159AD}");
 
             var intPoints = new List<IntPoint>(points.Count);
 
@@ -235,7 +235,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
 
         internal static List<Point> FromClipperPoints(IReadOnlyCollection<IntPoint> points)
         {
-            CoreUtilities.Guard.RequireNotNull(points, "points", Exceptions.Component.Geometry, "{763D694A-4117-48FB-A675-88C39A213EEA}");
+            CoreUtilities.Guard.RequireNotNull(points, "points", Component.Geometry, "{763D694A-4117-48FB-A675-88C39A213EEA}");
 
             var intPoints = new List<Point>(points.Count);
 
@@ -248,7 +248,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "Temporary.")]
         internal static List<IntPoint> FromClipperPoints(IEnumerable<Point3D> points3D)
         {
-            CoreUtilities.Guard.RequireNotNull(points3D, "points3D", Exceptions.Component.Geometry, "{9C0A1E77-3EA7-499C-9110-E7A4D9539CCA}");
+            CoreUtilities.Guard.RequireNotNull(points3D, "points3D", Component.Geometry, "{9C0A1E77-3EA7-499C-9110-E7A4D9539CCA}");
 
             var intPoints = new List<IntPoint>();
 
@@ -260,7 +260,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
 
         internal static List<Point3D> FromClipperPoints(IEnumerable<IntPoint> intPoints)
         {
-            CoreUtilities.Guard.RequireNotNull(intPoints, "intPoints", Exceptions.Component.Geometry, "{CEFBC1FA-CF5D-427C-9D29-6FD638382647}");
+            CoreUtilities.Guard.RequireNotNull(intPoints, "intPoints", Component.Geometry, "{CEFBC1FA-CF5D-427C-9D29-6FD638382647}");
 
             var points3D = new List<Point3D>();
 
@@ -294,7 +294,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
         [SuppressMessage("Microsoft.Design", "CA1002:DoNotExposeGenericLists")]
         public static List<Point> RemoveClosingPoint(List<Point> points)
         {
-            CoreUtilities.Guard.RequireNotNull(points, "points", Exceptions.Component.Geometry, "{9EAD6E1D-105A-4040-B4B0-12A034C0E610}");
+            CoreUtilities.Guard.RequireNotNull(points, "points", Component.Geometry, "{9EAD6E1D-105A-4040-B4B0-12A034C0E610}");
 
             // This uses the == operator of Point, not the tolerance test of ArePointsNear. A
             // single point is never removed. The list passed in is changed and returned.
@@ -317,7 +317,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
 
         public static List<Point3D> OffsetZ(IEnumerable<Point3D> points, double zPlane)
         {
-            CoreUtilities.Guard.RequireNotNull(points, "points", Exceptions.Component.Geometry, "{4BE3437F-77F8-4BF3-AD5C-0EC39B19E0EF}");
+            CoreUtilities.Guard.RequireNotNull(points, "points", Component.Geometry, "{4BE3437F-77F8-4BF3-AD5C-0EC39B19E0EF}");
             // The list is materialized at once, so later changes to the input do not affect the
             // result.
             return points.Select(point => OffsetZ(point, zPlane)).ToList();
@@ -330,7 +330,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
 
         public static List<Point3D> WithZ(IEnumerable<Point3D> points, double z)
         {
-            CoreUtilities.Guard.RequireNotNull(points, "points", Exceptions.Component.Geometry, "{02BE4588-125D-4168-A087-2AC7C179BD10}");
+            CoreUtilities.Guard.RequireNotNull(points, "points", Component.Geometry, "{02BE4588-125D-4168-A087-2AC7C179BD10}");
             return points.Select(point => WithZ(point, z)).ToList();
         }
 
@@ -338,7 +338,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
         {
             //! This method does work on provided points directly.
 
-            CoreUtilities.Guard.RequireNotNull(points, "points", Exceptions.Component.Geometry, "{FABC4418-CB9C-4BAD-9F48-1C9440714BAF}");
+            CoreUtilities.Guard.RequireNotNull(points, "points", Component.Geometry, "{FABC4418-CB9C-4BAD-9F48-1C9440714BAF}");
 
             // The loop walks backwards so that RemoveAt does not shift indices not yet visited.
             // Each point is compared with its current predecessor. A chain A, B, C where A~B and
@@ -357,7 +357,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
         {
             //! This method does work on provided points directly.
 
-            CoreUtilities.Guard.RequireNotNull(points, "points", Exceptions.Component.Geometry, "{FABC4418-CB9C-4BAD-9F48-1C9440714BAF}");
+            CoreUtilities.Guard.RequireNotNull(points, "points", Component.Geometry, "{FABC4418-CB9C-4BAD-9F48-1C9440714BAF}");
 
             bool flag = true;
 

@@ -45,6 +45,8 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
 
     public static string ToSentence(this string text, bool endSentence = false) => text.Localize(endSentence);
 
+    public static string ToSentenceForm(this string text, bool addPoint = false) => text.Localize(addPoint);
+
     public static string Localized(this string text) => text.Localize();
 
     public static string GetTranslated(this string text) => text.Localize();
@@ -131,7 +133,6 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
     /// </summary>
     public static string AsSentence(this string text, bool appendSpace = false) => text.Localize().EnsureEndsWithPeriod().AppendWithOptionalSpace(null, appendSpace);
 
-    public static string ToSentenceForm(this string text, bool appendSpace = false) => text.AsSentence(appendSpace);
 
     public static string AsQuestion(this string text) => text.Localize().AppendQuestionMark();
 

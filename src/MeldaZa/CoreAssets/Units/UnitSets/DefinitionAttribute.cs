@@ -7,6 +7,7 @@ namespace MeldaZa.CoreAssets.Units.UnitSets
     using Formatters;
     using Infrastructure.Exceptions;
     using Infrastructure.Extensions;
+    using UnitFormatting;
     using UnitSetTypes;
     using Validation3;
 

@@ -1,4 +1,5 @@
 using devDept.Geometry;
+using Point3D = devDept.Geometry.Point3D;
 using EditorSupport;
 using GeometryCalculations;
 using Helpers2;

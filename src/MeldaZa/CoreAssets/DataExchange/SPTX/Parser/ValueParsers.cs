@@ -29,7 +29,7 @@ namespace MeldaZa.CoreAssets.DataExchange.SPTX.Parser
         /// </summary>
         public static readonly TokenListParser<Token, IntegerValue> integerParser =
             from position in CommonParsers.GetFilePositionParser()
-            from value in Superpower.Parsers.Token.EqualTo(Token.Integer).Apply(Numerics.IntegerInt32)
+            from value in Superpower.Parsers.Token.EqualTo(Token.Integer).Apply(Superpower.Parsers.Numerics.IntegerInt32)
             select new IntegerValue(value, position);
 
         public static readonly TokenListParser<Token, EmptyValue2> emptyParser =
@@ -39,7 +39,7 @@ namespace MeldaZa.CoreAssets.DataExchange.SPTX.Parser
 
         public static readonly TokenListParser<Token, DoubleValue> doubleParser =
             from position in CommonParsers.GetFilePositionParser()
-            from value in Superpower.Parsers.Token.EqualTo(Token.Double).Apply(Numerics.DecimalDouble)
+            from value in Superpower.Parsers.Token.EqualTo(Token.Double).Apply(Superpower.Parsers.Numerics.DecimalDouble)
             select new DoubleValue(value, position);
 
         /// <summary>

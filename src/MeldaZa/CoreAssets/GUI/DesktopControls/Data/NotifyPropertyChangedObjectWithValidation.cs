@@ -80,6 +80,15 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Data
             }
         }
 
+        /// <summary>
+        /// Resets the error state (every property's errors are removed and reported as changed), so
+        /// the errors found by the next validation are reported afresh.
+        /// </summary>
+        public void EnsureShouldNotifyDataErrors()
+        {
+            ClearErrors();
+        }
+
         public void ClearErrorsIfAny()
         {
             if (HasErrors)

@@ -4,6 +4,7 @@ using System.Linq;
 using MeshGeneration;
 using Microsoft.SqlServer.Types;
 using devDept.Geometry;
+using Point3D = devDept.Geometry.Point3D;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Geometries.Implementation;
 using NetTopologySuite.Operation.Union;

@@ -87,7 +87,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.Grid
             (from _ in CommonParsers.NewLinesParser
              from count in
                    Token.EqualTo(TokenKind.Integer)
-                       .Apply(Numerics.IntegerInt32)
+                       .Apply(Superpower.Parsers.Numerics.IntegerInt32)
                        .Named("count of grid lines")
                        .Ensure(
                            c => c >= 0,
@@ -111,7 +111,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.Grid
         public static TokenListParser<TokenKind, double> LocationParser =
             (from location in
                    Token.EqualTo(TokenKind.Number)
-                       .Apply(Numerics.DecimalDouble)
+                       .Apply(Superpower.Parsers.Numerics.DecimalDouble)
                        .Named("location of grid line")
              select location);
 

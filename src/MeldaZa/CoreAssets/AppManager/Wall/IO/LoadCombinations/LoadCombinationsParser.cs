@@ -49,7 +49,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.LoadCombinations
         private static readonly TokenListParser<TokenKind, int> LcCountOfDefinitions =
             from count in TokenParserExtensions.Where(
                     Token.EqualTo(TokenKind.Integer)
-                        .Apply(Numerics.IntegerInt32)
+                        .Apply(Superpower.Parsers.Numerics.IntegerInt32)
                         .Named("count of combinations"),
                     c => c >= 0,
                     Strings.StringNumberOfLoadCombinationsShouldBeGreaterThanOrEqualToZero)
@@ -67,7 +67,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.LoadCombinations
         private static readonly TokenListParser<TokenKind, double> LcCoefficientToken =
             Token.EqualTo(TokenKind.Decimal)
                 .Or(Token.EqualTo(TokenKind.Integer))
-                .Apply(Numerics.DecimalDouble)
+                .Apply(Superpower.Parsers.Numerics.DecimalDouble)
                 .Named("coefficient")
                 .Select(z => z);
 

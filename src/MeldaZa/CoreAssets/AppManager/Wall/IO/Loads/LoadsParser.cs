@@ -165,7 +165,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.Loads
         /// The trailing Select is an identity mapping and does not change the parsed value.
         /// </summary>
         private static readonly TokenListParser<TokenKind, int> pointNumber =
-            Token.EqualTo(TokenKind.Integer).Apply(Numerics.IntegerInt32)
+            Token.EqualTo(TokenKind.Integer).Apply(Superpower.Parsers.Numerics.IntegerInt32)
                 .Named("point number").Select(it => it);
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.Loads
         /// match here.
         /// </summary>
         private static readonly TokenListParser<TokenKind, double> coordinate =
-            Token.EqualTo(TokenKind.Decimal).Apply(Numerics.DecimalDouble).Select(it => it);
+            Token.EqualTo(TokenKind.Decimal).Apply(Superpower.Parsers.Numerics.DecimalDouble).Select(it => it);
 
         /// <summary>
         /// Each point line is a number, then x and y as decimal tokens, then a None token that ends
@@ -212,7 +212,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.Loads
         /// As with coordinates, each load value must be a Decimal token.
         /// </summary>
         private static readonly TokenListParser<TokenKind, double> load =
-            Token.EqualTo(TokenKind.Decimal).Apply(Numerics.DecimalDouble).Select(it => it);
+            Token.EqualTo(TokenKind.Decimal).Apply(Superpower.Parsers.Numerics.DecimalDouble).Select(it => it);
 
         /// <summary>
         /// A load line is point number, case label, then seven decimals in the fixed order Px, Py,

@@ -31,49 +31,49 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads
             this.WriteNodes(writer, wall, nodes);
             this.WritePointLoads(writer, wall, nodes, wall.LoadCaseDefinitions);
 
-            return writer.Build();
+            return writer.GetText();
         }
 
         private void WriteLoadCases(dl.CommandBuilderBase writer, IList<LoadCaseDefinition> lcDefs)
         {
-            writer.WriteStartSection("LOADCASES");
+            writer.WriteLine("LOADCASES");
 
             // The self-weight flag is taken from the first definition only; with no definitions it
             // is written as 0.
             bool isWeightIncluded = lcDefs.Any() ?
                 lcDefs[0].IsSelfWeightIncluded : false;
-            writer.Write(isWeightIncluded ? 1 : 0);
-            writer.WriteLine();
+            writer.Append(isWeightIncluded ? 1 : 0);
+            writer.NewLine();
 
             foreach (var l in lcDefs)
             {                
-                writer.Write(l.LoadCaseType.ToString());
-                writer.Write(l.Label);
-                writer.WriteLine();
+                writer.Append(l.LoadCaseType.ToString());
+                writer.Append(l.Label);
+                writer.NewLine();
             }
         }
 
         private void WriteNodes(dl.CommandBuilderBase writer, WallStorageModel wall, List<Node> nodes)
         {
-            writer.WriteStartSection("POINTS");
+            writer.WriteLine("POINTS");
 
-            var xyFormat = wall.Units.DimensionStructurePrecision.GetNumberFormat();
+            var xyFormat = wall.Units.DimensionStructurePrecision.FormatAsFixed();
             foreach (Node node in nodes)
             {
                 // IndexOf gives the same 1-based number as WritePointLoads only while each node
                 // appears once in the list.
                 var jnt = (nodes.IndexOf(node) + 1);
-                writer.Write(jnt);
-                writer.Write(node.Location.X.ToString(xyFormat, CultureInfo.InvariantCulture));
-                writer.Write(node.Location.Y.ToString(xyFormat, CultureInfo.InvariantCulture));
+                writer.Append(jnt);
+                writer.Append(node.Location.X.ToString(xyFormat, CultureInfo.InvariantCulture));
+                writer.Append(node.Location.Y.ToString(xyFormat, CultureInfo.InvariantCulture));
 
-                writer.WriteLine();
+                writer.NewLine();
             }
         }
 
         private void WritePointLoads(dl.CommandBuilderBase writer, WallStorageModel wall, List<Node> nodes, IList<LoadCaseDefinition> lcDefs)
         {
-            writer.WriteStartSection("LOADS");
+            writer.WriteLine("LOADS");
 
             // no loads are written if there are no load cases
             var lastLc = lcDefs
@@ -94,8 +94,8 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads
                  .ToDictionary(x => x.Case.Trim().ToUpperInvariant());
 
 
-            var forcesForceFormat = wall.Units.ForcesForcePrecision.GetNumberFormat();
-            var forcesMomentFormat = wall.Units.ForcesMomentPrecision.GetNumberFormat();
+            var forcesForceFormat = wall.Units.ForcesForcePrecision.FormatAsFixed();
+            var forcesMomentFormat = wall.Units.ForcesMomentPrecision.FormatAsFixed();
 
             for (int i = 0; i < nodes.Count; i++)
             {
@@ -116,18 +116,18 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads
                     // Only the first point load on the node for this case is written; a node with
                     // no load for a defined case still gets a row of zeros.
                     var load = node.Assignments.PointLoads.FirstOrDefault(a => string.Equals(a.LoadCase?.Trim(), lcType.ToString(), System.StringComparison.OrdinalIgnoreCase));
-                    writer.Write(jointNumber);
-                    writer.Write(loadCase?.Label);
-                    writer.Write((load?.Px ?? 0).ToString(forcesForceFormat, CultureInfo.InvariantCulture));
-                    writer.Write((load?.Py ?? 0).ToString(forcesForceFormat, CultureInfo.InvariantCulture));
-                    writer.Write((load?.Pz ?? 0).ToString(forcesForceFormat, CultureInfo.InvariantCulture));
-                    writer.Write((load?.Ez ?? 0).ToString(forcesForceFormat, CultureInfo.InvariantCulture));
+                    writer.Append(jointNumber);
+                    writer.Append(loadCase?.Label);
+                    writer.Append((load?.Px ?? 0).ToString(forcesForceFormat, CultureInfo.InvariantCulture));
+                    writer.Append((load?.Py ?? 0).ToString(forcesForceFormat, CultureInfo.InvariantCulture));
+                    writer.Append((load?.Pz ?? 0).ToString(forcesForceFormat, CultureInfo.InvariantCulture));
+                    writer.Append((load?.Ez ?? 0).ToString(forcesForceFormat, CultureInfo.InvariantCulture));
 
-                    writer.Write((load?.Mx ?? 0).ToString(forcesMomentFormat, CultureInfo.InvariantCulture));
-                    writer.Write((load?.My ?? 0).ToString(forcesMomentFormat, CultureInfo.InvariantCulture));
-                    writer.Write((load?.Mz ?? 0).ToString(forcesForceFormat, CultureInfo.InvariantCulture));
+                    writer.Append((load?.Mx ?? 0).ToString(forcesMomentFormat, CultureInfo.InvariantCulture));
+                    writer.Append((load?.My ?? 0).ToString(forcesMomentFormat, CultureInfo.InvariantCulture));
+                    writer.Append((load?.Mz ?? 0).ToString(forcesForceFormat, CultureInfo.InvariantCulture));
 
-                    writer.WriteLine();
+                    writer.NewLine();
                 }
             }
         }

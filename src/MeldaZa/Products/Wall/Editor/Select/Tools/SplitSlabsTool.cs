@@ -5,6 +5,7 @@ using App.Diagrams;
 using CustomEntities;
 using devDept.Eyeshot;
 using devDept.Geometry;
+using Point3D = devDept.Geometry.Point3D;
 using devDept.Graphics;
 using Helpers2;
 using jo;

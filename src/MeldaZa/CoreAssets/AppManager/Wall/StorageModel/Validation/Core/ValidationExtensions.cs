@@ -60,7 +60,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core
         public static bool IsWithinRange(this ValueRange rGInterval, double value)
         {
             var localInterval = new UnitFormatting.RangeValidator(rGInterval.Min, rGInterval.Max, rGInterval.IncludeMin, rGInterval.IncludeMax);
-            return localInterval.DoubleTest(rGInterval.Formatter, value, string.Empty).IsValid;
+            return localInterval.FormatValue(rGInterval.Formatter, value, string.Empty).IsValid;
         }
 
         public static IRuleBuilderOptions<T, int> MustBeInRange<T>(this IRuleBuilder<T, int> ruleBuilder,
@@ -104,7 +104,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core
             return ruleBuilderOptions.WithState(x => metadata.Invoke(x)).WithSeverity(Severity.Error);
         }
 
-        public static UnitFormatting.RangeCheckResult ValidateRangeValue(ValueRange interval, double doubleValue)
+        public static Validation3.RangeCheckResult ValidateRangeValue(ValueRange interval, double doubleValue)
         {
             // The value is remapped before testing, so the bounds apply in the range's own scale.
             doubleValue = interval.RemapExponentialScale(doubleValue);
@@ -141,7 +141,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core
                 }
             }
                 
-           return rGInterval.DoubleTest(formatter, doubleValue, string.Empty);
+           return rGInterval.FormatValue(formatter, doubleValue, string.Empty);
         }
 
         /// <summary>

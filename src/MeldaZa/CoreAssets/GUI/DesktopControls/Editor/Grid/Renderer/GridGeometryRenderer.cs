@@ -13,6 +13,7 @@ using MeldaZa.CoreAssets.Geometry.Helpers;
 using devDept.Eyeshot;
 using devDept.Eyeshot.Entities;
 using devDept.Geometry;
+using Point3D = devDept.Geometry.Point3D;
 using devDept.Geometry.Entities;
 using devDept.Graphics;
 using Helpers2;

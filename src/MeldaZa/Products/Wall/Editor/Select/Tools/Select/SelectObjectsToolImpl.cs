@@ -5,6 +5,7 @@ using App.Diagrams;
 using CustomEntities;
 using devDept.Eyeshot;
 using devDept.Geometry;
+using Point3D = devDept.Geometry.Point3D;
 using EditorSupport;
 using jo;
 using Palettes;

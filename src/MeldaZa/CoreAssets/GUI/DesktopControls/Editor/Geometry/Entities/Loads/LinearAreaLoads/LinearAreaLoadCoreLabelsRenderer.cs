@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using devDept.Geometry;
+using Point3D = devDept.Geometry.Point3D;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.Infrastructure.Data;
 using Point = MeldaZa.CoreAssets.Infrastructure.Data.Point;
