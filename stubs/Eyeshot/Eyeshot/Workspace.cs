@@ -145,6 +145,7 @@ namespace devDept.Eyeshot
 
         public event EventHandler<CameraMoveEventArgs> CameraMoveBegin;
         public event EventHandler<CameraMoveEventArgs> CameraMoveEnd;
+        public event EventHandler ViewFitted;
 
         protected virtual void OnCameraMoveBegin(CameraMoveEventArgs e) => CameraMoveBegin?.Invoke(this, e);
         protected virtual void OnCameraMoveEnd(CameraMoveEventArgs e) => CameraMoveEnd?.Invoke(this, e);
@@ -203,7 +204,7 @@ namespace devDept.Eyeshot
             double w = Math.Max(max.X - min.X, 1e-9), h = Math.Max(max.Y - min.Y, 1e-9);
             double pw = ActualWidth > 0 ? ActualWidth : 1, ph = ActualHeight > 0 ? ActualHeight : 1;
             Camera.ZoomFactor = Math.Min(pw / w, ph / h) * (1 - 2 * Zoom.FitMargin / 100.0);
-            OnCameraMoveEnd(new CameraMoveEventArgs());
+            ViewFitted?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
