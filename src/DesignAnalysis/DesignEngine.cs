@@ -63,7 +63,7 @@ namespace DesignAnalysis
 			for (short num11 = 1; num11 <= num10; num11 = checked((short)unchecked(num11 + 1)))
 			{
 				// Counter text reads as point/total, for example "3/40".
-				string text = Conversions.ToString(num11) + "/" + Conversions.ToString(DesignState2.serviceCount);
+				string text = Microsoft.VisualBasic.CompilerServices.Conversions.ToString(num11) + "/" + Microsoft.VisualBasic.CompilerServices.Conversions.ToString(DesignState2.serviceCount);
 				// Messages are pumped on each point so the Suspend and Cancel buttons stay
 				// responsive; a cancel raises an error out of WaitWhileSuspended and ends the
 				// loop.

@@ -439,6 +439,162 @@ namespace DesignAnalysis
 
 		public static float[] floatsThree = new float[3];
 
+		// The section modules read the members above under the names below as well; each name
+		// below is the same variable as the one it returns.
+		public static short auna;
+
+		public static string aunc { get { return errorMessage; } set { errorMessage = value; } }
+
+		public static byte aune { get { return extraGridsFlag; } set { extraGridsFlag = value; } }
+
+		public static AnalysisSolver auno { get { return solver; } }
+
+		public static AnalysisSolver forceTable { get { return solver; } }
+
+		public static short aunp { get { return combinationCount; } set { combinationCount = value; } }
+
+		public static short comboCount { get { return combinationCount; } set { combinationCount = value; } }
+
+		public static short[] aunt { get { return combinationTypes; } set { combinationTypes = value; } }
+
+		public static short[] comboTypes { get { return combinationTypes; } set { combinationTypes = value; } }
+
+		public static short aunr { get { return countR; } set { countR = value; } }
+
+		public static short caseCount { get { return countS; } set { countS = value; } }
+
+		public static float[] aunu { get { return singlesU; } set { singlesU = value; } }
+
+		public static double[] aunv { get { return valuesV; } set { valuesV = value; } }
+
+		public static byte[] aunw { get { return bytesW; } set { bytesW = value; } }
+
+		public static double[] aunx { get { return valuesNX; } set { valuesNX = value; } }
+
+		public static double[] auny { get { return valuesNY; } set { valuesNY = value; } }
+
+		public static double[] aunz { get { return valuesNZ; } set { valuesNZ = value; } }
+
+		public static short[] auod { get { return indexesD; } set { indexesD = value; } }
+
+		public static byte[] auog { get { return flagsG; } set { flagsG = value; } }
+
+		public static double[] aupm { get { return scratchDoublesM; } set { scratchDoublesM = value; } }
+
+		public static float[] aupn { get { return scratchSinglesN; } set { scratchSinglesN = value; } }
+
+		public static short[] aupo { get { return scratchIndexesO; } set { scratchIndexesO = value; } }
+
+		public static double[] aupp { get { return scratchDoublesP; } set { scratchDoublesP = value; } }
+
+		public static short[] aupr { get { return scratchIndexesR; } set { scratchIndexesR = value; } }
+
+		public static double[] aups { get { return scratchDoublesS; } set { scratchDoublesS = value; } }
+
+		public static float[] aupt { get { return scratchSinglesT; } set { scratchSinglesT = value; } }
+
+		public static short[] aupu { get { return scratchIndexesU; } set { scratchIndexesU = value; } }
+
+		public static double[,] aupy { get { return gridY; } set { gridY = value; } }
+
+		public static byte[] typesN { get { return flagsN; } set { flagsN = value; } }
+
+		public static short[] typesT { get { return indexesT; } set { indexesT = value; } }
+
+		public static double[] valuesA { get { return valuesRA; } set { valuesRA = value; } }
+
+		public static short[] indexesB { get { return indexesRB; } set { indexesRB = value; } }
+
+		public static double[] valuesC { get { return valuesRC; } set { valuesRC = value; } }
+
+		public static double[] valuesD { get { return valuesRD; } set { valuesRD = value; } }
+
+		public static double[] valuesE { get { return valuesRE; } set { valuesRE = value; } }
+
+		public static double[] valuesF { get { return valuesRF; } set { valuesRF = value; } }
+
+		public static double[] valuesG { get { return valuesRG; } set { valuesRG = value; } }
+
+		public static short[] indexesI { get { return indexesRI; } set { indexesRI = value; } }
+
+		public static double[] valuesK2 { get { return valuesRK; } set { valuesRK = value; } }
+
+		public static short[] indexesM { get { return indexesRM; } set { indexesRM = value; } }
+
+		public static double[] valuesN2 { get { return valuesRN; } set { valuesRN = value; } }
+
+		public static short[] codesO { get { return indexesRO; } set { indexesRO = value; } }
+
+		public static float[] ausi { get { return floatsFour; } }
+
+		public static float aurs { get { return factorS; } }
+
+		public static float aurt { get { return factorT; } }
+
+		public static float phiTension { get { return factorT; } }
+
+		public static float auru { get { return factorU; } }
+
+		public static float phiCompression { get { return factorU; } }
+
+		public static float aurv { get { return factorV; } }
+
+		public static float aurw { get { return factorW; } }
+
+		public static float ausc { get { return factorC; } }
+
+		public static float limitC { get { return factorC; } }
+
+		public static float ausd { get { return factorD; } }
+
+		public static float limitD { get { return factorD; } }
+
+		public static float limitE { get { return factorE; } }
+
+		public static float limitF { get { return factorF; } }
+
+		public static float aush { get { return factorH; } }
+
+		public static float tensionStrainLimit { get { return factorH; } }
+
+		public static float ausk { get { return factorK; } }
+
+		public static float ausl { get { return factorL; } }
+
+		public static float ausm { get { return factorM; } }
+
+		public static float ausn { get { return factorN; } }
+
+		public static float auso { get { return factorO; } }
+
+		public static float ausq { get { return factorSQ; } }
+
+		public static double ausr { get { return valueR; } set { valueR = value; } }
+
+		public static float auss { get { return valueS; } }
+
+		public static float aust { get { return valueT; } }
+
+		public static float forceScale { get { return valueU; } }
+
+		public static float momentScale { get { return valueV; } }
+
+		public static float ausw { get { return valueW; } }
+
+		public static float stressScale { get { return valueW; } }
+
+		public static float scaleY { get { return valueY; } }
+
+		public static float auta { get { return valueA; } }
+
+		public static float lengthScale { get { return valueA; } }
+
+		public static float autb { get { return valueB; } }
+
+		public static float autc { get { return valueC; } }
+
+		public static float scaleC { get { return valueC; } }
+
 		/// <summary>
 		/// The window handles are passed as int.
 		/// </summary>

@@ -73,7 +73,7 @@ internal sealed class UltimateLoadDesigner
         DesignState2.indexesI = new short[DesignState2.caseCount + 1];
         DesignState2.valuesJ = new double[DesignState2.caseCount + 1];
         DesignState2.valuesK2 = new double[DesignState2.caseCount + 1];
-        DesignState2.valuesL = new double[DesignState2.caseCount + 1];
+        DesignState2.valuesRL = new double[DesignState2.caseCount + 1];
         DesignState2.indexesM = new short[DesignState2.caseCount + 1];
         DesignState2.valuesN2 = new double[DesignState2.caseCount + 1];
         DesignState2.codesO = new short[DesignState2.caseCount + 1];
@@ -132,7 +132,7 @@ internal sealed class UltimateLoadDesigner
             DesignState2.indexesI[loadCase] = DesignState.firstUltimateCombo;
             DesignState2.valuesJ[loadCase] = 0.0;
             DesignState2.valuesK2[loadCase] = 0.0;
-            DesignState2.valuesL[loadCase] = 0.0;
+            DesignState2.valuesRL[loadCase] = 0.0;
             DesignState2.valuesN2[loadCase] = 0.0;
             DesignState2.codesO[loadCase] = 0;
         }
@@ -160,7 +160,7 @@ internal sealed class UltimateLoadDesigner
             // it.
             DesignState.errorCode = 0;
             DesignState.modeFlag = DesignState2.indexesJ[loadCase];
-            DesignState.dimensionZ = DesignState2.valuesL2[loadCase] * DesignState2.lengthScale;
+            DesignState.dimensionZ = DesignState2.valuesL[loadCase] * DesignState2.lengthScale;
             DesignState.dimensionA = DesignState2.valuesK[loadCase] * DesignState2.lengthScale;
             DesignState.flagB = DesignState2.flagsW[loadCase];
             DesignState.offsetsC[1] = DesignState2.matrixX[loadCase, 1];
@@ -531,7 +531,7 @@ internal sealed class UltimateLoadDesigner
                 DesignState2.indexesI[loadCase] = DesignState.criticalCombo;
                 DesignState2.valuesJ[loadCase] = DesignState.criticalAxial / DesignState2.forceScale;
                 DesignState2.valuesK2[loadCase] = DesignState.criticalMomentV / DesignState2.momentScale;
-                DesignState2.valuesL[loadCase] = DesignState.criticalForceW / DesignState2.forceScale;
+                DesignState2.valuesRL[loadCase] = DesignState.criticalForceW / DesignState2.forceScale;
                 DesignState2.valuesN2[loadCase] = DesignState.maxSpacing / DesignState2.lengthScale;
             }
             else

@@ -720,7 +720,7 @@ namespace DesignAnalysis
 				// auna is reset to its entry value for each wall and then goes up by one for each
 				// of the two directions.
 				DesignState2.auna = num4;
-				string text = Conversions.ToString(num8) + "/" + Conversions.ToString(DesignState2.aunr);
+				string text = Microsoft.VisualBasic.CompilerServices.Conversions.ToString(num8) + "/" + Microsoft.VisualBasic.CompilerServices.Conversions.ToString(DesignState2.aunr);
 				string @string = text;
 				DesignState2.ShowCounter(ref @string);
 				System.Windows.Forms.Application.DoEvents();

@@ -372,7 +372,7 @@ namespace EditorSupport
                             this.AnalyticalModel = null;
                         }
                     }
-                    else if (e.Type == ActionsStackChangedEventArgs.ActionType.Clear)
+                    else if (e.Type == ActionsStackChangedEventArgs.ActionType.Reset)
                     {
                         // Clear any cached actions.
                         this.affectingActions.Clear();

@@ -162,7 +162,7 @@ namespace EditorSupport
                     this.AnalyticalModel = null;
                 }
             }
-            else if (e.Type == ActionsStackChangedEventArgs.ActionType.Clean)
+            else if (e.Type == ActionsStackChangedEventArgs.ActionType.Reset)
             {
                 this._actionSequences.Clear();
             }

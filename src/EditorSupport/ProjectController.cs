@@ -320,7 +320,7 @@ namespace EditorSupport
                 // Undo recording is turned off inside an undo-stack-reset scope, so resetting the
                 // project leaves no undoable steps. It is turned back on in finally even if the
                 // reset throws.
-                using (Services.UndoManagerScopeService.OpenScopeWithUndoStackReset(false))
+                using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(false))
                 {
                     this.undoManager.IsEnabled = false;
                     this.ClearProject();
@@ -373,7 +373,7 @@ namespace EditorSupport
         internal bool? LoadProjectFile(string path, OperationSourceInfo source)
         {
             var loaded = false;
-            using (Services.UndoManagerScopeService.OpenScopeWithUndoStackReset(false))
+            using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(false))
             {
                 try
                 {

@@ -571,6 +571,11 @@ namespace EngineSupport
             eventSink?.WriteMessage($"    > {message}");
         }
 
+        /// <summary>
+        /// The solver of this run, from which the design engine reads the analysis results.
+        /// </summary>
+        public AnalysisSolver Solver => Analyzer;
+
 
         // --------------------------------------------------------------------
         // PRIVATE METHODS

@@ -424,7 +424,7 @@ namespace GridLinesEditorViewModels
             // are skipped if the import throws.
             try
             {
-                importExportService.Import(ImportType.Grids);
+                importExportService.ImportByType(ImportType.Grids);
                 RefreshAllProperties();
                 RefreshViewport();
             }
@@ -443,7 +443,7 @@ namespace GridLinesEditorViewModels
         {
             try
             {
-                importExportService.Export(ExportType.Grids);
+                importExportService.ExportByType(ExportType.Grids);
             }
             catch (Exception ex)
             {

@@ -50,7 +50,7 @@ namespace ImportExportCommands
         /// <summary>
         /// Returns false for any import type not listed, without touching the model or the scene.
         /// </summary>
-        public bool ImportByType( ImportType importType ) {
+        public override bool ImportByType( ImportType importType ) {
 
             switch ( importType ) {
                 case ImportType.Grids:
@@ -68,7 +68,7 @@ namespace ImportExportCommands
         /// <summary>
         /// Returns false for any export type not listed; nothing is written and no scope changes.
         /// </summary>
-        public bool ExportByType( ExportType exportType ) {
+        public override bool ExportByType( ExportType exportType ) {
 
             switch ( exportType ) {
                 case ExportType.Grids:

@@ -56,7 +56,7 @@ namespace WallImportExport
         /// <summary>
         /// When true, TryImport opens the file dialog without the discard warning.
         /// </summary>
-        public bool SkipConfirmation { get; set; }
+        public override bool SkipConfirmation { get; set; }
         public string DataType { get; set; }
 
         protected WallModel Model => ProjectContext?.Model;
@@ -103,7 +103,7 @@ namespace WallImportExport
         /// Returns false when the dialog is cancelled, the path is empty or the export delegate
         /// reports failure; the remembered folder is updated only on success.
         /// </summary>
-        public bool TryExport()
+        public override bool Export()
         {
             var options = CreateSaveFileDialogOptions();
 
@@ -124,7 +124,7 @@ namespace WallImportExport
         /// The discard warning comes before the file dialog, so cancelling it never opens the
         /// dialog.
         /// </summary>
-        public bool TryImport()
+        public override bool Import()
         {
             if (!SkipConfirmation && !ImportConfirmation()) return false;
 

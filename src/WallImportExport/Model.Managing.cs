@@ -58,7 +58,7 @@ namespace WallImportExport
             GeometryHolder = geometryHolder;
         }
 
-        public ImportExportOperation CreateGridTransfer()
+        public override ImportExportOperation CreatePresentationGridDefinitionImportExport()
         {
             var handler = new WallDataTransfer(StorageModelConverter, FilesystemService, ProjectContext,
                 DialogService, EditorService, CustomPromptFactory,
@@ -72,7 +72,7 @@ namespace WallImportExport
             return handler;
         }
 
-        public ImportExportOperation CreatePointLoadTransfer()
+        public override ImportExportOperation CreatePresentationLoadsImportExport()
         {
             var handler = new WallDataTransfer(StorageModelConverter, FilesystemService, ProjectContext,
                 DialogService, EditorService, CustomPromptFactory,
@@ -87,13 +87,13 @@ namespace WallImportExport
             return handler;
         }
 
-        public ImportExportOperation CreateLoadCombinationTransfer()
+        public override ImportExportOperation CreatePresentationLoadCasesCombinationsImportExport()
         {
             var handler = new WallDataTransfer(StorageModelConverter, FilesystemService, ProjectContext,
                 DialogService, EditorService, CustomPromptFactory,
                 LoadCaseProvider, InitialPathProvider, GeometryHolder);
-            handler.ImportFunc = LoadCombinationFileService.ImportFromFile;
-            handler.ExportFunc = LoadCombinationFileService.ExportToFile;
+            handler.ImportFunc = LoadCombinationFileService.Import;
+            handler.ExportFunc = LoadCombinationFileService.Export;
             handler.ImportWindowCaption = WallGlobalInfo.ShortName.WithHyphen() + Strings.StringLoadCombinationImportProcedure;
             handler.ImportConfirmationMessage = Strings.StringExistingLoadCombinationsIfAnyWillBeDiscarded.ToLine();
             handler.ExportSuggestFileName = FileNameEngineDataSuggestion(Strings.StringCombinations);

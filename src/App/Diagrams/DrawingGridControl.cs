@@ -133,7 +133,7 @@ namespace App.Diagrams
             LengthUnit sourceUnit = DefaultUnit;
             LengthUnit targetUnit = model.Units.DimensionStructure;
             // Factor for one default-unit length (a foot) in the model's dimension unit.
-            return converter.ConvertFrom(sourceUnit, targetUnit, 1);
+            return converter.Convert(sourceUnit, targetUnit, 1);
         }
 
         private void UpdateDrawingGridIfNeeded(RenderContextBase rc, GridParameters gridParams)

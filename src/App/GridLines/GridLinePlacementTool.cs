@@ -202,7 +202,7 @@ namespace App.GridLines
             var existingLabels = WallGridHelper.GetLabels(grids);
             // The next label comes from the labels already used in this direction and the
             // direction's order and type setting.
-            var label = AssignmentsHelper.GetNextGridLineLabel(existingLabels, labelOrderAndType);
+            var label = AssignmentsHelper.GetNextAvailableLabel(existingLabels, labelOrderAndType);
 
             // Adding, reordering and refreshing the snapping cache run as one editor command, so
             // they are undone together.

@@ -1,4 +1,5 @@
 using System;
+using lh;
 
 namespace MeldaZa.CoreAssets.Infrastructure.Data
 {
@@ -47,6 +48,63 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
 		{
 			get { return ZField; }
 			set { ZField = value; }
+		}
+
+		/// <summary>
+		/// Moves the point in place by the given offsets.
+		/// </summary>
+		public void anqp(double offsetX, double offsetY, double offsetZ)
+		{
+			XField += offsetX;
+			YField += offsetY;
+			ZField += offsetZ;
+		}
+
+		public static Point3D Add(Point3D point, Vector3D2 vector)
+		{
+			return Vector3D2.AddToPoint3D(vector, point);
+		}
+
+		/// <summary>
+		/// The point moved by the vector.
+		/// </summary>
+		public static Point3D anqv(Point3D point, Vector3D2 vector)
+		{
+			return Vector3D2.AddToPoint3D(vector, point);
+		}
+
+		/// <summary>
+		/// The vector from point2 to point1.
+		/// </summary>
+		public static Vector3D2 Subtract(Point3D point1, Point3D point2)
+		{
+			return new Vector3D2(point1.XField - point2.XField, point1.YField - point2.YField, point1.ZField - point2.ZField);
+		}
+
+		/// <summary>
+		/// The vector from point2 to point1.
+		/// </summary>
+		public static Vector3D2 anqw(Point3D point1, Point3D point2)
+		{
+			return Subtract(point1, point2);
+		}
+
+		public static bool AreEqual(Point3D point1, Point3D point2)
+		{
+			return point1 == point2;
+		}
+
+		/// <summary>
+		/// Whether the points have the same X and Y (Z is ignored).
+		/// </summary>
+		public static bool EqualXY(Point3D point1, Point3D point2)
+		{
+			return point1.XField == point2.XField && point1.YField == point2.YField;
+		}
+
+		public static bool NotEqualXY(Point3D point1, Point3D point2)
+		{
+			return !EqualXY(point1, point2);
 		}
 
 		public int CompareTo(Point3D other)

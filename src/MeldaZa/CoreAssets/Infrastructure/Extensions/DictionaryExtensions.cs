@@ -141,6 +141,32 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
     } // AddByKey
 
     /// <summary>
+    /// Stores each item under the key keySelector picks; an item whose key is already present
+    /// replaces the stored one.
+    /// </summary>
+    public static void addOrUpdateInDictionary<TKey, TItem>(this IDictionary<TKey, TItem> dictionary,
+      IEnumerable<TItem> items, Func<TItem, TKey> keySelector)
+    {
+      Guard.RequireNotNull(dictionary, "dictionary", Exceptions.Component.Infrastructure,
+              "{E8B14B51-401B-40D7-ACA8-F655C769F666}");
+      Guard.RequireNotNull(items, "items", Exceptions.Component.Infrastructure,
+              "{47D76D20-F732-4846-83B4-631003BF6A0B}");
+
+      foreach (TItem item in items)
+      {
+        dictionary[keySelector(item)] = item;
+      }
+    } // addOrUpdateInDictionary
+
+    /// <summary>
+    /// The value stored under the key, or default(TValue) when the key is absent.
+    /// </summary>
+    public static TValue angf<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+    {
+      return dictionary.GetValue(key);
+    } // angf
+
+    /// <summary>
     /// Copies the entries of another dictionary into the dictionary, overwriting existing keys.
     /// </summary>
     /// <typeparam name="TKey">The type of the key.</typeparam>

@@ -126,5 +126,60 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
       // c].
       return items.OrderBy(item => groupOrder[item]);
     } // OrderByReferenceSequence
+
+    /// <summary>
+    /// The items and, after each item, all its descendants (depth first, in order).
+    /// </summary>
+    /// <param name="items">The top items.</param>
+    /// <param name="childrenSelector">Gives the children of an item (null for none).</param>
+    public static IEnumerable<T> FlattenHierarchy<T>(this IEnumerable<T> items, Func<T, IEnumerable<T>> childrenSelector)
+    {
+      foreach (T item in items)
+      {
+        yield return item;
+        IEnumerable<T> children = childrenSelector(item);
+        if (children != null)
+        {
+          foreach (T descendant in FlattenHierarchy(children, childrenSelector))
+            yield return descendant;
+        }
+      }
+    } // FlattenHierarchy
+
+    /// <summary>
+    /// Builds the tree of the items: the roots are the items whose parent (by parentSelector) is
+    /// not set, and the children of an item are the items whose parent equals its id. Roots have
+    /// depth 1.
+    /// </summary>
+    public static IEnumerable<HierarchyNode<T>> ToHierarchy<T, TId>(this IEnumerable<T> items, Func<T, TId> idSelector, Func<T, TId> parentSelector)
+      where T : class
+    {
+      List<T> all = items.ToList();
+      return CreateHierarchy(all, idSelector, parentSelector, default(T), 1);
+    } // ToHierarchy
+
+    private static List<HierarchyNode<T>> CreateHierarchy<T, TId>(List<T> all, Func<T, TId> idSelector, Func<T, TId> parentSelector, T parent, int depth)
+      where T : class
+    {
+      IEnumerable<T> children = parent == null
+        ? all.Where(item => parentSelector(item) == null)
+        : all.Where(item => EqualityComparer<TId>.Default.Equals(parentSelector(item), idSelector(parent)));
+      return children.Select(item => new HierarchyNode<T>
+      {
+        Entity = item,
+        Parent = parent,
+        Depth = depth,
+        ChildNodes = CreateHierarchy(all, idSelector, parentSelector, item, depth + 1)
+      }).ToList();
+    } // CreateHierarchy
+
+    /// <summary>
+    /// All nodes of the trees, each before its children.
+    /// </summary>
+    public static IEnumerable<HierarchyNode<T>> Flatten<T>(this IEnumerable<HierarchyNode<T>> nodes)
+      where T : class
+    {
+      return nodes.FlattenHierarchy(node => node.ChildNodes);
+    } // Flatten
   } // EnumerableExtensions
 } // MeldaZa.CoreAssets.Infrastructure.Extensions

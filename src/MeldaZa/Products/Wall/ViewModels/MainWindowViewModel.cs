@@ -1344,7 +1344,7 @@ namespace MeldaZa.Products.Wall.ViewModels
             UndoManagerFlags undoFlags)
         {
             // Changes made while applying are grouped in one undo scope.
-            using (Services.UndoManagerScopeService.Create(true))
+            using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
             {
                 PrepareNewModelsForContexts();
 

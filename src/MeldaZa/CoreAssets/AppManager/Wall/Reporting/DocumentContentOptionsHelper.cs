@@ -26,7 +26,6 @@ using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;
 using MeldaZa.Kernel.CoreAssets.Interface.Units;
 using MeldaZa.Kernel.CoreAssets.Infrastructure.Geometry;
-using Point3 = devDept.Geometry.Point3;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting
 {

@@ -34,7 +34,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Solver
                     var converter = new LengthConverter();
                     // The limit is measured in structure dimension units and must be converted
                     // before it is compared with displacements.
-                    return converter.Length(model.Units.DimensionStructure, model.Units.DisplacementTranslation, limit);
+                    return converter.Convert(model.Units.DimensionStructure, model.Units.DisplacementTranslation, limit);
                 case MaxAllowedOutOfPlaneDeflectionType.UserDefined:
                     return model.SolverOptions.UserDefinedMaxAllowedOutOfPlaneDeflection;
                 default:

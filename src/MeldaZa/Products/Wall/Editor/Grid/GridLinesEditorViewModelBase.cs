@@ -327,7 +327,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
             var type = Horizontal
                 ? Project.Model.ModelInfo.HorizontalLabelOrderAndType
                 : Project.Model.ModelInfo.VerticalLabelOrderAndType;
-            var newLabel = AssignmentsHelper.GenerateName(names, type);
+            var newLabel = AssignmentsHelper.GetNextAvailableLabel(names, type);
 
             //chose the spacing and location
             var lastGridLine = ItemsData.MaxBy(_ => _.Location);
@@ -500,7 +500,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
             // seeing the labels already made.
             for (var i = 0; i < _gridLines.Count; i++)
             {
-                string tmpName = AssignmentsHelper.GenerateName(orderFromLabel, labelOrder);
+                string tmpName = AssignmentsHelper.GetNextAvailableLabel(orderFromLabel, labelOrder);
                 orderFromLabel.Add(tmpName);
             }
 

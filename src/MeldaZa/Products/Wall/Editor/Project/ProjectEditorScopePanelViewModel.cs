@@ -173,7 +173,7 @@ namespace MeldaZa.Products.Wall.Editor.Project
                     {
                         // Each edit is wrapped in its own undo scope so that it can be undone by
                         // itself.
-                        using (base.Services.UndoManagerScopeService.Enter(true))
+                        using (base.Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
                         {
                             base.Services.Editor.Do(delegate {
                                 base.Project.Model.ModelInfo.Project = value;
@@ -198,7 +198,7 @@ namespace MeldaZa.Products.Wall.Editor.Project
                     this.m_ProjectDescription = value;
                     if (value != base.Project.Model.ModelInfo.Description)
                     {
-                        using (base.Services.UndoManagerScopeService.Enter(true))
+                        using (base.Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
                         {
                             base.Services.Editor.Do(delegate {
                                 base.Project.Model.ModelInfo.Description = value;
@@ -309,7 +309,7 @@ namespace MeldaZa.Products.Wall.Editor.Project
             DateTime date = this.SelectedDate.Add(this.SelectedTime);
             if (date != item.Date)
             {
-                using (base.Services.UndoManagerScopeService.Enter(true))
+                using (base.Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
                 {
                     base.Services.Editor.Do(delegate {
                         item.Date = date;

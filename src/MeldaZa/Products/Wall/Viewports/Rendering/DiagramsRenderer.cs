@@ -880,7 +880,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
 
                 // Paths are lifted by 1E-4 so they lie just above a region built at the same
                 // elevation.
-                points.TransformCollection(point => point.Z += 1E-4);
+                points.ForEach(point => point.Z += 1E-4);
                 diagramDefinition.Path = new CustomLinearPath(points)
                 {
                     VisualOrder = points[0].Z,

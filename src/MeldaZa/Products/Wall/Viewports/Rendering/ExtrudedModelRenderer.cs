@@ -275,7 +275,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
         {
             // Converts a section-unit length into structure units.
             LengthUnit structure = Model.Units.DimensionStructure;
-            return _tmpConverter.ConvertFrom(Model.Units.DimensionSection, structure, structureValue);
+            return _tmpConverter.Convert(Model.Units.DimensionSection, structure, structureValue);
         }
 
         /// <summary>
@@ -542,10 +542,10 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
             double totalDimensionB = shapeDimensions.X;
 
             LengthConverter converter = new LengthConverter();
-            double flangeWidthLeft = converter.ConvertFrom(EditorContext.ProjectContext.Model.Units.DimensionSection, EditorContext.ProjectContext.Model.Units.DimensionStructure, definition.FlangeWidthLeft);
-            double flangeThicknessLeft = converter.ConvertFrom(EditorContext.ProjectContext.Model.Units.DimensionSection, EditorContext.ProjectContext.Model.Units.DimensionStructure, definition.FlangeThicknessLeft);
-            double flangeWidthRight = converter.ConvertFrom(EditorContext.ProjectContext.Model.Units.DimensionSection, EditorContext.ProjectContext.Model.Units.DimensionStructure, definition.FlangeWidthRight);
-            double flangeThicknessRight = converter.ConvertFrom(EditorContext.ProjectContext.Model.Units.DimensionSection, EditorContext.ProjectContext.Model.Units.DimensionStructure, definition.FlangeThicknessRight);
+            double flangeWidthLeft = converter.Convert(EditorContext.ProjectContext.Model.Units.DimensionSection, EditorContext.ProjectContext.Model.Units.DimensionStructure, definition.FlangeWidthLeft);
+            double flangeThicknessLeft = converter.Convert(EditorContext.ProjectContext.Model.Units.DimensionSection, EditorContext.ProjectContext.Model.Units.DimensionStructure, definition.FlangeThicknessLeft);
+            double flangeWidthRight = converter.Convert(EditorContext.ProjectContext.Model.Units.DimensionSection, EditorContext.ProjectContext.Model.Units.DimensionStructure, definition.FlangeWidthRight);
+            double flangeThicknessRight = converter.Convert(EditorContext.ProjectContext.Model.Units.DimensionSection, EditorContext.ProjectContext.Model.Units.DimensionStructure, definition.FlangeThicknessRight);
 
             bool isLeftFlangeAbsent = flangeWidthLeft <= 0 || flangeThicknessLeft <= 0;
             bool isRightFlangeAbsent = flangeWidthRight <= 0 || flangeThicknessRight <= 0;

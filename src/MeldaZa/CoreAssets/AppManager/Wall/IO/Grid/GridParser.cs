@@ -89,7 +89,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.Grid
                    Token.EqualTo(TokenKind.Integer)
                        .Apply(Superpower.Parsers.Numerics.IntegerInt32)
                        .Named("count of grid lines")
-                       .Ensure(
+                       .Validate(
                            c => c >= 0,
                            Strings.StringNumberOfGridLinesShouldBeGreaterThanOrEqualToZero)
              select count);

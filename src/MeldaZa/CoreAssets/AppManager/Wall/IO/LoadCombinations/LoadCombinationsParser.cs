@@ -47,7 +47,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.LoadCombinations
         /// gives an empty list, so a section can have no service or no ultimate combinations.
         /// </summary>
         private static readonly TokenListParser<TokenKind, int> LcCountOfDefinitions =
-            from count in TokenParserExtensions.Where(
+            from count in TokenParserExtensions.Validate(
                     Token.EqualTo(TokenKind.Integer)
                         .Apply(Superpower.Parsers.Numerics.IntegerInt32)
                         .Named("count of combinations"),

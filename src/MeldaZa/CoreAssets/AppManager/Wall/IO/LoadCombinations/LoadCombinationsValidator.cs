@@ -22,6 +22,43 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.LoadCombinations
     {
         private readonly DesignSettings designDoc;
 
+        /// <summary>
+        /// Each service and ultimate line must have a unique label, no more coefficients than the
+        /// load case limit, the same number as the first line, and coefficients within the design
+        /// boundaries; the two sections together stay within the combinations limit.
+        /// </summary>
+        public LoadCombinationsValidator(App.WallModel2.ValidationContext2 validationContext, IWallLimits wallLimits)
+        {
+            designDoc = DesignDefaults.CreateBoundaries(validationContext);
+
+            RuleFor(c => c)
+                .Must(c => IsTotalCountValid(c, wallLimits))
+                .WithMessage(c => StringValidationErrorX.FormatWith(String0LoadCombinationsServiceAndUltimateAlreadyDefined.FormatWith(wallLimits.TotalLoadCombinations)).NormalizeSentence());
+
+            AddDefinitionRules(c => c.ServiceDefinitions, c => c.ServiceDefinitions, wallLimits);
+            AddDefinitionRules(c => c.UltimateDefinitions, c => c.UltimateDefinitions, wallLimits);
+        }
+
+        private void AddDefinitionRules(System.Linq.Expressions.Expression<Func<Model.LoadCombinations, IEnumerable<CombinationDefinition>>> section,
+            Func<Model.LoadCombinations, List<CombinationDefinition>> sectionOf, IWallLimits wallLimits)
+        {
+            RuleForEach(section)
+                .Must(HasLabel)
+                .WithMessage((c, d) => GetMessage(d.FilePosition, StringLabel));
+            RuleForEach(section)
+                .Must((c, d) => !HasLabel(d) || IsLabelUnique(d, sectionOf(c)))
+                .WithMessage((c, d) => GetMessage(d.FilePosition, StringLabelIsNotUnique));
+            RuleForEach(section)
+                .Must(d => IsCoefficientCountValid(d, wallLimits))
+                .WithMessage((c, d) => GetMessage(d.FilePosition, StringNoOfLoadCaseDefinitionsShouldBeLessOrEqualToX.FormatWith(wallLimits.LoadCases)));
+            RuleForEach(section)
+                .Must((c, d) => HasConsistentCoefficientCount(d, c))
+                .WithMessage((c, d) => GetMessage(d.FilePosition, StringCoefficients));
+            RuleForEach(section)
+                .Must(d => AreCoefficientsWithinBoundaries(d, designDoc))
+                .WithMessage((c, d) => GetValidationMessageWallLength(d.FilePosition));
+        }
+
         private static bool HasLabel(CombinationDefinition definition) => !string.IsNullOrWhiteSpace(definition.Label);
 
         private static bool IsLabelUnique(CombinationDefinition definition, IEnumerable<CombinationDefinition> definitions)

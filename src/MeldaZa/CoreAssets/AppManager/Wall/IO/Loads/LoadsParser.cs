@@ -152,7 +152,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.Loads
         private static readonly TokenListParser<TokenKind, LoadCases> loadCasesParser =
             from keyword in keyword
             from optionalSelfWeight in selfWeightParser
-            from loadCaseDefinitions in loadCaseDefinitionParser.ManyDelimitedByTerminator(terminator)
+            from loadCaseDefinitions in loadCaseDefinitionParser.Until(terminator)
             select new LoadCases {SelfWeight = optionalSelfWeight, Definitions = loadCaseDefinitions.ToList()};
 
         private static readonly TokenListParser<TokenKind, string> pointsKeyword =
@@ -199,7 +199,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.Loads
 
         private static readonly TokenListParser<TokenKind, List<Point>> pointsDefinitionParser =
             from keyword in pointsKeyword
-            from timesResult in pointsParser.ManyDelimitedByTerminator(terminator)
+            from timesResult in pointsParser.Until(terminator)
             select timesResult.ToList();
 
         private static readonly TokenListParser<TokenKind, string> loadsKeyword =
@@ -256,7 +256,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.Loads
 
         private static readonly TokenListParser<TokenKind, List<LoadAssignment>> loadAssignmentsParser =
             from keyword in loadsKeyword
-            from timesResult in loadAssignmentParser.ManyDelimitedByTerminator(terminator)
+            from timesResult in loadAssignmentParser.Until(terminator)
             select timesResult.ToList();
     }
 }

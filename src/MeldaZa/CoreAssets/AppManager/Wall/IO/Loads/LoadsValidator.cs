@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using FluentValidation;
 using MeldaZa.CoreAssets.AppManager.Wall.IO.Loads.Model;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
@@ -24,6 +25,38 @@ public sealed class LoadsValidator : FluentValidation.AbstractValidator<MeldaZa.
 	/// A label counts as a duplicate only when an earlier definition has the same trimmed label. So
 	/// the first occurrence passes and each later one fails. Blank labels always pass.
 	/// </summary>
+	/// <summary>
+	/// Load case labels must be unique and within the load case limit, self-weight only on a Dead
+	/// or Others first case; point numbers unique; each load on a defined point and case, once.
+	/// </summary>
+	public LoadsValidator(IWallLimits wallLimits)
+	{
+		RuleFor((MeldaZa.CoreAssets.AppManager.Wall.IO.Loads.Model.Loads loads) => loads.LoadCases.Definitions)
+			.Must((List<LoadCaseDefinition> definitions) => definitions.Count <= wallLimits.LoadCases)
+			.WithMessage(loads => Strings.StringValidationErrorX.anme(Strings.StringNoOfLoadCaseDefinitionsShouldBeLessOrEqualToX.anme(wallLimits.LoadCases)).anma());
+		RuleFor((MeldaZa.CoreAssets.AppManager.Wall.IO.Loads.Model.Loads loads) => loads)
+			.Must(IsSelfWeightAllowed)
+			.WithMessage(loads => FormatError(loads.LoadCases.Definitions.First().FilePosition, Strings.StringSelfWeightCanOnlyBeAppliedToLoadCasesDeadAndOthers));
+		RuleForEach((MeldaZa.CoreAssets.AppManager.Wall.IO.Loads.Model.Loads loads) => loads.LoadCases.Definitions)
+			.Must((loads, definition) => IsUniqueCaseLabel(definition, loads.LoadCases.Definitions))
+			.WithMessage((loads, definition) => FormatError(definition.FilePosition, Strings.StringLabelIsNotUnique));
+		RuleForEach((MeldaZa.CoreAssets.AppManager.Wall.IO.Loads.Model.Loads loads) => loads.Points)
+			.Must((loads, point) => IsUniquePointNumber(point, loads.Points))
+			.WithMessage((loads, point) => FormatError(point.FilePosition, Strings.StringDuplicate + " " + Strings.StringNode + " " + point.PointNumber));
+		RuleForEach((MeldaZa.CoreAssets.AppManager.Wall.IO.Loads.Model.Loads loads) => loads.Points)
+			.Must((loads, point) => HasLoadsForAllCases(point, loads))
+			.WithMessage((loads, point) => FormatError(point.FilePosition, Strings.StringNode + " " + point.PointNumber + ": " + Strings.StringLoadCases));
+		RuleForEach((MeldaZa.CoreAssets.AppManager.Wall.IO.Loads.Model.Loads loads) => loads.PointLoads)
+			.Must((loads, assignment) => PointExists(assignment, loads.Points))
+			.WithMessage((loads, assignment) => FormatError(assignment.FilePosition, Strings.StringNode + " " + assignment.PointNumber));
+		RuleForEach((MeldaZa.CoreAssets.AppManager.Wall.IO.Loads.Model.Loads loads) => loads.PointLoads)
+			.Must((loads, assignment) => CaseLabelExists(assignment, loads.LoadCases.Definitions))
+			.WithMessage((loads, assignment) => FormatError(assignment.FilePosition, Strings.StringPointLoadLoadCase0NotDefined.anme(assignment.CaseLabel)));
+		RuleForEach((MeldaZa.CoreAssets.AppManager.Wall.IO.Loads.Model.Loads loads) => loads.PointLoads)
+			.Must((loads, assignment) => IsUniqueAssignment(assignment, loads))
+			.WithMessage((loads, assignment) => FormatError(assignment.FilePosition, Strings.StringDuplicate + " " + Strings.StringPointLoad));
+	}
+
 	private static bool IsUniqueCaseLabel(LoadCaseDefinition definition, IEnumerable<LoadCaseDefinition> definitions)
 	{
 		if (string.IsNullOrWhiteSpace(definition.Label))

@@ -9,7 +9,7 @@ using AppManager.Wall.StorageModel.Entities;
 using AppManager.Wall.StorageModel.Entities.Assignments;
 using AppManager.Wall.StorageModel.Entities.Definitions;
 using dl;
-using Geometry.Helpers;
+using global::MeldaZa.CoreAssets.Geometry.Helpers;
 using Infrastructure.Data;
 using Infrastructure.Extensions;
 using LoadCombinationExport;

@@ -39,7 +39,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Storage.Legacy
         foreach (StiffenerDefinition baseDefinition in BaseDefinitions)
         {
           StiffenerDefinition stiff = baseDefinition;
-          if (!FinalDefinitions.Any<StiffenerDefinition>(d => AssignmentsHelper.AssignmentsEquals(d.Label, stiff.Label)))
+          if (!FinalDefinitions.Any<StiffenerDefinition>(d => AssignmentsHelper.AreEqual(d.Label, stiff.Label)))
             FinalDefinitions.Add(stiff);
         }
       }
@@ -72,7 +72,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Storage.Legacy
         StiffenerDefinition existingDefinition = FinalDefinitions.FirstOrDefault<StiffenerDefinition>(d => d.PropertiesMatch(definition) && d.AssignmentsMatch(definition));
         if (existingDefinition != null)
           return existingDefinition;
-        if (!FinalDefinitions.Any<StiffenerDefinition>(d => AssignmentsHelper.AssignmentsEquals(d.Label, definition.Label)))
+        if (!FinalDefinitions.Any<StiffenerDefinition>(d => AssignmentsHelper.AreEqual(d.Label, definition.Label)))
         {
           FinalDefinitions.Add(definition);
           return definition;

@@ -52,7 +52,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.UndoRedo.Model
             // the change has been recorded.
             if (UndoEnabled)
             {
-                IUndoAction action = new PropertyChangedAction(this, propertyName, oldValue, newValue);
+                IEditingAction action = new PropertyChangedAction(this, propertyName, oldValue, newValue);
                 UndoManager.PushAction(action);
             }
 

@@ -459,7 +459,7 @@ internal sealed class GridGeneratorViewModel : ViewModel2<jo.IGridGeneratorView>
 			}
 			// The next label follows the direction's label order from the non-blank labels already
 			// in use.
-			string label = AssignmentsHelper.NextAssignment(list.Where((GridLineModel item) => !GridHelperCore.IsBlankLabel(item)).Select((GridLineModel item) => item.Label).ToList(), orderAndType);
+			string label = AssignmentsHelper.GetNextAvailableLabel(list.Where((GridLineModel item) => !GridHelperCore.IsBlankLabel(item)).Select((GridLineModel item) => item.Label).ToList(), orderAndType);
 			GridLineModel gridLineModelX = new GridLineModel(location, 0.0, isHorizontal, label);
 			WallModelHelper.AddGridLine(base.Services.ProjectContext.Model, gridLineModelX, true);
 		}

@@ -5,6 +5,7 @@ using App.Diagrams;
 using devDept.Eyeshot;
 using devDept.Eyeshot.Entities;
 using devDept.Geometry;
+using Region = devDept.Eyeshot.Entities.Region;
 using EditorSupport;
 using Palettes;
 using StiffenerEditing;

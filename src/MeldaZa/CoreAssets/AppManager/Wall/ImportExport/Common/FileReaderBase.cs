@@ -1,0 +1,9 @@
+namespace dl
+{
+    /// <summary>
+    /// Base of the readers of the keyword text files.
+    /// </summary>
+    internal abstract class FileReaderBase
+    {
+    }
+}

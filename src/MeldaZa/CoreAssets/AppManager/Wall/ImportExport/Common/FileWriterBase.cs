@@ -1,0 +1,9 @@
+namespace dl
+{
+    /// <summary>
+    /// Base of the writers of the keyword text files.
+    /// </summary>
+    internal abstract class FileWriterBase
+    {
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using Aspose.Words;
+using cz;
+
+namespace Formatting
+{
+    /// <summary>
+    /// What a report section writes through: headings, paragraphs, notes and tables. The text
+    /// renderer and the Word/PDF renderer both implement it.
+    /// </summary>
+    public interface IReportWriter
+    {
+        /// <summary>Writes a heading or paragraph; a bookmark name marks it for the contents.</summary>
+        void Write(string text, StyleIdentifier style, string bookmarkName = null);
+
+        void CheckStringAndWriteFormattedTextInDocumentBuilder(string text, StyleIdentifier style, ParagraphAlignment? alignment, string bookmarkName, bool? bold);
+
+        void __n67647829b297c868589bd1b7(string text, StyleIdentifier style, ParagraphAlignment? alignment, string bookmarkName, bool? bold);
+
+        void __n5c714b3ec3f045d39f13697f(string text, StyleIdentifier style, ParagraphAlignment alignment);
+
+        /// <summary>Writes note lines before (after = false) or after a table.</summary>
+        void WriteNotes(IEnumerable<string> items, bool after, string bookmarkName);
+
+        /// <summary>Writes a table part.</summary>
+        void WriteTable(GridRowData table, string bookmarkName);
+
+        void InsertPageBreak();
+
+        void WriteTableOfContents(bool includePageNumbers);
+
+        void RenderCover();
+
+        void RefreshApplicabilityIndications(int level);
+    }
+}
+
+namespace lw
+{
+    /// <summary>
+    /// What the sections of one report run share: the renderer they write through.
+    /// </summary>
+    public abstract class cso
+    {
+        protected cso(Formatting.IReportWriter renderer, bool renderXmlTestTags)
+        {
+            Renderer = renderer ?? throw new ArgumentNullException(nameof(renderer));
+            RenderXmlTestTags = renderXmlTestTags;
+        }
+
+        public Formatting.IReportWriter Renderer { get; }
+
+        public bool RenderXmlTestTags { get; }
+    }
+
+    /// <summary>
+    /// One part of a paged report.
+    /// </summary>
+    public abstract class csl
+    {
+        private readonly cso context;
+
+        protected csl(cso context)
+        {
+            this.context = context ?? throw new ArgumentNullException(nameof(context));
+        }
+
+        protected Formatting.IReportWriter Renderer => context.Renderer;
+
+        public virtual void RenderPages()
+        {
+            WriteSection();
+        }
+
+        public virtual void WriteSection()
+        {
+        }
+
+        /// <summary>Fields (page numbers, contents) are filled when the document is saved.</summary>
+        public virtual void UpdateFields()
+        {
+        }
+
+        protected void aiuy(IEnumerable<string> items, bool after, string bookmarkName)
+        {
+            Renderer.WriteNotes(items, after, bookmarkName);
+        }
+
+        protected void aivb(GridRowData table, string bookmarkName)
+        {
+            Renderer.WriteTable(table, bookmarkName);
+        }
+    }
+
+    /// <summary>
+    /// The parts of a paged report, in order.
+    /// </summary>
+    public abstract class ReportDefinitionBase
+    {
+        private readonly List<csl> pages = new List<csl>();
+
+        public IReadOnlyList<csl> Pages => pages;
+
+        protected void AddPage(csl page)
+        {
+            pages.Add(page ?? throw new ArgumentNullException(nameof(page)));
+        }
+    }
+}

@@ -1,0 +1,520 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Aspose.Words;
+using Pagination;
+using TextReportInternals;
+
+namespace cz
+{
+    /// <summary>
+    /// A report part that writes itself into whatever output the builder stands for.
+    /// </summary>
+    public interface GridRowData
+    {
+        void Accept(DocumentBuilder2 builder);
+    }
+
+    /// <summary>
+    /// Base of the report tables: the table writes its rows through the builder it is given.
+    /// </summary>
+    public abstract class csk : GridRowData
+    {
+        public abstract void WriteTable(DocumentBuilder2 builder);
+
+        public void Accept(DocumentBuilder2 builder)
+        {
+            WriteTable(builder);
+        }
+    }
+
+    /// <summary>
+    /// Output side of a report: hands out table writers for one output kind (text, Word/PDF,
+    /// CSV, Excel). A table is finished when its writer is disposed.
+    /// </summary>
+    public abstract class DocumentBuilder2
+    {
+        /// <summary>The first argument is the number of header rows, the widths are relative.</summary>
+        public abstract TableWriter CreateWriter(int headerRowCount, params double[] columnWidths);
+
+        public TableWriter StartTable(int headerRowCount, double[] columnWidths) => CreateWriter(headerRowCount, columnWidths);
+
+        public TableWriter CreateComponent(int headerRowCount, double[] columnWidths) => CreateWriter(headerRowCount, columnWidths);
+
+        public TableWriter CreateTableWriter(int headerRowCount, double[] columnWidths) => CreateWriter(headerRowCount, columnWidths);
+
+        public TableWriter AddTable(int headerRowCount = 2, params double[] columnWidths) => CreateWriter(headerRowCount, columnWidths);
+
+        public TableWriter InsertReportTable(int headerRowCount, double[] columnWidths) => CreateWriter(headerRowCount, columnWidths);
+
+        public TableWriter __n78d6a4bdf62a3d512695e640(int headerRowCount, double[] columnWidths) => CreateWriter(headerRowCount, columnWidths);
+    }
+
+    /// <summary>
+    /// Writes table cells left to right; a row is complete when its cells span all columns, and the
+    /// next cell starts a new row. Alignment is kept per column.
+    /// </summary>
+    public abstract class TableWriter : IDisposable
+    {
+        private readonly ParagraphAlignment[] alignments;
+        private bool disposed;
+
+        protected TableWriter(int headerRowCount, params double[] columnWidths)
+        {
+            ColumnWidths = columnWidths ?? new double[0];
+            abvr = headerRowCount;
+            alignments = new ParagraphAlignment[Math.Max(1, ColumnWidths.Length)];
+            HtmlColumns = new bool[alignments.Length];
+        }
+
+        public double[] ColumnWidths { get; }
+
+        public int ColumnCount => alignments.Length;
+
+        /// <summary>Number of header rows.</summary>
+        public int abvr { get; }
+
+        /// <summary>Number of column positions written so far.</summary>
+        public int abvs { get; private set; }
+
+        public int CurrentRowIndex { get; private set; }
+
+        public int CurrentCellIndex { get; private set; }
+
+        public bool[] HtmlColumns { get; }
+
+        public CellStyle CurrentStyle { get; } = new CellStyle();
+
+        public int NumberOfBoldHeaderRows { get; set; }
+
+        public float? WidthPercent { get; set; }
+
+        public bool EnforceTableAlignment { get; set; }
+
+        public Aspose.Words.Tables.TableAlignment TableAlignment { get; set; }
+
+        public float PreferredWidth { get; set; }
+
+        public fz.AutoSizeMode AutoSizeMode { get; set; }
+
+        public bool IsHeaderRow => CurrentRowIndex < abvr;
+
+        /// <summary>Writes a cell that spans <paramref name="merge"/> columns.</summary>
+        public abstract void __n75fd41004edce8c6067f03d5(int merge, ParagraphAlignment alignment, string text);
+
+        public virtual void __n75fd41004edce8c6067f03d5(int merge, ParagraphAlignment alignment, params string[] texts)
+        {
+            __n75fd41004edce8c6067f03d5(merge, alignment, string.Join(string.Empty, texts));
+        }
+
+        /// <summary>Writes one cell with the column's style.</summary>
+        protected abstract void __n45c6b2e69b6efe9e971fe05e(CellStyle style, string text);
+
+        /// <summary>Called before every cell; a new row starts when the cell index is back at 0.</summary>
+        protected virtual void __nf0b2566ab65ada7f501df3a5()
+        {
+        }
+
+        /// <summary>Moves the position on by the span of the cell just written.</summary>
+        protected void __n6854cb02fc3ec4212ee22a61(int merge)
+        {
+            merge = Math.Max(1, merge);
+            abvs += merge;
+            CurrentCellIndex += merge;
+            if (CurrentCellIndex >= ColumnCount)
+            {
+                CurrentCellIndex = 0;
+                CurrentRowIndex++;
+            }
+        }
+
+        /// <summary>Called once when the writer is disposed: the table is complete.</summary>
+        protected virtual void OnClosed()
+        {
+        }
+
+        public void Dispose()
+        {
+            if (!disposed)
+            {
+                disposed = true;
+                OnClosed();
+            }
+        }
+
+        // Single cells.
+        public void __n21210903cba0f9c5fa23c515(string text)
+        {
+            __nf0b2566ab65ada7f501df3a5();
+            CurrentStyle.HorizontalAlignment = alignments[CurrentCellIndex];
+            __n45c6b2e69b6efe9e971fe05e(CurrentStyle, text ?? string.Empty);
+        }
+
+        public void AddCell(string text) => __n21210903cba0f9c5fa23c515(text);
+
+        public void WriteCell(string text) => __n21210903cba0f9c5fa23c515(text);
+
+        public void NewTableCell(string text) => __n21210903cba0f9c5fa23c515(text);
+
+        public void AddSubCell(string text) => __n21210903cba0f9c5fa23c515(text);
+
+        public void AddDataCell(string text) => __n21210903cba0f9c5fa23c515(text);
+
+        public void FillSplitterCell(string text) => __n21210903cba0f9c5fa23c515(text);
+
+        // Several cells in a row.
+        public void __n10afa212ce4e3ca3d9156737(params string[] texts)
+        {
+            foreach (string text in texts)
+            {
+                __n21210903cba0f9c5fa23c515(text);
+            }
+        }
+
+        public void AddCells(params string[] texts) => __n10afa212ce4e3ca3d9156737(texts);
+
+        public void WriteRow(params string[] texts) => __n10afa212ce4e3ca3d9156737(texts);
+
+        public void AddRow(params string[] texts) => __n10afa212ce4e3ca3d9156737(texts);
+
+        public void FillCells(params string[] texts) => __n10afa212ce4e3ca3d9156737(texts);
+
+        public void AddHeaderRow(params string[] texts) => __n10afa212ce4e3ca3d9156737(texts);
+
+        public void AddRowWithContent(params object[] contents)
+        {
+            __n10afa212ce4e3ca3d9156737(contents.Select(c => Convert.ToString(c, CultureInfo.InvariantCulture)).ToArray());
+        }
+
+        // Cells spanning several columns.
+        public void WriteMergedCells(int merge, ParagraphAlignment alignment, string text) => PutMerged(merge, alignment, text);
+
+        public void WriteIndexCell(int merge, ParagraphAlignment alignment, string text) => PutMerged(merge, alignment, text);
+
+        public void AddMergedCell(int merge, ParagraphAlignment alignment, string text) => PutMerged(merge, alignment, text);
+
+        public void AddMergedHeaderRow(int merge, ParagraphAlignment alignment, string text) => PutMerged(merge, alignment, text);
+
+        /// <summary>One cell over the rest of the row.</summary>
+        public void AddRow(ParagraphAlignment alignment, string text) => PutMerged(ColumnCount - CurrentCellIndex, alignment, text);
+
+        public void __na5a6c21deb6b2f90f72abb58(params string[] texts) => __na5a6c21deb6b2f90f72abb58(ParagraphAlignment.Center, texts);
+
+        public void __na5a6c21deb6b2f90f72abb58(ParagraphAlignment alignment, params string[] texts)
+        {
+            PutMerged(ColumnCount - CurrentCellIndex, alignment, string.Join(string.Empty, texts));
+        }
+
+        /// <summary>Completes the current row with empty cells, or writes an empty row.</summary>
+        public void AddFiller()
+        {
+            int count = CurrentCellIndex == 0 ? ColumnCount : ColumnCount - CurrentCellIndex;
+            for (int i = 0; i < count; i++)
+            {
+                __n21210903cba0f9c5fa23c515(string.Empty);
+            }
+        }
+
+        public void __nbb720010e972f9690d622485() => AddFiller();
+
+        private void PutMerged(int merge, ParagraphAlignment alignment, string text)
+        {
+            __nf0b2566ab65ada7f501df3a5();
+            __n75fd41004edce8c6067f03d5(Math.Max(1, Math.Min(merge, ColumnCount - CurrentCellIndex)), alignment, text ?? string.Empty);
+        }
+
+        // Alignment of columns: no column given means every column.
+        public void __ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment alignment, params int[] columns)
+        {
+            if (columns == null || columns.Length == 0)
+            {
+                for (int i = 0; i < alignments.Length; i++)
+                {
+                    alignments[i] = alignment;
+                }
+                return;
+            }
+            foreach (int column in columns)
+            {
+                if (column >= 0 && column < alignments.Length)
+                {
+                    alignments[column] = alignment;
+                }
+            }
+        }
+
+        public void SetColumnsAlignment(ParagraphAlignment alignment, params int[] columns) => __ncc2967f7fbd48edf1ac2b3f5(alignment, columns);
+
+        public void BeginRow(ParagraphAlignment alignment, params int[] columns) => __ncc2967f7fbd48edf1ac2b3f5(alignment, columns);
+
+        public void AddRow(ParagraphAlignment alignment, params int[] columns) => __ncc2967f7fbd48edf1ac2b3f5(alignment, columns);
+
+        public void SetParagraphAlignment(ParagraphAlignment alignment) => __ncc2967f7fbd48edf1ac2b3f5(alignment);
+
+        public void AlignParagraph(ParagraphAlignment alignment) => __ncc2967f7fbd48edf1ac2b3f5(alignment);
+
+        public void ApplyTextAlignment(ParagraphAlignment alignment) => __ncc2967f7fbd48edf1ac2b3f5(alignment);
+
+        public void SetAlignment(ParagraphAlignment alignment) => __ncc2967f7fbd48edf1ac2b3f5(alignment);
+
+        public ParagraphAlignment GetColumnAlignment(int column) => alignments[column];
+
+        // Looks of the table: shading and borders only show in the Word/PDF output.
+        public void __nca5bf50c853b50bd87feb9dc(CellStyle style, params int[] columns)
+        {
+        }
+
+        public void ApplyColumnStyle(CellStyle style, params int[] columns) => __nca5bf50c853b50bd87feb9dc(style, columns);
+
+        public void AddMarkedRow(CellStyle style, params int[] columns) => __nca5bf50c853b50bd87feb9dc(style, columns);
+
+        public void ApplyStyle(CellStyle style, int firstRow, int lastRow)
+        {
+            NumberOfBoldHeaderRows = Math.Max(NumberOfBoldHeaderRows, lastRow - firstRow + 1);
+        }
+
+        public void AddVerticalBorders(double width, params int[] columns)
+        {
+        }
+
+        public void SetColumnWidth(int percent) => WidthPercent = percent;
+    }
+
+    /// <summary>
+    /// Table writer that keeps the written cells as rows and hands the finished table on when it
+    /// is disposed.
+    /// </summary>
+    public abstract class RecordingTableWriter : TableWriter
+    {
+        private readonly List<ReportTableRow> rows = new List<ReportTableRow> { new ReportTableRow() };
+        private readonly Deformatter deformatter;
+
+        protected RecordingTableWriter(Deformatter deformatter, int headerRowCount, params double[] columnWidths)
+            : base(headerRowCount, columnWidths)
+        {
+            this.deformatter = deformatter;
+        }
+
+        public IReadOnlyList<ReportTableRow> Rows => rows;
+
+        public override void __n75fd41004edce8c6067f03d5(int merge, ParagraphAlignment alignment, string text)
+        {
+            rows.Last().Cells.Add(new ReportTableCell
+            {
+                Alignment = alignment,
+                CellIndex = CurrentCellIndex,
+                Merge = merge,
+                Value = deformatter == null ? text : deformatter.Format(text),
+                IsHeaderCell = IsHeaderRow,
+            });
+            __n6854cb02fc3ec4212ee22a61(merge);
+        }
+
+        protected override void __n45c6b2e69b6efe9e971fe05e(CellStyle style, string text)
+        {
+            __n75fd41004edce8c6067f03d5(1, style.HorizontalAlignment, text);
+        }
+
+        protected override void __nf0b2566ab65ada7f501df3a5()
+        {
+            if (abvs > 0 && CurrentCellIndex == 0)
+            {
+                rows.Add(new ReportTableRow());
+            }
+        }
+
+        /// <summary>The rows without a trailing empty one.</summary>
+        protected IEnumerable<ReportTableRow> WrittenRows => rows.Where(r => r.Cells.Count > 0);
+    }
+
+    /// <summary>
+    /// Table sizing and keeping rows together; the layout settings reach the Word/PDF output.
+    /// </summary>
+    public static class TableLayout
+    {
+        public static void SetWidthPercent(TableWriter writer, float percent) => writer.WidthPercent = percent;
+
+        public static void aiug(TableWriter writer, float percent) => writer.WidthPercent = percent;
+
+        public static void FormatContent(TableWriter writer, float percent) => writer.WidthPercent = percent;
+
+        public static void ApplyLayout(TableWriter writer, float percent) => writer.WidthPercent = percent;
+
+        public static void ApplyCompactLayout(TableWriter writer, float percent) => writer.WidthPercent = percent;
+
+        public static void EndRowKeepTogether(TableWriter writer, float percent) => writer.WidthPercent = percent;
+
+        public static void ApplyStandardLayout(TableWriter writer) => writer.WidthPercent = 100f;
+
+        public static void aiui(TableWriter writer) => writer.WidthPercent = 100f;
+
+        /// <summary>The header rows repeat on every page.</summary>
+        public static void WriteLastRepeating(TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.abvr;
+
+        public static void MergeAndFormatTitle(TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.abvr;
+    }
+}
+
+namespace fz
+{
+    public enum AutoSizeMode
+    {
+        FitContentAutomatically,
+        FitPageAutomatically,
+    }
+}
+
+namespace Pagination
+{
+    public sealed class CellStyle
+    {
+        public ParagraphAlignment HorizontalAlignment { get; set; }
+
+        public bool Bold { get; set; }
+    }
+
+    /// <summary>Base of parts that write numbers into reports.</summary>
+    public abstract class NumberFormatter
+    {
+    }
+
+    /// <summary>
+    /// Relative column widths of a report table.
+    /// </summary>
+    public sealed class ColumnWidths
+    {
+        private readonly double[] widths;
+
+        public ColumnWidths(params double[] widths)
+        {
+            this.widths = widths ?? throw new ArgumentNullException(nameof(widths));
+        }
+
+        public double[] ToArray() => (double[])widths.Clone();
+
+        public double[] ToAbsolutes() => ToArray();
+
+        public double[] GetWidths() => ToArray();
+
+        public double[] GetRatios() => ToArray();
+
+        public double[] GetRelativeTableWidth() => ToArray();
+
+        public double[] abiq() => ToArray();
+
+        /// <summary>Indexes of the columns after the first (label) column.</summary>
+        public int[] GetContentColumnIndexes(int numberOfColumns)
+        {
+            return Enumerable.Range(1, Math.Max(0, Math.Min(numberOfColumns, widths.Length) - 1)).ToArray();
+        }
+    }
+
+    /// <summary>
+    /// Fonts, colours and cell styles of the reports.
+    /// </summary>
+    public static class DocumentStyles
+    {
+        public const string FontName = "Arial";
+
+        public const double DefaultBorderWidth = 0.5;
+
+        public static readonly System.Drawing.Color TextColor = System.Drawing.Color.Black;
+
+        public static readonly CellStyle HeaderStyle = new CellStyle { Bold = true };
+
+        public static readonly CellStyle DefaultStripStyle = new CellStyle();
+
+        public static readonly CellStyle ContentColumns = new CellStyle();
+
+        public static readonly CellStyle abhp = new CellStyle();
+
+        public static void ApplyTableStyle(cz.TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.abvr;
+
+        public static void abic(cz.TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.abvr;
+
+        /// <summary>Marks the column of failed designs; it shows only in the Word/PDF output.</summary>
+        public static void ApplyFailureStyle(cz.TableWriter writer, int column, bool hasFailures)
+        {
+            if (writer == null)
+            {
+                throw new ArgumentNullException(nameof(writer));
+            }
+        }
+
+        public static void abie(cz.TableWriter writer, int column, bool hasFailures) => ApplyFailureStyle(writer, column, hasFailures);
+    }
+
+    /// <summary>
+    /// Cell writing helpers shared by the tables.
+    /// </summary>
+    public static class CellFormatting
+    {
+        public static void AddCellYesOrNo(cz.TableWriter writer, bool condition, string yes, string no)
+        {
+            writer.AddCell(condition ? yes : no);
+        }
+
+        public static void AddConditionalCell(cz.TableWriter writer, bool condition, string whenTrue, string whenFalse)
+        {
+            writer.AddCell(condition ? whenTrue : whenFalse);
+        }
+
+        public static void aiuj(cz.TableWriter writer, bool condition, string text)
+        {
+            if (condition)
+            {
+                writer.AddCell(text);
+            }
+        }
+
+        /// <summary>Adds one cell to an Aspose table row, with its width in percent.</summary>
+        public static void AddCell(DocumentBuilder builder, string text, double widthPercent, bool bold, bool wrap, ParagraphAlignment alignment)
+        {
+            Aspose.Words.Tables.Cell cell = builder.InsertCell();
+            cell.CellFormat.PreferredWidth = Aspose.Words.Tables.PreferredWidth.FromPercent(widthPercent);
+            cell.CellFormat.WrapText = wrap;
+            builder.ParagraphFormat.Alignment = alignment;
+            builder.Font.Bold = bold;
+            builder.Write(text ?? string.Empty);
+        }
+
+        public static void SetPadding(Aspose.Words.Tables.Cell cell, double padding) => SetPadding(cell, padding, padding, padding, padding);
+
+        public static void SetPadding(Aspose.Words.Tables.Cell cell, double left, double top, double right, double bottom)
+        {
+            cell.CellFormat.LeftPadding = left;
+            cell.CellFormat.TopPadding = top;
+            cell.CellFormat.RightPadding = right;
+            cell.CellFormat.BottomPadding = bottom;
+        }
+
+        public static void SetPaddings(Aspose.Words.Tables.Cell cell, double left, double top, double right, double bottom) => SetPadding(cell, left, top, right, bottom);
+
+        public static void SetBorders(Aspose.Words.Tables.Cell cell, double left, double top, double right, double bottom)
+        {
+            SetCellFormat(cell, left, top, right, bottom);
+        }
+
+        public static void SetCellFormat(Aspose.Words.Tables.Cell cell, double left, double top, double right, double bottom)
+        {
+            SetBorder(cell.CellFormat.Borders.Left, left);
+            SetBorder(cell.CellFormat.Borders.Top, top);
+            SetBorder(cell.CellFormat.Borders.Right, right);
+            SetBorder(cell.CellFormat.Borders.Bottom, bottom);
+        }
+
+        private static void SetBorder(Border border, double width)
+        {
+            if (width > 0)
+            {
+                border.LineWidth = width;
+                border.LineStyle = LineStyle.Single;
+            }
+            else
+            {
+                border.LineStyle = LineStyle.None;
+            }
+        }
+    }
+}

@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace Pagination
+{
+    /// <summary>
+    /// Walks report text marked up with sup, sub and br tags and entities, and hands each run of
+    /// text, with the tag it sits in, to the derived converter.
+    /// </summary>
+    public abstract class TextConverterBase
+    {
+        private static readonly Regex tagPattern = new Regex(@"^</?\s*(sup|sub|br|b|i|u)\s*/?>$", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+
+        /// <summary>Converts the text and returns the converter's result.</summary>
+        protected string Strip(string text)
+        {
+            IDictionary<string, string> entities = GetEntityMap() ?? new Dictionary<string, string>();
+            string currentTag = null;
+            var run = new StringBuilder();
+            string source = text ?? string.Empty;
+            int i = 0;
+            while (i < source.Length)
+            {
+                if (source[i] == '<')
+                {
+                    int end = source.IndexOf('>', i);
+                    if (end > i && tagPattern.IsMatch(source.Substring(i, end - i + 1)))
+                    {
+                        Flush(currentTag, run, entities);
+                        Match m = tagPattern.Match(source.Substring(i, end - i + 1));
+                        string name = m.Groups[1].Value.ToLowerInvariant();
+                        bool closing = source[i + 1] == '/';
+                        if (name == "br")
+                        {
+                            AppendToken(currentTag, " ");
+                        }
+                        else
+                        {
+                            currentTag = closing ? null : name;
+                        }
+                        i = end + 1;
+                        continue;
+                    }
+                }
+                run.Append(source[i]);
+                i++;
+            }
+            Flush(currentTag, run, entities);
+            return GetResult();
+        }
+
+        protected string abit(string text) => Strip(text);
+
+        public string aiqz(string text) => Strip(text);
+
+        private void Flush(string tag, StringBuilder run, IDictionary<string, string> entities)
+        {
+            if (run.Length == 0)
+            {
+                return;
+            }
+            string text = run.ToString();
+            foreach (KeyValuePair<string, string> entity in entities)
+            {
+                text = text.Replace(entity.Key, entity.Value);
+            }
+            run.Clear();
+            AppendToken(tag, text);
+        }
+
+        /// <summary>True inside a superscript (unit power) tag.</summary>
+        protected static bool IsUnitTag(string tag) => tag == "sup";
+
+        protected static bool abiu(string tag) => IsUnitTag(tag);
+
+        protected static bool abiw(string tag) => tag == "sub";
+
+        /// <summary>True for an empty run, which needs no power mark.</summary>
+        protected static bool IsTagNumber(string text) => string.IsNullOrEmpty(text);
+
+        protected static bool abiv(string text) => IsTagNumber(text);
+
+        // The derived converters override one of these names; each forwards to the next.
+        protected virtual void AppendToken(string currentTag, string text) => __ne139d731a676c735ee693b17(currentTag, text);
+
+        protected virtual void __ne139d731a676c735ee693b17(string currentTag, string text) => AddAlignedText(currentTag, text);
+
+        protected virtual void AddAlignedText(string currentTag, string text)
+        {
+        }
+
+        protected virtual IDictionary<string, string> GetEntityMap() => __n369188036b45e51103aae294();
+
+        protected virtual IDictionary<string, string> __n369188036b45e51103aae294() => null;
+
+        protected virtual string GetResult() => __n0b65f17754093e5b32fc54c3();
+
+        protected virtual string __n0b65f17754093e5b32fc54c3() => null;
+
+        protected virtual string GetDefaultFont() => null;
+    }
+
+    /// <summary>Writes marked-up text into an Excel rich text cell.</summary>
+    public abstract class RichTextDeformatter
+    {
+        public abstract void AppendText(ClosedXML.Excel.IXLRichText richText, string text);
+    }
+
+    /// <summary>Turns marked-up text into plain text.</summary>
+    public abstract class DeformatterBase
+    {
+    }
+}
