@@ -261,6 +261,37 @@ namespace Analysis
         }
 
         /// <summary>
+        /// The design run: the service envelope of the node displacements, then every plate
+        /// element and every stiffener over the ultimate combinations. Returns 0 when it completed
+        /// and 1 when it stopped (no combination of a level, a solver error or a cancel), with the
+        /// reason in errorMessage.
+        /// </summary>
+        public static byte RunDesign(App.Support.DesignInput input)
+        {
+            try
+            {
+                string text = "Displacement envelopes";
+                DesignState.SetStatusText(ref text);
+                ComputeEnvelopeBounds();
+                text = "Designing plates";
+                DesignState.SetStatusText(ref text);
+                WallAnalysis2.RunDesignSweep();
+                text = "Designing stiffeners";
+                DesignState.SetStatusText(ref text);
+                SectionDesigner.RunDesign();
+                return 0;
+            }
+            catch (System.Exception ex)
+            {
+                if (string.IsNullOrEmpty(DesignState.resultText) && DesignState.runState != 2)
+                {
+                    DesignState.resultText = ex.Message;
+                }
+                return 1;
+            }
+        }
+
+        /// <summary>
         /// Returns second on a tie, and also when either argument is NaN.
         /// </summary>
         public static double LargerOf(double first, double second)

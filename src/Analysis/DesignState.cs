@@ -375,6 +375,134 @@ namespace Analysis
 		/// </summary>
 		public static float[] scaleTableB = new float[3];
 
+		// The design modules read the members above under the names below as well; each name
+		// below is the same variable as the one it returns.
+		public static float areaFactor { get { return floatValueG; } set { floatValueG = value; } }
+
+		public static float areaUnitFactor { get { return floatValueF; } set { floatValueF = value; } }
+
+		public static double[,] barAreaGrid { get { return doubleGridA; } set { doubleGridA = value; } }
+
+		public static double[,] barSpacingGrid { get { return doubleGridB; } set { doubleGridB = value; } }
+
+		public static float coefficientFactor { get { return floatValueK; } set { floatValueK = value; } }
+
+		public static short[] combinationTypes { get { return indexTableA; } set { indexTableA = value; } }
+
+		public static float compressionYieldLimit { get { return capacityB; } set { capacityB = value; } }
+
+		public static double concreteStrength { get { return doubleValueB; } set { doubleValueB = value; } }
+
+		public static short[] coverModes { get { return shortBufferB; } set { shortBufferB = value; } }
+
+		public static byte[] densityClasses { get { return flagsC; } set { flagsC = value; } }
+
+		public static float[] envelopeBufferA { get { return floatBufferA; } set { floatBufferA = value; } }
+
+		public static short[] envelopeBufferB { get { return shortBufferJ; } set { shortBufferJ = value; } }
+
+		public static short[] envelopeBufferC { get { return shortBufferK; } set { shortBufferK = value; } }
+
+		public static short[] envelopeBufferD { get { return shortBufferL; } set { shortBufferL = value; } }
+
+		public static double[,] envelopeBufferE { get { return doubleGridC; } set { doubleGridC = value; } }
+
+		public static double[,] envelopeGridA { get { return doubleGridF; } set { doubleGridF = value; } }
+
+		public static short[,] envelopeGridB { get { return shortGridB; } set { shortGridB = value; } }
+
+		public static double[,] envelopeGridC { get { return doubleGridH; } set { doubleGridH = value; } }
+
+		public static short[,] envelopeGridD { get { return shortGridC; } set { shortGridC = value; } }
+
+		public static short[,] envelopeGridE { get { return shortGridD; } set { shortGridD = value; } }
+
+		public static string errorMessage { get { return resultText; } set { resultText = value; } }
+
+		public static float forceFactor { get { return floatValueC; } set { floatValueC = value; } }
+
+		public static float[] inputVectorA { get { return floatSeriesA; } set { floatSeriesA = value; } }
+
+		public static byte[] inputVectorB { get { return byteBufferA; } set { byteBufferA = value; } }
+
+		public static double[] inputVectorC { get { return sampleVectorB; } set { sampleVectorB = value; } }
+
+		public static byte itemCount { get { return designCompleted; } set { designCompleted = value; } }
+
+		public static short[] layerCountsA { get { return indexTableB; } set { indexTableB = value; } }
+
+		public static float lengthFactor { get { return floatValueI; } set { floatValueI = value; } }
+
+		public static float lengthUnitFactor { get { return floatValueI; } set { floatValueI = value; } }
+
+		public static double materialStrength { get { return doubleValueB; } set { doubleValueB = value; } }
+
+		public static float minShearStress { get { return scaleD; } set { scaleD = value; } }
+
+		public static float modulusUnitFactor { get { return floatValueK; } set { floatValueK = value; } }
+
+		public static short[] momentCombinations { get { return shortBufferM; } set { shortBufferM = value; } }
+
+		public static float momentOutputFactor { get { return floatValueH; } set { floatValueH = value; } }
+
+		public static short[] momentStatuses { get { return shortBufferN; } set { shortBufferN = value; } }
+
+		public static float[,] optionalBufferA { get { return floatGridC; } set { floatGridC = value; } }
+
+		public static float[,] optionalBufferB { get { return floatGridD; } set { floatGridD = value; } }
+
+		public static float[,] optionalBufferC { get { return floatGridE; } set { floatGridE = value; } }
+
+		public static float[,] optionalBufferD { get { return floatGridF; } set { floatGridF = value; } }
+
+		public static byte optionalDataMode { get { return byteFlagB; } set { byteFlagB = value; } }
+
+		public static short[] pointActive { get { return indexTableA; } set { indexTableA = value; } }
+
+		public static short progressCounter;
+
+		public static byte[] resultFlags { get { return flagsE; } set { flagsE = value; } }
+
+		public static byte[] sectionOrientations { get { return flagsD; } set { flagsD = value; } }
+
+		public static short[] sectionShapes { get { return shortBufferA; } set { shortBufferA = value; } }
+
+		public static short[] shearCombinationsA { get { return shortBufferO; } set { shortBufferO = value; } }
+
+		public static short[] shearCombinationsB { get { return shortBufferP; } set { shortBufferP = value; } }
+
+		public static float shearYieldLimit { get { return limitA; } set { limitA = value; } }
+
+		public static float spacingUnitFactor { get { return floatValueJ; } set { floatValueJ = value; } }
+
+		public static byte stiffnessCheckFlag { get { return byteFlagB; } set { byteFlagB = value; } }
+
+		public static double[] stiffnessProfileA { get { return ratioProfileB; } set { ratioProfileB = value; } }
+
+		public static float strainLimit { get { return stepFactor; } set { stepFactor = value; } }
+
+		public static float strengthLimitA { get { return capacityA; } set { capacityA = value; } }
+
+		public static float strengthLimitB { get { return capacityB; } set { capacityB = value; } }
+
+		public static double[] strengthProfileA { get { return sampleVectorB; } set { sampleVectorB = value; } }
+
+		public static float stressFactor { get { return floatValueE; } set { floatValueE = value; } }
+
+		public static float stressUnitFactor { get { return floatValueE; } set { floatValueE = value; } }
+
+		public static float tensionYieldLimit { get { return capacityA; } set { capacityA = value; } }
+
+		public static float[] thicknessProfileA { get { return floatSeriesA; } set { floatSeriesA = value; } }
+
+		public static short[] torsionCombinations { get { return shortBufferQ; } set { shortBufferQ = value; } }
+
+		public static byte[] typeFlagsA { get { return byteBufferA; } set { byteBufferA = value; } }
+
+		public static float upperStrainLimit { get { return stepFactor; } set { stepFactor = value; } }
+
+		public static float widthReduction { get { return scaleF; } set { scaleF = value; } }
+
 		/// <summary>
 		/// The text is trimmed before display. Messages are pumped even when no form is shown.
 		/// </summary>

@@ -53,6 +53,20 @@ namespace Analysis
 		}
 
 		/// <summary>
+		/// sqrt(f'c) in the input stress unit, f'c (input unit) converted to psi and held at
+		/// limitB, times the gain of the concrete type.
+		/// </summary>
+		public static float GetEffectiveStrength(ref float strokefc, ref byte no)
+		{
+			double strength = strokefc * DesignState.floatValueE;
+			if (strength > DesignState.limitB)
+			{
+				strength = DesignState.limitB;
+			}
+			return (float)(GetInitialRate(no) * System.Math.Sqrt(strength) / DesignState.floatValueE);
+		}
+
+		/// <summary>
 		/// The argument is ignored and the result is always 0.85.
 		/// </summary>
 		public static float GetDefaultFactor(float strokefc)

@@ -1,18 +1,683 @@
+#pragma warning disable CS0649, CS0169, CS0414, CS0162, CS0164, BC42104, BC42321
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
 using App.Support;
+using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
+using Microsoft.VisualBasic.Compatibility.VB6;
 
 namespace Analysis
 {
+	/// <summary>
+	/// The ACI 318-11 design engine behind Aci11WallDesignService: every facade member forwards
+	/// here. Inputs are stored 1-based in DesignState and taken in the units chosen by SetFlag (metric: kN, m,
+	/// kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself works in lb,
+	/// in and psi. Members return 0 on success and 1 on error.
+	/// </summary>
 	[StandardModule]
 	internal sealed class MessageRelay
 	{
+		private const string ResultsFileTag = "Analysis.wall0053";
+
 		/// <summary>
 		/// Forwards the text to the shared engine's error path, so a call here is expected to throw
 		/// rather than return.
 		/// </summary>
 		private static void RelayMessage(string stroutput)
 		{
-			MessageHub.LegacyEngineState.ThrowLegacyError(stroutput);
+			LegacyEngineState.ThrowLegacyError(stroutput);
+		}
+
+		/// <summary>
+		/// Runs the design over the analysis results of the input's solver, in the progress window
+		/// when showForms is set. A failed or cancelled run leaves the design status at 0.
+		/// </summary>
+		public static byte RunDesignCheck(bool showForms, DesignInput input)
+		{
+			DesignState.designCompleted = 0;
+			DesignState.resultText = "";
+			DesignState.runState = 0;
+			DesignState.displayEnabled = 0;
+			DesignState.dataModel = input.Solver;
+			if (showForms)
+			{
+				FormHolder.ResetFormInstance();
+				FormHolder.frmDesign.ShowDialog();
+			}
+			else if (DesignHelpers.RunDesign(input) == 0)
+			{
+				DesignState.designCompleted = 1;
+			}
+			if (DesignState.designCompleted == 0 && !string.IsNullOrEmpty(DesignState.resultText))
+			{
+				input.Post(DesignState.resultText);
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// Clears the model and results of the previous run.
+		/// </summary>
+		public static byte GetStatusCode()
+		{
+			DesignHelpers.ResetDesignData();
+			DesignHelpers.ReleaseLoadArrays();
+			return 0;
+		}
+
+		/// <summary>
+		/// Status 1 when the last design run (or the loaded results) completed.
+		/// </summary>
+		public static byte ReadFlag(ref byte state)
+		{
+			state = DesignState.designCompleted;
+			return 0;
+		}
+
+		/// <summary>
+		/// Sets the unit factors from the input units to lb, in and psi and the code constants.
+		/// </summary>
+		public static byte SetFlag(byte metric)
+		{
+			DesignTuning.InitializeDefaults();
+			if (metric == 1)
+			{
+				DesignState.floatValueI = 39.37008f; // m to in
+				DesignState.floatValueE = 0.1450377f; // kN/m2 to psi
+				DesignState.floatValueA = 5.710147f; // kN/m to lb/in
+				DesignState.floatValueB = 224.8089f; // kN m/m to lb in/in
+				DesignState.floatValueC = 224.8089f; // kN to lb
+				DesignState.floatValueD = 8850.746f; // kN m to lb in
+				DesignState.floatValueK = 6.365880f; // kN/m3 to lb/ft3
+				DesignState.floatValueF = 0.0254f; // in2/in to m2/m
+				DesignState.floatValueG = 0.0254f;
+				DesignState.floatValueH = 0.00064516f; // in2 to m2
+			}
+			else
+			{
+				DesignState.floatValueI = 12f;
+				DesignState.floatValueE = 6.944444f;
+				DesignState.floatValueA = 83.33334f;
+				DesignState.floatValueB = 1000f;
+				DesignState.floatValueC = 1000f;
+				DesignState.floatValueD = 12000f;
+				DesignState.floatValueK = 1000f;
+				DesignState.floatValueF = 0.08333334f; // in2/in to ft2/ft
+				DesignState.floatValueG = 0.08333334f;
+				DesignState.floatValueH = 0.006944444f; // in2 to ft2
+			}
+			DesignState.floatValueJ = 1f;
+			return 0;
+		}
+
+		public static byte GetBarSize(int count)
+		{
+			DesignState.highLimit = checked((short)count);
+			return 0;
+		}
+
+		public static byte GetBarSpacing(int count)
+		{
+			DesignState.stepCount = checked((short)count);
+			DesignState.floatSeriesA = new float[count + 1];
+			DesignState.sampleVectorA = new double[count + 1];
+			DesignState.byteBufferA = new byte[count + 1];
+			DesignState.sampleVectorB = new double[count + 1];
+			DesignState.temperatureProfileA = new double[count + 1];
+			DesignState.densityProfileA = new double[count + 1];
+			DesignState.velocityProfileA = new double[count + 1];
+			DesignState.heightProfileA = new double[count + 1];
+			DesignState.widthProfileA = new double[count + 1];
+			DesignState.indexTableB = new short[count + 1];
+			DesignState.coefficientGridA = new float[count + 1, 5];
+			DesignState.flagsA = new byte[count + 1];
+			DesignState.flagsB = new byte[count + 1];
+			DesignState.ratioProfileA = new double[count + 1];
+			DesignState.ratioProfileB = new double[count + 1];
+			return 0;
+		}
+
+		/// <summary>
+		/// One plate element: thickness, f'c, Ec, unit weight, precast flag, fy, Es, the minimum
+		/// and maximum ratios (percent) of the horizontal then the vertical steel, the number of
+		/// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
+		/// and vertical bars on either face.
+		/// </summary>
+		public static byte ComputeShearCapacity(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+		{
+			if (index < 1 || index > DesignState.stepCount)
+			{
+				return 1;
+			}
+			DesignState.floatSeriesA[index] = thickness;
+			DesignState.sampleVectorA[index] = compressiveStrength;
+			DesignState.ratioProfileA[index] = concreteModulus;
+			DesignState.ratioProfileB[index] = unitWeight;
+			DesignState.byteBufferA[index] = precast;
+			DesignState.sampleVectorB[index] = yieldStrength;
+			DesignState.temperatureProfileA[index] = steelModulus;
+			DesignState.densityProfileA[index] = minHorizontal;
+			DesignState.velocityProfileA[index] = maxHorizontal;
+			DesignState.heightProfileA[index] = minVertical;
+			DesignState.widthProfileA[index] = maxVertical;
+			DesignState.indexTableB[index] = curtains;
+			DesignState.flagsA[index] = oneCurtainInThickWalls;
+			DesignState.flagsB[index] = allowBelowMinimum;
+			DesignState.coefficientGridA[index, 1] = coverHorizontal;
+			DesignState.coefficientGridA[index, 2] = coverVertical;
+			DesignState.coefficientGridA[index, 3] = coverHorizontal2;
+			DesignState.coefficientGridA[index, 4] = coverVertical2;
+			return 0;
+		}
+
+		public static byte GetBarArea(int count)
+		{
+			DesignState.gridSize = checked((short)count);
+			DesignState.shortBufferA = new short[count + 1];
+			DesignState.doubleBufferA = new double[count + 1];
+			DesignState.doubleBufferB = new double[count + 1];
+			DesignState.doubleBufferC = new double[count + 1];
+			DesignState.flagsC = new byte[count + 1];
+			DesignState.doubleBufferD = new double[count + 1];
+			DesignState.doubleBufferE = new double[count + 1];
+			DesignState.doubleBufferF = new double[count + 1];
+			DesignState.doubleBufferG = new double[count + 1];
+			DesignState.doubleBufferH = new double[count + 1];
+			DesignState.shortBufferB = new short[count + 1];
+			DesignState.floatGridA = new float[count + 1, 3];
+			DesignState.floatGridB = new float[count + 1, 3];
+			DesignState.flagsD = new byte[count + 1];
+			DesignState.doubleGridA = new double[count + 1, 3];
+			DesignState.doubleGridB = new double[count + 1, 3];
+			return 0;
+		}
+
+		/// <summary>
+		/// One stiffener: section type and projection, web height and width, left and right
+		/// flange width and thickness, f'c, precast flag, unit weight, fy, Es, minimum and
+		/// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
+		/// (left-right, top-bottom); the last flag is not used.
+		/// </summary>
+		public static byte ComputeFlexure(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+		{
+			if (index < 1 || index > DesignState.gridSize)
+			{
+				return 1;
+			}
+			DesignState.shortBufferA[index] = sectionType;
+			DesignState.flagsD[index] = projection;
+			DesignState.doubleBufferA[index] = webHeight;
+			DesignState.doubleBufferB[index] = webWidth;
+			DesignState.doubleGridA[index, 1] = leftFlangeWidth;
+			DesignState.doubleGridB[index, 1] = leftFlangeThickness;
+			DesignState.doubleGridA[index, 2] = rightFlangeWidth;
+			DesignState.doubleGridB[index, 2] = rightFlangeThickness;
+			DesignState.doubleBufferC[index] = compressiveStrength;
+			DesignState.flagsC[index] = precast;
+			DesignState.doubleBufferD[index] = unitWeight;
+			DesignState.doubleBufferE[index] = yieldStrength;
+			DesignState.doubleBufferF[index] = steelModulus;
+			DesignState.doubleBufferG[index] = minRatio;
+			DesignState.doubleBufferH[index] = maxRatio;
+			DesignState.shortBufferB[index] = arrangement;
+			DesignState.floatGridA[index, 1] = longitudinalLeftRight;
+			DesignState.floatGridA[index, 2] = longitudinalTopBottom;
+			DesignState.floatGridB[index, 1] = transverseLeftRight;
+			DesignState.floatGridB[index, 2] = transverseTopBottom;
+			return 0;
+		}
+
+		public static byte GetBarCount(int count)
+		{
+			DesignState.lowLimit = checked((short)count);
+			DesignState.indexTableA = new short[count + 1];
+			return 0;
+		}
+
+		/// <summary>
+		/// The level of one combination: 0 service, 1 ultimate.
+		/// </summary>
+		public static byte ComputeAxialLimit(short combination, byte level)
+		{
+			if (combination < 1 || combination > DesignState.lowLimit)
+			{
+				return 1;
+			}
+			DesignState.indexTableA[combination] = level;
+			return 0;
+		}
+
+		/// <summary>
+		/// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
+		/// combination.
+		/// </summary>
+		public static byte ComputeSectionProperties(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+		{
+			if (DesignState.doubleBufferI == null || node < 1 || node >= DesignState.doubleBufferI.Length)
+			{
+				return 1;
+			}
+			minDx = (float)DesignState.doubleBufferJ[node];
+			minDxCombination = DesignState.shortBufferD[node];
+			maxDx = (float)DesignState.doubleBufferI[node];
+			maxDxCombination = DesignState.shortBufferC[node];
+			minDy = (float)DesignState.doubleBufferL[node];
+			minDyCombination = DesignState.shortBufferF[node];
+			maxDy = (float)DesignState.doubleBufferK[node];
+			maxDyCombination = DesignState.shortBufferE[node];
+			minDz = (float)DesignState.doubleBufferN[node];
+			minDzCombination = DesignState.shortBufferH[node];
+			maxDz = (float)DesignState.doubleBufferM[node];
+			maxDzCombination = DesignState.shortBufferG[node];
+			return 0;
+		}
+
+		/// <summary>
+		/// Design of one plate element: number of curtains, then for the horizontal steel its area
+		/// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
+		/// for the vertical steel.
+		/// </summary>
+		public static byte ComputeReinforcement(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+		{
+			if (DesignState.doubleGridG == null || index < 1 || index > DesignState.stepCount)
+			{
+				return 1;
+			}
+			curtains = (byte)DesignState.indexTableB[index];
+			areaH = (float)DesignState.doubleGridG[index, 1];
+			ratioH = (float)DesignState.doubleGridH[index, 1];
+			axialH = (float)DesignState.doubleBufferQ[index];
+			momentH = (float)DesignState.doubleBufferP[index];
+			combinationH = DesignState.shortGridC[index, 1];
+			statusH = (byte)DesignState.shortGridD[index, 1];
+			areaV = (float)DesignState.doubleGridG[index, 2];
+			ratioV = (float)DesignState.doubleGridH[index, 2];
+			axialV = (float)DesignState.doubleBufferT[index];
+			momentV = (float)DesignState.doubleBufferS[index];
+			combinationV = DesignState.shortGridC[index, 2];
+			statusV = (byte)DesignState.shortGridD[index, 2];
+			return 0;
+		}
+
+		/// <summary>
+		/// Flexure of one stiffener: steel area, ratio (percent), combination, Pu, the two
+		/// moments and the status.
+		/// </summary>
+		public static byte ComputeBoundaryZone(int index, ref float area, ref float ratio, ref short combination, ref float axial, ref float moment2, ref float moment3, ref byte status)
+		{
+			if (DesignState.doubleBufferU == null || index < 1 || index > DesignState.gridSize)
+			{
+				return 1;
+			}
+			area = (float)DesignState.doubleBufferU[index];
+			ratio = DesignState.floatBufferC[index];
+			combination = DesignState.shortBufferM[index];
+			axial = (float)DesignState.doubleBufferX[index];
+			moment2 = (float)DesignState.doubleBufferV[index];
+			moment3 = (float)DesignState.doubleBufferW[index];
+			status = (byte)DesignState.shortBufferN[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Shear of one stiffener in its two directions: for each the steel area per length,
+		/// combination, Pu, Mu, Vu and the largest spacing, then the status.
+		/// </summary>
+		public static byte ComputeDetailing(int index, ref float area1, ref short combination1, ref float axial1, ref float moment1, ref float shear1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float moment2, ref float shear2, ref float spacing2, ref byte status)
+		{
+			if (DesignState.doubleBufferY == null || index < 1 || index > DesignState.gridSize)
+			{
+				return 1;
+			}
+			area1 = (float)DesignState.doubleBufferY[index];
+			combination1 = DesignState.shortBufferO[index];
+			axial1 = (float)DesignState.doubleBufferZ[index];
+			moment1 = (float)DesignState.doubleBufferAA[index];
+			shear1 = (float)DesignState.doubleBufferAB[index];
+			spacing1 = (float)DesignState.doubleBufferAC[index];
+			area2 = (float)DesignState.doubleBufferAD[index];
+			combination2 = DesignState.shortBufferP[index];
+			axial2 = (float)DesignState.doubleBufferAE[index];
+			moment2 = (float)DesignState.doubleBufferAF[index];
+			shear2 = (float)DesignState.doubleBufferAG[index];
+			spacing2 = (float)DesignState.doubleBufferAH[index];
+			status = (byte)DesignState.shortBufferS[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
+		/// Pu, Tu, Vu, the largest spacing, the torsion flag and the status.
+		/// </summary>
+		public static byte ComputeLoadCombination(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float torsion, ref float shear, ref float spacing, ref byte flag, ref byte status)
+		{
+			if (DesignState.doubleBufferAI == null || index < 1 || index > DesignState.gridSize)
+			{
+				return 1;
+			}
+			transverse = (float)DesignState.doubleBufferAI[index];
+			longitudinal = (float)DesignState.doubleBufferAJ[index];
+			combination = DesignState.shortBufferQ[index];
+			axial = (float)DesignState.doubleBufferAK[index];
+			torsion = (float)DesignState.doubleBufferAL[index];
+			shear = (float)DesignState.doubleBufferAM[index];
+			spacing = (float)DesignState.doubleBufferAN[index];
+			flag = DesignState.flagsE[index];
+			status = (byte)DesignState.shortBufferS[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Totals of one stiffener: longitudinal steel for flexure and for torsion, their sum,
+		/// the transverse steel per length for torsion, for shear (larger direction) and their
+		/// sum, then the flexure and the shear/torsion status.
+		/// </summary>
+		public static byte ComputeEdgeMembers(int index, ref float flexureArea, ref float torsionArea, ref float totalArea, ref float torsionTransverse, ref float shearTransverse, ref float totalTransverse, ref byte flexureStatus, ref byte shearStatus)
+		{
+			if (DesignState.doubleBufferU == null || index < 1 || index > DesignState.gridSize)
+			{
+				return 1;
+			}
+			flexureArea = (float)DesignState.doubleBufferU[index];
+			torsionArea = (float)DesignState.doubleBufferAJ[index];
+			totalArea = flexureArea + torsionArea;
+			torsionTransverse = (float)DesignState.doubleBufferAI[index];
+			shearTransverse = (float)Math.Max(DesignState.doubleBufferY[index], DesignState.doubleBufferAD[index]);
+			totalTransverse = torsionTransverse + shearTransverse;
+			flexureStatus = (byte)DesignState.shortBufferN[index];
+			shearStatus = (byte)DesignState.shortBufferS[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Reads the design results written by LoadSectionIndex; 0 on success.
+		/// </summary>
+		public static byte StoreSectionIndex(ref string path, int mode)
+		{
+			try
+			{
+				using (BinaryReader reader = new BinaryReader(File.OpenRead(ResultsFile(path))))
+				{
+					if (reader.ReadString() != ResultsFileTag)
+					{
+						return 1;
+					}
+					DesignState.designCompleted = reader.ReadByte();
+					DesignState.highLimit = reader.ReadInt16();
+					DesignState.stepCount = reader.ReadInt16();
+					DesignState.gridSize = reader.ReadInt16();
+					DesignState.lowLimit = reader.ReadInt16();
+					DesignState.indexTableA = (short[])ReadArray(reader);
+					DesignState.indexTableB = (short[])ReadArray(reader);
+					DesignState.doubleBufferI = (double[])ReadArray(reader);
+					DesignState.shortBufferC = (short[])ReadArray(reader);
+					DesignState.doubleBufferJ = (double[])ReadArray(reader);
+					DesignState.shortBufferD = (short[])ReadArray(reader);
+					DesignState.doubleBufferK = (double[])ReadArray(reader);
+					DesignState.shortBufferE = (short[])ReadArray(reader);
+					DesignState.doubleBufferL = (double[])ReadArray(reader);
+					DesignState.shortBufferF = (short[])ReadArray(reader);
+					DesignState.doubleBufferM = (double[])ReadArray(reader);
+					DesignState.shortBufferG = (short[])ReadArray(reader);
+					DesignState.doubleBufferN = (double[])ReadArray(reader);
+					DesignState.shortBufferH = (short[])ReadArray(reader);
+					DesignState.doubleBufferP = (double[])ReadArray(reader);
+					DesignState.doubleBufferQ = (double[])ReadArray(reader);
+					DesignState.doubleBufferS = (double[])ReadArray(reader);
+					DesignState.doubleBufferT = (double[])ReadArray(reader);
+					DesignState.doubleGridG = (double[,])ReadArray(reader);
+					DesignState.doubleGridH = (double[,])ReadArray(reader);
+					DesignState.shortGridC = (short[,])ReadArray(reader);
+					DesignState.shortGridD = (short[,])ReadArray(reader);
+					DesignState.flagsE = (byte[])ReadArray(reader);
+					DesignState.doubleBufferU = (double[])ReadArray(reader);
+					DesignState.floatBufferC = (float[])ReadArray(reader);
+					DesignState.shortBufferM = (short[])ReadArray(reader);
+					DesignState.doubleBufferV = (double[])ReadArray(reader);
+					DesignState.doubleBufferW = (double[])ReadArray(reader);
+					DesignState.doubleBufferX = (double[])ReadArray(reader);
+					DesignState.shortBufferN = (short[])ReadArray(reader);
+					DesignState.doubleBufferY = (double[])ReadArray(reader);
+					DesignState.shortBufferO = (short[])ReadArray(reader);
+					DesignState.doubleBufferZ = (double[])ReadArray(reader);
+					DesignState.doubleBufferAA = (double[])ReadArray(reader);
+					DesignState.doubleBufferAB = (double[])ReadArray(reader);
+					DesignState.doubleBufferAC = (double[])ReadArray(reader);
+					DesignState.doubleBufferAD = (double[])ReadArray(reader);
+					DesignState.shortBufferP = (short[])ReadArray(reader);
+					DesignState.doubleBufferAE = (double[])ReadArray(reader);
+					DesignState.doubleBufferAF = (double[])ReadArray(reader);
+					DesignState.doubleBufferAG = (double[])ReadArray(reader);
+					DesignState.doubleBufferAH = (double[])ReadArray(reader);
+					DesignState.doubleBufferAI = (double[])ReadArray(reader);
+					DesignState.doubleBufferAJ = (double[])ReadArray(reader);
+					DesignState.shortBufferQ = (short[])ReadArray(reader);
+					DesignState.doubleBufferAK = (double[])ReadArray(reader);
+					DesignState.doubleBufferAL = (double[])ReadArray(reader);
+					DesignState.doubleBufferAM = (double[])ReadArray(reader);
+					DesignState.doubleBufferAN = (double[])ReadArray(reader);
+					DesignState.shortBufferS = (short[])ReadArray(reader);
+				}
+				return 0;
+			}
+			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is InvalidCastException)
+			{
+				return 1;
+			}
+		}
+
+		/// <summary>
+		/// Writes the design results to path (a file, or a folder that gets wall0053.res) and
+		/// advances line by one.
+		/// </summary>
+		public static byte LoadSectionIndex(ref string path, ref int line)
+		{
+			try
+			{
+				using (BinaryWriter writer = new BinaryWriter(File.Create(ResultsFile(path))))
+				{
+					writer.Write(ResultsFileTag);
+					writer.Write(DesignState.designCompleted);
+					writer.Write(DesignState.highLimit);
+					writer.Write(DesignState.stepCount);
+					writer.Write(DesignState.gridSize);
+					writer.Write(DesignState.lowLimit);
+					foreach (Array values in new Array[]
+					{
+						DesignState.indexTableA, DesignState.indexTableB,
+						DesignState.doubleBufferI, DesignState.shortBufferC, DesignState.doubleBufferJ, DesignState.shortBufferD,
+						DesignState.doubleBufferK, DesignState.shortBufferE, DesignState.doubleBufferL, DesignState.shortBufferF,
+						DesignState.doubleBufferM, DesignState.shortBufferG, DesignState.doubleBufferN, DesignState.shortBufferH,
+						DesignState.doubleBufferP, DesignState.doubleBufferQ, DesignState.doubleBufferS, DesignState.doubleBufferT,
+						DesignState.doubleGridG, DesignState.doubleGridH, DesignState.shortGridC, DesignState.shortGridD,
+						DesignState.flagsE, DesignState.doubleBufferU, DesignState.floatBufferC, DesignState.shortBufferM,
+						DesignState.doubleBufferV, DesignState.doubleBufferW, DesignState.doubleBufferX, DesignState.shortBufferN,
+						DesignState.doubleBufferY, DesignState.shortBufferO, DesignState.doubleBufferZ, DesignState.doubleBufferAA, DesignState.doubleBufferAB, DesignState.doubleBufferAC,
+						DesignState.doubleBufferAD, DesignState.shortBufferP, DesignState.doubleBufferAE, DesignState.doubleBufferAF, DesignState.doubleBufferAG, DesignState.doubleBufferAH,
+						DesignState.doubleBufferAI, DesignState.doubleBufferAJ, DesignState.shortBufferQ, DesignState.doubleBufferAK, DesignState.doubleBufferAL, DesignState.doubleBufferAM,
+						DesignState.doubleBufferAN, DesignState.shortBufferS
+					})
+					{
+						WriteArray(writer, values);
+					}
+				}
+				line++;
+				return 0;
+			}
+			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+			{
+				return 1;
+			}
+		}
+
+		/// <summary>
+		/// ACI 318-11 8.5.1: Ec = wc^1.5 33 sqrt(f'c) (lb/ft3, psi), given back as multiplier
+		/// and exponent of Ec = multiplier f'c^exponent in the input units.
+		/// </summary>
+		public static byte ComputeSlenderness(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+		{
+			if (DesignState.floatValueE <= 0f || unitWeight <= 0f)
+			{
+				return 1;
+			}
+			double wc = unitWeight * DesignState.floatValueK;
+			multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(DesignState.floatValueE));
+			exponent = 0.5f;
+			return 0;
+		}
+
+		/// <summary>
+		/// The wall shear design option is not read by this code; the second flag turns on the
+		/// cracked-stiffness ratios of the plates.
+		/// </summary>
+		public static byte SetOptions(byte shearDesign, byte crackingRatios)
+		{
+			DesignState.byteFlagB = crackingRatios;
+			return 0;
+		}
+
+		/// <summary>
+		/// One of the three parts of a plate element's minimum and shear steel (1 horizontal, 2
+		/// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
+		/// combination and status.
+		/// </summary>
+		public static byte ComputeStressBlock(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+		{
+			if (DesignState.doubleGridC == null || index < 1 || index > DesignState.stepCount || part < 1 || part > 3)
+			{
+				return 1;
+			}
+			area = (float)DesignState.doubleGridC[index, part];
+			ratio = (float)DesignState.doubleGridD[index, part];
+			shear = (float)DesignState.doubleGridE[index, part];
+			capacity = (float)DesignState.doubleGridF[index, part];
+			combination = DesignState.shortGridA[index, part];
+			status = (byte)DesignState.shortGridB[index, part];
+			return 0;
+		}
+
+		/// <summary>
+		/// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
+		/// before the minimum is applied: area per length, ratio (percent), combination, status.
+		/// </summary>
+		public static byte ComputeDeflection(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+		{
+			if (DesignState.doubleBufferO == null || index < 1 || index > DesignState.stepCount || direction < 1 || direction > 2)
+			{
+				return 1;
+			}
+			if (direction == 1)
+			{
+				area = (float)DesignState.doubleBufferO[index];
+				ratio = DesignState.floatBufferA[index];
+				combination = DesignState.shortBufferI[index];
+				status = (byte)DesignState.shortBufferJ[index];
+			}
+			else
+			{
+				area = (float)DesignState.doubleBufferR[index];
+				ratio = DesignState.floatBufferB[index];
+				combination = DesignState.shortBufferK[index];
+				status = (byte)DesignState.shortBufferL[index];
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// The cracked-stiffness ratios of one plate element for one combination, as kept by the
+		/// design when the cracking option is on.
+		/// </summary>
+		public static byte ComputeCrackWidth(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+		{
+			if (DesignState.floatGridE == null || index < 1 || index > DesignState.stepCount || combination < 1 || combination > DesignState.lowLimit)
+			{
+				return 1;
+			}
+			ratio1 = DesignState.floatGridE[index, combination];
+			ratio2 = DesignState.floatGridF[index, combination];
+			return 0;
+		}
+
+		/// <summary>
+		/// Sets the cracked-stiffness ratios of one plate element for one combination.
+		/// </summary>
+		public static byte ComputeDevelopmentLength(int index, short combination, float ratio1, float ratio2)
+		{
+			if (DesignState.floatGridE == null || index < 1 || index > DesignState.stepCount || combination < 1 || combination > DesignState.lowLimit)
+			{
+				return 1;
+			}
+			DesignState.floatGridE[index, combination] = ratio1;
+			DesignState.floatGridF[index, combination] = ratio2;
+			return 0;
+		}
+
+		private static string ResultsFile(string path)
+		{
+			return Directory.Exists(path) ? Path.Combine(path, "wall0053.res") : path;
+		}
+
+		/// <summary>
+		/// An array as its element type code (0 none, 1 byte, 2 short, 3 float, 4 double), rank,
+		/// lengths and values.
+		/// </summary>
+		private static void WriteArray(BinaryWriter writer, Array values)
+		{
+			if (values == null)
+			{
+				writer.Write((byte)0);
+				return;
+			}
+			Type type = values.GetType().GetElementType();
+			writer.Write((byte)(type == typeof(byte) ? 1 : type == typeof(short) ? 2 : type == typeof(float) ? 3 : 4));
+			writer.Write((byte)values.Rank);
+			for (int dimension = 0; dimension < values.Rank; dimension++)
+			{
+				writer.Write(values.GetLength(dimension));
+			}
+			foreach (object value in values)
+			{
+				switch (value)
+				{
+					case byte b: writer.Write(b); break;
+					case short s: writer.Write(s); break;
+					case float f: writer.Write(f); break;
+					default: writer.Write((double)value); break;
+				}
+			}
+		}
+
+		private static Array ReadArray(BinaryReader reader)
+		{
+			byte code = reader.ReadByte();
+			if (code == 0)
+			{
+				return null;
+			}
+			Type type = code == 1 ? typeof(byte) : code == 2 ? typeof(short) : code == 3 ? typeof(float) : typeof(double);
+			int[] lengths = new int[reader.ReadByte()];
+			for (int dimension = 0; dimension < lengths.Length; dimension++)
+			{
+				lengths[dimension] = reader.ReadInt32();
+			}
+			Array values = Array.CreateInstance(type, lengths);
+			int[] at = new int[lengths.Length];
+			for (int i = 0; i < values.Length; i++)
+			{
+				object value = code == 1 ? reader.ReadByte() : code == 2 ? reader.ReadInt16() : code == 3 ? (object)reader.ReadSingle() : reader.ReadDouble();
+				values.SetValue(value, at);
+				for (int dimension = lengths.Length - 1; dimension >= 0; dimension--)
+				{
+					if (++at[dimension] < lengths[dimension])
+					{
+						break;
+					}
+					at[dimension] = 0;
+				}
+			}
+			return values;
 		}
 	}
 }

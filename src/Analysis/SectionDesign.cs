@@ -368,6 +368,62 @@ namespace Analysis
 
 		public static double[] EndAngles = new double[7];
 
+		// The stiffener design (SectionDesigner) reads and sets the members above under the names
+		// below; each name below is the same variable as the one it returns.
+		public static double[,] AxialForces { get { return LoadAxial; } set { LoadAxial = value; } }
+
+		public static double[] AxialTolerances { get { return LoadResults; } set { LoadResults = value; } }
+
+		public static double[] BarSpacings { get { return BarLengths; } set { BarLengths = value; } }
+
+		public static double ClampedFactor { get { return BlockFactor; } set { BlockFactor = value; } }
+
+		public static double CompressionYield { get { return CompressiveYield; } set { CompressiveYield = value; } }
+
+		public static short CoverMode { get { return BarLayout; } set { BarLayout = value; } }
+
+		public static double CrossDimension;
+
+		public static double EffectiveDepth;
+
+		public static double EffectiveStrength;
+
+		public static double EnclosedArea { get { return ConfinedArea; } set { ConfinedArea = value; } }
+
+		public static double EnclosedPerimeter { get { return ConfinedPerimeter; } set { ConfinedPerimeter = value; } }
+
+		public static double GrossArea { get { return PolygonArea; } set { PolygonArea = value; } }
+
+		public static double MaxRatio { get { return EndRatio; } set { EndRatio = value; } }
+
+		public static double MinRatio { get { return StartRatio; } set { StartRatio = value; } }
+
+		public static double[,] MomentAngles { get { return LoadAngle; } set { LoadAngle = value; } }
+
+		public static double[,] MomentsA { get { return LoadMomentX; } set { LoadMomentX = value; } }
+
+		public static double[,] MomentsB { get { return LoadMomentY; } set { LoadMomentY = value; } }
+
+		public static double ScaledReserveH;
+
+		public static double ScaledReserveQ;
+
+		public static short ShapeFlag { get { return ShapeType; } set { ShapeType = value; } }
+
+		public static double ShearYield;
+
+		public static double[,] Shears { get { return GridI; } set { GridI = value; } }
+
+		public static double Spacing;
+
+		public static double TensionYield { get { return TensileYield; } set { TensileYield = value; } }
+
+		public static double TorsionArea { get { return OutlineArea; } set { OutlineArea = value; } }
+
+		public static double TorsionPerimeter { get { return OutlinePerimeter; } set { OutlinePerimeter = value; } }
+
+		public static double[,] Torsions { get { return GridH; } set { GridH = value; } }
+
 
 		/// <summary>
 		/// Scans every active load point, evaluates its capacity surface and records the point with
@@ -1520,15 +1576,15 @@ namespace Analysis
 				ClearWidth = Width - CoverWidth;
 				// Design depth and width are each the greater of 0.9 times the effective value and
 				// 0.72 times the full dimension.
-				DesignDepth = Conversions.ToDouble(Interaction.IIf(0.9 * TargetDepth > 0.72 * Depth, 0.9 * TargetDepth, 0.72 * Depth));
-				DesignWidth = Conversions.ToDouble(Interaction.IIf(0.9 * ClearWidth > 0.72 * Width, 0.9 * ClearWidth, 0.72 * Width));
+				DesignDepth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * TargetDepth > 0.72 * Depth, 0.9 * TargetDepth, 0.72 * Depth));
+				DesignWidth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * ClearWidth > 0.72 * Width, 0.9 * ClearWidth, 0.72 * Width));
 			}
 			else if ((int)BarLayout == 1)
 			{
 				TargetDepth = Depth - CoverDepth;
 				ClearWidth = 0.25 * (Width - 2.0 * CoverWidth) + 0.5 * Width;
-				DesignDepth = Conversions.ToDouble(Interaction.IIf(0.9 * TargetDepth > 0.72 * Depth, 0.9 * TargetDepth, 0.72 * Depth));
-				DesignWidth = Conversions.ToDouble(Interaction.IIf(0.9 * ClearWidth > 0.72 * Width, 0.9 * ClearWidth, 0.72 * Width));
+				DesignDepth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * TargetDepth > 0.72 * Depth, 0.9 * TargetDepth, 0.72 * Depth));
+				DesignWidth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * ClearWidth > 0.72 * Width, 0.9 * ClearWidth, 0.72 * Width));
 			}
 			else if ((int)BarLayout == 2)
 			{
@@ -1537,8 +1593,8 @@ namespace Analysis
 				TargetDepth = 0.5 * Depth + weighted / perimeter;
 				weighted = 0.5 * (Width - 2.0 * CoverWidth) * (0.5 * (Width - 2.0 * CoverWidth) + (Depth - 2.0 * CoverDepth));
 				ClearWidth = 0.5 * Width + weighted / perimeter;
-				DesignDepth = Conversions.ToDouble(Interaction.IIf(0.9 * TargetDepth > 0.72 * Depth, 0.9 * TargetDepth, 0.72 * Depth));
-				DesignWidth = Conversions.ToDouble(Interaction.IIf(0.9 * ClearWidth > 0.72 * Width, 0.9 * ClearWidth, 0.72 * Width));
+				DesignDepth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * TargetDepth > 0.72 * Depth, 0.9 * TargetDepth, 0.72 * Depth));
+				DesignWidth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * ClearWidth > 0.72 * Width, 0.9 * ClearWidth, 0.72 * Width));
 			}
 			else
 			{

@@ -1,19 +1,27 @@
 namespace CadDocument
 {
     /// <summary>
-    /// Ten numbered editor levels, 0 to 9.
+    /// Stages of merging similar plates: the first eight are raised by the merger, the others are
+    /// the stages the storage provider reports progress for.
     /// </summary>
     internal enum EditorLevel
     {
-        Level0 = 0,
-        Level1 = 1,
-        Level2 = 2,
-        Level3 = 3,
-        Level4 = 4,
-        Level5 = 5,
-        Level6 = 6,
-        Level7 = 7,
-        Level8 = 8,
-        Level9 = 9
+        ReadingCells,
+        CalculatingNotEmptyShapes,
+        CalculatingEmptyShapes,
+        StartThirdShapes,
+        MergingEmptyShapes,
+        ClearingNotEmptyParts,
+        MergingPlates,
+        Finish,
+        CreateBasicPlates,
+        CreateGroups,
+        ConvertBasicPlates,
+        MergeConvertedElements,
+        MergeSimilarPlates,
+        ResolveOverlaps,
+        SimplifyOpenings,
+        BuildFinalModel,
+        MergeCompletedSuccessfully
     }
 }

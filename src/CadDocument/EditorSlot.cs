@@ -1,27 +1,46 @@
 namespace CadDocument
 {
     /// <summary>
-    /// Eighteen numbered slots, 0 to 17; the numeric values may be stored, so keep them fixed.
+    /// Progress of a legacy import. The first eighteen, 0 to 17, are the steps the import dialog
+    /// reports (the last two, failure and cancel, are not counted as steps); the numeric values
+    /// may be stored, so keep them fixed. The values after them are the stages the storage
+    /// provider and the dialog name on their own.
     /// </summary>
     public enum EditorSlot
     {
-        Slot0 = 0,
-        Slot1 = 1,
-        Slot2 = 2,
-        Slot3 = 3,
-        Slot4 = 4,
-        Slot5 = 5,
-        Slot6 = 6,
-        Slot7 = 7,
-        Slot8 = 8,
-        Slot9 = 9,
-        Slot10 = 10,
-        Slot11 = 11,
-        Slot12 = 12,
-        Slot13 = 13,
-        Slot14 = 14,
-        Slot15 = 15,
-        Slot16 = 16,
-        Slot17 = 17
+        StartedReadingInputFile = 0,
+        FinishedReadingInputFile = 1,
+        StartedValidatingImportedModel = 2,
+        StartedMergingPlates = 3,
+        StartedMergingStiffeners = 4,
+        StartedMergingOpenings = 5,
+        StartedPreprocessingOpenings = 6,
+        StartedMergingStiffener3YElong = 7,
+        StartedMergingYStiffeners = 8,
+        StartedMergingXYPlates = 9,
+        StartedMergingOpeningsPart2 = 10,
+        StartedOrderingPlatesAdjacentToOpenings = 11,
+        StartedFilteringOLDOpenings = 12,
+        FinishedFilteringOLDOpenings = 13,
+        FinishedReorderingPlateAdjacentToOpening = 14,
+        FinishedAndCompletedSuccessfuly = 15,
+        FinishedAndFailed = 16,
+        FinishedAndCancelled = 17,
+        LoadingFile,
+        UpdatingModelVersion,
+        ConvertingBasicPlates,
+        MergingConvertedElements,
+        BuildingFinalDomainModel,
+        ResolvingNonOverlappingPlates,
+        MergingSimilarPlates,
+        CheckingImportedData,
+        BuildingBasicPlates,
+        CreatingGroups,
+        ConvertingPlates,
+        ResolvingOverlaps,
+        SimplifyingOpenings,
+        BuildingFinalModel,
+        Done,
+        LargeNumberOfElements
     }
 }

@@ -66,6 +66,20 @@ namespace DesignAnalysis
 		}
 
 		/// <summary>
+		/// sqrt(f'c) in the input stress unit, f'c (input unit) converted to psi and held at
+		/// factorF, times the gain of the concrete type.
+		/// </summary>
+		public static float GetBaseValue(ref float a, ref byte b)
+		{
+			double strength = a * DesignState2.valueW;
+			if (strength > DesignState2.factorF)
+			{
+				strength = DesignState2.factorF;
+			}
+			return (float)(GetBaseGain(b) * System.Math.Sqrt(strength) / DesignState2.valueW);
+		}
+
+		/// <summary>
 		/// Linear ratio clamped to [ratioMin, ratioMax]. With the constants above, a = 6000 gives
 		/// 0.85 - 0.00005 * 2000 = 0.75. Any a of 4000 or less gives 0.85, and any a of 8000 or
 		/// more gives 0.65.

@@ -248,6 +248,129 @@ internal sealed class DesignState
 
     public static double[] LoadValues;
 
+    // The stiffener design (UltimateLoadDesigner) reads and sets the members above under the
+    // names below; each name below is the same variable as the one it returns.
+
+    public static double yieldStrength { get { return TensileYieldStress; } set { TensileYieldStress = value; } }
+
+    public static double compressionYieldStrength { get { return CompressiveYieldStress; } set { CompressiveYieldStress = value; } }
+
+    public static double steelModulus { get { return SteelModulus; } set { SteelModulus = value; } }
+
+    public static double yieldStrain { get { return TensileYieldStrain; } set { TensileYieldStrain = value; } }
+
+    public static double compressionStrain { get { return CompressiveYieldStrain; } set { CompressiveYieldStrain = value; } }
+
+    public static double ratioS { get { return StressBlockFactor; } set { StressBlockFactor = value; } }
+
+    public static double valueQ { get { return ConcreteStress; } set { ConcreteStress = value; } }
+
+    public static double dimensionZ { get { return SectionWidth; } set { SectionWidth = value; } }
+
+    public static double dimensionA { get { return SectionDepth; } set { SectionDepth = value; } }
+
+    public static byte flagB { get { return FlangeSide; } set { FlangeSide = value; } }
+
+    public static byte flagE { get { return FlangeMode; } set { FlangeMode = value; } }
+
+    public static short modeFlag { get { return ShapeType; } set { ShapeType = value; } }
+
+    public static short layoutType { get { return BarLayout; } set { BarLayout = value; } }
+
+    public static double[] offsetsC { get { return FlangeLengths; } set { FlangeLengths = value; } }
+
+    public static double[] offsetsD { get { return FlangeThicknesses; } set { FlangeThicknesses = value; } }
+
+    public static double coverA { get { return CoverDepth; } set { CoverDepth = value; } }
+
+    public static double coverZ { get { return CoverWidth; } set { CoverWidth = value; } }
+
+    public static double coverC { get { return CoreOffsetDepth; } set { CoreOffsetDepth = value; } }
+
+    public static double coverB { get { return CoreOffsetWidth; } set { CoreOffsetWidth = value; } }
+
+    public static double ratioMin { get { return MinRatio; } set { MinRatio = value; } }
+
+    public static double ratioMax { get { return MaxRatio; } set { MaxRatio = value; } }
+
+    public static double grossArea { get { return GrossArea; } set { GrossArea = value; } }
+
+    public static double sectionH { get { return CorePerimeter; } set { CorePerimeter = value; } }
+
+    public static double sectionI { get { return CoreArea; } set { CoreArea = value; } }
+
+    public static double sectionJ { get { return EffectiveArea; } set { EffectiveArea = value; } }
+
+    public static double sectionK { get { return EffectivePerimeter; } set { EffectivePerimeter = value; } }
+
+    public static double factorX { get { return ShearDepthAlongWidth; } set { ShearDepthAlongWidth = value; } }
+
+    public static double factorY { get { return ShearDepthAlongDepth; } set { ShearDepthAlongDepth = value; } }
+
+    public static short errorCode { get { return Status; } set { Status = value; } }
+
+    public static double resultM { get { return SteelArea; } set { SteelArea = value; } }
+
+    public static double resultQ { get { return SteelRatio; } set { SteelRatio = value; } }
+
+    public static short criticalCombo { get { return GoverningLoad; } set { GoverningLoad = value; } }
+
+    public static double resultS { get { return GoverningMomentX; } set { GoverningMomentX = value; } }
+
+    public static double resultT { get { return GoverningMomentY; } set { GoverningMomentY = value; } }
+
+    public static double criticalAxial { get { return GoverningAxial; } set { GoverningAxial = value; } }
+
+    public static double[,] axialForces { get { return LoadAxial; } set { LoadAxial = value; } }
+
+    public static double[,] forcesJ { get { return LoadMomentX; } set { LoadMomentX = value; } }
+
+    public static double[,] forcesK { get { return LoadMomentY; } set { LoadMomentY = value; } }
+
+    public static double[,] anglesL { get { return LoadAngles; } set { LoadAngles = value; } }
+
+    public static double[] limitsQ { get { return LoadValues; } set { LoadValues = value; } }
+
+    public static double[,] forcesM { get { return Table1; } set { Table1 = value; } }
+
+    public static double[,] forcesN { get { return Table2; } set { Table2 = value; } }
+
+    public static double[,] forcesO { get { return Table3; } set { Table3 = value; } }
+
+    public static double[,] forcesP { get { return Table4; } set { Table4 = value; } }
+
+    public static short firstUltimateCombo;
+
+    public static double shearYieldStrength;
+
+    public static double concreteStrength;
+
+    public static double sqrtStrength;
+
+    public static double valueW;
+
+    public static double valueX;
+
+    public static double valueY;
+
+    public static double designFactor;
+
+    public static double primaryDimension;
+
+    public static double secondaryDimension;
+
+    public static double maxSpacing;
+
+    public static double requiredArea;
+
+    public static double requiredAreaO;
+
+    public static double resultP;
+
+    public static double criticalMomentV;
+
+    public static double criticalForceW;
+
     /// <summary>
     /// Finds the largest demand-to-capacity ratio over every active load and both ends, records
     /// that load as governing, and sets Status to 3 when the ratio exceeds 1. Capacities are
@@ -1840,6 +1963,18 @@ internal sealed class DesignState
             offset = -offset;
         }
     }
+
+    public static void PrepareSection() => BuildGeometry();
+
+    public static void ComputeStepB() => CheckRatioLimits();
+
+    public static void ComputeStepA() => FindRequiredSteel();
+
+    public static void ComputeStepI() => ComputeSectionProperties();
+
+    public static double GetStrengthModifier(ref double value) => GetStrengthFactor(ref value);
+
+    public static double aukl(ref double value) => GetStrengthFactor(ref value);
 
     /// <summary>
     /// Steps down through three factors as the value falls below floatsThree[1] and then to or

@@ -531,11 +531,11 @@ namespace DesignAnalysis
 
 		public static float aurt { get { return factorT; } }
 
-		public static float phiTension { get { return factorT; } }
+		public static double phiTension { get { return factorT; } }
 
 		public static float auru { get { return factorU; } }
 
-		public static float phiCompression { get { return factorU; } }
+		public static double phiCompression { get { return factorU; } }
 
 		public static float aurv { get { return factorV; } }
 

@@ -685,7 +685,7 @@ namespace EditorSupport
                     return null;
                 }
 
-                var currentStorageModel = this.storageModelConverter.ConvertToStorageModel(this.projectContext.Model);
+                var currentStorageModel = this.storageModelConverter.ToStorageModel(this.projectContext.Model);
 
                 using (var stream = this.fileSystemService.OpenWrite(path))
                 {
@@ -694,7 +694,7 @@ namespace EditorSupport
                     this.storageProvider.SaveModel(currentStorageModel, stream, new CompatibilitySettings(), SaveFormat.Json);
                 }
 
-                this.changeTracker.MarkAsSaved();
+                this.changeTracker.AcceptChanges();
                 this.projectContext.CurrentlyLoadedFilePath = path;
 
                 Services.GuiController.IsBackstageOpen = false;
@@ -787,7 +787,7 @@ namespace EditorSupport
             LayoutHelper.BeginInvokeOnApplicationThread(() =>
             {
                 this.ShowFeatureWarningsIfAny();
-                this.Services.MessageBus.TryLoadProject(currentModel, clearPreviousDocumentCache, false);
+                this.Services.MessageBus.RefreshFromStorage(currentModel, clearPreviousDocumentCache, false);
                 loadProjectAction?.Invoke();
             });
         }

@@ -1,5 +1,9 @@
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf;
 using TextReportInternals;
+using App.Reporting.Excel;
+using App.Reporting.Text;
+using cz;
+using gg;
 
 namespace Formatting
 {

@@ -26,7 +26,7 @@ namespace Formatting
                 return text;
             }
 
-            text = deformatter.Convert(text);
+            text = deformatter.Format(text);
 
             // Labels are removed anywhere in the text, in any letter case, not only at the start.
             // The final Trim removes the space that a leading label leaves behind.

@@ -12,10 +12,10 @@ namespace Geometry
 	/// </summary>
 	internal sealed class ArcVertex : IVertex
 	{
-		private brt arc;
+		private ArcSegment arc;
 		private IPoint point;
 
-		public brt Arc
+		public ArcSegment Arc
 		{
 			get
 			{

@@ -1,5 +1,4 @@
 using MeldaZa.CoreAssets.Geometry.Data;
-using MeldaZa.CoreAssets.Geometry.Enums;
 using MeldaZa.CoreAssets.Infrastructure.Data;
 using MeldaZa.CoreAssets.Infrastructure.Exceptions;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows;
 using CadDocument;
 using Panels;
-using cs;
 using WallInfrastructure;
 using LegacyImport2;
 using Telerik.Windows.Controls;
@@ -19,7 +18,7 @@ namespace LegacyImport;
 /// View model for the legacy import dialog; it raises events to start or cancel the import and is
 /// fed progress through HandleImportProgress.
 /// </summary>
-internal sealed class LegacyImportViewModel : ViewModel2<ProjectModel>, INotifyPropertyChanged, IViewHost<ProjectModel>, ILegacyImportViewModel
+internal sealed class LegacyImportViewModel : ViewModel2<ProjectModel>, INotifyPropertyChanged, IViewHost<ProjectModel>, LegacyImportWindow
 {
     private readonly DelegateCommand executeImportCommand;
 
@@ -79,7 +78,7 @@ internal sealed class LegacyImportViewModel : ViewModel2<ProjectModel>, INotifyP
         executeCloseCommand = new DelegateCommand(OnExecuteClose);
     }
 
-    public void Initialize()
+    public void ShowDialog()
     {
         View.SetOwner(Services.WindowLocator.GetOwnerWindow());
         PrepareView();
@@ -126,6 +125,8 @@ internal sealed class LegacyImportViewModel : ViewModel2<ProjectModel>, INotifyP
         View.Close();
     }
 
+    public void Close() => View.Close();
+
     private void StartImport()
     {
         ImportOptions options = new ImportOptions
@@ -164,7 +165,7 @@ internal sealed class LegacyImportViewModel : ViewModel2<ProjectModel>, INotifyP
         Reset();
     }
 
-    public void HandleImportProgress(ImportMessageEventArgs args)
+    public void ShowMessage(ImportMessageEventArgs args)
     {
         // The large-model warning only shows a message box; it is not added to the report and does
         // not move the step counter.
@@ -182,13 +183,13 @@ internal sealed class LegacyImportViewModel : ViewModel2<ProjectModel>, INotifyP
         UpdateCurrentStep(args);
         switch (args.ImportProgress)
         {
-            case EditorSlot.Completed:
+            case EditorSlot.FinishedAndCompletedSuccessfuly:
                 OnImportCompleted();
                 break;
-            case EditorSlot.Failed:
+            case EditorSlot.FinishedAndFailed:
                 OnImportFailed();
                 break;
-            case EditorSlot.Canceled:
+            case EditorSlot.FinishedAndCancelled:
                 OnImportCanceled();
                 break;
         }
@@ -206,14 +207,14 @@ internal sealed class LegacyImportViewModel : ViewModel2<ProjectModel>, INotifyP
         var text = "\t";
         // Failures and every progress value above 4 are indented as detail; a multi-line message
         // gets a tab after every line break.
-        var showExceptionDetail = args.ImportProgress == EditorSlot.Failed || (int)args.ImportProgress > 4;
+        var showExceptionDetail = args.ImportProgress == EditorSlot.FinishedAndFailed || (int)args.ImportProgress > 4;
         var message = args.Message;
         var text2 = environment + Strings.StringImportingError + environment;
         var text3 = environment + Strings.StringImportingWalFileHasTerminated;
         var value = showExceptionDetail ? text + message.Replace(environment, environment + text) : message;
         // For a failure, the message is framed by the error heading and the termination notice,
         // each separated by line breaks.
-        var value2 = args.ImportProgress == EditorSlot.Failed ? text2 + value + environment + text3 : value;
+        var value2 = args.ImportProgress == EditorSlot.FinishedAndFailed ? text2 + value + environment + text3 : value;
         ImportingReport = ImportingReport + value2 + environment;
         RaisePropertyChanged("ImportingReport");
     }

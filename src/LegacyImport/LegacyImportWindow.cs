@@ -1,5 +1,4 @@
 using CadDocument;
-using cs;
 using LegacyImport2;
 using WallInfrastructure;
 using System;
@@ -16,6 +15,7 @@ namespace LegacyImport
         event EventHandler<ImportOptions> LegacyImportRequested;
         event EventHandler CancelLegacyImportRequested;
 
+        void ShowDialog();
         void Close();
         void ShowMessage(ImportMessageEventArgs message);
     }

@@ -124,7 +124,7 @@ namespace LegacyImport2
         private void updateMessageText(string message, EditorSlot progress)
         {
             var eventArgs = new ImportMessageEventArgs(message, progress);
-            legacyImportWindow.UpdateMessageText(eventArgs);
+            legacyImportWindow.ShowMessage(eventArgs);
         }
 
         private void resultIsReady(ValidationResult2 legacyResult)

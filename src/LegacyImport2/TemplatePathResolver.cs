@@ -30,7 +30,7 @@ namespace LegacyImport2
             rootPath = legacyTemplatesDirectoryPath;
         }
 
-        public Stream GetTemplateModelStreamForOptionsOrDefaultFallback(UnitSystem unitSystem, DesignCode designCode)
+        public override Stream OpenTemplate(UnitSystem unitSystem, DesignCode designCode)
         {
             var templatePath = ResolveTemplatePath(unitSystem, designCode);
             if (File.Exists(templatePath))
@@ -48,7 +48,7 @@ namespace LegacyImport2
                 : (Stream) null;
         }
 
-        public string GetTemplatePath(UnitSystem unitSystem, DesignCode designCode)
+        public override string GetTemplatePath(UnitSystem unitSystem, DesignCode designCode)
         {
             return ResolveTemplatePath(unitSystem, designCode);
         }

@@ -298,7 +298,7 @@ namespace LinearAreaLoads2
                 {
                     return;
                 }
-                this.Services.Editor.ChangeModel(this.HandleDeleteSelectedLoadsInCurrentLoadCase);
+                this.Services.Editor.RunUndoableAction(this.HandleDeleteSelectedLoadsInCurrentLoadCase);
                 this.RenderLoad();
             }
             catch (Exception ex)

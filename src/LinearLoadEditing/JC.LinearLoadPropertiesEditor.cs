@@ -155,7 +155,7 @@ namespace LinearLoadEditing
 
                 // Runs the clear through the editor command, which receives the result of
                 // ClearSelectedLoads.
-                Services.Editor.UseCommand(ClearSelectedLoads);
+                Services.Editor.RunUndoableAction(ClearSelectedLoads);
                 if (Services.Viewports.ActiveViewport is IModelEditorViewport activeViewport)
                     activeViewport.EditorContext.SnappingCache.Refresh(activeViewport.EditorContext.ProjectContext);
 

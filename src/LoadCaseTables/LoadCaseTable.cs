@@ -22,7 +22,7 @@ namespace LoadCaseTables
 
         #region Methods
 
-        public override void BuildTable(DocumentBuilder2 builder) {
+        public override void WriteTable(DocumentBuilder2 builder) {
             var widths = new ColumnWidths(new[] { 1d, 1, 1, 1 }).ToAbsolutes();
             using var table = builder.StartTable(1, widths);
 

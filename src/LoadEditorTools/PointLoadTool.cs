@@ -123,7 +123,7 @@ namespace LoadEditorTools
                     // context rejects.
                     if (nodes.Any() && pointLoadContext.IsValid)
                     {
-                        Services.Editor.ExecuteUndoable(() => AssignToNodes(nodes));
+                        Services.Editor.RunUndoableAction(() => AssignToNodes(nodes));
                         // Snapping data is rebuilt after assignment because nodes or loads may
                         // have changed.
                         EditorContext.SnappingCache.Rebuild(Project);
@@ -282,7 +282,7 @@ namespace LoadEditorTools
 
             // A placement that changes nothing or fails extents validation cancels without
             // rebuilding snapping or renderers.
-            if (Services.Editor.ExecuteUndoable(() => TryPlaceLoad(insertionPoint)) == false)
+            if (Services.Editor.RunUndoableAction(() => TryPlaceLoad(insertionPoint)) == false)
             {
                 Cancel();
                 return true;

@@ -174,7 +174,7 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
         else
         {
             // The rectangle path runs even when nothing was found, passing an empty list.
-            this.Services.Editor.PerformAtomicAction(() => this.AssignLoads(selectedLinearObjects));
+            this.Services.Editor.RunUndoableAction(() => this.AssignLoads(selectedLinearObjects));
         }
 
         // ResetState clears the anchor as well.

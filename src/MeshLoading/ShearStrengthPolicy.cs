@@ -1,4 +1,4 @@
-using cm;
+using Wall.Project;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 

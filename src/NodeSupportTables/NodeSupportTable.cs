@@ -18,7 +18,7 @@ namespace NodeSupportTables
         {
         }
 
-        public override void Render(DocumentBuilder2 document)
+        public override void WriteTable(DocumentBuilder2 document)
         {
             var columnWidthPercentages = new[] { 5d, 6, 6, 8, 8 };
             var ratios = new ColumnWidths(columnWidthPercentages);

@@ -4,6 +4,7 @@ using CustomEntities;
 using Data.Validation;
 using EditorSupport;
 using LoadCases2;
+using Wall.LoadCases3;
 using Services2;
 using MeldaZa.CoreAssets.GUI.DesktopControls;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;

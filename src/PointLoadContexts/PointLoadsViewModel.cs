@@ -362,7 +362,7 @@ namespace PointLoadContexts
 					return;
 				}
 
-				this.Services.Editor.ChangeModel(HandleDeleteSelectedLoadCase);
+				this.Services.Editor.RunUndoableAction(HandleDeleteSelectedLoadCase);
 				var viewport = this.Services.Viewports.ActiveViewport as IModelEditorViewport;
 				// The model changed, so the snapping cache is rebuilt from the project, keeping
 				// snapping from targeting removed geometry.

@@ -46,7 +46,7 @@ namespace ProjectInfoTables
 			comp.AddSubCell(Strings.StringProject);
 			comp.AddRow(Aspose.Words.ParagraphAlignment.Right);
 			// A blank project shows "---".
-			comp.AddSubCell(string.IsNullOrWhiteSpace(Model.Input.ModelInfo.Project) ? "---" : Model.Input.ModelInfo.Project.MacbethTruncate(50));
+			comp.AddSubCell(string.IsNullOrWhiteSpace(Model.Input.ModelInfo.Project) ? "---" : Model.Input.ModelInfo.Project.TruncateWithEllipsis(50));
 
 			comp.AddRow(Aspose.Words.ParagraphAlignment.Left);
 			comp.AddSubCell(Strings.StringCode);

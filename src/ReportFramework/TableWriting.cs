@@ -159,7 +159,7 @@ namespace cz
 
         public void AddSubCell(string text) => __n21210903cba0f9c5fa23c515(text);
 
-        public void AddDataCell(string text) => __n21210903cba0f9c5fa23c515(text);
+        public void AddDataCell(object value) => __n21210903cba0f9c5fa23c515(Convert.ToString(value, CultureInfo.InvariantCulture));
 
         public void FillSplitterCell(string text) => __n21210903cba0f9c5fa23c515(text);
 
@@ -173,6 +173,8 @@ namespace cz
         }
 
         public void AddCells(params string[] texts) => __n10afa212ce4e3ca3d9156737(texts);
+
+        public void AddCell(params string[] texts) => __n10afa212ce4e3ca3d9156737(texts);
 
         public void WriteRow(params string[] texts) => __n10afa212ce4e3ca3d9156737(texts);
 
@@ -393,6 +395,9 @@ namespace Pagination
 
         public double[] ToArray() => (double[])widths.Clone();
 
+        /// <summary>The widths repeated for tables that show several groups side by side.</summary>
+        public double[] ToArray(int repeat) => Enumerable.Repeat(widths, Math.Max(1, repeat)).SelectMany(w => w).ToArray();
+
         public double[] ToAbsolutes() => ToArray();
 
         public double[] GetWidths() => ToArray();
@@ -403,10 +408,10 @@ namespace Pagination
 
         public double[] abiq() => ToArray();
 
-        /// <summary>Indexes of the columns after the first (label) column.</summary>
-        public int[] GetContentColumnIndexes(int numberOfColumns)
+        /// <summary>Indexes of the columns after the first (label) column of each repeated group.</summary>
+        public int[] GetContentColumnIndexes(int repeat)
         {
-            return Enumerable.Range(1, Math.Max(0, Math.Min(numberOfColumns, widths.Length) - 1)).ToArray();
+            return Enumerable.Range(0, Math.Max(1, repeat) * widths.Length).Where(i => i % widths.Length != 0).ToArray();
         }
     }
 
@@ -516,5 +521,26 @@ namespace Pagination
                 border.LineStyle = LineStyle.None;
             }
         }
+    }
+}
+
+namespace cz
+{
+    /// <summary>Base of the table writers that count header rows and columns themselves.</summary>
+    public abstract class TableWriterBase : TableWriter
+    {
+        protected TableWriterBase(int headerRowCount, params double[] columnWidths)
+            : base(headerRowCount, columnWidths)
+        {
+        }
+    }
+}
+
+namespace Formatting
+{
+    /// <summary>Gives the column widths, in pixels, of a table row type; null when it has none.</summary>
+    public interface IColumnMapper
+    {
+        int[] __n08cbecc4936e6601058cc7b4(cz.GridRowData row);
     }
 }

@@ -52,8 +52,6 @@ namespace Pagination
 
         protected string abit(string text) => Strip(text);
 
-        public string aiqz(string text) => Strip(text);
-
         private void Flush(string tag, StringBuilder run, IDictionary<string, string> entities)
         {
             if (run.Length == 0)

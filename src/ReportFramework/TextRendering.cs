@@ -167,6 +167,11 @@ namespace TextReportInternals
 
         public jc.ImagePrintOptions PrintOptions { get; set; }
 
+        /// <summary>Headings of the former rendering, for the table of contents.</summary>
+        public List<ReportHeading> PreviousHeadings { get; set; } = new List<ReportHeading>();
+
+        public Dictionary<string, int> PreviousPages { get; set; } = new Dictionary<string, int>();
+
         internal void Clear()
         {
             DocumentMap = new BookmarkMap();
@@ -240,5 +245,264 @@ namespace TextReportInternals
         }
 
         protected abstract void WriteTo(Stream outputStream);
+    }
+}
+
+namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text
+{
+    /// <summary>
+    /// Writes report sections as fixed-width text: numbered headings, paragraphs, notes and
+    /// tables laid out in columns.
+    /// </summary>
+    public abstract class TextContentRenderer : Formatting.IReportWriter
+    {
+        private readonly TextContentPagedReportDocumentContext context;
+        private readonly int[] headingNumbers = new int[4];
+
+        protected TextContentRenderer(TextContentPagedReportDocumentContext context)
+        {
+            this.context = context ?? throw new ArgumentNullException(nameof(context));
+        }
+
+        private TextPaginator Paginator => context.Paginator;
+
+        public virtual void RenderCover()
+        {
+        }
+
+        /// <summary>Lets a derived renderer change the cover text before it is written.</summary>
+        protected virtual string FixLogoAndRightsOverridden(string text)
+        {
+            return text;
+        }
+
+        /// <summary>Records that the bookmark is on the current page.</summary>
+        protected void BookmarkPage(string bookmarkName, string text)
+        {
+            if (!string.IsNullOrEmpty(bookmarkName))
+            {
+                context.BookmarkPages[bookmarkName] = Paginator.CurrentPageNumber;
+            }
+        }
+
+        public void Write(string text, StyleIdentifier style, string bookmarkName = null)
+        {
+            CheckStringAndWriteFormattedTextInDocumentBuilder(text, style, null, bookmarkName, null);
+        }
+
+        public void CheckStringAndWriteFormattedTextInDocumentBuilder(string text, StyleIdentifier style, ParagraphAlignment? alignment, string bookmarkName, bool? bold)
+        {
+            if (text == null)
+            {
+                return;
+            }
+            string plain = context.Decoder.Format(text);
+            int level = HeadingLevel(style);
+            if (level > 0)
+            {
+                headingNumbers[level - 1]++;
+                for (int i = level; i < headingNumbers.Length; i++)
+                {
+                    headingNumbers[i] = 0;
+                }
+                string number = string.Join(".", headingNumbers.Take(level).Select(n => n.ToString(CultureInfo.InvariantCulture))) + ".";
+                string title = number + " " + plain;
+                Paginator.WriteText(string.Empty, false);
+                Paginator.WriteText(title + Environment.NewLine + new string(level == 1 ? '=' : '-', Math.Min(title.Length, Paginator.LineWidth)), true);
+                context.Headings.Add(new ReportHeading { Number = number, Header = plain, HeaderPath = title, Level = level });
+                context.DocumentMap.AddEntry(bookmarkName ?? title, plain, style, title);
+                BookmarkPage(bookmarkName ?? title, plain);
+                return;
+            }
+            BookmarkPage(bookmarkName, plain);
+            Paginator.WriteText(Align(plain, alignment ?? ParagraphAlignment.Left, Paginator.LineWidth), false);
+        }
+
+        public void __n67647829b297c868589bd1b7(string text, StyleIdentifier style, ParagraphAlignment? alignment, string bookmarkName, bool? bold)
+        {
+            CheckStringAndWriteFormattedTextInDocumentBuilder(text, style, alignment, bookmarkName, bold);
+        }
+
+        public void __n5c714b3ec3f045d39f13697f(string text, StyleIdentifier style, ParagraphAlignment alignment)
+        {
+            CheckStringAndWriteFormattedTextInDocumentBuilder(text, style, alignment, null, null);
+        }
+
+        public void WriteNotes(IEnumerable<string> items, bool after, string bookmarkName)
+        {
+            if (items == null)
+            {
+                return;
+            }
+            foreach (string item in items.Where(i => !string.IsNullOrWhiteSpace(i)))
+            {
+                Paginator.WriteText(context.Decoder.Format(item), false);
+            }
+        }
+
+        public void WriteTable(GridRowData table, string bookmarkName)
+        {
+            if (table == null)
+            {
+                return;
+            }
+            table.Accept(new TextTableBuilder(this));
+        }
+
+        public void InsertPageBreak()
+        {
+            Paginator.NewPage();
+        }
+
+        /// <summary>Lists the headings of the former rendering with their pages.</summary>
+        public void WriteTableOfContents(bool includePageNumbers)
+        {
+            Paginator.WriteText("Contents", false);
+            Paginator.WriteText(new string('=', 8), false);
+            foreach (ReportHeading heading in context.PreviousHeadings)
+            {
+                string indent = new string(' ', 2 * (heading.Level - 1));
+                string line = indent + heading.Number + " " + heading.Header;
+                int page;
+                if (context.PreviousPages.TryGetValue(heading.HeaderPath, out page) || TryPageOfHeading(heading, out page))
+                {
+                    string pageText = page.ToString(CultureInfo.InvariantCulture);
+                    line = line.PadRight(Math.Max(line.Length + 1, Paginator.LineWidth - pageText.Length)) + pageText;
+                }
+                Paginator.WriteText(line, false);
+            }
+        }
+
+        private bool TryPageOfHeading(ReportHeading heading, out int page)
+        {
+            ScreenshotItem entry = context.DocumentMap.Map.FirstOrDefault(m => m.DisplayHeader == heading.HeaderPath);
+            page = 0;
+            return entry != null && context.PreviousPages.TryGetValue(entry.Bookmark, out page);
+        }
+
+        public void RefreshApplicabilityIndications(int level)
+        {
+        }
+
+        private static int HeadingLevel(StyleIdentifier style)
+        {
+            switch (style)
+            {
+                case StyleIdentifier.Heading1: return 1;
+                case StyleIdentifier.Heading2: return 2;
+                case StyleIdentifier.Heading3: return 3;
+                case StyleIdentifier.Heading4: return 4;
+                default: return 0;
+            }
+        }
+
+        internal static string Align(string text, ParagraphAlignment alignment, int width)
+        {
+            text = text ?? string.Empty;
+            if (text.Length >= width)
+            {
+                return text;
+            }
+            switch (alignment)
+            {
+                case ParagraphAlignment.Right:
+                    return text.PadLeft(width);
+                case ParagraphAlignment.Center:
+                    return text.PadLeft((width + text.Length) / 2).PadRight(width);
+                default:
+                    return text.PadRight(width);
+            }
+        }
+
+        /// <summary>Lays a finished table out in columns, with rules around its header rows.</summary>
+        internal void WriteRows(RecordingTableWriter table, IEnumerable<ReportTableRow> rows)
+        {
+            int width = Paginator.LineWidth;
+            if (table.WidthPercent.HasValue && table.WidthPercent.Value > 0 && table.WidthPercent.Value < 100)
+            {
+                width = (int)(width * table.WidthPercent.Value / 100f);
+            }
+            int[] columns = ColumnSizes(table.ColumnWidths, table.ColumnCount, width);
+            string rule = new string('-', columns.Sum());
+            var lines = new List<string> { rule };
+            bool headerDone = table.abvr == 0;
+            foreach (ReportTableRow row in rows)
+            {
+                bool header = row.Cells.Any(c => c.IsHeaderCell);
+                if (!header && !headerDone)
+                {
+                    lines.Add(rule);
+                    headerDone = true;
+                }
+                var line = new StringBuilder();
+                foreach (ReportTableCell cell in row.Cells)
+                {
+                    int span = 0;
+                    for (int i = cell.CellIndex; i < cell.CellIndex + Math.Max(1, cell.Merge) && i < columns.Length; i++)
+                    {
+                        span += columns[i];
+                    }
+                    string value = (cell.Value ?? string.Empty).Replace("\r", " ").Replace("\n", " ");
+                    line.Append(" ").Append(Align(value, cell.Alignment, Math.Max(0, span - 1)));
+                }
+                lines.Add(line.ToString());
+            }
+            if (!headerDone)
+            {
+                lines.Add(rule);
+            }
+            lines.Add(rule);
+            bool first = true;
+            foreach (string line in lines)
+            {
+                // The header of a table is kept on one page with its first rows.
+                Paginator.WriteText(line, first);
+                first = false;
+            }
+            Paginator.WriteText(string.Empty, false);
+        }
+
+        private static int[] ColumnSizes(double[] relative, int count, int width)
+        {
+            double total = relative.Length == count ? relative.Sum() : count;
+            var sizes = new int[count];
+            for (int i = 0; i < count; i++)
+            {
+                double share = relative.Length == count && total > 0 ? relative[i] / total : 1.0 / count;
+                sizes[i] = Math.Max(6, (int)Math.Round(share * width));
+            }
+            return sizes;
+        }
+
+        private sealed class TextTableBuilder : DocumentBuilder2
+        {
+            private readonly TextContentRenderer renderer;
+
+            public TextTableBuilder(TextContentRenderer renderer)
+            {
+                this.renderer = renderer;
+            }
+
+            public override TableWriter CreateWriter(int headerRowCount, params double[] columnWidths)
+            {
+                return new TextTableWriter(renderer, headerRowCount, columnWidths);
+            }
+        }
+
+        private sealed class TextTableWriter : RecordingTableWriter
+        {
+            private readonly TextContentRenderer renderer;
+
+            public TextTableWriter(TextContentRenderer renderer, int headerRowCount, double[] columnWidths)
+                : base(renderer.context.Decoder, headerRowCount, columnWidths)
+            {
+                this.renderer = renderer;
+            }
+
+            protected override void OnClosed()
+            {
+                renderer.WriteRows(this, WrittenRows);
+            }
+        }
     }
 }

@@ -41,7 +41,7 @@ namespace ReportGeneration
 			MemoryStream stream = new();
 			document.Save(stream, SaveFormat.Pdf);
 			// The stream is returned rewound, so callers can read the PDF from its start.
-			stream.Rewind();
+			stream.SeekToBeginning();
 
 			return new ReportResult()
 			{

@@ -32,7 +32,7 @@ namespace ReportGeneration
             // Truncation reuses the same file across generations instead of creating new temp
             // files.
             Stream.SetLength(0);
-            Stream.Rewind();
+            Stream.SeekToBeginning();
         }
 
         public void Dispose()
@@ -46,7 +46,7 @@ namespace ReportGeneration
             // The caller's position is restored after the copy, so readers sharing the stream are
             // not moved.
             var oldPosition = Stream.Position;
-            Stream.Rewind();
+            Stream.SeekToBeginning();
             Stream.CopyTo(sink);
             if (oldPosition >= 0)
             {

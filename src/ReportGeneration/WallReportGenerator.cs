@@ -6,6 +6,9 @@ using CoreUtilities;
 using Helpers2;
 using TextReportInternals;
 using WallReportRendering;
+using jc;
+using kz;
+using bh;
 
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;
@@ -78,7 +81,7 @@ internal sealed class WallReportGenerator
 		{
 			ConsoleLog.WriteInfo(Strings.StringGeneratingExcelReport.ToProgressText(), true);
 			ExcelTableOfContentsReport gen = new ExcelTableOfContentsReport(contentOptions, model, settingsManager, settings.UseSimpleExcelSheetName);
-			gen.Generate(() => fileSystemService.OpenWrite(settings.XlsReportPath));
+			gen.Save(() => fileSystemService.OpenWrite(settings.XlsReportPath));
 		}
 
 		if (!string.IsNullOrWhiteSpace(settings.TxtReportPath))
@@ -99,7 +102,7 @@ internal sealed class WallReportGenerator
 
 			StreamTextWriter _textWriter = new StreamTextWriter(_recordData.Stream);
 			TabularReportBuilder txt = new(contentOptions, model, _textWriter, settingsManager);
-			txt.Generate(() => fileSystemService.OpenWrite(settings.CsvReportPath));
+			txt.Write(() => fileSystemService.OpenWrite(settings.CsvReportPath));
 		}
 
 		// The paged document is built once and shared by the PDF and Word outputs when both are
@@ -125,12 +128,12 @@ internal sealed class WallReportGenerator
 				// The stream is rewound before each read: first for outline extraction, then for
 				// copying to the target file. Without this, each reader would start at the end of
 				// the stream.
-				pdfStream.Rewind();
+				pdfStream.SeekToBeginning();
 
 				OutlineExtractor merger = new OutlineExtractor(pdfStream, gen.DocumentContext.Map);
 				merger.Extract();
 
-				pdfStream.Rewind();
+				pdfStream.SeekToBeginning();
 
 				using Stream fsPdfStream = fileSystemService.OpenWrite(settings.PdfReportPath);
 				pdfStream.CopyTo(fsPdfStream);

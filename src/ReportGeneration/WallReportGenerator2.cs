@@ -67,7 +67,7 @@ namespace ReportGeneration
                 case ReportFileFormat.Csv:
                     // The content stream is rewound first because generation leaves it positioned
                     // at its end or wherever the preview reader stopped.
-                    report.ReportContent.Rewind();
+                    report.ReportContent.SeekToBeginning();
                     report.ReportContent.CopyTo(sink);
                     break;
 
@@ -139,7 +139,7 @@ namespace ReportGeneration
                 TextReportImpl.DocumentMap = generator.DocumentMap;
 
                 // Rewound so the preview page reader starts at the first page.
-                _textReportBuffer.Stream.Rewind();
+                _textReportBuffer.Stream.SeekToBeginning();
                 TextReportImpl.IsDisplayContentAvailable = false;
                 // A preview is built only for 1 up to ReporterMaxNumberOfTextReportPreviewPages
                 // pages; larger reports are offered without display content.
@@ -278,7 +278,7 @@ namespace ReportGeneration
             writer.Flush();
             benchmark.RecordLap("Create CSV report");
             // Rewound so WriteReport and readers start at the first row.
-            _csvReportBuffer.Stream.Rewind();
+            _csvReportBuffer.Stream.SeekToBeginning();
             CsvReportImpl.ReportContent = _csvReportBuffer.Stream;
             // Always false here, since the earlier return handles the no-options case.
             CsvReportImpl.IsEmpty = _contentOptions.HasOptions() == false;

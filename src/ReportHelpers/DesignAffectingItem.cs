@@ -12,7 +12,7 @@ namespace ReportHelpers
         /// caller.
         /// </summary>
         private int combinationIndex = -1;
-        private ehy affectedItem;
+        private AffectedItemType affectedItem;
 
         public ehx ResultType
         {
@@ -50,7 +50,7 @@ namespace ReportHelpers
             }
         }
 
-        public ehy AffectedItem
+        public AffectedItemType AffectedItem
         {
             get
             {

@@ -234,7 +234,7 @@ namespace RestraintTools
             if ((jointSelectionViewModel.SelectedSupportDefinition != null) || (jointSelectionViewModel.SelectedSpringDefinition != null)) {
 
                 if (selection.HasNodes() || selection.Points.Any()) {
-                    if (Services.Editor.TransactionUpdateModel(() => {
+                    if (Services.Editor.RunUndoableAction(() => {
                         foreach (Point3D point in selection.Points) {
                             NodeModel node = WallModelHelper.FindNodeAt(Project.Model, point);
                             if (node is null) {

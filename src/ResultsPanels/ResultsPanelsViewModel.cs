@@ -5,7 +5,7 @@ using System.ComponentModel;
 using App.Diagrams;
 using ContourPanels;
 using DiagramKinds;
-using EditorTools;
+using jo;
 using Services2;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Editor.Results.Contours;

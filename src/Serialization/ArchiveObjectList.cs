@@ -11,7 +11,6 @@ namespace Serialization
     /// Read-only list filled only by Load; every mutating member throws NotSupportedException.
     /// </summary>
     [CLSCompliant(false)]
-    [System.Reflection.DefaultMember("Item")]
     internal class ArchiveObjectList<T> : ArchiveObjectBase, IList<T>
         where T : IArchiveObject, new()
     {
@@ -28,9 +27,14 @@ namespace Serialization
             }
         }
 
-        private int Count
+        public int Count
         {
-            set
+            get
+            {
+                return this.count;
+            }
+
+            private set
             {
                 count = value;
             }
@@ -48,7 +52,7 @@ namespace Serialization
         /// <summary>
         /// The setter still replaces items in place even though IsReadOnly reports true.
         /// </summary>
-        T IList<T>.this[int index]
+        public T this[int index]
         {
             get
             {

@@ -18,7 +18,7 @@ namespace Shell
         /// Takes a path, whereas Remove takes an entry, so callers use different keys to add and to
         /// remove.
         /// </summary>
-        void Add(string path);
+        void AddToRecentProjects(string path);
         void Refresh();
         void Clear();
         void Remove(RecentDocumentListEntry entry);

@@ -191,7 +191,7 @@ sealed class ShellViewModel : ViewModel2<ni>, IViewHost<ni>
 			{
 				try
 				{
-					if(this.importExportCommands.__n7eb56f6a04ee3712846f0ff3(importType))
+					if(this.importExportCommands.ImportByType(importType))
 					{
 						this.GoBackCommand.Execute(null);
 					}
@@ -250,7 +250,7 @@ sealed class ShellViewModel : ViewModel2<ni>, IViewHost<ni>
 							}
 						}
 					}
-					else if(this.importExportCommands.__n5231dc16fb3060693a5925ee(exportType))
+					else if(this.importExportCommands.ExportByType(exportType))
 					{
 						this.GoBackCommand.Execute(null);
 					}

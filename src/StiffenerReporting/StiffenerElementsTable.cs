@@ -16,7 +16,7 @@ namespace StiffenerReporting
         {
         }
 
-        public override void Render(DocumentBuilder2 document)
+        public override void WriteTable(DocumentBuilder2 document)
         {
             // Five columns matching the five header labels and unit entries; change them together.
             var width = new ColumnWidths(new double[] { 4, 3, 3, 4, 4 });

@@ -1,6 +1,6 @@
 using App.Diagrams;
 using EditorSupport;
-using EditorTools;
+using jo;
 
 namespace StiffenerTools
 {

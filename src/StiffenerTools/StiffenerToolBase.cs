@@ -8,7 +8,7 @@ using App.Diagrams;
 using CursorTools;
 using CustomEntities;
 using EditorSupport;
-using EditorTools;
+using jo;
 using Palettes;
 using StiffenerEditing;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
@@ -232,7 +232,7 @@ namespace StiffenerTools
 
             // CommitStiffener returning false (empty coordinate range) keeps the tool in Placing
             // so the user can pick another end point.
-            if (_inputCollectMode == StiffenerToolState.Placing && !Services.Editor.ExecuteTransaction(() => CommitStiffener(point)))
+            if (_inputCollectMode == StiffenerToolState.Placing && !Services.Editor.RunUndoableAction(() => CommitStiffener(point)))
             {
                 return true;
             }

@@ -96,7 +96,7 @@ namespace TemplateResults
 		/// Copies the label order, locations and edge extensions from the model info. IsDefined is
 		/// left as it is, so callers set it themselves. A null modelInfo throws.
 		/// </summary>
-		internal void CopyLabelSettingsFrom(cm.IModelInfo modelInfo)
+		internal void CopyLabelSettingsFrom(global::Wall.Project.IModelInfo modelInfo)
 		{
 			this.VerticalLabelOrderAndType = modelInfo.VerticalLabelOrderAndType;
 			this.HorizontalLabelOrderAndType = modelInfo.HorizontalLabelOrderAndType;

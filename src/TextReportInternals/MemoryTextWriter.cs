@@ -62,6 +62,21 @@ namespace TextReportInternals
         private readonly Encoding _encoding;
         private readonly StringBuilder _sb = new StringBuilder();
 
+        public void Append(string text)
+        {
+            _sb.Append(text);
+        }
+
+        public void Clear()
+        {
+            _sb.Clear();
+        }
+
+        public char ReadChar()
+        {
+            return GetLastChar();
+        }
+
         public char GetLastChar()
         {
             // Throws when nothing has been written yet.

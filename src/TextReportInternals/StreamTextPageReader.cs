@@ -44,7 +44,7 @@ namespace TextReportInternals
     /// <summary>
     /// Reads the next page.
     /// </summary>
-    public bool MoveNextPage()
+    public bool MoveNext()
     {
       // Reads lines up to a line starting with a form feed; that line's remaining text begins the
       // next page rather than ending this one.

@@ -71,6 +71,26 @@ namespace TextReportInternals
       return _lastChar;
     }
 
+    public void Append(string text)
+    {
+      Write(text);
+    }
+
+    public char ReadChar()
+    {
+      return _lastChar;
+    }
+
+    /// <summary>
+    /// Empties the underlying stream so writing starts again from the beginning.
+    /// </summary>
+    public void Clear()
+    {
+      _streamWriter.Flush();
+      _streamWriter.BaseStream.SetLength(0);
+      _lastChar = default(char);
+    }
+
     public void WriteTo(Stream stream)
     {
       _streamWriter.Flush();

@@ -16,7 +16,7 @@ namespace TextReportInternals
     /// </summary>
     /// <param name="s">The text.</param>
     /// <returns>The converted text.</returns>
-    public string ConvertText(string s)
+    public string Format(string s)
     {
       // A fresh appender per call keeps conversions independent of each other.
       var stripper = new SuperscriptAppender();
@@ -130,7 +130,7 @@ namespace TextReportInternals
     /// </summary>
     /// <param name="s">The text.</param>
     /// <returns>The converted text.</returns>
-    public string ConvertText(string s)
+    public string Format(string s)
     {
       var stripper = new EntityTextConverter();
       return stripper.ConvertText(s);

@@ -23,22 +23,22 @@ namespace Validation
 		/// <param name="collection">The collection</param>
 		/// <param name="element">The element</param>
 		/// <returns></returns>
-		public static bool ContainsIgnoreCase( ICollection<string> collection , string element )
+		public static bool ContainsIgnoreCase( this ICollection<string> collection , string element )
 		{
 			return collection.Any( e => EqualsIgnoreCase( e , element ) );
 		}
 
-		public static bool StartsWithIgnoreCase( string text , string item )
+		public static bool StartsWithIgnoreCase( this string text , string item )
 		{
 			return text.StartsWith( item , System.StringComparison.OrdinalIgnoreCase );
 		}
 
-		public static int IndexOfIgnoreCase( string text , string item )
+		public static int IndexOfIgnoreCase( this string text , string item )
 		{
 			return text.IndexOf( item , System.StringComparison.OrdinalIgnoreCase );
 		}
 
-		public static bool EqualsOrdinal( string left , string right )
+		public static bool EqualsOrdinal( this string left , string right )
 		{
 			return string.Equals( left , right , System.StringComparison.Ordinal );
 		}
@@ -46,7 +46,7 @@ namespace Validation
 		/// <summary>
 		/// Ordinal, case-insensitive comparison, used for all key and column matching.
 		/// </summary>
-		public static bool EqualsIgnoreCase( string left , string right )
+		public static bool EqualsIgnoreCase( this string left , string right )
 		{
 			return string.Equals( left , right , System.StringComparison.OrdinalIgnoreCase );
 		}

@@ -1,5 +1,4 @@
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
-using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Connectivity;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 
@@ -18,67 +17,67 @@ namespace ValidationMetadata
         /// </summary>
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType0Metadata(ValidationErrorCode a)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type0, a);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Concrete, a);
         }
 
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType1Metadata(ValidationErrorCode a)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type1, a);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Reinforcement, a);
         }
 
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType2Metadata(ValidationErrorCode a)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type2, a);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Plate, a);
         }
 
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType3Metadata(ValidationErrorCode a)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type3, a);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.PlateDesignCriteria, a);
         }
 
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType4Metadata(ValidationErrorCode a)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type4, a);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.PlateCrackingCoefficient, a);
         }
 
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType5Metadata(ValidationErrorCode a)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type5, a);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Stiffener, a);
         }
 
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType6Metadata(ValidationErrorCode a)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type6, a);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.StiffenerDesignCriteria, a);
         }
 
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType7Metadata(ValidationErrorCode a)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type7, a);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.StiffenerCrackingCoefficient, a);
         }
 
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType8Metadata(ValidationErrorCode a)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type8, a);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Spring, a);
         }
 
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType9Metadata(ValidationErrorCode a)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type9, a);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Supports, a);
         }
 
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType10Metadata(ValidationErrorCode a)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type10, a);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.LoadCase, a);
         }
 
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType11Metadata(ValidationErrorCode a)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type11, a);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.ServiceLoadCombo, a);
         }
 
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType12Metadata(ValidationErrorCode a)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type12, a);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.UltimateLoadCombo, a);
         }
 
         /// <summary>
@@ -87,21 +86,21 @@ namespace ValidationMetadata
         /// </summary>
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType13WithCase(ValidationErrorCode a, int? b, string c)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type13, a, b, c);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.LineLoad, a, b, c);
         }
 
         /// <summary>
-        /// Builds metadata identical to CreateItemType13WithCase: the same ItemType.Type13, the
+        /// Builds metadata identical to CreateItemType13WithCase: the same ItemType.LineLoad, the
         /// same constructor and the same arguments.
         /// </summary>
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType13WithCaseAlt(ValidationErrorCode a, int? b, string c)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type13, a, b, c);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.LineLoad, a, b, c);
         }
 
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType15WithCase(ValidationErrorCode a, int? b, string c)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type15, a, b, c);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.UniformAreaLoad, a, b, c);
         }
 
         /// <summary>
@@ -110,7 +109,7 @@ namespace ValidationMetadata
         /// </summary>
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType16WithCase(ValidationErrorCode a, int? b, string c)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type16, a, b, c);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.LinearAreaLoad, a, b, c);
         }
 
         /// <summary>
@@ -120,7 +119,7 @@ namespace ValidationMetadata
         /// </summary>
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType19WithIndex(ValidationErrorCode a, int? b)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type19, a, b, (int?)null);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Nodes, a, b, (int?)null);
         }
 
         /// <summary>
@@ -129,12 +128,12 @@ namespace ValidationMetadata
         /// </summary>
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType18WithIndex(ValidationErrorCode a, int? b)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type18, a, b, (int?)null);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Plates, a, b, (int?)null);
         }
 
         public static MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata CreateItemType20Metadata(ValidationErrorCode a)
         {
-            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Type20, a);
+            return new MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core.ValidatedItemMetadata(ItemType.Mesh, a);
         }
     }
 }

@@ -39,7 +39,7 @@ namespace WallDefinitions
             {
                 try
                 {
-                    Stream templateStream = _templateLocator.OpenTemplateStream(unitSystem, designCode);
+                    Stream templateStream = _templateLocator.OpenTemplate(unitSystem, designCode);
                     if (templateStream != null)
                     {
                         // The stream is disposed even when opening the file fails or the result is

@@ -136,7 +136,7 @@ internal sealed class SelectWallTool : BaseToolWithChildren, IEditorTool, IWallS
             }
             // Running the removal through ExecuteUndoable lets one undo restore every object
             // deleted by this key press.
-            Services.Editor.ExecuteUndoable(HandleDeleteButtonClick);
+            Services.Editor.RunUndoableAction(HandleDeleteButtonClick);
         }
         else
         {

@@ -30,7 +30,7 @@ namespace WallForceTables {
             this.combinationIndex = combinationIndex;
         }
 
-        public override void Generate(DocumentBuilder2 builder) {
+        public override void WriteTable(DocumentBuilder2 builder) {
             ColumnWidths widths = new ColumnWidths(new double[7] { 2.5, (double)3, (double)3, (double)3, (double)3, (double)3, (double)3 });
             using (TableWriter table = builder.__n78d6a4bdf62a3d512695e640(2, widths.abiq())) {
                 this.WriteHeader(table);

@@ -31,7 +31,7 @@ namespace WallForceTables {
             this.combinationIndex = combinationIndex;
         }
 
-        public override void Generate(DocumentBuilder2 builder) {
+        public override void WriteTable(DocumentBuilder2 builder) {
             ColumnWidths widths = new ColumnWidths(new double[9] { 2.75, (double)3, 3.5, (double)3, (double)3, (double)3, (double)3, (double)3, (double)3 });
             // Three header rows: a grouping row, then column names, then units.
             using (TableWriter table = builder.__n78d6a4bdf62a3d512695e640(3, widths.abiq())) {

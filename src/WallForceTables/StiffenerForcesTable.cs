@@ -34,7 +34,7 @@ namespace WallForceTables {
         /// The eight widths match the eight columns written by WriteHeader and WriteRows; adding a
         /// column means adding a width here.
         /// </summary>
-        public override void Generate(DocumentBuilder2 builder) {
+        public override void WriteTable(DocumentBuilder2 builder) {
             ColumnWidths widths = new ColumnWidths(new double[8] { 2.5, (double)3, (double)3, (double)3, (double)3, (double)3, (double)3, (double)3 });
             using (TableWriter table = builder.__n78d6a4bdf62a3d512695e640(2, widths.abiq())) {
                 this.WriteHeader(table);

@@ -179,7 +179,7 @@ namespace WallImportExport
                 return false;
             }
 
-            var storageModel = DataStorageModelConverter.Convert(Model);
+            var storageModel = DataStorageModelConverter.ToStorageModel(Model);
             var convertReport = ExportFunc(storageModel, path);
 
             return convertReport.Success;
@@ -198,7 +198,7 @@ namespace WallImportExport
             }
 
             var wallModel = Model;
-            var wallStorageModel = DataStorageModelConverter.Convert(wallModel);
+            var wallStorageModel = DataStorageModelConverter.ToStorageModel(wallModel);
             var convertReport = ImportFunc(wallStorageModel, path);
 
             if (!convertReport.Success)
@@ -242,7 +242,7 @@ namespace WallImportExport
             }
 
             // Convert back only after all prompts have passed.
-            wallModel = DataStorageModelConverter.Convert(wallStorageModel);
+            wallModel = DataStorageModelConverter.ToWallModel(wallStorageModel);
 
             // Replacement, load case reselection and element remapping run as one editor edit
             // operation.
@@ -261,7 +261,7 @@ namespace WallImportExport
                 GeometryHolder.Geometry.RegenerateElementMapping();
             }
 
-            EditorService.ExecuteEditOperation(EditOperation);
+            EditorService.RunUndoableAction(EditOperation);
             InitialPathProvider.InitialPathForImportExport = Path.GetDirectoryName(path);
 
             return true;

@@ -8,7 +8,7 @@ namespace WallReportRendering
     /// </summary>
     internal sealed class HtmlTextDecoder : Deformatter
     {
-        public string DecodeText(string value)
+        public string Format(string value)
         {
             var processor = new DecoderScope();
             // After entity conversion, any remaining &lt;/&gt; and non-breaking spaces become

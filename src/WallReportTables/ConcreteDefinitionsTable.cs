@@ -22,7 +22,7 @@ namespace WallReportTables
   {
     public ConcreteDefinitionsTable( MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel model ) : base( model ) { }
 
-    public override void Populate( DocumentBuilder2 documentBuilder )
+    public override void WriteTable( DocumentBuilder2 documentBuilder )
     {
       // Seven proportions for seven columns; the label column is widest (5) and the used column
       // slightly wider (4) than the value columns.

@@ -22,7 +22,7 @@ namespace WallReportTables
   {
     public PlateCrackingCoefficientsTable( MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel model ) : base( model ) { }
 
-    public override void Populate( DocumentBuilder2 documentBuilder )
+    public override void WriteTable( DocumentBuilder2 documentBuilder )
     {
       double[] tableProportions = new ColumnWidths( 1, 1, 1, 1, 1, 1 ).ToArray();
       using( TableWriter wordTable = documentBuilder.AddTable( 2, tableProportions ) )

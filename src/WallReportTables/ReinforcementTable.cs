@@ -27,7 +27,7 @@ namespace WallReportTables
 
     public int NumberOfColumns => this.m_NumberOfColumns;
 
-    public override void Populate( DocumentBuilder2 documentBuilder )
+    public override void WriteTable( DocumentBuilder2 documentBuilder )
     {
       ColumnWidths proportions = new ColumnWidths( 8, 15, 15, 15 );
 

@@ -25,7 +25,7 @@ namespace WallReportTables
     private readonly int m_NumberOfColumns;
     public StiffenerCrackingCoefficientsTable( MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel model, int numberOfColumns ) : base( model ) { m_NumberOfColumns = numberOfColumns; }
 
-    public override void Populate( DocumentBuilder2 documentBuilder )
+    public override void WriteTable( DocumentBuilder2 documentBuilder )
     {
       ColumnWidths proportions = new ColumnWidths( 1, 1, 1, 1, 1, 1 );
       double[] tableProportions = proportions.ToArray( this.m_NumberOfColumns );
@@ -51,9 +51,9 @@ namespace WallReportTables
         wordTable.AddHeaderRow
         ( Strings.StringLabel
         , Strings.StringArea
-        , HtmlSymbols.InertiaYSymbol
-        , HtmlSymbols.InertiaZSymbol
-        , HtmlSymbols.TorsionSymbol
+        , HtmlSymbols.IySymbol
+        , HtmlSymbols.IzSymbol
+        , HtmlSymbols.JSymbol
         , Strings.StringUsed
         );
       }

@@ -25,7 +25,7 @@ namespace WallReportTables
   {
     public StiffenerDesignCriteriaTable( MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel model ) : base( model ) { }
 
-    public override void Populate( DocumentBuilder2 documentBuilder )
+    public override void WriteTable( DocumentBuilder2 documentBuilder )
     {
       double[] tableProportions = new ColumnWidths( 1, 1, 1, 1, 1, 1, 1, 1, 1 ).ToArray();
       // Styled, image or span output merges the side and direction rows into one, so one header

@@ -20,7 +20,7 @@ namespace WallTables
 
         #region Methods
 
-        public override void BuildTable(DocumentBuilder2 builder) {
+        public override void WriteTable(DocumentBuilder2 builder) {
             // Seven relative widths, one per column written in each row; the label column gets the
             // largest share.
             var widths = new[] { 5d, 3, 3, 4, 4, 4, 3 };

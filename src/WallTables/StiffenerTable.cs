@@ -22,7 +22,7 @@ namespace WallTables
 
         #region Methods
 
-        public override void BuildTable(DocumentBuilder2 builder) {
+        public override void WriteTable(DocumentBuilder2 builder) {
             // Seven equal widths for seven columns.
             var widths = new[] { 1d, 1, 1, 1, 1, 1, 1 };
             var widthAbsolutes = new ColumnWidths(widths).ToAbsolutes();

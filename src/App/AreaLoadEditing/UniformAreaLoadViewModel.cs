@@ -241,7 +241,7 @@ namespace App.AreaLoadEditing {
                 }
 
                 // Every shape's assignment and the completion happen in one atomic editor action.
-                this.Services.Editor.PerformAtomicAction(this.AssignLoadCaseToSelection);
+                this.Services.Editor.RunUndoableAction(this.AssignLoadCaseToSelection);
 
                 this.RefreshRendering();
             }

@@ -64,7 +64,7 @@ namespace App.Bootstrap
                 var projectController = dependencyRegistration.Resolve<IProjectController>();
                 // The result is compared with false and true explicitly, so a null result shows no
                 // message and adds nothing to the jump list.
-                var opened = projectController.OpenProject( fileName, false );
+                var opened = projectController.LoadFile( fileName, false );
 
                 if ( opened == false ) {
                     MessageBox.Show( Strings.StringFileCouldNotBeOpened.ToDisplayString(),

@@ -1,4 +1,5 @@
 using System;
+using App.WallReports;
 using Configuration;
 using Logging2;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;

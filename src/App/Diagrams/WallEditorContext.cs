@@ -13,8 +13,8 @@ using ViewportState;
 using WallValidation;
 using Data.Validation;
 using Wall.LoadCases3;
-using EditorTools;
-using ServiceHosting;
+using jo;
+using WallTools;
 
 namespace App.Diagrams;
 
@@ -56,7 +56,7 @@ internal sealed class WallEditorContext : EditorContext2, IServiceContainer, Too
         IAnalyticalScopeGuard analyticalScopeGuard,
         IContextMenuController contextMenuController,
         ILeftPanelErrorChecker leftPanelErrorChecker,
-        IToolProvider toolProvider,
+        ToolsContext toolProvider,
         IBoundsValidator boundsValidator,
         LoadsContext2 loadsContext)
         : base(

@@ -206,7 +206,7 @@ namespace App.GridLines
 
             // Adding, reordering and refreshing the snapping cache run as one editor command, so
             // they are undone together.
-            Services.Editor.ExecuteCommand(() =>
+            Services.Editor.RunUndoableAction(() =>
             {
                 WallModelHelper.AddGridLine(Project.Model, new GridLineModel(value, 0, Horizontal, label), true);
                 // Reorders after the insert, since the new line can fall anywhere among the

@@ -166,7 +166,7 @@ namespace App.NodeTools;
             // Ids are counted up from one unique id for the whole batch, so a box that creates
             // three new nodes numbered from 40 uses 40, 41 and 42.
             int nodeIdCounter = Project.Model.GenerateUniqueNodeId();
-            if (!Services.Editor.PerformAction(() =>
+            if (!Services.Editor.RunUndoableAction(() =>
             {
               bool changed = false;
               foreach (var nodeCoordinates in structuralNodesCoordinates)
@@ -247,7 +247,7 @@ namespace App.NodeTools;
         var node = Project.Model.CreateNode();
         node.Location = location;
         node.UndoEnabled = true;
-        if (!Services.Editor.PerformAction(() =>
+        if (!Services.Editor.RunUndoableAction(() =>
         {
           Project.Model.Nodes.Add(node);
           // The node is added inside the action before the extents check, so a rejected location

@@ -3,7 +3,7 @@ namespace App.WallReports;
 /// <summary>
 /// Holds the display options used for report generation.
 /// </summary>
-internal sealed class DisplayOptionsState
+public sealed class DisplayOptionsState
 {
     /// <summary>
     /// Gets or sets the value indicating whether only an update is requested.

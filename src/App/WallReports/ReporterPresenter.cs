@@ -196,7 +196,7 @@ internal sealed class ReporterPresenter : IReporterRunner
         
         // The explicit open and refresh paths load data with false. The change-driven paths
         // (RefreshReporterIfChanged, RefreshAll) pass true.
-        _reporterDataProvider.LoadData(false);
+        _reporterDataProvider.SaveCurrentModel(false);
         var reporterWindow = _reporter.Value;
         // The window is only brought to front when it is visible, HasMessagesToBeUpdated returns
         // true and the settings match the checkpoint. Any other case rebuilds.
@@ -215,7 +215,7 @@ internal sealed class ReporterPresenter : IReporterRunner
     /// <inheritdoc />
     public void RefreshTables()
     {
-        _reporterDataProvider.LoadData(false);
+        _reporterDataProvider.SaveCurrentModel(false);
         _results.Value.OnLoaderWindowShown(null);
     }
 
@@ -230,7 +230,7 @@ internal sealed class ReporterPresenter : IReporterRunner
         if (_reporter.Value.IsCurrentlyRebuilding())
             return;
         
-        _reporterDataProvider.LoadData(true);
+        _reporterDataProvider.SaveCurrentModel(true);
         _reporter.Value.OnLoaderWindowClosed(null);
         SaveCheckpoint();
     }
@@ -245,7 +245,7 @@ internal sealed class ReporterPresenter : IReporterRunner
         if (IsReporterActive && _reporter.Value.IsCurrentlyRebuilding())
             return;
         
-        _reporterDataProvider.LoadData(true);
+        _reporterDataProvider.SaveCurrentModel(true);
         if (IsTablesActive)
         {
             _results.Value.OnLoaderWindowShown(null);

@@ -157,25 +157,25 @@ namespace App.WallTransfer
                             TableColumn.Create( "Factor", ColumnType.Float_Double ),
                         }
                     },
-                    { TableCode.bridaTixDesignOptions,
+                    { TableCode.spWallDesignOptions,
                         new[] {
                             TableColumn.Create( "DesignCode", ColumnType.Int_U8 ),
                             TableColumn.Create( "WallShearDesign", ColumnType.Int_U8 ),
                             TableColumn.Create( "SecondOrder", ColumnType.Bool ),
                         }
                     },
-                    { TableCode.bridaTixAnalysisOptions,
+                    { TableCode.spWallAnalysisOptions,
                         new[] {
                             TableColumn.Create( "SelfWeight", ColumnType.Bool ),
                             TableColumn.Create( "DesignOnly", ColumnType.Bool ),
                         }
                     },
-                    { TableCode.bridaTixEnvironmentOptions,
+                    { TableCode.spWallEnvironmentOptions,
                         new[] {
                             TableColumn.Create( "MetricUnitForUI", ColumnType.Bool ),
                         }
                     },
-                    { TableCode.bridaTixStiffenerSections,
+                    { TableCode.spWallStiffenerSections,
                         new[] {
                             TableColumn.Create( "sectionType", ColumnType.Int_U8 ),
                             TableColumn.Create( "Projection", ColumnType.Int_U8 ),
@@ -188,7 +188,7 @@ namespace App.WallTransfer
                         }
                     },
 
-                    { TableCode.bridaTixStiffenerCrackingCoefficients,
+                    { TableCode.spWallStiffenerCrackingCoefficients,
                         new[] {
                             TableColumn.Create( "AreaCoefficient", ColumnType.Float_Double ),
                             TableColumn.Create( "YInertiaCoefficient", ColumnType.Float_Double ),
@@ -197,7 +197,7 @@ namespace App.WallTransfer
                         }
                     },
 
-                    { TableCode.bridaTixStiffenerDesignCriteria,
+                    { TableCode.spWallStiffenerDesignCriteria,
                         new[] {
                             TableColumn.Create( "ReinforcementArrangement", ColumnType.Int_U8 ),
                             TableColumn.Create( "LongitudinalTopBottomCover", ColumnType.Float_Double ),
@@ -208,7 +208,7 @@ namespace App.WallTransfer
                             TableColumn.Create( "MinRatioOfReinforcement", ColumnType.Float_Double ),
                         }
                     },
-                    { TableCode.bridaTixRows,
+                    { TableCode.spWallRows,
                         new[] {
                             TableColumn.Create( "Row", ColumnType.Float_Double ),
                         }

@@ -12,7 +12,7 @@ namespace App.WallTransfer
 
 		public TransferFileBuilder()
 		{
-			_file = new TransferFile(TransferFileType.spWallModelTransferFile, StorageKind.Memory);
+			_file = new TransferFile(TransferFileType.spWallModelTransferFile, StorageKind.Object);
 		}
 		
 		private bool _VerboseTextFile;

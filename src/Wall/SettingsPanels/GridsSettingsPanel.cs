@@ -1,5 +1,5 @@
 using bx;
-using cm;
+using Wall.Project;
 using Data.Validation;
 using eb;
 using EditorSupport;
@@ -144,7 +144,7 @@ namespace Wall.SettingsPanels
             // unchanged panel leaves the model untouched.
             if (HasChanges())
             {
-                Services.Editor.DoAndKeepSelection(CommitChangesToModel);
+                Services.Editor.RunUndoableAction(CommitChangesToModel);
                 // The final render refresh runs after the edit action has finished, so relabeling
                 // and location changes are both shown.
                 RefreshGridsWithModelAndSelectionQueries();
@@ -264,7 +264,7 @@ namespace Wall.SettingsPanels
 
             if (horizontalGridsExist)
             {
-                Services.Editor.DoAndKeepSelection(() =>
+                Services.Editor.RunUndoableAction(() =>
                 {
                     WallGridHelper.RelabelGridLines(Project.Model, gridRowOrColumn == LabelAxis.Column);
                 });

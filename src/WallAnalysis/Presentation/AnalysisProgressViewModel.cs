@@ -508,7 +508,7 @@ namespace WallAnalysis.Presentation
 
             // A missing file or unsaved edits force a save. If the save is declined or fails, or
             // the file still does not exist, the run is refused.
-            if (projectController.Save().GetValueOrDefault() && CanRunSolver_ExistingFile())
+            if (projectController.SaveProject().GetValueOrDefault() && CanRunSolver_ExistingFile())
             {
                 // A design-only run needs earlier analysis output on disk, so that output is
                 // validated before starting.

@@ -42,10 +42,10 @@ namespace WallReport.Tables
 
         private void WriteHeader(cz.TableWriter table)
         {
-            string percentSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.PercentSymbol.Symbol;
-            string forceSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.ForcesForceSymbol.Symbol;
-            string momentSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.ForcesMomentSymbol.Symbol;
-            string areaSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.ReinforcementAreaSymbol.Symbol;
+            string percentSymbol = UnitsMetadata.PercentSymbol.Symbol;
+            string forceSymbol = UnitsMetadata.ForcesForceSymbol.Symbol;
+            string momentSymbol = UnitsMetadata.ForcesMomentSymbol.Symbol;
+            string areaSymbol = UnitsMetadata.ReinforcementAreaSymbol.Symbol;
             table.SetColumnsAlignment(Aspose.Words.ParagraphAlignment.Right);
             // Only the load combination column is left-aligned; every other column stays
             // right-aligned.
@@ -56,10 +56,10 @@ namespace WallReport.Tables
 
         private void WriteRows(cz.TableWriter table)
         {
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.ReinforcementAreaFormatter;
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter percentFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.PercentFormatter;
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter forceFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.ForcesForceFormatter;
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter momentFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.ForcesMomentFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaFormatter = UnitsMetadata.ReinforcementAreaFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter percentFormatter = UnitsMetadata.PercentFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter forceFormatter = UnitsMetadata.ForcesForceFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter momentFormatter = UnitsMetadata.ForcesMomentFormatter;
             List<MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.StiffenerFlexureReinforcementEnvelope> envelopes = this.Model.Results.EngineResultsCacheInUserUnits.StiffenerFlexureReinforcementEnvelopes;
             // Set by any failed stiffener; decides whether the failure style is applied once all
             // rows are written.

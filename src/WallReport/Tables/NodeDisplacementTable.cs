@@ -55,7 +55,7 @@ namespace WallReport.Tables
 
         private void WriteHeader(cz.TableWriter table)
         {
-            string displacementSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.DisplacementTranslationSymbol.Symbol;
+            string displacementSymbol = UnitsMetadata.DisplacementTranslationSymbol.Symbol;
             // Value columns sit right-aligned so digits line up, and the combination label columns
             // sit left-aligned.
             table.SetColumnsAlignment(Aspose.Words.ParagraphAlignment.Right, 0, 1, 3, 5);
@@ -68,7 +68,7 @@ namespace WallReport.Tables
 
         private void WriteRows(cz.TableWriter table)
         {
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter formatter = MeldaZa.CoreAssets.Units.UnitsMetadata.DisplacementTranslationFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter formatter = UnitsMetadata.DisplacementTranslationFormatter;
             foreach (MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.NodeDisplacementEnvelope envelope in this.Model.Results.EngineResultsCacheInUserUnits.NodeDisplacementEnvelopes)
             {
                 // Nodes outside the range chosen for this table are skipped without writing any

@@ -52,9 +52,9 @@ namespace WallReport.Tables
 
         private void WriteHeader(cz.TableWriter table)
         {
-            string areaPerLengthSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.ReinforcementAreaPerLengthSymbol.Symbol;
-            string areaSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.ReinforcementAreaSymbol.Symbol;
-            string dimensionSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.DimensionSectionSymbol.Symbol;
+            string areaPerLengthSymbol = UnitsMetadata.ReinforcementAreaPerLengthSymbol.Symbol;
+            string areaSymbol = UnitsMetadata.ReinforcementAreaSymbol.Symbol;
+            string dimensionSymbol = UnitsMetadata.DimensionSectionSymbol.Symbol;
             table.SetColumnsAlignment(Aspose.Words.ParagraphAlignment.Right);
             // Writes only the empty cell above the element column; the merged cells that follow
             // fill out the rest of this group row.
@@ -69,9 +69,9 @@ namespace WallReport.Tables
 
         private void WriteRows(cz.TableWriter table)
         {
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaPerLengthFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.ReinforcementAreaPerLengthFormatter;
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.ReinforcementAreaFormatter;
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter dimensionFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.DimensionSectionFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaPerLengthFormatter = UnitsMetadata.ReinforcementAreaPerLengthFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaFormatter = UnitsMetadata.ReinforcementAreaFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter dimensionFormatter = UnitsMetadata.DimensionSectionFormatter;
             List<MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.StiffenerReinforcementEnvelopeSummary> summaries = this.Model.Results.EngineResultsCacheInUserUnits.StiffenerReinforcementEnvelopeSummary;
             bool hasFailures = false;
             foreach (MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.StiffenerReinforcementEnvelopeSummary summary in summaries)

@@ -44,10 +44,10 @@ namespace WallReport.Tables
 
         private void WriteHeader(cz.TableWriter table)
         {
-            string areaPerLengthSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.ReinforcementAreaPerLengthSymbol.Symbol;
-            string dimensionSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.DimensionSectionSymbol.Symbol;
-            string forceSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.ForcesForceSymbol.Symbol;
-            string momentSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.ForcesMomentSymbol.Symbol;
+            string areaPerLengthSymbol = UnitsMetadata.ReinforcementAreaPerLengthSymbol.Symbol;
+            string dimensionSymbol = UnitsMetadata.DimensionSectionSymbol.Symbol;
+            string forceSymbol = UnitsMetadata.ForcesForceSymbol.Symbol;
+            string momentSymbol = UnitsMetadata.ForcesMomentSymbol.Symbol;
             table.SetColumnsAlignment(Aspose.Words.ParagraphAlignment.Right);
             table.SetColumnsAlignment(Aspose.Words.ParagraphAlignment.Left, 3);
             table.WriteRow(MeldaZa.CoreAssets.Localizer.Strings.StringElement, MeldaZa.CoreAssets.Localizer.Strings.StringAvdsYZ, MeldaZa.CoreAssets.Localizer.Strings.StringMaxDotspDot, MeldaZa.CoreAssets.Localizer.Strings.StringLdComb, MeldaZa.CoreAssets.Localizer.Strings.StringPu, MeldaZa.CoreAssets.Localizer.Strings.StringVu, MeldaZa.CoreAssets.Localizer.Strings.StringTu);
@@ -58,10 +58,10 @@ namespace WallReport.Tables
 
         private void WriteRows(cz.TableWriter table)
         {
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaPerLengthFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.ReinforcementAreaPerLengthFormatter;
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter dimensionFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.DimensionSectionFormatter;
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter forceFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.ForcesForceFormatter;
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter momentFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.ForcesMomentFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaPerLengthFormatter = UnitsMetadata.ReinforcementAreaPerLengthFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter dimensionFormatter = UnitsMetadata.DimensionSectionFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter forceFormatter = UnitsMetadata.ForcesForceFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter momentFormatter = UnitsMetadata.ForcesMomentFormatter;
             List<MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.StiffenerShearReinforcementEnvelope> envelopes = this.Model.Results.EngineResultsCacheInUserUnits.StiffenerShearReinforcementEnvelopes;
             bool hasFailures = false;
             foreach (MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.StiffenerShearReinforcementEnvelope envelope in envelopes)

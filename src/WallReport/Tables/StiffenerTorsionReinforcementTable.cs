@@ -45,11 +45,11 @@ namespace WallReport.Tables
 
         private void WriteHeader(cz.TableWriter table)
         {
-            string areaPerLengthSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.ReinforcementAreaPerLengthSymbol.Symbol;
-            string areaSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.ReinforcementAreaSymbol.Symbol;
-            string dimensionSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.DimensionSectionSymbol.Symbol;
-            string forceSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.ForcesForceSymbol.Symbol;
-            string momentSymbol = MeldaZa.CoreAssets.Units.UnitsMetadata.ForcesMomentSymbol.Symbol;
+            string areaPerLengthSymbol = UnitsMetadata.ReinforcementAreaPerLengthSymbol.Symbol;
+            string areaSymbol = UnitsMetadata.ReinforcementAreaSymbol.Symbol;
+            string dimensionSymbol = UnitsMetadata.DimensionSectionSymbol.Symbol;
+            string forceSymbol = UnitsMetadata.ForcesForceSymbol.Symbol;
+            string momentSymbol = UnitsMetadata.ForcesMomentSymbol.Symbol;
             table.SetColumnsAlignment(Aspose.Words.ParagraphAlignment.Right);
             // Column 4 holds the load combination label and is the only column left-aligned.
             table.SetColumnsAlignment(Aspose.Words.ParagraphAlignment.Left, 4);
@@ -59,11 +59,11 @@ namespace WallReport.Tables
 
         private void WriteRows(cz.TableWriter table)
         {
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaPerLengthFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.ReinforcementAreaPerLengthFormatter;
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.ReinforcementAreaFormatter;
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter dimensionFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.DimensionSectionFormatter;
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter forceFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.ForcesForceFormatter;
-            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter momentFormatter = MeldaZa.CoreAssets.Units.UnitsMetadata.ForcesMomentFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaPerLengthFormatter = UnitsMetadata.ReinforcementAreaPerLengthFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaFormatter = UnitsMetadata.ReinforcementAreaFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter dimensionFormatter = UnitsMetadata.DimensionSectionFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter forceFormatter = UnitsMetadata.ForcesForceFormatter;
+            MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter momentFormatter = UnitsMetadata.ForcesMomentFormatter;
             List<MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.StiffenerTorsionReinforcementEnvelope> envelopes = this.Model.Results.EngineResultsCacheInUserUnits.StiffenerTorsionReinforcementEnvelopes;
             bool hasFailures = false;
             foreach (MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.StiffenerTorsionReinforcementEnvelope envelope in envelopes)

@@ -7,6 +7,7 @@ using System.Linq;
 using Aspose.Words;
 using TextReportInternals;
 using cp;
+using cz;
 using App.Reporting.Writers;
 
 namespace App.Reporting.Excel {
@@ -92,7 +93,7 @@ namespace App.Reporting.Excel {
 				.WorksheetRow()
 				.InsertRowsAbove(1);
 			sheet.Cell(1, 1)
-				.GetRichText()
+				.RichText
 				.AddText(section.Header.HeaderPath)
 				.Bold = true;
 			sheet.ActiveCell = null;
@@ -115,9 +116,9 @@ namespace App.Reporting.Excel {
 			// The contents sheet goes in at position 1, so it is the first tab.
 			IXLWorksheet contentsSheet = workbook.Worksheets.Add(Localization.StringContents, 1);
 			contentsSheet.SetTabActive();
-			Definition.DocumentMap.akls(TableOfContentsBookmarkName, Localization.StringContents, StyleIdentifier.Heading1, null);
+			Definition.DocumentMap.AddEntry(TableOfContentsBookmarkName, Localization.StringContents, StyleIdentifier.Heading1, null);
 			IXLCell cell = contentsSheet.Cell(1, 1);
-			cell.GetRichText()
+			cell.RichText
 				.AddText(Localization.StringContents)
 				.SetBold()
 				.SetFontSize(16);
@@ -132,7 +133,7 @@ namespace App.Reporting.Excel {
 				// A link is added only if a sheet has the trimmed number as its name. Numbered
 				// names like "Sheet1" never match, so those headings get no link.
 				if (UseHyperlinks && workbook.TryGetWorksheet(sheetName, out linkedSheet)) {
-					cell.SetHyperlink(new XLHyperlink($@"'{sheetName}'!A1"));
+					cell.Hyperlink = new XLHyperlink($@"'{sheetName}'!A1");
 				}
 				cell.CellRight()
 					.SetValue(heading.Header);
@@ -181,7 +182,7 @@ namespace App.Reporting.Excel {
 				cell = sheet.Cell(i + 2, 1);
 				string note = noteList[i];
 				if (!string.IsNullOrWhiteSpace(note)) {
-					context.Deformatter.__n92d9277d1ef0d8b4512740fb(cell.GetRichText(), note);
+					context.Deformatter.AppendText(cell.RichText, note);
 				}
 			}
 		}

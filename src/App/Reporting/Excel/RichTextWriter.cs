@@ -12,7 +12,7 @@ namespace App.Reporting.Excel
     internal sealed class RichTextWriter : RichTextDeformatter
     {
         /// <inheritdoc/>
-        public void AppendText(IXLRichText richText, string text)
+        public override void AppendText(IXLRichText richText, string text)
         {
             // A new part is created on every call, so each call converts into the given rich text
             // through a fresh converter instance.

@@ -1,5 +1,6 @@
 using System;
 using App.Reporting.Writers;
+using cz;
 
 namespace App.Reporting.Excel
 {
@@ -40,7 +41,7 @@ namespace App.Reporting.Excel
         /// <param name="worksheetIndex">Zero-based index of the worksheet.</param>
         /// <param name="columnWidths">Width of the columns.</param>
         /// <returns>Instance of <see cref="TableWriter"/> class.</returns>
-        public TableWriter CreateLayout(int worksheetIndex, params double[] columnWidths)
+        public override TableWriter CreateWriter(int worksheetIndex, params double[] columnWidths)
         {
             // The count check runs only when PixelWidths has been set. While PixelWidths is null,
             // any number of widths is accepted. For example, with three pixel widths,

@@ -10,7 +10,7 @@ namespace App.Reporting.Tabular
 	/// <summary>
 	/// Spreadsheet report that sets its column widths through ColumnWidthProvider.
 	/// </summary>
-	internal sealed class ExcelTableOfContentsReport : fl.crs
+	internal sealed class ExcelTableOfContentsReport : App.Reporting.Excel.ExcelWriterBase
 	{
 		private readonly MeldaZa.CoreAssets.AppManager.Wall.Reporting.WallDocumentContentOptions options;
         private readonly MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel model;
@@ -22,7 +22,7 @@ namespace App.Reporting.Tabular
 		MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel model,
 		ReportGeneration.ReporterSettings2 settings,
 		bool flag)
-			: base(new fl.cro((fl.crm)(new RichTextWriter())), flag)
+			: base(new App.Reporting.Excel.WorkbookContext(new RichTextWriter()), flag)
 		{
 			if (options == null)
 			{

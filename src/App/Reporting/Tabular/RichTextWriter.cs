@@ -4,9 +4,9 @@ namespace App.Reporting.Tabular
 	/// Decodes only the angle bracket entities before writing; other entities pass through
 	/// unchanged.
 	/// </summary>
-	internal sealed class RichTextWriter : fl.crm
+	internal sealed class RichTextWriter : Pagination.RichTextDeformatter
 	{
-		public void WriteText(ClosedXML.Excel.IXLRichText richText, string text)
+		public override void AppendText(ClosedXML.Excel.IXLRichText richText, string text)
 		{
 			// Null or whitespace text is not changed and is still passed on to the run.
 			if (!string.IsNullOrWhiteSpace(text))
@@ -15,10 +15,10 @@ namespace App.Reporting.Tabular
 			}
 
 			RichTextWriter.RichTextRun run = new RichTextWriter.RichTextRun(richText);
-			run.aipb(text);
+			run.Append(text);
 		}
 
-		private sealed class RichTextRun : fl.crn
+		private sealed class RichTextRun : App.Reporting.Excel.RichTextPart
 		{
 			public RichTextRun(ClosedXML.Excel.IXLRichText richText)
 				: base(richText)

@@ -12,7 +12,7 @@ namespace App.Reporting.Tabular
 	/// Text output for the tabular report; values pass through SymbolNormalizer before reaching the
 	/// writer.
 	/// </summary>
-	internal sealed class TabularReportBuilder : jp.CsvRenderer
+	internal sealed class TabularReportBuilder : App.Reporting.Text.CsvRenderer
 	{
 		private readonly MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel model;
 		private readonly ReportGeneration.ReporterSettings2 settings;
@@ -23,7 +23,7 @@ namespace App.Reporting.Tabular
         MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel model,
         TextReportInternals.ITextWriter writer,
 		ReportGeneration.ReporterSettings2 settings)
-			: base(new jp.crx(new SymbolNormalizer(), writer))
+			: base(new cp.ExportContext(new SymbolNormalizer(), writer))
 		{
 			// Options is checked before anything else so a missing value fails at once; settings
 			// is stored even when null.

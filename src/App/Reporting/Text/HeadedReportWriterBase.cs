@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using cp;
+using cz;
 using App.Reporting.Writers;
 
 namespace App.Reporting.Text {
@@ -12,7 +13,7 @@ namespace App.Reporting.Text {
 			this.context = context;
 		}
 
-		public TableWriter CreateWriter(int columnCount, params double[] columnWidths) {
+		public override TableWriter CreateWriter(int columnCount, params double[] columnWidths) {
 			return new SpanElement(context, columnCount, columnWidths);
 		}
 	}

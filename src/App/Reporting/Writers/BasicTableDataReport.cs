@@ -5,6 +5,8 @@ using System.Linq;
 using Aspose.Words;
 using Aspose.Words.Tables;
 using TextReportInternals;
+using cz;
+using Pagination;
 
 namespace App.Reporting.Writers {
 	internal static class BorderExtensions {
@@ -125,7 +127,7 @@ namespace App.Reporting.Writers {
 			this.textDeformatter = textDeformatter;
 		}
 
-		public TableWriter CreateWriter(int columnCount, params double[] columnWidths) {
+		public override TableWriter CreateWriter(int columnCount, params double[] columnWidths) {
 			return new TableRowsWriter(textDeformatter, columnCount, columnWidths);
 		}
 	}

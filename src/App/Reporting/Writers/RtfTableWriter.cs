@@ -3,6 +3,8 @@ using Aspose.Words;
 using Aspose.Words.Tables;
 using Formatting;
 using fz;
+using cz;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf;
 
 namespace App.Reporting.Writers {
 	internal static class TableLayout {

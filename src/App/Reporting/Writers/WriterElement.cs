@@ -1,4 +1,5 @@
 using Pagination;
+using cz;
 
 namespace App.Reporting.Writers {
 	/// <summary>

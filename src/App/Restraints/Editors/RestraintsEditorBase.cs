@@ -115,7 +115,7 @@ internal class RestraintsEditorBase : NotifyPropertyChangedObjectWithValidation,
 		{
 			return false;
 		}
-		_editorService.PerformImmediateRestraintAssignmentCommand(delegate
+		_editorService.RunUndoableAction(delegate
 		{
 			// The command result is true only if at least one assignment was actually changed.
 			bool result = false;

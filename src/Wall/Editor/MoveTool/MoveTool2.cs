@@ -14,7 +14,7 @@ namespace Wall.Editor.MoveTool
     /// Two-step move: first click sets the base point, second click sets the target, and the
     /// selection is then shifted by target minus base in one transaction.
     /// </summary>
-    internal sealed class MoveTool2 : App.Diagrams.EditorToolBase, EditorTools.IEditorTool, IChildWallEditorTool, ModelCopyTool
+    internal sealed class MoveTool2 : App.Diagrams.EditorToolBase, jo.IEditorTool, IChildWallEditorTool, ModelCopyTool
     {
         /// <summary>
         /// Combined snap flags used for every point this tool takes in.
@@ -29,7 +29,7 @@ namespace Wall.Editor.MoveTool
         private devDept.Geometry.Point3D dynamicInputPoint;
         private MoveStage stage;
 
-        public MoveTool2(EditorTools.ToolServices toolServices, SelectScopeViewModels.SelectStateInvalidator selectStateInvalidator, EditorSupport.ILayerVisibility layerVisibility, EditorSupport.EditorService editorService) : base(toolServices)
+        public MoveTool2(jo.ToolServices toolServices, SelectScopeViewModels.SelectStateInvalidator selectStateInvalidator, EditorSupport.ILayerVisibility layerVisibility, EditorSupport.EditorService editorService) : base(toolServices)
         {
             this.selectStateInvalidator = selectStateInvalidator;
             this.layerVisibility = layerVisibility;
@@ -82,7 +82,7 @@ namespace Wall.Editor.MoveTool
             state.displacement = MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Converter.ConvertI2D(target - origin);
             // The copy and the extents check run in a single transaction; if either returns false,
             // false is passed back and nothing is refreshed.
-            if (!this.editorService.ExecuteTransaction(new System.Func<bool>(state.TryCopy)))
+            if (!this.editorService.RunUndoableAction(new System.Func<bool>(state.TryCopy)))
             {
                 return false;
             }

@@ -280,7 +280,7 @@ internal sealed class SelectionCommandsViewModel : LoadSelectionToolBase, INotif
             return;
         
         // Removal runs as one undoable step so a single undo restores every deleted object.
-        editorService.RunUndoable(DeleteSelectedObjects);
+        editorService.RunUndoableAction(DeleteSelectedObjects);
         
         ((ViewportRenderer)Viewports.Renderer).Refresh(true, false, true);
 

@@ -47,6 +47,8 @@ namespace MeldaZa.CoreAssets.Geometry.Data
 
         public double Height => MaxY - MinY;
 
+        public bool Contains(Point point) => point.X >= MinX && point.X <= MaxX && point.Y >= MinY && point.Y <= MaxY;
+
         public Point CenterPoint() => new Point((MinX + MaxX) / 2, (MinY + MaxY) / 2);
 
         /// <summary>

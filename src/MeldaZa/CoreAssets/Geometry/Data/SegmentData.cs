@@ -188,6 +188,15 @@ namespace MeldaZa.CoreAssets.Geometry.Data
             return SegmentGeometry.GetMidpoint(this);
         }
 
+        /// <summary>
+        /// Whether a walk along this segment can start at the point: the point equals one of the
+        /// two end points exactly.
+        /// </summary>
+        public bool EqualStartPoint(Point point)
+        {
+            return this.StartPoint == point || this.EndPoint == point;
+        }
+
         public bool Overlaps(SegmentData other)
         {
             // This is an inclusive bounding-box test only. Boxes that merely touch count, and

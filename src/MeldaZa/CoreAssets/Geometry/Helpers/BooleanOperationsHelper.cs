@@ -2,7 +2,6 @@ using CoreUtilities;
 using ClipperLib;
 using Failures;
 using GeometryCalculations;
-using MeldaZa.CoreAssets.Infrastructure.DataContainers;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.Infrastructure.Exceptions;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
@@ -161,7 +160,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
 
                     // CorrectSign may rewrite resultPolygons. When it reports a change, the
                     // polygons are converted again so the output matches.
-                    if (ClipperHelper.CorrectSign(clips.ToList(), resultPolygons, subject.ToList()))
+                    if (ClipperHelper.HasOverlap(clips.ToList(), resultPolygons, subject.ToList()))
                         outputPolys = ShapeToClipperPolygonsConverter.ToPolygonData(resultPolygons);
                     #endregion
 
@@ -205,7 +204,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
                 {
                     #region side correction
 
-                    if (ClipperHelper.CorrectSign(subjects.ToList(), resultPolygons, clips.ToList()))
+                    if (ClipperHelper.HasOverlap(subjects.ToList(), resultPolygons, clips.ToList()))
                         outputPolys = ShapeToClipperPolygonsConverter.ToPolygonData(resultPolygons);
                     #endregion
 
@@ -248,7 +247,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
                 {
                     #region side correction
 
-                    if (ClipperHelper.CorrectSign(subjects.ToList(), resultPolygons, clips.ToList()))
+                    if (ClipperHelper.HasOverlap(subjects.ToList(), resultPolygons, clips.ToList()))
                         outputPolys = ShapeToClipperPolygonsConverter.ToPolygonData(resultPolygons);
                     #endregion
 
@@ -745,7 +744,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
                     var intersectPoint = SegmentGeometry.FindIntersection(seg1, seg2);
                     if (intersectPoint != null)
                     {
-                        var commonPoint = seg1.FindCommonPoint(seg2);
+                        var commonPoint = seg1.GetSharedEndpoint(seg2);
                         if (commonPoint == null || !PointsConverter.ArePointsNear(commonPoint.Value, intersectPoint.Value))
                             return false;
                     }

@@ -714,5 +714,76 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
     }
 
     #endregion
+
+    /// <summary>
+    /// Replaces non-breaking spaces by ordinary spaces.
+    /// </summary>
+    public static string removeNbsp(this string value)
+    {
+      return value?.Replace('\u00A0', ' ');
+    }
+
+    /// <summary>
+    /// Ends the text with exactly one line break.
+    /// </summary>
+    public static string NormalizeLineEnd(this string value)
+    {
+      return (value ?? String.Empty).TrimEnd('\r', '\n') + Environment.NewLine;
+    }
+
+    /// <summary>
+    /// Drops the minus sign of a formatted number that is zero ("-0.000" becomes "0.000").
+    /// </summary>
+    public static string NormalizeNumber(string value)
+    {
+      if (value != null && value.StartsWith("-", StringComparison.Ordinal)
+          && Double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out double number) && number == 0.0)
+      {
+        return value.Substring(1);
+      }
+
+      return value;
+    }
+
+    /// <summary>
+    /// Doubles the braces, so the text passes through String.Format unchanged.
+    /// </summary>
+    public static string ProtectUnitFormatTokens(this string value)
+    {
+      return value?.Replace("{", "{{").Replace("}", "}}");
+    }
+
+    /// <summary>
+    /// The text followed by a non-breaking space (as HTML's &amp;nbsp;), so it stays joined to
+    /// what follows.
+    /// </summary>
+    public static string HtmlSerializer(this string value)
+    {
+      return String.IsNullOrEmpty(value) ? String.Empty : value + '\u00A0';
+    }
+
+    /// <summary>
+    /// The first characters of the text (see <see cref="Left"/>).
+    /// </summary>
+    public static string anmj(string value, int numberOfCharacters)
+    {
+      return value.Left(numberOfCharacters);
+    }
+
+    /// <summary>
+    /// The text followed by an ellipsis (see <see cref="AppendEllipsis(string)"/>).
+    /// </summary>
+    public static string anmb(string value)
+    {
+      return value.AppendEllipsis();
+    }
+
+    /// <summary>
+    /// The text cut to the given length with an ellipsis (see <see cref="TruncateWithEllipsis"/>).
+    /// </summary>
+    public static string anmx(string value, int maxCharacters)
+    {
+      return value.TruncateWithEllipsis(maxCharacters);
+    }
   }
 }

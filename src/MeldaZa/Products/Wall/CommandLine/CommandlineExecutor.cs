@@ -172,7 +172,7 @@ namespace MeldaZa.Products.Wall.CommandLine
 			// The solver input becomes the current project model before reporting, so reports
 			// reflect what was solved.
 			this.project.TryReplaceModel(wallModel, false);
-			this.reporterDataProvider.LoadReporterData(this.solverController.Input, flag);
+			this.reporterDataProvider.SaveModel(this.solverController.Input, flag);
 			this.applicationContext.Model.GeneralInfo.FileName = Path.GetFullPath(options.InputPath);
 			// Report ranges start at 1; the upper bounds follow below.
 			this.applicationContext.Model.ReporterLimits.PlateElementsFrom = 1;

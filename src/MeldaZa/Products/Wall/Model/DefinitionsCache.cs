@@ -49,67 +49,67 @@ namespace MeldaZa.Products.Wall.Model
             this.loadCaseDefinitionsByCase.Clear();
             // Load cases are keyed by their Case value, not by a label, so FindLoadCase matches on
             // Case.
-            this.loadCaseDefinitionsByCase.AddRange(this.model.LoadCaseDefinitions, f => NormalizeKey(f.Case));
+            this.loadCaseDefinitionsByCase.AddByKey(this.model.LoadCaseDefinitions, f => NormalizeKey(f.Case));
         }
 
         public void RebuildPlateLookup()
         {
             this.plateDefinitionsByLabel.Clear();
-            this.plateDefinitionsByLabel.AddRange(this.model.PlateDefinitions, f => NormalizeKey(f.Label));
+            this.plateDefinitionsByLabel.AddByKey(this.model.PlateDefinitions, f => NormalizeKey(f.Label));
         }
 
         public void RebuildConcreteLookup()
         {
             this.concreteDefinitionsByLabel.Clear();
-            this.concreteDefinitionsByLabel.AddRange(this.model.ConcreteDefinitions, f => NormalizeKey(f.Label));
+            this.concreteDefinitionsByLabel.AddByKey(this.model.ConcreteDefinitions, f => NormalizeKey(f.Label));
         }
 
         public void RebuildReinforcementLookup()
         {
             this.reinforcementDefinitionsByLabel.Clear();
-            this.reinforcementDefinitionsByLabel.AddRange(this.model.ReinforcementDefinitions, f => NormalizeKey(f.Label));
+            this.reinforcementDefinitionsByLabel.AddByKey(this.model.ReinforcementDefinitions, f => NormalizeKey(f.Label));
         }
 
         public void RebuildStiffenerDesignCriteriaLookup()
         {
             this.stiffenerDesignCriteriaDefinitionsByLabel.Clear();
-            this.stiffenerDesignCriteriaDefinitionsByLabel.AddRange(this.model.StiffenerDesignCriteriaDefinitions, f => NormalizeKey(f.Label));
+            this.stiffenerDesignCriteriaDefinitionsByLabel.AddByKey(this.model.StiffenerDesignCriteriaDefinitions, f => NormalizeKey(f.Label));
         }
 
         public void RebuildStiffenerCrackingLookup()
         {
             this.stiffenerCrackingCoefficientDefinitionsByLabel.Clear();
-            this.stiffenerCrackingCoefficientDefinitionsByLabel.AddRange(this.model.StiffenerCrackingCoefficientDefinitions, f => NormalizeKey(f.Label));
+            this.stiffenerCrackingCoefficientDefinitionsByLabel.AddByKey(this.model.StiffenerCrackingCoefficientDefinitions, f => NormalizeKey(f.Label));
         }
 
         public void RebuildPlateDesignCriteriaLookup()
         {
             this.plateDesignCriteriaDefinitionsByLabel.Clear();
-            this.plateDesignCriteriaDefinitionsByLabel.AddRange(this.model.PlateDesignCriteriaDefinitions, f => NormalizeKey(f.Label));
+            this.plateDesignCriteriaDefinitionsByLabel.AddByKey(this.model.PlateDesignCriteriaDefinitions, f => NormalizeKey(f.Label));
         }
 
         public void RebuildPlateCrackingLookup()
         {
             this.plateCrackingCoefficientDefinitionsByLabel.Clear();
-            this.plateCrackingCoefficientDefinitionsByLabel.AddRange(this.model.PlateCrackingCoefficientDefinitions, f => NormalizeKey(f.Label));
+            this.plateCrackingCoefficientDefinitionsByLabel.AddByKey(this.model.PlateCrackingCoefficientDefinitions, f => NormalizeKey(f.Label));
         }
 
         public void RebuildSpringLookup()
         {
             this.springDefinitionsByLabel.Clear();
-            this.springDefinitionsByLabel.AddRange(this.model.SpringDefinitions, f => NormalizeKey(f.Label));
+            this.springDefinitionsByLabel.AddByKey(this.model.SpringDefinitions, f => NormalizeKey(f.Label));
         }
 
         public void RebuildSupportLookup()
         {
             this.supportDefinitionsByLabel.Clear();
-            this.supportDefinitionsByLabel.AddRange(this.model.SupportDefinitions, f => NormalizeKey(f.Label));
+            this.supportDefinitionsByLabel.AddByKey(this.model.SupportDefinitions, f => NormalizeKey(f.Label));
         }
 
         public void RebuildStiffenerLookup()
         {
             this.stiffenerDefinitionsByLabel.Clear();
-            this.stiffenerDefinitionsByLabel.AddRange(this.model.StiffenerDefinitions, f => NormalizeKey(f.Label));
+            this.stiffenerDefinitionsByLabel.AddByKey(this.model.StiffenerDefinitions, f => NormalizeKey(f.Label));
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace MeldaZa.Products.Wall.Model
         {
             return string.IsNullOrWhiteSpace(normalizedLoadCaseCase)
                 ? null
-                : this.loadCaseDefinitionsByCase.TryGetValue(NormalizeKey(normalizedLoadCaseCase));
+                : this.loadCaseDefinitionsByCase.GetValue(NormalizeKey(normalizedLoadCaseCase));
         }
 
         /// <summary>
@@ -152,70 +152,70 @@ namespace MeldaZa.Products.Wall.Model
         {
             return string.IsNullOrWhiteSpace(normalizedLabel)
                 ? null
-                : this.plateDefinitionsByLabel.TryGetValue(NormalizeKey(normalizedLabel));
+                : this.plateDefinitionsByLabel.GetValue(NormalizeKey(normalizedLabel));
         }
 
         public ConcreteDefinitionModel? FindConcrete(string normalizedLabel)
         {
             return string.IsNullOrWhiteSpace(normalizedLabel)
                 ? null
-                : this.concreteDefinitionsByLabel.TryGetValue(NormalizeKey(normalizedLabel));
+                : this.concreteDefinitionsByLabel.GetValue(NormalizeKey(normalizedLabel));
         }
 
         public ReinforcementDefinitionModel? FindReinforcement(string normalizedLabel)
         {
             return string.IsNullOrWhiteSpace(normalizedLabel)
                 ? null
-                : this.reinforcementDefinitionsByLabel.TryGetValue(NormalizeKey(normalizedLabel));
+                : this.reinforcementDefinitionsByLabel.GetValue(NormalizeKey(normalizedLabel));
         }
 
         public StiffenerDesignCriteriaDefinitionModel? FindStiffenerDesignCriteria(string normalizedLabel)
         {
             return string.IsNullOrWhiteSpace(normalizedLabel)
                 ? null
-                : this.stiffenerDesignCriteriaDefinitionsByLabel.TryGetValue(NormalizeKey(normalizedLabel));
+                : this.stiffenerDesignCriteriaDefinitionsByLabel.GetValue(NormalizeKey(normalizedLabel));
         }
 
         public StiffenerCrackingCoefficientDefinitionModel? FindStiffenerCrackingCoefficient(string normalizedLabel)
         {
             return string.IsNullOrWhiteSpace(normalizedLabel)
                 ? null
-                : this.stiffenerCrackingCoefficientDefinitionsByLabel.TryGetValue(NormalizeKey(normalizedLabel));
+                : this.stiffenerCrackingCoefficientDefinitionsByLabel.GetValue(NormalizeKey(normalizedLabel));
         }
 
         public PlateDesignCriteriaDefinitionModel? FindPlateDesignCriteria(string normalizedLabel)
         {
             return string.IsNullOrWhiteSpace(normalizedLabel)
                 ? null
-                : this.plateDesignCriteriaDefinitionsByLabel.TryGetValue(NormalizeKey(normalizedLabel));
+                : this.plateDesignCriteriaDefinitionsByLabel.GetValue(NormalizeKey(normalizedLabel));
         }
 
         public PlateCrackingCoefficientDefinitionModel? FindPlateCrackingCoefficient(string normalizedLabel)
         {
             return string.IsNullOrWhiteSpace(normalizedLabel)
                 ? null
-                : this.plateCrackingCoefficientDefinitionsByLabel.TryGetValue(NormalizeKey(normalizedLabel));
+                : this.plateCrackingCoefficientDefinitionsByLabel.GetValue(NormalizeKey(normalizedLabel));
         }
 
         public SupportDefinitionModel? FindSupport(string normalizedLabel)
         {
             return string.IsNullOrWhiteSpace(normalizedLabel)
                 ? null
-                : this.supportDefinitionsByLabel.TryGetValue(NormalizeKey(normalizedLabel));
+                : this.supportDefinitionsByLabel.GetValue(NormalizeKey(normalizedLabel));
         }
 
         public SpringDefinitionModel? FindSpring(string normalizedLabel)
         {
             return string.IsNullOrWhiteSpace(normalizedLabel)
                 ? null
-                : this.springDefinitionsByLabel.TryGetValue(NormalizeKey(normalizedLabel));
+                : this.springDefinitionsByLabel.GetValue(NormalizeKey(normalizedLabel));
         }
 
         public StiffenerDefinitionModel? FindStiffener(string normalizedLabel)
         {
             return string.IsNullOrWhiteSpace(normalizedLabel)
                 ? null
-                : this.stiffenerDefinitionsByLabel.TryGetValue(NormalizeKey(normalizedLabel));
+                : this.stiffenerDefinitionsByLabel.GetValue(NormalizeKey(normalizedLabel));
         }
 
         /// <summary>

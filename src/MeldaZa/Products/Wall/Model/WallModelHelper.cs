@@ -51,8 +51,8 @@ namespace MeldaZa.Products.Wall.Model
 			// Only X and Y are compared, so nodes at different Z but the same plan position all
 			// match.
 			return nodes.Where(node =>
-				node.Location.X.CompareCoordinate(x)
-				&& node.Location.Y.CompareCoordinate(y));
+				GeometryCalculations.CoordinateComparer.AreEqual(node.Location.X, x)
+				&& GeometryCalculations.CoordinateComparer.AreEqual(node.Location.Y, y));
 		}
 
 		/// <summary>
@@ -460,18 +460,18 @@ namespace MeldaZa.Products.Wall.Model
 		{
 			var model = context.Model;
 			model.Nodes.ForEach(
-				obj => obj.Location = obj.Location.RoundCoordinate());
+				obj => obj.Location = NtsGeometryHelper.RoundCoordinate(obj.Location));
 			model.LinearObjects.ForEach(
-				obj => obj.StartPoint = obj.StartPoint.RoundCoordinate());
+				obj => obj.StartPoint = NtsGeometryHelper.RoundCoordinate(obj.StartPoint));
 			model.LinearObjects.ForEach(
-				obj => obj.EndPoint = obj.EndPoint.RoundCoordinate());
+				obj => obj.EndPoint = NtsGeometryHelper.RoundCoordinate(obj.EndPoint));
 			// Only the first polygon of each shape is rounded, and shapes without polygons are
 			// skipped.
 			model.Shapes
 				.Where(obj => obj.PolygonsCount > 0)
 				.ForEach(
 					obj => obj.GetPolygon(0).SetPoints(obj.GetPolygon(0).Points2D
-						.Select(p => p.RoundCoordinate())));
+						.Select(p => NtsGeometryHelper.RoundCoordinate(p))));
 		}
 
 		/// <summary>

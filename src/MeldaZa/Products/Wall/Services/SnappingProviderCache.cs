@@ -271,10 +271,10 @@ namespace MeldaZa.Products.Wall.Services
         public void UpdateNodes(ICollection<NodeModel> nodes)
         {
             Nodes.Clear();
-            Nodes.EnsureCapacity(nodes.Count);
+            Nodes.EnsureTotalCapacity(nodes.Count);
 
             NodePoints.Clear();
-            NodePoints.EnsureCapacity(nodes.Count);
+            NodePoints.EnsureTotalCapacity(nodes.Count);
 
             //Convert
             Nodes.AddRange(nodes.Select(q => new NodePoint(q)));

@@ -393,7 +393,7 @@ namespace MeldaZa.Products.Wall.ViewModels
             // Edits are committed and definition changes applied before writing, so unsaved
             // in-progress input is included.
             SaveModel();
-            _inputStorageManager.SaveProjectWithProgress();
+            _inputStorageManager.SaveProject();
 
             // Save can change the file name and clears the modified flag, so the title is rebuilt.
             OnGuiStateChanged();
@@ -430,20 +430,20 @@ namespace MeldaZa.Products.Wall.ViewModels
             // Pending edits are committed before the current project is replaced, so the save
             // prompt sees them.
             SaveModel();
-            _inputStorageManager.LoadOrPrepareNewProject(null);
+            _inputStorageManager.CreateNewProject(null);
         }
 
         private void HandleSaveAsCommand(object? arg)
         {
             SaveModel();
-            _inputStorageManager.SaveAsProjectWithProgress();
+            _inputStorageManager.SaveProjectAs();
             OnGuiStateChanged();
         }
 
         private void HandleOpenCommand(object? arg)
         {
             SaveModel();
-            _inputStorageManager.LoadProjectWithProgress(null);
+            _inputStorageManager.OpenProjectWithDialog(null);
         }
 
         private void HandleOpenExamplesCommand(object? arg)
@@ -451,7 +451,7 @@ namespace MeldaZa.Products.Wall.ViewModels
             // Examples are looked up under the process's current directory, not the executable's
             // folder.
             var examplesPath = Directory.GetCurrentDirectory();
-            _inputStorageManager.LoadProjectWithProgress(Path.Combine(examplesPath, "Examples"));
+            _inputStorageManager.OpenProjectWithDialog(Path.Combine(examplesPath, "Examples"));
         }
 
         private bool CanExecuteOpenReporterCommand(object? arg)
@@ -685,7 +685,7 @@ namespace MeldaZa.Products.Wall.ViewModels
                     Title = title
                 };
 
-                var viewReporterResult = _reporterDataProvider.GetLicenseInfo();
+                var viewReporterResult = _reporterDataProvider.CreateGeneralInfo();
 
                 if (printCommandExecutionMode == CommandExecutionMode.Async)
                 {
@@ -1132,7 +1132,7 @@ namespace MeldaZa.Products.Wall.ViewModels
                 if (fileNames != null && ValidateDragDropFileNames(fileNames))
                 {
                     // The first entry is the only one, because validation rejects multiple files.
-                    _inputStorageManager.LoadProjectWithProgress(fileNames[0], true);
+                    _inputStorageManager.LoadFile(fileNames[0], true);
                 }
                 else
                 {
@@ -1186,7 +1186,7 @@ namespace MeldaZa.Products.Wall.ViewModels
         {
             // While the app is already exiting the save prompt is skipped; a cancelled or null
             // answer keeps the window open.
-            if (!Services.SystemCommands.IsExiting) e.Cancel = !_inputStorageManager.AskToSaveChanges().GetValueOrDefault();
+            if (!Services.SystemCommands.IsExiting) e.Cancel = !_inputStorageManager.CanDiscardChanges().GetValueOrDefault();
         
             if (e.Cancel == false)
             {

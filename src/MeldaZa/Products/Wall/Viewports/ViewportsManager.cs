@@ -242,12 +242,12 @@ namespace MeldaZa.Products.Wall.Viewports
 		/// <summary>
 		/// A list of all editor viewports.
 		/// </summary>
-		internal IEnumerable<IModelEditorViewport> EditorViewports => _viewports.OfType<IModelEditorViewport>();
+		public IEnumerable<IModelEditorViewport> EditorViewports => _viewports.OfType<IModelEditorViewport>();
 
 		/// <summary>
 		/// The active editor, null if current active viewport is not an editor viewport
 		/// </summary>
-		internal IModelEditorViewport ActiveEditorViewport => ActiveViewport as IModelEditorViewport;
+		public IModelEditorViewport ActiveEditorViewport => ActiveViewport as IModelEditorViewport;
 
 		#endregion
 

@@ -22,7 +22,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Core
         /// Whether two labels name the same item. Labels are unique regardless of case, so the
         /// comparison ignores case.
         /// </summary>
-        public static bool LabelEquals(string label, string otherLabel)
+        public static bool LabelEquals(this string label, string otherLabel)
         {
             return string.Equals(label, otherLabel, StringComparison.OrdinalIgnoreCase);
         }

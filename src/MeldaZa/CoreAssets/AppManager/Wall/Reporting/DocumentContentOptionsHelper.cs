@@ -174,11 +174,11 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting
                 // followed by the label. The index keeps ids distinct even when two combinations
                 // share a label. A null label leaves the id ending in "_".
                 idBuilder.Clear();
-                idBuilder.Append(option.Id);
+                idBuilder.Append(((ReportGeneration.IdentifiedOption)option).Id);
                 idBuilder.Append("_");
                 idBuilder.Append(i);
                 idBuilder.Append("_");
-                idBuilder.Append(combination.Label?.ReplaceEscapedUnderscore("___"));
+                idBuilder.Append(combination.Label?.ReplaceSpecialChars("___"));
                 string id = idBuilder.ToString();
 
                 Options.AddOption(option, id, displayName, false);
@@ -302,7 +302,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting
 
                 Options.AnalyticalGeometryPlateElements.IsEnabled = plateElementsExist;
                 Options.AnalyticalGeometryStiffenerElements.IsEnabled = stiffenerElementsExist;
-                Options.AnaliticaGeometry.UpdateIsEnabled();
+                Options.AnalyticaGeometry.UpdateIsEnabled();
 
                 Options.AnalyticalPropertiesPlateElements.IsEnabled = plateElementsExist;
                 Options.AnalyticalPropertiesStiffenerElements.IsEnabled = stiffenerElementsExist;

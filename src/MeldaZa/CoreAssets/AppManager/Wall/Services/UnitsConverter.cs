@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using cm;
+using Wall.Project;
 using MeshGeneration;
 using Runtime.Utilities;
 using SchemaAndOptions;

@@ -278,7 +278,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Solver
         {
             if (elementToCombinationIndexToSectionCutToCrossSectionalForcesDict.TryGetValue(elementId, out Dictionary<Int32, Dictionary<SectionCut, CrossSectionalForces>> loadCombinationIndexToSectionCutToCrossSectionalForcsDict) && loadCombinationIndexToSectionCutToCrossSectionalForcsDict.TryGetValue(combinationIndex, out Dictionary<SectionCut, CrossSectionalForces> sectionCutToCrossSectionalForcsDict))
             {
-                return sectionCutToCrossSectionalForcsDict.GetValueOrDefaultWhenMissingKey(sectionCut);
+                return sectionCutToCrossSectionalForcsDict.GetValue(sectionCut);
             }
             return null;
         }
@@ -292,7 +292,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Solver
 
             if (elementToSectionCutToWallConcreteShearStrengthEnvelopeDict.TryGetValue(elementId, out Dictionary<SectionCut, WallConcreteShearStrengthEnvelope> sectionCutToWallConcreteShearStrengthEnvelopeDict))
             {
-                return sectionCutToWallConcreteShearStrengthEnvelopeDict.GetValueOrDefaultWhenMissingKey(sectionCut);
+                return sectionCutToWallConcreteShearStrengthEnvelopeDict.GetValue(sectionCut);
             }
             return null;
         }

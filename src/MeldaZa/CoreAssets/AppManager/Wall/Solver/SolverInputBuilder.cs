@@ -160,10 +160,10 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Solver
                     elementLinearAreaLoadsByCase.Clear();
                     // Keyed by load case, so an element with two assignments of the same type for
                     // one case would collide; AddRange's handling of that is not shown here.
-                    elementUniformAreaLoadsByCase.AddRange(
+                    elementUniformAreaLoadsByCase.AddByKey(
                         element.ModelShape.Assignments.UniformAreaLoadAssignments,
                         assignment => assignment.LoadCase);
-                    elementLinearAreaLoadsByCase.AddRange(
+                    elementLinearAreaLoadsByCase.AddByKey(
                         element.ModelShape.Assignments.LinearAreaLoadAssignments,
                         assignment => assignment.LoadCase);
 

@@ -65,7 +65,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Templates
             foreach (var group in templatesPackage.Groups)
             {
                 var itemGroup = new TemplatePackageItemGroup(templatesPackage, group);
-                itemGroup.Name = LocalizationService.ToLocale(group.Name, localeTag);
+                itemGroup.Name = LocalizationService.GetLocalizedValue(group.Name, localeTag);
                 foreach (var definition in group.Templates.OrderBy(t => t.Order))
                 {
                     // A template that fails to load is logged and skipped, so its group is still
@@ -84,8 +84,8 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Templates
                         var templateDefinitionItem = new TemplateDefinitionItem()
                         {
                             Definition = templateDefinition,
-                            Name = (definition.Name != null ? LocalizationService.ToLocale(definition.Name, localeTag) : null)
-                                   ?? LocalizationService.ToLocale(templateDefinition.DisplayName, localeTag),
+                            Name = (definition.Name != null ? LocalizationService.GetLocalizedValue(definition.Name, localeTag) : null)
+                                   ?? LocalizationService.GetLocalizedValue(templateDefinition.DisplayName, localeTag),
                             Order = definition.Order
                         };
 

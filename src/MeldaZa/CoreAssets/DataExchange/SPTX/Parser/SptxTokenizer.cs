@@ -60,7 +60,7 @@ namespace MeldaZa.CoreAssets.DataExchange.SPTX.Parser
                 var whitespaces = new Regex(@"\s");
                 var unrecognizedToken = whitespaces.Split(tokenizationResult.Remainder.ToStringValue()).FirstOrDefault() ?? string.Empty;
                 var pos = new FilePosition(tokenizationResult.ErrorPosition.Line, tokenizationResult.ErrorPosition.Column);
-                throw new ParseException($"Unrecognized token `{unrecognizedToken}`", pos);
+                throw new SptxLoading.ParseException($"Unrecognized token `{unrecognizedToken}`", pos);
             }
 
             return tokenizationResult.Value;

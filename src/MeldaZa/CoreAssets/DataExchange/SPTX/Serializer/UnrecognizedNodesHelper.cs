@@ -20,10 +20,10 @@ namespace MeldaZa.CoreAssets.DataExchange.SPTX.Serializer
         {
             // Collects the node's properties, tables and blocks, descending through children as
             // SelectAll goes; nodes of other kinds are never reported.
-            var candidateNodes = new List<Node>() { node }.SelectAll(x => x.Children.Where(child => child is Property || child is Table2 || child is Block2)).ToList();
+            var candidateNodes = new List<Node>() { node }.FlattenHierarchy(x => x.Children.Where(child => child is Property || child is Table2 || child is Block2)).ToList();
             // Children of the table containers are treated as handled even when absent from
             // handledNodes.
-            var tableNodes = tablesContainerRoot.SelectAll(x => x.Children).ToHashSet();
+            var tableNodes = tablesContainerRoot.FlattenHierarchy(x => x.Children).ToHashSet();
             var unknownNodes = candidateNodes.Where(n => !handledNodes.Contains(n)).ToList();
             var ignoredIndexes = new bool[unknownNodes.Count];
             // Each pair is compared once; a node is dropped when its parent is also unknown, so

@@ -158,7 +158,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 						using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
 						using (_reportAvailabilityChecker.DisableUpdates())
 						{
-							Services.Editor.RunUndoableCommand(() =>
+							Services.Editor.RunUndoableAction(() =>
 							{
 								Project.Model.SolverOptions.RunOption = value;
 							});
@@ -190,7 +190,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 						using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
 						using (_reportAvailabilityChecker.DisableUpdates())
 						{
-							Services.Editor.RunUndoableCommand(() =>
+							Services.Editor.RunUndoableAction(() =>
 							{
 								Project.Model.SolverOptions.IncludeSecondOrderEffects = value;
 							});
@@ -221,7 +221,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 						using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
 						using (_reportAvailabilityChecker.DisableUpdates())
 						{
-							Services.Editor.RunUndoableCommand(() =>
+							Services.Editor.RunUndoableAction(() =>
 							{
 								Project.Model.SolverOptions.MaxAllowedOutOfPlaneDeflectionType = value;
 							});
@@ -266,7 +266,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 						using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
 						using (_reportAvailabilityChecker.DisableUpdates())
 						{
-							Services.Editor.RunUndoableCommand(() =>
+							Services.Editor.RunUndoableAction(() =>
 							{
 								Project.Model.SolverOptions.UserDefinedMaxAllowedOutOfPlaneDeflection = value;
 							});
@@ -321,7 +321,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 					// command, so undo restores both the size and the mesh.
 					using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
 					{
-						Services.Editor.RunUndoableCommand(
+						Services.Editor.RunUndoableAction(
 							() =>
 								{
 									Project.Model.SolverOptions.MaximumMeshSize = value;
@@ -358,7 +358,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 						using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
 						using (_reportAvailabilityChecker.DisableUpdates())
 						{
-							Services.Editor.RunUndoableCommand(() =>
+							Services.Editor.RunUndoableAction(() =>
 								{
 									Project.Model.SolverOptions.MaxAllowedAspectRatio = value;
 									// Only viewports that show the mesh are redrawn, so elements
@@ -876,7 +876,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 				using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
 				using (_reportAvailabilityChecker.DisableUpdates())
 				{
-					Services.Editor.RunUndoableCommand(() =>
+					Services.Editor.RunUndoableAction(() =>
 					{
 						Project.Model.SolverOptions.NumberOfSegmentsInCircle = value;
 
@@ -1005,7 +1005,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 		{
 			try
 			{
-				var localizedModelLimitErrors = _leftPanelErrorChecker.AreErrorsInScope(true, true, true, true, true, true, true, true, true);
+				var localizedModelLimitErrors = _leftPanelErrorChecker.HasScopeErrors(true, true, true, true, true, true, true, true, true);
 
 				if (localizedModelLimitErrors)
 				{
@@ -1108,7 +1108,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 			using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
 			using (_reportAvailabilityChecker.DisableUpdates())
 			{
-				Services.Editor.RunUndoableCommand(() =>
+				Services.Editor.RunUndoableAction(() =>
 				{
 					if (IsConcreteShearChecked)
 					{
@@ -1143,7 +1143,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 			using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
 			using (_reportAvailabilityChecker.DisableUpdates())
 			{
-				Services.Editor.RunUndoableCommand(() =>
+				Services.Editor.RunUndoableAction(() =>
 				{
 					// Null means the shear check is off, so the option is set to disabled and no
 					// equation is chosen.

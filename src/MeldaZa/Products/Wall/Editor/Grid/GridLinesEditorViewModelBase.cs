@@ -201,7 +201,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
 
             var gridLinesHorizontal = ((GridLineModel)Grid.SelectedItem).IsHorizontal;
             // Removal and reordering run as one change so they undo as one step.
-            Services.Editor.MultipleChanges(() =>
+            Services.Editor.RunUndoableAction(() =>
             {
                 Project.Model.GridLines.Remove((GridLineModel)Grid.SelectedItem);
                 // We only need to recalculate the auto-calculated values for grid lines of the specific orientation since when we define
@@ -234,7 +234,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
 
         protected override void AddRow(GridLineModel model)
         {
-            Services.Editor.MultipleChanges(() =>
+            Services.Editor.RunUndoableAction(() =>
             {
                 WallModelHelper.AddGridLine(Services.ProjectContext.Model, model, true);
                 EditorContext.SnappingCache.InvalidateCache(Project);
@@ -525,7 +525,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
         {
             if (_gridLines.Any())
             {
-                Services.Editor.MultipleChanges(() =>
+                Services.Editor.RunUndoableAction(() =>
                 {
                     WallGridHelper.RelabelGridLines(Project.Model, Horizontal);
                 });

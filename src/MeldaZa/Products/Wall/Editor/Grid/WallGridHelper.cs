@@ -95,7 +95,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
 
             foreach (var gridline in horizontalGridlinesToChange)
             {
-                gridline.Label = labels.GetNextAssignment(labelOrderAndType);
+                gridline.Label = AssignmentsHelper.GetNextAvailableLabel(labels, labelOrderAndType);
                 if (!GridHelperCore.IsBlankLabel(gridline))
                 {
                     // Each new label is added to the used list so the next assignment does not
@@ -139,7 +139,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
             var newLabels = new List<string>();
             foreach (var gridline in horizontalGridlines)
             {
-                gridline.Label = newLabels.GetNextAssignment(labelOrderAndType);
+                gridline.Label = AssignmentsHelper.GetNextAvailableLabel(newLabels, labelOrderAndType);
                 if (!GridHelperCore.IsBlankLabel(gridline))
                 {
                     newLabels.Add(gridline.Label);
@@ -194,7 +194,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
             // finishes.
             context.Selection.Grid.DisableLastSelectionRefresh = true;
             var isUpdatePerpendicularLines = removedGrids.First().IsHorizontal;
-            editorService.PerformCommand(() =>
+            editorService.RunUndoableAction(() =>
             {
                 context.Selection.Grid.DeselectGrids(isUpdatePerpendicularLines);
                 context.ProjectContext.Model.GridLines.RemoveItems(removedGrids);

@@ -260,7 +260,7 @@ namespace MeldaZa.Products.Wall.Editor.Nodes
             // Pending definition changes are applied before the move command runs.
             WallModelHelper.ApplyDefinitionChanges(this.Project);
 
-            if (this.Services.Editor.ExecuteAsCompositeCommand(applyChanges))
+            if (this.Services.Editor.RunUndoableAction(applyChanges))
             {
                 // Check if we actually moved nodes
                 var hasMovedNodes = originalToMovedPointMap.Any(x => x.Key != x.Value);

@@ -292,7 +292,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                                 // Pending definition edits are committed first, so that the model
                                 // change that follows starts from the current definitions.
                                 WallModelHelper.ApplyDefinitionChanges(Project);
-                                Services.Editor.ChangeModel(() =>
+                                Services.Editor.RunUndoableAction(() =>
                                 {
                                     selectedObjects.ForEach(_SetPlateData);
                                     Services.RenderingContext.Geometry.RefreshForSelectionOnly();
@@ -498,7 +498,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                     using (m_ModificationLockActiveTracker.EnterScope())
                     {
                         WallModelHelper.ApplyDefinitionChanges(Project);
-                        Services.Editor.ChangeModel(_NoSlabObjectChanged);
+                        Services.Editor.RunUndoableAction(_NoSlabObjectChanged);
                     }
 
                     _UpdatePositionAndSize();
@@ -883,7 +883,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                         WallModelHelper.ApplyDefinitionChanges(Project);
                         if (target.Any(item => item.Assignments.PlateDefinition != SelectedItem))
                         {
-                            Services.Editor.ChangeModel(() =>
+                            Services.Editor.RunUndoableAction(() =>
                             {
                                 if (!Project.Model.PlateDefinitions.Contains(SelectedItem))
                                 {

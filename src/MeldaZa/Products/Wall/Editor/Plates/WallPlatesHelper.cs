@@ -247,7 +247,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
             // enumerates it inside the action, so that list must not change before the action
             // runs.
             IEnumerable<int> removedOrders = shapes.Select(shape => shape.Assignments.Order);
-            editorService.Execute(() =>
+            editorService.RunUndoableAction(() =>
             {
                 ListExtensions.RemoveMatching<ShapeModel, ShapeModel>(editorContext.ProjectContext.Model.Shapes, shapes);
                 editorContext.ProjectContext.Model.ShiftShapeOrders(removedOrders);
@@ -477,7 +477,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
         /// </summary>
         public static void MoveSelectedPlateToTop(EditorContext2 editorContext, EditorService editorService, IRenderTarget renderTarget)
         {
-            editorService.Execute(() =>
+            editorService.RunUndoableAction(() =>
             {
                 int? activeShapeOrder = editorContext.Selection.Slabs.SelectedObjects.FirstOrDefault()?.Assignments.Order;
 
@@ -517,7 +517,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
         /// </summary>
         public static void MoveSelectedPlateUp(EditorContext2 editorContext, IRenderTarget renderTarget, EditorService editorService)
         {
-            editorService.Execute(() =>
+            editorService.RunUndoableAction(() =>
             {
                 int? activeShapeOrder = editorContext.Selection.Slabs.SelectedObjects.FirstOrDefault()?.Assignments.Order;
 
@@ -547,7 +547,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
         /// </summary>
         public static void MoveSelectedPlateToBottom(EditorContext2 editorContext, IRenderTarget renderTarget, EditorService editorService)
         {
-            editorService.Execute(() =>
+            editorService.RunUndoableAction(() =>
             {
                 int? activeShapeOrder = editorContext.Selection.Slabs.SelectedObjects.FirstOrDefault()?.Assignments.Order;
 
@@ -583,7 +583,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
         /// </summary>
         public static void MoveSelectedPlateDown(EditorContext2 editorContext, IRenderTarget renderTarget, EditorService editorService)
         {
-            editorService.Execute(() =>
+            editorService.RunUndoableAction(() =>
             {
                 int? activeShapeOrder = editorContext.Selection.Slabs.SelectedObjects.FirstOrDefault()?.Assignments.Order;
 

@@ -119,7 +119,7 @@ namespace MeldaZa.Products.Wall.Editor.Project
                         // The warning is shown before the change is applied, and it is shown only
                         // for a real change of design code.
                         DialogService.Show(base.Services.WindowLocator.GetMainWindow(), Strings.StringTheCodeHasChanged.FormatString() + Environment.NewLine + Strings.StringPleaseVerifyLoadCombinations.FormatString(), base.Services.ApplicationInfo.ApplicationName, Windows.MessageBoxButton.OK, Windows.MessageBoxImage.Exclamation, Windows.MessageBoxResult.OK, Windows.MessageBoxOptions.None);
-                        base.Services.Editor.Do(delegate {
+                        base.Services.Editor.RunUndoableAction(delegate {
                             base.Project.Model.ModelInfo.DesignCode = value.Value;
                         });
                     }
@@ -175,7 +175,7 @@ namespace MeldaZa.Products.Wall.Editor.Project
                         // itself.
                         using (base.Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
                         {
-                            base.Services.Editor.Do(delegate {
+                            base.Services.Editor.RunUndoableAction(delegate {
                                 base.Project.Model.ModelInfo.Project = value;
                             });
                         }
@@ -200,7 +200,7 @@ namespace MeldaZa.Products.Wall.Editor.Project
                     {
                         using (base.Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
                         {
-                            base.Services.Editor.Do(delegate {
+                            base.Services.Editor.RunUndoableAction(delegate {
                                 base.Project.Model.ModelInfo.Description = value;
                             });
                         }
@@ -311,7 +311,7 @@ namespace MeldaZa.Products.Wall.Editor.Project
             {
                 using (base.Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
                 {
-                    base.Services.Editor.Do(delegate {
+                    base.Services.Editor.RunUndoableAction(delegate {
                         item.Date = date;
                     });
                 }

@@ -680,7 +680,7 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
 
                 // Runs through the editor so the clear is recorded as an editor operation; the
                 // callback's return value reports whether any selected item had an assignment.
-                Services.Editor.Execute(ClearNodeSpringAssignments);
+                Services.Editor.RunUndoableAction(ClearNodeSpringAssignments);
 
                 (Services.Viewports.ActiveViewport as IModelEditorViewport)?.EditorContext.SnappingCache.ResetModelPointsCache(
                     (Services.Viewports.ActiveViewport as IModelEditorViewport).EditorContext.ProjectContext);
@@ -698,7 +698,7 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
         {
             try
             {
-                Services.Editor.Execute(ClearGeometrySupportAssignments);
+                Services.Editor.RunUndoableAction(ClearGeometrySupportAssignments);
 
                 (Services.Viewports.ActiveViewport as IModelEditorViewport)?.EditorContext.SnappingCache.ResetModelPointsCache(
                     (Services.Viewports.ActiveViewport as IModelEditorViewport).EditorContext.ProjectContext);

@@ -426,7 +426,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
             if (!this.HasPendingChanges()) { return; }
 
             if (this.UseUndoManager) {
-                this.editorService.ExecuteCommand(this.CommitChangesCommand);
+                this.editorService.RunUndoableAction(this.CommitChangesCommand);
             }
             else {
                 foreach (var panel in this.Panels) {

@@ -143,7 +143,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             }
 
             // Keeps only the selected rows that are present in ItemsData.
-            var _selected = SelectedItems.ToList().Filter(ItemsData).ToList();
+            var _selected = SelectedItems.ToList().Intersect(ItemsData).ToList();
 
             // At least one case must always remain. When every row is selected, the first one is
             // kept, and that row carries the self-weight case.
@@ -171,7 +171,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
                 return;
             }
 
-            var _multi_add = SelectedItems.ToList().Filter(ItemsData).ToList();
+            var _multi_add = SelectedItems.ToList().Intersect(ItemsData).ToList();
             if (!_multi_add.Any())
             {
                 base.ExecuteAddNewRow(parameter);

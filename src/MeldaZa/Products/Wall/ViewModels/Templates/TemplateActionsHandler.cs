@@ -133,7 +133,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
 
             TemplateRunResult result = templateEngine.Evaluate(false);
 
-            var selectedModel = _services.StorageModelConverter.CreateWallModelFrom(result.Model);
+            var selectedModel = _services.StorageModelConverter.ToWallModel(result.Model);
 
             // Coincident nodes are merged before any project state is reset, so a failure up to
             // here leaves the current project untouched.
@@ -272,7 +272,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
             previewedModel = new WallModel(result.Model);
             WallModelHelper.MergeCoincidentNodes(previewedModel);
 
-            WallStorageModel storageModel = _services.StorageModelConverter.CreateWallModelFrom(previewedModel);
+            WallStorageModel storageModel = _services.StorageModelConverter.ToStorageModel(previewedModel);
 
             var capacityValidator = new WallCapacityValidator(new WallLimits());
 

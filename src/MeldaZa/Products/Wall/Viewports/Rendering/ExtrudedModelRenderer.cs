@@ -291,7 +291,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
 
             foreach (ShapeModel shapeModel in sortedShapes)
             {
-                PlateRenderInfo reusablePlate = _reusablePlates.Get(shapeModel.Assignments.PlateId);
+                PlateRenderInfo reusablePlate = _reusablePlates.GetValue(shapeModel.Assignments.PlateId);
                 ShapeGeometry shapeGeometry = _assemblyModelRender.Geometry.GetShapeGeometry(shapeModel);
                 if (shapeGeometry != null && !shapeGeometry.IsEmpty && shapeGeometry.IsTriangulated)
                 {
@@ -651,7 +651,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
             }
             // Per-object assignments take priority over the shared definition copy. Null is
             // returned when the object has no stiffener definition at all.
-            return _linearObjectHoles.Get(linearObject) ?? _definitionChange.Get(linearObject.LinearObjectAssignments!.StiffenerDefinition);
+            return _linearObjectHoles.GetValue(linearObject) ?? _definitionChange.GetValue(linearObject.LinearObjectAssignments!.StiffenerDefinition);
         }
 
         private void SolidsGenerationByLinearObjects(ICollection<LinearObjectModel> linearObjects, int countIfChangedDefinition)
@@ -661,7 +661,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
             foreach (LinearObjectModel linearObject in linearObjects)
             {
                 int id = linearObject.LinearObjectAssignments.Id;
-                StiffenerRenderInfo existedSolid = _stiffenersChache.Get(id);
+                StiffenerRenderInfo existedSolid = _stiffenersChache.GetValue(id);
                 StiffenerDefinitionModel stiffenerModel = GetDefinitionModel(linearObject);
                 // Without a definition, any cached solids for this object are scheduled for
                 // removal, but the cache entry is kept until the cleanup below.

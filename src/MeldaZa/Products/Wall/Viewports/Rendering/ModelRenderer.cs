@@ -630,23 +630,23 @@ internal sealed class ModelRenderer : BaseRenderer, IDisposable, ViewportRendere
         _renderContext.Definitions = new DefinitionsCacheCore(_renderContext.Model);
         _renderContext.Units = new UnitDisplaySettings(ProjectContext.Model.Units);
         _renderContext.TemporaryAssignments.ClearTemporaryAssignments();
-        _renderContext.TemporaryAssignments.PlateAssignments.AddAll(
+        _renderContext.TemporaryAssignments.PlateAssignments.AddFromItems(
             ProjectContext.TemporaryAssignments.ShapeAssignments,
             x => x.Key.Assignments.PlateId,
             x => x.Value);
-        _renderContext.TemporaryAssignments.StiffenerAssignments.AddAll(
+        _renderContext.TemporaryAssignments.StiffenerAssignments.AddFromItems(
             ProjectContext.TemporaryAssignments.StiffenerAssignments,
             x => x.Key,
             x => x.Value);
-        _renderContext.TemporaryAssignments.StiffenerSupportAssignments.AddAll(
+        _renderContext.TemporaryAssignments.StiffenerSupportAssignments.AddFromItems(
             ProjectContext.TemporaryAssignments.StiffenerSupportAssignments,
             x => x.Key.LinearObjectAssignments.Id,
             x => x.Value);
-        _renderContext.TemporaryAssignments.NodeSupportAssignments.AddAll(
+        _renderContext.TemporaryAssignments.NodeSupportAssignments.AddFromItems(
             ProjectContext.TemporaryAssignments.NodeSupportAssignments,
             x => x.Key.Id,
             x => x.Value);
-        _renderContext.TemporaryAssignments.NodeSpringsAssignments.AddAll(
+        _renderContext.TemporaryAssignments.NodeSpringsAssignments.AddFromItems(
             ProjectContext.TemporaryAssignments.NodeSpringsAssignments,
             x => x.Key.Id,
             x => x.Value);
@@ -669,7 +669,7 @@ internal sealed class ModelRenderer : BaseRenderer, IDisposable, ViewportRendere
         // reflect that handling.
         Grid.AccommodateSuppressedGridLines();
 
-        _renderContext.WallRenderData.GridLinesSegments.AddAllFrom(_editorContext.GridSegments);
+        _renderContext.WallRenderData.GridLinesSegments.Merge(_editorContext.GridSegments);
 
         // The grid is hidden only when diagrams are shown and a diagram item other than a
         // stiffener internal force is selected. With no selection, or a non-diagram item, the grid

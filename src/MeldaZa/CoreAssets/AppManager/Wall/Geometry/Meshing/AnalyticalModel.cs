@@ -111,7 +111,7 @@ public sealed class AnalyticalModel
 		jointsById.Clear();
 		// Joint IDs must be unique, or indexing fails. Joints added after this call are not found
 		// by ID until BuildIndexes runs again.
-		jointsById.AddRange(Joints, j => j.JointId);
+		jointsById.AddByKey(Joints, j => j.JointId);
 
 		jointsByRowColumn.Clear();
 		// Joints are grouped by Row, then keyed by Column. ToDictionary throws if two joints share
@@ -122,7 +122,7 @@ public sealed class AnalyticalModel
 		}
 
 		linearMeshElementsById.Clear();
-		linearMeshElementsById.AddRange(StiffenerElements, e => e.Id);
+		linearMeshElementsById.AddByKey(StiffenerElements, e => e.Id);
 
 		// Unlike the other indexes, this set is never cleared here, so calling BuildIndexes again
 		// keeps the joint IDs from earlier calls.

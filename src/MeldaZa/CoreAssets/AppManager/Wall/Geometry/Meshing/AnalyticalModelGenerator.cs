@@ -76,8 +76,8 @@ public sealed class AnalyticalModelGenerator
         // p.AnalyticalShapeData is read without a null check, so every shape returned must map
         // back to a plate through the dictionary.
         var geometries = from p in shapeGeometries.Select(p => new { Geometry = p, p.Shape, Plate = p.AnalyticalShapeData.Plate })
-                         where p.Shape.PolygonType != PolygonType.Circle || (p.Shape.CircleRadius > 0)
-                         orderby p.Shape.Assignments.Order descending
+                         where p.Plate.PolygonType != PolygonType.Circle || (p.Plate.CircleRadius > 0)
+                         orderby p.Plate.Assignments.Order descending
                          select p.Geometry;
         parameters.Geometries.AddRange(geometries);
 

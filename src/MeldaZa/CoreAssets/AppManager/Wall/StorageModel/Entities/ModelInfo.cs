@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using cm;
+using Wall.Project;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities
 {

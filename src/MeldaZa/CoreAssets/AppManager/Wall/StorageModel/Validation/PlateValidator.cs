@@ -1,7 +1,5 @@
 using App.WallModel2;
-using BaseApp.Loads.Services.Pass;
 using FluentValidation;
-using MeldaZa.CoreAssets.AppManager.BaseApp.StorageModel.Definitions.General;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Assignments;
@@ -64,7 +62,7 @@ public sealed class PlateValidator : PanelValidatorBase<Plate>
         {
             // Points are copied into 3D points built from X and Y only, so the crossing test works
             // on the plan outline.
-            return plate.Polygons[0].Points.Select(point=>new Point3D(point.X,point.Y)).ToList().ValidatePolygonExtended();
+            return PolygonValidator.ValidatePolygon(plate.Polygons[0].Points.Select(point=>new Point3D(point.X,point.Y)).ToList());
         }
         catch (Exception e)
         {

@@ -29,8 +29,8 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation
 
             // Service and ultimate combinations share one validator type; the ItemType passed in
             // is the only thing telling the two limit states apart.
-            RuleForEach( m => m.ServiceLoadCombinations ).SetValidator( ( m, c ) => new Definitions.LoadCombinationValidator( context, () => m.ServiceLoadCombinations, ItemType.LimitState_Serviceability ) );
-            RuleForEach( m => m.UltimateLoadCombinations ).SetValidator( ( m, c ) => new Definitions.LoadCombinationValidator( context, () => m.UltimateLoadCombinations, ItemType.LimitState_Ultimate ) );
+            RuleForEach( m => m.ServiceLoadCombinations ).SetValidator( ( m, c ) => new Definitions.LoadCombinationValidator( context, () => m.ServiceLoadCombinations, ItemType.ServiceLoadCombo ) );
+            RuleForEach( m => m.UltimateLoadCombinations ).SetValidator( ( m, c ) => new Definitions.LoadCombinationValidator( context, () => m.UltimateLoadCombinations, ItemType.UltimateLoadCombo ) );
             RuleForEach( m => m.LoadCaseDefinitions ).SetValidator( ( m, c ) => new Definitions.LoadCaseValidator( context, () => m.LoadCaseDefinitions ) );
 
             // Nodes, plates and linear objects use one shared validator instance that is not given

@@ -173,7 +173,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine
 			// first base one. If both lists are empty, the label stays null.
 			foreach (var plate in operations.Plates)
 			{
-				var transformedPlateIsStandard = plate.Assignments.PlateType == PlateType.Standard;
+				var transformedPlateIsStandard = plate.Assignments.PlateType == ShapeType.Solid;
 				var transformedPlatePropertyNotSet = string.IsNullOrWhiteSpace(plate.Assignments.PlateLabel);
 				var plateWillBeTransformed = transformedPlateIsStandard && transformedPlatePropertyNotSet;
 				if (!plateWillBeTransformed)

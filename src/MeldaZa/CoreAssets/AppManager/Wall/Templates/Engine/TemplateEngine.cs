@@ -57,7 +57,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine
             templateEvaluator = new TemplateEvaluator(configuration.Logger, GetUnitSystem, GetDesignCode, configuration.EvaluatorTimeout);
             // This diagnostic script function is registered only on developer machines. Templates
             // that call it elsewhere will not find it.
-            if (global::MeldaZa.CoreAssets.GUI.Framework.Core.DevelopmentHelper.ExecutesOnDeveloperMachine())
+            if (global::MeldaZa.CoreAssets.GUI.Framework.Core.DevelopmentHelper.ExecutesOnDevelopmentMachine())
             {
                 templateEvaluator.RegisterFunction("DumpParameterValues", DumpParameterValues);
             }
@@ -82,7 +82,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine
                 string command = templateEvaluator.GetCommand(allParameter.Definition.Key);
                 if (global::TemplateParsing.TemplateValueParser.TryParseParameterValue(allParameter.Definition.Type, command, out ParameterValue literalValue))
                 {
-                    parameterSnapshot.Parameters[allParameter.Definition.Key] = literalValue.GetObjectValue(allParameter.Definition.Type);
+                    parameterSnapshot.Parameters[allParameter.Definition.Key] = literalValue.ToValue(allParameter.Definition.Type);
                 }
             }
             states.Push(parameterSnapshot);
@@ -193,7 +193,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine
                     string command = ResolveExpression(item.ParameterOverrideExpression);
                     if (global::TemplateParsing.TemplateValueParser.TryParseParameterValue(item.Definition.Type, command, out ParameterValue literalValue))
                     {
-                        object objectValue = literalValue.GetObjectValue(item.Definition.Type);
+                        object objectValue = literalValue.ToValue(item.Definition.Type);
                         SetParameterValue(item.Definition.Key, objectValue);
                     }
                 }
@@ -267,7 +267,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine
             {
                 if (!templateEvaluator.EvaluateIfCondition(validator.Code))
                 {
-                    errorMessage = LocalizationService.GetLocalized(validator.Message, Model.LanguageCode);
+                    errorMessage = LocalizationService.GetLocalizedValue(validator.Message, Model.LanguageCode);
                     return false;
                 }
             }

@@ -63,7 +63,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine
         /// Builds a model for one unit system, design code and locale. Names are localized at build
         /// time, so changing LanguageCode afterwards does not re-localize anything.
         /// </summary>
-        public static TemplateEngineModel TestNew(WallTemplateDefinition definition, TemplatesGroup group, Units.UnitSystem unitSystem,
+        public static TemplateEngineModel CreateForDefinition(WallTemplateDefinition definition, TemplatesGroup group, Units.UnitSystem unitSystem,
                                                    DesignCode designCode, string locale = "en-US")
         {
             var r = definition;

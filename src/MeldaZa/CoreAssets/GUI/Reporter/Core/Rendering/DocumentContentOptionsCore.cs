@@ -31,6 +31,11 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering
             return null;
         }
 
+        public virtual Option GetCoverOption()
+        {
+            return null;
+        }
+
         public IReadOnlyList<Option> GetOptions()
         {
             // Only properties whose declared type is exactly Option are picked up, so a property

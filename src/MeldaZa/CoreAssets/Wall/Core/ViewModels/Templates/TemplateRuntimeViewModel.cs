@@ -363,7 +363,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.ViewModels.Templates
         {
             AllParameters.AddRange(GroupSets.SelectMany(item => item.Groups).SelectMany(g => g.Parameters));
             // The cache key is the trimmed definition key, which may be null.
-            allParametersCache.KeyValuePairAll(AllParameters, item => item.Parameter.Definition.Key?.Trim());
+            allParametersCache.addOrUpdateInDictionary(AllParameters, item => item.Parameter.Definition.Key?.Trim());
             foreach (var parameter in AllParameters)
             {
                 parameter.ParameterValueChanged += Parameter_ParameterValueChanged;

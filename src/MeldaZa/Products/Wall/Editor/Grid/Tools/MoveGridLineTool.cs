@@ -404,7 +404,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             // any locations are computed.
             this.moveStartPoint = point;
 
-            var result = this.Services.Editor.Execute(() =>
+            var result = this.Services.Editor.RunUndoableAction(() =>
             {
                 foreach (GridLineModel gridLine in objects)
                 {

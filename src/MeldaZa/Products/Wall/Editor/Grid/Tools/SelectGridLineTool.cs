@@ -180,7 +180,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                         // All lines shift inside one editor action, followed by reordering for
                         // that direction, an extents refit and snap-cache invalidation. If the
                         // action returns false, the redraw below is skipped.
-                        if (!Services.Editor.Execute(() =>
+                        if (!Services.Editor.RunUndoableAction(() =>
                         {
                             foreach (var model in EditorContext.Selection.Grid.SelectedObjects)
                             {

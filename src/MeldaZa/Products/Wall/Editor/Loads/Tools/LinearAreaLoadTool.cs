@@ -357,7 +357,7 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
         }
 
         // All selected shapes get loads in one atomic editor action.
-        this.Services.Editor.PerformAtomicAction(() => this.linearAreaLoadContext.CreateLoads(selectedShapeModels));
+        this.Services.Editor.RunUndoableAction(() => this.linearAreaLoadContext.CreateLoads(selectedShapeModels));
         this.RefreshRendering();
     }
 

@@ -264,7 +264,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.Tools
                 return;
             }
 
-            Services.Editor.ExecuteUndoable(() => uniformAreaLoadContext.CanAssignToSelection(shapes));
+            Services.Editor.RunUndoableAction(() => uniformAreaLoadContext.CanAssignToSelection(shapes));
             InvalidateAreaLoadRenderers();
         }
 

@@ -354,7 +354,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
                 // Adding the plate, checking the extents and updating the snapping cache all run
                 // as one undo unit; the action returns false when the extents check fails.
-                if (!Services.Editor.RunWithUndoRedo(() =>
+                if (!Services.Editor.RunUndoableAction(() =>
                 {
                     WallPlatesHelper.AddPlateShape(EditorContext.ProjectContext.Model, shape, _slabData, _slabType);
 

@@ -368,7 +368,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
                 // Adding the plate and checking the extents form one undo unit; if the extents
                 // check fails the action returns false.
-                if (!Services.Editor.RunWithUndoRedo(() =>
+                if (!Services.Editor.RunUndoableAction(() =>
                 {
                     WallPlatesHelper.AddPlateShape(EditorContext.ProjectContext.Model, shape, _slabData, _slabType);
 

@@ -317,7 +317,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         var polygon = EyeshotHelper.ConstructRegularPolygon(_circleCenter, radius, Project.Model.SolverOptions.NumberOfSegmentsInCircle, backIsAFace: true).Select(Converter.ConvertI3D).ToList();
         var shape = new ShapeModel(new PolygonData(polygon), Converter.ConvertI2D(_circleCenter), radius);
 
-        if (!Services.Editor.DoWithExceptionHandling(() =>
+        if (!Services.Editor.RunUndoableAction(() =>
         {
           WallPlatesHelper.AddPlateShape(EditorContext.ProjectContext.Model, shape, _plateDefinition, _shapeType);
           // If the new plate leaves the model extents invalid, the model is restored from backup

@@ -357,7 +357,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         // the radius tool, which converts its centre with ConvertI2D.
         var shape = new ShapeModel(new PolygonData(polygon), circle.Center, circle.Radius);
 
-        if (!Services.Editor.DoWithExceptionHandling(() =>
+        if (!Services.Editor.RunUndoableAction(() =>
         {
           WallPlatesHelper.AddPlateShape(EditorContext.ProjectContext.Model, shape, _plateDefinition, _shapeType);
           // Invalid extents roll the model back, and the tool then cancels through the false

@@ -10,7 +10,7 @@ using devDept.Eyeshot;
 using devDept.Eyeshot.Entities;
 using devDept.Geometry;
 using EditorSupport;
-using EditorTools;
+using jo;
 using Palettes;
 using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
 using MeldaZa.CoreAssets.AppManager.Wall.Solver.Contours;

@@ -190,7 +190,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 			// Any edit still open in the application is committed or cancelled before the model
 			// changes underneath it.
 			Services.MouseAndKeyboard.CommitOrCancelEditionInApplication();
-			Services.Editor.RunActionAndInvalidateSelectionIfSucceed(() =>
+			Services.Editor.RunUndoableAction(() =>
 			{
 				var merger = new ShapesMergeHelper(solidsFromSelection.Select(GeometryConverter.ToPolygonGeometry).ToList(), openingsFromSelection.Select(GeometryConverter.ToPolygonGeometry).ToList());
 				if (!merger.TryMerge(out var result))

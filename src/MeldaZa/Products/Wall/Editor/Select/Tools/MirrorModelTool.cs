@@ -332,7 +332,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             {
                 // Inside the edit operation, a point that cannot be mirrored throws through
                 // ThrowIfPointIsNull. A failed extents extension makes the operation return false.
-                if (!this._editorService.ExecuteEditOperation(delegate
+                if (!this._editorService.RunUndoableAction(delegate
                 {
                     var averageDimension = GetAverageShapeDimension();
                     bool shapesResult = MirrorShapes(averageDimension);

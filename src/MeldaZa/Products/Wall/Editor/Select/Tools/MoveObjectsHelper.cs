@@ -21,7 +21,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         public static bool MoveObjects(EditorContext2 editorContext, EditorService editingServices, IBoundsValidator extentsValidation, List<NodeModel> nodes, List<LinearObjectModel> linearObjects, List<ShapeModel> shapes, Point vector)
         {
             // All steps run inside one edit; returning false there marks the edit as failed.
-            var response = editingServices.MakeEdit(() =>
+            var response = editingServices.RunUndoableAction(() =>
             {
                 MoveShapes(editorContext, shapes, vector);
 

@@ -327,7 +327,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             if (!elegibleSlabs.Any())
                 return false;
 
-            Services.Editor.RunUndoable(() =>
+            Services.Editor.RunUndoableAction(() =>
             {
                 var somethingWasDone = false;
 

@@ -190,7 +190,7 @@ internal sealed class LinearObjectAssignmentsModel : NotifyPropertyChangedObject
     {
         List<UniformLineLoadAssignmentModel> list = uniformLineLoads.Values.ToList();
         uniformLineLoads.Clear();
-        uniformLineLoads.AddRange(list, (UniformLineLoadAssignmentModel load) => load.LoadCaseDefinition.Case);
+        uniformLineLoads.AddByKey(list, (UniformLineLoadAssignmentModel load) => load.LoadCaseDefinition.Case);
         uniformLineLoads.Values.ForEach(delegate(UniformLineLoadAssignmentModel load)
         {
             // Brings each load's stored name in line with its new key.

@@ -215,7 +215,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Assignments
     {
       List<PointLoadAssignmentModel> assignments = pointLoadAssignments.Values.ToList();
       pointLoadAssignments.Clear();
-      pointLoadAssignments.AddRange((IEnumerable<PointLoadAssignmentModel>)assignments, (Func<PointLoadAssignmentModel, string>)(a => a.LoadCaseDefinition.Case));
+      pointLoadAssignments.AddByKey((IEnumerable<PointLoadAssignmentModel>)assignments, (Func<PointLoadAssignmentModel, string>)(a => a.LoadCaseDefinition.Case));
       // Brings the stored LoadCase string back in line with the new key, so that later lookups and
       // saved data agree.
       pointLoadAssignments.Values.ForEach(a => a.LoadCase = a.LoadCaseDefinition.Case);

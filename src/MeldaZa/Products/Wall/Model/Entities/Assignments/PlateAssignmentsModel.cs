@@ -250,11 +250,11 @@ namespace MeldaZa.Products.Wall.Model.Entities.Assignments
     {
       List<UniformAreaLoadAssignmentModel> loads = uniformLoadAssignments.Values.ToList();
       uniformLoadAssignments.Clear();
-      uniformLoadAssignments.AddRange((IEnumerable<UniformAreaLoadAssignmentModel>)loads, (Func<UniformAreaLoadAssignmentModel, string>)(a => a.LoadCaseDefinition.Case));
+      uniformLoadAssignments.AddByKey((IEnumerable<UniformAreaLoadAssignmentModel>)loads, (Func<UniformAreaLoadAssignmentModel, string>)(a => a.LoadCaseDefinition.Case));
       CollectionExtensions2.ForEach(uniformLoadAssignments.Values, a => a.LoadCase = a.LoadCaseDefinition.Case);
       List<LinearAreaLoadAssignmentModel> tlLoads = tributaryLoadAssignments.Values.ToList();
       tributaryLoadAssignments.Clear();
-      tributaryLoadAssignments.AddRange((IEnumerable<LinearAreaLoadAssignmentModel>)tlLoads, (Func<LinearAreaLoadAssignmentModel, string>)(a => a.LoadCaseDefinition.Case));
+      tributaryLoadAssignments.AddByKey((IEnumerable<LinearAreaLoadAssignmentModel>)tlLoads, (Func<LinearAreaLoadAssignmentModel, string>)(a => a.LoadCaseDefinition.Case));
       CollectionExtensions2.ForEach(tributaryLoadAssignments.Values, a => a.LoadCase = a.LoadCaseDefinition.Case);
     }
 

@@ -57,7 +57,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings.Units
             this._setPrecision = setPrecision;
             this._maxAvailablePrecision = maxAvailablePrecision;
 
-            this.AvailableUnits.AddRange(availableUnits.Select(a => new ComboItem<T>(a, a.GetSymbol().Symbol)));
+            this.AvailableUnits.AddRange(availableUnits.Select(a => new ComboItem<T>(a, UnitSymbolProvider.GetUnitSymbol(a).Symbol)));
             // At construction prevUnit is default(T), so the foot-inch fallback only fires if that
             // default is FootInch; the current precision is kept otherwise.
             this.InitializePrecisions(isUserSelection: false, default);

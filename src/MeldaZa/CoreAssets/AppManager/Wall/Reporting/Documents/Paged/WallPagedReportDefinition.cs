@@ -219,7 +219,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Paged {
                           : PageContext.Model.Input.UltimateLoadCombinations;
       // When the parent option is unchecked, one section is still added per child. Each is bound
       // to the parent option and has no table factory, so no table is built for any combination.
-      if (option.IsChecked() == false) {
+      if (option.IsChecked == false) {
         for(int i = 0; i < documentContentOptions.Count; i++) {
           // Uses the combination at the child's position, which needs the same count-to-position
           // match as the checked path.
@@ -233,7 +233,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Paged {
         var documentContentOption = documentContentOptions[i];
         // Unchecked combinations get no section at all under a checked parent. A gap in the
         // numbering is possible, but comboIndex still follows the position in the full list.
-        if (documentContentOption.IsChecked() == false)
+        if (documentContentOption.IsChecked == false)
           continue;
         // Copies the loop counter into a local so each deferred table factory gets its own index.
         // In C# a for-loop variable is shared across iterations, so a lambda capturing i directly

@@ -172,7 +172,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Pages
 			builder.InsertHtml("Project:", true);
 			Cell cell01 = CreateCell2(ref builder, freeSpace);
 			// A null project writes an empty line rather than failing.
-			builder.Writeln(image.Project?.MacbethTruncate(33) ?? string.Empty);
+			builder.Writeln(image.Project?.TruncateWithEllipsis(33) ?? string.Empty);
 
 			//▫--------	OriginIndicatorData
 			Cell cell02 = builder.InsertCell();

@@ -198,7 +198,7 @@ public sealed class WallTabularReportDefinition : ReportDefinitionBase
     {
         // A disabled table is still recorded in the header list, so the user can turn it back on.
         // It does not create a heading or a table in the document.
-        if (!option.IsEnabled())
+        if (!option.IsEnabled)
         {
             this.AddHeaderOptions(headingLevel, name, option);
             return;
@@ -229,7 +229,7 @@ public sealed class WallTabularReportDefinition : ReportDefinitionBase
 
         // When the parent option is off, every combination still gets a header record, so each one
         // can appear in the options list. No tables are built in that case.
-        if (!option.IsEnabled())
+        if (!option.IsEnabled)
         {
             for (int i = 0; i < loadCombinationOptions.Count; i++)
             {
@@ -251,7 +251,7 @@ public sealed class WallTabularReportDefinition : ReportDefinitionBase
 
             // A disabled combination leaves no heading in the document. Unlike AddTable, it is not
             // recorded in the header list on this path either.
-            if (!loadCombinationOption.IsEnabled())
+            if (!loadCombinationOption.IsEnabled)
             {
                 continue;
             }

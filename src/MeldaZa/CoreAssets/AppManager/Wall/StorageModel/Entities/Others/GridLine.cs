@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using cm;
+using Wall.Project;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Grid.Models;
 

@@ -32,7 +32,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core
 
             // The message is flattened to one line, then placed on its own line after the header.
             // For "Value\r\n  too   big" the tail becomes a newline, "Value too big" and a CRLF.
-            string error = Environment.NewLine + validationFailure.ErrorMessage.RemoveLineBreaks().CollapseSpaces().AppendCrLf();
+            string error = Environment.NewLine + validationFailure.ErrorMessage.JoinLines().CollapseWhitespace().AppendNewLine();
 
             // The " - " separator is added only when a display name exists, so a blank property
             // never leaves a dangling dash after the type.

@@ -104,7 +104,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core
             return ruleBuilderOptions.WithState(x => metadata.Invoke(x)).WithSeverity(Severity.Error);
         }
 
-        public static Validation3.RangeCheckResult ValidateRangeValue(ValueRange interval, double doubleValue)
+        public static Validation3.RangeCheckResult ValidateRangeValue(this ValueRange interval, double doubleValue)
         {
             // The value is remapped before testing, so the bounds apply in the range's own scale.
             doubleValue = interval.RemapExponentialScale(doubleValue);

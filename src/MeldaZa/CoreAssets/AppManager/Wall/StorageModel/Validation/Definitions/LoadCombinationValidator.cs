@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using FluentValidation;
 using App.WallModel2;
-using cy;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using ValidationMetadata;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Definitions

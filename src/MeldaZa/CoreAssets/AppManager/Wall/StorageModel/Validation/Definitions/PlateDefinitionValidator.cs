@@ -1,14 +1,11 @@
 using App.WallModel2;
 using FluentValidation;
-using MeldaZa.CoreAssets.AppManager.Wall.SharedModel.Attributes;
-using MeldaZa.CoreAssets.AppManager.Wall.SharedModel.Boundaries;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using System;
 using System.Collections.Generic;
-using MeldaZa.CoreAssets.AppManager.Wall.SharedModel.Enumerations;
 using ValidationMetadata;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Definitions

@@ -225,7 +225,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
             parameter.Factor = GetArrowFactorValue(screenToWorld);
             parameter.HeadType = HeadType.Simple;
             // Negative loads point down; zero and positive loads point up.
-            parameter.Direction = WzLoadValue < 0 ? ArrowDirection.Down : ArrowDirection.Up;
+            parameter.Direction = WzLoadValue < 0 ? ArrowDirection.Negative : ArrowDirection.Positive;
             var arrowsGeometry = geometryFactory.GetArrowsLine(arrowsLineParameters, new List<ArrowParameters> { parameter }).ToList();
 
             // Drops the first and last arrows of the line so that neighbouring edges meeting at a

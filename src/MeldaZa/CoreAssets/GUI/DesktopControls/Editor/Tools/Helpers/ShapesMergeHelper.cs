@@ -240,7 +240,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools.Helpers
               if (!ShouldProcessOverlappingSolidAndOpening(solid, opening))
               {
                 // Savining initial solid and opening in order to calculate doughnurt later
-                openingsToAdd.AddOrUpdate(solid, opening);
+                openingsToAdd.AddToList(solid, opening);
                 // The tracked original follows the latest reduced instance, so the next pair
                 // replaces the correct object.
                 clonedGeometry1 = geometry;

@@ -383,7 +383,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
 
             // The update runs through DoValidated; it reports failure when UpdateStiffenerPosition
             // returns false.
-            return this.Services.Editor.DoValidated(this.UpdateStiffenerPosition);
+            return this.Services.Editor.RunUndoableAction(this.UpdateStiffenerPosition);
         }
 
         /// <summary>

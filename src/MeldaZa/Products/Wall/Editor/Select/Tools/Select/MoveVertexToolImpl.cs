@@ -256,7 +256,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 // Everything inside the delegate is saved as one undoable step. Returning false
                 // from it, as when the extents check fails, is passed on as a failed commit, and
                 // the tool stays in Dragging.
-                if (!this.Services.Editor.SaveEditorState(delegate
+                if (!this.Services.Editor.RunUndoableAction(delegate
                 {
                     ShapeModel shapeModel = EditorContext.Selection.Slabs.SelectedObjects.First();
                     // Resets the shape before the first area's vertices are replaced with the new
@@ -362,11 +362,11 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 // Moving a corner onto its neighbour removes it instead of leaving a zero-length
                 // edge. For example, in a square, dragging corner 1 onto corner 2 leaves three
                 // corners.
-                if (list[list.NextIndex(vertexIndex)] == point)
+                if (list[list.NextIndex<Point3D>(vertexIndex)] == point)
                 {
                     list.RemoveAt(vertexIndex);
                 }
-                else if (list[list.PreviousIndex(vertexIndex)] == point)
+                else if (list[list.PreviousIndex<Point3D>(vertexIndex)] == point)
                 {
                     list.RemoveAt(vertexIndex);
                 }

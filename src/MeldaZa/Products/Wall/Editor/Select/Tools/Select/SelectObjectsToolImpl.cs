@@ -490,7 +490,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
             return;
         }
 
-        Services.Editor.PerformWithWrkSpCallback(RemoveSelection);
+        Services.Editor.RunUndoableAction(RemoveSelection);
         ((ViewportRenderer)Viewports.Renderer).Refresh(true, false, true);
         Services.MessageBus.GeneralRedrawHandler();
     }
@@ -571,7 +571,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
 
     private void ApplyTranslation()
     {
-        Services.LeftPanelErrorsChecker.CleanUp();
+        Services.LeftPanelErrorsChecker.CommitActiveScope();
 
         var translationPointData = _translationEndPoint - _translationStartPoint;
         // The offset is converted and rounded before the move, so all selected objects shift by
@@ -666,7 +666,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
 
     private void ClearSelection()
     {
-        Services.LeftPanelErrorsChecker.CleanUp();
+        Services.LeftPanelErrorsChecker.CommitActiveScope();
         SelectToolHelper.RefreshViewports(Services, _contextsSelectStateInvalidator);
 
         Services.Renderer.Redraw();

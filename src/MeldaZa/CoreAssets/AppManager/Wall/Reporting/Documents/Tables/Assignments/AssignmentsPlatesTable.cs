@@ -22,7 +22,7 @@ internal sealed class AssignmentsPlatesTable : WallTableBase
     {
     }
 
-	public override void Render( DocumentBuilder2 documentBuilder )
+	public override void WriteTable( DocumentBuilder2 documentBuilder )
 	{
 		// Seven widths, one per column filled below; the count must match the cells in every row.
 		var columnWidths = new ColumnWidths( new double[] { 4.75, 8.00, 6.00, 6.00, 6.00, 6.00, 6.00 } );

@@ -21,7 +21,7 @@ internal sealed class AssignmentsStiffenersTable : WallTableBase
     {
     }
 
-	public override void Render( DocumentBuilder2 documentBuilder )
+	public override void WriteTable( DocumentBuilder2 documentBuilder )
 	{
 		// Nine widths; the header fills X start, X end, then Y start, Y end, and the rows must
 		// keep that order.

@@ -26,7 +26,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Assignme
         {
         }
 
-        public override void Render(DocumentBuilder2 document)
+        public override void WriteTable(DocumentBuilder2 document)
         {
             // Ten weights: plate, load case, then four top and four bottom columns.
             var columnWidthPercentages = new[]

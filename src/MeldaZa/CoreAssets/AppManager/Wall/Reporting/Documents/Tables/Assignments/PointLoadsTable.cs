@@ -24,7 +24,7 @@ internal sealed class PointLoadsTable : WallTableBase
     {
     }
 
-    public override void Render( DocumentBuilder2 documentBuilder )
+    public override void WriteTable( DocumentBuilder2 documentBuilder )
     {
 		// Nine widths for node id, load case, three forces, three moments and eccentricity.
 		var columnWidths = new ColumnWidths( new double[] { 6.0, 4.0, 6.0, 6.0, 6.0, 6.0, 6.0, 6.0, 6.0 } );

@@ -25,7 +25,7 @@ internal sealed class UniformAreaLoadsTable : WallTableBase
     {
     }
 
-	public override void Render( DocumentBuilder2 documentBuilder )
+	public override void WriteTable( DocumentBuilder2 documentBuilder )
 	{
 		// Five widths: plate id, load case and three force-per-area components.
 		var columnWidths = new ColumnWidths( new double[] { 4.7, 4.0, 6.0, 6.0, 6.0 } );

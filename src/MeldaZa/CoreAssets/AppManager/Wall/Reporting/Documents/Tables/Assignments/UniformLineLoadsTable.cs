@@ -25,7 +25,7 @@ internal sealed class UniformLineLoadsTable : WallTableBase
     {
     }
 
-	public override void Render( DocumentBuilder2 documentBuilder )
+	public override void WriteTable( DocumentBuilder2 documentBuilder )
 	{
 		// Six widths: stiffener id, load case, three force-per-length components and eccentricity.
 		var columnWidths = new ColumnWidths( new double[] { 5.0, 4.0, 6.0, 6.0, 6.0, 6.0 } );

@@ -17,7 +17,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads
 			OffsetZ = 0,
 			RotationAxis = EntityGeometryAxis.AxisZ,
 			RotationAngleDeg = 0,
-			Direction = ArrowDirection.PositiveValues,
+			Direction = ArrowDirection.Positive,
 			OriginAlignment = ArrowOriginAlignment.Positive,
 			HeadType = HeadType.Complex
 		};
@@ -30,7 +30,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads
 			OffsetZ = 0,
 			RotationAxis = EntityGeometryAxis.AxisZ,
 			RotationAngleDeg = 90,
-			Direction = ArrowDirection.PositiveValues,
+			Direction = ArrowDirection.Positive,
 			OriginAlignment = ArrowOriginAlignment.Positive,
 			HeadType = HeadType.Complex
 		};
@@ -43,7 +43,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads
 			OffsetZ = 0,
 			RotationAxis = EntityGeometryAxis.AxisY,
 			RotationAngleDeg = -90,
-			Direction = ArrowDirection.PositiveValues,
+			Direction = ArrowDirection.Positive,
 			OriginAlignment = ArrowOriginAlignment.Positive,
 			HeadType = HeadType.Complex
 		};
@@ -200,7 +200,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads
 
 			Translate(result, arrowParameters.OffsetX, arrowParameters.OffsetY, arrowParameters.OffsetZ);
 
-			if (arrowParameters.Direction == ArrowDirection.NegativeValues)
+			if (arrowParameters.Direction == ArrowDirection.Negative)
 			{
 				// Rotating by 180 degrees reverses the arrow. The shift of headOffset along the
 				// original direction then moves the reversed arrow back over the same span.
@@ -246,8 +246,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads
 
 			// Get the distance among the arrows in both directions.
 			// For Value spacing, the width of the arrow is used instead of its length.
-			var deltaX = parameters.SpacingTypeX == ArrowsSpacingType.Value ? ArrowWidth * parameters.Scale : ArrowLength * parameters.Scale;
-			var deltaY = parameters.SpacingTypeY == ArrowsSpacingType.Value ? ArrowWidth * parameters.Scale : ArrowLength * parameters.Scale;
+			var deltaX = parameters.SpacingTypeX == SpacingType.ByWidth ? ArrowWidth * parameters.Scale : ArrowLength * parameters.Scale;
+			var deltaY = parameters.SpacingTypeY == SpacingType.ByWidth ? ArrowWidth * parameters.Scale : ArrowLength * parameters.Scale;
 
 			// approximately they represent the spacing between arrows in the grid
 			int maxArrowCountX, maxArrowCountY;
@@ -280,7 +280,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads
                     ArrowXOffset += availableX;
 
                 // Arrow space and additional space for gap between two Arrows
-                if (parameters.SpacingTypeX == ArrowsSpacingType.Length)
+                if (parameters.SpacingTypeX == SpacingType.ByLength)
                     ArrowXOffset += (spacingX + drawSpaceX + headSpaceX) * i;
 				else
                     ArrowXOffset += (spacingX + drawSpaceY) * i;
@@ -292,7 +292,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads
 						ArrowYOffset += (spacingY / 2 - headSpaceX / 2);
 
 					// Arrow space and additional space for gap between two Arrows
-					if (parameters.SpacingTypeY == ArrowsSpacingType.Length)
+					if (parameters.SpacingTypeY == SpacingType.ByLength)
 						ArrowYOffset += (spacingY + drawSpaceX + headSpaceX) * j;
 					else
 						ArrowYOffset += (availableY + (spacingY + drawSpaceY) * j);

@@ -28,7 +28,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text
             private set { _currentPage = value; }
         }
 
-        public bool MoveNextPage()
+        public bool MoveNext()
         {
             if (HasNextPage)
             {

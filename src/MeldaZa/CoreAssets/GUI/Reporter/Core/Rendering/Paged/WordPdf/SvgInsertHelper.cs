@@ -108,7 +108,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
       // instead of a zero-sized image.
       if (svgWidth <= 0 || svgHeight <= 0)
       {
-        throw new Exception(Localization.StringNotEnoughSpaceToPrepareTheDrawing.FormatWithPrefix());
+        throw new Exception(Localization.StringNotEnoughSpaceToPrepareTheDrawing.Localize());
       }
       return new Size(svgWidth, svgHeight);
     }
@@ -125,7 +125,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
       const double minSize = 20;
       if (svgSize.Width < minSize || svgSize.Height < minSize)
       {
-        throw new Exception(Localization.StringNotEnoughSpaceToPrepareTheDrawing.FormatWithPrefix());
+        throw new Exception(Localization.StringNotEnoughSpaceToPrepareTheDrawing.Localize());
       }
       // svg is inserted in table which has borders and paddings, thus we need to crop them!
       svgSize.Height -= minSize;
@@ -157,7 +157,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
       {
         // Every call with the same bookmarkBefore advances that group's count, even if later
         // insertion fails.
-        var drawingCountInThisGroup = _drawingCountPerDrawingGroup.GetValue(bookmarkBefore, 0);
+        var drawingCountInThisGroup = _drawingCountPerDrawingGroup.GetValueOr(bookmarkBefore, 0);
         // Example in portrait (2 per page): the third and fifth drawing of a group start a new
         // page; the first never does.
         if (drawingCountInThisGroup > 0 && drawingCountInThisGroup % NumberOfDrawingsPerPage == 0)

@@ -17,7 +17,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
         {
         }
 
-        public override void Render(DocumentBuilder2 document)
+        public override void WriteTable(DocumentBuilder2 document)
         {
             // Eight columns: element, four joints, two plate dimensions and thickness; the widths
             // array must stay in step with the header and row content counts.

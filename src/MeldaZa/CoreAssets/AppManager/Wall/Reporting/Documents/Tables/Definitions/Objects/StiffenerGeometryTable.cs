@@ -24,7 +24,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Definiti
 
         #region Methods
 
-        public override void BuildTable(DocumentBuilder2 builder) {
+        public override void WriteTable(DocumentBuilder2 builder) {
             var widths = new[] { 1d, 1, 1, 1, 1, 1, 1, 1 };
             var widthAbsolutes = new ColumnWidths(widths).ToAbsolutes();
             // The value passed to StartTable drops from 3 to 2 when the builder is a styled, image

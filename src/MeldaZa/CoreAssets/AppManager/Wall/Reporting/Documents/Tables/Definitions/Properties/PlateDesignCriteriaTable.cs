@@ -25,7 +25,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Definiti
   {
     public PlateDesignCriteriaTable( Model.WallReportingModel model ) : base( model ) { }
 
-    public override void Populate( DocumentBuilder2 documentBuilder )
+    public override void WriteTable( DocumentBuilder2 documentBuilder )
     {
       // Image cells get a wider label column and wider ratio columns; both arrays must keep twelve
       // entries to match the twelve data cells per row.

@@ -26,7 +26,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
         public PlateFlexureReinforcementTable(WallReportingModel model) : base(model) {
         }
 
-        public override void Generate(DocumentBuilder2 builder) {
+        public override void WriteTable(DocumentBuilder2 builder) {
             ColumnWidths widths = new ColumnWidths(new double[9] { 2.3, (double)2, 2.5, 2.5, 2.5, 2.25, 2.5, 2.5, 0.75 });
             using (TableWriter table = builder.__n78d6a4bdf62a3d512695e640(2, widths.abiq())) {
                 this.WriteHeader(table);

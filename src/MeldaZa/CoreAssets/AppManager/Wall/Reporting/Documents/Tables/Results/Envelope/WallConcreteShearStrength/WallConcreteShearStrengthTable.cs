@@ -23,7 +23,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
         {
         }
 
-        public override void Render(DocumentBuilder2 document)
+        public override void WriteTable(DocumentBuilder2 document)
         {
             // Eight weights for the eight columns written by every header and data row. The last,
             // narrow one holds the note mark.
@@ -237,7 +237,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
         {
         }
 
-        public override void Render(DocumentBuilder2 document)
+        public override void WriteTable(DocumentBuilder2 document)
         {
             var columnWidthPercentages = new[] { 2.5, 3, 2.3, 3, 3, 3, 2.0, 0.5 };
 

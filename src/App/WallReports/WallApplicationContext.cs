@@ -1,5 +1,4 @@
 using ReportOutput;
-using ReportingSupport;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;
 
@@ -8,15 +7,15 @@ namespace App.WallReports;
 /// <summary>
 /// Holds the reporting model together with the options used for report generation.
 /// </summary>
-internal sealed class ReporterContext : ReportContextBase, IApplicationContext, IReportingModelProvider
+internal sealed class WallApplicationContext : ApplicationContext2
 {
     #region Constructors and Destructors
 
     /// <summary>
-    /// Initializes a new instance of the <see cref="ReporterContext"/> class.
+    /// Initializes a new instance of the <see cref="WallApplicationContext"/> class.
     /// </summary>
     /// <param name="settingsStore">The report settings store.</param>
-    public ReporterContext(IReportSettingsStore settingsStore)
+    public WallApplicationContext(IReportSettingsStore settingsStore)
         : base(settingsStore)
     {
         // The solver messages are removed before the options are exposed. DocumentOptions is
@@ -34,7 +33,7 @@ internal sealed class ReporterContext : ReportContextBase, IApplicationContext, 
     /// Gets or sets the reporting model.
     /// </summary>
     /// <value>The reporting model.</value>
-    public WallReportingModel? Model { get; set; }
+    public override WallReportingModel? Model { get; set; }
 
     /// <summary>
     /// Gets the options that hold display options data.
@@ -42,7 +41,7 @@ internal sealed class ReporterContext : ReportContextBase, IApplicationContext, 
     /// <value>
     /// The display options.
     /// </value>
-    public DisplayOptionsState DisplayOptions { get; }
+    public override DisplayOptionsState DisplayOptions { get; }
 
     /// <summary>
     /// Gets the wall document options.
@@ -50,7 +49,7 @@ internal sealed class ReporterContext : ReportContextBase, IApplicationContext, 
     /// <value>
     /// The wall document options.
     /// </value>
-    public WallDocumentContentOptions DocumentOptions { get; }
+    public override WallDocumentContentOptions DocumentOptions { get; }
 
     /// <summary>
     /// Gets the application license data.
@@ -58,7 +57,7 @@ internal sealed class ReporterContext : ReportContextBase, IApplicationContext, 
     /// <value>
     /// The application license data.
     /// </value>
-    public ApplicationLicenseInfo ApplicationLicenseData { get; } = new ApplicationLicenseInfo();
+    public override ApplicationLicenseInfo ApplicationLicenseData { get; } = new ApplicationLicenseInfo();
 
     #endregion
 }

@@ -1,0 +1,28 @@
+using System;
+using System.Windows.Forms;
+
+namespace DesignAnalysis
+{
+	internal sealed partial class DesignForm
+	{
+		/// <summary>
+		/// Suspends the running design (WaitWhileSuspended then holds it) or resumes it.
+		/// </summary>
+		private void Command1_Click(object sender, EventArgs e)
+		{
+			if (DesignState2.runCommand == 1)
+			{
+				DesignState2.runCommand = 0;
+				((Control)this.Command1).Text = "&Suspend";
+				((Control)this.Command2).Enabled = false;
+			}
+			else
+			{
+				DesignState2.runCommand = 1;
+				((Control)this.Command1).Text = "&Resume";
+				((Control)this.Command2).Enabled = true;
+			}
+			Application.DoEvents();
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using System;
+using Failures;
+using MeldaZa.CoreAssets.Infrastructure.Exceptions;
+
+namespace fh
+{
+    /// <summary>
+    /// Raised when an outside drawing file cannot be imported.
+    /// </summary>
+    internal sealed class brk : BaseException
+    {
+        public brk(string message, string trackingGuid, Component componentCode, ErrorCode exceptionTypeCode, ErrorCode2 exceptionCode, Exception innerException)
+            : base(message, trackingGuid, componentCode, exceptionTypeCode, exceptionCode, innerException)
+        {
+        }
+
+        public brk(string message, string trackingGuid, Component componentCode, ErrorCode exceptionTypeCode, Exception innerException)
+            : base(message, trackingGuid, componentCode, exceptionTypeCode, ErrorCode2.None, innerException)
+        {
+        }
+    }
+}

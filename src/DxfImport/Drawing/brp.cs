@@ -1,0 +1,9 @@
+namespace gk
+{
+    /// <summary>
+    /// A ray of a drawing.
+    /// </summary>
+    internal interface brp
+    {
+    }
+}

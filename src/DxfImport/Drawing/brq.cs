@@ -1,0 +1,9 @@
+namespace gk
+{
+    /// <summary>
+    /// A layer a drawing entity lies on.
+    /// </summary>
+    internal interface brq
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace gk
+{
+    /// <summary>
+    /// A drawing entity on a layer.
+    /// </summary>
+    internal interface brv
+    {
+    }
+}

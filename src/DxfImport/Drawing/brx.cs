@@ -1,0 +1,16 @@
+namespace ah
+{
+    /// <summary>
+    /// A reader of an outside drawing file.
+    /// </summary>
+    internal interface brx
+    {
+        bry ReadDrawing(brz current);
+
+        bool CanRead();
+
+        string GetDescription();
+
+        string GetExtension();
+    }
+}

@@ -1,0 +1,9 @@
+namespace ah
+{
+    /// <summary>
+    /// A drawing read from an outside file.
+    /// </summary>
+    internal interface bry
+    {
+    }
+}

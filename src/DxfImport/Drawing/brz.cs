@@ -1,0 +1,9 @@
+namespace ah
+{
+    /// <summary>
+    /// The drawing a reader reads into.
+    /// </summary>
+    internal interface brz
+    {
+    }
+}

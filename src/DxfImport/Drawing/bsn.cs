@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using Geometry;
+
+namespace ah
+{
+    /// <summary>
+    /// A polyline of a drawing.
+    /// </summary>
+    internal sealed class bsn
+    {
+        public bsn(List<ArcVertex> vertices, bool isClosed, bsh layer)
+        {
+            Vertices = vertices;
+            IsClosed = isClosed;
+            Layer = layer;
+        }
+
+        public List<ArcVertex> Vertices { get; }
+
+        public bool IsClosed { get; }
+
+        public bsh Layer { get; }
+    }
+}

@@ -1,0 +1,18 @@
+namespace MeldaZa.CoreAssets.Geometry.Data
+{
+    using MeldaZa.CoreAssets.Infrastructure.Data;
+
+    /// <summary>
+    /// A grid line: its location, angle in degrees and the segment drawn for it.
+    /// </summary>
+    public sealed class GridLineData
+    {
+        public Point Location { get; set; }
+
+        public double Angle { get; set; }
+
+        public SegmentData LineSegment { get; set; }
+
+        public fp.LineEquation LineEquation => new fp.LineEquation(this.LineSegment.StartPoint, this.LineSegment.EndPoint);
+    }
+}

@@ -1,0 +1,12 @@
+using Services2;
+
+namespace jo
+{
+    /// <summary>
+    /// The services a tool works with: the editor's shared services (implemented by
+    /// App.Diagrams.WallEditorContext).
+    /// </summary>
+    internal interface ToolServices : IServiceContainer
+    {
+    }
+}

@@ -1,0 +1,211 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.Runtime.CompilerServices;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Application.API;
+using MeldaZa.CoreAssets.Logger;
+using MeldaZa.CoreAssets.Storage.Settings;
+
+namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Application.API
+{
+    /// <summary>Unit system of a report; the values follow the model's unit system.</summary>
+    public enum ReporterUnitsSystem
+    {
+        USCustomary = 0,
+        SI = 1,
+    }
+}
+
+namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Data
+{
+    public enum ReportFontSizes
+    {
+        Small,
+        Medium,
+        Large,
+    }
+
+    public enum PrintOptionsMode
+    {
+        Default,
+    }
+
+    /// <summary>Font sizes, in points, of the report text.</summary>
+    public sealed class FontInfo
+    {
+        public FontInfo(double contentFontSize, double tableOfContentsContentFontSize)
+        {
+            ContentFontSize = contentFontSize;
+            TableOfContentsContentFontSize = tableOfContentsContentFontSize;
+        }
+
+        public double ContentFontSize { get; }
+
+        public double TableOfContentsContentFontSize { get; }
+    }
+
+    public sealed class ReportFontSizeInfoProvider
+    {
+        public static ReportFontSizeInfoProvider Instance { get; } = new ReportFontSizeInfoProvider();
+
+        public FontInfo Get(ReportFontSizes size)
+        {
+            switch (size)
+            {
+                case ReportFontSizes.Small:
+                    return new FontInfo(7, 8);
+                case ReportFontSizes.Large:
+                    return new FontInfo(10, 11);
+                default:
+                    return new FontInfo(8.5, 10);
+            }
+        }
+    }
+
+}
+
+namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Application
+{
+    using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
+
+    /// <summary>Page and units of a report for one unit system.</summary>
+    public sealed class ReportUnitsContext
+    {
+        private readonly ReporterUnitsSystem unitsSystem;
+
+        public ReportUnitsContext(ReporterUnitsSystem unitsSystem)
+        {
+            this.unitsSystem = unitsSystem;
+        }
+
+        /// <summary>US customary reports are printed on Letter, SI ones on A4.</summary>
+        public jc.ImagePrintOptions CreatePrintOptions(bool usCustomary)
+        {
+            bool letter = usCustomary || unitsSystem == ReporterUnitsSystem.USCustomary;
+            return new jc.ImagePrintOptions
+            {
+                PaperSize = letter ? Aspose.Words.PaperSize.Letter : Aspose.Words.PaperSize.A4,
+            };
+        }
+    }
+}
+
+namespace jc
+{
+    /// <summary>Page and font settings of a printed report.</summary>
+    public sealed class ImagePrintOptions
+    {
+        public Aspose.Words.PaperSize PaperSize { get; set; } = Aspose.Words.PaperSize.Letter;
+
+        public Aspose.Words.Orientation Orientation { get; set; } = Aspose.Words.Orientation.Portrait;
+
+        public MeldaZa.CoreAssets.GUI.Reporter.Core.Data.FontInfo FontInfo { get; set; }
+            = MeldaZa.CoreAssets.GUI.Reporter.Core.Data.ReportFontSizeInfoProvider.Instance.Get(MeldaZa.CoreAssets.GUI.Reporter.Core.Data.ReportFontSizes.Medium);
+    }
+}
+
+namespace kz
+{
+    /// <summary>Gives the print settings of reports for a unit system.</summary>
+    public interface IReportNavigator
+    {
+        MeldaZa.CoreAssets.GUI.Reporter.Core.Application.ReportUnitsContext GetUnitsContext(ReporterUnitsSystem unitsSystem, MeldaZa.CoreAssets.GUI.Reporter.Core.Data.PrintOptionsMode mode);
+    }
+}
+
+namespace ReportGeneration
+{
+    using MeldaZa.CoreAssets.GUI.Reporter.Core.Application;
+    using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
+
+    /// <summary>
+    /// Report settings stored per user and per system, each under its property name.
+    /// </summary>
+    public abstract class ReporterSettings2 : INotifyPropertyChanged, kz.IReportNavigator
+    {
+        private readonly ILogger logger;
+
+        protected ReporterSettings2(ILogger logger, ISettingsProvider systemSettingProvider, ISettingsProvider userSettingProvider)
+        {
+            this.logger = logger;
+            SystemSettingProvider = systemSettingProvider ?? throw new ArgumentNullException(nameof(systemSettingProvider));
+            UserSettingProvider = userSettingProvider ?? throw new ArgumentNullException(nameof(userSettingProvider));
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected ISettingsProvider SystemSettingProvider { get; }
+
+        protected ISettingsProvider UserSettingProvider { get; }
+
+        protected abstract ReportFontSizes DefaultReporterFontSize { get; }
+
+        protected abstract bool DefaultKeepReporterExplorerConfiguration { get; }
+
+        public ReportFontSizes ReportFontSize
+        {
+            get => (ReportFontSizes)ReadInt(UserSettingProvider, (int)DefaultReporterFontSize, nameof(ReportFontSize));
+            set => WriteInt(UserSettingProvider, (int)value, nameof(ReportFontSize));
+        }
+
+        public bool ReporterSplitLongTables
+        {
+            get => ReadInt(UserSettingProvider, 1, nameof(ReporterSplitLongTables)) != 0;
+            set => WriteInt(UserSettingProvider, value ? 1 : 0, nameof(ReporterSplitLongTables));
+        }
+
+        public bool KeepReporterExplorerConfiguration
+        {
+            get => ReadInt(UserSettingProvider, DefaultKeepReporterExplorerConfiguration ? 1 : 0, nameof(KeepReporterExplorerConfiguration)) != 0;
+            set => WriteInt(UserSettingProvider, value ? 1 : 0, nameof(KeepReporterExplorerConfiguration));
+        }
+
+        public abstract int ReporterMaxNumberOfTextReportPreviewPages { get; set; }
+
+        public abstract int ReporterMaxNumberOfLazyRowsToKeep { get; set; }
+
+        public abstract int MaxContoursCacheInMegaBytes { get; set; }
+
+        public abstract int ReporterMaxNumberOfWordAndPdfPages { get; set; }
+
+        public abstract int ReporterMaxNumberOfExcelRows { get; set; }
+
+        public abstract int CommandlineReportMaxNumberOfNodes { get; set; }
+
+        public abstract int CommandlineReportMaxNumberOfPlateElements { get; set; }
+
+        public abstract int CommandlineReportMaxNumberOfStiffenerElements { get; set; }
+
+        public ReportUnitsContext GetUnitsContext(ReporterUnitsSystem unitsSystem, PrintOptionsMode mode)
+        {
+            return new ReportUnitsContext(unitsSystem);
+        }
+
+        /// <summary>A missing or unreadable value gives the default.</summary>
+        protected int ReadInt(ISettingsProvider provider, int defaultValue, string name)
+        {
+            string defaultText = defaultValue.ToString(CultureInfo.InvariantCulture);
+            if (provider.TryReadSetting(name, defaultText, out string value)
+                && int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int result))
+            {
+                return result;
+            }
+            return defaultValue;
+        }
+
+        protected void WriteInt(ISettingsProvider provider, int value, string name)
+        {
+            provider.WriteSetting(name, value.ToString(CultureInfo.InvariantCulture));
+            OnPropertyChanged(name);
+        }
+
+        protected int ReadUserInt(int defaultValue, string name) => ReadInt(UserSettingProvider, defaultValue, name);
+
+        protected void WriteUserInt(int value, string name) => WriteInt(UserSettingProvider, value, name);
+
+        protected void OnPropertyChanged([CallerMemberName] string name = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using CustomEntities;
+using jo;
+using MeldaZa.Products.Wall.Viewports.API;
+using Telerik.Windows.Controls;
+using ViewportHost2;
+
+namespace ViewportState
+{
+    /// <summary>
+    /// The viewports of the main window and the active one (implemented by
+    /// MeldaZa.Products.Wall.Viewports.ViewportsManager).
+    /// </summary>
+    internal interface ViewportManager
+    {
+        event EventHandler<ViewportChangedEventArgs> ActiveViewportChanged;
+
+        event EventHandler<ViewportChangedEventArgs> ActiveViewportChanging;
+
+        event EventHandler<ViewportOverlayCommandEventArgs> ViewportOverlayCommandExecuted;
+
+        event EventHandler<ToolbarButtonClickEventArgs> ExtrudeButtonClicked;
+
+        /// <summary>
+        /// Gets or sets the scope a new viewport starts in.
+        /// </summary>
+        IEditorScope DefaultScope { get; set; }
+
+        IOverlayFactory OverlayFactory { get; set; }
+
+        /// <summary>
+        /// Gets all viewports.
+        /// </summary>
+        IReadOnlyList<IViewport> Viewports { get; }
+
+        /// <summary>
+        /// Gets the viewports that show the model editor.
+        /// </summary>
+        IEnumerable<IModelEditorViewport> EditorViewports { get; }
+
+        IRenderTarget Renderer { get; }
+
+        RadDocking Docking { get; }
+
+        IViewport ActiveViewport { get; }
+
+        /// <summary>
+        /// Gets the active viewport if it shows the model editor, else null.
+        /// </summary>
+        IModelEditorViewport ActiveEditor { get; }
+
+        /// <summary>
+        /// Gets the active viewport if it shows the model editor, else null.
+        /// </summary>
+        IModelEditorViewport ActiveEditorViewport { get; }
+    }
+}

@@ -1,0 +1,234 @@
+using System;
+using System.IO;
+using App.Support;
+using FeaAnalysis;
+using Xunit;
+
+namespace Wall.Tests
+{
+    public class DesignTests
+    {
+        private const short ServiceCombination = 1;
+        private const short UltimateCombination = 2;
+        private const int NodesPerRow = 6;
+        private const float Thickness = 0.2f;
+        private const float ConcreteStrength = 25000f;
+        private const float SteelStrength = 420000f;
+        private const float CoverHorizontal = 0.09525f;
+        private const float CoverVertical = 0.10475f;
+
+        /// <summary>
+        /// The runner's part in the design run: it hands the engine its solver and takes its
+        /// messages.
+        /// </summary>
+        private sealed class RunInput : DesignInput
+        {
+            public RunInput(AnalysisSolver solver)
+            {
+                Solver = solver;
+            }
+
+            public AnalysisSolver Solver { get; }
+
+            public void Post(string message)
+            {
+            }
+        }
+
+        /// <summary>
+        /// The engine model of ENGINE.md (e) as AnalysisModelBuilder gives it to the solver, in kN,
+        /// m and kPa: 30 nodes on 6 x 5 grid lines 0.6 m apart, 20 plates t = 0.2 m (C25, E = 25
+        /// 278 730 kPa), the six base nodes fixed, Pz = -5 kN/m2 in case A without self weight,
+        /// S1 = 1.0 A and U1 = 1.4 A.
+        /// </summary>
+        private static AnalysisSolver SolveMinimalWall()
+        {
+            var solver = new AnalysisSolver();
+            solver.clearAnalysisModel();
+            Assert.Equal(0, solver.setEngineUnits(1));
+            Assert.Equal(0, solver.setModelOptions(0, 0, 0, 7));
+            Assert.Equal(0, solver.setNumberOfGridRows(5));
+            for (int j = 0; j < 5; j++)
+            {
+                Assert.Equal(0, solver.setCoordinatesOfGridRow(j + 1, 0.6f * j));
+            }
+            Assert.Equal(0, solver.setNumberOfNodes(30));
+            for (int j = 0; j < 5; j++)
+            {
+                for (int i = 0; i < NodesPerRow; i++)
+                {
+                    Assert.Equal(0, solver.setCoordinatesOfStructureNode(j * NodesPerRow + i + 1, 0.6f * i, 0.6f * j));
+                }
+            }
+            Assert.Equal(0, solver.setNumberOfPlates(20));
+            for (int element = 1; element <= 20; element++)
+            {
+                int bottomLeft = (element - 1) / 5 * NodesPerRow + (element - 1) % 5 + 1;
+                Assert.Equal(0, solver.setPlate(element, bottomLeft, bottomLeft + 1, bottomLeft + NodesPerRow + 1, bottomLeft + NodesPerRow,
+                    Thickness, 25278730f, 0.2f, 23.56f, 1f, 1f, 1f, 1f, CoverHorizontal, CoverVertical, ConcreteStrength, 1f, 0f, SteelStrength));
+            }
+            Assert.Equal(0, solver.setNumberOfStiffeners(0));
+            Assert.Equal(0, solver.setNumberOfPointSupport(NodesPerRow));
+            for (int i = 1; i <= NodesPerRow; i++)
+            {
+                Assert.Equal(0, solver.setPointSupport(i, i, 1, 1, 1, 1, 1, 1));
+            }
+            Assert.Equal(0, solver.setNumberOfSprings(0));
+            Assert.Equal(0, solver.setNumberOfLoadCases(6, 0));
+            for (int element = 1; element <= 20; element++)
+            {
+                Assert.Equal(0, solver.setSurfaceLoad(1, element, 0f, 0f, -5f));
+            }
+            Assert.Equal(0, solver.setNumberOfLoadCombinations(2, 1, 1));
+            Assert.Equal(0, solver.setNumberOfCases(ServiceCombination, 0));
+            Assert.Equal(0, solver.setNumberOfCases(UltimateCombination, 1));
+            for (short loadCase = 1; loadCase <= 6; loadCase++)
+            {
+                Assert.Equal(0, solver.setLoadCaseFactor(ServiceCombination, loadCase, loadCase == 1 ? 1.0f : 0f));
+                Assert.Equal(0, solver.setLoadCaseFactor(UltimateCombination, loadCase, loadCase == 1 ? 1.4f : 0f));
+            }
+            solver.Run(1, 1, false, null, (ref string message) => { });
+            byte status = 0;
+            solver.GetAnalysisStatus(ref status);
+            Assert.Equal(1, status);
+            return solver;
+        }
+
+        /// <summary>
+        /// EngineFactory.CreateDesignEngine(DesignCodes.ACI14) makes this class (with
+        /// IWallDesignEngine added); it is created directly until every engine of the factory
+        /// compiles.
+        /// </summary>
+        private static DesignAnalysis.AciDesign CreateAci14Engine()
+        {
+            return new DesignAnalysis.AciDesign();
+        }
+
+        /// <summary>
+        /// The design inputs in the order AnalysisModelBuilder.ValidateModelInputs sends them:
+        /// criteria Plt-200_1C#10 (one curtain, minimum 0.2 % horizontal and 0.12 % vertical,
+        /// maximum 8 %, curtain 95.25 mm and 104.75 mm from the face), Gr420 (Es = 200 000 MPa).
+        /// </summary>
+        private static void SetDesignInputs(DesignAnalysis.AciDesign engine)
+        {
+            Assert.Equal(0, engine.setEngineUnits(1));
+            Assert.Equal(0, engine.setModelOptions(0, 0));
+            Assert.Equal(0, engine.setNumberOfNodes(30));
+            Assert.Equal(0, engine.setNumberOfPlates(20));
+            for (int element = 1; element <= 20; element++)
+            {
+                Assert.Equal(0, engine.setPlate(element, Thickness, ConcreteStrength, 25278730f, 23.56f, 0, SteelStrength, 2.0e8f,
+                    0.2f, 8f, 0.12f, 8f, 1, 0, 0, CoverHorizontal, CoverVertical, CoverHorizontal, CoverVertical));
+            }
+            Assert.Equal(0, engine.setNumberOfStiffeners(0));
+            Assert.Equal(0, engine.setNumberOfLoadCombinations(2));
+            Assert.Equal(0, engine.setNumberOfCases(ServiceCombination, 0));
+            Assert.Equal(0, engine.setNumberOfCases(UltimateCombination, 1));
+        }
+
+        private static float[] DesignPlate(DesignAnalysis.AciDesign engine, short element)
+        {
+            byte curtains = 0, statusH = 0, statusV = 0;
+            short comboH = 0, comboV = 0;
+            float areaH = 0, ratioH = 0, axialH = 0, momentH = 0, areaV = 0, ratioV = 0, axialV = 0, momentV = 0;
+            Assert.Equal(0, engine.getDesignPlate(element, ref curtains, ref areaH, ref ratioH, ref axialH, ref momentH, ref comboH, ref statusH,
+                ref areaV, ref ratioV, ref axialV, ref momentV, ref comboV, ref statusV));
+            return new float[] { curtains, areaH, ratioH, axialH, momentH, comboH, statusH, areaV, ratioV, axialV, momentV, comboV, statusV };
+        }
+
+        [Fact]
+        public void Aci14_MinimalWall_BaseElementSteelCarriesTheFactoredMomentAndIsAtLeastTheMinimum()
+        {
+            AnalysisSolver solver = SolveMinimalWall();
+            DesignAnalysis.AciDesign engine = CreateAci14Engine();
+            SetDesignInputs(engine);
+            Assert.Equal(0, engine.RunDesign(false, new RunInput(solver)));
+            byte designStatus = 0;
+            engine.GetDesignStatus(ref designStatus);
+            Assert.Equal(1, designStatus);
+
+            // Element 1 (0..0.6 m at the fixed base): the cantilever strip gives my = 1.4 x 5 x
+            // 2.1^2 / 2 = 15.4 kN.m/m at its centre; the vertical bars are designed for the
+            // Wood-Armer moment |my| + |mxy| (mx is only the Poisson share and smaller than |mxy|
+            // would need for the other branch). The solver's values are used below.
+            float mx = 0, my = 0, mxy = 0, nx = 0, ny = 0, nxy = 0;
+            Assert.Equal(0, solver.getPlateInternalForcesAndMoments(1, UltimateCombination, ref mx, ref my, ref mxy, ref nx, ref ny, ref nxy));
+            Assert.InRange(Math.Abs(my), 13.0, 18.0);
+            double mu = Math.Abs(my) + Math.Abs(mxy);
+
+            float[] plate = DesignPlate(engine, 1);
+            Assert.Equal(1f, plate[0]);
+            Assert.Equal(0f, plate[12]);
+            Assert.Equal(UltimateCombination, (short)plate[11]);
+            double areaV = plate[7];
+            // Minimum vertical steel: 0.12 % x 0.2 m = 240 mm2/m.
+            Assert.True(areaV >= 0.0012 * Thickness * 0.999, $"As = {areaV} m2/m");
+            // By hand, one curtain: d is 104.75 mm from the compression face for a negative my and
+            // 200 - 104.75 = 95.25 mm for a positive one. a = As fy / (0.85 f'c b), phi Mn = 0.9 As
+            // fy (d - a / 2), phi = 0.9 as the steel strain is far above 0.005. For Mu = 16: As
+            // about 16 / (0.9 x 420 000 x 0.09) = 470 mm2/m, so strength governs, not the minimum.
+            double d = my < 0 ? CoverVertical : Thickness - CoverVertical;
+            double a = areaV * SteelStrength / (0.85 * ConcreteStrength);
+            double phiMn = 0.9 * areaV * SteelStrength * (d - a / 2.0);
+            Assert.True(phiMn >= 0.999 * mu, $"phi Mn = {phiMn}, Mu = {mu}");
+            Assert.True(phiMn <= 1.05 * mu, $"phi Mn = {phiMn}, Mu = {mu}");
+            Assert.Equal(mu, Math.Abs(plate[10]), 2);
+            // Horizontal steel: mx is only the Poisson share here, so the 0.2 % minimum governs.
+            Assert.True(plate[1] >= 0.002 * Thickness * 0.999, $"As = {plate[1]} m2/m");
+            Assert.Equal(0f, plate[6]);
+        }
+
+        [Fact]
+        public void Aci14_MinimalWall_ResultsWrittenAndLoadedBackAreTheSame()
+        {
+            AnalysisSolver solver = SolveMinimalWall();
+            DesignAnalysis.AciDesign engine = CreateAci14Engine();
+            SetDesignInputs(engine);
+            engine.RunDesign(false, new RunInput(solver));
+            string folder = Path.Combine(Path.GetTempPath(), "DesignTests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string file = Path.Combine(folder, "wall0053.res");
+                int line = 0;
+                Assert.Equal(0, engine.WriteResults(ref file, ref line));
+                float[][] before = new float[21][];
+                for (short element = 1; element <= 20; element++)
+                {
+                    before[element] = DesignPlate(engine, element);
+                }
+                float[] envelope = new float[6];
+                short[] combos = new short[6];
+                Assert.Equal(0, engine.getEnvelopedNodeDisplacements(27, ref envelope[0], ref combos[0], ref envelope[1], ref combos[1],
+                    ref envelope[2], ref combos[2], ref envelope[3], ref combos[3], ref envelope[4], ref combos[4], ref envelope[5], ref combos[5]));
+
+                // A new engine, as the runner makes one to read earlier results.
+                DesignAnalysis.AciDesign reloaded = CreateAci14Engine();
+                Assert.Equal(0, reloaded.LoadResults(ref file, 1));
+                byte designStatus = 0;
+                reloaded.GetDesignStatus(ref designStatus);
+                Assert.Equal(1, designStatus);
+                for (short element = 1; element <= 20; element++)
+                {
+                    Assert.Equal(before[element], DesignPlate(reloaded, element));
+                }
+                float[] envelopeAfter = new float[6];
+                short[] combosAfter = new short[6];
+                Assert.Equal(0, reloaded.getEnvelopedNodeDisplacements(27, ref envelopeAfter[0], ref combosAfter[0], ref envelopeAfter[1], ref combosAfter[1],
+                    ref envelopeAfter[2], ref combosAfter[2], ref envelopeAfter[3], ref combosAfter[3], ref envelopeAfter[4], ref combosAfter[4], ref envelopeAfter[5], ref combosAfter[5]));
+                Assert.Equal(envelope, envelopeAfter);
+                Assert.Equal(combos, combosAfter);
+
+                // The envelope is over the service combination: the top node's dz is its minimum.
+                float dx = 0, dy = 0, dz = 0, rx = 0, ry = 0, rz = 0;
+                Assert.Equal(0, solver.getNodeDisplacements(27, ServiceCombination, ref dx, ref dy, ref dz, ref rx, ref ry, ref rz));
+                Assert.Equal(dz, envelope[4]);
+                Assert.Equal(ServiceCombination, combos[4]);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
