@@ -677,8 +677,8 @@ namespace Analysis
 			{
 				LayerDepthResults = new double[checked(DesignState.lowLimit + 1), 3, 3];
 				ResultantLoadResults = new double[checked(DesignState.lowLimit + 1), 3, 3];
-				DesignState.floatGridA = new float[checked(DesignState.stepCount + 1), checked(DesignState.lowLimit + 1)];
-				DesignState.floatGridB = new float[checked(DesignState.stepCount + 1), checked(DesignState.lowLimit + 1)];
+				DesignState.floatGridE = new float[checked(DesignState.stepCount + 1), checked(DesignState.lowLimit + 1)];
+				DesignState.floatGridF = new float[checked(DesignState.stepCount + 1), checked(DesignState.lowLimit + 1)];
 			}
 			short firstUltimate = 0;
 			short combinationCount = DesignState.lowLimit;
@@ -897,8 +897,8 @@ namespace Analysis
 						combination = 1;
 						while (combination <= combinationCount)
 						{
-							DesignState.floatGridA[(int)step, (int)combination] = 1f;
-							DesignState.floatGridB[(int)step, (int)combination] = 1f;
+							DesignState.floatGridE[(int)step, (int)combination] = 1f;
+							DesignState.floatGridF[(int)step, (int)combination] = 1f;
 							short sideA = 1;
 							while (sideA <= 2)
 							{
@@ -906,7 +906,7 @@ namespace Analysis
 								while (sideB <= 2)
 								{
 									double capacityRatio = WallCapacity.ComputeCapacityRatio(DesignState.materialStrength, crackStrength, elasticModulus, ConcreteStrength, SteelModulus, BlockDepthFactor, EffectiveDepth, ReinforcementArea / (double)LayerCount, LayerDepthResults[(int)combination, (int)sideA, (int)sideB], ResultantLoadResults[(int)combination, (int)sideA, (int)sideB], PrimaryStrainLimits[(int)combination, (int)sideA], SecondaryStrainLimits[(int)combination, (int)sideB], DesignState.combinationTypes[(int)combination]);
-									DesignState.floatGridB[(int)step, (int)combination] = (float)DesignHelpers.SmallerOf((double)DesignState.floatGridB[(int)step, (int)combination], capacityRatio);
+									DesignState.floatGridF[(int)step, (int)combination] = (float)DesignHelpers.SmallerOf((double)DesignState.floatGridF[(int)step, (int)combination], capacityRatio);
 									checked
 									{
 										sideB += 1;
@@ -1048,7 +1048,7 @@ namespace Analysis
 								while (sideB <= 2)
 								{
 									double capacityRatio = WallCapacity.ComputeCapacityRatio(DesignState.materialStrength, crackStrength, elasticModulus, ConcreteStrength, SteelModulus, BlockDepthFactor, EffectiveDepth, ReinforcementArea / (double)LayerCount, LayerDepthResults[(int)combination, (int)sideA, (int)sideB], ResultantLoadResults[(int)combination, (int)sideA, (int)sideB], PrimaryStrainLimits[(int)combination, (int)sideA], SecondaryStrainLimits[(int)combination, (int)sideB], DesignState.combinationTypes[(int)combination]);
-									DesignState.floatGridB[(int)step, (int)combination] = (float)DesignHelpers.SmallerOf((double)DesignState.floatGridB[(int)step, (int)combination], capacityRatio);
+									DesignState.floatGridF[(int)step, (int)combination] = (float)DesignHelpers.SmallerOf((double)DesignState.floatGridF[(int)step, (int)combination], capacityRatio);
 									checked
 									{
 										sideB += 1;

@@ -413,7 +413,7 @@ namespace Design
 			double ratio = (double)DesignState.MinPrimaryRatios[wall] / 100.0;
 			if (DesignState.RatioOverrides[wall] == 0)
 			{
-				if (DesignState.ConcreteTypes[wall] != 0)
+				if (DesignState.ElementDataC[wall] != 0)
 				{
 					if (ratio < DesignState.Epsilon)
 					{
@@ -433,7 +433,7 @@ namespace Design
 			double ratio = (double)DesignState.MinSecondaryRatios[wall] / 100.0;
 			if (DesignState.RatioOverrides[wall] == 0)
 			{
-				if (DesignState.ConcreteTypes[wall] != 0)
+				if (DesignState.ElementDataC[wall] != 0)
 				{
 					if (ratio < DesignState.Epsilon)
 					{
@@ -640,13 +640,13 @@ namespace Design
 					TensionStiffness = DesignState.MaxCapacity;
 				}
 				TensionStiffness *= DesignState.StressScale;
-				SteelModulus = DesignState.StressScale * DesignState.SteelModuli[wall] * DesignState.StressUnit;
+				SteelModulus = DesignState.StressScale * DesignState.ElementDataE[wall] * DesignState.StressUnit;
 				MaxFactor = YieldStress / SteelModulus;
 				MinFactor = TensionStiffness / SteelModulus;
-				DesignState.ConcreteStrength = DesignState.ConcreteStrengths[wall] * DesignState.StressUnit;
+				DesignState.ConcreteStrength = DesignState.ElementDataB[wall] * DesignState.StressUnit;
 				float defaultRatio = Tuning.GetDefaultRatio((float)DesignState.ConcreteStrength);
 				StrainFactor = Tuning.ClampRatio((float)DesignState.ConcreteStrength);
-				ConcreteStress = defaultRatio * Tuning.GetBaseFactor(DesignState.ConcreteTypes[wall]) * DesignState.ConcreteStrength;
+				ConcreteStress = defaultRatio * Tuning.GetBaseFactor(DesignState.ElementDataC[wall]) * DesignState.ConcreteStrength;
 				ReserveFactor = 1.0;
 				LayerCount = DesignState.Indices[wall];
 				if (DesignState.LoadSource.GetServiceLoads(wall, 1, ref serviceCombination, ref serviceOk, ref requiredRatio, ref alternateRatio, ref serviceArea, ref firstValue, ref secondValue, ref wallHeight, ref wallLength) == 1)

@@ -531,6 +531,260 @@ internal sealed class DesignState
 
     public static float Omega;
 
+    // The design modules read the members above under the names below as well; each name below
+    // is the same variable as the one it returns.
+    public static float AreaPerLengthUnit { get { return Kappa; } set { Kappa = value; } }
+
+    public static float AreaUnit { get { return Delta; } set { Delta = value; } }
+
+    public static short CellCount { get { return RowCount; } set { RowCount = value; } }
+
+    public static double[] CoefficientInputs { get { return Forces; } set { Forces = value; } }
+
+    public static float CoefficientUnit { get { return Omega; } set { Omega = value; } }
+
+    public static short CombinationCount { get { return RowCount; } set { RowCount = value; } }
+
+    public static double ConcreteStrength { get { return Residual; } set { Residual = value; } }
+
+    public static double[] ConcreteStrengths { get { return Outputs; } set { Outputs = value; } }
+
+    public static byte[] ConcreteTypes { get { return States; } set { States = value; } }
+
+    public static float[,] CoverDepths { get { return CellMatrix; } set { CellMatrix = value; } }
+
+    public static double[] CrackingInertias { get { return Lengths; } set { Lengths = value; } }
+
+    public static double[] CrackingModuli { get { return Offsets; } set { Offsets = value; } }
+
+    public static double[,] EdgeThicknesses { get { return MassMatrix; } set { MassMatrix = value; } }
+
+    public static short ElementCount { get { return GridRows; } set { GridRows = value; } }
+
+    public static float[] ElementDataA { get { return CellWidths; } set { CellWidths = value; } }
+
+    public static double[] ElementDataB { get { return CellAreas; } set { CellAreas = value; } }
+
+    public static byte[] ElementDataC { get { return CellFlags; } set { CellFlags = value; } }
+
+    public static double[] ElementDataD { get { return CellX; } set { CellX = value; } }
+
+    public static double[] ElementDataE { get { return CellY; } set { CellY = value; } }
+
+    public static double[] ElementDataF { get { return CellZ; } set { CellZ = value; } }
+
+    public static double[] ElementDataG { get { return CellDx; } set { CellDx = value; } }
+
+    public static double[] ElementDataH { get { return CellDy; } set { CellDy = value; } }
+
+    public static double[] ElementDataI { get { return CellDz; } set { CellDz = value; } }
+
+    public static float[,] ElementDataK { get { return CellMatrix; } set { CellMatrix = value; } }
+
+    public static byte[] ElementDataL { get { return IndexFlags; } set { IndexFlags = value; } }
+
+    public static byte[] ElementDataM { get { return IndexKinds; } set { IndexKinds = value; } }
+
+    public static double[] ElementDataN { get { return Offsets; } set { Offsets = value; } }
+
+    public static double[] ElementDataO { get { return Lengths; } set { Lengths = value; } }
+
+    public static float[,] ExtraResultsA { get { return Alphas; } set { Alphas = value; } }
+
+    public static float[,] ExtraResultsB { get { return Betas; } set { Betas = value; } }
+
+    public static float[,] ExtraResultsC { get { return Deltas; } set { Deltas = value; } }
+
+    public static byte ExtraResultsFlag { get { return PhaseTwo; } set { PhaseTwo = value; } }
+
+    public static double[] FaceOneAreas { get { return Weights; } set { Weights = value; } }
+
+    public static double[] FaceOneMoments { get { return Means; } set { Means = value; } }
+
+    public static float[] FaceOneRatios { get { return Factors; } set { Factors = value; } }
+
+    public static short[] FaceOneStatus { get { return Counts; } set { Counts = value; } }
+
+    public static double[] FaceTwoAreas { get { return Widths; } set { Widths = value; } }
+
+    public static double[] FaceTwoAxials { get { return Areas; } set { Areas = value; } }
+
+    public static short[] FaceTwoCombinations { get { return DepthIndices; } set { DepthIndices = value; } }
+
+    public static float[] FaceTwoRatios { get { return Heights; } set { Heights = value; } }
+
+    public static short[] FaceTwoStatus { get { return AreaIndices; } set { AreaIndices = value; } }
+
+    public static double[] FlexuralAreas { get { return Totals; } set { Totals = value; } }
+
+    public static double[] FlexuralAxials { get { return Signals; } set { Signals = value; } }
+
+    public static double[] FlexuralParamsY { get { return Amplitudes; } set { Amplitudes = value; } }
+
+    public static float ForceScale { get { return ConvergenceLimit; } set { ConvergenceLimit = value; } }
+
+    public static float ForceUnit { get { return Alpha; } set { Alpha = value; } }
+
+    public static double[,] GoverningAreas { get { return Strains; } set { Strains = value; } }
+
+    public static short[,] GoverningCombinations { get { return MassIndices; } set { MassIndices = value; } }
+
+    public static double[,] GoverningRatios { get { return Energies; } set { Energies = value; } }
+
+    public static float InertiaUnit { get { return Omega; } set { Omega = value; } }
+
+    public static float LengthFactor { get { return Nu; } set { Nu = value; } }
+
+    public static float LengthUnit { get { return Mu; } set { Mu = value; } }
+
+    public static float[] LoadThresholds { get { return Limits; } set { Limits = value; } }
+
+    public static double[] MaxForcesA { get { return BucketValues; } set { BucketValues = value; } }
+
+    public static double[] MaxForcesB { get { return OrderValues; } set { OrderValues = value; } }
+
+    public static short[] MaxForcesBCombos { get { return Orders; } set { Orders = value; } }
+
+    public static double[] MaxForcesC { get { return StepValues; } set { StepValues = value; } }
+
+    public static short[] MaxForcesCCombos { get { return Steps; } set { Steps = value; } }
+
+    public static double[] MaxPrimaryRatios { get { return CellDx; } set { CellDx = value; } }
+
+    public static double[] MaxReinforcement { get { return Rotations; } set { Rotations = value; } }
+
+    public static double[] MaxSecondaryRatios { get { return CellDz; } set { CellDz = value; } }
+
+    public static double[] MinForcesA { get { return PhaseValues; } set { PhaseValues = value; } }
+
+    public static double[] MinForcesB { get { return LevelValues; } set { LevelValues = value; } }
+
+    public static short[] MinForcesBCombos { get { return Levels; } set { Levels = value; } }
+
+    public static short[] MinForcesCCombos { get { return RateIndices; } set { RateIndices = value; } }
+
+    public static double[] MinPrimaryRatios { get { return CellZ; } set { CellZ = value; } }
+
+    public static double[] MinReinforcement { get { return Deflections; } set { Deflections = value; } }
+
+    public static double[] MinSecondaryRatios { get { return CellDy; } set { CellDy = value; } }
+
+    public static float MinShearStress { get { return MaxIterations; } set { MaxIterations = value; } }
+
+    public static float MinVerticalRatio { get { return Diffusion; } set { Diffusion = value; } }
+
+    public static byte ModelCount { get { return DesignCompleted; } set { DesignCompleted = value; } }
+
+    public static float MomentUnit { get { return Beta; } set { Beta = value; } }
+
+    public static float[,] OffsetsA { get { return LoadTable; } set { LoadTable = value; } }
+
+    public static float[,] OffsetsB { get { return ResponseTable; } set { ResponseTable = value; } }
+
+    public static double[,] OpeningSizes { get { return StiffnessMatrix; } set { StiffnessMatrix = value; } }
+
+    public static short ProgressStep;
+
+    public static byte[] RatioOverrides { get { return IndexKinds; } set { IndexKinds = value; } }
+
+    public static double[,] RequiredAreas { get { return Flexibilities; } set { Flexibilities = value; } }
+
+    public static short[,] RequiredCombinations { get { return ComplianceIndices; } set { ComplianceIndices = value; } }
+
+    public static double[] ResultsA { get { return Weights; } set { Weights = value; } }
+
+    public static float[] ResultsB { get { return Factors; } set { Factors = value; } }
+
+    public static double[] ResultsC { get { return Means; } set { Means = value; } }
+
+    public static short[] ResultsD { get { return Counts; } set { Counts = value; } }
+
+    public static double[] ResultsE { get { return Widths; } set { Widths = value; } }
+
+    public static float[] ResultsF { get { return Heights; } set { Heights = value; } }
+
+    public static short[] ResultsG { get { return DepthIndices; } set { DepthIndices = value; } }
+
+    public static double[] ResultsH { get { return Areas; } set { Areas = value; } }
+
+    public static short[] ResultsI { get { return AreaIndices; } set { AreaIndices = value; } }
+
+    public static double[,] ResultsJ { get { return Flexibilities; } set { Flexibilities = value; } }
+
+    public static short[,] ResultsK { get { return ComplianceIndices; } set { ComplianceIndices = value; } }
+
+    public static double[,] ResultsL { get { return Stresses; } set { Stresses = value; } }
+
+    public static double[,] ResultsM { get { return Strains; } set { Strains = value; } }
+
+    public static double[,] ResultsN { get { return Energies; } set { Energies = value; } }
+
+    public static short[,] ResultsO { get { return MassIndices; } set { MassIndices = value; } }
+
+    public static short[] ScaleFlags { get { return Links; } set { Links = value; } }
+
+    public static short ServiceElementCount { get { return ColumnCount; } set { ColumnCount = value; } }
+
+    public static double[,] ServiceValues { get { return Stresses; } set { Stresses = value; } }
+
+    public static double[] ShearAreasX { get { return PathLengths; } set { PathLengths = value; } }
+
+    public static double[] ShearAreasY { get { return Tangents; } set { Tangents = value; } }
+
+    public static double[] ShearAxialsY { get { return Curvatures; } set { Curvatures = value; } }
+
+    public static short[] ShearCombosY { get { return NormalIndices; } set { NormalIndices = value; } }
+
+    public static float ShearFactor { get { return SpeedFactor; } set { SpeedFactor = value; } }
+
+    public static double[] ShearForcesX { get { return EdgeAngles; } set { EdgeAngles = value; } }
+
+    public static float ShearLimit { get { return MaxIterations; } set { MaxIterations = value; } }
+
+    public static double[] ShearMomentsX { get { return EdgeLengths; } set { EdgeLengths = value; } }
+
+    public static double[] ShearSpacingsY { get { return SegmentLengths; } set { SegmentLengths = value; } }
+
+    public static byte[] SingleLayerFlags { get { return IndexFlags; } set { IndexFlags = value; } }
+
+    public static double[] SteelModuli { get { return Shears; } set { Shears = value; } }
+
+    public static double[] SteelStrengths { get { return Moments; } set { Moments = value; } }
+
+    public static float[,] StiffnessFactors { get { return Deltas; } set { Deltas = value; } }
+
+    public static byte StiffnessMode { get { return PhaseTwo; } set { PhaseTwo = value; } }
+
+    public static float StrengthReduction { get { return SpeedFactor; } set { SpeedFactor = value; } }
+
+    public static float StressScale { get { return SpeedFactor; } set { SpeedFactor = value; } }
+
+    public static float StressUnit { get { return Gamma; } set { Gamma = value; } }
+
+    public static short[] SupportTypes { get { return Groups; } set { Groups = value; } }
+
+    public static byte[] SymmetryModes { get { return GroupFlags; } set { GroupFlags = value; } }
+
+    public static short[] TieCombos { get { return BeamIndices; } set { BeamIndices = value; } }
+
+    public static short[] TieFlags { get { return PlateIndices; } set { PlateIndices = value; } }
+
+    public static double[] TieLengths { get { return BeamLengths; } set { BeamLengths = value; } }
+
+    public static double[] TieShears { get { return PlateAreas; } set { PlateAreas = value; } }
+
+    public static double[] TieSpacings { get { return Intensities; } set { Intensities = value; } }
+
+    public static byte[] UltimateStatus { get { return Marks; } set { Marks = value; } }
+
+    public static float UltimateStrain { get { return MinStrain; } set { MinStrain = value; } }
+
+    public static float[] WallDepths { get { return CellWidths; } set { CellWidths = value; } }
+
+    public static double[] YieldStrengths { get { return CellX; } set { CellX = value; } }
+
+    public static AnalysisSolver LoadSource { get { return Solver; } }
+
     /// <summary>
     /// Holds the last status text without suffixes so suspend and cancel messages can be built on
     /// top of it.

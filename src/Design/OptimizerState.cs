@@ -129,6 +129,100 @@ namespace Design
 		public static double[] StartAngles = new double[7];
 		public static double[] EndAngles = new double[7];
 
+		// The stiffener design (UltimateLoadDesign) reads and sets the members above under the names
+		// below; each name below is the same variable as the one it returns.
+		public static double[,] AxialForces { get { return LoadAxial; } set { LoadAxial = value; } }
+
+		public static double[] AxialTolerances { get { return LoadOffsets; } set { LoadOffsets = value; } }
+
+		public static double CappedStrength;
+
+		public static double ConcreteStiffness { get { return ConcreteStress; } set { ConcreteStress = value; } }
+
+		public static double EnclosedArea { get { return InnerArea; } set { InnerArea = value; } }
+
+		public static double EnclosedPerimeter { get { return InnerPerimeter; } set { InnerPerimeter = value; } }
+
+		public static short ErrorCode { get { return Status; } set { Status = value; } }
+
+		public static short FirstCombination;
+
+		public static double FlexuralArea { get { return SteelArea; } set { SteelArea = value; } }
+
+		public static double FlexuralYield { get { return TensileLimit; } set { TensileLimit = value; } }
+
+		public static double GoverningAxial { get { return BestLoad; } set { BestLoad = value; } }
+
+		public static double GoverningMoment;
+
+		public static double GoverningShear;
+
+		public static byte HasOpenings { get { return FlangeMode; } set { FlangeMode = value; } }
+
+		public static double[,] InPlaneForces { get { return AuxMatrix2; } set { AuxMatrix2 = value; } }
+
+		public static double[,] InPlaneForcesB { get { return AuxMatrix3; } set { AuxMatrix3 = value; } }
+
+		public static double[,] InPlaneForcesC { get { return AuxMatrix4; } set { AuxMatrix4 = value; } }
+
+		public static double LengthX { get { return SectionWidth; } set { SectionWidth = value; } }
+
+		public static double LengthY { get { return SectionDepth; } set { SectionDepth = value; } }
+
+		public static double MaxSpacing;
+
+		public static double[,] MomentAngles { get { return LoadAngles; } set { LoadAngles = value; } }
+
+		public static double[,] MomentsX { get { return LoadMomentY; } set { LoadMomentY = value; } }
+
+		public static double[,] MomentsY { get { return LoadMomentZ; } set { LoadMomentZ = value; } }
+
+		public static double OffsetAX { get { return CoverWidth; } set { CoverWidth = value; } }
+
+		public static double OffsetAY { get { return CoverDepth; } set { CoverDepth = value; } }
+
+		public static double OffsetBX { get { return InnerCoverWidth; } set { InnerCoverWidth = value; } }
+
+		public static double OffsetBY { get { return InnerCoverDepth; } set { InnerCoverDepth = value; } }
+
+		public static double[] OpeningSizes { get { return FlangeLength; } set { FlangeLength = value; } }
+
+		public static double[,] OutOfPlaneForces { get { return AuxMatrix1; } set { AuxMatrix1 = value; } }
+
+		public static double OuterArea { get { return TotalArea; } set { TotalArea = value; } }
+
+		public static double PrimaryDepth { get { return FlangeLimitDepth; } set { FlangeLimitDepth = value; } }
+
+		public static double ReducedRootStrength;
+
+		public static double RootStrength;
+
+		public static short ScaleFlag { get { return ShapeType; } set { ShapeType = value; } }
+
+		public static double ScaledRootStrength;
+
+		public static double ScaledStrength;
+
+		public static double SecondaryDepth { get { return FlangeLimitWidth; } set { FlangeLimitWidth = value; } }
+
+		public static double ShearArea;
+
+		public static double ShearLength;
+
+		public static double ShearYield;
+
+		public static double SteelModulus { get { return Modulus; } set { Modulus = value; } }
+
+		public static double StrainRatio { get { return BlockFactor; } set { BlockFactor = value; } }
+
+		public static short SupportType { get { return BarLayout; } set { BarLayout = value; } }
+
+		public static double TieArea;
+
+		public static double TieLength;
+
+		public static double YieldStrain { get { return UpperRate; } set { UpperRate = value; } }
+
 		/// <summary>
 		/// Scans every active load case against the current reinforcement and records the case with
 		/// the largest demand-to-capacity ratio. Status is left at 0 when every ratio is at most 1
@@ -1248,15 +1342,15 @@ namespace Design
 				LeverDepth = 0.25d * (SectionDepth - 2d * CoverDepth) + 0.5d * SectionDepth;
 				LeverWidth = SectionWidth - CoverWidth;
 				// Takes the larger of 0.9 times the lever depth and 0.72 times the overall depth.
-				FlangeLimitWidth = Conversions.ToDouble(Interaction.IIf(0.9d * LeverDepth > 0.72d * SectionDepth, 0.9d * LeverDepth, 0.72d * SectionDepth));
-				FlangeLimitDepth = Conversions.ToDouble(Interaction.IIf(0.9d * LeverWidth > 0.72d * SectionWidth, 0.9d * LeverWidth, 0.72d * SectionWidth));
+				FlangeLimitWidth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9d * LeverDepth > 0.72d * SectionDepth, 0.9d * LeverDepth, 0.72d * SectionDepth));
+				FlangeLimitDepth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9d * LeverWidth > 0.72d * SectionWidth, 0.9d * LeverWidth, 0.72d * SectionWidth));
 			}
 			else if ((BarLayout == 1))
 			{
 				LeverDepth = SectionDepth - CoverDepth;
 				LeverWidth = 0.25d * (SectionWidth - 2d * CoverWidth) + 0.5d * SectionWidth;
-				FlangeLimitWidth = Conversions.ToDouble(Interaction.IIf(0.9d * LeverDepth > 0.72d * SectionDepth, 0.9d * LeverDepth, 0.72d * SectionDepth));
-				FlangeLimitDepth = Conversions.ToDouble(Interaction.IIf(0.9d * LeverWidth > 0.72d * SectionWidth, 0.9d * LeverWidth, 0.72d * SectionWidth));
+				FlangeLimitWidth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9d * LeverDepth > 0.72d * SectionDepth, 0.9d * LeverDepth, 0.72d * SectionDepth));
+				FlangeLimitDepth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9d * LeverWidth > 0.72d * SectionWidth, 0.9d * LeverWidth, 0.72d * SectionWidth));
 			}
 			else if ((BarLayout == 2))
 			{
@@ -1265,8 +1359,8 @@ namespace Design
 				LeverDepth = 0.5d * SectionDepth + moment / span;
 				moment = 0.5d * (SectionWidth - 2d * CoverWidth) * (0.5d * (SectionWidth - 2d * CoverWidth) + (SectionDepth - 2d * CoverDepth));
 				LeverWidth = 0.5d * SectionWidth + moment / span;
-				FlangeLimitWidth = Conversions.ToDouble(Interaction.IIf(0.9d * LeverDepth > 0.72d * SectionDepth, 0.9d * LeverDepth, 0.72d * SectionDepth));
-				FlangeLimitDepth = Conversions.ToDouble(Interaction.IIf(0.9d * LeverWidth > 0.72d * SectionWidth, 0.9d * LeverWidth, 0.72d * SectionWidth));
+				FlangeLimitWidth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9d * LeverDepth > 0.72d * SectionDepth, 0.9d * LeverDepth, 0.72d * SectionDepth));
+				FlangeLimitDepth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9d * LeverWidth > 0.72d * SectionWidth, 0.9d * LeverWidth, 0.72d * SectionWidth));
 			}
 			else
 			{

@@ -135,6 +135,37 @@ internal sealed class ServiceLoadDesign
     }
 
     /// <summary>
+    /// The design run: the service envelope of the node displacements, then every plate element
+    /// and every stiffener over the ultimate combinations. Returns 0 when it completed and 1 when
+    /// it stopped (no combination of a level, a solver error or a cancel), with the reason in
+    /// ErrorMessage.
+    /// </summary>
+    public static byte arpz(App.Support.DesignInput input)
+    {
+        try
+        {
+            string text = "Displacement envelopes";
+            DesignState.ShowStatus(ref text);
+            ComputeServiceEnvelope();
+            text = "Designing plates";
+            DesignState.ShowStatus(ref text);
+            SectionDesigner.RunDesignAnalysis();
+            text = "Designing stiffeners";
+            DesignState.ShowStatus(ref text);
+            UltimateLoadDesign.ComputeUltimateLoads();
+            return 0;
+        }
+        catch (System.Exception ex)
+        {
+            if (string.IsNullOrEmpty(DesignState.ErrorMessage) && DesignState.RunState != 2)
+            {
+                DesignState.ErrorMessage = ex.Message;
+            }
+            return 1;
+        }
+    }
+
+    /// <summary>
     /// Drops the per-element input arrays so they can be collected. Every array listed here must be
     /// reallocated before another design run.
     /// </summary>
@@ -153,7 +184,7 @@ internal sealed class ServiceLoadDesign
         DesignState.ElementDataK = null;
         DesignState.ScaleFlags = null;
         DesignState.Gains = null;
-        DesignState.Widths = null;
+        DesignState.Losses = null;
         DesignState.ConcreteStrengths = null;
         DesignState.ConcreteTypes = null;
         DesignState.CoefficientInputs = null;

@@ -53,6 +53,20 @@ internal sealed class Tuning
     }
 
     /// <summary>
+    /// sqrt(f'c) in the input stress unit, f'c (input unit) converted to psi and held at MinLoad,
+    /// times the gain of the concrete type.
+    /// </summary>
+    public static float GetReducedStrength(ref float value, ref byte index)
+    {
+        double strength = value * DesignState.Gamma;
+        if (strength > DesignState.MinLoad)
+        {
+            strength = DesignState.MinLoad;
+        }
+        return (float)(GetBaseFactor(index) * System.Math.Sqrt(strength) / DesignState.Gamma);
+    }
+
+    /// <summary>
     /// Returns 0.85 for any input; the argument is not read.
     /// </summary>
     public static float GetDefaultRatio(float value)

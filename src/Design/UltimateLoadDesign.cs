@@ -141,7 +141,7 @@ internal sealed class UltimateLoadDesign
             // carry over to the next.
             OptimizerState.ErrorCode = 0;
             OptimizerState.ScaleFlag = DesignState.ScaleFlags[num9];
-            OptimizerState.LengthX = DesignState.Widths[num9] * DesignState.LengthUnit;
+            OptimizerState.LengthX = DesignState.Losses[num9] * DesignState.LengthUnit;
             OptimizerState.LengthY = DesignState.Gains[num9] * DesignState.LengthUnit;
             OptimizerState.SymmetryMode = DesignState.SymmetryModes[num9];
             OptimizerState.OpeningSizes[1] = DesignState.OpeningSizes[num9, 1];
@@ -337,7 +337,7 @@ internal sealed class UltimateLoadDesign
                 }
                 // Results are converted from working units back to output units. The trial result
                 // is stored as a percentage.
-                DesignState.FlexuralAreas[num9] = OptimizerState.FlexuralArea * DesignState.AreaUnit;
+                DesignState.FlexuralAreas[num9] = OptimizerState.FlexuralArea * DesignState.Lambda;
                 DesignState.WeightFactors[num9] = (float)(OptimizerState.TrialResult * 100.0);
                 DesignState.Cycles[num9] = OptimizerState.BestIndex;
                 DesignState.FlexuralParamsY[num9] = OptimizerState.BestParamY / DesignState.MomentUnit;
@@ -475,7 +475,7 @@ internal sealed class UltimateLoadDesign
                 DesignState.Beams[num9] = OptimizerState.TieArea * DesignState.AreaPerLengthUnit;
                 // The tie length is converted with AreaUnit, not a length unit, because TieLength
                 // holds a longitudinal steel area.
-                DesignState.TieLengths[num9] = OptimizerState.TieLength * DesignState.AreaUnit;
+                DesignState.TieLengths[num9] = OptimizerState.TieLength * DesignState.Lambda;
                 DesignState.TieCombos[num9] = OptimizerState.BestIndex;
                 DesignState.Slabs[num9] = OptimizerState.GoverningAxial / DesignState.ForceUnit;
                 DesignState.Plates[num9] = OptimizerState.GoverningMoment / DesignState.MomentUnit;

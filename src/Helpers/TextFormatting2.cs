@@ -99,8 +99,8 @@ internal static class ValueFactory
         return new BooleanValue(flag, FilePosition.Empty);
       case Enum enumValue:
         return new StringValue(EnumSerializationHelper.GetDisplayName(enumValue), FilePosition.Empty);
-      case OneOfBase oneOfValue:
-        return ToValue(oneOfValue.GetUnderlyingValue());
+      case IUnion oneOfValue:
+        return ToValue(oneOfValue.GetValue());
       case null:
         return new EmptyValue2(FilePosition.Empty);
     }

@@ -7,7 +7,6 @@ using WallInfrastructure;
 using LegacyImport2;
 using Telerik.Windows.Controls;
 using MeldaZa.CoreAssets;
-using MeldaZa.CoreAssets.GUI.Core.API;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;

@@ -215,7 +215,7 @@ namespace PointLoadContexts
 		#region Public Properties
 
 		public ILoadValidator PointLoadContext => pointLoadContext;
-		public EditorContext2 EditorContext => this.Services.Viewports.ActiveEditor?.EditorContext;
+		public App.Diagrams.EditorContext2 EditorContext => this.Services.Viewports.ActiveEditor?.EditorContext;
 
 		public Telerik.Windows.Controls.DelegateCommand ClearLoadsCommand => this.clearLoadsCommand;
 

@@ -41,7 +41,7 @@ namespace ProjectScope
             }
         }
 
-        public EditorContext2 EditorContext
+        public App.Diagrams.EditorContext2 EditorContext
         {
             get {
                 // Always read from the active editor; the setter keeps no value and only raises

@@ -99,6 +99,9 @@ namespace jc
 
         public Aspose.Words.Orientation Orientation { get; set; } = Aspose.Words.Orientation.Portrait;
 
+        /// <summary>A copy, so the generator's settings do not change with the viewer's.</summary>
+        public ImagePrintOptions ToPrintOptions() => (ImagePrintOptions)MemberwiseClone();
+
         public MeldaZa.CoreAssets.GUI.Reporter.Core.Data.FontInfo FontInfo { get; set; }
             = MeldaZa.CoreAssets.GUI.Reporter.Core.Data.ReportFontSizeInfoProvider.Instance.Get(MeldaZa.CoreAssets.GUI.Reporter.Core.Data.ReportFontSizes.Medium);
     }

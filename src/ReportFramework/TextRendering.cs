@@ -165,6 +165,12 @@ namespace TextReportInternals
 
         public Dictionary<string, int> BookmarkPages { get; } = new Dictionary<string, int>(StringComparer.Ordinal);
 
+        /// <summary>Pages of the headings, by their numbered title.</summary>
+        public Dictionary<string, int> HeadingPages { get; } = new Dictionary<string, int>(StringComparer.Ordinal);
+
+        /// <summary>Current number of each heading level, 1 to 4.</summary>
+        public int[] HeadingNumbers { get; } = new int[4];
+
         public jc.ImagePrintOptions PrintOptions { get; set; }
 
         /// <summary>Headings of the former rendering, for the table of contents.</summary>
@@ -177,6 +183,8 @@ namespace TextReportInternals
             DocumentMap = new BookmarkMap();
             Headings.Clear();
             BookmarkPages.Clear();
+            HeadingPages.Clear();
+            Array.Clear(HeadingNumbers, 0, HeadingNumbers.Length);
         }
     }
 
@@ -220,7 +228,7 @@ namespace TextReportInternals
             RenderPages();
             // The second pass writes the contents with the pages found by the first.
             List<ReportHeading> headings = DocumentContext.Headings.ToList();
-            Dictionary<string, int> pages = DocumentContext.BookmarkPages.ToDictionary(p => p.Key, p => p.Value);
+            Dictionary<string, int> pages = DocumentContext.HeadingPages.ToDictionary(p => p.Key, p => p.Value);
             DocumentContext.Paginator.Reset();
             DocumentContext.Clear();
             DocumentContext.PreviousHeadings = headings;
@@ -257,7 +265,6 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text
     public abstract class TextContentRenderer : Formatting.IReportWriter
     {
         private readonly TextContentPagedReportDocumentContext context;
-        private readonly int[] headingNumbers = new int[4];
 
         protected TextContentRenderer(TextContentPagedReportDocumentContext context)
         {
@@ -300,6 +307,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text
             int level = HeadingLevel(style);
             if (level > 0)
             {
+                int[] headingNumbers = context.HeadingNumbers;
                 headingNumbers[level - 1]++;
                 for (int i = level; i < headingNumbers.Length; i++)
                 {
@@ -312,6 +320,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text
                 context.Headings.Add(new ReportHeading { Number = number, Header = plain, HeaderPath = title, Level = level });
                 context.DocumentMap.AddEntry(bookmarkName ?? title, plain, style, title);
                 BookmarkPage(bookmarkName ?? title, plain);
+                context.HeadingPages[title] = Paginator.CurrentPageNumber;
                 return;
             }
             BookmarkPage(bookmarkName, plain);
@@ -364,20 +373,13 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text
                 string indent = new string(' ', 2 * (heading.Level - 1));
                 string line = indent + heading.Number + " " + heading.Header;
                 int page;
-                if (context.PreviousPages.TryGetValue(heading.HeaderPath, out page) || TryPageOfHeading(heading, out page))
+                if (context.PreviousPages.TryGetValue(heading.HeaderPath, out page))
                 {
                     string pageText = page.ToString(CultureInfo.InvariantCulture);
                     line = line.PadRight(Math.Max(line.Length + 1, Paginator.LineWidth - pageText.Length)) + pageText;
                 }
                 Paginator.WriteText(line, false);
             }
-        }
-
-        private bool TryPageOfHeading(ReportHeading heading, out int page)
-        {
-            ScreenshotItem entry = context.DocumentMap.Map.FirstOrDefault(m => m.DisplayHeader == heading.HeaderPath);
-            page = 0;
-            return entry != null && context.PreviousPages.TryGetValue(entry.Bookmark, out page);
         }
 
         public void RefreshApplicabilityIndications(int level)

@@ -440,6 +440,12 @@ namespace bh
 
         public IReadOnlyList<gg.OutlineEntry> Entries => entries;
 
+        public IEnumerable<gg.OutlineEntry> ExtractOutlines()
+        {
+            Extract();
+            return entries;
+        }
+
         public void Extract()
         {
             entries.Clear();

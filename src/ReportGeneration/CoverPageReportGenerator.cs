@@ -4,6 +4,7 @@ using System.IO;
 
 using Helpers2;
 using Pagination;
+using jc;
 
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Pages;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.Misc;

@@ -243,7 +243,7 @@ namespace ReportGeneration
             // Excel output is kept in memory instead of a temp file; a new stream is created on
             // each generation.
             var content = new MemoryStream();
-            builder.BuildReport(content);
+            builder.Save(content);
             benchmark.RecordLap("Create Excel report");
             ExcelReportImpl.ReportContent = content;
             ExcelReportImpl.IsValid = true;
@@ -274,7 +274,7 @@ namespace ReportGeneration
             // written.
             var writer = new TextReportInternals.StreamTextWriter(_csvReportBuffer.Stream, System.Text.Encoding.ASCII);
             var builder = new App.Reporting.Tabular.TabularReportBuilder(_contentOptions, _model, writer, _setting);
-            ((jp.CsvRenderer)builder).Render(null);
+            builder.Write((Stream)null);
             writer.Flush();
             benchmark.RecordLap("Create CSV report");
             // Rewound so WriteReport and readers start at the first row.

@@ -40,7 +40,7 @@ namespace SelectScopeViewModels
         /// The setter ignores its value; it only raises change notifications so bindings read the
         /// active editor's context again.
         /// </summary>
-        public EditorContext2 EditorContext
+        public App.Diagrams.EditorContext2 EditorContext
         {
             // Throws when a viewport manager exists but has no active editor, since only Viewports
             // is null-checked.

@@ -9,6 +9,6 @@ namespace Shell
         /// <summary>
         /// Hands a loader window to the view model after construction.
         /// </summary>
-        void Attach(IGenericLoaderWindow loaderWindow);
+        void SetLoaderWindow(IGenericLoaderWindow loaderWindow);
     }
 }

@@ -29,13 +29,17 @@ using MeldaZa.CoreAssets.GUI.Framework.IO;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Logger;
 using MeldaZa.Products.Wall.Core.Services;
-sealed class ShellViewModel : ViewModel2<ni>, IViewHost<ni>
+using MeldaZa.Products.Wall.ViewModels.Templates;
+using MeldaZa.Products.Wall.StartPage;
+using MeldaZa.Products.Wall.ViewModels;
+using ShellContracts;
+sealed class ShellViewModel : ViewModel2<IRibbonView>, IViewHost<IRibbonView>, IRibbonViewModel
 {
 	readonly CommandBase importExportCommands;
 	readonly TemplateActionsBase templateActions;
 	string undoManagerInfo;
 	readonly DispatcherTimer refreshTimer;
-	readonly uy startPage;
+	readonly IStartPageViewModel startPage;
 	readonly IScopesManager editorScopesManager;
 	bool isRibbonMinimized;
 	readonly Telerik.Windows.Controls.DelegateCommand ribbonMinimized;
@@ -53,7 +57,7 @@ sealed class ShellViewModel : ViewModel2<ni>, IViewHost<ni>
 	/// Services subscribed here are never unsubscribed by this class, so they keep it alive as long
 	/// as they live.
 	/// </summary>
-	public ShellViewModel(System.Lazy<ni> view, IServiceContainer services, uy startPage, IScopesManager scopesManager, CommandBase commands, ISolverController solverController, TemplateActionsBase templateActions)
+	public ShellViewModel(System.Lazy<IRibbonView> view, IServiceContainer services, IStartPageViewModel startPage, IScopesManager scopesManager, CommandBase commands, ISolverController solverController, TemplateActionsBase templateActions)
 	:
 		base(view, services)
 	{
@@ -85,7 +89,7 @@ sealed class ShellViewModel : ViewModel2<ni>, IViewHost<ni>
 		// elsewhere share the same error handling.
 		this.Services.Commands.Export.SetCommand(this.Export);
 	}
-	public uy StartPage { get => this.startPage; }
+	public IStartPageViewModel StartPage { get => this.startPage; }
 	public IScopesManager EditorScopesManager { get => this.editorScopesManager; }
 	/// <summary>
 	/// Assigning this directly does not notify bindings; use ToggleRibbonMinimized.
@@ -129,8 +133,8 @@ sealed class ShellViewModel : ViewModel2<ni>, IViewHost<ni>
 		this.Services.Commands.AddToReport.InvalidateCanExecute();
 		this.Services.Commands.PrintExport.InvalidateCanExecute();
 	}
-	void DiscardAndExit(object parameter) => this.templateActions.__n4295802bfc855747e5f01202();
-	void SaveAndExit(object parameter) => this.templateActions.__na116b6c4caf5a040545688c4();
+	void DiscardAndExit(object parameter) => this.templateActions.CreateNewTemplate();
+	void SaveAndExit(object parameter) => this.templateActions.RefreshActiveTemplate();
 	bool CanSaveAndExit(object parameter)
 	{
 		bool expected = true;
@@ -146,7 +150,7 @@ sealed class ShellViewModel : ViewModel2<ni>, IViewHost<ni>
 				};
 				// The validation request travels over the message bus with CommitEdition set to
 				// false. The handler fills in IsValid on the same args object.
-				this.Services.MessageBus.__n260428fda635afb567f94443(args);
+				this.Services.MessageBus.ValidateTemplateParameters(args);
 				bool? isValid = args.IsValid;
 				// IsValid is nullable. Null means no handler answered or none decided, and it
 				// counts as invalid, the same as false.
@@ -156,7 +160,7 @@ sealed class ShellViewModel : ViewModel2<ni>, IViewHost<ni>
 			{
 				// A failing validation is logged and not rethrown, so the command simply stays
 				// disabled.
-				this.Services.Logger.__n6731f2e1fe6b5e1b7c118d1b(LoggingLevel.Error, e);
+				this.Services.Logger.Log(LoggingLevel.Error, e);
 			}
 		}
 		return false;
@@ -170,15 +174,15 @@ sealed class ShellViewModel : ViewModel2<ni>, IViewHost<ni>
 		// here for bindings to update.
 		this.RaisePropertyChanged(nameof(this.IsRibbonMinimized));
 	}
-	void OpenNewViewport(object parameter) => LayoutHelper.BeginInvokeOnApplicationThread(() => this.Services.Viewports.__nfbcd5f59601a75f398d66616());
-	void OpenQuadViewports(object parameter) => LayoutHelper.BeginInvokeOnApplicationThread(() => this.Services.Viewports.__n68665ee2d19ae8dba2ee1cec());
+	void OpenNewViewport(object parameter) => LayoutHelper.BeginInvokeOnApplicationThread(() => this.Services.Viewports.AddViewport());
+	void OpenQuadViewports(object parameter) => LayoutHelper.BeginInvokeOnApplicationThread(() => this.Services.Viewports.ArrangeFourViewports());
 	void OpenDoubleViewport(object parameter)
 	{
 		// The parameter must be an Orientation, or the cast throws here at invocation time, before
 		// anything is queued.
 		System.Windows.Controls.Orientation orientation = (System.Windows.Controls.Orientation)parameter;
 		LayoutHelper.BeginInvokeOnApplicationThread(() => this.
-		Services.Viewports.__nf17e29205ca8430d6e6d9d45(orientation));
+		Services.Viewports.ArrangeTwoViewports(orientation));
 	}
 	void Import(object parameter)
 	{

@@ -54,5 +54,11 @@ namespace ViewportState
         /// Gets the active viewport if it shows the model editor, else null.
         /// </summary>
         IModelEditorViewport ActiveEditorViewport { get; }
+
+        void AddViewport();
+
+        void ArrangeTwoViewports(System.Windows.Controls.Orientation orientation);
+
+        void ArrangeFourViewports();
     }
 }

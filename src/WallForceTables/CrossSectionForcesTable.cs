@@ -9,8 +9,6 @@ using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Units;
 using MeldaZa.CoreAssets.Units.Formatters;
-using MeldaZa.Kernel.CoreAssets.Analytical.CSICOL;
-using MeldaZa.Kernel.CoreAssets.Engine.DataClasses;
 using Pagination;
 using cz;
 using lh;
@@ -75,7 +73,7 @@ namespace WallForceTables {
             foreach (CrossSectionalForces forces in sectionForces) {
                 // Row is zero-based, so the label is one-based plus the cut side; row 0 on the
                 // minus cut reads "1-".
-                string label = (forces.Row + 1).ToString((IFormatProvider)CultureInfo.InvariantCulture) + (forces.SectionCut == CrossSectionCut.Minus ? "-" : "+");
+                string label = (forces.Row + 1).ToString((IFormatProvider)CultureInfo.InvariantCulture) + (forces.SectionCut == SectionCut.BelowRow ? "-" : "+");
                 // Row indexes LinesY directly, so every result row must have a matching horizontal
                 // line or this throws.
                 string yCoordinate = dimensionStructureFormatter.CreateDisplayValue(linesY[forces.Row]);

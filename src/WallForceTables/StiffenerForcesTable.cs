@@ -10,8 +10,6 @@ using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Units;
 using MeldaZa.CoreAssets.Units.Formatters;
-using MeldaZa.Kernel.CoreAssets.Analytical.CSICOL;
-using MeldaZa.Kernel.CoreAssets.Engine.DataClasses;
 using Pagination;
 using cz;
 using lh;

@@ -109,7 +109,7 @@ namespace WallReportRendering
 
             Size size = new Size(width, height);
 
-            byte[] pic = Model.CoverPageImage.ToByteArray(size);
+            byte[] pic = Model.CoverPageImage.GenerateImage(size);
             // With no image, the spacer lines are skipped too, so the cover has no empty gap.
             if (pic == null)
             {

@@ -10,7 +10,6 @@ namespace Wall.Tests
     /// <summary>
     /// The command-line program's option parsing (jobs A1-A7), as Bootstrapper.Run calls it.
     /// </summary>
-    [Collection("Console")]
     public sealed class CommandLineTests : IDisposable
     {
         private readonly string input = Path.Combine(Path.GetTempPath(), "cli-" + Guid.NewGuid().ToString("N") + ".walx");

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using App.Support;
+using EngineSupport;
 using FeaAnalysis;
+using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Model;
 using Xunit;
 
 namespace Wall.Tests
@@ -39,9 +41,10 @@ namespace Wall.Tests
         /// The engine model of ENGINE.md (e) as AnalysisModelBuilder gives it to the solver, in kN,
         /// m and kPa: 30 nodes on 6 x 5 grid lines 0.6 m apart, 20 plates t = 0.2 m (C25, E = 25
         /// 278 730 kPa), the six base nodes fixed, Pz = -5 kN/m2 in case A without self weight,
-        /// S1 = 1.0 A and U1 = 1.4 A.
+        /// S1 = 1.0 A and U1 = 1.4 A. With a stiffener: a 300 x 300 mm column along the free edge
+        /// x = 3.0 m, in four members from the base node 6 to the top node 30.
         /// </summary>
-        private static AnalysisSolver SolveMinimalWall()
+        private static AnalysisSolver SolveMinimalWall(bool withStiffener = false)
         {
             var solver = new AnalysisSolver();
             solver.clearAnalysisModel();
@@ -67,7 +70,12 @@ namespace Wall.Tests
                 Assert.Equal(0, solver.setPlate(element, bottomLeft, bottomLeft + 1, bottomLeft + NodesPerRow + 1, bottomLeft + NodesPerRow,
                     Thickness, 25278730f, 0.2f, 23.56f, 1f, 1f, 1f, 1f, CoverHorizontal, CoverVertical, ConcreteStrength, 1f, 0f, SteelStrength));
             }
-            Assert.Equal(0, solver.setNumberOfStiffeners(0));
+            Assert.Equal(0, solver.setNumberOfStiffeners(withStiffener ? 4 : 0));
+            for (int member = 1; withStiffener && member <= 4; member++)
+            {
+                Assert.Equal(0, solver.setStiffener(member, member * NodesPerRow, (member + 1) * NodesPerRow, 0, 0.3f, 0.3f,
+                    25278730f, 0.2f, 23.56f, 0.09f, 0.001142f, 0.000675f, 0.000675f, 1f, 1f, 1f, 1f));
+            }
             Assert.Equal(0, solver.setNumberOfPointSupport(NodesPerRow));
             for (int i = 1; i <= NodesPerRow; i++)
             {
@@ -94,14 +102,33 @@ namespace Wall.Tests
             return solver;
         }
 
-        /// <summary>
-        /// EngineFactory.CreateDesignEngine(DesignCodes.ACI14) makes this class (with
-        /// IWallDesignEngine added); it is created directly until every engine of the factory
-        /// compiles.
-        /// </summary>
-        private static DesignAnalysis.AciDesign CreateAci14Engine()
+        // EngineFactory.CreateDesignEngine adds IWallDesignEngine to each facade the same way; it
+        // takes over here once every engine it names compiles.
+        private sealed class Aci14Engine : DesignAnalysis.AciDesign, IWallDesignEngine
         {
-            return new DesignAnalysis.AciDesign();
+        }
+
+        private sealed class Aci11Engine : Analysis.Aci11WallDesignService, IWallDesignEngine
+        {
+        }
+
+        private sealed class Aci02Engine : Design.AciDesign, IWallDesignEngine
+        {
+        }
+
+        private static IWallDesignEngine CreateDesignEngine(DesignCodes code)
+        {
+            switch (code)
+            {
+                case DesignCodes.ACI14:
+                    return new Aci14Engine();
+                case DesignCodes.ACI11:
+                    return new Aci11Engine();
+                case DesignCodes.ACI02:
+                    return new Aci02Engine();
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(code));
+            }
         }
 
         /// <summary>
@@ -109,7 +136,7 @@ namespace Wall.Tests
         /// criteria Plt-200_1C#10 (one curtain, minimum 0.2 % horizontal and 0.12 % vertical,
         /// maximum 8 %, curtain 95.25 mm and 104.75 mm from the face), Gr420 (Es = 200 000 MPa).
         /// </summary>
-        private static void SetDesignInputs(DesignAnalysis.AciDesign engine)
+        private static void SetDesignInputs(IWallDesignEngine engine, bool withStiffener = false)
         {
             Assert.Equal(0, engine.setEngineUnits(1));
             Assert.Equal(0, engine.setModelOptions(0, 0));
@@ -120,13 +147,19 @@ namespace Wall.Tests
                 Assert.Equal(0, engine.setPlate(element, Thickness, ConcreteStrength, 25278730f, 23.56f, 0, SteelStrength, 2.0e8f,
                     0.2f, 8f, 0.12f, 8f, 1, 0, 0, CoverHorizontal, CoverVertical, CoverHorizontal, CoverVertical));
             }
-            Assert.Equal(0, engine.setNumberOfStiffeners(0));
+            Assert.Equal(0, engine.setNumberOfStiffeners(withStiffener ? 4 : 0));
+            for (int member = 1; withStiffener && member <= 4; member++)
+            {
+                // Rectangular section, bars on all four faces, 1 % to 8 %, 40 mm covers.
+                Assert.Equal(0, engine.setStiffener(member, 0, 0, 0.3f, 0.3f, 0f, 0f, 0f, 0f, ConcreteStrength, 0, 23.56f, SteelStrength, 2.0e8f,
+                    1f, 8f, 2, 0.04f, 0.04f, 0.04f, 0.04f, 0));
+            }
             Assert.Equal(0, engine.setNumberOfLoadCombinations(2));
             Assert.Equal(0, engine.setNumberOfCases(ServiceCombination, 0));
             Assert.Equal(0, engine.setNumberOfCases(UltimateCombination, 1));
         }
 
-        private static float[] DesignPlate(DesignAnalysis.AciDesign engine, short element)
+        private static float[] DesignPlate(IWallDesignEngine engine, short element)
         {
             byte curtains = 0, statusH = 0, statusV = 0;
             short comboH = 0, comboV = 0;
@@ -136,11 +169,14 @@ namespace Wall.Tests
             return new float[] { curtains, areaH, ratioH, axialH, momentH, comboH, statusH, areaV, ratioV, axialV, momentV, comboV, statusV };
         }
 
-        [Fact]
-        public void Aci14_MinimalWall_BaseElementSteelCarriesTheFactoredMomentAndIsAtLeastTheMinimum()
+        [Theory]
+        [InlineData(DesignCodes.ACI14)]
+        [InlineData(DesignCodes.ACI11)]
+        [InlineData(DesignCodes.ACI02)]
+        public void MinimalWall_BaseElementSteelCarriesTheFactoredMomentAndIsAtLeastTheMinimum(DesignCodes code)
         {
             AnalysisSolver solver = SolveMinimalWall();
-            DesignAnalysis.AciDesign engine = CreateAci14Engine();
+            IWallDesignEngine engine = CreateDesignEngine(code);
             SetDesignInputs(engine);
             Assert.Equal(0, engine.RunDesign(false, new RunInput(solver)));
             byte designStatus = 0;
@@ -178,11 +214,14 @@ namespace Wall.Tests
             Assert.Equal(0f, plate[6]);
         }
 
-        [Fact]
-        public void Aci14_MinimalWall_ResultsWrittenAndLoadedBackAreTheSame()
+        [Theory]
+        [InlineData(DesignCodes.ACI14)]
+        [InlineData(DesignCodes.ACI11)]
+        [InlineData(DesignCodes.ACI02)]
+        public void MinimalWall_ResultsWrittenAndLoadedBackAreTheSame(DesignCodes code)
         {
             AnalysisSolver solver = SolveMinimalWall();
-            DesignAnalysis.AciDesign engine = CreateAci14Engine();
+            IWallDesignEngine engine = CreateDesignEngine(code);
             SetDesignInputs(engine);
             engine.RunDesign(false, new RunInput(solver));
             string folder = Path.Combine(Path.GetTempPath(), "DesignTests-" + Guid.NewGuid().ToString("N"));
@@ -203,7 +242,7 @@ namespace Wall.Tests
                     ref envelope[2], ref combos[2], ref envelope[3], ref combos[3], ref envelope[4], ref combos[4], ref envelope[5], ref combos[5]));
 
                 // A new engine, as the runner makes one to read earlier results.
-                DesignAnalysis.AciDesign reloaded = CreateAci14Engine();
+                IWallDesignEngine reloaded = CreateDesignEngine(code);
                 Assert.Equal(0, reloaded.LoadResults(ref file, 1));
                 byte designStatus = 0;
                 reloaded.GetDesignStatus(ref designStatus);
@@ -224,6 +263,72 @@ namespace Wall.Tests
                 Assert.Equal(0, solver.getNodeDisplacements(27, ServiceCombination, ref dx, ref dy, ref dz, ref rx, ref ry, ref rz));
                 Assert.Equal(dz, envelope[4]);
                 Assert.Equal(ServiceCombination, combos[4]);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+        private static float[] StiffenerFlexure(IWallDesignEngine engine, int member)
+        {
+            float area = 0, ratio = 0, axial = 0, moment2 = 0, moment3 = 0;
+            short combination = 0;
+            byte status = 0;
+            Assert.Equal(0, engine.getDesignStiffFlex(member, ref area, ref ratio, ref combination, ref axial, ref moment2, ref moment3, ref status));
+            return new float[] { area, ratio, combination, axial, moment2, moment3, status };
+        }
+
+        private static float[] StiffenerShear(IWallDesignEngine engine, int member)
+        {
+            float[] v = new float[13];
+            short combination1 = 0, combination2 = 0;
+            byte status = 0;
+            Assert.Equal(0, engine.getDesignStiffShear(member, ref v[0], ref combination1, ref v[1], ref v[2], ref v[3], ref v[4], ref v[5],
+                ref combination2, ref v[6], ref v[7], ref v[8], ref v[9], ref status));
+            v[10] = combination1;
+            v[11] = combination2;
+            v[12] = status;
+            return v;
+        }
+
+        [Theory]
+        [InlineData(DesignCodes.ACI14)]
+        [InlineData(DesignCodes.ACI11)]
+        [InlineData(DesignCodes.ACI02)]
+        public void MinimalWallWithStiffener_StiffenerSteelIsAtLeastTheMinimumAndLoadsBack(DesignCodes code)
+        {
+            AnalysisSolver solver = SolveMinimalWall(true);
+            IWallDesignEngine engine = CreateDesignEngine(code);
+            SetDesignInputs(engine, true);
+            Assert.Equal(0, engine.RunDesign(false, new RunInput(solver)));
+            byte designStatus = 0;
+            engine.GetDesignStatus(ref designStatus);
+            Assert.Equal(1, designStatus);
+
+            // The base member carries little of the wall's load here, so its steel is the 1 %
+            // minimum: 0.01 x 0.3 x 0.3 = 900 mm2, designed for the ultimate combination.
+            float[] flexure = StiffenerFlexure(engine, 1);
+            Assert.Equal(0f, flexure[6]);
+            Assert.True(flexure[0] >= 0.01 * 0.09 * 0.999, $"As = {flexure[0]} m2");
+            Assert.True(flexure[1] >= 0.999f, $"ratio = {flexure[1]} %");
+            Assert.Equal(UltimateCombination, (short)flexure[2]);
+            float[] shear = StiffenerShear(engine, 1);
+            Assert.Equal(0f, shear[12]);
+
+            string folder = Path.Combine(Path.GetTempPath(), "DesignTests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string file = Path.Combine(folder, "wall0053.res");
+                int line = 0;
+                Assert.Equal(0, engine.WriteResults(ref file, ref line));
+                IWallDesignEngine reloaded = CreateDesignEngine(code);
+                Assert.Equal(0, reloaded.LoadResults(ref file, 1));
+                for (int member = 1; member <= 4; member++)
+                {
+                    Assert.Equal(StiffenerFlexure(engine, member), StiffenerFlexure(reloaded, member));
+                    Assert.Equal(StiffenerShear(engine, member), StiffenerShear(reloaded, member));
+                }
             }
             finally
             {

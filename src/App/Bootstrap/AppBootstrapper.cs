@@ -9,6 +9,7 @@ using Alphaleonis.Win32.Filesystem;
 using Telerik.Windows.Controls.Animation;
 
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
+using MeldaZa.CoreAssets.GUI.Framework.Services;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
@@ -51,9 +52,11 @@ namespace App.Bootstrap
 
             // All dependencies must be registered before anything is resolved from them.
             dependencyRegistration.RegisterAll();
+            // F1 opens the manual at the topic of the element under focus.
+            dependencyRegistration.Resolve<IContextualHelpService>().Initialize( null );
 
             var mainViewModel = dependencyRegistration.Resolve<MainWindowViewModel2>();
-            mainViewModel.Initialize( loaderWindow );
+            mainViewModel.SetLoaderWindow( loaderWindow );
 
             // The view is cast with as, so MainWindow becomes null if the view is not a Window.
             Application.Current.MainWindow = mainViewModel.View as Window;

@@ -131,6 +131,7 @@ using MeldaZa.Products.Wall.Editor.Stiffeners;
 using MeldaZa.Products.Wall.Editor.Templates;
 using MeldaZa.Products.Wall.Services;
 using MeldaZa.Products.Wall.Services.Reporting;
+using MeldaZa.Products.Wall.StartPage;
 using MeldaZa.Products.Wall.ViewModels;
 using MeldaZa.Products.Wall.ViewModels.Definitions;
 using MeldaZa.Products.Wall.ViewModels.DisplayOptions;
@@ -268,7 +269,7 @@ namespace App.Bootstrap
             SetActivationMode<IStorageModelFactory, WallModelFactory>();
             SetActivationMode<IProjectController, ProjectController>();
             SetActivationMode<IScopesManager, EditorScopesManager>();
-            SetActivationMode<IServiceContainer, EditorContext2>();
+            SetActivationMode<IServiceContainer, Panels.EditorContext2>();
             SetActivationMode<IMainCommands, CommandsManager>();
             SetActivationMode<IShapeGeometryStore, GeometryRenderingContext>();
             SetActivationMode<IGeometryHolder, GeometryHolder>();
@@ -293,7 +294,7 @@ namespace App.Bootstrap
             SetActivationMode<IOverlayFactory, ViewportOverlayFactory>();
             SetActivationMode<IValidatorSet, ValidatorSet>();
             SetActivationMode<StorageModelConverter, WallModelConverter>();
-            SetActivationMode<ToolServices, DefaultToolServices>();
+            SetActivationMode<ToolServices, WallEditorContext>();
             SetActivationMode<ClipboardService, ModelClipboardService>();
             SetActivationMode<IDefinitionsContext, WallDefinitionsContext>();
             SetActivationMode<LoadsContext2, LoadCaseSelectionViewModel>();
@@ -302,6 +303,8 @@ namespace App.Bootstrap
             SetActivationMode<CommandBase, ImportExportHandler>();
             SetActivationMode<IExecutionHost, CommandlineExecutor>();
             SetActivationMode<IBoundsValidator, ViewportBoundsValidator>();
+            SetActivationMode<IContextualHelpUrlBuilder, WallContextualHelpUrlBuilder>();
+            SetActivationMode<IContextualHelpService, ContextualHelpService>();
         }
 
         private void RegisterReporting()
@@ -343,12 +346,13 @@ namespace App.Bootstrap
             SetActivationMode<IMainWindowDocking>(CreateMainWindow);
             SetActivationMode<IRibbonPanelContentViewModel, RibbonPanelContentViewModel>();
             SetViewFor<IAboutWindowView, AboutWindow>();
-            SetActivationMode<IShellViewModel, ShellViewModel>();
+            SetActivationMode<IRibbonViewModel, ShellViewModel>();
             SetViewFor<IRibbonView, RibbonView>();
             SetActivationMode<IToolBarViewModel, ToolBarViewModel>();
             SetViewFor<IStatusBarView, StatusBarView>();
             SetActivationMode<IStatusBarHostViewModel, StatusBarHostViewModel>();
             SetViewFor<IProjectsScopesMenuView, StartPageView>();
+            SetActivationMode<IStartPageViewModel, StartPageViewModel>();
             SetActivationMode<IAnimatedIconResourcesProvider, AnimatedIconResourcesProvider>();
             SetViewFor<IEditorView, EditorLeftPanelView>();
             SetActivationMode<DefinitionsViewModel, DefinitionsWindowViewModel>();

@@ -23,7 +23,7 @@ namespace App.Diagrams;
 /// class keeps. The base call passes boundsValidator before toolProvider, the reverse of this
 /// constructor's parameter order, so match the base signature when adding or moving arguments.
 /// </summary>
-internal sealed class WallEditorContext : EditorContext2, IServiceContainer, ToolServices
+internal sealed class WallEditorContext : Panels.EditorContext2, IServiceContainer, ToolServices
 {
     private readonly IContextMenuController twh;
 

@@ -171,7 +171,7 @@ namespace Runtime.Utilities
                 }
 
                 var methodName = StackTraceInfoProvider != null
-                    ? StackTraceInfoProvider.__nf948f49ac95c1cf386afa400(
+                    ? StackTraceInfoProvider.GetFrameDescription(
                         frameOffset)
                     : "UnknownMethodName";
 

@@ -81,7 +81,7 @@ namespace WallReport.Tables
                     case MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.DesignStatus.DESIGN_PASS:
                     // A warning status is written the same way as a pass, so it is neither marked
                     // nor counted as a failure.
-                    case MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.DesignStatus.DESIGN_WARNING:
+                    case MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.DesignStatus.Pass_UseTies:
                         table.WriteRow(element, area, ratio, combination, pu, muy, muz);
                         break;
                     // For this failure the steel area and ratio are replaced by one merged message

@@ -40,7 +40,33 @@ namespace MeldaZa.CoreAssets.Geometry.Data
         /// </summary>
         public bool Overlaps(BoundingBoxDataLight other) => Intersect(other);
 
-        public bool Contains(Point point) => point.X >= MinX && point.X <= MaxX && point.Y >= MinY && point.Y <= MaxY;
+        public bool isBoundingBoxIntersectWithOther(BoundingBoxDataLight other) => Intersect(other);
+
+        public bool IntersectsWith(BoundingBoxDataLight other) => Intersect(other);
+
+        /// <summary>
+        /// The four edges, counter-clockwise from the bottom-left corner.
+        /// </summary>
+        public IEnumerable<SegmentData> Segments
+        {
+            get
+            {
+                var bottomLeft = new Point(MinX, MinY);
+                var bottomRight = new Point(MaxX, MinY);
+                var topRight = new Point(MaxX, MaxY);
+                var topLeft = new Point(MinX, MaxY);
+                yield return new SegmentData(bottomLeft, bottomRight);
+                yield return new SegmentData(bottomRight, topRight);
+                yield return new SegmentData(topRight, topLeft);
+                yield return new SegmentData(topLeft, bottomLeft);
+            }
+        }
+
+        /// <summary>
+        /// True when the horizontal line at y runs through the inside of the box, from x to the
+        /// right edge.
+        /// </summary>
+        public bool IsFullyCoveringBottomBorderOfTrapez(double x, double y) => y > MinY && y < MaxY && x <= MaxX;
 
         public BoundingBoxData Clone() => new BoundingBoxData(MinX, MaxX, MinY, MaxY);
     }

@@ -14,6 +14,11 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
     /// </summary>
     public static class PointsConverter
     {
+        /// <summary>
+        /// The point with its X replaced.
+        /// </summary>
+        public static Point SetX(this Point point, double x) => new Point(x, point.Y);
+
         #region Constructors
 
         [SuppressMessage("Microsoft.Performance", "CA1810:InitializeReferenceTypeStaticFieldsInline", Justification = "Because it is cleaner.")]

@@ -51,6 +51,14 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
 			YField = other.YField;
 		}
 
+		/// <summary>
+		/// A copy of the point with the given X.
+		/// </summary>
+		public Point SetX(double x)
+		{
+			return new Point(x, YField);
+		}
+
 		public Vector ToVector()
 		{
 			return new Vector(XField, YField);

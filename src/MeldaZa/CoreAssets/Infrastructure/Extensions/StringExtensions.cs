@@ -754,6 +754,15 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
     }
 
     /// <summary>
+    /// The text followed by a space (the space goes before what follows), or empty for a blank
+    /// text.
+    /// </summary>
+    public static string SpaceBeforeIfNonEmpty(this string value)
+    {
+      return String.IsNullOrEmpty(value) ? String.Empty : value.AppendSpace();
+    }
+
+    /// <summary>
     /// The text followed by a non-breaking space (as HTML's &amp;nbsp;), so it stays joined to
     /// what follows.
     /// </summary>

@@ -16,8 +16,8 @@ namespace MeldaZa.Products.Wall.Model {
     using MeldaZa.Products.Wall.Model.Entities.Definitions;
     using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
 
-    using App.UnitDisplay;
-    using App.WallModel2;
+    using global::App.UnitDisplay;
+    using global::App.WallModel2;
     using Data.Validation;
     using DraftingSettingsModel;
     using Helpers2;

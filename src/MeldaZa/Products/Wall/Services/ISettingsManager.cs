@@ -18,7 +18,7 @@ namespace MeldaZa.Products.Wall.Services
 
         double LeftPanelWidth { get; set; }
 
-        App.Diagrams.DrawingGridControl.GridParameters DrawingGridParams { get; set; }
+        global::App.Diagrams.DrawingGridControl.GridParameters DrawingGridParams { get; set; }
 
         DraftingSettingsModel.SnappingSettingsMemento SnappingSettings { get; set; }
         DraftingSettingsModel.DrawingGridViewModel DrawingGrid { get; set; }

@@ -39,6 +39,7 @@ using MeldaZa.CoreAssets.Settings.Wall;
 using MeldaZa.CoreAssets.Settings.Wall.Settings.General.v1;
 using MeldaZa.CoreAssets.Settings.Wall.Settings.Reporting.v1;
 using MeldaZa.CoreAssets.Templates;
+using MeldaZa.Products.Wall.ViewModels.Templates;
 using MeldaZa.CoreAssets.Units;
 using MeldaZa.CoreAssets.UnitsImplementation;
 using MeldaZa.CoreAssets.Validation;

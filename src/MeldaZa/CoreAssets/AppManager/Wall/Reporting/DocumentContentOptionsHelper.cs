@@ -12,7 +12,6 @@ using EngineSupport;
 using Helpers2;
 using MeshLoading;
 using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
-using MeldaZa.CoreAssets.AppManager.Wall.Meshing;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
@@ -20,12 +19,9 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
 using MeldaZa.CoreAssets.GUI;
 using MeldaZa.CoreAssets.GUI.DesktopControls.ModelEditor.Drawing;
-using MeldaZa.CoreAssets.GUI.ReportStudio.Graphics;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;
-using MeldaZa.Kernel.CoreAssets.Interface.Units;
-using MeldaZa.Kernel.CoreAssets.Infrastructure.Geometry;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting
 {
@@ -340,9 +336,9 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting
                 // Shear envelopes are offered only when the concrete shear check is switched on.
                 // Envelopes left in the cache after the check was turned off do not count.
                 bool wallConcreteShearInPlaneResultsExist = resultsObject.EngineResultsCacheInUserUnits.WallConcreteInPlaneShearStrengthEnvelopes?.Any() == true &&
-                                                            modelObject.SolverOptions.CheckConcreteShearStrength != Calculation.None;
+                                                            modelObject.SolverOptions.CheckConcreteShearStrength != CheckConcreteShearStrength.Disabled;
                 bool wallConcreteShearOutOfPlaneResultsExist = resultsObject.EngineResultsCacheInUserUnits.WallConcreteOutOfPlaneShearStrengthEnvelopes?.Any() == true &&
-                                                               modelObject.SolverOptions.CheckConcreteShearStrength != Calculation.None;
+                                                               modelObject.SolverOptions.CheckConcreteShearStrength != CheckConcreteShearStrength.Disabled;
                 bool stiffenerFlexureReinforcementResultsExist = resultsObject.EngineResultsCacheInUserUnits.StiffenerFlexureReinforcementEnvelopes?.Any() == true;
                 bool stiffenerShearReinforcementResultsExist = resultsObject.EngineResultsCacheInUserUnits.StiffenerShearReinforcementEnvelopes?.Any() == true;
                 bool stiffenerTorsionReinforcementResultsExist = resultsObject.EngineResultsCacheInUserUnits.StiffenerTorsionReinforcementEnvelopes?.Any() == true;

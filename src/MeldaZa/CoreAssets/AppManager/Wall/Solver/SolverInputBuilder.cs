@@ -11,6 +11,7 @@ using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Units;
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Model;
 using Model = MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Model.Model;
+using PointLoadAssignment = MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Model.PointLoadAssignment;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.Solver
 {

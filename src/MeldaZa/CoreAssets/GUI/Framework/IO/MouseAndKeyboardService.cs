@@ -43,7 +43,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.IO
         public bool IsFocusedElementInError()
         {
             var frameworkElement = Keyboard.FocusedElement as FrameworkElement;
-            return frameworkElement != null && Validation.GetHasError(frameworkElement);
+            return frameworkElement != null && System.Windows.Controls.Validation.GetHasError(frameworkElement);
         }
 
         public bool CommitEditionOfFocusedInputElementExt(bool checkValueCommited = false)
@@ -113,7 +113,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.IO
             foreach (var textBox in textBoxes)
             {
                 // Only consider errors raised at the converted proposed value step
-                if (!Validation.GetErrors(textBox).Any(item => item.RuleInError?.ValidationStep == ValidationStep.ConvertedProposedValue))
+                if (!System.Windows.Controls.Validation.GetErrors(textBox).Any(item => item.RuleInError?.ValidationStep == ValidationStep.ConvertedProposedValue))
                 {
                     continue;
                 }
@@ -147,7 +147,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.IO
 
                 // Only the first qualifying error per text box is used. It must come from an
                 // exception rule or a conversion-step rule.
-                var validationError = Validation.GetErrors(textBox).FirstOrDefault(
+                var validationError = System.Windows.Controls.Validation.GetErrors(textBox).FirstOrDefault(
                     item =>
                         item.RuleInError is ExceptionValidationRule ||
                         item.RuleInError?.ValidationStep == ValidationStep.ConvertedProposedValue);
@@ -293,7 +293,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.IO
 
                     // Reverts when the element shows a validation error or its bound value is not
                     // committed. Elements without a BoundValueInfoBehavior are left as they are.
-                    if (Validation.GetHasError(frameworkElement) || !BoundValueInfo.GetIsBoundValueCommitted(frameworkElement))
+                    if (System.Windows.Controls.Validation.GetHasError(frameworkElement) || !BoundValueInfo.GetIsBoundValueCommitted(frameworkElement))
                     {
                         var revertToLastValueBehavior = System.Windows.Interactivity.Interaction.GetBehaviors(frameworkElement).OfType<BoundValueInfoBehavior>().FirstOrDefault();
                         revertToLastValueBehavior?.RevertToLastValue(null, false);
@@ -353,7 +353,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.IO
 
             foreach (var frameworkElement in childrenOfParent)
             {
-                var validationErrors = Validation.GetErrors(frameworkElement);
+                var validationErrors = System.Windows.Controls.Validation.GetErrors(frameworkElement);
 
                 // Stops at the first element with a binding error.
                 if (validationErrors.Any(IsBindingError))

@@ -3,7 +3,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates;
 using System.Reactive.Subjects;
 using System.Windows;
 using System.Windows.Controls;
-using App.AreaLoadEditing;
+using global::App.AreaLoadEditing;
 using Gui.Wall.Selection;
 using PlateEditing;
 using MeldaZa.CoreAssets.Wall.Core.Core.App;

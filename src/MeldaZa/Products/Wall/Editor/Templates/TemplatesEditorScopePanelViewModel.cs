@@ -30,7 +30,7 @@ namespace MeldaZa.Products.Wall.Editor.Templates
 
     using Model;
 
-    using App.Diagrams;
+    using global::App.Diagrams;
     using CustomEntities;
     using EditorScopes;
     using EditorSupport;

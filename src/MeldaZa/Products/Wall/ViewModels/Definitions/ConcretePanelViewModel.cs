@@ -148,7 +148,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             var designCode = this.Project.Model.ModelInfo.DesignCode;
             var wallSettings = this.Project.Model.CreateReportContext();
             var concreteUnitsSettings = PlateDesign.DesignDefaults.CreateBoundaries(wallSettings).Concrete;
-            var youngModulusHandler = new App.UnitDisplay.ElasticModulusCalculator(concreteUnitsSettings, unitSystem, designCode, this.Project.Model.Units);
+            var youngModulusHandler = new global::App.UnitDisplay.ElasticModulusCalculator(concreteUnitsSettings, unitSystem, designCode, this.Project.Model.Units);
 
             return youngModulusHandler.ComputeElasticModulus(fc, unitWeight);
         }

@@ -102,7 +102,7 @@ namespace MeldaZa.Products.Wall.ViewModels.DisplayOptions
 
         public DelegateCommand ShowExtrudeCommand => showExtrudeCommand;
 
-        private EditorContext2 EditorContext => Services.Viewports.ActiveEditor?.EditorContext;
+        private global::App.Diagrams.EditorContext2 EditorContext => Services.Viewports.ActiveEditor?.EditorContext;
 
         /// <summary>
         /// True only in the diagrams scope, while diagrams are shown and a shear-force or

@@ -69,7 +69,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
       /// Does nothing when the active viewport is not a FixedViewport or the generated model fails
       /// validation.
       /// </summary>
-      public void RefreshActiveTemplate()
+      public override void RefreshActiveTemplate()
       {
          var viewport = _services.Viewports.ActiveViewport as FixedViewport;
          if (viewport == null)
@@ -100,7 +100,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
          );
       }
 
-      public void CreateNewTemplate()
+      public override void CreateNewTemplate()
       {
          UpdateStatusBar(_services.ProjectContext.Model);
          
@@ -108,7 +108,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
          _services.Commands.New.Execute();
       }
 
-      public void LoadSelectedTemplate()
+      public override void HandleOpenTemplatesSelector()
       {
          try
          {

@@ -1,6 +1,6 @@
 namespace MeldaZa.Products.Wall.Viewports.Rendering
 {
-    using App.Diagrams;
+    using global::App.Diagrams;
     using CustomEntities;
     using devDept.Eyeshot;
     using devDept.Eyeshot.Entities;

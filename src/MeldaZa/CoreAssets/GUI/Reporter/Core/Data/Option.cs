@@ -55,6 +55,8 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Data
         /// <summary>True when this option or any option below it is included.</summary>
         public bool AnyIncluded() => IsIncluded() || children.Any(c => c.AnyIncluded());
 
+        public bool IsContentUsed() => AnyIncluded();
+
         /// <summary>Checks or unchecks this option and everything below it.</summary>
         public void Visible(bool visible)
         {

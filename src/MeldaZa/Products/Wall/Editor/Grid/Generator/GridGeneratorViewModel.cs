@@ -392,7 +392,7 @@ internal sealed class GridGeneratorViewModel : ViewModel2<jo.IGridGeneratorView>
 				WallGridHelper.UpdateGridLineOrder(base.Project.Model, true);
 				WallGridHelper.UpdateGridLineOrder(base.Project.Model, false);
 				base.Services.SnappingCache.Refresh(base.Services.ProjectContext);
-				EditorContext2 editorContext = base.Services.Viewports.ActiveEditor?.EditorContext;
+				global::App.Diagrams.EditorContext2 editorContext = base.Services.Viewports.ActiveEditor?.EditorContext;
 				// The selection may point at removed lines, so it is cleared and the now-empty
 				// grid selection is published.
 				if (editorContext != null && editorContext.Selection.Grid.Any)

@@ -5,7 +5,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
     using System.Drawing;
     using System.Linq;
     using System.Windows.Input;
-    using App.Diagrams;
+    using global::App.Diagrams;
     using devDept.Geometry;
     using GeometryCalculations;
     using gq;

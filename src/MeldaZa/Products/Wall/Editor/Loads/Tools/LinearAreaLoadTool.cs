@@ -1,6 +1,6 @@
 namespace MeldaZa.Products.Wall.Editor.Loads.Tools;
 
-using App.Diagrams;
+using global::App.Diagrams;
 using devDept.Geometry;
 using gq;
 using jo;

@@ -307,7 +307,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         {
             base.HandleDynamicInputCoordinateValidation(args);
 
-            double? coordValue = args.CoordinateType == CoordinateType.X ? args.CoordinateX : args.CoordinateY;
+            double? coordValue = args.CoordinateType == DynamicInputCoordinateType.CoordinateX ? args.CoordinateX : args.CoordinateY;
 
             if (!coordValue.HasValue)
             {

@@ -2,7 +2,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 {
     using System.Collections.Generic;
     using System.Linq;
-    using App.Diagrams;
+    using global::App.Diagrams;
     using CoreUtilities;
     using SelectScopeViewModels;
     using MeldaZa.CoreAssets.AppManager.Wall.Core;

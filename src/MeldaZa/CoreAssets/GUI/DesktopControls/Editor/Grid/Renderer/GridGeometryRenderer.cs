@@ -684,7 +684,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Grid.Renderer
                 // must match the keys in horizontalDimsCache for CleanupInvalidCacheItems to keep
                 // them.
                 location.X = 0;
-                locationsCache.Set(location, location);
+                locationsCache.Add(location, location);
             }
             for (var i = 1; i < horizontalDimensionGridLines.Count; i++)
             {
@@ -727,7 +727,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Grid.Renderer
             void UpdateLocationAndConfirm(Point3D location)
             {
                 location.Y = 0;
-                locationsCache.Set(location, location);
+                locationsCache.Add(location, location);
             }
             for (var i = 1; i < verticalDimensionGridLines.Count; i++)
             {
@@ -877,7 +877,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Grid.Renderer
 
             entity.CustomText = customText;
 
-            cache.Set(cacheKey, entity);
+            cache.Add(cacheKey, entity);
             dims.Add(entity);
         }
 
@@ -1124,7 +1124,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Grid.Renderer
             foreach (var key in cache.Keys)
             {
                 // invalidate unused
-                if (!keyCache.Contains(key))
+                if (!keyCache.ContainsKey(key))
                 {
                     invalidKeys.Add(key);
                     var entity = cache.Get(key);
@@ -1155,13 +1155,13 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Grid.Renderer
             {
                 var key = new Point3D();
                 pointUpdater(gridLine, key);
-                keys.Set(key, key);
+                keys.Add(key, key);
             }
             var invalidKeys = new List<Point3D>();
             foreach (var key in cache.Keys)
             {
                 // invalidate unused
-                if (!keys.Contains(key))
+                if (!keys.ContainsKey(key))
                 {
                     invalidKeys.Add(key);
                     var entity = cache.Get(key);
@@ -1244,7 +1244,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Grid.Renderer
                 };
                 ApplyStyle(line, selected);
                 lines.Add(line);
-                cache.Set(key, line);
+                cache.Add(key, line);
             }
 
             AddRange(lines, GridLayer);

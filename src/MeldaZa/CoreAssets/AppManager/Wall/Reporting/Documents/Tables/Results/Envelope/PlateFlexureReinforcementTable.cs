@@ -9,8 +9,6 @@ using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Units;
 using MeldaZa.CoreAssets.Units.Formatters;
-using MeldaZa.Kernel.CoreAssets.Analytical.CSICOL;
-using MeldaZa.Kernel.CoreAssets.Engine.DataClasses;
 using cz;
 using Pagination;
 using lh;
@@ -112,7 +110,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
                     string text = string.Empty;
                     // Any status other than Pass or Pass_UseTies is a failure; the exceed-maximum
                     // case still shows forces and combination, other failures show only a message.
-                    if (envelope.DesignStatus_h != DesignStatus.Pass_UseTies && envelope.DesignStatus_h != DesignStatus.Pass) {
+                    if (envelope.DesignStatus_h != DesignStatus.Pass_UseTies && envelope.DesignStatus_h != DesignStatus.DESIGN_PASS) {
                         if (envelope.DesignStatus_h == DesignStatus.Fail_RequiredRFTExceedMaximum) {
                             // Six cells are written, then the merged message fills the remaining
                             // columns of the row.
@@ -129,7 +127,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
                     } else {
                         table.__n10afa212ce4e3ca3d9156737(new string[9] { elementId, curtains, (string)Strings.StringHorizontal, mu_h, pu_h, comb_h, as_h, rho_h, string.Empty });
                     }
-                    if (envelope.DesignStatus_v != DesignStatus.Pass_UseTies && envelope.DesignStatus_v != DesignStatus.Pass) {
+                    if (envelope.DesignStatus_v != DesignStatus.Pass_UseTies && envelope.DesignStatus_v != DesignStatus.DESIGN_PASS) {
                         if (envelope.DesignStatus_v == DesignStatus.Fail_RequiredRFTExceedMaximum) {
                             table.__n10afa212ce4e3ca3d9156737(new string[6] { string.Empty, string.Empty, (string)Strings.StringVertical, mu_v, pu_v, comb_v });
                             table.__na5a6c21deb6b2f90f72abb58(new string[1] { ((string)Strings.StringExceedMaximum).anmg(false) });

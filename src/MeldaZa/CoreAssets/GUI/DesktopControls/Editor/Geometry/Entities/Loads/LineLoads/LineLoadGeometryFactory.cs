@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads.Common;
 using devDept.Geometry;
 
 namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads.LineLoads

@@ -36,7 +36,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
 
                 // With the shear check turned off, one message row replaces the data, but the
                 // header and the closing strip still render.
-                if (this.Model.Input.SolverOptions.CheckConcreteShearStrength == ConcreteShearStrengthCheck.None)
+                if (this.Model.Input.SolverOptions.CheckConcreteShearStrength == MeldaZa.CoreAssets.AppManager.Wall.StorageModel.CheckConcreteShearStrength.Disabled)
                 {
                     table.AddRow(ParagraphAlignment.Center, Strings.StringConcreteShearStrengthCheckNotSelected);
                 }
@@ -246,7 +246,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
             using (var table = document.InsertReportTable(3, ratios.GetRatios()))
             {
                 PrintHeader(table);
-                if (this.Model.Input.SolverOptions.CheckConcreteShearStrength == ConcreteShearStrengthCheck.None)
+                if (this.Model.Input.SolverOptions.CheckConcreteShearStrength == MeldaZa.CoreAssets.AppManager.Wall.StorageModel.CheckConcreteShearStrength.Disabled)
                 {
                     table.AddRow(ParagraphAlignment.Center, Strings.StringConcreteShearStrengthCheckNotSelected);
                 }

@@ -1,0 +1,12 @@
+namespace jo
+{
+    /// <summary>
+    /// The view model of a scope's panel; told when its scope becomes active or inactive.
+    /// </summary>
+    internal interface IPanelViewModel
+    {
+        void OnActivated();
+
+        void OnDeactivated();
+    }
+}

@@ -1,0 +1,19 @@
+using MeldaZa.CoreAssets.GUI.Framework.IO;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
+
+namespace ki
+{
+    /// <summary>
+    /// A save dialog filter that also names the report format it saves.
+    /// </summary>
+    internal sealed class ReportFilter : FileExtensionFilter
+    {
+        public ReportFilter(string label, string extension, ReportFileFormat format)
+            : base(label, extension)
+        {
+            Format = format;
+        }
+
+        public ReportFileFormat Format { get; }
+    }
+}

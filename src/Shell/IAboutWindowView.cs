@@ -1,0 +1,12 @@
+using VisualTree;
+using WallInfrastructure;
+
+namespace ShellContracts
+{
+    /// <summary>
+    /// The About window.
+    /// </summary>
+    internal interface IAboutWindowView : IDockableHost
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using WallInfrastructure;
+
+namespace ShellContracts
+{
+    /// <summary>
+    /// The view of the start page.
+    /// </summary>
+    internal interface IProjectsScopesMenuView : IPanelView
+    {
+    }
+}

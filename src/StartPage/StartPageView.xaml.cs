@@ -1,0 +1,16 @@
+using System;
+using System.Windows.Controls;
+using ShellContracts;
+
+namespace ShellViews
+{
+    internal sealed partial class StartPageView : UserControl, IProjectsScopesMenuView
+    {
+        public StartPageView()
+        {
+            InitializeComponent();
+        }
+
+        public event EventHandler<ValidationErrorEventArgs> BindingValidationOccurred;
+    }
+}
