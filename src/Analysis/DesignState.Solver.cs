@@ -37,11 +37,11 @@ namespace Analysis
 
 		/// <summary>
 		/// In-plane shear of one plate element (ACI 318-11 11.9, shear per unit length over
-		/// the ultimate combinations, Vu = |Nxy|, Vc = 2 lambda sqrt(f'c) h, phi = aurv) for the
+		/// the ultimate combinations, Vu = |Nxy|, Vc = 2 lambda sqrt(f'c) h d, d = 0.8 of the length, phi = aurv) for the
 		/// reinforcement of direction 1 (horizontal) or 2 (vertical). Gives the governing
-		/// combination, whether Vu stays within phi 10 sqrt(f'c) h, the least ratio (0.0025 once
+		/// combination, whether Vu stays within phi 10 sqrt(f'c) h d, the least ratio (0.0025 once
 		/// Vu exceeds phi Vc / 2), a stress term (0 here), the force per length the steel must
-		/// carry, Vu and phi Vc in the input units, then a height and a length whose ratio (here
+		/// carry over d (Av fy d / s = Vs), Vu and phi Vc in the input units, then a height and a length whose ratio (here
 		/// 2.5, the element having no wall proportions of its own) adds no vertical steel beyond
 		/// the minimum, the length being the thickness. Reads thickness and f'c from DesignState.
 		/// </summary>
@@ -80,12 +80,12 @@ namespace Analysis
 			double rootFc = DesignTuning.GetInitialRate(DesignState.byteBufferA[element]) * Math.Sqrt(fc);
 			double vuInternal = vu * DesignState.floatValueA;
 			double phi = DesignState.lowerFactorB;
-			double vc = 2.0 * rootFc * t;
+			double vc = 2.0 * rootFc * t * 0.8;
 			double vs = vuInternal / phi - vc;
-			passes = vuInternal <= phi * 10.0 * rootFc * t;
+			passes = vuInternal <= phi * 10.0 * rootFc * t * 0.8;
 			minimumRatio = vuInternal > 0.5 * phi * vc ? 0.0025f : 0f;
 			stressRatio = 0f;
-			steelForce = vs > 0.0 ? (float)(vs * DesignState.floatValueF / DesignState.floatValueE) : 0f;
+			steelForce = vs > 0.0 ? (float)(vs / 0.8 * DesignState.floatValueF / DesignState.floatValueE) : 0f;
 			shear = (float)vu;
 			capacity = (float)(phi * vc / DesignState.floatValueA);
 			height = 2.5f * DesignState.floatSeriesA[element];

@@ -392,7 +392,7 @@ namespace Analysis
 
 		public static double EnclosedPerimeter { get { return ConfinedPerimeter; } set { ConfinedPerimeter = value; } }
 
-		public static double GrossArea { get { return PolygonArea; } set { PolygonArea = value; } }
+		public static double GrossArea { get { return TotalArea; } set { TotalArea = value; } }
 
 		public static double MaxRatio { get { return EndRatio; } set { EndRatio = value; } }
 

@@ -82,7 +82,7 @@ namespace ContourEngine
                 {
                     for (int m = 0; m < numX; m++)
                     {
-                        MeshElement meshElement = element.OriginalAnalyticalModel.GetElement(m, n);
+                        MeshElement meshElement = element.OriginalAnalyticalModel.GetElementAt(m, n);
                         // Elements without a plate assignment are skipped, leaving holes in the
                         // plot with no cached values.
                         if (meshElement?.ModelShape?.Assignments?.PlateLabel == null) continue;

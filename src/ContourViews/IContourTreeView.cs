@@ -1,3 +1,4 @@
+using jo;
 using System.ComponentModel;
 using App.Diagrams;
 using EditorScopes;

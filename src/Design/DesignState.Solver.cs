@@ -38,11 +38,11 @@ namespace Design
 
 		/// <summary>
 		/// In-plane shear of one plate element (ACI 318-02 11.10, shear per unit length over
-		/// the ultimate combinations, Vu = |Nxy|, Vc = 2 lambda sqrt(f'c) h, phi = aurv) for the
+		/// the ultimate combinations, Vu = |Nxy|, Vc = 2 lambda sqrt(f'c) h d, d = 0.8 of the length, phi = aurv) for the
 		/// reinforcement of direction 1 (horizontal) or 2 (vertical). Gives the governing
-		/// combination, whether Vu stays within phi 10 sqrt(f'c) h, the least ratio (0.0025 once
+		/// combination, whether Vu stays within phi 10 sqrt(f'c) h d, the least ratio (0.0025 once
 		/// Vu exceeds phi Vc / 2), a stress term (0 here), the force per length the steel must
-		/// carry, Vu and phi Vc in the input units, then a height and a length whose ratio (here
+		/// carry over d (Av fy d / s = Vs), Vu and phi Vc in the input units, then a height and a length whose ratio (here
 		/// 2.5, the element having no wall proportions of its own) adds no vertical steel beyond
 		/// the minimum, the length being the thickness. Reads thickness and f'c from DesignState.
 		/// </summary>
@@ -81,12 +81,12 @@ namespace Design
 			double rootFc = Tuning.GetBaseFactor(DesignState.CellFlags[element]) * Math.Sqrt(fc);
 			double vuInternal = vu * DesignState.ConvergenceLimit;
 			double phi = DesignState.MidRatio;
-			double vc = 2.0 * rootFc * t;
+			double vc = 2.0 * rootFc * t * 0.8;
 			double vs = vuInternal / phi - vc;
-			passes = vuInternal <= phi * 10.0 * rootFc * t;
+			passes = vuInternal <= phi * 10.0 * rootFc * t * 0.8;
 			minimumRatio = vuInternal > 0.5 * phi * vc ? 0.0025f : 0f;
 			stressRatio = 0f;
-			steelForce = vs > 0.0 ? (float)(vs * DesignState.Delta / DesignState.Gamma) : 0f;
+			steelForce = vs > 0.0 ? (float)(vs / 0.8 * DesignState.Delta / DesignState.Gamma) : 0f;
 			shear = (float)vu;
 			capacity = (float)(phi * vc / DesignState.ConvergenceLimit);
 			height = 2.5f * DesignState.CellWidths[element];

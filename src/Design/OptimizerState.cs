@@ -165,9 +165,9 @@ namespace Design
 
 		public static double[,] InPlaneForcesC { get { return AuxMatrix4; } set { AuxMatrix4 = value; } }
 
-		public static double LengthX { get { return SectionWidth; } set { SectionWidth = value; } }
+		public static double LengthX { get { return SectionDepth; } set { SectionDepth = value; } }
 
-		public static double LengthY { get { return SectionDepth; } set { SectionDepth = value; } }
+		public static double LengthY { get { return SectionWidth; } set { SectionWidth = value; } }
 
 		public static double MaxSpacing;
 
@@ -177,13 +177,13 @@ namespace Design
 
 		public static double[,] MomentsY { get { return LoadMomentZ; } set { LoadMomentZ = value; } }
 
-		public static double OffsetAX { get { return CoverWidth; } set { CoverWidth = value; } }
+		public static double OffsetAX { get { return CoverDepth; } set { CoverDepth = value; } }
 
-		public static double OffsetAY { get { return CoverDepth; } set { CoverDepth = value; } }
+		public static double OffsetAY { get { return CoverWidth; } set { CoverWidth = value; } }
 
-		public static double OffsetBX { get { return InnerCoverWidth; } set { InnerCoverWidth = value; } }
+		public static double OffsetBX { get { return InnerCoverDepth; } set { InnerCoverDepth = value; } }
 
-		public static double OffsetBY { get { return InnerCoverDepth; } set { InnerCoverDepth = value; } }
+		public static double OffsetBY { get { return InnerCoverWidth; } set { InnerCoverWidth = value; } }
 
 		public static double[] OpeningSizes { get { return FlangeLength; } set { FlangeLength = value; } }
 
@@ -191,7 +191,7 @@ namespace Design
 
 		public static double OuterArea { get { return TotalArea; } set { TotalArea = value; } }
 
-		public static double PrimaryDepth { get { return FlangeLimitDepth; } set { FlangeLimitDepth = value; } }
+		public static double PrimaryDepth { get { return LeverDepth; } set { LeverDepth = value; } }
 
 		public static double ReducedRootStrength;
 
@@ -203,7 +203,7 @@ namespace Design
 
 		public static double ScaledStrength;
 
-		public static double SecondaryDepth { get { return FlangeLimitWidth; } set { FlangeLimitWidth = value; } }
+		public static double SecondaryDepth { get { return LeverWidth; } set { LeverWidth = value; } }
 
 		public static double ShearArea;
 

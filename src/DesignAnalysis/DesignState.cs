@@ -265,9 +265,9 @@ internal sealed class DesignState
 
     public static double valueQ { get { return ConcreteStress; } set { ConcreteStress = value; } }
 
-    public static double dimensionZ { get { return SectionWidth; } set { SectionWidth = value; } }
+    public static double dimensionZ { get { return SectionDepth; } set { SectionDepth = value; } }
 
-    public static double dimensionA { get { return SectionDepth; } set { SectionDepth = value; } }
+    public static double dimensionA { get { return SectionWidth; } set { SectionWidth = value; } }
 
     public static byte flagB { get { return FlangeSide; } set { FlangeSide = value; } }
 
@@ -281,19 +281,19 @@ internal sealed class DesignState
 
     public static double[] offsetsD { get { return FlangeThicknesses; } set { FlangeThicknesses = value; } }
 
-    public static double coverA { get { return CoverDepth; } set { CoverDepth = value; } }
+    public static double coverA { get { return CoverWidth; } set { CoverWidth = value; } }
 
-    public static double coverZ { get { return CoverWidth; } set { CoverWidth = value; } }
+    public static double coverZ { get { return CoverDepth; } set { CoverDepth = value; } }
 
-    public static double coverC { get { return CoreOffsetDepth; } set { CoreOffsetDepth = value; } }
+    public static double coverC { get { return CoreOffsetWidth; } set { CoreOffsetWidth = value; } }
 
-    public static double coverB { get { return CoreOffsetWidth; } set { CoreOffsetWidth = value; } }
+    public static double coverB { get { return CoreOffsetDepth; } set { CoreOffsetDepth = value; } }
 
     public static double ratioMin { get { return MinRatio; } set { MinRatio = value; } }
 
     public static double ratioMax { get { return MaxRatio; } set { MaxRatio = value; } }
 
-    public static double grossArea { get { return GrossArea; } set { GrossArea = value; } }
+    public static double grossArea { get { return NetArea; } set { NetArea = value; } }
 
     public static double sectionH { get { return CorePerimeter; } set { CorePerimeter = value; } }
 
@@ -303,9 +303,9 @@ internal sealed class DesignState
 
     public static double sectionK { get { return EffectivePerimeter; } set { EffectivePerimeter = value; } }
 
-    public static double factorX { get { return ShearDepthAlongWidth; } set { ShearDepthAlongWidth = value; } }
+    public static double factorX { get { return DistanceAlongDepth; } set { DistanceAlongDepth = value; } }
 
-    public static double factorY { get { return ShearDepthAlongDepth; } set { ShearDepthAlongDepth = value; } }
+    public static double factorY { get { return DistanceAlongWidth; } set { DistanceAlongWidth = value; } }
 
     public static short errorCode { get { return Status; } set { Status = value; } }
 

@@ -12,7 +12,7 @@ internal static class DesignHelpers
     /// </summary>
     public static double InterpolateStiffness(ref double strain)
     {
-        var result = DesignState.aspe;
+        double result = DesignState.aspe;
         if (strain <= WallDesignEngine.TensionYieldStrain)
         {
             result = DesignState.RatioF;

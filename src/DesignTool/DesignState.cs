@@ -392,5 +392,117 @@ namespace DesignTool
 		/// </summary>
 		public static float[] FactorTable = new float[4];
 		public static float[] LimitTable = new float[3];
+
+		// The design modules read the members above under the names below as well; each name
+		// below is the same variable as the one it returns.
+		public static short CaseCount { get { return CombinationCount; } set { CombinationCount = value; } }
+
+		public static float[] FactorLimits { get { return LimitTable; } set { LimitTable = value; } }
+
+		public static float[] FactorValues { get { return FactorTable; } set { FactorTable = value; } }
+
+		public static short[] GridCodes { get { return GridIndices; } set { GridIndices = value; } }
+
+		public static byte[] GridFlagsA { get { return GridLoadFlags; } set { GridLoadFlags = value; } }
+
+		public static short[] GridTypes { get { return GridLoadIndices; } set { GridLoadIndices = value; } }
+
+		public static float HeightLimitA { get { return CapacityA; } set { CapacityA = value; } }
+
+		public static float HeightLimitB { get { return CapacityB; } set { CapacityB = value; } }
+
+		public static float HeightLimitC { get { return CapacityC; } set { CapacityC = value; } }
+
+		public static short[] LoadCaseActive { get { return CombinationTypes; } set { CombinationTypes = value; } }
+
+		public static short LoadCaseCount { get { return CombinationCount; } set { CombinationCount = value; } }
+
+		public static float MinimumStress { get { return ScaleY; } set { ScaleY = value; } }
+
+		public static float SteelStrain { get { return RatioS; } set { RatioS = value; } }
+
+		public static float StrengthReduction { get { return RatioD; } set { RatioD = value; } }
+
+		public static float ThicknessFactor { get { return RatioD; } set { RatioD = value; } }
+
+		public static short[] UltimateFlags { get { return CombinationTypes; } set { CombinationTypes = value; } }
+
+		public static float UltimateStrain { get { return RatioH; } set { RatioH = value; } }
+
+		public static short askl;
+
+		public static string askn { get { return ErrorMessage; } set { ErrorMessage = value; } }
+
+		public static short asla { get { return CombinationCount; } set { CombinationCount = value; } }
+
+		public static short[] asle { get { return CombinationTypes; } set { CombinationTypes = value; } }
+
+		public static double[] asli { get { return ServiceLimitsA; } set { ServiceLimitsA = value; } }
+
+		public static double[] aslk { get { return ServiceLimitsC; } set { ServiceLimitsC = value; } }
+
+		public static double[] asll { get { return ServiceLimitsD; } set { ServiceLimitsD = value; } }
+
+		public static short[] aslo { get { return ServiceIndices; } set { ServiceIndices = value; } }
+
+		public static float[,] aslp { get { return ServiceMatrix; } set { ServiceMatrix = value; } }
+
+		public static byte[] aslr { get { return GridMarkers; } set { GridMarkers = value; } }
+
+		public static double[] asls { get { return GridValuesA; } set { GridValuesA = value; } }
+
+		public static double[] aslt { get { return GridValuesB; } set { GridValuesB = value; } }
+
+		public static float[] asmy { get { return ResultsB; } set { ResultsB = value; } }
+
+		public static double[] asna { get { return ResultsC; } set { ResultsC = value; } }
+
+		public static short[] asnc { get { return ResultsIndexB; } set { ResultsIndexB = value; } }
+
+		public static double[] asnd { get { return ResultsE; } set { ResultsE = value; } }
+
+		public static float[] asne { get { return ResultsF; } set { ResultsF = value; } }
+
+		public static short[] asnf { get { return ResultsIndexC; } set { ResultsIndexC = value; } }
+
+		public static double[] asng { get { return ResultsG; } set { ResultsG = value; } }
+
+		public static short[] asni { get { return ResultsIndexD; } set { ResultsIndexD = value; } }
+
+		public static double[,] asnk { get { return MatrixB; } set { MatrixB = value; } }
+
+		public static double[,] asnn { get { return MatrixD; } set { MatrixD = value; } }
+
+		public static short[,] asno { get { return IndexMatrixB; } set { IndexMatrixB = value; } }
+
+		public static short[,] asns { get { return IndexMatrixD; } set { IndexMatrixD = value; } }
+
+		public static float aspd { get { return RatioD; } set { RatioD = value; } }
+
+		public static float aspe { get { return RatioE; } set { RatioE = value; } }
+
+		public static float aspg { get { return RatioG; } set { RatioG = value; } }
+
+		public static float asph { get { return RatioH; } set { RatioH = value; } }
+
+		public static float aspm { get { return RatioM; } set { RatioM = value; } }
+
+		public static float aspn { get { return CapacityA; } set { CapacityA = value; } }
+
+		public static float aspo { get { return CapacityB; } set { CapacityB = value; } }
+
+		public static float asps { get { return RatioS; } set { RatioS = value; } }
+
+		public static float aspw { get { return StepB; } set { StepB = value; } }
+
+		public static float aspx { get { return StepC; } set { StepC = value; } }
+
+		public static float aspy { get { return ScaleY; } set { ScaleY = value; } }
+
+		public static float asql { get { return OffsetL; } set { OffsetL = value; } }
+
+		public static float asqn { get { return OffsetN; } set { OffsetN = value; } }
+
+		public static double[] aslg { get { return ServiceValues; } set { ServiceValues = value; } }
 	} // Module Ende.
 }

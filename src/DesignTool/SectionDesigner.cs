@@ -246,6 +246,40 @@ namespace DesignTool
 
 		public static byte LoadingMode;
 
+		// The stiffener design (SectionDesigner2) reads and sets the members above under the names
+		// below; each name below is the same variable as the one it returns.
+		public static double BaseLength { get { return SteelStrength; } set { SteelStrength = value; } }
+
+		public static double BestCurvature { get { return BestGradientAlt; } set { BestGradientAlt = value; } }
+
+		public static double BestForceA;
+
+		public static double BestForceB;
+
+		public static double[] BottomFlangeLoads { get { return FlangeThicknesses; } set { FlangeThicknesses = value; } }
+
+		public static double BottomWidth { get { return SectionLength; } set { SectionLength = value; } }
+
+		public static double[] CaseTolerances { get { return CaseResults; } set { CaseResults = value; } }
+
+		public static double ClampedFactor { get { return BlockDepthFactor; } set { BlockDepthFactor = value; } }
+
+		public static double CoreWidth { get { return CorePerimeter; } set { CorePerimeter = value; } }
+
+		public static double DepthAllowance { get { return EffectiveDepthX; } set { EffectiveDepthX = value; } }
+
+		public static double EffectiveDepth;
+
+		public static double EffectiveWidth;
+
+		public static double LimitAngle { get { return UpperRatio; } set { UpperRatio = value; } }
+
+		public static double ModulusRoot;
+
+		public static double RootStrength;
+
+		public static double WidthAllowance { get { return EffectiveDepthY; } set { EffectiveDepthY = value; } }
+
 		/// <summary>
 		/// Scans the active load cases and records the one with the largest utilisation ratio;
 		/// SolveStatus becomes 3 when any ratio exceeds 1. In mode 0 the load point is located
@@ -1290,15 +1324,15 @@ namespace DesignTool
 			{
 				EffectiveDepthX = 0.25 * (TopWidth - 2.0 * CoverTop) + 0.5 * TopWidth;
 				EffectiveDepthY = SectionLength - CoverBottom;
-				MinTopWidth = Conversions.ToDouble(Interaction.IIf(0.9 * EffectiveDepthX > 0.72 * TopWidth, 0.9 * EffectiveDepthX, 0.72 * TopWidth));
-				MinFlangeWidth = Conversions.ToDouble(Interaction.IIf(0.9 * EffectiveDepthY > 0.72 * SectionLength, 0.9 * EffectiveDepthY, 0.72 * SectionLength));
+				MinTopWidth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * EffectiveDepthX > 0.72 * TopWidth, 0.9 * EffectiveDepthX, 0.72 * TopWidth));
+				MinFlangeWidth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * EffectiveDepthY > 0.72 * SectionLength, 0.9 * EffectiveDepthY, 0.72 * SectionLength));
 			}
 			else if (ArrangementType == 1)
 			{
 				EffectiveDepthX = TopWidth - CoverTop;
 				EffectiveDepthY = 0.25 * (SectionLength - 2.0 * CoverBottom) + 0.5 * SectionLength;
-				MinTopWidth = Conversions.ToDouble(Interaction.IIf(0.9 * EffectiveDepthX > 0.72 * TopWidth, 0.9 * EffectiveDepthX, 0.72 * TopWidth));
-				MinFlangeWidth = Conversions.ToDouble(Interaction.IIf(0.9 * EffectiveDepthY > 0.72 * SectionLength, 0.9 * EffectiveDepthY, 0.72 * SectionLength));
+				MinTopWidth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * EffectiveDepthX > 0.72 * TopWidth, 0.9 * EffectiveDepthX, 0.72 * TopWidth));
+				MinFlangeWidth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * EffectiveDepthY > 0.72 * SectionLength, 0.9 * EffectiveDepthY, 0.72 * SectionLength));
 			}
 			else if (ArrangementType == 2)
 			{
@@ -1309,8 +1343,8 @@ namespace DesignTool
 				thickness = 0.5 * (SectionLength - 2.0 * CoverBottom);
 				product = thickness * (thickness + (TopWidth - 2.0 * CoverTop));
 				EffectiveDepthY = 0.5 * SectionLength + product / sum;
-				MinTopWidth = Conversions.ToDouble(Interaction.IIf(0.9 * EffectiveDepthX > 0.72 * TopWidth, 0.9 * EffectiveDepthX, 0.72 * TopWidth));
-				MinFlangeWidth = Conversions.ToDouble(Interaction.IIf(0.9 * EffectiveDepthY > 0.72 * SectionLength, 0.9 * EffectiveDepthY, 0.72 * SectionLength));
+				MinTopWidth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * EffectiveDepthX > 0.72 * TopWidth, 0.9 * EffectiveDepthX, 0.72 * TopWidth));
+				MinFlangeWidth = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * EffectiveDepthY > 0.72 * SectionLength, 0.9 * EffectiveDepthY, 0.72 * SectionLength));
 			}
 			else
 			{

@@ -52,35 +52,35 @@ namespace DesignTool
             // Every result array has CombinationCount + 1 slots because combinations are numbered
             // from 1, so slot 0 is never written. checked makes an overflowing count throw instead
             // of wrapping.
-            DesignState.FlagsC = new byte[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesA = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesB = new float[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesIndexA = new short[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesC = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesD = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesE = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesIndexB = new short[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesF = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesIndexC = new short[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesG = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesH = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesI = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesJ = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesK = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesIndexD = new short[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesL = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesM = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesN = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesO = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesP = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesQ = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesIndexE = new short[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesR = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesS = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesT = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesIndexF = new short[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesU = new double[checked(DesignState.CombinationCount + 1)];
-            DesignState.TimesIndexG = new short[checked(DesignState.CombinationCount + 1)];
+            DesignState.FlagsC = new byte[checked(DesignState.PointCount + 1)];
+            DesignState.TimesA = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesB = new float[checked(DesignState.PointCount + 1)];
+            DesignState.TimesIndexA = new short[checked(DesignState.PointCount + 1)];
+            DesignState.TimesC = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesD = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesE = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesIndexB = new short[checked(DesignState.PointCount + 1)];
+            DesignState.TimesF = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesIndexC = new short[checked(DesignState.PointCount + 1)];
+            DesignState.TimesG = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesH = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesI = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesJ = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesK = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesIndexD = new short[checked(DesignState.PointCount + 1)];
+            DesignState.TimesL = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesM = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesN = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesO = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesP = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesQ = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesIndexE = new short[checked(DesignState.PointCount + 1)];
+            DesignState.TimesR = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesS = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesT = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesIndexF = new short[checked(DesignState.PointCount + 1)];
+            DesignState.TimesU = new double[checked(DesignState.PointCount + 1)];
+            DesignState.TimesIndexG = new short[checked(DesignState.PointCount + 1)];
             // Per-case tables are indexed [case, component]. Cases start at 1 and components use 1
             // and 2 only, so row 0 and column 0 stay unused.
             SectionDesigner.CaseAngles = new double[checked(DesignState.CaseCount + 1), 3];
@@ -108,7 +108,7 @@ namespace DesignTool
             // All result slots are reset before the ultimate-case check below. A combination that
             // is skipped, or one left unfinished by a raised error, then shows zeros and the
             // default case index rather than stale values.
-            short combinationCount = DesignState.CombinationCount;
+            short combinationCount = DesignState.PointCount;
             for (short i = 1; i <= combinationCount; i = checked((short)(i + 1)))
             {
                 DesignState.FlagsC[i] = 0;
@@ -148,10 +148,10 @@ namespace DesignTool
                 Information.Err().Clear();
                 Information.Err().Raise(6);
             }
-            combinationCount = DesignState.CombinationCount;
+            combinationCount = DesignState.PointCount;
             for (short i = 1; i <= combinationCount; i = checked((short)(i + 1)))
             {
-                string counter = i.ToString() + "/" + DesignState.CombinationCount.ToString();
+                string counter = i.ToString() + "/" + DesignState.PointCount.ToString();
                 string text = counter;
                 // Progress text is shown as "current/total", for example "3/12". DoEvents keeps
                 // the form responsive during the long loop, and WaitWhileSuspended lets the user
@@ -545,9 +545,9 @@ namespace DesignTool
             SectionDesigner.BestForceA = Math.Abs(SectionDesigner.CaseLimitsA[SectionDesigner.IterationCode, 1]);
             SectionDesigner.BestForceB = Math.Abs(SectionDesigner.CaseLimitsB[SectionDesigner.IterationCode, 1]);
             SectionDesigner.BestIndex = SectionDesigner.IterationCode;
-            double num = DesignState.CapacityB * SectionDesigner.ShearArea * SectionDesigner.FlangeThickness * SectionDesigner.EffectiveDepth;
-            double num2 = DesignState.CapacityB * SectionDesigner.RootStrength * SectionDesigner.FlangeThickness * SectionDesigner.EffectiveDepth;
-            double num3 = DesignState.CapacityB * SectionDesigner.ShearArea * Math.Pow(SectionDesigner.ShearCapacity, 2.0) / SectionDesigner.PerimeterTotal;
+            double num = DesignState.RatioB * SectionDesigner.ShearArea * SectionDesigner.FlangeThickness * SectionDesigner.EffectiveDepth;
+            double num2 = DesignState.RatioB * SectionDesigner.RootStrength * SectionDesigner.FlangeThickness * SectionDesigner.EffectiveDepth;
+            double num3 = DesignState.RatioB * SectionDesigner.ShearArea * Math.Pow(SectionDesigner.ShearCapacity, 2.0) / SectionDesigner.PerimeterTotal;
             short caseCount = DesignState.CaseCount;
             for (short i = 1; i <= caseCount; i = checked((short)(i + 1)))
             {
@@ -602,7 +602,7 @@ namespace DesignTool
                             num5 = 12.0;
                         }
                     }
-                    num4 = num12 / (DesignState.CapacityB * SectionDesigner.FlangeWidth * SectionDesigner.EffectiveDepth);
+                    num4 = num12 / (DesignState.RatioB * SectionDesigner.FlangeWidth * SectionDesigner.EffectiveDepth);
                 }
                 double num14 = 0.0;
                 // The torsion threshold is reduced by √(1 − value / (4 × ShearArea ×
@@ -620,7 +620,7 @@ namespace DesignTool
                         num4 = 0.0;
                     }
                     double num16 = 0.85 * SectionDesigner.CoreArea;
-                    num14 = num8 / (2f * DesignState.CapacityB * num16 * SectionDesigner.FlangeWidth);
+                    num14 = num8 / (2f * DesignState.RatioB * num16 * SectionDesigner.FlangeWidth);
                     // Torsion limits spacing to an eighth of CoreWidth, capped at 12. It replaces
                     // the shear limit only when that limit is unset or larger.
                     if (num5 < 0.0 | num5 > 0.125 * SectionDesigner.CoreWidth)
@@ -679,7 +679,7 @@ namespace DesignTool
             SectionDesigner.BestForceA = Math.Abs(SectionDesigner.CaseLimitsA[SectionDesigner.IterationCode, 1]);
             SectionDesigner.BestForceB = Math.Abs(SectionDesigner.CaseLimitsB[SectionDesigner.IterationCode, 1]);
             SectionDesigner.ReferenceC = 0.0;
-            double num = DesignState.CapacityB * SectionDesigner.ShearArea * Math.Pow(SectionDesigner.ShearCapacity, 2.0) / SectionDesigner.PerimeterTotal;
+            double num = DesignState.RatioB * SectionDesigner.ShearArea * Math.Pow(SectionDesigner.ShearCapacity, 2.0) / SectionDesigner.PerimeterTotal;
             // num2 is the smaller of the two widths.
             double num2 = SectionDesigner.BottomWidth;
             if (num2 > SectionDesigner.TopWidth)
@@ -702,7 +702,7 @@ namespace DesignTool
                 if (num5 > num7)
                 {
                     double num8 = 0.85 * SectionDesigner.CoreArea;
-                    num3 = num5 / (2f * DesignState.CapacityB * num8 * SectionDesigner.FlangeWidth);
+                    num3 = num5 / (2f * DesignState.RatioB * num8 * SectionDesigner.FlangeWidth);
                     double num9 = 0.125 * SectionDesigner.CoreWidth;
                     if (num9 > 12.0)
                     {
@@ -743,8 +743,8 @@ namespace DesignTool
         /// </summary>
         private static void CheckCombinedCapacity(ref byte mode)
         {
-            double num = 2.0 * DesignState.CapacityB * SectionDesigner.ShearArea;
-            double num2 = 8.0 * DesignState.CapacityB * SectionDesigner.RootStrength;
+            double num = 2.0 * DesignState.RatioB * SectionDesigner.ShearArea;
+            double num2 = 8.0 * DesignState.RatioB * SectionDesigner.RootStrength;
             double maxRatio = -1.0;
             short caseCount = DesignState.CaseCount;
             for (short i = 1; i <= caseCount; i = checked((short)(i + 1)))

@@ -449,7 +449,7 @@ internal static class WallDesignEngine
         // First guess: the depth at which the tension steel just yields, taken with factor RatioF.
         var trialDepth = DesignState.asph * EffectiveDepth / (DesignState.asph + TensionYieldStrain);
         ComputeLayerResponse(ref trialDepth, ref force, ref nominal);
-        var factor = DesignState.RatioF;
+        double factor = DesignState.RatioF;
         force *= factor;
         bool converged;
         if (!(converged = CheckConvergence(ref target, ref force, ref trialDepth, ref lowForce, ref highForce, ref lowDepth, ref highDepth)))

@@ -237,6 +237,37 @@ namespace DesignTool
 			DesignState.TimesU = null;
 			DesignState.TimesIndexG = null;
 		}
+		/// <summary>
+		/// The design run: the service envelope of the node displacements, then every plate
+		/// element and every stiffener over the ultimate combinations. Returns 0 when it completed
+		/// and 1 when it stopped (no combination of a level, a solver error or a cancel), with the
+		/// reason in ErrorMessage.
+		/// </summary>
+		public static byte RunDesign(App.Support.DesignInput input)
+		{
+			try
+			{
+				string text = "Displacement envelopes";
+				DesignState.ShowStatus(ref text);
+				BuildLoadTables();
+				text = "Designing plates";
+				DesignState.ShowStatus(ref text);
+				WallDesignEngine.RunDesignAnalysis();
+				text = "Designing stiffeners";
+				DesignState.ShowStatus(ref text);
+				SectionDesigner2.AnalyzeLoadCombinations();
+				return 0;
+			}
+			catch (Exception ex)
+			{
+				if (string.IsNullOrEmpty(DesignState.ErrorMessage) && DesignState.RunState != 2)
+				{
+					DesignState.ErrorMessage = ex.Message;
+				}
+				return 1;
+			}
+		}
+
 		public static double Maximum(double first, double second)
 		{
 			double result;
@@ -316,6 +347,20 @@ namespace DesignTool
 		}
 	  
 		/// <summary>
+		/// sqrt(f'c) in the input stress unit, f'c (input unit) converted to psi and held at
+		/// CapacityD, times the gain of the concrete type.
+		/// </summary>
+		public static float GetShearFactor(ref float value, ref byte index)
+		{
+			double strength = value * DesignState.OffsetH;
+			if (strength > DesignState.CapacityD)
+			{
+				strength = DesignState.CapacityD;
+			}
+			return (float)(GetBaseFactor(index) * Math.Sqrt(strength) / DesignState.OffsetH);
+		}
+
+		/// <summary>
 		/// Ignores value and always returns 0.85.
 		/// </summary>
 		public static float GetFixedFactor(float value)
@@ -343,7 +388,7 @@ namespace DesignTool
 	
 	
 			[StandardModule]
-	sealed class StatusMessenger
+	sealed partial class StatusMessenger
 	{ // Module begin
 		static void RaiseLegacyError(string message)
 		{

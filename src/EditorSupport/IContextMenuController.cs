@@ -1,3 +1,4 @@
+using jo;
 using System;
 using EditorScopes;
 using MeldaZa.Products.Wall.Editor.Core;

@@ -1,3 +1,4 @@
+using jo;
 using System;
 using System.Collections.Generic;
 using App.Diagrams;

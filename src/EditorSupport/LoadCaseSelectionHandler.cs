@@ -4,6 +4,7 @@ using bf;
 using LoadCases2;
 using SelectScopeViewModels;
 using ViewportState;
+using MeldaZa.Products.Wall.Viewports.API;
 
 namespace EditorSupport
 {
@@ -91,7 +92,7 @@ namespace EditorSupport
 
             // A null load case clears the filter to null.
             viewPortController.EditorContext.RenderOptions.NodesLoadCasePointLoadColorFilter = e.LoadCase?.Case;
-            selectStateInvalidator.RefreshVisibleEntities(viewPortController.EditorContext, false, true);
+            selectStateInvalidator.SynchronizeSelection(viewPortController.EditorContext, false, true);
             // The renderer is cleared before it redraws the visible entities with the new filter.
             viewPortController.Renderer.Clear();
             viewPortController.Renderer.RefreshVisibleEntities();

@@ -163,7 +163,7 @@ namespace EditorSupport
                 if (result.GetValueOrDefault())
                 {
                     Services.GuiController.IsBackstageOpen = false;
-                    Services.GuiController.SwitchToProjectSetupPage();
+                    Services.GuiController.CloseBackstage();
                     this.projectHistory.AddToRecentProjects(path);
                 }
             }
@@ -698,7 +698,7 @@ namespace EditorSupport
                 this.projectContext.CurrentlyLoadedFilePath = path;
 
                 Services.GuiController.IsBackstageOpen = false;
-                Services.GuiController.SwitchToProjectSetupPage();
+                Services.GuiController.CloseBackstage();
                 this.projectHistory.AddToRecentProjects(path);
                 this.projectContext.CurrentlyLoadedFilePath = path;
                 if (retainCurrentModel)

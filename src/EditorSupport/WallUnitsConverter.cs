@@ -56,7 +56,7 @@ namespace EditorSupport {
                 }
                 // The converted points replace the polygon's points as one list once all of them
                 // are done.
-                polygon.yzm(convertedPoints);
+                polygon.SetPoints(convertedPoints);
             }
             // Loads assigned to the shape are rescaled along with its geometry, so the load values
             // match the new units.

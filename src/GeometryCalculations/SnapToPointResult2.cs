@@ -19,7 +19,7 @@ namespace GeometryCalculations
         {
             this.SnapToPointOrigin = snapToPointOrigin;
             this.Point = point;
-            this.SnapToPointOriginInfo = snapToPointOriginInfo;
+            this.SnapPointOriginInfo = snapToPointOriginInfo;
             this.SecondarySnapToPointOrigins = secondarySnapToPointOrigins ?? new HashSet<SnapToPointOrigin>();
         }
 
@@ -27,10 +27,10 @@ namespace GeometryCalculations
 
         public Point3D Point { get; }
 
-        public string SnapToPointOriginInfo { get; }
+        public string SnapPointOriginInfo { get; }
 
         public HashSet<SnapToPointOrigin> SecondarySnapToPointOrigins { get; }
 
-        public bool IsValid => this.SnapToPointOrigin != SnapToPointOrigin.Invalid;
+        public bool SnappingPerformed => this.SnapToPointOrigin != SnapToPointOrigin.Invalid;
     }
 }

@@ -1,3 +1,4 @@
+using jo;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Editor.Core;
 using System;

@@ -1,3 +1,4 @@
+using jo;
 using System;
 using System.ComponentModel;
 using App.Diagrams;

@@ -51,7 +51,7 @@ namespace LinearAreaLoads2
             // change; no empty shape list is applied.
             this.LinearAreaLoadContext = linearAreaLoadContext;
             this.Project.ModelChanged += OnProjectModelChanged;
-            this.DisplayOptionsPopup = displayOptionsViewModelFactory.CreateDisplayOptionsPopupViewModel(ScopeType.LinearAreaLoads);
+            this.DisplayOptionsPopup = displayOptionsViewModelFactory.Create(ScopeType.LinearAreaLoads);
         }
 
         #endregion Constructors

@@ -92,7 +92,7 @@ namespace PlateDesign
             }
 
             // not equal means we will need to convert
-            BoundaryCalculator unitConversionHelper = new BoundaryCalculator(defaultUnits, context.Units);
+            WallUnitsConverter unitConversionHelper = new WallUnitsConverter(defaultUnits, context.Units);
 
             // This builds a fresh set rather than reusing the cached property, because the
             // conversion on the next step changes the ranges in place. Converting MetricBoundaries
@@ -100,7 +100,7 @@ namespace PlateDesign
             DesignSettings customParametersBoundaries = context.UnitSystem == UnitSystem.SIMetric ? GetMetricBoundaries() : GetUsBoundaries();
 
             // we change the boundaries to the units
-            unitConversionHelper.ConvertNumericParameterBoundariesToTargetUnits(customParametersBoundaries);
+            unitConversionHelper.ConvertUnits(customParametersBoundaries);
 
             // The caller owns this converted set. It is new on every call and is never cached.
             return customParametersBoundaries;

@@ -55,7 +55,7 @@ namespace PointLoadContexts
 			// After any edit that is not an undo or redo, the context's pending input is cleared,
 			// so stale values are not applied to a changed model.
 			this.Project.ModelChanged += OnProjectModelChanged;
-			this.DisplayOptionsPopup = displayOptionsViewModelFactory.CreateDisplayOptionsPopupViewModel(ScopeType.PointLoads);
+			this.DisplayOptionsPopup = displayOptionsViewModelFactory.Create(ScopeType.PointLoads);
 		}
 
 		#endregion Constructors

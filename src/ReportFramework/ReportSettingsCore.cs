@@ -31,9 +31,9 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Data
     }
 
     /// <summary>Font sizes, in points, of the report text.</summary>
-    public sealed class FontInfo
+    public sealed class ReportFontSet
     {
-        public FontInfo(double contentFontSize, double tableOfContentsContentFontSize)
+        public ReportFontSet(double contentFontSize, double tableOfContentsContentFontSize)
         {
             ContentFontSize = contentFontSize;
             TableOfContentsContentFontSize = tableOfContentsContentFontSize;
@@ -44,22 +44,25 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Data
         public double TableOfContentsContentFontSize { get; }
     }
 
-    public sealed class ReportFontSizeInfoProvider
+    /// <summary>The font sizes of each report font size setting.</summary>
+    public sealed class ReportFontSizeInfoProvider : Reporting.Fonts.IReportOptionsProvider
     {
         public static ReportFontSizeInfoProvider Instance { get; } = new ReportFontSizeInfoProvider();
 
-        public FontInfo Get(ReportFontSizes size)
+        public ReportFontSet Get(ReportFontSizes size)
         {
             switch (size)
             {
                 case ReportFontSizes.Small:
-                    return new FontInfo(7, 8);
+                    return new ReportFontSet(7, 8);
                 case ReportFontSizes.Large:
-                    return new FontInfo(10, 11);
+                    return new ReportFontSet(10, 11);
                 default:
-                    return new FontInfo(8.5, 10);
+                    return new ReportFontSet(8.5, 10);
             }
         }
+
+        public ReportFontSet GetFontSet(ReportFontSizes sizes) => Get(sizes);
     }
 
 }
@@ -102,7 +105,7 @@ namespace jc
         /// <summary>A copy, so the generator's settings do not change with the viewer's.</summary>
         public ImagePrintOptions ToPrintOptions() => (ImagePrintOptions)MemberwiseClone();
 
-        public MeldaZa.CoreAssets.GUI.Reporter.Core.Data.FontInfo FontInfo { get; set; }
+        public MeldaZa.CoreAssets.GUI.Reporter.Core.Data.ReportFontSet FontInfo { get; set; }
             = MeldaZa.CoreAssets.GUI.Reporter.Core.Data.ReportFontSizeInfoProvider.Instance.Get(MeldaZa.CoreAssets.GUI.Reporter.Core.Data.ReportFontSizes.Medium);
     }
 }

@@ -454,12 +454,12 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text
                 lines.Add(rule);
             }
             lines.Add(rule);
-            bool first = true;
-            foreach (string line in lines)
+            // The header of a table is kept on one page with its first row.
+            int headerLines = Math.Min(lines.Count, table.abvr + 3);
+            Paginator.WriteText(string.Join(Environment.NewLine, lines.Take(headerLines)), true);
+            foreach (string line in lines.Skip(headerLines))
             {
-                // The header of a table is kept on one page with its first rows.
-                Paginator.WriteText(line, first);
-                first = false;
+                Paginator.WriteText(line, false);
             }
             Paginator.WriteText(string.Empty, false);
         }

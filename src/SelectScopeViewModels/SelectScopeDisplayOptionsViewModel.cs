@@ -30,7 +30,7 @@ namespace SelectScopeViewModels
 
             // The popup model is created once, for the select scope, and kept for the life of this
             // model.
-            _displayOptionsViewModel = displayOptionsViewModelFactory.CreateDisplayOptionsViewModel(MeldaZa.Products.Wall.ViewModels.DisplayOptions.ScopeType.Select);
+            _displayOptionsViewModel = displayOptionsViewModelFactory.Create(MeldaZa.Products.Wall.ViewModels.DisplayOptions.ScopeType.Select);
             Services.Viewports.ActiveViewportChanged += HandleActiveViewportChanged;
         }
 

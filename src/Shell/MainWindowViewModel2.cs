@@ -1,4 +1,4 @@
-using lq;
+using MainShell;
 using WallInfrastructure;
 using MeldaZa.CoreAssets.GUI.Framework.Services;
 

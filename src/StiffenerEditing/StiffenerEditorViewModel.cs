@@ -1,3 +1,4 @@
+using jo;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

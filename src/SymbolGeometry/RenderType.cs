@@ -44,5 +44,7 @@ namespace SymbolGeometry
         RotationX = 36,
         RotationY = 37,
         RotationZ = 38,
+        Fixed1 = 39,
+        Fixed2 = 40,
     }
 }

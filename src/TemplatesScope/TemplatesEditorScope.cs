@@ -1,3 +1,4 @@
+using jo;
 namespace TemplatesScope
 {
     using App.Diagrams;

@@ -195,7 +195,7 @@ namespace ViewportHost2
             {
                 grid.Children.Add( _app );
 
-                Overlay = app.CreateOverlay();
+                Overlay = app.CreatePresenter();
 
                 element = _app;
 

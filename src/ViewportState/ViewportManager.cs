@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CustomEntities;
 using jo;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Editor;
 using MeldaZa.Products.Wall.Viewports.API;
 using Telerik.Windows.Controls;
 using ViewportHost2;
@@ -60,5 +61,9 @@ namespace ViewportState
         void ArrangeTwoViewports(System.Windows.Controls.Orientation orientation);
 
         void ArrangeFourViewports();
+
+        FixedViewport AddFixedViewport();
+
+        void ActivatePane(RadPane pane);
     }
 }

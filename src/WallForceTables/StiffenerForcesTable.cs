@@ -69,7 +69,7 @@ namespace WallForceTables {
                     StiffenerNodeInternalForces endForces = forces.EndForces;
                     // Joint ids come from the analytical model element, not from the force record,
                     // so the element id must exist in that model.
-                    MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing.LinearMeshElement element = Model.Results.OriginalAnalyticalModel.bftj(forces.StiffenerElementId);
+                    MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing.LinearMeshElement element = Model.Results.OriginalAnalyticalModel.GetStiffenerElement(forces.StiffenerElementId);
                     string startJointId = element.StartJoint.JointId.ToString((IFormatProvider)CultureInfo.InvariantCulture);
                     string startNx = forceFormatter.CreateDisplayValue((double)startForces.Nx);
                     string startVy = forceFormatter.CreateDisplayValue((double)startForces.Vy);

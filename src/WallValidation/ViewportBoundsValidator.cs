@@ -25,7 +25,7 @@ internal sealed class ViewportBoundsValidator : IBoundsValidator
 		_dialogService = dialogService;
 	}
 
-	public bool ValidateViewportBounds(bool showMessage = true, bool revertOnFailure = true)
+	public bool Validate(bool showMessage = true, bool revertOnFailure = true)
 	{
 		double c = DesignDefaults.GetLengthLowerBound(_context.Model.Units.DimensionStructure);
 		double d = DesignDefaults.GetLengthUpperBound(_context.Model.Units.DimensionStructure);

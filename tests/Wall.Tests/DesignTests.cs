@@ -116,6 +116,14 @@ namespace Wall.Tests
         {
         }
 
+        private sealed class Aci08Engine : Analysis.Design.Aci08WallDesignService, IWallDesignEngine
+        {
+        }
+
+        private sealed class Aci05Engine : DesignTool.AciDesign, IWallDesignEngine
+        {
+        }
+
         private static IWallDesignEngine CreateDesignEngine(DesignCodes code)
         {
             switch (code)
@@ -126,6 +134,10 @@ namespace Wall.Tests
                     return new Aci11Engine();
                 case DesignCodes.ACI02:
                     return new Aci02Engine();
+                case DesignCodes.ACI08:
+                    return new Aci08Engine();
+                case DesignCodes.ACI05:
+                    return new Aci05Engine();
                 default:
                     throw new ArgumentOutOfRangeException(nameof(code));
             }
@@ -173,6 +185,8 @@ namespace Wall.Tests
         [InlineData(DesignCodes.ACI14)]
         [InlineData(DesignCodes.ACI11)]
         [InlineData(DesignCodes.ACI02)]
+        [InlineData(DesignCodes.ACI08)]
+        [InlineData(DesignCodes.ACI05)]
         public void MinimalWall_BaseElementSteelCarriesTheFactoredMomentAndIsAtLeastTheMinimum(DesignCodes code)
         {
             AnalysisSolver solver = SolveMinimalWall();
@@ -218,6 +232,8 @@ namespace Wall.Tests
         [InlineData(DesignCodes.ACI14)]
         [InlineData(DesignCodes.ACI11)]
         [InlineData(DesignCodes.ACI02)]
+        [InlineData(DesignCodes.ACI08)]
+        [InlineData(DesignCodes.ACI05)]
         public void MinimalWall_ResultsWrittenAndLoadedBackAreTheSame(DesignCodes code)
         {
             AnalysisSolver solver = SolveMinimalWall();
@@ -295,6 +311,8 @@ namespace Wall.Tests
         [InlineData(DesignCodes.ACI14)]
         [InlineData(DesignCodes.ACI11)]
         [InlineData(DesignCodes.ACI02)]
+        [InlineData(DesignCodes.ACI08)]
+        [InlineData(DesignCodes.ACI05)]
         public void MinimalWallWithStiffener_StiffenerSteelIsAtLeastTheMinimumAndLoadsBack(DesignCodes code)
         {
             AnalysisSolver solver = SolveMinimalWall(true);

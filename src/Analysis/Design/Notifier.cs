@@ -1,13 +1,681 @@
+#pragma warning disable CS0649, CS0169, CS0414, CS0162, CS0164, BC42104, BC42321
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using App.Support;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using Microsoft.VisualBasic.Compatibility.VB6;
+
 namespace Analysis.Design
 {
+    /// <summary>
+    /// The ACI 318-08 design engine behind Aci08WallDesignService: every facade member forwards
+    /// here. Inputs are stored 1-based in SharedState and taken in the units chosen by SetFlag (metric: kN, m,
+    /// kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself works in lb,
+    /// in and psi. Members return 0 on success and 1 on error.
+    /// </summary>
     internal static class Notifier
     {
+        private const string ResultsFileTag = "Analysis.Design.wall0053";
+
         /// <summary>
         /// Passes the message on to the shared legacy error mechanism.
         /// </summary>
         private static void ReportError(string message)
         {
             App.Support.LegacyEngineState.ThrowLegacyError(message);
+        }
+
+        /// <summary>
+        /// Runs the design over the analysis results of the input's solver, in the progress window
+        /// when showForms is set. A failed or cancelled run leaves the design status at 0.
+        /// </summary>
+        public static byte RunDesignCheck(bool showForms, DesignInput input)
+        {
+            SharedState.ResultCode = 0;
+            SharedState.ErrorText = "";
+            SharedState.RunState = 0;
+            SharedState.DisplayActive = 0;
+            SharedState.Solver = input.Solver;
+            if (showForms)
+            {
+                FormHolder.ResetDesignForm();
+                FormHolder.frmDesign.ShowDialog();
+            }
+            else if (Optimizer.RunDesign(input) == 0)
+            {
+                SharedState.ResultCode = 1;
+            }
+            if (SharedState.ResultCode == 0 && !string.IsNullOrEmpty(SharedState.ErrorText))
+            {
+                input.Post(SharedState.ErrorText);
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Clears the model and results of the previous run.
+        /// </summary>
+        public static byte GetStatusCode()
+        {
+            Optimizer.ResetState();
+            Optimizer.ClearBuffers();
+            return 0;
+        }
+
+        /// <summary>
+        /// Status 1 when the last design run (or the loaded results) completed.
+        /// </summary>
+        public static byte ReadFlag(ref byte state)
+        {
+            state = SharedState.ResultCode;
+            return 0;
+        }
+
+        /// <summary>
+        /// Sets the unit factors from the input units to lb, in and psi and the code constants.
+        /// </summary>
+        public static byte SetFlag(byte metric)
+        {
+            ParameterDefaults.InitializeDefaults();
+            if (metric == 1)
+            {
+                SharedState.AuxI = 39.37008f; // m to in
+                SharedState.AuxE = 0.1450377f; // kN/m2 to psi
+                SharedState.AuxA = 5.710147f; // kN/m to lb/in
+                SharedState.AuxB = 224.8089f; // kN m/m to lb in/in
+                SharedState.AuxC = 224.8089f; // kN to lb
+                SharedState.AuxD = 8850.746f; // kN m to lb in
+                SharedState.AuxK = 6.365880f; // kN/m3 to lb/ft3
+                SharedState.AuxF = 0.0254f; // in2/in to m2/m
+                SharedState.AuxG = 0.0254f;
+                SharedState.AuxH = 0.00064516f; // in2 to m2
+            }
+            else
+            {
+                SharedState.AuxI = 12f;
+                SharedState.AuxE = 6.944444f;
+                SharedState.AuxA = 83.33334f;
+                SharedState.AuxB = 1000f;
+                SharedState.AuxC = 1000f;
+                SharedState.AuxD = 12000f;
+                SharedState.AuxK = 1000f;
+                SharedState.AuxF = 0.08333334f; // in2/in to ft2/ft
+                SharedState.AuxG = 0.08333334f;
+                SharedState.AuxH = 0.006944444f; // in2 to ft2
+            }
+            SharedState.AuxJ = 1f;
+            return 0;
+        }
+
+        public static byte GetBarSize(int count)
+        {
+            SharedState.SectionCount = checked((short)count);
+            return 0;
+        }
+
+        public static byte GetBarSpacing(int count)
+        {
+            SharedState.MinIndex = checked((short)count);
+            SharedState.FloatBufferA = new float[count + 1];
+            SharedState.DoubleBufferA = new double[count + 1];
+            SharedState.ByteBufferA = new byte[count + 1];
+            SharedState.DoubleBufferB = new double[count + 1];
+            SharedState.DoubleBufferC = new double[count + 1];
+            SharedState.DoubleBufferD = new double[count + 1];
+            SharedState.DoubleBufferE = new double[count + 1];
+            SharedState.DoubleBufferF = new double[count + 1];
+            SharedState.DoubleBufferG = new double[count + 1];
+            SharedState.ShortBufferA = new short[count + 1];
+            SharedState.FloatMatrixA = new float[count + 1, 5];
+            SharedState.ByteBufferB = new byte[count + 1];
+            SharedState.ByteBufferC = new byte[count + 1];
+            SharedState.DoubleBufferH = new double[count + 1];
+            SharedState.DoubleBufferI = new double[count + 1];
+            return 0;
+        }
+
+        /// <summary>
+        /// One plate element: thickness, f'c, Ec, unit weight, precast flag, fy, Es, the minimum
+        /// and maximum ratios (percent) of the horizontal then the vertical steel, the number of
+        /// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
+        /// and vertical bars on either face.
+        /// </summary>
+        public static byte ComputeShearCapacity(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+        {
+            if (index < 1 || index > SharedState.MinIndex)
+            {
+                return 1;
+            }
+            SharedState.FloatBufferA[index] = thickness;
+            SharedState.DoubleBufferA[index] = compressiveStrength;
+            SharedState.DoubleBufferH[index] = concreteModulus;
+            SharedState.DoubleBufferI[index] = unitWeight;
+            SharedState.ByteBufferA[index] = precast;
+            SharedState.DoubleBufferB[index] = yieldStrength;
+            SharedState.DoubleBufferC[index] = steelModulus;
+            SharedState.DoubleBufferD[index] = minHorizontal;
+            SharedState.DoubleBufferE[index] = maxHorizontal;
+            SharedState.DoubleBufferF[index] = minVertical;
+            SharedState.DoubleBufferG[index] = maxVertical;
+            SharedState.ShortBufferA[index] = curtains;
+            SharedState.ByteBufferB[index] = oneCurtainInThickWalls;
+            SharedState.ByteBufferC[index] = allowBelowMinimum;
+            SharedState.FloatMatrixA[index, 1] = coverHorizontal;
+            SharedState.FloatMatrixA[index, 2] = coverVertical;
+            SharedState.FloatMatrixA[index, 3] = coverHorizontal2;
+            SharedState.FloatMatrixA[index, 4] = coverVertical2;
+            return 0;
+        }
+
+        public static byte GetBarArea(int count)
+        {
+            SharedState.ElementCount = checked((short)count);
+            SharedState.ShortBufferB = new short[count + 1];
+            SharedState.DoubleBufferJ = new double[count + 1];
+            SharedState.DoubleBufferK = new double[count + 1];
+            SharedState.DoubleBufferL = new double[count + 1];
+            SharedState.ByteBufferD = new byte[count + 1];
+            SharedState.DoubleBufferM = new double[count + 1];
+            SharedState.DoubleBufferN = new double[count + 1];
+            SharedState.DoubleBufferO = new double[count + 1];
+            SharedState.DoubleBufferP = new double[count + 1];
+            SharedState.DoubleBufferQ = new double[count + 1];
+            SharedState.ShortBufferC = new short[count + 1];
+            SharedState.FloatMatrixB = new float[count + 1, 3];
+            SharedState.FloatMatrixC = new float[count + 1, 3];
+            SharedState.ByteBufferE = new byte[count + 1];
+            SharedState.DoubleMatrixA = new double[count + 1, 3];
+            SharedState.DoubleMatrixB = new double[count + 1, 3];
+            return 0;
+        }
+
+        /// <summary>
+        /// One stiffener: section type and projection, web height and width, left and right
+        /// flange width and thickness, f'c, precast flag, unit weight, fy, Es, minimum and
+        /// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
+        /// (left-right, top-bottom); the last flag is not used.
+        /// </summary>
+        public static byte ComputeFlexure(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+        {
+            if (index < 1 || index > SharedState.ElementCount)
+            {
+                return 1;
+            }
+            SharedState.ShortBufferB[index] = sectionType;
+            SharedState.ByteBufferE[index] = projection;
+            SharedState.DoubleBufferJ[index] = webHeight;
+            SharedState.DoubleBufferK[index] = webWidth;
+            SharedState.DoubleMatrixA[index, 1] = leftFlangeWidth;
+            SharedState.DoubleMatrixB[index, 1] = leftFlangeThickness;
+            SharedState.DoubleMatrixA[index, 2] = rightFlangeWidth;
+            SharedState.DoubleMatrixB[index, 2] = rightFlangeThickness;
+            SharedState.DoubleBufferL[index] = compressiveStrength;
+            SharedState.ByteBufferD[index] = precast;
+            SharedState.DoubleBufferM[index] = unitWeight;
+            SharedState.DoubleBufferN[index] = yieldStrength;
+            SharedState.DoubleBufferO[index] = steelModulus;
+            SharedState.DoubleBufferP[index] = minRatio;
+            SharedState.DoubleBufferQ[index] = maxRatio;
+            SharedState.ShortBufferC[index] = arrangement;
+            SharedState.FloatMatrixB[index, 1] = longitudinalLeftRight;
+            SharedState.FloatMatrixB[index, 2] = longitudinalTopBottom;
+            SharedState.FloatMatrixC[index, 1] = transverseLeftRight;
+            SharedState.FloatMatrixC[index, 2] = transverseTopBottom;
+            return 0;
+        }
+
+        public static byte GetBarCount(int count)
+        {
+            SharedState.LoadCount = checked((short)count);
+            SharedState.ActiveFlags = new short[count + 1];
+            return 0;
+        }
+
+        /// <summary>
+        /// The level of one combination: 0 service, 1 ultimate.
+        /// </summary>
+        public static byte ComputeAxialLimit(short combination, byte level)
+        {
+            if (combination < 1 || combination > SharedState.LoadCount)
+            {
+                return 1;
+            }
+            SharedState.ActiveFlags[combination] = level;
+            return 0;
+        }
+
+        /// <summary>
+        /// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
+        /// combination.
+        /// </summary>
+        public static byte ComputeSectionProperties(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+        {
+            if (SharedState.MaxFirstValue == null || node < 1 || node >= SharedState.MaxFirstValue.Length)
+            {
+                return 1;
+            }
+            minDx = (float)SharedState.MinFirstValue[node];
+            minDxCombination = SharedState.MinFirstIndex[node];
+            maxDx = (float)SharedState.MaxFirstValue[node];
+            maxDxCombination = SharedState.MaxFirstIndex[node];
+            minDy = (float)SharedState.MinSecondValue[node];
+            minDyCombination = SharedState.MinSecondIndex[node];
+            maxDy = (float)SharedState.MaxSecondValue[node];
+            maxDyCombination = SharedState.MaxSecondIndex[node];
+            minDz = (float)SharedState.MinThirdValue[node];
+            minDzCombination = SharedState.MinThirdIndex[node];
+            maxDz = (float)SharedState.MaxThirdValue[node];
+            maxDzCombination = SharedState.MaxThirdIndex[node];
+            return 0;
+        }
+
+        /// <summary>
+        /// Design of one plate element: number of curtains, then for the horizontal steel its area
+        /// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
+        /// for the vertical steel.
+        /// </summary>
+        public static byte ComputeReinforcement(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+        {
+            if (SharedState.DoubleMatrixG == null || index < 1 || index > SharedState.MinIndex)
+            {
+                return 1;
+            }
+            curtains = (byte)SharedState.ShortBufferA[index];
+            areaH = (float)SharedState.DoubleMatrixG[index, 1];
+            ratioH = (float)SharedState.DoubleMatrixH[index, 1];
+            axialH = (float)SharedState.DoubleBufferT[index];
+            momentH = (float)SharedState.DoubleBufferS[index];
+            combinationH = SharedState.ShortMatrixC[index, 1];
+            statusH = (byte)SharedState.ShortMatrixD[index, 1];
+            areaV = (float)SharedState.DoubleMatrixG[index, 2];
+            ratioV = (float)SharedState.DoubleMatrixH[index, 2];
+            axialV = (float)SharedState.DoubleBufferW[index];
+            momentV = (float)SharedState.DoubleBufferV[index];
+            combinationV = SharedState.ShortMatrixC[index, 2];
+            statusV = (byte)SharedState.ShortMatrixD[index, 2];
+            return 0;
+        }
+
+        /// <summary>
+        /// Flexure of one stiffener: steel area, ratio (percent), combination, Pu, the two
+        /// moments and the status.
+        /// </summary>
+        public static byte ComputeBoundaryZone(int index, ref float area, ref float ratio, ref short combination, ref float axial, ref float moment2, ref float moment3, ref byte status)
+        {
+            if (SharedState.DoubleBufferX == null || index < 1 || index > SharedState.ElementCount)
+            {
+                return 1;
+            }
+            area = (float)SharedState.DoubleBufferX[index];
+            ratio = SharedState.FloatBufferD[index];
+            combination = SharedState.ShortBufferH[index];
+            axial = (float)SharedState.DoubleBufferAA[index];
+            moment2 = (float)SharedState.DoubleBufferY[index];
+            moment3 = (float)SharedState.DoubleBufferZ[index];
+            status = (byte)SharedState.ShortBufferI[index];
+            return 0;
+        }
+
+        /// <summary>
+        /// Shear of one stiffener in its two directions: for each the steel area per length,
+        /// combination, Pu, Mu, Vu and the largest spacing, then the status.
+        /// </summary>
+        public static byte ComputeDetailing(int index, ref float area1, ref short combination1, ref float axial1, ref float moment1, ref float shear1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float moment2, ref float shear2, ref float spacing2, ref byte status)
+        {
+            if (SharedState.DoubleBufferAB == null || index < 1 || index > SharedState.ElementCount)
+            {
+                return 1;
+            }
+            area1 = (float)SharedState.DoubleBufferAB[index];
+            combination1 = SharedState.ShortBufferJ[index];
+            axial1 = (float)SharedState.DoubleBufferAC[index];
+            moment1 = (float)SharedState.DoubleBufferAD[index];
+            shear1 = (float)SharedState.DoubleBufferAE[index];
+            spacing1 = (float)SharedState.DoubleBufferAF[index];
+            area2 = (float)SharedState.DoubleBufferAG[index];
+            combination2 = SharedState.ShortBufferK[index];
+            axial2 = (float)SharedState.DoubleBufferAH[index];
+            moment2 = (float)SharedState.DoubleBufferAI[index];
+            shear2 = (float)SharedState.DoubleBufferAJ[index];
+            spacing2 = (float)SharedState.DoubleBufferAK[index];
+            status = (byte)SharedState.ShortBufferN[index];
+            return 0;
+        }
+
+        /// <summary>
+        /// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
+        /// Pu, Tu, Vu, the largest spacing, the torsion flag and the status.
+        /// </summary>
+        public static byte ComputeLoadCombination(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float torsion, ref float shear, ref float spacing, ref byte flag, ref byte status)
+        {
+            if (SharedState.DoubleBufferAL == null || index < 1 || index > SharedState.ElementCount)
+            {
+                return 1;
+            }
+            transverse = (float)SharedState.DoubleBufferAL[index];
+            longitudinal = (float)SharedState.DoubleBufferAM[index];
+            combination = SharedState.ShortBufferL[index];
+            axial = (float)SharedState.DoubleBufferAN[index];
+            torsion = (float)SharedState.DoubleBufferAO[index];
+            shear = (float)SharedState.DoubleBufferAP[index];
+            spacing = (float)SharedState.DoubleBufferAQ[index];
+            flag = SharedState.ByteBufferF[index];
+            status = (byte)SharedState.ShortBufferN[index];
+            return 0;
+        }
+
+        /// <summary>
+        /// Totals of one stiffener: longitudinal steel for flexure and for torsion, their sum,
+        /// the transverse steel per length for torsion, for shear (larger direction) and their
+        /// sum, then the flexure and the shear/torsion status.
+        /// </summary>
+        public static byte ComputeEdgeMembers(int index, ref float flexureArea, ref float torsionArea, ref float totalArea, ref float torsionTransverse, ref float shearTransverse, ref float totalTransverse, ref byte flexureStatus, ref byte shearStatus)
+        {
+            if (SharedState.DoubleBufferX == null || index < 1 || index > SharedState.ElementCount)
+            {
+                return 1;
+            }
+            flexureArea = (float)SharedState.DoubleBufferX[index];
+            torsionArea = (float)SharedState.DoubleBufferAM[index];
+            totalArea = flexureArea + torsionArea;
+            torsionTransverse = (float)SharedState.DoubleBufferAL[index];
+            shearTransverse = (float)Math.Max(SharedState.DoubleBufferAB[index], SharedState.DoubleBufferAG[index]);
+            totalTransverse = torsionTransverse + shearTransverse;
+            flexureStatus = (byte)SharedState.ShortBufferI[index];
+            shearStatus = (byte)SharedState.ShortBufferN[index];
+            return 0;
+        }
+
+        /// <summary>
+        /// Reads the design results written by LoadSectionIndex; 0 on success.
+        /// </summary>
+        public static byte StoreSectionIndex(ref string path, int mode)
+        {
+            try
+            {
+                using (BinaryReader reader = new BinaryReader(File.OpenRead(ResultsFile(path))))
+                {
+                    if (reader.ReadString() != ResultsFileTag)
+                    {
+                        return 1;
+                    }
+                    SharedState.ResultCode = reader.ReadByte();
+                    SharedState.SectionCount = reader.ReadInt16();
+                    SharedState.MinIndex = reader.ReadInt16();
+                    SharedState.ElementCount = reader.ReadInt16();
+                    SharedState.LoadCount = reader.ReadInt16();
+                    SharedState.ActiveFlags = (short[])ReadArray(reader);
+                    SharedState.ShortBufferA = (short[])ReadArray(reader);
+                    SharedState.MaxFirstValue = (double[])ReadArray(reader);
+                    SharedState.MaxFirstIndex = (short[])ReadArray(reader);
+                    SharedState.MinFirstValue = (double[])ReadArray(reader);
+                    SharedState.MinFirstIndex = (short[])ReadArray(reader);
+                    SharedState.MaxSecondValue = (double[])ReadArray(reader);
+                    SharedState.MaxSecondIndex = (short[])ReadArray(reader);
+                    SharedState.MinSecondValue = (double[])ReadArray(reader);
+                    SharedState.MinSecondIndex = (short[])ReadArray(reader);
+                    SharedState.MaxThirdValue = (double[])ReadArray(reader);
+                    SharedState.MaxThirdIndex = (short[])ReadArray(reader);
+                    SharedState.MinThirdValue = (double[])ReadArray(reader);
+                    SharedState.MinThirdIndex = (short[])ReadArray(reader);
+                    SharedState.DoubleBufferS = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferT = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferV = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferW = (double[])ReadArray(reader);
+                    SharedState.DoubleMatrixG = (double[,])ReadArray(reader);
+                    SharedState.DoubleMatrixH = (double[,])ReadArray(reader);
+                    SharedState.ShortMatrixC = (short[,])ReadArray(reader);
+                    SharedState.ShortMatrixD = (short[,])ReadArray(reader);
+                    SharedState.ByteBufferF = (byte[])ReadArray(reader);
+                    SharedState.DoubleBufferX = (double[])ReadArray(reader);
+                    SharedState.FloatBufferD = (float[])ReadArray(reader);
+                    SharedState.ShortBufferH = (short[])ReadArray(reader);
+                    SharedState.DoubleBufferY = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferZ = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferAA = (double[])ReadArray(reader);
+                    SharedState.ShortBufferI = (short[])ReadArray(reader);
+                    SharedState.DoubleBufferAB = (double[])ReadArray(reader);
+                    SharedState.ShortBufferJ = (short[])ReadArray(reader);
+                    SharedState.DoubleBufferAC = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferAD = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferAE = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferAF = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferAG = (double[])ReadArray(reader);
+                    SharedState.ShortBufferK = (short[])ReadArray(reader);
+                    SharedState.DoubleBufferAH = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferAI = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferAJ = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferAK = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferAL = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferAM = (double[])ReadArray(reader);
+                    SharedState.ShortBufferL = (short[])ReadArray(reader);
+                    SharedState.DoubleBufferAN = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferAO = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferAP = (double[])ReadArray(reader);
+                    SharedState.DoubleBufferAQ = (double[])ReadArray(reader);
+                    SharedState.ShortBufferN = (short[])ReadArray(reader);
+                }
+                return 0;
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is InvalidCastException)
+            {
+                return 1;
+            }
+        }
+
+        /// <summary>
+        /// Writes the design results to path (a file, or a folder that gets wall0053.res) and
+        /// advances line by one.
+        /// </summary>
+        public static byte LoadSectionIndex(ref string path, ref int line)
+        {
+            try
+            {
+                using (BinaryWriter writer = new BinaryWriter(File.Create(ResultsFile(path))))
+                {
+                    writer.Write(ResultsFileTag);
+                    writer.Write(SharedState.ResultCode);
+                    writer.Write(SharedState.SectionCount);
+                    writer.Write(SharedState.MinIndex);
+                    writer.Write(SharedState.ElementCount);
+                    writer.Write(SharedState.LoadCount);
+                    foreach (Array values in new Array[]
+                    {
+                        SharedState.ActiveFlags, SharedState.ShortBufferA,
+                        SharedState.MaxFirstValue, SharedState.MaxFirstIndex, SharedState.MinFirstValue, SharedState.MinFirstIndex,
+                        SharedState.MaxSecondValue, SharedState.MaxSecondIndex, SharedState.MinSecondValue, SharedState.MinSecondIndex,
+                        SharedState.MaxThirdValue, SharedState.MaxThirdIndex, SharedState.MinThirdValue, SharedState.MinThirdIndex,
+                        SharedState.DoubleBufferS, SharedState.DoubleBufferT, SharedState.DoubleBufferV, SharedState.DoubleBufferW,
+                        SharedState.DoubleMatrixG, SharedState.DoubleMatrixH, SharedState.ShortMatrixC, SharedState.ShortMatrixD,
+                        SharedState.ByteBufferF, SharedState.DoubleBufferX, SharedState.FloatBufferD, SharedState.ShortBufferH,
+                        SharedState.DoubleBufferY, SharedState.DoubleBufferZ, SharedState.DoubleBufferAA, SharedState.ShortBufferI,
+                        SharedState.DoubleBufferAB, SharedState.ShortBufferJ, SharedState.DoubleBufferAC, SharedState.DoubleBufferAD, SharedState.DoubleBufferAE, SharedState.DoubleBufferAF,
+                        SharedState.DoubleBufferAG, SharedState.ShortBufferK, SharedState.DoubleBufferAH, SharedState.DoubleBufferAI, SharedState.DoubleBufferAJ, SharedState.DoubleBufferAK,
+                        SharedState.DoubleBufferAL, SharedState.DoubleBufferAM, SharedState.ShortBufferL, SharedState.DoubleBufferAN, SharedState.DoubleBufferAO, SharedState.DoubleBufferAP,
+                        SharedState.DoubleBufferAQ, SharedState.ShortBufferN
+                    })
+                    {
+                        WriteArray(writer, values);
+                    }
+                }
+                line++;
+                return 0;
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                return 1;
+            }
+        }
+
+        /// <summary>
+        /// ACI 318-08 8.5.1: Ec = wc^1.5 33 sqrt(f'c) (lb/ft3, psi), given back as multiplier
+        /// and exponent of Ec = multiplier f'c^exponent in the input units.
+        /// </summary>
+        public static byte ComputeSlenderness(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+        {
+            if (SharedState.AuxE <= 0f || unitWeight <= 0f)
+            {
+                return 1;
+            }
+            double wc = unitWeight * SharedState.AuxK;
+            multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(SharedState.AuxE));
+            exponent = 0.5f;
+            return 0;
+        }
+
+        /// <summary>
+        /// The wall shear design option is not read by this code; the second flag turns on the
+        /// cracked-stiffness ratios of the plates.
+        /// </summary>
+        public static byte SetOptions(byte shearDesign, byte crackingRatios)
+        {
+            SharedState.EngineMode = crackingRatios;
+            return 0;
+        }
+
+        /// <summary>
+        /// One of the three parts of a plate element's minimum and shear steel (1 horizontal, 2
+        /// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
+        /// combination and status.
+        /// </summary>
+        public static byte ComputeStressBlock(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+        {
+            if (SharedState.DoubleMatrixC == null || index < 1 || index > SharedState.MinIndex || part < 1 || part > 3)
+            {
+                return 1;
+            }
+            area = (float)SharedState.DoubleMatrixC[index, part];
+            ratio = (float)SharedState.DoubleMatrixD[index, part];
+            shear = (float)SharedState.DoubleMatrixE[index, part];
+            capacity = (float)SharedState.DoubleMatrixF[index, part];
+            combination = SharedState.ShortMatrixA[index, part];
+            status = (byte)SharedState.ShortMatrixB[index, part];
+            return 0;
+        }
+
+        /// <summary>
+        /// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
+        /// before the minimum is applied: area per length, ratio (percent), combination, status.
+        /// </summary>
+        public static byte ComputeDeflection(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+        {
+            if (SharedState.DoubleBufferR == null || index < 1 || index > SharedState.MinIndex || direction < 1 || direction > 2)
+            {
+                return 1;
+            }
+            if (direction == 1)
+            {
+                area = (float)SharedState.DoubleBufferR[index];
+                ratio = SharedState.FloatBufferB[index];
+                combination = SharedState.ShortBufferD[index];
+                status = (byte)SharedState.ShortBufferE[index];
+            }
+            else
+            {
+                area = (float)SharedState.DoubleBufferU[index];
+                ratio = SharedState.FloatBufferC[index];
+                combination = SharedState.ShortBufferF[index];
+                status = (byte)SharedState.ShortBufferG[index];
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// The cracked-stiffness ratios of one plate element for one combination, as kept by the
+        /// design when the cracking option is on.
+        /// </summary>
+        public static byte ComputeCrackWidth(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+        {
+            if (SharedState.FloatMatrixF == null || index < 1 || index > SharedState.MinIndex || combination < 1 || combination > SharedState.LoadCount)
+            {
+                return 1;
+            }
+            ratio1 = SharedState.FloatMatrixF[index, combination];
+            ratio2 = SharedState.FloatMatrixG[index, combination];
+            return 0;
+        }
+
+        /// <summary>
+        /// Sets the cracked-stiffness ratios of one plate element for one combination.
+        /// </summary>
+        public static byte ComputeDevelopmentLength(int index, short combination, float ratio1, float ratio2)
+        {
+            if (SharedState.FloatMatrixF == null || index < 1 || index > SharedState.MinIndex || combination < 1 || combination > SharedState.LoadCount)
+            {
+                return 1;
+            }
+            SharedState.FloatMatrixF[index, combination] = ratio1;
+            SharedState.FloatMatrixG[index, combination] = ratio2;
+            return 0;
+        }
+
+        private static string ResultsFile(string path)
+        {
+            return Directory.Exists(path) ? Path.Combine(path, "wall0053.res") : path;
+        }
+
+        /// <summary>
+        /// An array as its element type code (0 none, 1 byte, 2 short, 3 float, 4 double), rank,
+        /// lengths and values.
+        /// </summary>
+        private static void WriteArray(BinaryWriter writer, Array values)
+        {
+            if (values == null)
+            {
+                writer.Write((byte)0);
+                return;
+            }
+            Type type = values.GetType().GetElementType();
+            writer.Write((byte)(type == typeof(byte) ? 1 : type == typeof(short) ? 2 : type == typeof(float) ? 3 : 4));
+            writer.Write((byte)values.Rank);
+            for (int dimension = 0; dimension < values.Rank; dimension++)
+            {
+                writer.Write(values.GetLength(dimension));
+            }
+            foreach (object value in values)
+            {
+                switch (value)
+                {
+                    case byte b: writer.Write(b); break;
+                    case short s: writer.Write(s); break;
+                    case float f: writer.Write(f); break;
+                    default: writer.Write((double)value); break;
+                }
+            }
+        }
+
+        private static Array ReadArray(BinaryReader reader)
+        {
+            byte code = reader.ReadByte();
+            if (code == 0)
+            {
+                return null;
+            }
+            Type type = code == 1 ? typeof(byte) : code == 2 ? typeof(short) : code == 3 ? typeof(float) : typeof(double);
+            int[] lengths = new int[reader.ReadByte()];
+            for (int dimension = 0; dimension < lengths.Length; dimension++)
+            {
+                lengths[dimension] = reader.ReadInt32();
+            }
+            Array values = Array.CreateInstance(type, lengths);
+            int[] at = new int[lengths.Length];
+            for (int i = 0; i < values.Length; i++)
+            {
+                object value = code == 1 ? reader.ReadByte() : code == 2 ? reader.ReadInt16() : code == 3 ? (object)reader.ReadSingle() : reader.ReadDouble();
+                values.SetValue(value, at);
+                for (int dimension = lengths.Length - 1; dimension >= 0; dimension--)
+                {
+                    if (++at[dimension] < lengths[dimension])
+                    {
+                        break;
+                    }
+                    at[dimension] = 0;
+                }
+            }
+            return values;
         }
     }
 }

@@ -291,6 +291,37 @@ namespace Analysis.Design
         }
 
         /// <summary>
+        /// The design run: the service envelope of the node displacements, then every plate
+        /// element and every stiffener over the ultimate combinations. Returns 0 when it completed
+        /// and 1 when it stopped (no combination of a level, a solver error or a cancel), with the
+        /// reason in ErrorText.
+        /// </summary>
+        public static byte RunDesign(App.Support.DesignInput input)
+        {
+            try
+            {
+                string text = "Displacement envelopes";
+                SharedState.UpdateStatusText(ref text);
+                ComputeExtremes();
+                text = "Designing plates";
+                SharedState.UpdateStatusText(ref text);
+                UltimateLoadSolver.RunDesignAnalysis();
+                text = "Designing stiffeners";
+                SharedState.UpdateStatusText(ref text);
+                DesignRoutines.ComputeAllLoadCases();
+                return 0;
+            }
+            catch (System.Exception ex)
+            {
+                if (string.IsNullOrEmpty(SharedState.ErrorText) && SharedState.RunState != 2)
+                {
+                    SharedState.ErrorText = ex.Message;
+                }
+                return 1;
+            }
+        }
+
+        /// <summary>
         /// When the two values are equal, the second is returned, which is the same value.
         /// </summary>
         public static double Max(double first, double second)

@@ -57,6 +57,20 @@ namespace Analysis.Design
         }
 
         /// <summary>
+        /// sqrt(f'c) in the input stress unit, f'c (input unit) converted to psi and held at
+        /// FactorM, times the gain of the concrete type.
+        /// </summary>
+        public static float GetScaledStrength(ref float value, ref byte kind)
+        {
+            double strength = value * SharedState.AuxE;
+            if (strength > SharedState.FactorM)
+            {
+                strength = SharedState.FactorM;
+            }
+            return (float)(GetBaseFactor(kind) * System.Math.Sqrt(strength) / SharedState.AuxE);
+        }
+
+        /// <summary>
         /// Ignores value and always returns 0.85.
         /// </summary>
         public static float GetConstantFactor(float value)

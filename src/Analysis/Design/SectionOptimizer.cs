@@ -248,6 +248,50 @@ namespace Analysis.Design
 
         public static double[] AngleB = new double[7];
 
+        // The stiffener design (DesignRoutines) reads and sets the members above under the names
+        // below; each name below is the same variable as the one it returns.
+        public static double CompressionYield { get { return CompressiveStrength; } set { CompressiveStrength = value; } }
+
+        public static double ControllingAxial { get { return CriticalLoad; } set { CriticalLoad = value; } }
+
+        public static short ControllingCase { get { return CriticalNode; } set { CriticalNode = value; } }
+
+        public static double ControllingShear;
+
+        public static double ControllingTorsion;
+
+        public static double EffectiveDepth;
+
+        public static double EfficiencyFactor { get { return BlockFactor; } set { BlockFactor = value; } }
+
+        public static double EnclosedArea { get { return CoreArea; } set { CoreArea = value; } }
+
+        public static short ErrorCode { get { return Status; } set { Status = value; } }
+
+        public static short FirstActiveCase;
+
+        public static double FlexureYield { get { return YieldStrength; } set { YieldStrength = value; } }
+
+        public static double[] OpeningWidths { get { return PlateLengths; } set { PlateLengths = value; } }
+
+        public static double OuterPerimeter { get { return GrossPerimeter; } set { GrossPerimeter = value; } }
+
+        public static double ResultArea { get { return CurrentLoad; } set { CurrentLoad = value; } }
+
+        public static double ResultRatio { get { return CurrentParameter; } set { CurrentParameter = value; } }
+
+        public static double ResultReinforcement;
+
+        public static double ResultSpacing;
+
+        public static double ScaledStiffness;
+
+        public static double[,] SegmentAxial { get { return NodeLoads; } set { NodeLoads = value; } }
+
+        public static double TorsionLongitudinal;
+
+        public static double TorsionReinforcement;
+
         /// <summary>
         /// Scans every active load case and records the one whose demand-to-resistance ratio is
         /// highest in CriticalNode, CriticalLoad, BestValueA and BestValueB. Status becomes 3 only

@@ -313,6 +313,175 @@ namespace Analysis.Design
         public static float AuxJ;
         public static float AuxK;
 
+        // The design modules read the members above under the names below as well; each name
+        // below is the same variable as the one it returns.
+        public static float AreaFactor { get { return AuxF; } set { AuxF = value; } }
+
+        public static float AreaUnit { get { return AuxH; } set { AuxH = value; } }
+
+        public static float AxialCapacityFactor { get { return FactorI; } set { FactorI = value; } }
+
+        public static double[] CoefficientInputs { get { return DoubleBufferM; } set { DoubleBufferM = value; } }
+
+        public static float CoefficientUnit { get { return AuxK; } set { AuxK = value; } }
+
+        public static float CompressionFactor { get { return FactorF; } set { FactorF = value; } }
+
+        public static float CompressionPhi { get { return FactorF; } set { FactorF = value; } }
+
+        public static double[] ConcreteInputs { get { return DoubleBufferL; } set { DoubleBufferL = value; } }
+
+        public static double ConcreteStrength { get { return Scale; } set { Scale = value; } }
+
+        public static byte[] ConcreteTypes { get { return ByteBufferD; } set { ByteBufferD = value; } }
+
+        public static float DensityFactor { get { return AuxK; } set { AuxK = value; } }
+
+        public static float DepthRatio { get { return SettingF; } set { SettingF = value; } }
+
+        public static float[,] EdgeOffsetInputs { get { return FloatMatrixB; } set { FloatMatrixB = value; } }
+
+        public static string ErrorMessage { get { return ErrorText; } set { ErrorText = value; } }
+
+        public static double[] FlexureMomentsA { get { return DoubleBufferY; } set { DoubleBufferY = value; } }
+
+        public static double[] FlexureMomentsB { get { return DoubleBufferZ; } set { DoubleBufferZ = value; } }
+
+        public static float ForceFactor { get { return AuxA; } set { AuxA = value; } }
+
+        public static float ForceUnit { get { return AuxC; } set { AuxC = value; } }
+
+        public static double[] HeightInputs { get { return DoubleBufferJ; } set { DoubleBufferJ = value; } }
+
+        public static float InertiaReduction { get { return FactorG; } set { FactorG = value; } }
+
+        public static float LengthFactor { get { return AuxI; } set { AuxI = value; } }
+
+        public static float LengthUnit { get { return AuxI; } set { AuxI = value; } }
+
+        public static float MaxCompressionYield { get { return FactorK; } set { FactorK = value; } }
+
+        public static float MaxConcreteStrength { get { return FactorM; } set { FactorM = value; } }
+
+        public static float MaxFlexureYield { get { return FactorJ; } set { FactorJ = value; } }
+
+        public static double[] MaxRatioInputs { get { return DoubleBufferQ; } set { DoubleBufferQ = value; } }
+
+        public static float MaxShearYield { get { return FactorL; } set { FactorL = value; } }
+
+        public static float MaxSingleLayerDepth { get { return SettingA; } set { SettingA = value; } }
+
+        public static float MaxTensionYield { get { return FactorJ; } set { FactorJ = value; } }
+
+        public static float MinAlternateRatio { get { return SettingG; } set { SettingG = value; } }
+
+        public static float MinFlexuralStress { get { return SettingD; } set { SettingD = value; } }
+
+        public static float MinPrimaryRatio { get { return SettingC; } set { SettingC = value; } }
+
+        public static double[] MinRatioInputs { get { return DoubleBufferP; } set { DoubleBufferP = value; } }
+
+        public static float MinSecondaryRatio { get { return SettingB; } set { SettingB = value; } }
+
+        public static byte[] ModeInputs { get { return ByteBufferE; } set { ByteBufferE = value; } }
+
+        public static double[] ModulusInputs { get { return DoubleBufferO; } set { DoubleBufferO = value; } }
+
+        public static float MomentFactor { get { return AuxB; } set { AuxB = value; } }
+
+        public static float MomentUnit { get { return AuxD; } set { AuxD = value; } }
+
+        public static double[,] OpeningInputs { get { return DoubleMatrixA; } set { DoubleMatrixA = value; } }
+
+        public static double[,] PlateWidthInputs { get { return DoubleMatrixB; } set { DoubleMatrixB = value; } }
+
+        public static float[] RatioResults { get { return FloatBufferD; } set { FloatBufferD = value; } }
+
+        public static float RatioWarningLimit { get { return SettingE; } set { SettingE = value; } }
+
+        public static float ReductionFactor { get { return FactorB; } set { FactorB = value; } }
+
+        public static short[] ReservedCodes { get { return ShortBufferM; } set { ShortBufferM = value; } }
+
+        public static float SecondLengthFactor { get { return AuxJ; } set { AuxJ = value; } }
+
+        public static short[] ShapeInputs { get { return ShortBufferC; } set { ShortBufferC = value; } }
+
+        public static float ShearAreaUnit { get { return AuxG; } set { AuxG = value; } }
+
+        public static double[] ShearAxialY { get { return DoubleBufferAH; } set { DoubleBufferAH = value; } }
+
+        public static short[] ShearCasesX { get { return ShortBufferJ; } set { ShortBufferJ = value; } }
+
+        public static short[] ShearCasesY { get { return ShortBufferK; } set { ShortBufferK = value; } }
+
+        public static short[] ShearErrorCodes { get { return ShortBufferN; } set { ShortBufferN = value; } }
+
+        public static double[] ShearForcesX { get { return DoubleBufferAE; } set { DoubleBufferAE = value; } }
+
+        public static double[] ShearTorsionX { get { return DoubleBufferAD; } set { DoubleBufferAD = value; } }
+
+        public static byte StiffnessCheck { get { return EngineMode; } set { EngineMode = value; } }
+
+        public static float StressFactor { get { return AuxE; } set { AuxE = value; } }
+
+        public static float StressScale { get { return FactorD; } set { FactorD = value; } }
+
+        public static float StressUnit { get { return AuxE; } set { AuxE = value; } }
+
+        public static float TensionFactor { get { return FactorE; } set { FactorE = value; } }
+
+        public static float TensionPhi { get { return FactorE; } set { FactorE = value; } }
+
+        public static float TensionStrainLimit { get { return FactorO; } set { FactorO = value; } }
+
+        public static short[] TorsionCases { get { return ShortBufferL; } set { ShortBufferL = value; } }
+
+        public static double[] TorsionMoments { get { return DoubleBufferAO; } set { DoubleBufferAO = value; } }
+
+        public static double[] TorsionShears { get { return DoubleBufferAP; } set { DoubleBufferAP = value; } }
+
+        public static double[] TorsionSpacings { get { return DoubleBufferAQ; } set { DoubleBufferAQ = value; } }
+
+        public static float UltimateStrain { get { return FactorH; } set { FactorH = value; } }
+
+        public static float[,] WebOffsetInputs { get { return FloatMatrixC; } set { FloatMatrixC = value; } }
+
+        public static double[] WidthInputs { get { return DoubleBufferK; } set { DoubleBufferK = value; } }
+
+        public static double[] YieldInputs { get { return DoubleBufferN; } set { DoubleBufferN = value; } }
+
+        public static float YieldScale { get { return FactorD; } set { FactorD = value; } }
+
+        public static float athi { get { return FactorD; } set { FactorD = value; } }
+
+        public static float athj { get { return FactorE; } set { FactorE = value; } }
+
+        public static float athk { get { return FactorF; } set { FactorF = value; } }
+
+        public static float athm { get { return FactorH; } set { FactorH = value; } }
+
+        public static float athr { get { return FactorI; } set { FactorI = value; } }
+
+        public static float athx { get { return FactorO; } set { FactorO = value; } }
+
+        public static float[] athy { get { return Coefficients; } set { Coefficients = value; } }
+
+        public static float atid { get { return SettingD; } set { SettingD = value; } }
+
+        public static double atih { get { return Scale; } set { Scale = value; } }
+
+        public static FeaAnalysis.AnalysisSolver ResultSource { get { return Solver; } }
+
+        /// <summary>
+        /// End forces of one stiffener for one combination, start then end, each as N, Vy, Vz, T,
+        /// My, Mz; 1 on error, 0 otherwise.
+        /// </summary>
+        public static byte GetCaseForces(short element, short combination, ref float n1, ref float vy1, ref float vz1, ref float t1, ref float my1, ref float mz1, ref float n2, ref float vy2, ref float vz2, ref float t2, ref float my2, ref float mz2)
+        {
+            return Solver.getBeamInternalForces(element, combination, ref n1, ref vy1, ref vz1, ref t1, ref my1, ref mz1, ref n2, ref vy2, ref vz2, ref t2, ref my2, ref mz2);
+        }
+
         /// <summary>
         /// Kept so that the suspend text can be appended to the current status and the status
         /// restored afterwards.

@@ -35,13 +35,13 @@ namespace App.Contours
                 var height = Converter.ConvertD3D(boundingBox.BottomRight, 0d).DistanceTo(Converter.ConvertD3D(boundingBox.TopRight, 0d));
                 if (IsDimensionVisible(Project, height))
                 {
-                    Point3D rightSideTextPlacement = Converter.ConvertD3D(boundingBox.RightEdge.yoy(), 0d) + GetSideTextRelativePosition(false);
+                    Point3D rightSideTextPlacement = Converter.ConvertD3D(boundingBox.RightEdge.GetIntersectionPoint(), 0d) + GetSideTextRelativePosition(false);
                     RenderSideText(rightSideTextPlacement, ContentAlignment.MiddleLeft, GetLabelText(Project, height));
                 }
                 var width = Converter.ConvertD3D(boundingBox.BottomLeft, 0d).DistanceTo(Converter.ConvertD3D(boundingBox.BottomRight, 0d));
                 if (IsDimensionVisible(Project, width))
                 {
-                    Point3D bottomSideTextPlacement = Converter.ConvertD3D(boundingBox.BottomEdge.yoy(), 0d) + GetSideTextRelativePosition(true);
+                    Point3D bottomSideTextPlacement = Converter.ConvertD3D(boundingBox.BottomEdge.GetIntersectionPoint(), 0d) + GetSideTextRelativePosition(true);
                     RenderSideText(bottomSideTextPlacement, ContentAlignment.TopCenter, GetLabelText(Project, width));
                 }
                 Context.PopBlendState();

@@ -387,6 +387,76 @@ namespace App.Design
 
         public static float Coefficient37;
 
+        // The design modules read the members above under the names below as well; each name
+        // below is the same variable as the one it returns.
+        public static double[] AggregateFactors { get { return SupportStiffnesses; } set { SupportStiffnesses = value; } }
+
+        public static double[,] AnchorEmbedments { get { return PierForceMatrix; } set { PierForceMatrix = value; } }
+
+        public static short[] AnchorSpacings { get { return PierCounts; } set { PierCounts = value; } }
+
+        public static short[] AnchorStatusCodes { get { return PierCounts; } set { PierCounts = value; } }
+
+        public static short[,] BraceForces { get { return BraceNodeMatrix; } set { BraceNodeMatrix = value; } }
+
+        public static short[,] BraceLengths { get { return ShellNodeMatrix; } set { ShellNodeMatrix = value; } }
+
+        public static float[,] CapacityRatioMatrix { get { return ShellMomentMatrix; } set { ShellMomentMatrix = value; } }
+
+        public static double[,] CaseForces { get { return PierForceMatrix; } set { PierForceMatrix = value; } }
+
+        public static double[,] CaseRatios { get { return PierMomentMatrix; } set { PierMomentMatrix = value; } }
+
+        public static short[,] CaseRows { get { return PierIndexMatrix; } set { PierIndexMatrix = value; } }
+
+        public static double[,] CaseValues1 { get { return PierStiffnessMatrix; } set { PierStiffnessMatrix = value; } }
+
+        public static double[,] CaseValues2 { get { return BraceForceMatrix; } set { BraceForceMatrix = value; } }
+
+        public static double[] FootingPressures { get { return FootingWidths; } set { FootingWidths = value; } }
+
+        public static double[] FootingYields { get { return SoilModuli; } set { SoilModuli = value; } }
+
+        public static double[,] GoverningForces { get { return BraceStiffnessMatrix; } set { BraceStiffnessMatrix = value; } }
+
+        public static short[,] GoverningRows { get { return BraceNodeMatrix; } set { BraceNodeMatrix = value; } }
+
+        public static short[,] GoverningStatus { get { return ShellNodeMatrix; } set { ShellNodeMatrix = value; } }
+
+        public static double[,] PierCapacities { get { return BraceForceMatrix; } set { BraceForceMatrix = value; } }
+
+        public static short[,] PierLoads { get { return PierIndexMatrix; } set { PierIndexMatrix = value; } }
+
+        public static double[,] PierMoments { get { return PierStiffnessMatrix; } set { PierStiffnessMatrix = value; } }
+
+        public static double[] RatioLimits { get { return TorsionCapacities; } set { TorsionCapacities = value; } }
+
+        public static double[] SectionBreadths { get { return RebarSpacings; } set { RebarSpacings = value; } }
+
+        public static short[] SectionStatuses { get { return TendonCounts; } set { TendonCounts = value; } }
+
+        public static short[] ShellCombinations { get { return ShellCounts; } set { ShellCounts = value; } }
+
+        public static double[] ShellFactorsA { get { return ShellAreas; } set { ShellAreas = value; } }
+
+        public static double[] ShellFactorsB { get { return ShellLoads; } set { ShellLoads = value; } }
+
+        public static double[] ShellFlows { get { return ShellThicknesses; } set { ShellThicknesses = value; } }
+
+        public static float[,] ShellLoadMatrix { get { return ShellMomentMatrix; } set { ShellMomentMatrix = value; } }
+
+        public static float[,] ShellMassMatrix { get { return ShellStressMatrix; } set { ShellStressMatrix = value; } }
+
+        public static short[] ShellStatuses { get { return SoilLayerCounts; } set { SoilLayerCounts = value; } }
+
+        public static float[,] ShellStiffnessMatrix { get { return ShellForceMatrix; } set { ShellForceMatrix = value; } }
+
+        public static double[] ShellValues { get { return ShellMoments; } set { ShellMoments = value; } }
+
+        public static short[] SoilCombinations { get { return SoilTypes; } set { SoilTypes = value; } }
+
+        public static double[] SoilYields { get { return SoilLayerDepths; } set { SoilLayerDepths = value; } }
+
         private static string statusText;
 
         [DllImport("User32", ExactSpelling = true, EntryPoint = "EnableWindow", SetLastError = true)]

@@ -130,6 +130,16 @@ namespace App.Design
 		public static double[] AngleLow = new double[7];
 		public static double[] AngleHigh = new double[7];
 
+		// The stiffener design (CombinationAnalysis) reads and sets the members above under the
+		// names below; each name below is the same variable as the one it returns.
+		public static double DesignLoad;
+
+		public static double EffectiveDepth;
+
+		public static double RequiredShearSteel;
+
+		public static double YieldValue;
+
 		/// <summary>
 		/// Scores every active member against the interaction diagram built by UpdateStress and
 		/// keeps the worst ratio and the member that produced it. Status is set to 3 when any ratio
@@ -822,9 +832,9 @@ namespace App.Design
 					// height is boxed as object, so force and both moments go through late-bound
 					// Microsoft.VisualBasic operators; the result matches plain double arithmetic
 					// but runs slower than the same sum in ComputeMoment.
-					force = Conversions.ToDouble(Operators.SubtractObject(force, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), startX + endX), 2.0)));
-					momentX = Conversions.ToDouble(Operators.SubtractObject(momentX, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), 2.0 * startX * startHeight + 2.0 * endX * endHeight + startHeight * endX + endHeight * startX), 6.0)));
-					momentY = Conversions.ToDouble(Operators.AddObject(momentY, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), startX * startX + endX * endX + startX * endX), 6.0)));
+					force = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.SubtractObject(force, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), startX + endX), 2.0)));
+					momentX = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.SubtractObject(momentX, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), 2.0 * startX * startHeight + 2.0 * endX * endHeight + startHeight * endX + endHeight * startX), 6.0)));
+					momentY = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.AddObject(momentY, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), startX * startX + endX * endX + startX * endX), 6.0)));
 				}
 			}
 			for (short i = (short)1; i <= 4; i++)
@@ -864,9 +874,9 @@ namespace App.Design
 						endHeight = y2 - neutral;
 					}
 					height = endHeight - startHeight;
-					force = Conversions.ToDouble(Operators.SubtractObject(force, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), startX + endX), 2.0)));
-					momentX = Conversions.ToDouble(Operators.SubtractObject(momentX, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), 2.0 * startX * startHeight + 2.0 * endX * endHeight + startHeight * endX + endHeight * startX), 6.0)));
-					momentY = Conversions.ToDouble(Operators.AddObject(momentY, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), startX * startX + endX * endX + startX * endX), 6.0)));
+					force = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.SubtractObject(force, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), startX + endX), 2.0)));
+					momentX = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.SubtractObject(momentX, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), 2.0 * startX * startHeight + 2.0 * endX * endHeight + startHeight * endX + endHeight * startX), 6.0)));
+					momentY = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.AddObject(momentY, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), startX * startX + endX * endX + startX * endX), 6.0)));
 				}
 			}
 			for (short i = (short)1; i <= 4; i++)
@@ -906,9 +916,9 @@ namespace App.Design
 						endHeight = y2 - neutral;
 					}
 					height = endHeight - startHeight;
-					force = Conversions.ToDouble(Operators.SubtractObject(force, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), startX + endX), 2.0)));
-					momentX = Conversions.ToDouble(Operators.SubtractObject(momentX, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), 2.0 * startX * startHeight + 2.0 * endX * endHeight + startHeight * endX + endHeight * startX), 6.0)));
-					momentY = Conversions.ToDouble(Operators.AddObject(momentY, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), startX * startX + endX * endX + startX * endX), 6.0)));
+					force = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.SubtractObject(force, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), startX + endX), 2.0)));
+					momentX = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.SubtractObject(momentX, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), 2.0 * startX * startHeight + 2.0 * endX * endHeight + startHeight * endX + endHeight * startX), 6.0)));
+					momentY = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.AddObject(momentY, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), startX * startX + endX * endX + startX * endX), 6.0)));
 				}
 			}
 			// The outline moments are measured from the neutral line. Adding force*neutral shifts
@@ -1204,15 +1214,15 @@ namespace App.Design
 			{
 				ArmX = 0.25 * (Breadth - 2.0 * EdgeOffsetX) + 0.5 * Breadth;
 				ArmY = Length - EdgeOffsetY;
-				ClampX = Conversions.ToDouble(Interaction.IIf(0.9 * ArmX > 0.72 * Breadth, 0.9 * ArmX, 0.72 * Breadth));
-				ClampY = Conversions.ToDouble(Interaction.IIf(0.9 * ArmY > 0.72 * Length, 0.9 * ArmY, 0.72 * Length));
+				ClampX = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * ArmX > 0.72 * Breadth, 0.9 * ArmX, 0.72 * Breadth));
+				ClampY = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * ArmY > 0.72 * Length, 0.9 * ArmY, 0.72 * Length));
 			}
 			else if (SectionKind == 1)
 			{
 				ArmX = Breadth - EdgeOffsetX;
 				ArmY = 0.25 * (Length - 2.0 * EdgeOffsetY) + 0.5 * Length;
-				ClampX = Conversions.ToDouble(Interaction.IIf(0.9 * ArmX > 0.72 * Breadth, 0.9 * ArmX, 0.72 * Breadth));
-				ClampY = Conversions.ToDouble(Interaction.IIf(0.9 * ArmY > 0.72 * Length, 0.9 * ArmY, 0.72 * Length));
+				ClampX = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * ArmX > 0.72 * Breadth, 0.9 * ArmX, 0.72 * Breadth));
+				ClampY = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * ArmY > 0.72 * Length, 0.9 * ArmY, 0.72 * Length));
 			}
 			else if (SectionKind == 2)
 			{
@@ -1221,8 +1231,8 @@ namespace App.Design
 				ArmX = 0.5 * Breadth + moment / combined;
 				moment = 0.5 * (Length - 2.0 * EdgeOffsetY) * (0.5 * (Length - 2.0 * EdgeOffsetY) + (Breadth - 2.0 * EdgeOffsetX));
 				ArmY = 0.5 * Length + moment / combined;
-				ClampX = Conversions.ToDouble(Interaction.IIf(0.9 * ArmX > 0.72 * Breadth, 0.9 * ArmX, 0.72 * Breadth));
-				ClampY = Conversions.ToDouble(Interaction.IIf(0.9 * ArmY > 0.72 * Length, 0.9 * ArmY, 0.72 * Length));
+				ClampX = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * ArmX > 0.72 * Breadth, 0.9 * ArmX, 0.72 * Breadth));
+				ClampY = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * ArmY > 0.72 * Length, 0.9 * ArmY, 0.72 * Length));
 			}
 			else
 			{

@@ -95,7 +95,7 @@ namespace App.Design
                             }
                             // IIf evaluates both branches; that is harmless here since both are
                             // plain values.
-                            num14 = Conversions.ToDouble(Interaction.IIf(num16 > num4 | num17 > num6, num9, num8));
+                            num14 = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(num16 > num4 | num17 > num6, num9, num8));
                             num13 = num18 / (Solver2.SectionWidth * Solver2.EffectiveDepth);
                         }
                         double num19 = 0.0;

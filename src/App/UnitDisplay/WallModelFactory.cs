@@ -65,7 +65,7 @@ namespace App.UnitDisplay
             WallStorageModel wallStorageModel=CreateBaseModel(designCode,unitSystem);
             // Case label "A" must stay equal to the label used in AddDefaultLoadCombinations,
             // which refers to the case by that string.
-            wallStorageModel.LoadCaseDefinitions.Add(new LoadCaseDefinition("A","DL",enginePredefined:true,LoadCaseType.Dead));
+            wallStorageModel.LoadCaseDefinitions.Add(new LoadCaseDefinition("A","DL",isSelfWeightIncluded:true,LoadCaseType.Dead));
             // Added after the load case so the combinations are built after the case they
             // reference.
             AddDefaultLoadCombinations(wallStorageModel);
@@ -115,10 +115,10 @@ namespace App.UnitDisplay
         {
             model.ConcreteDefinitions.Add(new ConcreteDefinition("C25",25,2400,25278.73,0.2,false));
             model.ReinforcementDefinitions.Add(new ReinforcementDefinition("Gr420",420,200000));
-            model.PlateDesignCriteriaDefinitions.Add(new PlateDesignCriteriaDefinition("Plt-200_1C#10",Courtains.One,addMaxReinf:false,0.2,0.12,8,8,designAs: false,95.25,104.75,0,0));
+            model.PlateDesignCriteriaDefinitions.Add(new PlateDesignCriteriaDefinition("Plt-200_1C#10",Courtains.One,allowOneCourtainInThickWalls:false,0.2,0.12,8,8,allowMinimumRatioBelowCode: false,95.25,104.75,0,0));
             model.PlateCrackingCoefficientDefinitions.Add(new PlateCrackingCoefficientDefinition("PCC1",1,0.7,1,0.35));
             model.PlateDefinitions.Add(new PlateDefinition("Plt-200",200,model.ConcreteDefinitions[0].Label,model.ReinforcementDefinitions[0].Label,model.PlateDesignCriteriaDefinitions[0].Label,model.PlateCrackingCoefficientDefinitions[0].Label));
-            model.SupportDefinitions.Add(new SupportDefinition("Fixed",fixedUX: true,fixedUY: true,fixedUZ: true,fixedRX: true,fixedRY: true,fixedRZ: true));
+            model.SupportDefinitions.Add(new SupportDefinition("Fixed",dx: true,dy: true,dz: true,rx: true,ry: true,rz: true));
             model.SpringDefinitions.Add(new SpringDefinition("Spr1",1,1,1,1,1,1));
             model.StiffenerCrackingCoefficientDefinitions.Add(new StiffenerCrackingCoefficientDefinition("SCC1",1,0.35,0.35,0.35));
             model.StiffenerDesignCriteriaDefinitions.Add(new StiffenerDesignCriteriaDefinition("RECT10M",StiffenerReinforcementLayout.Rectangular,54.25,54.25,44.75,44.75,0.33,8));
@@ -137,14 +137,14 @@ namespace App.UnitDisplay
         private static void AddUsCustomaryDefinitions(WallStorageModel model)
         {
             model.ConcreteDefinitions.Add(new ConcreteDefinition("C4", 4.0, 
-                150, 3834.25, 0.2, usePassionRatioForShear: false));
+                150, 3834.25, 0.2, isPrecast: false));
             model.ReinforcementDefinitions.Add(new ReinforcementDefinition("Gr60", 
                 60, 29000));
 
             model.PlateDesignCriteriaDefinitions.Add(new PlateDesignCriteriaDefinition("Plt-8_1C#4",
-                Courtains.One, addMaxReinf: false, 
+                Courtains.One, allowOneCourtainInThickWalls: false, 
                 0.2, 0.12, 8, 8, 
-                designAs: false,
+                allowMinimumRatioBelowCode: false,
                 3.75, 4.25, 0,0));
             model.PlateCrackingCoefficientDefinitions.Add(new PlateCrackingCoefficientDefinition("PCC1",1,0.7,1,0.35));
             model.PlateDefinitions.Add(new PlateDefinition("Plt-8",8,

@@ -1,3 +1,4 @@
+using jo;
 using App.Diagrams;
 using EditorContracts;
 using EditorSupport;

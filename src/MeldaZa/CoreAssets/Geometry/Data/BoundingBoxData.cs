@@ -31,9 +31,81 @@ namespace MeldaZa.CoreAssets.Geometry.Data
         {
         }
 
+        public Point BottomLeft => new Point(MinX, MinY);
+
+        public Point BottomRight => new Point(MaxX, MinY);
+
+        public Point TopLeft => new Point(MinX, MaxY);
+
+        public Point TopRight => new Point(MaxX, MaxY);
+
+        public SegmentData BottomEdge => new SegmentData(BottomLeft, BottomRight);
+
+        public SegmentData RightEdge => new SegmentData(BottomRight, TopRight);
+
+        /// <summary>
+        /// The four corners, counter-clockwise from the bottom-left one.
+        /// </summary>
+        public IEnumerable<Point> Points => new[] { BottomLeft, BottomRight, TopRight, TopLeft };
+
+        public Rect Rect => new Rect(BottomLeft, TopRight);
+
         public static BoundingBoxData FromPoints(IEnumerable<Point> points) => new BoundingBoxData(points);
 
         public Point GetCenter() => CenterPoint();
+
+        public Point GetBoundsCenter() => CenterPoint();
+
+        public bool ContainsPoint2d(double x, double y) => Contains(new Point(x, y));
+
+        public bool Intersects(BoundingBoxDataLight other) => Intersect(other);
+
+        public bool IsEqual(BoundingBoxDataLight other) =>
+            other != null && MinX == other.MinX && MaxX == other.MaxX && MinY == other.MinY && MaxY == other.MaxY;
+
+        /// <summary>
+        /// Moves every side outwards by the amount.
+        /// </summary>
+        public void EnlargeBy(double amount) => EnlargeBy(amount, amount, amount, amount);
+
+        /// <summary>
+        /// Moves the left, right, bottom and top sides outwards by their amounts.
+        /// </summary>
+        public void EnlargeBy(double left, double right, double bottom, double top)
+        {
+            MinX -= left;
+            MaxX += right;
+            MinY -= bottom;
+            MaxY += top;
+        }
+
+        /// <summary>
+        /// Widens the box so that it reaches x.
+        /// </summary>
+        public void ExpandToX(double x)
+        {
+            MinX = Math.Min(MinX, x);
+            MaxX = Math.Max(MaxX, x);
+        }
+
+        /// <summary>
+        /// Heightens the box so that it reaches y.
+        /// </summary>
+        public void ExpandToY(double y)
+        {
+            MinY = Math.Min(MinY, y);
+            MaxY = Math.Max(MaxY, y);
+        }
+
+        /// <summary>
+        /// The smallest box holding this box and the other one.
+        /// </summary>
+        public BoundingBoxData GetUnionBoundingBox(BoundingBoxDataLight other)
+        {
+            if (other == null)
+                return Clone();
+            return new BoundingBoxData(Math.Min(MinX, other.MinX), Math.Max(MaxX, other.MaxX), Math.Min(MinY, other.MinY), Math.Max(MaxY, other.MaxY));
+        }
 
         /// <summary>
         /// True when the rectangles share any point, touching edges included.

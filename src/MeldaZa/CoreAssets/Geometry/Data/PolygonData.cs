@@ -29,6 +29,10 @@ namespace MeldaZa.CoreAssets.Geometry.Data
         {
         }
 
+        public PolygonData(IEnumerable<Point3D> points, bool isOpening) : this(points, PolygonType.Undefined, isOpening)
+        {
+        }
+
         public PolygonData(IEnumerable<Point3D> points, PolygonType polygonType, bool isOpening)
         {
             if (points == null)
@@ -81,6 +85,24 @@ namespace MeldaZa.CoreAssets.Geometry.Data
         public bool IsConvex => GeometryHelper.IsConvexPolygon(points2D.Take(Math.Max(0, points2D.Count - 1)).ToList());
 
         public BoundingBoxData BoundingBoxData => boundingBoxData ??= new BoundingBoxData(points2D);
+
+        /// <summary>
+        /// Whether the point lies inside the ring or on its edge.
+        /// </summary>
+        public bool IsPointInsideShape(Point point)
+        {
+            if (points2D.Count < 4)
+                return false;
+            var ring = new NetTopologySuite.Geometries.Polygon(new NetTopologySuite.Geometries.LinearRing(
+                points2D.Select(p => new NetTopologySuite.Geometries.Coordinate(p.X, p.Y)).ToArray()));
+            return ring.Covers(new NetTopologySuite.Geometries.Point(point.X, point.Y));
+        }
+
+        /// <summary>
+        /// A copy moved by the offset, of the same type and opening flag.
+        /// </summary>
+        public PolygonData OffsetPolygon(Point offset) =>
+            new PolygonData(points3D.Select(p => new Point3D(p.X + offset.X, p.Y + offset.Y, p.Z)), PolygonType, IsOpening);
 
         public void SetPoints(IEnumerable<Point> points)
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using MeldaZa.CoreAssets.Geometry.Helpers;
 using MeldaZa.CoreAssets.Infrastructure.Data;
 
 namespace MeldaZa.CoreAssets.Geometry.Data
@@ -73,8 +74,6 @@ namespace MeldaZa.CoreAssets.Geometry.Data
 
         public PolygonData GetPolygon(int index) => polygons[index];
 
-        public PolygonData GetRegion(int index) => polygons[index];
-
         public void AddPolygon(PolygonData polygon)
         {
             if (polygon == null)
@@ -96,11 +95,55 @@ namespace MeldaZa.CoreAssets.Geometry.Data
                 determineRelationships?.Invoke(this);
         }
 
-        public void SetPolygons(params PolygonData[] newPolygons)
+        /// <summary>
+        /// The first polygon (the outline); setting it replaces all polygons.
+        /// </summary>
+        public PolygonData Polygon
         {
-            polygons.Clear();
-            AddRange(newPolygons, true);
+            get => polygons.FirstOrDefault();
+            set => SetPolygons(value);
         }
+
+        public void SetPolygons(params PolygonData[] newPolygons) => SetPolygons((IEnumerable<PolygonData>)newPolygons);
+
+        public void SetPolygons(IEnumerable<PolygonData> newPolygons)
+        {
+            var list = newPolygons.ToList();
+            polygons.Clear();
+            AddRange(list, true);
+        }
+
+        /// <summary>
+        /// Whether the point lies in the outline and outside every opening.
+        /// </summary>
+        public bool ContainsPoint(Point point) => GeometryHelper.ContainsPoint(this, point);
+
+        /// <summary>
+        /// The points of every polygon.
+        /// </summary>
+        public IEnumerable<Point> CollectPoints() => polygons.SelectMany(p => p.Points2D);
+
+        /// <summary>
+        /// The points of the outline (the first polygon), closing point included.
+        /// </summary>
+        public List<Point> GetPoints() => polygons.Count == 0 ? new List<Point>() : polygons[0].Points2D.ToList();
+
+        /// <summary>
+        /// The centroid of the outline, or null for a shape without polygons.
+        /// </summary>
+        public Point? GetShapeCentroidPoint() => polygons.Count == 0 ? (Point?)null : GeometryHelper.GetCentroid(polygons[0]);
+
+        public Point? GetShapeCenter() => GetShapeCentroidPoint();
+
+        /// <summary>
+        /// Whether the point lies inside the shape (outline less openings).
+        /// </summary>
+        public bool IsNotPlaneShapeAndPointInsideShape(Point point) => ContainsPoint(point);
+
+        /// <summary>
+        /// The middle point of every edge of every polygon.
+        /// </summary>
+        public IEnumerable<Point> GetCentralPointsInContour() => polygons.SelectMany(p => p.Segments).Select(s => s.GetIntersectionPoint());
 
         public void Clear() => polygons.Clear();
 

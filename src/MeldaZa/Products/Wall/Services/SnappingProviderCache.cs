@@ -723,7 +723,7 @@ namespace MeldaZa.Products.Wall.Services
                     {
                         foreach (var seg in p.Segments)
                         {
-                            Midpoints.Add(seg.GetMidPoint().ConvertD3D());
+                            Midpoints.Add(seg.GetIntersectionPoint().ConvertD3D());
                         }
                     }
 

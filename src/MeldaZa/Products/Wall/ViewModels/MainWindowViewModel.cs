@@ -95,7 +95,7 @@ using je;
 using jo;
 using jx;
 using ko;
-using lq;
+using MainShell;
 
 namespace MeldaZa.Products.Wall.ViewModels
 {

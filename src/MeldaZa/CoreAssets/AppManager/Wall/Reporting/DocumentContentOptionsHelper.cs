@@ -287,13 +287,13 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting
             // model subtree is disabled.
             if (analyticalModel != null && Model.Input != null)
             {
-                bool plateElementsExist = analyticalModel?.GetPlateElements()?.Any() == true;
+                bool plateElementsExist = analyticalModel?.GetSortedElements()?.Any() == true;
                 bool stiffenerElementsExist = analyticalModel?.StiffenerElements?.Any() == true;
 
                 // Load presence is read through each element's source shape or linear object;
                 // elements without one count as unloaded.
-                bool platesWithUniformAreaLoadExist = analyticalModel?.GetPlateElements()?.Any(p => p.ModelShape?.Assignments?.UniformAreaLoadAssignments?.Any() == true) == true;
-                bool platesWithLinearAreaLoadExist = analyticalModel?.GetPlateElements()?.Any(p => p.ModelShape?.Assignments?.LinearAreaLoadAssignments?.Any() == true) == true;
+                bool platesWithUniformAreaLoadExist = analyticalModel?.GetSortedElements()?.Any(p => p.ModelShape?.Assignments?.UniformAreaLoadAssignments?.Any() == true) == true;
+                bool platesWithLinearAreaLoadExist = analyticalModel?.GetSortedElements()?.Any(p => p.ModelShape?.Assignments?.LinearAreaLoadAssignments?.Any() == true) == true;
                 bool stiffenerWithUniformLineLoadExist = analyticalModel?.StiffenerElements?.Any(s => s.LinearObject?.Assignments?.UniformLineLoads?.Any() == true) == true;
 
                 Options.AnalyticalGeometryPlateElements.IsEnabled = plateElementsExist;

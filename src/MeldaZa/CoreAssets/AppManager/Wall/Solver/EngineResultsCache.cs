@@ -46,7 +46,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Solver
         /// When clone is true, every result object is copied, so later edits to result do not reach
         /// this cache. When clone is false, the cache holds the same instances result holds.
         /// </summary>
-        public EngineResultsCache(Results result, Boolean clone)
+        public EngineResultsCache(MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.Results result, Boolean clone)
         {
             // Indexing runs inside this call. A duplicate key in any indexed collection makes the
             // constructor throw.
@@ -296,7 +296,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Solver
             }
             return null;
         }
-        private void InitEngineResultCache(Results result, Boolean clone)
+        private void InitEngineResultCache(MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.Results result, Boolean clone)
         {
             if (clone)
             {

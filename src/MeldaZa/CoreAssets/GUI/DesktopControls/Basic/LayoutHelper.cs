@@ -31,6 +31,21 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Basic
         }
 
         /// <summary>
+        /// Queues the action on the application thread at the given priority.
+        /// </summary>
+        public static void BeginInvokeOnApplicationThread(Action action, DispatcherPriority priority)
+        {
+            var dispatcher = ApplicationDispatcher();
+            if (dispatcher == null)
+            {
+                action();
+                return;
+            }
+
+            dispatcher.BeginInvoke(action, priority);
+        }
+
+        /// <summary>
         /// Queues the action on the application thread.
         /// </summary>
         public static void BeginInvoke(Action action)

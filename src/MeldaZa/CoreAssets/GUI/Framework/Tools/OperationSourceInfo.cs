@@ -24,7 +24,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Tools
         /// <summary>
         /// Gets the path of the file the operation worked on, or null.
         /// </summary>
-        public string FilePath { get; }
+        public string FilePath { get; set; }
 
         public static implicit operator OperationSourceInfo(string callerInfo)
         {

@@ -90,9 +90,9 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
             // turned into polygons.
             var shapesData = AnalyticalModelGenerator.CreateShapeGeometries(analyticalModelShapesData, renderContextBase.Settings.NumberOfPointInCircleRendering);
 
-            var plateShapeDataMapper = analyticalModelShapesData.ToDictionary(p => p.ShapeData, p => p.Plate);
+            var plateShapeDataMapper = analyticalModelShapesData.ToDictionary(p => p.Geometry, p => p.Plate);
             var originalAnalyticalModelShapeDataMapper =
-                analyticalModelShapesData.ToDictionary(p => p.ShapeData, p => p);
+                analyticalModelShapesData.ToDictionary(p => p.Geometry, p => p);
 
             // Links each generated shape back to the analytical data it came from. Shapes with no
             // matching source get the default value rather than throwing.

@@ -1,3 +1,4 @@
+using jo;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -114,7 +115,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 			_wallLimits = wallLimits;
 			_undoManagerScopeBundle = undoManagerScopeService;
 			_leftPanelErrorChecker = leftPanelErrorChecker;
-			_displayOptionsPopup = displayOptionsViewModelFactory.CreateDisplayOptionsForExecuteScope(ScopeType.Execute);
+			_displayOptionsPopup = displayOptionsViewModelFactory.Create(ScopeType.Execute);
 
 			InitAllowedValues();
 

@@ -266,7 +266,7 @@ namespace MeldaZa.Products.Wall.Editor.Nodes
                 var hasMovedNodes = originalToMovedPointMap.Any(x => x.Key != x.Value);
                 if (hasMovedNodes)
                 {
-                    this.contextsSelectStateInvalidator.InvalidateSelectState(this.EditorContext, invalidateRowAndColumn: false, invalidateObject: true);
+                    this.contextsSelectStateInvalidator.SynchronizeSelection(this.EditorContext, force: false, notify: true);
 
                     this.Services.MessageBus.OnEditorNodesPositionChanged();
                 }

@@ -422,13 +422,13 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                     var newPoints = GeometryHelper.CreateRegularPolygon(point3D, shapeModel.CircleRadius.Value, projectContext.Model.SolverOptions.NumberOfSegmentsInCircle, 0, true);
                     
                     shapeModel.SetCircleCenter(pointNew);
-                    shapeModel.SetGeometriesFromPolygons(new PolygonData(newPoints, InfrastructurePolygonType.Circle));
+                    shapeModel.SetPolygons(new PolygonData(newPoints, InfrastructurePolygonType.Circle));
                 }
             }
             else if (shapeModel.Polygons.Any())
             {
                 var polygons = shapeModel.Polygons.Select(polygon => polygon.OffsetPolygon(movePoint)).ToList();
-                shapeModel.SetGeometriesFromPolygons(polygons);
+                shapeModel.SetPolygons(polygons);
             }
         }
 

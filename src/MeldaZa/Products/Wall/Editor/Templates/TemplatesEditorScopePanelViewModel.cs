@@ -1,3 +1,4 @@
+using jo;
 namespace MeldaZa.Products.Wall.Editor.Templates
 {
     using FluentValidation.Results;
@@ -500,8 +501,8 @@ namespace MeldaZa.Products.Wall.Editor.Templates
                 // The engine receives the string form, while the parameter's typed value is
                 // updated only when its serialized form parses; otherwise the previous value
                 // stays.
-                Engine.SetParameterValue(vm.Parameter.Definition.Key, vm.GetStringValue());
-                if (TemplateValueParser.TryParseParameterValue(vm.Parameter.Definition.Type, vm.GetSerializedValue(), out ParameterValue value))
+                Engine.SetParameterValue(vm.Parameter.Definition.Key, vm.GetValueAsString());
+                if (TemplateValueParser.TryParseParameterValue(vm.Parameter.Definition.Type, vm.GetValueAsString(), out ParameterValue value))
                 {
                     vm.Parameter.Value = value;
                 }

@@ -486,7 +486,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
             if (controller != null) {
                 controller.ClearExcludedTypes();
                 controller.ApplySelectionIndices(selectedModels);
-                this.contextsSelectStateInvalidator.CallInvalidator(this.Services.Viewports.ActiveEditor.EditorContext, false, false);
+                this.contextsSelectStateInvalidator.SynchronizeSelection(this.Services.Viewports.ActiveEditor.EditorContext, false, false);
             }
 
             // The snapping cache is generated a second time after

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using App.Diagrams;
-using AppServices;
+using Services2;
 using Palettes;
 using Panels;
 using SelectScopeViewModels;
@@ -175,7 +175,7 @@ namespace MeldaZa.Products.Wall.ViewModels.DisplayOptions
                     // interaction state are reset before the selection state is invalidated.
                     editorViewport.EditorContext.Selection.ClearSelectionAndResetInteractionState();
                     editorViewport.EditorContext.Selection.State.ClearShowModal();
-                    selectStateInvalidator.Invalidate(editorViewport.EditorContext, true, true);
+                    selectStateInvalidator.SynchronizeSelection(editorViewport.EditorContext, true, true);
 
                     editorViewport.Renderer.InvalidateDrawingsAndRender(true, true, true);
                     editorViewport.Renderer.DynamicDimensionsRenderer.Invalidate();

@@ -1,4 +1,4 @@
-using AppServices;
+using Services2;
 using MeldaZa.Products.Wall.Views.DisplayOptions;
 using System;
 using Wall.Editor.DisplayOptions;

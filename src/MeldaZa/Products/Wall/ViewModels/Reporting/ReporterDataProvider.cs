@@ -52,7 +52,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
         /// Snapshots the current project model and always includes generated diagrams.
         /// </summary>
         public void SaveCurrentModel(bool updateOnly) {
-            var wallModel = this.projectContext.Model.CreateStorageModel();
+            var wallModel = this.projectContext.Model.ToStorageModel();
             this.UpdateReportAvailability(updateOnly, wallModel, true);
         }
 

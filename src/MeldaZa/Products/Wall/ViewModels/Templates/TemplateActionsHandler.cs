@@ -79,7 +79,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
          if (!ValidateModel(viewport, out previewedModel))
             return;
 
-         _services.GuiController.StopWorkFlow();
+         _services.GuiController.CloseBackstage();
          LayoutHelper.BeginInvokeOnApplicationThread
          (
             () =>
@@ -104,7 +104,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
       {
          UpdateStatusBar(_services.ProjectContext.Model);
          
-         _services.GuiController.StopWorkFlow();
+         _services.GuiController.CloseBackstage();
          _services.Commands.New.Execute();
       }
 
@@ -114,7 +114,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
          {
             // Stops if the selection dialog returns false, or if the bus query that follows has no
             // value or returns false.
-            if (!_templateSelector.HandleSelectTemplateRequest(_services.WindowLocator.GetWindow() as IPanelView))
+            if (!_templateSelector.ShowDialog(_services.WindowLocator.GetWindow() as IPanelView))
                return;
 
             if (!_services.MessageBus.FetchQueryData<bool>().GetValueOrDefault())
@@ -145,7 +145,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
 
             _services.GuiController.IsStartupPageOpen = false;
 
-            _services.GuiController.StopWorkFlow();
+            _services.GuiController.RefreshStatus();
 
             // The loaded model has no backing file, so both the saved and imported paths are
             // cleared and the title shows the untitled name.

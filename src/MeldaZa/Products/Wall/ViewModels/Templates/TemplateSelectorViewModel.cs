@@ -16,7 +16,6 @@ using MeldaZa.CoreAssets.GUI.DesktopControls.Windows;
 using MeldaZa.CoreAssets.GUI.Framework;
 using MeldaZa.CoreAssets.GUI.Framework.Tools;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
-using MeldaZa.CoreAssets.IO;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Units;
 using Telerik.Windows.Controls;

@@ -5,7 +5,6 @@ using MeldaZa.CoreAssets.AppManager.Wall.Templates.DTO;
 using MeldaZa.CoreAssets.GUI.Framework.IO;
 using MeldaZa.CoreAssets.GUI.Framework.Tools;
 using MeldaZa.CoreAssets.Logger;
-using MeldaZa.CoreAssets.SharedResources;
 using WallDefinitions;
 
 namespace MeldaZa.Products.Wall.ViewModels.Templates

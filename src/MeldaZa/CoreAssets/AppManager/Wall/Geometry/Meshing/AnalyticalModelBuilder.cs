@@ -378,7 +378,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing
             int numberOfElements = 0;
             foreach (var poly in shapes)
             {
-                var elementsBoundingBox = poly.Shape.GetRegion(0).BoundingBoxData;
+                var elementsBoundingBox = poly.Shape.GetPolygon(0).BoundingBoxData;
                 // iterate over nearest mesh elements and check its
                 // overlapping area with shape
                 var xMinIndex = MeshMath.FindSegmentIndex(_lines.LinesX, MeshMath.RoundToPrecision(elementsBoundingBox.MinX));

@@ -8,6 +8,15 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing
     /// </summary>
     public sealed class InnerLine
     {
+        public InnerLine()
+        {
+        }
+
+        public InnerLine(IEnumerable<Point3D> points)
+        {
+            Points.AddRange(points);
+        }
+
         public List<Point3D> Points { get; } = new List<Point3D>();
     }
 }

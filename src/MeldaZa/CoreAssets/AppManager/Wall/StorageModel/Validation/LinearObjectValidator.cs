@@ -14,7 +14,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation
     /// </summary>
     public sealed class LinearObjectValidator : PanelValidatorBase<ILinearObject>
     {
-        public LinearObjectValidator(ValidationContext2 context)
+        public LinearObjectValidator(ValidationContext2 context) : base(context)
         {
             // Runs only when reference checking is enabled and a label is set; an empty or
             // whitespace label counts as no assignment and raises no error.

@@ -14,7 +14,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation
     /// </summary>
     public sealed class NodeValidator : PanelValidatorBase<INode>
     {
-        public NodeValidator(ValidationContext2 context)
+        public NodeValidator(ValidationContext2 context) : base(context)
         {
             // Skipped when reference checking is disabled or the label is blank, so unassigned
             // nodes give no error.

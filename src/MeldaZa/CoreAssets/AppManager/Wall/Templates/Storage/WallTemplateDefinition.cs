@@ -8,15 +8,36 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Templates.Storage
     /// One template: its parameters and the script that builds the model from them.
     /// </summary>
     [XmlRoot("WallTemplate", Namespace = TemplatesPackage.XmlNamespace)]
-    public sealed class WallTemplateDefinition
+    public sealed class WallTemplateDefinition : ISpecificEntity
     {
         [XmlAttribute]
         public string DisplayName { get; set; }
+
+        [XmlAttribute]
+        public UnitSystemSpecs UnitSystems { get; set; } = UnitSystemSpecs.All;
+
+        [XmlAttribute]
+        public DesignCodeSpecs DesignCodes { get; set; } = DesignCodeSpecs.All;
+
+        [XmlElement("Image")]
+        public List<TemplateImageDefinition> Images { get; set; } = new List<TemplateImageDefinition>();
 
         [XmlElement("ParameterGroupSet")]
         public List<TemplateParameterGroupSetDefinition> ParameterGroupSets { get; set; } = new List<TemplateParameterGroupSetDefinition>();
 
         public CodeItem Geometry { get; set; } = new CodeItem();
+    }
+
+    /// <summary>
+    /// A picture of the template, base 64 encoded.
+    /// </summary>
+    public sealed class TemplateImageDefinition
+    {
+        [XmlAttribute]
+        public TemplateFileType Type { get; set; }
+
+        [XmlText]
+        public string Data { get; set; }
     }
 
     /// <summary>

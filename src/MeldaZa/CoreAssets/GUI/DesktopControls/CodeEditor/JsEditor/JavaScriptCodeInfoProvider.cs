@@ -89,7 +89,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.JsEditor
             {
                 // Null when the callee is a member expression such as db.f; FromIdentifier then
                 // returns null.
-                var callee = callExpression.ChildNodes[0] as Identifier;
+                var callee = callExpression.Callee as Identifier;
 
                 // A known member used as an argument, for example db.stories inside f(db.stories),
                 // gets its own hint instead of the call's.
@@ -236,8 +236,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.JsEditor
             var parserOptions = new ParserOptions
             {
                 Tolerant = true,
-                AdaptRegexp = true,
-                Comment = true,
+                RegExpParseMode = RegExpParseMode.AdaptToInterpreted,
+                Comments = true,
                 Tokens = true,
             };
 
@@ -247,7 +247,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.JsEditor
                 // local.
                 var temp = nodes;
                 
-                new JavaScriptParser(document.Text, parserOptions, n => temp.Add(n)).ParseScript();
+                new JavaScriptParser(parserOptions with { OnNodeCreated = n => temp.Add(n) }).ParseScript(document.Text);
                 isValidScript = true;
             }
             catch (Exception)

@@ -41,7 +41,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools
             {
                 // Only pairs where exactly one segment is vertical are tested, so parallel
                 // vertical pairs are skipped.
-                if (segment.yoz(other) && isVertical != other.IsVerticalFast)
+                if (segment.Overlaps(other) && isVertical != other.IsVerticalFast)
                 {
                     // Pairs of two horizontal segments are skipped, since they cannot cross at a
                     // single point.

@@ -39,7 +39,7 @@ public abstract class DependencyResolverBase
     /// <summary>
     /// Resolves registered implementation for specified type.
     /// </summary>
-    public T Resolve2<T>() where T : class
+    public T Resolve<T>() where T : class
     {
         // In SimpleInjector the first resolve locks the container, so every registration must be
         // made before this is first called.
@@ -62,7 +62,7 @@ public abstract class DependencyResolverBase
     /// </summary>
     /// <typeparam name="TService">The type of the service.</typeparam>
     /// <typeparam name="TImplementation">The type of the implementation.</typeparam>
-    protected void RegisterSingleton<TService, TImplementation>() where TService : class
+    protected void SetActivationMode<TService, TImplementation>() where TService : class
         where TImplementation : class, TService
     {
         Container.Register<TService, TImplementation>(Lifestyle.Singleton);
@@ -73,7 +73,7 @@ public abstract class DependencyResolverBase
     /// </summary>
     /// <typeparam name="TService">The type of the service.</typeparam>
     /// <typeparam name="TImplementation">The type of the implementation.</typeparam>
-    protected void RegisterLazySingleton<TService, TImplementation>() where TService : class
+    protected void SetViewFor<TService, TImplementation>() where TService : class
         where TImplementation : class, TService, new()
     {
         // The service is registered as Lazy<TService>, not TService, so consumers must depend on
@@ -88,7 +88,7 @@ public abstract class DependencyResolverBase
     /// </summary>
     /// <typeparam name="TService">The type of the service.</typeparam>
     /// <param name="instance">The instance.</param>
-    protected void RegisterInstance<TService>(TService instance) where TService : class
+    protected void Register<TService>(TService instance) where TService : class
     {
         // Registered under the static type TService, not the runtime type of the instance.
         Container.RegisterInstance(typeof(TService), instance);

@@ -139,9 +139,9 @@ namespace MeldaZa.Kernel.CoreAssets.Engine.Wall.Business
                         PlateDesignCriteria cdp = m.PlateDesignCriteria[pla.DesignCriteriaIndex];
                         float multiplier, exponent;
                         float firstCover, secondCover;
-                        // With ConsiderCracking the engine is not asked, and the neutral pair 1
+                        // Without shear design (No) the engine is not asked, and the neutral pair 1
                         // and 0 is sent.
-                        if (wallShearDesign != DesignOptions.WallShearDesigns.ConsiderCracking)
+                        if (wallShearDesign != DesignOptions.WallShearDesigns.No)
                         {
                              result = calculateConcreteElasticModulusParameters(eOut, verifiedCode, m.Options.EnvironmentOptions.MetricUnitForUI, mtc.UnitWeight, mtc.CompressiveStrength, mtc.IsPrecast, out multiplier, out exponent);
                         }
@@ -150,7 +150,7 @@ namespace MeldaZa.Kernel.CoreAssets.Engine.Wall.Business
                             multiplier = 1f;
                             exponent = 0f;
                         }
-                        // On the ConsiderCracking path, result still holds the last successful
+                        // On the No path, result still holds the last successful
                         // value, so this check passes.
                         if (result == 1) { return false; }
 

@@ -1,3 +1,4 @@
+using jo;
 using System.Windows.Controls;
 using VisualTree;
 using WallInfrastructure;

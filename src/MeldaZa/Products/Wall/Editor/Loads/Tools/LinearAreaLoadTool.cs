@@ -342,7 +342,7 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
 
     private BoundingBoxData GetBounds(ShapeModel shapeModel)
     {
-        List<MeldaZa.CoreAssets.Infrastructure.Data.Point> pointListFromShape = shapeModel.GetPointList();
+        List<MeldaZa.CoreAssets.Infrastructure.Data.Point> pointListFromShape = shapeModel.GetPoints();
 
         BoundingBoxData bounds = new BoundingBoxData(pointListFromShape);
         return bounds;

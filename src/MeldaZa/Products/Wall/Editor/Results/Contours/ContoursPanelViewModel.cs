@@ -1,3 +1,4 @@
+using jo;
 #nullable disable
 using App.Diagrams;
 using App.Geometry;

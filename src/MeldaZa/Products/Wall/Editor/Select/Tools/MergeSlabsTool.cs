@@ -1,3 +1,4 @@
+using jo;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -241,7 +242,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 			// state, the snapping cache and the view are refreshed in both cases.
 			Selection.State.ApplyStateCallback();
 			Services.MessageBus.NotifyFinishular();
-			contextsSelectStateInvalidator.UpdateContextsAfterChange(EditorContext, notifyProperties: false, notifyModel: true);
+			contextsSelectStateInvalidator.SynchronizeSelection(EditorContext, force: false, notify: true);
 			SelectToolHelper.ResetEditorState(EditorContext);
 			EditorContext.SnappingCache.DisableCache(Project);
 			Renderer.RebuildMainModel();

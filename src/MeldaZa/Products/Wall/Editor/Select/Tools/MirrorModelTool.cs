@@ -1,3 +1,4 @@
+using jo;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -370,7 +371,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             this.Services.MessageBus.FireSelectionTabHighlightingChanged();
             this.Services.MessageBus.FireInvalidateLoads(ViewEvents.InvalidateLoadsEventArgs.Default);
 
-            this._contextsSelectStateInvalidator.InvalidateSelectState(EditorContext, false, true);
+            this._contextsSelectStateInvalidator.SynchronizeSelection(EditorContext, false, true);
             ((ViewportRenderer)this.Renderer).AddElements(true, true, true);
 
             this.Cleanup(false);

@@ -104,6 +104,46 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core
             return ruleBuilderOptions.WithState(x => metadata.Invoke(x)).WithSeverity(Severity.Error);
         }
 
+        /// <summary>
+        /// Makes a label rule fail when the label names no definition the context carries: the
+        /// support, spring or stiffener definitions, as the rule's property (SupportLabel,
+        /// SpringLabel, StiffenerLabel) says. ownerValidatorFactory builds the validator of the
+        /// owner's loads; the label check does not use it.
+        /// </summary>
+        public static IRuleBuilderOptions<T, string> Configure<T>(this IRuleBuilderInitial<T, string> ruleBuilder,
+            App.WallModel2.ValidationContext2 context, System.Func<T, IValidator> ownerValidatorFactory)
+        {
+            string propertyName = string.Empty;
+            ruleBuilder.Configure(rule => propertyName = rule.PropertyName ?? string.Empty);
+            return ruleBuilder.Must(label => IsDefinedLabel(context.DefinitionsCache, propertyName, label));
+        }
+
+        /// <summary>
+        /// Sets the failure message and the item metadata, both built from the validated item.
+        /// </summary>
+        public static IRuleBuilderOptions<T, TProperty> CreateError<T, TProperty>(this IRuleBuilderOptions<T, TProperty> ruleBuilderOptions,
+            System.Func<T, string> messageFactory, System.Func<T, ValidatedItemMetadata> metadataFactory)
+        {
+            return ruleBuilderOptions.WithMessage(messageFactory).WithItemMetadata(metadataFactory);
+        }
+
+        /// <summary>
+        /// True when the definitions of the kind the property names hold the label; without
+        /// definitions nothing is checked.
+        /// </summary>
+        static bool IsDefinedLabel(DefinitionsCacheCore definitions, string propertyName, string label)
+        {
+            if (definitions == null)
+                return true;
+            if (propertyName.EndsWith("SupportLabel", System.StringComparison.Ordinal))
+                return label != null && definitions.Supports.ContainsKey(label);
+            if (propertyName.EndsWith("SpringLabel", System.StringComparison.Ordinal))
+                return label != null && definitions.Springs.ContainsKey(label);
+            if (propertyName.EndsWith("StiffenerLabel", System.StringComparison.Ordinal))
+                return label != null && definitions.Stiffeners.ContainsKey(label);
+            throw new System.InvalidOperationException("No definitions are known for the label property '" + propertyName + "'.");
+        }
+
         public static Validation3.RangeCheckResult ValidateRangeValue(this ValueRange interval, double doubleValue)
         {
             // The value is remapped before testing, so the bounds apply in the range's own scale.

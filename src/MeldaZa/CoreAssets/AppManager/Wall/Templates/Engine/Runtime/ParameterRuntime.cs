@@ -48,6 +48,11 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine.Runtime
 
         public bool IsReadOnly { get; set; }
 
+        /// <summary>
+        /// The last value taken from the editor, as literal.
+        /// </summary>
+        public cx.ParameterValue Value { get; set; }
+
         public string ParameterOverrideExpression => parameterOverrideExpression;
 
         public int ParameterOverrideOrder => parameterOverrideOrder;

@@ -1,3 +1,4 @@
+using jo;
 using MeldaZa.Products.Wall.Editor.API;
 
 namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select

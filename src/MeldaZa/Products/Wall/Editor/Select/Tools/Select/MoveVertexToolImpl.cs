@@ -397,7 +397,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 ShapeModel shapeModel = EditorContext.Selection.Slabs.SelectedObjects.FirstOrDefault();
                 if (shapeModel != null && shapeModel.PolygonType != PolygonType.Circle)
                 {
-                    polygon = shapeModel.GetArea(0);
+                    polygon = shapeModel.GetPolygon(0);
                     if (polygon != null)
                     {
                         return true;

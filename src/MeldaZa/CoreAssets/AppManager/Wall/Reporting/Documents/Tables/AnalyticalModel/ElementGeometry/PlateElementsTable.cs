@@ -65,7 +65,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
 
             // Rows are added only for plates whose id passes the base-class range check, so one
             // table can hold a slice of the plates.
-            foreach (var plate in Model.Results.OriginalAnalyticalModel.GetPlateElements().ToList())
+            foreach (var plate in Model.Results.OriginalAnalyticalModel.GetSortedElements().ToList())
             {
                 if (IsInPlateRange(table, plate.Id))
                 {

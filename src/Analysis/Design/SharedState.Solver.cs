@@ -1,0 +1,88 @@
+using System;
+using FeaAnalysis;
+
+namespace Analysis.Design
+{
+    /// <summary>
+    /// The analysis results as the ACI 318-08 design modules read them from SharedState.Solver
+    /// (also reached as ResultSource). Each call returns 1 on error and 0 otherwise, as
+    /// the solver does.
+    /// </summary>
+    internal static class DesignSolverResults
+    {
+        /// <summary>
+        /// Displacements of one node for one combination: dx, dy, dz, rx, ry, rz.
+        /// </summary>
+        public static byte GetResults(this AnalysisSolver solver, short node, short combination, ref float dx, ref float dy, ref float dz, ref float rx, ref float ry, ref float rz)
+        {
+            return solver.getNodeDisplacements(node, combination, ref dx, ref dy, ref dz, ref rx, ref ry, ref rz);
+        }
+
+        /// <summary>
+        /// Forces per unit length of one plate element for one combination: the membrane forces
+        /// Nx, Ny, Nxy first, then the moments Mx, My, Mxy.
+        /// </summary>
+        public static byte GetLoadEnvelope(this AnalysisSolver solver, short element, short combination, ref float nx, ref float ny, ref float nxy, ref float mx, ref float my, ref float mxy)
+        {
+            return solver.getPlateInternalForcesAndMoments(element, combination, ref mx, ref my, ref mxy, ref nx, ref ny, ref nxy);
+        }
+
+        /// <summary>
+        /// In-plane shear of one plate element (ACI 318-08 11.9, shear per unit length over
+        /// the ultimate combinations, Vu = |Nxy|, Vc = 2 lambda sqrt(f'c) h d, d = 0.8 of the length, phi = aurv) for the
+        /// reinforcement of direction 1 (horizontal) or 2 (vertical). Gives the governing
+        /// combination, whether Vu stays within phi 10 sqrt(f'c) h d, the least ratio (0.0025 once
+        /// Vu exceeds phi Vc / 2), a stress term (0 here), the force per length the steel must
+        /// carry, Vu and phi Vc in the input units, then a height and a length whose ratio (here
+        /// 2.5, the element having no wall proportions of its own) adds no vertical steel beyond
+        /// the minimum, the length being the thickness. Reads thickness and f'c from SharedState.
+        /// </summary>
+        public static byte GetStageResults(this AnalysisSolver solver, short element, short direction, ref int combination, ref bool passes, ref float minimumRatio, ref float stressRatio, ref float steelForce, ref float shear, ref float capacity, ref float height, ref float length)
+        {
+            float mx = 0f, my = 0f, mxy = 0f, nx = 0f, ny = 0f, nxy = 0f;
+            double vu = -1.0;
+            combination = 0;
+            for (short combo = 1; combo <= SharedState.LoadCount; combo++)
+            {
+                if (SharedState.ActiveFlags[combo] != 1)
+                {
+                    continue;
+                }
+                if (solver.getPlateInternalForcesAndMoments(element, combo, ref mx, ref my, ref mxy, ref nx, ref ny, ref nxy) == 1)
+                {
+                    return 1;
+                }
+                if (Math.Abs(nxy) > vu)
+                {
+                    vu = Math.Abs(nxy);
+                    combination = combo;
+                }
+            }
+            if (combination == 0)
+            {
+                return 1;
+            }
+            // Internal units: lb, in, psi.
+            double t = SharedState.FloatBufferA[element] * SharedState.AuxI;
+            double fc = SharedState.DoubleBufferA[element] * SharedState.AuxE;
+            if (fc > SharedState.FactorM)
+            {
+                fc = SharedState.FactorM;
+            }
+            double rootFc = ParameterDefaults.GetBaseFactor(SharedState.ByteBufferA[element]) * Math.Sqrt(fc);
+            double vuInternal = vu * SharedState.AuxA;
+            double phi = SharedState.FactorG;
+            double vc = 2.0 * rootFc * t * 0.8;
+            double vs = vuInternal / phi - vc;
+            passes = vuInternal <= phi * 10.0 * rootFc * t * 0.8;
+            minimumRatio = vuInternal > 0.5 * phi * vc ? 0.0025f : 0f;
+            stressRatio = 0f;
+            steelForce = vs > 0.0 ? (float)(vs / 0.8 * SharedState.AuxF / SharedState.AuxE) : 0f;
+            shear = (float)vu;
+            capacity = (float)(phi * vc / SharedState.AuxA);
+            height = 2.5f * SharedState.FloatBufferA[element];
+            length = SharedState.FloatBufferA[element];
+            return 0;
+        }
+    }
+}

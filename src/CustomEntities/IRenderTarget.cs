@@ -1,0 +1,19 @@
+namespace CustomEntities
+{
+    /// <summary>
+    /// The renderers of the model viewports (implemented by App.Rendering.ViewportRenderers).
+    /// </summary>
+    internal interface IRenderTarget
+    {
+        INodesRenderer NodesRenderer { get; }
+
+        IStiffenersRenderer StiffenersRenderer { get; }
+
+        DynamicDimensionsRendererBase DynamicDimensionsRenderer { get; }
+
+        /// <summary>
+        /// Draws every renderer's content in every model viewport.
+        /// </summary>
+        void DrawAll();
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Windows.Forms;
+
+namespace DesignTool
+{
+    sealed partial class DesignForm
+    {
+        /// <summary>
+        /// Suspends the running design (WaitWhileSuspended then holds it) or resumes it.
+        /// </summary>
+        private void Command1_Click(object sender, EventArgs e)
+        {
+            if (DesignState.RunState == 1)
+            {
+                DesignState.RunState = 0;
+                Command1.Text = "&Suspend";
+                Command2.Enabled = false;
+            }
+            else
+            {
+                DesignState.RunState = 1;
+                Command1.Text = "&Resume";
+                Command2.Enabled = true;
+            }
+            System.Windows.Forms.Application.DoEvents();
+        }
+    }
+}

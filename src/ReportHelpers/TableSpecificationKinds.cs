@@ -1,0 +1,20 @@
+namespace ReportHelpers
+{
+    // The kinds a TableSpecification names a table by. No caller reads or sets a particular
+    // value, so the kinds declare none.
+
+    /// <summary>The result a table shows.</summary>
+    internal enum ehx
+    {
+    }
+
+    /// <summary>The kind of table.</summary>
+    internal enum ehz
+    {
+    }
+
+    /// <summary>The item the table is about.</summary>
+    internal enum ehy
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Wall.Editor.DisplayOptions
+{
+    /// <summary>
+    /// The display options popup of a scope panel (implemented by
+    /// MeldaZa.Products.Wall.ViewModels.DisplayOptions.DisplayOptionsViewModel).
+    /// </summary>
+    internal interface DisplayOptionsPopupViewModel
+    {
+        /// <summary>
+        /// Gets the option showing the nodes.
+        /// </summary>
+        DisplayOption NodesOption { get; }
+    }
+}
