@@ -12,9 +12,9 @@ namespace Analysis
 {
 	/// <summary>
 	/// The ACI 318-11 design engine behind Aci11WallDesignService: every facade member forwards
-	/// here. Inputs are stored 1-based in DesignState and taken in the units chosen by SetFlag (metric: kN, m,
-	/// kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself works in lb,
-	/// in and psi. Members return 0 on success and 1 on error.
+	/// here. Inputs are stored 1-based in DesignState and taken in the units chosen by SetFlag
+	/// (metric: kN, m, kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself
+	/// works in lb, in and psi. Members return 0 on success and 1 on error.
 	/// </summary>
 	[StandardModule]
 	internal sealed class MessageRelay

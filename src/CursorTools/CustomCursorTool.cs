@@ -15,14 +15,14 @@ namespace CursorTools
 			// unchanged to signal that.
 			if (!Services.ToolsContext.ToolsBlockedByErrorsInLeftPanel)
 			{
-				SetCursor();
+				UpdateCursor();
 			}
 		}
         
 		/// <summary>
 		/// Every tool derived from this one shows the black arrow.
 		/// </summary>
-		protected override void SetCursor()
+		protected override void UpdateCursor()
 		{
 			ApplyCursor(MeldaZa.Products.Wall.Resources.WallResources.Black_Arrow_CursorData);
 		}

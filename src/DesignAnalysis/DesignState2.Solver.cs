@@ -37,14 +37,15 @@ namespace DesignAnalysis
 		}
 
 		/// <summary>
-		/// In-plane shear of one plate element (ACI 318-14 11.5.4, shear per unit length over
-		/// the ultimate combinations, Vu = |Nxy|, Vc = 2 lambda sqrt(f'c) h d, d = 0.8 of the length, phi = aurv) for the
-		/// reinforcement of direction 1 (horizontal) or 2 (vertical). Gives the governing
-		/// combination, whether Vu stays within phi 10 sqrt(f'c) h d, the least ratio (0.0025 once
-		/// Vu exceeds phi Vc / 2), a stress term (0 here), the force per length the steel must
-		/// carry over d (Av fy d / s = Vs), Vu and phi Vc in the input units, then a height and a length whose ratio (here
-		/// 2.5, the element having no wall proportions of its own) adds no vertical steel beyond
-		/// the minimum, the length being the thickness. Reads thickness and f'c from DesignState2.
+		/// In-plane shear of one plate element (ACI 318-14 11.5.4, shear per unit length over the
+		/// ultimate combinations, Vu = |Nxy|, Vc = 2 lambda sqrt(f'c) h d, d = 0.8 of the length,
+		/// phi = aurv) for the reinforcement of direction 1 (horizontal) or 2 (vertical). Gives the
+		/// governing combination, whether Vu stays within phi 10 sqrt(f'c) h d, the least ratio
+		/// (0.0025 once Vu exceeds phi Vc / 2), a stress term (0 here), the force per length the
+		/// steel must carry over d (Av fy d / s = Vs), Vu and phi Vc in the input units, then a
+		/// height and a length whose ratio (here 2.5, the element having no wall proportions of its
+		/// own) adds no vertical steel beyond the minimum, the length being the thickness. Reads
+		/// thickness and f'c from DesignState2.
 		/// </summary>
 		public static byte __n1c2328338e3aacc97e2bfd8f(this AnalysisSolver solver, short element, short direction, ref int combination, ref bool passes, ref float minimumRatio, ref float stressRatio, ref float steelForce, ref float shear, ref float capacity, ref float height, ref float length)
 		{

@@ -15,22 +15,24 @@ internal abstract class EngineFeedbackBase : IEngineEventSink
     /// </summary>
     public IList<EngineFeedbackItem> Items => this.items;
 
-    public virtual void OnInfo(string text)
+    public virtual void WriteMessage(string text)
     {
         // Info items never carry an exception.
         this.items.Add(new EngineFeedbackItem(EngineFeedbackItemType.Info, text, null));
     }
 
-    public virtual void AddError(string text, Exception exception)
+    public virtual void AddNoteItem(string text) => WriteMessage(text);
+
+    public virtual void ReportError(string text, Exception exception)
     {
         this.items.Add(new EngineFeedbackItem(EngineFeedbackItemType.Error, text, exception));
     }
 
-    public virtual void OnException(Exception exception)
+    public virtual void WriteException(Exception exception)
     {
     }
 
-    public virtual void OnNotice(EngineMessage message)
+    public virtual void ReportProgress(EngineMessage message)
     {
     }
 

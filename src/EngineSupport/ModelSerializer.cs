@@ -37,7 +37,7 @@ internal static class ModelSerializer
         // Indentation changes only the layout of the text; ReadModel reads either layout.
         JsonSerializer.Create(new JsonSerializerSettings
         {
-            Formatting = Formatting.Indented
+            Formatting = Newtonsoft.Json.Formatting.Indented
         }).Serialize(jsonTextWriter, model);
     }
 

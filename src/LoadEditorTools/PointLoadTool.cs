@@ -55,7 +55,7 @@ namespace LoadEditorTools
         private string LoadCase => Services.LoadsContext.SelectedLoadCase?.Case;
         private bool LoadCaseSelected => !string.IsNullOrWhiteSpace(LoadCase);
 
-        protected override void ApplyCursorData()
+        protected override void UpdateCursor()
         {
             SetCustomCursorData(WallResources.Black_Arrow_Add_CursorData);
         }

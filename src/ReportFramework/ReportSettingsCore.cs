@@ -166,6 +166,31 @@ namespace ReportGeneration
             set => WriteInt(UserSettingProvider, value ? 1 : 0, nameof(KeepReporterExplorerConfiguration));
         }
 
+        /// <summary>The report explorer lists only the sections the model has.</summary>
+        public bool ReporterExplorerHideInactiveItems
+        {
+            get => ReadInt(UserSettingProvider, 0, nameof(ReporterExplorerHideInactiveItems)) != 0;
+            set => WriteInt(UserSettingProvider, value ? 1 : 0, nameof(ReporterExplorerHideInactiveItems));
+        }
+
+        /// <summary>The results explorer lists only the tables the model has.</summary>
+        public bool ResultsExplorerHideInactiveItems
+        {
+            get => ReadInt(UserSettingProvider, 0, nameof(ResultsExplorerHideInactiveItems)) != 0;
+            set => WriteInt(UserSettingProvider, value ? 1 : 0, nameof(ResultsExplorerHideInactiveItems));
+        }
+
+        /// <summary>The saved state of the report explorer's result sections.</summary>
+        public string ReporterExplorerConfiguration
+        {
+            get => UserSettingProvider.TryReadSetting(nameof(ReporterExplorerConfiguration), string.Empty, out string value) ? value : string.Empty;
+            set
+            {
+                UserSettingProvider.WriteSetting(nameof(ReporterExplorerConfiguration), value ?? string.Empty);
+                OnPropertyChanged(nameof(ReporterExplorerConfiguration));
+            }
+        }
+
         public abstract int ReporterMaxNumberOfTextReportPreviewPages { get; set; }
 
         public abstract int ReporterMaxNumberOfLazyRowsToKeep { get; set; }

@@ -226,14 +226,24 @@ namespace TextReportInternals
         {
             ApplyPrintOptions(printOptions);
             RenderPages();
-            // The second pass writes the contents with the pages found by the first.
-            List<ReportHeading> headings = DocumentContext.Headings.ToList();
-            Dictionary<string, int> pages = DocumentContext.HeadingPages.ToDictionary(p => p.Key, p => p.Value);
-            DocumentContext.Paginator.Reset();
-            DocumentContext.Clear();
-            DocumentContext.PreviousHeadings = headings;
-            DocumentContext.PreviousPages = pages;
-            RenderPages();
+            // The contents are written again with the pages found by the former pass, until the
+            // pages no longer move (the contents themselves take room).
+            for (int pass = 0; pass < 3; pass++)
+            {
+                List<ReportHeading> headings = DocumentContext.Headings.ToList();
+                Dictionary<string, int> pages = DocumentContext.HeadingPages.ToDictionary(p => p.Key, p => p.Value);
+                bool settled = pass > 0 && pages.Count == DocumentContext.PreviousPages.Count
+                    && pages.All(p => DocumentContext.PreviousPages.TryGetValue(p.Key, out int page) && page == p.Value);
+                if (settled)
+                {
+                    return;
+                }
+                DocumentContext.Paginator.Reset();
+                DocumentContext.Clear();
+                DocumentContext.PreviousHeadings = headings;
+                DocumentContext.PreviousPages = pages;
+                RenderPages();
+            }
         }
 
         private void RenderPages()

@@ -46,7 +46,7 @@ namespace RestraintTools
             support.PropertyChanged += Support_PropertyChanged;
         }
 
-        protected override void ApplyCursorData()
+        protected override void UpdateCursor()
         {
             InitializeCursorData(WallResources.Black_Arrow_Add_CursorData);
         }

@@ -52,7 +52,7 @@ namespace RestraintTools
             wallScopeViewModel.PropertyChanged += WallScopeViewModel_PropertyChanged;
         }
 
-        protected override void ApplyCustomCursor()
+        protected override void UpdateCursor()
         {
             LoadCursor(WallResources.Black_Arrow_Add_CursorData);
         }

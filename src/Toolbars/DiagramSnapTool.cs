@@ -174,7 +174,7 @@ namespace Toolbars
             }
         }
 
-        protected override void ApplyCrossAddCursor()
+        protected override void UpdateCursor()
         {
             this.SetCursor(WallResources.Cross_Add_CursorData);
         }

@@ -62,8 +62,6 @@ namespace ViewportState
 
         void ArrangeFourViewports();
 
-        FixedViewport AddFixedViewport();
-
         void ActivatePane(RadPane pane);
     }
 }

@@ -124,6 +124,10 @@ namespace Wall.Tests
         {
         }
 
+        private sealed class Csa14Engine : App.Design.CsaDesign, IWallDesignEngine
+        {
+        }
+
         private static IWallDesignEngine CreateDesignEngine(DesignCodes code)
         {
             switch (code)
@@ -138,6 +142,8 @@ namespace Wall.Tests
                     return new Aci08Engine();
                 case DesignCodes.ACI05:
                     return new Aci05Engine();
+                case DesignCodes.CSA14:
+                    return new Csa14Engine();
                 default:
                     throw new ArgumentOutOfRangeException(nameof(code));
             }
@@ -187,6 +193,7 @@ namespace Wall.Tests
         [InlineData(DesignCodes.ACI02)]
         [InlineData(DesignCodes.ACI08)]
         [InlineData(DesignCodes.ACI05)]
+        [InlineData(DesignCodes.CSA14)]
         public void MinimalWall_BaseElementSteelCarriesTheFactoredMomentAndIsAtLeastTheMinimum(DesignCodes code)
         {
             AnalysisSolver solver = SolveMinimalWall();
@@ -211,15 +218,22 @@ namespace Wall.Tests
             Assert.Equal(0f, plate[12]);
             Assert.Equal(UltimateCombination, (short)plate[11]);
             double areaV = plate[7];
-            // Minimum vertical steel: 0.12 % x 0.2 m = 240 mm2/m.
-            Assert.True(areaV >= 0.0012 * Thickness * 0.999, $"As = {areaV} m2/m");
+            bool csa = code == DesignCodes.CSA14 || code == DesignCodes.CSA04 || code == DesignCodes.CSA94;
+            // Minimum vertical steel: ACI 0.12 % x 0.2 m = 240 mm2/m, CSA 0.15 % = 300 mm2/m.
+            double minimumVertical = (csa ? 0.0015 : 0.0012) * Thickness;
+            Assert.True(areaV >= minimumVertical * 0.999, $"As = {areaV} m2/m");
             // By hand, one curtain: d is 104.75 mm from the compression face for a negative my and
-            // 200 - 104.75 = 95.25 mm for a positive one. a = As fy / (0.85 f'c b), phi Mn = 0.9 As
-            // fy (d - a / 2), phi = 0.9 as the steel strain is far above 0.005. For Mu = 16: As
-            // about 16 / (0.9 x 420 000 x 0.09) = 470 mm2/m, so strength governs, not the minimum.
+            // 200 - 104.75 = 95.25 mm for a positive one. ACI: a = As fy / (0.85 f'c b), phi Mn =
+            // 0.9 As fy (d - a / 2), phi = 0.9 as the steel strain is far above 0.005. CSA: a =
+            // phi_s As fy / (alpha1 phi_c f'c b), Mr = phi_s As fy (d - a / 2), phi_s = 0.85, phi_c
+            // = 0.65, alpha1 = 0.85 - 0.0015 f'c = 0.8125. For Mu = 16: As about 16 / (0.9 x 420
+            // 000 x 0.09) = 470 mm2/m (CSA about 500), so strength governs, not the minimum.
             double d = my < 0 ? CoverVertical : Thickness - CoverVertical;
-            double a = areaV * SteelStrength / (0.85 * ConcreteStrength);
-            double phiMn = 0.9 * areaV * SteelStrength * (d - a / 2.0);
+            double phiS = csa ? 0.85 : 0.9;
+            double a = csa
+                ? 0.85 * areaV * SteelStrength / ((0.85 - 0.0015 * ConcreteStrength / 1000.0) * 0.65 * ConcreteStrength)
+                : areaV * SteelStrength / (0.85 * ConcreteStrength);
+            double phiMn = phiS * areaV * SteelStrength * (d - a / 2.0);
             Assert.True(phiMn >= 0.999 * mu, $"phi Mn = {phiMn}, Mu = {mu}");
             Assert.True(phiMn <= 1.05 * mu, $"phi Mn = {phiMn}, Mu = {mu}");
             Assert.Equal(mu, Math.Abs(plate[10]), 2);
@@ -234,6 +248,7 @@ namespace Wall.Tests
         [InlineData(DesignCodes.ACI02)]
         [InlineData(DesignCodes.ACI08)]
         [InlineData(DesignCodes.ACI05)]
+        [InlineData(DesignCodes.CSA14)]
         public void MinimalWall_ResultsWrittenAndLoadedBackAreTheSame(DesignCodes code)
         {
             AnalysisSolver solver = SolveMinimalWall();
@@ -313,6 +328,7 @@ namespace Wall.Tests
         [InlineData(DesignCodes.ACI02)]
         [InlineData(DesignCodes.ACI08)]
         [InlineData(DesignCodes.ACI05)]
+        [InlineData(DesignCodes.CSA14)]
         public void MinimalWallWithStiffener_StiffenerSteelIsAtLeastTheMinimumAndLoadsBack(DesignCodes code)
         {
             AnalysisSolver solver = SolveMinimalWall(true);

@@ -12,9 +12,9 @@ namespace Analysis.Design
 {
     /// <summary>
     /// The ACI 318-08 design engine behind Aci08WallDesignService: every facade member forwards
-    /// here. Inputs are stored 1-based in SharedState and taken in the units chosen by SetFlag (metric: kN, m,
-    /// kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself works in lb,
-    /// in and psi. Members return 0 on success and 1 on error.
+    /// here. Inputs are stored 1-based in SharedState and taken in the units chosen by SetFlag
+    /// (metric: kN, m, kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself
+    /// works in lb, in and psi. Members return 0 on success and 1 on error.
     /// </summary>
     internal static class Notifier
     {

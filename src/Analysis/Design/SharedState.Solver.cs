@@ -28,14 +28,15 @@ namespace Analysis.Design
         }
 
         /// <summary>
-        /// In-plane shear of one plate element (ACI 318-08 11.9, shear per unit length over
-        /// the ultimate combinations, Vu = |Nxy|, Vc = 2 lambda sqrt(f'c) h d, d = 0.8 of the length, phi = aurv) for the
-        /// reinforcement of direction 1 (horizontal) or 2 (vertical). Gives the governing
-        /// combination, whether Vu stays within phi 10 sqrt(f'c) h d, the least ratio (0.0025 once
-        /// Vu exceeds phi Vc / 2), a stress term (0 here), the force per length the steel must
-        /// carry, Vu and phi Vc in the input units, then a height and a length whose ratio (here
-        /// 2.5, the element having no wall proportions of its own) adds no vertical steel beyond
-        /// the minimum, the length being the thickness. Reads thickness and f'c from SharedState.
+        /// In-plane shear of one plate element (ACI 318-08 11.9, shear per unit length over the
+        /// ultimate combinations, Vu = |Nxy|, Vc = 2 lambda sqrt(f'c) h d, d = 0.8 of the length,
+        /// phi = the shear factor) for the reinforcement of direction 1 (horizontal) or 2
+        /// (vertical). Gives the governing combination, whether Vu stays within phi 10 sqrt(f'c) h
+        /// d, the least ratio (0.0025 once Vu exceeds phi Vc / 2), a stress term (0 here), the
+        /// force per length the steel must carry, Vu and phi Vc in the input units, then a height
+        /// and a length whose ratio (here 2.5, the element having no wall proportions of its own)
+        /// adds no vertical steel beyond the minimum, the length being the thickness. Reads
+        /// thickness and f'c from SharedState.
         /// </summary>
         public static byte GetStageResults(this AnalysisSolver solver, short element, short direction, ref int combination, ref bool passes, ref float minimumRatio, ref float stressRatio, ref float steelForce, ref float shear, ref float capacity, ref float height, ref float length)
         {

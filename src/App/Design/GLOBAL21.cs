@@ -48,6 +48,20 @@ namespace App.Design
             else
                 return DesignState.Coefficient03;
         }
+
+        /// <summary>
+        /// phi_c sqrt(f'c) in the input stress unit, f'c (input unit) converted to MPa and held at
+        /// Coefficient17.
+        /// </summary>
+        public static float ComputeElasticModulus(ref float strength, ref byte materialType)
+        {
+            double value = strength * DesignState.Coefficient31;
+            if (value > DesignState.Coefficient17)
+            {
+                value = DesignState.Coefficient17;
+            }
+            return (float)(GetMaterialFactor(materialType) * Math.Sqrt(value) / DesignState.Coefficient31);
+        }
     }
 
     internal static class WallAnalysis2

@@ -134,9 +134,13 @@ namespace App.Design
 		// names below; each name below is the same variable as the one it returns.
 		public static double DesignLoad;
 
-		public static double EffectiveDepth;
+		public static short DampSegment;
 
-		public static double RequiredShearSteel;
+		public static short WeightSegment;
+
+		public static double EffectiveDepth { get { return DesignLoad; } set { DesignLoad = value; } }
+
+		public static double RequiredShearSteel { get { return YieldValue; } set { YieldValue = value; } }
 
 		public static double YieldValue;
 

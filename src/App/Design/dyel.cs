@@ -719,6 +719,37 @@ namespace App.Design
 			DesignState.SectionStatuses = null;
 		}
 
+		/// <summary>
+		/// The design run: the service envelope of the node displacements, then every plate
+		/// element and every stiffener over the ultimate combinations. Returns 0 when it completed
+		/// and 1 when it stopped (no combination of a level, a solver error or a cancel), with the
+		/// reason in ErrorText.
+		/// </summary>
+		public static byte RunDesign(DesignInput input)
+		{
+			try
+			{
+				string text = "Displacement envelopes";
+				DesignState.ShowStatusText(ref text);
+				ComputeEnvelopes();
+				text = "Designing plates";
+				DesignState.ShowStatusText(ref text);
+				WallAnalysis2.ExecuteAnalysis();
+				text = "Designing stiffeners";
+				DesignState.ShowStatusText(ref text);
+				CombinationAnalysis.RunCombinations();
+				return 0;
+			}
+			catch (Exception ex)
+			{
+				if (string.IsNullOrEmpty(DesignState.ErrorText) && DesignState.DesignStatus != 2)
+				{
+					DesignState.ErrorText = ex.Message;
+				}
+				return 1;
+			}
+		}
+
 		public static double Maximum(double first, double second)
 		{
 			double result;
@@ -857,7 +888,7 @@ namespace App.Design
 		}
 	}
 
-	internal sealed class LogForwarder
+	internal sealed partial class LogForwarder
 	{
 		private static void ForwardError(string message)
 		{

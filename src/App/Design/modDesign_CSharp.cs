@@ -164,8 +164,8 @@ namespace App.Design
             double value = 0.6108652382777778;
             double num = 1.0 / Math.Tan(value);
             // ShapeType 1 reduces both plan dimensions to 80%.
-            double num2 = Conversions.ToDouble(Operators.MultiplyObject(Interaction.IIf(Solver2.ShapeType == 1, 0.8, 1.0), Solver2.Length));
-            double num3 = Conversions.ToDouble(Operators.MultiplyObject(Interaction.IIf(Solver2.ShapeType == 1, 0.8, 1.0), Solver2.Breadth));
+            double num2 = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.MultiplyObject(Microsoft.VisualBasic.Interaction.IIf(Solver2.ShapeType == 1, 0.8, 1.0), Solver2.Length));
+            double num3 = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.MultiplyObject(Microsoft.VisualBasic.Interaction.IIf(Solver2.ShapeType == 1, 0.8, 1.0), Solver2.Breadth));
             double num4 = 0.45 * Solver2.Perimeter / (1.7 * Solver2.Inertia);
             double num5 = 0.18 * Solver2.Stiffness * num2 * Solver2.ClampX;
             double num6 = 0.18 * Solver2.Stiffness * num3 * Solver2.ClampY;

@@ -948,9 +948,9 @@ namespace App.Sections2
 				// These are the edge terms for the area and its first moments (a trapezoid per
 				// edge), scaled by Hardening. Summed round a closed outline, they give the block
 				// force and moments.
-				axial = Conversions.ToDouble(Operators.SubtractObject(axial, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), xa + xb), 2d)));
-				momentX = Conversions.ToDouble(Operators.SubtractObject(momentX, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), 2d * xa * ya + 2d * xb * yb + ya * xb + yb * xa), 6d)));
-				momentY = Conversions.ToDouble(Operators.AddObject(momentY, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), xa * xa + xb * xb + xa * xb), 6d)));
+				axial = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.SubtractObject(axial, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), xa + xb), 2d)));
+				momentX = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.SubtractObject(momentX, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), 2d * xa * ya + 2d * xb * yb + ya * xb + yb * xa), 6d)));
+				momentY = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.AddObject(momentY, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), xa * xa + xb * xb + xa * xb), 6d)));
 			}
 			vertex = checked((short)(vertex + 1));
 		}
@@ -1006,9 +1006,9 @@ namespace App.Sections2
 					yb = y2 - neutralLevel;
 				}
 				object span = yb - ya;
-				axial = Conversions.ToDouble(Operators.SubtractObject(axial, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), xa + xb), 2d)));
-				momentX = Conversions.ToDouble(Operators.SubtractObject(momentX, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), 2d * xa * ya + 2d * xb * yb + ya * xb + yb * xa), 6d)));
-				momentY = Conversions.ToDouble(Operators.AddObject(momentY, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), xa * xa + xb * xb + xa * xb), 6d)));
+				axial = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.SubtractObject(axial, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), xa + xb), 2d)));
+				momentX = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.SubtractObject(momentX, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), 2d * xa * ya + 2d * xb * yb + ya * xb + yb * xa), 6d)));
+				momentY = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.AddObject(momentY, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), xa * xa + xb * xb + xa * xb), 6d)));
 			}
 			corner = checked((short)(corner + 1));
 		}
@@ -1061,9 +1061,9 @@ namespace App.Sections2
 					yb = y2 - neutralLevel;
 				}
 				object span = yb - ya;
-				axial = Conversions.ToDouble(Operators.SubtractObject(axial, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), xa + xb), 2d)));
-				momentX = Conversions.ToDouble(Operators.SubtractObject(momentX, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), 2d * xa * ya + 2d * xb * yb + ya * xb + yb * xa), 6d)));
-				momentY = Conversions.ToDouble(Operators.AddObject(momentY, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), xa * xa + xb * xb + xa * xb), 6d)));
+				axial = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.SubtractObject(axial, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), xa + xb), 2d)));
+				momentX = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.SubtractObject(momentX, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), 2d * xa * ya + 2d * xb * yb + ya * xb + yb * xa), 6d)));
+				momentY = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.AddObject(momentY, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Hardening, span), xa * xa + xb * xb + xa * xb), 6d)));
 			}
 			corner = checked((short)(corner + 1));
 		}
@@ -1403,15 +1403,15 @@ namespace App.Sections2
 			DepthY = 0.25 * (Depth - 2d * CoverY) + 0.5 * Depth;
 			DepthX = Width - CoverX;
 			// The lever is the larger of 0.9 * effective depth and 0.72 * overall size.
-			LeverY = Conversions.ToDouble(Interaction.IIf(0.9 * DepthY > 0.72 * Depth, 0.9 * DepthY, 0.72 * Depth));
-			LeverX = Conversions.ToDouble(Interaction.IIf(0.9 * DepthX > 0.72 * Width, 0.9 * DepthX, 0.72 * Width));
+			LeverY = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * DepthY > 0.72 * Depth, 0.9 * DepthY, 0.72 * Depth));
+			LeverX = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * DepthX > 0.72 * Width, 0.9 * DepthX, 0.72 * Width));
 		}
 		else if (BarLayout == 1)
 		{
 			DepthY = Depth - CoverY;
 			DepthX = 0.25 * (Width - 2d * CoverX) + 0.5 * Width;
-			LeverY = Conversions.ToDouble(Interaction.IIf(0.9 * DepthY > 0.72 * Depth, 0.9 * DepthY, 0.72 * Depth));
-			LeverX = Conversions.ToDouble(Interaction.IIf(0.9 * DepthX > 0.72 * Width, 0.9 * DepthX, 0.72 * Width));
+			LeverY = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * DepthY > 0.72 * Depth, 0.9 * DepthY, 0.72 * Depth));
+			LeverX = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * DepthX > 0.72 * Width, 0.9 * DepthX, 0.72 * Width));
 		}
 		else if (BarLayout == 2)
 		{
@@ -1422,8 +1422,8 @@ namespace App.Sections2
 			DepthY = 0.5 * Depth + firstMoment / perimeterSum;
 			firstMoment = 0.5 * (Width - 2d * CoverX) * (0.5 * (Width - 2d * CoverX) + (Depth - 2d * CoverY));
 			DepthX = 0.5 * Width + firstMoment / perimeterSum;
-			LeverY = Conversions.ToDouble(Interaction.IIf(0.9 * DepthY > 0.72 * Depth, 0.9 * DepthY, 0.72 * Depth));
-			LeverX = Conversions.ToDouble(Interaction.IIf(0.9 * DepthX > 0.72 * Width, 0.9 * DepthX, 0.72 * Width));
+			LeverY = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * DepthY > 0.72 * Depth, 0.9 * DepthY, 0.72 * Depth));
+			LeverX = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(0.9 * DepthX > 0.72 * Width, 0.9 * DepthX, 0.72 * Width));
 		}
 		else
 		{

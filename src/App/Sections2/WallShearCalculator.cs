@@ -59,7 +59,7 @@ namespace App.Sections2
               excessShear = 0.0;
             // The spacing halves when shear passes the spacing limit or torsion passes its
             // threshold.
-            double shearSpacing = Conversions.ToDouble(Interaction.IIf(shear > spacingShearLimit | torsion > torsionThreshold, (object)reducedSpacing, (object)maxSpacing));
+            double shearSpacing = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(shear > spacingShearLimit | torsion > torsionThreshold, (object)reducedSpacing, (object)maxSpacing));
             double shearArea = excessShear / (SectionSolver.Ratio * SectionSolver.EffectiveDepth);
             required = shearArea;
             spacing = shearSpacing;
@@ -116,8 +116,8 @@ namespace App.Sections2
       double angle = 35.0 * 3.141592654 / 180.0;
       double cotAngle = 1.0 / Math.Tan(angle);
       // Shape 1 scales width and height by 0.8.
-      double widthFactor = Conversions.ToDouble(Operators.MultiplyObject(Interaction.IIf(SectionSolver.Shape == 1, (object)0.8, (object)1.0), (object)SectionSolver.Width));
-      double heightFactor = Conversions.ToDouble(Operators.MultiplyObject(Interaction.IIf(SectionSolver.Shape == 1, (object)0.8, (object)1.0), (object)SectionSolver.Height));
+      double widthFactor = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.MultiplyObject(Microsoft.VisualBasic.Interaction.IIf(SectionSolver.Shape == 1, (object)0.8, (object)1.0), (object)SectionSolver.Width));
+      double heightFactor = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.MultiplyObject(Microsoft.VisualBasic.Interaction.IIf(SectionSolver.Shape == 1, (object)0.8, (object)1.0), (object)SectionSolver.Height));
       double torsionFactor = 0.45 * SectionSolver.Perimeter / (1.7 * SectionSolver.SectionArea);
       double primaryLimit = 0.18 * SectionSolver.Pressure * widthFactor * SectionSolver.PrimaryFactor;
       double secondaryLimit = 0.18 * SectionSolver.Pressure * heightFactor * SectionSolver.SecondaryFactor;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DocumentNavigation;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
 using ReportHelpers;

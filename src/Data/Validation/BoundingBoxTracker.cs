@@ -3,7 +3,6 @@ using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.Geometry;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.Products.Wall.Model;
-using MeldaZa.Products.Wall.Model.Service;
 
 #nullable enable
 namespace Data.Validation

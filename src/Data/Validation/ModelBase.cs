@@ -5,6 +5,8 @@ using FluentValidation;
 using FluentValidation.Results;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using WallUnitsModel;
+using kx;
+using ValidatorLocation;
 
 namespace Data.Validation
 {

@@ -11,7 +11,7 @@ namespace Data.Validation
   /// Editable copy of the wall settings; each setter goes through SetProperty so bound views are
   /// notified of changes.
   /// </summary>
-  internal sealed class WallSettingsModel : NotifyPropertyChangedObjectBase, IEditableWallSettings, cm.IModelInfo
+  internal sealed class WallSettingsModel : NotifyPropertyChangedObjectBase, IEditableWallSettings, global::Wall.Project.IModelInfo
   {
     private UnitSystem unitSystem;
     private DesignCode designCode;
@@ -29,7 +29,7 @@ namespace Data.Validation
     /// Copies every setting from another source so edits here leave that source untouched; a null
     /// source throws.
     /// </summary>
-    public WallSettingsModel(cm.IModelInfo other)
+    public WallSettingsModel(global::Wall.Project.IModelInfo other)
     {
       if (other == null)
         throw new ArgumentNullException(nameof (other));
@@ -125,6 +125,6 @@ namespace Data.Validation
     /// Builds the stored record from this object's current values through the same interface the
     /// copy constructor reads, so any setting added must be handled on both sides.
     /// </summary>
-    public ModelInfo ToModelInfo() => new ModelInfo((cm.IModelInfo)this);
+    public ModelInfo ToModelInfo() => new ModelInfo((global::Wall.Project.IModelInfo)this);
   }
 }

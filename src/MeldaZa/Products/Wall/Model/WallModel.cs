@@ -75,8 +75,8 @@ namespace MeldaZa.Products.Wall.Model {
 
             // The `as` casts give null when a stored entry does not implement the expected
             // interface. The receiving constructor then gets that null.
-            this.infoModel = new WallSettingsModel(model.ModelInfo as cm.IModelInfo);
-            this.SolverOptions = new SolverOptions2(model.SolverOptions as ln.IWallCrackingOptions);
+            this.infoModel = new WallSettingsModel(model.ModelInfo as global::Wall.Project.IModelInfo);
+            this.SolverOptions = new SolverOptions2(model.SolverOptions as SchemaAndOptions.IWallCrackingOptions);
             this.DraftingSettings = new DraftingSettingsViewModel(model.DraftingSettings);
             this.EnglishUnits = new WallUnitsViewModel(model.EnglishUnits);
             this.MetricUnits = new WallUnitsViewModel(model.MetricUnits);
@@ -98,8 +98,8 @@ namespace MeldaZa.Products.Wall.Model {
             this.SpringDefinitions.AddRange(model.SpringDefinitions.Select(springDefinition => new SpringDefinitionModel(springDefinition as ISpringDefinition)));
             this.PlateDesignCriteriaDefinitions.AddRange(model.PlateDesignCriteriaDefinitions.Select(plateDesignCriteriaDefinition => new PlateDesignCriteriaDefinitionModel(plateDesignCriteriaDefinition as IPlateDesignCriteriaDefinition)));
             this.StiffenerDesignCriteriaDefinitions.AddRange(model.StiffenerDesignCriteriaDefinitions.Select(stiffenerDesignCriteriaDefinition => new StiffenerDesignCriteriaDefinitionModel(stiffenerDesignCriteriaDefinition as IStiffenerDesignCriteriaDefinition)));
-            this.UltimateLoadCombinations.AddRange(model.UltimateLoadCombinations.Select(loadCombinationDefinition => new LoadCombinationDefinitionModel(loadCombinationDefinition as cy.ILoadCombinationDefinition)));
-            this.ServiceLoadCombinations.AddRange(model.ServiceLoadCombinations.Select(loadCombinationDefinition => new LoadCombinationDefinitionModel(loadCombinationDefinition as cy.ILoadCombinationDefinition)));
+            this.UltimateLoadCombinations.AddRange(model.UltimateLoadCombinations.Select(loadCombinationDefinition => new LoadCombinationDefinitionModel(loadCombinationDefinition as ILoadCombinationDefinition)));
+            this.ServiceLoadCombinations.AddRange(model.ServiceLoadCombinations.Select(loadCombinationDefinition => new LoadCombinationDefinitionModel(loadCombinationDefinition as ILoadCombinationDefinition)));
 
             // The bounding box tracker is created after the shapes and nodes are loaded. The
             // definitions cache is created after every definition list is filled.
@@ -294,17 +294,17 @@ namespace MeldaZa.Products.Wall.Model {
             }
 
             foreach (ShapeModel plate in this.Shapes) {
-                plate.Assignments.UpdatePlateDefinition(plate.Assignments.PlateDefinition, true);
+                plate.Assignments.SetPlateDefinition(plate.Assignments.PlateDefinition, true);
             }
 
             foreach (LinearObjectModel lineObject in this.LinearObjects) {
-                lineObject.LinearObjectAssignments.UpdateStiffenerDefinition(lineObject.LinearObjectAssignments.StiffenerDefinition, true);
-                lineObject.LinearObjectAssignments.UpdateSupportDefinition(lineObject.LinearObjectAssignments.SupportDefinition, true);
+                lineObject.LinearObjectAssignments.SetStiffenerDefinition(lineObject.LinearObjectAssignments.StiffenerDefinition, true);
+                lineObject.LinearObjectAssignments.SetSupportDefinition(lineObject.LinearObjectAssignments.SupportDefinition, true);
             }
 
             foreach (NodeModel node in this.Nodes) {
-                node.Assignments.UpdateSpringDefinition(node.Assignments.SpringDefinition, true);
-                node.Assignments.UpdateSupportDefinition(node.Assignments.SupportDefinition, true);
+                node.Assignments.SetSpringDefinition(node.Assignments.SpringDefinition, true);
+                node.Assignments.SetSupportDefinition(node.Assignments.SupportDefinition, true);
             }
         }
 
@@ -324,19 +324,19 @@ namespace MeldaZa.Products.Wall.Model {
 
             foreach (NodeModel nodeObj in this.Nodes) {
                 nodeObj.Assignments.PointLoadsAssignments.ForEach(a => a.SetLoadCaseDefinition(this.Definitions.FindLoadCase(a.LoadCase), checkAllPlateDefinitions));
-                nodeObj.Assignments.UpdateSpringDefinition(this.Definitions.FindSpring(nodeObj.Assignments.SpringLabel), checkAllPlateDefinitions);
-                nodeObj.Assignments.UpdateSupportDefinition(this.Definitions.FindSupport(nodeObj.Assignments.SupportLabel), checkAllPlateDefinitions);
+                nodeObj.Assignments.SetSpringDefinition(this.Definitions.FindSpring(nodeObj.Assignments.SpringLabel), checkAllPlateDefinitions);
+                nodeObj.Assignments.SetSupportDefinition(this.Definitions.FindSupport(nodeObj.Assignments.SupportLabel), checkAllPlateDefinitions);
             }
 
             foreach (ShapeModel shape in this.Shapes) {
                 shape.Assignments.LinearAreaLoads.ForEach(a => a.SetLoadCaseDefinition(this.Definitions.FindLoadCase(a.LoadCase), checkAllPlateDefinitions));
                 shape.Assignments.UniformAreaLoads.ForEach(a => a.SetLoadCaseDefinition(this.Definitions.FindLoadCase(a.LoadCase), checkAllPlateDefinitions));
-                shape.Assignments.UpdatePlateDefinition(this.Definitions.FindPlate(shape.Assignments.PlateLabel), checkAllPlateDefinitions);
+                shape.Assignments.SetPlateDefinition(this.Definitions.FindPlate(shape.Assignments.PlateLabel), checkAllPlateDefinitions);
             }
 
             foreach (LinearObjectModel linearObject in this.LinearObjects) {
-                linearObject.LinearObjectAssignments.UpdateStiffenerDefinition(this.Definitions.FindStiffener(linearObject.LinearObjectAssignments.StiffenerLabel), checkAllPlateDefinitions);
-                linearObject.LinearObjectAssignments.UpdateSupportDefinition(this.Definitions.FindSupport(linearObject.LinearObjectAssignments.SupportLabel), checkAllPlateDefinitions);
+                linearObject.LinearObjectAssignments.SetStiffenerDefinition(this.Definitions.FindStiffener(linearObject.LinearObjectAssignments.StiffenerLabel), checkAllPlateDefinitions);
+                linearObject.LinearObjectAssignments.SetSupportDefinition(this.Definitions.FindSupport(linearObject.LinearObjectAssignments.SupportLabel), checkAllPlateDefinitions);
                 linearObject.LinearObjectAssignments.UniformLineLoadsAssignments.ForEach(a => a.AssignLoadCaseDefinition(this.Definitions.FindLoadCase(a.LoadCase), checkAllPlateDefinitions));
             }
 

@@ -215,7 +215,7 @@ namespace MeldaZa.Products.Wall.Model
 		{
 			// The bounding box is updated before the target rebuilds. A null target only updates
 			// the box.
-			model.BoundingBox.Update();
+			model.BoundingBox.RefreshBoundingBox();
 			target?.Rebuild();
 			target?.Update();
 		}
@@ -271,7 +271,7 @@ namespace MeldaZa.Products.Wall.Model
 				// The second pass makes the same decisions as the dry run but writes them, so the
 				// refresh and label resolution below run inside the same undoable step.
 				NormalizeAssignments(context, true);
-				context.Model.Definitions.Refresh();
+				context.Model.Definitions.RebuildAllLookups();
 				context.Model.ResolveDefinitionLabels(true);
 				context.UndoManager.CompleteCompositeMementoAction();
 			}
@@ -445,11 +445,11 @@ namespace MeldaZa.Products.Wall.Model
 			projectContext.Model.Nodes.RemoveItems(selection.Nodes.SelectedObjects.ToHashSet());
 			projectContext.Model.LinearObjects.RemoveItems(selection.LinearObjects.SelectedObjects.ToHashSet());
 			selection.TryClearSelection();
-			selection.State.ClearAll();
+			selection.State.UpdateSelection();
 			projectContext.TemporaryAssignments.ClearAll();
 			invalidator.Update(editorContext, false, true);
-			editorContext.ModelContext.Geometry.Regenerate();
-			editorContext.SnappingCache.Refresh(projectContext);
+			editorContext.ModelContext.Geometry.RebuildGeometries();
+			editorContext.SnappingCache.UpdateFromModelArgs(projectContext);
 		}
 
 		/// <summary>
@@ -508,7 +508,7 @@ namespace MeldaZa.Products.Wall.Model
 				for (var i = 1; i < duplicateObject.Count; i++)
 				{
 					var secondObj = duplicateObject[i];
-					referenceNode.Assignments.Merge(secondObj.Assignments);
+					referenceNode.Assignments.CopyFrom(secondObj.Assignments);
 					model.Nodes.Remove(secondObj);
 				}
 			}
@@ -529,7 +529,7 @@ namespace MeldaZa.Products.Wall.Model
 		private static bool NormalizeAssignments(IWallProjectContext context, bool setAssignments)
 		{
 			// Update temporary definitions if spatial assignments have changed.
-			var slabAssignmentDirty = context.TemporaryAssignments.UpdateAssignments(
+			var slabAssignmentDirty = context.TemporaryAssignments.ApplyAssignments(
 				context.Model,
 				setAssignments);
 			// In check mode a change in the temporary assignments is enough to answer, so the
@@ -554,7 +554,7 @@ namespace MeldaZa.Products.Wall.Model
 
 			foreach (var shape in context.Model.Shapes)
 			{
-				var plateDefinition = context.TemporaryAssignments.GetPlateDefinition(shape);
+				var plateDefinition = context.TemporaryAssignments.GetShapePlate(shape);
 				if (plateDefinition != null
 					&& !lockedPlateLabelSet.Contains(plateDefinition.Label))
 				{
@@ -588,7 +588,7 @@ namespace MeldaZa.Products.Wall.Model
 
 			foreach (var linearObject in context.Model.LinearObjects)
 			{
-				var stiffnerDefinition = context.TemporaryAssignments.GetStiffenerDefinition(linearObject);
+				var stiffnerDefinition = context.TemporaryAssignments.GetStiffener(linearObject);
 				if (stiffnerDefinition != null
 					&& !lockedStiffenerLabelSet.Contains(stiffnerDefinition.Label))
 				{
@@ -613,7 +613,7 @@ namespace MeldaZa.Products.Wall.Model
 
 			foreach (var node in context.Model.Nodes)
 			{
-				var springDefinition = context.TemporaryAssignments.GetSpringDefinition(node);
+				var springDefinition = context.TemporaryAssignments.GetNodeSpring(node);
 				if (springDefinition != null
 					&& !lockedSpringLabelSet.Contains(springDefinition.Label))
 				{
@@ -640,7 +640,7 @@ namespace MeldaZa.Products.Wall.Model
 			// kinds of object is stored once.
 			foreach (var linearObject in context.Model.LinearObjects)
 			{
-				var supportDefinition = context.TemporaryAssignments.GetLinearSupportDefinition(linearObject);
+				var supportDefinition = context.TemporaryAssignments.GetStiffenerSupport(linearObject);
 				if (supportDefinition != null
 					&& !lockedSupportLabelSet.Contains(supportDefinition.Label))
 				{
@@ -664,7 +664,7 @@ namespace MeldaZa.Products.Wall.Model
 			}
 			foreach (var node in context.Model.Nodes)
 			{
-				var supportDefinition = context.TemporaryAssignments.GetNodeSupportDefinition(node);
+				var supportDefinition = context.TemporaryAssignments.GetNodeSupport(node);
 				if (supportDefinition != null
 					&& !lockedSupportLabelSet.Contains(supportDefinition.Label))
 				{

@@ -403,7 +403,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Services
 
             // Joints are rebuilt first because the dictionary below and every element relink look
             // joints up by JointId in this collection.
-            result.Joints.AddRange(source.Joints.Select(joint => new MeshJoint(ConvertDataPoint3D(joint.Location), joint)));
+            result.Joints.AddRange(source.Joints.Select(joint => new MeshJoint(ConvertDataPoint(joint.Location), joint)));
             // Each point is cloned before conversion because ConvertDataPoint3D changes the point
             // it receives in place. Without the clone the source model's outlines would be
             // converted as well.

@@ -1,7 +1,7 @@
 using Data.Validation;
 using kg;
 using kx;
-using ln;
+using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Grid.Models;
 using System;

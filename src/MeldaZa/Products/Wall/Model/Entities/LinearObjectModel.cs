@@ -1,6 +1,6 @@
 namespace MeldaZa.Products.Wall.Model.Entities
 {
-    using av;
+    using MeldaZa.Products.Wall.Model.Validation.API;
     using az;
     using cb;
     using dh;

@@ -1,7 +1,6 @@
 namespace MeldaZa.Products.Wall.Model.Entities
 {
     using dh;
-    using ka;
     using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
     using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
     using MeldaZa.CoreAssets.Geometry.Data;

@@ -28,7 +28,6 @@ using TemplateEngineSupport;
 using App.WallModel2;
 using App.UnitDisplay;
 using WallInfrastructure;
-using bf;
 
 namespace MeldaZa.Products.Wall.ViewModels.Templates
 {
@@ -95,7 +94,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
                // Undo is re-enabled here and the storage model is published on the message bus
                // with the flag set to true.
                _services.UndoManager.IsEnabled = true;
-               _services.MessageBus.Publish(storageModel, true);
+               _services.MessageBus.RefreshFromStorage(storageModel, true);
             }
          );
       }
@@ -114,10 +113,10 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
          {
             // Stops if the selection dialog returns false, or if the bus query that follows has no
             // value or returns false.
-            if (!_templateSelector.ShowDialog(_services.WindowLocator.GetWindow() as IPanelView))
+            if (!_templateSelector.ShowDialog(_services.WindowLocator.GetOwnerWindow() as IPanelView))
                return;
 
-            if (!_services.MessageBus.FetchQueryData<bool>().GetValueOrDefault())
+            if (!_services.MessageBus.IsSaveConfirmed().GetValueOrDefault())
                return;
 
             var templateDefinition = _templateSelector.SelectedTemplate.Definition;
@@ -191,7 +190,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
                      {
                         _services.GuiController.IsLoading = false;
 
-                        _services.Viewports.SelectViewport(viewport.Host.Pane);
+                        _services.Viewports.ActivatePane(viewport.Host.Pane);
                         viewport.FitAll();
                         viewport.Renderer.RenderModel(true, false, true);
 
@@ -254,12 +253,12 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
          {
             // Validate template parameters if any
             var isMessageHandled = new ValidationEventArgs2();
-            _services.MessageBus.FetchQueryData<ValidationEventArgs2>(isMessageHandled);
+            _services.MessageBus.ValidateTemplateParameters(isMessageHandled);
             previewedModel = null;
             // Any IsValid other than true, including an unset one, counts as invalid.
             if (!isMessageHandled.IsValid==true)
             {
-               _services.DialogService.Show(_services.WindowLocator.GetWindow(), Strings.StringPleaseCorrectErrorsInTemplateParameters.FormatWith(), Strings.StringError,
+               _services.DialogService.Show(_services.WindowLocator.GetOwnerWindow(), Strings.StringPleaseCorrectErrorsInTemplateParameters.FormatWith(), Strings.StringError,
                    MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, MessageBoxOptions.None);
                return false;
             }
@@ -284,7 +283,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
                var errorMessage = Strings.StringModelCapacityExceeded.FormatWith() + Environment.NewLine +
                   string.Join(Environment.NewLine, validationResult.Errors.Select(e => e.ErrorMessage));
 
-               _services.DialogService.Show(_services.WindowLocator.GetWindow(), errorMessage, Strings.StringError,
+               _services.DialogService.Show(_services.WindowLocator.GetOwnerWindow(), errorMessage, Strings.StringError,
                   MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, MessageBoxOptions.None);
                return false;
             }
@@ -300,7 +299,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
       private TemplateEngine CrateTemplateEngineFor(WallTemplateDefinition templateDefinition,
          TemplatesGroup templatesGroup, UnitSystem unitSystem, DesignCode designCode)
       {
-         WallStorageModel BaseModel() => _baseTemplateModelProvider.CreateModel(unitSystem, designCode);
+         WallStorageModel BaseModel() => _baseTemplateModelProvider.CreateWallStorageModel(unitSystem, designCode);
 
          var templateEngineModel = TemplateEngineModel.CreateForDefinition(templateDefinition, templatesGroup,
             unitSystem, designCode, "en-US");

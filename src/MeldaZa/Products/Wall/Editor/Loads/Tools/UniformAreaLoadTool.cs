@@ -183,7 +183,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.Tools
             }
         }
 
-        protected override void ApplyCursorData()
+        protected override void UpdateCursor()
         {
             SetCustomCursorData(WallResources.Black_Arrow_Add_CursorData);
         }

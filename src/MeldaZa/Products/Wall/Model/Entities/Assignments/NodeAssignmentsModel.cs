@@ -1,4 +1,6 @@
 using System;
+using cb;
+using dh;
 using System.Collections.Generic;
 using System.Linq;
 using Helpers2;

@@ -1,7 +1,8 @@
 using System;
+using cb;
+using dh;
 using System.Collections.Generic;
 using System.Linq;
-using Fclp.Internals.Extensions;
 using Helpers2;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;

@@ -3,6 +3,10 @@ using FluentValidation;
 using FluentValidation.Results;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using Data.Validation;
+using az;
+using kg;
+using kx;
+using SchemaAndOptions;
 
 namespace MeldaZa.Products.Wall.Model.Entities.Definitions
 {

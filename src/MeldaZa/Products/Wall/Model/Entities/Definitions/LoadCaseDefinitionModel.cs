@@ -9,7 +9,6 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
-using MeldaZa.CoreAssets.WallModels;
 using MeldaZa.Products.Wall.Model.Validation.API;
 using Telerik.Windows.Data;
 

@@ -5,6 +5,9 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Data.Validation;
+using az;
+using kg;
+using kx;
 
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;

@@ -5,7 +5,6 @@ using kx;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
-using MeldaZa.CoreAssets.WallModels;
 using MeldaZa.Products.Wall.Model.Validation.API;
 
 namespace MeldaZa.Products.Wall.Model.Entities.Definitions

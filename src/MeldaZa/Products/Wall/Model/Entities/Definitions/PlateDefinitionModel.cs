@@ -1,11 +1,11 @@
 using System;
 using Data.Validation;
-using DefinitionItems;
+using az;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
-using ValidationAttributes;
-using ValidationContracts;
+using kg;
+using kx;
 
 namespace MeldaZa.Products.Wall.Model.Entities.Definitions
 {

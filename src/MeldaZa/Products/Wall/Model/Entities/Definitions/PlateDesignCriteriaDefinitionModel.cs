@@ -1,11 +1,11 @@
 using System;
 using Data.Validation;
-using DefinitionItems;
+using az;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.Products.Wall.Model.Validation.API;
-using ValidationAttributes;
+using kg;
 
 namespace MeldaZa.Products.Wall.Model.Entities.Definitions
 {

@@ -1,11 +1,11 @@
 namespace MeldaZa.Products.Wall.Model.Entities.Definitions;
 
 using Data.Validation;
-using DefinitionModels;
+using az;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
-using ValidationAttributes;
-using Validators;
+using kg;
+using kx;
 
 /// <summary>
 /// Copyable spring definition with a label, an id and six spring constants: translations Dx, Dy, Dz

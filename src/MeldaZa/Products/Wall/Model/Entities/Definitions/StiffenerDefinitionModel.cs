@@ -3,7 +3,8 @@ using Data.Validation;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
-using MeldaZa.CoreAssets.Infrastructure.Entities;
+using kg;
+using kx;
 using MeldaZa.Products.Wall.Model.Validation.API;
 
 namespace MeldaZa.Products.Wall.Model.Entities.Definitions {

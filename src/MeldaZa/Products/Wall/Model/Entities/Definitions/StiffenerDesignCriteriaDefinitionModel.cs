@@ -1,7 +1,8 @@
 using System;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
-using MeldaZa.CoreAssets.IO.Attributes;
+using kg;
+using kx;
 using MeldaZa.Products.Wall.Model.Validation.API;
 using Data.Validation;
 using SchemaAndOptions;

@@ -1,15 +1,13 @@
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
-using MeldaZa.CoreAssets.GUI.Framework.Validation;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
-using MeldaZa.CoreAssets.Core.ObjectCopy;
 using Data.Validation;
 using WallUnitsModel;
 using az;
 using kg;
 using kx;
-using ln;
+using SchemaAndOptions;
 
 namespace MeldaZa.Products.Wall.Model.Entities.Definitions
 {

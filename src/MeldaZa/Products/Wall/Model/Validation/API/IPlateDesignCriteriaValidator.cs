@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using MeldaZa.Kernel.CoreAssets.Validation.API.Generic;
+using kx;
 
 namespace MeldaZa.Products.Wall.Model.Validation.API
 {

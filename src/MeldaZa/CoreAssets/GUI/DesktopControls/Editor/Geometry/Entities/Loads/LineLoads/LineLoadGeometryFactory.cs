@@ -18,9 +18,9 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads.
         public static LineLoadGeometryFactory Instance { get; } = new LineLoadGeometryFactory();
 
         public LoadsArrowGeometryFactory ArrowGeometry { get; } = new LoadsArrowGeometryFactory(
-            arrowHeadSize: 4,
-            arrowTailSize: 9,
-            arrowTailSizeHalf: 21);
+            arrowSide: 4,
+            headLength: 9,
+            tailLength: 21);
 
         /// <summary>
         /// This is an iterator, so the grid setup below only runs when enumeration starts. Each

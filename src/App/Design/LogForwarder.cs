@@ -1,0 +1,674 @@
+#pragma warning disable CS0649, CS0169, CS0414, CS0162, CS0164, BC42104, BC42321
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using App.Support;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using Microsoft.VisualBasic.Compatibility.VB6;
+
+namespace App.Design
+{
+	/// <summary>
+	/// The CSA A23.3-14 design engine behind CsaDesign: every facade member forwards here. Inputs
+	/// are stored 1-based in DesignState and taken in the units chosen by avvn (metric: kN, m,
+	/// kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself works in N,
+	/// mm and MPa. Members return 0 on success and 1 on error.
+	/// </summary>
+	internal sealed partial class LogForwarder
+	{
+		private const string ResultsFileTag = "App.Design.wall0053";
+
+		/// <summary>
+		/// Runs the design over the analysis results of the input's solver, in the progress window
+		/// when showForms is set. A failed or cancelled run leaves the design status at 0.
+		/// </summary>
+		public static byte avvk(bool showForms, DesignInput input)
+		{
+			DesignState.DesignPassed = 0;
+			DesignState.ErrorText = "";
+			DesignState.DesignStatus = 0;
+			DesignState.FormReady = 0;
+			DesignState.InputRecord = input.Solver;
+			if (showForms)
+			{
+				DesignFormHolder.ResetDesignWindow();
+				DesignFormHolder.frmDesign.ShowDialog();
+			}
+			else if (EnvelopeCalculator.RunDesign(input) == 0)
+			{
+				DesignState.DesignPassed = 1;
+			}
+			if (DesignState.DesignPassed == 0 && !string.IsNullOrEmpty(DesignState.ErrorText))
+			{
+				input.Post(DesignState.ErrorText);
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// Clears the model and results of the previous run.
+		/// </summary>
+		public static byte avvl()
+		{
+			EnvelopeCalculator.ResetState();
+			EnvelopeCalculator.ReleaseArrays();
+			return 0;
+		}
+
+		/// <summary>
+		/// Status 1 when the last design run (or the loaded results) completed.
+		/// </summary>
+		public static byte avvm(ref byte state)
+		{
+			state = DesignState.DesignPassed;
+			return 0;
+		}
+
+		/// <summary>
+		/// Sets the unit factors from the input units to N, mm and MPa and the code constants.
+		/// </summary>
+		public static byte avvn(byte metric)
+		{
+			DesignDefaults.InitializeDefaults();
+			if (metric == 1)
+			{
+				DesignState.Coefficient35 = 1000f; // m to mm
+				DesignState.Coefficient31 = 0.001f; // kN/m2 to MPa
+				DesignState.Coefficient27 = 1f; // kN/m to N/mm
+				DesignState.Coefficient28 = 1000f; // kN m/m to N mm/mm
+				DesignState.Coefficient29 = 1000f; // kN to N
+				DesignState.Coefficient30 = 1.0e6f; // kN m to N mm
+				DesignState.Coefficient37 = 101.9716f; // kN/m3 to kg/m3
+				DesignState.Coefficient32 = 0.001f; // mm2/mm to m2/m
+				DesignState.Coefficient33 = 0.001f;
+				DesignState.Coefficient34 = 1.0e-6f; // mm2 to m2
+			}
+			else
+			{
+				DesignState.Coefficient35 = 304.8f;
+				DesignState.Coefficient31 = 0.04788026f;
+				DesignState.Coefficient27 = 14.59390f;
+				DesignState.Coefficient28 = 4448.222f;
+				DesignState.Coefficient29 = 4448.222f;
+				DesignState.Coefficient30 = 1355818f;
+				DesignState.Coefficient37 = 16018.46f;
+				DesignState.Coefficient32 = 0.003280840f; // mm2/mm to ft2/ft
+				DesignState.Coefficient33 = 0.003280840f;
+				DesignState.Coefficient34 = 1.076391e-5f; // mm2 to ft2
+			}
+			DesignState.Coefficient36 = 1f;
+			return 0;
+		}
+
+		public static byte avvo(int count)
+		{
+			DesignState.NodeCount = checked((short)count);
+			return 0;
+		}
+
+		public static byte avvp(int count)
+		{
+			DesignState.LoadCount = checked((short)count);
+			DesignState.SectionAreas = new float[count + 1];
+			DesignState.NodeDepths = new double[count + 1];
+			DesignState.SectionClasses = new byte[count + 1];
+			DesignState.LoadEccentricities = new double[count + 1];
+			DesignState.AxialCapacities = new double[count + 1];
+			DesignState.MomentCapacities = new double[count + 1];
+			DesignState.TorsionCapacities = new double[count + 1];
+			DesignState.ShearCapacities = new double[count + 1];
+			DesignState.BendingStresses = new double[count + 1];
+			DesignState.BraceCounts = new short[count + 1];
+			DesignState.NodeStiffnessMatrix = new float[count + 1, 5];
+			DesignState.ColumnTypes = new byte[count + 1];
+			DesignState.BeamTypes = new byte[count + 1];
+			DesignState.DeflectionLimits = new double[count + 1];
+			DesignState.Spans = new double[count + 1];
+			return 0;
+		}
+
+		/// <summary>
+		/// One plate element: thickness, f'c, Ec, unit weight, precast flag, fy, Es, the minimum
+		/// and maximum ratios (percent) of the horizontal then the vertical steel, the number of
+		/// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
+		/// and vertical bars on either face.
+		/// </summary>
+		public static byte avvq(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+		{
+			if (index < 1 || index > DesignState.LoadCount)
+			{
+				return 1;
+			}
+			DesignState.SectionAreas[index] = thickness;
+			DesignState.NodeDepths[index] = compressiveStrength;
+			DesignState.DeflectionLimits[index] = concreteModulus;
+			DesignState.Spans[index] = unitWeight;
+			DesignState.SectionClasses[index] = precast;
+			DesignState.LoadEccentricities[index] = yieldStrength;
+			DesignState.AxialCapacities[index] = steelModulus;
+			DesignState.MomentCapacities[index] = minHorizontal;
+			DesignState.TorsionCapacities[index] = maxHorizontal;
+			DesignState.ShearCapacities[index] = minVertical;
+			DesignState.BendingStresses[index] = maxVertical;
+			DesignState.BraceCounts[index] = curtains;
+			DesignState.ColumnTypes[index] = oneCurtainInThickWalls;
+			DesignState.BeamTypes[index] = allowBelowMinimum;
+			DesignState.NodeStiffnessMatrix[index, 1] = coverHorizontal;
+			DesignState.NodeStiffnessMatrix[index, 2] = coverVertical;
+			DesignState.NodeStiffnessMatrix[index, 3] = coverHorizontal2;
+			DesignState.NodeStiffnessMatrix[index, 4] = coverVertical2;
+			return 0;
+		}
+
+		public static byte avvr(int count)
+		{
+			DesignState.SectionCount = checked((short)count);
+			DesignState.RebarCounts = new short[count + 1];
+			DesignState.RebarAreas = new double[count + 1];
+			DesignState.RebarSpacings = new double[count + 1];
+			DesignState.ConcreteStrengths = new double[count + 1];
+			DesignState.SupportTypes = new byte[count + 1];
+			DesignState.SupportStiffnesses = new double[count + 1];
+			DesignState.PlateThicknesses = new double[count + 1];
+			DesignState.WebThicknesses = new double[count + 1];
+			DesignState.FlangeWidths = new double[count + 1];
+			DesignState.FlangeThicknesses = new double[count + 1];
+			DesignState.StiffenerCounts = new short[count + 1];
+			DesignState.PanelLoadMatrix = new float[count + 1, 3];
+			DesignState.PanelStressMatrix = new float[count + 1, 3];
+			DesignState.PanelOrientations = new byte[count + 1];
+			DesignState.InfluenceMatrix = new double[count + 1, 3];
+			DesignState.CompatibilityMatrix = new double[count + 1, 3];
+			return 0;
+		}
+
+		/// <summary>
+		/// One stiffener: section type and projection, web height and width, left and right
+		/// flange width and thickness, f'c, precast flag, unit weight, fy, Es, minimum and
+		/// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
+		/// (left-right, top-bottom); the last flag is not used.
+		/// </summary>
+		public static byte avvs(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+		{
+			if (index < 1 || index > DesignState.SectionCount)
+			{
+				return 1;
+			}
+			DesignState.RebarCounts[index] = sectionType;
+			DesignState.PanelOrientations[index] = projection;
+			DesignState.RebarAreas[index] = webHeight;
+			DesignState.RebarSpacings[index] = webWidth;
+			DesignState.InfluenceMatrix[index, 1] = leftFlangeWidth;
+			DesignState.CompatibilityMatrix[index, 1] = leftFlangeThickness;
+			DesignState.InfluenceMatrix[index, 2] = rightFlangeWidth;
+			DesignState.CompatibilityMatrix[index, 2] = rightFlangeThickness;
+			DesignState.ConcreteStrengths[index] = compressiveStrength;
+			DesignState.SupportTypes[index] = precast;
+			DesignState.SupportStiffnesses[index] = unitWeight;
+			DesignState.PlateThicknesses[index] = yieldStrength;
+			DesignState.WebThicknesses[index] = steelModulus;
+			DesignState.FlangeWidths[index] = minRatio;
+			DesignState.FlangeThicknesses[index] = maxRatio;
+			DesignState.StiffenerCounts[index] = arrangement;
+			DesignState.PanelLoadMatrix[index, 1] = longitudinalLeftRight;
+			DesignState.PanelLoadMatrix[index, 2] = longitudinalTopBottom;
+			DesignState.PanelStressMatrix[index, 1] = transverseLeftRight;
+			DesignState.PanelStressMatrix[index, 2] = transverseTopBottom;
+			return 0;
+		}
+
+		public static byte avvt(int count)
+		{
+			DesignState.MemberCount = checked((short)count);
+			DesignState.ActiveSectionFlags = new short[count + 1];
+			return 0;
+		}
+
+		/// <summary>
+		/// The level of one combination: 0 service, 1 ultimate.
+		/// </summary>
+		public static byte avvu(short combination, byte level)
+		{
+			if (combination < 1 || combination > DesignState.MemberCount)
+			{
+				return 1;
+			}
+			DesignState.ActiveSectionFlags[combination] = level;
+			return 0;
+		}
+
+		/// <summary>
+		/// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
+		/// combination.
+		/// </summary>
+		public static byte avvv(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+		{
+			if (DesignState.JointRotations == null || node < 1 || node >= DesignState.JointRotations.Length)
+			{
+				return 1;
+			}
+			minDx = (float)DesignState.JointDisplacements[node];
+			minDxCombination = DesignState.MemberIds[node];
+			maxDx = (float)DesignState.JointRotations[node];
+			maxDxCombination = DesignState.JointIndices[node];
+			minDy = (float)DesignState.MemberLengths[node];
+			minDyCombination = DesignState.MemberSections[node];
+			maxDy = (float)DesignState.MemberForces[node];
+			maxDyCombination = DesignState.MemberGroups[node];
+			minDz = (float)DesignState.BoltForces[node];
+			minDzCombination = DesignState.WeldGroupCounts[node];
+			maxDz = (float)DesignState.MemberMoments[node];
+			maxDzCombination = DesignState.BoltGroupCounts[node];
+			return 0;
+		}
+
+		/// <summary>
+		/// Design of one plate element: number of curtains, then for the horizontal steel its area
+		/// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
+		/// for the vertical steel.
+		/// </summary>
+		public static byte avvw(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+		{
+			if (DesignState.BraceStiffnessMatrix == null || index < 1 || index > DesignState.LoadCount)
+			{
+				return 1;
+			}
+			curtains = (byte)DesignState.BraceCounts[index];
+			areaH = (float)DesignState.BraceStiffnessMatrix[index, 1];
+			ratioH = (float)DesignState.BraceFlexibilityMatrix[index, 1];
+			axialH = (float)DesignState.EdgeDistances[index];
+			momentH = (float)DesignState.HoleDiameters[index];
+			combinationH = DesignState.BraceNodeMatrix[index, 1];
+			statusH = (byte)DesignState.ShellNodeMatrix[index, 1];
+			areaV = (float)DesignState.BraceStiffnessMatrix[index, 2];
+			ratioV = (float)DesignState.BraceFlexibilityMatrix[index, 2];
+			axialV = (float)DesignState.AnchorCapacities[index];
+			momentV = (float)DesignState.AnchorLoads[index];
+			combinationV = DesignState.BraceNodeMatrix[index, 2];
+			statusV = (byte)DesignState.ShellNodeMatrix[index, 2];
+			return 0;
+		}
+
+		/// <summary>
+		/// Flexure of one stiffener: steel area, ratio (percent), combination, Pu, the two
+		/// moments and the status.
+		/// </summary>
+		public static byte avvx(int index, ref float area, ref float ratio, ref short combination, ref float axial, ref float moment2, ref float moment3, ref byte status)
+		{
+			if (DesignState.ShellThicknesses == null || index < 1 || index > DesignState.SectionCount)
+			{
+				return 1;
+			}
+			area = (float)DesignState.ShellThicknesses[index];
+			ratio = DesignState.ShellAngles[index];
+			combination = DesignState.ShellCounts[index];
+			axial = (float)DesignState.ShellMoments[index];
+			moment2 = (float)DesignState.ShellAreas[index];
+			moment3 = (float)DesignState.ShellLoads[index];
+			status = (byte)DesignState.SoilLayerCounts[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Shear of one stiffener in its two directions: for each the steel area per length,
+		/// combination, Pu, Mu, Vu and the largest spacing, then the status.
+		/// </summary>
+		public static byte avvy(int index, ref float area1, ref short combination1, ref float axial1, ref float moment1, ref float shear1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float moment2, ref float shear2, ref float spacing2, ref byte status)
+		{
+			if (DesignState.SoilLayerDepths == null || index < 1 || index > DesignState.SectionCount)
+			{
+				return 1;
+			}
+			area1 = (float)DesignState.SoilLayerDepths[index];
+			combination1 = DesignState.SoilTypes[index];
+			axial1 = (float)DesignState.SoilPressures[index];
+			moment1 = (float)DesignState.SoilDensities[index];
+			shear1 = (float)DesignState.SoilCohesions[index];
+			spacing1 = (float)DesignState.SoilFrictions[index];
+			area2 = (float)DesignState.SoilModuli[index];
+			combination2 = DesignState.FootingCounts[index];
+			axial2 = (float)DesignState.FootingDepths[index];
+			moment2 = (float)DesignState.FootingLengths[index];
+			shear2 = (float)DesignState.FootingLoads[index];
+			spacing2 = (float)DesignState.FootingMoments[index];
+			status = (byte)DesignState.TendonCounts[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
+		/// Pu, Tu, Vu, the largest spacing, the torsion flag and the status.
+		/// </summary>
+		public static byte avvz(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float torsion, ref float shear, ref float spacing, ref byte flag, ref byte status)
+		{
+			if (DesignState.FootingCapacities == null || index < 1 || index > DesignState.SectionCount)
+			{
+				return 1;
+			}
+			transverse = (float)DesignState.FootingCapacities[index];
+			longitudinal = (float)DesignState.FootingWidths[index];
+			combination = DesignState.FootingTypes[index];
+			axial = (float)DesignState.CableTensions[index];
+			torsion = (float)DesignState.CableLengths[index];
+			shear = (float)DesignState.CableSags[index];
+			spacing = (float)DesignState.TendonForces[index];
+			flag = DesignState.ShellTypes[index];
+			status = (byte)DesignState.TendonCounts[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Totals of one stiffener: longitudinal steel for flexure and for torsion, their sum,
+		/// the transverse steel per length for torsion, for shear (larger direction) and their
+		/// sum, then the flexure and the shear/torsion status.
+		/// </summary>
+		public static byte avwa(int index, ref float flexureArea, ref float torsionArea, ref float totalArea, ref float torsionTransverse, ref float shearTransverse, ref float totalTransverse, ref byte flexureStatus, ref byte shearStatus)
+		{
+			if (DesignState.ShellThicknesses == null || index < 1 || index > DesignState.SectionCount)
+			{
+				return 1;
+			}
+			flexureArea = (float)DesignState.ShellThicknesses[index];
+			torsionArea = (float)DesignState.FootingWidths[index];
+			totalArea = flexureArea + torsionArea;
+			torsionTransverse = (float)DesignState.FootingCapacities[index];
+			shearTransverse = (float)Math.Max(DesignState.SoilLayerDepths[index], DesignState.SoilModuli[index]);
+			totalTransverse = torsionTransverse + shearTransverse;
+			flexureStatus = (byte)DesignState.SoilLayerCounts[index];
+			shearStatus = (byte)DesignState.TendonCounts[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Reads the design results written by avwc; 0 on success.
+		/// </summary>
+		public static byte avwb(ref string path, int mode)
+		{
+			try
+			{
+				using (BinaryReader reader = new BinaryReader(File.OpenRead(ResultsFile(path))))
+				{
+					if (reader.ReadString() != ResultsFileTag)
+					{
+						return 1;
+					}
+					DesignState.DesignPassed = reader.ReadByte();
+					DesignState.NodeCount = reader.ReadInt16();
+					DesignState.LoadCount = reader.ReadInt16();
+					DesignState.SectionCount = reader.ReadInt16();
+					DesignState.MemberCount = reader.ReadInt16();
+					DesignState.ActiveSectionFlags = (short[])ReadArray(reader);
+					DesignState.BraceCounts = (short[])ReadArray(reader);
+					DesignState.JointRotations = (double[])ReadArray(reader);
+					DesignState.JointIndices = (short[])ReadArray(reader);
+					DesignState.JointDisplacements = (double[])ReadArray(reader);
+					DesignState.MemberIds = (short[])ReadArray(reader);
+					DesignState.MemberForces = (double[])ReadArray(reader);
+					DesignState.MemberGroups = (short[])ReadArray(reader);
+					DesignState.MemberLengths = (double[])ReadArray(reader);
+					DesignState.MemberSections = (short[])ReadArray(reader);
+					DesignState.MemberMoments = (double[])ReadArray(reader);
+					DesignState.BoltGroupCounts = (short[])ReadArray(reader);
+					DesignState.BoltForces = (double[])ReadArray(reader);
+					DesignState.WeldGroupCounts = (short[])ReadArray(reader);
+					DesignState.HoleDiameters = (double[])ReadArray(reader);
+					DesignState.EdgeDistances = (double[])ReadArray(reader);
+					DesignState.AnchorLoads = (double[])ReadArray(reader);
+					DesignState.AnchorCapacities = (double[])ReadArray(reader);
+					DesignState.BraceStiffnessMatrix = (double[,])ReadArray(reader);
+					DesignState.BraceFlexibilityMatrix = (double[,])ReadArray(reader);
+					DesignState.BraceNodeMatrix = (short[,])ReadArray(reader);
+					DesignState.ShellNodeMatrix = (short[,])ReadArray(reader);
+					DesignState.ShellTypes = (byte[])ReadArray(reader);
+					DesignState.ShellThicknesses = (double[])ReadArray(reader);
+					DesignState.ShellAngles = (float[])ReadArray(reader);
+					DesignState.ShellCounts = (short[])ReadArray(reader);
+					DesignState.ShellAreas = (double[])ReadArray(reader);
+					DesignState.ShellLoads = (double[])ReadArray(reader);
+					DesignState.ShellMoments = (double[])ReadArray(reader);
+					DesignState.SoilLayerCounts = (short[])ReadArray(reader);
+					DesignState.SoilLayerDepths = (double[])ReadArray(reader);
+					DesignState.SoilTypes = (short[])ReadArray(reader);
+					DesignState.SoilPressures = (double[])ReadArray(reader);
+					DesignState.SoilDensities = (double[])ReadArray(reader);
+					DesignState.SoilCohesions = (double[])ReadArray(reader);
+					DesignState.SoilFrictions = (double[])ReadArray(reader);
+					DesignState.SoilModuli = (double[])ReadArray(reader);
+					DesignState.FootingCounts = (short[])ReadArray(reader);
+					DesignState.FootingDepths = (double[])ReadArray(reader);
+					DesignState.FootingLengths = (double[])ReadArray(reader);
+					DesignState.FootingLoads = (double[])ReadArray(reader);
+					DesignState.FootingMoments = (double[])ReadArray(reader);
+					DesignState.FootingCapacities = (double[])ReadArray(reader);
+					DesignState.FootingWidths = (double[])ReadArray(reader);
+					DesignState.FootingTypes = (short[])ReadArray(reader);
+					DesignState.CableTensions = (double[])ReadArray(reader);
+					DesignState.CableLengths = (double[])ReadArray(reader);
+					DesignState.CableSags = (double[])ReadArray(reader);
+					DesignState.TendonForces = (double[])ReadArray(reader);
+					DesignState.TendonCounts = (short[])ReadArray(reader);
+				}
+				return 0;
+			}
+			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is InvalidCastException)
+			{
+				return 1;
+			}
+		}
+
+		/// <summary>
+		/// Writes the design results to path (a file, or a folder that gets wall0053.res) and
+		/// advances line by one.
+		/// </summary>
+		public static byte avwc(ref string path, ref int line)
+		{
+			try
+			{
+				using (BinaryWriter writer = new BinaryWriter(File.Create(ResultsFile(path))))
+				{
+					writer.Write(ResultsFileTag);
+					writer.Write(DesignState.DesignPassed);
+					writer.Write(DesignState.NodeCount);
+					writer.Write(DesignState.LoadCount);
+					writer.Write(DesignState.SectionCount);
+					writer.Write(DesignState.MemberCount);
+					foreach (Array values in new Array[]
+					{
+						DesignState.ActiveSectionFlags, DesignState.BraceCounts,
+						DesignState.JointRotations, DesignState.JointIndices, DesignState.JointDisplacements, DesignState.MemberIds,
+						DesignState.MemberForces, DesignState.MemberGroups, DesignState.MemberLengths, DesignState.MemberSections,
+						DesignState.MemberMoments, DesignState.BoltGroupCounts, DesignState.BoltForces, DesignState.WeldGroupCounts,
+						DesignState.HoleDiameters, DesignState.EdgeDistances, DesignState.AnchorLoads, DesignState.AnchorCapacities,
+						DesignState.BraceStiffnessMatrix, DesignState.BraceFlexibilityMatrix, DesignState.BraceNodeMatrix, DesignState.ShellNodeMatrix,
+						DesignState.ShellTypes, DesignState.ShellThicknesses, DesignState.ShellAngles, DesignState.ShellCounts,
+						DesignState.ShellAreas, DesignState.ShellLoads, DesignState.ShellMoments, DesignState.SoilLayerCounts,
+						DesignState.SoilLayerDepths, DesignState.SoilTypes, DesignState.SoilPressures, DesignState.SoilDensities, DesignState.SoilCohesions, DesignState.SoilFrictions,
+						DesignState.SoilModuli, DesignState.FootingCounts, DesignState.FootingDepths, DesignState.FootingLengths, DesignState.FootingLoads, DesignState.FootingMoments,
+						DesignState.FootingCapacities, DesignState.FootingWidths, DesignState.FootingTypes, DesignState.CableTensions, DesignState.CableLengths, DesignState.CableSags,
+						DesignState.TendonForces, DesignState.TendonCounts
+					})
+					{
+						WriteArray(writer, values);
+					}
+				}
+				line++;
+				return 0;
+			}
+			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+			{
+				return 1;
+			}
+		}
+
+		/// <summary>
+		/// CSA A23.3 8.6.2.3 with the density factor of 8.6.2.2: Ec = 4500 sqrt(f'c) (gamma_c /
+		/// 2300)^1.5 (MPa, kg/m3), given back as multiplier and exponent of Ec = multiplier
+		/// f'c^exponent in the input units.
+		/// </summary>
+		public static byte avwd(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+		{
+			if (DesignState.Coefficient31 <= 0f || unitWeight <= 0f)
+			{
+				return 1;
+			}
+			double density = unitWeight * DesignState.Coefficient37;
+			multiplier = (float)(4500.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignState.Coefficient31));
+			exponent = 0.5f;
+			return 0;
+		}
+
+		/// <summary>
+		/// The wall shear design option is not read by this code; the second flag turns on the
+		/// cracked-stiffness ratios of the plates.
+		/// </summary>
+		public static byte avwe(byte shearDesign, byte crackingRatios)
+		{
+			DesignState.ModeFlag = crackingRatios;
+			return 0;
+		}
+
+		/// <summary>
+		/// One of the three parts of a plate element's minimum and shear steel (1 horizontal, 2
+		/// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
+		/// combination and status.
+		/// </summary>
+		public static byte avwf(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+		{
+			if (DesignState.PierForceMatrix == null || index < 1 || index > DesignState.LoadCount || part < 1 || part > 3)
+			{
+				return 1;
+			}
+			area = (float)DesignState.PierForceMatrix[index, part];
+			ratio = (float)DesignState.PierMomentMatrix[index, part];
+			shear = (float)DesignState.PierStiffnessMatrix[index, part];
+			capacity = (float)DesignState.BraceForceMatrix[index, part];
+			combination = DesignState.PierIndexMatrix[index, part];
+			status = (byte)DesignState.PierNodeMatrix[index, part];
+			return 0;
+		}
+
+		/// <summary>
+		/// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
+		/// before the minimum is applied: area per length, ratio (percent), combination, status.
+		/// </summary>
+		public static byte avwg(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+		{
+			if (DesignState.WeldForces == null || index < 1 || index > DesignState.LoadCount || direction < 1 || direction > 2)
+			{
+				return 1;
+			}
+			if (direction == 1)
+			{
+				area = (float)DesignState.WeldForces[index];
+				ratio = DesignState.WeldSizes[index];
+				combination = DesignState.HoleCounts[index];
+				status = (byte)DesignState.ConnectorTypes[index];
+			}
+			else
+			{
+				area = (float)DesignState.ConnectorCapacities[index];
+				ratio = DesignState.ConnectorSpacings[index];
+				combination = DesignState.AnchorCounts[index];
+				status = (byte)DesignState.PierCounts[index];
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// The cracked-stiffness ratios of one plate element for one combination, as kept by the
+		/// design when the cracking option is on.
+		/// </summary>
+		public static byte avwh(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+		{
+			if (DesignState.ShellDampingMatrix == null || index < 1 || index > DesignState.LoadCount || combination < 1 || combination > DesignState.MemberCount)
+			{
+				return 1;
+			}
+			ratio1 = DesignState.ShellDampingMatrix[index, combination];
+			ratio2 = DesignState.ShellMomentMatrix[index, combination];
+			return 0;
+		}
+
+		/// <summary>
+		/// Sets the cracked-stiffness ratios of one plate element for one combination.
+		/// </summary>
+		public static byte avwi(int index, short combination, float ratio1, float ratio2)
+		{
+			if (DesignState.ShellDampingMatrix == null || index < 1 || index > DesignState.LoadCount || combination < 1 || combination > DesignState.MemberCount)
+			{
+				return 1;
+			}
+			DesignState.ShellDampingMatrix[index, combination] = ratio1;
+			DesignState.ShellMomentMatrix[index, combination] = ratio2;
+			return 0;
+		}
+
+		private static string ResultsFile(string path)
+		{
+			return Directory.Exists(path) ? Path.Combine(path, "wall0053.res") : path;
+		}
+
+		/// <summary>
+		/// An array as its element type code (0 none, 1 byte, 2 short, 3 float, 4 double), rank,
+		/// lengths and values.
+		/// </summary>
+		private static void WriteArray(BinaryWriter writer, Array values)
+		{
+			if (values == null)
+			{
+				writer.Write((byte)0);
+				return;
+			}
+			Type type = values.GetType().GetElementType();
+			writer.Write((byte)(type == typeof(byte) ? 1 : type == typeof(short) ? 2 : type == typeof(float) ? 3 : 4));
+			writer.Write((byte)values.Rank);
+			for (int dimension = 0; dimension < values.Rank; dimension++)
+			{
+				writer.Write(values.GetLength(dimension));
+			}
+			foreach (object value in values)
+			{
+				switch (value)
+				{
+					case byte b: writer.Write(b); break;
+					case short s: writer.Write(s); break;
+					case float f: writer.Write(f); break;
+					default: writer.Write((double)value); break;
+				}
+			}
+		}
+
+		private static Array ReadArray(BinaryReader reader)
+		{
+			byte code = reader.ReadByte();
+			if (code == 0)
+			{
+				return null;
+			}
+			Type type = code == 1 ? typeof(byte) : code == 2 ? typeof(short) : code == 3 ? typeof(float) : typeof(double);
+			int[] lengths = new int[reader.ReadByte()];
+			for (int dimension = 0; dimension < lengths.Length; dimension++)
+			{
+				lengths[dimension] = reader.ReadInt32();
+			}
+			Array values = Array.CreateInstance(type, lengths);
+			int[] at = new int[lengths.Length];
+			for (int i = 0; i < values.Length; i++)
+			{
+				object value = code == 1 ? reader.ReadByte() : code == 2 ? reader.ReadInt16() : code == 3 ? (object)reader.ReadSingle() : reader.ReadDouble();
+				values.SetValue(value, at);
+				for (int dimension = lengths.Length - 1; dimension >= 0; dimension--)
+				{
+					if (++at[dimension] < lengths[dimension])
+					{
+						break;
+					}
+					at[dimension] = 0;
+				}
+			}
+			return values;
+		}
+	}
+}

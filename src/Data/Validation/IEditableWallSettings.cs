@@ -1,0 +1,10 @@
+#nullable disable
+namespace Data.Validation
+{
+  /// <summary>
+  /// Marks the bindable edit model of the wall settings.
+  /// </summary>
+  internal interface IEditableWallSettings
+  {
+  }
+}
