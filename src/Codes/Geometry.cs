@@ -194,6 +194,12 @@ namespace Codes
 
         public bool HasCase(OptionKind ts) => this.contourCase == ts;
 
+        public ContourVertex FirstCorner => this.cbTop;
+
+        public ContourVertex SecondCorner => this.cbBottom;
+
+        public ContourVertex ThirdCorner => this.cbLeft;
+
         public void Classify(double db4e, double db41, bool ba5f, bool ba7d)
         {
             this.lowerLevel = db4e;

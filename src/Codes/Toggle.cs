@@ -9,6 +9,9 @@ namespace Codes
     public enum Toggle
     {
         Off,
-        On
+        On,
+        HotToCold,
+        RainbowColorTable,
+        Feet5Colors = RainbowColorTable
     }
 }

@@ -46,14 +46,14 @@ namespace ContourEngine
             {
                 switch (directional)
                 {
-                    case DirectionalContourType.DxMax:
-                    case DirectionalContourType.DxMin:
+                    case DirectionalContourType.DxPositive:
+                    case DirectionalContourType.DxNegative:
                         return EnvelopeAndServiceDx;
-                    case DirectionalContourType.DyMax:
-                    case DirectionalContourType.DyMin:
+                    case DirectionalContourType.DyPositive:
+                    case DirectionalContourType.DyNegative:
                         return EnvelopeAndServiceDy;
-                    case DirectionalContourType.DzMax:
-                    case DirectionalContourType.DzMin:
+                    case DirectionalContourType.DzPositive:
+                    case DirectionalContourType.DzNegative:
                         return EnvelopeAndServiceDz;
                 }
                 return null;

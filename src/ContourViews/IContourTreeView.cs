@@ -1,7 +1,6 @@
-using jo;
 using System.ComponentModel;
 using App.Diagrams;
-using EditorScopes;
+using jo;
 using MeldaZa.Products.Wall.Editor.Results.Contours;
 using WallInfrastructure;
 

@@ -4,7 +4,7 @@ namespace CustomEntities
     using System.Linq;
     using devDept.Geometry;
     using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
-    using MeldaZa.CoreAssets.Modules.Analysis.Wall.DataClasses;
+    using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
     using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;
     using MeldaZa.Products.Wall.Editor.Results.Diagrams;
     using EditorSupport;
@@ -21,13 +21,13 @@ namespace CustomEntities
             if (diag.IsHeader)
             {
                 // The stiffener force group is hidden for any analysis that is not first order.
-                if (diag.Category == DiagramCategory.StiffenerInternalForce && !model.Model.IsFirstOrderAnalysis())
+                if (diag.Category == DiagramCategory.StiffenerInternalForce && model.Model.SolverOptions.IncludeSecondOrderEffects)
                 {
                     return true;
                 }
 
                 if (diag.Category == DiagramCategory.WallConcreteShearForce &&
-                    (model.Model.SolverOptions.CheckConcreteShearStrength == ConcreteShearCheck.ExcludeConcreteShearCheck))
+                    (model.Model.SolverOptions.CheckConcreteShearStrength == CheckConcreteShearStrength.Disabled))
                 {
                     return true;
                 }
@@ -282,8 +282,8 @@ namespace CustomEntities
 
             for (int lineIndex = 0; lineIndex < domain.OriginalAnalyticalModel.Lines.CountY - 1; lineIndex++)
             {
-                WallConcreteShearStrengthEnvelope effForces = domain.EngineResultsCacheInUserUnits.GetWallConcreteShearStrength(shouldGetDiagramAtStress, lineIndex, SectionCut.AboveRow);
-                WallConcreteShearStrengthEnvelope effForces2 = domain.EngineResultsCacheInUserUnits.GetWallConcreteShearStrength(shouldGetDiagramAtStress, lineIndex + 1, SectionCut.BelowRow);
+                WallConcreteShearStrengthEnvelope effForces = domain.EngineResultsCacheInUserUnits.GetWallShearEnvelope(shouldGetDiagramAtStress, lineIndex, SectionCut.AboveRow);
+                WallConcreteShearStrengthEnvelope effForces2 = domain.EngineResultsCacheInUserUnits.GetWallShearEnvelope(shouldGetDiagramAtStress, lineIndex + 1, SectionCut.BelowRow);
                 if (effForces != null && effForces2 != null)
                 {
                     double y = (double)effForces.PhiVc;
@@ -322,8 +322,8 @@ namespace CustomEntities
             {
                 for (int lineIndex = 0; lineIndex < domain.OriginalAnalyticalModel.Lines.CountY - 1; lineIndex++)
                 {
-                    WallConcreteShearStrengthEnvelope effForces = domain.EngineResultsCacheInUserUnits.GetWallConcreteShearStrength(shouldGetDiagramAtStress, lineIndex, SectionCut.AboveRow);
-                    WallConcreteShearStrengthEnvelope effForces2 = domain.EngineResultsCacheInUserUnits.GetWallConcreteShearStrength(shouldGetDiagramAtStress, lineIndex + 1, SectionCut.BelowRow);
+                    WallConcreteShearStrengthEnvelope effForces = domain.EngineResultsCacheInUserUnits.GetWallShearEnvelope(shouldGetDiagramAtStress, lineIndex, SectionCut.AboveRow);
+                    WallConcreteShearStrengthEnvelope effForces2 = domain.EngineResultsCacheInUserUnits.GetWallShearEnvelope(shouldGetDiagramAtStress, lineIndex + 1, SectionCut.BelowRow);
                     if (effForces != null && effForces2 != null)
                     {
                         double y = (double)effForces.Vu;

@@ -1,6 +1,5 @@
-using jo;
 using System;
-using EditorScopes;
+using jo;
 using MeldaZa.Products.Wall.Editor.Core;
 using MeldaZa.Products.Wall.Editor.Core.UI;
 

@@ -1,9 +1,8 @@
-using jo;
 using System;
 using System.Collections.Generic;
 using App.Diagrams;
 using EditorEvents;
-using EditorScopes;
+using jo;
 using SelectScopeViewModels;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.Products.Wall.Editor.Nodes;

@@ -379,6 +379,23 @@ namespace Pagination
     /// <summary>Base of parts that write numbers into reports.</summary>
     public abstract class NumberFormatter
     {
+        /// <summary>
+        /// Writes a number in a native format: F10_3 is fixed point with 3 decimals right-aligned in
+        /// 10 characters, E10_2 exponent form, G general. With an empty fill the width is not padded.
+        /// </summary>
+        public static string Format(double value, MeldaZa.CoreAssets.GUI.DesktopControls.NativeNumberFormat format, string fill = " ")
+        {
+            string[] parts = format.ToString().Substring(1).Split('_');
+            int width = parts[0].Length > 0 ? int.Parse(parts[0], CultureInfo.InvariantCulture) : 0;
+            string digits = parts.Length > 1 ? parts[1] : (format.ToString()[0] == 'G' ? parts[0] : "");
+            if (format.ToString()[0] == 'G' && parts.Length == 1)
+            {
+                width = 0;
+            }
+
+            string text = value.ToString(format.ToString()[0] + digits, CultureInfo.InvariantCulture);
+            return string.IsNullOrEmpty(fill) ? text : text.PadLeft(width, fill[0]);
+        }
     }
 
     /// <summary>

@@ -1,9 +1,8 @@
-using jo;
 namespace TemplatesScope
 {
     using App.Diagrams;
 
-    using EditorScopes;
+    using jo;
 
     using EditorSupport;
 

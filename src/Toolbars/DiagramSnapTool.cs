@@ -197,8 +197,8 @@ namespace Toolbars
                 {
                     // The value is taken from the cut just above row i and the cut just below row
                     // i + 1. Each segment is bounded by the two section cuts that face into it.
-                    var above = results.EngineResultsCacheInUserUnits.GetCrossSectionResult(loadCombinationIndex, closestLineIndex, SectionCut.AboveRow);
-                    var below = results.EngineResultsCacheInUserUnits.GetCrossSectionResult(loadCombinationIndex, closestLineIndex + 1, SectionCut.BelowRow);
+                    var above = results.EngineResultsCacheInUserUnits.GetCrossSectionalForces(loadCombinationIndex, closestLineIndex, SectionCut.AboveRow);
+                    var below = results.EngineResultsCacheInUserUnits.GetCrossSectionalForces(loadCombinationIndex, closestLineIndex + 1, SectionCut.BelowRow);
                     if (above != null && below != null)
                     {
                         var aboveValue = DiagramHelpers.GetForceValue(above, diagramCategory);
@@ -215,8 +215,8 @@ namespace Toolbars
                 else if (DiagramCategoryMapper.IsConcreteShearForceType(diagramCategory))
                 {
                     bool isInPlane = diagramCategory == DiagramType.WallConcreteShearStrengthInPlaneShear;
-                    var above = results.EngineResultsCacheInUserUnits.GetWallConcreteShearStrengthEnvelopeAt(isInPlane, closestLineIndex, SectionCut.AboveRow);
-                    var below = results.EngineResultsCacheInUserUnits.GetWallConcreteShearStrengthEnvelopeAt(isInPlane, closestLineIndex + 1, SectionCut.BelowRow);
+                    var above = results.EngineResultsCacheInUserUnits.GetWallShearEnvelope(isInPlane, closestLineIndex, SectionCut.AboveRow);
+                    var below = results.EngineResultsCacheInUserUnits.GetWallShearEnvelope(isInPlane, closestLineIndex + 1, SectionCut.BelowRow);
                     if (above != null && below != null)
                     {
                         var yRangeStart = results.OriginalAnalyticalModel.Lines.LinesY[closestLineIndex];

@@ -128,6 +128,10 @@ namespace Wall.Tests
         {
         }
 
+        private sealed class Csa04Engine : App.Sections2.CsaDesign, IWallDesignEngine
+        {
+        }
+
         private static IWallDesignEngine CreateDesignEngine(DesignCodes code)
         {
             switch (code)
@@ -144,6 +148,8 @@ namespace Wall.Tests
                     return new Aci05Engine();
                 case DesignCodes.CSA14:
                     return new Csa14Engine();
+                case DesignCodes.CSA04:
+                    return new Csa04Engine();
                 default:
                     throw new ArgumentOutOfRangeException(nameof(code));
             }
@@ -194,6 +200,7 @@ namespace Wall.Tests
         [InlineData(DesignCodes.ACI08)]
         [InlineData(DesignCodes.ACI05)]
         [InlineData(DesignCodes.CSA14)]
+        [InlineData(DesignCodes.CSA04)]
         public void MinimalWall_BaseElementSteelCarriesTheFactoredMomentAndIsAtLeastTheMinimum(DesignCodes code)
         {
             AnalysisSolver solver = SolveMinimalWall();
@@ -249,6 +256,7 @@ namespace Wall.Tests
         [InlineData(DesignCodes.ACI08)]
         [InlineData(DesignCodes.ACI05)]
         [InlineData(DesignCodes.CSA14)]
+        [InlineData(DesignCodes.CSA04)]
         public void MinimalWall_ResultsWrittenAndLoadedBackAreTheSame(DesignCodes code)
         {
             AnalysisSolver solver = SolveMinimalWall();
@@ -329,6 +337,7 @@ namespace Wall.Tests
         [InlineData(DesignCodes.ACI08)]
         [InlineData(DesignCodes.ACI05)]
         [InlineData(DesignCodes.CSA14)]
+        [InlineData(DesignCodes.CSA04)]
         public void MinimalWallWithStiffener_StiffenerSteelIsAtLeastTheMinimumAndLoadsBack(DesignCodes code)
         {
             AnalysisSolver solver = SolveMinimalWall(true);

@@ -94,5 +94,33 @@ namespace Wall.Tests
             Assert.DoesNotContain(elements, e => e.Center.X > 1.2 && e.Center.X < 1.8 && e.Center.Y > 0.6 && e.Center.Y < 1.8);
             Assert.All(elements, e => Assert.Equal("Plt-200", e.ModelShape.Assignments.PlateLabel));
         }
+
+        [Fact]
+        public void CircularPlateMeshesFromItsCentreAndRadius()
+        {
+            var model = CreateMinimalModel();
+            model.Plates.Clear();
+            model.LinearObjects.Clear();
+            // The stored outline is only a placeholder: the mesh takes the circle from its centre
+            // and radius, with SolverOptions.NumberOfSegmentsInCircle segments.
+            var circle = new Plate(new[]
+            {
+                new PolygonGeometry(new[] { new Point(1, 0), new Point(2, 1), new Point(1, 2), new Point(0, 1) }, false)
+            });
+            circle.PolygonType = PolygonType.Circle;
+            circle.CircleCenter = new Point(1, 1);
+            circle.CircleRadius = 1;
+            circle.Assignments.PlateType = ShapeType.Solid;
+            circle.Assignments.PlateId = 1;
+            circle.Assignments.PlateLabel = "Plt-200";
+            model.Plates.Add(circle);
+
+            var analytical = AnalyticalModelFactory.Create(model, TokenCancellationSignal.None, null);
+
+            var elements = analytical.GetSortedElements();
+            Assert.NotEmpty(elements);
+            Assert.InRange(elements.Sum(e => e.Area), 0.9 * System.Math.PI, 1.1 * System.Math.PI);
+            Assert.All(elements, e => Assert.True(System.Math.Sqrt((e.Center.X - 1) * (e.Center.X - 1) + (e.Center.Y - 1) * (e.Center.Y - 1)) < 1));
+        }
     }
 }

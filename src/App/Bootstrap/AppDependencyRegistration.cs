@@ -312,7 +312,7 @@ namespace App.Bootstrap
 
         private void RegisterReporting()
         {
-            SetActivationMode<IReporterRunner, ReporterRunner>();
+            SetActivationMode<IReporterRunner, ReporterPresenter>();
             SetActivationMode<RangeViewModelFactory, ViewItemsFactory>();
             SetActivationMode<ReporterDataProvider2, ReporterDataProvider>();
             SetActivationMode<ApplicationContext2, WallApplicationContext>();

@@ -282,6 +282,32 @@ namespace App.Sections2
       public static float FloatValueKz;
       public static float FloatValueLa;
       public static float[] FloatBufferKh = new float[3];
+
+      // The design modules read the members above under the names below as well; each name
+      // below is the same variable as the one it returns.
+      public static byte[] BufferGe { get { return ByteBufferGe; } set { ByteBufferGe = value; } }
+
+      public static short[] BufferGr { get { return ShortBufferGr; } set { ShortBufferGr = value; } }
+
+      public static double[,] BufferIa { get { return DoubleGridIa; } set { DoubleGridIa = value; } }
+
+      public static short[,] BufferIb { get { return ShortGridIb; } set { ShortGridIb = value; } }
+
+      public static double[,] BufferIc { get { return DoubleGridIc; } set { DoubleGridIc = value; } }
+
+      public static double[,] BufferId { get { return DoubleGridId; } set { DoubleGridId = value; } }
+
+      public static short[,] BufferIe { get { return ShortGridIe; } set { ShortGridIe = value; } }
+
+      public static short[,] BufferIf { get { return ShortGridIf; } set { ShortGridIf = value; } }
+
+      public static float[,] BufferIg { get { return FloatGridIg; } set { FloatGridIg = value; } }
+
+      public static float ValueKs { get { return FloatValueKs; } set { FloatValueKs = value; } }
+
+      public static float ValueKy { get { return FloatValueKy; } set { FloatValueKy = value; } }
+
+      public static float ValueLa { get { return FloatValueLa; } set { FloatValueLa = value; } }
       /// <summary>
       /// statusText holds the plain status so the suspended and cancelling suffixes can be appended
       /// to it and later removed.

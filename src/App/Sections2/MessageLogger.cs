@@ -1,13 +1,682 @@
+#pragma warning disable CS0649, CS0169, CS0414, CS0162, CS0164, BC42104, BC42321
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using App.Support;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using Microsoft.VisualBasic.Compatibility.VB6;
+
 namespace App.Sections2
 {
-    internal static class MessageLogger
-    {
-        /// <summary>
-        /// Routes the message through the legacy engine's error path.
-        /// </summary>
-        private static void PostMessage(string a)
-        {
-            App.Support.LegacyEngineState.ThrowLegacyError(a);
-        }
-    }
+	/// <summary>
+	/// The CSA A23.3-04 design engine behind CsaDesign: every facade member forwards here. Inputs
+	/// are stored 1-based in DesignModule and taken in the units chosen by avdh (metric: kN, m,
+	/// kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself works in N,
+	/// mm and MPa. Members return 0 on success and 1 on error.
+	/// </summary>
+	internal static class MessageLogger
+	{
+		private const string ResultsFileTag = "App.Sections2.wall0053";
+
+		/// <summary>
+		/// Routes the message through the legacy engine's error path.
+		/// </summary>
+		private static void PostMessage(string a)
+		{
+			App.Support.LegacyEngineState.ThrowLegacyError(a);
+		}
+
+		/// <summary>
+		/// Runs the design over the analysis results of the input's solver, in the progress window
+		/// when showForms is set. A failed or cancelled run leaves the design status at 0.
+		/// </summary>
+		public static byte avde(bool showForms, DesignInput input)
+		{
+			DesignModule.DesignCompletedFlag = 0;
+			DesignModule.TextValueFa = "";
+			DesignModule.DesignState = 0;
+			DesignModule.FormLoadedFlag = 0;
+			DesignModule.ActiveSettings = input.Solver;
+			if (showForms)
+			{
+				DesignFormHost.ResetDesignForm();
+				DesignFormHost.frmDesign.ShowDialog();
+			}
+			else if (ServiceLoadModule.avct(input) == 0)
+			{
+				DesignModule.DesignCompletedFlag = 1;
+			}
+			if (DesignModule.DesignCompletedFlag == 0 && !string.IsNullOrEmpty(DesignModule.TextValueFa))
+			{
+				input.Post(DesignModule.TextValueFa);
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// Clears the model and results of the previous run.
+		/// </summary>
+		public static byte avdf()
+		{
+			ServiceLoadModule.ResetSessionData();
+			ServiceLoadModule.ClearResultArrays();
+			return 0;
+		}
+
+		/// <summary>
+		/// Status 1 when the last design run (or the loaded results) completed.
+		/// </summary>
+		public static byte avdg(ref byte state)
+		{
+			state = DesignModule.DesignCompletedFlag;
+			return 0;
+		}
+
+		/// <summary>
+		/// Sets the unit factors from the input units to N, mm and MPa and the code constants.
+		/// </summary>
+		public static byte avdh(byte metric)
+		{
+			WallDesignDefaults.LoadDefaultParameters();
+			if (metric == 1)
+			{
+				DesignModule.FloatValueKy = 1000f; // m to mm
+				DesignModule.FloatValueKu = 0.001f; // kN/m2 to MPa
+				DesignModule.FloatValueKq = 1f; // kN/m to N/mm
+				DesignModule.FloatValueKr = 1000f; // kN m/m to N mm/mm
+				DesignModule.FloatValueKs = 1000f; // kN to N
+				DesignModule.FloatValueKt = 1.0e6f; // kN m to N mm
+				DesignModule.FloatValueLa = 101.9716f; // kN/m3 to kg/m3
+				DesignModule.FloatValueKv = 0.001f; // mm2/mm to m2/m
+				DesignModule.FloatValueKw = 0.001f;
+				DesignModule.FloatValueKx = 1.0e-6f; // mm2 to m2
+			}
+			else
+			{
+				DesignModule.FloatValueKy = 304.8f;
+				DesignModule.FloatValueKu = 0.04788026f;
+				DesignModule.FloatValueKq = 14.59390f;
+				DesignModule.FloatValueKr = 4448.222f;
+				DesignModule.FloatValueKs = 4448.222f;
+				DesignModule.FloatValueKt = 1355818f;
+				DesignModule.FloatValueLa = 16018.46f;
+				DesignModule.FloatValueKv = 0.003280840f; // mm2/mm to ft2/ft
+				DesignModule.FloatValueKw = 0.003280840f;
+				DesignModule.FloatValueKx = 1.076391e-5f; // mm2 to ft2
+			}
+			DesignModule.FloatValueKz = 1f;
+			return 0;
+		}
+
+		public static byte avdi(int count)
+		{
+			DesignModule.ShortValueFo = checked((short)count);
+			return 0;
+		}
+
+		public static byte avdj(int count)
+		{
+			DesignModule.ShortValueFp = checked((short)count);
+			DesignModule.FloatBufferFs = new float[count + 1];
+			DesignModule.DoubleBufferFt = new double[count + 1];
+			DesignModule.ByteBufferFu = new byte[count + 1];
+			DesignModule.DoubleBufferFv = new double[count + 1];
+			DesignModule.DoubleBufferFw = new double[count + 1];
+			DesignModule.DoubleBufferFx = new double[count + 1];
+			DesignModule.DoubleBufferFy = new double[count + 1];
+			DesignModule.DoubleBufferFz = new double[count + 1];
+			DesignModule.DoubleBufferGa = new double[count + 1];
+			DesignModule.ShortBufferGb = new short[count + 1];
+			DesignModule.FloatGridGc = new float[count + 1, 5];
+			DesignModule.ByteBufferGd = new byte[count + 1];
+			DesignModule.ByteBufferGe = new byte[count + 1];
+			DesignModule.DoubleBufferGf = new double[count + 1];
+			DesignModule.DoubleBufferGg = new double[count + 1];
+			return 0;
+		}
+
+		/// <summary>
+		/// One plate element: thickness, f'c, Ec, unit weight, precast flag, fy, Es, the minimum
+		/// and maximum ratios (percent) of the horizontal then the vertical steel, the number of
+		/// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
+		/// and vertical bars on either face.
+		/// </summary>
+		public static byte avdk(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+		{
+			if (index < 1 || index > DesignModule.ShortValueFp)
+			{
+				return 1;
+			}
+			DesignModule.FloatBufferFs[index] = thickness;
+			DesignModule.DoubleBufferFt[index] = compressiveStrength;
+			DesignModule.DoubleBufferGf[index] = concreteModulus;
+			DesignModule.DoubleBufferGg[index] = unitWeight;
+			DesignModule.ByteBufferFu[index] = precast;
+			DesignModule.DoubleBufferFv[index] = yieldStrength;
+			DesignModule.DoubleBufferFw[index] = steelModulus;
+			DesignModule.DoubleBufferFx[index] = minHorizontal;
+			DesignModule.DoubleBufferFy[index] = maxHorizontal;
+			DesignModule.DoubleBufferFz[index] = minVertical;
+			DesignModule.DoubleBufferGa[index] = maxVertical;
+			DesignModule.ShortBufferGb[index] = curtains;
+			DesignModule.ByteBufferGd[index] = oneCurtainInThickWalls;
+			DesignModule.ByteBufferGe[index] = allowBelowMinimum;
+			DesignModule.FloatGridGc[index, 1] = coverHorizontal;
+			DesignModule.FloatGridGc[index, 2] = coverVertical;
+			DesignModule.FloatGridGc[index, 3] = coverHorizontal2;
+			DesignModule.FloatGridGc[index, 4] = coverVertical2;
+			return 0;
+		}
+
+		public static byte avdl(int count)
+		{
+			DesignModule.ShortValueFq = checked((short)count);
+			DesignModule.ShortBufferGh = new short[count + 1];
+			DesignModule.DoubleBufferGi = new double[count + 1];
+			DesignModule.DoubleBufferGj = new double[count + 1];
+			DesignModule.DoubleBufferGk = new double[count + 1];
+			DesignModule.ByteBufferGl = new byte[count + 1];
+			DesignModule.DoubleBufferGm = new double[count + 1];
+			DesignModule.DoubleBufferGn = new double[count + 1];
+			DesignModule.DoubleBufferGo = new double[count + 1];
+			DesignModule.DoubleBufferGp = new double[count + 1];
+			DesignModule.DoubleBufferGq = new double[count + 1];
+			DesignModule.ShortBufferGr = new short[count + 1];
+			DesignModule.FloatGridGs = new float[count + 1, 3];
+			DesignModule.FloatGridGt = new float[count + 1, 3];
+			DesignModule.ByteBufferGu = new byte[count + 1];
+			DesignModule.DoubleGridGv = new double[count + 1, 3];
+			DesignModule.DoubleGridGw = new double[count + 1, 3];
+			return 0;
+		}
+
+		/// <summary>
+		/// One stiffener: section type and projection, web height and width, left and right
+		/// flange width and thickness, f'c, precast flag, unit weight, fy, Es, minimum and
+		/// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
+		/// (left-right, top-bottom); the last flag is not used.
+		/// </summary>
+		public static byte avdm(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+		{
+			if (index < 1 || index > DesignModule.ShortValueFq)
+			{
+				return 1;
+			}
+			DesignModule.ShortBufferGh[index] = sectionType;
+			DesignModule.ByteBufferGu[index] = projection;
+			DesignModule.DoubleBufferGi[index] = webHeight;
+			DesignModule.DoubleBufferGj[index] = webWidth;
+			DesignModule.DoubleGridGv[index, 1] = leftFlangeWidth;
+			DesignModule.DoubleGridGw[index, 1] = leftFlangeThickness;
+			DesignModule.DoubleGridGv[index, 2] = rightFlangeWidth;
+			DesignModule.DoubleGridGw[index, 2] = rightFlangeThickness;
+			DesignModule.DoubleBufferGk[index] = compressiveStrength;
+			DesignModule.ByteBufferGl[index] = precast;
+			DesignModule.DoubleBufferGm[index] = unitWeight;
+			DesignModule.DoubleBufferGn[index] = yieldStrength;
+			DesignModule.DoubleBufferGo[index] = steelModulus;
+			DesignModule.DoubleBufferGp[index] = minRatio;
+			DesignModule.DoubleBufferGq[index] = maxRatio;
+			DesignModule.ShortBufferGr[index] = arrangement;
+			DesignModule.FloatGridGs[index, 1] = longitudinalLeftRight;
+			DesignModule.FloatGridGs[index, 2] = longitudinalTopBottom;
+			DesignModule.FloatGridGt[index, 1] = transverseLeftRight;
+			DesignModule.FloatGridGt[index, 2] = transverseTopBottom;
+			return 0;
+		}
+
+		public static byte avdn(int count)
+		{
+			DesignModule.ShortValueFn = checked((short)count);
+			DesignModule.ShortBufferFr = new short[count + 1];
+			return 0;
+		}
+
+		/// <summary>
+		/// The level of one combination: 0 service, 1 ultimate.
+		/// </summary>
+		public static byte avdo(short combination, byte level)
+		{
+			if (combination < 1 || combination > DesignModule.ShortValueFn)
+			{
+				return 1;
+			}
+			DesignModule.ShortBufferFr[combination] = level;
+			return 0;
+		}
+
+		/// <summary>
+		/// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
+		/// combination.
+		/// </summary>
+		public static byte avdp(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+		{
+			if (DesignModule.DoubleBufferGy == null || node < 1 || node >= DesignModule.DoubleBufferGy.Length)
+			{
+				return 1;
+			}
+			minDx = (float)DesignModule.DoubleBufferHa[node];
+			minDxCombination = DesignModule.ShortBufferHb[node];
+			maxDx = (float)DesignModule.DoubleBufferGy[node];
+			maxDxCombination = DesignModule.ShortBufferGz[node];
+			minDy = (float)DesignModule.DoubleBufferHe[node];
+			minDyCombination = DesignModule.ShortBufferHf[node];
+			maxDy = (float)DesignModule.DoubleBufferHc[node];
+			maxDyCombination = DesignModule.ShortBufferHd[node];
+			minDz = (float)DesignModule.DoubleBufferHi[node];
+			minDzCombination = DesignModule.ShortBufferHj[node];
+			maxDz = (float)DesignModule.DoubleBufferHg[node];
+			maxDzCombination = DesignModule.ShortBufferHh[node];
+			return 0;
+		}
+
+		/// <summary>
+		/// Design of one plate element: number of curtains, then for the horizontal steel its area
+		/// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
+		/// for the vertical steel.
+		/// </summary>
+		public static byte avdq(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+		{
+			if (DesignModule.DoubleGridIc == null || index < 1 || index > DesignModule.ShortValueFp)
+			{
+				return 1;
+			}
+			curtains = (byte)DesignModule.ShortBufferGb[index];
+			areaH = (float)DesignModule.DoubleGridIc[index, 1];
+			ratioH = (float)DesignModule.DoubleGridId[index, 1];
+			axialH = (float)DesignModule.DoubleBufferHo[index];
+			momentH = (float)DesignModule.DoubleBufferHn[index];
+			combinationH = DesignModule.ShortGridIe[index, 1];
+			statusH = (byte)DesignModule.ShortGridIf[index, 1];
+			areaV = (float)DesignModule.DoubleGridIc[index, 2];
+			ratioV = (float)DesignModule.DoubleGridId[index, 2];
+			axialV = (float)DesignModule.DoubleBufferHu[index];
+			momentV = (float)DesignModule.DoubleBufferHt[index];
+			combinationV = DesignModule.ShortGridIe[index, 2];
+			statusV = (byte)DesignModule.ShortGridIf[index, 2];
+			return 0;
+		}
+
+		/// <summary>
+		/// Flexure of one stiffener: steel area, ratio (percent), combination, Pu, the two
+		/// moments and the status.
+		/// </summary>
+		public static byte avdr(int index, ref float area, ref float ratio, ref short combination, ref float axial, ref float moment2, ref float moment3, ref byte status)
+		{
+			if (DesignModule.DoubleBufferIl == null || index < 1 || index > DesignModule.ShortValueFq)
+			{
+				return 1;
+			}
+			area = (float)DesignModule.DoubleBufferIl[index];
+			ratio = DesignModule.FloatBufferIm[index];
+			combination = DesignModule.ShortBufferIn[index];
+			axial = (float)DesignModule.DoubleBufferIq[index];
+			moment2 = (float)DesignModule.DoubleBufferIo[index];
+			moment3 = (float)DesignModule.DoubleBufferIp[index];
+			status = (byte)DesignModule.ShortBufferIr[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Shear of one stiffener in its two directions: for each the steel area per length,
+		/// combination, Pu, Mu, Vu and the largest spacing, then the status.
+		/// </summary>
+		public static byte avds(int index, ref float area1, ref short combination1, ref float axial1, ref float moment1, ref float shear1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float moment2, ref float shear2, ref float spacing2, ref byte status)
+		{
+			if (DesignModule.DoubleBufferIs == null || index < 1 || index > DesignModule.ShortValueFq)
+			{
+				return 1;
+			}
+			area1 = (float)DesignModule.DoubleBufferIs[index];
+			combination1 = DesignModule.ShortBufferIt[index];
+			axial1 = (float)DesignModule.DoubleBufferIu[index];
+			moment1 = (float)DesignModule.DoubleBufferIv[index];
+			shear1 = (float)DesignModule.DoubleBufferIw[index];
+			spacing1 = (float)DesignModule.DoubleBufferIx[index];
+			area2 = (float)DesignModule.DoubleBufferIy[index];
+			combination2 = DesignModule.ShortBufferIz[index];
+			axial2 = (float)DesignModule.DoubleBufferJa[index];
+			moment2 = (float)DesignModule.DoubleBufferJb[index];
+			shear2 = (float)DesignModule.DoubleBufferJc[index];
+			spacing2 = (float)DesignModule.DoubleBufferJd[index];
+			status = (byte)DesignModule.ShortBufferJm[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
+		/// Pu, Tu, Vu, the largest spacing, the torsion flag and the status.
+		/// </summary>
+		public static byte avdt(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float torsion, ref float shear, ref float spacing, ref byte flag, ref byte status)
+		{
+			if (DesignModule.DoubleBufferJe == null || index < 1 || index > DesignModule.ShortValueFq)
+			{
+				return 1;
+			}
+			transverse = (float)DesignModule.DoubleBufferJe[index];
+			longitudinal = (float)DesignModule.DoubleBufferJf[index];
+			combination = DesignModule.ShortBufferJg[index];
+			axial = (float)DesignModule.DoubleBufferJh[index];
+			torsion = (float)DesignModule.DoubleBufferJi[index];
+			shear = (float)DesignModule.DoubleBufferJj[index];
+			spacing = (float)DesignModule.DoubleBufferJl[index];
+			flag = DesignModule.ByteBufferIk[index];
+			status = (byte)DesignModule.ShortBufferJm[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Totals of one stiffener: longitudinal steel for flexure and for torsion, their sum,
+		/// the transverse steel per length for torsion, for shear (larger direction) and their
+		/// sum, then the flexure and the shear/torsion status.
+		/// </summary>
+		public static byte avdu(int index, ref float flexureArea, ref float torsionArea, ref float totalArea, ref float torsionTransverse, ref float shearTransverse, ref float totalTransverse, ref byte flexureStatus, ref byte shearStatus)
+		{
+			if (DesignModule.DoubleBufferIl == null || index < 1 || index > DesignModule.ShortValueFq)
+			{
+				return 1;
+			}
+			flexureArea = (float)DesignModule.DoubleBufferIl[index];
+			torsionArea = (float)DesignModule.DoubleBufferJf[index];
+			totalArea = flexureArea + torsionArea;
+			torsionTransverse = (float)DesignModule.DoubleBufferJe[index];
+			shearTransverse = (float)Math.Max(DesignModule.DoubleBufferIs[index], DesignModule.DoubleBufferIy[index]);
+			totalTransverse = torsionTransverse + shearTransverse;
+			flexureStatus = (byte)DesignModule.ShortBufferIr[index];
+			shearStatus = (byte)DesignModule.ShortBufferJm[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Reads the design results written by avdw; 0 on success.
+		/// </summary>
+		public static byte avdv(ref string path, int mode)
+		{
+			try
+			{
+				using (BinaryReader reader = new BinaryReader(File.OpenRead(ResultsFile(path))))
+				{
+					if (reader.ReadString() != ResultsFileTag)
+					{
+						return 1;
+					}
+					DesignModule.DesignCompletedFlag = reader.ReadByte();
+					DesignModule.ShortValueFo = reader.ReadInt16();
+					DesignModule.ShortValueFp = reader.ReadInt16();
+					DesignModule.ShortValueFq = reader.ReadInt16();
+					DesignModule.ShortValueFn = reader.ReadInt16();
+					DesignModule.ShortBufferFr = (short[])ReadArray(reader);
+					DesignModule.ShortBufferGb = (short[])ReadArray(reader);
+					DesignModule.DoubleBufferGy = (double[])ReadArray(reader);
+					DesignModule.ShortBufferGz = (short[])ReadArray(reader);
+					DesignModule.DoubleBufferHa = (double[])ReadArray(reader);
+					DesignModule.ShortBufferHb = (short[])ReadArray(reader);
+					DesignModule.DoubleBufferHc = (double[])ReadArray(reader);
+					DesignModule.ShortBufferHd = (short[])ReadArray(reader);
+					DesignModule.DoubleBufferHe = (double[])ReadArray(reader);
+					DesignModule.ShortBufferHf = (short[])ReadArray(reader);
+					DesignModule.DoubleBufferHg = (double[])ReadArray(reader);
+					DesignModule.ShortBufferHh = (short[])ReadArray(reader);
+					DesignModule.DoubleBufferHi = (double[])ReadArray(reader);
+					DesignModule.ShortBufferHj = (short[])ReadArray(reader);
+					DesignModule.DoubleBufferHn = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferHo = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferHt = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferHu = (double[])ReadArray(reader);
+					DesignModule.DoubleGridIc = (double[,])ReadArray(reader);
+					DesignModule.DoubleGridId = (double[,])ReadArray(reader);
+					DesignModule.ShortGridIe = (short[,])ReadArray(reader);
+					DesignModule.ShortGridIf = (short[,])ReadArray(reader);
+					DesignModule.ByteBufferIk = (byte[])ReadArray(reader);
+					DesignModule.DoubleBufferIl = (double[])ReadArray(reader);
+					DesignModule.FloatBufferIm = (float[])ReadArray(reader);
+					DesignModule.ShortBufferIn = (short[])ReadArray(reader);
+					DesignModule.DoubleBufferIo = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferIp = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferIq = (double[])ReadArray(reader);
+					DesignModule.ShortBufferIr = (short[])ReadArray(reader);
+					DesignModule.DoubleBufferIs = (double[])ReadArray(reader);
+					DesignModule.ShortBufferIt = (short[])ReadArray(reader);
+					DesignModule.DoubleBufferIu = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferIv = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferIw = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferIx = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferIy = (double[])ReadArray(reader);
+					DesignModule.ShortBufferIz = (short[])ReadArray(reader);
+					DesignModule.DoubleBufferJa = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferJb = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferJc = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferJd = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferJe = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferJf = (double[])ReadArray(reader);
+					DesignModule.ShortBufferJg = (short[])ReadArray(reader);
+					DesignModule.DoubleBufferJh = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferJi = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferJj = (double[])ReadArray(reader);
+					DesignModule.DoubleBufferJl = (double[])ReadArray(reader);
+					DesignModule.ShortBufferJm = (short[])ReadArray(reader);
+				}
+				return 0;
+			}
+			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is InvalidCastException)
+			{
+				return 1;
+			}
+		}
+
+		/// <summary>
+		/// Writes the design results to path (a file, or a folder that gets wall0053.res) and
+		/// advances line by one.
+		/// </summary>
+		public static byte avdw(ref string path, ref int line)
+		{
+			try
+			{
+				using (BinaryWriter writer = new BinaryWriter(File.Create(ResultsFile(path))))
+				{
+					writer.Write(ResultsFileTag);
+					writer.Write(DesignModule.DesignCompletedFlag);
+					writer.Write(DesignModule.ShortValueFo);
+					writer.Write(DesignModule.ShortValueFp);
+					writer.Write(DesignModule.ShortValueFq);
+					writer.Write(DesignModule.ShortValueFn);
+					foreach (Array values in new Array[]
+					{
+						DesignModule.ShortBufferFr, DesignModule.ShortBufferGb,
+						DesignModule.DoubleBufferGy, DesignModule.ShortBufferGz, DesignModule.DoubleBufferHa, DesignModule.ShortBufferHb,
+						DesignModule.DoubleBufferHc, DesignModule.ShortBufferHd, DesignModule.DoubleBufferHe, DesignModule.ShortBufferHf,
+						DesignModule.DoubleBufferHg, DesignModule.ShortBufferHh, DesignModule.DoubleBufferHi, DesignModule.ShortBufferHj,
+						DesignModule.DoubleBufferHn, DesignModule.DoubleBufferHo, DesignModule.DoubleBufferHt, DesignModule.DoubleBufferHu,
+						DesignModule.DoubleGridIc, DesignModule.DoubleGridId, DesignModule.ShortGridIe, DesignModule.ShortGridIf,
+						DesignModule.ByteBufferIk, DesignModule.DoubleBufferIl, DesignModule.FloatBufferIm, DesignModule.ShortBufferIn,
+						DesignModule.DoubleBufferIo, DesignModule.DoubleBufferIp, DesignModule.DoubleBufferIq, DesignModule.ShortBufferIr,
+						DesignModule.DoubleBufferIs, DesignModule.ShortBufferIt, DesignModule.DoubleBufferIu, DesignModule.DoubleBufferIv, DesignModule.DoubleBufferIw, DesignModule.DoubleBufferIx,
+						DesignModule.DoubleBufferIy, DesignModule.ShortBufferIz, DesignModule.DoubleBufferJa, DesignModule.DoubleBufferJb, DesignModule.DoubleBufferJc, DesignModule.DoubleBufferJd,
+						DesignModule.DoubleBufferJe, DesignModule.DoubleBufferJf, DesignModule.ShortBufferJg, DesignModule.DoubleBufferJh, DesignModule.DoubleBufferJi, DesignModule.DoubleBufferJj,
+						DesignModule.DoubleBufferJl, DesignModule.ShortBufferJm
+					})
+					{
+						WriteArray(writer, values);
+					}
+				}
+				line++;
+				return 0;
+			}
+			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+			{
+				return 1;
+			}
+		}
+
+		/// <summary>
+		/// CSA A23.3 8.6.2.3 with the density factor of 8.6.2.2: Ec = 4500 sqrt(f'c) (gamma_c /
+		/// 2300)^1.5 (MPa, kg/m3), given back as multiplier and exponent of Ec = multiplier
+		/// f'c^exponent in the input units.
+		/// </summary>
+		public static byte avdx(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+		{
+			if (DesignModule.FloatValueKu <= 0f || unitWeight <= 0f)
+			{
+				return 1;
+			}
+			double density = unitWeight * DesignModule.FloatValueLa;
+			multiplier = (float)(4500.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignModule.FloatValueKu));
+			exponent = 0.5f;
+			return 0;
+		}
+
+		/// <summary>
+		/// The wall shear design option is not read by this code; the second flag turns on the
+		/// cracked-stiffness ratios of the plates.
+		/// </summary>
+		public static byte avdy(byte shearDesign, byte crackingRatios)
+		{
+			DesignModule.ByteValueFc = crackingRatios;
+			return 0;
+		}
+
+		/// <summary>
+		/// One of the three parts of a plate element's minimum and shear steel (1 horizontal, 2
+		/// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
+		/// combination and status.
+		/// </summary>
+		public static byte avdz(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+		{
+			if (DesignModule.DoubleGridHw == null || index < 1 || index > DesignModule.ShortValueFp || part < 1 || part > 3)
+			{
+				return 1;
+			}
+			area = (float)DesignModule.DoubleGridHw[index, part];
+			ratio = (float)DesignModule.DoubleGridHx[index, part];
+			shear = (float)DesignModule.DoubleGridHz[index, part];
+			capacity = (float)DesignModule.DoubleGridIa[index, part];
+			combination = DesignModule.ShortGridHy[index, part];
+			status = (byte)DesignModule.ShortGridIb[index, part];
+			return 0;
+		}
+
+		/// <summary>
+		/// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
+		/// before the minimum is applied: area per length, ratio (percent), combination, status.
+		/// </summary>
+		public static byte avea(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+		{
+			if (DesignModule.DoubleBufferHk == null || index < 1 || index > DesignModule.ShortValueFp || direction < 1 || direction > 2)
+			{
+				return 1;
+			}
+			if (direction == 1)
+			{
+				area = (float)DesignModule.DoubleBufferHk[index];
+				ratio = DesignModule.FloatBufferHl[index];
+				combination = DesignModule.ShortBufferHm[index];
+				status = (byte)DesignModule.ShortBufferHp[index];
+			}
+			else
+			{
+				area = (float)DesignModule.DoubleBufferHq[index];
+				ratio = DesignModule.FloatBufferHr[index];
+				combination = DesignModule.ShortBufferHs[index];
+				status = (byte)DesignModule.ShortBufferHv[index];
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// The cracked-stiffness ratios of one plate element for one combination, as kept by the
+		/// design when the cracking option is on.
+		/// </summary>
+		public static byte aveb(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+		{
+			if (DesignModule.FloatGridIi == null || index < 1 || index > DesignModule.ShortValueFp || combination < 1 || combination > DesignModule.ShortValueFn)
+			{
+				return 1;
+			}
+			ratio1 = DesignModule.FloatGridIi[index, combination];
+			ratio2 = DesignModule.FloatGridIj[index, combination];
+			return 0;
+		}
+
+		/// <summary>
+		/// Sets the cracked-stiffness ratios of one plate element for one combination.
+		/// </summary>
+		public static byte avec(int index, short combination, float ratio1, float ratio2)
+		{
+			if (DesignModule.FloatGridIi == null || index < 1 || index > DesignModule.ShortValueFp || combination < 1 || combination > DesignModule.ShortValueFn)
+			{
+				return 1;
+			}
+			DesignModule.FloatGridIi[index, combination] = ratio1;
+			DesignModule.FloatGridIj[index, combination] = ratio2;
+			return 0;
+		}
+
+		private static string ResultsFile(string path)
+		{
+			return Directory.Exists(path) ? Path.Combine(path, "wall0053.res") : path;
+		}
+
+		/// <summary>
+		/// An array as its element type code (0 none, 1 byte, 2 short, 3 float, 4 double), rank,
+		/// lengths and values.
+		/// </summary>
+		private static void WriteArray(BinaryWriter writer, Array values)
+		{
+			if (values == null)
+			{
+				writer.Write((byte)0);
+				return;
+			}
+			Type type = values.GetType().GetElementType();
+			writer.Write((byte)(type == typeof(byte) ? 1 : type == typeof(short) ? 2 : type == typeof(float) ? 3 : 4));
+			writer.Write((byte)values.Rank);
+			for (int dimension = 0; dimension < values.Rank; dimension++)
+			{
+				writer.Write(values.GetLength(dimension));
+			}
+			foreach (object value in values)
+			{
+				switch (value)
+				{
+					case byte b: writer.Write(b); break;
+					case short s: writer.Write(s); break;
+					case float f: writer.Write(f); break;
+					default: writer.Write((double)value); break;
+				}
+			}
+		}
+
+		private static Array ReadArray(BinaryReader reader)
+		{
+			byte code = reader.ReadByte();
+			if (code == 0)
+			{
+				return null;
+			}
+			Type type = code == 1 ? typeof(byte) : code == 2 ? typeof(short) : code == 3 ? typeof(float) : typeof(double);
+			int[] lengths = new int[reader.ReadByte()];
+			for (int dimension = 0; dimension < lengths.Length; dimension++)
+			{
+				lengths[dimension] = reader.ReadInt32();
+			}
+			Array values = Array.CreateInstance(type, lengths);
+			int[] at = new int[lengths.Length];
+			for (int i = 0; i < values.Length; i++)
+			{
+				object value = code == 1 ? reader.ReadByte() : code == 2 ? reader.ReadInt16() : code == 3 ? (object)reader.ReadSingle() : reader.ReadDouble();
+				values.SetValue(value, at);
+				for (int dimension = lengths.Length - 1; dimension >= 0; dimension--)
+				{
+					if (++at[dimension] < lengths[dimension])
+					{
+						break;
+					}
+					at[dimension] = 0;
+				}
+			}
+			return values;
+		}
+	}
 }

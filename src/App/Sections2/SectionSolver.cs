@@ -128,6 +128,76 @@ namespace App.Sections2
 	public static double[] AbsY = new double[7];
 	public static double[] AngleLow = new double[7];
 	public static double[] AngleHigh = new double[7];
+
+	// The stiffener design (UltimateLoadModule, WallShearCalculator) reads and sets the members
+	// above under the names below; each name below is the same variable as the one it returns.
+	public static double AxialCapacity { get { return CurrentLimit; } set { CurrentLimit = value; } }
+
+	public static double AxialForce { get { return CriticalLoad; } set { CriticalLoad = value; } }
+
+	public static double CriticalLocation { get { return GoverningSpacing; } set { GoverningSpacing = value; } }
+
+	public static short EdgeMode { get { return BarLayout; } set { BarLayout = value; } }
+
+	public static double GoverningAxial { get { return CriticalLoad; } set { CriticalLoad = value; } }
+
+	public static short GoverningCombination { get { return CriticalIndex; } set { CriticalIndex = value; } }
+
+	public static short GoverningIndex { get { return CriticalIndex; } set { CriticalIndex = value; } }
+
+	public static double GoverningSpacing;
+
+	public static double LengthCoverBottom { get { return InnerCoverY; } set { InnerCoverY = value; } }
+
+	public static double LengthCoverTop { get { return CoverY; } set { CoverY = value; } }
+
+	public static double MaxRatio { get { return RatioMax; } set { RatioMax = value; } }
+
+	public static double MinRatio { get { return RatioMin; } set { RatioMin = value; } }
+
+	public static double MomentX { get { return CriticalX; } set { CriticalX = value; } }
+
+	public static double MomentY { get { return CriticalY; } set { CriticalY = value; } }
+
+	public static double PrimaryFactor { get { return LeverY; } set { LeverY = value; } }
+
+	public static double ReinforcementRatio { get { return CurrentRatio; } set { CurrentRatio = value; } }
+
+	public static double RequiredShearArea;
+
+	public static double RequiredTorsionArea;
+
+	public static double SecondaryThickness { get { return YieldStress; } set { YieldStress = value; } }
+
+	public static double[,] SectionForces { get { return ResidualX; } set { ResidualX = value; } }
+
+	public static double[,] SectionMoments { get { return Results; } set { Results = value; } }
+
+	public static double ShearCapacity { get { return RequiredShearArea; } set { RequiredShearArea = value; } }
+
+	public static double ShearFactor;
+
+	public static double[,] ShearForces { get { return ResidualX; } set { ResidualX = value; } }
+
+	public static double[,] TorsionForces { get { return Results; } set { Results = value; } }
+
+	public static double TotalCapacity { get { return RequiredTorsionArea; } set { RequiredTorsionArea = value; } }
+
+	public static double TotalDemand;
+
+	public static double TotalDemandRatio { get { return TotalDemand; } set { TotalDemand = value; } }
+
+	public static double WebWidth;
+
+	public static double WidthCoverBottom { get { return InnerCoverX; } set { InnerCoverX = value; } }
+
+	public static double WidthCoverTop { get { return CoverX; } set { CoverX = value; } }
+
+	public static double SecondaryFactor { get { return LeverX; } set { LeverX = value; } }
+
+	public static double Height { get { return Depth; } set { Depth = value; } }
+
+	public static short SectionType { get { return BarLayout; } set { BarLayout = value; } }
 	/// <summary>
 	/// Rates every active load point against the capacity outline for the current reinforcement and
 	/// sets Status to 3 if any point lies outside it (ratio above 1). CriticalIndex, CriticalLoad,

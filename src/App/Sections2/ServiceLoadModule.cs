@@ -260,6 +260,37 @@ namespace App.Sections2
         }
 
         /// <summary>
+        /// The design run: the service envelope of the node displacements, then every plate
+        /// element and every stiffener over the ultimate combinations. Returns 0 when it completed
+        /// and 1 when it stopped (no combination of a level, a solver error or a cancel), with the
+        /// reason in TextValueFa.
+        /// </summary>
+        public static byte avct(App.Support.DesignInput input)
+        {
+            try
+            {
+                string text = "Displacement envelopes";
+                DesignModule.SetStatusText(ref text);
+                CalculateServiceLoadEnvelope();
+                text = "Designing plates";
+                DesignModule.SetStatusText(ref text);
+                SectionAnalysis.RunFullAnalysis();
+                text = "Designing stiffeners";
+                DesignModule.SetStatusText(ref text);
+                UltimateLoadModule.CalculateUltimateLoads();
+                return 0;
+            }
+            catch (System.Exception ex)
+            {
+                if (string.IsNullOrEmpty(DesignModule.TextValueFa) && DesignModule.DesignState != 2)
+                {
+                    DesignModule.TextValueFa = ex.Message;
+                }
+                return 1;
+            }
+        }
+
+        /// <summary>
         /// Returns b when the values are equal.
         /// </summary>
         public static double Larger(double a, double b)

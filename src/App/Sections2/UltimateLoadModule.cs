@@ -146,7 +146,7 @@ namespace App.Sections2
                 // steps run only while it stays 0.
                 SectionSolver.Status = 0;
                 SectionSolver.Shape = DesignModule.ShortBufferGh[num4];
-                SectionSolver.Length = DesignModule.DoubleBufferGj[num4] * DesignModule.ValueKy;
+                SectionSolver.Depth = DesignModule.DoubleBufferGj[num4] * DesignModule.ValueKy;
                 SectionSolver.Width = DesignModule.DoubleBufferGi[num4] * DesignModule.ValueKy;
                 SectionSolver.SupportMode = DesignModule.ByteBufferGu[num4];
                 SectionSolver.FlangeWidth[1] = DesignModule.DoubleGridGv[num4, 1];
@@ -229,17 +229,17 @@ namespace App.Sections2
                 // LengthCoverTop 0.05 + 0.2 = 0.25.
                 if (SectionSolver.EdgeMode == 3)
                 {
-                    if (SectionSolver.Length >= SectionSolver.Width)
+                    if (SectionSolver.Depth >= SectionSolver.Width)
                     {
-                        SectionSolver.LengthCoverTop = SectionSolver.WidthCoverTop + 0.5 * (SectionSolver.Length - SectionSolver.Width);
-                        SectionSolver.LengthCoverBottom = SectionSolver.WidthCoverBottom + 0.5 * (SectionSolver.Length - SectionSolver.Width);
+                        SectionSolver.LengthCoverTop = SectionSolver.WidthCoverTop + 0.5 * (SectionSolver.Depth - SectionSolver.Width);
+                        SectionSolver.LengthCoverBottom = SectionSolver.WidthCoverBottom + 0.5 * (SectionSolver.Depth - SectionSolver.Width);
                     }
                     else
                     {
                         SectionSolver.LengthCoverTop = SectionSolver.WidthCoverTop;
                         SectionSolver.LengthCoverBottom = SectionSolver.WidthCoverBottom;
-                        SectionSolver.WidthCoverTop = SectionSolver.LengthCoverTop + 0.5 * (SectionSolver.Width - SectionSolver.Length);
-                        SectionSolver.WidthCoverBottom = SectionSolver.LengthCoverBottom + 0.5 * (SectionSolver.Width - SectionSolver.Length);
+                        SectionSolver.WidthCoverTop = SectionSolver.LengthCoverTop + 0.5 * (SectionSolver.Width - SectionSolver.Depth);
+                        SectionSolver.WidthCoverBottom = SectionSolver.LengthCoverBottom + 0.5 * (SectionSolver.Width - SectionSolver.Depth);
                     }
                 }
 
@@ -267,7 +267,7 @@ namespace App.Sections2
 
                 // Status 5 means the covers on a side meet or overlap within 0.0001, so no core is
                 // left. The checks are independent, and any one is enough.
-                if (2.0 * SectionSolver.LengthCoverTop > SectionSolver.Length - 0.0001)
+                if (2.0 * SectionSolver.LengthCoverTop > SectionSolver.Depth - 0.0001)
                 {
                     SectionSolver.Status = 5;
                 }
@@ -277,7 +277,7 @@ namespace App.Sections2
                     SectionSolver.Status = 5;
                 }
 
-                if (2.0 * SectionSolver.LengthCoverBottom > SectionSolver.Length - 0.0001)
+                if (2.0 * SectionSolver.LengthCoverBottom > SectionSolver.Depth - 0.0001)
                 {
                     SectionSolver.Status = 5;
                 }
@@ -430,13 +430,13 @@ namespace App.Sections2
                     SectionSolver.ShearFactor = WallShearCalculator.GetPrimaryFactor();
                     // First-direction shear uses Width as depth and Length as span. The second
                     // direction below swaps them. Shape 1 reduces depth by FloatValueKn.
-                    SectionSolver.EffectiveDepth = SectionSolver.Width;
+                    SectionSolver.WebWidth = SectionSolver.Width;
                     if (SectionSolver.Shape == 1)
                     {
-                        SectionSolver.EffectiveDepth = DesignModule.FloatValueKn * SectionSolver.EffectiveDepth;
+                        SectionSolver.WebWidth = DesignModule.FloatValueKn * SectionSolver.WebWidth;
                     }
 
-                    SectionSolver.Span = SectionSolver.Length;
+                    SectionSolver.Span = SectionSolver.Depth;
                     // CriticalLocation −1 marks "not found". It is stored divided by ValueKy, so
                     // an unchecked direction reports −1/ValueKy.
                     SectionSolver.CriticalLocation = -1.0;
@@ -496,10 +496,10 @@ namespace App.Sections2
                     // ShortBufferJm is overwritten here, so it keeps the later status of the two
                     // directions.
                     SectionSolver.ShearFactor = WallShearCalculator.GetSecondaryFactor();
-                    SectionSolver.EffectiveDepth = SectionSolver.Length;
+                    SectionSolver.WebWidth = SectionSolver.Depth;
                     if (SectionSolver.Shape == 1)
                     {
-                        SectionSolver.EffectiveDepth = DesignModule.FloatValueKn * SectionSolver.EffectiveDepth;
+                        SectionSolver.WebWidth = DesignModule.FloatValueKn * SectionSolver.WebWidth;
                     }
 
                     SectionSolver.Span = SectionSolver.Width;

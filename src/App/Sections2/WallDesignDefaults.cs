@@ -51,5 +51,19 @@ namespace App.Sections2
     /// 0.7.
     /// </summary>
     public static float GetMaterialFactor(byte materialType) => materialType != 0 ? DesignModule.FloatValueJp : DesignModule.FloatValueJn;
+
+    /// <summary>
+    /// phi_c sqrt(f'c) in the input stress unit, f'c (input unit) converted to MPa and held at
+    /// FloatValueKd.
+    /// </summary>
+    public static float GetElasticModulus(ref float strength, ref byte materialType)
+    {
+        double value = strength * DesignModule.FloatValueKu;
+        if (value > DesignModule.FloatValueKd)
+        {
+            value = DesignModule.FloatValueKd;
+        }
+        return (float)(GetMaterialFactor(materialType) * System.Math.Sqrt(value) / DesignModule.FloatValueKu);
+    }
   }
 }

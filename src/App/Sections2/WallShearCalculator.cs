@@ -23,10 +23,10 @@ namespace App.Sections2
       SectionSolver.Tolerance = Math.Abs(SectionSolver.ShearForces[SectionSolver.Flag, 1]);
       SectionSolver.GoverningIndex = SectionSolver.Flag;
       // Size factor falls with depth: at EffectiveDepth 500, 230 / 1500 gives about 0.153.
-      double sizeFactor = 230.0 / (1000.0 + SectionSolver.EffectiveDepth);
-      double concreteShear = sizeFactor * SectionSolver.Pressure * SectionSolver.WebWidth * SectionSolver.EffectiveDepth;
-      double reducedShear = 0.18 * SectionSolver.Pressure * SectionSolver.WebWidth * SectionSolver.EffectiveDepth;
-      double spacingShearLimit = 0.125 * SectionSolver.Moment * SectionSolver.WebWidth * SectionSolver.EffectiveDepth;
+      double sizeFactor = 230.0 / (1000.0 + SectionSolver.ShearFactor);
+      double concreteShear = sizeFactor * SectionSolver.Pressure * SectionSolver.WebWidth * SectionSolver.ShearFactor;
+      double reducedShear = 0.18 * SectionSolver.Pressure * SectionSolver.WebWidth * SectionSolver.ShearFactor;
+      double spacingShearLimit = 0.125 * SectionSolver.Moment * SectionSolver.WebWidth * SectionSolver.ShearFactor;
       double crackingTorsion = 0.38 * SectionSolver.Mass * Math.Pow(SectionSolver.Energy, 2.0) / SectionSolver.Length;
       double torsionThreshold = 0.25 * crackingTorsion;
       // A fixed 35 degree strut angle; cot 35 is about 1.428, so larger values give smaller
@@ -35,7 +35,7 @@ namespace App.Sections2
       double cotAngle = 1.0 / Math.Tan(angle);
       // Spacing is capped at 0.7 times depth and never more than 600; a depth of 1000 gives 700,
       // cut to 600.
-      double maxSpacing = 0.7 * SectionSolver.EffectiveDepth;
+      double maxSpacing = 0.7 * SectionSolver.ShearFactor;
       if (maxSpacing > 600.0)
         maxSpacing = 600.0;
       double reducedSpacing = maxSpacing / 2.0;
@@ -60,7 +60,7 @@ namespace App.Sections2
             // The spacing halves when shear passes the spacing limit or torsion passes its
             // threshold.
             double shearSpacing = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Microsoft.VisualBasic.Interaction.IIf(shear > spacingShearLimit | torsion > torsionThreshold, (object)reducedSpacing, (object)maxSpacing));
-            double shearArea = excessShear / (SectionSolver.Ratio * SectionSolver.EffectiveDepth);
+            double shearArea = excessShear / (SectionSolver.Ratio * SectionSolver.ShearFactor);
             required = shearArea;
             spacing = shearSpacing;
           }
@@ -238,7 +238,7 @@ namespace App.Sections2
         {
           double shear = Math.Abs(SectionSolver.ShearForces[index, 1]);
           double torsion = Math.Abs(SectionSolver.TorsionForces[index, 1]);
-          double shearStress = shear / (SectionSolver.WebWidth * SectionSolver.EffectiveDepth);
+          double shearStress = shear / (SectionSolver.WebWidth * SectionSolver.ShearFactor);
           double torsionStress = torsion * SectionSolver.Perimeter / (1.7 * SectionSolver.SectionArea * SectionSolver.SectionArea);
           // Section type 3 combines stresses as a root sum of squares; every other type adds them,
           // which is the stricter result.

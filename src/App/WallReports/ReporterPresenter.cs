@@ -171,13 +171,13 @@ internal sealed class ReporterPresenter : IReporterRunner
     }
 
     /// <inheritdoc />
-    public ReportResponse OpenGraphicalReporter(ReportRequest request)
+    public ReportResponse OpenViewReportManager(ReportRequest request)
     {
         return _graphicalReporter.Value.ShowReport(new CoverPageReportGenerator(), request);
     }
 
     /// <inheritdoc />
-    public void HideReporter()
+    public void StartReporterApplication()
     {
         // The guard keeps hiding from building a dialog that was never shown.
         if (_reporter.IsValueCreated)
@@ -187,7 +187,7 @@ internal sealed class ReporterPresenter : IReporterRunner
     }
 
     /// <inheritdoc />
-    public void RefreshReporter()
+    public void RunAsync()
     {
         // Reading Value here creates the reporter on first use. The method returns early during a
         // rebuild so a second rebuild is not started on top of it.
@@ -195,7 +195,7 @@ internal sealed class ReporterPresenter : IReporterRunner
             return;
         
         // The explicit open and refresh paths load data with false. The change-driven paths
-        // (RefreshReporterIfChanged, RefreshAll) pass true.
+        // (UpdateReporterGridAsync, SetSolvingVisibility) pass true.
         _reporterDataProvider.SaveCurrentModel(false);
         var reporterWindow = _reporter.Value;
         // The window is only brought to front when it is visible, HasMessagesToBeUpdated returns
@@ -213,16 +213,16 @@ internal sealed class ReporterPresenter : IReporterRunner
     }
 
     /// <inheritdoc />
-    public void RefreshTables()
+    public void RunResultsAsync()
     {
         _reporterDataProvider.SaveCurrentModel(false);
         _results.Value.OnLoaderWindowShown(null);
     }
 
     /// <inheritdoc />
-    public void RefreshReporterIfChanged()
+    public void UpdateReporterGridAsync()
     {
-        // Unlike RefreshReporter, this never creates the dialog and does nothing while it is
+        // Unlike RunAsync, this never creates the dialog and does nothing while it is
         // hidden.
         if (!IsReporterActive)
             return;
@@ -236,7 +236,7 @@ internal sealed class ReporterPresenter : IReporterRunner
     }
 
     /// <inheritdoc />
-    public void RefreshAll()
+    public void SetSolvingVisibility()
     {
         if (!IsReporterActive && !IsTablesActive)
             return;
@@ -279,7 +279,7 @@ internal sealed class ReporterPresenter : IReporterRunner
     }
 
     /// <inheritdoc />
-    public void CloseAll()
+    public void ResetReporter()
     {
         // The tables are closed first, then the reporter.
         CloseTables();
@@ -295,7 +295,7 @@ internal sealed class ReporterPresenter : IReporterRunner
     {
         if (HasSettingsChanged())
         {
-            RefreshReporterIfChanged();
+            UpdateReporterGridAsync();
         }
     }
 
@@ -308,7 +308,7 @@ internal sealed class ReporterPresenter : IReporterRunner
     {
         // The refresh is queued through LayoutHelper rather than run inside the view model's
         // event.
-        LayoutHelper.BeginInvokeOnApplicationThread(RefreshTables);
+        LayoutHelper.BeginInvokeOnApplicationThread(RunResultsAsync);
     }
 
     /// <summary>
@@ -318,7 +318,7 @@ internal sealed class ReporterPresenter : IReporterRunner
     /// <param name="e">The specific event arguments.</param>
     private void HandleReportGenerationRequest(object sender, EventArgs e)
     {
-        LayoutHelper.BeginInvokeOnApplicationThread(RefreshReporter);
+        LayoutHelper.BeginInvokeOnApplicationThread(RunAsync);
     }
 
     /// <summary>

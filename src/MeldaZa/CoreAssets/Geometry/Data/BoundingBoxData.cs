@@ -141,5 +141,10 @@ namespace MeldaZa.CoreAssets.Geometry.Data
         public bool IsFullyCoveringBottomBorderOfTrapez(double x, double y) => y > MinY && y < MaxY && x <= MaxX;
 
         public BoundingBoxData Clone() => new BoundingBoxData(MinX, MaxX, MinY, MaxY);
+
+        /// <summary>
+        /// A separate copy of the box for the grid renderer.
+        /// </summary>
+        public BoundingBoxData ToLegaxyModel() => Clone();
     }
 }

@@ -49,6 +49,12 @@ namespace MeldaZa.CoreAssets.Geometry.Data
 
         public bool Contains(Point point) => point.X >= MinX && point.X <= MaxX && point.Y >= MinY && point.Y <= MaxY;
 
+        /// <summary>
+        /// True when the other rectangle lies wholly inside this one, edges included.
+        /// </summary>
+        public bool Contains(BoundingBoxDataLight other) =>
+            other != null && other.MinX >= MinX && other.MaxX <= MaxX && other.MinY >= MinY && other.MaxY <= MaxY;
+
         public Point CenterPoint() => new Point((MinX + MaxX) / 2, (MinY + MaxY) / 2);
 
         /// <summary>

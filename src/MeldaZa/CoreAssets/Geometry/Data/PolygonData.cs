@@ -71,7 +71,7 @@ namespace MeldaZa.CoreAssets.Geometry.Data
         /// <summary>
         /// The edges of the closed ring, in point order.
         /// </summary>
-        public IList<SegmentData> Segments => segments ??= Enumerable.Range(1, Math.Max(0, points2D.Count - 1))
+        public List<SegmentData> Segments => segments ??= Enumerable.Range(1, Math.Max(0, points2D.Count - 1))
             .Select(i => new SegmentData(points2D[i - 1], points2D[i])).ToList();
 
         /// <summary>

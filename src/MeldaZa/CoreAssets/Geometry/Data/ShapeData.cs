@@ -74,11 +74,18 @@ namespace MeldaZa.CoreAssets.Geometry.Data
 
         public PolygonData GetPolygon(int index) => polygons[index];
 
+        /// <summary>
+        /// Puts the polygon in as the shape's outline: it takes the place of the first polygon (as
+        /// when a circle is rebuilt with another number of segments), or becomes the first one.
+        /// </summary>
         public void AddPolygon(PolygonData polygon)
         {
             if (polygon == null)
                 throw new ArgumentNullException(nameof(polygon));
-            AddRange(new[] { polygon }, true);
+            if (polygons.Count > 0)
+                polygons.RemoveAt(0);
+            polygons.Insert(0, polygon);
+            determineRelationships?.Invoke(this);
         }
 
         public void Add(IEnumerable<PolygonData> newPolygons) => AddRange(newPolygons, true);

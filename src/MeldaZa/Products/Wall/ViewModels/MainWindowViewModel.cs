@@ -18,67 +18,30 @@ using Shell;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.Misc;
 using MeldaZa.CoreAssets.AppManager.Wall.Solver;
-using MeldaZa.CoreAssets.GUI.DefinitionEditors.Wall.Editor.API.Parameters;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.Framework.Services;
 using MeldaZa.CoreAssets.GUI.Framework.Tools;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
-using MeldaZa.CoreAssets.GUI.Framework.ViewModels;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Application.API;
-using MeldaZa.CoreAssets.GUI.Templates;
 using MeldaZa.CoreAssets.Infrastructure;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Infrastructure.IO;
-using MeldaZa.CoreAssets.Infrastructure.ThreadingHelpers;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Logger;
-using MeldaZa.CoreAssets.Settings;
-using MeldaZa.CoreAssets.Settings.Wall;
-using MeldaZa.CoreAssets.Settings.Wall.Settings.General.v1;
-using MeldaZa.CoreAssets.Settings.Wall.Settings.Reporting.v1;
-using MeldaZa.CoreAssets.Templates;
 using MeldaZa.Products.Wall.ViewModels.Templates;
 using MeldaZa.CoreAssets.Units;
-using MeldaZa.CoreAssets.UnitsImplementation;
-using MeldaZa.CoreAssets.Validation;
-using MeldaZa.CoreAssets.Version;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;
-using MeldaZa.CoreAssets.Wall.Providers.DefinitionsImplementation;
-using MeldaZa.CoreAssets.Wall.Providers.DefinitionsImplementation.Editor.Core.Materials;
-using MeldaZa.CoreAssets.Wall.Providers.DefinitionsImplementation.Model.CoreModel.Structures.Core.Materials;
 using MeldaZa.Products.Wall.Editor;
-using MeldaZa.Products.Wall.Editor.Analysis.API;
-using MeldaZa.Products.Wall.Editor.Analysis.Core;
-using MeldaZa.Products.Wall.Editor.Analysis.Core.Models;
-using MeldaZa.Products.Wall.Editor.Analysis.Implementation;
-using MeldaZa.Products.Wall.Editor.Analysis.Loads.API;
-using MeldaZa.Products.Wall.Editor.Analysis.Loads.API.Editor;
-using MeldaZa.Products.Wall.Editor.API.Drawing;
-using MeldaZa.Products.Wall.Editor.API.Drawing.Snapping;
 using MeldaZa.Products.Wall.Editor.Core;
-using MeldaZa.Products.Wall.Editor.Core.Components;
-using MeldaZa.Products.Wall.Editor.Core.Drawing;
-using MeldaZa.Products.Wall.Editor.Core.Drawing.DynamicDimensions;
-using MeldaZa.Products.Wall.Editor.Core.Settings;
 using MeldaZa.Products.Wall.Editor.Core.UI;
-using MeldaZa.Products.Wall.Editor.Grid.API;
 using MeldaZa.Products.Wall.Editor.Plates;
-using MeldaZa.Products.Wall.Editor.Plates.API;
-using MeldaZa.Products.Wall.Editor.Pressure.API;
 using MeldaZa.Products.Wall.Editor.Project;
-using MeldaZa.Products.Wall.Editor.Project.API;
-using MeldaZa.Products.Wall.Editor.Search.API;
 using MeldaZa.Products.Wall.Editor.Select;
-using MeldaZa.Products.Wall.Editor.Select.API;
-using MeldaZa.Products.Wall.Loaders.Wall;
-using MeldaZa.Products.Wall.Logic;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
-using MeldaZa.Products.Wall.Reporter;
 using MeldaZa.Products.Wall.Services;
-using MeldaZa.Products.Wall.Settings;
 using MeldaZa.Products.Wall.StartPage;
 using MeldaZa.Products.Wall.Viewports;
 using MeldaZa.Products.Wall.Viewports.API;
@@ -88,13 +51,10 @@ using Wall.SettingsPanels;
 using WallDefinitions;
 using WallInfrastructure;
 using bf;
-using eu;
 using hq;
 using hy;
-using je;
 using jo;
 using jx;
-using ko;
 using MainShell;
 
 namespace MeldaZa.Products.Wall.ViewModels
@@ -1162,7 +1122,7 @@ namespace MeldaZa.Products.Wall.ViewModels
             View.UpdateLeftColumn(EditorLeftPanel.IsContentVisible);
         }
 
-        private void OnProjectLoadedOnMessageBus(object? sender, ModelChangedEventArgs e)
+        private void OnProjectLoadedOnMessageBus(object? sender, ViewEvents.ModelChangedEventArgs e)
         {
             if (e.Model is null) return;
 

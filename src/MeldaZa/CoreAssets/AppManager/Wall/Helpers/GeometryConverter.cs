@@ -81,7 +81,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Helpers
             var plate = new Plate()
             {
                 PolygonType = PolygonType.Polygon,
-                Assignments = { PlateType = opening ? ShapeType.Opening : ShapeType.Filled },
+                Assignments = { PlateType = opening ? ShapeType.Opening : ShapeType.Solid },
                 Polygons =
                 {
                     new PolygonGeometry(polygon.Points2D, opening)

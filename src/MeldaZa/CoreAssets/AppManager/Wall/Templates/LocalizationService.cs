@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using MeldaZa.CoreAssets.AppManager.Wall.Templates.Storage;
+using MeldaZa.CoreAssets.GUI.SharedResources;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.Templates
 {
@@ -33,6 +34,27 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Templates
             var entries = text.Split('|').Select(e => e.Split(new[] { ':' }, 2)).ToList();
             var match = entries.FirstOrDefault(e => e.Length == 2 && string.Equals(e[0].Trim(), locale, StringComparison.OrdinalIgnoreCase)) ?? entries[0];
             return match[match.Length - 1];
+        }
+
+        /// <summary>
+        /// The template's picture of the given kind (base 64 SVG), drawn to a bitmap; null when the
+        /// template has none.
+        /// </summary>
+        public static System.Windows.Media.ImageSource GetImageFromSvg(WallTemplateDefinition definition, TemplateFileType type)
+        {
+            var image = definition.Images.FirstOrDefault(i => i.Type == type);
+            if (string.IsNullOrWhiteSpace(image?.Data))
+            {
+                return null;
+            }
+
+            using (var svg = new MemoryStream(Convert.FromBase64String(image.Data)))
+            using (var bitmap = Svg.SvgDocument.Open<Svg.SvgDocument>(svg).Draw())
+            using (var png = new MemoryStream())
+            {
+                bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                return WpfResourcesHelper.LoadImage(png.ToArray());
+            }
         }
 
         private static bool HasTag(string text)

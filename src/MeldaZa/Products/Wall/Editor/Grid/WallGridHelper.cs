@@ -196,12 +196,12 @@ namespace MeldaZa.Products.Wall.Editor.Grid
             var isUpdatePerpendicularLines = removedGrids.First().IsHorizontal;
             editorService.RunUndoableAction(() =>
             {
-                context.Selection.Grid.DeselectGrids(isUpdatePerpendicularLines);
+                context.Selection.Grid.ClearSelectionCache(isUpdatePerpendicularLines);
                 context.ProjectContext.Model.GridLines.RemoveItems(removedGrids);
                 UpdateGridLineOrder(context.ProjectContext.Model, isUpdatePerpendicularLines);
             });
             context.Selection.Grid.DisableLastSelectionRefresh = false;
-            context.Selection.Grid.RefreshAll();
+            context.Selection.Grid.ClearSelection();
             editorEvents.SelectGridLines(new List<GridLineModel>());
             return true;
         }

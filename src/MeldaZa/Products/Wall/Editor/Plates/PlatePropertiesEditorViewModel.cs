@@ -823,7 +823,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
         private void _OnGoToTheCrackingCoefficientDefinition(object obj)
         {
             ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(
-                new DefinitionItem(DefinitionKind.CrackingCoefficient, SelectedItem?.CrackingCoefficientDefinition));
+                new DefinitionItem(DefinitionKind.PlateCrackingCoefficient, SelectedItem?.CrackingCoefficientDefinition));
         }
         private void _OnGoToTheConcreteDefinition(object obj)
         {
@@ -833,12 +833,12 @@ namespace MeldaZa.Products.Wall.Editor.Plates
         private void _OnGoToTheReinforcementDefinition(object obj)
         {
             ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(
-               new DefinitionItem(DefinitionKind.Reinforcement, SelectedItem?.ReinforcementDefinition));
+               new DefinitionItem(DefinitionKind.Rebar, SelectedItem?.ReinforcementDefinition));
         }
         private void _OnGoToTheDesignParamDefinition(object obj)
         {
             ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(
-              new DefinitionItem(DefinitionKind.Design, SelectedItem?.DesignCriteriaDefinition));
+              new DefinitionItem(DefinitionKind.PlateDesignCriteria, SelectedItem?.DesignCriteriaDefinition));
         }
         /// <summary>
         /// Assigning is allowed only in select mode with both a definition and a selection present,

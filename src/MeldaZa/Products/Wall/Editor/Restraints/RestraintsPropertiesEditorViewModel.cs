@@ -612,12 +612,12 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
 
         private void OnGoToDefinitionsSupport(object parameter)
         {
-            ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(new DefinitionItem(Validation2.DefinitionKind.Supports, SelectedSupportDefinition));
+            ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(new DefinitionItem(Validation2.DefinitionKind.Support, SelectedSupportDefinition));
         }
 
         private void OnGoToDefinitionsSpring(object parameter)
         {
-            ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(new DefinitionItem(Validation2.DefinitionKind.SpringDefinitions, SelectedSpringDefinition));
+            ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(new DefinitionItem(Validation2.DefinitionKind.Spring, SelectedSpringDefinition));
         }
 
         private bool CanExecuteClearSprings(object parameter)

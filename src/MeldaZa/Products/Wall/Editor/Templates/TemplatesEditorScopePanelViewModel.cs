@@ -1,4 +1,3 @@
-using jo;
 namespace MeldaZa.Products.Wall.Editor.Templates
 {
     using FluentValidation.Results;
@@ -33,7 +32,7 @@ namespace MeldaZa.Products.Wall.Editor.Templates
 
     using global::App.Diagrams;
     using CustomEntities;
-    using EditorScopes;
+    using jo;
     using EditorSupport;
     using ServiceContainers;
     using TemplateParsing;

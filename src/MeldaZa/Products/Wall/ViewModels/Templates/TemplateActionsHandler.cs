@@ -138,7 +138,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
             // here leaves the current project untouched.
             WallModelHelper.MergeCoincidentNodes(selectedModel);
 
-            _reporterRunner.StopReportUIRunner();
+            _reporterRunner.ResetReporter();
 
             _services.GuiController.IsBackstageOpen = false;
 

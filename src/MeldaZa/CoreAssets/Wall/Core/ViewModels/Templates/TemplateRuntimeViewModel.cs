@@ -13,7 +13,6 @@ using MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine.DTO;
 using DataPart = MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Plate;
 using cx;
 using DesignCodeSupport;
-using jd;
 using Logging2;
 using Palettes;
 using TemplateParsing;

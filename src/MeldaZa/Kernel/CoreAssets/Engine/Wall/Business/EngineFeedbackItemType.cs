@@ -3,11 +3,8 @@
 using System;
 
 using MeldaZa.Kernel.Fem;
-using MeldaZa.Kernel.Fem.DataClasses.Wall;
 using MeldaZa.Kernel.Fem.ResFiles.Output;
 using MeldaZa.Kernel.Fem.ResFiles.Output.Interfaces;
-using MeldaZa.Kernel.Fem.Engine.Wall.ViewUI;
-using MeldaZa.CoreAssets.Engine.Wall.Commands;
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Model;
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;
 

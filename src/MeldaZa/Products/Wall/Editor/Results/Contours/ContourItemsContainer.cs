@@ -286,20 +286,20 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
         /// </summary>
         private void UpdateResultTypes(IWallProjectContext results)
         {
-            AddServiceCombinationItems(results, ServiceDisplacementsDx, ContourQuantityType.DisplacementTranslationX, true, PointAxis.X);
-            AddServiceCombinationItems(results, ServiceDisplacementsDy, ContourQuantityType.DisplacementTranslationY, true, PointAxis.Y);
-            AddServiceCombinationItems(results, ServiceDisplacementsDz, ContourQuantityType.DisplacementTranslationZ, true, PointAxis.Z);
-            AddServiceCombinationItems(results, ServiceDisplacementsDxyz, ContourQuantityType.DisplacementResultantXYZ, true, PointAxis.Xyz);
-            AddUltimateCombinationItems(results, UltimateDisplacementsDx, ContourQuantityType.DisplacementTranslationX, true, PointAxis.X);
-            AddUltimateCombinationItems(results, UltimateDisplacementsDy, ContourQuantityType.DisplacementTranslationY, true, PointAxis.Y);
-            AddUltimateCombinationItems(results, UltimateDisplacementsDz, ContourQuantityType.DisplacementTranslationZ, true, PointAxis.Z);
-            AddUltimateCombinationItems(results, UltimateDisplacementsDxyz, ContourQuantityType.DisplacementResultantXYZ, true, PointAxis.Xyz);
-            AddUltimateCombinationItems(results, UltimatePlateInternalForcesNxx, ContourQuantityType.PlateForceNxx, false);
-            AddUltimateCombinationItems(results, UltimatePlateInternalForcesNyy, ContourQuantityType.PlateForceNyy, false);
-            AddUltimateCombinationItems(results, UltimatePlateInternalForcesNxy, ContourQuantityType.PlateForceNxy, false);
-            AddUltimateCombinationItems(results, UltimatePlateInternalForcesMxx, ContourQuantityType.PlateMomentMxx, false);
-            AddUltimateCombinationItems(results, UltimatePlateInternalForcesMyy, ContourQuantityType.PlateMomentMyy, false);
-            AddUltimateCombinationItems(results, UltimatePlateInternalForcesMxy, ContourQuantityType.PlateMomentMxy, false);
+            AddServiceCombinationItems(results, ServiceDisplacementsDx, ContourQuantityType.Dx, true, PointAxis.X);
+            AddServiceCombinationItems(results, ServiceDisplacementsDy, ContourQuantityType.Dy, true, PointAxis.Y);
+            AddServiceCombinationItems(results, ServiceDisplacementsDz, ContourQuantityType.Dz, true, PointAxis.Z);
+            AddServiceCombinationItems(results, ServiceDisplacementsDxyz, ContourQuantityType.Dxyz, true, PointAxis.Xyz);
+            AddUltimateCombinationItems(results, UltimateDisplacementsDx, ContourQuantityType.Dx, true, PointAxis.X);
+            AddUltimateCombinationItems(results, UltimateDisplacementsDy, ContourQuantityType.Dy, true, PointAxis.Y);
+            AddUltimateCombinationItems(results, UltimateDisplacementsDz, ContourQuantityType.Dz, true, PointAxis.Z);
+            AddUltimateCombinationItems(results, UltimateDisplacementsDxyz, ContourQuantityType.Dxyz, true, PointAxis.Xyz);
+            AddUltimateCombinationItems(results, UltimatePlateInternalForcesNxx, ContourQuantityType.Nxx, false);
+            AddUltimateCombinationItems(results, UltimatePlateInternalForcesNyy, ContourQuantityType.Nyy, false);
+            AddUltimateCombinationItems(results, UltimatePlateInternalForcesNxy, ContourQuantityType.Nxy, false);
+            AddUltimateCombinationItems(results, UltimatePlateInternalForcesMxx, ContourQuantityType.Mxx, false);
+            AddUltimateCombinationItems(results, UltimatePlateInternalForcesMyy, ContourQuantityType.Myy, false);
+            AddUltimateCombinationItems(results, UltimatePlateInternalForcesMxy, ContourQuantityType.Mxy, false);
         }
 
         /// <summary>
@@ -403,15 +403,15 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
                 // Envelope leaves share valueId 0 because they are distinguished by
                 // DirectionalContourType, not by a combination index. Each sign of an axis is a
                 // separate item.
-                EnvelopeServiceDisplacements.Children.Add(ContourTreeItem.CreateItem("Dx (+ve)", ContourSelectionType.None, DirectionalContourType.DisplacementXMax, 0, true, PointAxis.X));
-                EnvelopeServiceDisplacements.Children.Add(ContourTreeItem.CreateItem("Dx (-ve)", ContourSelectionType.None, DirectionalContourType.DisplacementXMin, 0, true, PointAxis.X));
-                EnvelopeServiceDisplacements.Children.Add(ContourTreeItem.CreateItem("Dy (+ve)", ContourSelectionType.None, DirectionalContourType.DisplacementYMax, 0, true, PointAxis.Y));
-                EnvelopeServiceDisplacements.Children.Add(ContourTreeItem.CreateItem("Dy (-ve)", ContourSelectionType.None, DirectionalContourType.DisplacementYMin, 0, true, PointAxis.Y));
-                EnvelopeServiceDisplacements.Children.Add(ContourTreeItem.CreateItem("Dz (+ve)", ContourSelectionType.None, DirectionalContourType.DisplacementZMax, 0, true, PointAxis.Z));
-                EnvelopeServiceDisplacements.Children.Add(ContourTreeItem.CreateItem("Dz (-ve)", ContourSelectionType.None, DirectionalContourType.DisplacementZMin, 0, true, PointAxis.Z));
+                EnvelopeServiceDisplacements.Children.Add(ContourTreeItem.CreateItem("Dx (+ve)", ContourSelectionType.None, DirectionalContourType.DxPositive, 0, true, PointAxis.X));
+                EnvelopeServiceDisplacements.Children.Add(ContourTreeItem.CreateItem("Dx (-ve)", ContourSelectionType.None, DirectionalContourType.DxNegative, 0, true, PointAxis.X));
+                EnvelopeServiceDisplacements.Children.Add(ContourTreeItem.CreateItem("Dy (+ve)", ContourSelectionType.None, DirectionalContourType.DyPositive, 0, true, PointAxis.Y));
+                EnvelopeServiceDisplacements.Children.Add(ContourTreeItem.CreateItem("Dy (-ve)", ContourSelectionType.None, DirectionalContourType.DyNegative, 0, true, PointAxis.Y));
+                EnvelopeServiceDisplacements.Children.Add(ContourTreeItem.CreateItem("Dz (+ve)", ContourSelectionType.None, DirectionalContourType.DzPositive, 0, true, PointAxis.Z));
+                EnvelopeServiceDisplacements.Children.Add(ContourTreeItem.CreateItem("Dz (-ve)", ContourSelectionType.None, DirectionalContourType.DzNegative, 0, true, PointAxis.Z));
                 EnvelopePlateReinforcements = AddItem("Plate Reinforcement", Envelope);
-                EnvelopePlateReinforcements.Children.AddRange(ContourTreeItem.CreateItem("Asx", ContourSelectionType.None, DirectionalContourType.PlateReinforcementX, 0, false, PointAxis.None));
-                EnvelopePlateReinforcements.Children.AddRange(ContourTreeItem.CreateItem("Asy", ContourSelectionType.None, DirectionalContourType.PlateReinforcementY, 0, false, PointAxis.None));
+                EnvelopePlateReinforcements.Children.AddRange(ContourTreeItem.CreateItem("Asx", ContourSelectionType.None, DirectionalContourType.AsX, 0, false, PointAxis.None));
+                EnvelopePlateReinforcements.Children.AddRange(ContourTreeItem.CreateItem("Asy", ContourSelectionType.None, DirectionalContourType.AsY, 0, false, PointAxis.None));
             }
 
             Service = AddItem(Strings.StringService, null, true);

@@ -299,9 +299,9 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
                 else if (view is ContourResult)
                 {
                     source = settings.SelectExtremes(item.Type, item.SubSelection);
-                    ContourExtremes minMax = settings.SelectExtremes(item.Type, ContourQuantityType.Px);
-                    ContourExtremes minMax2 = settings.SelectExtremes(item.Type, ContourQuantityType.Py);
-                    ContourExtremes minMax3 = settings.SelectExtremes(item.Type, ContourQuantityType.Pz);
+                    ContourExtremes minMax = settings.SelectExtremes(item.Type, ContourQuantityType.Dx);
+                    ContourExtremes minMax2 = settings.SelectExtremes(item.Type, ContourQuantityType.Dy);
+                    ContourExtremes minMax3 = settings.SelectExtremes(item.Type, ContourQuantityType.Dz);
 
                     isNewSource = scopeSettings.LastMinMaxSource == null || scopeSettings.LastMinMaxSource != source;
 
@@ -649,7 +649,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
                             SelectionType = item.Type,
                             SubSelection = item.SubSelection,
                             ColorTable = Toggle.Feet5Colors,
-                            DxyzBaseContourType = DxyzBaseContour.Undeformed,
+                            DxyzBaseContourType = DxyzBaseContour.None,
                             DisplacementTranslationPrecision = this.Project.Model.Units.DisplacementTranslationPrecision
                         };
 

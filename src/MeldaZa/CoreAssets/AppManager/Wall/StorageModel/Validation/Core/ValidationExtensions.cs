@@ -115,7 +115,9 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core
         {
             string propertyName = string.Empty;
             ruleBuilder.Configure(rule => propertyName = rule.PropertyName ?? string.Empty);
-            return ruleBuilder.Must(label => IsDefinedLabel(context.DefinitionsCache, propertyName, label));
+            System.Func<DefinitionsCacheCore, string, bool> isDefined = GetLabelLookup(propertyName);
+            // Without definitions nothing is checked.
+            return ruleBuilder.Must(label => context.DefinitionsCache == null || (label != null && isDefined(context.DefinitionsCache, label)));
         }
 
         /// <summary>
@@ -128,20 +130,17 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core
         }
 
         /// <summary>
-        /// True when the definitions of the kind the property names hold the label; without
-        /// definitions nothing is checked.
+        /// The definitions a label property refers to, found from the property's name.
         /// </summary>
-        static bool IsDefinedLabel(DefinitionsCacheCore definitions, string propertyName, string label)
+        static System.Func<DefinitionsCacheCore, string, bool> GetLabelLookup(string propertyName)
         {
-            if (definitions == null)
-                return true;
             if (propertyName.EndsWith("SupportLabel", System.StringComparison.Ordinal))
-                return label != null && definitions.Supports.ContainsKey(label);
+                return (definitions, label) => definitions.Supports.ContainsKey(label);
             if (propertyName.EndsWith("SpringLabel", System.StringComparison.Ordinal))
-                return label != null && definitions.Springs.ContainsKey(label);
+                return (definitions, label) => definitions.Springs.ContainsKey(label);
             if (propertyName.EndsWith("StiffenerLabel", System.StringComparison.Ordinal))
-                return label != null && definitions.Stiffeners.ContainsKey(label);
-            throw new System.InvalidOperationException("No definitions are known for the label property '" + propertyName + "'.");
+                return (definitions, label) => definitions.Stiffeners.ContainsKey(label);
+            throw new System.ArgumentException("No definitions are known for the label property '" + propertyName + "'.", nameof(propertyName));
         }
 
         public static Validation3.RangeCheckResult ValidateRangeValue(this ValueRange interval, double doubleValue)

@@ -83,7 +83,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Nts
         /// Collects polygons recursively from mixed geometry; points and lines are dropped. Empty
         /// input gives an empty list.
         /// </summary>
-        public static IList<Polygon> ExtractPolygons(NetTopologySuite.Geometries.Geometry geometry)
+        public static IList<Polygon> ExtractPolygons(this NetTopologySuite.Geometries.Geometry geometry)
         {
             var result = new List<Polygon>();
             if (geometry.IsEmpty)

@@ -1,0 +1,22 @@
+namespace Validation2
+{
+    /// <summary>
+    /// The panels of the definitions window.
+    /// </summary>
+    internal enum DefinitionKind
+    {
+        Plate,
+        Stiffener,
+        Concrete,
+        Rebar,
+        PlateCrackingCoefficient,
+        PlateDesignCriteria,
+        StiffenerCrackingCoefficient,
+        StiffenerDesignCriteria,
+        Support,
+        Spring,
+        LoadCase,
+        ServiceLoadCombination,
+        UltimateLoadCombination,
+    }
+}

@@ -1,0 +1,9 @@
+namespace App.Diagrams
+{
+    /// <summary>
+    /// The contract the program registers GridEditorPanel under.
+    /// </summary>
+    internal interface GridScope
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using jo;
+
+namespace LoadEditorTools
+{
+    /// <summary>
+    /// The contract the program registers PointLoadTool under.
+    /// </summary>
+    internal interface IPointLoadTool : IEditorTool
+    {
+    }
+
+    /// <summary>
+    /// The contract the program registers StiffenerTool under.
+    /// </summary>
+    internal interface ILineLoadTool : IEditorTool
+    {
+    }
+}

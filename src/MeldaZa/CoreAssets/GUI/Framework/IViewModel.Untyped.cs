@@ -1,0 +1,8 @@
+namespace MeldaZa.CoreAssets.GUI.Framework;
+
+/// <summary>
+/// A view model, whatever its view type.
+/// </summary>
+public interface IViewModel
+{
+}

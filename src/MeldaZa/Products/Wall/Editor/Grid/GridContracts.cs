@@ -1,0 +1,23 @@
+namespace MeldaZa.Products.Wall.Editor.Grid
+{
+    /// <summary>
+    /// The contract the program registers GridEditorScopePanelView under.
+    /// </summary>
+    internal interface IGridEditorScopePanelView
+    {
+    }
+
+    /// <summary>
+    /// The contract the program registers GridLinesEditorHorizontalView under.
+    /// </summary>
+    internal interface IGridLinesEditorHorizontalView
+    {
+    }
+
+    /// <summary>
+    /// The contract the program registers GridLinesEditorVerticalView under.
+    /// </summary>
+    internal interface IGridLinesEditorVerticalView
+    {
+    }
+}

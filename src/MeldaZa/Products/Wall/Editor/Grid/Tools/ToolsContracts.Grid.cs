@@ -1,0 +1,11 @@
+using jo;
+
+namespace MeldaZa.Products.Wall.Editor.Grid
+{
+    /// <summary>
+    /// The contract the program registers MoveGridLineTool under.
+    /// </summary>
+    internal interface MoveGridLineTool2 : IEditorTool
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using jo;
+
+namespace App.Diagrams
+{
+    /// <summary>
+    /// The contract the program registers SelectGridLineTool under.
+    /// </summary>
+    internal interface IGridToolOptions : IEditorTool
+    {
+    }
+}

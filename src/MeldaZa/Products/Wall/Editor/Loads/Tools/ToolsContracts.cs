@@ -1,0 +1,11 @@
+using jo;
+
+namespace App.Diagrams
+{
+    /// <summary>
+    /// The contract the program registers UniformAreaLoadTool under.
+    /// </summary>
+    internal interface IUniformAreaLoadTool : IEditorTool
+    {
+    }
+}

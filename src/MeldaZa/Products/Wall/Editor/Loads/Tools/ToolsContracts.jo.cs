@@ -1,0 +1,11 @@
+using jo;
+
+namespace jo
+{
+    /// <summary>
+    /// The contract the program registers LinearAreaLoadTool under.
+    /// </summary>
+    internal interface ILinearAreaLoadTool : IEditorTool
+    {
+    }
+}

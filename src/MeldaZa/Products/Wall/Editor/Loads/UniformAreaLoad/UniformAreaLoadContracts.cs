@@ -1,0 +1,9 @@
+namespace MeldaZa.Products.Wall.Editor.Loads.UniformAreaLoad
+{
+    /// <summary>
+    /// The contract the program registers UniformAreaLoadPanelView under.
+    /// </summary>
+    internal interface IUniformAreaLoadPanelView
+    {
+    }
+}

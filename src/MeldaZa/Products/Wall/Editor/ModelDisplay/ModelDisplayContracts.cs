@@ -1,0 +1,9 @@
+namespace jo
+{
+    /// <summary>
+    /// The contract the program registers ModelDisplayEditorScopePanelView under.
+    /// </summary>
+    internal interface IModelDisplayView
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace jo
+{
+    /// <summary>
+    /// The contract the program registers NodesEditorScopePanelView under.
+    /// </summary>
+    internal interface NodesEditor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ProjectScope
+{
+    /// <summary>
+    /// The contract the program registers ProjectScopeDisplayOptionsView under.
+    /// </summary>
+    internal interface IProjectDisplayOptionsView
+    {
+    }
+}

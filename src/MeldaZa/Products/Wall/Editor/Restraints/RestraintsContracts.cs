@@ -1,0 +1,9 @@
+namespace MeldaZa.Products.Wall.Editor.Restraints
+{
+    /// <summary>
+    /// The contract the program registers RestraintsEditorScopePanelView under.
+    /// </summary>
+    internal interface IRestraintsEditorScopePanelView
+    {
+    }
+}

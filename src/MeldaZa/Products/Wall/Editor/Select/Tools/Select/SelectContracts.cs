@@ -1,0 +1,9 @@
+namespace WallEditing
+{
+    /// <summary>
+    /// The contract the program registers ModelClipboardService under.
+    /// </summary>
+    internal interface ClipboardService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Validation2
+{
+    /// <summary>
+    /// The contract the program registers ConcretePanelViewModel under.
+    /// </summary>
+    internal interface IConcretePanel
+    {
+    }
+}

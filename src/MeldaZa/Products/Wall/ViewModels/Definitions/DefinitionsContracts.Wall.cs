@@ -1,0 +1,9 @@
+namespace MeldaZa.Products.Wall
+{
+    /// <summary>
+    /// The contract the program registers StiffenerCrackingCoefficientPanelViewModel under.
+    /// </summary>
+    internal interface IStiffenerCrackingCoefficientPanel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace EditorSupport
+{
+    /// <summary>
+    /// The contract the program registers DefinitionsWindowViewModel under.
+    /// </summary>
+    internal interface DefinitionsViewModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace MeldaZa.Products.Wall.ViewModels.Settings
+{
+    /// <summary>
+    /// The contract the program registers SettingsWindowViewModel under.
+    /// </summary>
+    internal interface ISettingsWindowViewModel
+    {
+    }
+}

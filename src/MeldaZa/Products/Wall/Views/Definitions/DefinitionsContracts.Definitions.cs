@@ -1,0 +1,9 @@
+namespace MeldaZa.Products.Wall.Views.Definitions
+{
+    /// <summary>
+    /// The contract the program registers StiffenerCrackingCoefficientPanelView under.
+    /// </summary>
+    internal interface IStiffenerCrackingCoefficientPanelView
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ModelDisplayToolbars
+{
+    /// <summary>
+    /// The contract the program registers ToolbarPointingHandler under.
+    /// </summary>
+    internal interface IModelDisplayToolbar
+    {
+    }
+}

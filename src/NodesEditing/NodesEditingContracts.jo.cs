@@ -1,0 +1,9 @@
+namespace jo
+{
+    /// <summary>
+    /// The contract the program registers NodesEditorScope under.
+    /// </summary>
+    internal interface NodesScope
+    {
+    }
+}

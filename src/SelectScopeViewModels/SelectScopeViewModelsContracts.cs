@@ -1,0 +1,16 @@
+namespace SelectScopeViewModels
+{
+    /// <summary>
+    /// The contract the program registers SelectToolViewModel under.
+    /// </summary>
+    internal interface ISelectToolViewModel
+    {
+    }
+
+    /// <summary>
+    /// The contract the program registers SelectToolScope under.
+    /// </summary>
+    internal interface ISelectToolScope
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using jo;
+
+namespace WallEditing
+{
+    /// <summary>
+    /// The contract the program registers SelectWallTool under.
+    /// </summary>
+    internal interface IWallSelectTool : IEditorTool
+    {
+    }
+}
