@@ -98,7 +98,7 @@ namespace EditorSupport
 
         void RefreshToolbar();
 
-        void ClearExtendedIntersection();
+        void OnEditorSelectionChanged();
 
         /// <summary>
         /// numberOfNodes and multipleNodesSpacing describe how a node is repeated in the given
@@ -116,20 +116,17 @@ namespace EditorSupport
 
         void ClearDefinitions();
 
-        void DeleteSelectedObjects();
+        void OnEditorNodesSelectionChanged();
 
         void NotifyDefinitionsChanged();
 
         void InvalidateLoads(ViewEvents.InvalidateLoadsEventArgs e);
 
-        /// <summary>
-        /// Call after definition edits so undo covers them as a single step.
-        /// </summary>
-        void AddDefinitionsChangesToUndoManager();
+        void OnEditorNodeMoved();
 
         void AssignMaterialToStiffeners(StiffenerDefinitionModel stiffenerDefinition, StiffenerSectionTypeExt stiffenerSectionTypeExt);
 
-        void SolveManually();
+        void OnSolverProcessingCompleted();
 
         void ValidateTemplateParameters(ValidationEventArgs2 e);
 

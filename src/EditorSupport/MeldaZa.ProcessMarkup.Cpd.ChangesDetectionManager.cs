@@ -137,7 +137,7 @@ namespace EditorSupport
                     this.state = value;
 
                     // Drop outdated results once the analytical model is invalidated.
-                    if (value == SolverState.AnalyticalModelInvalidated)
+                    if (value == SolverState.Outdated)
                     {
                         // RunSolver runs before StateChanged fires, so listeners already see
                         // cleared results and an empty contours cache.
@@ -258,7 +258,7 @@ namespace EditorSupport
             this.Input = null;
             // Goes through the State setter, so StateChanged fires only when the state was not
             // already Normal.
-            this.State = SolverState.Normal;
+            this.State = SolverState.Idle;
         }
 
         /// <summary>
@@ -484,9 +484,9 @@ namespace EditorSupport
             if (geometryCleared && modelCleared)
             {
                 // Mark state as normal.
-                this.State = SolverState.Normal;
+                this.State = SolverState.Idle;
             }
-            else if (this.State != SolverState.Normal)
+            else if (this.State != SolverState.Idle)
             {
                 // Only states other than Normal are re-evaluated; a Normal state stays Normal
                 // until set elsewhere.
@@ -494,10 +494,10 @@ namespace EditorSupport
                 // Invalidated when exactly one side is empty, or when the last action was not
                 // recorded as harmless; otherwise the current state is kept.
                 this.State = geometryCleared != modelCleared ||
-                    this.affectingActions.Contains(actionSequence) == false ? SolverState.AnalyticalModelInvalidated : this.state;
+                    this.affectingActions.Contains(actionSequence) == false ? SolverState.Outdated : this.state;
             }
 
-            if (this.State != SolverState.UpToDate && commandCompleted == true)
+            if (this.State != SolverState.Solved && commandCompleted == true)
             {
                 // Recorded actions are kept only while results are up to date; otherwise they are
                 // cleared after each completed command.

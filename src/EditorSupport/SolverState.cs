@@ -7,6 +7,8 @@ namespace EditorSupport
     {
         Idle = 0,
         Solving = 1,
-        Solved = 2
+        Solved = 2,
+        /// <summary>The model changed after the last run, so the results no longer match it.</summary>
+        Outdated = 3
     }
 }

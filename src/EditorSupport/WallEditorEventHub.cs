@@ -21,7 +21,7 @@ namespace EditorSupport
     /// </summary>
     internal sealed class WallEditorEventHub : IWallEditorEvents
     {
-        public void OnEditorStiffenersSelectionChanged(ViewEvents.InvalidateLoadsEventArgs parameters)
+        public void InvalidateLoads(ViewEvents.InvalidateLoadsEventArgs parameters)
         {
             // The `?.` form reads the delegate field once, so a handler removed on another thread
             // during this call still receives this raise. With no subscribers nothing happens and
@@ -53,7 +53,7 @@ namespace EditorSupport
             this.loadProjectRequested?.Invoke(this, new ViewEvents.FilePathEventArgs(isNewProject, path));
         }
 
-        public void OnStiffenerSelectionChanged(StiffenerDefinitionModel stiffener, StiffenerSectionTypeExt stiffenerSectionType)
+        public void AssignMaterialToStiffeners(StiffenerDefinitionModel stiffener, StiffenerSectionTypeExt stiffenerSectionType)
         {
             this.stiffenerSelectionChanged?.Invoke(this, new StiffenerDefinitionEventArgs(stiffener, stiffenerSectionType));
         }

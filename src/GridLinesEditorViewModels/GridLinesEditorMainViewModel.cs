@@ -416,7 +416,7 @@ namespace GridLinesEditorViewModels
 
         private void ShowGridSettings()
         {
-            settingsWindow.Show(SettingsPanelType.GeneralGrid);
+            settingsWindow.OpenPanel(SettingsPanelType.GeneralGrid);
         }
 
         private void ImportGridFile()

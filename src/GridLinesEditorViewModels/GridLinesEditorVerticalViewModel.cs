@@ -11,7 +11,7 @@ namespace GridLinesEditorViewModels
     /// Although named Vertical, this binds to the horizontal view and is exposed as
     /// IHorizontalGridEditorViewModel, with the vertical caption passed to the base.
     /// </summary>
-    internal sealed class GridLinesEditorVerticalViewModel : GridLinesEditorViewModelBase<IGridLinesEditorHorizontalView>, INotifyPropertyChanged, IGridLinesEditorViewModel<IGridLinesEditorHorizontalView>, IViewHost<IGridLinesEditorHorizontalView>, IProjectDataPanel, IDefinitionPanel, IHorizontalGridEditorViewModel
+    internal sealed class GridLinesEditorVerticalViewModel : GridLinesEditorViewModelBase<IGridLinesEditorHorizontalView>, INotifyPropertyChanged, IGridLinesEditorHorizontalViewModel, IViewHost<IGridLinesEditorHorizontalView>, IProjectDataPanel, IDefinitionPanel, IHorizontalGridEditorViewModel
     {
         /// <summary>
         /// The true flag and the caption are forwarded to the base unchanged. Their meaning is
@@ -24,7 +24,7 @@ namespace GridLinesEditorViewModels
         /// <summary>
         /// Explicit implementation that forwards to the base IsValid member.
         /// </summary>
-        bool IGridLinesEditorViewModel<IGridLinesEditorHorizontalView>.IsValid
+        bool IGridLinesEditorHorizontalViewModel.IsValid
         {
             get
             {

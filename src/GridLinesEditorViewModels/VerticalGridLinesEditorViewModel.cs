@@ -13,10 +13,10 @@ namespace GridLinesEditorViewModels
     /// Vertical panel: passes false as horizontal, so it shows grid lines whose IsHorizontal is
     /// false.
     /// </summary>
-    internal sealed class VerticalGridLinesEditorViewModel : GridLinesEditorViewModelBase<IVerticalWallGridView>, IVerticalWallView
+    internal sealed class VerticalGridLinesEditorViewModel : GridLinesEditorViewModelBase<IGridLinesEditorVerticalView>, IGridLinesEditorVerticalViewModel
     {
         public VerticalGridLinesEditorViewModel(
-            Lazy<IVerticalWallGridView> view,
+            Lazy<IGridLinesEditorVerticalView> view,
             IServiceContainer services,
             IWallEditToolbar toolbar,
             IWallLimits wallLimits,
@@ -31,6 +31,6 @@ namespace GridLinesEditorViewModels
         {
         }
 
-        bool IWallGridScopeContainer<IVerticalWallGridView>.IsValid => IsValid;
+        bool IWallGridScopeContainer<IGridLinesEditorVerticalView>.IsValid => IsValid;
     }
 }

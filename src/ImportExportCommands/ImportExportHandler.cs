@@ -134,7 +134,7 @@ namespace ImportExportCommands
             if ( successfullyImported ) {
                 // Load cases have no scope message; the definitions tab for them is opened
                 // instead, with no extra argument.
-                definitionsMainViewModel.ActivateDefinitionTab( DefinitionKind.LoadCase, null );
+                definitionsMainViewModel.ShowPanel( DefinitionKind.LoadCase, null );
                 
                 RefreshSceneGeometry();
             }

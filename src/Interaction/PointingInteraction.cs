@@ -21,7 +21,7 @@ namespace Interaction
             // It reacts to key up rather than key down, and only after the base handler has run.
             if (args.Key == Key.Escape)
             {
-                this.Services.MessageBus.CancelActiveTool();
+                this.Services.MessageBus.ClearSelection();
             }
         }
     }

@@ -1,9 +1,22 @@
+using System.ComponentModel;
+using Telerik.Windows.Controls;
+using jo;
+
 namespace App.Diagrams
 {
     /// <summary>
     /// The contract the program registers LoadTypeSelectorTool under.
     /// </summary>
-    internal interface ILoadToolHost
+    internal interface ILoadToolHost : IActivatableTool, INotifyPropertyChanged
     {
+        ToolWrapper UniformAreaLoadWrapper { get; }
+
+        ToolWrapper LinearAreaLoadWrapper { get; }
+
+        ToolWrapper LineLoadWrapper { get; }
+
+        ToolWrapper PointLoadWrapper { get; }
+
+        DelegateCommand ActivateLoadTypeCommand { get; }
     }
 }

@@ -257,7 +257,7 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
         // Handled on key up, unlike the plate tool, which uses key down.
         if (args.Key == Key.Escape && this.state == StiffenerToolState.Idle)
         {
-            this.Services.MessageBus.SendDeleteResourceLocator();
+            this.Services.MessageBus.ClearSelection();
         }
     }
 

@@ -22,7 +22,7 @@ namespace ModelDisplayToolbars
             // The base key handling runs first, and Escape is checked only on key up.
             if (args.Key == Key.Escape)
             {
-                this.Services.MessageBus.CancelActiveTool();
+                this.Services.MessageBus.ClearSelection();
             }
         }
     }

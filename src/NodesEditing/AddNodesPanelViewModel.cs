@@ -197,7 +197,7 @@ namespace NodesEditing
 
         private void NotifyAddMultipleNodesPropertiesChanged()
         {
-            this.Services.MessageBus.OnScopeNodesAddTypeChanged(this.AddType, this.AddNodesCount, this.AddNodesSpacing);
+            this.Services.MessageBus.ChangeMultipleNodes(this.AddType, this.AddNodesCount, this.AddNodesSpacing);
             this.RaisePropertyChanged(nameof(this.MinimumNodesCount));
             this.RaisePropertyChanged(nameof(this.MaximumNodesCount));
         }

@@ -1,9 +1,18 @@
+using WallInfrastructure;
+
 namespace PointLoadContexts
 {
     /// <summary>
     /// The contract the program registers PointLoadContext under.
     /// </summary>
     internal interface IPointLoadContextBase
+    {
+    }
+
+    /// <summary>
+    /// The contract the program registers the point loads panel view under.
+    /// </summary>
+    internal interface IPointLoadsView : IPanelView
     {
     }
 }

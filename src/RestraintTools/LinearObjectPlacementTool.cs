@@ -256,7 +256,7 @@ namespace RestraintTools
             // Escape is forwarded to the message bus only when no drag is in progress.
             if (args.Key == System.Windows.Input.Key.Escape && state == LinearObjectPlacementTool.InteractionState.Idle)
             {
-                Services.MessageBus.TriggerEscapeKeyPressedEvent();
+                Services.MessageBus.ClearSelection();
             }
         }
 

@@ -206,7 +206,7 @@ namespace RestraintTools
         {
             base.HandleKeyUp(args);
             if (args.Key == Key.Escape && _selectionState == PlacementMode.Pick) {
-                Services.MessageBus.CancelModelCommand();
+                Services.MessageBus.ClearSelection();
             }
         }
 

@@ -1,9 +1,15 @@
+using System.ComponentModel;
+using jo;
+
 namespace App.Diagrams
 {
     /// <summary>
     /// The contract the program registers RestraintScopeViewModel under.
     /// </summary>
-    internal interface IRestraintScope
+    internal interface IRestraintScope : IActivatableTool, INotifyPropertyChanged
     {
+        ToolWrapper AssignRestraintToLinearObjectWrapper { get; }
+
+        ToolWrapper AssignRestraintToNodalObjectWrapper { get; }
     }
 }

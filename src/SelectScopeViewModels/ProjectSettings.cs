@@ -1,28 +1,29 @@
 namespace SelectScopeViewModels
 {
     /// <summary>
-    /// The tools of the select scope: what to select, and what to do with the selection.
+    /// What the select scope acts on: the kind of objects a selection takes (All, Nodes, Plates,
+    /// ...) or the editing tool to activate on the selection (Move, Copy, Mirror, ...).
     /// </summary>
     internal enum ProjectSettings
     {
         Select,
         All,
         Nodes,
-        Openings,
         Plates,
+        Openings,
         Restraints,
         PointLoads,
         LineLoads,
-        Pressures,
         AreaLoads,
-        Delete,
+        Pressures,
         Move,
         Copy,
         Mirror,
-        Offset,
         Merge,
         Split,
+        Offset,
+        Delete,
         AlignHorizontally,
-        AlignVertically,
+        AlignVertically
     }
 }

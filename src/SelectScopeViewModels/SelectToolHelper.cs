@@ -36,15 +36,15 @@ namespace SelectScopeViewModels
                 }
                 services.Viewports.ActiveEditor.Renderer.NodesRenderer.Invalidate();
                 services.Viewports.ActiveEditor.Renderer.Refresh();
-                services.MessageBus.InvalidateNodes();
+                services.MessageBus.OnEditorNodesSelectionChanged();
                 // Loads are kept, not invalidated, because only the selection display changed
                 // here.
-                services.MessageBus.InvalidateLinearObjects(new ViewEvents.InvalidateLoadsEventArgs
+                services.MessageBus.InvalidateLoads(new ViewEvents.InvalidateLoadsEventArgs
                 {
                     InvalidateLoads = false
                 });
                 services.Renderer.StiffenersRenderer.Regenerate();
-                services.MessageBus.InvalidateSlabs();
+                services.MessageBus.RefreshToolbar();
                 services.Renderer.SlabsRenderer.Rebuild();
                 if (activeEditor != null && invalidator != null)
                 {

@@ -247,15 +247,15 @@ namespace SelectScopeViewModels
                 // dropped something.
                 if (this.EditorContext.Selection.Nodes.RemoveInvalid())
                 {
-                    this.Services.MessageBus.InvalidateNodes();
+                    this.Services.MessageBus.OnEditorNodesSelectionChanged();
                 }
                 if (this.EditorContext.Selection.LinearObjects.RemoveInvalid())
                 {
-                    this.Services.MessageBus.InvalidateLinearObjects(ViewEvents.InvalidateLoadsEventArgs.Default);
+                    this.Services.MessageBus.InvalidateLoads(ViewEvents.InvalidateLoadsEventArgs.Default);
                 }
                 if (this.EditorContext.Selection.Slabs.RemoveInvalid())
                 {
-                    this.Services.MessageBus.InvalidateSlabs();
+                    this.Services.MessageBus.RefreshToolbar();
                 }
             }
         }

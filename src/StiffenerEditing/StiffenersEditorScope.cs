@@ -9,7 +9,7 @@ namespace StiffenerEditing
     /// Editor scope for stiffeners; the panel view model is connected to the scope's lifecycle.
     /// </summary>
     internal sealed class StiffenersEditorScope : MeldaZa.Products.Wall.Editor.Core.EditorScope, jo.IEditorScope,
-        IStiffenersEditorScope
+        StiffenersScope
     {
         private readonly StiffenersPanelViewModel viewModel;
 

@@ -195,7 +195,7 @@ internal sealed class SelectWallTool : BaseToolWithChildren, IEditorTool, IWallS
         Cancel();
 
         Services.MessageBus.NotifyModelChanged();
-        Services.MessageBus.NotifySelectionChanged();
+        Services.MessageBus.OnEditorSelectionChanged();
         ((ViewportRenderer)Renderer).Refresh(true, false, true);
     }
 }

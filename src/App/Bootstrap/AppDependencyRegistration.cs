@@ -465,7 +465,7 @@ namespace App.Bootstrap
             SetActivationMode<AreaLoadEditorContext, UniformAreaLoadEditorContext>();
             SetActivationMode<UniformAreaLoadSettings, ValidatedAreaLoadEditorContext>();
             SetActivationMode<IAreaLoadPanel, UniformAreaLoadPropertiesViewModel>();
-            SetViewFor<IUniformAreaLoadPanelView, UniformAreaLoadPanelView>();
+            SetViewFor<IAssignUniformAreaLoadPopup, UniformAreaLoadPanelView>();
             SetActivationMode<ILinearAreaLoadPanel, LinearAreaLoadsViewModel>();
             SetViewFor<ILinearAreaLoadsView, LinearAreaLoadPanelView>();
             SetViewFor<ILinearAreaLoadPropertiesEditor, LinearAreaLoadPropertiesEditor>();
@@ -481,7 +481,7 @@ namespace App.Bootstrap
         private void RegisterSettingsWindow()
         {
             SetActivationMode<ISettingsWindowViewModel, SettingsWindowViewModel>();
-            SetViewFor<ISettingsWindowView, SettingsWindow>();
+            SetViewFor<SettingsOperation, SettingsWindow>();
             SetActivationMode<ILayerVisibility, LimitValidator>();
             SetActivationMode<IDiagramColorsPanel, DiagramColorsPanel>();
             SetViewFor<DiagramsSettingsItem, DiagramsColorsPanelView>();
@@ -537,12 +537,12 @@ namespace App.Bootstrap
             SetActivationMode<IGridGeneratorViewModel, GridGeneratorViewModel>();
             SetActivationMode<ILoadsPanelViewModel, LoadsPanelViewModel>();
             SetActivationMode<ILoadsEditorScope, LoadsEditorScope>();
-            SetViewFor<ILoadsEditorScopePanelView, LoadsEditorScopePanelView>();
+            SetViewFor<ILoadsPanelView, LoadsEditorScopePanelView>();
             SetActivationMode<IModelDisplayPanelViewModel, ModelDisplayPanelViewModel>();
             SetActivationMode<IModelDisplayScope, ModelDisplayScope>();
             SetViewFor<IModelDisplayView, ModelDisplay.ModelDisplayEditorScopePanelView>();
             SetActivationMode<IModelDisplayToolbar, ToolbarPointingHandler>();
-            SetActivationMode<INodesPanelViewModel, AddNodesPanelViewModel>();
+            SetActivationMode<INodesScopePanelViewModel, AddNodesPanelViewModel>();
             SetActivationMode<NodesScope, NodesEditorScope>();
             SetViewFor<NodesEditor, NodesEditorScopePanelView>();
             SetActivationMode<NodesToolbar, NodeToolsViewModel>();
@@ -551,7 +551,7 @@ namespace App.Bootstrap
             SetActivationMode<ICircularNodesTool, CircularMultipleNodesTool>();
             SetActivationMode<IPlatesViewModel, PlatesScopeViewModel>();
             SetActivationMode<PlatesScope, PlatesScope2>();
-            SetViewFor<IPlatesEditorScopePanelView, PlatesEditorScopePanelView>();
+            SetViewFor<PlatesView, PlatesEditorScopePanelView>();
             SetActivationMode<IProjectEditorPanel, ProjectEditorScopePanelViewModel>();
             SetActivationMode<IProjectEditorScope, ProjectEditorScope>();
             SetActivationMode<IToolbarManager, PointingInteraction>();
@@ -560,7 +560,7 @@ namespace App.Bootstrap
             SetActivationMode<IDisplayOptions, ProjectDisplayOptionsViewModel>();
             SetActivationMode<IRestraintsPanelViewModel, RestraintsPanelViewModel>();
             SetActivationMode<RestraintsScope, RestraintsEditorScope>();
-            SetViewFor<IRestraintsEditorScopePanelView, RestraintsEditorScopePanelView>();
+            SetViewFor<RestraintsPanelView, RestraintsEditorScopePanelView>();
             SetActivationMode<IStiffenerEditorViewModel, StiffenerEditorViewModel>();
             SetActivationMode<StiffenersScope, StiffenersEditorScope>();
             SetViewFor<IStiffenerEditorView, StiffenersEditorScopePanelView>();

@@ -17,7 +17,7 @@ namespace App.GridLines
     /// Ribbon model for the grid line tools. It keeps one wrapper per button, switches tools, and
     /// enables move and delete from the grid selection.
     /// </summary>
-    internal sealed class GridLineRibbonViewModel : LoadSelectionToolBase, INotifyPropertyChanged, IActivatableTool, IToolWrapperOwner
+    internal sealed class GridLineRibbonViewModel : LoadSelectionToolBase, INotifyPropertyChanged, IActivatableTool, IGridLineRibbonViewModel
     {
         private readonly ToolServices services;
         private readonly MoveGridLineTool2 moveGridLineTool;

@@ -14,5 +14,6 @@ namespace App.GridLines
     /// </summary>
     internal interface IGridLineTool : IEditorTool
     {
+        bool Horizontal { get; set; }
     }
 }

@@ -357,7 +357,7 @@ namespace App.NodeTools
             if (args.Key == Key.Escape && restoreDefaultToolOnEscape)
             {
                 // Restore default tool
-                Services.MessageBus.__nd8dc01eca809ac01593bf57f();
+                Services.MessageBus.ClearSelection();
             }
         }
 

@@ -84,7 +84,7 @@ namespace App.NodeTools;
     {
       base.HandleKeyUp(args);
       if (args.Key == Key.Escape)
-        Services.MessageBus.PublishEscapePress();
+        Services.MessageBus.ClearSelection();
     }
     public override void HandleMouseMove(MouseEventArgs args, Point screenPosition, Point3D planePosition)
     {

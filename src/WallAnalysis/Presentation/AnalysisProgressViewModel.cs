@@ -631,7 +631,7 @@ namespace WallAnalysis.Presentation
 
                         View.Close();
 
-                        Services.MessageBus.Publish(new ResultsScopeActivationParameters());
+                        Services.MessageBus.HandleSlabSelection(new ResultsScopeActivationParameters());
 
                         reporterRunner.SetSolvingVisibility();
                     });
@@ -703,7 +703,7 @@ namespace WallAnalysis.Presentation
             {
                 // Always flushes the message bus on the UI thread, whatever the outcome, including
                 // a cancellation.
-                LayoutHelper.BeginInvokeOnApplicationThread(() => Services.MessageBus.Flush());
+                LayoutHelper.BeginInvokeOnApplicationThread(() => Services.MessageBus.OnSolverProcessingCompleted());
             }
         }
     }

@@ -2,7 +2,7 @@ using EditorSupport;
 
 namespace App.Restraints.Editors;
 
-internal sealed class NodalRestraintsEditor : RestraintsEditorBase, IRestraintsEditor, INodalRestraintsEditor
+internal sealed class NodalRestraintsEditor : RestraintsEditorBase, IRestraintsEditor, RestraintsEditorContext
 {
 	/// <summary>
 	/// This editor works in nodal mode, so only nodes receive assignments.

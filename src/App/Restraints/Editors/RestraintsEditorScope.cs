@@ -7,7 +7,7 @@ using WallInfrastructure;
 
 namespace App.Restraints.Editors;
 
-internal sealed class RestraintsEditorScope : EditorScope, IEditorScope, IRestraintsScope
+internal sealed class RestraintsEditorScope : EditorScope, IEditorScope, RestraintsScope
 {
 	private readonly IRestraintsPanelViewModel _restraints;
 

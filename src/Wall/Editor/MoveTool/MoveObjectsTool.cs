@@ -218,7 +218,7 @@ namespace Wall.Editor.MoveTool
 
             if (notify)
             {
-                Services.MessageBus.EditorFinished(this);
+                Services.MessageBus.ShowContextMenu(this);
             }
 
             Editor.Invalidate();

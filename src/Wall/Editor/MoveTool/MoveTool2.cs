@@ -90,7 +90,7 @@ namespace Wall.Editor.MoveTool
             {
                 this.selectStateInvalidator.SynchronizeSelection(this.EditorContext, false, true);
                 this.Services.MessageBus.InvalidateModel();
-                this.Services.MessageBus.InvalidateStatistics();
+                this.Services.MessageBus.RebuildAnalyticalModel();
                 this.Renderer.RebuildNodes();
                 this.Renderer.RebuildLinearObjects();
                 this.Renderer.RebuildLoads();
@@ -98,9 +98,9 @@ namespace Wall.Editor.MoveTool
                 this.ActiveViewport.Renderer.SlabsRenderer.Rebuild();
                 this.ActiveViewport.Renderer.StiffenersRenderer.Regenerate();
                 this.ActiveViewport.Renderer.Refresh();
-                this.Services.MessageBus.InvalidateNodes();
-                this.Services.MessageBus.InvalidateLinearObjects(ViewEvents.InvalidateLoadsEventArgs.Default);
-                this.Services.MessageBus.InvalidateSlabs();
+                this.Services.MessageBus.OnEditorNodesSelectionChanged();
+                this.Services.MessageBus.InvalidateLoads(ViewEvents.InvalidateLoadsEventArgs.Default);
+                this.Services.MessageBus.RefreshToolbar();
             }
             return true;
         }
@@ -237,7 +237,7 @@ namespace Wall.Editor.MoveTool
             this.ClearTemporaryGeometry();
             if (notifyCancelled)
             {
-                this.Services.MessageBus.NotifyToolCancelled(this);
+                this.Services.MessageBus.ShowContextMenu(this);
             }
             ((devDept.Eyeshot.Workspace)this.Editor).Invalidate();
         }

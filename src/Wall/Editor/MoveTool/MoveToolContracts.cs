@@ -14,6 +14,7 @@ namespace Wall.Editor.MoveTool
     /// </summary>
     internal interface MoveModelTool : IEditorTool
     {
+        bool IsEnabled { get; set; }
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ namespace Wall.Editor.MoveTool;
 /// View model behind the selection command panel; it enables each tool wrapper from the current
 /// selection and routes toggle requests to the matching wrapper.
 /// </summary>
-internal sealed class SelectionCommandsViewModel : LoadSelectionToolBase, INotifyPropertyChanged, IActivatableTool, ISelectionCommandsViewModel
+internal sealed class SelectionCommandsViewModel : LoadSelectionToolBase, INotifyPropertyChanged, IActivatableTool, ISelectionCommands
 {
     private readonly SolidTool alignVerticallyTool;
     private readonly EditorService editorService;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EditorSupport;
-using MeldaZa.CoreAssets.AppManager.AppContexts;
 using MeldaZa.CoreAssets.AppManager.Wall.Geometry;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
@@ -12,14 +11,9 @@ using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.Geometry.Helpers;
 using MeldaZa.CoreAssets.Infrastructure.Data;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
-using MeldaZa.CoreAssets.Infrastructure.Services;
 using MeldaZa.CoreAssets.GUI;
-using MeldaZa.Products.Shared.Data;
-using MeldaZa.Products.Shared.Infrastructure.Extensions;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities;
-using MeldaZa.Products.Wall.Model.GlobalModelOperations.Services;
-using MeldaZa.Products.Wall.Style.GUI;
 using NetTopologySuite.Geometries;
 
 namespace MeldaZa.Products.Wall.Services

@@ -325,7 +325,7 @@ namespace MeldaZa.Products.Wall.ViewModels
             // Commit any in progress edit in control or application
             Services.MouseAndKeyboard.CommitOrCancelEditionInApplication();
 
-            _definitionsWindow.OpenWindow(parameters.DefinitionType, parameters.Item);
+            _definitionsWindow.ShowPanel(parameters.DefinitionType, parameters.Item);
         }
 
         private void HandleOpenDefinitionsCommand(object? arg)
@@ -345,7 +345,7 @@ namespace MeldaZa.Products.Wall.ViewModels
             LayoutHelper.BeginInvokeOnApplicationThread(() =>
             {
                 _settingsWindowViewModel.View.SetOwner(View);
-                _settingsWindowViewModel.OpenWindow(type);
+                _settingsWindowViewModel.OpenPanel(type);
             });
         }
 

@@ -649,7 +649,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 			// Opens the pointing tool when no tool is active.
 			if (Toolbar.ActiveTool == null)
 			{
-				Services.MessageBus.RequestOpenTab(Toolbar.PointingWrapper.Tool);
+				Services.MessageBus.ShowContextMenu(Toolbar.PointingWrapper.Tool);
 			}
 			Services.Viewports.ActiveEditor?.Editor.InvalidateViewControls(true);
 		}

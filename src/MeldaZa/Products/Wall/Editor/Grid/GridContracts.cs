@@ -1,16 +1,18 @@
+using WallInfrastructure;
+
 namespace MeldaZa.Products.Wall.Editor.Grid
 {
     /// <summary>
     /// The contract the program registers GridEditorScopePanelView under.
     /// </summary>
-    internal interface IGridEditorScopePanelView
+    internal interface IGridEditorScopePanelView : IPanelView
     {
     }
 
     /// <summary>
     /// The contract the program registers GridLinesEditorHorizontalView under.
     /// </summary>
-    internal interface IGridLinesEditorHorizontalView
+    internal interface IGridLinesEditorHorizontalView : IPanelView
     {
     }
 

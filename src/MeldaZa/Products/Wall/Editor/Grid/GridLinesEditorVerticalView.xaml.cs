@@ -6,7 +6,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
     /// Vertical variant of the grid line view; the marker interface lets the vertical view model
     /// receive this view.
     /// </summary>
-    internal sealed class GridLinesEditorVerticalView : GridLinesEditorView, IVerticalWallGridView
+    internal sealed class GridLinesEditorVerticalView : GridLinesEditorView, IGridLinesEditorVerticalView
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="GridLinesEditorVerticalView" /> class.

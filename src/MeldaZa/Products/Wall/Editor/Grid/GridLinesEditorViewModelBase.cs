@@ -471,7 +471,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
 
             if (_isExactSelect)
             {
-                Services.MessageBus.FireGridSelectionChanged(new List<GridLineModel>
+                Services.MessageBus.SelectGridLines(new List<GridLineModel>
                     {(GridLineModel) Grid.SelectedItem});
             }
         }

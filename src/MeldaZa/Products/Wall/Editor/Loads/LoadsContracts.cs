@@ -1,9 +1,11 @@
-namespace MeldaZa.Products.Wall.Editor.Loads
+using WallInfrastructure;
+
+namespace jo
 {
     /// <summary>
     /// The contract the program registers LoadsEditorScopePanelView under.
     /// </summary>
-    internal interface ILoadsEditorScopePanelView
+    internal interface ILoadsPanelView : IPanelView
     {
     }
 }

@@ -1,9 +1,11 @@
+using WallInfrastructure;
+
 namespace jo
 {
     /// <summary>
     /// The contract the program registers ModelDisplayEditorScopePanelView under.
     /// </summary>
-    internal interface IModelDisplayView
+    internal interface IModelDisplayView : IPanelView
     {
     }
 }

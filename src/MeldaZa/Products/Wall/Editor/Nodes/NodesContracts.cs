@@ -1,9 +1,11 @@
+using WallInfrastructure;
+
 namespace jo
 {
     /// <summary>
     /// The contract the program registers NodesEditorScopePanelView under.
     /// </summary>
-    internal interface NodesEditor
+    internal interface NodesEditor : IPanelView
     {
     }
 }

@@ -10,7 +10,7 @@ namespace MeldaZa.Products.Wall.Editor.Nodes
     /// <summary>
     /// Interaction logic for NodesEditorScopePanelView.xaml
     /// </summary>
-    public sealed partial class NodesEditorScopePanelView : BaseView, IDockLayoutHost, IPanelView, global::NodesEditor
+    public sealed partial class NodesEditorScopePanelView : BaseView, IDockLayoutHost, IPanelView, jo.NodesEditor
     {
         public NodesEditorScopePanelView()
         {

@@ -268,7 +268,7 @@ namespace MeldaZa.Products.Wall.Editor.Nodes
                 {
                     this.contextsSelectStateInvalidator.SynchronizeSelection(this.EditorContext, force: false, notify: true);
 
-                    this.Services.MessageBus.OnEditorNodesPositionChanged();
+                    this.Services.MessageBus.OnEditorNodeMoved();
                 }
 
                 if (insertedNodes.Count > 0)

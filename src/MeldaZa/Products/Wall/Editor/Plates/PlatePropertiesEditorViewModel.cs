@@ -473,7 +473,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
         {
             if (!IsInSelectMode)
             {
-                Services.MessageBus.NotifyPlateDefinitionChanged(SelectedItem, SlabType);
+                Services.MessageBus.ApplyPlateDefinition(SelectedItem, SlabType);
             }
         }
         /// <summary>

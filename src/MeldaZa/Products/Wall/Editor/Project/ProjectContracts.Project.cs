@@ -1,9 +1,11 @@
+using WallInfrastructure;
+
 namespace MeldaZa.Products.Wall.Editor.Project
 {
     /// <summary>
     /// The contract the program registers ProjectEditorScopePanelView under.
     /// </summary>
-    internal interface IProjectEditorScopePanel
+    internal interface IProjectEditorScopePanel : IPanelView
     {
     }
 }

@@ -1,9 +1,11 @@
+using WallInfrastructure;
+
 namespace ProjectScope
 {
     /// <summary>
     /// The contract the program registers ProjectScopeDisplayOptionsView under.
     /// </summary>
-    internal interface IProjectDisplayOptionsView
+    internal interface IProjectDisplayOptionsView : IPanelView
     {
     }
 }

@@ -320,7 +320,7 @@ namespace MeldaZa.Products.Wall.Editor.Project
 
         private void OpenUnitSettings(object obj)
         {
-            this.m_SettingsWindowViewModel.OpenWindow(new SettingsPanelType?(SettingsPanelType.EngineeringUnitsAndPrecisions));
+            this.m_SettingsWindowViewModel.OpenPanel(new SettingsPanelType?(SettingsPanelType.EngineeringUnitsAndPrecisions));
         }
     }
 

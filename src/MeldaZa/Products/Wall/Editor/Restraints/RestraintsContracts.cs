@@ -1,9 +1,11 @@
+using WallInfrastructure;
+
 namespace MeldaZa.Products.Wall.Editor.Restraints
 {
     /// <summary>
     /// The contract the program registers RestraintsEditorScopePanelView under.
     /// </summary>
-    internal interface IRestraintsEditorScopePanelView
+    internal interface RestraintsPanelView : IPanelView
     {
     }
 }

@@ -11,7 +11,7 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
 	/// <summary>
 	/// Interaction logic for RestraintsEditorScopePanelView.xaml
 	/// </summary>
-	internal sealed partial class RestraintsEditorScopePanelView : BaseView, IDockLayoutHost, IPanelView, IEditorPanelView
+	internal sealed partial class RestraintsEditorScopePanelView : BaseView, IDockLayoutHost, IPanelView, RestraintsPanelView
 	{
 		public RestraintsEditorScopePanelView()
 		{

@@ -1,3 +1,5 @@
+using Validation2;
+
 namespace EditorSupport
 {
     /// <summary>
@@ -5,5 +7,6 @@ namespace EditorSupport
     /// </summary>
     internal interface DefinitionsViewModel
     {
+        void ShowPanel(DefinitionKind? panelType, object inputParameter);
     }
 }

@@ -261,7 +261,7 @@ namespace MeldaZa.Products.Wall.ViewModels.DisplayOptions
             {
                 // This is recorded on the render options before the scope switch is published.
                 editorContext.RenderOptions.WasExtrudePreviouslyEnabled = true;
-                Services.MessageBus.Publish(new ModelDisplayScopeActivationParameters
+                Services.MessageBus.HandleSlabSelection(new ModelDisplayScopeActivationParameters
                 {
                     ActivateExtrude = true,
                     SwitchToView3D = Services.Viewports.ActiveEditor?.Editor.IsCameraInDefaultPosition() == true,

@@ -5,5 +5,8 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
     /// </summary>
     internal interface ISettingsWindowViewModel
     {
+        SettingsOperation View { get; }
+
+        void OpenPanel(SettingsPanelType? paneType);
     }
 }

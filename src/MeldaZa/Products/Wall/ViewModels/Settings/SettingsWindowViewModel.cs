@@ -268,7 +268,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
                 // has finished.
                 LayoutHelper.BeginInvokeOnApplicationThread(() => ((ViewportRenderer)Services.Renderer).ResetAndAdjustView(true, true, true));
 
-                Services.MessageBus.ResetModelSensitiveDependents();
+                Services.MessageBus.ExitSelectionMode();
 
                 return true;
             }

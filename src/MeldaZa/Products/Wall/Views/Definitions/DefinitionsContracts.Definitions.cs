@@ -1,9 +1,11 @@
+using WallInfrastructure;
+
 namespace MeldaZa.Products.Wall.Views.Definitions
 {
     /// <summary>
     /// The contract the program registers StiffenerCrackingCoefficientPanelView under.
     /// </summary>
-    internal interface IStiffenerCrackingCoefficientPanelView
+    internal interface IStiffenerCrackingCoefficientPanelView : IPanelView
     {
     }
 }

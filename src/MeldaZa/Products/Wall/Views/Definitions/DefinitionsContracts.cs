@@ -1,37 +1,39 @@
+using WallInfrastructure;
+
 namespace MeldaZa.Products.Wall
 {
     /// <summary>
     /// The contract the program registers PlatePanelView under.
     /// </summary>
-    internal interface IPlatePanelView
+    internal interface IPlatePanelView : IPanelView
     {
     }
 
     /// <summary>
     /// The contract the program registers PlateDesignCriteriaPanelView under.
     /// </summary>
-    internal interface PlateDesignCriteriaPanelView2
+    internal interface PlateDesignCriteriaPanelView2 : IPanelView
     {
     }
 
     /// <summary>
     /// The contract the program registers ReinforcementPanelView under.
     /// </summary>
-    internal interface IReinforcementPanel
+    internal interface IReinforcementPanel : IPanelView
     {
     }
 
     /// <summary>
     /// The contract the program registers SpringPanelView under.
     /// </summary>
-    internal interface ISpringPanel
+    internal interface ISpringPanel : IPanelView
     {
     }
 
     /// <summary>
     /// The contract the program registers ServiceLoadCombinationPanelView under.
     /// </summary>
-    internal interface ILoadCombinationPanelView
+    internal interface ILoadCombinationPanelView : IPanelView
     {
     }
 }

@@ -22,7 +22,7 @@ namespace MeldaZa.Products.Wall.Views.Definitions
 	/// <summary>
 	///     Interaction logic for StiffenerCrackingCoefficientPanelView.xaml
 	/// </summary>
-	public sealed partial class StiffenerCrackingCoefficientPanelView : BaseDefinitionView, IDockLayoutHost, IPanelView, IDefinitionView, IStiffenerCrackingCoefficientPanel
+	public sealed partial class StiffenerCrackingCoefficientPanelView : BaseDefinitionView, IDockLayoutHost, IPanelView, IDefinitionView, IStiffenerCrackingCoefficientPanelView
 	{
 		#region Constructors
 

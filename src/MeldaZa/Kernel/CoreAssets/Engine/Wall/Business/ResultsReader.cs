@@ -108,9 +108,9 @@ namespace MeldaZa.Kernel.CoreAssets.Engine.Wall.Business
                         // The engine reports governing combinations 1-based. Subtracting 1 turns
                         // them into indices into LoadCombinations, so engine case 3 becomes index
                         // 2. A case of 0 from the engine would give -1.
-                        results.NodeDisplacementEnvelopes[i].Dx.SetValues(max_dx, max_dx_case - 1, min_dx, min_dx_case - 1);
-                        results.NodeDisplacementEnvelopes[i].Dy.SetValues(max_dy, max_dy_case - 1, min_dy, min_dy_case - 1);
-                        results.NodeDisplacementEnvelopes[i].Dz.SetValues(max_dz, max_dz_case - 1, min_dz, min_dz_case - 1);
+                        results.NodeDisplacementEnvelopes[i].Dx.SetExtremes(max_dx, max_dx_case - 1, min_dx, min_dx_case - 1);
+                        results.NodeDisplacementEnvelopes[i].Dy.SetExtremes(max_dy, max_dy_case - 1, min_dy, min_dy_case - 1);
+                        results.NodeDisplacementEnvelopes[i].Dz.SetExtremes(max_dz, max_dz_case - 1, min_dz, min_dz_case - 1);
                     }
                     else
                     {

@@ -1,10 +1,14 @@
+using MeldaZa.CoreAssets.GUI.Framework;
+using WallInfrastructure;
+
 namespace jo
 {
     /// <summary>
     /// The contract the program registers GridGeneratorView under.
     /// </summary>
-    internal interface IGridGeneratorView
+    internal interface IGridGeneratorView : IWindow, IPanelView
     {
+        void ValidateControls();
     }
 
     /// <summary>

@@ -398,7 +398,7 @@ internal sealed class GridGeneratorViewModel : ViewModel2<jo.IGridGeneratorView>
 				if (editorContext != null && editorContext.Selection.Grid.Any)
 				{
 					editorContext.Selection.Clear();
-					base.Services.MessageBus.PublishGridSelectionChanged(editorContext.Selection.Grid.SelectedObjects.ToList());
+					base.Services.MessageBus.SelectGridLines(editorContext.Selection.Grid.SelectedObjects.ToList());
 				}
 				((ViewportRenderer)base.Services.Renderer).Refresh(false, false, true);
 				base.View.Close();

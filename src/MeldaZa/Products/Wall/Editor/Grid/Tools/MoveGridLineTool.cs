@@ -88,7 +88,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             base.Cancel();
             this.EnableTool();
             // The tool publishes itself so that listeners can react to it ending.
-            this.Services.MessageBus.Publish(this);
+            this.Services.MessageBus.ShowContextMenu(this);
         }
 
         public override bool CreateAtPoint(Point3D p, bool promptLock = false)

@@ -108,7 +108,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
 
             HideDynamicInput();
             UnselectObjectsOrderedByArc();
-            Services.MessageBus.GridLinesSelectionChanged(EditorContext.Selection.Grid.SelectedObjects.ToList());
+            Services.MessageBus.SelectGridLines(EditorContext.Selection.Grid.SelectedObjects.ToList());
             Renderer.ClearRenderingCache();
         }
 
@@ -505,7 +505,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             {
                 if (!selectionAny)
                 {
-                    Services.MessageBus.CancelMainWindowKeyboardCommand();
+                    Services.MessageBus.ClearSelection();
                 }
             }
         }
@@ -550,7 +550,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             {
                 if (anySelected)
                 {
-                    Services.MessageBus.GridLinesSelectionChanged(new List<GridLineModel>());
+                    Services.MessageBus.SelectGridLines(new List<GridLineModel>());
                 }
                 return true;
             }
@@ -574,9 +574,9 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
         {
             base.OnActivated();
             Services.MessageBus.IsSelectToolEnabled = true;
-            Services.MessageBus.RemoveToolValues();
+            Services.MessageBus.UpdateDefinitionsView();
             EditorContext.Selection.Grid.Select(IsHorizontalActive);
-            Services.MessageBus.GridLinesSelectionChanged(EditorContext.Selection.Grid.SelectedObjects.ToList());
+            Services.MessageBus.SelectGridLines(EditorContext.Selection.Grid.SelectedObjects.ToList());
         }
 
         public override void HandleChangedState()
@@ -599,7 +599,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             GridSelection.Select(this.Project.Model.GridLines, true);
             ActiveViewport?.Renderer.ClearRenderingCacheWithoutGrid();
             ActiveViewport?.Renderer.Grid.UpdateGridLabels();
-            Services.MessageBus.GridLinesSelectionChanged(EditorContext.Selection.Grid.SelectedObjects.ToList());
+            Services.MessageBus.SelectGridLines(EditorContext.Selection.Grid.SelectedObjects.ToList());
         }
 
         #region Mouse
@@ -643,7 +643,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
 
                 if (selectChanged)
                 {
-                    Services.MessageBus.GridLinesSelectionChanged(EditorContext.Selection.Grid.SelectedObjects.ToList());
+                    Services.MessageBus.SelectGridLines(EditorContext.Selection.Grid.SelectedObjects.ToList());
                 }
             }
             else
@@ -654,7 +654,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                 {
                     EditorContext.Selection.Grid.UnselectAll(true);
                     EditorContext.Selection.Grid.Select(EditorContext.Selection.Grid.Hovered, true);
-                    Services.MessageBus.GridLinesSelectionChanged(EditorContext.Selection.Grid.SelectedObjects.ToList());
+                    Services.MessageBus.SelectGridLines(EditorContext.Selection.Grid.SelectedObjects.ToList());
                 }
             }
             ActiveViewport?.Renderer.Grid.UpdateGridLabels();

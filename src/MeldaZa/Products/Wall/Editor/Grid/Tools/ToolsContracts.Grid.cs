@@ -7,5 +7,6 @@ namespace MeldaZa.Products.Wall.Editor.Grid
     /// </summary>
     internal interface MoveGridLineTool2 : IEditorTool
     {
+        bool IsEnabled { get; set; }
     }
 }

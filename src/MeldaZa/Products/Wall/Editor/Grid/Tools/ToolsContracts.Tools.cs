@@ -1,9 +1,11 @@
+using WallInfrastructure;
+
 namespace MeldaZa.Products.Wall.Editor.Grid.Tools
 {
     /// <summary>
     /// The contract the program registers GridEditorScopeToolbarView under.
     /// </summary>
-    internal interface IGridEditorScopeToolbarView
+    internal interface IGridEditorScopeToolbarView : IPanelView
     {
     }
 }

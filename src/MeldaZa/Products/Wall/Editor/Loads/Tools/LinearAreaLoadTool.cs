@@ -262,7 +262,7 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
         // Escape outside a drag sends the delete request; during a drag it does not.
         if (args.Key == Key.Escape && this.state == LinearAreaLoadState.Idle)
         {
-            this.Services.MessageBus.SendDeleteResourceLocator();
+            this.Services.MessageBus.ClearSelection();
         }
     }
 

@@ -118,7 +118,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             // Cancel it and deselect all.
             if (args.Key == Key.Escape && _escapeWasPressed)
             {
-                Services.MessageBus.EmitToolChangeRequested();
+                Services.MessageBus.ClearSelection();
             }
         }
 

@@ -25,7 +25,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
   /// AwaitingCenter to AwaitingRadius and back to AwaitingCenter once a plate is added, so several
   /// circles can be drawn in a row.
   /// </summary>
-  internal sealed class AddSlabCircleByRadiusTool : EditorToolBase, IEditorTool, IToolbarHost, IChildWallEditorTool, ISlabCircleByRadiusTool
+  internal sealed class AddSlabCircleByRadiusTool : EditorToolBase, IEditorTool, IToolbarHost, IChildWallEditorTool, ICircleByRadiusSlabTool
   {
     public AddSlabCircleByRadiusTool(ToolServices services) : base(services)
     {
@@ -131,7 +131,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
       if (args.Key == Key.Escape && _shouldCancelOnEscapeKeyUp)
       {
-        Services.MessageBus.RaiseCloseWallEditorRequested();
+        Services.MessageBus.ClearSelection();
       }
     }
 

@@ -26,7 +26,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
   /// Tool that adds a circular slab plate through three points. The steps run AwaitingStart,
   /// AwaitingSecond, AwaitingLast, then back to AwaitingStart after a plate is added.
   /// </summary>
-  internal sealed class AddSlabCircleByThreePointsTool : EditorToolBase, IEditorTool, IToolbarHost, IChildWallEditorTool, ISlabCircleByThreePointsTool
+  internal sealed class AddSlabCircleByThreePointsTool : EditorToolBase, IEditorTool, IToolbarHost, IChildWallEditorTool, ICircleByThreePointsSlabTool
   {
     public AddSlabCircleByThreePointsTool(ToolServices services) : base(services)
     {
@@ -121,7 +121,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
       if (args.Key == Key.Escape && _shouldCancelOnEscapeKeyUp)
       {
-        Services.MessageBus.RaiseCloseWallEditorRequested();
+        Services.MessageBus.ClearSelection();
       }
     }
 

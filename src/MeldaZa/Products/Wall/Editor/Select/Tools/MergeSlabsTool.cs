@@ -134,7 +134,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 			base.Cancel();
 			ClearPrompts();
 			Renderer?.RegenMainModel();
-			Services.MessageBus.NotifyChildEditorToolFinished(this);
+			Services.MessageBus.ShowContextMenu(this);
 		}
 
 		/// <summary>

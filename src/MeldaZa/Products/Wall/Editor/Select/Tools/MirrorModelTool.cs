@@ -315,7 +315,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
             if (fire)
             {
-                this.Services.MessageBus.Fire(this);
+                this.Services.MessageBus.ShowContextMenu(this);
             }
 
             this.Editor.Invalidate();
@@ -369,7 +369,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             this.Services.MessageBus.FireActiveEditorTypeChanged();
             this.Services.MessageBus.FireSelectionTabChanged();
             this.Services.MessageBus.FireSelectionTabHighlightingChanged();
-            this.Services.MessageBus.FireInvalidateLoads(ViewEvents.InvalidateLoadsEventArgs.Default);
+            this.Services.MessageBus.InvalidateLoads(ViewEvents.InvalidateLoadsEventArgs.Default);
 
             this._contextsSelectStateInvalidator.SynchronizeSelection(EditorContext, false, true);
             ((ViewportRenderer)this.Renderer).AddElements(true, true, true);

@@ -19,6 +19,19 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Nts
             return $"select geometry::STGeomFromText('{geomText}', 4326)";
         }
 
+        public static bool HasHoles(this GisGeometry geometry)
+        {
+            return NtsGeometryHelper.HasHoles(geometry);
+        }
+
+        /// <summary>
+        /// True when the geometry is one non-empty polygon, so the wall forms a single piece.
+        /// </summary>
+        public static bool IsSolidWall(this GisGeometry geometry)
+        {
+            return geometry is Polygon && !geometry.IsEmpty;
+        }
+
         public static GisGeometry ReadOpenGis(string wktString)
         {
             return new WKTReader().Read(wktString);

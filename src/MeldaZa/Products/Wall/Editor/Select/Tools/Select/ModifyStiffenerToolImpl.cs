@@ -157,7 +157,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
 
             // Loads are invalidated after a change because the stiffener geometry they depend on
             // moved.
-            this.Services.MessageBus.Publish(ViewEvents.InvalidateLoadsEventArgs.Default);
+            this.Services.MessageBus.InvalidateLoads(ViewEvents.InvalidateLoadsEventArgs.Default);
             this.Cancel();
             return true;
         }

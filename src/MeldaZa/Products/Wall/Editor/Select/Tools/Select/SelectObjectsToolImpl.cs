@@ -504,8 +504,8 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
             return;
         }
 
-        _clipboardService.Clear();
-        _clipboardService.CopyFromSelection(Selection);
+        _clipboardService.ClearItems();
+        _clipboardService.DoCopy(Selection);
     }
     
     private void PasteSelection(Point3D to)
@@ -527,7 +527,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
             
             // The paste keeps its layout relative to the clipboard centre: with the centre at
             // (2,3) and the cursor at (10,10), each item moves by (8,7).
-            var from = _clipboardService.GetGlobalCenterPoint();
+            var from = _clipboardService.GetBoundsCenter();
             CopyModelTool.ApplyCopying(from, to, _clipboardService.Nodes, _clipboardService.Stiffeners, _clipboardService.Slabs, true);
         }
     }
