@@ -9,8 +9,12 @@ namespace ContourViews
     /// <summary>
     /// Contour tree panel view model.
     /// </summary>
-    internal interface IContourTreeView : INotifyPropertyChanged, IScopeViewModel<ContourTreePanel>, IViewHost<ContourTreePanel>, IPanelViewModel
+    internal interface IContourTreeView : INotifyPropertyChanged, IScopeViewModel<IContoursPanelView>, IViewHost<IContoursPanelView>, IPanelViewModel
     {
+        bool IsViewCreated { get; }
+
+        bool IsActive { get; }
+
         void RefreshTree();
 
         /// <summary>

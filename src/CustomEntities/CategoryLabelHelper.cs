@@ -54,9 +54,9 @@ namespace CustomEntities
                     return stiffenerDefinition?.ConcreteLabel;
                 case TextCategory.Reinforcement:
                     return stiffenerDefinition?.ReinforcementLabel;
-                case TextCategory.DesignParam:
+                case TextCategory.DesignCriteria:
                     return stiffenerDefinition?.DesignCriteriaLabel;
-                case TextCategory.CrackingCoeffics:
+                case TextCategory.CrackingCoefficient:
                     return stiffenerDefinition?.CrackingCoefficientsLabel;
                 // A category with no case here throws, so each new enum value needs its own
                 // branch.
@@ -90,7 +90,7 @@ namespace CustomEntities
                     return Strings.StringConcrete;
                 case TextCategory.Reinforcement:
                     return Strings.StringReinforcement;
-                case TextCategory.DesignParam:
+                case TextCategory.DesignCriteria:
                     return Strings.StringDesignParam;
                 // Any category without a case above lands here and throws.
                 default:

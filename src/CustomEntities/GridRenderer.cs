@@ -43,7 +43,7 @@ namespace CustomEntities
             // Grid line selection is synced before preparation, so the render that follows uses
             // the current selection.
             GridSelectionHelper.SelectGridLines(this.gridRenderHelper.Context, this.EditorContext);
-            this.gridRenderHelper.PrepareToRender();
+            this.gridRenderHelper.OnRenderRefreshed();
         }
 
         public void BeginRender() => this.RenderGridLines();
@@ -55,11 +55,11 @@ namespace CustomEntities
             if (this.Options.ShowDiagrams && this.EditorContext.Diagrams.SelectedItem != null &&
                 DiagramHelpers.ShouldSkipDiagram(this.ProjectContext, this.EditorContext.Diagrams.SelectedItem as MeldaZa.Products.Wall.Editor.Results.Diagrams.DiagramTreeItem))
             {
-                this.gridRenderHelper.RenderInDiagram();
+                this.gridRenderHelper.CreateDimensionGrids();
             }
             else
             {
-                this.gridRenderHelper.Render();
+                this.gridRenderHelper.UpdateRendering();
             }
 
             this.RenderGridLines();
@@ -71,7 +71,7 @@ namespace CustomEntities
         public void ClearGrid()
         {
             this.EditorContext.GridSegments.Clear();
-            this.gridRenderHelper.Clear();
+            this.gridRenderHelper.ClearRenderEntities();
         }
 
         /// <summary>
@@ -80,17 +80,17 @@ namespace CustomEntities
         /// <returns >added GridLineSegment</returns>
         public GridLineSegment GetSegment(IGridLine line)
         {
-            return this.gridRenderHelper.RenderGridLine(line);
+            return this.gridRenderHelper.GetGridLineSegment(line);
         }
 
         public void ResetGrid()
         {
-            this.gridRenderHelper.PostRender();
+            this.gridRenderHelper.ResetGrid();
         }
 
         private void RenderGridLines()
         {
-            this.gridRenderHelper.RenderGridLines();
+            this.gridRenderHelper.CalculateGridBoundingBox();
             // The segment map is rebuilt in full every time, so it never keeps entries for grid
             // lines that have been deleted.
             this.EditorContext.GridSegments.Clear();

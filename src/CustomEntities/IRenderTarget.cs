@@ -15,5 +15,15 @@ namespace CustomEntities
         /// Draws every renderer's content in every model viewport.
         /// </summary>
         void DrawAll();
+
+        /// <summary>
+        /// Rebuilds every renderer's content in every model viewport.
+        /// </summary>
+        void RebuildAll();
+
+        /// <summary>
+        /// Updates every renderer's content in every model viewport.
+        /// </summary>
+        void UpdateAll();
     }
 }

@@ -232,7 +232,7 @@ namespace EditorSupport
                 // These defaults come from the startup unit system at first access and are then
                 // cached. A later unit system change does not reset them, and they are never
                 // written to the user store.
-                return this.snappingSettings ?? (this.snappingSettings = SnappingSettingsMemento.FromSettings(WallModelFactory.CreateDraftingSettings(StartupDefaultUnitSystem).SnappingSettings));
+                return this.snappingSettings ?? (this.snappingSettings = SnappingSettingsMemento.FromSettings(App.UnitDisplay.WallModelFactory.CreateDraftingSettings(StartupDefaultUnitSystem).SnappingSettings));
             }
             set
             {
@@ -251,7 +251,7 @@ namespace EditorSupport
             {
                 // Like snapping, built once from the startup unit system's drafting defaults and
                 // kept only in memory.
-                return this.drawingGrid ?? (this.drawingGrid = DrawingGridViewModel.FromDrawingGridSettings(WallModelFactory.CreateDraftingSettings(StartupDefaultUnitSystem).DrawingGridSettings));
+                return this.drawingGrid ?? (this.drawingGrid = DrawingGridViewModel.FromDrawingGridSettings(App.UnitDisplay.WallModelFactory.CreateDraftingSettings(StartupDefaultUnitSystem).DrawingGridSettings));
             }
             set
             {
@@ -268,7 +268,7 @@ namespace EditorSupport
             {
                 // Built once from the startup unit system's drafting defaults and kept only in
                 // memory.
-                return this.dynamicInput ?? (this.dynamicInput = DynamicInputViewModel.FromDynamicInputSettings(WallModelFactory.CreateDraftingSettings(StartupDefaultUnitSystem).DynamicInputSettings));
+                return this.dynamicInput ?? (this.dynamicInput = DynamicInputViewModel.FromDynamicInputSettings(App.UnitDisplay.WallModelFactory.CreateDraftingSettings(StartupDefaultUnitSystem).DynamicInputSettings));
             }
             set
             {
@@ -285,7 +285,7 @@ namespace EditorSupport
             {
                 // Built once from the startup unit system's drafting defaults and kept only in
                 // memory.
-                return this.statusBar ?? (this.statusBar = StatusBarSettingsMemento.FromSettings(WallModelFactory.CreateDraftingSettings(StartupDefaultUnitSystem).StatusBarSettings));
+                return this.statusBar ?? (this.statusBar = StatusBarSettingsMemento.FromSettings(App.UnitDisplay.WallModelFactory.CreateDraftingSettings(StartupDefaultUnitSystem).StatusBarSettings));
             }
             set
             {

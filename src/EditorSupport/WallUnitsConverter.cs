@@ -43,9 +43,9 @@ namespace EditorSupport {
             plate.SetCircleCenter(ConvertNullableDataPoint(plate.CircleCenter));
             // Radius, height and width go through the same nullable point conversion as the centre
             // and start point, so each is scaled as a point value. A null value stays null.
-            plate.SetCircleRadius(ConvertNullableDataPoint(plate.CircleRadius));
-            plate.SetRectHeight(ConvertNullableDataPoint(plate.RectHeight));
-            plate.SetRectWidth(ConvertNullableDataPoint(plate.RectWidth));
+            plate.SetCircleRadius(ConvertStructureDimension(plate.CircleRadius));
+            plate.SetRectHeight(ConvertStructureDimension(plate.RectHeight));
+            plate.SetRectWidth(ConvertStructureDimension(plate.RectWidth));
             plate.SetRectStartPoint(ConvertNullableDataPoint(plate.RectStartPoint));
             foreach (PolygonData polygon in plate.Polygons) {
                 // The list is sized from Points2DCount, and only that many entries of Points2D are

@@ -1,9 +1,21 @@
+using LinearLoadEditing;
+using Wall.Editor.DisplayOptions;
+using WallInfrastructure;
+
 namespace EditorSupport
 {
     /// <summary>
     /// The contract the program registers LinearLoadsViewModel under.
     /// </summary>
-    internal interface ILinearLoadPanel
+    internal interface ILinearLoadPanel : IViewHost<LinearLoadsView>
+    {
+        DisplayOptionsPopupViewModel DisplayOptionsPopup { get; }
+    }
+
+    /// <summary>
+    /// The contract the program registers the line loads panel view under.
+    /// </summary>
+    internal interface LinearLoadsView : IPanelView
     {
     }
 }

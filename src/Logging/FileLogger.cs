@@ -70,6 +70,12 @@ namespace Logging
 			}
 		}
 		
+		public void WriteDebug(string message) => this.Write(message);
+
+		public void WriteInfo(string message) => this.Write(message);
+
+		public void WriteError(string message) => this.Write(message);
+
 		public void IndentIn(string message)
 		{
 			this.Write(">" + message);

@@ -18,6 +18,18 @@ namespace Logging
 		{
 		}
 
+		public void WriteDebug(string message)
+		{
+		}
+
+		public void WriteInfo(string message)
+		{
+		}
+
+		public void WriteError(string message)
+		{
+		}
+
 		public void IndentIn(string message)
 		{
 		}

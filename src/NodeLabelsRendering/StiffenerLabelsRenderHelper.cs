@@ -37,7 +37,7 @@ namespace NodeLabelsRendering
         public StiffenerLabelsRenderHelper(RenderContext2 modelContext) : base(modelContext) { }
 
         /// <inheritdoc/>
-        public override void RenderLabels()
+        public override void Render()
         {
             // Font and colour are resolved before the visibility check, so this work also happens
             // on passes that draw nothing.

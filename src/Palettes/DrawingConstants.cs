@@ -17,7 +17,15 @@ namespace Palettes
         public static readonly double LineOffsetSmall = 0.00022;
         public static readonly double LineOffsetMedium = 0.0004;
         public static readonly double ArrowOffset = 0.002;
+        /// <summary>
+        /// Ceiling of the plate and opening stacking offsets: shapes stay under the load arrows.
+        /// </summary>
+        public static readonly double ZOffsetModifier_Shape_Max = ArrowOffset;
         public static readonly double LabelOffsetSmall = 0.003;
+        /// <summary>
+        /// Ceiling of the load annotation offsets: annotations stay under the labels.
+        /// </summary>
+        public static readonly double MaximumAnnotationZOffset = LabelOffsetSmall;
         public static readonly double LabelOffsetLarge = 0.0035;
         public static readonly double DimensionOffset = 0.0039;
         public static readonly double NodeOffset = 0.004;

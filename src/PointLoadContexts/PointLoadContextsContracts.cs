@@ -1,9 +1,14 @@
+using PointLoadContexts;
+using Wall.Editor.DisplayOptions;
+using WallInfrastructure;
+
 namespace App.Diagrams
 {
     /// <summary>
     /// The contract the program registers PointLoadsViewModel under.
     /// </summary>
-    internal interface ILoadPanel
+    internal interface ILoadPanel : IViewHost<IPointLoadsView>
     {
+        DisplayOptionsPopupViewModel DisplayOptionsPopup { get; }
     }
 }

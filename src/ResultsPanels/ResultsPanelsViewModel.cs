@@ -3,7 +3,7 @@
 using System;
 using System.ComponentModel;
 using App.Diagrams;
-using ContourPanels;
+using ContourViews;
 using DiagramKinds;
 using jo;
 using Services2;

@@ -102,59 +102,6 @@ namespace Wall.Tests
             return solver;
         }
 
-        // EngineFactory.CreateDesignEngine adds IWallDesignEngine to each facade the same way; it
-        // takes over here once every engine it names compiles.
-        private sealed class Aci14Engine : DesignAnalysis.AciDesign, IWallDesignEngine
-        {
-        }
-
-        private sealed class Aci11Engine : Analysis.Aci11WallDesignService, IWallDesignEngine
-        {
-        }
-
-        private sealed class Aci02Engine : Design.AciDesign, IWallDesignEngine
-        {
-        }
-
-        private sealed class Aci08Engine : Analysis.Design.Aci08WallDesignService, IWallDesignEngine
-        {
-        }
-
-        private sealed class Aci05Engine : DesignTool.AciDesign, IWallDesignEngine
-        {
-        }
-
-        private sealed class Csa14Engine : App.Design.CsaDesign, IWallDesignEngine
-        {
-        }
-
-        private sealed class Csa04Engine : App.Sections2.CsaDesign, IWallDesignEngine
-        {
-        }
-
-        private static IWallDesignEngine CreateDesignEngine(DesignCodes code)
-        {
-            switch (code)
-            {
-                case DesignCodes.ACI14:
-                    return new Aci14Engine();
-                case DesignCodes.ACI11:
-                    return new Aci11Engine();
-                case DesignCodes.ACI02:
-                    return new Aci02Engine();
-                case DesignCodes.ACI08:
-                    return new Aci08Engine();
-                case DesignCodes.ACI05:
-                    return new Aci05Engine();
-                case DesignCodes.CSA14:
-                    return new Csa14Engine();
-                case DesignCodes.CSA04:
-                    return new Csa04Engine();
-                default:
-                    throw new ArgumentOutOfRangeException(nameof(code));
-            }
-        }
-
         /// <summary>
         /// The design inputs in the order AnalysisModelBuilder.ValidateModelInputs sends them:
         /// criteria Plt-200_1C#10 (one curtain, minimum 0.2 % horizontal and 0.12 % vertical,
@@ -201,10 +148,11 @@ namespace Wall.Tests
         [InlineData(DesignCodes.ACI05)]
         [InlineData(DesignCodes.CSA14)]
         [InlineData(DesignCodes.CSA04)]
+        [InlineData(DesignCodes.CSA94)]
         public void MinimalWall_BaseElementSteelCarriesTheFactoredMomentAndIsAtLeastTheMinimum(DesignCodes code)
         {
             AnalysisSolver solver = SolveMinimalWall();
-            IWallDesignEngine engine = CreateDesignEngine(code);
+            IWallDesignEngine engine = EngineFactory.CreateDesignEngine(code);
             SetDesignInputs(engine);
             Assert.Equal(0, engine.RunDesign(false, new RunInput(solver)));
             byte designStatus = 0;
@@ -233,12 +181,14 @@ namespace Wall.Tests
             // 200 - 104.75 = 95.25 mm for a positive one. ACI: a = As fy / (0.85 f'c b), phi Mn =
             // 0.9 As fy (d - a / 2), phi = 0.9 as the steel strain is far above 0.005. CSA: a =
             // phi_s As fy / (alpha1 phi_c f'c b), Mr = phi_s As fy (d - a / 2), phi_s = 0.85, phi_c
-            // = 0.65, alpha1 = 0.85 - 0.0015 f'c = 0.8125. For Mu = 16: As about 16 / (0.9 x 420
-            // 000 x 0.09) = 470 mm2/m (CSA about 500), so strength governs, not the minimum.
+            // = 0.65 (0.6 in CSA A23.3-94), alpha1 = 0.85 - 0.0015 f'c = 0.8125. For Mu = 16: As
+            // about 16 / (0.9 x 420 000 x 0.09) = 470 mm2/m (CSA about 500), so strength governs,
+            // not the minimum.
             double d = my < 0 ? CoverVertical : Thickness - CoverVertical;
             double phiS = csa ? 0.85 : 0.9;
+            double phiC = code == DesignCodes.CSA94 ? 0.6 : 0.65;
             double a = csa
-                ? 0.85 * areaV * SteelStrength / ((0.85 - 0.0015 * ConcreteStrength / 1000.0) * 0.65 * ConcreteStrength)
+                ? 0.85 * areaV * SteelStrength / ((0.85 - 0.0015 * ConcreteStrength / 1000.0) * phiC * ConcreteStrength)
                 : areaV * SteelStrength / (0.85 * ConcreteStrength);
             double phiMn = phiS * areaV * SteelStrength * (d - a / 2.0);
             Assert.True(phiMn >= 0.999 * mu, $"phi Mn = {phiMn}, Mu = {mu}");
@@ -257,10 +207,11 @@ namespace Wall.Tests
         [InlineData(DesignCodes.ACI05)]
         [InlineData(DesignCodes.CSA14)]
         [InlineData(DesignCodes.CSA04)]
+        [InlineData(DesignCodes.CSA94)]
         public void MinimalWall_ResultsWrittenAndLoadedBackAreTheSame(DesignCodes code)
         {
             AnalysisSolver solver = SolveMinimalWall();
-            IWallDesignEngine engine = CreateDesignEngine(code);
+            IWallDesignEngine engine = EngineFactory.CreateDesignEngine(code);
             SetDesignInputs(engine);
             engine.RunDesign(false, new RunInput(solver));
             string folder = Path.Combine(Path.GetTempPath(), "DesignTests-" + Guid.NewGuid().ToString("N"));
@@ -281,7 +232,7 @@ namespace Wall.Tests
                     ref envelope[2], ref combos[2], ref envelope[3], ref combos[3], ref envelope[4], ref combos[4], ref envelope[5], ref combos[5]));
 
                 // A new engine, as the runner makes one to read earlier results.
-                IWallDesignEngine reloaded = CreateDesignEngine(code);
+                IWallDesignEngine reloaded = EngineFactory.CreateDesignEngine(code);
                 Assert.Equal(0, reloaded.LoadResults(ref file, 1));
                 byte designStatus = 0;
                 reloaded.GetDesignStatus(ref designStatus);
@@ -338,10 +289,11 @@ namespace Wall.Tests
         [InlineData(DesignCodes.ACI05)]
         [InlineData(DesignCodes.CSA14)]
         [InlineData(DesignCodes.CSA04)]
+        [InlineData(DesignCodes.CSA94)]
         public void MinimalWallWithStiffener_StiffenerSteelIsAtLeastTheMinimumAndLoadsBack(DesignCodes code)
         {
             AnalysisSolver solver = SolveMinimalWall(true);
-            IWallDesignEngine engine = CreateDesignEngine(code);
+            IWallDesignEngine engine = EngineFactory.CreateDesignEngine(code);
             SetDesignInputs(engine, true);
             Assert.Equal(0, engine.RunDesign(false, new RunInput(solver)));
             byte designStatus = 0;
@@ -365,7 +317,7 @@ namespace Wall.Tests
                 string file = Path.Combine(folder, "wall0053.res");
                 int line = 0;
                 Assert.Equal(0, engine.WriteResults(ref file, ref line));
-                IWallDesignEngine reloaded = CreateDesignEngine(code);
+                IWallDesignEngine reloaded = EngineFactory.CreateDesignEngine(code);
                 Assert.Equal(0, reloaded.LoadResults(ref file, 1));
                 for (int member = 1; member <= 4; member++)
                 {

@@ -40,7 +40,7 @@ namespace App.Contours
         {
             if (RenderOptions.ShowDiagrams && RenderOptions.DiagramsShowValues)
             {
-                if (SolverResults.State != SolverState.Done)
+                if (SolverResults.State != SolverState.Solved)
                     return;
                 
                 var selectedDiagram = EditorContext.Diagrams.SelectedItem as DiagramTreeItem;
@@ -166,8 +166,8 @@ namespace App.Contours
             // cut of one row and the bottom cut of the next form one label pair.
             for (var rowIndex = 0; rowIndex < analyticalModel.Lines.CountY - 1; rowIndex++)
             {
-                var aboveRow = anEngineData.EngineResultsCacheInUserUnits.bdxc(isLoadZ, rowIndex, SectionCut.AboveRow);
-                var belowRow = anEngineData.EngineResultsCacheInUserUnits.bdxc(isLoadZ, rowIndex + 1, SectionCut.BelowRow);
+                var aboveRow = anEngineData.EngineResultsCacheInUserUnits.GetWallShearEnvelope(isLoadZ, rowIndex, SectionCut.AboveRow);
+                var belowRow = anEngineData.EngineResultsCacheInUserUnits.GetWallShearEnvelope(isLoadZ, rowIndex + 1, SectionCut.BelowRow);
                 // A missing section cut ends drawing for all later rows, not just the current one.
                 if (aboveRow == null || belowRow == null)
                     return;
@@ -235,8 +235,8 @@ namespace App.Contours
 
             for (var rowIndex = 0; rowIndex < analyticalModel.Lines.CountY - 1; rowIndex++)
             {
-                var aboveRow = anEngineData.EngineResultsCacheInUserUnits.bdxb(aCombinationIndex, rowIndex, SectionCut.AboveRow);
-                var belowRow = anEngineData.EngineResultsCacheInUserUnits.bdxb(aCombinationIndex, rowIndex + 1, SectionCut.BelowRow);
+                var aboveRow = anEngineData.EngineResultsCacheInUserUnits.GetCrossSectionalForces(aCombinationIndex, rowIndex, SectionCut.AboveRow);
+                var belowRow = anEngineData.EngineResultsCacheInUserUnits.GetCrossSectionalForces(aCombinationIndex, rowIndex + 1, SectionCut.BelowRow);
                 if (aboveRow == null || belowRow == null)
                     return;
 

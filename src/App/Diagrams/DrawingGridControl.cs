@@ -10,7 +10,6 @@ using EditorSupport;
 using GeometryCalculations;
 using PlateDesign;
 using MeldaZa.CoreAssets.Geometry.Data;
-using MeldaZa.CoreAssets.Geometry.Extensions;
 using MeldaZa.CoreAssets.Units;
 using MeldaZa.CoreAssets.Wall.Core.Core.Settings;
 using MeldaZa.Products.Wall.Model;
@@ -22,7 +21,7 @@ namespace App.Diagrams
     /// Eyeshot grid that builds its own line buffers; the base grid's automatic sizing and stepping
     /// are turned off in the constructor so only the compiled lines here are drawn.
     /// </summary>
-    internal sealed class DrawingGridControl : Grid
+    internal sealed partial class DrawingGridControl : Grid
     {
         public const int MaxGridLines = 40000;
         private const double DefaultMinLength = 0.25;
@@ -112,7 +111,7 @@ namespace App.Diagrams
                 return defaultValue;
             }
 
-            BoundingBoxData boundingBox = model.BoundingBox.ToBoundingBox3D();
+            BoundingBoxData boundingBox = model.BoundingBox.ToBoundingBoxData();
             double[] extents = { boundingBox.MinX, boundingBox.MaxX, boundingBox.MinY, boundingBox.MaxY };
             double modelMaxExtent = extents.Select(value => Math.Abs(value)).Max();
             double scaleFactorUnitConverter = CalculateCurrentModelUnitScaleFactor(model);
@@ -320,32 +319,6 @@ namespace App.Diagrams
                    a.SpacingX != b.SpacingX ||
                    a.SpacingY != b.SpacingY ||
                    a.Size != b.Size;
-        }
-        
-        /// <summary>
-        /// Defaults apply to any field the caller leaves unset, such as LineWidth and
-        /// MainLineEvery.
-        /// </summary>
-        public sealed class GridParameters
-        {
-            private double _spacingX = 5.0;
-            private double _spacingY = 10.0;
-            private float _lineWidth = 1.0f;
-            private Color _lineColor = Color.FromArgb(200, 141, 179, 227);
-            private Color _mainLineColor = Color.FromArgb(200, 37, 64, 97);
-            private double _size = 500;
-            private double _defaultSize = 500;
-            private int _mainLineEvery = 5;
-
-            public bool Enabled { get; set; }
-            public double SpacingX { get => _spacingX; set => _spacingX = value; }
-            public double SpacingY { get => _spacingY; set => _spacingY = value; }
-            public float LineWidth { get => _lineWidth; set => _lineWidth = value; }
-            public Color LineColor { get => _lineColor; set => _lineColor = value; }
-            public Color MainLineColor { get => _mainLineColor; set => _mainLineColor = value; }
-            public double Size { get => _size; set => _size = value; }
-            public double DefaultSize { get => _defaultSize; set => _defaultSize = value; }
-            public int MainLineEvery { get => _mainLineEvery; set => _mainLineEvery = value; }
         }
     }
 }

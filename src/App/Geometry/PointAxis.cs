@@ -9,6 +9,19 @@ namespace App.Geometry
         Tangent = 1,
         Binormal = 2,
         Inward = 3,
-        Outward = 4
+        Outward = 4,
+
+        // Deformation directions of the result contours and diagrams.
+        None,
+        X,
+        Y,
+        Z,
+        Xyz,
+        Undeformed,
+        DeformedContourLocal,
+        Support,
+        Tangential,
+        Vertical,
+        Displacement = Xyz
     }
 }

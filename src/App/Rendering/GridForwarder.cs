@@ -52,24 +52,24 @@ namespace App.Rendering
         /// <summary>
         ///     Renders the grid in all viewports.
         /// </summary>
-        public void Render()
+        public void BeginRender()
         {
             foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
             {
                 // Forwards rendering to each viewport's grid.
-                viewport.Renderer.Grid.Render();
+                viewport.Renderer.Grid.BeginRender();
             }
         }
 
         /// <summary>
         ///     Removes the grid from all viewports.
         /// </summary>
-        public void Unrender()
+        public void ClearGrid()
         {
             foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
             {
                 // Removes the grid from every open editor viewport.
-                viewport.Renderer.Grid.Unrender();
+                viewport.Renderer.Grid.ClearGrid();
             }
         }
 
@@ -78,45 +78,45 @@ namespace App.Rendering
         /// </summary>
         /// <param name="gridLine">The grid line.</param>
         /// <returns>The grid line segment.</returns>
-        public GridLineSegment GetGridLineSegment(IGridLine gridLine)
+        public GridLineSegment GetSegment(IGridLine gridLine)
         {
             // Only the active viewport is asked, so segments can differ between viewports.
-            return this._viewports.ActiveEditorViewport.Renderer.Grid.GetGridLineSegment(gridLine);
+            return this._viewports.ActiveEditorViewport.Renderer.Grid.GetSegment(gridLine);
         }
 
         /// <summary>
         ///     Rebuilds the grid in all viewports.
         /// </summary>
-        public void Rebuild()
+        public void ResetGrid()
         {
             foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
             {
                 // Rebuilds the grid in each viewport.
-                viewport.Renderer.Grid.Rebuild();
+                viewport.Renderer.Grid.ResetGrid();
             }
         }
 
         /// <summary>
         ///     Refreshes the grid in all viewports.
         /// </summary>
-        public void Refresh()
+        public void RefreshGrid()
         {
             foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
             {
                 // Refreshes the grid in each viewport.
-                viewport.Renderer.Grid.Refresh();
+                viewport.Renderer.Grid.RefreshGrid();
             }
         }
 
         /// <summary>
         ///     Redraws the grid in all viewports.
         /// </summary>
-        public void Redraw()
+        public void DrawGrid()
         {
             foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
             {
                 // Redraws the grid in each viewport.
-                viewport.Renderer.Grid.Redraw();
+                viewport.Renderer.Grid.DrawGrid();
             }
         }
     }

@@ -22,7 +22,7 @@ namespace App.Sections
 			double num = (double)DesignState.ScalarB * SectionDesigner.ModulusFactor * SectionDesigner.EffectiveWidth * SectionDesigner.EffectiveDepth;
 			double num2 = 0.1 * SectionDesigner.LambdaStrength * SectionDesigner.EffectiveWidth * SectionDesigner.EffectiveDepth;
 			double num3 = (double)DesignState.ScalarB * SectionDesigner.ModulusFactor * Math.Pow(SectionDesigner.Capacity, 2.0) / SectionDesigner.Length;
-			short num4 = DesignState.ItemCountA;
+			short num4 = DesignState.CombinationCount;
 			for (short b = 1; b <= num4; b = (short)unchecked(b + 1))
 			{
 				if (DesignState.ComboMask[b] != 1)
@@ -148,7 +148,7 @@ namespace App.Sections
 			SectionDesigner.Residual = Math.Abs(SectionDesigner.ForcesA[SectionDesigner.Count, 1]);
 			SectionDesigner.Bias = 0.0;
 			double num = (double)DesignState.ScalarB * SectionDesigner.ModulusFactor * Math.Pow(SectionDesigner.Capacity, 2.0) / SectionDesigner.Length;
-			short num2 = DesignState.ItemCountA;
+			short num2 = DesignState.CombinationCount;
 			for (short b = 1; b <= num2; b = (short)unchecked(b + 1))
 			{
 				if (DesignState.ComboMask[b] != 1)
@@ -195,7 +195,7 @@ namespace App.Sections
 			double num2 = 0.8 * SectionDesigner.ModulusFactor;
 			double num3 = 0.25 * SectionDesigner.ConcreteStrength;
 			double num4 = -1.0;
-			short num5 = DesignState.ItemCountA;
+			short num5 = DesignState.CombinationCount;
 			for (short b = 1; b <= num5; b = (short)unchecked(b + 1))
 			{
 				if (DesignState.ComboMask[b] != 1)

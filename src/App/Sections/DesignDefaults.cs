@@ -52,5 +52,19 @@ namespace App.Sections
 		{
 			return DesignState.ScalarA;
 		}
+
+		/// <summary>
+		/// phi_c sqrt(f'c) in the input stress unit, f'c (input unit) converted to MPa and held at
+		/// ScalarQ.
+		/// </summary>
+		public static float GetModulusFactor(ref float strength, ref byte materialType)
+		{
+			double value = strength * DesignState.ScalarAE;
+			if (value > DesignState.ScalarQ)
+			{
+				value = DesignState.ScalarQ;
+			}
+			return (float)(GetConcreteFactor(materialType) * System.Math.Sqrt(value) / DesignState.ScalarAE);
+		}
 	}
 }

@@ -143,6 +143,37 @@ namespace App.Sections
 		}
 
 		/// <summary>
+		/// The design run: the service envelope of the node displacements, then every plate
+		/// element and every stiffener over the ultimate combinations. Returns 0 when it completed
+		/// and 1 when it stopped (no combination of a level, a solver error or a cancel), with the
+		/// reason in ErrorMessage.
+		/// </summary>
+		public static byte awnd(App.Support.DesignInput input)
+		{
+			try
+			{
+				string text = "Displacement envelopes";
+				DesignState.UpdateStatus(ref text);
+				RunDesignSearch();
+				text = "Designing plates";
+				DesignState.UpdateStatus(ref text);
+				AllocationOptimizer.RunAnalysis();
+				text = "Designing stiffeners";
+				DesignState.UpdateStatus(ref text);
+				WallSolver.RunDesignAnalysis();
+				return 0;
+			}
+			catch (Exception ex)
+			{
+				if (string.IsNullOrEmpty(DesignState.ErrorMessage) && DesignState.RunState != 2)
+				{
+					DesignState.ErrorMessage = ex.Message;
+				}
+				return 1;
+			}
+		}
+
+		/// <summary>
 		/// Drops the combination mask and the per-run working arrays so they can be reclaimed.
 		/// Everything that reads them must reallocate before the next use.
 		/// </summary>

@@ -429,6 +429,24 @@ namespace App.Sections
 
 		public static float ScalarAK;
 
+		// The design modules read the members above under the names below as well; each name
+		// below is the same variable as the one it returns.
+		public static AnalysisSolver Results { get { return Solver; } set { Solver = value; } }
+
+		public static AnalysisSolver DataSource { get { return Solver; } set { Solver = value; } }
+
+		public static float[] PercentsA { get { return FloatValuesA; } set { FloatValuesA = value; } }
+
+		public static byte[] PairModes { get { return PairFlags; } set { PairFlags = value; } }
+
+		public static float[,] MatrixG { get { return FloatMatrixC; } set { FloatMatrixC = value; } }
+
+		public static float[,] MatrixH { get { return FloatMatrixD; } set { FloatMatrixD = value; } }
+
+		public static short ProgressStep { get { return StepIndex; } set { StepIndex = value; } }
+
+		public static float[] ParamBuffer5 { get { return ParamBuffer3; } set { ParamBuffer3 = value; } }
+
 		private static string statusText;
 
 		public const int MaximizeStyleBit = 16777216;

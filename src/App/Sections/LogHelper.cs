@@ -1,18 +1,679 @@
 #pragma warning disable
+using System;
+using System.IO;
 using App.Support;
 using global::Microsoft.VisualBasic.CompilerServices;
 
 namespace App.Sections
 {
+	/// <summary>
+	/// The CSA A23.3-94 design engine behind CsaDesign: every facade member forwards here. Inputs
+	/// are stored 1-based in DesignState and taken in the units chosen by SetFlag (metric: kN, m,
+	/// kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself works in N,
+	/// mm and MPa. Members return 0 on success and 1 on error.
+	/// </summary>
 	[StandardModule]
 	internal sealed class LogHelper
 	{
+		private const string ResultsFileTag = "App.Sections.wall0053";
+
 		/// <summary>
 		/// Passes the message on to LegacyEngineState.ThrowLegacyError.
 		/// </summary>
 		private static void RaiseLegacyError(string message)
 		{
 			LegacyEngineState.ThrowLegacyError(message);
+		}
+
+		/// <summary>
+		/// Runs the design over the analysis results of the input's solver, in the progress window
+		/// when showForms is set. A failed or cancelled run leaves the design status at 0.
+		/// </summary>
+		public static byte CheckInput(bool showForms, DesignInput input)
+		{
+			DesignState.DesignSucceeded = 0;
+			DesignState.ErrorMessage = "";
+			DesignState.RunState = 0;
+			DesignState.ShowProgress = 0;
+			DesignState.Solver = input.Solver;
+			if (showForms)
+			{
+				FormHolder.ResetForm();
+				FormHolder.frmDesign.ShowDialog();
+			}
+			else if (DesignSearch.awnd(input) == 0)
+			{
+				DesignState.DesignSucceeded = 1;
+			}
+			if (DesignState.DesignSucceeded == 0 && !string.IsNullOrEmpty(DesignState.ErrorMessage))
+			{
+				input.Post(DesignState.ErrorMessage);
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// Clears the model and results of the previous run.
+		/// </summary>
+		public static byte GetStatus()
+		{
+			DesignSearch.ResetState();
+			DesignSearch.ReleaseArrays();
+			return 0;
+		}
+
+		/// <summary>
+		/// Status 1 when the last design run (or the loaded results) completed.
+		/// </summary>
+		public static byte ReadFlag(ref byte state)
+		{
+			state = DesignState.DesignSucceeded;
+			return 0;
+		}
+
+		/// <summary>
+		/// Sets the unit factors from the input units to N, mm and MPa and the code constants.
+		/// </summary>
+		public static byte SetFlag(byte metric)
+		{
+			DesignDefaults.InitializeDefaults();
+			if (metric == 1)
+			{
+				DesignState.ScalarAI = 1000f; // m to mm
+				DesignState.ScalarAE = 0.001f; // kN/m2 to MPa
+				DesignState.ScalarAA = 1f; // kN/m to N/mm
+				DesignState.ScalarAB = 1000f; // kN m/m to N mm/mm
+				DesignState.ScalarAC = 1000f; // kN to N
+				DesignState.ScalarAD = 1.0e6f; // kN m to N mm
+				DesignState.ScalarAK = 101.9716f; // kN/m3 to kg/m3
+				DesignState.ScalarAF = 0.001f; // mm2/mm to m2/m
+				DesignState.ScalarAG = 0.001f;
+				DesignState.ScalarAH = 1.0e-6f; // mm2 to m2
+			}
+			else
+			{
+				DesignState.ScalarAI = 304.8f;
+				DesignState.ScalarAE = 0.04788026f;
+				DesignState.ScalarAA = 14.59390f;
+				DesignState.ScalarAB = 4448.222f;
+				DesignState.ScalarAC = 4448.222f;
+				DesignState.ScalarAD = 1355818f;
+				DesignState.ScalarAK = 16018.46f;
+				DesignState.ScalarAF = 0.003280840f; // mm2/mm to ft2/ft
+				DesignState.ScalarAG = 0.003280840f;
+				DesignState.ScalarAH = 1.076391e-5f; // mm2 to ft2
+			}
+			DesignState.ScalarAJ = 1f;
+			return 0;
+		}
+
+		public static byte GetIntResult(int count)
+		{
+			DesignState.ServiceCount = checked((short)count);
+			return 0;
+		}
+
+		public static byte GetIntCode(int count)
+		{
+			DesignState.ItemCountA = checked((short)count);
+			DesignState.ScoreBuffer = new float[count + 1];
+			DesignState.Weights = new double[count + 1];
+			DesignState.Flags = new byte[count + 1];
+			DesignState.LowerBounds = new double[count + 1];
+			DesignState.UpperBounds = new double[count + 1];
+			DesignState.Means = new double[count + 1];
+			DesignState.Deviations = new double[count + 1];
+			DesignState.MinTotals = new double[count + 1];
+			DesignState.MaxTotals = new double[count + 1];
+			DesignState.SortedIndexes = new short[count + 1];
+			DesignState.GridScores = new float[count + 1, 5];
+			DesignState.VisitedFlags = new byte[count + 1];
+			DesignState.ExcludedFlags = new byte[count + 1];
+			DesignState.MinRatios = new double[count + 1];
+			DesignState.MaxRatios = new double[count + 1];
+			return 0;
+		}
+
+		/// <summary>
+		/// One plate element: thickness, f'c, Ec, unit weight, precast flag, fy, Es, the minimum
+		/// and maximum ratios (percent) of the horizontal then the vertical steel, the number of
+		/// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
+		/// and vertical bars on either face.
+		/// </summary>
+		public static byte ComputeSectionCapacity(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+		{
+			if (index < 1 || index > DesignState.ItemCountA)
+			{
+				return 1;
+			}
+			DesignState.ScoreBuffer[index] = thickness;
+			DesignState.Weights[index] = compressiveStrength;
+			DesignState.MinRatios[index] = concreteModulus;
+			DesignState.MaxRatios[index] = unitWeight;
+			DesignState.Flags[index] = precast;
+			DesignState.LowerBounds[index] = yieldStrength;
+			DesignState.UpperBounds[index] = steelModulus;
+			DesignState.Means[index] = minHorizontal;
+			DesignState.Deviations[index] = maxHorizontal;
+			DesignState.MinTotals[index] = minVertical;
+			DesignState.MaxTotals[index] = maxVertical;
+			DesignState.SortedIndexes[index] = curtains;
+			DesignState.VisitedFlags[index] = oneCurtainInThickWalls;
+			DesignState.ExcludedFlags[index] = allowBelowMinimum;
+			DesignState.GridScores[index, 1] = coverHorizontal;
+			DesignState.GridScores[index, 2] = coverVertical;
+			DesignState.GridScores[index, 3] = coverHorizontal2;
+			DesignState.GridScores[index, 4] = coverVertical2;
+			return 0;
+		}
+
+		public static byte ComputeIndexValue(int count)
+		{
+			DesignState.ItemCountB = checked((short)count);
+			DesignState.BestChoices = new short[count + 1];
+			DesignState.CostTotals = new double[count + 1];
+			DesignState.CostMinimums = new double[count + 1];
+			DesignState.CostMaximums = new double[count + 1];
+			DesignState.ActiveFlags = new byte[count + 1];
+			DesignState.SignalSums = new double[count + 1];
+			DesignState.SignalMeans = new double[count + 1];
+			DesignState.SignalVariances = new double[count + 1];
+			DesignState.SignalMinimums = new double[count + 1];
+			DesignState.SignalMaximums = new double[count + 1];
+			DesignState.SignalIndexes = new short[count + 1];
+			DesignState.LoadMatrix = new float[count + 1, 3];
+			DesignState.ScaleMatrix = new float[count + 1, 3];
+			DesignState.PairFlags = new byte[count + 1];
+			DesignState.PairCosts = new double[count + 1, 3];
+			DesignState.PairWeights = new double[count + 1, 3];
+			return 0;
+		}
+
+		/// <summary>
+		/// One stiffener: section type and projection, web height and width, left and right
+		/// flange width and thickness, f'c, precast flag, unit weight, fy, Es, minimum and
+		/// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
+		/// (left-right, top-bottom); the last flag is not used.
+		/// </summary>
+		public static byte SetDesignParameters(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+		{
+			if (index < 1 || index > DesignState.ItemCountB)
+			{
+				return 1;
+			}
+			DesignState.BestChoices[index] = sectionType;
+			DesignState.PairFlags[index] = projection;
+			DesignState.CostTotals[index] = webHeight;
+			DesignState.CostMinimums[index] = webWidth;
+			DesignState.PairCosts[index, 1] = leftFlangeWidth;
+			DesignState.PairWeights[index, 1] = leftFlangeThickness;
+			DesignState.PairCosts[index, 2] = rightFlangeWidth;
+			DesignState.PairWeights[index, 2] = rightFlangeThickness;
+			DesignState.CostMaximums[index] = compressiveStrength;
+			DesignState.ActiveFlags[index] = precast;
+			DesignState.SignalSums[index] = unitWeight;
+			DesignState.SignalMeans[index] = yieldStrength;
+			DesignState.SignalVariances[index] = steelModulus;
+			DesignState.SignalMinimums[index] = minRatio;
+			DesignState.SignalMaximums[index] = maxRatio;
+			DesignState.SignalIndexes[index] = arrangement;
+			DesignState.LoadMatrix[index, 1] = longitudinalLeftRight;
+			DesignState.LoadMatrix[index, 2] = longitudinalTopBottom;
+			DesignState.ScaleMatrix[index, 1] = transverseLeftRight;
+			DesignState.ScaleMatrix[index, 2] = transverseTopBottom;
+			return 0;
+		}
+
+		public static byte GetRebarSize(int count)
+		{
+			DesignState.CombinationCount = checked((short)count);
+			DesignState.ComboMask = new short[count + 1];
+			return 0;
+		}
+
+		/// <summary>
+		/// The level of one combination: 0 service, 1 ultimate.
+		/// </summary>
+		public static byte ComputeSpacing(short combination, byte level)
+		{
+			if (combination < 1 || combination > DesignState.CombinationCount)
+			{
+				return 1;
+			}
+			DesignState.ComboMask[combination] = level;
+			return 0;
+		}
+
+		/// <summary>
+		/// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
+		/// combination.
+		/// </summary>
+		public static byte ReadSectionProperties(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+		{
+			if (DesignState.MaxIValues == null || node < 1 || node >= DesignState.MaxIValues.Length)
+			{
+				return 1;
+			}
+			minDx = (float)DesignState.MinIValues[node];
+			minDxCombination = DesignState.MinIIndexes[node];
+			maxDx = (float)DesignState.MaxIValues[node];
+			maxDxCombination = DesignState.MaxIIndexes[node];
+			minDy = (float)DesignState.MinLValues[node];
+			minDyCombination = DesignState.MinLIndexes[node];
+			maxDy = (float)DesignState.MaxLValues[node];
+			maxDyCombination = DesignState.MaxLIndexes[node];
+			minDz = (float)DesignState.MinMValues[node];
+			minDzCombination = DesignState.MinMIndexes[node];
+			maxDz = (float)DesignState.MaxMValues[node];
+			maxDzCombination = DesignState.MaxMIndexes[node];
+			return 0;
+		}
+
+		/// <summary>
+		/// Design of one plate element: number of curtains, then for the horizontal steel its area
+		/// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
+		/// for the vertical steel.
+		/// </summary>
+		public static byte ReadReinforcement(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+		{
+			if (DesignState.MatrixE == null || index < 1 || index > DesignState.ItemCountA)
+			{
+				return 1;
+			}
+			curtains = (byte)DesignState.SortedIndexes[index];
+			areaH = (float)DesignState.MatrixE[index, 1];
+			ratioH = (float)DesignState.MatrixF[index, 1];
+			axialH = (float)DesignState.TotalsC[index];
+			momentH = (float)DesignState.TotalsB[index];
+			combinationH = DesignState.IndexMatrixC[index, 1];
+			statusH = (byte)DesignState.IndexMatrixD[index, 1];
+			areaV = (float)DesignState.MatrixE[index, 2];
+			ratioV = (float)DesignState.MatrixF[index, 2];
+			axialV = (float)DesignState.TotalsF[index];
+			momentV = (float)DesignState.TotalsE[index];
+			combinationV = DesignState.IndexMatrixC[index, 2];
+			statusV = (byte)DesignState.IndexMatrixD[index, 2];
+			return 0;
+		}
+
+		/// <summary>
+		/// Flexure of one stiffener: steel area, ratio (percent), combination, Pu, the two
+		/// moments and the status.
+		/// </summary>
+		public static byte ReadLoadFactors(int index, ref float area, ref float ratio, ref short combination, ref float axial, ref float moment2, ref float moment3, ref byte status)
+		{
+			if (DesignState.ValuesA == null || index < 1 || index > DesignState.ItemCountB)
+			{
+				return 1;
+			}
+			area = (float)DesignState.ValuesA[index];
+			ratio = DesignState.PercentsA[index];
+			combination = DesignState.CountsA[index];
+			axial = (float)DesignState.ValuesD[index];
+			moment2 = (float)DesignState.ValuesB[index];
+			moment3 = (float)DesignState.ValuesC[index];
+			status = (byte)DesignState.CountsB[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Shear of one stiffener in its two directions: for each the steel area per length,
+		/// combination, Pu, Mu, Vu and the largest spacing, then the status.
+		/// </summary>
+		public static byte ReadMomentValues(int index, ref float area1, ref short combination1, ref float axial1, ref float moment1, ref float shear1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float moment2, ref float shear2, ref float spacing2, ref byte status)
+		{
+			if (DesignState.ValuesE == null || index < 1 || index > DesignState.ItemCountB)
+			{
+				return 1;
+			}
+			area1 = (float)DesignState.ValuesE[index];
+			combination1 = DesignState.CountsC[index];
+			axial1 = (float)DesignState.ValuesF[index];
+			moment1 = (float)DesignState.ValuesG[index];
+			shear1 = (float)DesignState.ValuesH[index];
+			spacing1 = (float)DesignState.ValuesI[index];
+			area2 = (float)DesignState.ValuesJ[index];
+			combination2 = DesignState.CountsD[index];
+			axial2 = (float)DesignState.ValuesK[index];
+			moment2 = (float)DesignState.ValuesL[index];
+			shear2 = (float)DesignState.ValuesM[index];
+			spacing2 = (float)DesignState.ValuesN[index];
+			status = (byte)DesignState.CountsG[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
+		/// Pu, Tu, Vu, the largest spacing, the torsion flag and the status.
+		/// </summary>
+		public static byte ReadShearValues(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float torsion, ref float shear, ref float spacing, ref byte flag, ref byte status)
+		{
+			if (DesignState.ValuesO == null || index < 1 || index > DesignState.ItemCountB)
+			{
+				return 1;
+			}
+			transverse = (float)DesignState.ValuesO[index];
+			longitudinal = (float)DesignState.ValuesP[index];
+			combination = DesignState.CountsE[index];
+			axial = (float)DesignState.ValuesQ[index];
+			torsion = (float)DesignState.ValuesR[index];
+			shear = (float)DesignState.ValuesS[index];
+			spacing = (float)DesignState.ValuesT[index];
+			flag = DesignState.FlagsA[index];
+			status = (byte)DesignState.CountsG[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Totals of one stiffener: longitudinal steel for flexure and for torsion, their sum,
+		/// the transverse steel per length for torsion, for shear (larger direction) and their
+		/// sum, then the flexure and the shear/torsion status.
+		/// </summary>
+		public static byte ReadDevelopmentLengths(int index, ref float flexureArea, ref float torsionArea, ref float totalArea, ref float torsionTransverse, ref float shearTransverse, ref float totalTransverse, ref byte flexureStatus, ref byte shearStatus)
+		{
+			if (DesignState.ValuesA == null || index < 1 || index > DesignState.ItemCountB)
+			{
+				return 1;
+			}
+			flexureArea = (float)DesignState.ValuesA[index];
+			torsionArea = (float)DesignState.ValuesP[index];
+			totalArea = flexureArea + torsionArea;
+			torsionTransverse = (float)DesignState.ValuesO[index];
+			shearTransverse = (float)Math.Max(DesignState.ValuesE[index], DesignState.ValuesJ[index]);
+			totalTransverse = torsionTransverse + shearTransverse;
+			flexureStatus = (byte)DesignState.CountsB[index];
+			shearStatus = (byte)DesignState.CountsG[index];
+			return 0;
+		}
+
+		/// <summary>
+		/// Reads the design results written by ReadStringWithCount; 0 on success.
+		/// </summary>
+		public static byte ReadString(ref string path, int mode)
+		{
+			try
+			{
+				using (BinaryReader reader = new BinaryReader(File.OpenRead(ResultsFile(path))))
+				{
+					if (reader.ReadString() != ResultsFileTag)
+					{
+						return 1;
+					}
+					DesignState.DesignSucceeded = reader.ReadByte();
+					DesignState.ServiceCount = reader.ReadInt16();
+					DesignState.ItemCountA = reader.ReadInt16();
+					DesignState.ItemCountB = reader.ReadInt16();
+					DesignState.CombinationCount = reader.ReadInt16();
+					DesignState.ComboMask = (short[])ReadArray(reader);
+					DesignState.SortedIndexes = (short[])ReadArray(reader);
+					DesignState.MaxIValues = (double[])ReadArray(reader);
+					DesignState.MaxIIndexes = (short[])ReadArray(reader);
+					DesignState.MinIValues = (double[])ReadArray(reader);
+					DesignState.MinIIndexes = (short[])ReadArray(reader);
+					DesignState.MaxLValues = (double[])ReadArray(reader);
+					DesignState.MaxLIndexes = (short[])ReadArray(reader);
+					DesignState.MinLValues = (double[])ReadArray(reader);
+					DesignState.MinLIndexes = (short[])ReadArray(reader);
+					DesignState.MaxMValues = (double[])ReadArray(reader);
+					DesignState.MaxMIndexes = (short[])ReadArray(reader);
+					DesignState.MinMValues = (double[])ReadArray(reader);
+					DesignState.MinMIndexes = (short[])ReadArray(reader);
+					DesignState.TotalsB = (double[])ReadArray(reader);
+					DesignState.TotalsC = (double[])ReadArray(reader);
+					DesignState.TotalsE = (double[])ReadArray(reader);
+					DesignState.TotalsF = (double[])ReadArray(reader);
+					DesignState.MatrixE = (double[,])ReadArray(reader);
+					DesignState.MatrixF = (double[,])ReadArray(reader);
+					DesignState.IndexMatrixC = (short[,])ReadArray(reader);
+					DesignState.IndexMatrixD = (short[,])ReadArray(reader);
+					DesignState.FlagsA = (byte[])ReadArray(reader);
+					DesignState.ValuesA = (double[])ReadArray(reader);
+					DesignState.PercentsA = (float[])ReadArray(reader);
+					DesignState.CountsA = (short[])ReadArray(reader);
+					DesignState.ValuesB = (double[])ReadArray(reader);
+					DesignState.ValuesC = (double[])ReadArray(reader);
+					DesignState.ValuesD = (double[])ReadArray(reader);
+					DesignState.CountsB = (short[])ReadArray(reader);
+					DesignState.ValuesE = (double[])ReadArray(reader);
+					DesignState.CountsC = (short[])ReadArray(reader);
+					DesignState.ValuesF = (double[])ReadArray(reader);
+					DesignState.ValuesG = (double[])ReadArray(reader);
+					DesignState.ValuesH = (double[])ReadArray(reader);
+					DesignState.ValuesI = (double[])ReadArray(reader);
+					DesignState.ValuesJ = (double[])ReadArray(reader);
+					DesignState.CountsD = (short[])ReadArray(reader);
+					DesignState.ValuesK = (double[])ReadArray(reader);
+					DesignState.ValuesL = (double[])ReadArray(reader);
+					DesignState.ValuesM = (double[])ReadArray(reader);
+					DesignState.ValuesN = (double[])ReadArray(reader);
+					DesignState.ValuesO = (double[])ReadArray(reader);
+					DesignState.ValuesP = (double[])ReadArray(reader);
+					DesignState.CountsE = (short[])ReadArray(reader);
+					DesignState.ValuesQ = (double[])ReadArray(reader);
+					DesignState.ValuesR = (double[])ReadArray(reader);
+					DesignState.ValuesS = (double[])ReadArray(reader);
+					DesignState.ValuesT = (double[])ReadArray(reader);
+					DesignState.CountsG = (short[])ReadArray(reader);
+				}
+				return 0;
+			}
+			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is InvalidCastException)
+			{
+				return 1;
+			}
+		}
+
+		/// <summary>
+		/// Writes the design results to path (a file, or a folder that gets wall0053.res) and
+		/// advances line by one.
+		/// </summary>
+		public static byte ReadStringWithCount(ref string path, ref int line)
+		{
+			try
+			{
+				using (BinaryWriter writer = new BinaryWriter(File.Create(ResultsFile(path))))
+				{
+					writer.Write(ResultsFileTag);
+					writer.Write(DesignState.DesignSucceeded);
+					writer.Write(DesignState.ServiceCount);
+					writer.Write(DesignState.ItemCountA);
+					writer.Write(DesignState.ItemCountB);
+					writer.Write(DesignState.CombinationCount);
+					foreach (Array values in new Array[]
+					{
+						DesignState.ComboMask, DesignState.SortedIndexes,
+						DesignState.MaxIValues, DesignState.MaxIIndexes, DesignState.MinIValues, DesignState.MinIIndexes,
+						DesignState.MaxLValues, DesignState.MaxLIndexes, DesignState.MinLValues, DesignState.MinLIndexes,
+						DesignState.MaxMValues, DesignState.MaxMIndexes, DesignState.MinMValues, DesignState.MinMIndexes,
+						DesignState.TotalsB, DesignState.TotalsC, DesignState.TotalsE, DesignState.TotalsF,
+						DesignState.MatrixE, DesignState.MatrixF, DesignState.IndexMatrixC, DesignState.IndexMatrixD,
+						DesignState.FlagsA, DesignState.ValuesA, DesignState.PercentsA, DesignState.CountsA,
+						DesignState.ValuesB, DesignState.ValuesC, DesignState.ValuesD, DesignState.CountsB,
+						DesignState.ValuesE, DesignState.CountsC, DesignState.ValuesF, DesignState.ValuesG, DesignState.ValuesH, DesignState.ValuesI,
+						DesignState.ValuesJ, DesignState.CountsD, DesignState.ValuesK, DesignState.ValuesL, DesignState.ValuesM, DesignState.ValuesN,
+						DesignState.ValuesO, DesignState.ValuesP, DesignState.CountsE, DesignState.ValuesQ, DesignState.ValuesR, DesignState.ValuesS,
+						DesignState.ValuesT, DesignState.CountsG
+					})
+					{
+						WriteArray(writer, values);
+					}
+				}
+				line++;
+				return 0;
+			}
+			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+			{
+				return 1;
+			}
+		}
+
+		/// <summary>
+		/// CSA A23.3-94 8.6.2.3: Ec = 5000 sqrt(f'c) (MPa), with the density factor (gamma_c /
+		/// 2300)^1.5 of 8.6.2.2, given back as multiplier and exponent of Ec = multiplier
+		/// f'c^exponent in the input units.
+		/// </summary>
+		public static byte ComputeBearingStress(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+		{
+			if (DesignState.ScalarAE <= 0f || unitWeight <= 0f)
+			{
+				return 1;
+			}
+			double density = unitWeight * DesignState.ScalarAK;
+			multiplier = (float)(5000.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignState.ScalarAE));
+			exponent = 0.5f;
+			return 0;
+		}
+
+		/// <summary>
+		/// The wall shear design option is not read by this code; the second flag turns on the
+		/// cracked-stiffness ratios of the plates.
+		/// </summary>
+		public static byte SetOptions(byte shearDesign, byte crackingRatios)
+		{
+			DesignState.UseAltResults = crackingRatios;
+			return 0;
+		}
+
+		/// <summary>
+		/// One of the three parts of a plate element's minimum and shear steel (1 horizontal, 2
+		/// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
+		/// combination and status.
+		/// </summary>
+		public static byte ComputeStirrupSpacing(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+		{
+			if (DesignState.MatrixA == null || index < 1 || index > DesignState.ItemCountA || part < 1 || part > 3)
+			{
+				return 1;
+			}
+			area = (float)DesignState.MatrixA[index, part];
+			ratio = (float)DesignState.MatrixB[index, part];
+			shear = (float)DesignState.MatrixC[index, part];
+			capacity = (float)DesignState.MatrixD[index, part];
+			combination = DesignState.IndexMatrixA[index, part];
+			status = (byte)DesignState.IndexMatrixB[index, part];
+			return 0;
+		}
+
+		/// <summary>
+		/// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
+		/// before the minimum is applied: area per length, ratio (percent), combination, status.
+		/// </summary>
+		public static byte ComputeTensionLimit(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+		{
+			if (DesignState.TotalsA == null || index < 1 || index > DesignState.ItemCountA || direction < 1 || direction > 2)
+			{
+				return 1;
+			}
+			if (direction == 1)
+			{
+				area = (float)DesignState.TotalsA[index];
+				ratio = DesignState.ScratchA[index];
+				combination = DesignState.RankA[index];
+				status = (byte)DesignState.RankB[index];
+			}
+			else
+			{
+				area = (float)DesignState.TotalsD[index];
+				ratio = DesignState.ScratchB[index];
+				combination = DesignState.RankC[index];
+				status = (byte)DesignState.RankD[index];
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// The cracked-stiffness ratios of one plate element for one combination, as kept by the
+		/// design when the cracking option is on.
+		/// </summary>
+		public static byte ComputeDeflection(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+		{
+			if (DesignState.MatrixG == null || index < 1 || index > DesignState.ItemCountA || combination < 1 || combination > DesignState.CombinationCount)
+			{
+				return 1;
+			}
+			ratio1 = DesignState.MatrixG[index, combination];
+			ratio2 = DesignState.MatrixH[index, combination];
+			return 0;
+		}
+
+		/// <summary>
+		/// Sets the cracked-stiffness ratios of one plate element for one combination.
+		/// </summary>
+		public static byte ComputeCrackWidth(int index, short combination, float ratio1, float ratio2)
+		{
+			if (DesignState.MatrixG == null || index < 1 || index > DesignState.ItemCountA || combination < 1 || combination > DesignState.CombinationCount)
+			{
+				return 1;
+			}
+			DesignState.MatrixG[index, combination] = ratio1;
+			DesignState.MatrixH[index, combination] = ratio2;
+			return 0;
+		}
+
+		private static string ResultsFile(string path)
+		{
+			return Directory.Exists(path) ? Path.Combine(path, "wall0053.res") : path;
+		}
+
+		/// <summary>
+		/// An array as its element type code (0 none, 1 byte, 2 short, 3 float, 4 double), rank,
+		/// lengths and values.
+		/// </summary>
+		private static void WriteArray(BinaryWriter writer, Array values)
+		{
+			if (values == null)
+			{
+				writer.Write((byte)0);
+				return;
+			}
+			Type type = values.GetType().GetElementType();
+			writer.Write((byte)(type == typeof(byte) ? 1 : type == typeof(short) ? 2 : type == typeof(float) ? 3 : 4));
+			writer.Write((byte)values.Rank);
+			for (int dimension = 0; dimension < values.Rank; dimension++)
+			{
+				writer.Write(values.GetLength(dimension));
+			}
+			foreach (object value in values)
+			{
+				switch (value)
+				{
+					case byte b: writer.Write(b); break;
+					case short s: writer.Write(s); break;
+					case float f: writer.Write(f); break;
+					default: writer.Write((double)value); break;
+				}
+			}
+		}
+
+		private static Array ReadArray(BinaryReader reader)
+		{
+			byte code = reader.ReadByte();
+			if (code == 0)
+			{
+				return null;
+			}
+			Type type = code == 1 ? typeof(byte) : code == 2 ? typeof(short) : code == 3 ? typeof(float) : typeof(double);
+			int[] lengths = new int[reader.ReadByte()];
+			for (int dimension = 0; dimension < lengths.Length; dimension++)
+			{
+				lengths[dimension] = reader.ReadInt32();
+			}
+			Array values = Array.CreateInstance(type, lengths);
+			int[] at = new int[lengths.Length];
+			for (int i = 0; i < values.Length; i++)
+			{
+				object value = code == 1 ? reader.ReadByte() : code == 2 ? reader.ReadInt16() : code == 3 ? (object)reader.ReadSingle() : reader.ReadDouble();
+				values.SetValue(value, at);
+				for (int dimension = lengths.Length - 1; dimension >= 0; dimension--)
+				{
+					if (++at[dimension] < lengths[dimension])
+					{
+						break;
+					}
+					at[dimension] = 0;
+				}
+			}
+			return values;
 		}
 	}
 }

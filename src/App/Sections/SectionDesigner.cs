@@ -4,6 +4,12 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace App.Sections
 {
+	/// <summary>
+	/// The section design of one stiffener at a time for CSA A23.3-94 (WallSolver and
+	/// CapacityCalculator fill and read these fields): the biaxial flexure and axial check of the
+	/// section against its capacity outline, and the section properties the shear and torsion
+	/// checks use. Lengths in mm, forces in N, stresses in MPa; tables are 1-based.
+	/// </summary>
 	[global::Microsoft.VisualBasic.CompilerServices.StandardModule]
 	internal sealed class SectionDesigner
 	{
@@ -441,7 +447,7 @@ namespace App.Sections
 				LimitStart = limit;
 				Ratio = ratio;
 			}
-			// This is the ratio at which the positive axial capacity (FloatValueJr * limit *
+			// This is the ratio at which the positive axial capacity (ScalarE * limit *
 			// FlexuralYield) reaches maxLoad, with a further 1 % margin.
 			ratio = 1.01 * maxLoad / (DesignState.ScalarE * YieldForce * FlexuralYield);
 			if (ratio > Limit)
@@ -613,7 +619,7 @@ namespace App.Sections
 					}
 					lowDepth = limitDepth;
 				}
-				// A second trial at the FloatValueKf strain tightens whichever end of the bracket
+				// A second trial at the ScalarS strain tightens whichever end of the bracket
 				// it lands on.
 				depth = (Level - Base) * midFactor;
 				SectionDesigner.ComputeLoadSum(ref axial, ref depth);
@@ -653,7 +659,7 @@ namespace App.Sections
 						double strainLimit = SectionDesigner.ComputeLoadSum(ref axial, ref depth);
 						// The force factor depends on the largest bar strain that ComputeLoadSum
 						// returns. The same factor then multiplies the stored moments below.
-						factor = Factors.GetUnitFactor(ref strainLimit);
+						factor = SectionConstants.GetUnityValue(ref strainLimit);
 						axial = factor * axial;
 						double error = Math.Abs(load - axial);
 						// The loop ends only when the force is within 0.0001 of load. There is no
@@ -1842,7 +1848,7 @@ namespace App.Sections
 		}
 	}
 	/// <summary>
-	/// Picks a factor from three bands of FloatBufferKh, which are expected in descending order. A
+	/// Picks a factor from three bands of ParamBuffer5, which are expected in descending order. A
 	/// value at or above the first entry gets the first factor, a value above the second entry gets
 	/// the second factor, and anything else gets the third.
 	/// </summary>

@@ -57,19 +57,19 @@ namespace App.Sections
 			DesignState.ValuesT = new double[DesignState.ItemCountB + 1];
 			DesignState.CountsG = new short[DesignState.ItemCountB + 1];
 			// Combination tables are indexed [combination, direction], with direction 1 or 2.
-			SectionDesigner.StrainsBase = new double[DesignState.ItemCountA + 1, 3];
-			SectionDesigner.MomentsB = new double[DesignState.ItemCountA + 1, 3];
-			SectionDesigner.ForcesA = new double[DesignState.ItemCountA + 1, 3];
-			SectionDesigner.StrainsA = new double[DesignState.ItemCountA + 1, 3];
-			SectionDesigner.StrainsB = new double[DesignState.ItemCountA + 1, 3];
-			SectionDesigner.ForcesB = new double[DesignState.ItemCountA + 1, 3];
-			SectionDesigner.ForcesC = new double[DesignState.ItemCountA + 1, 3];
-			SectionDesigner.MomentsA = new double[DesignState.ItemCountA + 1, 3];
-			SectionDesigner.Reserves = new double[DesignState.ItemCountA + 1];
+			SectionDesigner.StrainsBase = new double[DesignState.CombinationCount + 1, 3];
+			SectionDesigner.MomentsB = new double[DesignState.CombinationCount + 1, 3];
+			SectionDesigner.ForcesA = new double[DesignState.CombinationCount + 1, 3];
+			SectionDesigner.StrainsA = new double[DesignState.CombinationCount + 1, 3];
+			SectionDesigner.StrainsB = new double[DesignState.CombinationCount + 1, 3];
+			SectionDesigner.ForcesB = new double[DesignState.CombinationCount + 1, 3];
+			SectionDesigner.ForcesC = new double[DesignState.CombinationCount + 1, 3];
+			SectionDesigner.MomentsA = new double[DesignState.CombinationCount + 1, 3];
+			SectionDesigner.Reserves = new double[DesignState.CombinationCount + 1];
 			SectionDesigner.Count = 0;
 			// Count becomes the first combination whose ComboMask is 1. If there is none, it stays
 			// 0, and the check after the reset loop raises an error.
-			short j = DesignState.ItemCountA;
+			short j = DesignState.CombinationCount;
 			short k = 1;
 			while (k <= j)
 			{
@@ -272,7 +272,7 @@ namespace App.Sections
 					SectionDesigner.BestHigh = 0.0;
 					SectionDesigner.AxialForce = 0.0;
 					SectionDesigner.Initialize();
-					short num8 = DesignState.ItemCountA;
+					short num8 = DesignState.CombinationCount;
 					for (short b = 1; b <= num8; b = (short)unchecked(b + 1))
 					{
 						// GetForces returns 1 when it fails. A failure aborts the whole run, not
@@ -345,7 +345,7 @@ namespace App.Sections
 					// when the vertical design failed.
 					SectionDesigner.ComputeEffectiveSpans();
 					SectionDesigner.Status = 0;
-					num8 = DesignState.ItemCountA;
+					num8 = DesignState.CombinationCount;
 					for (short b = 1; b <= num8; b = (short)unchecked(b + 1))
 					{
 						byte b2 = DesignState.Results.GetForces(k, b, ref left[1], ref top[1], ref right[1], ref bottom[1], ref z[1], ref zz[1], ref left[2], ref top[2], ref right[2], ref bottom[2], ref z[2], ref zz[2]);
@@ -399,7 +399,7 @@ namespace App.Sections
 					// CountsG is written after each check, so its final value comes from the later
 					// check below.
 					DesignState.CountsG[k] = SectionDesigner.Status;
-					num8 = DesignState.ItemCountA;
+					num8 = DesignState.CombinationCount;
 					for (short b = 1; b <= num8; b = (short)unchecked(b + 1))
 					{
 						byte b2 = DesignState.Results.GetForces(k, b, ref left[1], ref top[1], ref right[1], ref bottom[1], ref z[1], ref zz[1], ref left[2], ref top[2], ref right[2], ref bottom[2], ref z[2], ref zz[2]);
@@ -450,7 +450,7 @@ namespace App.Sections
 					DesignState.ValuesM[k] = SectionDesigner.Residual / DesignState.ScalarAC;
 					DesignState.ValuesN[k] = SectionDesigner.Scale2 / DesignState.ScalarAI;
 					DesignState.CountsG[k] = SectionDesigner.Status;
-					num8 = DesignState.ItemCountA;
+					num8 = DesignState.CombinationCount;
 					for (short b = 1; b <= num8; b = (short)unchecked(b + 1))
 					{
 						byte b2 = DesignState.Results.GetForces(k, b, ref left[1], ref top[1], ref right[1], ref bottom[1], ref z[1], ref zz[1], ref left[2], ref top[2], ref right[2], ref bottom[2], ref z[2], ref zz[2]);

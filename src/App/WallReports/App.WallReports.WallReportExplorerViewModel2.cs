@@ -37,7 +37,7 @@ namespace App.WallReports
 {
     internal sealed class WallReportExplorerViewModel2 : ReporterMainViewModelCore<WallReportExplorerViewModel>, INotifyPropertyChanged, IViewModel<ba.ReportWindow>, IViewModel, IReportHostSettings, ku.IReportViewHost
     {
-        public WallReportExplorerViewModel2(IDependencyResolver resolver, kz.FeaturesDescriptor2 featuresDescriptor, ba.ReportWindow window, ILogger logger, IFileSystemService fileSystemService, IDialogService dialogService, kz.IReportNavigator navigator, ku.IReportPrintService printService, IReportSettingsStore settingsStore, IApplicationContext applicationContext, ku.IReportExportService exportService, kz.ExceptionHandlerType exceptionHandler, Reporting.Fonts.IReportOptionsProvider optionsProvider, IExplorerSettings explorerSettings, ei.IReportAvailabilityChecker availabilityChecker, ISolverController solverController, IMouseAndKeyboardService mouseAndKeyboardService) : base(resolver, window, logger, fileSystemService, featuresDescriptor, dialogService, navigator, printService, settingsStore, applicationContext, exportService, exceptionHandler, optionsProvider, false)
+        public WallReportExplorerViewModel2(IDependencyResolver resolver, FeaturesDescriptor2 featuresDescriptor, ba.ReportWindow window, ILogger logger, IFileSystemService fileSystemService, IDialogService dialogService, kz.IReportNavigator navigator, ku.IReportPrintService printService, IReportSettingsStore settingsStore, IApplicationContext applicationContext, ku.IReportExportService exportService, ExceptionHandlerType exceptionHandler, Reporting.Fonts.IReportOptionsProvider optionsProvider, IExplorerSettings explorerSettings, ei.IReportAvailabilityChecker availabilityChecker, ISolverController solverController, IMouseAndKeyboardService mouseAndKeyboardService) : base(resolver, window, logger, fileSystemService, featuresDescriptor, dialogService, navigator, printService, settingsStore, applicationContext, exportService, exceptionHandler, optionsProvider, false)
         {
             this.explorerSettings = explorerSettings;
             OutdatedModelDisplayMode = OutdatedModelDisplayMode.MessageWithButton;
@@ -48,7 +48,7 @@ namespace App.WallReports
             this.mouseAndKeyboardService = mouseAndKeyboardService;
             // The availability checker raises this event to clear the view when the model becomes
             // invalid.
-            this.availabilityChecker.ReportAvailabilityChecked += new EventHandler<ek.ReportAvailabilityEventArgs>(this.OnReportAvailabilityChecked);
+            this.availabilityChecker.ReportAvailabilityChecked += new EventHandler<ReportAvailabilityEventArgs>(this.OnReportAvailabilityChecked);
             window.Closing += new CancelEventHandler(this.OnWindowClosing);
         }
 
@@ -107,7 +107,7 @@ namespace App.WallReports
             // Closing the loader drops the current model and turns availability checking back on.
             // The ranges panel, which is disabled while the model is outdated, is enabled again.
             this.model = null;
-            this.availabilityChecker.Clear();
+            this.availabilityChecker.TakeSnapshot();
             this.availabilityChecker.IsEnabled = true;
             this.Explorer.RangesViewModel.IsEnabled = true;
             base.OnLoaderWindowClosed(loaderWindow);
@@ -290,7 +290,7 @@ namespace App.WallReports
             Ignore.Action<Exception>(new Action(this.CancelRangeEditing), null);
         }
 
-        private void OnReportAvailabilityChecked(object sender, ek.ReportAvailabilityEventArgs e)
+        private void OnReportAvailabilityChecked(object sender, ReportAvailabilityEventArgs e)
         {
             // A valid source needs no action. Only an invalid or outdated source tears the view
             // down.

@@ -22,6 +22,8 @@ public abstract class ApplicationContext2 : IApplicationContext, IReportingModel
 
     public IReportSettingsStore SettingsStore { get; }
 
+    public ReportOutputOptions Options { get; } = new ReportOutputOptions();
+
     public abstract WallReportingModel? Model { get; set; }
 
     public abstract DisplayOptionsState DisplayOptions { get; }

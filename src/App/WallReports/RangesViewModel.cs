@@ -42,7 +42,7 @@ namespace App.WallReports
         public RangesViewModel(Lazy<IRangesView> wrapper, Services2.IServiceContainer validationProvider, bool useInvariantCulture)
             : base(wrapper, validationProvider) {
 
-            SetBindingValidationErrorsAsHandled = true;
+            EnableBindingValidationErrorsHandling = true;
 
             this.plateElements = new RangeRowViewModel(Strings.StringPlates, useInvariantCulture);
             this.nodes = new RangeRowViewModel(Strings.StringNodes, useInvariantCulture);

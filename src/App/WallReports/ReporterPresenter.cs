@@ -16,11 +16,6 @@ using MeldaZa.Products.Wall.Services.Settings;
 using EditorSupport;
 using ReportGeneration;
 using Reporting.Fonts;
-using ReportChecks;
-using ReportRequests;
-using ReportingSupport;
-using ReportingViews;
-using ReporterDialogs;
 
 namespace App.WallReports;
 
@@ -130,8 +125,8 @@ internal sealed class ReporterPresenter : IReporterRunner
         _mouseAndKeyboardService = mouseAndKeyboardService;
         // Each dialog gets its own clone, so enabling or disabling availability in one dialog does
         // not affect the other.
-        _reporterAvailabilityChecker = availabilityChecker.Clone();
-        _resultsAvailabilityChecker = availabilityChecker.Clone();
+        _reporterAvailabilityChecker = availabilityChecker.CreateChild();
+        _resultsAvailabilityChecker = availabilityChecker.CreateChild();
         // The original is enabled only after both clones are taken, so moving this line above them
         // changes what state they are cloned from.
         availabilityChecker.IsEnabled = true;

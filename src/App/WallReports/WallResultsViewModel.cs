@@ -11,11 +11,7 @@ using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Logger;
 using MeldaZa.Products.Wall.ViewModels.Reporting;
 using Gui.Views;
-using ReportAvailability;
-using ReportEvents;
 using ReportGeneration;
-using ReportingCore;
-using ResultsHosting;
 using Path = Alphaleonis.Win32.Filesystem.Path;
 
 namespace App.WallReports
@@ -94,7 +90,7 @@ namespace App.WallReports
 
         public override void OnLoaderWindowShown(IGenericLoaderWindow loaderWindow) {
             // The checker starts each loader session cleared and active.
-            this.reportAvailabilityChecker.Reset();
+            this.reportAvailabilityChecker.TakeSnapshot();
             this.reportAvailabilityChecker.IsEnabled = true;
             base.OnLoaderWindowShown(loaderWindow);
         }
@@ -117,7 +113,7 @@ namespace App.WallReports
             // The finally clears the wait indication even if loading the model throws.
             try {
                 var model = this.applicationContext.Model;
-                this.reportAvailabilityChecker.Reset();
+                this.reportAvailabilityChecker.TakeSnapshot();
                 Explorer.SetContentWidth(View.MainContentGridSize.Width);
                 Explorer.LoadModel(model);
                 // Only the file name goes into the title. A blank name leaves just the tables

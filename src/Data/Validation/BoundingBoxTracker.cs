@@ -20,7 +20,7 @@ namespace Data.Validation
     public BoundingBoxTracker(WallModel model)
     {
       wallModel = model != null ? model : throw new ArgumentNullException(nameof (model));
-      // Computed up front so CloneBoundingBox works before any refresh.
+      // Computed up front so ToBoundingBoxData works before any refresh.
       boundingBox = ComputeBoundingBox();
     }
 
@@ -36,7 +36,7 @@ namespace Data.Validation
     /// <summary>
     /// Returns a fresh instance so callers cannot alter the cached box.
     /// </summary>
-    public BoundingBoxData CloneBoundingBox() => new BoundingBoxData((BoundingBoxDataLight) this.boundingBox);
+    public BoundingBoxData ToBoundingBoxData() => new BoundingBoxData((BoundingBoxDataLight) this.boundingBox);
 
     private BoundingBoxData ComputeBoundingBox() => BoundingBoxHelper.ComputeBounds(wallModel.Nodes, wallModel.LinearObjects, wallModel.Shapes);
   }

@@ -34,6 +34,8 @@ namespace Wall.SettingsPanels
         private bool _showStructuralGrid;
         private readonly RadObservableCollection<ComboItem<int>> _labelSizes;
 
+        public ReporterSettingsPanel(System.Lazy<ReporterSettingsData> data, Services2.IServiceContainer editorService) : base(MeldaZa.CoreAssets.Localizer.Strings.StringReports, data, editorService) { }
+
         public int LabelsSize
         {
             get => _labelsSize;

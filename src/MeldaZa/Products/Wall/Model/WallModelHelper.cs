@@ -18,7 +18,7 @@ namespace MeldaZa.Products.Wall.Model
 	/// <summary>
 	/// Wall model utility methods.
 	/// </summary>
-	internal static class WallModelHelper
+	internal static partial class WallModelHelper
 	{
 		public static int DefaultTolerance = 5;
 
@@ -216,8 +216,8 @@ namespace MeldaZa.Products.Wall.Model
 			// The bounding box is updated before the target rebuilds. A null target only updates
 			// the box.
 			model.BoundingBox.RefreshBoundingBox();
-			target?.Rebuild();
-			target?.Update();
+			target?.RebuildAll();
+			target?.UpdateAll();
 		}
 
 		/// <summary>
@@ -426,30 +426,6 @@ namespace MeldaZa.Products.Wall.Model
 					model.GridLines.Insert(targetGridLineIndex, gridLine);
 				}
 			}
-		}
-
-		/// <summary>
-		/// Removes the selected slabs, nodes and linear objects from the model and refreshes the editor.
-		/// </summary>
-		/// <param name="editorContext">Editor context.</param>
-		/// <param name="invalidator">Selection state invalidator.</param>
-		public static void RemoveSelectedObjects(EditorContext2 editorContext,
-			SelectStateInvalidator invalidator)
-		{
-			var selection = editorContext.Selection;
-			var projectContext = editorContext.ProjectContext;
-			// Objects are removed before the selection and temporary assignments are cleared.
-			// Geometry is regenerated before the snapping cache refreshes, so snapping only sees
-			// the remaining objects.
-			projectContext.Model.Shapes.RemoveItems(selection.Slabs.SelectedObjects);
-			projectContext.Model.Nodes.RemoveItems(selection.Nodes.SelectedObjects.ToHashSet());
-			projectContext.Model.LinearObjects.RemoveItems(selection.LinearObjects.SelectedObjects.ToHashSet());
-			selection.TryClearSelection();
-			selection.State.UpdateSelection();
-			projectContext.TemporaryAssignments.ClearAll();
-			invalidator.Update(editorContext, false, true);
-			editorContext.ModelContext.Geometry.RebuildGeometries();
-			editorContext.SnappingCache.UpdateFromModelArgs(projectContext);
 		}
 
 		/// <summary>

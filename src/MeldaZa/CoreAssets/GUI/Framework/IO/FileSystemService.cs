@@ -271,7 +271,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.IO
 		/// <returns>
 		/// Returns the selected path or null/empty string in case no path was selected.
 		/// </returns>
-		public string BrowseDirectoryDialogAsFile(Window owner, Environment.SpecialFolder rootFolder = Environment.SpecialFolder.MyComputer, string initialPath = null)
+		public string BrowseDirectoryDialogAsFile(object owner, Environment.SpecialFolder rootFolder = Environment.SpecialFolder.MyComputer, string initialPath = null)
 		{
 			var folderBrowserDialog = new VistaFolderBrowserDialog { RootFolder = rootFolder };
 			
@@ -283,7 +283,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.IO
 				}
 			}
 
-			if (folderBrowserDialog.ShowDialog(owner).GetValueOrDefault())
+			if (folderBrowserDialog.ShowDialog(owner as Window).GetValueOrDefault())
 			{
 				return folderBrowserDialog.SelectedPath;
 			}

@@ -70,8 +70,11 @@ public interface IFileSystemService
 
 	string CleanFileName(string fileName, string replacement = "");
 
+	/// <summary>
+	/// The owner is the WPF window of the dialog; it is typed object so the interface loads where WPF is absent (Mono).
+	/// </summary>
 	string BrowseDirectoryDialogAsFile(
-		Window owner,
+		object owner,
 		Environment.SpecialFolder rootFolder = Environment.SpecialFolder.MyComputer,
 		string initialPath = null);
 

@@ -6,6 +6,7 @@ using App.Diagrams;
 using devDept.Eyeshot;
 using devDept.Eyeshot.Entities;
 using EditorSupport;
+using hx;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.Products.Wall.Viewports.Rendering;
@@ -53,13 +54,13 @@ internal sealed class WallEditor : EyeshotEditor
         CoreRenderers.Add(new SlabCoreRenderer());
         CoreRenderers.Add(new OpeningRenderer());
         CoreRenderers.Add(new ColumnCoreRenderer());
-        CoreRenderers.Add(new PointLoadRenderer());
-        CoreRenderers.Add(new LinearLoadRenderer());
+        CoreRenderers.Add(new global::App.Contours.PointLoadRenderer());
+        CoreRenderers.Add(new global::App.Contours.LinearLoadRenderer());
         CoreRenderers.Add(new InternalDistributionRenderer());
         CoreRenderers.Add(new ContourLegendRenderer());
         CoreRenderers.Add(new SelectionBoundsRenderer());
         CoreRenderers.Add(new AnalysisMethodRenderer());
-        CoreRenderers.Add(new LinearAreaLoadRenderer());
+        CoreRenderers.Add(new global::App.Contours.LinearAreaLoadRenderer());
         CoreRenderers.Add(new DiagramRenderer());
 
         _drawingHelper = new DrawingHelper(this);

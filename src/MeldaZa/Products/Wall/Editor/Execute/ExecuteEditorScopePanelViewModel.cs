@@ -157,7 +157,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 					RunWithoutUndoWithActionGroup(() =>
 					{
 						using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
-						using (_reportAvailabilityChecker.DisableUpdates())
+						using (_reportAvailabilityChecker.SuppressChecks())
 						{
 							Services.Editor.RunUndoableAction(() =>
 							{
@@ -189,7 +189,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 					RunWithoutUndoWithActionGroup(() =>
 					{
 						using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
-						using (_reportAvailabilityChecker.DisableUpdates())
+						using (_reportAvailabilityChecker.SuppressChecks())
 						{
 							Services.Editor.RunUndoableAction(() =>
 							{
@@ -220,7 +220,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 					RunWithoutUndoWithActionGroup(() =>
 					{
 						using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
-						using (_reportAvailabilityChecker.DisableUpdates())
+						using (_reportAvailabilityChecker.SuppressChecks())
 						{
 							Services.Editor.RunUndoableAction(() =>
 							{
@@ -265,7 +265,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 					RunWithoutUndoWithActionGroup(() =>
 					{
 						using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
-						using (_reportAvailabilityChecker.DisableUpdates())
+						using (_reportAvailabilityChecker.SuppressChecks())
 						{
 							Services.Editor.RunUndoableAction(() =>
 							{
@@ -357,7 +357,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 					RunWithoutUndoWithActionGroup(() =>
 					{
 						using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
-						using (_reportAvailabilityChecker.DisableUpdates())
+						using (_reportAvailabilityChecker.SuppressChecks())
 						{
 							Services.Editor.RunUndoableAction(() =>
 								{
@@ -875,7 +875,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 			RunWithoutUndoWithActionGroup(() =>
 			{
 				using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
-				using (_reportAvailabilityChecker.DisableUpdates())
+				using (_reportAvailabilityChecker.SuppressChecks())
 				{
 					Services.Editor.RunUndoableAction(() =>
 					{
@@ -1107,7 +1107,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 		private void CheckConcreteShearStrengthChanged()
 		{
 			using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
-			using (_reportAvailabilityChecker.DisableUpdates())
+			using (_reportAvailabilityChecker.SuppressChecks())
 			{
 				Services.Editor.RunUndoableAction(() =>
 				{
@@ -1142,7 +1142,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 		private void CheckConcreteShearStrengthForSimplifiedChanged()
 		{
 			using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
-			using (_reportAvailabilityChecker.DisableUpdates())
+			using (_reportAvailabilityChecker.SuppressChecks())
 			{
 				Services.Editor.RunUndoableAction(() =>
 				{

@@ -19,7 +19,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
     /// Grid line operations on a wall model: default spacing, labelling, swapping orientation,
     /// moving and deleting lines.
     /// </summary>
-    static class WallGridHelper
+    static partial class WallGridHelper
     {
         /// <summary>
         /// Returns 3 m for SI metric or 10 ft for US, converted into the model's structural
@@ -177,33 +177,6 @@ namespace MeldaZa.Products.Wall.Editor.Grid
             // Spacing is recomputed from location order, so it must run after any location change.
             var gridlines = model.GridLines.Where(m => m.IsHorizontal == isHorizontal).OrderBy(m => m.Location).OfType<IGridLine>().ToList();
             GridHelperCore.UpdateSpacing(gridlines);
-        }
-
-        /// <summary>
-        /// Returns false and does nothing when the list is empty; the first line's orientation is
-        /// taken for all of them.
-        /// </summary>
-        public static bool DeleteGridLines(EditorContext2 context, IWallEditorEvents editorEvents, EditorService editorService,
-            IList<GridLineModel> removedGrids)
-        {
-            if (!removedGrids.Any())
-            {
-                return false;
-            }
-            // Selection refresh is held off during the command and then refreshed once it
-            // finishes.
-            context.Selection.Grid.DisableLastSelectionRefresh = true;
-            var isUpdatePerpendicularLines = removedGrids.First().IsHorizontal;
-            editorService.RunUndoableAction(() =>
-            {
-                context.Selection.Grid.ClearSelectionCache(isUpdatePerpendicularLines);
-                context.ProjectContext.Model.GridLines.RemoveItems(removedGrids);
-                UpdateGridLineOrder(context.ProjectContext.Model, isUpdatePerpendicularLines);
-            });
-            context.Selection.Grid.DisableLastSelectionRefresh = false;
-            context.Selection.Grid.ClearSelection();
-            editorEvents.SelectGridLines(new List<GridLineModel>());
-            return true;
         }
     }
 }

@@ -47,7 +47,7 @@ namespace MeldaZa.Products.Wall.Editor.Results
         {
             // The scope can only activate once the solver has stored results and set State to
             // Complete.
-            return solverResultsService.State == SolverState.Complete;
+            return solverResultsService.State == SolverState.Solved;
         }
 
         protected override List<Telerik.Windows.Controls.RadExpander> GetExpanders()
@@ -84,12 +84,12 @@ namespace MeldaZa.Products.Wall.Editor.Results
             // The expanders are opened first and then the panel view model is asked to expand its
             // own content.
             expanders.ForEach(e => e.IsExpanded = true);
-            panelViewModel.ExpandAll();
+            panelViewModel.Initialize();
         }
 
         public override string GetViewportTitle(IViewport viewport)
         {
-            return panelViewModel.GetViewportTitle(viewport);
+            return panelViewModel.GetActiveViewportLabel(viewport);
         }
 
         public override void Activate(ScopeActivationParameters parameters)
@@ -97,13 +97,13 @@ namespace MeldaZa.Products.Wall.Editor.Results
             // Base activation runs before the panel activates, and base deactivation runs before
             // the panel deactivates.
             base.Activate(parameters);
-            panelViewModel.Activate();
+            panelViewModel.OnActivated();
         }
 
         public override void Deactivate(ScopeActivationParameters parameters)
         {
             base.Deactivate(parameters);
-            panelViewModel.Deactivate();
+            panelViewModel.OnDeactivated();
         }
     }
 }

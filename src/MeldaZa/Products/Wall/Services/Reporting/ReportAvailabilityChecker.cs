@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Threading;
 using EditorSupport;
-using ei;
-using ek;
+using App.WallReports;
 using IUndoManager = MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API.IUndoManager;
 
 namespace MeldaZa.Products.Wall.Services.Reporting

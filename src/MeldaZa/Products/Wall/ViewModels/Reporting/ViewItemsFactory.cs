@@ -18,7 +18,7 @@ internal sealed class ViewItemsFactory : RangeViewModelFactory
     }
 
     /// <inheritdoc />
-    public RangeViewModel CreateViewItem(bool isResultsEnabled)
+    public RangeViewModel CreateWallRangesViewModel(bool isResultsEnabled)
     {
         // Each call returns a new view model, and its view is built only on first access to the
         // Lazy.

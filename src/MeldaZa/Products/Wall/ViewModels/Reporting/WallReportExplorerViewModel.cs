@@ -55,7 +55,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
             reporterSettings.PropertyChanged += OnSettingsPropertyChanged;
             hideInactiveItems = reporterSettings.ReporterExplorerHideInactiveItems;
 
-            rangesViewModel = viewItemsFactory.Create(false);
+            rangesViewModel = viewItemsFactory.CreateWallRangesViewModel(false);
             // A negative left margin pulls the ranges panel 3 units to the left, and 15 units are
             // left clear below it.
             RangesViewModel.Margin = new Thickness(-3.0, 0.0, 0.0, 15.0);
@@ -220,7 +220,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
                     if (!isRowsCountEnabled && ReportFileFormats.IsSpreadSheetFormat(applicationContext.Options.SelectedFileFormat))
                         applicationContext.Options.SelectedFileFormat = ReportFileFormat.Csv;
 
-                    DevelopmentHelper.ExecutesOnDeveloperMachine();
+                    DevelopmentHelper.ExecutesOnDevelopmentMachine();
                 }
                 catch (Exception ex)
                 {
@@ -269,14 +269,14 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
             {
                 // Limits are set without raising events, so loading a model does not also trigger
                 // OnRangesViewModelChange and reset the document content.
-                RangesViewModel.SetLimitsWithoutRaisingEvents(limits.NumberOfElements, limits.Joints.Count,
+                RangesViewModel.SetRangeItems(limits.NumberOfElements, limits.Joints.Count,
                     limits.StiffenerElements.Count,
                     isNewModel
                 );
             }
             else
             {
-                RangesViewModel.SetLimitsWithoutRaisingEvents(0, 0, 0, isNewModel);
+                RangesViewModel.SetRangeItems(0, 0, 0, isNewModel);
             }
 
             UpdateReporterLimits(model);
@@ -299,7 +299,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
             };
             // ToReporterLimits is used only when the range input is valid.
             if (RangesViewModel.IsValid)
-                model.ReporterLimits = RangesViewModel.ToReporterLimits();
+                model.ReporterLimits = RangesViewModel.BuildRangeSelection();
         }
 
         private void UpdateContentItems(WallReportingModel model, out bool hasContent)

@@ -341,7 +341,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
             if (reportingModel == null)
                 return;
 
-            reportingModel.ResultsLimits = RangesViewModel.GetResultsLimits();
+            reportingModel.ResultsLimits = RangesViewModel.BuildRangeSelection();
         }
 
         private void InitializeGridViewColumns(MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel reportingModel, bool isNewFile)
@@ -349,9 +349,9 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
             // Without an analytical model, all ranges are reset to zero counts.
             AnalyticalModel analyticalModel = reportingModel.Results?.OriginalAnalyticalModel;
             if (analyticalModel != null)
-                RangesViewModel.UpdateRanges(analyticalModel.NumberOfElements, analyticalModel.Joints.Count, analyticalModel.StiffenerElements.Count, isNewFile);
+                RangesViewModel.SetRangeItems(analyticalModel.NumberOfElements, analyticalModel.Joints.Count, analyticalModel.StiffenerElements.Count, isNewFile);
             else
-                RangesViewModel.UpdateRanges(0, 0, 0, isNewFile);
+                RangesViewModel.SetRangeItems(0, 0, 0, isNewFile);
 
             UpdateResultsLimits(reportingModel);
         }

@@ -37,7 +37,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Labels
 		/// <summary>
 		/// Draws the model labels
 		/// </summary>
-		public override void RenderLabels()
+		public override void Render()
 		{
             // Labels are drawn only when plates and their labels are both shown and the view is
             // not in extrude, mesh or results mode.
@@ -111,7 +111,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Labels
             {
                 case TextCategory.Label:
                     return definition?.Label;
-                case TextCategory.ID:
+                case TextCategory.Id:
                     // The order suffix is only added on a development machine.
                     string additionalDebugInfo = DevelopmentHelper.ExecutesOnDevelopmentMachine() ? $" (0: {plate.Assignments.Order})" : "";
                     return $"P{plate.Assignments.PlateId}" + additionalDebugInfo;
@@ -122,13 +122,13 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Labels
                         return string.Format(this.ModelContext.Units.DimensionSectionFormatter.CreateDisplayValue(definition.Thickness).ProtectUnitFormatTokens() + this.ModelContext.Units.DimensionSectionSymbol.Symbol);
                     }
                     return string.Empty;
-                case TextCategory.ConcreteMaterial:
+                case TextCategory.Concrete:
                     return definition?.ConcreteLabel;
-                case TextCategory.ReinforcingMaterial:
+                case TextCategory.Reinforcement:
                     return definition?.ReinforcementLabel;
                 case TextCategory.DesignCriteria:
                     return definition?.DesignCriteriaLabel;
-                case TextCategory.CrackingCoefficients:
+                case TextCategory.CrackingCoefficient:
                     return definition?.CrackingCoefficientsLabel;
                     
                 default:

@@ -40,11 +40,11 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Labels
         }
 
         /// <inheritdoc/>
-        public override void RenderLabels()
+        public override void Render()
         {
             // The base pass runs before the visibility checks, so it still happens when this
             // helper draws nothing.
-            base.RenderLabels();
+            base.Render();
             // Labels need nodes or stiffeners shown and restraint labels switched on; they are
             // never drawn in extrude, mesh or results mode.
             if (!Options.ShowNodes && !Options.ShowStiffeners

@@ -27,7 +27,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Labels
         { }
 
         /// <inheritdoc/>
-        public override void RenderLabels()
+        public override void Render()
         {
             // The filter is the selected load case name, compared exactly with each assignment's
             // load case.

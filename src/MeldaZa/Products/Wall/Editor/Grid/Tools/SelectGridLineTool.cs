@@ -390,7 +390,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
 
                 foreach (var gridLine in EditorContext.ProjectContext.Model.GridLines)
                 {
-                    var renderedGrid = Renderer.Grid.GridCache(gridLine);
+                    var renderedGrid = Renderer.Grid.GetSegment(gridLine);
                     // A line with no cached render or no end points aborts the whole pass, and
                     // Hovered is left empty for this move.
                     if (renderedGrid is null) { return; }
@@ -458,7 +458,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                     var newGrid = (GridLineModel)originalModel.ModelCopy();
                     newGrid.Location = newGrid.Location + distance;
 
-                    var gridSegment = Renderer.Grid.GridCache(newGrid);
+                    var gridSegment = Renderer.Grid.GetSegment(newGrid);
                     if (gridSegment is null) { return; }
                     var gridPoints = Editor.GetGridLinePoints(gridSegment);
                     if (gridPoints is null) { return; }

@@ -7,7 +7,6 @@ using ContourEngine;
 using Helpers2;
 using MeldaZa.CoreAssets.AppManager.Wall.Solver.Contours;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
-using MeldaZa.CoreAssets.GUI.MessageBox;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Units.UnitSets;
 

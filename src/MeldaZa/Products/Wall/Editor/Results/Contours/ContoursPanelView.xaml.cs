@@ -15,7 +15,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
     /// <summary>
     /// Interaction logic for ContoursPanelView.xaml
     /// </summary>
-    public sealed partial class ContoursPanelView : BaseView, IDockLayoutHost, IPanelView, INavigationKeyHandler
+    public sealed partial class ContoursPanelView : BaseView, IDockLayoutHost, IContoursPanelView, INavigationKeyHandler
     {
         /// <summary>
         /// Forwards arrow keys to the tree's non-public HandleKeyDown by reflection. The panel and

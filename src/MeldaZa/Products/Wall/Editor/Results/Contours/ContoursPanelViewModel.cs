@@ -313,9 +313,9 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
 
                     if (sourceScale == null)
                     {
-                        double valueX = CalculateMaxForDirection(item, minMax, PointAxis.Px, geometryData);
-                        double valueY = CalculateMaxForDirection(item, minMax2, PointAxis.Py, geometryData);
-                        double valueZ = CalculateMaxForDirection(item, minMax3, PointAxis.Pz, geometryData);
+                        double valueX = CalculateMaxForDirection(item, minMax, PointAxis.X, geometryData);
+                        double valueY = CalculateMaxForDirection(item, minMax2, PointAxis.Y, geometryData);
+                        double valueZ = CalculateMaxForDirection(item, minMax3, PointAxis.Z, geometryData);
 
                         // Axes whose scale is zero or negative are ignored. The smallest positive
                         // axis scale is used so no direction is exaggerated past the others. If no
@@ -434,7 +434,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
         {
             ClearMinMaxExtremes();
 
-            if (solver.State != SolverState.DoneSuccessfully)
+            if (solver.State != SolverState.Solved)
             {
                 OnSolverProcessingFinished();
 
@@ -550,7 +550,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
         {
             if (viewport.ScopeSettings.ActiveScope?.GetType() == typeof(ResultsEditorScope))
             {
-                viewport.Host.DisplayMode = (solver.State == SolverState.DoneSuccessfully)
+                viewport.Host.DisplayMode = (solver.State == SolverState.Solved)
                     ? ViewportDisplayMode.Regular
                     : ViewportDisplayMode.Obscured;
 
@@ -560,7 +560,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
                 {
                     viewport.Host.Overlay.Message = Strings.StringTheModelHasChangedTheResultsAreOutdated;
                 }
-                else if (solver.State == SolverState.Undefined)
+                else if (solver.State == SolverState.Idle)
                 {
                     viewport.Host.Overlay.Message = Strings.StringSolverNotExecuted;
                 }
@@ -617,7 +617,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
 
             try
             {
-                if (solver.State != SolverState.DoneSuccessfully)
+                if (solver.State != SolverState.Solved)
                 {
                     OnViewportContoursVisibilityChanged(view);
                     return item;

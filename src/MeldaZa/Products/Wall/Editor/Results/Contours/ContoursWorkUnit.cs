@@ -8,7 +8,6 @@ using MeldaZa.CoreAssets.AppManager.Wall.Solver.Contours;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor;
 using MeldaZa.CoreAssets.GUI.Framework.Tools;
-using MeldaZa.CoreAssets.GUI.MessageBox;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Editor.Core;
@@ -139,7 +138,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
               // drawn.
               using (viewport.Renderer.SuspendRendering())
               {
-                viewport.Renderer.Grid.Rebuild();
+                viewport.Renderer.Grid.ResetGrid();
               }
 
               this.contourTreeView.UpdateContours(drawingData, treeItem);

@@ -4,7 +4,6 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 	using CoreAssets.GUI.DesktopControls.Data;
 	using CoreAssets.Units.UnitSets;
 	using DiagramKinds;
-	using MeldaZa.Products.Wall.Solver.Common;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;

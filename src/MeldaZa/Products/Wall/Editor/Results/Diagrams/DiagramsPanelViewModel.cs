@@ -316,7 +316,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 
 		private void HandleStateChange(object sender, EventArgs e)
 		{
-			if (_solverResults.State != SolverState.Updated)
+			if (_solverResults.State != SolverState.Solved)
 			{
 				// Clearing the last drawn category makes the next valid result redraw fully
 				// instead of hitting the same-category shortcut in ReSelectItem.
@@ -387,7 +387,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 			{
 				// Any state other than Updated shows the invalid overlay; only Outdated and
 				// NotAvailable set a message, so other states keep the previous text.
-				modelEditorViewport.Host.DisplayMode = _solverResults.State == SolverState.Updated
+				modelEditorViewport.Host.DisplayMode = _solverResults.State == SolverState.Solved
 					? ViewportDisplayMode.Normal
 					: ViewportDisplayMode.InvalidOverlay;
 
@@ -397,7 +397,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 				{
 					modelEditorViewport.Host.Overlay.Message = Strings.StringTheModelHasChangedTheResultsAreOutdated;
 				}
-				else if (_solverResults.State == SolverState.NotAvailable)
+				else if (_solverResults.State == SolverState.Idle)
 				{
 					modelEditorViewport.Host.Overlay.Message = Strings.StringSolverNotExecuted;
 				}
@@ -443,7 +443,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 				Services.Viewports.DisplayWaitCursor();
 				// Without current results nothing is drawn; the viewport only switches to its
 				// overlay.
-				if (_solverResults.State != SolverState.Updated)
+				if (_solverResults.State != SolverState.Solved)
 				{
 					// Update the view to show the items as disabled
 					this.InvalidateIfScopeIsResults(viewport);

@@ -75,6 +75,15 @@ public class ReportContentVisibilityOption : INotifyPropertyChanged
         Parent?.Expand();
     }
 
+    /// <summary>Collapses the node when the model has nothing for it.</summary>
+    public void ApplyExpansion()
+    {
+        if (!IsEnabled)
+        {
+            IsExpanded = false;
+        }
+    }
+
     protected void OnPropertyChanged(string propertyName)
     {
         PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));

@@ -1,0 +1,35 @@
+using System.Linq;
+using App.WallModel2;
+using EditorSupport;
+using FluentValidation.Results;
+using kg;
+using kx;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Definitions;
+
+namespace ConcreteValidation;
+
+/// <summary>
+/// Validates one grid line against the grid lines of the current model.
+/// </summary>
+internal sealed class GridLineValidator : ScopeValidatorBase<IGridLine>, GridLineRules
+{
+	private readonly IWallProjectContext _context;
+
+	public GridLineValidator(IWallProjectContext context)
+	{
+		_context = context;
+	}
+
+	public override ValidationResult Validate(IGridLine item)
+	{
+		ValidationContext2 validationContext = _context.Model.CreateReportContext();
+		GridLineValidatorCore validator = new GridLineValidatorCore(validationContext, _context.Model.GridLines.Cast<IGridLine>().ToList());
+		return validator.Validate(item);
+	}
+
+	public override IValidatable Clone()
+	{
+		return new GridLineValidator(_context);
+	}
+}

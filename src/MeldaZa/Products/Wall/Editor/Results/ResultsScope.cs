@@ -1,0 +1,11 @@
+using jo;
+
+namespace MeldaZa.Products.Wall.Editor.Results
+{
+    /// <summary>
+    /// The contract the program registers ResultsEditorScope under.
+    /// </summary>
+    internal interface ResultsScope : IEditorScope
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using MeldaZa.CoreAssets.Wall.Core.Core.App;
+using Wall.SettingsPanels;
+
+namespace SettingsViews
+{
+    internal sealed partial class GeneralReportsPanelView : BaseView, ReporterSettingsData
+    {
+        public GeneralReportsPanelView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using WallInfrastructure;
+
+namespace Wall.SettingsPanels
+{
+    /// <summary>The view of the report diagram options panel.</summary>
+    internal interface ReporterSettingsData : IPanelView
+    {
+    }
+
+    /// <summary>The contract the program registers ReporterSettingsPanel under.</summary>
+    internal interface IReporterSettingsPanel
+    {
+    }
+}
