@@ -26,11 +26,20 @@ namespace devDept.Eyeshot.Entities
         public Mesh(Mesh another) : base(another)
         {
             LightWeight = another.LightWeight;
+            ShaderType = another.ShaderType;
+            WireframeColor = another.WireframeColor;
+            EdgesColor = another.EdgesColor;
         }
 
         protected Mesh(SerializationInfo info, StreamingContext context) : base(info, context) { }
 
         public bool LightWeight { get; set; }
+
+        public devDept.Graphics.shaderType ShaderType { get; set; }
+
+        public System.Drawing.Color WireframeColor { get; set; } = System.Drawing.Color.Black;
+
+        public System.Drawing.Color EdgesColor { get; set; } = System.Drawing.Color.Black;
 
         /// <summary>Edges computed by ComputeEdges: every distinct triangle side.</summary>
         public IndexLine[] Edges { get; private set; } = new IndexLine[0];
@@ -225,6 +234,9 @@ namespace devDept.Eyeshot.Entities
             SmoothingAngle = another.SmoothingAngle;
             BoxMin = another.BoxMin;
             BoxMax = another.BoxMax;
+            ShaderType = another.ShaderType;
+            WireframeColor = another.WireframeColor;
+            EdgesColor = another.EdgesColor;
         }
 
         protected Solid(SerializationInfo info, StreamingContext context) : base(info, context) { }
@@ -232,6 +244,12 @@ namespace devDept.Eyeshot.Entities
         public IndexTriangle[] Triangles { get; set; } = new IndexTriangle[0];
 
         public double SmoothingAngle { get; set; }
+
+        public devDept.Graphics.shaderType ShaderType { get; set; }
+
+        public System.Drawing.Color WireframeColor { get; set; } = System.Drawing.Color.Black;
+
+        public System.Drawing.Color EdgesColor { get; set; } = System.Drawing.Color.Black;
 
         public override void TransformBy(Transformation transform)
         {

@@ -94,6 +94,7 @@ namespace devDept.Eyeshot.Entities
             ExtLine2 = extLine2;
             DimLinePosition = dimLinePosition;
             Vertices = new[] { extLine1, extLine2, dimLinePosition };
+            CustomText = new Text(plane, (Point3D)dimLinePosition.Clone(), string.Empty, textHeight, alignmentType.BaselineCenter);
         }
 
         public LinearDim(LinearDim another) : base(another)
@@ -108,6 +109,7 @@ namespace devDept.Eyeshot.Entities
             TextOverride = another.TextOverride;
             TextLocation = another.TextLocation;
             ArrowsLocation = another.ArrowsLocation;
+            CustomText = (Text)another.CustomText?.Clone();
         }
 
         protected LinearDim(SerializationInfo info, StreamingContext context) : base(info, context) { }
@@ -122,6 +124,12 @@ namespace devDept.Eyeshot.Entities
         public string TextOverride { get; set; }
         public elementPositionType TextLocation { get; set; }
         public elementPositionType ArrowsLocation { get; set; }
+
+        /// <summary>The text entity of the dimension's label, placed and sized by the caller.</summary>
+        public Text CustomText { get; set; }
+
+        /// <summary>Asks for the entity to be regenerated before it is next drawn.</summary>
+        public void MarkForRegen() => RegenMode = regenType.RegenAndCompile;
 
         public override object Clone() => new LinearDim(this);
     }
