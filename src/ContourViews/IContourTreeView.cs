@@ -18,8 +18,8 @@ namespace ContourViews
         void RefreshTree();
 
         /// <summary>
-        /// Selects the item; the sender identifies where the selection came from.
+        /// Updates the deformation scale range of the item from the contours just drawn.
         /// </summary>
-        void SelectItem(object sender, ContourTreeItem item);
+        void UpdateMinMaxScale(object view, ContourTreeItem item);
     }
 }

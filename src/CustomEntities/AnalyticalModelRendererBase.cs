@@ -5,7 +5,7 @@ namespace CustomEntities
     /// </summary>
     internal interface AnalyticalModelRendererBase
     {
-        void Begin();
-        void End();
+        void RenderModel();
+        void ClearLayer();
     }
 }

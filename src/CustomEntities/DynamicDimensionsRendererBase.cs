@@ -5,7 +5,7 @@ namespace CustomEntities
     /// </summary>
     internal interface DynamicDimensionsRendererBase
     {
-        void Track();
-        void Untrack();
+        void Update();
+        void ClearEntities();
     }
 }

@@ -20,7 +20,7 @@ namespace CustomEntities
         /// Callers that omit the mode get Forced, not Default. The default is fixed into each call
         /// site at compile time.
         /// </summary>
-        void Flush(RenderMode mode = RenderMode.Forced);
-        void Release();
+        void Refresh(RenderMode mode = RenderMode.Forced);
+        void RemoveExtrudeLayerEntities();
     }
 }

@@ -6,7 +6,7 @@ namespace CustomEntities
     /// </summary>
     internal interface ILinearAreaLoadsRenderer : System.IDisposable
     {
-        void Enter();
-        void Leave();
+        void Render();
+        void Unrender();
     }
 }

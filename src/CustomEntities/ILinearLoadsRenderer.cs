@@ -6,7 +6,7 @@ namespace CustomEntities
     /// </summary>
     internal interface ILinearLoadsRenderer : System.IDisposable
     {
-        void OpenAsync();
-        void CloseAsync();
+        void Render();
+        void Refresh();
     }
 }

@@ -6,7 +6,7 @@ namespace CustomEntities
     /// </summary>
     internal interface INodesRenderer
     {
-        void Start();
-        void Stop();
+        void Render();
+        void Unrender();
     }
 }

@@ -11,6 +11,16 @@ namespace CustomEntities
 
         DynamicDimensionsRendererBase DynamicDimensionsRenderer { get; }
 
+        hx.EditorMessage Grid { get; }
+
+        IRestraintsRenderer RestraintsRenderer { get; }
+
+        ISlabsRenderer SlabsRenderer { get; }
+
+        IPointLoadsRenderer PointLoadsRenderer { get; }
+
+        ILinearLoadsRenderer LinearLoadsRenderer { get; }
+
         /// <summary>
         /// Draws every renderer's content in every model viewport.
         /// </summary>

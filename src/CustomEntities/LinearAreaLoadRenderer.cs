@@ -25,7 +25,7 @@ namespace CustomEntities
             this.linearAreaLoadRenderHelper.UpdateRendering();
         }
 
-        public void Refresh()
+        public void Unrender()
         {
             this.linearAreaLoadRenderHelper.ClearRenderEntities();
         }

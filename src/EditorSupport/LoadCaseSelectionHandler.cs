@@ -1,3 +1,4 @@
+using Wall.LoadCases3;
 using System.Linq;
 using App.Diagrams;
 using bf;

@@ -43,7 +43,9 @@ namespace EditorSupport
         /// <summary>
         /// Held only in memory. Nothing in this class reads or writes it in the user store.
         /// </summary>
-        private DrawingGridControl.GridParameters drawingGridParams = new DrawingGridControl.GridParameters();
+        // Made on first read: the grid parameters hold WPF colours, which do not load where WPF is
+        // absent (the command line under Mono).
+        private DrawingGridControl.GridParameters drawingGridParams;
         /// <summary>
         /// Fixed sizes with no stored counterpart, so users cannot change them.
         /// </summary>
@@ -200,7 +202,7 @@ namespace EditorSupport
         {
             get
             {
-                return drawingGridParams;
+                return drawingGridParams ?? (drawingGridParams = new DrawingGridControl.GridParameters());
             }
             set
             {

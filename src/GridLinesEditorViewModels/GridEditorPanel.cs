@@ -86,19 +86,19 @@ namespace GridLinesEditorViewModels
         /// Executes the specified command on the grid panel.
         /// </summary>
         /// <param name="settings">The command.</param>
-        public void ExecuteCommand(GridElevationRunExpr settings)
+        public void ExecuteCommand(GridLineAction settings)
         {
             // Commands are passed straight to the grid panel view model.
-            gridPanelViewModel.ExecuteCommand(settings);
+            gridPanelViewModel.ExecuteGridLineAction(settings);
         }
 
         /// <summary>
         /// Determines whether the grid panel can execute the specified command.
         /// </summary>
         /// <param name="settings">The command.</param>
-        public bool CanExecuteCommand(GridElevationRunExpr settings)
+        public bool CanExecuteCommand(GridLineAction settings)
         {
-            return gridPanelViewModel.CanExecuteCommand(settings);
+            return gridPanelViewModel.IsGridLineActionEnabled(settings);
         }
         #endregion
 

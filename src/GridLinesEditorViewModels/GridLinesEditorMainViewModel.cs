@@ -358,7 +358,7 @@ namespace GridLinesEditorViewModels
 
         private void RefreshViewport()
         {
-            ((ViewportRenderer)Services.Renderer).Invalidate(true, true, true);
+            ((ViewportRenderer)Services.Renderer).RenderView(true, true, true);
         }
 
         private void ActivateEditors()

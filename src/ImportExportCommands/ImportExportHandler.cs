@@ -207,7 +207,7 @@ namespace ImportExportCommands
                 // the import.
                 EditorContext.ModelContext.Geometry.RefreshTransparentParts( projectContext.Model.Shapes );
 
-                ( (ViewportRenderer)services.Renderer ).RecreateRenderer( false, false, true );
+                ( (ViewportRenderer)services.Renderer ).RenderView( false, false, true );
                 services.Renderer.UpdateAfterSettingChange();
                              
             }

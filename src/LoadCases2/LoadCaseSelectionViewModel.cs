@@ -12,7 +12,7 @@ namespace LoadCases2
     /// Tracks the selected load case and the commands that step through the model's load case list
     /// in order.
     /// </summary>
-    internal sealed class LoadCaseSelectionViewModel : NotifyPropertyChangedObjectBase, ILoadCaseSelectionViewModel
+    internal sealed class LoadCaseSelectionViewModel : NotifyPropertyChangedObjectBase, global::Wall.LoadCases3.LoadsContext2
     {
         #region PropertiesNotActedOn
 
@@ -27,7 +27,7 @@ namespace LoadCases2
         /// guard, so an outside update does not feed back as a user change. A different instance
         /// triggers a property notification even when it is equal by value.
         /// </summary>
-        public void UpdateSelectedLoadCase(LoadCaseDefinitionModel caseDefinition)
+        public void SelectLoadCase(LoadCaseDefinitionModel caseDefinition)
         {
             if (!ReferenceEquals(caseDefinition, SelectedLoadCase))
             {
@@ -37,7 +37,7 @@ namespace LoadCases2
             InvalidateCommands();
         }
 
-        public void ResetLoadCaseFlags()
+        public void SetParsedFalse()
         {
             LoadCasesModified = false;
             UltimateLoadCombinationsVisited = false;
@@ -47,7 +47,7 @@ namespace LoadCases2
         /// <summary>
         /// Editing the load cases marks both combination views as needing another visit.
         /// </summary>
-        public void MarkLoadCasesModified()
+        public void NotifyLoadCasesChanged()
         {
             LoadCasesModified = true;
             ServiceLoadCombinationsVisited = false;

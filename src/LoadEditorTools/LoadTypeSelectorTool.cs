@@ -37,12 +37,12 @@ namespace LoadEditorTools
         public ToolWrapper PointLoadWrapper => pointLoadWrapper;
         public DelegateCommand ActivateLoadTypeCommand => activateLoadTypeCommand;
 
-        public override void OnInitialized()
+        public override void OnActivated()
         {
-            base.OnInitialized();
+            base.OnActivated();
             // Runs after base initialisation so the tool remembered for the viewport can be
             // reactivated once the base state exists.
-            TryActivateActiveLoadTool();
+            RestoreActiveTool();
         }
 
         private bool CanActivateLoadType(object parameter) => true;
@@ -57,7 +57,7 @@ namespace LoadEditorTools
                 var loadTypeWrapper = parameter as ToolWrapper;
                 if (loadTypeWrapper != null)
                 {
-                    ActivateLoadToolWrapper(loadTypeWrapper);
+                    ActivateTool(loadTypeWrapper);
                     Viewports.ActiveViewport.ScopeSettings.LastActiveLoadsTool = loadTypeWrapper;
                 }
             }

@@ -22,7 +22,7 @@ namespace PointingTools
             base.OnActivated();
 
             // Base activation runs first, then the pointer tool is made current.
-            ActivateToolWrapper(PointingWrapper);
+            ActivateTool(PointingWrapper);
         }
     }
 

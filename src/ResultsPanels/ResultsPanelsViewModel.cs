@@ -60,7 +60,7 @@ namespace ResultsPanels
 
             // Setting the active tool raises the toolbar's "ActiveTool" change, which in turn
             // activates the matching panel and deactivates the other.
-            Toolbar.SetActiveTool(toolToActivate);
+            Toolbar.ActivateTool(toolToActivate);
             
             ResetActiveEditorActionMode();
             

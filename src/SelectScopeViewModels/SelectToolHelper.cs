@@ -32,7 +32,7 @@ namespace SelectScopeViewModels
             {
                 if (wallAssigned)
                 {
-                    ((CustomEntities.ViewportRenderer)services.Viewports.Renderer).RefreshAll(true, false, true);
+                    ((CustomEntities.ViewportRenderer)services.Viewports.Renderer).RenderView(true, false, true);
                 }
                 services.Viewports.ActiveEditor.Renderer.NodesRenderer.Invalidate();
                 services.Viewports.ActiveEditor.Renderer.Refresh();

@@ -111,7 +111,7 @@ namespace SlabTools
             
             ActivateTool(activeTool);
             
-            InitializeToolState();
+            RefreshSelectionState();
         }
 
         /// <summary>

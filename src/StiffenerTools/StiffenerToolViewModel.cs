@@ -34,9 +34,9 @@ namespace StiffenerTools
         /// Brings back the stiffener tool last used in the active viewport, or the solid tool when
         /// there is none or no active viewport.
         /// </summary>
-        public override void ActivateDefaultTool()
+        public override void RestoreActiveTool()
         {
-            base.ActivateDefaultTool();
+            base.RestoreActiveTool();
             var lastActiveTool = Viewports.ActiveViewport?.ScopeSettings.LastActiveStiffenersTool;
             var tool = lastActiveTool ?? SolidStiffenerToolWrapper;
             ((ICommand)ActivateStiffenerToolCommand).Execute(tool);

@@ -14,7 +14,7 @@ namespace Toolbars
 
         ToolWrapper ActiveTool { get; }
 
-        void SetActiveTool(ToolWrapper tool);
+        void ActivateTool(ToolWrapper tool);
 
         void OnActivated();
 

@@ -44,15 +44,15 @@ namespace Toolbars
             DiagramsWrapper.IsEnabled = true;
         }
 
-        protected override void Activate(object parameter)
+        protected override void ActivateWrapper(object parameter)
         {
-            base.Activate(parameter);
+            base.ActivateWrapper(parameter);
 
             // When the toolbar becomes active with no tool chosen, contours are picked as the
             // default.
             if (IsActive && ActiveTool == null)
             {
-                Activate(ContoursWrapper);
+                ActivateWrapper(ContoursWrapper);
             }
         }
 
@@ -66,7 +66,7 @@ namespace Toolbars
                 {
                     wrapper.IsSelected = true;
 
-                    SetActiveTool(wrapper);
+                    ActivateTool(wrapper);
 
                     // Stored per viewport so that reactivating the scope restores this choice.
                     Viewports.ActiveViewport.ScopeSettings.LastActiveResultsTool = wrapper;

@@ -196,6 +196,6 @@ internal sealed class SelectWallTool : BaseToolWithChildren, IEditorTool, IWallS
 
         Services.MessageBus.NotifyModelChanged();
         Services.MessageBus.OnEditorSelectionChanged();
-        ((ViewportRenderer)Renderer).Refresh(true, false, true);
+        ((ViewportRenderer)Renderer).RenderView(true, false, true);
     }
 }

@@ -1,3 +1,4 @@
+using Wall.LoadCases3;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
 using App.Diagrams;
 using EditorSupport;

@@ -45,7 +45,7 @@ namespace App.GridLines
             this.messageBus = messageBus ?? throw new ArgumentNullException(nameof(messageBus));
 
             AddGridLineTool = addGridLineTool ?? throw new ArgumentNullException(nameof(addGridLineTool));
-            // Both add buttons wrap the same tool instance. ToggleTool sets its direction before
+            // Both add buttons wrap the same tool instance. ActivateWrapper sets its direction before
             // activating it.
             addVerticalWrapper = new ToolWrapper((IEditorTool)addGridLineTool);
             addHorizontalWrapper = new ToolWrapper((IEditorTool)addGridLineTool);
@@ -90,7 +90,7 @@ namespace App.GridLines
         {
             base.OnActivated();
             // Activating the ribbon always starts in select mode.
-            ToggleTool(SelectWrapper);
+            ActivateWrapper(SelectWrapper);
         }
 
         public override void OnDeactivated()
@@ -101,10 +101,10 @@ namespace App.GridLines
             ActiveTool?.Tool?.Cancel();
 
             if (ActiveTool != null)
-                ToggleTool(ActiveTool);
+                ActivateWrapper(ActiveTool);
         }
 
-        protected override void ToggleTool(object commandParameter)
+        protected override void ActivateWrapper(object commandParameter)
         {
             if (!(commandParameter is ToolWrapper viewModel))
                 return;
@@ -122,27 +122,27 @@ namespace App.GridLines
             else if (viewModel == AddVerticalWrapper)
             {
                 ((IGridLineTool)viewModel.Tool).Horizontal = false;
-                base.ToggleTool(commandParameter);
+                base.ActivateWrapper(commandParameter);
             }
             else if (viewModel == AddHorizontalWrapper)
             {
                 ((IGridLineTool)viewModel.Tool).Horizontal = true;
-                base.ToggleTool(commandParameter);
+                base.ActivateWrapper(commandParameter);
             }
             else
             {
-                base.ToggleTool(commandParameter);
+                base.ActivateWrapper(commandParameter);
             }
 
-            NotifyToolActivationChanged(new ToolActivatedEventArgs(viewModel));
+            NotifyToolActivated(new ToolActivatedEventArgs(viewModel));
 
             // Turning off the last tool falls back to select, so an active ribbon always has a
             // tool.
             if (IsActive && ActiveTool == null)
-                base.ToggleTool(SelectWrapper);
+                base.ActivateWrapper(SelectWrapper);
         }
 
-        protected override void AdjustWrappersProperties()
+        protected override void RefreshSelectionState()
         {
             OffsetWrapper.IsVisible = IsInSelectMode;
             CopyWrapper.IsVisible = IsInSelectMode;
@@ -153,7 +153,7 @@ namespace App.GridLines
             // Move and delete are always shown but work only with a current context that has
             // selected grid lines.
             MoveWrapper.IsEnabled = Context != null && Context.Selection.Grid.Any;
-            AdjustToolWrapperParameter(MoveWrapper);
+            RefreshWrapperProperties(MoveWrapper);
 
             DeleteWrapper.IsVisible = true;
             DeleteWrapper.IsEnabled = Context != null && Context.Selection.Grid.Any;
@@ -171,21 +171,21 @@ namespace App.GridLines
             // turns the tool off and keeps the button state in step.
             if ((object)e.Tool == moveGridLineTool && MoveWrapper.IsSelected)
             {
-                ToggleTool(MoveWrapper);
+                ActivateWrapper(MoveWrapper);
             }
             else if ((object)e.Tool == AddGridLineTool && AddVerticalWrapper.IsSelected)
             {
-                ToggleTool(AddVerticalWrapper);
+                ActivateWrapper(AddVerticalWrapper);
             }
             else if ((object)e.Tool == AddGridLineTool && AddHorizontalWrapper.IsSelected)
             {
-                ToggleTool(AddHorizontalWrapper);
+                ActivateWrapper(AddHorizontalWrapper);
             }
         }
 
         private void OnEditorContextSelectionChanged(object sender, GridLinesChangedEventArgs e)
         {
-            AdjustWrappersProperties();
+            RefreshSelectionState();
         }
 
         private bool CanDeleteGridLine(object obj)
@@ -215,7 +215,7 @@ namespace App.GridLines
             // been removed.
             if (moveGridLineTool.IsEnabled)
             {
-                ToggleTool(MoveWrapper);
+                ActivateWrapper(MoveWrapper);
             }
 
             WallGridHelper.DeleteGridLines(Context, messageBus, services.Editor, selectedGridLines);

@@ -42,7 +42,7 @@ namespace App.NodeTools;
       // if none was picked or there is no active viewport.
       ToolWrapper tool = lastSelectedTool ?? AddSingleNodeWrapper;
       ActivateTool(tool);
-      RaiseAllPropertiesChanged();
+      RefreshAllProperties();
     }
 
     private void ExecuteActivateNodesTool(object o)

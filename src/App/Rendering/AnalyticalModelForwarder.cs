@@ -25,22 +25,22 @@ namespace App.Rendering
         }
 
         /// <inheritdoc />
-        public void Render()
+        public void RenderModel()
         {
             foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
             {
                 // Forwards rendering to each viewport's analytical model renderer.
-                viewport.Renderer.AnalyticalModelRenderer.Render();
+                viewport.Renderer.AnalyticalModelRenderer.RenderModel();
             }
         }
 
         /// <inheritdoc />
-        public void Unrender()
+        public void ClearLayer()
         {
             foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
             {
                 // Clears the analytical model in every open editor viewport.
-                viewport.Renderer.AnalyticalModelRenderer.Unrender();
+                viewport.Renderer.AnalyticalModelRenderer.ClearLayer();
             }
         }
     }

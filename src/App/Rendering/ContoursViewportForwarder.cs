@@ -59,7 +59,7 @@ namespace App.Rendering
         /// <summary>
         ///     Renders the contours in all viewports.
         /// </summary>
-        public void Render()
+        public void RenderContours()
         {
             // Each viewport's contours renderer draws its own contours. This class holds no
             // contour data.
@@ -72,7 +72,7 @@ namespace App.Rendering
         /// <summary>
         ///     Clears the contours in all viewports.
         /// </summary>
-        public void Clear()
+        public void ClearContours()
         {
             // The same loop as Unrender. It is kept so both interface names can be called.
             foreach (IModelEditorViewport viewport in _viewports.EditorViewports)

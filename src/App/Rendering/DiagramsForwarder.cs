@@ -26,21 +26,21 @@ namespace App.Rendering
         }
 
         /// <inheritdoc />
-        public void Render()
+        public void RefreshDiagrams()
         {
             foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
             {
                 // Forwards rendering to each viewport's diagrams renderer.
-                viewport.Renderer.DiagramsRenderer.Render();
+                viewport.Renderer.DiagramsRenderer.RefreshDiagrams();
             }
         }
 
         /// <inheritdoc />
-        public void Unrender()
+        public void ClearDiagrams()
         {
             foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
             {
-                viewport.Renderer.DiagramsRenderer.Unrender();
+                viewport.Renderer.DiagramsRenderer.ClearDiagrams();
             }
         }
 

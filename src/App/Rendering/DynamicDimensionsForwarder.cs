@@ -35,12 +35,12 @@ namespace App.Rendering
         }
 
         /// <inheritdoc />
-        public void Unrender()
+        public void ClearEntities()
         {
             foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
             {
                 // Clears the dynamic dimensions in every open editor viewport.
-                viewport.Renderer.DynamicDimensionsRenderer.Unrender();
+                viewport.Renderer.DynamicDimensionsRenderer.ClearEntities();
             }
         }
     }

@@ -29,22 +29,22 @@ namespace App.Rendering
         ///     Renders the model in all viewports with the given mode.
         /// </summary>
         /// <param name="mode">The render mode.</param>
-        public void RenderWith(RenderMode mode = RenderMode.All)
+        public void Refresh(RenderMode mode = RenderMode.All)
         {
             // Every viewport renders with the same mode. The default mode is All.
             foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
             {
-                viewport.Renderer.RenderModel(mode);
+                viewport.Renderer.RenderExtruded(mode);
             }
         }
 
         /// <inheritdoc />
-        public void Unrender()
+        public void RemoveExtrudeLayerEntities()
         {
             foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
             {
                 // Clears the whole model render in each viewport.
-                viewport.Renderer.Unrender();
+                viewport.Renderer.PrepareAllRenderers();
             }
         }
 

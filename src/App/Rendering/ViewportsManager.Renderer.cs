@@ -74,7 +74,7 @@ namespace App.Rendering
 			_combinedDisplacementContoursRenderer = new ContoursViewportForwarder(manager);
 		}
 
-		public void RenderAll(bool onlySelected = false, bool onlyVisible = false, bool zoomToFit = true)
+		public void RenderView(bool onlySelected = false, bool onlyVisible = false, bool zoomToFit = true)
 		{
 			foreach (var viewport in _manager.Viewports)
 			{
@@ -85,7 +85,7 @@ namespace App.Rendering
 					continue;
 				}
 
-				editorViewport.Renderer.RenderAll(onlySelected, onlyVisible);
+				editorViewport.Renderer.RenderView(onlySelected, onlyVisible);
 			}
 		}
 
@@ -121,7 +121,7 @@ namespace App.Rendering
 		/// </summary>
 		public void ReloadAll()
 		{
-			using (BeginBatch())
+			using (BeginRenderScope())
 			{
 				foreach (var viewport in _manager.Viewports)
 				{
@@ -154,7 +154,7 @@ namespace App.Rendering
 		/// </summary>
 		public void RebuildAll()
 		{
-			using (BeginBatch())
+			using (BeginRenderScope())
 			{
 				foreach (var viewport in _manager.Viewports)
 				{
@@ -185,12 +185,12 @@ namespace App.Rendering
 			}
 		}
 
-		public IDisposable BeginBatch()
+		public IDisposable BeginRenderScope()
 		{
 			return new RenderScope(_manager);
 		}
 
-		public void PrepareAll()
+		public void PrepareAllRenderers()
 		{
 			foreach (var viewport in _manager.Viewports)
 			{
@@ -199,7 +199,7 @@ namespace App.Rendering
 					continue;
 				}
 
-				editorViewport.Renderer.PrepareAll();
+				editorViewport.Renderer.PrepareAllRenderers();
 			}
 		}
 
@@ -233,9 +233,9 @@ namespace App.Rendering
 		/// Batched so that switching the mode in several viewports does not redraw each one
 		/// part-way.
 		/// </summary>
-		public void ApplyAll(RenderMode mode)
+		public void RenderExtruded(RenderMode mode)
 		{
-			using (BeginBatch())
+			using (BeginRenderScope())
 			{
 				foreach (var viewport in _manager.Viewports)
 				{
@@ -244,14 +244,14 @@ namespace App.Rendering
 						continue;
 					}
 
-					editorViewport.Renderer.ApplyAll(mode);
+					editorViewport.Renderer.RenderExtruded(mode);
 				}
 			}
 		}
 
 		public void StyleAll()
 		{
-			using (BeginBatch())
+			using (BeginRenderScope())
 			{
 				foreach (var viewport in _manager.Viewports)
 				{
@@ -267,7 +267,7 @@ namespace App.Rendering
 
 		public void LayoutAll()
 		{
-			using (BeginBatch())
+			using (BeginRenderScope())
 			{
 				foreach (var viewport in _manager.Viewports)
 				{
@@ -364,7 +364,7 @@ namespace App.Rendering
 				// part of the scope.
 				foreach (var viewport in manager.EditorViewports)
 				{
-					_batches.Add(viewport.Renderer.BeginBatch());
+					_batches.Add(viewport.Renderer.BeginRenderScope());
 				}
 			}
 

@@ -59,8 +59,8 @@ namespace Wall.LoadCases3
             get;
         }
 
-        void GoToPrevious();
-        void GoToNext();
         void SelectLoadCase(MeldaZa.Products.Wall.Model.Entities.Definitions.LoadCaseDefinitionModel loadCase);
+        void NotifyLoadCasesChanged();
+        void SetParsedFalse();
     }
 }

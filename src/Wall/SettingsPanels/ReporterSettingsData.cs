@@ -6,9 +6,4 @@ namespace Wall.SettingsPanels
     internal interface ReporterSettingsData : IPanelView
     {
     }
-
-    /// <summary>The contract the program registers ReporterSettingsPanel under.</summary>
-    internal interface IReporterSettingsPanel
-    {
-    }
 }

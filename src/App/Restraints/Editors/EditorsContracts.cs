@@ -1,10 +1,24 @@
+using System.ComponentModel;
+using App.Diagrams;
+using MeldaZa.Products.Wall.Editor.Restraints;
+using MeldaZa.Products.Wall.Model.Entities.Definitions;
+using WallInfrastructure;
+using jo;
+
 namespace App.Restraints.Editors
 {
     /// <summary>
     /// The contract the program registers CombinedRestraintsEditor under.
     /// </summary>
-    internal interface IRestraintModel
+    internal interface IRestraintModel : INotifyPropertyChanged
     {
+        SpringDefinitionModel SelectedSpringDefinition { get; set; }
+
+        SupportDefinitionModel SelectedSupportDefinition { get; set; }
+
+        bool ShowSpring { get; set; }
+
+        bool SupportsNodes { get; }
     }
 
     /// <summary>
@@ -18,20 +32,6 @@ namespace App.Restraints.Editors
     /// The contract the program registers NodalRestraintsEditor under.
     /// </summary>
     internal interface RestraintsEditorContext
-    {
-    }
-
-    /// <summary>
-    /// The contract the program registers RestraintsPanelViewModel under.
-    /// </summary>
-    internal interface IRestraintsPanelViewModel
-    {
-    }
-
-    /// <summary>
-    /// The contract the program registers RestraintsEditorScope under.
-    /// </summary>
-    internal interface RestraintsScope
     {
     }
 }

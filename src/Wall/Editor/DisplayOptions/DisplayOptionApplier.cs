@@ -37,7 +37,7 @@ namespace Wall.Editor.DisplayOptions
             if(!performDefaultRenderingIfDisplayOptionsChanged || (!wereOptionsPreviouslyPermanent && !optionChanged))
                 return;
 
-            ((ViewportRenderer)renderTarget).PerformDefaultRendering(true, false, true);
+            ((ViewportRenderer)renderTarget).RenderView(true, false, true);
         }
 
         /// <summary>

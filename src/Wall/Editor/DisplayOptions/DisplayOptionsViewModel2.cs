@@ -93,7 +93,7 @@ namespace Wall.Editor.DisplayOptions
                 // Only re-render when the viewport has drawn before; an extruded view needs a full
                 // default rendering to rebuild the 3D geometry.
                 if(modelEditorViewport.EditorContext.ViewportOptions.AlreadyRendered && modelEditorViewport.EditorContext.RenderOptions.Extrude)
-                    modelEditorViewport.Renderer.PerformDefaultRendering(true, false, true);
+                    modelEditorViewport.Renderer.RenderView(true, false, true);
                 
                 // Texts count as shown if any label kind is on; e.g. only node labels on gives
                 // true. Setting it to false here would snapshot and clear all labels.
@@ -146,7 +146,7 @@ namespace Wall.Editor.DisplayOptions
                     EditorContext?.Selection.ClearSelections();
                     EditorContext?.Selection.State.Reset();
                 }
-                ((IModelEditorViewport)mServices.Viewports.ActiveViewport)?.Renderer.PerformDefaultRendering(true, !performHighlight, true);
+                ((IModelEditorViewport)mServices.Viewports.ActiveViewport)?.Renderer.RenderView(true, !performHighlight, true);
                 ((IModelEditorViewport)mServices.Viewports.ActiveViewport)?.Renderer.DynamicDimensionsRenderer.PerformLightRendering();
             }
         }

@@ -222,7 +222,7 @@ internal sealed class SelectionCommandsViewModel : LoadSelectionToolBase, INotif
         // Undo or redo can replace the objects the active tool was working on, so the tool is
         // reloaded.
         if (ctx.IsUndoRedo) 
-            ReloadActiveTool();
+            RestoreActiveTool();
     }
 
     private void OnAnyObjectSelectionCleared(object sender, EventArgs ___)
@@ -282,7 +282,7 @@ internal sealed class SelectionCommandsViewModel : LoadSelectionToolBase, INotif
         // Removal runs as one undoable step so a single undo restores every deleted object.
         editorService.RunUndoableAction(DeleteSelectedObjects);
         
-        ((ViewportRenderer)Viewports.Renderer).Refresh(true, false, true);
+        ((ViewportRenderer)Viewports.Renderer).RenderView(true, false, true);
 
         RefreshSelectionState();
         MessageBus.RefreshPanels();

@@ -48,9 +48,6 @@ namespace MeldaZa.CoreAssets.GUI.Framework
       Logger                     = logger;
       this.ApplicationSettingProvider           = applicationSettingsProvider;
       this.UserSettingProvider = userSettingsProvider;
-
-      // One converter is made per manager and shared by every colour read and write.
-      ColorConverter = new ColorConverter();
     }
 
     protected ILogger Logger
@@ -59,11 +56,11 @@ namespace MeldaZa.CoreAssets.GUI.Framework
       private set;
     }
 
-    protected ColorConverter ColorConverter
-    {
-      get;
-      private set;
-    }
+    /// <summary>
+    /// Made on use rather than held in a field, so the manager loads where WPF is absent (Mono)
+    /// as long as no colour is read or written.
+    /// </summary>
+    protected ColorConverter ColorConverter => new ColorConverter();
 
     public ISettingsProvider UserSettingProvider
     {

@@ -1521,7 +1521,7 @@ namespace MeldaZa.Products.Wall.ViewModels
                 Services.Viewports.Viewports.OfType<IModelEditorViewport>(), false);
 
             Services.Renderer.IntializeRendering();
-            ((ViewportRenderer)Services.Renderer).Render(true, false, true);
+            ((ViewportRenderer)Services.Renderer).RenderView(true, false, true);
             Services.Renderer.DynamicDimensionsRenderer.Refresh();
 
             // Restraints and point loads are re-rendered only when a length conversion happened.
@@ -1559,7 +1559,7 @@ namespace MeldaZa.Products.Wall.ViewModels
                 Services.Renderer.IntializeCommunication();
             }
 
-            ((ViewportRenderer)Services.Renderer).Render(true, false, true);
+            ((ViewportRenderer)Services.Renderer).RenderView(true, false, true);
             Services.Renderer.DynamicDimensionsRenderer.Refresh();
 
             // Three deferred redraws follow, then a final one, each on a later dispatcher pass.

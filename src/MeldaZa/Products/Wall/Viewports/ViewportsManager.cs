@@ -348,7 +348,7 @@ namespace MeldaZa.Products.Wall.Viewports
 				// new pane is in the visual tree first.
 				LayoutHelper.BeginInvokeOnApplicationThread(() =>
 				{
-					viewportToDisplay.Renderer.RenderAll(false, false, true);
+					viewportToDisplay.Renderer.RenderView(false, false, true);
 					UpdateScopeSettings(Viewports);
 				});
 			}
@@ -786,7 +786,7 @@ namespace MeldaZa.Products.Wall.Viewports
 						// Each editor's control is created before its first render; a failure is
 						// logged per editor so the others still render.
 						editor.Editor.CreateControl();
-						editor.Renderer.RenderAll(false, false, true);
+						editor.Renderer.RenderView(false, false, true);
 					}
 					catch (Exception ex)
 					{

@@ -743,7 +743,7 @@ namespace MeldaZa.Products.Wall.Editor.Core
                     // enough.
                     if (wasExtruded || wasMeshShown || wasContourOrDiagramShown)
                     {
-                        viewports.ActiveEditor?.Renderer.Invalidate(true, false, true);
+                        viewports.ActiveEditor?.Renderer.RenderView(true, false, true);
                     }
                 }
 
@@ -753,7 +753,7 @@ namespace MeldaZa.Products.Wall.Editor.Core
                     // ActiveScope below is set before this runs.
                     LayoutHelper.BeginInvokeOnApplicationThread(() =>
                     {
-                        ((ViewportRenderer)viewports.Renderer).Invalidate(false, false, true);
+                        ((ViewportRenderer)viewports.Renderer).RenderView(false, false, true);
                         viewports.ActiveEditor.Editor.ZoomFitExt(false, true);
                         PerformFullRefresh();
                     });

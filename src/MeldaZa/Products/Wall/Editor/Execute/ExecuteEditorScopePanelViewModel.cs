@@ -368,7 +368,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 										{
 											if (viewport is IModelEditorViewport editorViewport && editorViewport.EditorContext.RenderOptions.ShowMesh)
 											{
-												editorViewport.Renderer.InvalidateViewportForRendering(true, false, true);
+												editorViewport.Renderer.RenderView(true, false, true);
 											}
 										});
 								});
@@ -638,7 +638,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 				// full rebuild.
 				if (viewport.EditorContext.ViewportOptions.AlreadyRendered)
 				{
-					viewport.Renderer.InvalidateViewportForRendering(true, false, true);
+					viewport.Renderer.RenderView(true, false, true);
 				}
 
 				DisplayOptionApplier.ApplyScopeOptions(ViewportRenderOptions, Services.Renderer, ScopeType.Execute, true);
@@ -740,7 +740,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 				{
 					if (viewport is IModelEditorViewport editorViewport)
 					{
-						editorViewport.Renderer.InvalidateViewportForRendering(true, false, true);
+						editorViewport.Renderer.RenderView(true, false, true);
 					}
 				}
 			}

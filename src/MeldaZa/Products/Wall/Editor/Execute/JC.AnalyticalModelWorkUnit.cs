@@ -168,7 +168,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
                         // refreshed. Subclasses do not match this exact type comparison.
                         if (viewport.ScopeSettings?.ActiveScope?.GetType() == typeof(ExecuteScope2))
                         {
-                            viewport.Renderer.RefreshEditorView(true, false, true);
+                            viewport.Renderer.RenderView(true, false, true);
                             viewport.Host.DisplayMode = ViewportDisplayMode.Regular;
                         }
                     }

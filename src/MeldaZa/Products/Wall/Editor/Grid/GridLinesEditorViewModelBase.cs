@@ -529,7 +529,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
                 {
                     WallGridHelper.RelabelGridLines(Project.Model, Horizontal);
                 });
-                ((ViewportRenderer)Services.Renderer).Refresh(true, true, true);
+                ((ViewportRenderer)Services.Renderer).RenderView(true, true, true);
                 // Re-evaluate CanExecute because an order has now been applied and therefore should
                 // no longer repeat the order)
                 ReorderLabelCommand.InvalidateCanExecute();

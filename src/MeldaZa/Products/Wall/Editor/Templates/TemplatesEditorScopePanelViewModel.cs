@@ -426,7 +426,7 @@ namespace MeldaZa.Products.Wall.Editor.Templates
                     if (!this.VerifyTheExecutionResult(executionResult))
                     {
                         this.ProjectContext.TemplateExecutionResult = null;
-                        ((ViewportRenderer)this.Services.Renderer).UpdateViewport(zoomFit, false, true);
+                        ((ViewportRenderer)this.Services.Renderer).RenderView(zoomFit, false, true);
                         return;
                     }
 
@@ -443,7 +443,7 @@ namespace MeldaZa.Products.Wall.Editor.Templates
                     this.EditorContext.ModelContext.Geometry.ResetTemplateColorablesAndInfo();
 
                     this.LoadModelLoadCaseDefinition(oldValue);
-                    ((ViewportRenderer)this.Services.Renderer).UpdateViewport(zoomFit, false, true);
+                    ((ViewportRenderer)this.Services.Renderer).RenderView(zoomFit, false, true);
                 }
             }
             catch (Jint.Runtime.JavaScriptException sx)
@@ -532,7 +532,7 @@ namespace MeldaZa.Products.Wall.Editor.Templates
             {
                 // The viewport redraw always runs with its first argument true; zoomFit only adds
                 // a 3D zoom-to-fit afterwards.
-                viewport.Renderer.UpdateViewport(true, false, true);
+                viewport.Renderer.RenderView(true, false, true);
                 if (zoomFit)
                 {
                     viewport.Editor.ZoomFit3D();

@@ -1,3 +1,4 @@
+using Wall.LoadCases3;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -391,7 +392,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
             Project.IsUpdatingDefinitions = false;
             this.loadsService.Activate();
             if (!useGridSortingCleanByClicking) {
-                ((ViewportRenderer)this.Services.Renderer).ZoomToFitExtents(true, true, true);
+                ((ViewportRenderer)this.Services.Renderer).RenderView(true, true, true);
             }
         }
 
@@ -494,7 +495,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
             // model.
             this.Project.Model.ExecuteAfterUpdateFromDefinitions(true);
             this.Services.SnappingCache.GenerateCacheForProject(this.Project);
-            ((ViewportRenderer)this.Services.Renderer).ZoomToFitExtents(true, true, true);
+            ((ViewportRenderer)this.Services.Renderer).RenderView(true, true, true);
             return true;
         }
     }

@@ -1,3 +1,4 @@
+using Wall.LoadCases3;
 using FluentValidation;
 
 using SimpleInjector;

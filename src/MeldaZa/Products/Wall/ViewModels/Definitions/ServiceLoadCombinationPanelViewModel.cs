@@ -1,3 +1,4 @@
+using Wall.LoadCases3;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +22,7 @@ using MeldaZa.Products.Wall.ViewModels.Core.API;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
-using Validators;
+using kx;
 using Views2;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions

@@ -1,6 +1,7 @@
 #nullable enable
 
 using System;
+using Wall.LoadCases3;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;

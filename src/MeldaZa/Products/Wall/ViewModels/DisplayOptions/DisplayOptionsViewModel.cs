@@ -177,7 +177,7 @@ namespace MeldaZa.Products.Wall.ViewModels.DisplayOptions
                     editorViewport.EditorContext.Selection.State.ClearShowModal();
                     selectStateInvalidator.SynchronizeSelection(editorViewport.EditorContext, true, true);
 
-                    editorViewport.Renderer.InvalidateDrawingsAndRender(true, true, true);
+                    editorViewport.Renderer.RenderView(true, true, true);
                     editorViewport.Renderer.DynamicDimensionsRenderer.Invalidate();
 
                     // A child follows its parent: it is enabled only while the parent is checked

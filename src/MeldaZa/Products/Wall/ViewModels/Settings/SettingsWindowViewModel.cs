@@ -266,7 +266,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
 
                 // Queued on the application thread so the view resets after the current handler
                 // has finished.
-                LayoutHelper.BeginInvokeOnApplicationThread(() => ((ViewportRenderer)Services.Renderer).ResetAndAdjustView(true, true, true));
+                LayoutHelper.BeginInvokeOnApplicationThread(() => ((ViewportRenderer)Services.Renderer).RenderView(true, true, true));
 
                 Services.MessageBus.ExitSelectionMode();
 

@@ -61,9 +61,9 @@ internal sealed class ContoursRenderer : BaseRenderer, IDisposable, ContoursRend
     /// <summary>
     /// Removes both entity sets from the editor and resets the shown flags. Without the reset,
     /// UpdateVisibleEntities would treat the new lists as already synced and would not add them.
-    /// _deformVertical is not reset here; UpdateContours sets it again before it is read.
+    /// _deformVertical is not reset here; Render sets it again before it is read.
     /// </summary>
-    public void ClearEntities()
+    public void Clear()
     {
         Editor.Entities.RemoveMatching(_entities2D);
         Editor.Entities.RemoveMatching(_entities3D);
@@ -83,10 +83,10 @@ internal sealed class ContoursRenderer : BaseRenderer, IDisposable, ContoursRend
     /// the Add* methods read them, and the deformer is assigned to the context before the inner
     /// lines and stiffeners are built.
     /// </summary>
-    public void UpdateContours()
+    public void Render()
     {
         EnsureContoursLayer();
-        ClearEntities();
+        Clear();
 
         var analyticalModel = _solverResults.AnalyticalModel;
         var drawingData = EditorContext.Contours.Data as ContoursDrawingData;
@@ -95,7 +95,7 @@ internal sealed class ContoursRenderer : BaseRenderer, IDisposable, ContoursRend
 
         if (showContours)
         {
-            // A support direction draws nothing. ClearEntities has already run, so the view ends
+            // A support direction draws nothing. Clear has already run, so the view ends
             // up empty and the snap items from the last run stay in place.
             if (selectedItem?.DeformationDirection == PointAxis.Support)
             {
@@ -428,7 +428,7 @@ internal sealed class ContoursRenderer : BaseRenderer, IDisposable, ContoursRend
     {
         if (!Options.ShowContours)
         {
-            ClearEntities();
+            Clear();
         }
         else
         {

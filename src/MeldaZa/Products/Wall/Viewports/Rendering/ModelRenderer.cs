@@ -212,12 +212,12 @@ internal sealed class ModelRenderer : BaseRenderer, IDisposable, ViewportRendere
         DynamicDimensionsRenderer.ClearEntities();
         LinearLoadsRenderer.Refresh();
         UniformAreaLoadsRenderer.Unrender();
-        LinearAreaLoadsRenderer.Refresh();
+        LinearAreaLoadsRenderer.Unrender();
         ExtrudedModelRenderer.RemoveExtrudeLayerEntities();
         RestraintsRenderer.Unrender();
         StiffenersRenderer.Unrender();
         AnalyticalModelRenderer.ClearLayer();
-        ContoursRenderer.ClearEntities();
+        ContoursRenderer.Clear();
         CombinedDisplacementContoursRenderer.ClearContours();
         DiagramsRenderer.ClearDiagrams();
     }
@@ -244,7 +244,7 @@ internal sealed class ModelRenderer : BaseRenderer, IDisposable, ViewportRendere
             Grid.DrawGrid();
             SlabsRenderer.Render();
 
-            ContoursRenderer.UpdateContours();
+            ContoursRenderer.Render();
             DiagramsRenderer.RefreshDiagrams();
             CombinedDisplacementContoursRenderer.RenderContours();
             AnalyticalModelRenderer.RenderModel();

@@ -400,7 +400,7 @@ internal sealed class GridGeneratorViewModel : ViewModel2<jo.IGridGeneratorView>
 					editorContext.Selection.Clear();
 					base.Services.MessageBus.SelectGridLines(editorContext.Selection.Grid.SelectedObjects.ToList());
 				}
-				((ViewportRenderer)base.Services.Renderer).Refresh(false, false, true);
+				((ViewportRenderer)base.Services.Renderer).RenderView(false, false, true);
 				base.View.Close();
 			}
 			catch (Exception ex2)

@@ -1,3 +1,4 @@
+using Wall.LoadCases3;
 using EditorSupport;
 using ViewportState;
 using LoadCases2;

@@ -11,7 +11,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.UniformAreaLoad
     /// <summary>
     /// Interaction logic for UniformAreaLoadPanelView.xaml
     /// </summary>
-    public sealed partial class UniformAreaLoadPanelView : BaseView, IDockLayoutHost, IPanelView, App.AreaLoadEditing.IAssignUniformAreaLoadPopup
+    public sealed partial class UniformAreaLoadPanelView : BaseView, IDockLayoutHost, IPanelView, global::App.AreaLoadEditing.IAssignUniformAreaLoadPopup
     {
         public UniformAreaLoadPanelView()
         {

@@ -311,7 +311,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
             _allItems.Clear();
             // Walks the whole tree through Children, so any nodes added since the last call are
             // included.
-            _allItems.AddRange(Items.SelectManyRecursive(p => p.Children));
+            _allItems.AddRange(Items.FlattenHierarchy(p => p.Children));
             EstablishParentChildRelation(new[] { Envelope, Service, Ultimate }, null);
         }
 

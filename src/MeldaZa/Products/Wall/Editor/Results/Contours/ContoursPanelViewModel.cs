@@ -5,7 +5,6 @@ using App.Geometry;
 using Codes;
 using ContourEngine;
 using ContourViews;
-using EditorPanels;
 using EditorSupport;
 using Services2;
 using MeldaZa.CoreAssets.AppManager.Wall.Solver.Contours;
@@ -676,7 +675,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
                 // Without drawable results, contour data is cleared so old contours are not shown.
                 view.EditorContext.Contours.Data = null;
 
-                view.Renderer.SetMeshVisibility(true, false, true);
+                view.Renderer.RenderView(true, false, true);
 
                 return item;
             }

@@ -30,9 +30,9 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
     private readonly ContoursDrawingParameters parameters;
     private readonly bool force;
     private readonly IModelEditorViewport viewport;
-    private readonly lv.IContourTreeView contourTreeView;
+    private readonly ContourViews.IContourTreeView contourTreeView;
 
-    public ContoursWorkUnit(Services2.IServiceContainer services, WallEditor editor, ISolverController solverResults, ContourTreeItem treeItem, ContoursDrawingParameters parameters, bool force, IModelEditorViewport viewport, lv.IContourTreeView contoursPanelViewModel)
+    public ContoursWorkUnit(Services2.IServiceContainer services, WallEditor editor, ISolverController solverResults, ContourTreeItem treeItem, ContoursDrawingParameters parameters, bool force, IModelEditorViewport viewport, ContourViews.IContourTreeView contoursPanelViewModel)
     {
       this.services = services;
       this.editor = editor;
@@ -83,7 +83,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
         // is updated on the application thread after the grid rebuild.
         if (viewport.Renderer.Grid.SmartGridBox != null)
         {
-          this.contourTreeView.UpdateContours(drawingData, treeItem);
+          this.contourTreeView.UpdateMinMaxScale(drawingData, treeItem);
         }
 
         // Unless forced, an identical drawing object already shown means nothing changes, so the
@@ -141,10 +141,10 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
                 viewport.Renderer.Grid.ResetGrid();
               }
 
-              this.contourTreeView.UpdateContours(drawingData, treeItem);
+              this.contourTreeView.UpdateMinMaxScale(drawingData, treeItem);
             }
 
-            viewport.Renderer.Invalidate(true, false, true);
+            viewport.Renderer.RenderView(true, false, true);
             viewport.Renderer.Refresh();
 
             // Base work runs only after a successful redraw; a caught exception above it skips it.

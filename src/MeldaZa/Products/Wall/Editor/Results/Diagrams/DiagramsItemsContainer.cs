@@ -1,8 +1,4 @@
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;
-using MeldaZa.Kernel.CoreAssets.Engine.WallModel;
-using MeldaZa.CoreAssets.GUI.Infrastructure;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Reports;
-using MeldaZa.CoreAssets.GUI.DesktopControls.CommonControls.AirSpace;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using System.Linq;
@@ -12,12 +8,10 @@ using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.Products.Wall.Resources;
-using MeldaZa.Products.Wall.Editor.Commons;
 using DiagramKinds;
 using EditorSupport;
 using ReportHelpers;
 using DataClasses = MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses;
-using WallEnumerations = MeldaZa.Kernel.CoreAssets.Engine.Wall.Enumerations;
 
 namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 {
@@ -109,7 +103,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
         private void InternalInitializeTreeItems()
         {
             this.allItems.Clear();
-            this.allItems.AddRange(this.Items.FlattenHierarchically(i => i.Children));
+            this.allItems.AddRange(this.Items.FlattenHierarchy(i => i.Children));
             // The root list must name every top-level group. Any root left out keeps stale or null
             // Parent links in its whole subtree.
             this.SetParents(new[] { this.StiffenerInternalForces, this.WallConcreteShearStrength, this.WallCrossSectionalForces }, null);
@@ -157,7 +151,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
                 this.StiffenerInternalForces.IsExpanded = false;
 
             // Any option value other than No enables the shear strength group.
-            this.WallConcreteShearStrength.IsEnabled = presenter.Model.SolverOptions.CheckConcreteShearStrength != YesNo.No;
+            this.WallConcreteShearStrength.IsEnabled = presenter.Model.SolverOptions.CheckConcreteShearStrength != MeldaZa.CoreAssets.AppManager.Wall.StorageModel.CheckConcreteShearStrength.Disabled;
             if (!this.WallConcreteShearStrength.IsEnabled)
                 this.WallConcreteShearStrength.IsExpanded = false;
         }

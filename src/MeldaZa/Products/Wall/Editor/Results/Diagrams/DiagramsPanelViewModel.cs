@@ -470,7 +470,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 				// comparison.
 				_lastDrawnCategory = itemCategory;
 
-				viewport.Renderer.RefreshAndRedrawViewport(true, false, true);
+				viewport.Renderer.RenderView(true, false, true);
 
 				if (needsUpdate)
 				{

@@ -3,7 +3,6 @@ namespace MeldaZa.Products.Wall.Editor.Select.Core {
 	using System.Collections.Generic;
 	using System.Linq;
 	using EditorSupport;
-	using MeldaZa.CoreAssets.Unsorted.Extensions;
 	using MeldaZa.Products.Wall.Model;
 	using MeldaZa.CoreAssets.AppFramework.Editor.Selection;
 	using MeldaZa.Products.Wall.Model.Entities;

@@ -2,7 +2,6 @@ namespace MeldaZa.Products.Wall.Editor.Select.Core {
 	using System.Linq;
 	using MeldaZa.CoreAssets.AppFramework.Editor.Selection;
 	using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
-	using MeldaZa.CoreAssets.Unsorted.Extensions;
 	using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;
 	using MeldaZa.Products.Wall.Model;
 
@@ -61,7 +60,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Core {
 			// Loads count only while both uniform linear loads and stiffeners are shown.
 			var showLinearLoads = renderOptions.ShowUniformLinearLoads && renderOptions.ShowStiffeners;
 			// The current color filter value is the load id looked up on each item.
-			IsAnyLinearLoadSelected = showLinearLoads && items.Any(item => item.LinearObjectAssignments.GetLoadAssignmentById(linearLoadColor) != null);
+			IsAnyLinearLoadSelected = showLinearLoads && items.Any(item => item.LinearObjectAssignments.FindUniformLineLoad(linearLoadColor) != null);
 			base.UpdateSelectionState(target, all);
 		}
 	}

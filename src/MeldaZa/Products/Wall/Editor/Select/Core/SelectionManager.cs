@@ -94,7 +94,7 @@ internal sealed class SelectionManager : NotifyPropertyChangedObjectBase, IDispo
 	{
 		// Only slabs, nodes and linear objects contribute points; a selection of only grid lines
 		// or area loads gives a null box here even though HasAnySelection is true.
-		var points = new List<Point>(Slabs.SelectedObjects.SelectMany(static i => i.GetAllPoints()));
+		var points = new List<Point>(Slabs.SelectedObjects.SelectMany(static i => i.CollectPoints()));
 		points.AddRange(Nodes.SelectedObjects.Select(static i => i.Location));
 		points.AddRange(LinearObjects.SelectedObjects.Select(static i => i.StartPoint));
 		points.AddRange(LinearObjects.SelectedObjects.Select(static i => i.EndPoint));

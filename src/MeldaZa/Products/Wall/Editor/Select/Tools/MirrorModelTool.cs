@@ -372,7 +372,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             this.Services.MessageBus.InvalidateLoads(ViewEvents.InvalidateLoadsEventArgs.Default);
 
             this._contextsSelectStateInvalidator.SynchronizeSelection(EditorContext, false, true);
-            ((ViewportRenderer)this.Renderer).AddElements(true, true, true);
+            ((ViewportRenderer)this.Renderer).RenderView(true, true, true);
 
             this.Cleanup(false);
 

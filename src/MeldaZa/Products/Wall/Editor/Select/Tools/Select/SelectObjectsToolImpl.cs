@@ -491,7 +491,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         }
 
         Services.Editor.RunUndoableAction(RemoveSelection);
-        ((ViewportRenderer)Viewports.Renderer).Refresh(true, false, true);
+        ((ViewportRenderer)Viewports.Renderer).RenderView(true, false, true);
         Services.MessageBus.GeneralRedrawHandler();
     }
     

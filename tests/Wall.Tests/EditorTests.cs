@@ -1,0 +1,234 @@
+using System.Collections.Generic;
+using System.Linq;
+using App.Bootstrap;
+using App.UnitDisplay;
+using ConcreteValidation;
+using Conversions;
+using EditorSupport;
+using kx;
+using MeldaZa.CoreAssets.AppManager.Wall.Helpers;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
+using MeldaZa.CoreAssets.Geometry.Data;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools.Helpers;
+using MeldaZa.CoreAssets.GUI.Framework.UndoRedo;
+using MeldaZa.CoreAssets.Units;
+using MeldaZa.Products.Wall.Editor.Grid;
+using MeldaZa.Products.Wall.Editor.Grid.Generator;
+using MeldaZa.Products.Wall.Editor.Plates;
+using MeldaZa.Products.Wall.Model;
+using MeldaZa.Products.Wall.Model.Entities;
+using MeldaZa.Products.Wall.Model.Entities.Definitions;
+using SimpleInjector;
+using ValidatorLocation;
+using Xunit;
+
+namespace Wall.Tests
+{
+    public class EditorTests
+    {
+        /// <summary>
+        /// The grid generator (GridGeneratorViewModel.OnGenerate) turns each direction's spacing
+        /// text into grid line locations through SpacingParser.BuildPositions, with the model's
+        /// dimension formatter (WallUnitHelpers.CreateUnitFormatter).
+        /// </summary>
+        [Fact]
+        public void GridSpacingTextGivesTheGridLineLocations()
+        {
+            var formatter = WallUnitHelpers.CreateUnitFormatter(LengthUnit.Meter, 3);
+
+            IList<double> locations = new SpacingParser().BuildPositions(1.0, formatter, "3x2.5 1");
+
+            Assert.Equal(new[] { 1.0, 3.5, 6.0, 8.5, 9.5 }, locations);
+        }
+
+        [Theory]
+        [InlineData("2.5x3")]
+        [InlineData("2x3x1")]
+        [InlineData("3 abc")]
+        [InlineData("0x2")]
+        public void InvalidSpacingTextGivesNoGridLines(string spacing)
+        {
+            var formatter = WallUnitHelpers.CreateUnitFormatter(LengthUnit.Meter, 3);
+
+            Assert.Null(new SpacingParser().BuildPositions(0.0, formatter, spacing));
+        }
+
+        /// <summary>
+        /// The definitions window edits ConcreteDefinitionModel rows of the project's WallModel;
+        /// each edit is checked by the validator its Validator attribute names, which the program
+        /// registers as ConcreteValidationRule (AppDependencyRegistration.RegisterValidators).
+        /// </summary>
+        /// <summary>
+        /// The project context as the program builds it: one undo manager, given to the model
+        /// store and to UndoManagerProvider2 (AppDependencyRegistration), holding the default
+        /// model.
+        /// </summary>
+        private static WallModelStore CreateProject()
+        {
+            var undoManager = new DefaultUndoManager();
+            UndoManagerProvider2.UndoManager = undoManager;
+            var project = new WallModelStore(undoManager);
+            project.TryReplaceModel(new WallModel(WallModelFactory.CreateDefaultModel(DesignCode.ACI14, UnitSystem.SIMetric)), false);
+            return project;
+        }
+
+        private static ConcreteDefinitionModel EditableConcrete()
+        {
+            var project = CreateProject();
+            var rule = new ConcreteValidationRule(project);
+            var container = new Container();
+            container.RegisterInstance<ConcreteDefinitionValidator>(rule);
+            ValidatorLocator.Container = container;
+
+            var concrete = new ConcreteDefinitionModel(project.Model.ConcreteDefinitions.First(c => c.Label == "C25"));
+            rule.TotalConcretes = project.Model.ConcreteDefinitions;
+            return concrete;
+        }
+
+        [Fact]
+        public void TheDefinitionsValidatorRefusesAnOutOfRangeConcreteStrength()
+        {
+            var concrete = EditableConcrete();
+
+            concrete.CompressiveStrength = 200;
+
+            Assert.True(concrete.HasErrors);
+            Assert.NotEmpty(concrete.GetErrors(nameof(ConcreteDefinitionModel.CompressiveStrength)).Cast<object>());
+        }
+
+        [Fact]
+        public void TheDefinitionsValidatorAcceptsAConcreteStrengthInRange()
+        {
+            var concrete = EditableConcrete();
+
+            concrete.CompressiveStrength = 30;
+
+            Assert.False(concrete.HasErrors);
+        }
+
+        /// <summary>
+        /// The rectangle plate tool (AddRectangleSlabTool) takes two opposite corners, builds the
+        /// plate from WallPlatesHelper.GetRectangleCorners and adds it with
+        /// WallPlatesHelper.AddPlateShape.
+        /// </summary>
+        [Fact]
+        public void ARectangularPlateLandsInTheModelWithItsPolygon()
+        {
+            var model = CreateProject().Model;
+            var first = new devDept.Geometry.Point3D(4, 0, 0);
+            var second = new devDept.Geometry.Point3D(0, 2.4, 0);
+
+            var vertices = WallPlatesHelper.GetRectangleCorners(first, second, false);
+            var shape = new ShapeModel(new PolygonData(vertices.Select(x => Converter.ConvertI3D(x))), Converter.ConvertI2D(first), 4, 2.4);
+            WallPlatesHelper.AddPlateShape(model, shape, model.PlateDefinitions.First(), ShapeType.Solid);
+
+            ShapeModel plate = Assert.Single(model.Shapes);
+            Assert.Same(shape, plate);
+            Assert.Equal(1, plate.Assignments.PlateId);
+            Assert.Equal(ShapeType.Solid, plate.Assignments.PlateType);
+            // The plate keeps its outline as a closed ring: the first corner is repeated at the end.
+            Assert.Equal(
+                new[] { (0.0, 2.4), (0.0, 0.0), (4.0, 0.0), (4.0, 2.4), (0.0, 2.4) },
+                plate.GetPolygon(0).Points2D.Select(p => (p.X, p.Y)));
+        }
+
+        [Fact]
+        public void ASecondPlateTakesTheNextIdAndOrder()
+        {
+            var model = CreateProject().Model;
+            ShapeModel AddRectangle(double x0, double x1)
+            {
+                var vertices = WallPlatesHelper.GetRectangleCorners(new devDept.Geometry.Point3D(x0, 0, 0), new devDept.Geometry.Point3D(x1, 3, 0), false);
+                var shape = new ShapeModel(new PolygonData(vertices.Select(x => Converter.ConvertI3D(x))));
+                WallPlatesHelper.AddPlateShape(model, shape, model.PlateDefinitions.First(), ShapeType.Solid);
+                return shape;
+            }
+
+            var firstPlate = AddRectangle(0, 2);
+            var secondPlate = AddRectangle(2, 5);
+
+            Assert.Equal(2, model.Shapes.Count);
+            Assert.Equal(firstPlate.Assignments.PlateId + 1, secondPlate.Assignments.PlateId);
+            Assert.True(secondPlate.Assignments.Order > firstPlate.Assignments.Order);
+        }
+
+        private static ShapeModel Rectangle(double x0, double y0, double x1, double y1)
+        {
+            var vertices = WallPlatesHelper.GetRectangleCorners(new devDept.Geometry.Point3D(x0, y0, 0), new devDept.Geometry.Point3D(x1, y1, 0), false);
+            var shape = new ShapeModel(new PolygonData(vertices.Select(x => Converter.ConvertI3D(x))));
+            shape.Assignments.PlateType = ShapeType.Solid;
+            return shape;
+        }
+
+        /// <summary>
+        /// The merge tool (MergeSlabsTool.MergeAndUpdateSelectedPlates) turns the selected plates
+        /// into geometries, merges them with ShapesMergeHelper and turns the result back into
+        /// plates.
+        /// </summary>
+        [Fact]
+        public void TwoAdjacentPlatesMergeIntoOne()
+        {
+            var solids = new[] { Rectangle(0, 0, 2, 3), Rectangle(2, 0, 5, 3) }
+                .Select(it => GeometryConverter.ToPolygonGeometry(it.ToPlate())).ToList();
+
+            var merger = new ShapesMergeHelper(solids, new List<NetTopologySuite.Geometries.Geometry>());
+            Assert.True(merger.TryMerge(out var result), result.Message);
+
+            var plates = result.Polygons.SelectMany(GeometryConverter.ToPlates).ToList();
+            var plate = Assert.Single(plates);
+            var merged = GeometryConverter.ToPolygonGeometry(plate);
+            Assert.Equal(15.0, merged.Area, 6);
+            Assert.Equal(0.0, merged.EnvelopeInternal.MinX, 6);
+            Assert.Equal(5.0, merged.EnvelopeInternal.MaxX, 6);
+            Assert.Equal(3.0, merged.EnvelopeInternal.MaxY, 6);
+        }
+
+        [Fact]
+        public void TwoSeparatePlatesHaveNothingToMerge()
+        {
+            var solids = new[] { Rectangle(0, 0, 2, 3), Rectangle(4, 0, 6, 3) }
+                .Select(it => GeometryConverter.ToPolygonGeometry(it.ToPlate())).ToList();
+
+            var merger = new ShapesMergeHelper(solids, new List<NetTopologySuite.Geometries.Geometry>());
+
+            Assert.False(merger.TryMerge(out var result));
+            Assert.True(result.MergeSuccessful);
+            Assert.Empty(result.Polygons);
+        }
+
+        /// <summary>
+        /// The grid generator (GridGeneratorViewModel.OnGenerate with RemoveExistingGridLines)
+        /// removes the direction's lines, adds one line per position of the spacing text through
+        /// WallModelHelper.AddGridLine, relabels them in position order and updates the spacings.
+        /// </summary>
+        [Fact]
+        public void TheGridGeneratorSpacingTextGivesTheGridLines()
+        {
+            var project = CreateProject();
+            var container = new Container();
+            container.RegisterInstance<GridLineRules>(new GridLineValidator(project));
+            ValidatorLocator.Container = container;
+            var model = project.Model;
+            var formatter = WallUnitHelpers.CreateUnitFormatter(LengthUnit.Meter, 3);
+
+            IList<double> positions = new SpacingParser().BuildPositions(0.0, formatter, "2x3 1.5");
+            model.GridLines.Remove(model.GridLines.Where(gl => !gl.IsHorizontal).ToList(), null, false);
+            foreach (double location in positions)
+            {
+                var used = model.GridLines.Where(gl => !gl.IsHorizontal && !GridHelperCore.IsBlankLabel(gl)).Select(gl => gl.Label).ToList();
+                string label = AssignmentsHelper.GetNextAvailableLabel(used, model.ModelInfo.VerticalLabelOrderAndType);
+                model.AddGridLine(new GridLineModel(location, 0.0, false, label), true);
+            }
+            WallGridHelper.RelabelGridLines(model, false);
+            WallGridHelper.UpdateGridLineOrder(model, false);
+
+            var lines = model.GridLines.Where(gl => !gl.IsHorizontal).OrderBy(gl => gl.Location).ToList();
+            Assert.Equal(new[] { 0.0, 3.0, 6.0, 7.5 }, lines.Select(gl => gl.Location));
+            Assert.Equal(new[] { 0.0, 3.0, 3.0, 1.5 }, lines.Select(gl => gl.Spacing));
+            Assert.Equal(4, lines.Select(gl => gl.Label).Distinct().Count());
+            Assert.DoesNotContain(lines, gl => string.IsNullOrEmpty(gl.Label));
+        }
+    }
+}

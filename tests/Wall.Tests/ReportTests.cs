@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using App.UnitDisplay;
+using ClosedXML.Excel;
+using DocumentFormat.OpenXml.Packaging;
+using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
+using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
+using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;
+using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.Misc;
+using MeldaZa.CoreAssets.AppManager.Wall.Solver;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
+using MeldaZa.CoreAssets.GUI.Framework.IO;
+using MeldaZa.CoreAssets.Infrastructure.Data;
+using MeldaZa.CoreAssets.Storage.Settings;
+using MeldaZa.CoreAssets.Units;
+using MeshLoading;
+using Records;
+using Runtime.Utilities;
+using ReportGeneration;
+using UglyToad.PdfPig;
+using Xunit;
+
+namespace Wall.Tests
+{
+    /// <summary>
+    /// The command-line reports (A1-A5) of the minimal project of ENGINE.md (e), made as
+    /// CommandlineExecutor.PrepareReportOptions and GenerateReports make them.
+    /// </summary>
+    public sealed class ReportTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "ReportTests_" + Guid.NewGuid().ToString("N"));
+
+        public ReportTests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(folder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        private static WallStorageModel CreateMinimalModel()
+        {
+            var model = WallModelFactory.CreateDefaultModel(DesignCode.ACI14, UnitSystem.SIMetric);
+
+            var plate = new Plate(new[]
+            {
+                new PolygonGeometry(new[] { new Point(0, 0), new Point(3, 0), new Point(3, 2.4), new Point(0, 2.4) }, false)
+            });
+            plate.PolygonType = PolygonType.Rectangle;
+            plate.RectStartPoint = new Point(0, 0);
+            plate.RectWidth = 3.0;
+            plate.RectHeight = 2.4;
+            plate.Assignments.PlateType = ShapeType.Solid;
+            plate.Assignments.PlateId = 1;
+            plate.Assignments.PlateLabel = "Plt-200";
+            plate.Assignments.UniformAreaLoadAssignments.Add(new UniformAreaLoadAssignment { LoadCase = "A", Wx = 0, Wy = 0, Wz = -5 });
+            model.Plates.Add(plate);
+
+            var support = new LinearObject(new Point(0, 0), new Point(3, 0));
+            support.Assignments.SupportLabel = "Fixed";
+            support.Assignments.Id = 1;
+            model.LinearObjects.Add(support);
+
+            model.SolverOptions.IncludeSecondOrderEffects = false;
+            model.SolverOptions.CheckConcreteShearStrength = CheckConcreteShearStrength.Disabled;
+            return model;
+        }
+
+        private sealed class MemorySettings : ISettingsProvider
+        {
+            private readonly Dictionary<string, string> values = new Dictionary<string, string>();
+
+            public bool TryReadSetting(string key, string defaultValue, out string value)
+            {
+                if (values.TryGetValue(key, out value))
+                {
+                    return true;
+                }
+                value = defaultValue;
+                return false;
+            }
+
+            public void WriteSetting(string key, string value) => values[key] = value;
+        }
+
+        private sealed class NoCancellation : CancellationChecker
+        {
+            public bool IsCancellationRequested => false;
+
+            public System.Threading.CancellationToken? InternalToken => null;
+
+            public void ThrowIfCancellationRequested()
+            {
+            }
+        }
+
+        private static WallReportingModel CreateReportingModel(WallStorageModel input, WallSolverState results)
+        {
+            var model = new WallReportingModel(input)
+            {
+                Results = results,
+                GeneralInfo = new LicenseInfo
+                {
+                    LicenseeName = "Report test",
+                    LicenseId = "0",
+                    ProductAndVersion = "bridaTix test",
+                    FileName = "minimal.walx",
+                },
+                // The command line puts a view of the model on the cover; any picture will do.
+                CoverPageImage = new ReporterImageData(CreatePicture(), "Model"),
+            };
+            // The element and node limits of the command line: everything from 1.
+            if (results != null)
+            {
+                AnalyticalModel mesh = results.OriginalAnalyticalModel;
+                model.ReporterLimits.PlateElementsFrom = 1;
+                model.ReporterLimits.NodesFrom = 1;
+                model.ReporterLimits.StiffenerElementsFrom = 1;
+                model.ReporterLimits.PlateElementsTo = mesh.GetSortedElements().Count();
+                model.ReporterLimits.NodesTo = mesh.Joints.Max(j => j.JointId);
+                model.ReporterLimits.StiffenerElementsTo = mesh.StiffenerElements.Count;
+            }
+            return model;
+        }
+
+        private static byte[] CreatePicture()
+        {
+            using (var bitmap = new System.Drawing.Bitmap(40, 30))
+            using (var stream = new MemoryStream())
+            {
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                return stream.ToArray();
+            }
+        }
+
+        /// <summary>The report options as CommandlineExecutor.PrepareReportOptions builds them.</summary>
+        private static WallDocumentContentOptions CreateOptions(WallReportingModel model)
+        {
+            var options = new WallDocumentContentOptions();
+            var helper = new DocumentContentOptionsHelper(options, model);
+            helper.RebuildLoadCombinationOptions();
+            helper.UpdateOptionStates();
+            options.RemoveSolverMessages();
+            options.ResultsSolverMessages.IsEnabled = false;
+            return options;
+        }
+
+        private ReportSettings GenerateAll(WallReportingModel model)
+        {
+            var settings = new ReportSettings
+            {
+                TxtReportPath = Path.Combine(folder, "minimal.txt"),
+                CsvReportPath = Path.Combine(folder, "minimal.csv"),
+                XlsReportPath = Path.Combine(folder, "minimal.xlsx"),
+                DocReportPath = Path.Combine(folder, "minimal.docx"),
+                PdfReportPath = Path.Combine(folder, "minimal.pdf"),
+            };
+            var store = new MemorySettings();
+            var reporterSettings = new ReporterUserSettings(null, store, store);
+            new WallReportGenerator(reporterSettings, new FileSystemService()).GenerateReports(model, settings, CreateOptions(model));
+            return settings;
+        }
+
+        private static string ReadCells(string path)
+        {
+            using (var workbook = new XLWorkbook(path))
+            {
+                return string.Join("\n", workbook.Worksheets.SelectMany(s => s.CellsUsed()).Select(c => c.GetString()));
+            }
+        }
+
+        private static string ReadDocx(string path)
+        {
+            using (WordprocessingDocument document = WordprocessingDocument.Open(path, false))
+            {
+                return document.MainDocumentPart.Document.Body.InnerText;
+            }
+        }
+
+        private static string ReadPdf(string path)
+        {
+            using (PdfDocument document = PdfDocument.Open(path))
+            {
+                return string.Join("\n", document.GetPages().Select(p => string.Join(" ", p.GetWords().Select(w => w.Text))));
+            }
+        }
+
+        [Fact]
+        public void InputEchoIsInEveryReportFormat()
+        {
+            WallReportingModel model = CreateReportingModel(CreateMinimalModel(), null);
+
+            ReportSettings settings = GenerateAll(model);
+
+            string text = File.ReadAllText(settings.TxtReportPath);
+            foreach (string expected in new[] { "Project", "Definitions", "Assignments", "Plt-200", "C25", "Gr420", "Fixed", "DL", "S1", "U1" })
+            {
+                Assert.Contains(expected, text);
+            }
+
+            string csv = File.ReadAllText(settings.CsvReportPath);
+            foreach (string expected in new[] { "Plt-200", "C25", "Gr420", "Fixed", "S1", "U1" })
+            {
+                Assert.Contains(expected, csv);
+            }
+
+            string cells = ReadCells(settings.XlsReportPath);
+            foreach (string expected in new[] { "Plt-200", "C25", "Gr420", "Fixed", "S1", "U1" })
+            {
+                Assert.Contains(expected, cells);
+            }
+
+            string word = ReadDocx(settings.DocReportPath);
+            foreach (string expected in new[] { "Definitions", "Assignments", "Plt-200", "C25" })
+            {
+                Assert.Contains(expected, word);
+            }
+
+            string pdf = ReadPdf(settings.PdfReportPath);
+            foreach (string expected in new[] { "Definitions", "Assignments", "Plt-200", "C25" })
+            {
+                Assert.Contains(expected, pdf);
+            }
+        }
+
+        [Fact]
+        public void ResultTablesHoldTheSolverNumbers()
+        {
+            WallStorageModel input = CreateMinimalModel();
+            var executor = new SolverExecutor(null, new NoCancellation(), new FileSystemService());
+            WallSolverState state = executor.RunSolverOnResult(executor.PrepareSolverResult(input), Path.Combine(folder, "minimal.results"));
+            Assert.True(state.IsSolved);
+            WallReportingModel model = CreateReportingModel(input, state);
+
+            ReportSettings settings = GenerateAll(model);
+
+            // Sum of reactions at the centre of gravity: 5 kN/m² × 3.0 m × 2.4 m = 36 kN under S1,
+            // 1.4 × 36 = 50.4 kN under U1.
+            string text = File.ReadAllText(settings.TxtReportPath);
+            Assert.Contains("Results", text);
+            Assert.Contains("Sum of reactions", text);
+            Assert.Matches(new Regex(@"Reactions\s.*\b36(\.0+)?\b"), text);
+            Assert.Matches(new Regex(@"Reactions\s.*\b50\.40*\b"), text);
+
+            string csv = File.ReadAllText(settings.CsvReportPath);
+            Assert.Matches(new Regex(@"Reactions,[^\r\n]*\b36(\.0+)?\b"), csv);
+            Assert.Matches(new Regex(@"Reactions,[^\r\n]*\b50\.40*\b"), csv);
+
+            string cells = ReadCells(settings.XlsReportPath);
+            Assert.Contains("Sum of reactions", cells);
+            Assert.Matches(new Regex(@"^-?50\.40*$", RegexOptions.Multiline), cells);
+
+            string word = ReadDocx(settings.DocReportPath);
+            Assert.Contains("Sum of reactions", word);
+            Assert.Contains("50.4", word);
+
+            string pdf = ReadPdf(settings.PdfReportPath);
+            Assert.Contains("Sum of reactions", pdf);
+            Assert.Contains("50.4", pdf);
+        }
+    }
+}
