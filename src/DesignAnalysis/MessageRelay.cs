@@ -12,14 +12,23 @@ namespace DesignAnalysis
 {
 	/// <summary>
 	/// The ACI 318-14 design engine behind AciDesign: every facade member forwards here. Inputs
-	/// are stored 1-based in DesignState2 and taken in the units chosen by aulj (metric: kN, m,
-	/// kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself works in lb,
-	/// in and psi. Members return 0 on success and 1 on error.
+	/// come in the program's reference units chosen by aulj (metric: mm, MPa, kg/m3; otherwise in,
+	/// ksi, pcf) and are stored 1-based in DesignState2 in kN, m, kN/m2 and kN/m3 (or kip, ft,
+	/// kip/ft2 and kip/ft3); the solver forces are kN and m (or kip and ft); the design itself works
+	/// in lb, in and psi. Steel areas and spacings go out in mm2, mm2/m and mm (or in2, in2/ft and
+	/// in). Members return 0 on success and 1 on error.
 	/// </summary>
 	[StandardModule]
 	internal sealed class MessageRelay
 	{
 		private const string ResultsFileTag = "DesignAnalysis.wall0053";
+
+		// Reference-unit factors: section length (mm or in to m or ft), stress (MPa or ksi to kPa
+		// or ksf), unit weight (kg/m3 or pcf to kN/m3 or kcf).
+		private static byte metricUnits = 1;
+		private static float SectionLength => metricUnits == 1 ? 0.001f : 1f / 12f;
+		private static float Stress => metricUnits == 1 ? 1000f : 144f;
+		private static float Weight => metricUnits == 1 ? 0.00980665f : 0.001f;
 
 		/// <summary>
 		/// Passes the text on to LegacyEngineState.ThrowLegacyError.
@@ -81,6 +90,7 @@ namespace DesignAnalysis
 		public static byte aulj(byte metric)
 		{
 			DesignFactors.InitializeConstants();
+			metricUnits = metric;
 			if (metric == 1)
 			{
 				DesignState2.valueA = 39.37008f; // m to in
@@ -150,13 +160,13 @@ namespace DesignAnalysis
 			{
 				return 1;
 			}
-			DesignState2.singlesU[index] = thickness;
-			DesignState2.valuesV[index] = compressiveStrength;
-			DesignState2.valuesH[index] = concreteModulus;
-			DesignState2.valuesI[index] = unitWeight;
+			DesignState2.singlesU[index] = thickness * SectionLength;
+			DesignState2.valuesV[index] = compressiveStrength * Stress;
+			DesignState2.valuesH[index] = concreteModulus * Stress;
+			DesignState2.valuesI[index] = unitWeight * Weight;
 			DesignState2.bytesW[index] = precast;
-			DesignState2.valuesNX[index] = yieldStrength;
-			DesignState2.valuesNY[index] = steelModulus;
+			DesignState2.valuesNX[index] = yieldStrength * Stress;
+			DesignState2.valuesNY[index] = steelModulus * Stress;
 			DesignState2.valuesNZ[index] = minHorizontal;
 			DesignState2.resultsA[index] = maxHorizontal;
 			DesignState2.resultsB[index] = minVertical;
@@ -164,10 +174,10 @@ namespace DesignAnalysis
 			DesignState2.indexesD[index] = curtains;
 			DesignState2.flagsF[index] = oneCurtainInThickWalls;
 			DesignState2.flagsG[index] = allowBelowMinimum;
-			DesignState2.gridE[index, 1] = coverHorizontal;
-			DesignState2.gridE[index, 2] = coverVertical;
-			DesignState2.gridE[index, 3] = coverHorizontal2;
-			DesignState2.gridE[index, 4] = coverVertical2;
+			DesignState2.gridE[index, 1] = coverHorizontal * SectionLength;
+			DesignState2.gridE[index, 2] = coverVertical * SectionLength;
+			DesignState2.gridE[index, 3] = coverHorizontal2 * SectionLength;
+			DesignState2.gridE[index, 4] = coverVertical2 * SectionLength;
 			return 0;
 		}
 
@@ -207,24 +217,24 @@ namespace DesignAnalysis
 			}
 			DesignState2.indexesJ[index] = sectionType;
 			DesignState2.flagsW[index] = projection;
-			DesignState2.valuesK[index] = webHeight;
-			DesignState2.valuesL[index] = webWidth;
-			DesignState2.matrixX[index, 1] = leftFlangeWidth;
-			DesignState2.matrixY[index, 1] = leftFlangeThickness;
-			DesignState2.matrixX[index, 2] = rightFlangeWidth;
-			DesignState2.matrixY[index, 2] = rightFlangeThickness;
-			DesignState2.valuesM[index] = compressiveStrength;
+			DesignState2.valuesK[index] = webHeight * SectionLength;
+			DesignState2.valuesL[index] = webWidth * SectionLength;
+			DesignState2.matrixX[index, 1] = leftFlangeWidth * SectionLength;
+			DesignState2.matrixY[index, 1] = leftFlangeThickness * SectionLength;
+			DesignState2.matrixX[index, 2] = rightFlangeWidth * SectionLength;
+			DesignState2.matrixY[index, 2] = rightFlangeThickness * SectionLength;
+			DesignState2.valuesM[index] = compressiveStrength * Stress;
 			DesignState2.flagsN[index] = precast;
-			DesignState2.valuesO[index] = unitWeight;
-			DesignState2.valuesP[index] = yieldStrength;
-			DesignState2.valuesQ[index] = steelModulus;
+			DesignState2.valuesO[index] = unitWeight * Weight;
+			DesignState2.valuesP[index] = yieldStrength * Stress;
+			DesignState2.valuesQ[index] = steelModulus * Stress;
 			DesignState2.valuesR[index] = minRatio;
 			DesignState2.valuesS[index] = maxRatio;
 			DesignState2.indexesT[index] = arrangement;
-			DesignState2.gridU[index, 1] = longitudinalLeftRight;
-			DesignState2.gridU[index, 2] = longitudinalTopBottom;
-			DesignState2.gridV[index, 1] = transverseLeftRight;
-			DesignState2.gridV[index, 2] = transverseTopBottom;
+			DesignState2.gridU[index, 1] = longitudinalLeftRight * SectionLength;
+			DesignState2.gridU[index, 2] = longitudinalTopBottom * SectionLength;
+			DesignState2.gridV[index, 1] = transverseLeftRight * SectionLength;
+			DesignState2.gridV[index, 2] = transverseTopBottom * SectionLength;
 			return 0;
 		}
 
@@ -285,13 +295,13 @@ namespace DesignAnalysis
 				return 1;
 			}
 			curtains = (byte)DesignState2.indexesD[index];
-			areaH = (float)DesignState2.gridQE[index, 1];
+			areaH = (float)DesignState2.gridQE[index, 1] / (SectionLength * SectionLength);
 			ratioH = (float)DesignState2.gridQF[index, 1];
 			axialH = (float)DesignState2.scratchDoublesQ[index];
 			momentH = (float)DesignState2.scratchDoublesP[index];
 			combinationH = DesignState2.gridQG[index, 1];
 			statusH = (byte)DesignState2.gridQH[index, 1];
-			areaV = (float)DesignState2.gridQE[index, 2];
+			areaV = (float)DesignState2.gridQE[index, 2] / (SectionLength * SectionLength);
 			ratioV = (float)DesignState2.gridQF[index, 2];
 			axialV = (float)DesignState2.scratchDoublesW[index];
 			momentV = (float)DesignState2.scratchDoublesV[index];
@@ -310,7 +320,7 @@ namespace DesignAnalysis
 			{
 				return 1;
 			}
-			area = (float)DesignState2.valuesN[index];
+			area = (float)DesignState2.valuesN[index] / (SectionLength * SectionLength);
 			ratio = DesignState2.singlesO[index];
 			combination = DesignState2.indexesP[index];
 			axial = (float)DesignState2.valuesS2[index];
@@ -330,18 +340,18 @@ namespace DesignAnalysis
 			{
 				return 1;
 			}
-			area1 = (float)DesignState2.valuesU[index];
+			area1 = (float)DesignState2.valuesU[index] / (SectionLength * SectionLength);
 			combination1 = DesignState2.indexesV[index];
 			axial1 = (float)DesignState2.valuesW[index];
 			moment1 = (float)DesignState2.valuesX[index];
 			shear1 = (float)DesignState2.valuesY[index];
-			spacing1 = (float)DesignState2.valuesZ[index];
-			area2 = (float)DesignState2.valuesRA[index];
+			spacing1 = (float)DesignState2.valuesZ[index] / SectionLength;
+			area2 = (float)DesignState2.valuesRA[index] / (SectionLength * SectionLength);
 			combination2 = DesignState2.indexesRB[index];
 			axial2 = (float)DesignState2.valuesRC[index];
 			moment2 = (float)DesignState2.valuesRD[index];
 			shear2 = (float)DesignState2.valuesRE[index];
-			spacing2 = (float)DesignState2.valuesRF[index];
+			spacing2 = (float)DesignState2.valuesRF[index] / SectionLength;
 			status = (byte)DesignState2.indexesRO[index];
 			return 0;
 		}
@@ -356,13 +366,13 @@ namespace DesignAnalysis
 			{
 				return 1;
 			}
-			transverse = (float)DesignState2.valuesRG[index];
-			longitudinal = (float)DesignState2.valuesH2[index];
+			transverse = (float)DesignState2.valuesRG[index] / (SectionLength * SectionLength);
+			longitudinal = (float)DesignState2.valuesH2[index] / (SectionLength * SectionLength);
 			combination = DesignState2.indexesRI[index];
 			axial = (float)DesignState2.valuesJ[index];
 			torsion = (float)DesignState2.valuesRK[index];
 			shear = (float)DesignState2.valuesRL[index];
-			spacing = (float)DesignState2.valuesRN[index];
+			spacing = (float)DesignState2.valuesRN[index] / SectionLength;
 			flag = DesignState2.flagsM[index];
 			status = (byte)DesignState2.indexesRO[index];
 			return 0;
@@ -379,11 +389,11 @@ namespace DesignAnalysis
 			{
 				return 1;
 			}
-			flexureArea = (float)DesignState2.valuesN[index];
-			torsionArea = (float)DesignState2.valuesH2[index];
+			flexureArea = (float)DesignState2.valuesN[index] / (SectionLength * SectionLength);
+			torsionArea = (float)DesignState2.valuesH2[index] / (SectionLength * SectionLength);
 			totalArea = flexureArea + torsionArea;
-			torsionTransverse = (float)DesignState2.valuesRG[index];
-			shearTransverse = (float)Math.Max(DesignState2.valuesU[index], DesignState2.valuesRA[index]);
+			torsionTransverse = (float)DesignState2.valuesRG[index] / (SectionLength * SectionLength);
+			shearTransverse = (float)(Math.Max(DesignState2.valuesU[index], DesignState2.valuesRA[index]) / (SectionLength * SectionLength));
 			totalTransverse = torsionTransverse + shearTransverse;
 			flexureStatus = (byte)DesignState2.indexesT2[index];
 			shearStatus = (byte)DesignState2.indexesRO[index];
@@ -521,8 +531,8 @@ namespace DesignAnalysis
 			{
 				return 1;
 			}
-			double wc = unitWeight * DesignState2.valueC;
-			multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(DesignState2.valueW));
+			double wc = unitWeight * Weight * DesignState2.valueC;
+			multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(Stress * DesignState2.valueW));
 			exponent = 0.5f;
 			return 0;
 		}

@@ -15,9 +15,11 @@ namespace FeaAnalysis
     /// along Z. Six unknowns per node (ux, uy, uz, rx, ry, rz); plates are a bilinear
     /// plane-stress membrane plus the DKQ bending element of QuadElementMath; stiffeners are the
     /// plane frame and the grid member of FrameElementMatrices. Ids are 1-based. Setters and
-    /// getters return 1 on error and 0 otherwise. All inputs are taken in one consistent set of
-    /// units (for example kN, m, kN/m2); setEngineUnits only picks the unit constants of the
-    /// concrete shear strength. Cracking factors multiply the stiffness: service combinations use
+    /// getters return 1 on error and 0 otherwise. Inputs come in the program's reference units
+    /// (WallUnitsFactory), which setEngineUnits picks: metric m, mm, MPa, kg/m3, kN, kN.m, kN/m,
+    /// kN/m2, kN/mm; US ft, in, ksi, pcf, kip, kip.ft, kip/ft, psf, kip/in. The setters convert them
+    /// to kN, m, kPa, kN/m3 or kip, ft, ksf, kcf; results come back in the same kN or kip and m or
+    /// ft, displacements in mm or in and rotations in radians. Cracking factors multiply the stiffness: service combinations use
     /// the service factors, ultimate ones the ultimate factors. Second-order effects are not
     /// computed: the option is accepted and reported, and has no effect.
     /// </summary>
@@ -101,6 +103,14 @@ namespace FeaAnalysis
         private double[,] sectionThickness = new double[1, 3];
         private double[,] sectionStrength = new double[1, 3];
         private double[,] sectionDepth = new double[1, 3];
+
+        // Reference-unit factors to the internal set: section length (mm or in to m or ft),
+        // stress (MPa or ksi to kPa or ksf), unit weight (kg/m3 or pcf to kN/m3 or kcf), area load
+        // (kN/m2 or psf to kN/m2 or ksf).
+        private double SectionLength => metricUnits != 0 ? 0.001 : 1.0 / 12.0;
+        private double Stress => metricUnits != 0 ? 1000.0 : 144.0;
+        private double Weight => metricUnits != 0 ? 0.00980665 : 0.001;
+        private double AreaLoad => metricUnits != 0 ? 1.0 : 0.001;
 
         private SolverMessageHandler messageHandler;
         private readonly List<string> messages = new List<string>();
@@ -193,19 +203,19 @@ namespace FeaAnalysis
             {
                 ardi = new[] { 0, nodeBottomLeft, nodeBottomRight, nodeTopRight, nodeTopLeft },
                 ardk = poissonRatio,
-                Thickness = thickness,
-                ElasticModulus = elasticModulus,
-                UnitWeight = unitWeight,
+                Thickness = thickness * SectionLength,
+                ElasticModulus = elasticModulus * Stress,
+                UnitWeight = unitWeight * Weight,
                 CrackInPlaneService = crackInPlaneService,
                 CrackOutOfPlaneService = crackOutOfPlaneService,
                 CrackInPlaneUltimate = crackInPlaneUltimate,
                 CrackOutOfPlaneUltimate = crackOutOfPlaneUltimate,
-                Cover1 = cover1,
-                Cover2 = cover2,
-                ConcreteStrength = concreteStrength,
+                Cover1 = cover1 * SectionLength,
+                Cover2 = cover2 * SectionLength,
+                ConcreteStrength = concreteStrength * Stress,
                 ModulusMultiplier = modulusMultiplier,
                 ModulusExponent = modulusExponent,
-                YieldStrength = yieldStrength
+                YieldStrength = yieldStrength * Stress
             };
             return 0;
         }
@@ -232,18 +242,18 @@ namespace FeaAnalysis
             {
                 Nodes = new[] { 0, node1, node2 },
                 SectionType = sectionType,
-                WebHeight = webHeight,
-                WebWidth = webWidth,
-                ElasticModulus = elasticModulus,
+                WebHeight = webHeight * SectionLength,
+                WebWidth = webWidth * SectionLength,
+                ElasticModulus = elasticModulus * Stress,
                 PoissonRatio = poissonRatio,
-                UnitWeight = unitWeight,
-                Area = area,
+                UnitWeight = unitWeight * Weight,
+                Area = area * Math.Pow(SectionLength, 2),
                 AreaFactor = areaFactor,
-                TorsionConstant = inertiaX,
+                TorsionConstant = inertiaX * Math.Pow(SectionLength, 4),
                 TorsionFactor = torsionFactor,
-                WeakAxisInertia = inertiaY,
+                WeakAxisInertia = inertiaY * Math.Pow(SectionLength, 4),
                 WeakAxisInertiaFactor = inertiaYFactor,
-                Inertia = inertiaZ,
+                Inertia = inertiaZ * Math.Pow(SectionLength, 4),
                 InertiaFactor = inertiaZFactor
             };
             return 0;
@@ -285,7 +295,7 @@ namespace FeaAnalysis
             for (int k = 0; k < Dof; k++)
             {
                 if (values[k] < 0f) return 1;
-                springStiffness[index, k] = values[k];
+                springStiffness[index, k] = k < 3 ? values[k] / SectionLength : values[k];
             }
             return 0;
         }
@@ -316,7 +326,7 @@ namespace FeaAnalysis
             {
                 Case = loadCase,
                 Node = node,
-                Values = new double[] { px, py, pz, mx - eccentricity * py, my + eccentricity * px, mz }
+                Values = new double[] { px, py, pz, mx - eccentricity * SectionLength * py, my + eccentricity * SectionLength * px, mz }
             });
             return 0;
         }
@@ -327,7 +337,7 @@ namespace FeaAnalysis
         public byte setLineLoad(short loadCase, int node1, int node2, float px, float py, float pz, float eccentricity)
         {
             if (!IsCase(loadCase) || !IsNode(node1) || !IsNode(node2)) return 1;
-            lineLoads.Add(new LineLoad { Case = loadCase, Node1 = node1, Node2 = node2, Px = px, Py = py, Pz = pz, Eccentricity = eccentricity });
+            lineLoads.Add(new LineLoad { Case = loadCase, Node1 = node1, Node2 = node2, Px = px, Py = py, Pz = pz, Eccentricity = eccentricity * SectionLength });
             return 0;
         }
 
@@ -337,7 +347,7 @@ namespace FeaAnalysis
         public byte setSurfaceLoad(short loadCase, int element, float px, float py, float pz)
         {
             if (!IsCase(loadCase) || element < 1 || element >= plates.Length) return 1;
-            surfaceLoads.Add(new SurfaceLoad { Case = loadCase, Element = element, Px = px, Py = py, Pz = pz });
+            surfaceLoads.Add(new SurfaceLoad { Case = loadCase, Element = element, Px = px * AreaLoad, Py = py * AreaLoad, Pz = pz * AreaLoad });
             return 0;
         }
 
@@ -684,7 +694,7 @@ namespace FeaAnalysis
                     double[] load = Combine(caseLoads, c, dofCount);
                     for (int n = 1; n < nodes.Length; n++)
                     {
-                        for (int k = 0; k < Dof; k++) displacements[c, n, k] = u[DofIndex(n, k)];
+                        for (int k = 0; k < Dof; k++) displacements[c, n, k] = k < 3 ? u[DofIndex(n, k)] / SectionLength : u[DofIndex(n, k)];
                     }
                     ComputePlateForces(c, u);
                     ComputeReactions(c, u, load, restrained);

@@ -1,16 +1,14 @@
+using App.Diagrams;
+using WallInfrastructure;
+using jo;
+
 namespace ModelDisplayScopes
 {
     /// <summary>
     /// The contract the program registers ModelDisplayPanelViewModel under.
     /// </summary>
-    internal interface IModelDisplayPanelViewModel
+    internal interface IModelDisplayPanelViewModel : IScopeViewModel<IModelDisplayView>, IViewHost<IModelDisplayView>, IPanelViewModel
     {
-    }
-
-    /// <summary>
-    /// The contract the program registers ModelDisplayScope under.
-    /// </summary>
-    internal interface IModelDisplayScope
-    {
+        bool IsViewCreated { get; }
     }
 }

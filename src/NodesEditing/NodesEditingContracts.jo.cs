@@ -1,9 +1,13 @@
+using App.Diagrams;
+using WallInfrastructure;
+
 namespace jo
 {
     /// <summary>
-    /// The contract the program registers NodesEditorScope under.
+    /// The contract the program registers AddNodesPanelViewModel under.
     /// </summary>
-    internal interface NodesScope
+    internal interface INodesScopePanelViewModel : IScopeViewModel<NodesEditor>, IViewHost<NodesEditor>, IPanelViewModel
     {
+        bool IsViewCreated { get; }
     }
 }

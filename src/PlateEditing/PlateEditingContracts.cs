@@ -1,16 +1,21 @@
+using App.Diagrams;
+using WallInfrastructure;
+using jo;
+
 namespace PlateEditing
 {
     /// <summary>
     /// The contract the program registers PlatesScopeViewModel under.
     /// </summary>
-    internal interface IPlatesViewModel
+    internal interface IPlatesViewModel : IScopeViewModel<PlatesView>, IViewHost<PlatesView>, IPanelViewModel
     {
+        bool IsViewCreated { get; }
     }
 
     /// <summary>
-    /// The contract the program registers PlatesScope2 under.
+    /// The contract the program registers the plates scope panel view under.
     /// </summary>
-    internal interface PlatesScope
+    internal interface PlatesView : IPanelView
     {
     }
 }

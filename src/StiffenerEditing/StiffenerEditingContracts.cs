@@ -1,16 +1,14 @@
+using App.Diagrams;
+using WallInfrastructure;
+using jo;
+
 namespace StiffenerEditing
 {
     /// <summary>
     /// The contract the program registers StiffenerEditorViewModel under.
     /// </summary>
-    internal interface IStiffenerEditorViewModel
+    internal interface IStiffenerEditorViewModel : IScopeViewModel<IStiffenerEditorView>, IViewHost<IStiffenerEditorView>, IPanelViewModel
     {
-    }
-
-    /// <summary>
-    /// The contract the program registers StiffenersEditorScope under.
-    /// </summary>
-    internal interface StiffenersScope
-    {
+        bool IsViewCreated { get; }
     }
 }

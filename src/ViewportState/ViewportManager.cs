@@ -42,7 +42,7 @@ namespace ViewportState
 
         IRenderTarget Renderer { get; }
 
-        RadDocking Docking { get; }
+        RadDocking Docking { get; set; }
 
         IViewport ActiveViewport { get; }
 
@@ -63,5 +63,22 @@ namespace ViewportState
         void ArrangeFourViewports();
 
         void ActivatePane(RadPane pane);
+
+        /// <summary>
+        /// Closes the viewport shown in the pane the docking closes.
+        /// </summary>
+        void OnViewportDocking(RadPane pane);
+
+        void RefreshActiveViewports();
+
+        /// <summary>
+        /// Hides every viewport and opens one editor viewport.
+        /// </summary>
+        void ResetViewports();
+
+        /// <summary>
+        /// Hides every viewport and opens the fixed (template preview) viewport.
+        /// </summary>
+        FixedViewport GetOrCreateDefaultViewport();
     }
 }

@@ -194,7 +194,7 @@ internal sealed class SelectWallTool : BaseToolWithChildren, IEditorTool, IWallS
 
         Cancel();
 
-        Services.MessageBus.NotifyModelChanged();
+        Services.MessageBus.RebuildAnalyticalModel();
         Services.MessageBus.OnEditorSelectionChanged();
         ((ViewportRenderer)Renderer).RenderView(true, false, true);
     }

@@ -38,9 +38,9 @@ namespace Wall.Tests
         }
 
         /// <summary>
-        /// The engine model of ENGINE.md (e) as AnalysisModelBuilder gives it to the solver, in kN,
-        /// m and kPa: 30 nodes on 6 x 5 grid lines 0.6 m apart, 20 plates t = 0.2 m (C25, E = 25
-        /// 278 730 kPa), the six base nodes fixed, Pz = -5 kN/m2 in case A without self weight,
+        /// The engine model of ENGINE.md (e) as AnalysisModelBuilder gives it to the solver, in the
+        /// metric reference units (m, mm, MPa, kg/m3, kN): 30 nodes on 6 x 5 grid lines 0.6 m apart,
+        /// 20 plates t = 200 mm (C25, E = 25 278.73 MPa), the six base nodes fixed, Pz = -5 kN/m2 in case A without self weight,
         /// S1 = 1.0 A and U1 = 1.4 A. With a stiffener: a 300 x 300 mm column along the free edge
         /// x = 3.0 m, in four members from the base node 6 to the top node 30.
         /// </summary>
@@ -68,13 +68,13 @@ namespace Wall.Tests
             {
                 int bottomLeft = (element - 1) / 5 * NodesPerRow + (element - 1) % 5 + 1;
                 Assert.Equal(0, solver.setPlate(element, bottomLeft, bottomLeft + 1, bottomLeft + NodesPerRow + 1, bottomLeft + NodesPerRow,
-                    Thickness, 25278730f, 0.2f, 23.56f, 1f, 1f, 1f, 1f, CoverHorizontal, CoverVertical, ConcreteStrength, 1f, 0f, SteelStrength));
+                    1000f * Thickness, 25278.73f, 0.2f, 2400f, 1f, 1f, 1f, 1f, 1000f * CoverHorizontal, 1000f * CoverVertical, ConcreteStrength / 1000f, 1f, 0f, SteelStrength / 1000f));
             }
             Assert.Equal(0, solver.setNumberOfStiffeners(withStiffener ? 4 : 0));
             for (int member = 1; withStiffener && member <= 4; member++)
             {
-                Assert.Equal(0, solver.setStiffener(member, member * NodesPerRow, (member + 1) * NodesPerRow, 0, 0.3f, 0.3f,
-                    25278730f, 0.2f, 23.56f, 0.09f, 0.001142f, 0.000675f, 0.000675f, 1f, 1f, 1f, 1f));
+                Assert.Equal(0, solver.setStiffener(member, member * NodesPerRow, (member + 1) * NodesPerRow, 0, 300f, 300f,
+                    25278.73f, 0.2f, 2400f, 90000f, 1.142e9f, 6.75e8f, 6.75e8f, 1f, 1f, 1f, 1f));
             }
             Assert.Equal(0, solver.setNumberOfPointSupport(NodesPerRow));
             for (int i = 1; i <= NodesPerRow; i++)
@@ -106,28 +106,42 @@ namespace Wall.Tests
         /// The design inputs in the order AnalysisModelBuilder.ValidateModelInputs sends them:
         /// criteria Plt-200_1C#10 (one curtain, minimum 0.2 % horizontal and 0.12 % vertical,
         /// maximum 8 %, curtain 95.25 mm and 104.75 mm from the face), Gr420 (Es = 200 000 MPa).
+        /// Engines whose unit setup takes the reference units get mm, MPa and kg/m3; the others
+        /// still get m, kPa and kN/m3.
         /// </summary>
-        private static void SetDesignInputs(IWallDesignEngine engine, bool withStiffener = false)
+        private static void SetDesignInputs(IWallDesignEngine engine, DesignCodes code, bool withStiffener = false)
         {
+            float length = InReferenceUnits(code) ? 1000f : 1f;
+            float stress = InReferenceUnits(code) ? 0.001f : 1f;
+            float weight = InReferenceUnits(code) ? 2400f : 23.56f;
             Assert.Equal(0, engine.setEngineUnits(1));
             Assert.Equal(0, engine.setModelOptions(0, 0));
             Assert.Equal(0, engine.setNumberOfNodes(30));
             Assert.Equal(0, engine.setNumberOfPlates(20));
             for (int element = 1; element <= 20; element++)
             {
-                Assert.Equal(0, engine.setPlate(element, Thickness, ConcreteStrength, 25278730f, 23.56f, 0, SteelStrength, 2.0e8f,
-                    0.2f, 8f, 0.12f, 8f, 1, 0, 0, CoverHorizontal, CoverVertical, CoverHorizontal, CoverVertical));
+                Assert.Equal(0, engine.setPlate(element, length * Thickness, stress * ConcreteStrength, stress * 25278730f, weight, 0, stress * SteelStrength, stress * 2.0e8f,
+                    0.2f, 8f, 0.12f, 8f, 1, 0, 0, length * CoverHorizontal, length * CoverVertical, length * CoverHorizontal, length * CoverVertical));
             }
             Assert.Equal(0, engine.setNumberOfStiffeners(withStiffener ? 4 : 0));
             for (int member = 1; withStiffener && member <= 4; member++)
             {
                 // Rectangular section, bars on all four faces, 1 % to 8 %, 40 mm covers.
-                Assert.Equal(0, engine.setStiffener(member, 0, 0, 0.3f, 0.3f, 0f, 0f, 0f, 0f, ConcreteStrength, 0, 23.56f, SteelStrength, 2.0e8f,
-                    1f, 8f, 2, 0.04f, 0.04f, 0.04f, 0.04f, 0));
+                Assert.Equal(0, engine.setStiffener(member, 0, 0, length * 0.3f, length * 0.3f, 0f, 0f, 0f, 0f, stress * ConcreteStrength, 0, weight, stress * SteelStrength, stress * 2.0e8f,
+                    1f, 8f, 2, length * 0.04f, length * 0.04f, length * 0.04f, length * 0.04f, 0));
             }
             Assert.Equal(0, engine.setNumberOfLoadCombinations(2));
             Assert.Equal(0, engine.setNumberOfCases(ServiceCombination, 0));
             Assert.Equal(0, engine.setNumberOfCases(UltimateCombination, 1));
+        }
+
+        /// <summary>
+        /// The engines whose unit setup reads the reference units and gives steel areas in mm2 and
+        /// mm2/m.
+        /// </summary>
+        private static bool InReferenceUnits(DesignCodes code)
+        {
+            return code == DesignCodes.ACI14;
         }
 
         private static float[] DesignPlate(IWallDesignEngine engine, short element)
@@ -153,7 +167,7 @@ namespace Wall.Tests
         {
             AnalysisSolver solver = SolveMinimalWall();
             IWallDesignEngine engine = EngineFactory.CreateDesignEngine(code);
-            SetDesignInputs(engine);
+            SetDesignInputs(engine, code);
             Assert.Equal(0, engine.RunDesign(false, new RunInput(solver)));
             byte designStatus = 0;
             engine.GetDesignStatus(ref designStatus);
@@ -172,7 +186,9 @@ namespace Wall.Tests
             Assert.Equal(1f, plate[0]);
             Assert.Equal(0f, plate[12]);
             Assert.Equal(UltimateCombination, (short)plate[11]);
-            double areaV = plate[7];
+            // Steel areas in m2/m and m2 below.
+            double area = InReferenceUnits(code) ? 1e-6 : 1.0;
+            double areaV = plate[7] * area;
             bool csa = code == DesignCodes.CSA14 || code == DesignCodes.CSA04 || code == DesignCodes.CSA94;
             // Minimum vertical steel: ACI 0.12 % x 0.2 m = 240 mm2/m, CSA 0.15 % = 300 mm2/m.
             double minimumVertical = (csa ? 0.0015 : 0.0012) * Thickness;
@@ -195,7 +211,7 @@ namespace Wall.Tests
             Assert.True(phiMn <= 1.05 * mu, $"phi Mn = {phiMn}, Mu = {mu}");
             Assert.Equal(mu, Math.Abs(plate[10]), 2);
             // Horizontal steel: mx is only the Poisson share here, so the 0.2 % minimum governs.
-            Assert.True(plate[1] >= 0.002 * Thickness * 0.999, $"As = {plate[1]} m2/m");
+            Assert.True(plate[1] * area >= 0.002 * Thickness * 0.999, $"As = {plate[1] * area} m2/m");
             Assert.Equal(0f, plate[6]);
         }
 
@@ -212,7 +228,7 @@ namespace Wall.Tests
         {
             AnalysisSolver solver = SolveMinimalWall();
             IWallDesignEngine engine = EngineFactory.CreateDesignEngine(code);
-            SetDesignInputs(engine);
+            SetDesignInputs(engine, code);
             engine.RunDesign(false, new RunInput(solver));
             string folder = Path.Combine(Path.GetTempPath(), "DesignTests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -294,7 +310,7 @@ namespace Wall.Tests
         {
             AnalysisSolver solver = SolveMinimalWall(true);
             IWallDesignEngine engine = EngineFactory.CreateDesignEngine(code);
-            SetDesignInputs(engine, true);
+            SetDesignInputs(engine, code, true);
             Assert.Equal(0, engine.RunDesign(false, new RunInput(solver)));
             byte designStatus = 0;
             engine.GetDesignStatus(ref designStatus);
@@ -304,7 +320,8 @@ namespace Wall.Tests
             // minimum: 0.01 x 0.3 x 0.3 = 900 mm2, designed for the ultimate combination.
             float[] flexure = StiffenerFlexure(engine, 1);
             Assert.Equal(0f, flexure[6]);
-            Assert.True(flexure[0] >= 0.01 * 0.09 * 0.999, $"As = {flexure[0]} m2");
+            double area = InReferenceUnits(code) ? 1e-6 : 1.0;
+            Assert.True(flexure[0] * area >= 0.01 * 0.09 * 0.999, $"As = {flexure[0] * area} m2");
             Assert.True(flexure[1] >= 0.999f, $"ratio = {flexure[1]} %");
             Assert.Equal(UltimateCombination, (short)flexure[2]);
             float[] shear = StiffenerShear(engine, 1);

@@ -1,7 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using App.UnitDisplay;
+using Codes;
 using FeaAnalysis;
+using MeldaZa.CoreAssets.AppManager.Wall.Solver;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
+using MeldaZa.CoreAssets.GUI.Framework.IO;
+using MeldaZa.CoreAssets.Infrastructure.Data;
+using MeldaZa.CoreAssets.Units;
+using MeshLoading;
+using Runtime.Utilities;
 using Xunit;
 
 namespace Wall.Tests
@@ -15,8 +27,9 @@ namespace Wall.Tests
         /// <summary>
         /// The engine model of ENGINE.md (e), fed to the solver as AnalysisModelBuilder does: 6 x 5
         /// grid lines (0.6 m apart across, 0.6 m up), 30 nodes numbered row by row from the base,
-        /// 20 plates t = 0.2 m, E = 25 278 730 kPa, nu = 0.2, the six base nodes fixed, Pz = -5
-        /// kN/m2 in case A, S1 = 1.0 A and U1 = 1.4 A, metric units, no self weight.
+        /// 20 plates t = 200 mm, E = 25 278.73 MPa, nu = 0.2, the six base nodes fixed, Pz = -5
+        /// kN/m2 in case A, S1 = 1.0 A and U1 = 1.4 A, metric reference units (m, mm, MPa, kg/m3,
+        /// kN), no self weight.
         /// </summary>
         private static AnalysisSolver CreateMinimalWall(bool supported)
         {
@@ -48,7 +61,7 @@ namespace Wall.Tests
                     element++;
                     int bottomLeft = j * NodesPerRow + i + 1;
                     Assert.Equal(0, solver.setPlate(element, bottomLeft, bottomLeft + 1, bottomLeft + NodesPerRow + 1, bottomLeft + NodesPerRow,
-                        0.2f, 25278730f, 0.2f, 23.56f, 1f, 1f, 1f, 1f, 0.05f, 0.15f, 25000f, 1f, 0f, 420000f));
+                        200f, 25278.73f, 0.2f, 2400f, 1f, 1f, 1f, 1f, 50f, 150f, 25f, 1f, 0f, 420f));
                 }
             }
             Assert.Equal(0, solver.setNumberOfStiffeners(0));
@@ -163,10 +176,10 @@ namespace Wall.Tests
             Solve(solver);
 
             // Strip in cylindrical bending: w H^4 / (8 D), D = E t^3 / (12 (1 - nu^2)) = 17 555
-            // kN.m, gives 1.18 mm. With free sides the plate lies between that strip and a beam of
+            // kN.m, gives 1.18 mm (displacements come back in mm). With free sides the plate lies between that strip and a beam of
             // E t^3 / 12 (1.18 / (1 - nu^2) = 1.23 mm, 4 % more), and five elements over the
             // height add a few percent of discretisation error; 10 % covers both.
-            double expected = 5.0 * Math.Pow(2.4, 4) / (8.0 * 25278730.0 * Math.Pow(0.2, 3) / (12.0 * (1.0 - 0.04)));
+            double expected = 1000.0 * 5.0 * Math.Pow(2.4, 4) / (8.0 * 25278730.0 * Math.Pow(0.2, 3) / (12.0 * (1.0 - 0.04)));
             Assert.InRange(-TopDeflection(solver, ServiceCombination), 0.9 * expected, 1.1 * expected);
             Assert.InRange(-TopDeflection(solver, UltimateCombination), 0.9 * 1.4 * expected, 1.1 * 1.4 * expected);
         }
@@ -223,6 +236,67 @@ namespace Wall.Tests
                 Assert.Equal(messages, File.ReadAllLines(Path.Combine(folder, "wall0022.res")));
                 float dx = 0, dy = 0, dz = 0, rx = 0, ry = 0, rz = 0;
                 Assert.Equal(1, solver.getNodeDisplacements(27, ServiceCombination, ref dx, ref dy, ref dz, ref rx, ref ry, ref rz));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private sealed class NoCancellation : CancellationChecker
+        {
+            public bool IsCancellationRequested => false;
+
+            public System.Threading.CancellationToken? InternalToken => null;
+
+            public void ThrowIfCancellationRequested()
+            {
+            }
+        }
+
+        /// <summary>
+        /// The minimal project of ENGINE.md (e) through the program's own chain: the model goes to
+        /// the reference units (m, mm, MPa, kg/m3, kN/m2), is meshed, sent to the solver and read
+        /// back. The S1 tip deflection is the strip value in mm with the default plate's service
+        /// out-of-plane cracking factor 0.7 (PCC1): 1.18 / 0.7 = 1.69 mm; the S1 vertical reactions
+        /// sum to the self weight, 2400 kg/m3 x 9.80665 x 0.2 m x 3.0 m x 2.4 m = 33.9 kN.
+        /// </summary>
+        [Fact]
+        public void MinimalProject_ThroughTheExecutor_GivesTheHandValuesInReferenceUnits()
+        {
+            var model = WallModelFactory.CreateDefaultModel(DesignCode.ACI14, UnitSystem.SIMetric);
+            var plate = new Plate(new[]
+            {
+                new PolygonGeometry(new[] { new Point(0, 0), new Point(3, 0), new Point(3, 2.4), new Point(0, 2.4) }, false)
+            });
+            plate.PolygonType = PolygonType.Rectangle;
+            plate.RectStartPoint = new Point(0, 0);
+            plate.RectWidth = 3.0;
+            plate.RectHeight = 2.4;
+            plate.Assignments.PlateType = ShapeType.Solid;
+            plate.Assignments.PlateId = 1;
+            plate.Assignments.PlateLabel = "Plt-200";
+            plate.Assignments.UniformAreaLoadAssignments.Add(new UniformAreaLoadAssignment { LoadCase = "A", Wx = 0, Wy = 0, Wz = -5 });
+            model.Plates.Add(plate);
+            var support = new LinearObject(new Point(0, 0), new Point(3, 0));
+            support.Assignments.SupportLabel = "Fixed";
+            support.Assignments.Id = 1;
+            model.LinearObjects.Add(support);
+            model.SolverOptions.IncludeSecondOrderEffects = false;
+            model.SolverOptions.CheckConcreteShearStrength = CheckConcreteShearStrength.Disabled;
+
+            string folder = Path.Combine(Path.GetTempPath(), "SolverTests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var executor = new SolverExecutor(null, new NoCancellation(), new FileSystemService());
+                WallSolverState state = executor.RunSolverOnResult(executor.PrepareSolverResult(model), Path.Combine(folder, "minimal.results"));
+                Assert.True(state.IsSolved);
+
+                double expected = 1000.0 * 5.0 * Math.Pow(2.4, 4) / (8.0 * 0.7 * 25278730.0 * Math.Pow(0.2, 3) / (12.0 * (1.0 - 0.04)));
+                float tip = -state.EngineResultsCache.NodeDisplacements.Where(d => d.CombinationIndex == 0).Min(d => d.Dz);
+                Assert.InRange(tip, 0.9 * expected, 1.1 * expected);
+                Assert.Equal(33.9, Math.Abs(state.EngineResultsCache.SumOfRactionsAtCenterOfGravity[0].Fy), 1);
             }
             finally
             {

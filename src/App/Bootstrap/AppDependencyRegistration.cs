@@ -369,7 +369,7 @@ namespace App.Bootstrap
             SetActivationMode<IReinforcementDefinitionPanel, ReinforcementPanelViewModel>();
             SetViewFor<IReinforcementPanel, ReinforcementPanelView>();
             SetActivationMode<IStiffenerCrackingCoefficientPanel, StiffenerCrackingCoefficientPanelViewModel>();
-            SetViewFor<IStiffenerCrackingCoefficientPanelView, StiffenerCrackingCoefficientPanelView>();
+            SetViewFor<Views2.StiffenerCrackingCoefficientPanel, StiffenerCrackingCoefficientPanelView>();
             SetActivationMode<ISupportsPanel, SupportsPanelViewModel>();
             SetViewFor<ISupportsPanelView, SupportsPanelView>();
             SetActivationMode<ISpringDefinitionPanel, SpringPanelViewModel>();
@@ -517,7 +517,7 @@ namespace App.Bootstrap
             SetActivationMode<ISolverProcessingWindow, AnalysisProgressViewModel>();
             SetActivationMode<IScopeCommandSource, ExecuteEditorScopePanelViewModel>();
             SetActivationMode<ExecuteScope, ExecuteScope2>();
-            SetViewFor<EditorContracts.IPanelViewHost, ExecuteEditorScopePanelView>();
+            SetViewFor<jo.IPanelViewHost, ExecuteEditorScopePanelView>();
             SetActivationMode<EditorToolbar, PointingToolController>();
             SetActivationMode<ScopePanelViewModel, GridLinesEditorMainViewModel>();
             SetActivationMode<GridScope, GridEditorPanel>();

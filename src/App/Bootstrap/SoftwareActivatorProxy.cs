@@ -67,9 +67,20 @@ namespace App.Bootstrap
             data.IsTrial = license?.GetLicenseType() == LicenseType.LicenseTrial;
         }
 
+        /// <summary>
+        /// Releasing the seats goes through the licensing library too; when the library is absent
+        /// or fails there is nothing held, so the failure is only logged.
+        /// </summary>
         public void Dispose()
         {
-            provider?.Dispose();
+            try
+            {
+                provider?.Dispose();
+            }
+            catch (Exception ex)
+            {
+                LogService.LogError("Licence release failed", ex);
+            }
             provider = null;
             license = null;
         }

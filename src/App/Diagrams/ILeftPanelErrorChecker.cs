@@ -1,3 +1,5 @@
+using jo;
+
 namespace App.Diagrams;
 
 /// <summary>

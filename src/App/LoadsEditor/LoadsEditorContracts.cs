@@ -1,16 +1,14 @@
+using App.Diagrams;
+using WallInfrastructure;
+using jo;
+
 namespace App.LoadsEditor
 {
     /// <summary>
     /// The contract the program registers LoadsPanelViewModel under.
     /// </summary>
-    internal interface ILoadsPanelViewModel
+    internal interface ILoadsPanelViewModel : IScopeViewModel<ILoadsPanelView>, IViewHost<ILoadsPanelView>, IPanelViewModel
     {
-    }
-
-    /// <summary>
-    /// The contract the program registers LoadsEditorScope under.
-    /// </summary>
-    internal interface ILoadsEditorScope
-    {
+        bool IsViewCreated { get; }
     }
 }

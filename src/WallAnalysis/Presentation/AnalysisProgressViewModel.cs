@@ -298,7 +298,7 @@ namespace WallAnalysis.Presentation
 
                 // The owner is set before showing so the modal dialog stays on top of the main
                 // window.
-                View.SetOwner(Services.WindowLocator.GetDesktopMainWindow());
+                View.SetOwner(Services.WindowLocator.GetMainWindow());
                 // ShowDialog blocks, so it is queued on the application thread instead of run
                 // inline. The lock stays held until the dialog closes, and Initialize starts the
                 // solver thread just before the window appears.

@@ -10,5 +10,10 @@ namespace Wall.Editor.DisplayOptions
         /// Gets the option showing the nodes.
         /// </summary>
         DisplayOption NodesOption { get; }
+
+        /// <summary>
+        /// Raised when the popup opens.
+        /// </summary>
+        event System.EventHandler PopupOpened;
     }
 }

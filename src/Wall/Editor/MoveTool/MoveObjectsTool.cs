@@ -284,8 +284,8 @@ namespace Wall.Editor.MoveTool
             WallModelHelper.ResetGeometryState(Project.Model, Services.Renderer);
 
             RefreshModelAfterEdit();
-            Services.MessageBus.AutoMoveSucceed();
-            Services.MessageBus.RefreshDrawing();
+            Services.MessageBus.OnEditorNodeMoved();
+            Services.MessageBus.RebuildAnalyticalModel();
             ResetState(false);
         }
 

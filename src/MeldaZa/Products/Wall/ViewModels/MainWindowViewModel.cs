@@ -790,7 +790,7 @@ namespace MeldaZa.Products.Wall.ViewModels
 
         private void HandleSelectCommand(object? _)
         {
-            _editorScopesManager.SwitchToScope(new SelectScopeActivationParameters());
+            _editorScopesManager.ActivateScope(new SelectScopeActivationParameters());
         }
 
         private bool CanExecuteSelectCommand(object? _)
@@ -1506,7 +1506,7 @@ namespace MeldaZa.Products.Wall.ViewModels
                 needsNewViewports = true;
             }
 
-            _editorScopesManager.Reset();
+            _editorScopesManager.DisposeScopes();
             QueueApplyModel(newModel, viewPortFilterLoadCases, false, forceReload, needsNewViewports, undoFlags,
                 () => ActivateScopeAndRefresh(newModel, needsNewViewports));
         }
@@ -1537,7 +1537,7 @@ namespace MeldaZa.Products.Wall.ViewModels
 
         private void ActivateScopeAndRefresh(WallModel newModel, bool needsNewViewports)
         {
-            _editorScopesManager.SwitchToScope(ProjectScopeActivationParameters.Default);
+            _editorScopesManager.ActivateScope(ProjectScopeActivationParameters.Default);
             // Overlay mode means outdated results, so a fresh project starts in regular mode.
             Services.Viewports.Viewports.ForEach(x => x.Host.DisplayMode = ViewportDisplayMode.Regular);
 

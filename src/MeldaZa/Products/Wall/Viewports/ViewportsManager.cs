@@ -298,7 +298,7 @@ namespace MeldaZa.Products.Wall.Viewports
 			ActiveViewport = GetViewportByPane(pane);
 		}
 
-		public void ClosePane(RadPane pane)
+		public void OnViewportDocking(RadPane pane)
 		{
 			IViewport viewport = GetViewportByPane(pane);
 			if (viewport != null)
@@ -307,7 +307,7 @@ namespace MeldaZa.Products.Wall.Viewports
 			}
 		}
 
-		public void RenderActiveEditor()
+		public void RefreshActiveViewports()
 		{
 			ActiveEditor?.Renderer.UpdateAll();
 		}
@@ -325,7 +325,7 @@ namespace MeldaZa.Products.Wall.Viewports
 					return;
 				}
 
-				IModelEditorViewport viewportToDisplay = (IModelEditorViewport) CreateViewport(ViewportType.Editor, null);
+				IModelEditorViewport viewportToDisplay = (IModelEditorViewport) CreateViewport(ViewportType.Edit, null);
 
 				IModelEditorViewport activeEditor = ActiveEditor;
 				SetupViewport(activeEditor, viewportToDisplay);
@@ -358,13 +358,13 @@ namespace MeldaZa.Products.Wall.Viewports
 			}
 		}
 
-		public void ReplaceWithSingleViewport()
+		public void ResetViewports()
 		{
 			try
 			{
 				HideAllViewports();
 
-				IViewport viewport = CreateViewport(ViewportType.Editor, null);
+				IViewport viewport = CreateViewport(ViewportType.Edit, null);
 				AddContainerToRootIfDoesNotExist(viewport.Host.Container);
 
 				HighlightActiveViewport(viewport);
@@ -437,12 +437,12 @@ namespace MeldaZa.Products.Wall.Viewports
 			return false;
 		}
 
-		public FixedViewport AddFixedViewport()
+		public FixedViewport GetOrCreateDefaultViewport()
 		{
 			try
 			{
 				HideAllViewports();
-				FixedViewport viewport = (FixedViewport)CreateViewport(ViewportType.Schedule, null);
+				FixedViewport viewport = (FixedViewport)CreateViewport(ViewportType.Default, null);
 				AddContainerToRootIfDoesNotExist(viewport.Host.Container);
 				return viewport;
 			}
@@ -717,7 +717,7 @@ namespace MeldaZa.Products.Wall.Viewports
 		{
 			switch (type)
 			{
-				case ViewportType.Schedule:
+				case ViewportType.Default:
 					// Results viewports cannot be closed, floated or pinned by the user, and have
 					// no pane context menu.
 					viewport.Host.Pane.CanUserClose = false;
@@ -725,7 +725,7 @@ namespace MeldaZa.Products.Wall.Viewports
 					viewport.Host.Pane.CanUserPin = false;
 					viewport.Host.Pane.ContextMenuTemplate = null;
 					break;
-				case ViewportType.Editor:
+				case ViewportType.Edit:
 					break;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(type), type, null);
@@ -889,7 +889,7 @@ namespace MeldaZa.Products.Wall.Viewports
 
 			while (_viewports.Count < count)
 			{
-				IViewport viewport = CreateViewport(ViewportType.Editor);
+				IViewport viewport = CreateViewport(ViewportType.Edit);
 				SetupViewport(ActiveEditor, viewport as IModelEditorViewport);
 				createdViewports.Add(viewport);
 			}
@@ -1000,9 +1000,9 @@ namespace MeldaZa.Products.Wall.Viewports
 		{
 			switch (type)
 			{
-				case ViewportType.Schedule:
+				case ViewportType.Default:
 					return new ResultsViewport(SettingsManager, _undoManagerScopeService, _solverResults);
-				case ViewportType.Editor:
+				case ViewportType.Edit:
 					return new ModelEditorViewport(SettingsManager, ProjectContext, UndoManager, _snappingProviderCache, _modelRenderingContext, _analyticalModelCalculator, _solverResults);
 			}
 

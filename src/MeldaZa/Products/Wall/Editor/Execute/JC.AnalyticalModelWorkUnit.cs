@@ -93,7 +93,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
                     if (ex.Code == AnalyticalModelExceptionCode.MeshToComplex)
                         message = viewModel.Services.DialogService.PrepareMessage(Strings.StringCannotGenerateMesh.WithEllipsis(), ex.Message);
 
-                    viewModel.Services.DialogService.Show(viewModel.Services.WindowLocator.GetCurrentWindow(), message, WallGlobalInfo.ShortName,
+                    viewModel.Services.DialogService.Show(viewModel.Services.WindowLocator.GetOwnerWindow(), message, WallGlobalInfo.ShortName,
                         MessageBoxButton.OK, MessageBoxImage.Hand);
                     // Each failure path tries to restore the default supports and then calls the
                     // caller's failure callback.

@@ -1,16 +1,14 @@
+using System.Windows;
+using MeldaZa.Products.Wall.Editor.Plates;
+using StiffenerEditing;
+using WallInfrastructure;
+
 namespace SelectScopeViewModels
 {
     /// <summary>
-    /// The contract the program registers SelectEditorScopePanelView under.
-    /// </summary>
-    internal interface SelectToolView
-    {
-    }
-
-    /// <summary>
     /// The contract the program registers SelectScopeDisplayOptionsView under.
     /// </summary>
-    internal interface ISelectScopeDisplayOptionsViewHost
+    internal interface ISelectScopeDisplayOptionsViewHost : IPanelView
     {
     }
 }

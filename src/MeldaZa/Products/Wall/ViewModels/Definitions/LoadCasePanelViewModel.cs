@@ -186,7 +186,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             if (_allowed != 0 && _table_load_case_count + _rows_to_insert > _allowed)
             {
                 int _available = _allowed - _table_load_case_count;
-                var _window = this.Services.WindowLocator.GetEditorWindow();
+                var _window = this.Services.WindowLocator.GetOwnerWindow();
                 if (_available <= 0)
                 {
                     ShowLoadCaseCountMaxedMessage();
@@ -267,7 +267,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             var _message = Strings.StringCannotInsertAnyMoreLoadCases.Localize().WithNewLine()+ 
                            String.Format(Strings.String0LoadCasesAlreadyDefined, _wallLimits.LoadCases).Localize();
             
-            this.Services.DialogService.Show(this.Services.WindowLocator.GetEditorWindow(),_message,
+            this.Services.DialogService.Show(this.Services.WindowLocator.GetOwnerWindow(),_message,
                 WallGlobalInfo.ShortName,
                 MessageBoxButton.OK,
                 MessageBoxImage.Hand,

@@ -90,7 +90,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
                 var message = $@"{Strings.StringCannotUpdateLoadCombinations_COLON}{Environment.NewLine}{Environment.NewLine}{
                     Strings.StringCannotUpdateLoadCombinationsWhenTypeOfAllLoadCasesIsOthers.Localize()}";
                 this.Services.DialogService.Show(
-                    this.Services.WindowLocator.GetActiveWindow(),
+                    this.Services.WindowLocator.GetOwnerWindow(),
                     message,
                     WallGlobalInfo.ShortName,
                     MessageBoxButton.OK,
@@ -107,7 +107,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
                 var message = $@"{Strings.StringCannotUpdateLoadCombinations_COLON}{Environment.NewLine}{Environment.NewLine}{
                     Strings.StringCannotUpdateLoadCombinationsWhenLoadCaseTypeDeadIsNotPresent.Localize()}";
                 this.Services.DialogService.Show(
-                    this.Services.WindowLocator.GetActiveWindow(),
+                    this.Services.WindowLocator.GetOwnerWindow(),
                     message,
                     WallGlobalInfo.ShortName,
                     MessageBoxButton.OK,
@@ -133,7 +133,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
 
                 // Any answer other than OK, including closing the dialog, cancels generation.
                 if (this.Services.DialogService.Show(
-                        this.Services.WindowLocator.GetActiveWindow(),
+                        this.Services.WindowLocator.GetOwnerWindow(),
                         confirmationMessage,
                         WallGlobalInfo.ShortName,
                         MessageBoxButton.OKCancel,

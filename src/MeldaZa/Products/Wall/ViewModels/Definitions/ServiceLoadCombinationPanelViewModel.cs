@@ -168,7 +168,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             if (totalPossibleCombinations != 0 && numberOfServiceAndUltimateCombinationsBeforeInsertion + duplicateCount > totalPossibleCombinations)
             {
                 int allowedScratchCombinations = totalPossibleCombinations - numberOfServiceAndUltimateCombinationsBeforeInsertion;
-                var window = Services.WindowLocator.GetWindow();
+                var window = Services.WindowLocator.GetOwnerWindow();
                 if (allowedScratchCombinations <= 0)
                 {
                     ShowMaxCombinationsLimitMessage();
@@ -299,7 +299,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             string maxCombinationsLimitMessage = Strings.StringCannotInsertAnyMoreLoadCombinations.ToDisplayText(true)
                                                  + Environment.NewLine
                                                  + Strings.String0LoadCombinationsServiceAndUltimateAlreadyDefined.FormatWith(WallGlobalInfo.MaxNumberOfLoadCombinations).ToDisplayText();
-            Services.DialogService.Show(Services.WindowLocator.GetWindow(), maxCombinationsLimitMessage, WallGlobalInfo.ShortName, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error, System.Windows.MessageBoxResult.OK, System.Windows.MessageBoxOptions.None);
+            Services.DialogService.Show(Services.WindowLocator.GetOwnerWindow(), maxCombinationsLimitMessage, WallGlobalInfo.ShortName, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error, System.Windows.MessageBoxResult.OK, System.Windows.MessageBoxOptions.None);
         }
 
         private bool CanExecuteGenerateCombinations(object arg)

@@ -131,7 +131,7 @@ internal sealed class SpringPanelViewModel(
 
 	private void ShowInvalidDataError()
 	{
-		var owner = Services.WindowLocator.MainWindow();
+		var owner = Services.WindowLocator.GetMainWindow();
 		var message = DialogService.PrepareMessage(
 			Strings.StringInvalidDataSpecified,
 			Strings.StringSpringSMustHaveAtLeastOneDegreeOfFreedomWithANonZeroSpringConstant.AsExclamationTitle()

@@ -122,7 +122,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
 
         private void ShowErrorMessage()
         {
-            Window window = Services.WindowLocator.CreateDialog();
+            Window window = Services.WindowLocator.GetOwnerWindow();
 
             string message = DialogService.PrepareMessage(Strings.StringInvalidDataSpecified, Strings.StringSupportsMustHaveAtLeastOneDegreeOfFreedomRestricted.RelaceMDashes());
             DialogService.Error(window, message);

@@ -175,7 +175,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             if (maximumItems != 0 && definitionsCount + selectedLoadCombinationsDefinitionsCount > maximumItems)
             {
                 var remainingAdd = maximumItems - definitionsCount;
-                Window owner = Services.WindowLocator.FindAppWindow();
+                Window owner = Services.WindowLocator.GetOwnerWindow();
                 if (remainingAdd <= 0)
                 {
                     ShowWarningMessageForMaximumLC();
@@ -305,7 +305,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
         {
             var warningMessage = $"{Strings.StringCannotInsertAnyMoreLoadCombinations.Localize(true)}{Environment.NewLine}" +
                                  Strings.String0LoadCombinationsServiceAndUltimateAlreadyDefined.FormatWith(_wallLimits.TotalLoadCombinations).Localize();
-            Services.DialogService.Show(Services.WindowLocator.FindAppWindow(), warningMessage,
+            Services.DialogService.Show(Services.WindowLocator.GetOwnerWindow(), warningMessage,
                                         WallGlobalInfo.ShortName,
                                         MessageBoxButton.OK,
                                         MessageBoxImage.Hand,

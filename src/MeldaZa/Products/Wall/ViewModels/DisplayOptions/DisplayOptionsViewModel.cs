@@ -133,10 +133,13 @@ namespace MeldaZa.Products.Wall.ViewModels.DisplayOptions
         /// </summary>
         public bool CanShowGrid => scopeType != ScopeType.Results && !HideGrid;
 
+        public event EventHandler PopupOpened;
+
         protected override void OnActivated()
         {
             base.OnActivated();
             ResubscribeForRenderOptionsChanges();
+            PopupOpened?.Invoke(this, EventArgs.Empty);
         }
 
         protected override void OnDeactivated()

@@ -22,7 +22,7 @@ namespace MeldaZa.Products.Wall.Views.Definitions
 	/// <summary>
 	///     Interaction logic for StiffenerCrackingCoefficientPanelView.xaml
 	/// </summary>
-	public sealed partial class StiffenerCrackingCoefficientPanelView : BaseDefinitionView, IDockLayoutHost, IPanelView, IDefinitionView, IStiffenerCrackingCoefficientPanelView
+	public sealed partial class StiffenerCrackingCoefficientPanelView : BaseDefinitionView, IDockLayoutHost, IPanelView, IDefinitionView, Views2.StiffenerCrackingCoefficientPanel
 	{
 		#region Constructors
 

@@ -1,3 +1,4 @@
+using App.Diagrams;
 using jo;
 
 namespace App.Diagrams
@@ -6,13 +7,6 @@ namespace App.Diagrams
     /// The contract the program registers AddRectangleSlabTool under.
     /// </summary>
     internal interface IRectangleToolHost : IEditorTool
-    {
-    }
-
-    /// <summary>
-    /// The contract the program registers AddSlabCircleByDiameterTool under.
-    /// </summary>
-    internal interface IToggleableTool : IEditorTool
     {
     }
 }

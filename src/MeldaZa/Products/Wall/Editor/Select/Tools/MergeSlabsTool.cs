@@ -241,7 +241,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 			// These steps run after the action whether or not the merge succeeded, so the editor
 			// state, the snapping cache and the view are refreshed in both cases.
 			Selection.State.ApplyStateCallback();
-			Services.MessageBus.NotifyFinishular();
+			Services.MessageBus.RefreshToolbar();
 			contextsSelectStateInvalidator.SynchronizeSelection(EditorContext, force: false, notify: true);
 			SelectToolHelper.ResetEditorState(EditorContext);
 			EditorContext.SnappingCache.DisableCache(Project);

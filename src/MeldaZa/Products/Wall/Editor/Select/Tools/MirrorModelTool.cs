@@ -367,8 +367,8 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             this._state = MirrorStep.Idle;
 
             this.Services.MessageBus.FireActiveEditorTypeChanged();
-            this.Services.MessageBus.FireSelectionTabChanged();
-            this.Services.MessageBus.FireSelectionTabHighlightingChanged();
+            this.Services.MessageBus.RefreshToolbar();
+            this.Services.MessageBus.OnEditorNodesSelectionChanged();
             this.Services.MessageBus.InvalidateLoads(ViewEvents.InvalidateLoadsEventArgs.Default);
 
             this._contextsSelectStateInvalidator.SynchronizeSelection(EditorContext, false, true);

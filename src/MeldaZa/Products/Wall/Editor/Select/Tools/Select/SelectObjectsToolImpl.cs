@@ -363,7 +363,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         // Delete is handled on key up; the Ctrl shortcuts are handled on key down.
         if (args.Key == System.Windows.Input.Key.Delete)
         {
-            Services.MessageBus.SelectObjectsHandler();
+            Services.MessageBus.ClearDefinitions();
         }
     }
     public override void HandleChangedState()
@@ -492,7 +492,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
 
         Services.Editor.RunUndoableAction(RemoveSelection);
         ((ViewportRenderer)Viewports.Renderer).RenderView(true, false, true);
-        Services.MessageBus.GeneralRedrawHandler();
+        Services.MessageBus.RebuildAnalyticalModel();
     }
     
     private void CopySelection()
@@ -604,8 +604,8 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         
         RedrawData();
 
-        Services.MessageBus.OnPlatesChanged();
-        Services.MessageBus.SetObjectsEditableIfItIsNeed();
+        Services.MessageBus.RefreshToolbar();
+        Services.MessageBus.OnEditorNodesSelectionChanged();
 
         Selection.FixSelectedObjectsAfterModelChanged();
     }

@@ -1,0 +1,44 @@
+using App.Diagrams;
+using App.LoadsEditor;
+using App.Restraints.Editors;
+using PlateEditing;
+using ProjectScope;
+using SelectScopeViewModels;
+using StiffenerEditing;
+
+namespace jo
+{
+    /// <summary>
+    /// The editing scopes and the switching between them for the active viewport (implemented by
+    /// EditorScopesManager).
+    /// </summary>
+    internal interface IScopesManager
+    {
+        ExecuteScope Execute { get; }
+
+        GridScope Grid { get; }
+
+        ILoadsEditorScope Loads { get; }
+
+        IProjectEditorScope Project { get; }
+
+        RestraintsScope Restraints { get; }
+
+        ISelectToolScope Select { get; }
+
+        StiffenersScope Stiffeners { get; }
+
+        NodesScope Nodes { get; }
+
+        PlatesScope Plates { get; }
+
+        IEditorScope ActiveScope { get; }
+
+        void ActivateScope(ScopeActivationParameters parameters);
+
+        /// <summary>
+        /// Resets the scopes' panels before another model is applied.
+        /// </summary>
+        void DisposeScopes();
+    }
+}

@@ -1,0 +1,13 @@
+using App.Diagrams;
+using WallInfrastructure;
+using jo;
+
+namespace App.LoadsEditor
+{
+    /// <summary>
+    /// The contract the program registers LoadsEditorScope under.
+    /// </summary>
+    internal interface ILoadsEditorScope : IEditorScope
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using App.Diagrams;
+using WallInfrastructure;
+
+namespace jo
+{
+    /// <summary>
+    /// The view of the execute scope's panel (ExecuteEditorScopePanelView).
+    /// </summary>
+    internal interface IPanelViewHost : IPanelView
+    {
+    }
+}
+
+namespace App.Diagrams
+{
+    /// <summary>
+    /// The contract the program registers ExecuteEditorScopePanelViewModel under: the panel of
+    /// the execute scope.
+    /// </summary>
+    internal interface IScopeCommandSource : IScopeViewModel<jo.IPanelViewHost>, WallInfrastructure.IViewHost<jo.IPanelViewHost>, jo.IPanelViewModel
+    {
+        bool IsViewCreated { get; }
+    }
+}

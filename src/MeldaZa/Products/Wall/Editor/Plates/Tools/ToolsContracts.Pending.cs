@@ -1,0 +1,16 @@
+using App.Diagrams;
+using SlabTools;
+using jo;
+
+namespace App.Diagrams
+{
+    /// <summary>
+    /// The contract the program registers AddSlabCircleByDiameterTool under.
+    /// </summary>
+    internal interface IToggleableTool : IEditorTool
+    {
+        ToolWrapper Wrapper { get; set; }
+
+        ToolbarControl Toolbar { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Validation2
+{
+    /// <summary>
+    /// A panel of the definitions window; it asks the window to check the panels' validity again.
+    /// </summary>
+    internal interface IDefinitionPanel
+    {
+        event EventHandler RequestRefreshValidState;
+    }
+}

@@ -1,0 +1,41 @@
+using MeldaZa.CoreAssets.GUI.DesktopControls.Grid;
+using WallInfrastructure;
+
+namespace Views2
+{
+    /// <summary>
+    /// A definitions panel view: the grid its view model edits the definitions in.
+    /// </summary>
+    internal interface IDefinitionView : IPanelView
+    {
+        BaseGridControl DefinitionGrid { get; }
+    }
+
+    /// <summary>
+    /// The concrete definitions panel view.
+    /// </summary>
+    internal interface ConcretePanelView2 : IDefinitionView
+    {
+    }
+
+    /// <summary>
+    /// The stiffener definitions panel view.
+    /// </summary>
+    internal interface StiffenerPanelView2 : IDefinitionView
+    {
+    }
+
+    /// <summary>
+    /// The stiffener design criteria panel view.
+    /// </summary>
+    internal interface StiffenerDesignCriteriaPanelView2 : IDefinitionView
+    {
+    }
+
+    /// <summary>
+    /// The stiffener cracking coefficients panel view.
+    /// </summary>
+    internal interface StiffenerCrackingCoefficientPanel : IDefinitionView
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using App.Diagrams;
+using WallInfrastructure;
+using jo;
+
+namespace ModelDisplayScopes
+{
+    /// <summary>
+    /// The contract the program registers ModelDisplayScope under.
+    /// </summary>
+    internal interface IModelDisplayScope : IEditorScope
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using App.Diagrams;
+using WallInfrastructure;
+using jo;
+
+namespace PlateEditing
+{
+    /// <summary>
+    /// The contract the program registers PlatesScope2 under.
+    /// </summary>
+    internal interface PlatesScope : IEditorScope
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using jo;
+
+namespace ProjectScope
+{
+    /// <summary>
+    /// The contract the program registers ProjectEditorScope under.
+    /// </summary>
+    internal interface IProjectEditorScope : IEditorScope
+    {
+    }
+}
