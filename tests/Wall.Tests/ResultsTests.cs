@@ -1,0 +1,174 @@
+using System;
+using System.IO;
+using System.Linq;
+using App.UnitDisplay;
+using Codes;
+using ContourEngine;
+using CustomEntities;
+using DiagramKinds;
+using MeldaZa.CoreAssets.AppManager.Wall.Solver;
+using MeldaZa.CoreAssets.AppManager.Wall.Solver.Contours;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
+using MeldaZa.CoreAssets.GUI.Framework.IO;
+using MeldaZa.CoreAssets.Infrastructure.Data;
+using MeldaZa.CoreAssets.Units;
+using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;
+using MeshLoading;
+using Pagination;
+using Runtime.Utilities;
+using Xunit;
+
+namespace Wall.Tests
+{
+    /// <summary>
+    /// Results views (G1, G2) below their views, on the solved minimal
+    /// project of ENGINE.md (e).
+    /// </summary>
+    public sealed class ResultsTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "ResultsTests_" + Guid.NewGuid().ToString("N"));
+
+        public ResultsTests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(folder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        private static WallStorageModel CreateMinimalModel()
+        {
+            var model = WallModelFactory.CreateDefaultModel(DesignCode.ACI14, UnitSystem.SIMetric);
+
+            var plate = new Plate(new[]
+            {
+                new PolygonGeometry(new[] { new Point(0, 0), new Point(3, 0), new Point(3, 2.4), new Point(0, 2.4) }, false)
+            });
+            plate.PolygonType = PolygonType.Rectangle;
+            plate.RectStartPoint = new Point(0, 0);
+            plate.RectWidth = 3.0;
+            plate.RectHeight = 2.4;
+            plate.Assignments.PlateType = ShapeType.Solid;
+            plate.Assignments.PlateId = 1;
+            plate.Assignments.PlateLabel = "Plt-200";
+            plate.Assignments.UniformAreaLoadAssignments.Add(new UniformAreaLoadAssignment { LoadCase = "A", Wx = 0, Wy = 0, Wz = -5 });
+            model.Plates.Add(plate);
+
+            var support = new LinearObject(new Point(0, 0), new Point(3, 0));
+            support.Assignments.SupportLabel = "Fixed";
+            support.Assignments.Id = 1;
+            model.LinearObjects.Add(support);
+
+            model.SolverOptions.IncludeSecondOrderEffects = false;
+            model.SolverOptions.CheckConcreteShearStrength = CheckConcreteShearStrength.Disabled;
+            return model;
+        }
+
+        private sealed class NoCancellation : CancellationChecker
+        {
+            public bool IsCancellationRequested => false;
+
+            public System.Threading.CancellationToken? InternalToken => null;
+
+            public void ThrowIfCancellationRequested()
+            {
+            }
+        }
+
+        private WallSolverState Solve()
+        {
+            WallStorageModel input = CreateMinimalModel();
+            var executor = new SolverExecutor(null, new NoCancellation(), new FileSystemService());
+            WallSolverState state = executor.RunSolverOnResult(executor.PrepareSolverResult(input), Path.Combine(folder, "minimal.results"));
+            Assert.True(state.IsSolved);
+            return state;
+        }
+
+        [Fact]
+        public void ContoursSpanTheSolverDisplacements()
+        {
+            WallSolverState state = Solve();
+            var solver = state.EngineResultsCache.NodeDisplacements.Where(d => d.CombinationIndex == 0).ToArray();
+            Assert.NotEmpty(solver);
+
+            var components = new (ContourQuantityType Type, Func<NodeDisplacement, float> Value)[]
+            {
+                (ContourQuantityType.Dx, d => d.Dx),
+                (ContourQuantityType.Dy, d => d.Dy),
+                (ContourQuantityType.Dz, d => d.Dz),
+            };
+            foreach (var component in components)
+            {
+                // S1 (the first service combination), as the contours panel asks for it.
+                var parameters = new ContoursDrawingParameters(ContourSelectionType.Service, component.Type, 0)
+                {
+                    ColorTable = Toggle.Feet5Colors,
+                    DxyzBaseContourType = DxyzBaseContour.None,
+                };
+                ContoursDrawingData data = new ContoursDrawingBuilder().CreateDrawingData(state, parameters);
+
+                // The solver's node displacements and the legend are both in millimetres here.
+                Assert.Equal(solver.Min(component.Value), data.MinValue, 3);
+                Assert.Equal(solver.Max(component.Value), data.MaxValue, 3);
+                Assert.Equal(component.Type.ToString(), data.LegendCaption);
+                Assert.Contains(NumberFormatter.Format(data.MinValue, MeldaZa.CoreAssets.GUI.DesktopControls.NativeNumberFormat.F10_3, ""), data.LegendInfo);
+                Assert.NotEmpty(data.Elements);
+            }
+
+            // The wall moves: the contours are not all zero.
+            Assert.True(solver.Any(d => Math.Abs(d.Dx) + Math.Abs(d.Dy) + Math.Abs(d.Dz) > 1e-6));
+        }
+
+        [Fact]
+        public void ContoursOfAnUnknownCombinationAreInvalid()
+        {
+            WallSolverState state = Solve();
+
+            var parameters = new ContoursDrawingParameters(ContourSelectionType.Service, ContourQuantityType.Dz, 5)
+            {
+                ColorTable = Toggle.Feet5Colors,
+            };
+
+            Assert.Same(ContoursDrawingData.Invalid, new ContoursDrawingBuilder().CreateDrawingData(state, parameters));
+        }
+
+        [Fact]
+        public void DiagramAlongTheCutsGivesTheSolverSectionForces()
+        {
+            WallSolverState state = Solve();
+            EngineResultsCache results = state.EngineResultsCacheInUserUnits;
+            DiagramHelpers.DiagramBounds bounds = DiagramHelpers.ComputeBoundsFromLines(state);
+
+            foreach (int combination in new[] { 0, 1 })
+            {
+                Assert.True(DiagramHelpers.TryComputeForceScale(state, bounds, DiagramType.WallCrossSectionalForceMux, combination, out _, out double min, out double max, out bool allZero));
+                Assert.False(allZero);
+
+                // The diagram reads each span at the cut above its lower line and below its upper line.
+                double[] solver = results.CrossSectionalForces
+                    .Where(f => f.LoadCombinationIndex == combination)
+                    .Where(f => (f.SectionCut == SectionCut.AboveRow && f.Row < state.OriginalAnalyticalModel.Lines.CountY - 1) || (f.SectionCut == SectionCut.BelowRow && f.Row > 0))
+                    .Select(f => Math.Round((double)f.Mux, 3))
+                    .ToArray();
+                Assert.Equal(solver.Min(), min, 3);
+                Assert.Equal(solver.Max(), max, 3);
+
+                // At the base cut: 36 kN x 1.2 m = 43.2 kN m under S1, 1.4 x 43.2 = 60.5 kN m under U1.
+                CrossSectionalForces baseCut = results.GetCrossSectionalForces(combination, 0, SectionCut.AboveRow);
+                double expected = combination == 0 ? 43.2 : 60.48;
+                Assert.Equal(expected, Math.Abs(DiagramHelpers.GetForceValue(baseCut, DiagramType.Mux)), 0);
+                Assert.Equal(Math.Abs(DiagramHelpers.GetForceValue(baseCut, DiagramType.Mux)), Math.Max(Math.Abs(min), Math.Abs(max)), 3);
+            }
+        }
+    }
+}
