@@ -76,6 +76,20 @@ namespace devDept.Eyeshot
             value = default;
             return false;
         }
+
+        /// <summary>Removes every item; with <paramref name="dispose"/> the disposable items are disposed first.</summary>
+        public void Clear(bool dispose)
+        {
+            if (dispose)
+            {
+                foreach (var item in this)
+                {
+                    (item as IDisposable)?.Dispose();
+                }
+            }
+
+            Clear();
+        }
     }
 
     public class LayerKeyedCollection : NamedKeyedCollection<Layer>
