@@ -37,7 +37,8 @@ namespace devDept.Eyeshot.Entities
 
         public devDept.Graphics.shaderType ShaderType { get; set; }
 
-        public System.Drawing.Color WireframeColor { get; set; } = System.Drawing.Color.Black;
+        /// <summary>Colour of the wireframe; null draws it in the entity's own colour.</summary>
+        public System.Drawing.Color? WireframeColor { get; set; }
 
         public System.Drawing.Color EdgesColor { get; set; } = System.Drawing.Color.Black;
 
