@@ -158,6 +158,9 @@ namespace devDept.Eyeshot.Entities
 
         public virtual object Clone() => new Entity(this);
 
+        /// <summary>A copy of the entity (the same as Clone unless a derived entity copies differently).</summary>
+        public virtual object CreateCopy() => Clone();
+
         public virtual void TransformBy(Transformation transform)
         {
             if (Vertices != null)
