@@ -76,12 +76,21 @@ namespace Analysis
 			return 0;
 		}
 
+		// Reference-unit factors: section length (mm or in to m or ft), stress (MPa or ksi to kPa
+		// or ksf), unit weight (kg/m3 or pcf to kN/m3 or kcf). Inputs come in the reference units;
+		// steel areas and spacings go out in mm2, mm2/m and mm (or in2, in2/ft and in).
+		private static byte metricUnits = 1;
+		private static float SectionLength => metricUnits == 1 ? 0.001f : 1f / 12f;
+		private static float Stress => metricUnits == 1 ? 1000f : 144f;
+		private static float Weight => metricUnits == 1 ? 0.00980665f : 0.001f;
+
 		/// <summary>
 		/// Sets the unit factors from the input units to lb, in and psi and the code constants.
 		/// </summary>
 		public static byte SetFlag(byte metric)
 		{
 			DesignTuning.InitializeDefaults();
+			metricUnits = metric;
 			if (metric == 1)
 			{
 				DesignState.floatValueI = 39.37008f; // m to in
@@ -147,6 +156,8 @@ namespace Analysis
 		/// </summary>
 		public static byte ComputeShearCapacity(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
 		{
+			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
+			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
 			if (index < 1 || index > DesignState.stepCount)
 			{
 				return 1;
@@ -202,6 +213,9 @@ namespace Analysis
 		/// </summary>
 		public static byte ComputeFlexure(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
 		{
+			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
+			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
+			compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
 			if (index < 1 || index > DesignState.gridSize)
 			{
 				return 1;
@@ -298,6 +312,7 @@ namespace Analysis
 			momentV = (float)DesignState.doubleBufferS[index];
 			combinationV = DesignState.shortGridC[index, 2];
 			statusV = (byte)DesignState.shortGridD[index, 2];
+			areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -318,6 +333,7 @@ namespace Analysis
 			moment2 = (float)DesignState.doubleBufferV[index];
 			moment3 = (float)DesignState.doubleBufferW[index];
 			status = (byte)DesignState.shortBufferN[index];
+			area /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -344,6 +360,7 @@ namespace Analysis
 			shear2 = (float)DesignState.doubleBufferAG[index];
 			spacing2 = (float)DesignState.doubleBufferAH[index];
 			status = (byte)DesignState.shortBufferS[index];
+			area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
 			return 0;
 		}
 
@@ -366,6 +383,7 @@ namespace Analysis
 			spacing = (float)DesignState.doubleBufferAN[index];
 			flag = DesignState.flagsE[index];
 			status = (byte)DesignState.shortBufferS[index];
+			transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
 
@@ -388,6 +406,8 @@ namespace Analysis
 			totalTransverse = torsionTransverse + shearTransverse;
 			flexureStatus = (byte)DesignState.shortBufferN[index];
 			shearStatus = (byte)DesignState.shortBufferS[index];
+			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; totalArea /= SectionLength * SectionLength;
+			torsionTransverse /= SectionLength * SectionLength; shearTransverse /= SectionLength * SectionLength; totalTransverse /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -518,6 +538,7 @@ namespace Analysis
 		/// </summary>
 		public static byte ComputeSlenderness(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
+			unitWeight *= Weight; compressiveStrength *= Stress;
 			if (DesignState.floatValueE <= 0f || unitWeight <= 0f)
 			{
 				return 1;
@@ -525,6 +546,7 @@ namespace Analysis
 			double wc = unitWeight * DesignState.floatValueK;
 			multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(DesignState.floatValueE));
 			exponent = 0.5f;
+			multiplier *= (float)Math.Pow(Stress, exponent - 1f);
 			return 0;
 		}
 

@@ -67,12 +67,21 @@ namespace Design
 			return 0;
 		}
 
+		// Reference-unit factors: section length (mm or in to m or ft), stress (MPa or ksi to kPa
+		// or ksf), unit weight (kg/m3 or pcf to kN/m3 or kcf). Inputs come in the reference units;
+		// steel areas and spacings go out in mm2, mm2/m and mm (or in2, in2/ft and in).
+		private static byte metricUnits = 1;
+		private static float SectionLength => metricUnits == 1 ? 0.001f : 1f / 12f;
+		private static float Stress => metricUnits == 1 ? 1000f : 144f;
+		private static float Weight => metricUnits == 1 ? 0.00980665f : 0.001f;
+
 		/// <summary>
 		/// Sets the unit factors from the input units to lb, in and psi and the code constants.
 		/// </summary>
 		public static byte SetFlag(byte metric)
 		{
 			Tuning.InitializeDefaults();
+			metricUnits = metric;
 			if (metric == 1)
 			{
 				DesignState.Mu = 39.37008f; // m to in
@@ -138,6 +147,8 @@ namespace Design
 		/// </summary>
 		public static byte ComputeSectionCapacity(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
 		{
+			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
+			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
 			if (index < 1 || index > DesignState.GridColumns)
 			{
 				return 1;
@@ -193,6 +204,9 @@ namespace Design
 		/// </summary>
 		public static byte SetDesignParameters(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
 		{
+			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
+			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
+			compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
 			if (index < 1 || index > DesignState.GridRows)
 			{
 				return 1;
@@ -289,6 +303,7 @@ namespace Design
 			momentV = (float)DesignState.Depths[index];
 			combinationV = DesignState.MassIndices[index, 2];
 			statusV = (byte)DesignState.Thicknesses[index, 2];
+			areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -309,6 +324,7 @@ namespace Design
 			moment2 = (float)DesignState.Amplitudes[index];
 			moment3 = (float)DesignState.Noise[index];
 			status = (byte)DesignState.Paths[index];
+			area /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -335,6 +351,7 @@ namespace Design
 			shear2 = (float)DesignState.Segments[index];
 			spacing2 = (float)DesignState.SegmentLengths[index];
 			status = (byte)DesignState.Pixels[index];
+			area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
 			return 0;
 		}
 
@@ -357,6 +374,7 @@ namespace Design
 			spacing = (float)DesignState.Intensities[index];
 			flag = DesignState.Marks[index];
 			status = (byte)DesignState.Pixels[index];
+			transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
 
@@ -379,6 +397,8 @@ namespace Design
 			totalTransverse = torsionTransverse + shearTransverse;
 			flexureStatus = (byte)DesignState.Paths[index];
 			shearStatus = (byte)DesignState.Pixels[index];
+			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; totalArea /= SectionLength * SectionLength;
+			torsionTransverse /= SectionLength * SectionLength; shearTransverse /= SectionLength * SectionLength; totalTransverse /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -509,6 +529,7 @@ namespace Design
 		/// </summary>
 		public static byte ComputeBearingStress(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
+			unitWeight *= Weight; compressiveStrength *= Stress;
 			if (DesignState.Gamma <= 0f || unitWeight <= 0f)
 			{
 				return 1;
@@ -516,6 +537,7 @@ namespace Design
 			double wc = unitWeight * DesignState.Omega;
 			multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(DesignState.Gamma));
 			exponent = 0.5f;
+			multiplier *= (float)Math.Pow(Stress, exponent - 1f);
 			return 0;
 		}
 

@@ -66,12 +66,21 @@ namespace DesignTool
 			return 0;
 		}
 
+		// Reference-unit factors: section length (mm or in to m or ft), stress (MPa or ksi to kPa
+		// or ksf), unit weight (kg/m3 or pcf to kN/m3 or kcf). Inputs come in the reference units;
+		// steel areas and spacings go out in mm2, mm2/m and mm (or in2, in2/ft and in).
+		private static byte metricUnits = 1;
+		private static float SectionLength => metricUnits == 1 ? 0.001f : 1f / 12f;
+		private static float Stress => metricUnits == 1 ? 1000f : 144f;
+		private static float Weight => metricUnits == 1 ? 0.00980665f : 0.001f;
+
 		/// <summary>
 		/// Sets the unit factors from the input units to lb, in and psi and the code constants.
 		/// </summary>
 		public static byte asiu(byte metric)
 		{
 			DesignParameters.InitializeParameters();
+			metricUnits = metric;
 			if (metric == 1)
 			{
 				DesignState.OffsetL = 39.37008f; // m to in
@@ -137,6 +146,8 @@ namespace DesignTool
 		/// </summary>
 		public static byte asix(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
 		{
+			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
+			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
 			if (index < 1 || index > DesignState.CombinationIndex)
 			{
 				return 1;
@@ -192,6 +203,9 @@ namespace DesignTool
 		/// </summary>
 		public static byte asiz(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
 		{
+			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
+			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
+			compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
 			if (index < 1 || index > DesignState.PointCount)
 			{
 				return 1;
@@ -288,6 +302,7 @@ namespace DesignTool
 			momentV = (float)DesignState.ResultsG[index];
 			combinationV = DesignState.IndexMatrixC[index, 2];
 			statusV = (byte)DesignState.IndexMatrixD[index, 2];
+			areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -308,6 +323,7 @@ namespace DesignTool
 			moment2 = (float)DesignState.TimesC[index];
 			moment3 = (float)DesignState.TimesD[index];
 			status = (byte)DesignState.TimesIndexB[index];
+			area /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -334,6 +350,7 @@ namespace DesignTool
 			shear2 = (float)DesignState.TimesN[index];
 			spacing2 = (float)DesignState.TimesO[index];
 			status = (byte)DesignState.TimesIndexG[index];
+			area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
 			return 0;
 		}
 
@@ -356,6 +373,7 @@ namespace DesignTool
 			spacing = (float)DesignState.TimesU[index];
 			flag = DesignState.FlagsC[index];
 			status = (byte)DesignState.TimesIndexG[index];
+			transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
 
@@ -378,6 +396,8 @@ namespace DesignTool
 			totalTransverse = torsionTransverse + shearTransverse;
 			flexureStatus = (byte)DesignState.TimesIndexB[index];
 			shearStatus = (byte)DesignState.TimesIndexG[index];
+			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; totalArea /= SectionLength * SectionLength;
+			torsionTransverse /= SectionLength * SectionLength; shearTransverse /= SectionLength * SectionLength; totalTransverse /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -508,6 +528,7 @@ namespace DesignTool
 		/// </summary>
 		public static byte asjk(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
+			unitWeight *= Weight; compressiveStrength *= Stress;
 			if (DesignState.OffsetH <= 0f || unitWeight <= 0f)
 			{
 				return 1;
@@ -515,6 +536,7 @@ namespace DesignTool
 			double wc = unitWeight * DesignState.OffsetN;
 			multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(DesignState.OffsetH));
 			exponent = 0.5f;
+			multiplier *= (float)Math.Pow(Stress, exponent - 1f);
 			return 0;
 		}
 

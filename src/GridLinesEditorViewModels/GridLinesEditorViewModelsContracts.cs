@@ -1,9 +1,11 @@
+using jo;
+
 namespace App.Diagrams
 {
     /// <summary>
     /// The contract the program registers GridEditorPanel under.
     /// </summary>
-    internal interface GridScope
+    internal interface GridScope : IEditorScope
     {
     }
 }

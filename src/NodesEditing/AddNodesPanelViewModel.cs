@@ -36,7 +36,7 @@ namespace NodesEditing
             this.wallLimits = wallLimits;
             var displayOptionsViewModelFactory1 = displayOptionsViewModelFactory ?? throw new ArgumentNullException(nameof(displayOptionsViewModelFactory));
             this.Toolbar = toolbar ?? throw new ArgumentNullException(nameof(toolbar));
-            this.DisplayOptionsPopup = displayOptionsViewModelFactory1.CreatePopup(ScopeType.Nodes);
+            this.DisplayOptionsPopup = displayOptionsViewModelFactory1.Create(ScopeType.Nodes);
             this.Toolbar.ToolActivated += this.ToolbarToolActivated;
 
             // Binding conversion errors are handled asynchronously for this panel.

@@ -45,6 +45,18 @@ namespace Palettes
         public static readonly double StiffenerSupportOffset = 0.04;
 
         public static readonly string DefaultFontName = "Segoe UI";
+        /// <summary>
+        /// Font of the labels drawn over the model (node, load and restraint labels).
+        /// </summary>
+        public static readonly string DefaultDisplayFontName = DefaultFontName;
+        /// <summary>
+        /// Drawing order of the line load arrows: with the other load arrows.
+        /// </summary>
+        public static readonly double LineLoadVisualOrder = ArrowOffset;
+        /// <summary>
+        /// Drawing order of the point load symbols: with the supports.
+        /// </summary>
+        public static readonly double PointLoadScale = LoadScale;
         public static readonly string MonospaceFontName = "Courier New";
         public static readonly string LabelFontName = "Verdana";
 

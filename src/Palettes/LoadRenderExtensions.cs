@@ -24,7 +24,7 @@ namespace Palettes
     /// </summary>
     internal static class LoadRenderExtensions
     {
-        public static int NodePixelSize(PointComparison.RenderContext2 context)
+        public static int NodePixelSize(this PointComparison.RenderContext2 context)
         {
             // GlobalNodesAndStiffenersSize is a percentage, e.g. NodeSize 8 at 150 gives 12
             // pixels; the result never drops below 3 so a node stays visible at small percentages.
@@ -38,7 +38,7 @@ namespace Palettes
             return (int)Math.Max(context.Settings.SelectedNodeSize * context.GeneralSettings.GlobalNodesAndStiffenersSize / 100d, 3);
         }
 
-        public static int StiffenerPixelWidth(PointComparison.RenderContext2 context)
+        public static int StiffenerPixelWidth(this PointComparison.RenderContext2 context)
         {
             return StiffenerPixelWidth(context.ObjectsSettings, context.GeneralSettings);
         }

@@ -7,7 +7,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using FluentValidation;
 using Panels;
-using PromptContracts;
+using Gui.Input;
 using PromptViews;
 using Services2;
 using MeldaZa.CoreAssets.Units.Formatters;

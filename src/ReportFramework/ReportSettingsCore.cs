@@ -207,6 +207,29 @@ namespace ReportGeneration
 
         public abstract int CommandlineReportMaxNumberOfStiffenerElements { get; set; }
 
+        /// <summary>
+        /// Reads every public setting once, so the stores hold their values before the settings are
+        /// registered; a setting that fails to read is logged and false is returned.
+        /// </summary>
+        public bool InitializeAllSettings()
+        {
+            bool result = true;
+            foreach (var property in GetType().GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+            {
+                if (!property.CanRead) continue;
+                try
+                {
+                    property.GetValue(this, null);
+                }
+                catch (Exception exception)
+                {
+                    result = false;
+                    logger?.Log(LoggingLevel.Warning, exception);
+                }
+            }
+            return result;
+        }
+
         public ReportUnitsContext GetUnitsContext(ReporterUnitsSystem unitsSystem, PrintOptionsMode mode)
         {
             return new ReportUnitsContext(unitsSystem);

@@ -49,7 +49,7 @@ namespace ViewportState
         /// Clearing the tools also clears the contour extremes, since the last results tool no
         /// longer backs them.
         /// </summary>
-        public void ClearActiveTools()
+        public void ResetToDefault()
         {
             LastActiveLoadsTool = default(ToolWrapper);
             LastActiveResultsTool = default(ToolWrapper);

@@ -40,8 +40,8 @@ namespace Wall.Tests
         /// <summary>
         /// The engine model of ENGINE.md (e) as AnalysisModelBuilder gives it to the solver, in the
         /// metric reference units (m, mm, MPa, kg/m3, kN): 30 nodes on 6 x 5 grid lines 0.6 m apart,
-        /// 20 plates t = 200 mm (C25, E = 25 278.73 MPa), the six base nodes fixed, Pz = -5 kN/m2 in case A without self weight,
-        /// S1 = 1.0 A and U1 = 1.4 A. With a stiffener: a 300 x 300 mm column along the free edge
+        /// 20 plates t = 200 mm (C25, E = 25 278.73 MPa), the six base nodes fixed, Pz = -5 kN/m2
+        /// in case A without self weight, S1 = 1.0 A and U1 = 1.4 A. With a stiffener: a 300 x 300 mm column along the free edge
         /// x = 3.0 m, in four members from the base node 6 to the top node 30.
         /// </summary>
         private static AnalysisSolver SolveMinimalWall(bool withStiffener = false)
@@ -106,14 +106,13 @@ namespace Wall.Tests
         /// The design inputs in the order AnalysisModelBuilder.ValidateModelInputs sends them:
         /// criteria Plt-200_1C#10 (one curtain, minimum 0.2 % horizontal and 0.12 % vertical,
         /// maximum 8 %, curtain 95.25 mm and 104.75 mm from the face), Gr420 (Es = 200 000 MPa).
-        /// Engines whose unit setup takes the reference units get mm, MPa and kg/m3; the others
-        /// still get m, kPa and kN/m3.
+        /// The values are in the metric reference units: mm, MPa and kg/m3.
         /// </summary>
-        private static void SetDesignInputs(IWallDesignEngine engine, DesignCodes code, bool withStiffener = false)
+        private static void SetDesignInputs(IWallDesignEngine engine, bool withStiffener = false)
         {
-            float length = InReferenceUnits(code) ? 1000f : 1f;
-            float stress = InReferenceUnits(code) ? 0.001f : 1f;
-            float weight = InReferenceUnits(code) ? 2400f : 23.56f;
+            const float length = 1000f;
+            const float stress = 0.001f;
+            const float weight = 2400f;
             Assert.Equal(0, engine.setEngineUnits(1));
             Assert.Equal(0, engine.setModelOptions(0, 0));
             Assert.Equal(0, engine.setNumberOfNodes(30));
@@ -133,15 +132,6 @@ namespace Wall.Tests
             Assert.Equal(0, engine.setNumberOfLoadCombinations(2));
             Assert.Equal(0, engine.setNumberOfCases(ServiceCombination, 0));
             Assert.Equal(0, engine.setNumberOfCases(UltimateCombination, 1));
-        }
-
-        /// <summary>
-        /// The engines whose unit setup reads the reference units and gives steel areas in mm2 and
-        /// mm2/m.
-        /// </summary>
-        private static bool InReferenceUnits(DesignCodes code)
-        {
-            return code == DesignCodes.ACI14;
         }
 
         private static float[] DesignPlate(IWallDesignEngine engine, short element)
@@ -167,7 +157,7 @@ namespace Wall.Tests
         {
             AnalysisSolver solver = SolveMinimalWall();
             IWallDesignEngine engine = EngineFactory.CreateDesignEngine(code);
-            SetDesignInputs(engine, code);
+            SetDesignInputs(engine);
             Assert.Equal(0, engine.RunDesign(false, new RunInput(solver)));
             byte designStatus = 0;
             engine.GetDesignStatus(ref designStatus);
@@ -186,8 +176,8 @@ namespace Wall.Tests
             Assert.Equal(1f, plate[0]);
             Assert.Equal(0f, plate[12]);
             Assert.Equal(UltimateCombination, (short)plate[11]);
-            // Steel areas in m2/m and m2 below.
-            double area = InReferenceUnits(code) ? 1e-6 : 1.0;
+            // The engines give steel areas in mm2/m; m2/m below.
+            double area = 1e-6;
             double areaV = plate[7] * area;
             bool csa = code == DesignCodes.CSA14 || code == DesignCodes.CSA04 || code == DesignCodes.CSA94;
             // Minimum vertical steel: ACI 0.12 % x 0.2 m = 240 mm2/m, CSA 0.15 % = 300 mm2/m.
@@ -228,7 +218,7 @@ namespace Wall.Tests
         {
             AnalysisSolver solver = SolveMinimalWall();
             IWallDesignEngine engine = EngineFactory.CreateDesignEngine(code);
-            SetDesignInputs(engine, code);
+            SetDesignInputs(engine);
             engine.RunDesign(false, new RunInput(solver));
             string folder = Path.Combine(Path.GetTempPath(), "DesignTests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -310,7 +300,7 @@ namespace Wall.Tests
         {
             AnalysisSolver solver = SolveMinimalWall(true);
             IWallDesignEngine engine = EngineFactory.CreateDesignEngine(code);
-            SetDesignInputs(engine, code, true);
+            SetDesignInputs(engine, true);
             Assert.Equal(0, engine.RunDesign(false, new RunInput(solver)));
             byte designStatus = 0;
             engine.GetDesignStatus(ref designStatus);
@@ -320,7 +310,7 @@ namespace Wall.Tests
             // minimum: 0.01 x 0.3 x 0.3 = 900 mm2, designed for the ultimate combination.
             float[] flexure = StiffenerFlexure(engine, 1);
             Assert.Equal(0f, flexure[6]);
-            double area = InReferenceUnits(code) ? 1e-6 : 1.0;
+            double area = 1e-6;
             Assert.True(flexure[0] * area >= 0.01 * 0.09 * 0.999, $"As = {flexure[0] * area} m2");
             Assert.True(flexure[1] >= 0.999f, $"ratio = {flexure[1]} %");
             Assert.Equal(UltimateCombination, (short)flexure[2]);

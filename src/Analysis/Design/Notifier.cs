@@ -74,12 +74,21 @@ namespace Analysis.Design
             return 0;
         }
 
+        // Reference-unit factors: section length (mm or in to m or ft), stress (MPa or ksi to kPa
+        // or ksf), unit weight (kg/m3 or pcf to kN/m3 or kcf). Inputs come in the reference units;
+        // steel areas and spacings go out in mm2, mm2/m and mm (or in2, in2/ft and in).
+        private static byte metricUnits = 1;
+        private static float SectionLength => metricUnits == 1 ? 0.001f : 1f / 12f;
+        private static float Stress => metricUnits == 1 ? 1000f : 144f;
+        private static float Weight => metricUnits == 1 ? 0.00980665f : 0.001f;
+
         /// <summary>
         /// Sets the unit factors from the input units to lb, in and psi and the code constants.
         /// </summary>
         public static byte SetFlag(byte metric)
         {
             ParameterDefaults.InitializeDefaults();
+            metricUnits = metric;
             if (metric == 1)
             {
                 SharedState.AuxI = 39.37008f; // m to in
@@ -145,6 +154,8 @@ namespace Analysis.Design
         /// </summary>
         public static byte ComputeShearCapacity(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
         {
+            thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
+            compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
             if (index < 1 || index > SharedState.MinIndex)
             {
                 return 1;
@@ -200,6 +211,9 @@ namespace Analysis.Design
         /// </summary>
         public static byte ComputeFlexure(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
         {
+            webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
+            longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
+            compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
             if (index < 1 || index > SharedState.ElementCount)
             {
                 return 1;
@@ -296,6 +310,7 @@ namespace Analysis.Design
             momentV = (float)SharedState.DoubleBufferV[index];
             combinationV = SharedState.ShortMatrixC[index, 2];
             statusV = (byte)SharedState.ShortMatrixD[index, 2];
+            areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
             return 0;
         }
 
@@ -316,6 +331,7 @@ namespace Analysis.Design
             moment2 = (float)SharedState.DoubleBufferY[index];
             moment3 = (float)SharedState.DoubleBufferZ[index];
             status = (byte)SharedState.ShortBufferI[index];
+            area /= SectionLength * SectionLength;
             return 0;
         }
 
@@ -342,6 +358,7 @@ namespace Analysis.Design
             shear2 = (float)SharedState.DoubleBufferAJ[index];
             spacing2 = (float)SharedState.DoubleBufferAK[index];
             status = (byte)SharedState.ShortBufferN[index];
+            area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
             return 0;
         }
 
@@ -364,6 +381,7 @@ namespace Analysis.Design
             spacing = (float)SharedState.DoubleBufferAQ[index];
             flag = SharedState.ByteBufferF[index];
             status = (byte)SharedState.ShortBufferN[index];
+            transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
             return 0;
         }
 
@@ -386,6 +404,8 @@ namespace Analysis.Design
             totalTransverse = torsionTransverse + shearTransverse;
             flexureStatus = (byte)SharedState.ShortBufferI[index];
             shearStatus = (byte)SharedState.ShortBufferN[index];
+            flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; totalArea /= SectionLength * SectionLength;
+            torsionTransverse /= SectionLength * SectionLength; shearTransverse /= SectionLength * SectionLength; totalTransverse /= SectionLength * SectionLength;
             return 0;
         }
 
@@ -516,6 +536,7 @@ namespace Analysis.Design
         /// </summary>
         public static byte ComputeSlenderness(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
         {
+            unitWeight *= Weight; compressiveStrength *= Stress;
             if (SharedState.AuxE <= 0f || unitWeight <= 0f)
             {
                 return 1;
@@ -523,6 +544,7 @@ namespace Analysis.Design
             double wc = unitWeight * SharedState.AuxK;
             multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(SharedState.AuxE));
             exponent = 0.5f;
+            multiplier *= (float)Math.Pow(Stress, exponent - 1f);
             return 0;
         }
 

@@ -8,13 +8,13 @@ using App.Restraints.Editors;
 using App.UnitDisplay;
 using App.WallModel2;
 using App.WallReports;
-using AppPaths;
+using WallInfrastructure;
 using CommandlineSupport;
 using ConcreteValidation;
 using ContourViews;
 using Data.Validation;
-using DefinitionPanels;
-using DefinitionViews;
+using Validation2;
+using Views2;
 using DiagramKinds;
 using DraftingSettingsViewModels;
 using DraftingSettingsViews;
@@ -26,39 +26,39 @@ using ExecuteScopeBindings;
 using GridLinesEditorViewModels;
 using IconResources;
 using ImportExport;
-using ImportExportActions;
+using ImportExportCommands;
 using Interaction;
 using LegacyImport;
 using LegacyImport2;
-using LinearAreaLoadEditing;
+using LinearAreaLoads2;
 using LinearLoadEditing;
-using LoadCaseEditing;
+using LoadCases2;
 using LoadEditorTools;
 using Logging2;
-using LoggingSinks;
+using Logging3;
 using MainShell;
 using ModelDisplayScopes;
 using ModelDisplayToolbars;
-using NodeEditing;
+using NodesEditing;
 using Panels;
 using PathProviders;
 using PlateEditing;
-using PlateTools;
+using SlabTools;
 using PointingTools;
 using PointLoadContexts;
-using ProjectModels;
+using Wall.LoadCases3;
 using ProjectScope;
 using Prompts;
 using ReportAvailability;
 using ReportErrorHandling;
 using ReportGeneration;
 using ReportingContracts;
-using ReportOptions;
+using Reporting.Fonts;
 using ReportSettingsStorage;
 using RestraintTools;
 using ResultsPanels;
 using SelectScopeViewModels;
-using ServiceContracts;
+using Services2;
 using Settings;
 using SettingsViews;
 using Shell;
@@ -70,7 +70,7 @@ using StorageAccess;
 using TemplatesScope;
 using TemplateViews;
 using Toolbars;
-using ToolContracts;
+using Gui.Input;
 using UnitsSettingsViews;
 using kx;
 using ValidatorLocation;
@@ -269,7 +269,7 @@ namespace App.Bootstrap
             SetActivationMode<ApplicationFacade, LocalizationProvider>();
             SetActivationMode<ILocalizationFacade, DefaultLocalization>();
             SetActivationMode<IStorageProvider, StorageProvider>();
-            SetActivationMode<IStorageModelFactory, WallModelFactory>();
+            SetActivationMode<IStorageModelFactory, EditorSupport.WallModelFactory>();
             SetActivationMode<IProjectController, ProjectController>();
             SetActivationMode<IScopesManager, EditorScopesManager>();
             SetActivationMode<IServiceContainer, Panels.EditorContext2>();
@@ -346,7 +346,7 @@ namespace App.Bootstrap
             SetActivationMode<MainWindowViewModel2, MainWindowViewModel>();
             // The main window comes from a factory delegate, not a type mapping, because its
             // constructor needs the ISettingsManager resolved from the container.
-            SetActivationMode<IMainWindowDocking>(CreateMainWindow);
+            RegisterLazyFactory<IMainWindowDocking>(CreateMainWindow);
             SetActivationMode<IRibbonPanelContentViewModel, RibbonPanelContentViewModel>();
             SetViewFor<IAboutWindowView, AboutWindow>();
             SetActivationMode<IRibbonViewModel, ShellViewModel>();
@@ -400,29 +400,29 @@ namespace App.Bootstrap
 
             SetActivationMode<GridLineRules, GridLineValidator>();
 
-            SetActivationMode<ILoadCaseValidator, LoadCaseValidator>();
+            SetActivationMode<ILoadCaseValidator, LoadCaseValidationRule>();
 
-            SetActivationMode<LoadCaseCoefficientDto, LoadCaseCoefficientValidator>();
+            SetActivationMode<LoadCaseCoefficientDto, LoadCaseCoefficientValidationRule>();
 
-            SetActivationMode<ILoadCombinationValidator, LoadCombinationValidator>();
+            SetActivationMode<ILoadCombinationValidator, LoadCombinationValidationRule>();
 
             SetActivationMode<ViewModelKind, ViewModelKindValidator>();
 
-            SetActivationMode<IReinforcementValidator, ReinforcementValidator>();
+            SetActivationMode<IReinforcementValidator, ReinforcementValidationRule>();
 
-            SetActivationMode<ISpringValidator, SpringValidator>();
+            SetActivationMode<ISpringValidator, SpringValidationRule>();
 
-            SetActivationMode<ValidationApi.IPlateDesignCriteriaValidator, PlateDesignCriteriaValidator>();
+            SetActivationMode<ValidationApi.IPlateDesignCriteriaValidator, PlateDesignCriteriaValidationRule>();
 
             SetActivationMode<ConcreteDefinitionValidator, ConcreteValidationRule>();
 
-            SetActivationMode<IPlateCrackingCoefficientValidator, PlateCrackingCoefficientValidator>();
+            SetActivationMode<IPlateCrackingCoefficientValidator, PlateCrackingCoefficientValidationRule>();
 
-            SetActivationMode<ValidationApi.IStiffenerDesignCriteriaValidator, StiffenerDesignCriteriaValidator>();
+            SetActivationMode<ValidationApi.IStiffenerDesignCriteriaValidator, StiffenerDesignCriteriaValidationRule>();
 
-            SetActivationMode<IPlateValidator, PlateValidator>();
+            SetActivationMode<IPlateValidator, PlateDefinitionValidationRule>();
 
-            SetActivationMode<IStiffenerCrackingCoefficientValidator, StiffenerCrackingCoefficientValidator>();
+            SetActivationMode<IStiffenerCrackingCoefficientValidator, StiffenerCrackingCoefficientValidationRule>();
 
             SetActivationMode<ValidationApi.IStiffenerDefinitionValidator, StiffenerDefinitionValidator>();
         }
@@ -469,8 +469,8 @@ namespace App.Bootstrap
             SetActivationMode<ILinearAreaLoadPanel, LinearAreaLoadsViewModel>();
             SetViewFor<ILinearAreaLoadsView, LinearAreaLoadPanelView>();
             SetViewFor<ILinearAreaLoadPropertiesEditor, LinearAreaLoadPropertiesEditor>();
-            SetActivationMode<LinearAreaLoadEditing.IValidatable, LinearAreaLoadEditorContext>();
-            SetActivationMode<IAreaLoadEditor, LinearAreaLoadContext>();
+            SetActivationMode<Gui.Wall.Selection.IValidatable, LinearAreaLoadEditorContext>();
+            SetActivationMode<IAreaLoadEditor, Gui.Wall.Selection.LinearAreaLoadContext>();
             SetActivationMode<ILoadToolHost, LoadTypeSelectorTool>();
             SetActivationMode<IPointLoadTool, PointLoadTool>();
             SetActivationMode<ILineLoadTool, StiffenerTool>();
@@ -566,7 +566,7 @@ namespace App.Bootstrap
             SetViewFor<IStiffenerEditorView, StiffenersEditorScopePanelView>();
             SetActivationMode<IScopeToolSet, StiffenerToolViewModel>();
             SetActivationMode<IStiffenerTool, SolidStiffenerTool>();
-            SetActivationMode<IStiffenerDefinitionEditor, StiffenerDefinitionEditor>();
+            SetActivationMode<IStiffenerDefinitionEditor, StiffenerTools.StiffenerDefinitionEditor>();
         }
 
         private void RegisterSelectTools()

@@ -71,12 +71,21 @@ namespace App.Sections
 			return 0;
 		}
 
+		// Reference-unit factors: section length (mm or in to m or ft), stress (MPa or ksi to kPa
+		// or ksf), unit weight (kg/m3 or pcf to kN/m3 or kcf). Inputs come in the reference units;
+		// steel areas and spacings go out in mm2, mm2/m and mm (or in2, in2/ft and in).
+		private static byte metricUnits = 1;
+		private static float SectionLength => metricUnits == 1 ? 0.001f : 1f / 12f;
+		private static float Stress => metricUnits == 1 ? 1000f : 144f;
+		private static float Weight => metricUnits == 1 ? 0.00980665f : 0.001f;
+
 		/// <summary>
 		/// Sets the unit factors from the input units to N, mm and MPa and the code constants.
 		/// </summary>
 		public static byte SetFlag(byte metric)
 		{
 			DesignDefaults.InitializeDefaults();
+			metricUnits = metric;
 			if (metric == 1)
 			{
 				DesignState.ScalarAI = 1000f; // m to mm
@@ -142,6 +151,8 @@ namespace App.Sections
 		/// </summary>
 		public static byte ComputeSectionCapacity(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
 		{
+			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
+			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
 			if (index < 1 || index > DesignState.ItemCountA)
 			{
 				return 1;
@@ -197,6 +208,9 @@ namespace App.Sections
 		/// </summary>
 		public static byte SetDesignParameters(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
 		{
+			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
+			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
+			compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
 			if (index < 1 || index > DesignState.ItemCountB)
 			{
 				return 1;
@@ -293,6 +307,7 @@ namespace App.Sections
 			momentV = (float)DesignState.TotalsE[index];
 			combinationV = DesignState.IndexMatrixC[index, 2];
 			statusV = (byte)DesignState.IndexMatrixD[index, 2];
+			areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -313,6 +328,7 @@ namespace App.Sections
 			moment2 = (float)DesignState.ValuesB[index];
 			moment3 = (float)DesignState.ValuesC[index];
 			status = (byte)DesignState.CountsB[index];
+			area /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -339,6 +355,7 @@ namespace App.Sections
 			shear2 = (float)DesignState.ValuesM[index];
 			spacing2 = (float)DesignState.ValuesN[index];
 			status = (byte)DesignState.CountsG[index];
+			area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
 			return 0;
 		}
 
@@ -361,6 +378,7 @@ namespace App.Sections
 			spacing = (float)DesignState.ValuesT[index];
 			flag = DesignState.FlagsA[index];
 			status = (byte)DesignState.CountsG[index];
+			transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
 
@@ -383,6 +401,8 @@ namespace App.Sections
 			totalTransverse = torsionTransverse + shearTransverse;
 			flexureStatus = (byte)DesignState.CountsB[index];
 			shearStatus = (byte)DesignState.CountsG[index];
+			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; totalArea /= SectionLength * SectionLength;
+			torsionTransverse /= SectionLength * SectionLength; shearTransverse /= SectionLength * SectionLength; totalTransverse /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -514,6 +534,7 @@ namespace App.Sections
 		/// </summary>
 		public static byte ComputeBearingStress(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
+			unitWeight *= Weight; compressiveStrength *= Stress;
 			if (DesignState.ScalarAE <= 0f || unitWeight <= 0f)
 			{
 				return 1;
@@ -521,6 +542,7 @@ namespace App.Sections
 			double density = unitWeight * DesignState.ScalarAK;
 			multiplier = (float)(5000.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignState.ScalarAE));
 			exponent = 0.5f;
+			multiplier *= (float)Math.Pow(Stress, exponent - 1f);
 			return 0;
 		}
 

@@ -74,12 +74,21 @@ namespace App.Sections2
 			return 0;
 		}
 
+		// Reference-unit factors: section length (mm or in to m or ft), stress (MPa or ksi to kPa
+		// or ksf), unit weight (kg/m3 or pcf to kN/m3 or kcf). Inputs come in the reference units;
+		// steel areas and spacings go out in mm2, mm2/m and mm (or in2, in2/ft and in).
+		private static byte metricUnits = 1;
+		private static float SectionLength => metricUnits == 1 ? 0.001f : 1f / 12f;
+		private static float Stress => metricUnits == 1 ? 1000f : 144f;
+		private static float Weight => metricUnits == 1 ? 0.00980665f : 0.001f;
+
 		/// <summary>
 		/// Sets the unit factors from the input units to N, mm and MPa and the code constants.
 		/// </summary>
 		public static byte avdh(byte metric)
 		{
 			WallDesignDefaults.LoadDefaultParameters();
+			metricUnits = metric;
 			if (metric == 1)
 			{
 				DesignModule.FloatValueKy = 1000f; // m to mm
@@ -145,6 +154,8 @@ namespace App.Sections2
 		/// </summary>
 		public static byte avdk(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
 		{
+			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
+			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
 			if (index < 1 || index > DesignModule.ShortValueFp)
 			{
 				return 1;
@@ -200,6 +211,9 @@ namespace App.Sections2
 		/// </summary>
 		public static byte avdm(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
 		{
+			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
+			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
+			compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
 			if (index < 1 || index > DesignModule.ShortValueFq)
 			{
 				return 1;
@@ -296,6 +310,7 @@ namespace App.Sections2
 			momentV = (float)DesignModule.DoubleBufferHt[index];
 			combinationV = DesignModule.ShortGridIe[index, 2];
 			statusV = (byte)DesignModule.ShortGridIf[index, 2];
+			areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -316,6 +331,7 @@ namespace App.Sections2
 			moment2 = (float)DesignModule.DoubleBufferIo[index];
 			moment3 = (float)DesignModule.DoubleBufferIp[index];
 			status = (byte)DesignModule.ShortBufferIr[index];
+			area /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -342,6 +358,7 @@ namespace App.Sections2
 			shear2 = (float)DesignModule.DoubleBufferJc[index];
 			spacing2 = (float)DesignModule.DoubleBufferJd[index];
 			status = (byte)DesignModule.ShortBufferJm[index];
+			area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
 			return 0;
 		}
 
@@ -364,6 +381,7 @@ namespace App.Sections2
 			spacing = (float)DesignModule.DoubleBufferJl[index];
 			flag = DesignModule.ByteBufferIk[index];
 			status = (byte)DesignModule.ShortBufferJm[index];
+			transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
 
@@ -386,6 +404,8 @@ namespace App.Sections2
 			totalTransverse = torsionTransverse + shearTransverse;
 			flexureStatus = (byte)DesignModule.ShortBufferIr[index];
 			shearStatus = (byte)DesignModule.ShortBufferJm[index];
+			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; totalArea /= SectionLength * SectionLength;
+			torsionTransverse /= SectionLength * SectionLength; shearTransverse /= SectionLength * SectionLength; totalTransverse /= SectionLength * SectionLength;
 			return 0;
 		}
 
@@ -517,6 +537,7 @@ namespace App.Sections2
 		/// </summary>
 		public static byte avdx(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
+			unitWeight *= Weight; compressiveStrength *= Stress;
 			if (DesignModule.FloatValueKu <= 0f || unitWeight <= 0f)
 			{
 				return 1;
@@ -524,6 +545,7 @@ namespace App.Sections2
 			double density = unitWeight * DesignModule.FloatValueLa;
 			multiplier = (float)(4500.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignModule.FloatValueKu));
 			exponent = 0.5f;
+			multiplier *= (float)Math.Pow(Stress, exponent - 1f);
 			return 0;
 		}
 

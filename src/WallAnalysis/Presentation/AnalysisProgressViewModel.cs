@@ -439,7 +439,7 @@ namespace WallAnalysis.Presentation
 
             foreach (var viewport in Services.Viewports.Viewports)
             {
-                viewport.ScopeSettings.SetViewport();
+                viewport.ScopeSettings.ClearMinMax();
             }
 
             StartSolverThread();
@@ -538,7 +538,7 @@ namespace WallAnalysis.Presentation
         {
             foreach (var viewport in Services.Viewports.Viewports)
             {
-                viewport.ScopeSettings.SetViewport();
+                viewport.ScopeSettings.ClearMinMax();
             }
         }
 

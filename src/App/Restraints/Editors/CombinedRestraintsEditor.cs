@@ -2,7 +2,7 @@ using EditorSupport;
 
 namespace App.Restraints.Editors;
 
-internal sealed class CombinedRestraintsEditor : RestraintsEditorBase, IEditorContext, IRestraintsEditor
+internal sealed class CombinedRestraintsEditor : RestraintsEditorBase, IEditorContext, IRestraintsEditor, IRestraintModel
 {
 	/// <summary>
 	/// This editor works in combined mode, which covers both nodes and linear objects.

@@ -110,8 +110,8 @@ internal sealed class RestraintsPanelViewModel : ScopeBase<RestraintsPanelView>,
 		: base(view, services)
 	{
 		DisplayOptionsViewModelFactory2 displayOptionsScopeViewModelFactory = displayOptionsViewModelFactory;
-		_nodalDisplayOptionsPopup = displayOptionsScopeViewModelFactory.NewScopeViewModel(DisplayOptions.ScopeType.NodalRestraints);
-		_linearDisplayOptionsPopup = displayOptionsScopeViewModelFactory.NewScopeViewModel(DisplayOptions.ScopeType.LinearRestraints);
+		_nodalDisplayOptionsPopup = displayOptionsScopeViewModelFactory.Create(DisplayOptions.ScopeType.NodalRestraints);
+		_linearDisplayOptionsPopup = displayOptionsScopeViewModelFactory.Create(DisplayOptions.ScopeType.LinearRestraints);
 		_toolbar = restraintToolbarPresentationModel;
 		_toolbar.ToolActivated += OnToolbarToolActivated;
 		_nodeRestraints = nodeRestraints;

@@ -16,7 +16,7 @@ using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.Products.Wall.Services;
 using MeldaZa.Products.Wall.Services.Settings;
 using MeldaZa.Products.Wall.Viewports.API;
-using MeldaZa.Products.Wall.Viewports.Services;
+using ViewportHost2;
 using MeldaZa.Products.Wall.Viewports.Views;
 using MeldaZa.Products.Wall.Viewports.Wpf;
 using MeldaZa.Products.Wall.Viewports.Wpf.Editors;
@@ -631,23 +631,23 @@ namespace MeldaZa.Products.Wall.Viewports
 		/// diagram settings and shares its model provider; without one, it gets the default scope
 		/// and the first load case, or null when there are no load cases.
 		/// </summary>
-		private void SetupViewport(EditorViewport2 oldViewport, EditorViewport2 viewport)
+		private void SetupViewport(IModelEditorViewport oldViewport, IModelEditorViewport viewport)
 		{
 			if (oldViewport != null && viewport != null)
 			{
-				// Called as viewport.ScopeSettings.CopyTo(oldViewport.ScopeSettings), which reads
-				// as writing into the old viewport's settings rather than the new one's.
-				viewport.ScopeSettings.CopyTo(oldViewport.ScopeSettings);
-				viewport.EditorContext.RenderOptions.CopyFrom(oldViewport.EditorContext.RenderOptions);
+				// The new viewport takes over the old viewport's scope settings and render options
+				// (WallRenderOptions.CopyTo copies from its argument into this instance).
+				viewport.ScopeSettings.CopyFrom(oldViewport.ScopeSettings);
+				viewport.EditorContext.RenderOptions.CopyTo(oldViewport.EditorContext.RenderOptions);
 				// The new viewport records the old viewport's current extrude state as its
 				// previous extrude state.
 				viewport.EditorContext.RenderOptions.WasExtrudePreviouslyEnabled = oldViewport.EditorContext.RenderOptions.Extrude;
 				viewport.EditorContext.RenderOptions.WasMeshPreviouslyEnabled = oldViewport.EditorContext.RenderOptions.WasMeshPreviouslyEnabled;
 				viewport.EditorContext.RenderOptions.WasContoursPreviouslyEnabled = oldViewport.EditorContext.RenderOptions.WasContoursPreviouslyEnabled;
-				viewport.EditorContext.ViewportOptions.UpdateFrom(oldViewport.EditorContext.ViewportOptions);
+				viewport.EditorContext.ViewportOptions.CopyStateFrom(oldViewport.EditorContext.ViewportOptions);
 				viewport.EditorContext.Contours.CopyFrom(oldViewport.EditorContext.Contours);
 				viewport.EditorContext.Diagrams.CopyFrom(oldViewport.EditorContext.Diagrams);
-				viewport.Host.SetModelProvider(oldViewport.Host);
+				viewport.Host.CopyFrom(oldViewport.Host);
 			}
 			else if (viewport != null)
 			{
@@ -740,13 +740,13 @@ namespace MeldaZa.Products.Wall.Viewports
 			// Every viewport gets a fresh host; a passed host only lends its container.
 			ViewportHost viewportHost = ViewportHost.Create(OverlayFactory, Strings.StringSection);
 
-			viewportHost.SetOwner(container, group, Orientation.Horizontal);
+			viewportHost.Attach(container, group, Orientation.Horizontal);
 
 			IViewport viewport = CreateViewportInstance(type);
 			viewport.Host = viewportHost;
 			_viewports.Add(viewport);
 
-			viewportHost.SetView(viewport.View);
+			viewportHost.SetContent(viewport.View);
 			// Unsubscribed again in CloseViewport; the overlay is matched back to its editor by
 			// sender in OverlayOnCommandExecuted.
 			viewportHost.Overlay.CommandExecuted += OverlayOnCommandExecuted;
@@ -916,7 +916,7 @@ namespace MeldaZa.Products.Wall.Viewports
 					// Indexing _viewports directly relies on the two loops above having made its
 					// length exactly count.
 					IViewport viewport = _viewports[viewIndex];
-					viewport.Host.SetOwner(rsc, new CustomRadPaneGroup(), orientation);
+					viewport.Host.Attach(rsc, new CustomRadPaneGroup(), orientation);
 				}
 			}
 

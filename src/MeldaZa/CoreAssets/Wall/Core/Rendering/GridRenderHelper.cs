@@ -170,7 +170,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
                 Context.GridLineSettings?.ConvertToGridRendererLineSettings()
                 ?? MeldaZa.CoreAssets.Wall.Core.Core.Settings.GridLineSettings.Default.ConvertToGridRendererLineSettings();
             _gridRendererSharedData.GridRendererModelInfo = Context.Model.ModelInfo.ConvertToGridRendererModelInfo();
-            _gridRendererSharedData.GridRendererOptions = Context.Options.ConvertToGridRendererOptions();
+            _gridRendererSharedData.GridRendererOptions = Context.Options.ToGridRendererOptions();
             _gridRendererSharedData.Editor = Editor;
         }
         #endregion

@@ -203,7 +203,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
       this.baseColor = currentColor;
 
       // Color opacity should be between 20 and 254.
-      var color = Drawing.Color.FromArgb(Math.Max(20, Math.Min(currentColor.A, (byte)254)), currentColor);
+      var color = Drawing.Color.FromArgb(Math.Max((byte)20, Math.Min(currentColor.A, (byte)254)), currentColor);
 
       if (informationUpdated)
       {

@@ -9,12 +9,13 @@ using devDept.Eyeshot;
 using EditorSupport;
 using ExecuteScopeBindings;
 using Helpers2;
+using hx;
+using CustomEntities;
 using Logging2;
 using ModelDisplayScopes;
 using PlateEditing;
 using PointComparison;
 using ProjectScope;
-using RenderHelperAdapters;
 using ResultsPanels;
 using Runtime.Utilities;
 using SelectScopeViewModels;
@@ -713,7 +714,7 @@ namespace MeldaZa.Products.Wall.Editor.Core
                     // With no viewport open, one is created first. Its first render and
                     // zoom-to-fit must run on the application thread after it exists, hence the
                     // deferred refresh below.
-                    viewports.GenerateViewport();
+                    viewports.AddViewport();
                     generateViewport = true;
                 }
 
@@ -723,7 +724,7 @@ namespace MeldaZa.Products.Wall.Editor.Core
                     {
                         // Scopes that change the display start from default viewport options. This
                         // runs before the scope is recorded on the viewport.
-                        viewports.ActiveEditor?.EditorContext.ViewportOptions.Reset(false);
+                        viewports.ActiveEditor?.EditorContext.ViewportOptions.SetRenderedState(false);
                     }
 
                     viewports.ActiveViewport.ScopeSettings.ActiveScope = scope;
@@ -763,7 +764,7 @@ namespace MeldaZa.Products.Wall.Editor.Core
                     PerformFullRefresh();
                 }
 
-                guiController.StatusBar.UpdatePanel();
+                guiController.StatusBar.RefreshCoordinates();
                 ActiveScope = scope;
                 IsAnyScopeActive = true;
             }
@@ -868,7 +869,7 @@ namespace MeldaZa.Products.Wall.Editor.Core
             try
             {
                 scope?.Deactivate(null);
-                guiController.StatusBar.UpdatePanel();
+                guiController.StatusBar.RefreshCoordinates();
             }
             catch (Exception ex)
             {

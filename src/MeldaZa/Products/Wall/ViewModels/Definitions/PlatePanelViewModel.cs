@@ -20,7 +20,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
     /// Grid panel for plate definitions; rows come from WallModel.PlateDefinitions and are checked
     /// by the plate validator.
     /// </summary>
-    internal sealed class PlatePanelViewModel : DefinitionViewModelBase<PlateDefinitionModel, IPlatePanelView>, IProjectDataPanel
+    internal sealed class PlatePanelViewModel : DefinitionViewModelBase<PlateDefinitionModel, IPlatePanelView>, IProjectDataPanel, IPanelCommands2
     {
         private readonly IWallLimits wallLimits;
 

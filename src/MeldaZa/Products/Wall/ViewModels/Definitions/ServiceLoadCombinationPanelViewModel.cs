@@ -27,7 +27,7 @@ using Views2;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions
 {
-    internal sealed class ServiceLoadCombinationPanelViewModel : DefinitionViewModelBase<LoadCombinationDefinitionModel, ILoadCombinationPanelView>, IProjectDataPanel
+    internal sealed class ServiceLoadCombinationPanelViewModel : DefinitionViewModelBase<LoadCombinationDefinitionModel, ILoadCombinationPanelView>, IProjectDataPanel, ICommitableData
     {
         private bool _isLoading;
 

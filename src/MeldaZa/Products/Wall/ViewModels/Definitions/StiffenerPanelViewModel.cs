@@ -26,7 +26,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
 	/// round and one rectangular definition, and every round one needs design criteria with a
 	/// circular reinforcement layout.
 	/// </summary>
-	internal sealed class StiffenerPanelViewModel : DefinitionViewModelBase<StiffenerDefinitionModel, Views2.StiffenerPanelView2>, IProjectDataPanel {
+	internal sealed class StiffenerPanelViewModel : DefinitionViewModelBase<StiffenerDefinitionModel, Views2.StiffenerPanelView2>, IProjectDataPanel, IPanelLifecycle {
 		private readonly IWallLimits wallLimits;
 		private readonly IStiffenerDefinitionValidator validator;
 

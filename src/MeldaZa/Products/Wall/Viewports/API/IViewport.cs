@@ -3,8 +3,7 @@ using System;
 using MeldaZa.Products.Wall.Core.Services;
 
 using MeldaZa.CoreAssets.Wall.Core.Core;
-using MeldaZa.Products.Wall.Editor.API.Interactivity;
-using MeldaZa.Products.Wall.Editor.API.Settings;
+using ViewportHost2;
 using MeldaZa.Products.Wall.ViewModels.DisplayOptions;
 using MeldaZa.Products.Wall.ViewModels;
 using MeldaZa.Products.Wall.Services;

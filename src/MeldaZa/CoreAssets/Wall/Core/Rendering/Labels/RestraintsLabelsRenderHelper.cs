@@ -1,4 +1,3 @@
-using Ab3d;
 using devDept.Eyeshot;
 using devDept.Geometry;
 using devDept.Graphics;

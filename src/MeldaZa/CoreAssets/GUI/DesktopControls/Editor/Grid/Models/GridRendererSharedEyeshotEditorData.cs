@@ -1,9 +1,6 @@
 using System.Windows.Media;
 using MeldaZa.CoreAssets.Geometry.Data;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.ShapesAutoLayout;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.ShapesAutoLayout.ShapeLayout;
 using MeldaZa.CoreAssets.GUI.DesktopControls.ModelEditor.Drawing;
-using MeldaZa.CoreAssets.GUI.DesktopControls.ModelEditor.Interactions;
 using MeldaZa.CoreAssets.Units.Formatters;
 using MeldaZa.CoreAssets.Units;
 using Colors = System.Windows.Media.Colors;

@@ -10,14 +10,15 @@ namespace MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results
     public sealed class PlateFlexureReinforcementEnvelope
     {
         /// <summary>
-        /// Values in the order the design engine gives them: status and 0-based governing
-        /// combination per direction, the curtain layout, Mu and Pu per direction, the steel
-        /// ratios, then the steel areas per length.
+        /// Values in the order the design engine gives them (ResultsReader passes them on as read):
+        /// status and 0-based governing combination per direction, the curtain layout, then for
+        /// the horizontal and then the vertical direction the steel area per length, the steel
+        /// ratio, Pu and Mu.
         /// </summary>
         public PlateFlexureReinforcementEnvelope(Int32 elementId, DesignStatus designStatus_h, DesignStatus designStatus_v,
             Int32 combinationIndex_h, Int32 combinationIndex_v, Byte numCurtains,
-            Single mu_h, Single pu_h, Single mu_v, Single pu_v,
-            Single ratioOfSteel_h, Single ratioOfSteel_v, Single areaOfSteel_h, Single areaOfSteel_v)
+            Single areaOfSteel_h, Single ratioOfSteel_h, Single pu_h, Single mu_h,
+            Single areaOfSteel_v, Single ratioOfSteel_v, Single pu_v, Single mu_v)
         {
             ElementId = elementId;
             DesignStatus_h = designStatus_h;
