@@ -57,7 +57,7 @@ namespace CustomEntities
                 editorContext.Selection.Grid.SelectedObjects);
             // The whole render selection is replaced from the editor selection, not only the grid
             // lines.
-            renderContext.Selection = editorContext.Selection.ToRenderSelection();
+            renderContext.Selection = editorContext.Selection.GetSelectionIndices();
         }
     }
 }

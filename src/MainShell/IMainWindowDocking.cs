@@ -16,6 +16,19 @@ namespace MainShell
         /// </summary>
         event EventHandler<System.Windows.DragEventArgs> DropOccured;
 
+        /// <summary>
+        /// The window's own members the main view model uses (the window implements them).
+        /// </summary>
+        event EventHandler Activated;
+
+        event System.ComponentModel.CancelEventHandler Closing;
+
+        event KeyEventHandler KeyDown;
+
+        bool IsActive { get; }
+
+        System.Windows.WindowState WindowState { get; set; }
+
         RadDocking Docking { get; }
 
         void RegisterGlobalCommand(CommandBinding binding);

@@ -513,7 +513,7 @@ namespace App.Bootstrap
             SetActivationMode<IDiagramsPanel, DiagramsPanelViewModel>();
             SetActivationMode<IDiagramsPointingTool, DiagramSnapTool>();
             SetViewFor<IDiagramsPanelView, DiagramsPanelView>();
-            SetViewFor<ISolverProcessingView, SolverProcessingWindowView>();
+            SetViewFor<bcq, SolverProcessingWindowView>();
             SetActivationMode<ISolverProcessingWindow, AnalysisProgressViewModel>();
             SetActivationMode<IScopeCommandSource, ExecuteEditorScopePanelViewModel>();
             SetActivationMode<ExecuteScope, ExecuteScope2>();

@@ -5,7 +5,6 @@ using MeldaZa.CoreAssets.Units.Formatters;
 using MeldaZa.Products.Wall.Services;
 using System;
 using System.Windows;
-using UnitFormatters;
 
 namespace App.StatusBarUi
 {
@@ -24,7 +23,7 @@ namespace App.StatusBarUi
         /// Decimal formatter starts at precision 4 and feet-inch at 32. Both precisions are
         /// overwritten from settings on every update.
         /// </summary>
-        private readonly IUnitValueFormatter _decimalFormatter = new DecimalUnitValueFormatter(4, (string)null);
+        private readonly IUnitValueFormatter _decimalFormatter = new FloatingPointUnitValueFormatter(4);
         private readonly IUnitValueFormatter _footInchFormatter = new FootInchUnitValueFormatter(32);
         private readonly StatusBarItem _currentCoordinates = new StatusBarItem(){HorizontalAlignment = HorizontalAlignment.Right};
         private readonly StatusBarItem _snappedCoordinates = new StatusBarItem();

@@ -50,7 +50,7 @@ using ViewportState;
 using Wall.SettingsPanels;
 using WallDefinitions;
 using WallInfrastructure;
-using bf;
+using ViewportHost2;
 using hq;
 using hy;
 using jo;
@@ -198,7 +198,7 @@ namespace MeldaZa.Products.Wall.ViewModels
             OnGuiStateChanged();
 
             _loaderWindow = loader;
-            View.OpenWindow();
+            View.Show();
         }
 
         #endregion
@@ -383,7 +383,7 @@ namespace MeldaZa.Products.Wall.ViewModels
 
         private void HandleCloseCommand(object? arg)
         {
-            View.CloseWindow();
+            View.Close();
         }
 
         private void HandleNewCommand(object? arg)

@@ -25,6 +25,8 @@ namespace MeldaZa.Products.Wall.Views
 
         public event EventHandler<DragEventArgs> DropOccured;
 
+        public event EventHandler<System.Windows.Controls.ValidationErrorEventArgs> BindingValidationOccurred;
+
         public RadDocking Docking => DockingHost;
 
         public void RegisterGlobalCommand(CommandBinding binding)

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Interop;
 
 using Vanara.PInvoke;
-using MeldaZa.CoreAssets.GUI.DesktopControls.ViewModels;
 
 namespace MeldaZa.CoreAssets.GUI.DesktopControls.Windows;
 

@@ -36,7 +36,7 @@ public sealed class CodeTextEditor : TextEditor, INotifyPropertyChanged
     private readonly MergingDocumentationProvider documentationProvider = new();
     private readonly LocalVariablesDocumentation localVariablesDocumentation = new();
 
-    public IDialogService DialogService { get; set; } = new DialogService(new CodeEditorAppInfo());
+    public IDialogService DialogService { get; set; } = new DialogService(new EditorSupport.ApplicationInfoProvider());
 
     public CodeTextEditor():base(new CustomTextArea())
     {

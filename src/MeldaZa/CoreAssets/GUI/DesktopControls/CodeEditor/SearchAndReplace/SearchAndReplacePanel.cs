@@ -477,7 +477,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.SearchAndReplace
 
                // After navigating, Return also shows the current pattern error under the search
                // box, if there is one.
-               var error = Validation.GetErrors(searchTextBox).FirstOrDefault();
+               var error = ClearValidationErrors.GetErrors(searchTextBox).FirstOrDefault();
                if (error is null)  break;
 
                messageView.Content = Strings.StringError.AppendColon(true) + error.ErrorContent?.ToString() ;

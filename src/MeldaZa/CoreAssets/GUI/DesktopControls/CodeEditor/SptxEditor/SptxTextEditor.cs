@@ -150,7 +150,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.SptxEditor
 			// The folding manager must exist before the indent-line renderer that takes it.
 			foldingManager = FoldingManager.Install(base.TextArea);
 			base.TextArea.TextView.BackgroundRenderers.Add(new SptxFoldingIndentLinesManager(foldingManager));
-			((TextAreaInputHandler)base.TextArea.DefaultInputHandler).CommandBindings.Add(new CommandBinding(SptxTextEditorCommands.ReformatCommand, (object _, ExecutedRoutedEventArgs _) =>
+			((TextAreaInputHandler)base.TextArea.DefaultInputHandler).CommandBindings.Add(new CommandBinding(JsEditor.Commands.CodeTextEditorCommands.ReformatCommand, (object _, ExecutedRoutedEventArgs _) =>
 			{
 				ReformatCommand.Execute(null);
 			}));
@@ -594,7 +594,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.SptxEditor
 			radContextMenu.Items.Add(new RadMenuItem
 			{
 				Header = Strings.StringFormat,
-				Command = SptxTextEditorCommands.ReformatCommand
+				Command = JsEditor.Commands.CodeTextEditorCommands.ReformatCommand
 			});
 			StyleMenu(radContextMenu);
 			SetValue(RadContextMenu.ContextMenuProperty, radContextMenu);

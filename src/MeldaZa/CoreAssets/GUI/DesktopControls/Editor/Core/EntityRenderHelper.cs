@@ -21,10 +21,10 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core
             this RenderContextBase context,
             shaderType? shaderType,
             blendStateType? blendState,
-            rasterizerStateType? rasterizerState,
-            depthStencilStateType? depthStencilState)
+            rasterizerStateType? cullState,
+            depthStencilStateType? depthState)
         {
-            return new EntityScope(context, shaderType, blendState, rasterizerState, depthStencilState);
+            return new EntityScope(context, shaderType, blendState, cullState, depthState);
         }
 
         /// <summary>

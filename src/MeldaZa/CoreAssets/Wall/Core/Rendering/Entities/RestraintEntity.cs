@@ -359,7 +359,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Entities
                 }
             }
 
-            if (this.NumberOfCrosses != LinearSupportNumberOfCrosses.NoCrosses && this.End != null && this.Start != null)
+            if (this.NumberOfCrosses != LinearSupportNumberOfCrosses.None && this.End != null && this.Start != null)
             {
                 context.SetColorWireframe(this.Color, false);
                 var vector = Vector3D.Subtract(this.End, this.Start);

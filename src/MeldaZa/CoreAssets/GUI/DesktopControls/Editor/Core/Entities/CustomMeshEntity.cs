@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using devDept.Eyeshot.Entities;
 using devDept.Geometry;
 
@@ -23,6 +24,11 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
         /// </summary>
         public CustomMeshEntity(Mesh another)
             : base(another)
+        {
+        }
+
+        protected CustomMeshEntity(SerializationInfo info, StreamingContext context)
+            : base(info, context)
         {
         }
 

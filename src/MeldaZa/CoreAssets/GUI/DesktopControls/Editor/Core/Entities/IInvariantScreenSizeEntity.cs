@@ -19,4 +19,12 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
     {
         IList<Entity> GetRealEntities();
     }
+
+    /// <summary>
+    /// A mesh whose vertices are recomputed by Update after a zoom or a change of its points.
+    /// </summary>
+    public interface IUpdatableMeshEntity
+    {
+        void Update();
+    }
 }

@@ -3,7 +3,6 @@ using devDept.Eyeshot;
 using devDept.Eyeshot.Entities;
 using devDept.Geometry;
 using devDept.Serialization;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Extensions;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads.LinearAreaLoads;
 using Point3D = devDept.Geometry.Point3D;
