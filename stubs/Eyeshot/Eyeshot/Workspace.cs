@@ -172,6 +172,11 @@ namespace devDept.Eyeshot
             Focus();
         }
 
+        public void SetFocus()
+        {
+            Focus();
+        }
+
         protected virtual void DrawOverlay(DrawSceneParams data)
         {
         }
