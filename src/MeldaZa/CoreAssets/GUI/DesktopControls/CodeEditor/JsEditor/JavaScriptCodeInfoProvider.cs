@@ -383,7 +383,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.JsEditor
         {
             nodesToSkip.Add(node);
 
-            node.ChildNodes.AngryForeach(item =>
+            node.ChildNodes.ForEach(item =>
             {
                 nodesToSkip.Add(item);
                 this.Skip(nodesToSkip, item);

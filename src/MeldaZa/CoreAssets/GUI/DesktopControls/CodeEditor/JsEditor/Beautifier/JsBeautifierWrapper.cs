@@ -13,16 +13,16 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.JsEditor.Beautifier
   {
     private static string beautifyScript;
 
-    public static string Beautify(string code)
+    public static string Beautify(string code, BeautifierOptions options = null)
     {
       // The script is read from resources once and cached in a static field, but a new engine is
       // built on every call.
       ReadBeautifyScript();
-      var engine = new Engine(options =>
+      var engine = new Jint.Engine(options =>
         options.Culture(CultureInfo.InvariantCulture).
-            Strict().
-            AllowClrWrite(false).
-            DebuggerStatementHandling(DebuggerStatementHandling.Ignore));
+            // Jint 2.x: CLR access is off unless allowed, and debugger statements are ignored
+            // outside debug mode.
+            Strict());
            
       // Declares the global object that beautify.js attaches js_beautify to; it must run before
       // the script itself.
@@ -31,7 +31,11 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.JsEditor.Beautifier
       // The source is passed as an engine value rather than spliced into script text, so quotes
       // and newlines in it need no escaping.
       engine.SetValue("src_code", code);
-      var result = engine.Evaluate("global.js_beautify(src_code);");
+      if (options == null)
+        engine.Execute("var src_options = {};");
+      else
+        engine.Execute("var src_options = { jslint_happy: " + (options.JslintHappy ? "true" : "false") + ", brace_style: '" + (options.BraceStyle == BraceStyle.Collapse ? "collapse" : options.BraceStyle == BraceStyle.EndExpand ? "end-expand" : "expand") + "' };");
+      var result = engine.Execute("global.js_beautify(src_code, src_options);").GetCompletionValue();
       return result.ToString();
     }
 
