@@ -14,6 +14,12 @@ namespace Telerik.Windows.Controls
 {
 	public class RadDocking : ItemsControl
 	{
+		public static readonly DependencyProperty FloatingSizeProperty = DependencyProperty.RegisterAttached(
+			"FloatingSize", typeof(Size), typeof(RadDocking), new PropertyMetadata(Size.Empty));
+
+		public static readonly DependencyProperty FloatingLocationProperty = DependencyProperty.RegisterAttached(
+			"FloatingLocation", typeof(Point), typeof(RadDocking), new PropertyMetadata(default(Point)));
+
 		private RadPane activePane;
 
 		public RadPane ActivePane
@@ -40,6 +46,16 @@ namespace Telerik.Windows.Controls
 		public event EventHandler<RadRoutedEventArgs> PaneStateChange;
 
 		public event EventHandler<StateChangeEventArgs> Close;
+
+		/// <summary>Size of the pane's floating window; Size.Empty when never set.</summary>
+		public static Size GetFloatingSize(DependencyObject element) => (Size)element.GetValue(FloatingSizeProperty);
+
+		public static void SetFloatingSize(DependencyObject element, Size value) => element.SetValue(FloatingSizeProperty, value);
+
+		/// <summary>Screen location of the pane's floating window.</summary>
+		public static Point GetFloatingLocation(DependencyObject element) => (Point)element.GetValue(FloatingLocationProperty);
+
+		public static void SetFloatingLocation(DependencyObject element, Point value) => element.SetValue(FloatingLocationProperty, value);
 
 		internal void OnPaneStateChanged(RadPane pane)
 			=> PaneStateChange?.Invoke(this, new RadRoutedEventArgs { Source = pane });
