@@ -36,6 +36,11 @@ namespace CustomEntities
         void RenderExtruded(RenderMode mode);
 
         /// <summary>
+        /// Redraws the loads, slabs and extruded model of the current model.
+        /// </summary>
+        void UpdateAll();
+
+        /// <summary>
         /// Clears every sub-renderer's entities.
         /// </summary>
         void PrepareAllRenderers();

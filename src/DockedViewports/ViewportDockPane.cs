@@ -6,10 +6,10 @@ namespace DockedViewports
   /// </summary>
   public sealed class ViewportDockPane : MeldaZa.CoreAssets.GUI.DesktopControls.Data.NotifyPropertyChangedObjectBase
   {
-    private readonly global::cr.OverlayFactory overlayFactory;
+    private readonly ViewportState.IOverlayFactory overlayFactory;
     private System.Windows.FrameworkElement view;
-    private global::ViewDisplayMode displayMode;
-    private global::cr.ViewportOverlay overlay;
+    private MeldaZa.Products.Wall.Viewports.ViewportDisplayMode displayMode;
+    private ViewportState.IOverlayPresenter overlay;
     private Telerik.Windows.Controls.RadPaneGroup paneGroup;
     private readonly Telerik.Windows.Controls.RadPane pane;
     private Telerik.Windows.Controls.RadSplitContainer container;
@@ -19,7 +19,7 @@ namespace DockedViewports
     /// <summary>
     /// Private so that instances come from Create, which turns off pane animation first.
     /// </summary>
-    private ViewportDockPane(Telerik.Windows.Controls.RadPane pane, global::cr.OverlayFactory overlayFactory)
+    private ViewportDockPane(Telerik.Windows.Controls.RadPane pane, ViewportState.IOverlayFactory overlayFactory)
     {
       border = new System.Windows.Controls.Border();
       grid = new System.Windows.Controls.Grid();
@@ -57,7 +57,7 @@ namespace DockedViewports
       Overlay.Message = other.Overlay.Message;
     }
     
-    public global::cr.ViewportOverlay Overlay
+    internal ViewportState.IOverlayPresenter Overlay
     {
       get
       {
@@ -101,7 +101,7 @@ namespace DockedViewports
       }
     }
     
-    public global::ViewDisplayMode DisplayMode
+    public MeldaZa.Products.Wall.Viewports.ViewportDisplayMode DisplayMode
     {
       get
       {
@@ -157,19 +157,19 @@ namespace DockedViewports
     }
     
     /// <summary>
-    /// Only one of view and overlay is visible at a time; any mode other than Overlay or Normal
+    /// Only one of view and overlay is visible at a time; any mode other than Overlay or Regular
     /// throws.
     /// </summary>
     public void ApplyDisplayMode()
     {
-      global::ViewDisplayMode mode = DisplayMode;
+      MeldaZa.Products.Wall.Viewports.ViewportDisplayMode mode = DisplayMode;
       switch (mode)
       {
-        case global::ViewDisplayMode.Overlay:
+        case MeldaZa.Products.Wall.Viewports.ViewportDisplayMode.Overlay:
           view.Visibility = System.Windows.Visibility.Collapsed;
           Overlay.Visibility = System.Windows.Visibility.Visible;
           return;
-        case global::ViewDisplayMode.Normal:
+        case MeldaZa.Products.Wall.Viewports.ViewportDisplayMode.Regular:
           Overlay.Visibility = System.Windows.Visibility.Collapsed;
           view.Visibility = System.Windows.Visibility.Visible;
           return;
@@ -186,7 +186,7 @@ namespace DockedViewports
       Pane.Deactivated -= new System.EventHandler<System.EventArgs>(OnPaneDeactivated);
     }
     
-    internal static ViewportDockPane Create(global::cr.OverlayFactory overlayFactory, string header)
+    internal static ViewportDockPane Create(ViewportState.IOverlayFactory overlayFactory, string header)
     {
       Telerik.Windows.Controls.RadPane newPane = new Telerik.Windows.Controls.RadPane()
       {
@@ -216,7 +216,7 @@ namespace DockedViewports
         // Content must be a FrameworkElement; it is added before the overlay so the overlay draws
         // on top of it.
         grid.Children.Add((System.Windows.FrameworkElement)content);
-        Overlay = overlayFactory.CreateOverlay();
+        Overlay = overlayFactory.CreatePresenter();
         view = (System.Windows.FrameworkElement)content;
         grid.Children.Add((System.Windows.UIElement)(object)Overlay.View);
         Pane.Content = border;

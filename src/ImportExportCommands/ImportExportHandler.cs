@@ -199,7 +199,7 @@ namespace ImportExportCommands
 
                 // If EditorContext is null this throws, and the exception is reported through the
                 // handler below rather than escaping to the caller.
-                EditorContext.SnappingCache.Refresh( projectContext );
+                EditorContext.SnappingCache.UpdateFromModelArgs( projectContext );
 
                 // refresh temp objects
                 EditorContext.ModelContext.Geometry.RefreshUserDefinedTempSolidObjects();

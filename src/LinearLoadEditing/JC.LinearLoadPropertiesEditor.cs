@@ -157,7 +157,7 @@ namespace LinearLoadEditing
                 // ClearSelectedLoads.
                 Services.Editor.RunUndoableAction(ClearSelectedLoads);
                 if (Services.Viewports.ActiveViewport is IModelEditorViewport activeViewport)
-                    activeViewport.EditorContext.SnappingCache.Refresh(activeViewport.EditorContext.ProjectContext);
+                    activeViewport.EditorContext.SnappingCache.UpdateFromModelArgs(activeViewport.EditorContext.ProjectContext);
 
                 ReDrawMomentRelatedViews();
             }

@@ -126,7 +126,7 @@ namespace LoadEditorTools
                         Services.Editor.RunUndoableAction(() => AssignToNodes(nodes));
                         // Snapping data is rebuilt after assignment because nodes or loads may
                         // have changed.
-                        EditorContext.SnappingCache.Rebuild(Project);
+                        EditorContext.SnappingCache.UpdateFromModelArgs(Project);
                         InvalidateLoadRenderers();
                     }
 
@@ -188,12 +188,12 @@ namespace LoadEditorTools
                 return;
             }
 
-            planePosition = ApplyOrthoLock(SnapMode.PointLoad, planePosition);
+            planePosition = ApplyOrthoLock(SnapMode.Default, planePosition);
             Services.GuiController.StatusBar.UpdateCursorPosition(planePosition);
 
             if (pointLoadState == PointLoadPhase.Idle)
             {
-                planePosition = ApplyOrthoLock(SnapMode.PointLoad, planePosition);
+                planePosition = ApplyOrthoLock(SnapMode.Default, planePosition);
                 Services.GuiController.StatusBar.UpdateCursorPosition(planePosition);
 
                 DrawDynamicInputCrosshair(dynamicInputMousePosition);
@@ -230,7 +230,7 @@ namespace LoadEditorTools
 
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
-            args.SnappedPoint = TrySnap(SnapMode.PointLoad, args.InputPoint);
+            args.SnappedPoint = TrySnap(SnapMode.Default, args.InputPoint);
             base.HandleDynamicInputCoordinateSnapRequested(args);
         }
 
@@ -277,7 +277,7 @@ namespace LoadEditorTools
             {
                 // When the model snap fails, point-load snapping is tried, and the raw point is
                 // used as a last resort.
-                insertionPoint = TrySnap(SnapMode.PointLoad, point) ?? point;
+                insertionPoint = TrySnap(SnapMode.Default, point) ?? point;
             }
 
             // A placement that changes nothing or fails extents validation cancels without
@@ -288,7 +288,7 @@ namespace LoadEditorTools
                 return true;
             }
 
-            EditorContext.SnappingCache.Rebuild(Project);
+            EditorContext.SnappingCache.UpdateFromModelArgs(Project);
             Cancel();
             InvalidateLoadRenderers();
             return true;
@@ -344,7 +344,7 @@ namespace LoadEditorTools
 
         private Point3D SnapToModel(Point3D point)
         {
-            var snappedPoint = EditorContext.Snapping.SnapToEntities(point);
+            var snappedPoint = EditorContext.Snapping.SnapToNodes(point);
             if (snappedPoint != null)
             {
                 return snappedPoint;
@@ -357,7 +357,7 @@ namespace LoadEditorTools
                 return null;
             }
 
-            return EditorContext.Snapping.SnapToGrid(point);
+            return EditorContext.Snapping.SnapToStructuralGrid(point);
         }
 
         private PointF ToScreen(DataPoint location)

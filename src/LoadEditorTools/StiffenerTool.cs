@@ -297,7 +297,7 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
     private LinearObjectModel FindLinearObjectAt(Point3D pt)
     {
         // Extended snapping is applied before the point is projected to the screen.
-        pt = this.SnapToPlane(SnapMode.Extended, pt);
+        pt = this.SnapToPlane(SnapMode.ExtendedLines, pt);
         var screenPosition = ((devDept.Eyeshot.Workspace)this.Editor).WorldToScreen(pt);
 
         // Pick the first linear object whose stiffener geometry contains the screen point

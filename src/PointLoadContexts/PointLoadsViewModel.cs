@@ -366,7 +366,7 @@ namespace PointLoadContexts
 				var viewport = this.Services.Viewports.ActiveViewport as IModelEditorViewport;
 				// The model changed, so the snapping cache is rebuilt from the project, keeping
 				// snapping from targeting removed geometry.
-				viewport?.EditorContext.SnappingCache.Populate(viewport.EditorContext.ProjectContext);
+				viewport?.EditorContext.SnappingCache.UpdateFromModelArgs(viewport.EditorContext.ProjectContext);
 				this.RenderPointLoads();
 			}
 			catch (Exception ex)

@@ -253,7 +253,7 @@ namespace RestraintTools
 
                         // The snapping cache has to learn about new nodes before later snaps, or
                         // those snaps would miss them.
-                        EditorContext.SnappingCache.InvalidateNodes(Project);
+                        EditorContext.SnappingCache.UpdateFromModelArgs(Project);
                         AssignRestraintTo(selection);
                         return true;
                     })) {
@@ -355,7 +355,7 @@ namespace RestraintTools
 
         private Point3D Snap(Point3D point)
         {
-            var result = EditorContext.Snapping.GetSnappedPoint(point);
+            var result = EditorContext.Snapping.SnapToNodes(point);
             if (result != null) {
                 return result;
             }
@@ -365,13 +365,13 @@ namespace RestraintTools
                 return null;
             }
 
-            return EditorContext.Snapping.GetGridSnappedPoint(point);
+            return EditorContext.Snapping.SnapToStructuralGrid(point);
         }
 
         private NodeModel SnapForNode(Point3D planePosition) {
             // Only a snapped point that sits exactly on an existing node yields that node; a free
             // position returns null.
-            var result = EditorContext.Snapping.GetSnappedPoint(planePosition);
+            var result = EditorContext.Snapping.SnapToNodes(planePosition);
             if (result != null) {
                 var possibleNode = WallModelHelper.FindNodeAt(Project.Model, result);
                 if (possibleNode != null) {

@@ -9,7 +9,7 @@ namespace SelectScopeViewModels
         public static void ResetEditorState(App.Diagrams.EditorContext2 editorContext)
         {
             editorContext.SnappingCache.TemporaryExtendedLines.Clear();
-            editorContext.SnappingCache.Reset();
+            editorContext.SnappingCache.ClearDisabledIntersections();
             editorContext.Selection.RefreshBoundingBox();
         }
 

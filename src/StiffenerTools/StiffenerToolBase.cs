@@ -410,7 +410,7 @@ namespace StiffenerTools
             using (Renderer.SuspendRendering())
             {
                 WallModelHelper.ResetGeometryState(Project.Model, Renderer);
-                Services.SnappingCache.Rebuild(Project);
+                Services.SnappingCache.UpdateFromModelArgs(Project);
                 Renderer.UpdateLinearObjects();
                 if (linearObject.LinearObjectAssignments.StiffenerDefinition != null)
                 {

@@ -79,7 +79,7 @@ namespace Toolbars
                     // Snaps only within twice the minimum lockable distance of a stiffener snap
                     // point. With none in range, nothing is shown, but the view is still
                     // invalidated to erase the old tooltip.
-                    this.stiffenerSnapItem = EditorContext.Snapping.GetClosestTarget(EditorContext.Diagrams.StiffenerElementsSnapItems, planePosition, EditorContext.Snapping.GetMinLockableElementDistance() * 2);
+                    this.stiffenerSnapItem = EditorContext.Snapping.SnapToLineItem(EditorContext.Diagrams.StiffenerElementsSnapItems, planePosition, EditorContext.Snapping.GetSnapTolerance() * 2);
                     if (this.stiffenerSnapItem != null)
                     {
                         var value = this.stiffenerSnapItem.GetValueAtPoint();
@@ -96,7 +96,7 @@ namespace Toolbars
                     // Cross-section and shear diagrams are read only near the vertical diagram
                     // axis. If the cursor is farther than twice the lock distance from
                     // DiagramCenter in X, or no center exists, nothing is shown.
-                    if (!EditorContext.Diagrams.DiagramCenter.HasValue || Math.Abs(EditorContext.Diagrams.DiagramCenter.Value - planePosition.X) > EditorContext.Snapping.GetMinLockableElementDistance() * 2)
+                    if (!EditorContext.Diagrams.DiagramCenter.HasValue || Math.Abs(EditorContext.Diagrams.DiagramCenter.Value - planePosition.X) > EditorContext.Snapping.GetSnapTolerance() * 2)
                     {
                         Editor.Invalidate();
                         return;

@@ -56,8 +56,13 @@ namespace ViewportHost2
         }
 
         /// <summary>
-        /// The only method. It repaints without taking any arguments.
+        /// Repaints without taking any arguments.
         /// </summary>
         void Repaint();
+
+        /// <summary>
+        /// Zooms the view to show the whole model.
+        /// </summary>
+        void FitAll();
     }
 }

@@ -26,7 +26,7 @@ namespace ViewportHost2
         private readonly IWallProjectContext project;
         private readonly IUndoManager undoManager;
         private readonly IIntersectionCollections snappingCache;
-        private readonly EditorContext2 editorContext;
+        private readonly EditorContext editorContext;
         private ViewportRenderer renderer;
         private readonly DrawingHelper drawingHelper;
         private TemplateEngine engine;
@@ -51,7 +51,7 @@ namespace ViewportHost2
             Renderer = new ModelRenderer(Project, EditorContext, RenderingContext, AnalyticalModelCalculator, eventBus, EditorContext.RenderContext, this);
             // The grid comes from the renderer, so it can only be set up after the renderer
             // exists.
-            EditorContext.InitializeGrid(Renderer.Grid);
+            editorContext.ApplySectionUpdate(Renderer.Grid);
             // Editor is read from EditorContext, so this must stay after the context is created.
             drawingHelper = new DrawingHelper(Editor);
         }
@@ -85,6 +85,10 @@ namespace ViewportHost2
             snappingCache.UpdateFromModelArgs(Project);
             RenderingContext.Geometry.RebuildGeometries();
         }
+        public void FitAll()
+        {
+            Editor.ZoomFit();
+        }
         public override void Close()
         {
             // The renderer is disposed before the editor context it was built with. DisposeSafely
@@ -92,7 +96,7 @@ namespace ViewportHost2
             base.Close();
             Renderer.Dispose();
             Renderer = null;
-            Runtime.Utilities.DisposableExtensions.DisposeSafely(EditorContext, Logging2.LogService.LogWarning);
+            Runtime.Utilities.DisposableExtensions.DisposeSafely(editorContext, Logging2.LogService.LogWarning);
         }
         #endregion //Public Methods
     }

@@ -149,6 +149,17 @@ namespace ViewportHost2
             }
         }
         /// <summary>
+        /// Re-applies the display mode after the overlay's texts changed; before SetContent it
+        /// does nothing, like the DisplayMode setter.
+        /// </summary>
+        public void RefreshOverlay()
+        {
+            if ( Overlay != null && element != null )
+            {
+                ApplyDisplayMode();
+            }
+        }
+        /// <summary>
         /// After this, activation changes no longer recolour the border.
         /// </summary>
         public void DetachPaneEvents()

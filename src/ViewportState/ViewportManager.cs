@@ -80,5 +80,47 @@ namespace ViewportState
         /// Hides every viewport and opens the fixed (template preview) viewport.
         /// </summary>
         FixedViewport GetOrCreateDefaultViewport();
+
+        /// <summary>
+        /// Re-applies the view controls settings (view cube, coordinate sign) to every editor.
+        /// </summary>
+        void SetupAppearance();
+
+        /// <summary>
+        /// Repaints every editor viewport.
+        /// </summary>
+        void InvalidateAll();
+
+        /// <summary>
+        /// Repaints the active editor viewport; the other names below do the same for their tools.
+        /// </summary>
+        void InvalidateActiveViewport();
+
+        void Invalidate();
+
+        void InvalidateDrawing();
+
+        void Redraw();
+
+        void RefreshAll();
+
+        void TryRepaintLastViewport();
+
+        void HandleBreak();
+
+        /// <summary>
+        /// Shows the wait cursor until the application thread is idle again.
+        /// </summary>
+        void DisplayWaitCursor();
+
+        /// <summary>
+        /// Zooms every editor viewport to the whole model.
+        /// </summary>
+        void ZoomAll();
+
+        /// <summary>
+        /// Rebuilds the shared model geometry the editors draw from.
+        /// </summary>
+        void RefreshActiveMeldaZaGeometryCache();
     }
 }

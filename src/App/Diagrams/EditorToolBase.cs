@@ -39,7 +39,7 @@ internal abstract class EditorToolBase : IEditorTool
     /// <summary>
     /// Gets the active viewport.
     /// </summary>
-    protected IViewport ActiveViewport => Services.Viewports.ActiveViewport;
+    protected IModelEditorViewport ActiveViewport => Services.Viewports.ActiveEditor;
 
     /// <summary>
     /// Gets the editing context of the active model viewport, or null when none is active.

@@ -5,7 +5,6 @@ using MeldaZa.Products.Wall.Support;
 using WallInfrastructure;
 using jo;
 using ViewportState;
-using ViewportState.operations;
 
 namespace App.Diagrams;
 

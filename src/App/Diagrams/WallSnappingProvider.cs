@@ -428,8 +428,8 @@ namespace App.Diagrams
                 if (snapToPointResult?.Point != null)
                 {
                     if (snapLinesResult?.SnappedPoint != null &&
-                        snapLinesResult.SnappedPoint.DistanceTo(inputPoint) >
-                        snapToPointResult.Point.DistanceTo(inputPoint))
+                        Point2D.Distance(snapLinesResult.SnappedPoint, inputPoint) >
+                        Point2D.Distance(snapToPointResult.Point, inputPoint))
                     {
                         return result;
                     }

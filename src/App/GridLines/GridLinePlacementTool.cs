@@ -212,7 +212,7 @@ namespace App.GridLines
                 // Reorders after the insert, since the new line can fall anywhere among the
                 // existing ones.
                 WallGridHelper.UpdateGridLineOrder(Project.Model, Horizontal);
-                EditorContext.Snapping.Cache.AddOrUpdateModel(Project);
+                EditorContext.Snapping.Cache.UpdateFromModelArgs(Project);
             });
 
             Renderer.RedrawScene();

@@ -221,7 +221,7 @@ namespace App.GridLines
             WallGridHelper.DeleteGridLines(Context, messageBus, services.Editor, selectedGridLines);
 
             // Refreshes snapping after the delete so later snaps do not land on removed lines.
-            EditorViewport.EditorContext.SnappingCache.AddOrUpdateModel(EditorViewport.EditorContext.ProjectContext);
+            EditorViewport.EditorContext.SnappingCache.UpdateFromModelArgs(EditorViewport.EditorContext.ProjectContext);
             Draw();
         }
 

@@ -158,7 +158,7 @@ namespace App.NodeTools;
         }
         else if (state == PlacementState.Placing && IsDrag(dragStartPoint3D, planePosition))
         {
-          IList<Point3D> structuralNodesCoordinates = EditorContext.Snapping.GetVisibleIntersectingStructuralNodesCoordinatesAndAddStructuralNodesIfNeeded(SnapMode.StructuralGrid, selectionRect);
+          IList<Point3D> structuralNodesCoordinates = EditorContext.Snapping.GetGridPointsInRect(SnapMode.StructuralGridIntersections, selectionRect);
           // The count of candidate points is passed to the layer check, so a box over many points
           // is checked once as a whole, not point by point.
           if (structuralNodesCoordinates.Any() && modelFactory.IsLayerVisible(structuralNodesCoordinates.Count))
@@ -171,7 +171,7 @@ namespace App.NodeTools;
               bool changed = false;
               foreach (var nodeCoordinates in structuralNodesCoordinates)
               {
-                var node = EditorContext.Snapping.GetExistingNodeOnCoordinatesOrNull(nodeCoordinates);
+                var node = EditorContext.Snapping.SnapToNodeModel(nodeCoordinates);
                 // Grid points that already hold a node are skipped, so dragging over existing
                 // nodes adds no duplicates, and a box with no new points reports no change.
                 if (node == null) //if node doesn't exist already:
@@ -239,7 +239,7 @@ namespace App.NodeTools;
     {
       // Only the duplicate check uses the snapped point; the new node is placed at the raw
       // coordinates p.
-      var snappedPoint = EditorContext.Snapping.GetNodeLocationOnStructuralGridOrBaselineOrElement(p);
+      var snappedPoint = EditorContext.Snapping.SnapToNodes(p);
       var existingNode = WallModelHelper.FindNodeAt(Project.Model, snappedPoint);
       if (existingNode == null && modelFactory.IsLayerVisible(1)) //if no node exists on this loction
       {
@@ -260,7 +260,7 @@ namespace App.NodeTools;
         }
         // Snapping data is refreshed after each add, so later clicks can snap to the new node and
         // detect it as a duplicate.
-        EditorContext.Snapping.Cache.InvalidateStructuralModelSnappingData(Project);
+        EditorContext.Snapping.Cache.UpdateFromModelArgs(Project);
         Renderer.RePaint();
         WallModelHelper.ResetGeometryState(Project.Model, Services.Renderer);
         return true;
@@ -283,7 +283,7 @@ namespace App.NodeTools;
         Renderer.Rebatch();
       }
       RestoreState();
-      EditorContext.Snapping.Cache.InvalidateStructuralModelSnappingData(Project);
+      EditorContext.Snapping.Cache.UpdateFromModelArgs(Project);
       WallModelHelper.ResetGeometryState(Project.Model, Services.Renderer);
     }
     private void RestoreState()

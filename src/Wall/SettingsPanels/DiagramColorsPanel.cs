@@ -4,7 +4,6 @@ using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Services.Settings;
 using MeldaZa.Products.Wall.ViewModels.API;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
-using cc;
 
 namespace Wall.SettingsPanels
 {

@@ -7,7 +7,6 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.Products.Wall.ViewModels.API;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 using Telerik.Windows.Data;
-using eb;
 
 namespace Wall.SettingsPanels
 {

@@ -4,10 +4,8 @@ using System.Windows.Media;
 using MeldaZa.CoreAssets.GUI.Framework.Collections;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.Localizer;
-using MeldaZa.CoreAssets.Framework.ObjectValidation;
 using MeldaZa.Products.Wall.ViewModels.API;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
-using eb;
 
 namespace Wall.SettingsPanels
 {

@@ -1,5 +1,3 @@
-using bx;
-using eb;
 using log4net;
 using MeldaZa.CoreAssets;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;

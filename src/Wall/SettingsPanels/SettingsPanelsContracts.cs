@@ -3,42 +3,42 @@ namespace Wall.SettingsPanels
     /// <summary>
     /// The contract the program registers GridLinesPanel under.
     /// </summary>
-    internal interface IGridLinesPanel
+    internal interface IGridLinesPanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers ObjectsPanel under.
     /// </summary>
-    internal interface IObjectsPanel
+    internal interface IObjectsPanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers GridsSettingsPanel under.
     /// </summary>
-    internal interface IGridsSettingsPanel
+    internal interface IGridsSettingsPanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers GeneralViewSettingsPanel under.
     /// </summary>
-    internal interface IGeneralViewSettingsPanel
+    internal interface IGeneralViewSettingsPanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers ReporterSettingsPanel under.
     /// </summary>
-    internal interface IReporterSettingsPanel
+    internal interface IReporterSettingsPanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers DiagramColorsPanel under.
     /// </summary>
-    internal interface IDiagramColorsPanel
+    internal interface IDiagramColorsPanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 }

@@ -128,7 +128,7 @@ namespace Wall.Editor.MoveTool
             }
 
             // Points are snapped relative to the base point, which is null until the first click.
-            var position = GetPointUsedForMotion(SnapMode.Motion, planePosition, _startPoint);
+            var position = GetPointUsedForMotion(SnapMode.GhostDraw, planePosition, _startPoint);
             SpecifyPoint(position, false);
         }
 
@@ -138,7 +138,7 @@ namespace Wall.Editor.MoveTool
 
             if (IsEditAllowed(true) && CheckIfMovingModelObjectsExits())
             {
-                var position = GetPointUsedForMotion(SnapMode.Motion, planePosition, _startPoint);
+                var position = GetPointUsedForMotion(SnapMode.GhostDraw, planePosition, _startPoint);
                 // Releasing the mouse after dragging from the base point completes the move in one
                 // gesture.
                 FinishEdit(position, false);
@@ -158,20 +158,20 @@ namespace Wall.Editor.MoveTool
                 return;
             }
 
-            var position = GetPointUsedForMotion(SnapMode.Motion, planePosition, _startPoint);
+            var position = GetPointUsedForMotion(SnapMode.GhostDraw, planePosition, _startPoint);
             UpdateDisplayedCoordinates(position);
         }
 
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
-            args.SnappedPoint = GetPointUsedForMotion(SnapMode.Motion, args.InputPoint, _startPoint);
+            args.SnappedPoint = GetPointUsedForMotion(SnapMode.GhostDraw, args.InputPoint, _startPoint);
             base.HandleDynamicInputCoordinateSnapRequested(args);
         }
 
         public override void HandleDrawOverlay(Workspace.DrawSceneParams data, Point screenPosition, Point3D planePosition)
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
-            var snappedPointToPlane = GetSnappedPointUsedForMotion(SnapMode.Motion, planePosition, _startPoint);
+            var snappedPointToPlane = GetSnappedPointUsedForMotion(SnapMode.GhostDraw, planePosition, _startPoint);
 
             Services.GuiController.StatusBar.SetCoordinate(snappedPointToPlane);
 
@@ -238,7 +238,7 @@ namespace Wall.Editor.MoveTool
         {
             // A mouse drag accepts any nonzero XY offset, while typed or clicked points must move
             // further than the user movement epsilon to count as a move.
-            double epsilon = useMouseDrag ? 0 : EditorContext.Snapping.GetUserMovementEpsilon();
+            double epsilon = useMouseDrag ? 0 : EditorContext.Snapping.GetSnapTolerance();
             return _state == MoveState.BasePointSet && HaveXyDifference(_startPoint, destinationPoint, epsilon);
         }
 

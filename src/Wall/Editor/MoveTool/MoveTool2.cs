@@ -251,7 +251,7 @@ namespace Wall.Editor.MoveTool
         {
             // Points that are typed in are checked with zero tolerance; points from the mouse use
             // the snapping tolerance.
-            double snappingTolerance = fromDynamicInput ? 0d : this.EditorContext.Snapping.GetTolerance();
+            double snappingTolerance = fromDynamicInput ? 0d : this.EditorContext.Snapping.GetSnapTolerance();
             if (!this.IsDisplacementValid(origin, target, snappingTolerance))
             {
                 return false;

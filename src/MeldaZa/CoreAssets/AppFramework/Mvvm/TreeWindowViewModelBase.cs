@@ -15,6 +15,11 @@ using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Data;
+using MeldaZa.Products.Wall.ViewModels.Core.API;
+using MeldaZa.Products.Wall.ViewModels.Dto;
+using Services2;
+using Panels;
+using WallInfrastructure;
 
 namespace MeldaZa.CoreAssets.AppFramework.Mvvm
 {
@@ -22,7 +27,7 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
     /// Defines a base for navigation window ("dialog settings like window") view-models.
     /// </summary>
     /// <typeparam name="TView">The type of view interacting with this view-model.</typeparam>
-    public class TreeWindowViewModelBase<TView> : WindowViewModelBase<TView> where TView : IDockableHost
+    internal class TreeWindowViewModelBase<TView> : ViewModel2<TView> where TView : class, IWindow, IPanelView
     {
         private readonly IDialogService dialogService;
 
@@ -36,7 +41,7 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
         private ProjectDataTreeItem activeTreeItem;
         private ProjectDataTreeItem selectedTreeItem;
         private bool isInitialized;
-        private readonly List<IDataPanel> panels = new List<IDataPanel>();
+        private readonly List<IProjectDataPanel> panels = new List<IProjectDataPanel>();
         private readonly RadObservableCollection<ProjectDataTreeItem> items = new RadObservableCollection<ProjectDataTreeItem>();
         private readonly RadObservableCollection<ProjectDataTreeItem> allItems = new RadObservableCollection<ProjectDataTreeItem>();
         private readonly DelegateCommand okCommand;
@@ -60,12 +65,12 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
         /// <param name="errorsHandler">The exceptions handling service.</param>    
         /// <param name="mouseAndKeyboardService">Provides access to mouse and keyboard.</param>
         /// <exception cref="ArgumentNullException">Throw when any argument is <see langword="null"/>.</exception>
-        protected TreeWindowViewModelBase(Lazy<TView> view, IDialogService dialogService, IErrorsHandlingService errorsHandler, IMouseAndKeyboardService mouseAndKeyboardService)
-            : base(view)
+        protected TreeWindowViewModelBase(Lazy<TView> view, IServiceContainer services)
+            : base(view, services)
         {
-            this.dialogService = dialogService ?? throw new ArgumentNullException(nameof(dialogService));
-            this.errorsHandler = errorsHandler ?? throw new ArgumentNullException(nameof(errorsHandler));
-            this.mouseAndKeyboardService = mouseAndKeyboardService ?? throw new ArgumentNullException(nameof(mouseAndKeyboardService));
+            this.dialogService = services.DialogService;
+            this.errorsHandler = services.ErrorsHandler;
+            this.mouseAndKeyboardService = services.MouseAndKeyboard;
 
             this.okCommand = new DelegateCommand(this.AcceptChanges);
             // Goes through the protected setter so a derived class can later swap in its own apply
@@ -89,7 +94,7 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
         /// <value>
         /// The panels.
         /// </value>
-        public List<IDataPanel> Panels { get => this.panels; }
+        public List<IProjectDataPanel> Panels { get => this.panels; }
 
         /// <summary>
         /// Gets the items for the tree.
@@ -210,7 +215,7 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
                         this.ActiveTreeItem = value;
                     }
 
-                    this.SetTabToShow();
+                    this.InvalidateCommands();
                     this.RaisePropertyChanged("SelectedTreeItem");
                 }
             }
@@ -222,7 +227,7 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
             {
                 // True if any panel has errors, not only the active one, so the dialog as a whole
                 // counts as invalid.
-                return this.Panels.Any(x => x.HasErrors());
+                return this.Panels.Any(x => x.CheckHasErrors());
             }
         }
 
@@ -250,9 +255,9 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
         /// Errors are cleared after showing even if showing throws, so a stale error state never
         /// survives into the next opening.
         /// </summary>
-        public virtual void ShowView()
+        public virtual void OpenPanel()
         {
-            this.Refresh();
+            this.InitializeViewModel();
             try
             {
                 this.View.SetOwner(this.dialogService.ActiveWindow);
@@ -265,14 +270,14 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
         }
 
         /// <summary>
-        /// The data argument is not used here; unlike the parameterless overload, a failure in
-        /// Refresh also reaches the error-clearing step.
+        /// The data argument is not used here; unlike OpenPanel, a failure in
+        /// InitializeViewModel also reaches the error-clearing step.
         /// </summary>
-        public virtual void ShowView(object data)
+        public virtual void DoOpenOperations(object data)
         {
             try
             {
-                this.Refresh();
+                this.InitializeViewModel();
                 this.View.SetOwner(this.dialogService.ActiveWindow);
                 this.View.Show();
             }
@@ -283,20 +288,64 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
         }
 
         /// <summary>
-        /// Flattens the tree into AllItems, which FindItemByPanelType and Refresh search; calling
+        /// Flattens the tree into AllItems, which FindTabToOpen and InitializeViewModel search; calling
         /// it twice adds every item twice, hence EnsureItemsLoaded.
         /// </summary>
-        protected virtual void LoadAllItems()
+        protected virtual void BuildTreeItems()
         {
             this.ForEachItem(this.AllItems.Add);
         }
 
-        protected virtual void OnAcceptingChanges(CancelEventArgs args = null)
+        protected virtual void AcceptChanges(CancelEventArgs e = null)
+        {
+            this.ValidateClose(e);
+        }
+
+        protected virtual void ApplyChanges()
         {
         }
 
-        protected virtual void OnApplyingChanges()
+        /// <summary>
+        /// Called by the default OK path; a null argument comes from the OK button, a non-null
+        /// one from a closing window, whose Cancel the override may set.
+        /// </summary>
+        protected virtual void ValidateClose(CancelEventArgs cancel = null)
         {
+        }
+
+        protected virtual void InvalidateCommands()
+        {
+        }
+
+        protected virtual bool HasPendingChanges()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Apply is offered only while there is something to apply.
+        /// </summary>
+        protected bool CanApply(object args)
+        {
+            return this.HasPendingChanges();
+        }
+
+        protected void EnableAllTabs()
+        {
+            this.ForEachItem(item => item.IsEnabled = true);
+        }
+
+        /// <summary>
+        /// Selects the item whose panel has the given name; nothing changes when none has.
+        /// </summary>
+        protected void ChangeSelectedTreeItem(string panelName)
+        {
+            this.EnsureItemsLoaded();
+            var item = this.AllItems.FirstOrDefault(p => p.Panel?.Name == panelName);
+            if (item != null)
+            {
+                this.SelectedTreeItem = item;
+            }
         }
 
         /// <summary>
@@ -333,7 +382,7 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
             }
         }
 
-        protected void ShowPanelErrors(string panelName)
+        protected void ShowInvalidPanelMessage(string panelName)
         {
             string message = this.dialogService.PrepareMessage(
                 Strings.StringInvalidDataSpecified,
@@ -345,25 +394,25 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
         /// Compares with Equals, so an enum value matches only a PanelType of the same enum type
         /// and value.
         /// </summary>
-        protected ProjectDataTreeItem FindItemByPanelType(Enum itemType)
+        protected ProjectDataTreeItem FindTabToOpen(Enum itemType)
         {
-            return this.AllItems.Where(p => p.HasPanel && p.PanelType != null).FirstOrDefault(p => itemType.Equals(p.PanelType));
+            return this.AllItems.Where(p => p.Panel != null && p.PanelType != null).FirstOrDefault(p => itemType.Equals(p.PanelType));
         }
 
         protected virtual void InitializeDataPanels()
         {
-            foreach (IDataPanel panel in this.Panels)
+            foreach (IProjectDataPanel panel in this.Panels)
             {
-                panel.Initialize();
+                panel.InitializeData();
             }
         }
 
-        protected override void OnViewLoaded(TView view)
+        protected override void OnViewInitialized(TView view)
         {
-            base.OnViewLoaded(view);
+            base.OnViewInitialized(view);
             // Subscribed on every load; if the view loads more than once, the handler runs once
             // per subscription.
-            this.View.NavigationRequested += this.OnViewNavigationRequested;
+            this.View.Closing += this.OnViewNavigationRequested;
         }
 
         protected void EnsureItemsLoaded()
@@ -372,16 +421,16 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
             // show never reach AllItems.
             if (!this.isInitialized)
             {
-                this.LoadAllItems();
+                this.BuildTreeItems();
                 this.isInitialized = true;
             }
         }
 
-        protected virtual void OnPreviewSelectionChanged(RoutedEventArgs args)
+        protected virtual void ValidateActivePanel(RoutedEventArgs args)
         {
         }
 
-        protected virtual void Refresh()
+        protected virtual void InitializeViewModel()
         {
             this.EnsureItemsLoaded();
             this.InitializeDataPanels();
@@ -401,10 +450,10 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
 
             // The selected panel gets OnClosing before all panels are closed, letting it finish
             // its work first.
-            this.SelectedTreeItem?.Panel?.OnClosing();
-            foreach (IDataPanel panel in panels)
+            this.SelectedTreeItem?.Panel?.OnPanelDeactivated();
+            foreach (IProjectDataPanel panel in panels)
             {
-                panel.Close();
+                panel.OnWindowClosing();
             }
         }
 
@@ -416,7 +465,7 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
                 // during Refresh skips it.
                 if (this.activeTreeItem != value && this.blockItemNavigation)
                 {
-                    this.activeTreeItem?.Panel?.OnClosing();
+                    this.activeTreeItem?.Panel?.OnPanelDeactivated();
                 }
 
                 this.activeTreeItem = value;
@@ -426,15 +475,15 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
                 // later.
                 if (value?.Panel?.ViewObject != null)
                 {
-                    value.Panel?.Refresh();
+                    value.Panel?.RefreshView();
                 }
 
-                this.SetTabToShow();
+                this.InvalidateCommands();
                 this.RaisePropertyChanged("ActiveTreeItem");
             }
             catch (Exception exception)
             {
-                this.errorsHandler.HandleUnexpectedException("Could not navigate to selected section".LocalizeWithEllipsis(), exception, "Project Data");
+                this.errorsHandler.HandleUnexpectedException("Could not navigate to selected section".LocalizeWithEllipsis(), exception, new OperationSourceInfo("Project Data"));
             }
         }
 
@@ -466,7 +515,7 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
                 this.IsAcceptingChanges = true;
                 // The arguments are passed only when the command parameter is a CancelEventArgs;
                 // otherwise overrides receive null.
-                this.OnAcceptingChanges(args as CancelEventArgs);
+                this.AcceptChanges(args as CancelEventArgs);
             }
             finally
             {
@@ -479,7 +528,7 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
             try
             {
                 this.IsApplyingChanges = true;
-                this.OnApplyingChanges();
+                this.ApplyChanges();
             }
             finally
             {
@@ -518,7 +567,7 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
                 if (args is RoutedEventArgs routedEvent)
                 {
                     // Panel is not null-checked; an active header or panel-less item throws here.
-                    if (this.ActiveTreeItem?.Panel.HasErrors() ?? false)
+                    if (this.ActiveTreeItem?.Panel.CheckHasErrors() ?? false)
                     {
                         routedEvent.Handled = true;
                     }
@@ -533,7 +582,7 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
         {
             // Throws InvalidCastException if the command parameter is not a RoutedEventArgs; null
             // passes through.
-            this.OnPreviewSelectionChanged((RoutedEventArgs)args);
+            this.ValidateActivePanel((RoutedEventArgs)args);
         }
 
         private bool ItemMatchesFirstPanel(ProjectDataTreeItem item)

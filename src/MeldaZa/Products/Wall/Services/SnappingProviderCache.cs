@@ -4,7 +4,6 @@ using EditorSupport;
 using GeometryCalculations;
 using Helpers2;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
-using MeldaZa.CoreAssets.Collections.Data;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
@@ -21,6 +20,7 @@ using MeldaZa.Products.Wall.Model.Entities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using PolygonType = MeldaZa.CoreAssets.AppManager.Wall.StorageModel.PolygonType;
 
 namespace MeldaZa.Products.Wall.Services
 {
@@ -189,9 +189,9 @@ namespace MeldaZa.Products.Wall.Services
         public void UpdateFromModel(WallModel model)
         {
             // The bounding box is refreshed before it is read, so bb matches the current model.
-            model.BoundingBox.UpdateIfNeeded();
+            model.BoundingBox.RefreshBoundingBox();
 
-            bb = new EyeshotBoundingBoxDataLight(model.BoundingBox.Get());
+            bb = new EyeshotBoundingBoxDataLight(model.BoundingBox.ToBoundingBoxData());
             // Grows the box by half its size on each side. For example, a model 10 wide and 4 high
             // becomes 20 by 8, so intersections just outside the model can still be snapped to.
             bb.Extend(bb.Width/2, bb.Width/2, bb.Height/2, bb.Height/2);
@@ -211,6 +211,11 @@ namespace MeldaZa.Products.Wall.Services
             // Must run last. It rebuilds the stiffener and shape extended lines and then the
             // intersections, and the shape lines read the Midpoints filled by UpdateCaches.
             UpdateNodeExtendedLines(model);
+        }
+
+        public void ClearTemporaryPoints()
+        {
+            TemporaryPoints.Clear();
         }
 
         public void SortTemporaryPoints()
@@ -374,14 +379,14 @@ namespace MeldaZa.Products.Wall.Services
         {
             // A model without geometry gives no grid segments, so no grid line intersections are
             // produced.
-            var intersectionsLimitBB = WallModelHelper.HasAnyGeometry(model) ? model.BoundingBox.Get() : null;
+            var intersectionsLimitBB = WallModelHelper.HasAnyGeometry(model) ? model.BoundingBox.ToBoundingBoxData() : null;
 
             if (intersectionsLimitBB != null)
             {
                 var extend = intersectionsLimitBB.Width*0.5;
                 var extendH = intersectionsLimitBB.Height*0.5;
 
-                intersectionsLimitBB.Extend(extend, extend, extendH, extendH);
+                intersectionsLimitBB.EnlargeBy(extend, extend, extendH, extendH);
             }
 
             return intersectionsLimitBB != null

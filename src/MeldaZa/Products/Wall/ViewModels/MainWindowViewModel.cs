@@ -1321,7 +1321,7 @@ namespace MeldaZa.Products.Wall.ViewModels
 
                 WallModelHelper.ResetGeometryState(Services.ProjectContext.Model, Services.Renderer);
 
-                Services.SnappingCache.UpdateSnappingPoints(Project);
+                Services.SnappingCache.UpdateFromModelArgs(Project);
 
                 var newDraftingSettings = Project.Model;
 
@@ -1342,7 +1342,7 @@ namespace MeldaZa.Products.Wall.ViewModels
                 Services.MouseAndKeyboard.ClearCache();
 
                 // Refresh element for selection since old one might have been removed in other editors
-                Services.SnappingCache.UpdateSnappingPoints(Project);
+                Services.SnappingCache.UpdateFromModelArgs(Project);
 
                 if (isInternalChange)
                 {

@@ -4,25 +4,21 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using App.Rendering;
 using CustomEntities;
 using EditorSupport;
 using ViewportState;
-using MeldaZa.Products.Wall.Framework.Services;
-using MeldaZa.Products.Wall.Framework.Tools;
-using MeldaZa.Products.Wall.Framework.UndoRedo;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.Products.Wall.Services;
 using MeldaZa.Products.Wall.Services.Settings;
 using MeldaZa.Products.Wall.Viewports.API;
 using ViewportHost2;
-using MeldaZa.Products.Wall.Viewports.Views;
 using MeldaZa.Products.Wall.Viewports.Wpf;
 using MeldaZa.Products.Wall.Viewports.Wpf.Editors;
 using devDept.Eyeshot;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Basic.Services;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Docking;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor;
@@ -417,6 +413,58 @@ namespace MeldaZa.Products.Wall.Viewports
 			UpdateScopeSettings(Viewports);
 		}
 
+		public void SetupAppearance()
+		{
+			SyncAllViewControls();
+		}
+
+		public void InvalidateAll()
+		{
+			foreach (IModelEditorViewport editorViewport in EditorViewports)
+			{
+				editorViewport.Editor.Invalidate();
+			}
+		}
+
+		public void InvalidateActiveViewport()
+		{
+			ActiveEditor?.Editor.Invalidate();
+		}
+
+		public void Invalidate() => InvalidateActiveViewport();
+
+		public void InvalidateDrawing() => InvalidateActiveViewport();
+
+		public void Redraw() => InvalidateActiveViewport();
+
+		public void RefreshAll() => InvalidateActiveViewport();
+
+		public void TryRepaintLastViewport() => InvalidateActiveViewport();
+
+		public void HandleBreak() => InvalidateActiveViewport();
+
+		public void DisplayWaitCursor()
+		{
+			// The cursor is reset by a queued call, so it stays while the caller's work runs on
+			// the application thread.
+			Mouse.OverrideCursor = Cursors.Wait;
+			LayoutHelper.BeginInvokeOnApplicationThread(() => Mouse.OverrideCursor = null);
+		}
+
+		public void ZoomAll()
+		{
+			foreach (IModelEditorViewport editorViewport in EditorViewports)
+			{
+				editorViewport.Editor.ZoomFit();
+				editorViewport.Editor.Invalidate();
+			}
+		}
+
+		public void RefreshActiveMeldaZaGeometryCache()
+		{
+			_modelRenderingContext.Geometry.RebuildGeometries();
+		}
+
 		public bool TryOpenDynamicInput()
 		{
 			IModelEditorViewport activeEditor = ActiveEditor;
@@ -463,7 +511,7 @@ namespace MeldaZa.Products.Wall.Viewports
 				}
 				else
 				{
-					string header = viewport.ScopeSettings.ActiveScope.GetViewHeader(viewport);
+					string header = viewport.ScopeSettings.ActiveScope.GetViewportTitle(viewport);
 					if (!string.IsNullOrWhiteSpace(header))
 					{
 						viewport.Host.Header = header;
@@ -657,7 +705,7 @@ namespace MeldaZa.Products.Wall.Viewports
 
 			if (viewport?.ScopeSettings?.ActiveScope != null)
 			{
-				viewport.Host.Header = viewport.ScopeSettings.ActiveScope.GetViewHeader(viewport);
+				viewport.Host.Header = viewport.ScopeSettings.ActiveScope.GetViewportTitle(viewport);
 			}
 		}
 

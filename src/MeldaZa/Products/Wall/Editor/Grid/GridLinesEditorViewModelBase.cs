@@ -222,7 +222,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
             // The drawing selection and snapping cache still refer to the removed line, so both
             // are cleared.
             EditorContext.Selection.Grid.ClearSelection();
-            Services.SnappingCache.InvalidateCache(Services.ProjectContext);
+            Services.SnappingCache.UpdateFromModelArgs(Services.ProjectContext);
 
             Services.Renderer.ClearSelectedObjects();
             Services.Renderer.Invalidate();
@@ -237,7 +237,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
             Services.Editor.RunUndoableAction(() =>
             {
                 WallModelHelper.AddGridLine(Services.ProjectContext.Model, model, true);
-                EditorContext.SnappingCache.InvalidateCache(Project);
+                EditorContext.SnappingCache.UpdateFromModelArgs(Project);
             });
 
             Services.Renderer.ClearSelectedObjects();
@@ -283,7 +283,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
                         LayoutHelper.BeginInvokeOnApplicationThread(() =>
                         {
                             WallModelHelper.AddGridLine(Services.ProjectContext.Model, lineChanged, false);
-                            EditorContext.SnappingCache.InvalidateCache(Project);
+                            EditorContext.SnappingCache.UpdateFromModelArgs(Project);
                             Services.Renderer.ClearSelectedObjects();
                             Services.Renderer.Invalidate();
                         });

@@ -278,7 +278,7 @@ namespace MeldaZa.Products.Wall.Editor.Nodes
 
                 // Caches and temporary geometry are rebuilt after any successful command, moved or
                 // not.
-                this.EditorContext.SnappingCache.RecreateNodesCache(this.Project);
+                this.EditorContext.SnappingCache.UpdateFromModelArgs(this.Project);
                 this.Services.Viewports.Renderer.CreateTemporaryGeometry();
                 WallModelHelper.ResetGeometryState(this.Project.Model, this.Services.Renderer);
                 SelectToolHelper.ResetEditorState(this.EditorContext);

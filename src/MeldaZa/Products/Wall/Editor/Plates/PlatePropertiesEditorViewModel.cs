@@ -1095,7 +1095,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
             {
                 return false;
             }
-            Services.SnappingCache.Clear(Project);
+            Services.SnappingCache.UpdateFromModelArgs(Project);
             Services.RenderingContext.Geometry.RefreshGeometryForObject(selectedObject);
             Services.Renderer.Update();
             SelectToolHelper.ResetEditorState(EditorContext);

@@ -208,7 +208,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                 editorContext.Selection.Slabs.ClearSelection();
                 // The snapping cache is rebuilt after the shapes are removed, so it no longer
                 // offers points on deleted plates.
-                editorContext.Snapping.Cache.Rebuild(editorContext.ProjectContext);
+                editorContext.Snapping.Cache.UpdateFromModelArgs(editorContext.ProjectContext);
             });
         }
 

@@ -155,7 +155,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
 
         private ConcreteDefinitionModel AddDefaultDefinition()
         {
-            var defaultConcrete = new ConcreteDefinitionModel(this.Services.DefaultDefinitions.GetConcreteDefinition());
+            var defaultConcrete = new ConcreteDefinitionModel(this.Services.DefaultDefinitions.CreateConcreteDefinition());
             // Defaults are recomputed under the current model settings instead of keeping the
             // stored modulus.
             defaultConcrete.YoungModulus = this.GetYoungModulus(defaultConcrete.CompressiveStrength, defaultConcrete.DensityAndUnitWeight);

@@ -59,7 +59,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             this.mDefinitionsContext = definitionsContext;
 
             this.AddNewRowCommand = new DelegateCommand(this.ExecuteAddNewRow, this.CanAddNewRow);
-            this.RemoveRowCommand = new DelegateCommand(this.request_remove_one_YeaHaw_Item, this.CanRemoveRow);
+            this.RemoveRowCommand = new DelegateCommand(this.ExecuteRemoveRow, this.CanRemoveRow);
             this.CellValidatedCommand = new DelegateCommand(this.OnCellValidated);
             this.GridSelectionChangedCommand = new DelegateCommand(this.OnGridSelectionChanged);
             this.AutoSizeColumnsCommand = new DelegateCommand(this.autosize_columns_based_on_cell_text_length);
@@ -530,7 +530,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
         /// Evaluates if the selected items is removable before try to to remove it.
         /// </summary>
         /// <param name="param">Unused param.</param>
-        protected virtual void request_remove_one_YeaHaw_Item(object param)
+        protected virtual void ExecuteRemoveRow(object param)
         {
             if (this.IsSelectedItemAssigned())
             {
@@ -895,7 +895,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
 
             if (this.CanRemoveRow(null))
             {
-                this.request_remove_one_YeaHaw_Item(null);
+                this.ExecuteRemoveRow(null);
             }
         }
 

@@ -3,77 +3,77 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
     /// <summary>
     /// The contract the program registers PlatePanelViewModel under.
     /// </summary>
-    internal interface IPanelCommands2
+    internal interface IPanelCommands2 : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers StiffenerPanelViewModel under.
     /// </summary>
-    internal interface IPanelLifecycle
+    internal interface IPanelLifecycle : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers PlateDesignCriteriaPanelViewModel under.
     /// </summary>
-    internal interface IPanelValidation
+    internal interface IPanelValidation : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers ReinforcementPanelViewModel under.
     /// </summary>
-    internal interface IReinforcementDefinitionPanel
+    internal interface IReinforcementDefinitionPanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers SupportsPanelViewModel under.
     /// </summary>
-    internal interface ISupportsPanel
+    internal interface ISupportsPanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers SpringPanelViewModel under.
     /// </summary>
-    internal interface ISpringDefinitionPanel
+    internal interface ISpringDefinitionPanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers PlateCrackingCoefficientPanelViewModel under.
     /// </summary>
-    internal interface IPanelCommands
+    internal interface IPanelCommands : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers LoadCasePanelViewModel under.
     /// </summary>
-    internal interface IDefinitionViewModel
+    internal interface IDefinitionViewModel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers ServiceLoadCombinationPanelViewModel under.
     /// </summary>
-    internal interface ICommitableData
+    internal interface ICommitableData : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers UltimateLoadCombinationPanelViewModel under.
     /// </summary>
-    internal interface IUltimateLoadCombinationPanel
+    internal interface IUltimateLoadCombinationPanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 
     /// <summary>
     /// The contract the program registers StiffenerDesignCriteriaPanelViewModel under.
     /// </summary>
-    internal interface IStiffenerDesignCriteriaPanel
+    internal interface IStiffenerDesignCriteriaPanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 }

@@ -3,7 +3,7 @@ namespace Validation2
     /// <summary>
     /// The contract the program registers ConcretePanelViewModel under.
     /// </summary>
-    internal interface IConcretePanel
+    internal interface IConcretePanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 }

@@ -3,7 +3,7 @@ namespace MeldaZa.Products.Wall
     /// <summary>
     /// The contract the program registers StiffenerCrackingCoefficientPanelViewModel under.
     /// </summary>
-    internal interface IStiffenerCrackingCoefficientPanel
+    internal interface IStiffenerCrackingCoefficientPanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
     }
 }

@@ -10,26 +10,22 @@ using Fclp.Internals.Extensions;
 using LoadCases2;
 using SelectScopeViewModels;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Basic.Events;
+using MeldaZa.CoreAssets.AppFramework.Mvvm;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
-using MeldaZa.Editor;
 using MeldaZa.Products.Wall.Editor;
-using MeldaZa.Products.Wall.Editor.Viewports.API;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.Products.Wall.ViewModels.Core;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 using MeldaZa.Products.Wall.ViewModels.Dto;
-using MeldaZa.Services.Content;
-using MeldaZa.Services.Validation;
 using Telerik.Windows.Controls;
 using Validation2;
 using Views2;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions {
-    internal sealed class DefinitionsWindowViewModel : TreeViewWindowViewModelBase<IDefinitionsView>, DefinitionsViewModel {
+    internal sealed class DefinitionsWindowViewModel : TreeWindowViewModelBase<IDefinitionsView>, DefinitionsViewModel {
         private readonly EditorService editorService;
         private readonly IDefinitionsContext definitionsContext;
         private readonly LoadsContext2 loadCasesContext;
@@ -149,7 +145,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
         public void ShowPanel(DefinitionKind? panelType, object inputParameter) {
             // A reentrant call while the dialog is opening is ignored. The lock is released in
             // finally on every path.
-            if (!this.ShowLock.TryLock()) {
+            if (!this.ShowLock.TryAcquire()) {
                 return;
             }
             try {
@@ -161,7 +157,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
                 // is none.
                 var onlyIfItemIsVisible = panelType ?? (this.fitDefinitionsOnOpen ? DefinitionKind.Plate : (this.ActiveTreeItem?.PanelType as DefinitionKind?) ?? DefinitionKind.Plate);
                 this.fitDefinitionsOnOpen = false;
-                var presetItem = this.FindItemToPreset(onlyIfItemIsVisible);
+                var presetItem = this.FindTabToOpen(onlyIfItemIsVisible);
                 // When no tree item matches, the dialog opens without an input parameter and skips
                 // the owner and zoom steps.
                 if (presetItem == null) {
@@ -177,7 +173,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
                 this.Services.Viewports.ZoomAll();
             }
             finally {
-                ShowLock.Unlock();
+                ShowLock.Release();
             }
         }
 
@@ -478,11 +474,11 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
             
             // The geometry is cleared and redrawn from the new shapes before the state clean-up
             // and the snapping cache. Those steps work on the project as just rebuilt.
-            this.Services.RenderingContext.Geometry.ClearAll();
-            this.Services.RenderingContext.Geometry.DrawShapes(this.Project.Model.Shapes, null);
+            this.Services.RenderingContext.Geometry.ClearGeometries();
+            this.Services.RenderingContext.Geometry.AddShape(this.Project.Model.Shapes, null);
             this.Project.Model.PerformStateCleanUp();
             this.Project.TemporaryAssignments.ClearAll();
-            this.Services.SnappingCache.GenerateCacheForProject(this.Project);
+            this.Services.SnappingCache.UpdateFromModelArgs(this.Project);
 
             if (controller != null) {
                 controller.ClearExcludedTypes();
@@ -494,7 +490,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
             // ExecuteAfterUpdateFromDefinitions, so it reflects whatever that call changes in the
             // model.
             this.Project.Model.ExecuteAfterUpdateFromDefinitions(true);
-            this.Services.SnappingCache.GenerateCacheForProject(this.Project);
+            this.Services.SnappingCache.UpdateFromModelArgs(this.Project);
             ((ViewportRenderer)this.Services.Renderer).RenderView(true, true, true);
             return true;
         }

@@ -5,7 +5,6 @@ using SimpleInjector;
 using SimpleInjector.Lifestyles;
 
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
-using MeldaZa.CoreAssets.AppManager.Wall.DI;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
@@ -127,7 +126,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
            // coefficient for the new case and stays in step with the case list.
            AddNewCoefficent(row);
         }
-        protected override void ExecuteDeleteRow(object parameter)
+        protected override void ExecuteRemoveRow(object parameter)
         {
             // Deletion is refused as a whole if any selected case is assigned. Nothing is removed
             // in that situation.

@@ -4,14 +4,11 @@ using CoreUtilities;
 using kx;
 using SchemaAndOptions;
 using Services2;
-using MeldaZa.CoreAssets.AppManager.Wall.Services.API;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
-using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Collections;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.GUI.Framework.Collections;
 using MeldaZa.CoreAssets.Infrastructure;
 using MeldaZa.Products.Wall.Model;
-using MeldaZa.Products.Wall.Model.API;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 using Telerik.Windows.Controls;
@@ -145,7 +142,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
 
         private PlateCrackingCoefficientDefinitionModel GetDefaultDefinition()
         {
-            var definition = new PlateCrackingCoefficientDefinitionModel(this.Services.DefaultDefinitions.GetPlateCrackingCoefficientDefinition());
+            var definition = new PlateCrackingCoefficientDefinitionModel(this.Services.DefaultDefinitions.CreatePlateCrackingCoefficient());
             // The default definition may carry a label already in the list, so it is renamed to a
             // unique prefixed one.
             WallModelHelper.EnsureUniqueLabel(this.ItemsData, definition, PlateCrackingCoefficientDefinition.LabelPrefix);

@@ -3,15 +3,12 @@ using System.Linq;
 using CoreUtilities;
 using SchemaAndOptions;
 using Services2;
-using MeldaZa.CoreAssets.AppManager.Wall.Services.API;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
-using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Collections;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.GUI.Framework.Collections;
 using MeldaZa.CoreAssets.Infrastructure;
 using MeldaZa.Products.Wall.Model;
-using MeldaZa.Products.Wall.Model.API;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 using MeldaZa.Products.Wall.ViewModels.Definitions.Forms;
@@ -203,7 +200,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
 
         private PlateDesignCriteriaDefinitionModel GetDefaultDefinition()
         {
-            var definition = new PlateDesignCriteriaDefinitionModel(this.Services.DefaultDefinitions.GetPlateDesignCriteriaDefinition());
+            var definition = new PlateDesignCriteriaDefinitionModel(this.Services.DefaultDefinitions.CreatePlateDesignCriteria());
             // Renames the default definition to a unique "PDC" label if it clashes with one
             // already in the list.
             WallModelHelper.EnsureUniqueLabel(this.ItemsData, definition, "PDC");

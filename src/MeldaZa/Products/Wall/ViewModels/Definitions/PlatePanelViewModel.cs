@@ -3,7 +3,6 @@ using System.Linq;
 using CoreUtilities;
 using SchemaAndOptions;
 using Services2;
-using MeldaZa.Controls.Controls.DataPanel;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
@@ -11,7 +10,7 @@ using MeldaZa.CoreAssets.GUI.Framework.Collections;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
-using ValidationContracts;
+using kx;
 using Views2;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions
@@ -167,7 +166,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
         {
             // New default row gets its linked definitions resolved without raising change
             // notifications, then a label unique among current rows.
-            PlateDefinitionModel newPlateDefinition = new PlateDefinitionModel(Services.DefaultDefinitions.CreateDefaultPlateDefinition());
+            PlateDefinitionModel newPlateDefinition = new PlateDefinitionModel(Services.DefaultDefinitions.CreatePlateDefinition());
             definitionsContext.Model.ResolvePlateDefinition(newPlateDefinition, false);
 
             WallModelHelper.EnsureUniqueLabel(ItemsData, newPlateDefinition, PlateDefinition.LabelPrefix);

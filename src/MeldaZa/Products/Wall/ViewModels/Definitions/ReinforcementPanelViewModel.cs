@@ -117,7 +117,7 @@ internal sealed class ReinforcementPanelViewModel(
 	{
 		// With nothing selected, the new row starts from the default definition and its label is
 		// made unique among the current rows.
-		var definition = new ReinforcementDefinitionModel(Services.DefaultDefinitions.DefaultReinforcementDefinition());
+		var definition = new ReinforcementDefinitionModel(Services.DefaultDefinitions.CreateReinforcementDefinition());
 		WallModelHelper.EnsureUniqueLabel(ItemsData, definition, ReinforcementDefinition.LabelPrefix);
 		return definition;
 	}

@@ -14,7 +14,6 @@ using MeldaZa.CoreAssets.GUI.Framework.Collections;
 using MeldaZa.CoreAssets.GUI.Framework.Tools;
 using MeldaZa.CoreAssets.Infrastructure;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
-using MeldaZa.CoreAssets.Infrastructure.Validation;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;

@@ -144,7 +144,7 @@ internal sealed class SpringPanelViewModel(
 	{
 		// With nothing selected, the new row starts from the default definition with a unique
 		// label.
-		var definition = new SpringDefinitionModel(Services.DefaultDefinitions.DefaultSpringDefinition());
+		var definition = new SpringDefinitionModel(Services.DefaultDefinitions.CreateSpringDefinition());
 		WallModelHelper.EnsureUniqueLabel(ItemsData, definition, SpringDefinition.LabelPrefix);
 		return definition;
 	}

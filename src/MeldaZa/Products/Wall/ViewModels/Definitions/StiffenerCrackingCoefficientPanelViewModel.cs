@@ -8,12 +8,12 @@ using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
-using MeldaZa.Products.Wall.ViewModels.Core.Infrastructure;
 using MeldaZa.Products.Wall.Model.Validation.API;
 using CoreUtilities;
 using SchemaAndOptions;
 using Services2;
 using Validation2;
+using kx;
 using Views2;
 using Lazy = System.Lazy<Views2.StiffenerCrackingCoefficientPanel>;
 
@@ -125,7 +125,7 @@ internal sealed class StiffenerCrackingCoefficientPanelViewModel : DefinitionVie
 
 	private StiffenerCrackingCoefficientDefinitionModel GetDefaultDefinition()
 	{
-		var definitionModel = new StiffenerCrackingCoefficientDefinitionModel(Services.DefaultDefinitions.Stiffener.CrackingCoefficients);
+		var definitionModel = new StiffenerCrackingCoefficientDefinitionModel(Services.DefaultDefinitions.CreateStiffenerCrackingCoefficient());
 		// Defaults may carry a label already in the grid, so it is made unique against the current
 		// rows.
 		WallModelHelper.EnsureUniqueLabel(ItemsData, definitionModel, StiffenerCrackingCoefficientDefinition.LabelPrefix);

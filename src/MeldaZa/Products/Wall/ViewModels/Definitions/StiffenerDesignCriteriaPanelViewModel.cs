@@ -10,7 +10,6 @@ using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.Products.Wall.Model.Validation.API;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
-using MeldaZa.Products.Wall.ViewModels.Core.Infrastructure;
 using MeldaZa.Products.Wall.ViewModels.Definitions.Forms;
 using CoreUtilities;
 using SchemaAndOptions;
@@ -167,7 +166,7 @@ internal sealed class StiffenerDesignCriteriaPanelViewModel :
 		return base.CheckHasErrors() || FormViewModel.HasErrors || HasErrors;
 	}
 
-	public override void ClearErrors()
+	public new void ClearErrors()
 	{
 		base.ClearErrors();
 		FormViewModel.ClearErrors();
@@ -210,7 +209,7 @@ internal sealed class StiffenerDesignCriteriaPanelViewModel :
 	{
 		// Starts from the configured default design criteria, then makes the label unique among
 		// current rows.
-		var definitionModel = new StiffenerDesignCriteriaDefinitionModel(Services.DefaultDefinitions.Stiffener.DesignCriteria);
+		var definitionModel = new StiffenerDesignCriteriaDefinitionModel(Services.DefaultDefinitions.CreateStiffenerDesignCriteria());
 		WallModelHelper.EnsureUniqueLabel(ItemsData, definitionModel, StiffenerDesignCriteriaDefinition.LabelPrefix);
 
 		return definitionModel;

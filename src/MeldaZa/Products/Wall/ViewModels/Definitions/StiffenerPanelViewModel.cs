@@ -195,7 +195,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
 			// replacement is the first criteria with a circular layout, or null if there is none.
 			if (args.PropertyName == nameof(StiffenerDefinitionModel.StiffenerDesignCriteriaDefinition)) {
 				StiffenerDefinitionModel stiffenerDefinition = (StiffenerDefinitionModel)args.Item;
-				var vr = validator.ValidateProperty(stiffenerDefinition);
+				var vr = validator.Validate(stiffenerDefinition);
 				var error = vr.Errors.FirstOrDefault(e => e.PropertyName == nameof(StiffenerDefinitionModel.DesignCriteriaLabel));
 
 				if (error != null) {
@@ -281,7 +281,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
 		{
 			// The default definition can clash with an existing label, so it is made unique
 			// against the current rows.
-			var model = new StiffenerDefinitionModel(Services.DefaultDefinitions.GetStiffenerDefinition());
+			var model = new StiffenerDefinitionModel(Services.DefaultDefinitions.CreateStiffenerDefinition());
 			WallModelHelper.EnsureUniqueLabel(ItemsData, model, StiffenerDefinition.LabelPrefix);
 			return model;
 		}

@@ -1,8 +1,8 @@
-using fm;
-using jx;
+using Validation2;
+using Services2;
 using kx;
-using hy;
-using ln;
+using SchemaAndOptions;
+using Views2;
 using CoreUtilities;
 using System;
 using System.Linq;
@@ -106,7 +106,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
         {
             // With nothing selected, the row starts from the service defaults and then gets a
             // unique label with the "Sup" prefix.
-            SupportDefinitionModel newSupport = new SupportDefinitionModel(Services.DefaultDefinitions.CreateNewSupportDefinition());
+            SupportDefinitionModel newSupport = new SupportDefinitionModel(Services.DefaultDefinitions.CreateSupportDefinition());
             WallModelHelper.EnsureUniqueLabel(ItemsData, newSupport, "Sup");
             return newSupport;
         }

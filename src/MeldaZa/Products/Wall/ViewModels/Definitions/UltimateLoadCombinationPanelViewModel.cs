@@ -118,7 +118,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             {
                 // Rows are put in grid order so that the first entry is the topmost selected row.
                 // The removal index and the row that is kept both depend on that.
-                var itemsToRemove = SelectedItems.InOrderOf(ItemsData).Distinct().ToList();
+                var itemsToRemove = SelectedItems.OrderByReferenceSequence(ItemsData).Distinct().ToList();
                 if (itemsToRemove.Count == ItemsData.Count)
                 {
                     // When every row is selected, the topmost row stays. For example, with 3 rows
@@ -160,7 +160,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
 
             // When rows are selected, each one is copied. When nothing is selected, the base adds
             // one new row.
-            var selectedLoadCombinationsDefinition = SelectedItems.InOrderOf(ItemsData)
+            var selectedLoadCombinationsDefinition = SelectedItems.OrderByReferenceSequence(ItemsData)
                                                                   .ToList();
             if (!selectedLoadCombinationsDefinition.Any())
             {
@@ -192,7 +192,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
 
             foreach (var loadCombinationDefinitionEntity in selectedLoadCombinationsDefinition)
             {
-                var newRow = new LoadCombinationDefinitionModel(clone: loadCombinationDefinitionEntity)
+                var newRow = new LoadCombinationDefinitionModel(other: loadCombinationDefinitionEntity)
                 {
                     Label = LabelSequencer.GetNextPrefixedCode(ItemsData.Select(row => row.Label)
                                                                         .ToList(),
@@ -220,7 +220,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
                                                                                                              .ToList(),
                                                                                                     LoadCombinationDefinition.UltimateLabelPrefix),
                                                           loadCaseCoefficients: SelectedItem.LoadCaseCoefficients
-                                                                                            .Select(c => new LoadCaseCoefficientModel(clone: c))
+                                                                                            .Select(c => new LoadCaseCoefficientModel(other: c))
                                                                                             .ToList());
             }
 

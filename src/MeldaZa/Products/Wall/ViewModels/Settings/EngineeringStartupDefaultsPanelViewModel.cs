@@ -10,10 +10,10 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
     /// only through CommitChanges.
     /// </summary>
     internal sealed class EngineeringStartupDefaultsPanelViewModel : 
-        global::Wall.SettingsPanels.SettingsPanelBase<eb.SettingsPanelView>, 
+        global::Wall.SettingsPanels.SettingsPanelBase<SettingsPanelView>, 
         System.ComponentModel.INotifyPropertyChanged, 
-        bx.IPanelViewHost<eb.SettingsPanelView>, 
-        WallInfrastructure.IViewHost<eb.SettingsPanelView>, 
+        WallInfrastructure.IPanelViewHost<SettingsPanelView>, 
+        WallInfrastructure.IViewHost<SettingsPanelView>, 
         MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel, 
         MeldaZa.Products.Wall.ViewModels.API.IChangesInfo, 
         global::Wall.SettingsPanels.IStartupPanelViewModel
@@ -33,7 +33,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
                 = new Telerik.Windows.Data.RadObservableCollection<MeldaZa.CoreAssets.GUI.DesktopControls.Data.ComboItem<MeldaZa.CoreAssets.Units.UnitSystem>>();
         
         public EngineeringStartupDefaultsPanelViewModel(
-            System.Lazy<eb.SettingsPanelView> view, 
+            System.Lazy<SettingsPanelView> view, 
             Services2.IServiceContainer services, 
             global::App.UnitDisplay.ApplicationFacade facade)
             : base(MeldaZa.CoreAssets.Localizer.Strings.StringStartupDefaults_CAMEL, view, services)

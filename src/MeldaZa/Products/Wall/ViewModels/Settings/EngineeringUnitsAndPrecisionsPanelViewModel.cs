@@ -7,10 +7,10 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
     /// UnitsViewModel and writes them back only on commit, and then only if they differ.
     /// </summary>
     internal sealed class EngineeringUnitsAndPrecisionsPanelViewModel : 
-        global::Wall.SettingsPanels.SettingsPanelBase<cc.UnitsPanelView>, 
+        global::Wall.SettingsPanels.SettingsPanelBase<UnitsPanelView>, 
         System.ComponentModel.INotifyPropertyChanged, 
-        bx.IPanelViewHost<cc.UnitsPanelView>, 
-        WallInfrastructure.IViewHost<cc.UnitsPanelView>, 
+        WallInfrastructure.IPanelViewHost<UnitsPanelView>, 
+        WallInfrastructure.IViewHost<UnitsPanelView>, 
         MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel, 
         MeldaZa.Products.Wall.ViewModels.API.IChangesInfo, 
         global::Wall.SettingsPanels.IUnitsPanelViewModel
@@ -36,7 +36,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
                 = new Telerik.Windows.Data.RadObservableCollection<MeldaZa.CoreAssets.GUI.DesktopControls.Data.ComboItem<MeldaZa.CoreAssets.Units.UnitSystem>>();
         
         public EngineeringUnitsAndPrecisionsPanelViewModel(
-            System.Lazy<cc.UnitsPanelView> view, 
+            System.Lazy<UnitsPanelView> view, 
             Services2.IServiceContainer services, 
             EditorSupport.IUnitConversionService unitsChangeHelper)
             : base(MeldaZa.CoreAssets.Localizer.Strings.StringUnitsPrecisions, view, services)

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using MeldaZa.CoreAssets.AppFramework.Mvvm;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.Products.Wall.ViewModels.API;
 using MeldaZa.Products.Wall.ViewModels.Core;
@@ -14,7 +15,7 @@ using CustomEntities;
 using EditorSupport;
 using Wall.SettingsPanels;
 using WallInfrastructure;
-using WallServices;
+using Services2;
 using WallViews;
 using DelegateCommand = Telerik.Windows.Controls.DelegateCommand;
 
@@ -25,11 +26,11 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
     /// no page reports errors, then commits every page and refreshes the 3D view.
     /// </summary>
     internal sealed class SettingsWindowViewModel
-        : TreeViewWindowViewModelBase<SettingsOperation>, INotifyPropertyChanged, IViewHost<SettingsOperation>, ISettingsWindowViewModel
+        : TreeWindowViewModelBase<SettingsOperation>, INotifyPropertyChanged, IViewHost<SettingsOperation>, ISettingsWindowViewModel
     {
-        private readonly IGeneralOptions generalOptionsPanel;
-        private readonly IGeneralReports generalReportsPanel;
-        private readonly IGeneralGrid generalGridPanel;
+        private readonly IGeneralViewSettingsPanel generalOptionsPanel;
+        private readonly IReporterSettingsPanel generalReportsPanel;
+        private readonly IGridsSettingsPanel generalGridPanel;
         private readonly IObjectsPanel colorsObjectsPanel;
         private readonly IGridLinesPanel colorsGridsPanel;
         private readonly IDiagramColorsPanel diagramsColorsPanelViewModel;
@@ -40,9 +41,9 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
         private readonly DelegateCommand resetCommand;
 
         public SettingsWindowViewModel(Lazy<SettingsOperation> view, IServiceContainer services,
-            IGeneralOptions generalOptionsPanel,
-            IGeneralReports generalReportsPanel,
-            IGeneralGrid generalGridPanel,
+            IGeneralViewSettingsPanel generalOptionsPanel,
+            IReporterSettingsPanel generalReportsPanel,
+            IGridsSettingsPanel generalGridPanel,
             IObjectsPanel colorsObjectsPanel,
             IGridLinesPanel colorsGridPanel,
             IDiagramColorsPanel diagramsColorsPanelViewModel,
@@ -88,7 +89,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
         public void OpenPanel(SettingsPanelType? paneType)
         {
             // Opening again while a show is already in progress is skipped rather than queued.
-            if (ShowLock.TryEnter())
+            if (ShowLock.TryAcquire())
             {
                 try
                 {
@@ -118,7 +119,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
                 }
                 finally
                 {
-                    ShowLock.Exit();
+                    ShowLock.Release();
                 }
             }
         }

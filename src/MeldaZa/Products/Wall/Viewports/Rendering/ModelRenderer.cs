@@ -349,7 +349,7 @@ internal sealed class ModelRenderer : BaseRenderer, IDisposable, ViewportRendere
         });
     }
 
-    public void QueueFullRender()
+    public void UpdateAll()
     {
         if (IsRenderingPrevented())
         {

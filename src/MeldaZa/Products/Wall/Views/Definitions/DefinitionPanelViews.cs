@@ -38,4 +38,33 @@ namespace Views2
     internal interface StiffenerCrackingCoefficientPanel : IDefinitionView
     {
     }
+
+    /// <summary>
+    /// The plate cracking coefficients panel view.
+    /// </summary>
+    internal interface PlateCrackingCoefficientView : IDefinitionView
+    {
+    }
+
+    /// <summary>
+    /// The load cases panel view.
+    /// </summary>
+    internal interface DefinitionEditorArgs : IDefinitionView
+    {
+    }
+
+    /// <summary>
+    /// The supports panel view.
+    /// </summary>
+    internal interface IOrientationPanel : IDefinitionView
+    {
+    }
+
+    /// <summary>
+    /// The ultimate load combinations panel view; like the service one, its load case columns
+    /// follow the load cases.
+    /// </summary>
+    internal interface IDefinitionView2 : MeldaZa.Products.Wall.ILoadCombinationPanelView
+    {
+    }
 }

@@ -391,7 +391,7 @@ internal sealed class GridGeneratorViewModel : ViewModel2<jo.IGridGeneratorView>
 				// appended at arbitrary positions.
 				WallGridHelper.UpdateGridLineOrder(base.Project.Model, true);
 				WallGridHelper.UpdateGridLineOrder(base.Project.Model, false);
-				base.Services.SnappingCache.Refresh(base.Services.ProjectContext);
+				base.Services.SnappingCache.UpdateFromModelArgs(base.Services.ProjectContext);
 				global::App.Diagrams.EditorContext2 editorContext = base.Services.Viewports.ActiveEditor?.EditorContext;
 				// The selection may point at removed lines, so it is cleared and the now-empty
 				// grid selection is published.

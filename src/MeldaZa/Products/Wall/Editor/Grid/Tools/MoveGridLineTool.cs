@@ -145,7 +145,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
             base.HandleDynamicInputCoordinateSnapRequested(args);
-            args.SnappedPoint = this.SnapPoint(SnapMode.Ex_GridDenoterToolClickSnaps | SnapMode.Endpoint, args.InputPoint);
+            args.SnappedPoint = this.SnapPoint(SnapMode.Ex_GridDenoterToolClickSnaps | SnapMode.EndPoint, args.InputPoint);
         }
 
         public override void HandleMouseDown(MouseButtonEventArgs args, Point screenPosition, Point3D planePosition)
@@ -158,7 +158,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                 return;
             }
 
-            planePosition = this.SnapPoint(SnapMode.Ex_GridDenoterToolClickSnaps | SnapMode.Endpoint, planePosition);
+            planePosition = this.SnapPoint(SnapMode.Ex_GridDenoterToolClickSnaps | SnapMode.EndPoint, planePosition);
             this.CreateAtPoint(planePosition);
         }
 
@@ -179,7 +179,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             if (this.state == MovePhase.Active && this.EditorContext.Selection.Grid.SelectedObjects.Any())
             {
                 var onSnap = false;
-                var tol = this.EditorContext.Snapping.GetSnappingTolerance();
+                var tol = this.EditorContext.Snapping.GetSnapTolerance();
 
                 // If the cursor has left the base point's coordinate by more than the snapping
                 // tolerance, dynamic input is anchored back to the base point. For horizontal
@@ -215,7 +215,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             // moveStartPoint follows the typed or snapped cursor on every overlay pass. The
             // preview offsets are therefore always measured from the base point to the current
             // cursor.
-            this.moveStartPoint = this.hoverPoint ?? this.SnapOverlayPoint(SnapMode.Ex_GridDenoterToolClickSnaps | SnapMode.Endpoint, planePosition);
+            this.moveStartPoint = this.hoverPoint ?? this.SnapOverlayPoint(SnapMode.Ex_GridDenoterToolClickSnaps | SnapMode.EndPoint, planePosition);
             this.Services.GuiController.StatusBar.SetPointStatus(this.moveStartPoint);
 
             if (this.state == MovePhase.Active && selectedGridLines.Count > 0)
@@ -223,7 +223,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                 var offset = default(double);
                 var translationVectorX = this.moveStartPoint.X - this.moveStartBasePoint.X;
                 var translationVectorY = this.moveStartPoint.Y - this.moveStartBasePoint.Y;
-                var tol = this.EditorContext.Snapping.GetSnappingTolerance();
+                var tol = this.EditorContext.Snapping.GetSnapTolerance();
                 // With lines in both directions selected, the preview is drawn for every line once
                 // the cursor has moved more than the snapping tolerance along either axis.
                 var overrideSnaps = !this.GridSelection.IsInOneDirection && (Math.Abs(translationVectorX) > tol || Math.Abs(translationVectorY) > tol);
@@ -281,7 +281,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             // A mouse-up moves lines only when all selected lines share one direction.
             if (this.RunToolStartAction() && gridLines.Count >= 1 && (gridLines.All(g => g.IsHorizontal) || gridLines.All(g => !g.IsHorizontal)))
             {
-                planePosition = this.SnapPoint(SnapMode.Ex_GridDenoterToolClickSnaps | SnapMode.Endpoint, planePosition);
+                planePosition = this.SnapPoint(SnapMode.Ex_GridDenoterToolClickSnaps | SnapMode.EndPoint, planePosition);
                 this.Move(gridLines, planePosition, false);
             }
         }
@@ -337,7 +337,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
         {
             // The position is written and the grid order rebuilt only in this branch. Otherwise
             // only the offset vector lines are cleared.
-            if (this.Equals(newPosition, gridLine.Location, this.EditorContext.Snapping.GetSnappingTolerance()))
+            if (this.Equals(newPosition, gridLine.Location, this.EditorContext.Snapping.GetSnapTolerance()))
             {
                 gridLine.Location = newPosition;
 
@@ -422,7 +422,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                 // Extents and the snapping cache are refreshed inside the same Execute call as the
                 // position changes. This lets later snaps see the new line positions.
                 this.Services.ExtentsValidation.SetModelSizes(true, true);
-                this.EditorContext.SnappingCache.AddOrUpdate(this.Project);
+                this.EditorContext.SnappingCache.UpdateFromModelArgs(this.Project);
                 return true;
             });
 
@@ -459,7 +459,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
 
             // A typed coordinate (promptLock) must match the base point exactly. A mouse pick may
             // be off by the snapping tolerance.
-            var tol = promptLock ? 0 : this.EditorContext.Snapping.GetSnappingTolerance();
+            var tol = promptLock ? 0 : this.EditorContext.Snapping.GetSnapTolerance();
             return this.Equals(this.moveStartBasePoint, point, tol);
         }
     }

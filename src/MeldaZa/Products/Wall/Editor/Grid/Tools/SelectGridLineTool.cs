@@ -156,7 +156,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                     // accepts it for the snapping distance. A release that fails this check only
                     // clears the render cache.
                     if (!CoordinateComparer.DoubleEquals(displacement, hover.Location)
-                    && IsSameAsSnappedPosition(displacement, hover.Location, EditorContext.Snapping.GetSnappingDistance()))
+                    && IsSameAsSnappedPosition(displacement, hover.Location, EditorContext.Snapping.GetSnapTolerance()))
                     {
                         // The selected lines are removed from the set of all lines, so a selected
                         // line is never reported as colliding with itself.
@@ -190,7 +190,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
 
                             WallGridHelper.UpdateGridLineOrder(EditorContext.ProjectContext.Model, hover.IsHorizontal);
                             Services.ExtentsValidation.QueueFitViewExtentsValidation(true, true);
-                            EditorContext.SnappingCache.Invalidate(Project);
+                            EditorContext.SnappingCache.UpdateFromModelArgs(Project);
 
                             return true;
                         }))
@@ -259,7 +259,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                         // IsSameAsSnappedPosition is true, so the state becomes Idle and no drag
                         // begins.
                         State = EditorContext.Selection.Grid.SelectedObjects.Any()
-                                && !IsSameAsSnappedPosition(model.Location, displacement, EditorContext.Snapping.GetSnappingDistance())
+                                && !IsSameAsSnappedPosition(model.Location, displacement, EditorContext.Snapping.GetSnapTolerance())
                             ? SelectState.LineSelected
                             : SelectState.Idle;
                     }
@@ -336,7 +336,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                     var displacement = hover.IsHorizontal ? planePosition.Y : planePosition.X;
                     // The dynamic input follows the pointer only once it is outside the line's
                     // snap band.
-                    if (!IsSameAsSnappedPosition(hover.Location, displacement, EditorContext.Snapping.GetSnappingDistance()))
+                    if (!IsSameAsSnappedPosition(hover.Location, displacement, EditorContext.Snapping.GetSnapTolerance()))
                     {
                         Editor.DynamicInput.HandleEditorMousePositionChanged(
                             dragStart);
@@ -440,7 +440,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                 var displacement = model.IsHorizontal ? planePosition.Y : planePosition.X;
                 // Ghosts are drawn only while IsSameAsSnappedPosition holds, which is the same
                 // test the commit uses.
-                if (!IsSameAsSnappedPosition(model.Location, displacement, EditorContext.Snapping.GetSnappingDistance()))
+                if (!IsSameAsSnappedPosition(model.Location, displacement, EditorContext.Snapping.GetSnapTolerance()))
                 {
                     return;
                 }
@@ -493,7 +493,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             {
                 var gridsToDelete = EditorContext.Selection.Grid.SelectedObjects.ToList();
                 WallGridHelper.DeleteGridLines(EditorContext, Services.MessageBus, Services.Editor, gridsToDelete);
-                EditorContext.SnappingCache.Invalidate(Project);
+                EditorContext.SnappingCache.UpdateFromModelArgs(Project);
                 HideDynamicInput();
                 Renderer.AdjustGridView();
                 Renderer.ClearRenderingCache();
@@ -720,7 +720,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                 GridLineModel gridToSelectH = null;
                 GridLineModel gridToSelectV = null;
 
-                var snapDistance = EditorContext.Snapping.GetSnappingDistance();
+                var snapDistance = EditorContext.Snapping.GetSnapTolerance();
                 foreach (var visibleGrid in EditorContext.GridSegments)
                 {
                     GridLineModel model = visibleGrid.Key;

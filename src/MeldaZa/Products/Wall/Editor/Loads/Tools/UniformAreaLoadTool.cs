@@ -157,7 +157,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.Tools
                 return;
             }
 
-            planePosition = ApplyOrthoLock(SnapMode.AreaLoad, planePosition);
+            planePosition = ApplyOrthoLock(SnapMode.Default, planePosition);
             Services.GuiController.StatusBar.UpdateCursorPosition(planePosition);
 
             if (areaLoadState == AreaLoadPhase.Dragging)

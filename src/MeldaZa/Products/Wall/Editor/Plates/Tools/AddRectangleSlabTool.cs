@@ -179,7 +179,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             {
                 // The Ctrl constraint needs an anchor, so it applies only once _firstPoint exists;
                 // otherwise only snapping is applied.
-                planePosition = _ShouldSetCameraSideways() && _firstPoint is object ? _ApplySnap(SnapMode.Point, _UseOrthoToDeterminePosition(planePosition)) : _ApplySnap(SnapMode.Point, planePosition);
+                planePosition = _ShouldSetCameraSideways() && _firstPoint is object ? _ApplySnap(SnapMode.Default, _UseOrthoToDeterminePosition(planePosition)) : _ApplySnap(SnapMode.Default, planePosition);
 
                 // A click that lands, within snap tolerance, on the first corner in both X and Y
                 // returns here, because _ValuesAreAcceptable is true only when the two points
@@ -204,7 +204,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
             if (CheckLevelBottomAward(true) && args.ChangedButton == MouseButton.Left)
             {
-                planePosition = _ApplySnap(SnapMode.Point, planePosition);
+                planePosition = _ApplySnap(SnapMode.Default, planePosition);
 
                 if (_state == RectangleToolStage.AwaitingSecondPoint && !_ValuesAreAcceptable(planePosition))
                 {
@@ -250,7 +250,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                 return;
             }
 
-            _ApplySnap(SnapMode.Point, planePosition);
+            _ApplySnap(SnapMode.Default, planePosition);
 
             _ShowTooltipEditorVisibilityIfNotDynamicInput();
 
@@ -258,7 +258,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
-            args.SnappedPoint = _ApplySnap(SnapMode.Point, args.InputPoint);
+            args.SnappedPoint = _ApplySnap(SnapMode.Default, args.InputPoint);
 
             if (_ShouldSetCameraSideways())
             {
@@ -277,7 +277,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             {
                 // Uses the preview snap, and applies the Ctrl constraint the same way as mouse up,
                 // so the outline matches the commit.
-                planePosition = _ShouldSetCameraSideways() ? _UseOrthoToDeterminePosition(_ApplySnapPreview(SnapMode.Point, planePosition)) : _ApplySnapPreview(SnapMode.Point, planePosition);
+                planePosition = _ShouldSetCameraSideways() ? _UseOrthoToDeterminePosition(_ApplySnapPreview(SnapMode.Default, planePosition)) : _ApplySnapPreview(SnapMode.Default, planePosition);
 
                 Services.GuiController.StatusBar.ShowPosition(planePosition);
 
@@ -362,7 +362,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                     {
                         return false;
                     }
-                    EditorContext.SnappingCache.ResolveRequestWithProjectCallback(Project);
+                    EditorContext.SnappingCache.UpdateFromModelArgs(Project);
                     EditorContext.ModelContext.Geometry.UpdatePlates(shape);
                     return true;
                 }))
@@ -403,7 +403,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         {
             // Both coordinates must match within snap tolerance, so a point that differs on only
             // one axis is not caught here.
-            return IsEqual(_firstPoint.X, secondPoint.X, EditorContext.Snapping.GetTolerance()) && IsEqual(_firstPoint.Y, secondPoint.Y, EditorContext.Snapping.GetTolerance());
+            return IsEqual(_firstPoint.X, secondPoint.X, EditorContext.Snapping.GetSnapTolerance()) && IsEqual(_firstPoint.Y, secondPoint.Y, EditorContext.Snapping.GetSnapTolerance());
         }
 
         /// <summary>

@@ -232,7 +232,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
             if (!MarkMouseDownHandled(args) && args.ChangedButton == MouseButton.Left)
             {
-                planePosition = _ApplySnap(SnapMode.Point, planePosition);
+                planePosition = _ApplySnap(SnapMode.Default, planePosition);
 
                 if ((_state == CircleToolStage.AwaitingSecondPoint) && !_ValuesAreAcceptable(planePosition))
                 {
@@ -251,7 +251,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
             if (CheckLevelBottomAward(true) && args.ChangedButton == MouseButton.Left)
             {
-                planePosition = _ApplySnap(SnapMode.Point, planePosition);
+                planePosition = _ApplySnap(SnapMode.Default, planePosition);
 
                 if ((_state == CircleToolStage.AwaitingSecondPoint) && !_ValuesAreAcceptable(planePosition))
                 {
@@ -277,14 +277,14 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                 return;
             }
 
-            _ApplySnap(SnapMode.Point, planePosition);
+            _ApplySnap(SnapMode.Default, planePosition);
 
             _ShowTooltipEditorVisibilityIfNotDynamicInput();
         }
 
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
-            args.SnappedPoint = _ApplySnap(SnapMode.Point, args.InputPoint);
+            args.SnappedPoint = _ApplySnap(SnapMode.Default, args.InputPoint);
 
             base.HandleDynamicInputCoordinateSnapRequested(args);
         }
@@ -299,7 +299,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                 return;
             }
 
-            planePosition = _ApplySnapPreview(SnapMode.Point, planePosition);
+            planePosition = _ApplySnapPreview(SnapMode.Default, planePosition);
             Services.GuiController.StatusBar.ShowPosition(planePosition);
 
             if (_state == CircleToolStage.AwaitingSecondPoint)
@@ -376,7 +376,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                     {
                         return false;
                     }
-                    EditorContext.SnappingCache.ResolveRequestWithProjectCallback(Project);
+                    EditorContext.SnappingCache.UpdateFromModelArgs(Project);
                     EditorContext.ModelContext.Geometry.UpdatePlates(shape);
                     return true;
                 }))
@@ -417,7 +417,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         {
             // Compares whole points within snap tolerance; a match means a zero-diameter circle,
             // which callers reject.
-            return IsEqual(_diameterFirstPoint, secondPoint, EditorContext.Snapping.GetTolerance());
+            return IsEqual(_diameterFirstPoint, secondPoint, EditorContext.Snapping.GetSnapTolerance());
         }
     }
 }

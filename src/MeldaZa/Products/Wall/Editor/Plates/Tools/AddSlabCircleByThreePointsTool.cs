@@ -365,7 +365,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
           if (!Services.ExtentsValidation.RestoreFromBackupIfInvalid(true, true))
             return false;
 
-          EditorContext.SnappingCache.RebuildFor(Project);
+          EditorContext.SnappingCache.UpdateFromModelArgs(Project);
           EditorContext.ModelContext.Geometry.UpdateSlabGeometry(shape);
           return true;
         }))

@@ -270,7 +270,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Tools
                 return TryAnalyzeStiffener(data, unitSymbol, info);
             }
 
-            _snappedStiffener = EditorContext.Snapping.Snap(EditorContext.Contours.StiffenerElementsSnapItems, planePosition, EditorContext.Snapping.GetSensitivity());
+            _snappedStiffener = EditorContext.Snapping.SnapToLineItem(EditorContext.Contours.StiffenerElementsSnapItems, planePosition, EditorContext.Snapping.GetSnapTolerance());
 
             if (_snappedStiffener != null)
             {

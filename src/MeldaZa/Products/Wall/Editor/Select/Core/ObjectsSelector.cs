@@ -245,7 +245,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Core
 
         private Point3D SnapSelectionPoint(Point3D point)
         {
-            var result = context.Snapping.TrySnap(context.RenderOptions, SnapMode.SnapSelectPoint, point);
+            var result = context.Snapping.SnapPoint2D(context.RenderOptions, SnapMode.SnapSelectPoint, point);
             // If snapping finds nothing the original point is used unchanged.
             return result?.SnappedPoint ?? point;
         }

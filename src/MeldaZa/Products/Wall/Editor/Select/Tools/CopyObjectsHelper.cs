@@ -46,7 +46,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             // Coordinates are rounded before the snap cache is rebuilt, so snapping sees the final
             // positions.
             WallModelHelper.RoundAllCoordinates(editorControl.ProjectContext);
-            editorControl.Snapping.Cache.InitializeSnapPoints(editorControl.ProjectContext);
+            editorControl.Snapping.Cache.UpdateFromModelArgs(editorControl.ProjectContext);
 
             // Each copy step filled the selection with its copies. That selection is cleared here,
             // before the second snapshot is taken.

@@ -13,7 +13,6 @@ using MeldaZa.CoreAssets.AppManager.Wall.Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools.Helpers;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools.Helpers.Snapping;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.Products.Wall.Editor.API;
 using MeldaZa.Products.Wall.Editor.Plates;
@@ -244,7 +243,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 			Services.MessageBus.RefreshToolbar();
 			contextsSelectStateInvalidator.SynchronizeSelection(EditorContext, force: false, notify: true);
 			SelectToolHelper.ResetEditorState(EditorContext);
-			EditorContext.SnappingCache.DisableCache(Project);
+			EditorContext.SnappingCache.UpdateFromModelArgs(Project);
 			Renderer.RebuildMainModel();
 			Renderer.Draw(RenderMode.Full);
 		}

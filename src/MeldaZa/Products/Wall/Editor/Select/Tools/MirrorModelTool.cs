@@ -134,7 +134,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
             if (!HandleContinue(args) && IsContinueEnabled(true) && args.ChangedButton == MouseButton.Left)
             {
-                planePosition = GetPointCloseToActiveViewPlane(SnapMode.SnapPointFromDynamicInput,
+                planePosition = GetPointCloseToActiveViewPlane(SnapMode.Default,
                     planePosition);
                 AddPoint(planePosition);
                 return;
@@ -159,7 +159,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
 
-            planePosition = GetSnappedPointCloseToActiveViewPlane(SnapMode.SnapPointFromDynamicInput,
+            planePosition = GetSnappedPointCloseToActiveViewPlane(SnapMode.Default,
                 planePosition);
 
             Services.GuiController.StatusBar.SetCoordinates(planePosition);
@@ -267,7 +267,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
             base.HandleDynamicInputCoordinateSnapRequested(args);
-            args.SnappedPoint = GetPointCloseToActiveViewPlane(SnapMode.SnapPointFromDynamicInput, args.InputPoint);
+            args.SnappedPoint = GetPointCloseToActiveViewPlane(SnapMode.Default, args.InputPoint);
         }
 
         private bool ShouldMirrorLinearObjects(Point3D planePosition)
@@ -349,7 +349,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                     // after all copies are added. This way later snapping and selection see the
                     // final geometry.
                     WallModelHelper.RoundAllCoordinates(Project);
-                    this.EditorContext.Snapping.Cache.ClearCache(this.EditorContext.ProjectContext);
+                    this.EditorContext.Snapping.Cache.UpdateFromModelArgs(this.EditorContext.ProjectContext);
                     this.EditorContext.Selection.ResetLocalSelection();
                     this.EditorContext.Selection.State.ResetState();
                     Services.RenderingContext.Geometry.Recalculate();

@@ -38,7 +38,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
                 // Coordinates are rounded only after the extents check has passed.
                 WallModelHelper.RoundAllCoordinates(editorContext.ProjectContext);
-                editorContext.Snapping.Cache.ForceRefresh(editorContext.ProjectContext);
+                editorContext.Snapping.Cache.UpdateFromModelArgs(editorContext.ProjectContext);
                 editorContext.Selection.ClearExcludedTypes();
                 editorContext.Selection.State.Restore();
                 SelectToolHelper.ResetEditorState(editorContext);

@@ -348,7 +348,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                 // Geometry and snapping caches are invalidated inside the undoable step, so they
                 // stay in line with the changed shapes.
                 EditorContext.ModelContext.Geometry.InvalidateCache(); 
-                EditorContext.SnappingCache.InvalidateCache(Project); 
+                EditorContext.SnappingCache.UpdateFromModelArgs(Project); 
                 SelectToolHelper.ResetEditorState(EditorContext);
                 return somethingWasDone;
             });

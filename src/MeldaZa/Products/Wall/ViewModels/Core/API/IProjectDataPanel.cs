@@ -1,4 +1,3 @@
-using MeldaZa.CoreAssets.Wall.Core.ViewModels.DataPanel;
 using MeldaZa.Products.Wall.ViewModels.API;
 using Telerik.Windows.Controls.GridView;
 using System;

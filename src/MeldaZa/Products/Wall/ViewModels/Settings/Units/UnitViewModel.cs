@@ -2,18 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Telerik.Windows.Data;
-using MeldaZa.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
-using MeldaZa.Core.Configuration;
 using Object = System.Object;
-using MeldaZa.Core.Configuration.Units;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.AppManager;
-using MeldaZa.Core.Helpers;
-using MeldaZa.Core.Data;
 using System.Globalization;
 using MeldaZa.CoreAssets.Units;
-using MeldaZa.CoreAssets.Utils;
 using MeldaZa.CoreAssets.Units.UnitSets;
 
 namespace MeldaZa.Products.Wall.ViewModels.Settings.Units

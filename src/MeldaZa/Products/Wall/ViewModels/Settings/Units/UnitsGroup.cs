@@ -1,6 +1,5 @@
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using Telerik.Windows.Data;
-using WallViewModels;
 
 namespace MeldaZa.Products.Wall.ViewModels.Settings.Units
 {

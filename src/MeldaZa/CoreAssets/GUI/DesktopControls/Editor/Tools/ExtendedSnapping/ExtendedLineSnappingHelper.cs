@@ -40,7 +40,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools.ExtendedSnapping
           return;
         }
 
-        List<ExtendedSnapLineIntersection> lines = intersections.Intersections.GetOrDefault(snappedPoint);
+        List<ExtendedSnapLineIntersection> lines = intersections.Intersections.GetValueOr(snappedPoint, null);
         if (lines == null)
         {
           lines = [];

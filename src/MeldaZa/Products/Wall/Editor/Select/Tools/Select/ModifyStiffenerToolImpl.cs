@@ -198,7 +198,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 return;
             }
 
-            var point = this.EditorContext.Snapping.PerformSnap(this.workingPoints, planePosition, this.EditorContext.Snapping.GetActiveSettings());
+            var point = this.EditorContext.Snapping.PerformSnap(this.workingPoints, planePosition, this.EditorContext.Snapping.GetSnapTolerance());
 
             // When nothing snaps, the fixed fallback snap mode is applied to the raw plane
             // position.
@@ -215,7 +215,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 return;
             }
 
-            var snappedPoint = this.EditorContext.Snapping.PerformSnap(this.workingPoints, planePosition, this.EditorContext.Snapping.GetActiveSettings());
+            var snappedPoint = this.EditorContext.Snapping.PerformSnap(this.workingPoints, planePosition, this.EditorContext.Snapping.GetSnapTolerance());
             // The point is taken only from a snap; a press that snaps to nothing leaves
             // workingPoint null and the tool idle.
             planePosition = snappedPoint;
@@ -248,7 +248,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
 
             this.SetWorkingValues();
 
-            var snapped = this.EditorContext.Snapping.PerformSnap(this.workingPoints, planePosition, this.EditorContext.Snapping.GetActiveSettings());
+            var snapped = this.EditorContext.Snapping.PerformSnap(this.workingPoints, planePosition, this.EditorContext.Snapping.GetSnapTolerance());
 
             this.RenderContext.SetLineSizeExt(1f);
             this.Services.GuiController.StatusBar.SetPanelText(planePosition);
@@ -260,7 +260,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                     this.RenderGrips(this.workingPoints.ToArray());
                 }
 
-                var tempSnapped = this.EditorContext.Snapping.PerformSnap(this.workingPoints, planePosition, this.EditorContext.Snapping.GetActiveSettings());
+                var tempSnapped = this.EditorContext.Snapping.PerformSnap(this.workingPoints, planePosition, this.EditorContext.Snapping.GetSnapTolerance());
                 if (tempSnapped != null)
                 {
                     this.RenderSnap(tempSnapped, true);
@@ -491,7 +491,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             }
 
             // The snapping cache is rebuilt so later snaps use the new end points.
-            this.Services.SnappingCache.CreateOrUpdate(this.Project);
+            this.Services.SnappingCache.UpdateFromModelArgs(this.Project);
             this.Services.Renderer.ClearSelection();
             SelectToolHelper.ResetEditorState(this.EditorContext);
             this.Services.Renderer.Regenerate(CustomEntities.RenderMode.Default);

@@ -186,7 +186,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 // plain click. It then commits, which does nothing unless Dragging was reached.
                 // Any other release opens typed-coordinate input instead, and anything other than
                 // a commit cancels the pick.
-                Point3D point3D = SnapPoint(SnapMode.Grid, planePosition);
+                Point3D point3D = SnapPoint(SnapMode.SnappingGrid, planePosition);
                 if (ArePointsEqual(point3D, startPoint))
                 {
                     TryCommitPoint(planePosition, false);
@@ -269,7 +269,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                     }
                     // The snapping and geometry caches hold the old corners, so they are cleared
                     // after the change.
-                    Services.SnappingCache.InvalidateCache(Project);
+                    Services.SnappingCache.UpdateFromModelArgs(Project);
                     EditorContext.ModelContext.Geometry.InvalidateCache(
                         EditorContext.Selection.Slabs.SelectedObjects, null);
                     SelectToolHelper.ResetEditorState(EditorContext);

@@ -134,7 +134,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         // hover drawing is shown.
         bool isGhost = _state == ToolState.MovingSelection && Selection.MustBeUsedGhosts() &&
                        IsMustDoOrtho(_translationStartPointBeforeOrtho, planePosition, EditorContext.Snapping.GetOrtho());
-        var driver = isGhost ? SnapMode.GhostDraw : SnapMode.NormalDraw;
+        var driver = isGhost ? SnapMode.GhostDraw : SnapMode.Default;
 
         if (ReactOnModelDraw(data, screenPosition, planePosition))
         {
@@ -206,7 +206,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         {
             // Holding Ctrl forces normal snapping because Ctrl-click adds to the selection instead
             // of starting a drag.
-            var driver = !IsControlPressed() && Selection.MustBeUsedGhosts() ? SnapMode.GhostDraw : SnapMode.NormalDraw;
+            var driver = !IsControlPressed() && Selection.MustBeUsedGhosts() ? SnapMode.GhostDraw : SnapMode.Default;
 
             planePosition = OrthoOrSnap(driver, planePosition, _translationStartPointBeforeOrtho);
             // The snapped click point is stored here; rectangle hover selection checks it for null
@@ -416,7 +416,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
             return;
         }
 
-        var driver = !IsControlPressed() && Selection.MustBeUsedGhosts() ? SnapMode.GhostDraw : SnapMode.NormalDraw;
+        var driver = !IsControlPressed() && Selection.MustBeUsedGhosts() ? SnapMode.GhostDraw : SnapMode.Default;
         args.SnappedPoint =
             OrthoOrSnap(driver, args.InputPoint);
 
