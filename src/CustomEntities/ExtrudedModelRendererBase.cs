@@ -9,6 +9,10 @@ namespace CustomEntities
         Immediate = 1,
         Deferred = 2,
         Forced = 3,
+        Recreate = 4,
+        Update = 5,
+        AllExcludeGrids = 6,
+        StiffenersOnly = 7,
     }
 }
 

@@ -4,16 +4,8 @@ using App.Rendering;
 using EditorSupport;
 using MeldaZa.CoreAssets;
 using MeldaZa.CoreAssets.Wall.Core.Rendering;
-using MeldaZa.CoreAssets.Wall.Enums;
-using MeldaZa.CoreAssets.Wall.Measurement;
-using MeldaZa.CoreAssets.Wall.Results.Enums;
-using MeldaZa.CoreAssets.Wall.Results.ResultViewModels;
-using MeldaZa.CoreAssets.Wall.Units;
-using MeldaZa.CoreAssets.Wall.ViewModels;
-using MeldaZa.CoreAssets.Wall.ViewModels.Results;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Viewports.Rendering;
-using MeldaZa.Products.Wall.Viewports.ViewProperties;
 using PointComparison;
 
 namespace CustomEntities

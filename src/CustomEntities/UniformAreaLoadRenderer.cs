@@ -1,11 +1,5 @@
 using MeldaZa.CoreAssets;
-using MeldaZa.CoreAssets.Geometry.Transfer;
-using MeldaZa.CoreAssets.LoadCalculation;
 using MeldaZa.CoreAssets.Wall.Core.Rendering;
-using MeldaZa.CoreAssets.Wall.Enums;
-using MeldaZa.CoreAssets.Wall.Measurement;
-using MeldaZa.CoreAssets.Wall.Results.ResultViewModels;
-using MeldaZa.CoreAssets.Wall.Units;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Viewports.Rendering;

@@ -49,5 +49,10 @@ namespace CustomEntities
         /// Starts a render scope; the drawing happens once when the outermost scope is disposed.
         /// </summary>
         IDisposable BeginRenderScope();
+
+        /// <summary>
+        /// Repaints the editor with the entities it already holds.
+        /// </summary>
+        void InvalidateEditor();
     }
 }

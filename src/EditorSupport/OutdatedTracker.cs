@@ -105,7 +105,7 @@ namespace EditorSupport
         {
             this.AnalyticalModel = null;
 
-            WallStorageModel storageModel = this._project.Model.GetStorageModel();
+            WallStorageModel storageModel = this._project.Model.ToStorageModel();
             AnalyticalModel analyticalModel = AnalyticalModelFactory.Create(storageModel, cancellationChecker, null);
 
             if (this.InformAsync)

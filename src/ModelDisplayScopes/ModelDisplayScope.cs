@@ -54,9 +54,9 @@ namespace ModelDisplayScopes
             m_PanelViewModel.OnActivated(args as ModelDisplayScopeActivationParameters);
         }
 
-        public override void OnDeactivating(ScopeActivationParameters args)
+        public override void Deactivate(ScopeActivationParameters args)
         {
-            base.OnDeactivating(args);
+            base.Deactivate(args);
             PanelViewModel.OnDeactivated();
         }
 

@@ -10,5 +10,7 @@ namespace ModelDisplayScopes
     internal interface IModelDisplayPanelViewModel : IScopeViewModel<IModelDisplayView>, IViewHost<IModelDisplayView>, IPanelViewModel
     {
         bool IsViewCreated { get; }
+
+        void OnActivated(MeldaZa.Products.Wall.Editor.ModelDisplay.ModelDisplayScopeActivationParameters args);
     }
 }

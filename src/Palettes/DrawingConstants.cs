@@ -43,6 +43,15 @@ namespace Palettes
         public static readonly double TextOffsetSmall = 0.016;
         public static readonly double TextSpacing = 0.020;
         public static readonly double StiffenerSupportOffset = 0.04;
+        /// <summary>
+        /// Heights of the analysis views: outlines and contour lines with the small line offset,
+        /// result grid lines likewise, and diagrams above them at the medium line offset.
+        /// </summary>
+        public static readonly double OutlineOffset = LineOffsetSmall;
+        public static readonly double ActualZOffset = LineOffsetSmall;
+        public static readonly double GridLinesElevation = LineOffsetSmall;
+        public static readonly float DiagramsElevation = (float)LineOffsetMedium;
+        public static readonly double StiffenerDiagramsElevation = LineOffsetMedium;
 
         public static readonly string DefaultFontName = "Segoe UI";
         /// <summary>

@@ -226,7 +226,7 @@ namespace Palettes
         /// Largest absolute Wz of any area load over all plates, with 0 for no plates or no loads;
         /// used as a shared scale.
         /// </summary>
-        public static double GetMaxAreaLoadWz(IEnumerable<Plate> plates, string loadCaseName)
+        public static double GetMaxAreaLoadWz(this IEnumerable<Plate> plates, string loadCaseName)
         {
             var maxWz = 0d;
 

@@ -28,14 +28,14 @@ namespace SelectScopeViewModels
             activeEditor.EditorContext.Selection.State.Reset();
             activeEditor.EditorContext.Selection.ClearExcludedTypes();
             SelectToolHelper.ResetEditorState(activeEditor.EditorContext);
-            using (services.Viewports.ActiveEditor.Renderer.SuspendRendering())
+            using (services.Viewports.ActiveEditor.Renderer.BeginRenderScope())
             {
                 if (wallAssigned)
                 {
                     ((CustomEntities.ViewportRenderer)services.Viewports.Renderer).RenderView(true, false, true);
                 }
                 services.Viewports.ActiveEditor.Renderer.NodesRenderer.Invalidate();
-                services.Viewports.ActiveEditor.Renderer.Refresh();
+                services.Viewports.ActiveEditor.Renderer.InvalidateEditor();
                 services.MessageBus.OnEditorNodesSelectionChanged();
                 // Loads are kept, not invalidated, because only the selection display changed
                 // here.
@@ -60,7 +60,7 @@ namespace SelectScopeViewModels
                 {
                     return;
                 }
-                activeEditor.Renderer.Refresh();
+                activeEditor.Renderer.InvalidateEditor();
             }
         }
     }

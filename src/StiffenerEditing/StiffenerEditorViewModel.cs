@@ -215,7 +215,7 @@ namespace StiffenerEditing
                 // The labels must be regenerated before Refresh; a refresh alone would draw the
                 // old label text again.
                 viewport.Renderer.RegenerateText();
-                viewport.Renderer.Refresh();
+                viewport.Renderer.InvalidateEditor();
             }
             // Text category changes move the selected index, so both step commands must query
             // CanExecute again or the buttons stay enabled at the ends of the list.

@@ -494,7 +494,7 @@ namespace StiffenerEditing
             message = null;
             // Boundaries come from the current design parameters, so the allowed range follows the
             // project settings.
-            DesignSettings validator = DesignDefaults.CreateBoundaries(projectContext.Model.GetDesignParameters());
+            DesignSettings validator = DesignDefaults.CreateBoundaries(projectContext.Model.CreateReportContext());
             double length = DefinitionsHelper.GetLength(stiffener);
             RangeCheckResult validationResult = validator.Stiffeners.StiffenerLength.ValidateRangeValue(length);
             // A non-positive length is reported before the range result so the user gets the more

@@ -72,7 +72,7 @@ namespace WallSelectionHelpers
             // Point loads need both point-load and node display switched on to count as selected.
             var showPointLoads = renderOptions.ShowPointLoads && renderOptions.ShowNodes;
             ArePointLoadsSelected = showPointLoads && selectionManager.Nodes.Any &&
-                                    selectionManager.Nodes.SelectedObjects.Any(node => node.Assignments.FindPointLoad(pointLoadCaseFilter) != null);
+                                    selectionManager.Nodes.SelectedObjects.Any(node => node.Assignments.GetPointLoad(pointLoadCaseFilter) != null);
         }
     }
 }

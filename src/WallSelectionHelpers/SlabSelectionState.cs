@@ -36,12 +36,12 @@ namespace WallSelectionHelpers
             private set => this.SetProperty(ref this.areLinearAreaLoadsSelected, value);
         }
 
-        public override void ApplySelection(
+        public override void UpdateSelectionState(
             IObjectsSelectionManager manager,
             IReadOnlyCollection<IObjectsSelectionManager> allSelectionManagers)
         {
             // Base state is applied first because the load flags below read AnySelected from it.
-            base.ApplySelection(manager, allSelectionManagers);
+            base.UpdateSelectionState(manager, allSelectionManagers);
 
             var renderOptions = this.selection.Selector.RenderOptions;
             // The same load-case filter used for point-load colouring also selects which slab
@@ -57,14 +57,14 @@ namespace WallSelectionHelpers
             this.AreUniformAreaLoadsSelected = showAreaLoads
                 && renderOptions.ShowUniformAreaLoads
                 && this.AnySelected
-                && this.selection.Slabs.SelectedObjects.Any(a => a.Assignments.LoadsByFilter(loadCaseName) != null);
+                && this.selection.Slabs.SelectedObjects.Any(a => a.Assignments.GetUniformAreaLoad(loadCaseName) != null);
 
             // Linear area loads follow the same rule, using the linear load lookup for each
             // selected slab.
             this.AreLinearAreaLoadsSelected = showAreaLoads
                 && renderOptions.ShowLinearAreaLoads
                 && this.AnySelected
-                && this.selection.Slabs.SelectedObjects.Any(a => a.Assignments.FilterFarmSolutionLoads(loadCaseName) != null);
+                && this.selection.Slabs.SelectedObjects.Any(a => a.Assignments.GetLinearAreaLoad(loadCaseName) != null);
         }
     }
 }

@@ -1,9 +1,6 @@
 using System;
 using MeldaZa.CoreAssets;
 using MeldaZa.CoreAssets.Wall.Core.Rendering;
-using MeldaZa.CoreAssets.Wall.Results;
-using MeldaZa.CoreAssets.Wall.Results.ResultViewModels;
-using MeldaZa.CoreAssets.Wall.Units;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Viewports;

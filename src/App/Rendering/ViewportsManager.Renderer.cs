@@ -98,9 +98,11 @@ namespace App.Rendering
 					continue;
 				}
 
-				editorViewport.Renderer.RefreshAll();
+				editorViewport.Renderer.InvalidateEditor();
 			}
 		}
+
+		void ViewportRenderer.InvalidateEditor() => RefreshAll();
 
 		public void ResetAll()
 		{
@@ -111,7 +113,7 @@ namespace App.Rendering
 					continue;
 				}
 
-				editorViewport.Renderer.ResetAll();
+				editorViewport.Renderer.RenderView();
 			}
 		}
 
@@ -130,7 +132,7 @@ namespace App.Rendering
 						continue;
 					}
 
-					editorViewport.Renderer.ReloadAll();
+					editorViewport.Renderer.RenderView();
 				}
 			}
 		}
@@ -163,7 +165,7 @@ namespace App.Rendering
 						continue;
 					}
 
-					editorViewport.Renderer.RebuildAll();
+					editorViewport.Renderer.RenderView();
 				}
 			}
 		}
@@ -181,7 +183,7 @@ namespace App.Rendering
 					continue;
 				}
 
-				editorViewport.Renderer.SyncAll();
+				editorViewport.Renderer.RenderView();
 			}
 		}
 
@@ -212,7 +214,7 @@ namespace App.Rendering
 					continue;
 				}
 
-				editorViewport.Renderer.DrawAll();
+				editorViewport.Renderer.RenderView();
 			}
 		}
 
@@ -225,7 +227,7 @@ namespace App.Rendering
 					continue;
 				}
 
-				editorViewport.Renderer.CleanupAll();
+				editorViewport.Renderer.PrepareAllRenderers();
 			}
 		}
 
@@ -260,7 +262,7 @@ namespace App.Rendering
 						continue;
 					}
 
-					editorViewport.Renderer.StyleAll();
+					editorViewport.Renderer.RenderView();
 				}
 			}
 		}
@@ -276,7 +278,7 @@ namespace App.Rendering
 						continue;
 					}
 
-					editorViewport.Renderer.LayoutAll();
+					editorViewport.Renderer.RenderView();
 				}
 			}
 		}
@@ -290,7 +292,7 @@ namespace App.Rendering
 					continue;
 				}
 
-				editorViewport.Renderer.ResizeAll();
+				editorViewport.Renderer.InvalidateEditor();
 			}
 		}
 
@@ -305,7 +307,7 @@ namespace App.Rendering
 
 		public void RenderActive()
 		{
-			_manager.ActiveEditorViewport?.Renderer?.RenderActive();
+			_manager.ActiveEditorViewport?.Renderer?.RenderView();
 		}
 
 		/// <summary>

@@ -130,7 +130,7 @@ namespace Wall.Editor.DisplayOptions
         private void OnRenderOptionsChanged()
         {
             if(!EditorContext.ProjectContext.CanSaveProject() && !AreEventHandlersDisabled)
-                ((IModelEditorViewport)mServices.Viewports.ActiveViewport).Renderer.PerformLightRendering();
+                ((IModelEditorViewport)mServices.Viewports.ActiveViewport).Renderer.RenderView(true);
         }
 
         /// <summary>

@@ -97,7 +97,7 @@ namespace Wall.Editor.MoveTool
                 this.Renderer.SetRenderMode(CustomEntities.RenderMode.Regular);
                 this.ActiveViewport.Renderer.SlabsRenderer.Rebuild();
                 this.ActiveViewport.Renderer.StiffenersRenderer.Regenerate();
-                this.ActiveViewport.Renderer.Refresh();
+                this.ActiveViewport.Renderer.InvalidateEditor();
                 this.Services.MessageBus.OnEditorNodesSelectionChanged();
                 this.Services.MessageBus.InvalidateLoads(ViewEvents.InvalidateLoadsEventArgs.Default);
                 this.Services.MessageBus.RefreshToolbar();

@@ -4,7 +4,6 @@ namespace MeldaZa.CoreAssets.AppFramework.Editor.Selection {
 	using System.Linq;
 	using System.ComponentModel;
 	using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
-	using MeldaZa.CoreAssets.Unsorted.Extensions;
 
 
 	/// <summary>

@@ -188,7 +188,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel
 		/// first, then the rest sorted by Order. The result is materialized, so later changes to
 		/// storage do not affect it.
 		/// </summary>
-		public static IEnumerable<Plate> GetOrderedPlatesForLoadCase(WallStorageModel storage, string loadCase)
+		public static IEnumerable<Plate> GetOrderedPlatesForLoadCase(this WallStorageModel storage, string loadCase)
 		{
 			return (from a in storage.Plates
 				where FindUniformAreaLoad(a, loadCase) != null || FindLinearAreaLoad(a, loadCase) != null

@@ -88,7 +88,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Basic
         /// <summary>
         /// Converts a WPF color to a System.Drawing color.
         /// </summary>
-        public static System.Drawing.Color ToDrawingColor(System.Windows.Media.Color color)
+        public static System.Drawing.Color ToDrawingColor(this System.Windows.Media.Color color)
         {
             return System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B);
         }
@@ -96,7 +96,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Basic
         /// <summary>
         /// Converts a WPF color to a System.Drawing color with the given alpha.
         /// </summary>
-        public static System.Drawing.Color ToDrawingColor(System.Windows.Media.Color color, byte alpha)
+        public static System.Drawing.Color ToDrawingColor(this System.Windows.Media.Color color, byte alpha)
         {
             return System.Drawing.Color.FromArgb(alpha, color.R, color.G, color.B);
         }

@@ -1,5 +1,3 @@
-using MeldaZa.CoreAssets.GUI.Core.Utilities;
-using MeldaZa.Kernel.Fem.DataClasses.Wall;
 
 namespace MeldaZa.Products.Wall.Editor.Stiffeners
 {

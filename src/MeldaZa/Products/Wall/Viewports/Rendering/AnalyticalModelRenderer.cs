@@ -176,7 +176,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
                     VisualOrder = DrawingConstants.Epsilon,
                     EdgeStyle = devDept.Geometry.Entities.GMesh.edgeStyleType.None,
                     ShaderType = devDept.Graphics.shaderType.PhongNoCulling,
-                    LineWeight = DrawingConstants.MeshLineWeight
+                    LineWeight = DrawingConstants.LineWidth
                 };
                 // Raised by a tiny offset so the mesh sits just above the wall surface.
                 eyeshotMesh.Translate(0, 0, DrawingConstants.Epsilon);

@@ -73,7 +73,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
             // projector is never built with an undefined factor.
             var deformationMagnitude = (drawingContours == null || selectedContour == null) ? 1.0 : DeformedContourProjector.GetDirectionFactor(selectedContour.DeformationDirection);
             var deformedScale = selectedContour != null && selectedContour.AllowDeforming
-                ? selectedContour?.FindUnit()
+                ? (LengthUnit?)selectedContour?.FindUnit()
                 : null;
             var lengthUnit = ProjectContext.Model.Units.DimensionStructure;
             // Without a deformation unit there is no projector; callers below then draw the

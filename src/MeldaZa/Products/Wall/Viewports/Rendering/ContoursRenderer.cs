@@ -11,6 +11,7 @@ using devDept.Eyeshot;
 using devDept.Eyeshot.Entities;
 using devDept.Geometry;
 using EditorSupport;
+using hx;
 using Palettes;
 using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
 using MeldaZa.CoreAssets.AppManager.Wall.Solver.Contours;
@@ -280,7 +281,7 @@ internal sealed class ContoursRenderer : BaseRenderer, IDisposable, ContoursRend
         foreach (var outline in analyticalModel.Outlines)
         {
             var customLinearPath =
-                new CustomLinearPath(outline.Points.Clone().ToArray())
+                new CustomLinearPath(outline.Points.ToArray())
                 {
                     Color = Color.Black,
                     ColorMethod = colorMethodType.byEntity
@@ -607,7 +608,7 @@ internal sealed class ContoursRenderer : BaseRenderer, IDisposable, ContoursRend
         return new CustomLineEntity(startPoint, endPoint)
         {
             ColorMethod = colorMethodType.byEntity,
-            Color = Settings.ObjectsSettings.ContourStiffenersColor.ToDrawingColor(),
+            Color = Settings.ObjectsSettings.ContourStiffenersColor.Convert(),
             LineWeight = (float)Settings.ObjectsSettings.ContourStiffenersWidth,
             LineWeightMethod = colorMethodType.byEntity
         };

@@ -21,12 +21,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
     using MeldaZa.CoreAssets.Localizer;
     using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;
     using MeldaZa.Products.Wall.Editor.Results.Diagrams;
-    using MeldaZa.Products.Wall.Editor.Results.Enums;
-    using MeldaZa.Products.Wall.Editor.ViewModel;
-    using MeldaZa.Products.Wall.Services.Contexts;
     using MeldaZa.Products.Wall.Services.Settings;
-    using MeldaZa.Products.Wall.Solver;
-    using MeldaZa.Products.Wall.Solver.Results;
     using System;
     using System.Collections.Generic;
     using System.Drawing;
@@ -216,7 +211,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
                     ClearDiagrams();
                     Editor.ShouldDisableWhenBusy = true;
 
-                    if (selectedDiagram.Category == DiagramCategory.StiffenerInternalForce && !ProjectContext.Model.HasAnyStiffeners())
+                    if (selectedDiagram.Category == DiagramCategory.StiffenerInternalForce && !ProjectContext.Model.HasLinearObjectStiffeners())
                     {
                         string noStiffenersMessage = Strings.StringNoNonNullStiffenersPresentInTheModel.ToDisplayText().CapitalizeFirstLetter()
                                                      + Strings.StringResultsNotAvailable.ToDisplayText();
@@ -230,7 +225,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
 
                         Editor.BusyText = noStiffenersMessage;
                     }
-                    else if (selectedDiagram.Category == DiagramCategory.WallConcreteShearForce && ProjectContext.Model.SolverOptions.CheckConcreteShearStrength == ConcreteShearStrengthDesignMode.Disabled)
+                    else if (selectedDiagram.Category == DiagramCategory.WallConcreteShearForce && ProjectContext.Model.SolverOptions.CheckConcreteShearStrength == CheckConcreteShearStrength.Disabled)
                     {
                         string noStiffenersMessage = Strings.StringConcreteShearStrengthCheckNotSelectedInSolver.ToDisplayText().CapitalizeFirstLetter()
                                                      + Strings.StringResultsNotAvailable.ToDisplayText();
@@ -567,7 +562,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
         /// </param>
         private void RenderGridLines(AnalyticalModel analyticalModel, DiagramHelpers.DiagramBounds bounds)
         {
-            Color gridColor = DrawingConstants.GridLinesColor;
+            Color gridColor = DrawingConstants.GridColor;
 
             for (var iColumn = 0; iColumn < 3; iColumn++)
             {
@@ -937,12 +932,12 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
 
             DiagramsColorsSettings diagramsColorSettings = Settings.DiagramColors;
 
-            negativeBoundaryColor = diagramsColorSettings.NegativeDiagramsBoundariesColor.ToDrawingColor();
-            negativeFillColor = diagramsColorSettings.NegativeDiagramsFillColor.ToDrawingColor();
-            positiveBoundaryColor = diagramsColorSettings.PositiveDiagramsBoundariesColor.ToDrawingColor();
-            positiveFillColor = diagramsColorSettings.PositiveDiagramsFillColor.ToDrawingColor();
-            shearFillColor = diagramsColorSettings.ShearDiagramFill.ToDrawingColor();
-            shearBoundaryColor = diagramsColorSettings.ShearDiagramBoundaries.ToDrawingColor();
+            negativeBoundaryColor = diagramsColorSettings.NegativeDiagramsBoundariesColor.Convert();
+            negativeFillColor = diagramsColorSettings.NegativeDiagramsFillColor.Convert();
+            positiveBoundaryColor = diagramsColorSettings.PositiveDiagramsBoundariesColor.Convert();
+            positiveFillColor = diagramsColorSettings.PositiveDiagramsFillColor.Convert();
+            shearFillColor = diagramsColorSettings.ShearDiagramFill.Convert();
+            shearBoundaryColor = diagramsColorSettings.ShearDiagramBoundaries.Convert();
 
             // Materials are looked up by name, so these names must match those assigned in
             // ApplyDiagramColor and ApplyShearDiagramColor.
@@ -1242,8 +1237,8 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
             {
                 // Use ranks as index because in this section internal forces are retrieved for the row with given index.
                 // one row is represented as two series in collection of internal forces for the first and last element rank.
-                WallConcreteShearStrengthEnvelope aboveRowEnvelope = engineResults.EngineResultsCacheInUserUnits.GetWallConcreteShearStrengthEnvelope(isForInPlane, iRow, SectionCut.AboveRow);
-                WallConcreteShearStrengthEnvelope belowRowEnvelope = engineResults.EngineResultsCacheInUserUnits.GetWallConcreteShearStrengthEnvelope(isForInPlane, iRow + 1, SectionCut.BelowRow);
+                WallConcreteShearStrengthEnvelope aboveRowEnvelope = engineResults.EngineResultsCacheInUserUnits.GetWallShearEnvelope(isForInPlane, iRow, SectionCut.AboveRow);
+                WallConcreteShearStrengthEnvelope belowRowEnvelope = engineResults.EngineResultsCacheInUserUnits.GetWallShearEnvelope(isForInPlane, iRow + 1, SectionCut.BelowRow);
 
                 // The first row with a missing envelope stops the loop, and no later rows are
                 // drawn.

@@ -292,7 +292,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
             foreach (ShapeModel shapeModel in sortedShapes)
             {
                 PlateRenderInfo reusablePlate = _reusablePlates.GetValue(shapeModel.Assignments.PlateId);
-                ShapeGeometry shapeGeometry = _assemblyModelRender.Geometry.GetShapeGeometry(shapeModel);
+                ShapeGeometry shapeGeometry = _assemblyModelRender.Geometry.GetGeometry(shapeModel);
                 if (shapeGeometry != null && !shapeGeometry.IsEmpty && shapeGeometry.IsTriangulated)
                 {
                     renderedPlates.Add(shapeModel.Assignments.PlateId);
@@ -374,7 +374,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
         /// </summary>
         private List<CustomSolidEntity> GenerateExtrudedShape(ShapeModel shapeModel, double thickness, bool excludeWithOpenings = false)
         {
-            ShapeGeometry newShapeGeometry = _assemblyModelRender.Geometry.GetShapeGeometry(shapeModel);
+            ShapeGeometry newShapeGeometry = _assemblyModelRender.Geometry.GetGeometry(shapeModel);
             NtsGeometryHelper ntsHelper = new NtsGeometryHelper();
             // Circular shapes get a wider smoothing angle so that their curved faces shade
             // smoothly.
@@ -417,7 +417,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
 
         private CustomMeshEntity GenerateMesh(ShapeModel shapeModel)
         {
-            ShapeGeometry shapeGeometry = _assemblyModelRender.Geometry.GetShapeGeometry(shapeModel);
+            ShapeGeometry shapeGeometry = _assemblyModelRender.Geometry.GetGeometry(shapeModel);
             if (shapeGeometry != null && !shapeGeometry.IsEmpty && !shapeGeometry.Mesh.IsEmpty)
             {
                 CustomMeshEntity mesh2d = new CustomMeshEntity(EyeshotHelper.Clone(shapeGeometry.Mesh.Vertices), shapeGeometry.Mesh.Triangles);
@@ -442,7 +442,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
             mesh.EntityData = shapeModel;
             mesh.MaterialName = PlateMaterialName;
             mesh.EdgesColor = _edgesColor;
-            mesh.LineWeight = DrawingConstants.ExtrudedMeshLineWeight;
+            mesh.LineWeight = DrawingConstants.LineWidth;
             mesh.LightWeight = false;
             mesh.NormalAveragingMode = GMesh.normalAveragingType.Averaged;
             // PI/6 smooths edges up to 30 degrees for circles, while 0.01 keeps polygon corners
@@ -459,7 +459,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
             solid.EntityData = shapeModel;
             solid.MaterialName = PlateMaterialName;
             solid.EdgesColor = _edgesColor;
-            solid.LineWeight = DrawingConstants.ExtrudedMeshLineWeight;
+            solid.LineWeight = DrawingConstants.LineWidth;
             solid.SmoothingAngle = isCircular ? Math.PI / 6 : 0.01;
         }
 
@@ -753,7 +753,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
             solid.MaterialName = StiffenerMaterialName;
             solid.ColorMethod = colorMethodType.byLayer;
             solid.EdgesColor = _edgesColor;
-            solid.LineWeight = DrawingConstants.ExtrudedMeshLineWeight;
+            solid.LineWeight = DrawingConstants.LineWidth;
             solid.ShaderType = shaderType.Reflection;
             solid.VisualOrder = DrawingConstants.LabelOffsetLarge;
         }

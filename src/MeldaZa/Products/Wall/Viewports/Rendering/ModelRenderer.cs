@@ -19,6 +19,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.Wall.Core.Rendering;
+using MeldaZa.CoreAssets.Wall.Core.Core.Settings;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Viewports.API;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
@@ -399,7 +400,7 @@ internal sealed class ModelRenderer : BaseRenderer, IDisposable, ViewportRendere
 
     public void ClearSelection()
     {
-        EditorContext.Selection.Clear();
+        EditorContext.Selection.TryClearSelection();
     }
 
     /// <summary>
@@ -439,7 +440,7 @@ internal sealed class ModelRenderer : BaseRenderer, IDisposable, ViewportRendere
 
         if (_renderContext.Options.Extrude)
         {
-            mode = Settings.GeneralSettings.ExtrudeCameraType == CameraType.Perspective ? projectionType.Perspective : projectionType.Orthographic;
+            mode = Settings.GeneralSettings.ExtrudeCameraType == WallCameraType.Perspective ? projectionType.Perspective : projectionType.Orthographic;
         }
 
         if (Editor.Camera.ProjectionMode != mode)
@@ -503,7 +504,7 @@ internal sealed class ModelRenderer : BaseRenderer, IDisposable, ViewportRendere
     /// </summary>
     private void ZoomToBoundingBox()
     {
-        BoundingBoxData boundingBox = ProjectContext.Model.BoundingBox.GetBoundaryBox();
+        BoundingBoxData boundingBox = ProjectContext.Model.BoundingBox.ToBoundingBoxData();
 
         var scale = Math.Max(boundingBox.Width, boundingBox.Height) * 0.5;
 
@@ -625,11 +626,11 @@ internal sealed class ModelRenderer : BaseRenderer, IDisposable, ViewportRendere
         _renderContext.WallRenderData.ClearAll();
         // A new base model is created on each load. Definitions are built from it right after, so
         // they never point at the previous model.
-        _renderContext.Model = ProjectContext.Model.CreateBaseModel();
+        _renderContext.Model = ProjectContext.Model.ToStorageModel();
 
         _renderContext.Definitions = new DefinitionsCacheCore(_renderContext.Model);
         _renderContext.Units = new UnitDisplaySettings(ProjectContext.Model.Units);
-        _renderContext.TemporaryAssignments.ClearTemporaryAssignments();
+        _renderContext.TemporaryAssignments.ClearAll();
         _renderContext.TemporaryAssignments.PlateAssignments.AddFromItems(
             ProjectContext.TemporaryAssignments.ShapeAssignments,
             x => x.Key.Assignments.PlateId,
@@ -654,8 +655,8 @@ internal sealed class ModelRenderer : BaseRenderer, IDisposable, ViewportRendere
 
         // The box is reset before it is read, so the render data gets bounds for the current model
         // rather than a cached box.
-        ProjectContext.Model.BoundingBox.ResetBoundaryBox();
-        _renderContext.WallRenderData.ModelBoundingBox = ProjectContext.Model.BoundingBox.GetBoundaryBox();
+        ProjectContext.Model.BoundingBox.RefreshBoundingBox();
+        _renderContext.WallRenderData.ModelBoundingBox = ProjectContext.Model.BoundingBox.ToBoundingBoxData();
 
         // ResetGrid runs before SmartGridBox is read, so the workspace bounds and the maximum
         // dimension come from the freshly reset grid.
@@ -667,7 +668,7 @@ internal sealed class ModelRenderer : BaseRenderer, IDisposable, ViewportRendere
 
         // Suppressed grid lines are handled before GridSegments is copied, so the copied segments
         // reflect that handling.
-        Grid.AccommodateSuppressedGridLines();
+        Grid.BeginRender();
 
         _renderContext.WallRenderData.GridLinesSegments.Merge(_editorContext.GridSegments);
 
@@ -683,16 +684,16 @@ internal sealed class ModelRenderer : BaseRenderer, IDisposable, ViewportRendere
         _renderContext.Settings.NodeSize = Settings.NodeSize;
         _renderContext.Settings.SelectedNodeSize = Settings.SelectedNodeSize;
         _renderContext.AnalyticalModel = _analyticalModelCalculator.AnalyticalModel;
-        _renderContext.WallRenderData.SnappingCacheNodePoints = _editorContext.SnappingCache.NodePoints.Select(x => x.Node).ToList();
+        _renderContext.WallRenderData.SnappingCacheNodePoints.AddRange(_editorContext.SnappingCache.NodePoints.Select(x => x.Node));
 
-        _renderContext.Geometry.Reset();
-        _renderContext.Geometry.Plates = _modelRenderingContext.Geometry.GetShapeMeshes();
+        _renderContext.Geometry.ClearPlates();
+        _renderContext.Geometry.Plates = _modelRenderingContext.Geometry.GetGeometryMap();
 
         // Only solid plates get a centroid entry. Entries are keyed by PlateId, so a later shape
         // with the same id overwrites an earlier one.
         foreach (var shape in ProjectContext.Model.Shapes)
         {
-            if (shape.Assignments.PlateType != PlateType.Solid)
+            if (shape.Assignments.PlateType != ShapeType.Solid)
             {
                 continue;
             }

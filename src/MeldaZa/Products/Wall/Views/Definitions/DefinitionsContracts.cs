@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using MeldaZa.Products.Wall.Model.Entities.Definitions;
+using Views2;
 using WallInfrastructure;
 
 namespace MeldaZa.Products.Wall
@@ -5,35 +8,38 @@ namespace MeldaZa.Products.Wall
     /// <summary>
     /// The contract the program registers PlatePanelView under.
     /// </summary>
-    internal interface IPlatePanelView : IPanelView
+    internal interface IPlatePanelView : IDefinitionView
     {
     }
 
     /// <summary>
     /// The contract the program registers PlateDesignCriteriaPanelView under.
     /// </summary>
-    internal interface PlateDesignCriteriaPanelView2 : IPanelView
+    internal interface PlateDesignCriteriaPanelView2 : IDefinitionView
     {
     }
 
     /// <summary>
     /// The contract the program registers ReinforcementPanelView under.
     /// </summary>
-    internal interface IReinforcementPanel : IPanelView
+    internal interface IReinforcementPanel : IDefinitionView
     {
     }
 
     /// <summary>
     /// The contract the program registers SpringPanelView under.
     /// </summary>
-    internal interface ISpringPanel : IPanelView
+    internal interface ISpringPanel : IDefinitionView
     {
     }
 
     /// <summary>
     /// The contract the program registers ServiceLoadCombinationPanelView under.
     /// </summary>
-    internal interface ILoadCombinationPanelView : IPanelView
+    internal interface ILoadCombinationPanelView : IDefinitionView
     {
+        bool CheckIfShouldUpdateColumns(IList<LoadCaseDefinitionModel> loadCaseDefinitions);
+
+        void UpdateColumns(IList<LoadCaseDefinitionModel> loadCaseDefinitions);
     }
 }

@@ -1,18 +1,8 @@
 using System.Windows;
 using Telerik.Windows.Controls.GridView;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Utilities.Backup;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Utilities.Validator;
-using MeldaZa.Products.Wall.Extensions;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Utilities.Extensions;
 using MeldaZa.Products.Wall.Views.Core;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
-using MeldaZa.CoreAssets.Application.Wall.ViewModels.Core;
-using MeldaZa.CoreAssets.ExceptionHandling;
-using MeldaZa.Framework.Data;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Grid;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Grid.ColumnBuilder.Builder.Custom;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Grid.Data;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Grid.GridColumn;
 using System.Collections.Generic;
 using Color = System.Windows.Media.Color;
 using System.Reactive.Linq;

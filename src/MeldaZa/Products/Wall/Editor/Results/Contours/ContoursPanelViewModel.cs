@@ -578,7 +578,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
 
         private void OnViewportVisibilityChanged()
         {
-            ((IModelEditorViewport)Services.Viewports.ActiveViewport).Renderer.RefreshMaterials();
+            ((IModelEditorViewport)Services.Viewports.ActiveViewport).Renderer.InvalidateEditor();
             OnViewReady();
         }
 

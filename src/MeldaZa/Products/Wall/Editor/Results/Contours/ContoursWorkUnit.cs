@@ -136,7 +136,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
             {
               // Rendering is suspended while the grid is rebuilt so the partial grid is never
               // drawn.
-              using (viewport.Renderer.SuspendRendering())
+              using (viewport.Renderer.BeginRenderScope())
               {
                 viewport.Renderer.Grid.ResetGrid();
               }
@@ -145,7 +145,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
             }
 
             viewport.Renderer.RenderView(true, false, true);
-            viewport.Renderer.Refresh();
+            viewport.Renderer.InvalidateEditor();
 
             // Base work runs only after a successful redraw; a caught exception above it skips it.
             base.DoWork(worker, workArgs);

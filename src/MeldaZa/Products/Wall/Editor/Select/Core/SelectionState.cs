@@ -36,7 +36,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Core
         public void UpdateSelection()
         {
             this.Nodes.UpdateSelectionState(this.selection.Nodes, this.selection.Managers);
-            this.Slabs.ApplySelection(this.selection.Slabs, this.selection.Managers);
+            this.Slabs.UpdateSelectionState(this.selection.Slabs, this.selection.Managers);
             this.LinearObjects.UpdateSelectionState(this.selection.LinearObjects, this.selection.Managers);
 
             // True when at least one manager reports a selection, so the flag also covers object
