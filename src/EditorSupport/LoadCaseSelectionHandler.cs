@@ -95,8 +95,8 @@ namespace EditorSupport
             viewPortController.EditorContext.RenderOptions.NodesLoadCasePointLoadColorFilter = e.LoadCase?.Case;
             selectStateInvalidator.SynchronizeSelection(viewPortController.EditorContext, false, true);
             // The renderer is cleared before it redraws the visible entities with the new filter.
-            viewPortController.Renderer.Clear();
-            viewPortController.Renderer.RefreshVisibleEntities();
+            viewPortController.Renderer.PrepareAllRenderers();
+            viewPortController.Renderer.RenderView(true);
         }
 
         private void OnActiveViewportChanged(object sender, ViewportChangedEventArgs e)

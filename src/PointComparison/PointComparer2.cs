@@ -7,11 +7,11 @@ namespace PointComparison
     /// <summary>
     /// Orders by X, then by Y; Z is ignored, so points that differ only in Z compare as equal.
     /// </summary>
-    internal sealed class PointComparer2 : IComparer<Point3D>, IComparer<Point2D>
+    internal sealed class PointComparer : IComparer<Point3D>, IComparer<Point2D>
     {
-        private static readonly PointComparer2 LInstance = new PointComparer2();
+        private static readonly PointComparer LInstance = new PointComparer();
 
-        public static PointComparer2 Instance
+        public static PointComparer Instance
         {
             get { return LInstance; }
         }

@@ -48,7 +48,7 @@ namespace App.Geometry
 			};
 		}
 
-		public void Deform(devDept.Geometry.Point3D point, double value, PointAxis direction)
+		public void MovePoint(devDept.Geometry.Point3D point, double value, PointAxis direction)
 		{
 			// The value is converted to the point unit here because the projection was built from
 			// converted min and max values.
@@ -75,11 +75,11 @@ namespace App.Geometry
 		/// Each vector component moves only its own axis, so one vector call equals three
 		/// single-axis calls.
 		/// </summary>
-		public void Deform(devDept.Geometry.Point3D point, devDept.Geometry.Vector3D value)
+		public void MovePoint(devDept.Geometry.Point3D point, devDept.Geometry.Vector3D value)
 		{
-			Deform(point, value.X, PointAxis.X);
-			Deform(point, value.Y, PointAxis.Y);
-			Deform(point, value.Z, PointAxis.Z);
+			MovePoint(point, value.X, PointAxis.X);
+			MovePoint(point, value.Y, PointAxis.Y);
+			MovePoint(point, value.Z, PointAxis.Z);
 		}
 
 		public static IntervalProjection ComputeProjection(double deformedShape, double stressValueScaler, double projectionRange, double restraintLength)

@@ -224,7 +224,7 @@ namespace App.LoadsEditor;
         private void RepaintPointLoads()
         {
             var viewport = (IModelEditorViewport)Services.Viewports.ActiveViewport;
-            using (viewport.Renderer.CreateSuspendDrawingContext())
+            using (viewport.Renderer.BeginRenderScope())
             {
                 viewport.Renderer.NodesRenderer.RenderItems();
                 viewport.Renderer.PointLoadsRenderer.RenderItems();
@@ -232,7 +232,7 @@ namespace App.LoadsEditor;
                 viewport.Renderer.LinearLoadsRenderer.RenderItems();
                 viewport.Renderer.UniformAreaLoadsRenderer.RenderItems();
                 viewport.Renderer.LinearAreaLoadsRenderer.RenderItems();
-                viewport.Renderer.Rebatch();
+                viewport.Renderer.InvalidateEditor();
             }
         }
     }

@@ -195,7 +195,7 @@ internal sealed class RestraintsPanelViewModel : ScopeBase<RestraintsPanelView>,
 		IModelEditorViewport activeViewport = (IModelEditorViewport)Services.Viewports.ActiveViewport;
 		// The geometry is rebuilt before the refresh because a size change alters the drawn
 		// shapes, not just their appearance.
-		activeViewport.Renderer.RequestRendererGeometryUpdate();
-		activeViewport.Renderer.RequestRendererRefresh();
+		activeViewport.Renderer.RenderView(true);
+		activeViewport.Renderer.InvalidateEditor();
 	}
 }

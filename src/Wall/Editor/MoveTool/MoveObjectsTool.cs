@@ -310,7 +310,7 @@ namespace Wall.Editor.MoveTool
                 ActiveViewport.Renderer.SlabsRenderer.RefreshSlabsDtMesh();
 
                 // show changes
-                ActiveViewport.Renderer.ShowVisibleModels();
+                ActiveViewport.Renderer.InvalidateEditor();
             }
         }
 

@@ -55,6 +55,14 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
 
 		public double Height => height;
 
+		public double Left => x;
+
+		public double Top => y;
+
+		public double Right => x + width;
+
+		public double Bottom => y + height;
+
 		public bool Contains(double pointX, double pointY)
 		{
 			if (IsEmpty)

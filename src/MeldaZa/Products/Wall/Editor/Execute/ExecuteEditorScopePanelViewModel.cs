@@ -930,7 +930,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 		private void ViewportRender()
 		{
 			// Refreshes viewport.
-			((IModelEditorViewport)Services.Viewports.ActiveViewport).Renderer.InvalidateAndRenderAll();
+			((IModelEditorViewport)Services.Viewports.ActiveViewport).Renderer.RenderView();
 			OnViewReady();
 		}
 

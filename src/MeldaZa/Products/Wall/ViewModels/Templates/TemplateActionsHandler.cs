@@ -192,7 +192,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
 
                         _services.Viewports.ActivatePane(viewport.Host.Pane);
                         viewport.FitAll();
-                        viewport.Renderer.RenderModel(true, false, true);
+                        viewport.Renderer.RenderView(true, false, true);
 
                         // Queued at ApplicationIdle, so it runs only after the pending render and
                         // layout work is done.

@@ -15,6 +15,7 @@ using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;
+using MeldaZa.CoreAssets.Units;
 using MeldaZa.Products.Wall.Editor.Results.Contours;
 using MeldaZa.Products.Wall.Model.Entities;
 using CustomEntities;

@@ -22,7 +22,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core
             shaderType? shaderType,
             blendStateType? blendState,
             rasterizerStateType? cullState,
-            depthStencilStateType? depthState)
+            depthStencilStateType? depthState = null)
         {
             return new EntityScope(context, shaderType, blendState, cullState, depthState);
         }

@@ -3,7 +3,6 @@ using System.Windows.Media;
 using devDept.Eyeshot.Entities;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.Infrastructure.Data;
-using Brush = MeldaZa.CoreAssets.Infrastructure.Data.Brush;
 using Color = System.Windows.Media.Color;
 using Point = MeldaZa.CoreAssets.Infrastructure.Data.Point;
 

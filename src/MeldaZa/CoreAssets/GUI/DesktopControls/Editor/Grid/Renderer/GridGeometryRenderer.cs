@@ -22,6 +22,7 @@ using DimensionStructureSystem =
 using Point = MeldaZa.CoreAssets.Infrastructure.Data.Point;
 using Attribute = devDept.Eyeshot.Entities.Attribute;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
+using PointComparison;
 
 namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Grid.Renderer
 {
