@@ -15,42 +15,11 @@ namespace Wall.Tests
 {
     public class MeshTests
     {
-        /// <summary>
-        /// The minimal project of ENGINE.md (e): the default ACI 14 SI model with one 3.0 x 2.4 m
-        /// plate under 5 kN/m² out of plane and a fixed support along its base.
-        /// </summary>
-        private static WallStorageModel CreateMinimalModel()
-        {
-            var model = WallModelFactory.CreateDefaultModel(DesignCode.ACI14, UnitSystem.SIMetric);
-
-            var plate = new Plate(new[]
-            {
-                new PolygonGeometry(new[] { new Point(0, 0), new Point(3, 0), new Point(3, 2.4), new Point(0, 2.4) }, false)
-            });
-            plate.PolygonType = PolygonType.Rectangle;
-            plate.RectStartPoint = new Point(0, 0);
-            plate.RectWidth = 3.0;
-            plate.RectHeight = 2.4;
-            plate.Assignments.PlateType = ShapeType.Solid;
-            plate.Assignments.PlateId = 1;
-            plate.Assignments.PlateLabel = "Plt-200";
-            plate.Assignments.UniformAreaLoadAssignments.Add(new UniformAreaLoadAssignment { LoadCase = "A", Wx = 0, Wy = 0, Wz = -5 });
-            model.Plates.Add(plate);
-
-            var support = new LinearObject(new Point(0, 0), new Point(3, 0));
-            support.Assignments.SupportLabel = "Fixed";
-            support.Assignments.Id = 1;
-            model.LinearObjects.Add(support);
-
-            model.SolverOptions.IncludeSecondOrderEffects = false;
-            model.SolverOptions.CheckConcreteShearStrength = CheckConcreteShearStrength.Disabled;
-            return model;
-        }
 
         [Fact]
         public void MinimalProjectMeshesIntoTheEngineModelOfEngineMd()
         {
-            var model = CreateMinimalModel();
+            var model = MinimalProject.Create();
 
             var analytical = AnalyticalModelFactory.Create(model, TokenCancellationSignal.None, null);
 
@@ -71,7 +40,7 @@ namespace Wall.Tests
         [Fact]
         public void OpeningLeavesNoElementsInsideIt()
         {
-            var model = CreateMinimalModel();
+            var model = MinimalProject.Create();
             var opening = new Plate(new[]
             {
                 new PolygonGeometry(new[] { new Point(1.2, 0.6), new Point(1.8, 0.6), new Point(1.8, 1.8), new Point(1.2, 1.8) }, false)
@@ -98,7 +67,7 @@ namespace Wall.Tests
         [Fact]
         public void CircularPlateMeshesFromItsCentreAndRadius()
         {
-            var model = CreateMinimalModel();
+            var model = MinimalProject.Create();
             model.Plates.Clear();
             model.LinearObjects.Clear();
             // The stored outline is only a placeholder: the mesh takes the circle from its centre

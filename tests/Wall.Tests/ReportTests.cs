@@ -51,33 +51,6 @@ namespace Wall.Tests
             }
         }
 
-        private static WallStorageModel CreateMinimalModel()
-        {
-            var model = WallModelFactory.CreateDefaultModel(DesignCode.ACI14, UnitSystem.SIMetric);
-
-            var plate = new Plate(new[]
-            {
-                new PolygonGeometry(new[] { new Point(0, 0), new Point(3, 0), new Point(3, 2.4), new Point(0, 2.4) }, false)
-            });
-            plate.PolygonType = PolygonType.Rectangle;
-            plate.RectStartPoint = new Point(0, 0);
-            plate.RectWidth = 3.0;
-            plate.RectHeight = 2.4;
-            plate.Assignments.PlateType = ShapeType.Solid;
-            plate.Assignments.PlateId = 1;
-            plate.Assignments.PlateLabel = "Plt-200";
-            plate.Assignments.UniformAreaLoadAssignments.Add(new UniformAreaLoadAssignment { LoadCase = "A", Wx = 0, Wy = 0, Wz = -5 });
-            model.Plates.Add(plate);
-
-            var support = new LinearObject(new Point(0, 0), new Point(3, 0));
-            support.Assignments.SupportLabel = "Fixed";
-            support.Assignments.Id = 1;
-            model.LinearObjects.Add(support);
-
-            model.SolverOptions.IncludeSecondOrderEffects = false;
-            model.SolverOptions.CheckConcreteShearStrength = CheckConcreteShearStrength.Disabled;
-            return model;
-        }
 
         private sealed class MemorySettings : ISettingsProvider
         {
@@ -201,7 +174,7 @@ namespace Wall.Tests
         [Fact]
         public void InputEchoIsInEveryReportFormat()
         {
-            WallReportingModel model = CreateReportingModel(CreateMinimalModel(), null);
+            WallReportingModel model = CreateReportingModel(MinimalProject.Create(), null);
 
             ReportSettings settings = GenerateAll(model);
 
@@ -239,7 +212,7 @@ namespace Wall.Tests
         [Fact]
         public void ResultTablesHoldTheSolverNumbers()
         {
-            WallStorageModel input = CreateMinimalModel();
+            WallStorageModel input = MinimalProject.Create();
             var executor = new SolverExecutor(null, new NoCancellation(), new FileSystemService());
             WallSolverState state = executor.RunSolverOnResult(executor.PrepareSolverResult(input), Path.Combine(folder, "minimal.results"));
             Assert.True(state.IsSolved);

@@ -264,26 +264,7 @@ namespace Wall.Tests
         [Fact]
         public void MinimalProject_ThroughTheExecutor_GivesTheHandValuesInReferenceUnits()
         {
-            var model = WallModelFactory.CreateDefaultModel(DesignCode.ACI14, UnitSystem.SIMetric);
-            var plate = new Plate(new[]
-            {
-                new PolygonGeometry(new[] { new Point(0, 0), new Point(3, 0), new Point(3, 2.4), new Point(0, 2.4) }, false)
-            });
-            plate.PolygonType = PolygonType.Rectangle;
-            plate.RectStartPoint = new Point(0, 0);
-            plate.RectWidth = 3.0;
-            plate.RectHeight = 2.4;
-            plate.Assignments.PlateType = ShapeType.Solid;
-            plate.Assignments.PlateId = 1;
-            plate.Assignments.PlateLabel = "Plt-200";
-            plate.Assignments.UniformAreaLoadAssignments.Add(new UniformAreaLoadAssignment { LoadCase = "A", Wx = 0, Wy = 0, Wz = -5 });
-            model.Plates.Add(plate);
-            var support = new LinearObject(new Point(0, 0), new Point(3, 0));
-            support.Assignments.SupportLabel = "Fixed";
-            support.Assignments.Id = 1;
-            model.LinearObjects.Add(support);
-            model.SolverOptions.IncludeSecondOrderEffects = false;
-            model.SolverOptions.CheckConcreteShearStrength = CheckConcreteShearStrength.Disabled;
+            var model = MinimalProject.Create();
 
             string folder = Path.Combine(Path.GetTempPath(), "SolverTests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);

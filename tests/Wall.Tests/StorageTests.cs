@@ -19,37 +19,6 @@ namespace Wall.Tests
 {
     public class StorageTests
     {
-        /// <summary>
-        /// The minimal project of ENGINE.md (e): the default ACI 14 SI model with one 3.0 x 2.4 m
-        /// plate under 5 kN/m² out of plane and a fixed support along its base.
-        /// </summary>
-        private static WallStorageModel CreateMinimalModel()
-        {
-            var model = WallModelFactory.CreateDefaultModel(DesignCode.ACI14, UnitSystem.SIMetric);
-
-            var plate = new Plate(new[]
-            {
-                new PolygonGeometry(new[] { new Point(0, 0), new Point(3, 0), new Point(3, 2.4), new Point(0, 2.4) }, false)
-            });
-            plate.PolygonType = PolygonType.Rectangle;
-            plate.RectStartPoint = new Point(0, 0);
-            plate.RectWidth = 3.0;
-            plate.RectHeight = 2.4;
-            plate.Assignments.PlateType = ShapeType.Solid;
-            plate.Assignments.PlateId = 1;
-            plate.Assignments.PlateLabel = "Plt-200";
-            plate.Assignments.UniformAreaLoadAssignments.Add(new UniformAreaLoadAssignment { LoadCase = "A", Wx = 0, Wy = 0, Wz = -5 });
-            model.Plates.Add(plate);
-
-            var support = new LinearObject(new Point(0, 0), new Point(3, 0));
-            support.Assignments.SupportLabel = "Fixed";
-            support.Assignments.Id = 1;
-            model.LinearObjects.Add(support);
-
-            model.SolverOptions.IncludeSecondOrderEffects = false;
-            model.SolverOptions.CheckConcreteShearStrength = CheckConcreteShearStrength.Disabled;
-            return model;
-        }
 
         /// <summary>
         /// The whole model as DataContract XML, so two models compare member by member.
@@ -77,7 +46,7 @@ namespace Wall.Tests
         [Fact]
         public void SavedProjectOpensAgainEqual()
         {
-            var model = CreateMinimalModel();
+            var model = MinimalProject.Create();
             var path = Path.Combine(Path.GetTempPath(), "StorageTests-" + Guid.NewGuid().ToString("N") + ".walx");
             try
             {
@@ -103,8 +72,8 @@ namespace Wall.Tests
         [Fact]
         public void SavingOverAnExistingProjectReplacesIt()
         {
-            var first = CreateMinimalModel();
-            var second = CreateMinimalModel();
+            var first = MinimalProject.Create();
+            var second = MinimalProject.Create();
             second.Plates[0].Assignments.UniformAreaLoadAssignments[0].Wz = -7;
 
             var stream = new MemoryStream();

@@ -22,37 +22,6 @@ namespace Wall.Tests
     /// </summary>
     public class ValidationTests
     {
-        /// <summary>
-        /// The minimal project of ENGINE.md (e): the default ACI 14 SI model, one 3 x 2.4 m plate
-        /// carrying 5 kN/m² out of plane, fixed along its base.
-        /// </summary>
-        private static WallStorageModel CreateMinimalModel()
-        {
-            var model = WallModelFactory.CreateDefaultModel(DesignCode.ACI14, UnitSystem.SIMetric);
-
-            var plate = new Plate(new[]
-            {
-                new PolygonGeometry(new[] { new Point(0, 0), new Point(3, 0), new Point(3, 2.4), new Point(0, 2.4) }, false)
-            });
-            plate.PolygonType = PolygonType.Rectangle;
-            plate.RectStartPoint = new Point(0, 0);
-            plate.RectWidth = 3.0;
-            plate.RectHeight = 2.4;
-            plate.Assignments.PlateType = ShapeType.Solid;
-            plate.Assignments.PlateId = 1;
-            plate.Assignments.PlateLabel = "Plt-200";
-            plate.Assignments.UniformAreaLoadAssignments.Add(new UniformAreaLoadAssignment { LoadCase = "A", Wx = 0, Wy = 0, Wz = -5 });
-            model.Plates.Add(plate);
-
-            var support = new LinearObject(new Point(0, 0), new Point(3, 0));
-            support.Assignments.SupportLabel = "Fixed";
-            support.Assignments.Id = 1;
-            model.LinearObjects.Add(support);
-
-            model.SolverOptions.IncludeSecondOrderEffects = false;
-            model.SolverOptions.CheckConcreteShearStrength = CheckConcreteShearStrength.Disabled;
-            return model;
-        }
 
         private static ValidationResult Validate(WallStorageModel model)
         {
@@ -67,7 +36,7 @@ namespace Wall.Tests
         [Fact]
         public void TheMinimalProjectValidatesClean()
         {
-            var result = Validate(CreateMinimalModel());
+            var result = Validate(MinimalProject.Create());
 
             Assert.True(result.IsValid, Describe(result));
         }
@@ -75,7 +44,7 @@ namespace Wall.Tests
         [Fact]
         public void AModelWithoutSupportIsRefused()
         {
-            var model = CreateMinimalModel();
+            var model = MinimalProject.Create();
             model.LinearObjects.Clear();
 
             var result = Validate(model);
@@ -87,7 +56,7 @@ namespace Wall.Tests
         [Fact]
         public void APlateNamingAnUndefinedDefinitionIsRefused()
         {
-            var model = CreateMinimalModel();
+            var model = MinimalProject.Create();
             model.Plates[0].Assignments.PlateLabel = "Plt-999";
 
             var result = Validate(model);
@@ -102,7 +71,7 @@ namespace Wall.Tests
         [Fact]
         public void AConcreteWithAnOutOfRangeStrengthIsRefused()
         {
-            var model = CreateMinimalModel();
+            var model = MinimalProject.Create();
             model.ConcreteDefinitions.Single(c => c.Label == "C25").CompressiveStrength = 200;
 
             var result = Validate(model);
@@ -118,7 +87,7 @@ namespace Wall.Tests
         [Fact]
         public void ANodeNamingAnUndefinedSpringIsRefused()
         {
-            var model = CreateMinimalModel();
+            var model = MinimalProject.Create();
             var node = new Node(new Point(1.5, 1.2)) { Id = 7 };
             node.Assignments.SpringLabel = "Spr-9";
             model.Nodes.Add(node);
@@ -136,7 +105,7 @@ namespace Wall.Tests
         [Fact]
         public void ALinearObjectNamingAnUndefinedSupportIsRefused()
         {
-            var model = CreateMinimalModel();
+            var model = MinimalProject.Create();
             model.LinearObjects[0].Assignments.SupportLabel = "Pinned";
 
             var result = Validate(model);
@@ -151,7 +120,7 @@ namespace Wall.Tests
         [Fact]
         public void AModelWithoutCombinationsIsRefused()
         {
-            var model = CreateMinimalModel();
+            var model = MinimalProject.Create();
             model.ServiceLoadCombinations.Clear();
 
             var result = Validate(model);
