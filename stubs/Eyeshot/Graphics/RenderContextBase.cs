@@ -112,6 +112,7 @@ namespace devDept.Graphics
 
         public void SetLineSize(float size, bool scaleWithDpi = true, bool isPointSize = false) { }
         public void SetLineSizeExt(float size) { }
+        public void SetPointSize(float size, bool scaleWithDpi = true) { }
         public void EnableLineStipple(bool enable) { }
         public void SetLineStipple(int factor, ushort pattern, Camera camera) { }
         public void EnableXOR(bool enable) { }
@@ -125,6 +126,7 @@ namespace devDept.Graphics
         public void DrawLines(Point3D[] vertices) { }
         public void DrawLineStrip(Point3D[] vertices) { }
         public void DrawTriangles(Point3D[] vertices) { }
+        public void DrawPoints(Point3D[] points) { }
         public void DrawQuad(RectangleF rectangle) { }
         public void EndDrawBufferedLines() { }
 
