@@ -36,7 +36,7 @@ namespace devDept.Eyeshot
         public ToolBar ToolBar { get; } = new ToolBar();
 
         /// <summary>The viewport frame (left, bottom, width, height) in pixels.</summary>
-        public Rectangle GetViewFrame() => new Rectangle(0, 0, Size.Width, Size.Height);
+        public int[] GetViewFrame() => new[] { 0, 0, Size.Width, Size.Height };
     }
 
     public class Grid : IDisposable
