@@ -7,9 +7,9 @@ namespace CursorTools
 
 		}
 
-		public override void HandleBeginMouseMove(System.Windows.Input.MouseEventArgs args, System.Drawing.Point screenPosition, devDept.Geometry.Point3D planePosition)
+		public override void HandleMouseMove(System.Windows.Input.MouseEventArgs args, System.Drawing.Point screenPosition, devDept.Geometry.Point3D planePosition)
         {
-            base.HandleBeginMouseMove(args, screenPosition, planePosition);
+            base.HandleMouseMove(args, screenPosition, planePosition);
 
 			// While the left panel reports errors, tools are blocked and the cursor is left
 			// unchanged to signal that.
@@ -24,7 +24,7 @@ namespace CursorTools
 		/// </summary>
 		protected override void UpdateCursor()
 		{
-			ApplyCursor(MeldaZa.Products.Wall.Resources.WallResources.Black_Arrow_CursorData);
+			SetCustomCursorData(MeldaZa.Products.Wall.Resources.WallResources.Black_Arrow_CursorData);
 		}
 	}
 }

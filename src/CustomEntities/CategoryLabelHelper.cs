@@ -2,7 +2,6 @@ using EditorSupport;
 using Palettes;
 using MeldaZa.CoreAssets;
 using MeldaZa.CoreAssets.Localizer;
-using MeldaZa.CoreAssets.Wall.Enums;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
@@ -35,7 +34,7 @@ namespace CustomEntities
 
             // The definition can be null. Every case that reads it uses ?., so those cases return
             // null, not empty, when no definition is found.
-            var stiffenerDefinition = projectContext.TemporaryAssignments.GetDefinition(linearObject);
+            var stiffenerDefinition = projectContext.TemporaryAssignments.GetStiffener(linearObject);
             switch (category)
             {
                 case TextCategory.Label:

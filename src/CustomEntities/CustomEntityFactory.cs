@@ -57,12 +57,12 @@ internal static class CustomEntityFactory
     public static CustomLinearPath CreateCustomLinearPath(IList<Point3D> points, Color color, int triangleDepth = 1)
     {
         var polyline = new CustomLinearPath(points);
-        // Lifting the path by ZOffsetModifier times the depth keeps it drawn above mesh faces at
+        // Lifting the path by the small line offset times the depth keeps it drawn above mesh faces at
         // lower depths.
-        polyline.Translate(0, 0, DrawingConstants.ZOffsetModifier * triangleDepth);
+        polyline.Translate(0, 0, DrawingConstants.LineOffsetSmall * triangleDepth);
         polyline.Color = color;
         polyline.ColorMethod = colorMethodType.byLayer;
-        polyline.VisualOrder = DrawingConstants.ZOffsetModifier;
+        polyline.VisualOrder = DrawingConstants.LineOffsetSmall;
         return polyline;
     }
 }

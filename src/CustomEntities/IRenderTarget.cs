@@ -21,10 +21,24 @@ namespace CustomEntities
 
         ILinearLoadsRenderer LinearLoadsRenderer { get; }
 
+        IUniformAreaLoadsRenderer UniformAreaLoadsRenderer { get; }
+
+        ILinearAreaLoadsRenderer LinearAreaLoadsRenderer { get; }
+
         /// <summary>
         /// Draws every renderer's content in every model viewport.
         /// </summary>
         void DrawAll();
+
+        /// <summary>
+        /// Hook run after an overlay (e.g. the selection rectangle) is drawn; does nothing.
+        /// </summary>
+        void EmptyHook();
+
+        /// <summary>
+        /// Batches the drawing of every model viewport until the returned scope is disposed.
+        /// </summary>
+        System.IDisposable BeginRenderScope();
 
         /// <summary>
         /// Rebuilds every renderer's content in every model viewport.
@@ -35,5 +49,10 @@ namespace CustomEntities
         /// Updates every renderer's content in every model viewport.
         /// </summary>
         void UpdateAll();
+
+        /// <summary>
+        /// Repaints every model viewport with the entities it already holds.
+        /// </summary>
+        void RefreshAll();
     }
 }

@@ -1,7 +1,6 @@
 using Wall.LoadCases3;
 using System.Linq;
 using App.Diagrams;
-using bf;
 using LoadCases2;
 using SelectScopeViewModels;
 using ViewportState;

@@ -115,11 +115,11 @@ namespace EditorSupport
                     // action has already completed in finally.
                     LayoutHelper.BeginInvokeOnApplicationThread(() =>
                     {
-                        this.clipboardService.__n8e32b9eee606b7431ea1a602();
+                        this.clipboardService.ClearItems();
 
                         foreach (var viewport in this.viewportManager.Viewports.OfType<IModelEditorViewport>())
                         {
-                            viewport.EditorContext.Selection.qqb();
+                            viewport.EditorContext.Selection.TryClearSelection();
                         }
 
                         // Rebuilding the analytical model must follow the refresh so that it is
@@ -164,7 +164,7 @@ namespace EditorSupport
                     if (viewport is IModelEditorViewport editorViewport)
                     {
                         editorViewport.Editor.RecalculateCameraPosition(units.DimensionStructure, lengthUnit);
-                        editorViewport.Renderer.__ne11d93e4f9996dc88c129be2();
+                        editorViewport.Renderer.InvalidateEditor();
                     }
                 }
 

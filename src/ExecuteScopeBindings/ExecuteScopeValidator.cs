@@ -1,7 +1,5 @@
 using EditorSupport;
 using FluentValidation;
-using MeldaZa.CoreAssets.AppManager.Wall.BLL.Helpers;
-using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.ModelProjection;
 using MeldaZa.Products.Wall.Editor.Execute;
 
 namespace ExecuteScopeBindings
@@ -16,7 +14,7 @@ namespace ExecuteScopeBindings
 		{
 			// A fresh validation context is taken from the current model on every call, so the
 			// rules see the model as it is now rather than when this validator was built.
-			var validator = new ExecuteSolverOptionsValidator(projectContext.Model.CreateValidationContext());
+			var validator = new ExecuteSolverOptionsValidator(projectContext.Model.CreateReportContext());
 			return validator.Validate(viewModel);
 		}
 

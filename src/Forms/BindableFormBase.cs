@@ -42,6 +42,33 @@ namespace Forms
 
         public bool HasBindingErrors => _errors.Any();
 
+        /// <summary>
+        /// Form property names whose validation failures are looked up under another property's
+        /// name (form property, validated property).
+        /// </summary>
+        protected Dictionary<string, string> EffectivePropertyMap { get; } = new Dictionary<string, string>();
+
+        protected override string GetEffectivePropertyName(string propertyName)
+        {
+            return EffectivePropertyMap.TryGetValue(propertyName, out string effective) ? effective : propertyName;
+        }
+
+        /// <summary>
+        /// Validates the property again, which updates its errors and raises ErrorsChanged.
+        /// </summary>
+        protected void RaiseErrorsChanged(string propertyName)
+        {
+            UpdateErrors(propertyName);
+        }
+
+        /// <summary>
+        /// Called before a load writes the fields directly; no setter runs during the load, so
+        /// nothing is validated or written to the entity until the following refresh.
+        /// </summary>
+        protected void LockPropertiesForUpdate()
+        {
+        }
+
         protected T ViewModel { get; }
 
         public bool IsFormExpanded

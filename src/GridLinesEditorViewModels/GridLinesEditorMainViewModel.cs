@@ -30,9 +30,9 @@ namespace GridLinesEditorViewModels
         private readonly IGridGenerator gridGenerator;
         private readonly ISettingsWindowViewModel settingsWindow;
         private readonly CommandBase importExportService;
-        private readonly IGridLinesToolbarManager toolbarManager;
-        private readonly IHorizontalGridEditorViewModel horizontalGridEditor;
-        private readonly IVerticalGridEditorViewModel verticalGridEditor;
+        private readonly App.GridLines.IGridLineRibbonViewModel toolbarManager;
+        private readonly IGridLinesEditorHorizontalViewModel horizontalGridEditor;
+        private readonly IGridLinesEditorVerticalViewModel verticalGridEditor;
         private readonly DisplayOptionsPopupViewModel displayOptionsPopup;
         private readonly DelegateCommand addGridLineCommand;
         private readonly DelegateCommand generateGridCommand;
@@ -40,7 +40,7 @@ namespace GridLinesEditorViewModels
         private readonly DelegateCommand exportGridCommand;
         private readonly DelegateCommand openSettingsCommand;
 
-        public GridLinesEditorMainViewModel(Lazy<IGridLinesEditorMainView> lazyView, IServiceContainer services, IHorizontalGridEditorViewModel horizontalGridEditor, IVerticalGridEditorViewModel verticalGridEditor, IGridLinesToolbarManager toolbarManager, IGridGenerator gridGenerator, ISettingsWindowViewModel settingsWindow, CommandBase importExportService, DisplayOptionsViewModelFactory2 displayOptionsViewModelFactory) : base(lazyView, services)
+        public GridLinesEditorMainViewModel(Lazy<IGridLinesEditorMainView> lazyView, IServiceContainer services, IGridLinesEditorHorizontalViewModel horizontalGridEditor, IGridLinesEditorVerticalViewModel verticalGridEditor, App.GridLines.IGridLineRibbonViewModel toolbarManager, IGridGenerator gridGenerator, ISettingsWindowViewModel settingsWindow, CommandBase importExportService, DisplayOptionsViewModelFactory2 displayOptionsViewModelFactory) : base(lazyView, services)
         {
             // Every dependency is null-checked here except settingsWindow, so OpenSettings can
             // fail later rather than at construction.
@@ -64,7 +64,7 @@ namespace GridLinesEditorViewModels
             Toolbar.ToolActivated += OnToolActivated;
         }
 
-        public IGridLinesToolbarManager Toolbar
+        public App.GridLines.IGridLineRibbonViewModel Toolbar
         {
             get
             {
@@ -72,7 +72,7 @@ namespace GridLinesEditorViewModels
             }
         }
 
-        public IHorizontalGridEditorViewModel HorizontalGridEditor
+        public IGridLinesEditorHorizontalViewModel HorizontalGridEditor
         {
             get
             {
@@ -80,7 +80,7 @@ namespace GridLinesEditorViewModels
             }
         }
 
-        public IVerticalGridEditorViewModel VerticalGridEditor
+        public IGridLinesEditorVerticalViewModel VerticalGridEditor
         {
             get
             {
@@ -310,7 +310,7 @@ namespace GridLinesEditorViewModels
 
         public void ResetToolbarState()
         {
-            Toolbar.ResetState();
+            Toolbar.RestoreActiveTool();
         }
 
         private void OnToolActivated(object sender, ToolActivatedEventArgs e)
@@ -321,7 +321,7 @@ namespace GridLinesEditorViewModels
             {
                 // EditorContext can be null here when the active viewport is not a model editor
                 // viewport.
-                EditorContext.Selection.Grid.Reset(true);
+                EditorContext.Selection.Grid.ClearSelection(true);
                 EditorContext.Selection.Grid.ClearSelection(true);
                 EditorContext.Selection.Grid.ClearSelection(false);
                 VerticalGridEditor.ClearSelectedItem();

@@ -7,5 +7,8 @@ namespace App.Diagrams
     /// </summary>
     internal interface GridScope : IEditorScope
     {
+        void ExecuteCommand(GridLinesEditorViewModels.GridLineAction settings);
+
+        bool CanExecuteCommand(GridLinesEditorViewModels.GridLineAction settings);
     }
 }

@@ -18,7 +18,7 @@ namespace GridLinesEditorViewModels
         public VerticalGridLinesEditorViewModel(
             Lazy<IGridLinesEditorVerticalView> view,
             IServiceContainer services,
-            IWallEditToolbar toolbar,
+            App.GridLines.IGridLineRibbonViewModel toolbar,
             IWallLimits wallLimits,
             IDefinitionsContext definitionsContext)
             : base(Strings.StringVertical_UPPER,

@@ -202,13 +202,13 @@ namespace ImportExportCommands
                 EditorContext.SnappingCache.UpdateFromModelArgs( projectContext );
 
                 // refresh temp objects
-                EditorContext.ModelContext.Geometry.RefreshUserDefinedTempSolidObjects();
+                EditorContext.ModelContext.Geometry.Refresh();
                 // Transparent parts are rebuilt from the current model shapes, so this must follow
                 // the import.
-                EditorContext.ModelContext.Geometry.RefreshTransparentParts( projectContext.Model.Shapes );
+                EditorContext.ModelContext.Geometry.AddShape( projectContext.Model.Shapes, null );
 
                 ( (ViewportRenderer)services.Renderer ).RenderView( false, false, true );
-                services.Renderer.UpdateAfterSettingChange();
+                services.Renderer.UpdateAll();
                              
             }
             catch ( Exception ex ) {

@@ -52,7 +52,7 @@ namespace Interaction
             base.OnActivated();
             // The wrapper is set after the base activation, so the Escape handling takes effect
             // whenever this tool becomes active.
-            this.SetMouseAndKeyboard(PointingWrapper);
+            this.ActivateTool(PointingWrapper);
         }
     }
 }

@@ -10,7 +10,7 @@ using MeldaZa.CoreAssets.Localizer;
 using System;
 using App.Diagrams;
 using EditorSupport;
-using LoadViews;
+using Gui.Wall.Selection;
 using Panels;
 using Services2;
 using Wall.Editor.DisplayOptions;
@@ -82,6 +82,10 @@ namespace LinearAreaLoads2
         /// EnsureViewCreated triggers OnViewInitialized, which creates PropertiesEditor. The
         /// null-conditional Attach covers a view that fails to initialize.
         /// </summary>
+        void ILinearLoadsViewModel.Reset() => Deactivate();
+
+        void ILinearLoadsViewModel.SetDataContext() => Activate();
+
         public void Activate()
         {
             EnsureViewCreated();
@@ -126,7 +130,7 @@ namespace LinearAreaLoads2
         {
             if (!e.IsUndoRedo)
             {
-                ((IValidatable)this.LinearAreaLoadContext).ResetValue(false);
+                ((IValidatable)this.LinearAreaLoadContext).ClearFormValues(false);
             }
         }
 
@@ -195,7 +199,7 @@ namespace LinearAreaLoads2
                 this.Services.MouseAndKeyboard.CancelEdition(this.inputEditor, true);
             }
 
-            this.LinearAreaLoadContext.OnSelectionChanged();
+            this.LinearAreaLoadContext.RefreshOnUiThread();
 
             this.RaisePropertyChanged(nameof(this.ViewportRenderOptions));
 
@@ -224,7 +228,7 @@ namespace LinearAreaLoads2
 
         public void ApplyShapeSelection(IList<ShapeModel> selectedShapes)
         {
-            this.LinearAreaLoadContext.ApplyChanges(selectedShapes, false, true);
+            this.LinearAreaLoadContext.SetSelection(selectedShapes, false, true);
             RefreshState();
         }
 
@@ -247,10 +251,10 @@ namespace LinearAreaLoads2
         /// </summary>
         private void RenderLoad()
         {
-            using (this.Services.Renderer.BeginRendering())
+            using (this.Services.Renderer.BeginRenderScope())
             {
-                this.Services.Renderer.ResetAreaLoads();
-                this.Services.Renderer.SendToRenderer();
+                this.Services.Renderer.LinearAreaLoadsRenderer.Render();
+                this.Services.Renderer.DrawAll();
             }
             this.RefreshState();
         }
@@ -329,7 +333,7 @@ namespace LinearAreaLoads2
                 Services.MouseAndKeyboard.CancelEdition(inputEditor, true);
             }
 
-            this.LinearAreaLoadContext.ResetValue(true);
+            this.LinearAreaLoadContext.ClearFormValues(true);
         }
 
         #endregion Private Methods
@@ -352,7 +356,7 @@ namespace LinearAreaLoads2
             var currentCase = Services.LoadsContext.SelectedLoadCase?.Case;
             void deleteSelectedLoadsInCurrentLoadCase(ShapeModel selected)
             {
-                selected.Assignments.Delete(currentCase);
+                selected.Assignments.RemoveLinearAreaLoad(currentCase);
             }
 
             // The selection is copied before deleting, so the loop does not enumerate a collection
@@ -360,7 +364,7 @@ namespace LinearAreaLoads2
             var currentShapeSelection = this.LinearAreaLoadContext.CurrentSelection.ToList();
             currentShapeSelection.ForEach(deleteSelectedLoadsInCurrentLoadCase);
             
-            this.LinearAreaLoadContext.ResetValue(true);
+            this.LinearAreaLoadContext.ClearFormValues(true);
         }
         #endregion
     }

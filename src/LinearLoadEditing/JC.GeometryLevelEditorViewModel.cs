@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Controls;
-using EditorContracts;
 using EditorSupport;
 using Panels;
 using Services2;
@@ -51,6 +50,10 @@ namespace LinearLoadEditing
             }
         }
 
+        void ILinearLoadsViewModel.Reset() => DeactivateEditor();
+
+        void ILinearLoadsViewModel.SetDataContext() => RefreshEditor();
+
         /// <summary>
         /// Detaches the properties editor; safe to call before the view exists because the editor
         /// may still be null.
@@ -94,7 +97,7 @@ namespace LinearLoadEditing
             if (e.IsUndoRedo)
                 return;
             LinearLoadContext.ReplaceExistingLoad = true;
-            ((ILinearLoadValidatable)LinearLoadContext).EnableCommand(skipValidation: false);
+            ((ILinearLoadValidatable)LinearLoadContext).ClearLoadsValues(false);
         }
 
         private void OnSelectionChanged(object sender, EventArgs e)

@@ -70,13 +70,13 @@ namespace LinearLoadEditing
             if (!LinearLoadContext.IsValid)
                 Services.MouseAndKeyboard.CancelEdition(editorForOperationToCancel, true);
 
-            LinearLoadContext.SynchronizeCurrentLoad();
+            LinearLoadContext.RefreshOnUiThread();
             RaisePropertyChanged("ViewportRenderOptions");
         }
 
         public void AssignLoads(IList<LinearObjectModel> loads)
         {
-            LinearLoadContext.AssignSelection(loads, false, true);
+            LinearLoadContext.SetSelection(loads, false, true);
             OnEditorStateChanged();
         }
 
@@ -103,10 +103,10 @@ namespace LinearLoadEditing
         private void ReDrawMomentRelatedViews()
         {
             // Batching makes both redraws happen as one render pass.
-            using (Services.Renderer.BeginRenderBatch())
+            using (Services.Renderer.BeginRenderScope())
             {
-                this.Services.Renderer.RedrawExecuteEditorView();
-                this.Services.Renderer.InvalidateWallMomentsViewports();
+                this.Services.Renderer.LinearLoadsRenderer.Render();
+                this.Services.Renderer.DrawAll();
             }
             OnEditorStateChanged();
         }
@@ -163,7 +163,7 @@ namespace LinearLoadEditing
             }
             catch (Exception ex)
             {
-                Services.ErrorsHandler.HandleUnexpectedException(StringExtensions.WithEllipsis(Strings.StringAnUnknownErrorOccrued), ex);
+                Services.ErrorsHandler.HandleUnexpectedException(StringExtensions.WithEllipsis(Strings.StringAnUnknownErrorOccrued), ex, null);
             }
         }
 
@@ -176,10 +176,10 @@ namespace LinearLoadEditing
             bool cleared = false;
             foreach (LinearObjectModel selector in LinearLoadContext.CurrentSelection)
             {
-                if (selector.LinearObjectAssignments.ClearAssignments(Services.LoadsContext.SelectedLoadCase?.Case))
+                if (selector.LinearObjectAssignments.RemoveUniformLineLoad(Services.LoadsContext.SelectedLoadCase?.Case))
                     cleared = true;
             }
-            LinearLoadContext.EnableCommand(skipValidation: true);
+            LinearLoadContext.ClearLoadsValues(true);
 
             return cleared;
         }
@@ -204,7 +204,7 @@ namespace LinearLoadEditing
             {
                 if (!LinearLoadContext.IsValid)
                     Services.MouseAndKeyboard.CancelEdition(editorForOperationToCancel, true);
-                LinearLoadContext.EnableCommand(skipValidation: true);
+                LinearLoadContext.ClearLoadsValues(true);
             }
         }
 

@@ -7,7 +7,7 @@ namespace EditorSupport
     /// <summary>
     /// The contract the program registers LinearLoadsViewModel under.
     /// </summary>
-    internal interface ILinearLoadPanel : IViewHost<LinearLoadsView>
+    internal interface ILinearLoadPanel : IViewHost<LinearLoadsView>, ILinearLoadsViewModel
     {
         DisplayOptionsPopupViewModel DisplayOptionsPopup { get; }
     }
@@ -17,5 +17,8 @@ namespace EditorSupport
     /// </summary>
     internal interface LinearLoadsView : IPanelView
     {
+        event System.EventHandler LoadCasesIsEnabledChanged;
+
+        event System.EventHandler LoadsSelectionChanged;
     }
 }

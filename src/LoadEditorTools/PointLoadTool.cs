@@ -189,12 +189,12 @@ namespace LoadEditorTools
             }
 
             planePosition = ApplyOrthoLock(SnapMode.Default, planePosition);
-            Services.GuiController.StatusBar.UpdateCursorPosition(planePosition);
+            Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
             if (pointLoadState == PointLoadPhase.Idle)
             {
                 planePosition = ApplyOrthoLock(SnapMode.Default, planePosition);
-                Services.GuiController.StatusBar.UpdateCursorPosition(planePosition);
+                Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
                 DrawDynamicInputCrosshair(dynamicInputMousePosition);
                 
@@ -205,7 +205,7 @@ namespace LoadEditorTools
             }
             else if (pointLoadState == PointLoadPhase.Dragging)
             {
-                Services.GuiController.StatusBar.UpdateCursorPosition(planePosition);
+                Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
                 // The rectangle is held in screen coordinates and is later compared with projected
                 // node positions.
                 selectionRectangle = RectangleSelectionHelper.DrawSelectionRectangle(screenMouseDown, screenPosition, Editor, Editor.renderContext, Renderer);
@@ -308,7 +308,7 @@ namespace LoadEditorTools
             base.HandleChangedState();
             canvasMouseDown = null;
             pointLoadState = PointLoadPhase.Idle;
-            Renderer.FlushChanges();
+            Renderer.DrawAll();
         }
 
         private void ResetPhase()
@@ -334,11 +334,11 @@ namespace LoadEditorTools
         private void InvalidateLoadRenderers()
         {
             // Render updates are suspended so both renderers flush together.
-            using (Renderer.SuspendRenderMethod())
+            using (Renderer.BeginRenderScope())
             {
-                Renderer.PointLoadsRenderer.Invalidate();
-                Renderer.NodesRenderer.Invalidate();
-                Renderer.FlushChanges();
+                Renderer.PointLoadsRenderer.Render();
+                Renderer.NodesRenderer.Render();
+                Renderer.DrawAll();
             }
         }
 

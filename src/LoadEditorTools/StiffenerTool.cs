@@ -17,7 +17,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Input;
 using MeldaZa.Products.Wall.Resources;
-using MeldaZa.Products.Wall.Editor.Core.EditorAutoCad;
 using MeldaZa.CoreAssets.Localizer;
 
 /// <summary>
@@ -61,7 +60,7 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
     /// <inheritdoc />
     protected override void UpdateCursor()
     {
-        this.ChangeCurrentCursor(WallResources.Black_Arrow_Add_CursorData);
+        this.SetCustomCursorData(WallResources.Black_Arrow_Add_CursorData);
     }
 
     /// <inheritdoc />
@@ -80,12 +79,12 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
     {
         base.HandleMouseDown(args, screenPosition, planePosition);
 
-        if (!this.ValidatePlaneHit(true))
+        if (!this.ShouldHandleMouseEvent(true))
         {
             return;
         }
 
-        if (this.MustCancelTool(args))
+        if (this.ConsumeMouseButton(args))
         {
             return;
         }
@@ -100,7 +99,7 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
 
         if (this.state == StiffenerToolState.Dragging)
         {
-            this.ClearDynamicInput();
+            this.HideDynamicInput();
         }
         else if (this.state == StiffenerToolState.Idle)
         {
@@ -114,7 +113,7 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
     {
         base.OnActivated();
 
-        this.StartService(Strings.StringSpecifyStiffener, true, true);
+        this.ShowDynamicInput(Strings.StringSpecifyStiffener, true, true, true);
     }
 
     /// <inheritdoc />
@@ -124,7 +123,7 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
 
         this.inputPoint = null;
         this.Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-        this.ClearDynamicInput();
+        this.HideDynamicInput();
 
         this.Cancel();
     }
@@ -134,12 +133,12 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
     {
         base.HandleMouseUp(args, screenPosition, planePosition);
 
-        if (!this.ValidatePlaneHit(true))
+        if (!this.ShouldHandleMouseEvent(true))
         {
             return;
         }
 
-        if (this.MustCancelTool(args))
+        if (this.ConsumeMouseButton(args))
         {
             return;
         }
@@ -169,7 +168,7 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
         if (!selectedLinearObjects.Any() &&
             this.state == StiffenerToolState.Idle)
         {
-            this.SearchClosestItem(planePosition, false);
+            this.CommitPoint(planePosition, false);
         }
         else
         {
@@ -191,14 +190,14 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
         this.inputPoint = null;
         this.nearbyObjects.Clear();
 
-        if (!this.ValidatePlaneHit(false))
+        if (!this.ShouldHandleMouseEvent(false))
         {
             return;
         }
 
         if (this.state == StiffenerToolState.Idle)
         {
-            if (this.startPlanePoint != null && this.ArePointsDistinct(this.startPlanePoint, planePosition))
+            if (this.startPlanePoint != null && ExceedsDragThreshold(this.startPlanePoint, planePosition))
             {
                 //Start rubber band selection
                 this.state = StiffenerToolState.Dragging;
@@ -208,7 +207,7 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
             this.UpdateNearbyObjects(planePosition);
             this.Viewports.InvalidateDrawing();
         }
-        else if (this.state == StiffenerToolState.Dragging && this.ArePointsDistinct(this.startPlanePoint, planePosition))
+        else if (this.state == StiffenerToolState.Dragging && ExceedsDragThreshold(this.startPlanePoint, planePosition))
         {
             this.Viewports.InvalidateDrawing();
         }
@@ -219,7 +218,7 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
     {
         base.HandleDrawOverlay(data, screenPosition, planePosition);
 
-        if (planePosition == null || !this.ValidatePlaneHit(false))
+        if (planePosition == null || !this.ShouldHandleMouseEvent(false))
         {
             return;
         }
@@ -227,25 +226,25 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
         if (this.state == StiffenerToolState.Idle)
         {
             // No snapping is used for the idle coordinate readout.
-            planePosition = this.StaticPlaneAligner(SnapMode.None, planePosition);
+            planePosition = this.SnapPoint(SnapMode.None, planePosition);
 
             //Show hit position in status bar
-            this.Services.GuiController.StatusBar.DrawPoint2DCoordinates(planePosition);
+            this.Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
-            this.RefreshInputDataAndDisplayWireFrameInput(this.inputPoint);
+            this.DrawPoint(this.inputPoint);
             this.DrawNearbyStiffeners();
             if (this.inputPoint != null)
             {
-                this.DisplayPoint3DInPoint2DSpace(this.inputPoint);
+                this.DrawDynamicInputCrosshair(this.inputPoint);
             }
         }
         else if (this.state == StiffenerToolState.Dragging)
         {
             //Show hit position in status bar
-            this.Services.GuiController.StatusBar.DrawPoint2DCoordinates(planePosition);
+            this.Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
             //Update rubber band rectangle
-            this.selectionRectangle = RectangleSelectionHelper.CalculateRectangle(this.startScreenPoint, screenPosition, this.Editor, ((devDept.Eyeshot.WorkspaceBase)this.Editor).renderContext, this.Renderer);
+            this.selectionRectangle = RectangleSelectionHelper.DrawSelectionRectangle(this.startScreenPoint, screenPosition, this.Editor, ((devDept.Eyeshot.WorkspaceBase)this.Editor).renderContext, this.Renderer);
         }
     }
 
@@ -270,7 +269,7 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
         this.startPlanePoint = null;
         this.state = StiffenerToolState.Idle;
 
-        this.Renderer.Refresh();
+        this.Renderer.DrawAll();
     }
 
     private void DrawNearbyStiffeners()
@@ -297,7 +296,7 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
     private LinearObjectModel FindLinearObjectAt(Point3D pt)
     {
         // Extended snapping is applied before the point is projected to the screen.
-        pt = this.SnapToPlane(SnapMode.ExtendedLines, pt);
+        pt = this.SnapPoint(SnapMode.ExtendedLines, pt);
         var screenPosition = ((devDept.Eyeshot.Workspace)this.Editor).WorldToScreen(pt);
 
         // Pick the first linear object whose stiffener geometry contains the screen point
@@ -334,13 +333,13 @@ internal sealed class StiffenerTool : BaseToolWithCustomCursor, IEditorTool, IPl
     /// </summary>
     private void RefreshRendering()
     {
-        using (this.Renderer.EditContext())
+        using (this.Renderer.BeginRenderScope())
         {
-            this.Renderer.StiffenersRenderer.ResetRender();
+            this.Renderer.StiffenersRenderer.Refresh();
 
-            this.Renderer.LinearLoadsRenderer.ResetRender();
+            this.Renderer.LinearLoadsRenderer.Refresh();
 
-            this.Renderer.Refresh();
+            this.Renderer.DrawAll();
         }
     }
 

@@ -1,6 +1,6 @@
 using App.Diagrams;
 using jo;
-using jx;
+using Services2;
 using ModelDisplayToolbars;
 using PointLoadContexts;
 using MeldaZa.Products.Wall.Editor.ModelDisplay;

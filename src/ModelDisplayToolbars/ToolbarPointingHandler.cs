@@ -52,7 +52,7 @@ namespace ModelDisplayToolbars
             base.OnActivated();
             // Installing the wrapper after base activation makes Escape cancel tools while this
             // toolbar is active.
-            this.SetMouseAndKeyboard(PointingWrapper);
+            this.ActivateTool(PointingWrapper);
         }
     }
 }

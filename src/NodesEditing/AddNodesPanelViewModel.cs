@@ -40,7 +40,7 @@ namespace NodesEditing
             this.Toolbar.ToolActivated += this.ToolbarToolActivated;
 
             // Binding conversion errors are handled asynchronously for this panel.
-            this.AsyncBindingConversionErrorsHandling = true;
+            this.EnableBindingValidationErrorsHandling = true;
 
             // No notifications are raised yet, as nothing is bound during construction.
             this.SetDefaultValues(raisePropertyChanged: false);
@@ -89,7 +89,7 @@ namespace NodesEditing
             {
                 // The minimum mesh size is the lower limit for spacing, with zero when it has
                 // none.
-                var numericDeformationLimit = DesignDefaults.CreateBoundaries(this.Project.Model.DevToolsAccess()).SolverOptions.MeshSize.Min ?? 0;
+                var numericDeformationLimit = DesignDefaults.CreateBoundaries(this.Project.Model.CreateReportContext()).SolverOptions.MeshSize.Min ?? 0;
                 // Invalid spacing is not stored, and the error stays on the property.
                 if (this.ValidateInputValue(numericDeformationLimit, 65000d, true, true, value, nameof(this.AddNodesSpacing))
                     && this.SetProperty(ref this.addNodesSpacing, value))
@@ -140,7 +140,7 @@ namespace NodesEditing
         {
             this.EnsureViewCreated();
             // Any edit still open in the panel is cancelled, not committed, when the scope leaves.
-            this.Services.MouseAndKeyboard.CommitOrCancelEdition(this.View, cancel: true);
+            this.Services.MouseAndKeyboard.CancelEdition(this.View);
             this.Toolbar.OnDeactivated();
 
             base.OnDeactivated();
@@ -148,7 +148,7 @@ namespace NodesEditing
 
         public void ResetToolbar()
         {
-            this.Toolbar.ActivateSelectTool();
+            this.Toolbar.ActivateTool(this.Toolbar.AddSingleNodeWrapper);
         }
 
         private void MessageBusOnProjectLoaded(object sender, ViewEvents.ModelChangedEventArgs e)
@@ -204,8 +204,16 @@ namespace NodesEditing
 
         private void ApplyNodeRenderOptions()
         {
-            ((IModelEditorViewport)this.Services.Viewports.ActiveViewport).Renderer.CreateTemporaryGeometry();
+            ((IModelEditorViewport)this.Services.Viewports.ActiveViewport).Renderer.UpdateAll();
             this.ApplyRenderOptionsUpdates();
+        }
+
+        /// <summary>
+        /// Repaints the active viewport so changed render options show.
+        /// </summary>
+        private void ApplyRenderOptionsUpdates()
+        {
+            this.Services.Viewports.InvalidateActiveViewport();
         }
 
         private bool ValidateInputValue(

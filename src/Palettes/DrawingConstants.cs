@@ -76,6 +76,9 @@ namespace Palettes
         public static readonly Color HighlightFillColor = Color.FromArgb(150, 247, 247, 247);
         public static readonly Color HighlightFillColorAlt = Color.FromArgb(150, 247, 247, 247);
         public static readonly Color SelectionFillColor = Color.FromArgb(150, 247, 247, 247);
+        // Dashed outline of the rectangle (window) selection.
+        public static readonly Color SelectionBorderColor = Color.Black;
+        public static readonly float SelectionLineWidth = 1f;
         public static readonly Color PlateColor = Color.FromArgb(255, 171, 206, 130);
         public static readonly Color PlateColorAlt = Color.FromArgb(255, 171, 206, 130);
         public static readonly Color StiffenerColor = Color.FromArgb(255, 171, 206, 130);
@@ -93,6 +96,13 @@ namespace Palettes
         public static readonly Color OutlineColor = Color.Black;
         public static readonly Color NodeColor = Color.FromArgb(255, 46, 170, 51);
         public static readonly Color SelectedNodeColor = Color.FromArgb(255, 255, 0, 0);
+        // Plate outlines drawn by the plate tools, by highlight mode.
+        public static readonly Color NewColor = Color.FromArgb(255, 0, 120, 215);
+        public static readonly Color SelectedColor = Color.FromArgb(255, 0, 0, 128);
+        public static readonly Color HighlightedColor = Color.FromArgb(255, 255, 140, 0);
+        public static readonly Color ErrorColor = Color.FromArgb(255, 255, 0, 0);
+        public static readonly float HighlightedLineSize = 2f;
+        public static readonly float ContourLineSize = 1f;
         public static readonly float NodeSize = 7f;
         public static readonly Color BackgroundColor = Color.White;
         public static readonly Color RestraintColor = Color.FromArgb(255, 46, 170, 51);
@@ -101,6 +111,9 @@ namespace Palettes
         public static readonly Color GridColor = Color.FromArgb(255, 68, 68, 68);
         public static readonly Color GridFillColor = Color.FromArgb(127, 247, 247, 247);
         public static readonly float GridLineWidth = 1f;
+        public static readonly Color GridLinePreviewColor = Color.FromArgb(255, 0, 120, 215);
+        public static readonly float GridLinePreviewLineWidth = 2f;
+        public static readonly Color DragLineColor = Color.FromArgb(255, 0, 120, 215);
         public static readonly Color AxisColorX = Color.Green; // all color codes are repeated to be simple to adjust
         public static readonly float AxisLineWidthX = 2f;
         public static readonly Color AxisColorY = Color.Green;

@@ -235,9 +235,11 @@ namespace PlateEditing
 			return false;
 		}
 
+		public override void SetFormExpanded(bool expanded) => IsFormExpanded = expanded;
+
 		public override void LoadData()
 		{
-			ResetForm();
+			ResetValidation();
 			// With no selection the form stays in its reset state and the flag is never raised.
 			if (base.ViewModel.SelectedItem == null)
 			{

@@ -17,5 +17,6 @@ namespace PlateEditing
     /// </summary>
     internal interface PlatesView : IPanelView
     {
+        MeldaZa.Products.Wall.Editor.Plates.PlateEditorView PropertiesEditor { get; }
     }
 }

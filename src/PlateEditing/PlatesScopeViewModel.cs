@@ -22,25 +22,25 @@ namespace PlateEditing
     internal sealed class PlatesScopeViewModel : ScopeBase<PlatesView>, System.ComponentModel.INotifyPropertyChanged, IScopeViewModel<PlatesView>, IViewHost<PlatesView>, IPlatesViewModel, IPanelViewModel
     {
         private readonly AreaLoadEditorContext areaLoadEditorContext;
-        private readonly LinearAreaLoads2.IValidatable validatable;
+        private readonly Gui.Wall.Selection.IValidatable validatable;
         private MeldaZa.Products.Wall.Editor.Plates.PlatePropertiesEditorViewModel propertiesEditor;
-        private readonly bk.ToolbarControl toolbar;
+        private readonly SlabTools.ToolbarControl toolbar;
         private readonly DisplayOptionsPopupViewModel displayOptionsPopup;
         private readonly Telerik.Windows.Controls.DelegateCommand goToNextCategoryCommand;
         private readonly Telerik.Windows.Controls.DelegateCommand goToPreviousCategoryCommand;
-        public PlatesScopeViewModel(System.Lazy<PlatesView> view, Services2.IServiceContainer services, bk.ToolbarControl toolbar, AreaLoadEditorContext areaLoadEditorContext, LinearAreaLoads2.IValidatable validatable, DisplayOptionsViewModelFactory2 displayOptionsFactory) : base(view, services)
+        public PlatesScopeViewModel(System.Lazy<PlatesView> view, Services2.IServiceContainer services, SlabTools.ToolbarControl toolbar, AreaLoadEditorContext areaLoadEditorContext, Gui.Wall.Selection.IValidatable validatable, DisplayOptionsViewModelFactory2 displayOptionsFactory) : base(view, services)
         {
             this.toolbar = toolbar;
             this.areaLoadEditorContext = areaLoadEditorContext;
             this.validatable = validatable;
-            displayOptionsPopup = displayOptionsFactory.__n78d6a4bdf62a3d512695e640(MeldaZa.Products.Wall.ViewModels.DisplayOptions.ScopeType.Plates);
+            displayOptionsPopup = displayOptionsFactory.Create(MeldaZa.Products.Wall.ViewModels.DisplayOptions.ScopeType.Plates);
             goToPreviousCategoryCommand = new Telerik.Windows.Controls.DelegateCommand(GoToPreviousCategory, CanGoToPreviousCategory);
             goToNextCategoryCommand = new Telerik.Windows.Controls.DelegateCommand(GoToNextCategory, CanGoToNextCategory);
             // The handler commits any pending edit whenever a toolbar tool is activated, so an
             // edit in progress is not lost when the tool changes.
             Toolbar.ToolActivated += OnToolActivated;
         }
-        public bk.ToolbarControl Toolbar => toolbar;
+        public SlabTools.ToolbarControl Toolbar => toolbar;
         public DisplayOptionsPopupViewModel DisplayOptionsPopup => displayOptionsPopup;
         public Telerik.Windows.Controls.DelegateCommand GoToNextCategoryCommand => goToNextCategoryCommand;
         public Telerik.Windows.Controls.DelegateCommand GoToPreviousCategoryCommand => goToPreviousCategoryCommand;
@@ -104,7 +104,7 @@ namespace PlateEditing
             // PropertiesEditor is created in OnViewInitialized, so the view must exist before
             // Activate is called on it.
             EnsureViewCreated();
-            Toolbar.__n8888b20c1713d7699b976312();
+            Toolbar.OnActivated();
             PropertiesEditor.Activate();
             OnViewReady();
             // The calls run in order: toolbar, properties editor, commands, bindings, then the
@@ -121,11 +121,11 @@ namespace PlateEditing
             // are shut down.
             Services.MouseAndKeyboard.CommitOrCancelEdition(View, true);
             EnsureViewCreated();
-            Toolbar.__n28d87cbea191202917e0f7ee();
+            Toolbar.OnDeactivated();
             PropertiesEditor.Deactivate();
         }
 
-        public void RefreshToolbar() => Toolbar.__n6c742f129d0de945c4ba9cf1();
+        public void RefreshToolbar() => Toolbar.ActivateTool(Toolbar.ActiveTool);
         protected override void OnViewReady()
         {
             base.OnViewReady();
@@ -177,8 +177,8 @@ namespace PlateEditing
         {
             if (Services.Viewports.ActiveViewport is IModelEditorViewport modelEditorViewport)
             {
-                modelEditorViewport.Renderer.__na3a94aa2dba07656031e4083();
-                modelEditorViewport.Renderer.__ne11d93e4f9996dc88c129be2();
+                modelEditorViewport.Renderer.UpdateAll();
+                modelEditorViewport.Renderer.InvalidateEditor();
             }
             // OnViewReady also runs when no model editor viewport is active, so the commands still
             // update.

@@ -1,5 +1,4 @@
 using Wall.LoadCases3;
-using cd;
 using EditorSupport;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
 using MeldaZa.Products.Wall.Editor.Loads.PointLoad;

@@ -1,3 +1,4 @@
+using System;
 using WallInfrastructure;
 
 namespace PointLoadContexts
@@ -5,8 +6,9 @@ namespace PointLoadContexts
     /// <summary>
     /// The contract the program registers PointLoadContext under.
     /// </summary>
-    internal interface IPointLoadContextBase
+    internal interface IPointLoadContextBase : ILoadValidator
     {
+        bool ReplaceExistingLoad { get; set; }
     }
 
     /// <summary>
@@ -14,5 +16,6 @@ namespace PointLoadContexts
     /// </summary>
     internal interface IPointLoadsView : IPanelView
     {
+        event EventHandler LoadsSelectionChanged;
     }
 }

@@ -1,3 +1,4 @@
+using EditorSupport;
 using PointLoadContexts;
 using Wall.Editor.DisplayOptions;
 using WallInfrastructure;
@@ -7,7 +8,7 @@ namespace App.Diagrams
     /// <summary>
     /// The contract the program registers PointLoadsViewModel under.
     /// </summary>
-    internal interface ILoadPanel : IViewHost<IPointLoadsView>
+    internal interface ILoadPanel : IViewHost<IPointLoadsView>, ILinearLoadsViewModel
     {
         DisplayOptionsPopupViewModel DisplayOptionsPopup { get; }
     }

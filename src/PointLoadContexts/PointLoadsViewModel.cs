@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using App.Diagrams;
 using EditorSupport;
-using LoadViews;
 using Panels;
 using Services2;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
@@ -101,6 +100,10 @@ namespace PointLoadContexts
 		/// OnViewInitialized, which creates PropertiesEditor, so the Attach call after it can
 		/// dereference it without a null check.
 		/// </summary>
+		void ILinearLoadsViewModel.Reset() => Deactivate();
+
+		void ILinearLoadsViewModel.SetDataContext() => Activate();
+
 		public void Activate()
 		{
 			EnsureViewCreated();
@@ -154,9 +157,9 @@ namespace PointLoadContexts
 			// values it brings back.
 			if (!e.IsUndoRedo)
 			{
-				((ILoadValidator)this.PointLoadContext).ApplyChanges(new List<NodeModel>(), false, true);
+				((ILoadValidator)this.PointLoadContext).UpdateSelection(new List<NodeModel>(), false, true);
 				this.PointLoadContext.ReplaceExistingLoad = true;
-				((ILoadValidator)this.PointLoadContext).ResetValue(false);
+				((ILoadValidator)this.PointLoadContext).ResetLoads(false);
 			}
 		}
 
@@ -253,7 +256,7 @@ namespace PointLoadContexts
 			if (!PointLoadContext.IsValid)
 				Services.MouseAndKeyboard.CancelEdition(inputEditor, true);
 
-			this.PointLoadContext.OnSelectionChanged();
+			this.PointLoadContext.RefreshOnUiThread();
 
 			// Render options depend on the active viewport, which may have changed while the panel
 			// was hidden.
@@ -266,7 +269,7 @@ namespace PointLoadContexts
 		/// </summary>
 		public void ApplyNodeSelection(IList<NodeModel> selectedNodes)
 		{
-			PointLoadContext.ApplyChanges(selectedNodes, false, true);
+			PointLoadContext.UpdateSelection(selectedNodes, false, true);
 			this.RefreshState();
 		}
 		#endregion Public Methods
@@ -340,11 +343,11 @@ namespace PointLoadContexts
 		/// </summary>
 		private void RenderPointLoads()
 		{
-			using (this.Services.Renderer.BeginRendering())
+			using (this.Services.Renderer.BeginRenderScope())
 			{
-				this.Services.Renderer.NodesRenderer.Reset();
-				this.Services.Renderer.PointLoadsRenderer.Reset();
-				this.Services.Renderer.SendToRenderer();
+				this.Services.Renderer.NodesRenderer.Render();
+				this.Services.Renderer.PointLoadsRenderer.Render();
+				this.Services.Renderer.DrawAll();
 			}
 
 			this.RefreshState();
@@ -403,7 +406,7 @@ namespace PointLoadContexts
 				Services.MouseAndKeyboard.CancelEdition(inputEditor, true);
 			}
 
-			this.PointLoadContext.ResetValue(true);
+			this.PointLoadContext.ResetLoads(true);
 		}
 
 		#endregion Private Methods
@@ -420,7 +423,7 @@ namespace PointLoadContexts
 			bool undoRequired = false;
 			foreach (NodeModel selectedNode in PointLoadContext.CurrentSelection)
 			{
-				bool anyLoadsInCurrentLoadCase = selectedNode.Assignments.DeleteAll(
+				bool anyLoadsInCurrentLoadCase = selectedNode.Assignments.RemovePointLoad(
 					this.Services.LoadsContext.SelectedLoadCase?.Case);
 				if (anyLoadsInCurrentLoadCase)
 				{
@@ -428,7 +431,7 @@ namespace PointLoadContexts
 				}
 			}
 
-			this.PointLoadContext.ResetValue(true);
+			this.PointLoadContext.ResetLoads(true);
 			return undoRequired;
 		}
 		#endregion

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using App.Diagrams;
-using bf;
 using Panels;
 using Services2;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;

@@ -5,5 +5,6 @@ namespace ProjectScope
     /// </summary>
     internal interface IDisplayOptions
     {
+        void SyncEditorContext();
     }
 }

@@ -26,7 +26,7 @@ namespace Prompts
             _services = services ?? throw new ArgumentNullException(nameof(services));
         }
 
-        public IPrompt CreatePrompt(PromptOptions options)
+        public IPrompt Create(PromptOptions options)
         {
             // The view is created lazily, so the window is not built until the view model first
             // touches it; Title is captured from options at that time.
@@ -269,6 +269,11 @@ namespace Prompts
             return false;
         }
 
+
+        public void Close()
+        {
+            View.CloseView();
+        }
 
         public void ShowPrompt()
         {

@@ -102,6 +102,12 @@ namespace jc
 
         public Aspose.Words.Orientation Orientation { get; set; } = Aspose.Words.Orientation.Portrait;
 
+        /// <summary>Page margins, in points.</summary>
+        public MeldaZa.CoreAssets.GUI.Reporter.Core.Printing.PageMarginsSpecification Margins { get; set; } = new MeldaZa.CoreAssets.GUI.Reporter.Core.Printing.PageMarginsSpecification();
+
+        /// <summary>Whether the printable area of the printer is known.</summary>
+        public MeldaZa.CoreAssets.GUI.Reporter.Core.Printing.PrintableAreaStatus PrinterStatus { get; set; }
+
         /// <summary>A copy, so the generator's settings do not change with the viewer's.</summary>
         public ImagePrintOptions ToPrintOptions() => (ImagePrintOptions)MemberwiseClone();
 

@@ -196,6 +196,44 @@ namespace TextReportInternals
     {
         public const int DefaultNumberOfLines = 66;
 
+        /// <summary>
+        /// The lines a page of the text report holds for the print options, and the page size in
+        /// points (default lines and a Letter page without options).
+        /// </summary>
+        public static void CalculateCollectionMetrics(jc.ImagePrintOptions printOptions, out int rowsPerPage, out double pageWidth, out double pageHeight)
+        {
+            pageWidth = 612;
+            pageHeight = 792;
+            rowsPerPage = DefaultNumberOfLines;
+            if (printOptions == null)
+            {
+                return;
+            }
+            if (printOptions.PaperSize == PaperSize.A4)
+            {
+                pageWidth = 595.3;
+                pageHeight = 841.9;
+            }
+            if (printOptions.Orientation == Orientation.Landscape)
+            {
+                double width = pageWidth;
+                pageWidth = pageHeight;
+                pageHeight = width;
+            }
+            var margins = printOptions.Margins;
+            double usableHeight = pageHeight - (margins?.Top ?? 0) - (margins?.Bottom ?? 0);
+            double lineHeight = (printOptions.FontInfo?.ContentFontSize ?? 8.5) * 1.2;
+            rowsPerPage = Math.Max(1, (int)(usableHeight / lineHeight));
+        }
+
+        /// <summary>The lines a page holds for the print options, and the left and right margins.</summary>
+        public static void FromPrintOptions(jc.ImagePrintOptions printOptions, out int linesPerPage, out double leftMargin, out double rightMargin)
+        {
+            CalculateCollectionMetrics(printOptions, out linesPerPage, out _, out _);
+            leftMargin = printOptions?.Margins?.Left ?? 0;
+            rightMargin = printOptions?.Margins?.Right ?? 0;
+        }
+
         private lw.ReportDefinitionBase definition;
 
         protected IReportRenderer(bool includeTestTags)

@@ -48,7 +48,7 @@ namespace RestraintTools
 
         protected override void UpdateCursor()
         {
-            InitializeCursorData(WallResources.Black_Arrow_Add_CursorData);
+            SetCustomCursorData(WallResources.Black_Arrow_Add_CursorData);
         }
 
         public override void Cancel()
@@ -62,7 +62,7 @@ namespace RestraintTools
         {
             base.HandleMouseDown(args, screenPosition, planePosition);
 
-            if (!IsToolActive(true) || IsPanning(args) || args.ChangedButton != MouseButton.Left)
+            if (!ShouldHandleMouseEvent(true) || IsPanning(args) || args.ChangedButton != MouseButton.Left)
                 return;
 
             // The previous rectangle is cleared on each press so a stale area cannot be reused by
@@ -71,7 +71,7 @@ namespace RestraintTools
 
             if (state == LinearObjectPlacementTool.InteractionState.Dragging)
             {
-                RemoveSelectedLinearObject();
+                Cancel();
                 return;
             }
 
@@ -86,7 +86,7 @@ namespace RestraintTools
         {
             base.HandleDynamicInputCoordinateCommited(args);
 
-            args.Handled = AcceptPoint(args.Point, true);
+            args.Handled = CommitPoint(args.Point, true);
         }
 
         public override void HandleDynamicInputCoordinateChange(DynamicInputCoordinateEventArgs args)
@@ -123,7 +123,7 @@ namespace RestraintTools
 
             // Deactivation clears the dynamic input point and the insertion-point following, then
             // resets the tool state and re-enables spring display.
-            RemoveSelectedLinearObject();
+            Cancel();
 
             Cancel();
 
@@ -134,7 +134,7 @@ namespace RestraintTools
         {
             base.HandleMouseUp(args, screenPosition, planePosition);
 
-            if (!IsToolActive(true) || IsPanning(args) || args.ChangedButton != MouseButton.Left)
+            if (!ShouldHandleMouseEvent(true) || IsPanning(args) || args.ChangedButton != MouseButton.Left)
                 return;
 
             // Idle means a plain click, so the hit test uses the release point. Dragging means a
@@ -146,11 +146,11 @@ namespace RestraintTools
             // pending selection is cleared below.
             if (!result.HasItems() && state == LinearObjectPlacementTool.InteractionState.Idle)
             {
-                AcceptPoint(planePosition);
+                CommitPoint(planePosition);
             }
             else
             {
-                supportResult = IsBaseObjectToAdd() ? MergeSupportsToAdd(pendingSelection, result) : result;
+                supportResult = IsSubtractiveSelection() ? MergeSupportsToAdd(pendingSelection, result) : result;
 
                 AddOrRemoveSupports(supportResult);
             }
@@ -175,7 +175,7 @@ namespace RestraintTools
             // position.
             hoverSelection.Clear();
 
-            if (!IsToolActive(false))
+            if (!ShouldHandleMouseEvent(false))
                 return;
 
             if (EditorContext.Settings.DynamicInput.Enabled && Editor.DynamicInput.Config.Enabled && !Editor.DynamicInput.Config.Active && state == LinearObjectPlacementTool.InteractionState.Idle)
@@ -187,7 +187,7 @@ namespace RestraintTools
             {
                 // The tool switches to dragging only once the cursor has moved far enough from the
                 // press point, so a slightly shaky click is still treated as a click.
-                if (dragStartPoint != null && IsPointMoved(dragStartPoint, planePosition))
+                if (dragStartPoint != null && ExceedsDragThreshold(dragStartPoint, planePosition))
                 {
                     state = LinearObjectPlacementTool.InteractionState.Dragging;
                 }
@@ -200,7 +200,7 @@ namespace RestraintTools
 
                 Viewports.RefreshAll();
             }
-            else if (state == LinearObjectPlacementTool.InteractionState.Dragging && IsPointMoved(dragStartPoint, planePosition))
+            else if (state == LinearObjectPlacementTool.InteractionState.Dragging && ExceedsDragThreshold(dragStartPoint, planePosition))
             {
                 Editor.DynamicInput.Config.ShowInputBoxes = true;
 
@@ -212,16 +212,16 @@ namespace RestraintTools
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
 
-            if (planePosition == null || !IsToolActive(false))
+            if (planePosition == null || !ShouldHandleMouseEvent(false))
                 return;
 
             if (state == LinearObjectPlacementTool.InteractionState.Idle)
             {
                 // Snapping here affects only the status bar coordinate. Highlights use the dynamic
                 // input point instead.
-                planePosition = GetSnappedPoint(SnapMode.AtEndPointOrMidPointOrIntersectionOrNearest, planePosition);
+                planePosition = SnapPoint(SnapMode.AtEndPointOrMidPointOrIntersectionOrNearest, planePosition);
 
-                Services.GuiController.StatusBar.DisplayDockedCoordinate(planePosition);
+                Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
                 HighlightClosestLinearObject(dynamicInputPoint);
 
@@ -229,22 +229,22 @@ namespace RestraintTools
 
                 if (dynamicInputPoint != null)
                 {
-                    HighlightClosestNode(dynamicInputPoint);
+                    DrawPoint(dynamicInputPoint);
                 }
             }
             else if (state == LinearObjectPlacementTool.InteractionState.Dragging)
             {
-                Services.GuiController.StatusBar.DisplayDockedCoordinate(planePosition);
+                Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
                 // The selection rectangle is recomputed on every redraw during a drag.
                 // HandleMouseUp reads this value, so it reflects the last drawn frame.
-                selectionRectangle = RectangleSelectionHelper.CreateRectangle(dragStartScreenPoint, screenPosition, Editor, Editor.renderContext, Renderer);
+                selectionRectangle = RectangleSelectionHelper.DrawSelectionRectangle(dragStartScreenPoint, screenPosition, Editor, Editor.renderContext, Renderer);
             }
         }
 
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
-            args.SnappedPoint = GetClosestPoint(SnapMode.AtEndPointOrMidPointOrIntersectionOrNearest, args.InputPoint);
+            args.SnappedPoint = SnapPoint(SnapMode.AtEndPointOrMidPointOrIntersectionOrNearest, args.InputPoint);
 
             base.HandleDynamicInputCoordinateSnapRequested(args);
         }
@@ -264,7 +264,7 @@ namespace RestraintTools
         /// Every coordinate is accepted, so a committed dynamic input coordinate is always marked
         /// handled.
         /// </summary>
-        public override bool AcceptPoint(Point3D position, bool updateEditedObjectIfNewPointIsAdded = false)
+        public override bool CommitPoint(Point3D position, bool updateEditedObjectIfNewPointIsAdded = false)
         {
             return true;
         }
@@ -275,7 +275,7 @@ namespace RestraintTools
 
             dragStartPoint = null;
             state = LinearObjectPlacementTool.InteractionState.Idle;
-            Renderer.RefreshWallRenderer();
+            Renderer.UpdateAll();
         }
 
         private void Support_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -294,7 +294,7 @@ namespace RestraintTools
 
         private void InitializeDynamicInput()
         {
-            StartDynamicInput(Strings.StringSpecifyStiffener, true, true, false);
+            ShowDynamicInput(Strings.StringSpecifyStiffener, true, true, false);
         }
 
         private void HighlightOverlappingSupportsToAdd(LinearObjectPlacementTool.SelectionSet result)
@@ -303,6 +303,19 @@ namespace RestraintTools
                 return;
 
             StiffenerGeometryHelper.DrawStiffeners(this.EditorContext, result.LinearObjects, HighlightMode.Hover, null);
+        }
+
+        /// <summary>
+        /// Highlights the member under the given point (nothing when the point is null or no
+        /// member is there).
+        /// </summary>
+        private void HighlightClosestLinearObject(Point3D position)
+        {
+            var linearObject = position == null ? null : GetLinearObject(position);
+            if (linearObject != null)
+            {
+                StiffenerGeometryHelper.DrawStiffeners(this.EditorContext, new List<LinearObjectModel> { linearObject }, HighlightMode.Hover, null);
+            }
         }
 
         private void ResetToolState()
@@ -332,7 +345,7 @@ namespace RestraintTools
 
             // The point is snapped before the hit test, so a click near an end point, midpoint or
             // intersection resolves to that exact spot.
-            position = GetClosestPoint(SnapMode.AtEndPointOrMidPointOrIntersection, position);
+            position = SnapPoint(SnapMode.AtEndPointOrMidPointOrIntersection, position);
 
             var linearObject = GetLinearObject(position);
 
@@ -398,11 +411,11 @@ namespace RestraintTools
         private void AddOrRemoveRestraints()
         {
             // Rendering is suspended so the three refreshes are applied as a single update.
-            using (Renderer.Suspend())
+            using (Renderer.BeginRenderScope())
             {
-                Renderer.NodesRenderer.RefreshForProjectChanges();
-                Renderer.RestraintsRenderer.RefreshForProjectChanges();
-                Renderer.RefreshWallRenderer();
+                Renderer.NodesRenderer.Render();
+                Renderer.RestraintsRenderer.Render();
+                Renderer.UpdateAll();
             }
         }
 
@@ -419,7 +432,7 @@ namespace RestraintTools
         /// </summary>
         private void AddOrRemoveSupports(LinearObjectPlacementTool.SelectionSet support)
         {
-            ((IRestraintModelWriter)restraintModel).Save(new List<NodeModel>(), support.LinearObjects, true, true, () =>
+            ((IRestraintModelWriter)restraintModel).ApplyDefinitions(new List<NodeModel>(), support.LinearObjects, true, true, () =>
              {
                  WallModelHelper.ApplyDefinitionChanges(Project);
              });

@@ -54,7 +54,7 @@ namespace RestraintTools
 
         protected override void UpdateCursor()
         {
-            LoadCursor(WallResources.Black_Arrow_Add_CursorData);
+            SetCustomCursorData(WallResources.Black_Arrow_Add_CursorData);
         }
 
         public override void Cancel()
@@ -69,12 +69,12 @@ namespace RestraintTools
         {
             base.HandleMouseDown(args, screenPosition, planePosition);
 
-            if (IsInputActive(true) && !IsViewNavigation(args) && args.ChangedButton == MouseButton.Left) {
+            if (ShouldHandleMouseEvent(true) && !IsPanning(args) && args.ChangedButton == MouseButton.Left) {
                 _selectionRectangle = default;
                 // A second press while a window is still open ends it through HandleEscape instead
                 // of starting a new window.
                 if (_selectionState == PlacementMode.WindowSelect) {
-                    HandleEscape();
+                    Cancel();
                 } else if (_selectionState == PlacementMode.Pick) {
                     _startPoint = planePosition;
                     _startScreenPosition = screenPosition;
@@ -109,7 +109,7 @@ namespace RestraintTools
             base.OnDeactivated();
             _currentPoint = null;
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-            HandleEscape();
+            Cancel();
             Cancel();
         }
 
@@ -117,7 +117,7 @@ namespace RestraintTools
         {
             base.HandleMouseUp(args, screenPosition, planePosition);
 
-            if (IsInputActive(true) && !IsViewNavigation(args) && args.ChangedButton == MouseButton.Left)
+            if (ShouldHandleMouseEvent(true) && !IsPanning(args) && args.ChangedButton == MouseButton.Left)
             {
                 // In Pick mode only a snapped node under the cursor counts; in WindowSelect mode
                 // the rectangle from the last overlay pass is used.
@@ -149,7 +149,7 @@ namespace RestraintTools
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
             _hoverSelection.Clear();
 
-            if (!IsInputActive(false)) {
+            if (!ShouldHandleMouseEvent(false)) {
                 return;
             }
 
@@ -175,22 +175,22 @@ namespace RestraintTools
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
 
-            if (!(planePosition is null) && IsInputActive(false)) {
+            if (!(planePosition is null) && ShouldHandleMouseEvent(false)) {
                 if (_selectionState == PlacementMode.Pick) {
                     // draw highlight
-                    planePosition = SnapCursorPoint(SnapMode.EntityLines, planePosition);
-                    Services.GuiController.StatusBar.UpdateEditedObjectPosition(planePosition);
-                    DrawPointMarker(_currentPoint);
+                    planePosition = SnapPoint(SnapMode.EntityLines, planePosition);
+                    Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
+                    DrawPoint(_currentPoint);
                     DrawHoverSelection();
                     if (_currentPoint != null) {
-                        DrawInsertionPoint(_currentPoint);
+                        DrawDynamicInputCrosshair(_currentPoint);
                     }
                 } else if (_selectionState == PlacementMode.WindowSelect) {
                     // selection rectangle render.
-                    Services.GuiController.StatusBar.UpdateEditedObjectPosition(planePosition);
+                    Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
                     // The rectangle is rebuilt each frame from the press position to the cursor;
                     // HandleMouseUp reads it through GetSelectionFromRectangle.
-                    _selectionRectangle = RectangleSelectionHelper.CreateScreenRectangle(_startScreenPosition, screenPosition, Editor, Editor.renderContext, Renderer);
+                    _selectionRectangle = RectangleSelectionHelper.DrawSelectionRectangle(_startScreenPosition, screenPosition, Editor, Editor.renderContext, Renderer);
                 }
             }
         }
@@ -273,7 +273,7 @@ namespace RestraintTools
             base.HandleChangedState();
             _startPoint = null;
             _selectionState = PlacementMode.Pick;
-            Renderer.InvalidateOverlay();
+            Renderer.DrawAll();
         }
 
         private void WallScopeViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -288,7 +288,7 @@ namespace RestraintTools
 
         private void PromptForInsertionPoint()
         {
-            StartDynamicInput(MeldaZa.CoreAssets.Localizer.Strings.StringSpecifyInsertionPoint, true, false, true);
+            ShowDynamicInput(MeldaZa.CoreAssets.Localizer.Strings.StringSpecifyInsertionPoint, true, false, true);
         }
 
         private void DrawHoverSelection()
@@ -298,7 +298,7 @@ namespace RestraintTools
             }
 
             foreach (NodeModel node in _hoverSelection.Nodes) {
-                DrawPointMarker(node.Point);
+                DrawPoint(node.Point);
             }
         }
 
@@ -384,10 +384,10 @@ namespace RestraintTools
         {
             // The visibility-changed notifications are held back while the node and restraint
             // overlays are rebuilt.
-            using (Renderer.PreventNotifyingVisibilityChanged()) {
-                Renderer.NodesRenderer.InvalidateOverlayGeometry();
-                Renderer.RestraintsRenderer.InvalidateOverlayGeometry();
-                Renderer.InvalidateOverlay();
+            using (Renderer.BeginRenderScope()) {
+                Renderer.NodesRenderer.Render();
+                Renderer.RestraintsRenderer.Render();
+                Renderer.DrawAll();
             }
         }
 
@@ -399,7 +399,7 @@ namespace RestraintTools
 
         private void AssignRestraintTo(NodeSelection selection)
         {
-            ((IRestraintModelWriter)jointSelectionViewModel).ExecuteAssignRestraintsTo(selection.Nodes, new List<LinearObjectModel>(), true, executeAction: true, RestraintRemoveIfExisited);
+            ((IRestraintModelWriter)jointSelectionViewModel).ApplyDefinitions(selection.Nodes, new List<LinearObjectModel>(), true, applyToSupports: true, RestraintRemoveIfExisited);
             CancelRubberBandSelection();
         }
 

@@ -50,7 +50,7 @@ namespace ResultsPanels
 
             Toolbar.OnActivated();
 
-            Services.GuiController.StatusBar.ClearCurrentStatusXY();
+            Services.GuiController.StatusBar.ClearCoordinates();
 
             // Restores the tool last chosen in the active viewport; with no viewport or no saved
             // tool, contours are used.

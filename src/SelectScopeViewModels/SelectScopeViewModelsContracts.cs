@@ -10,7 +10,10 @@ namespace SelectScopeViewModels
     /// <summary>
     /// The contract the program registers SelectToolScope under.
     /// </summary>
-    internal interface ISelectToolScope
+    internal interface ISelectToolScope : jo.IEditorScope
     {
+        void ActivateTool(ProjectSettings tool);
+
+        bool IsToolEnabled(ProjectSettings tool);
     }
 }

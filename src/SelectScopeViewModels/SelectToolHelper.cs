@@ -24,8 +24,8 @@ namespace SelectScopeViewModels
             // refresh below is needed.
             bool wallAssigned = MeldaZa.Products.Wall.Model.WallModelHelper.ApplyDefinitionChanges(services.ProjectContext);
             // Temporary assignments are cleared only after ApplyDefinitionChanges has used them.
-            services.ProjectContext.TemporaryAssignments.Clear();
-            activeEditor.EditorContext.Selection.State.Reset();
+            services.ProjectContext.TemporaryAssignments.ClearAll();
+            activeEditor.EditorContext.Selection.State.UpdateSelection();
             activeEditor.EditorContext.Selection.ClearExcludedTypes();
             SelectToolHelper.ResetEditorState(activeEditor.EditorContext);
             using (services.Viewports.ActiveEditor.Renderer.BeginRenderScope())
@@ -34,7 +34,7 @@ namespace SelectScopeViewModels
                 {
                     ((CustomEntities.ViewportRenderer)services.Viewports.Renderer).RenderView(true, false, true);
                 }
-                services.Viewports.ActiveEditor.Renderer.NodesRenderer.Invalidate();
+                services.Viewports.ActiveEditor.Renderer.NodesRenderer.Render();
                 services.Viewports.ActiveEditor.Renderer.InvalidateEditor();
                 services.MessageBus.OnEditorNodesSelectionChanged();
                 // Loads are kept, not invalidated, because only the selection display changed
@@ -43,9 +43,9 @@ namespace SelectScopeViewModels
                 {
                     InvalidateLoads = false
                 });
-                services.Renderer.StiffenersRenderer.Regenerate();
+                services.Renderer.StiffenersRenderer.Refresh();
                 services.MessageBus.RefreshToolbar();
-                services.Renderer.SlabsRenderer.Rebuild();
+                services.Renderer.SlabsRenderer.Render();
                 if (activeEditor != null && invalidator != null)
                 {
                     // Runs after the invalidations so the load editors read the selection that is
@@ -54,7 +54,7 @@ namespace SelectScopeViewModels
                 }
                 if (!(activeEditor == null))
                 {
-                    activeEditor.Renderer.DynamicDimensionsRenderer.Refresh();
+                    activeEditor.Renderer.DynamicDimensionsRenderer.Update();
                 }
                 if (activeEditor == null)
                 {

@@ -2,16 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Core;
-using MeldaZa.CoreAssets.Services;
-using MeldaZa.Products.Wall.API.Analysis.Shared;
 using MeldaZa.Products.Wall.Editor.API;
-using MeldaZa.Products.Wall.Editor.API.Mesh;
 using MeldaZa.Products.Wall.Editor.Core;
 using MeldaZa.Products.Wall.Editor.Core.Tools;
-using MeldaZa.Products.Wall.Editor.External;
-using MeldaZa.Products.Wall.Editor.ModelProvider.Imports;
-using MeldaZa.Products.Wall.Editor.ViewModels;
 using Telerik.Windows.Controls;
 
 namespace SlabTools
@@ -19,7 +12,7 @@ namespace SlabTools
     using App.Diagrams;
     using jo;
     using MeldaZa.Products.Wall.Editor;
-    using MeldaZa.Products.Wall.Editor.Controls.Toolbars;
+    using MeldaZa.Products.Wall.Editor.Plates.Tools;
     using MeldaZa.Products.Wall.ViewModels.Dto;
 
     /// <summary>
@@ -44,8 +37,8 @@ namespace SlabTools
         /// <param name="addCircleSlabWrapper"></param>
         /// <param name="polygonSlabWrapper"></param>
         public SlabToolbar(ToolServices services, IRectangleToolHost addSlabRectangleTool,
-            ICircleToolHost addSlabCircleTool, PolygonSlabTool addSlabPolygonTool, IToggleableTool rectangleTool,
-            CircleSlabToolbarItem addCircleSlabWrapper, PolygonSlabToolbarItem polygonSlabWrapper)
+            ICircleToolHost addSlabCircleTool, IPolygonSlabTool addSlabPolygonTool, IToggleableTool rectangleTool,
+            ICircleByRadiusSlabTool addCircleSlabWrapper, ICircleByThreePointsSlabTool polygonSlabWrapper)
             : base(services.Viewports, services.MessageBus)
         {
             // Only this argument is checked for null. A null rectangleTool, addCircleSlabWrapper

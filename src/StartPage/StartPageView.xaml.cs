@@ -4,7 +4,7 @@ using ShellContracts;
 
 namespace ShellViews
 {
-    internal sealed partial class StartPageView : UserControl, IProjectsScopesMenuView
+    internal sealed partial class StartPageView : UserControl, IProjectsScopesMenuView, VisualTree.IDockLayoutHost
     {
         public StartPageView()
         {

@@ -249,7 +249,7 @@ internal sealed class StiffenerDefinitionEditor : BindableFormBase<StiffenersPro
         // Raised for the whole reload so that the setters below neither run their change hooks nor
         // replace the working copy while fields are only partly filled.
         _isSettingStiffenerItem = true;
-        RemoveAllErrors();
+        ClearErrors();
 
         Label = stiffener.Label;
         // Assigned before FlangeProjection so that the value loaded from the source wins over the
@@ -274,7 +274,7 @@ internal sealed class StiffenerDefinitionEditor : BindableFormBase<StiffenersPro
         // Needed because the SectionType setter skips its change hook while a reload is in
         // progress, leaving the labels and visibility stale.
         SetControlVisibility(SectionType);
-        RefreshErrorsForProperties(new[] { nameof(DimensionD), nameof(DimensionB), nameof(FlangeWidthLeft), nameof(FlangeWidthRight), nameof(FlangeThicknessLeft), nameof(FlangeThicknessRight) });
+        UpdateErrors(new[] { nameof(DimensionD), nameof(DimensionB), nameof(FlangeWidthLeft), nameof(FlangeWidthRight), nameof(FlangeThicknessLeft), nameof(FlangeThicknessRight) });
         RefreshProperties(new[] { nameof(DimensionD), nameof(DimensionB), nameof(FlangeWidthLeft), nameof(FlangeWidthRight), nameof(FlangeThicknessLeft), nameof(FlangeThicknessRight) });
 
         _isSettingStiffenerItem = false;

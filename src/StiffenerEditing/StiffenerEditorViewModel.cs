@@ -15,7 +15,6 @@ using MeldaZa.Products.Wall.ViewModels.DisplayOptions;
 using MeldaZa.Products.Wall.Viewports.API;
 using Telerik.Windows.Controls;
 using Wall.Editor.DisplayOptions;
-using Workspace;
 
 namespace StiffenerEditing
 {
@@ -24,7 +23,7 @@ namespace StiffenerEditing
         private readonly IRestraintModel restraintModel;
         private readonly ILinearLoadValidatable linearLoadValidatable;
         private StiffenersPropertiesEditorViewModel propertiesEditor;
-        private readonly StiffenerToolbarViewModel toolbar;
+        private readonly StiffenerToolViewModel toolbar;
         private readonly DisplayOptionsPopupViewModel displayOptionsPopup;
         private readonly DelegateCommand goToNextCategoryCommand;
         private readonly DelegateCommand goToPreviousCategoryCommand;
@@ -34,7 +33,7 @@ namespace StiffenerEditing
         /// </summary>
         private readonly ObservableCollection<ComboItem<TextCategory>> stiffenerTextCategories = WallRenderOptions.StiffenerTextCategories;
 
-        public StiffenerEditorViewModel(Lazy<IStiffenerEditorView> view, IServiceContainer services, IRestraintModel restraintModel, ILinearLoadValidatable linearLoadValidatable, StiffenerToolbarViewModel toolbar, DisplayOptionsViewModelFactory2 displayOptionsFactory)
+        public StiffenerEditorViewModel(Lazy<IStiffenerEditorView> view, IServiceContainer services, IRestraintModel restraintModel, ILinearLoadValidatable linearLoadValidatable, StiffenerToolViewModel toolbar, DisplayOptionsViewModelFactory2 displayOptionsFactory)
             : base(view, services)
         {
             this.toolbar = toolbar;
@@ -47,7 +46,7 @@ namespace StiffenerEditing
             Toolbar.ToolActivated += OnToolActivated;
         }
 
-        public StiffenerToolbarViewModel Toolbar
+        public StiffenerToolViewModel Toolbar
         {
             get { return toolbar; }
         }
@@ -214,7 +213,7 @@ namespace StiffenerEditing
             {
                 // The labels must be regenerated before Refresh; a refresh alone would draw the
                 // old label text again.
-                viewport.Renderer.RegenerateText();
+                viewport.Renderer.RenderView(true);
                 viewport.Renderer.InvalidateEditor();
             }
             // Text category changes move the selected index, so both step commands must query

@@ -96,7 +96,7 @@ namespace StiffenerEditing
             // them from normal drawing.
             if (highlightMode == HighlightMode.Selected || highlightMode == HighlightMode.Hovered)
             {
-                color = DrawingConstants.HighlightColor;
+                color = MeldaZa.CoreAssets.GUI.DesktopControls.Basic.LayoutHelper.ToDrawingColor(AppDefaults.DefaultHighlightColor);
             }
 
             // The blend state is pushed so the partial alpha does not leak into later drawing; it

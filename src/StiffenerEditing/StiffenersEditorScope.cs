@@ -11,9 +11,9 @@ namespace StiffenerEditing
     internal sealed class StiffenersEditorScope : MeldaZa.Products.Wall.Editor.Core.EditorScope, jo.IEditorScope,
         StiffenersScope
     {
-        private readonly StiffenersPanelViewModel viewModel;
+        private readonly IStiffenerEditorViewModel viewModel;
 
-        public StiffenersEditorScope(IWallProjectContext model, StiffenersPanelViewModel vm)
+        public StiffenersEditorScope(IWallProjectContext model, IStiffenerEditorViewModel vm)
             : base(MeldaZa.CoreAssets.Localizer.Strings.StringStiffeners, model)
         {
             viewModel = vm;
@@ -38,13 +38,13 @@ namespace StiffenerEditing
         {
             // The panel is activated before the base scope activation and deactivated before the
             // base deactivation, so the panel is ready before the scope becomes current.
-            viewModel.Activate();
+            viewModel.OnActivated();
             base.Activate(param);
         }
 
         public override void Deactivate(ScopeActivationParameters param)
         {
-            viewModel.Deactivate();
+            viewModel.OnDeactivated();
             base.Deactivate(param);
         }
     }

@@ -80,8 +80,8 @@ namespace StiffenerTools
         {
             base.OnDeactivated();
             Reset();
-            ClearCursorPrompt();
-            Renderer.RenderCurrentContent();
+            HideDynamicInput();
+            Renderer.DrawAll();
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace StiffenerTools
                 point = GetEndPointFromDistance(args.Offset);
             }
 
-            args.Handled = AcceptPoint(point, true);
+            args.Handled = CommitPoint(point, true);
         }
 
         public override void HandleDynamicInputCoordinateChange(DynamicInputCoordinateEventArgs args)
@@ -120,7 +120,7 @@ namespace StiffenerTools
 
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
-            args.SnappedPoint = SnapPointToZoomIncrement(SnapMode.Zoom, args.InputPoint);
+            args.SnappedPoint = SnapPoint(SnapMode.Zoom, args.InputPoint);
             base.HandleDynamicInputCoordinateSnapRequested(args);
         }
 
@@ -151,12 +151,12 @@ namespace StiffenerTools
             base.HandleMouseDown(args, screenPosition, planePosition);
             // Mouse-down only takes the start point; the end point is taken on mouse-up, so a
             // click-drag can place a stiffener.
-            if (IsInputEnabled(true) && !ShouldHandleMouseButton(args) && args.ChangedButton == MouseButton.Left)
+            if (ShouldHandleMouseEvent(true) && !ConsumeMouseButton(args) && args.ChangedButton == MouseButton.Left)
             {
                 if (_inputCollectMode == StiffenerToolState.Inactive)
                 {
-                    planePosition = SnapPointToZoomIncrement(SnapMode.Zoom, planePosition);
-                    AcceptPoint(planePosition, false);
+                    planePosition = SnapPoint(SnapMode.Zoom, planePosition);
+                    CommitPoint(planePosition, false);
                 }
             }
         }
@@ -164,31 +164,31 @@ namespace StiffenerTools
         public override void HandleMouseUp(MouseButtonEventArgs args, System.Drawing.Point screenPosition, Point3D planePosition)
         {
             base.HandleMouseUp(args, screenPosition, planePosition);
-            if (IsInputEnabled(true) && !ShouldHandleMouseButton(args) && args.ChangedButton == MouseButton.Left)
+            if (ShouldHandleMouseEvent(true) && !ConsumeMouseButton(args) && args.ChangedButton == MouseButton.Left)
             {
-                planePosition = SnapPointToZoomIncrement(SnapMode.Zoom, planePosition);
+                planePosition = SnapPoint(SnapMode.Zoom, planePosition);
                 // A mouse-up at the start point is ignored, so the release of the first click does
                 // not commit a zero-length stiffener.
-                if (_inputCollectMode == StiffenerToolState.Placing && ArePointsDifferent(_tempStartPoint, planePosition))
+                if (_inputCollectMode == StiffenerToolState.Placing && ExceedsDragThreshold(_tempStartPoint, planePosition))
                 {
                     planePosition = SnapToOrthogonal(planePosition);
-                    AcceptPoint(planePosition, false);
+                    CommitPoint(planePosition, false);
                 }
             }
         }
 
-        protected override bool ShouldHandleMouseButton(MouseButtonEventArgs args)
+        protected override bool ConsumeMouseButton(MouseButtonEventArgs args)
         {
             // Marks the event handled while Placing so other handlers do not also act on the
             // second click.
             args.Handled = _inputCollectMode == StiffenerToolState.Placing;
-            return base.ShouldHandleMouseButton(args);
+            return base.ConsumeMouseButton(args);
         }
 
         public override void HandleMouseMove(MouseEventArgs args, System.Drawing.Point screenPosition, Point3D planePosition)
         {
             base.HandleMouseMove(args, screenPosition, planePosition);
-            if (!IsInputEnabled(false))
+            if (!ShouldHandleMouseEvent(false))
             {
                 return;
             }
@@ -196,7 +196,7 @@ namespace StiffenerTools
             _mousePlanePosition = planePosition;
             _temporaryPoint = null;
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-            planePosition = SnapPointToZoomIncrement(SnapMode.Zoom, planePosition);
+            planePosition = SnapPoint(SnapMode.Zoom, planePosition);
             ComputeTemporaryPoint(planePosition);
         }
 
@@ -204,7 +204,7 @@ namespace StiffenerTools
         /// Returns true when the point was taken or the commit failed inside the transaction, so
         /// the placement stays open; returns false after a reset.
         /// </summary>
-        public override bool AcceptPoint(Point3D point, bool fromDynamicInput = false)
+        public override bool CommitPoint(Point3D point, bool fromDynamicInput = false)
         {
             if (_inputCollectMode == StiffenerToolState.Inactive)
             {
@@ -213,9 +213,9 @@ namespace StiffenerTools
                 point.Z = DrawingConstants.LabelOffsetLarge;
                 _tempStartPoint = point;
                 _inputCollectMode = StiffenerToolState.Placing;
-                base.AcceptPoint(point, fromDynamicInput);
+                base.CommitPoint(point, fromDynamicInput);
                 Editor.DynamicInput.Config.OrthogonalOrientation = System.Windows.Controls.Orientation.Horizontal;
-                UpdateCursorPrompt(Strings.StringSpecifyLength, true, false, true);
+                SetCommandStatus(Strings.StringSpecifyLength, true, false, true);
                 Editor.DynamicInput.HandleEditorMousePositionChanged(point);
                 _mousePlanePosition = null;
                 return true;
@@ -226,7 +226,7 @@ namespace StiffenerTools
             if (!_layerVisibility.IsLayerLocked(1))
             {
                 Reset();
-                Renderer.RenderCurrentContent();
+                Renderer.DrawAll();
                 return false;
             }
 
@@ -237,22 +237,22 @@ namespace StiffenerTools
                 return true;
             }
 
-            return base.AcceptPoint(point, fromDynamicInput);
+            return base.CommitPoint(point, fromDynamicInput);
         }
 
         public override void HandleDrawOverlay(Workspace.DrawSceneParams data, System.Drawing.Point screenPosition, Point3D planePosition)
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
-            if (!IsInputEnabled(false))
+            if (!ShouldHandleMouseEvent(false))
             {
                 return;
             }
 
-            DrawSnapIndicator(SnapMode.Zoom, planePosition);
+            SnapOverlayPoint(SnapMode.Zoom, planePosition);
             Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
             if (_temporaryPoint != null && _inputCollectMode == StiffenerToolState.Inactive)
             {
-                DrawTemporaryPoint(_temporaryPoint);
+                DrawPoint(_temporaryPoint);
             }
         }
 
@@ -260,7 +260,7 @@ namespace StiffenerTools
         {
             base.HandleChangedState();
             Reset();
-            Renderer.RenderCurrentContent();
+            Renderer.DrawAll();
         }
 
         public override void HandleKeyDown(KeyEventArgs args)
@@ -326,8 +326,8 @@ namespace StiffenerTools
                 // from the editor.
                 if (_stiffenerEntity == null)
                 {
-                    Services.Renderer.StiffenersRenderer.InitializeMaterials();
-                    var width = LoadRenderExtensions.StiffenerPixelWidth(Settings.ObjectsSettings, Settings.GeneralSettings);
+                    Services.Renderer.StiffenersRenderer.Prepare();
+                    var width = LoadRenderExtensions.StiffenerPixelWidth(Services.SettingsManager.ObjectsSettings, Services.SettingsManager.GeneralSettings);
                     _stiffenerEntity = new StiffenerEntity((EyeshotEditor)Editor,
                         new Point3D(_tempStartPoint.X, _tempStartPoint.Y, z),
                         new Point3D(endPoint.X, endPoint.Y, z),
@@ -350,7 +350,7 @@ namespace StiffenerTools
                 }
             }
 
-            Renderer.RenderCurrentContent();
+            Renderer.DrawAll();
         }
 
         /// <summary>
@@ -376,7 +376,7 @@ namespace StiffenerTools
             _inputCollectMode = StiffenerToolState.Inactive;
             _tempStartPoint = null;
             _temporaryPoint = null;
-            SetCursorPrompt(Strings.StringSpecifyStartPoint, true, false, true);
+            SetCommandStatus(Strings.StringSpecifyStartPoint, true, false, true);
             Editor.DynamicInput.SetInputValue(inputPoint);
             Editor.DynamicInput.Config.OrthogonalOrientation = System.Windows.Controls.Orientation.Horizontal;
             if (_stiffenerEntity != null)
@@ -401,23 +401,23 @@ namespace StiffenerTools
                 return false;
             }
 
-            linearObject.LinearObjectAssignments.Id = Project.Model.GenerateId();
+            linearObject.LinearObjectAssignments.Id = Project.Model.GetNextLinearObjectId();
             Project.Model.LinearObjects.Add(linearObject);
             WallModelHelper.ApplyDefinitionChanges(Project);
             MoveObjectsHelper.MoveLinearObjects(Project, new List<LinearObjectModel> { linearObject },
                 default(MeldaZa.CoreAssets.Infrastructure.Data.Point), out List<LinearObjectModel> _);
             // Rendering is suspended so the several renderer updates draw once, at Invalidate.
-            using (Renderer.SuspendRendering())
+            using (Renderer.BeginRenderScope())
             {
                 WallModelHelper.ResetGeometryState(Project.Model, Renderer);
                 Services.SnappingCache.UpdateFromModelArgs(Project);
-                Renderer.UpdateLinearObjects();
+                Renderer.UpdateAll();
                 if (linearObject.LinearObjectAssignments.StiffenerDefinition != null)
                 {
-                    Renderer.UpdateStiffeners(RenderMode.Full);
+                    Renderer.StiffenersRenderer.Refresh();
                 }
 
-                Renderer.Invalidate();
+                Renderer.DrawAll();
             }
 
             // Cancel resets the tool to Inactive, ready for the next start point.

@@ -31,6 +31,15 @@ namespace StiffenerTools
         public IDelegateCommandProxy ActivateStiffenerToolCommand => _activateStiffenerToolCommand;
 
         /// <summary>
+        /// Tells the toolbar that both tool buttons' states may have changed.
+        /// </summary>
+        public void Refresh()
+        {
+            RefreshWrapperProperties(SolidStiffenerToolWrapper);
+            RefreshWrapperProperties(NullStiffenerToolWrapper);
+        }
+
+        /// <summary>
         /// Brings back the stiffener tool last used in the active viewport, or the solid tool when
         /// there is none or no active viewport.
         /// </summary>

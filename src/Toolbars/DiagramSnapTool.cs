@@ -54,7 +54,7 @@ namespace Toolbars
             tooltipTextRows.Clear();
             stiffenerSnapItem = null;
             hoverPoint2D = null;
-            if (!CanHandleMouseMove(forceInvalidateView: true))
+            if (!IsViewportUnderCursor(forceInvalidateView: true))
             {
                 Editor.Invalidate();
                 return;
@@ -147,7 +147,7 @@ namespace Toolbars
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
             if (planePosition != null)
-                Services.GuiController.StatusBar.WriteCoordinates(planePosition.X, planePosition.Y);
+                Services.GuiController.StatusBar.UpdateCoordinates(planePosition.X, planePosition.Y);
 
             if (this.stiffenerSnapItem?.Point != null)
             {
@@ -165,11 +165,11 @@ namespace Toolbars
                 var tooltipCoordinates = new Point3D(screenCoordinates.X + 7, screenCoordinates.Y - 6);
                 if (this.tooltipTextRows.Any())
                 {
-                    DrawingHelper.DrawTextColumns(tooltipCoordinates, this.tooltipTextRows, new System.Windows.Thickness(4, 2, 3, 2), DrawingConstants.HoverColor, System.Drawing.Color.Black, DrawingConstants.CommonBackgroundColor, selectionForm, 180);
+                    DrawingHelper.DrawTextColumns(tooltipCoordinates, this.tooltipTextRows, new System.Windows.Thickness(4, 2, 3, 2), DrawingConstants.HoverColor, System.Drawing.Color.Black, DrawingConstants.BackgroundColor, selectionForm, 180);
                 }
                 else
                 {
-                    DrawingHelper.DrawTextInBorder(tooltipCoordinates, this.textToDraw, tooltipAlignment: System.Drawing.ContentAlignment.TopLeft, padding: new System.Windows.Thickness(4, 2, 3, 2), foreground: DrawingConstants.HoverColor, border: System.Drawing.Color.Black, backgroundColor: DrawingConstants.CommonBackgroundColor, font: selectionForm);
+                    DrawingHelper.DrawTextInBorder(tooltipCoordinates, this.textToDraw, tooltipAlignment: System.Drawing.ContentAlignment.TopLeft, padding: new System.Windows.Thickness(4, 2, 3, 2), foreground: DrawingConstants.HoverColor, border: System.Drawing.Color.Black, backgroundColor: DrawingConstants.BackgroundColor, font: selectionForm);
                 }
             }
         }
@@ -254,6 +254,43 @@ namespace Toolbars
             return equation.CalculateX(currentLoc.Y);
         }
 
-        private static readonly System.Drawing.Font selectionForm = FontsCache.GetOrCreate(DrawingConstants.DefaultFontFamily, DrawingConstants.MarkerSizeAlt);
+        private DrawingHelper DrawingHelper => ActiveViewport?.DrawingHelper;
+
+        private void SetCursor(System.Windows.Input.Cursor cursor)
+        {
+            if (Editor != null)
+                Editor.Cursor = cursor;
+        }
+
+        /// <summary>
+        /// True when the mouse is over the active viewport's editor; otherwise the editor is
+        /// redrawn first when <paramref name="forceInvalidateView"/> asks for it.
+        /// </summary>
+        private bool IsViewportUnderCursor(bool forceInvalidateView)
+        {
+            bool isUnderCursor = Editor != null && Editor.IsMouseOver;
+            if (!isUnderCursor && forceInvalidateView)
+                Editor?.Invalidate();
+            return isUnderCursor;
+        }
+
+        /// <summary>Draws a small square marker around the hovered diagram point.</summary>
+        private void HighlightPoint(Point3D point)
+        {
+            if (point == null || Editor == null)
+                return;
+            var screen = Editor.WorldToScreen(point);
+            const double half = 4;
+            var context = Editor.renderContext;
+            context.SetColorWireframe(DrawingConstants.HoverColor);
+            context.DrawLineStrip(new[]
+            {
+                new Point3D(screen.X - half, screen.Y - half), new Point3D(screen.X + half, screen.Y - half),
+                new Point3D(screen.X + half, screen.Y + half), new Point3D(screen.X - half, screen.Y + half),
+                new Point3D(screen.X - half, screen.Y - half),
+            });
+        }
+
+        private static readonly System.Drawing.Font selectionForm = FontsCache.GetOrCreate(DrawingConstants.DefaultFontName, DrawingConstants.MarkerSizeAlt);
     }
 }

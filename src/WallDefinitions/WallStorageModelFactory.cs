@@ -8,7 +8,6 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
 using MeldaZa.CoreAssets.Units;
 using MeldaZa.Products.Wall.Services;
-using UnitCatalogs;
 using WallStorage;
 
 namespace WallDefinitions
@@ -65,19 +64,19 @@ namespace WallDefinitions
             // template failed validation, or an exception was thrown.
             if (model == null)
             {
-                model = WallModelFactory.CreateDefaultModel(designCode, unitSystem);
+                model = global::App.UnitDisplay.WallModelFactory.CreateDefaultModel(designCode, unitSystem);
             }
 
             // Any unit system other than SIMetric gets English units. A model read from a template
             // may use different units, so it is converted to the units that were requested.
-            targetUnits = unitSystem == UnitSystem.SIMetric ? UnitSetsCatalog.MetricUnits : UnitSetsCatalog.EnglishUnits;
+            targetUnits = unitSystem == UnitSystem.SIMetric ? WallUnitsFactory.GetWallUnitsWithForcePerArea(UnitSystem.SIMetric) : WallUnitsFactory.GetWallUnitsWithForcePerArea(UnitSystem.USCustomary);
             converter = new WallUnitsConverter(model.Units, targetUnits);
-            converter.ConvertModel(model);
+            converter.ConvertStorageModel(model);
 
             // Both unit sets are reset to the catalog defaults, replacing whatever the template
             // carried.
-            model.MetricUnits = new WallUnits(UnitSetsCatalog.MetricUnits);
-            model.EnglishUnits = new WallUnits(UnitSetsCatalog.EnglishUnits);
+            model.MetricUnits = new WallUnits(WallUnitsFactory.GetWallUnitsWithForcePerArea(UnitSystem.SIMetric));
+            model.EnglishUnits = new WallUnits(WallUnitsFactory.GetWallUnitsWithForcePerArea(UnitSystem.USCustomary));
             return model;
         }
     }

@@ -37,7 +37,7 @@ internal sealed class SelectWallTool : BaseToolWithChildren, IEditorTool, IWallS
         ModelCopyTool modelCopyTool,
         MoveModelTool moveModelTool,
         SelectStateInvalidator selectStateInvalidator,
-        ViewSettings viewSettings,
+        ClipboardService viewSettings,
         ILayerVisibility layerVisibility) : base(toolServices)
     {
         this.selectStateInvalidator = selectStateInvalidator;
@@ -54,7 +54,7 @@ internal sealed class SelectWallTool : BaseToolWithChildren, IEditorTool, IWallS
         multiToolManager = new(selectObjectsTool, new IMultiToolChild[] { moveVertexTool, offsetSlabEdgeTool, modifyStiffenerTool });
 
         // Undo and redo are observed through the undo manager's property changes.
-        UndoManager.PropertyChanged += HandleUndoRedoActions;
+        Services.UndoManager.PropertyChanged += HandleUndoRedoActions;
     }
 
     /// <summary>
@@ -130,7 +130,7 @@ internal sealed class SelectWallTool : BaseToolWithChildren, IEditorTool, IWallS
         {
             // With nothing from the wall selected, Delete does nothing, so no empty undo step is
             // recorded.
-            if (!EditorContext.Selection.IsAnythingFromWallSelected())
+            if (!EditorContext.Selection.HasAnySelection())
             {
                 return;
             }

@@ -1,4 +1,5 @@
 using jo;
+using MeldaZa.Products.Wall.Editor.API;
 
 namespace WallEditing
 {
@@ -6,6 +7,13 @@ namespace WallEditing
     /// The contract the program registers SelectWallTool under.
     /// </summary>
     internal interface IWallSelectTool : IEditorTool
+    {
+    }
+
+    /// <summary>
+    /// The contract the program registers FaceSelectionTool under (the lateral offset of slab faces).
+    /// </summary>
+    internal interface FaceTool : IChildWallEditorTool
     {
     }
 }

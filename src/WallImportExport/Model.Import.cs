@@ -3,12 +3,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using ap;
-using bx;
 using Data.Validation;
 using dl;
 using EditorSupport;
-using ks;
+using Gui.Input;
 using LoadCases2;
 using Prompts;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
@@ -259,7 +257,7 @@ namespace WallImportExport
                 }
 
                 // Element mapping is rebuilt against the replaced model.
-                GeometryHolder.Geometry.RegenerateElementMapping();
+                GeometryHolder.Geometry.RebuildGeometries();
             }
 
             EditorService.RunUndoableAction(EditOperation);
@@ -355,7 +353,7 @@ namespace WallImportExport
         {
             var inputPrompt = CreateMergingInputPrompt();
             var customPrompt = CustomPromptFactory.Create(inputPrompt);
-            customPrompt.Show();
+            customPrompt.ShowPrompt();
             if (!customPrompt.Accepted)
             {
                 return false;

@@ -1,12 +1,10 @@
 using Wall.LoadCases3;
 using System;
-using ap;
-using bx;
 using Data.Validation;
 using dl;
 using EditorSupport;
+using Gui.Input;
 using GridFiles;
-using ks;
 using LoadCases2;
 using LoadCombinationFiles;
 using LoadsTransfer;

@@ -70,7 +70,7 @@ namespace Wall.Tests
             var undoManager = new DefaultUndoManager();
             UndoManagerProvider2.UndoManager = undoManager;
             var project = new WallModelStore(undoManager);
-            project.TryReplaceModel(new WallModel(WallModelFactory.CreateDefaultModel(DesignCode.ACI14, UnitSystem.SIMetric)), false);
+            project.TryReplaceModel(new WallModel(App.UnitDisplay.WallModelFactory.CreateDefaultModel(DesignCode.ACI14, UnitSystem.SIMetric)), false);
             return project;
         }
 

@@ -1,3 +1,5 @@
+using System;
+using App.Diagrams;
 using WallInfrastructure;
 
 namespace App.AreaLoadEditing
@@ -5,7 +7,15 @@ namespace App.AreaLoadEditing
     /// <summary>
     /// The contract the program registers ValidatedAreaLoadEditorContext under.
     /// </summary>
-    internal interface UniformAreaLoadSettings
+    internal interface UniformAreaLoadSettings : AreaLoadEditorContext
+    {
+        bool ReplaceExistingLoad { get; set; }
+    }
+
+    /// <summary>
+    /// The uniform area load editor view placed in the plate properties panel.
+    /// </summary>
+    internal interface IUniformAreaLoadEditor : IPanelView
     {
     }
 
@@ -14,5 +24,6 @@ namespace App.AreaLoadEditing
     /// </summary>
     internal interface IAssignUniformAreaLoadPopup : IPanelView
     {
+        event EventHandler LoadsSelectionChanged;
     }
 }

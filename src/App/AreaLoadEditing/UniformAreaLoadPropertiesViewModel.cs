@@ -10,7 +10,6 @@ using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Model.Entities.Assignments;
 using MeldaZa.Products.Wall.Viewports.API;
 using App.Diagrams;
-using AreaLoadPanels;
 using EditorSupport;
 using Panels;
 using Wall.Editor.DisplayOptions;
@@ -65,6 +64,10 @@ namespace App.AreaLoadEditing
                 }
             }
         }
+
+        void ILinearLoadsViewModel.Reset() => ApplyProperties();
+
+        void ILinearLoadsViewModel.SetDataContext() => ApplyDisplayOptions();
 
         public void ApplyProperties()
         {

@@ -3,7 +3,6 @@ namespace App.AreaLoadEditing {
     using Services2;
     using App.Diagrams;
     using Helpers2;
-    using MeldaZa.CoreAssets.Core.CloseableDisposable;
     using System.Windows.Controls;
     using System;
     using MeldaZa.Products.Wall.Resources;
@@ -120,7 +119,7 @@ namespace App.AreaLoadEditing {
                 this.Services.MouseAndKeyboard.CancelEdition(this.tool, true);
             }
 
-            this.UniformAreaLoadContext.Initialize();
+            this.UniformAreaLoadContext.RefreshOnUiThread();
             // Raised both before and after IsActive changes, so bindings see the options in each
             // state.
             this.RaisePropertyChanged("ViewportRenderOptions");
@@ -212,18 +211,18 @@ namespace App.AreaLoadEditing {
                     this.Services.MouseAndKeyboard.CancelEdition(this.tool, true);
                 }
 
-                this.UniformAreaLoadContext.CompleteEdition(true);
+                this.UniformAreaLoadContext.ResetConfiguration(true);
             }
         }
 
         private void RefreshRendering()
         {
             // Resets run inside one edit context, so the view is refreshed once at the end.
-            using (this.Services.Viewports.Renderer.EditContext())
+            using (this.Services.Viewports.Renderer.BeginRenderScope())
             {
-                this.Services.Renderer.NodesRenderer.ResetRender();
-                this.Services.Renderer.ResetAreaLoadsRender();
-                this.Services.Renderer.Refresh();
+                this.Services.Renderer.NodesRenderer.Render();
+                this.Services.Renderer.UniformAreaLoadsRenderer.Render();
+                this.Services.Renderer.DrawAll();
             }
 
             // An edit can change the selection or loads, so command availability is checked again.
@@ -249,7 +248,7 @@ namespace App.AreaLoadEditing {
             {
                 // Any failure is reported through the error handler and not rethrown to the
                 // ribbon.
-                this.Services.ErrorsHandler.HandleUnexpectedException(Strings.StringAnUnknownErrorOccrued.Localize(), e);
+                this.Services.ErrorsHandler.HandleUnexpectedException(Strings.StringAnUnknownErrorOccrued.Localize(), e, null);
             }
         }
         private void ShowInvalidLoadMessage()
@@ -272,13 +271,13 @@ namespace App.AreaLoadEditing {
         private void AssignLoadCaseToSelection()
         {
             this.UniformAreaLoadContext.CurrentSelection.ForEach(this.AssignSelectedLoadCase);
-            this.UniformAreaLoadContext.CompleteEdition(true);
+            this.UniformAreaLoadContext.ResetConfiguration(true);
         }
 
         private void AssignSelectedLoadCase(MeldaZa.Products.Wall.Model.Entities.ShapeModel shape)
         {
             // A null selected load case passes null as the case.
-            shape.Assignments.NonCoordSetCurrentLoadCase(this.Services.LoadsContext.SelectedLoadCase?.Case);
+            shape.Assignments.RemoveUniformAreaLoad(this.Services.LoadsContext.SelectedLoadCase?.Case);
         }
 
 

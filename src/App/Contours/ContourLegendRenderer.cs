@@ -37,7 +37,7 @@ namespace App.Contours
             int left = 11;
             int spacing = 1;
             int textLeft = 11 + size.Width + 5;
-            SystemDrawing.Font font = FontsCache.GetOrCreate(DrawingConstants.amds, (float)EditorContext.Settings.GeneralSettings.LabelsSize);
+            SystemDrawing.Font font = FontsCache.GetOrCreate(DrawingConstants.DefaultDisplayFontName, (float)EditorContext.Settings.GeneralSettings.LabelsSize);
             Context.PushBlendState();
             Context.SetState((devDept.Graphics.blendStateType)1343);
             Context.PushShader();
@@ -64,13 +64,13 @@ namespace App.Contours
             {
                 var item = context.LegendItems[i];
                 int top = itemTops[i];
-                Editor.DrawTextExt(textLeft, top, item.MinText, font, DrawingConstants.amfi, Color.Transparent, SystemDrawing.ContentAlignment.MiddleLeft, SystemDrawing.RotateFlipType.Rotate180FlipX, false);
+                Editor.DrawTextExt(textLeft, top, item.MinText, font, DrawingConstants.TextColor, Color.Transparent, SystemDrawing.ContentAlignment.MiddleLeft, SystemDrawing.RotateFlipType.Rotate180FlipX, false);
                 // Only the lowest item also gets its max label, placed one step below its min
                 // label.
                 if (i == 0)
                 {
                     top = legendBottom - (i * (size.Height + spacing));
-                    Editor.DrawTextExt(textLeft, top, item.MaxText, font, DrawingConstants.amfi, Color.Transparent, SystemDrawing.ContentAlignment.MiddleLeft, SystemDrawing.RotateFlipType.Rotate180FlipX, false);
+                    Editor.DrawTextExt(textLeft, top, item.MaxText, font, DrawingConstants.TextColor, Color.Transparent, SystemDrawing.ContentAlignment.MiddleLeft, SystemDrawing.RotateFlipType.Rotate180FlipX, false);
                 }
             }
         }

@@ -159,7 +159,7 @@ namespace App.Contours
             // halves it.
             diagramScale *= RenderOptions.DiagramsScale / 100.0;
 
-            var font = FontsCache.GetOrCreate(DrawingConstants.amds, (float)EditorContext.Settings.GeneralSettings.LabelsSize);
+            var font = FontsCache.GetOrCreate(DrawingConstants.DefaultDisplayFontName, (float)EditorContext.Settings.GeneralSettings.LabelsSize);
             var labelColor = LayoutHelper.ToDrawingColor(EditorContext.Settings.GeneralSettings.LabelsColor);
 
             // Each row spans two consecutive Y grid lines, so there are CountY - 1 rows. The top
@@ -230,7 +230,7 @@ namespace App.Contours
             // check.
             diagramLoadSide *= RenderOptions.DiagramsScale / 100.0;
 
-            var font = FontsCache.GetOrCreate(DrawingConstants.amds, (float)EditorContext.Settings.GeneralSettings.LabelsSize);
+            var font = FontsCache.GetOrCreate(DrawingConstants.DefaultDisplayFontName, (float)EditorContext.Settings.GeneralSettings.LabelsSize);
             var labelColor = LayoutHelper.ToDrawingColor(EditorContext.Settings.GeneralSettings.LabelsColor);
 
             for (var rowIndex = 0; rowIndex < analyticalModel.Lines.CountY - 1; rowIndex++)
@@ -265,8 +265,8 @@ namespace App.Contours
         {
             var y1 = anAnalyticalModel.Lines.LinesY[aRowIndex];
             var y2 = anAnalyticalModel.Lines.LinesY[aRowIndex + 1];
-            var start = new Point3D(aCenterLine + aLeft * aDiagramScale, y1, DrawingConstants.amft);
-            var end = new Point3D(aCenterLine + aRight * aDiagramScale, y2, DrawingConstants.amft);
+            var start = new Point3D(aCenterLine + aLeft * aDiagramScale, y1, DrawingConstants.DiagramsElevation);
+            var end = new Point3D(aCenterLine + aRight * aDiagramScale, y2, DrawingConstants.DiagramsElevation);
             // Outside the default camera, 3D diagrams are drawn out of the plane along Z, so the
             // labels follow them there.
             if (a3DRendering && !anIsDefaultCamera)
@@ -313,7 +313,7 @@ namespace App.Contours
         /// </summary>
         private void RenderZeroLoadingNote(Point3D aTopLeftCornerPoint)
         {
-            var font = FontsCache.GetOrCreate(DrawingConstants.amds, (float)EditorContext.Settings.GeneralSettings.LabelsSize);
+            var font = FontsCache.GetOrCreate(DrawingConstants.DefaultDisplayFontName, (float)EditorContext.Settings.GeneralSettings.LabelsSize);
             var color = LayoutHelper.ToDrawingColor(EditorContext.Settings.GeneralSettings.LabelsColor);
 
             aTopLeftCornerPoint = Editor.WorldToScreen(aTopLeftCornerPoint);
@@ -349,7 +349,7 @@ namespace App.Contours
             {
                 // Stiffener diagrams have no wall-line bounds, so the note is anchored at the
                 // model bounding box corner.
-                var bbox = Project.Model.BoundingBox.mlv();
+                var bbox = Project.Model.BoundingBox.ToBoundingBoxData();
                 RenderZeroLoadingNote(new Point3D(bbox.MinX, bbox.MinY));
                 return;
             }
@@ -366,7 +366,7 @@ namespace App.Contours
                 minMaxValues.CollectMinMax(anEngineData, aForceType, aCombinationIndex);
             }
 
-            var font = FontsCache.GetOrCreate(DrawingConstants.amds, (float)EditorContext.Settings.GeneralSettings.LabelsSize);
+            var font = FontsCache.GetOrCreate(DrawingConstants.DefaultDisplayFontName, (float)EditorContext.Settings.GeneralSettings.LabelsSize);
             var labelColor = LayoutHelper.ToDrawingColor(EditorContext.Settings.GeneralSettings.LabelsColor);
             var isDefaultCamera = Editor.IsCameraInDefaultPosition();
             foreach (var internalForce in anEngineData.EngineResultsCacheInUserUnits.StiffenerInternalForces)

@@ -72,7 +72,7 @@ namespace App.Contours
         private void PrepareFont()
         {
             // Without an editor, the hardware-accelerated font is assumed.
-            var fontName = Editor?.IsHardwareAccelerated ?? true ? DrawingConstants.amds : DrawingConstants.LabelFontName;
+            var fontName = Editor?.IsHardwareAccelerated ?? true ? DrawingConstants.DefaultDisplayFontName : DrawingConstants.LabelFontName;
             _font = FontsCache.GetOrCreate(fontName,
                 (float)EditorContext.Settings.GeneralSettings.LabelsSize);
         }

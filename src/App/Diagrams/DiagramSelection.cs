@@ -27,6 +27,11 @@ namespace App.Diagrams
         }
 
         /// <summary>
+        /// Diagrams can be drawn once a diagram item is selected and the analytical model is known.
+        /// </summary>
+        public bool IsDiagramsValid() => SelectedItem is DiagramTreeItem && AnalyticalModel != null;
+
+        /// <summary>
         /// A null source clears the scalar fields but leaves the existing snap items in place.
         /// </summary>
         public void CopyFrom(IDiagramSet? context)

@@ -18,5 +18,9 @@ namespace App.Diagrams
         double? DiagramCenter { get; set; }
 
         void CopyFrom(IDiagramSet? context);
+
+        bool IsStiffenerItemSelected();
+
+        bool IsDiagramsValid();
     }
 }

@@ -73,7 +73,7 @@ internal static class RectangleSelectionHelper
         p_gfx.PopBlendState();
 
         DrawDashedOutline(P1, P2, ActiveViewport, p_gfx);
-        renderTarget.Release();
+        renderTarget.EmptyHook();
         return rect;
     }
 

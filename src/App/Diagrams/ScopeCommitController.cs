@@ -1,7 +1,5 @@
 using System.Windows;
 using MeldaZa.CoreAssets.GUI.Framework.IO;
-using MeldaZa.Products.Wall.ExpectedModels;
-using MeldaZa.Products.Wall.Support;
 using WallInfrastructure;
 using jo;
 using ViewportState;
@@ -76,7 +74,7 @@ internal sealed class ScopeCommitController : ILeftPanelErrorChecker
 		{
 			return CommitPanel(ScopesManager.Execute.PanelView);
 		}
-		if (ScopesManager.Select.IsActive && (viewportManager.ActiveEditor?.EditorContext.Selection.HasItems() ?? false))
+		if (ScopesManager.Select.IsActive && (viewportManager.ActiveEditor?.EditorContext.Selection.HasAnySelection() ?? false))
 		{
 			return CommitPanel(ScopesManager.Select.PanelView);
 		}
@@ -132,7 +130,7 @@ internal sealed class ScopeCommitController : ILeftPanelErrorChecker
 		if (ScopesManager.Select.IsActive)
 		{
 			// An empty selection counts as no errors even if the panel holds stale values.
-			return (viewportManager.ActiveEditor?.EditorContext.Selection.HasItems() ?? false) && PanelHasErrors(ScopesManager.Select.PanelView);
+			return (viewportManager.ActiveEditor?.EditorContext.Selection.HasAnySelection() ?? false) && PanelHasErrors(ScopesManager.Select.PanelView);
 		}
 		return false;
 	}

@@ -10,6 +10,7 @@ using gq;
 using jo;
 using Palettes;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Nts;
@@ -67,8 +68,8 @@ namespace App.GridLines
             
             // Snaps before the status bar and the base class see the position, so they show the
             // same point a click would place.
-            planePosition = ApplySnaps(SnapMode.GridLinePlacement, planePosition);
-            Services.GuiController.StatusBar.SetCoordinates(planePosition);
+            planePosition = SnapPoint(SnapMode.GridLinePlacement, planePosition);
+            Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
             base.HandleMouseMove(args, screenPosition, planePosition);
         }
@@ -78,12 +79,12 @@ namespace App.GridLines
             base.HandleDrawOverlay(data, screenPosition, planePosition);
 
             // With no plane position, or while CanStart(false) refuses, no preview is drawn.
-            if (planePosition == null || !CanStart(false))
+            if (planePosition == null || !HandledMouseEvent(false))
             {
                 return;
             }
 
-            planePosition = ApplyDrawingSnaps(SnapMode.GridLinePlacement, planePosition);
+            planePosition = SnapOverlayPoint(SnapMode.GridLinePlacement, planePosition);
 
             // A typed point wins over the mouse position, so the preview stays where the
             // coordinate was entered.
@@ -108,9 +109,9 @@ namespace App.GridLines
             }
 
             // CanStart is called with true here and with false in the overlay.
-            if (!Editor.IsMouseWithinVisualObjects() && CanStart(true))
+            if (!Editor.IsMouseWithinVisualObjects() && HandledMouseEvent(true))
             {
-                planePosition = ApplySnaps(SnapMode.GridLinePlacement, planePosition);
+                planePosition = SnapPoint(SnapMode.GridLinePlacement, planePosition);
 
                 // Only the coordinate across the line matters: Y for a horizontal line, X for a
                 // vertical one.
@@ -128,13 +129,13 @@ namespace App.GridLines
             // After a right-click cancel the tool's context menu is shown.
             Services.MessageBus.ShowContextMenu(this);
             drawPoint = null;
-            Viewports.UpdateGridLinesTooltipVisibility();
+            Viewports.Renderer.Grid.RefreshGrid();
         }
 
         public override void OnActivated()
         {
             base.OnActivated();
-            SetHelpText(Strings.StringSpecifyInsertionPoint, true, false, true);
+            ShowDynamicInput(Strings.StringSpecifyInsertionPoint, true, false, true);
             UpdateDynamicInput();
         }
 
@@ -143,7 +144,7 @@ namespace App.GridLines
             base.OnDeactivated();
             drawPoint = null;
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-            SetHelpText(string.Empty, false, false, true);
+            ShowDynamicInput(string.Empty, false, false, true);
         }
 
         public override void HandleDynamicInputCoordinateCommited(DynamicInputCoordinateEventArgs args)
@@ -176,14 +177,14 @@ namespace App.GridLines
             var grids = Renderer.Grid.SmartGridBox ?? Renderer.Grid.VirtualGridBox;
             // The preview spans the grid box widened to the model bounds, so it crosses all
             // existing geometry.
-            grids = grids.CumulateBy(Project.Model.BoundingBox.ToBoundingBoxData());
+            grids = grids.GetUnionBoundingBox(Project.Model.BoundingBox.ToBoundingBoxData());
 
             var note1 = Horizontal ? new Point3D(grids.MinX, position.Y) : new Point3D(position.X, grids.MinY);
             var note2 = Horizontal ? new Point3D(grids.MaxX, position.Y) : new Point3D(position.X, grids.MaxY);
 
-            RenderContext.SetColorWireframe(DrawingConstants.GridLinePreviewColor, false);
-            RenderContext.SetLineSizeExt(DrawingConstants.GridLinePreviewLineWidth);
-            RenderContext.DrawLine(Editor.WorldToScreen(note1), Editor.WorldToScreen(note2));
+            Editor.renderContext.SetColorWireframe(DrawingConstants.GridLinePreviewColor, false);
+            Editor.renderContext.SetLineSizeExt(DrawingConstants.GridLinePreviewLineWidth);
+            Editor.renderContext.DrawLine(Editor.WorldToScreen(note1), Editor.WorldToScreen(note2));
         }
 
         private void AddGridLine(double value)
@@ -215,8 +216,8 @@ namespace App.GridLines
                 EditorContext.Snapping.Cache.UpdateFromModelArgs(Project);
             });
 
-            Renderer.RedrawScene();
-            Renderer.UpdateGridLinesTooltipVisibility();
+            Renderer.DrawAll();
+            Renderer.Grid.RefreshGrid();
         }
 
         private bool ValidateNewGridLine(double value, List<GridLineModel> allGrids)

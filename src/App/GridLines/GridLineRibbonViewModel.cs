@@ -115,8 +115,8 @@ namespace App.GridLines
             {
                 viewModel.IsSelected = !viewModel.IsSelected;
                 moveGridLineTool.IsEnabled = viewModel.IsSelected;
-                Viewports.Renderer.RedrawScene();
-                Viewports.Renderer.UpdateGridLinesTooltipVisibility();
+                Viewports.Renderer.DrawAll();
+                Viewports.Renderer.Grid.RefreshGrid();
                 EditorViewport.Editor.Focus();
             }
             else if (viewModel == AddVerticalWrapper)
@@ -165,7 +165,7 @@ namespace App.GridLines
             RotateWrapper.IsEnabled = false;
         }
 
-        private void OnActiveToolChanged(object sender, ToolEventArgs e)
+        private void OnActiveToolChanged(object sender, ViewEvents.ToolEventArgs e)
         {
             // Reacts only when the requested tool's own button is selected. Toggling that button
             // turns the tool off and keeps the button state in step.
@@ -227,8 +227,8 @@ namespace App.GridLines
 
         private void Draw()
         {
-            Viewports.Renderer.RedrawScene();
-            Viewports.Renderer.UpdateGridLinesTooltipVisibility();
+            Viewports.Renderer.DrawAll();
+            Viewports.Renderer.Grid.RefreshGrid();
         }
     }
 }

@@ -1,12 +1,28 @@
+using App.Diagrams;
 using jo;
+using Telerik.Windows.Controls;
 
 namespace App.GridLines
 {
     /// <summary>
-    /// The contract the program registers GridLineRibbonViewModel under.
+    /// The contract the program registers GridLineRibbonViewModel under: the grid line toolbar the
+    /// grid editors work with.
     /// </summary>
-    internal interface IGridLineRibbonViewModel
+    internal interface IGridLineRibbonViewModel : IActivatableTool
     {
+        bool IsInSelectMode { get; }
+
+        ToolWrapper AddVerticalWrapper { get; }
+
+        ToolWrapper MoveWrapper { get; }
+
+        ToolWrapper DeleteWrapper { get; }
+
+        ToolWrapper SelectWrapper { get; }
+
+        DelegateCommand DeleteGridLineCommand { get; }
+
+        void RestoreActiveTool();
     }
 
     /// <summary>

@@ -10,6 +10,8 @@ using EditorSupport;
 
 using jo;
 
+using LinearAreaLoads2;
+
 using Services2;
 
 using Wall.Editor.DisplayOptions;
@@ -226,12 +228,12 @@ namespace App.LoadsEditor;
             var viewport = (IModelEditorViewport)Services.Viewports.ActiveViewport;
             using (viewport.Renderer.BeginRenderScope())
             {
-                viewport.Renderer.NodesRenderer.RenderItems();
-                viewport.Renderer.PointLoadsRenderer.RenderItems();
-                viewport.Renderer.StiffenersRenderer.RenderItems();
-                viewport.Renderer.LinearLoadsRenderer.RenderItems();
-                viewport.Renderer.UniformAreaLoadsRenderer.RenderItems();
-                viewport.Renderer.LinearAreaLoadsRenderer.RenderItems();
+                viewport.Renderer.NodesRenderer.Render();
+                viewport.Renderer.PointLoadsRenderer.Render();
+                viewport.Renderer.StiffenersRenderer.Render();
+                viewport.Renderer.LinearLoadsRenderer.Render();
+                viewport.Renderer.UniformAreaLoadsRenderer.Render();
+                viewport.Renderer.LinearAreaLoadsRenderer.Render();
                 viewport.Renderer.InvalidateEditor();
             }
         }

@@ -69,7 +69,7 @@ namespace App.NodeTools
 
             if (EditorContext.Settings.DynamicInput.Enabled)
             {
-                ocw(Strings.StringSpecifyCenterPoint, true, false, true);
+                ShowDynamicInput(Strings.StringSpecifyCenterPoint, true, false, true);
             }
         }
 
@@ -80,7 +80,7 @@ namespace App.NodeTools
             centerPoint = null;
             state = CircularToolState.Idle;
             Cancel();
-            ocv();
+            HideDynamicInput();
             // Redraw
             Editor.Invalidate();
         }
@@ -89,7 +89,7 @@ namespace App.NodeTools
         public override void Cancel()
         {
             base.Cancel();
-            ocw(Strings.StringSpecifyCenterPoint, true, false, true);
+            ShowDynamicInput(Strings.StringSpecifyCenterPoint, true, false, true);
             state = CircularToolState.Idle;
             centerPoint = null;
             // Redraw
@@ -129,17 +129,17 @@ namespace App.NodeTools
 
             // Nothing is previewed from a side camera, because a circle in the plan plane would be
             // seen edge-on.
-            if (planePosition == null || !odd(false) || Editor.IsCameraSetSideways())
+            if (planePosition == null || !HandledMouseEvent(false) || Editor.IsCameraSetSideways())
             {
                 return;
             }
 
-            planePosition = odl(SnapMode.NodePlacement, planePosition);
-            Services.GuiController.StatusBar.ugx(planePosition);
+            planePosition = SnapOverlayPoint(SnapMode.NodePlacement, planePosition);
+            Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
             // With a zero or negative count or spacing there is nothing to place, so any preview
             // in progress is dropped and the tool returns to waiting for a center.
-            if ((addType == MultipleNodesType.CountWithCircleRadius &&
+            if ((addType == MultipleNodesType.NodesCount &&
                  nodesCount <= 0) ||
                 (addType == MultipleNodesType.NodesSpacing && nodesSpacing <= 0))
             {
@@ -153,13 +153,13 @@ namespace App.NodeTools
                 radius = Math.Abs(centerPoint.DistanceTo(dynamicInputPoint ?? planePosition));
 
                 var series =
-                    EyeshotHelper.ConstructRegularPolygon(centerPoint, radius, Settings.NumberOfPointInCircleRendering, 0d, true)
+                    EyeshotHelper.ConstructRegularPolygon(centerPoint, radius, EditorContext.Settings.NumberOfPointInCircleRendering, 0d, true)
                         .ToArray();
                 WallPlatesHelper.RenderPlateOutlines(series, EditorContext, HighlightMode.None,
                     MeldaZa.CoreAssets.AppManager.Wall.StorageModel.ShapeType.Solid);
                 // In spacing mode the count depends on the current radius, so it is recomputed on
                 // every redraw.
-                var totalNodes = addType == MultipleNodesType.CountWithCircleRadius
+                var totalNodes = addType == MultipleNodesType.NodesCount
                     ? nodesCount
                     : CalculateNodesCount(nodesSpacing);
 
@@ -179,7 +179,7 @@ namespace App.NodeTools
                     // With typed input the window is anchored to the second-to-last node; this
                     // index needs at least two nodes, and a one-node list would throw here.
                     var referencePoint = dynamicInputPoint != null ? nodes[nodes.Count - 2] : planePosition;
-                    odi(centerPoint, referencePoint);
+                    DrawRadius(centerPoint, referencePoint);
                     if (dynamicInputPoint != null)
                     {
                         Editor.DynamicInput.SetWindowPosition(referencePoint);
@@ -201,7 +201,7 @@ namespace App.NodeTools
         /// <inheritdoc />
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
-            args.SnappedPoint = odk(SnapMode.NodePlacement, args.InputPoint);
+            args.SnappedPoint = SnapPoint(SnapMode.NodePlacement, args.InputPoint);
             base.HandleDynamicInputCoordinateSnapRequested(args);
         }
 
@@ -236,12 +236,12 @@ namespace App.NodeTools
             // Any mouse move drops a typed coordinate, so the cursor drives the preview again.
             dynamicInputPoint = null;
 
-            if (!odd(false))
+            if (!HandledMouseEvent(false))
             {
                 return;
             }
 
-            odk(SnapMode.NodePlacement, planePosition);
+            SnapPoint(SnapMode.NodePlacement, planePosition);
 
             RecalculateDynamicWindowPosition();
         }
@@ -251,14 +251,14 @@ namespace App.NodeTools
         {
             base.HandleMouseUp(args, screenPosition, planePosition);
 
-            if (odd(true) && !ConsumeMouseButton(args) && args.ChangedButton == MouseButton.Left)
+            if (HandledMouseEvent(true) && !ConsumeMouseButton(args) && args.ChangedButton == MouseButton.Left)
             {
-                planePosition = odk(SnapMode.NodePlacement, planePosition);
+                planePosition = SnapPoint(SnapMode.NodePlacement, planePosition);
 
-                using (Renderer.__nf3a378682518c645867d94d3())
+                using (Renderer.BeginRenderScope())
                 {
-                    Renderer.NodesRenderer.__nce8d9f2dba7638a9e56fb5b5();
-                    Renderer.__ne11d93e4f9996dc88c129be2();
+                    Renderer.NodesRenderer.Render();
+                    Renderer.RefreshAll();
                 }
 
                 // A second click too close to the center to pass the radius check is ignored, and
@@ -281,14 +281,14 @@ namespace App.NodeTools
             {
                 // Unlike the linear tool, a bad count or spacing cancels and then still commits
                 // the click, so the click becomes a new center.
-                if ((addType == MultipleNodesType.CountWithCircleRadius &&
+                if ((addType == MultipleNodesType.NodesCount &&
                      nodesCount <= 0) ||
                     (addType == MultipleNodesType.NodesSpacing && nodesSpacing <= 0))
                 {
                     Cancel();
                 }
 
-                planePosition = odk(SnapMode.NodePlacement, planePosition);
+                planePosition = SnapPoint(SnapMode.NodePlacement, planePosition);
 
                 if (state == CircularToolState.AwaitingRadius && !CircleRadiusIsValid(planePosition))
                 {
@@ -302,7 +302,7 @@ namespace App.NodeTools
         /// <inheritdoc />
         public override bool CommitPoint(Point3D inputPoint, bool movePointer = false)
         {
-            if (!odd(true))
+            if (!HandledMouseEvent(true))
             {
                 return false;
             }
@@ -326,7 +326,7 @@ namespace App.NodeTools
         {
             if (state == CircularToolState.AwaitingRadius)
             {
-                oda(Strings.StringSpecifyRadius.anmp() +
+                ShowDynamicInput(Strings.StringSpecifyRadius.anmp() +
                                   GetOptionForPrompt(), true, false, true);
             }
         }
@@ -353,7 +353,7 @@ namespace App.NodeTools
         {
             foreach (var node in nodes)
             {
-                odo(node);
+                DrawPoint(node);
             }
         }
 
@@ -369,7 +369,7 @@ namespace App.NodeTools
 
             // A false result from the editor call still returns true, because the point was
             // consumed even though the change was cancelled.
-            if (!Services.Editor.__n67269af3dd306538233bad03(CommitChanges))
+            if (!Services.Editor.RunUndoableAction(CommitChanges))
             {
                 Cancel();
                 return true;
@@ -377,10 +377,10 @@ namespace App.NodeTools
 
             // The snapping cache and renderer are refreshed after new nodes are added so later
             // snaps can find them.
-            EditorContext.Snapping.Cache.__n33dfca75d841b6a86582f6fc(Project);
-            Renderer.__na8cb551b230bdf586327d985();
+            EditorContext.Snapping.Cache.UpdateFromModelArgs(Project);
+            Renderer.DrawAll();
             state = CircularToolState.Idle;
-            ocw(Strings.StringSpecifyCenterPoint, true, false, true);
+            ShowDynamicInput(Strings.StringSpecifyCenterPoint, true, false, true);
             WallModelHelper.ResetGeometryState(Project.Model, Services.Renderer);
 
             return true;
@@ -400,7 +400,7 @@ namespace App.NodeTools
                         var nodeModel = WallModelHelper.FindNodeAt(Project.Model, node);
                         if (nodeModel == null)
                         {
-                            nodeModel = Project.Model.mot();
+                            nodeModel = Project.Model.CreateNode();
                             nodeModel.Location = Converter.ConvertI2D(node);
                             ListExtensions.AddRange(Project.Model.Nodes, nodeModel);
                         }
@@ -411,20 +411,20 @@ namespace App.NodeTools
                     Project.Model.Nodes.ResumeNotifications();
                 }
 
-                return Services.ExtentsValidation.__n035dd530f01ce205e99bd2ae(true, true);
+                return Services.ExtentsValidation.Validate(true, true);
             }
         }
 
         private bool CircleRadiusIsValid(Point3D a)
         {
-            return odf(centerPoint, a, EditorContext.Snapping.tur());
+            return IsBeyondTolerance(centerPoint, a, EditorContext.Snapping.GetSnapTolerance());
         }
 
         private void RecalculateDynamicWindowPosition()
         {
             if (!EditorContext.Settings.DynamicInput.Enabled)
             {
-                Viewports.__n1c3674e7694b3621d84ead18();
+                Viewports.InvalidateActiveViewport();
             }
         }
 
@@ -433,7 +433,7 @@ namespace App.NodeTools
             addType = b.AddType;
             nodesCount = b.NodesCount;
             nodesSpacing = b.NodesSpacing;
-            Viewports.ActiveEditor?.Renderer.__ne11d93e4f9996dc88c129be2();
+            Viewports.ActiveEditor?.Renderer.InvalidateEditor();
 
             SetPrompt();
         }
@@ -445,7 +445,7 @@ namespace App.NodeTools
 
         private string GetOptionAsString()
         {
-            if (addType != MultipleNodesType.CountWithCircleRadius)
+            if (addType != MultipleNodesType.NodesCount)
             {
                 return Project.Model.Units.Metadata.DimensionStructureFormatter.CreateDisplayValue(nodesSpacing).anmp() +
                        Project.Model.Units.Metadata.DimensionStructureSymbol.Symbol;
@@ -458,7 +458,7 @@ namespace App.NodeTools
         {
             // In spacing mode the real preview list size is checked, because the count depends on
             // the radius and the node limit.
-            var count = addType == MultipleNodesType.CountWithCircleRadius ? nodesCount : nodes.Count;
+            var count = addType == MultipleNodesType.NodesCount ? nodesCount : nodes.Count;
             return layerVisibility.IsLayerVisible(count);
         }
 

@@ -57,7 +57,7 @@ namespace App.NodeTools
         public override void OnActivated()
         {
             base.OnActivated();
-            ocw(Strings.StringSpecifyStartPoint, true, false, true);
+            ShowDynamicInput(Strings.StringSpecifyStartPoint, true, false, true);
         }
 
         /// <inheritdoc />
@@ -70,7 +70,7 @@ namespace App.NodeTools
             // Typed input must stop following the insertion point once the tool is no longer
             // active.
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-            ocv();
+            HideDynamicInput();
             // Redraw
             Editor.Invalidate();
         }
@@ -82,14 +82,14 @@ namespace App.NodeTools
             state = LinearToolState.AwaitingStart;
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
             dynamicInputPoint = null;
-            ocw(Strings.StringSpecifyStartPoint, true, false, true);
+            ShowDynamicInput(Strings.StringSpecifyStartPoint, true, false, true);
             Editor.Invalidate();
         }
 
         /// <inheritdoc />
         public override bool CommitPoint(Point3D inputPoint, bool movePointer = false)
         {
-            if (!odd(true))
+            if (!HandledMouseEvent(true))
             {
                 return false;
             }
@@ -98,7 +98,7 @@ namespace App.NodeTools
             {
                 startPoint = inputPoint;
                 state = LinearToolState.AwaitingEnd;
-                ocw(Strings.StringSpecifyEndPoint.anmp() +
+                ShowDynamicInput(Strings.StringSpecifyEndPoint.anmp() +
                                   "(" + GetOptionAsString() + ")", true, false, true);
                 Editor.DynamicInput.HandleEditorMousePositionChanged(inputPoint);
                 base.CommitPoint(inputPoint, movePointer);
@@ -128,18 +128,18 @@ namespace App.NodeTools
 
             // A false result from the editor call still returns true, because the point was
             // consumed even though the change was cancelled.
-            if (!Services.Editor.__n67269af3dd306538233bad03(CommitChanges))
+            if (!Services.Editor.RunUndoableAction(CommitChanges))
             {
                 Cancel();
                 return true;
             }
 
-            EditorContext.Snapping.Cache.__n33dfca75d841b6a86582f6fc(Project);
-            Renderer.__na8cb551b230bdf586327d985();
+            EditorContext.Snapping.Cache.UpdateFromModelArgs(Project);
+            Renderer.DrawAll();
 
             state = LinearToolState.AwaitingStart;
             dynamicInputPoint = null;
-            ocw(Strings.StringSpecifyStartPoint, true, false, true);
+            ShowDynamicInput(Strings.StringSpecifyStartPoint, true, false, true);
             WallModelHelper.ResetGeometryState(Project.Model, Services.Renderer);
 
             return true;
@@ -158,7 +158,7 @@ namespace App.NodeTools
 
                         if (existingNode == null)
                         {
-                            existingNode = Project.Model.mot();
+                            existingNode = Project.Model.CreateNode();
                             existingNode.Location = Converter.ConvertI2D(node);
                             ListExtensions.AddRange(Project.Model.Nodes, existingNode);
                         }
@@ -169,14 +169,14 @@ namespace App.NodeTools
                     Project.Model.Nodes.ResumeNotifications();
                 }
 
-                return Services.ExtentsValidation.__n035dd530f01ce205e99bd2ae(true, true);
+                return Services.ExtentsValidation.Validate(true, true);
             }
         }
 
         private string GetOptionAsString()
         {
             // Any mode except count is shown as a spacing with the model's length unit.
-            if (addType != MultipleNodesType.CountWithCircleRadius)
+            if (addType != MultipleNodesType.NodesCount)
             {
                 return Project.Model.Units.Metadata.DimensionStructureFormatter.CreateDisplayValue(nodesSpacing).anmp() +
                        Project.Model.Units.Metadata.DimensionStructureSymbol.Symbol;
@@ -189,7 +189,7 @@ namespace App.NodeTools
         {
             if (!EditorContext.Settings.DynamicInput.Enabled)
             {
-                Viewports.__n1c3674e7694b3621d84ead18();
+                Viewports.InvalidateActiveViewport();
             }
         }
 
@@ -204,7 +204,7 @@ namespace App.NodeTools
             addType = b.AddType;
             nodesCount = b.NodesCount;
             nodesSpacing = b.NodesSpacing;
-            Viewports.ActiveEditor?.Renderer.__ne11d93e4f9996dc88c129be2();
+            Viewports.ActiveEditor?.Renderer.InvalidateEditor();
 
             // The prompt is only rewritten while an end point is awaited, because the start prompt
             // does not show the option.
@@ -244,14 +244,14 @@ namespace App.NodeTools
             {
                 // With no usable count or spacing the click is ignored and the start point is
                 // kept.
-                if ((addType == MultipleNodesType.CountWithCircleRadius &&
+                if ((addType == MultipleNodesType.NodesCount &&
                      nodesCount <= 0) ||
                     (addType == MultipleNodesType.NodesSpacing && nodesSpacing <= 0))
                 {
                     return;
                 }
 
-                planePosition = odk(SnapMode.NodePlacement, planePosition);
+                planePosition = SnapPoint(SnapMode.NodePlacement, planePosition);
 
                 if (state == LinearToolState.AwaitingEnd && !IsValidSegment(planePosition))
                 {
@@ -268,9 +268,9 @@ namespace App.NodeTools
             base.HandleMouseUp(args, screenPosition, planePosition);
             // Unlike the circular tool, mouse up is not checked against consumed buttons, so
             // releasing after the end-point press can finalize.
-            if (odd(true) && args.ChangedButton == MouseButton.Left)
+            if (HandledMouseEvent(true) && args.ChangedButton == MouseButton.Left)
             {
-                planePosition = odk(SnapMode.NodePlacement, planePosition);
+                planePosition = SnapPoint(SnapMode.NodePlacement, planePosition);
 
                 if (state == LinearToolState.AwaitingEnd && !IsValidSegment(planePosition))
                 {
@@ -289,19 +289,19 @@ namespace App.NodeTools
             dynamicInputPoint = null;
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
 
-            if (!odd(false))
+            if (!HandledMouseEvent(false))
             {
                 return;
             }
 
-            odk(SnapMode.NodePlacement, planePosition);
+            SnapPoint(SnapMode.NodePlacement, planePosition);
             RecalculateDynamicWindowPosition();
         }
 
         /// <inheritdoc />
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
-            args.SnappedPoint = odk(SnapMode.NodePlacement, args.InputPoint);
+            args.SnappedPoint = SnapPoint(SnapMode.NodePlacement, args.InputPoint);
             base.HandleDynamicInputCoordinateSnapRequested(args);
         }
 
@@ -310,17 +310,17 @@ namespace App.NodeTools
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
 
-            if (planePosition == null || !odd(false) || Editor.IsCameraSetSideways())
+            if (planePosition == null || !HandledMouseEvent(false) || Editor.IsCameraSetSideways())
             {
                 return;
             }
 
-            planePosition = odl(SnapMode.NodePlacement, planePosition);
-            Services.GuiController.StatusBar.ugx(planePosition);
+            planePosition = SnapOverlayPoint(SnapMode.NodePlacement, planePosition);
+            Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
             // With a bad count or spacing the pending segment is dropped here without calling
             // Cancel, so the prompt stays as it was.
-            if ((addType == MultipleNodesType.CountWithCircleRadius &&
+            if ((addType == MultipleNodesType.NodesCount &&
                  nodesCount <= 0) ||
                 (addType == MultipleNodesType.NodesSpacing && nodesSpacing <= 0))
             {
@@ -337,7 +337,7 @@ namespace App.NodeTools
             // A typed start point has no segment yet, so only its marker is drawn.
             if (dynamicInputPoint != null && state == LinearToolState.AwaitingStart)
             {
-                odj(dynamicInputPoint);
+                DrawPoint(dynamicInputPoint);
             }
         }
 
@@ -385,17 +385,17 @@ namespace App.NodeTools
 
         private bool IsValidSegment(Point3D a)
         {
-            return odf(startPoint, a, EditorContext.Snapping.tur());
+            return IsBeyondTolerance(startPoint, a, EditorContext.Snapping.GetSnapTolerance());
         }
 
         private void DrawTwoPointsSegment(Point3D start, Point3D end)
         {
             var screenStart = Editor.WorldToScreen(start);
             var screenEnd = Editor.WorldToScreen(end);
-            DrawingHelper.DrawMoveIndicator(screenStart, screenEnd, Settings.ToolHelperColor,
-                Settings.MoveIndicatorSize, 2f, 1f);
+            ActiveViewport.DrawingHelper.DrawMoveIndicator(screenStart, screenEnd, EditorContext.Settings.ToolHelperColor,
+                EditorContext.Settings.MoveIndicatorSize, 2f, 1f);
             var points = InterpolatePoints(start, end);
-            CollectionExtensions2.angp(points, odo);
+            CollectionExtensions2.angp(points, DrawPoint);
         }
 
         private List<Point3D> InterpolatePoints(Point3D start, Point3D end)
@@ -404,7 +404,7 @@ namespace App.NodeTools
             // Count mode spreads nodes evenly with both ends included. Example: 5 nodes on a 0 to
             // 8 line give t = 0, 0.25, 0.5, 0.75, 1, so nodes at 0, 2, 4, 6, 8. A count of 1
             // divides zero by zero and gives a NaN t.
-            if (addType == MultipleNodesType.CountWithCircleRadius)
+            if (addType == MultipleNodesType.NodesCount)
             {
                 var structuralMemberPoints = Enumerable.Range(0, nodesCount).Select(a => a * (1.0 / (nodesCount - 1.0)))
                     .Select(a => Mix(start, end, a)).ToList();

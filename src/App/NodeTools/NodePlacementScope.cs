@@ -69,7 +69,7 @@ namespace App.NodeTools;
       base.OnDeactivated();
       startPoint3D = null;
       Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-      DeactivateDynamicInput();
+      HideDynamicInput();
       Cancel();
       Editor.Invalidate();
     }
@@ -96,12 +96,12 @@ namespace App.NodeTools;
       if (!HandledMouseEvent(false))
         return;
       if (state == PlacementState.Placing)
-        DeactivateDynamicInput();
+        HideDynamicInput();
       if (EditorContext.Settings.DynamicInput.Enabled && Editor.DynamicInput.Config.Enabled && !Editor.DynamicInput.Config.Active && state == PlacementState.Idle)
         ShowDynamicInput(Strings.StringSpecifyInsertionPoint, true, false, true);
       // A drag is only recognised after a left mouse-down has recorded dragStartPoint3D, so a
       // plain hover never enters Placing.
-      if(IsStructuralGridVisible && state == PlacementState.Idle && dragStartPoint3D != null && IsDrag(dragStartPoint3D, planePosition))
+      if(IsStructuralGridVisible && state == PlacementState.Idle && dragStartPoint3D != null && ExceedsDragThreshold(dragStartPoint3D, planePosition))
         state = PlacementState.Placing;
       Viewports.HandleBreak();
     }
@@ -110,19 +110,19 @@ namespace App.NodeTools;
       base.HandleDrawOverlay(data, screenPosition, planePosition);
       if (planePosition is not null && HandledMouseEvent(false))
       {
-        planePosition = GetStructuralGridPointSnapIfPossible(SnapMode.NodePlacement, planePosition);
-        Services.GuiController.StatusBar.ShowTempMessage(planePosition);
+        planePosition = SnapOverlayPoint(SnapMode.NodePlacement, planePosition);
+        Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
         if (state == PlacementState.Idle)
         {
           this.DrawNodesPreview(startPoint3D);
           if (startPoint3D != null)
-            DrawTemporaryNode(startPoint3D);
+            DrawPoint(startPoint3D);
         }
         else if (state == PlacementState.Placing)
         {
           // The rectangle is stored here during the draw pass and read again on mouse-up to select
           // the grid points, so the selection matches what was last drawn.
-          selectionRect = RectangleSelectionHelper.GetDrawingRectangle(startPoint2D, screenPosition, Editor, Editor.renderContext, Renderer);
+          selectionRect = RectangleSelectionHelper.DrawSelectionRectangle(startPoint2D, screenPosition, Editor, Editor.renderContext, Renderer);
         }
       }
     }
@@ -148,15 +148,15 @@ namespace App.NodeTools;
       base.HandleMouseUp(args, screenPosition, planePosition);
       if (HandledMouseEvent(true) && !IsPanning(args) && args.ChangedButton == MouseButton.Left)
       {
-        planePosition = GetStructuralGridCurrentPointSnapIfPossible(SnapMode.NodePlacement, planePosition);
+        planePosition = SnapPoint(SnapMode.NodePlacement, planePosition);
         if (state == PlacementState.Idle)
         {
           // Snaps a second time on top of the snap above; the click path goes on to TryAddNodeAt,
           // which snaps the point again itself.
-          planePosition = GetStructuralGridCurrentPointSnapIfPossible(SnapMode.NodePlacement, planePosition);
+          planePosition = SnapPoint(SnapMode.NodePlacement, planePosition);
           TryAddNodeAt(planePosition, false);
         }
-        else if (state == PlacementState.Placing && IsDrag(dragStartPoint3D, planePosition))
+        else if (state == PlacementState.Placing && ExceedsDragThreshold(dragStartPoint3D, planePosition))
         {
           IList<Point3D> structuralNodesCoordinates = EditorContext.Snapping.GetGridPointsInRect(SnapMode.StructuralGridIntersections, selectionRect);
           // The count of candidate points is passed to the layer check, so a box over many points
@@ -165,7 +165,7 @@ namespace App.NodeTools;
           {
             // Ids are counted up from one unique id for the whole batch, so a box that creates
             // three new nodes numbered from 40 uses 40, 41 and 42.
-            int nodeIdCounter = Project.Model.GenerateUniqueNodeId();
+            int nodeIdCounter = Project.Model.GetNextNodeId();
             if (!Services.Editor.RunUndoableAction(() =>
             {
               bool changed = false;
@@ -187,7 +187,7 @@ namespace App.NodeTools;
               }
               // If the extents check is not confirmed, the action returns false, which takes the
               // whole batch through the failure path.
-              if (!Services.ExtentsValidation.CheckAndConfirmValidLocation(false))
+              if (!Services.ExtentsValidation.Validate(false))
                 return false;
               return changed;
             })) {
@@ -209,7 +209,7 @@ namespace App.NodeTools;
     {
       // The typed coordinate goes through the same node placement snap as the mouse, so the
       // preview and the commit land on the same point.
-      args.SnappedPoint = GetStructuralGridCurrentPointSnapIfPossible(SnapMode.NodePlacement, args.InputPoint);
+      args.SnappedPoint = SnapPoint(SnapMode.NodePlacement, args.InputPoint);
       base.HandleDynamicInputCoordinateSnapRequested(args);
     }
     public override void HandleDynamicInputCoordinateCommited(DynamicInputCoordinateEventArgs args)
@@ -235,7 +235,7 @@ namespace App.NodeTools;
     /// Returns false only when a node already exists at the snapped point or the layer check
     /// refuses. It returns true even when the add action is rejected.
     /// </summary>
-    public override bool TryAddNodeAt(Point3D p, bool fromDynamicInput = false)
+    public bool TryAddNodeAt(Point3D p, bool fromDynamicInput = false)
     {
       // Only the duplicate check uses the snapped point; the new node is placed at the raw
       // coordinates p.
@@ -252,7 +252,7 @@ namespace App.NodeTools;
           Project.Model.Nodes.Add(node);
           // The node is added inside the action before the extents check, so a rejected location
           // ends the action with a false result.
-          return Services.ExtentsValidation.CheckAndConfirmValidLocation(false);
+          return Services.ExtentsValidation.Validate(false);
         }))
         {
           RestoreState();
@@ -261,7 +261,7 @@ namespace App.NodeTools;
         // Snapping data is refreshed after each add, so later clicks can snap to the new node and
         // detect it as a duplicate.
         EditorContext.Snapping.Cache.UpdateFromModelArgs(Project);
-        Renderer.RePaint();
+        Renderer.DrawAll();
         WallModelHelper.ResetGeometryState(Project.Model, Services.Renderer);
         return true;
       }
@@ -277,10 +277,10 @@ namespace App.NodeTools;
     /// </summary>
     private void Render()
     {
-      using (Renderer.CreateSuspendDrawingContext())
+      using (Renderer.BeginRenderScope())
       {
-        Renderer.NodesRenderer.RenderItems();
-        Renderer.Rebatch();
+        Renderer.NodesRenderer.Render();
+        Renderer.RefreshAll();
       }
       RestoreState();
       EditorContext.Snapping.Cache.UpdateFromModelArgs(Project);
@@ -290,6 +290,20 @@ namespace App.NodeTools;
     {
       dragStartPoint3D = null;
       state = PlacementState.Idle;
+    }
+
+    /// <summary>
+    /// True while the structural grid lines are shown, so their intersections can be picked.
+    /// </summary>
+    private bool IsStructuralGridVisible => EditorContext.RenderOptions.ShowGrid;
+
+    /// <summary>
+    /// Keeps the dynamic input window at a typed point; nothing happens without one.
+    /// </summary>
+    private void DrawNodesPreview(Point3D point)
+    {
+      if (point != null)
+        Editor.DynamicInput.SetWindowPosition(point);
     }
     #endregion Private Methods
   }

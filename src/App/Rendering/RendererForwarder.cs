@@ -29,9 +29,9 @@ namespace App.Rendering
         ///     Renders the model in all viewports with the given mode.
         /// </summary>
         /// <param name="mode">The render mode.</param>
-        public void Refresh(RenderMode mode = RenderMode.All)
+        public void Refresh(RenderMode mode = RenderMode.Forced)
         {
-            // Every viewport renders with the same mode. The default mode is All.
+            // Every viewport renders with the same mode. The default mode is Forced, as in the interface.
             foreach (IModelEditorViewport viewport in this._viewports.EditorViewports)
             {
                 viewport.Renderer.RenderExtruded(mode);

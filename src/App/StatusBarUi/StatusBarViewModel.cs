@@ -121,6 +121,14 @@ namespace App.StatusBarUi
         /// Clears only the text; the stored position is kept, so a later refresh brings the text
         /// back.
         /// </summary>
+        /// <summary>
+        /// Clears the message a tool or command left in the status bar.
+        /// </summary>
+        public void ClearTempMessage()
+        {
+            Message.Value = string.Empty;
+        }
+
         public void ClearCoordinates()
         {
             CurrentCoordinates.Value = string.Empty;

@@ -12,14 +12,13 @@ using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;
 using MeldaZa.CoreAssets.GUI;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Basic.GuiHelpers;
 using MeldaZa.CoreAssets.GUI.Framework;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Application;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Application.API;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
-using MeldaZa.CoreAssets.GUI.Reporter.Core.Domain.API;
-using MeldaZa.CoreAssets.GUI.Reporter.Core.Domain.Rendering;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Views;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Navigation;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Printing;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Resources;
@@ -32,12 +31,13 @@ using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Units;
 using MeldaZa.Products.Wall.ViewModels.Reporting;
 using MeldaZa.CoreAssets;
+using Localization = MeldaZa.CoreAssets.GUI.Reporter.Core.Resources.Localization;
 
 namespace App.WallReports
 {
-    internal sealed class WallReportExplorerViewModel2 : ReporterMainViewModelCore<WallReportExplorerViewModel>, INotifyPropertyChanged, IViewModel<ba.ReportWindow>, IViewModel, IReportHostSettings, ku.IReportViewHost
+    internal sealed class WallReportExplorerViewModel2 : ReporterMainViewModelCore<WallReportExplorerViewModel>, INotifyPropertyChanged, IViewModel<ReporterMainWindow>, IViewModel, IReportHostSettings, IReportViewHost
     {
-        public WallReportExplorerViewModel2(IDependencyResolver resolver, FeaturesDescriptor2 featuresDescriptor, ba.ReportWindow window, ILogger logger, IFileSystemService fileSystemService, IDialogService dialogService, kz.IReportNavigator navigator, ku.IReportPrintService printService, IReportSettingsStore settingsStore, IApplicationContext applicationContext, ku.IReportExportService exportService, ExceptionHandlerType exceptionHandler, Reporting.Fonts.IReportOptionsProvider optionsProvider, IExplorerSettings explorerSettings, ei.IReportAvailabilityChecker availabilityChecker, ISolverController solverController, IMouseAndKeyboardService mouseAndKeyboardService) : base(resolver, window, logger, fileSystemService, featuresDescriptor, dialogService, navigator, printService, settingsStore, applicationContext, exportService, exceptionHandler, optionsProvider, false)
+        public WallReportExplorerViewModel2(IDependencyResolver resolver, FeaturesDescriptor2 featuresDescriptor, ReporterMainWindow window, ILogger logger, IFileSystemService fileSystemService, IDialogService dialogService, kz.IReportNavigator navigator, IReportPrintService printService, IReportSettingsStore settingsStore, ApplicationContext2 applicationContext, IReportExportService exportService, ExceptionHandlerType exceptionHandler, global::Reporting.Fonts.IReportOptionsProvider optionsProvider, RangeViewModelFactory explorerSettings, IReportAvailabilityChecker availabilityChecker, ISolverController solverController, IMouseAndKeyboardService mouseAndKeyboardService) : base(resolver, window, logger, fileSystemService, featuresDescriptor, dialogService, navigator, printService, settingsStore, applicationContext, exportService, exceptionHandler, optionsProvider, false)
         {
             this.explorerSettings = explorerSettings;
             OutdatedModelDisplayMode = OutdatedModelDisplayMode.MessageWithButton;
@@ -68,11 +68,11 @@ namespace App.WallReports
                 // accesses return the same instance.
                 if (this.explorer == null)
                 {
-                    this.explorer = new WallReportExplorerViewModel(base.FeaturesDescriptor, base.ExceptionHandler, this.Context, (ReporterSettings2)(object)this.SettingsManager, this.explorerSettings);
+                    this.explorer = new WallReportExplorerViewModel(base.FeaturesDescriptor, base.ExceptionHandler, base.ApplicationContext, (ReporterSettings2)(object)this.SettingsManager, this.explorerSettings);
                     this.explorer.PrintOptionsFactory = new Func<jc.ImagePrintOptions>(this.CreatePrintOptions);
                     this.AttachExplorer();
                     this.explorer.SubscribeToSelectionChanges();
-                    this.explorer.NavigationRequested += new EventHandler<bh.ReportNavigationEventArgs>(this.OnNavigationRequested);
+                    this.explorer.NavigationRequested += new EventHandler<ReportNavigationEventArgs>(this.OnNavigationRequested);
                 }
                 return this.explorer;
             }
@@ -162,7 +162,7 @@ namespace App.WallReports
             {
                 // When the printer's printable area cannot be determined, margins fall back to the
                 // defaults for the model's unit system.
-                this.SettingsManager.SetMarginsOnWordPrintOptions(printOptions.Margins, (ReporterUnitsSystem)this.model.Input.ModelInfo.UnitSystem, de.PrintOptionsMode.Default);
+                this.SettingsManager.SetMarginsOnWordPrintOptions(printOptions.Margins, (ReporterUnitsSystem)this.model.Input.ModelInfo.UnitSystem, PrintOptionsMode.Default);
             }
             // Margins are extended beyond the printable area for SI metric models, or whenever the
             // printer's printable area is known. Only imperial models with an undetermined printer
@@ -172,7 +172,7 @@ namespace App.WallReports
             return printOptions;
         }
 
-        public override bool OnReportSaving(ku.ReportSaveRequest request)
+        public override bool OnReportSaving(ReportSaveRequest request)
         {
             bool result = base.OnReportSaving(request);
             this.solverController.StartSolver();
@@ -197,7 +197,7 @@ namespace App.WallReports
         {
             IApplicationContext context = (IApplicationContext)(object)base.ApplicationContext;
             WallReportingModel model = context.Model;
-            IDisplayOptions displayOptions = context.DisplayOptions;
+            DisplayOptionsState displayOptions = context.DisplayOptions;
             this.model = model;
             // The title gets " - " and the file name only when the model has a file name. An
             // unsaved model shows just the reporter title.
@@ -214,7 +214,7 @@ namespace App.WallReports
             if (!((unitSystem.GetValueOrDefault() == model.UnitSystem) & (unitSystem != null)))
             {
                 this.lastUnitSystem = new UnitSystem?(model.UnitSystem);
-                InitialPrintOptions initialPrintOptions = this.SettingsManager.CreatePrintOptions((ReporterUnitsSystem)model.UnitSystem, de.PrintOptionsMode.Default);
+                InitialPrintOptions initialPrintOptions = this.SettingsManager.CreatePrintOptions((ReporterUnitsSystem)model.UnitSystem, PrintOptionsMode.Default);
                 // The unit label follows the model: millimetres for SI metric and inches for
                 // everything else.
                 initialPrintOptions.UnitString = ((model.UnitSystem == UnitSystem.SIMetric) ? Localization.StringMillimeters : Localization.StringInches);
@@ -303,7 +303,7 @@ namespace App.WallReports
             // refresh, which is skipped once the model is set to null below.
             if (this.Context.IsCurrentlyGeneratingReport || this.IsBusy)
             {
-                this.OnReportSaving(new ku.ReportSaveRequest(false));
+                this.OnReportSaving(new ReportSaveRequest(false));
             }
             base.ApplicationContext.ShowPleaseWaitProgramIsSolving = true;
             base.ApplicationContext.IsDirty = false;
@@ -416,7 +416,7 @@ namespace App.WallReports
             this.mouseAndKeyboardService.CancelEdition(this.Explorer?.RangesViewModel.View, false);
         }
 
-        private readonly IExplorerSettings explorerSettings;
+        private readonly RangeViewModelFactory explorerSettings;
 
         private readonly WallReportGenerator2 reportGenerator;
 
@@ -424,7 +424,7 @@ namespace App.WallReports
 
         private WallReportingModel model;
 
-        private readonly ei.IReportAvailabilityChecker availabilityChecker;
+        private readonly IReportAvailabilityChecker availabilityChecker;
 
         private readonly ISolverController solverController;
 

@@ -13,8 +13,14 @@ namespace App.WallReports;
 /// state and the licence data shown in the report headers. WallApplicationContext is the wall
 /// implementation.
 /// </summary>
-public abstract class ApplicationContext2 : IApplicationContext, IReportingModelProvider
+public abstract class ApplicationContext2 : MeldaZa.CoreAssets.GUI.DesktopControls.Data.NotifyPropertyChangedObjectBase, IApplicationContext, IReportingModelProvider
 {
+    private bool isDirty;
+    private bool showPleaseWaitProgramIsSolving;
+    private string? additionalBusyIndicatorMessage;
+    private bool showNoPreviewAvailableMessage;
+    private bool isCurrentlyGeneratingReport;
+
     protected ApplicationContext2(IReportSettingsStore settingsStore)
     {
         SettingsStore = settingsStore ?? throw new ArgumentNullException(nameof(settingsStore));
@@ -31,6 +37,49 @@ public abstract class ApplicationContext2 : IApplicationContext, IReportingModel
     public abstract WallDocumentContentOptions DocumentOptions { get; }
 
     public abstract ApplicationLicenseInfo ApplicationLicenseData { get; }
+
+    /// <summary>The shown report no longer matches the options or the model.</summary>
+    public bool IsDirty
+    {
+        get => isDirty;
+        set => SetProperty(ref isDirty, value);
+    }
+
+    /// <summary>The report cannot be shown because the model is being solved or is outdated.</summary>
+    public bool ShowPleaseWaitProgramIsSolving
+    {
+        get => showPleaseWaitProgramIsSolving;
+        set => SetProperty(ref showPleaseWaitProgramIsSolving, value);
+    }
+
+    /// <summary>A second line of the busy indicator, such as the page estimate.</summary>
+    public string? AdditionalBusyIndicatorMessage
+    {
+        get => additionalBusyIndicatorMessage;
+        set => SetProperty(ref additionalBusyIndicatorMessage, value);
+    }
+
+    /// <summary>The report is too long to preview in the selected format.</summary>
+    public bool ShowNoPreviewAvailableMessage
+    {
+        get => showNoPreviewAvailableMessage;
+        set => SetProperty(ref showNoPreviewAvailableMessage, value);
+    }
+
+    public bool IsCurrentlyGeneratingReport
+    {
+        get => isCurrentlyGeneratingReport;
+        set => SetProperty(ref isCurrentlyGeneratingReport, value);
+    }
+
+    /// <summary>The format whose preview is unavailable; null when every preview is.</summary>
+    public MeldaZa.CoreAssets.GUI.Reporter.Core.Data.ReportFileFormat? UnavailablePreviewFormat { get; private set; }
+
+    public void SetUnavailablePreviewFormat(MeldaZa.CoreAssets.GUI.Reporter.Core.Data.ReportFileFormat format)
+    {
+        UnavailablePreviewFormat = format;
+        RaisePropertyChanged(nameof(UnavailablePreviewFormat));
+    }
 }
 
 /// <summary>The reporter's view of the application context.</summary>
@@ -41,6 +90,8 @@ public interface IApplicationContext
     DisplayOptionsState DisplayOptions { get; }
 
     WallDocumentContentOptions DocumentOptions { get; }
+
+    bool IsCurrentlyGeneratingReport { get; }
 }
 
 /// <summary>Gives the model the reports are made from.</summary>

@@ -25,4 +25,10 @@ internal sealed class ReportContentVisibilityTree : WallContentItems<ReportConte
         // Design tree nodes are plain visibility options, with no renderer or Options attached.
         return new ReportContentVisibilityOption(option, optionName, parent, isHeader);
     }
+
+    /// <summary>Adds the node of an option under the parent, or at the top.</summary>
+    public ReportContentVisibilityOption AddContentItemInfo(Option option, string optionName, ReportContentVisibilityOption? parent, bool isHeader)
+    {
+        return __naa8034f7b229753ee08db132(option, optionName, parent, isHeader);
+    }
 }

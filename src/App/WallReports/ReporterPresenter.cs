@@ -30,7 +30,7 @@ internal sealed class ReporterPresenter : IReporterRunner
     private readonly IDialogService _dialogService;
     private readonly ReporterSettings2 _reporterSettings;
     private readonly IReportSettingsStore _commands;
-    private readonly IApplicationContext _applicationContext;
+    private readonly ApplicationContext2 _applicationContext;
     private readonly ExceptionHandlerType _exceptionHandler;
     private readonly FeaturesDescriptor2 _featuresDescriptor;
     private readonly IApplicationInfoProvider _applicationInfoProvider;
@@ -91,7 +91,7 @@ internal sealed class ReporterPresenter : IReporterRunner
         IDialogService dialogService,
         ReporterSettings2 reporterSettings,
         IReportSettingsStore commands,
-        IApplicationContext applicationContext,
+        ApplicationContext2 applicationContext,
         ExceptionHandlerType exceptionHandler,
         IReportOptionsProvider fontSizeInfoProvider,
         IApplicationInfoProvider applicationInfoProvider,

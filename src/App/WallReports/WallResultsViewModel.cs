@@ -13,6 +13,7 @@ using MeldaZa.Products.Wall.ViewModels.Reporting;
 using Gui.Views;
 using ReportGeneration;
 using Path = Alphaleonis.Win32.Filesystem.Path;
+using Localization = MeldaZa.CoreAssets.GUI.Reporter.Core.Resources.Localization;
 
 namespace App.WallReports
 {

@@ -114,6 +114,13 @@ namespace Data.Validation
 		}
 
 		/// <summary>
+		/// Commits the edited values; the model itself holds nothing further to commit
+		/// </summary>
+		public virtual void CommitChanges()
+		{
+		}
+
+		/// <summary>
 		/// Gets whether the model has no errors
 		/// </summary>
 		public bool IsValid()

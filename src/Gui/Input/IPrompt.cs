@@ -1,4 +1,4 @@
-using eb;
+using PromptViews;
 using WallInfrastructure;
 using System.ComponentModel;
 using Telerik.Windows;
@@ -6,7 +6,7 @@ using Telerik.Windows.Controls;
 
 namespace Gui.Input
 {
-    internal interface IPrompt : INotifyPropertyChanged, IViewHost<InputResult>
+    internal interface IPrompt : INotifyPropertyChanged, IViewHost<IPromptView>
     {
         /// <summary>
         /// A plain double, so Accepted is the only shown way to tell a cancelled prompt from an
@@ -21,6 +21,8 @@ namespace Gui.Input
         {
             get;
         }
+
+        void ShowPrompt();
 
         void Close();
     }

@@ -4,7 +4,7 @@ using ShellContracts;
 
 namespace ShellViews
 {
-    internal sealed partial class RibbonView : UserControl, IRibbonView
+    internal sealed partial class RibbonView : UserControl, IRibbonView, VisualTree.IDockLayoutHost
     {
         public RibbonView()
         {

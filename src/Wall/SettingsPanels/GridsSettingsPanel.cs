@@ -1,24 +1,16 @@
-using bx;
 using Wall.Project;
 using Data.Validation;
-using eb;
 using EditorSupport;
 using GridLinesEditorViewModels;
 using Panels;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
-using MeldaZa.CoreAssets.GUI.Controls.wpf.GeneratedControls;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
-using MeldaZa.CoreAssets.Reporting.Core;
 using MeldaZa.CoreAssets.Units;
-using MeldaZa.CoreAssets.Units.Convert;
-using MeldaZa.CoreAssets.Wall.Core.Units;
-using MeldaZa.Products.Wall.DataModel.Validators;
 using MeldaZa.Products.Wall.Editor.Grid;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Services;
 using MeldaZa.Products.Wall.ViewModels.API;
-using MeldaZa.Products.Wall.ViewModels.Controls;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 using MeldaZa.Products.Wall.ViewModels.Settings;
 using System;
@@ -44,6 +36,27 @@ namespace Wall.SettingsPanels
         IChangesInfo,
         IGridsSettingsPanel
     {
+        public GridsSettingsPanel(Lazy<GridsSettingsData> data, Services2.IServiceContainer services)
+            : base(MeldaZa.CoreAssets.Localizer.Strings.StringGrids, data, services)
+        {
+            VerticalLabelOrderAndTypes = new RadObservableCollection<ComboItem<LabelOrderAndType>>(CreateLabelOrderAndTypes());
+            HorizontalLabelOrderAndTypes = new RadObservableCollection<ComboItem<LabelOrderAndType>>(CreateLabelOrderAndTypes());
+            AllVerticalLocations = new RadObservableCollection<ComboItem<VerticalLocation>>
+            {
+                new ComboItem<VerticalLocation>(VerticalLocation.Top, MeldaZa.CoreAssets.Localizer.Strings.StringTop),
+                new ComboItem<VerticalLocation>(VerticalLocation.Bottom, MeldaZa.CoreAssets.Localizer.Strings.StringBottom)
+            };
+            AllHorizontalLocations = new RadObservableCollection<ComboItem<HorizontalLocation>>
+            {
+                new ComboItem<HorizontalLocation>(HorizontalLocation.Left, MeldaZa.CoreAssets.Localizer.Strings.StringLeft),
+                new ComboItem<HorizontalLocation>(HorizontalLocation.Right, MeldaZa.CoreAssets.Localizer.Strings.StringRight)
+            };
+            _bindingErrors = new HashSet<string>();
+            _lengthConverter = new LengthConverter();
+            // The panel follows the project: a new or reloaded model is read into it again.
+            Services.ProjectContext.ModelChanged += OnModelChanged;
+        }
+
         public RadObservableCollection<ComboItem<LabelOrderAndType>> VerticalLabelOrderAndTypes { get; }
         public RadObservableCollection<ComboItem<LabelOrderAndType>> HorizontalLabelOrderAndTypes { get; }
         public RadObservableCollection<ComboItem<VerticalLocation>> AllVerticalLocations { get; }
@@ -268,13 +281,13 @@ namespace Wall.SettingsPanels
                 {
                     WallGridHelper.RelabelGridLines(Project.Model, gridRowOrColumn == LabelAxis.Column);
                 });
-                Services.Renderer.RefreshModel(true,true,true);
+                ((CustomEntities.ViewportRenderer)Services.Renderer).RenderView(true, true, true);
             }
         }
 
         private void RefreshGridsWithModelAndSelectionQueries()
         {
-            Services.Renderer.RefreshModel(true,true,true);
+            ((CustomEntities.ViewportRenderer)Services.Renderer).RenderView(true, true, true);
         }
 
         /// <summary>
@@ -283,7 +296,7 @@ namespace Wall.SettingsPanels
         /// </summary>
         private void InitializeViewModel()
         {
-            var properties = Project.Model.mos();
+            var properties = Project.Model.CreateReportContext();
             _validator = new GeneralGridsSettingsPanelViewModelValidator(properties);
 
             WallSettingsModel displaySettings = Services.ProjectContext.Model.ModelInfo;
@@ -314,6 +327,21 @@ namespace Wall.SettingsPanels
             double fromValue = inch ? InchedDefaultValue : MetricDefaultValue;
             LengthUnit toUnit = Services.ProjectContext.Model.Units.DimensionStructure;
             return _lengthConverter.Convert(fromUnit, toUnit, fromValue);
+        }
+
+        protected override void OnViewInitialized(GridsSettingsData view)
+        {
+            base.OnViewInitialized(view);
+            view.BindingValidationOccurred += TextBox_OnValidationError;
+        }
+
+        private static IEnumerable<ComboItem<LabelOrderAndType>> CreateLabelOrderAndTypes()
+        {
+            yield return new ComboItem<LabelOrderAndType>(LabelOrderAndType.LetterAscending, "A, B, C...");
+            yield return new ComboItem<LabelOrderAndType>(LabelOrderAndType.LetterDescending, "C, B, A...");
+            yield return new ComboItem<LabelOrderAndType>(LabelOrderAndType.NumericalAscending, "1, 2, 3...");
+            yield return new ComboItem<LabelOrderAndType>(LabelOrderAndType.NumericalDescending, "3, 2, 1...");
+            yield return new ComboItem<LabelOrderAndType>(LabelOrderAndType.NumericalAscendingFromZero, "0, 1, 2...");
         }
 
         private void CommitChangesToModel()

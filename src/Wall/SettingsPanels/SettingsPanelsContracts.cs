@@ -19,6 +19,9 @@ namespace Wall.SettingsPanels
     /// </summary>
     internal interface IGridsSettingsPanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
+        double EdgeExtensionVertical { get; }
+
+        double EdgeExtensionHorizontal { get; }
     }
 
     /// <summary>

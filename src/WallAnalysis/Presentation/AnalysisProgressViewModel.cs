@@ -3,10 +3,11 @@ using EditorSupport;
 using EngineSupport;
 using Failures;
 using jo;
-using jx;
 using MeshLoading;
 using Panels;
 using Runtime.Utilities;
+using Services2;
+using WallInfrastructure;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.Solver;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
@@ -601,7 +602,7 @@ namespace WallAnalysis.Presentation
                 string oriSolFilePath = Project.CurrentlyLoadedFilePath + ".bak";
                 Services.FileSystemService.CreateBackup(Project.CurrentlyLoadedFilePath, oriSolFilePath);
                 var executor = new SolverExecutor(this, cancellationChecker, FileSystem);
-                Services.RenderingContext.Geometry.Reset();
+                Services.RenderingContext.Geometry.RebuildGeometries();
                 var osmFilePath = executor.EnsureResultsDirectory(Project.CurrentlyLoadedFilePath);
                 var model = executor.RunSolver(Project.Model.ToStorageModel(), osmFilePath, null);
                 // A null model counts as not solved.
@@ -613,7 +614,7 @@ namespace WallAnalysis.Presentation
                     solveSucceeded = true;
 
                     solverController.SetResults(model);
-                    solverController.State = SolverState.Complete;
+                    solverController.State = SolverState.Solved;
 
                     LayoutHelper.BeginInvokeOnApplicationThread(() =>
                     {
@@ -640,7 +641,7 @@ namespace WallAnalysis.Presentation
                 {
                     // Marking the model NeverDesigned keeps the results scope from activating
                     // after an unsolved run.
-                    solverController.State = SolverState.NeverDesigned;
+                    solverController.State = SolverState.Idle;
                     ProcessingCompleted = true;
 
                     // After a cancel the window is only closed and no analyser message is shown.

@@ -40,7 +40,7 @@ namespace App.Reporting.Tabular
 			// sets up precedes width lookups.
 			abjt(definition);
 			// Widths always come from the PDF layout, whatever the output target.
-			columnMapper = new ColumnWidthProvider(definition.Model, isPdf: true);
+			columnMapper = new ColumnWidthProvider(definition.Model, reduceWidths: true);
 		}
 
 		protected override void ResetTables()

@@ -1,3 +1,4 @@
+using EditorContracts;
 using EditorSupport;
 
 namespace App.Restraints.Editors;

@@ -10,7 +10,7 @@ namespace App.Restraints.Editors
     /// <summary>
     /// The contract the program registers CombinedRestraintsEditor under.
     /// </summary>
-    internal interface IRestraintModel : INotifyPropertyChanged
+    internal interface IRestraintModel : INotifyPropertyChanged, IRestraintModelWriter
     {
         SpringDefinitionModel SelectedSpringDefinition { get; set; }
 
@@ -31,7 +31,7 @@ namespace App.Restraints.Editors
     /// <summary>
     /// The contract the program registers NodalRestraintsEditor under.
     /// </summary>
-    internal interface RestraintsEditorContext
+    internal interface RestraintsEditorContext : IRestraintModelWriter
     {
     }
 }

@@ -2,7 +2,7 @@ using EditorSupport;
 
 namespace App.Restraints.Editors;
 
-internal sealed class LinearRestraintsEditor : RestraintsEditorBase, IRestraintsEditor, ILinearRestraintsEditor
+internal sealed class LinearRestraintsEditor : RestraintsEditorBase, IRestraintsEditor, ILinearRestraintsEditor, RestraintsEditionService
 {
 	/// <summary>
 	/// This editor works in linear mode, so only linear objects receive assignments.

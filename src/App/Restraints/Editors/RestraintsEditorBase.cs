@@ -10,7 +10,7 @@ using MeldaZa.Products.Wall.Model.Entities.Definitions;
 
 namespace App.Restraints.Editors;
 
-internal class RestraintsEditorBase : NotifyPropertyChangedObjectWithValidation, INotifyPropertyChanged, IRestraintsEditor
+internal class RestraintsEditorBase : NotifyPropertyChangedObjectWithValidation, INotifyPropertyChanged, IRestraintsEditor, IRestraintModelWriter
 {
 	private readonly EditorService _editorService;
 

@@ -8,6 +8,7 @@ using Services2;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;
 using MeldaZa.Products.Wall.Editor.Restraints;
 using MeldaZa.Products.Wall.ViewModels;
+using DisplayOptions = MeldaZa.Products.Wall.ViewModels.DisplayOptions;
 using MeldaZa.Products.Wall.Viewports.API;
 using Wall.Editor.DisplayOptions;
 using WallInfrastructure;

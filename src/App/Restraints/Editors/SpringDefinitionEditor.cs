@@ -135,6 +135,13 @@ namespace App.Restraints.Editors
 
     public override void LoadData() => this.LoadDefinition(ViewModel.SelectedSpringDefinition);
 
+    public override void SetFormExpanded(bool expanded) => IsFormExpanded = expanded;
+
+    /// <summary>
+    /// Refreshes the shown values after a change of the display units.
+    /// </summary>
+    public void UpdateDisplayUnit() => RefreshAllProperties();
+
     /// <summary>
     /// Each copy gets a new id, so the preview copy never shares the Guid of the edited definition.
     /// </summary>
@@ -202,7 +209,7 @@ namespace App.Restraints.Editors
       this.ry = definition.Ry;
       this.rz = definition.Rz;
 
-      this.ValidateProperties(new string[6]
+      this.UpdateErrors(new string[6]
       {
         "Dx",
         "Dy",

@@ -1,15 +1,15 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using DefinitionData;
+using az;
 using Forms;
-using Identifiers;
+using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.Products.Wall.Editor.Restraints;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
-using ValidationAttributes;
-using ViewModelKinds;
+using kg;
+using kx;
 using WallInfrastructure;
 using WallUnitsModel;
 
@@ -142,6 +142,11 @@ internal sealed class SupportDefinitionEditor : BindableFormBase<RestraintsPrope
 	public override void LoadData()
 	{
 		SynchronizeWithSelectedItem(base.ViewModel.SelectedSupportDefinition);
+	}
+
+	public override void SetFormExpanded(bool expanded)
+	{
+		IsFormExpanded = expanded;
 	}
 
 	public override object ModelCopy()

@@ -68,6 +68,16 @@ namespace Gui.Wall.Selection
             get;
         }
 
+        /// <summary>
+        /// True while the editor works on the plates selected in the select scope (set by the plate
+        /// properties panel).
+        /// </summary>
+        bool IsInSlabSelectMode
+        {
+            get;
+            set;
+        }
+
         IReadOnlyList<ShapeModel> CurrentSelection
         {
             get;
@@ -124,5 +134,13 @@ namespace Gui.Wall.Selection
         /// </summary>
         void CompleteEdition(bool force = false);
         void ClearSelection();
+
+        void SetSelection(IList<ShapeModel> selectedModels, bool skipComparison = false, bool updateUi = true);
+
+        bool ApplyLoadsToSelection(IList<ShapeModel> selectedModels);
+
+        void ClearFormValues(bool forceDefaultValue = false);
+
+        void RefreshOnUiThread();
     }
 }

@@ -143,11 +143,11 @@ namespace Wall.Editor.DisplayOptions
             {
                 if(performHighlight)
                 {
-                    EditorContext?.Selection.ClearSelections();
-                    EditorContext?.Selection.State.Reset();
+                    EditorContext?.Selection.TryClearSelection();
+                    EditorContext?.Selection.State.UpdateSelection();
                 }
                 ((IModelEditorViewport)mServices.Viewports.ActiveViewport)?.Renderer.RenderView(true, !performHighlight, true);
-                ((IModelEditorViewport)mServices.Viewports.ActiveViewport)?.Renderer.DynamicDimensionsRenderer.PerformLightRendering();
+                ((IModelEditorViewport)mServices.Viewports.ActiveViewport)?.Renderer.DynamicDimensionsRenderer.Update();
             }
         }
 

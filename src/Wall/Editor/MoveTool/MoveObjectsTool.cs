@@ -18,7 +18,7 @@ using DataPoint = MeldaZa.CoreAssets.Infrastructure.Data.Point;
 
 namespace Wall.Editor.MoveTool
 {
-    internal sealed class MoveObjectsTool : EditorToolBase, IEditorTool, IChildWallEditorTool, MoveModelTool
+    internal sealed class MoveObjectsTool : SelectionEditToolBase, IEditorTool, IChildWallEditorTool, MoveModelTool
     {
         /// <summary>
         /// Idle waits for the base point; BasePointSet waits for the target point.
@@ -54,7 +54,7 @@ namespace Wall.Editor.MoveTool
 
                 if (_isEnabled)
                 {
-                    Services.GuiController.SetStatusText(Strings.StringMoveToolSpecifyStartPoint);
+                    Services.GuiController.SetApplicationTitle(Strings.StringMoveToolSpecifyStartPoint);
                     // Dynamic input starts in absolute mode for the base point; after it is set,
                     // input switches to a relative offset.
                     StartDynamicInput(Strings.StringSpecifyBasePoint, value, false, true);
@@ -85,7 +85,7 @@ namespace Wall.Editor.MoveTool
                     _startPoint = point3D;
                     _endPoint = point3D;
                     _state = MoveState.BasePointSet;
-                    Services.GuiController.SetStatusText(Strings.StringMoveToolSpecifyEndPoint);
+                    Services.GuiController.SetApplicationTitle(Strings.StringMoveToolSpecifyEndPoint);
 
                     // The base implementation is called only for the first point; the second point
                     // ends the edit in FinishEdit.
@@ -171,9 +171,9 @@ namespace Wall.Editor.MoveTool
         public override void HandleDrawOverlay(Workspace.DrawSceneParams data, Point screenPosition, Point3D planePosition)
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
-            var snappedPointToPlane = GetSnappedPointUsedForMotion(SnapMode.GhostDraw, planePosition, _startPoint);
+            var snappedPointToPlane = GetPointUsedForMotion(SnapMode.GhostDraw, planePosition, _startPoint);
 
-            Services.GuiController.StatusBar.SetCoordinate(snappedPointToPlane);
+            Services.GuiController.StatusBar.UpdateCoordinates(snappedPointToPlane);
 
             if (_state == MoveState.BasePointSet)
             {
@@ -181,7 +181,7 @@ namespace Wall.Editor.MoveTool
                 // preview follows the entered value.
                 Point3D dragVector = (_mousePosition ?? snappedPointToPlane) - _startPoint;
                 MatsModelDisplayHelper.DrawSelectionMarkers(EditorContext, dragVector);
-                DrawSnapPoints(_startPoint, _mousePosition ?? snappedPointToPlane);
+                DrawDashLine(_startPoint, _mousePosition ?? snappedPointToPlane);
             }
 
             if (_mousePosition != null && _state == MoveState.Idle)
@@ -231,7 +231,7 @@ namespace Wall.Editor.MoveTool
                 _endPoint = position3D;
             }
 
-            Renderer.RefreshSubmittedModels();
+            ((ViewportRenderer)Renderer).InvalidateEditor();
         }
 
         private bool IsValidMove(Point3D destinationPoint, bool useMouseDrag)
@@ -266,7 +266,7 @@ namespace Wall.Editor.MoveTool
             // The tool goes back to picking a base point even when the move is rejected by the
             // extents check.
             _state = MoveState.Idle;
-            Services.GuiController.SetStatusText(string.Empty);
+            Services.GuiController.SetApplicationTitle(string.Empty);
             return true;
         }
 
@@ -293,21 +293,21 @@ namespace Wall.Editor.MoveTool
         {
             // Renderer refreshes are batched while suspended and drawn once the helper is
             // disposed.
-            using (Renderer.CreateSuspendHelper())
+            using (((ViewportRenderer)Renderer).BeginRenderScope())
             {
                 // refresh nodes
-                Renderer.RefreshNodeCollection();
-                Renderer.RefreshSelectedNodes();
-                Renderer.RefreshSelection();
+                Renderer.NodesRenderer.Render();
+                Renderer.RestraintsRenderer.Render();
+                Renderer.UpdateAll();
 
                 // refresh all selected objects in general
-                Renderer.RefreshSubmittedModels(RenderMode.UpdateNeeded);
+                ((ViewportRenderer)Renderer).RenderExtruded(RenderMode.Update);
 
                 // refresh stiffeners.
-                ActiveViewport.Renderer.StiffenersRenderer.RefreshStiffenersRender();
+                ActiveViewport.Renderer.StiffenersRenderer.Refresh();
 
                 // refresh slabs meshes
-                ActiveViewport.Renderer.SlabsRenderer.RefreshSlabsDtMesh();
+                ActiveViewport.Renderer.SlabsRenderer.Render();
 
                 // show changes
                 ActiveViewport.Renderer.InvalidateEditor();

@@ -14,7 +14,7 @@ namespace Wall.Editor.MoveTool
     /// Two-step move: first click sets the base point, second click sets the target, and the
     /// selection is then shifted by target minus base in one transaction.
     /// </summary>
-    internal sealed class MoveTool2 : App.Diagrams.EditorToolBase, jo.IEditorTool, IChildWallEditorTool, ModelCopyTool
+    internal sealed class MoveTool2 : SelectionEditToolBase, jo.IEditorTool, IChildWallEditorTool, ModelCopyTool
     {
         /// <summary>
         /// Combined snap flags used for every point this tool takes in.
@@ -53,12 +53,12 @@ namespace Wall.Editor.MoveTool
                     this.isEnabled = value;
                     if (this.isEnabled)
                     {
-                        Services.GuiController.SetStatusMessage(Strings.StringMoveToolSpecifyStartPoint);
-                        this.SetDynamicInputPrompt(Strings.StringSpecifyBasePoint, value, false, true);
+                        Services.GuiController.SetApplicationTitle(Strings.StringMoveToolSpecifyStartPoint);
+                        this.StartDynamicInput(Strings.StringSpecifyBasePoint, value, false, true);
                         return;
                     }
                     this.Reset(false);
-                    this.HideDynamicInput();
+                    this.EndDynamicInput();
                 }
             }
         }
@@ -71,7 +71,7 @@ namespace Wall.Editor.MoveTool
             state.linearObjects = linearObjects;
             state.slabs = slabs;
             // The target is snapped here a second time even when callers already snapped it.
-            target = this.GetSnappedPoint(MoveSnapModes, target, this.basePoint);
+            target = this.GetPointUsedForMotion(MoveSnapModes, target, this.basePoint);
             if (!this.IsMoveValid(origin, target, fromDynamicInput))
             {
                 return false;
@@ -86,17 +86,17 @@ namespace Wall.Editor.MoveTool
             {
                 return false;
             }
-            using (this.Renderer.SuspendRendering())
+            using (((CustomEntities.ViewportRenderer)this.Renderer).BeginRenderScope())
             {
                 this.selectStateInvalidator.SynchronizeSelection(this.EditorContext, false, true);
-                this.Services.MessageBus.InvalidateModel();
+                this.Services.MessageBus.OnEditorNodeMoved();
                 this.Services.MessageBus.RebuildAnalyticalModel();
-                this.Renderer.RebuildNodes();
-                this.Renderer.RebuildLinearObjects();
-                this.Renderer.RebuildLoads();
-                this.Renderer.SetRenderMode(CustomEntities.RenderMode.Regular);
-                this.ActiveViewport.Renderer.SlabsRenderer.Rebuild();
-                this.ActiveViewport.Renderer.StiffenersRenderer.Regenerate();
+                this.Renderer.NodesRenderer.Render();
+                this.Renderer.StiffenersRenderer.Render();
+                this.Renderer.UpdateAll();
+                ((CustomEntities.ViewportRenderer)this.Renderer).RenderExtruded(CustomEntities.RenderMode.Default);
+                this.ActiveViewport.Renderer.SlabsRenderer.Render();
+                this.ActiveViewport.Renderer.StiffenersRenderer.Refresh();
                 this.ActiveViewport.Renderer.InvalidateEditor();
                 this.Services.MessageBus.OnEditorNodesSelectionChanged();
                 this.Services.MessageBus.InvalidateLoads(ViewEvents.InvalidateLoadsEventArgs.Default);
@@ -114,19 +114,19 @@ namespace Wall.Editor.MoveTool
             this.Reset(notifyCancelled);
         }
 
-        public override bool HandleInputPoint(devDept.Geometry.Point3D point, bool fromDynamicInput = false)
+        public override bool SpecifyPoint(devDept.Geometry.Point3D point, bool fromDynamicInput = false)
         {
-            if (this.CanHandleInput(true) && this.HasSelection())
+            if (this.IsEditAllowed(true) && this.HasSelection())
             {
                 if (this.stage == MoveStage.SpecifyBase)
                 {
                     this.basePoint = point;
                     this.stage = MoveStage.SpecifyTarget;
-                    Services.GuiController.SetStatusMessage(Strings.StringMoveToolSpecifyEndPoint);
+                    Services.GuiController.SetApplicationTitle(Strings.StringMoveToolSpecifyEndPoint);
                     // The base class sees the point only after the stage has moved on, so its
                     // relative prompt below is anchored to the base point.
-                    base.HandleInputPoint(point, fromDynamicInput);
-                    this.SetDynamicInputRelativePrompt(Strings.StringSpecifyTranslation, true, false, true);
+                    base.SpecifyPoint(point, fromDynamicInput);
+                    this.StartRelativeDynamicInput(Strings.StringSpecifyTranslation, true, false, true);
                     this.Editor.DynamicInput.HandleEditorMousePositionChanged(point);
                     return true;
                 }
@@ -142,7 +142,7 @@ namespace Wall.Editor.MoveTool
         {
             base.HandleDynamicInputCoordinateCommited(args);
             // Marks the coordinate as handled only when the move tool actually used it.
-            args.Handled = this.HandleInputPoint(args.Point, true);
+            args.Handled = this.SpecifyPoint(args.Point, true);
         }
 
         public override void HandleDynamicInputCoordinateChange(DynamicInputCoordinateEventArgs args)
@@ -158,20 +158,20 @@ namespace Wall.Editor.MoveTool
         {
             base.HandleMouseDown(args, screenPosition, planePosition);
             // Returns early when the base class has already consumed the button.
-            if (this.HandleMouseButton(args))
+            if (this.TryHandleMouseButton(args))
             {
                 return;
             }
-            planePosition = this.GetSnappedPoint(MoveSnapModes, planePosition, this.basePoint);
-            this.HandleInputPoint(planePosition);
+            planePosition = this.GetPointUsedForMotion(MoveSnapModes, planePosition, this.basePoint);
+            this.SpecifyPoint(planePosition);
         }
 
         public override void HandleMouseUp(MouseButtonEventArgs args, System.Drawing.Point screenPosition, devDept.Geometry.Point3D planePosition)
         {
             base.HandleMouseUp(args, screenPosition, planePosition);
-            if (this.CanHandleInput(true) && this.HasSelection())
+            if (this.IsEditAllowed(true) && this.HasSelection())
             {
-                planePosition = this.GetSnappedPoint(MoveSnapModes, planePosition, this.basePoint);
+                planePosition = this.GetPointUsedForMotion(MoveSnapModes, planePosition, this.basePoint);
                 // A release can complete the move, so dragging from the base to the target works
                 // as well as two clicks.
                 this.TryFinishMove(planePosition);
@@ -184,44 +184,44 @@ namespace Wall.Editor.MoveTool
             // Mouse movement overrides any typed point, so the preview follows the cursor again.
             this.dynamicInputPoint = null;
             this.Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-            if (!this.CanHandleInput(false))
+            if (!this.IsEditAllowed(false))
             {
                 return;
             }
             // The snapped point is not kept; the call is made only for the snap feedback it
             // drives.
-            this.GetSnappedPoint(MoveSnapModes, planePosition, this.basePoint);
+            this.GetPointUsedForMotion(MoveSnapModes, planePosition, this.basePoint);
             this.RequestRedraw();
         }
 
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
-            args.SnappedPoint = this.GetSnappedPoint(MoveSnapModes, args.InputPoint, this.basePoint);
+            args.SnappedPoint = this.GetPointUsedForMotion(MoveSnapModes, args.InputPoint, this.basePoint);
             base.HandleDynamicInputCoordinateSnapRequested(args);
         }
 
         public override void HandleDrawOverlay(devDept.Eyeshot.Workspace.DrawSceneParams data, System.Drawing.Point screenPosition, devDept.Geometry.Point3D planePosition)
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
-            planePosition = this.GetSnappedDisplayPoint(MoveSnapModes, planePosition, this.basePoint);
-            this.Services.GuiController.StatusBar.ShowCoordinates(planePosition);
+            planePosition = this.GetPointUsedForMotion(MoveSnapModes, planePosition, this.basePoint);
+            this.Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
             if (this.stage == MoveStage.SpecifyTarget)
             {
                 // The preview uses the typed point when there is one, otherwise the snapped cursor
                 // position.
                 devDept.Geometry.Point3D offset = (this.dynamicInputPoint ?? planePosition) - this.basePoint;
                 MeldaZa.Products.Wall.Editor.Select.MatsModelDisplayHelper.DrawSelectionMarkers(this.EditorContext, offset);
-                this.DrawRubberBand(this.basePoint, this.dynamicInputPoint ?? planePosition);
+                this.DrawDashLine(this.basePoint, this.dynamicInputPoint ?? planePosition);
             }
             if (this.dynamicInputPoint != null && this.stage == MoveStage.SpecifyBase)
             {
-                this.DrawInsertionPoint(this.dynamicInputPoint);
+                this.DrawSnapPoint(this.dynamicInputPoint);
             }
         }
 
-        protected override bool HandleMouseButton(MouseButtonEventArgs args)
+        protected override bool TryHandleMouseButton(MouseButtonEventArgs args)
         {
-            bool result = base.HandleMouseButton(args);
+            bool result = base.TryHandleMouseButton(args);
             // Every button event is marked handled so the viewport does not also act on it.
             args.Handled = true;
             return result;
@@ -233,8 +233,8 @@ namespace Wall.Editor.MoveTool
             this.dynamicInputPoint = null;
             this.basePoint = null;
             this.Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-            this.SetDynamicInputPrompt(Strings.StringSpecifyBasePoint, true, false, true);
-            this.ClearTemporaryGeometry();
+            this.StartDynamicInput(Strings.StringSpecifyBasePoint, true, false, true);
+            this.ResetDynamicInput();
             if (notifyCancelled)
             {
                 this.Services.MessageBus.ShowContextMenu(this);
@@ -244,7 +244,7 @@ namespace Wall.Editor.MoveTool
 
         private void RequestRedraw()
         {
-            this.Renderer.RequestRedraw();
+            ((CustomEntities.ViewportRenderer)this.Renderer).InvalidateEditor();
         }
 
         private bool IsMoveValid(devDept.Geometry.Point3D origin, devDept.Geometry.Point3D target, bool fromDynamicInput)
@@ -252,7 +252,7 @@ namespace Wall.Editor.MoveTool
             // Points that are typed in are checked with zero tolerance; points from the mouse use
             // the snapping tolerance.
             double snappingTolerance = fromDynamicInput ? 0d : this.EditorContext.Snapping.GetSnapTolerance();
-            if (!this.IsDisplacementValid(origin, target, snappingTolerance))
+            if (!HaveXyDifference(origin, target, snappingTolerance))
             {
                 return false;
             }
@@ -279,7 +279,7 @@ namespace Wall.Editor.MoveTool
                     return fromDynamicInput;
                 }
                 this.stage = MoveStage.SpecifyBase;
-                Services.GuiController.SetStatusMessage(string.Empty);
+                Services.GuiController.SetApplicationTitle(string.Empty);
                 this.Reset(false);
                 return true;
             }

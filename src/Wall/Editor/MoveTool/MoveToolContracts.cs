@@ -1,4 +1,5 @@
 using jo;
+using MeldaZa.Products.Wall.Editor.API;
 
 namespace Wall.Editor.MoveTool
 {
@@ -12,22 +13,36 @@ namespace Wall.Editor.MoveTool
     /// <summary>
     /// The contract the program registers MoveObjectsTool under.
     /// </summary>
-    internal interface MoveModelTool : IEditorTool
+    internal interface MoveModelTool : IChildWallEditorTool
     {
-        bool IsEnabled { get; set; }
     }
 
     /// <summary>
     /// The contract the program registers MoveTool2 under.
     /// </summary>
-    internal interface ModelCopyTool : IEditorTool
+    internal interface ModelCopyTool : IChildWallEditorTool
     {
+        bool CopyObjects(devDept.Geometry.Point3D origin, devDept.Geometry.Point3D target, System.Collections.Generic.List<MeldaZa.Products.Wall.Model.Entities.NodeModel> nodes, System.Collections.Generic.List<MeldaZa.Products.Wall.Model.Entities.LinearObjectModel> linearObjects, System.Collections.Generic.List<MeldaZa.Products.Wall.Model.Entities.ShapeModel> slabs, bool fromDynamicInput);
     }
 
     /// <summary>
     /// The contract the program registers VerticalAlignmentTool under.
     /// </summary>
-    internal interface SolidTool : IEditorTool
+    internal interface SolidTool : IChildWallEditorTool
+    {
+    }
+
+    /// <summary>
+    /// The contract the program registers HorizontalAlignmentTool under.
+    /// </summary>
+    internal interface HorizontalNodesAlignmentTool : IChildWallEditorTool
+    {
+    }
+
+    /// <summary>
+    /// The contract of the tool that measures the distance between two points.
+    /// </summary>
+    internal interface MeasureTool : IEditorTool
     {
     }
 }

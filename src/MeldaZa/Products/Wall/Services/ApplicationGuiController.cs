@@ -5,15 +5,11 @@ using Helpers2;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
-using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.Core;
-using MeldaZa.CoreAssets.Infrastructure.Enums;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Units;
 using MeldaZa.Products.Wall.Model;
-using MeldaZa.Products.Wall.Model.Contracts;
 using MeldaZa.Products.Wall.ViewModels;
 using MeldaZa.Products.Wall.ViewModels.Settings;
-using MeldaZa.Products.Wall.ViewModels.Structs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -230,7 +226,7 @@ namespace MeldaZa.Products.Wall.Services
             if (model == null) return;
             // GetValueOrDefault gives null for a design code with no localized entry, so the
             // status bar field is blanked instead of throwing.
-            StatusBar.DesignCode.Value = m_facade.LocalizationFacade.AvailableDesignCodes.GetValueOrDefault(model.ModelInfo.DesignCode); 
+            StatusBar.DesignCode.Value = m_facade.LocalizationFacade.AvailableDesignCodes.GetValue(model.ModelInfo.DesignCode); 
         }
 
         public void SetApplicationTitle(string message)

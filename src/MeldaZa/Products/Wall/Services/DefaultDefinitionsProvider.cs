@@ -276,7 +276,7 @@ namespace MeldaZa.Products.Wall.Services
 
             // Runs after every list has been filled, so a support definition is available to
             // assign and all labels can be resolved.
-            model.Definitions.AssignSupportDefinitionToLockedConditions();
+            model.Definitions.RebuildAllLookups();
             model.ResolveDefinitionLabels(true);
         }
         /// <summary>
@@ -412,7 +412,7 @@ namespace MeldaZa.Products.Wall.Services
             else
             {
                 Debugger.Launch();
-                storageModel = WallModelFactory.CreateDefaultModel(designCode, unitSystem);
+                storageModel = global::App.UnitDisplay.WallModelFactory.CreateDefaultModel(designCode, unitSystem);
                 definitions = definitionsSelector(storageModel);
                 defaultDefinition = definitions.First();
             }

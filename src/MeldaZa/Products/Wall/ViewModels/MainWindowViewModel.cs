@@ -52,9 +52,9 @@ using WallDefinitions;
 using WallInfrastructure;
 using ViewportHost2;
 using hq;
-using hy;
+using Services2;
 using jo;
-using jx;
+using Validation2;
 using MainShell;
 
 namespace MeldaZa.Products.Wall.ViewModels
@@ -760,24 +760,24 @@ namespace MeldaZa.Products.Wall.ViewModels
                 HandleDockGridCommand, CanExecuteDockGridCommand);  
         }
 
-        private void SwitchGridToolDockingState(FloatingToolDockingState dockingState)
+        private void SwitchGridToolDockingState(GridLinesEditorViewModels.GridLineAction dockingState)
         {
-            _editorScopesManager.Grid.SwitchToolDockingState(dockingState);
+            _editorScopesManager.Grid.ExecuteCommand(dockingState);
         }
 
-        private bool CanSwitchGridToolDockingState(FloatingToolDockingState dockingState)
+        private bool CanSwitchGridToolDockingState(GridLinesEditorViewModels.GridLineAction dockingState)
         {
-            return _editorScopesManager.Grid.CanSwitchToolDockingState(dockingState);
+            return _editorScopesManager.Grid.CanExecuteCommand(dockingState);
         }
 
         private void SwitchSelectScope(ProjectSettings scope)
         {
-            _editorScopesManager.Select.SwitchToScope(scope);
+            _editorScopesManager.Select.ActivateTool(scope);
         }
 
         private bool CanSwitchSelectScope(ProjectSettings scope)
         {
-            return _editorScopesManager.Select.CanSwitchToScope(scope);
+            return _editorScopesManager.Select.IsToolEnabled(scope);
         }
         
         /// <summary>
@@ -942,22 +942,22 @@ namespace MeldaZa.Products.Wall.ViewModels
 
         private void HandleUndockGridCommand(object? _)
         {
-            SwitchGridToolDockingState(FloatingToolDockingState.Floating);
+            SwitchGridToolDockingState(GridLinesEditorViewModels.GridLineAction.Move);
         }
 
         private bool CanExecuteUndockGridCommand(object? _)
         {
-            return CanSwitchGridToolDockingState(FloatingToolDockingState.Floating);
+            return CanSwitchGridToolDockingState(GridLinesEditorViewModels.GridLineAction.Move);
         }
 
         private void HandleDockGridCommand(object? _)
         {
-            SwitchGridToolDockingState(FloatingToolDockingState.Docked);
+            SwitchGridToolDockingState(GridLinesEditorViewModels.GridLineAction.Delete);
         }
 
         private bool CanExecuteDockGridCommand(object? _)
         {
-            return CanSwitchGridToolDockingState(FloatingToolDockingState.Docked);
+            return CanSwitchGridToolDockingState(GridLinesEditorViewModels.GridLineAction.Delete);
         }
 
         #endregion

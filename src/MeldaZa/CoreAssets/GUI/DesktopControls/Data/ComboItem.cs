@@ -13,7 +13,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Data
 
         public T Value { get; }
 
-        public string DisplayValue { get; }
+        public string DisplayValue { get; set; }
 
         public override string ToString()
         {

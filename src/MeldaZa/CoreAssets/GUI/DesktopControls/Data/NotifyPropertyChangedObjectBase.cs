@@ -21,6 +21,14 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Data
         public void RaisePropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            OnPropertyChanged(propertyName);
+        }
+
+        /// <summary>
+        /// Called after PropertyChanged was raised for a property; derived classes react here.
+        /// </summary>
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
         }
 
         /// <summary>
@@ -47,6 +55,17 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Data
         public void RaisePropertyChanging([CallerMemberName] string propertyName = null)
         {
             PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// Raises PropertyChanged for each of the given properties.
+        /// </summary>
+        public void RefreshProperties(params string[] propertyNames)
+        {
+            foreach (var propertyName in propertyNames)
+            {
+                RaisePropertyChanged(propertyName);
+            }
         }
 
         /// <summary>

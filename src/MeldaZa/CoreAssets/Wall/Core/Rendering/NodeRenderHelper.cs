@@ -98,9 +98,9 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
                 return;
             }
 
-            var points = nodes.Select(n => new Point3D(n.Location.X, n.Location.Y, DrawingConstants.Nodes)).ToArray();
+            var points = nodes.Select(n => new Point3D(n.Location.X, n.Location.Y, DrawingConstants.NodeOffset)).ToArray();
 
-            var pointCloud = new CustomPointCloud(points.Length, size, CustomPointCloud.natureType.Circle) { VisualOrder = DrawingConstants.Nodes };
+            var pointCloud = new CustomPointCloud(points.Length, size, CustomPointCloud.natureType.Circle) { VisualOrder = DrawingConstants.NodeOffset };
             pointCloud.Color = ovelayingColor;
             pointCloud.ColorMethod = colorMethodType.byEntity;
             pointCloud.Vertices = points;
@@ -111,9 +111,9 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
             // underneath keeps the fill looking even.
             if (color.A != 255)
             {
-                points = nodes.Select(n => new Point3D(n.Location.X, n.Location.Y, DrawingConstants.NodesInside)).ToArray();
+                points = nodes.Select(n => new Point3D(n.Location.X, n.Location.Y, DrawingConstants.NodeOffsetLarge)).ToArray();
 
-                pointCloud = new CustomPointCloud(points.Length, size - 2, CustomPointCloud.natureType.Circle) { VisualOrder = DrawingConstants.NodesInside };
+                pointCloud = new CustomPointCloud(points.Length, size - 2, CustomPointCloud.natureType.Circle) { VisualOrder = DrawingConstants.NodeOffsetLarge };
                 pointCloud.Color = System.Drawing.Color.White;
                 pointCloud.ColorMethod = colorMethodType.byEntity;
                 pointCloud.Vertices = points;

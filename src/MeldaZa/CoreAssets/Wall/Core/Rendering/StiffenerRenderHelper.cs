@@ -71,7 +71,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
                 IStiffenerDefinition definition = GetStiffenerDefinition(linearObject);
                 // Unassigned stiffeners sit at a different depth from assigned ones, so the two
                 // kinds layer in a fixed way wherever they overlap.
-                double visualOrder = definition == null ? DrawingConstants.LinearObjectUnassignedVisualOrder : DrawingConstants.LabelOffsetLarge;
+                double visualOrder = definition == null ? DrawingConstants.LabelOffsetSmall : DrawingConstants.LabelOffsetLarge;
                 string materialName = definition == null ? NullStiffenersMaterialName : StiffenersMaterialName;
 
                 var entity = new StiffenerEntity(

@@ -1,6 +1,4 @@
 using jo;
-using MeldaZa.Products.Wall.Editor.API.Settings;
-using MeldaZa.Products.Wall.Editor.API.Tools;
 
 namespace MeldaZa.Products.Wall.Editor.API
 {

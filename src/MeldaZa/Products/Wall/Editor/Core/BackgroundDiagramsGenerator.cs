@@ -724,7 +724,7 @@ namespace MeldaZa.Products.Wall.Editor.Core
 
                     // The grid comes from the renderer, so the renderer must exist before this
                     // call.
-                    this.EditorContext.SetGrid(Renderer.Grid);
+                    this.EditorContext.ApplySectionUpdate(Renderer.Grid);
 
                     this.Editor.Zoom.PerspectiveFitMode = devDept.Eyeshot.Camera.perspectiveFitType.Accurate;
                     this.Editor.Zoom.ZoomStyle = devDept.Eyeshot.zoomStyleType.AtCursorLocation;

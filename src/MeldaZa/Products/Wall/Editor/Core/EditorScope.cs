@@ -160,11 +160,11 @@ namespace MeldaZa.Products.Wall.Editor.Core
                     // color filter. When none matches, the null-conditional leaves an empty name,
                     // e.g. "... (Load case: ) ...".
                     LoadCaseDefinitionModel loadCaseDefinitionModel = Project.Model.LoadCaseDefinitions.FirstOrDefault((LoadCaseDefinitionModel lc) => string.Equals(lc.Case, renderOnly.EditorContext.RenderOptions.NodesLoadCasePointLoadColorFilter));
-                    return CoreAssets.Localizer.Strings.StringModelView + " (" + CoreAssets.Localizer.Strings.StringLoadCase_CAMEL + ": " + loadCaseDefinitionModel?.DisplayValueForDiagrams + ") " + bf.pk.ffa(viewport);
+                    return CoreAssets.Localizer.Strings.StringModelView + " (" + CoreAssets.Localizer.Strings.StringLoadCase_CAMEL + ": " + loadCaseDefinitionModel?.DisplayValueForDiagrams + ") " + ResultsPanels.UnitSystemHelper.GetCurrentLengthUnit(viewport);
                 }
             }
             // Viewports that are not model editor viewports get the plain title with no load case.
-            return CoreAssets.Localizer.Strings.StringModelView + " " + bf.pk.ffa(viewport);
+            return CoreAssets.Localizer.Strings.StringModelView + " " + ResultsPanels.UnitSystemHelper.GetCurrentLengthUnit(viewport);
         }
         public virtual void Activate(ScopeActivationParameters parameters) => IsActive = true;
         public virtual void Deactivate(ScopeActivationParameters parameters) => IsActive = false;

@@ -22,3 +22,15 @@ namespace App.Diagrams
         bool IsViewCreated { get; }
     }
 }
+
+namespace jo
+{
+    /// <summary>
+    /// The toolbar of the execute scope (PointingToolController): its pointing tool is opened when
+    /// the scope has no active tool.
+    /// </summary>
+    internal interface EditorToolbar : IActivatableTool
+    {
+        ToolWrapper PointingWrapper { get; }
+    }
+}

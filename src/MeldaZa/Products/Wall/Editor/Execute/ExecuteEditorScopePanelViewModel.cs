@@ -23,17 +23,16 @@ using MeldaZa.CoreAssets.Infrastructure.Data;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;
-using MeldaZa.Products.Wall.Editor.Properties.Operations;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.ViewModels.DisplayOptions;
 using MeldaZa.Products.Wall.Viewports;
 using MeldaZa.Products.Wall.Viewports.API;
-using MeldaZa.Products.Wall.Viewports.EventResults;
+using ViewportHost2;
+using WallAnalysis.Presentation;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.Geometry.Helpers;
 using MeldaZa.Products.Wall.Editor.Core;
-using MeldaZa.CoreAssets.GUI.Framework.Extensions;
 using App.Diagrams;
 using App.WallModel2;
 using App.WallReports;
@@ -364,7 +363,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 									Project.Model.SolverOptions.MaxAllowedAspectRatio = value;
 									// Only viewports that show the mesh are redrawn, so elements
 									// over the new aspect-ratio limit are highlighted again.
-									Services.Viewports.Viewports.For_Each(viewport =>
+									Services.Viewports.Viewports.ForEach(viewport =>
 										{
 											if (viewport is IModelEditorViewport editorViewport && editorViewport.EditorContext.RenderOptions.ShowMesh)
 											{
@@ -654,10 +653,10 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 			Services.Viewports.ActiveEditor?.Editor.InvalidateViewControls(true);
 		}
 
-		public override void OnDetachedFromView()
+		public override void OnDeactivated()
 		{
-			base.OnDetachedFromView();
-			Toolbar.OnDetachedFromView();
+			base.OnDeactivated();
+			Toolbar.OnDeactivated();
 			// Commits or cancels any edit that is still in progress, so a half-typed value does
 			// not survive leaving the panel.
 			Services.MouseAndKeyboard.CommitOrCancelEdition(View, true);
@@ -678,7 +677,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 			calcPermissable.DisplayValue = DesignCodeExtensions.IsAciDesignCodeAlt(Project.Model.ModelInfo.DesignCode) ? Strings.StringH150 : Strings.StringH100;
 
 			var options = Project.Model.SolverOptions;
-			WallIsUniform = Project.Model.IsWallUniform();
+			WallIsUniform = Project.Model.HasUniformSolidPlate();
 
 			_showShearProvisions = options.CheckConcreteShearStrength != CheckConcreteShearStrength.Disabled;
 			RaisePropertyChanged(nameof(IsConcreteShearChecked));
@@ -994,7 +993,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 
 			// The reporter is started before the solver.
 			_reporterRunner.StartReporterApplication();
-			_solverProcessingWindow.SolveTheModel();
+			_solverProcessingWindow.StartAnalysis();
 		}
 
 		/// <summary>
@@ -1081,7 +1080,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 		private bool SetAndValidateProperty([CallerMemberName] string propertyName = null)
 		{
 			// A new validator is built for each call, so it always sees the current project.
-			return ValidateProperty((IValidatable)new ExecuteScopeValidator(Project), propertyName);
+			return ValidateProperty((kx.IValidatable)new ExecuteScopeValidator(Project), propertyName);
 		}
 
 		private bool HandleAspectRatioExceeded()

@@ -59,18 +59,18 @@ namespace MeldaZa.Products.Wall.Editor.Execute
             {
                 // Solidity is computed on the worker thread, and the view model is only updated on
                 // the UI thread.
-                bool wallIsSolid = viewModel.Services.RenderingContext.Geometry.IsSolid();
+                bool wallIsSolid = viewModel.Services.RenderingContext.Geometry.IsGeometryValid();
                 LayoutHelper.BeginInvokeOnApplicationThread(() =>
                 {
-                    viewModel.Project.Model.UpdateWebField(wallIsSolid);
+                    viewModel.Project.Model.SolveModel(wallIsSolid);
 
                     viewModel.WallIsSolid = wallIsSolid;
-                    viewModel.WallIsUniform = viewModel.Services.ProjectContext.Model.WallIsUniform();
+                    viewModel.WallIsUniform = viewModel.Services.ProjectContext.Model.HasUniformSolidPlate();
 
                     viewModel.InitializeFromSolverOptions();
                 });
 
-                viewModel.Services.AnalyticalModelCalculator.Calculate(progressMonitor);
+                viewModel.Services.AnalyticalModelCalculator.ApplyModelParameters(progressMonitor);
                 LayoutHelper.BeginInvokeOnApplicationThread(() =>
                 {
                     // The UI is unblocked on every path: here, in each catch block, and the

@@ -12,14 +12,39 @@ namespace MeldaZa.Products.Wall.Editor.Grid
     /// <summary>
     /// The contract the program registers GridLinesEditorHorizontalView under.
     /// </summary>
-    internal interface IGridLinesEditorHorizontalView : IPanelView
+    internal interface IGridLinesEditorHorizontalView : Views2.IDefinitionView
     {
     }
 
     /// <summary>
     /// The contract the program registers GridLinesEditorVerticalView under.
     /// </summary>
-    internal interface IGridLinesEditorVerticalView
+    internal interface IGridLinesEditorVerticalView : Views2.IDefinitionView
     {
+    }
+
+    /// <summary>
+    /// The grid line table view of either direction.
+    /// </summary>
+    internal interface IGridLinesEditorView : Views2.IDefinitionView
+    {
+    }
+
+    /// <summary>
+    /// A grid line table of one direction as the grid panel drives it.
+    /// </summary>
+    internal interface IWallGridScopeContainer<TView>
+    {
+        bool IsValid { get; }
+
+        bool HasGridValidationErrors { get; }
+
+        bool HasUncommittedErrors();
+
+        void ActivatePanel(bool isShowingActivationMessage);
+
+        void OnPanelDeactivated();
+
+        void ClearSelectedItem();
     }
 }

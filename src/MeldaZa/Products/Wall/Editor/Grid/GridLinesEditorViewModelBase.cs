@@ -34,7 +34,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
    /// filtered by IsHorizontal, so horizontal and vertical panels share one source list.
    /// </summary>
    internal abstract class GridLinesEditorViewModelBase<TView> : DefinitionViewModelBase<GridLineModel, TView>, IWallGridScopeContainer<TView>
-        where TView : class, IWallView
+        where TView : class, Views2.IDefinitionView
     {
         #region Fields
 
@@ -46,7 +46,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
 
         private readonly FilteredObservableCollection<GridLineModel> _gridLines;
 
-        private readonly IWallEditToolbar _toolbarViewModel;
+        private readonly App.GridLines.IGridLineRibbonViewModel _toolbarViewModel;
 
         private readonly IWallLimits _wallLimits;
 
@@ -85,7 +85,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
             Lazy<TView> view,
             IServiceContainer services,
             bool horizontal,
-            IWallEditToolbar toolbar,
+            App.GridLines.IGridLineRibbonViewModel toolbar,
             IWallLimits wallLimits,
             IDefinitionsContext definitionsContext) : base(panelName, view, services, definitionsContext)
         {

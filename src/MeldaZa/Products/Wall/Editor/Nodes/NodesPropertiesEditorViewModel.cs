@@ -153,8 +153,8 @@ namespace MeldaZa.Products.Wall.Editor.Nodes
         public void ActivateSelectMode()
         {
             this.pointLoadPropertiesEditorViewModel.IsInSelectMode = this.IsInSelectMode;
-            this.pointLoadEditorContext.ActivateLoadCaseCreationDialog(true);
-            this.Services.GuiController.StatusBar.CreateAndReportMessageSelectANodeToAssignLoads();
+            this.pointLoadEditorContext.SetAutoApply(true);
+            this.Services.GuiController.StatusBar.Message.Value = Strings.StringSelect + " " + Strings.StringNode;
 
             this.restraintsPropertiesEditorViewModel.IsInSelectMode = this.IsInSelectMode;
             this.pointLoadPropertiesEditorViewModel.Attach();
@@ -164,7 +164,7 @@ namespace MeldaZa.Products.Wall.Editor.Nodes
         public void DeactivateSelectMode()
         {
             this.pointLoadPropertiesEditorViewModel.IsInSelectMode = false;
-            this.pointLoadEditorContext.ActivateLoadCaseCreationDialog(false);
+            this.pointLoadEditorContext.SetAutoApply(false);
             this.pointLoadPropertiesEditorViewModel.Detach();
             this.restraintsPropertiesEditorViewModel.Deactivate();
         }
@@ -179,7 +179,7 @@ namespace MeldaZa.Products.Wall.Editor.Nodes
             this.UpdatePropertiesFromSelection();
         }
 
-        private void OnActiveViewportChanged(object sender, bf.ViewportChangedEventArgs e)
+        private void OnActiveViewportChanged(object sender, ViewportChangedEventArgs e)
         {
             this.EditorContext = (e.NewViewport as IModelEditorViewport)?.EditorContext;
         }
@@ -249,7 +249,7 @@ namespace MeldaZa.Products.Wall.Editor.Nodes
                 var vectorFromMainNode = position - selectedNodes.First().Location;
                 originalToMovedPointMap = MoveObjectsHelper.MergeCoincidentNodes(this.EditorContext, selectedNodes, vectorFromMainNode.AsPoint());
 
-                if (!this.Services.ExtentsValidation.ValidateWorldExtents(true, false))
+                if (!this.Services.ExtentsValidation.Validate(true, false))
                 {
                     return false;
                 }
@@ -273,13 +273,13 @@ namespace MeldaZa.Products.Wall.Editor.Nodes
 
                 if (insertedNodes.Count > 0)
                 {
-                    this.EditorContext.Selection.Nodes.SelectObjectsById(insertedNodes);
+                    this.EditorContext.Selection.Nodes.SelectObjects(insertedNodes, true);
                 }
 
                 // Caches and temporary geometry are rebuilt after any successful command, moved or
                 // not.
                 this.EditorContext.SnappingCache.UpdateFromModelArgs(this.Project);
-                this.Services.Viewports.Renderer.CreateTemporaryGeometry();
+                this.Services.Viewports.Renderer.UpdateAll();
                 WallModelHelper.ResetGeometryState(this.Project.Model, this.Services.Renderer);
                 SelectToolHelper.ResetEditorState(this.EditorContext);
             }

@@ -3,6 +3,7 @@ using App.Diagrams;
 using CoreUtilities;
 using CustomEntities;
 using EditorSupport;
+using Gui.Wall.Selection;
 using Fclp.Internals.Extensions;
 using LinearAreaLoads2;
 using MathHelpers;
@@ -34,7 +35,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
 using Validation2;
-using ViewportEvents;
+using PolygonType = MeldaZa.CoreAssets.AppManager.Wall.StorageModel.PolygonType;
 
 namespace MeldaZa.Products.Wall.Editor.Plates
 {
@@ -295,7 +296,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                                 Services.Editor.RunUndoableAction(() =>
                                 {
                                     selectedObjects.ForEach(_SetPlateData);
-                                    Services.RenderingContext.Geometry.RefreshForSelectionOnly();
+                                    Services.RenderingContext.Geometry.RebuildGeometries();
                                 });
                                 LinearAreaLoadPropertiesEditor.LinearAreaLoadContext.IsInSlabSelectMode = true;
                             }
@@ -312,8 +313,8 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                     // at once.
                     if (EditorContext.Selection.Slabs.Any)
                     {
-                        EditorContext.ModelContext.Geometry.RefreshForSelectionOnly();
-                        Services.Renderer.Update();
+                        EditorContext.ModelContext.Geometry.RebuildGeometries();
+                        Services.Renderer.UpdateAll();
                     }
                 }
             }
@@ -608,7 +609,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                     // Position is the top-left corner of the bounding box, and size is its width
                     // and height. For example, a box from (2,3) to (7,5) gives a position of (2,3)
                     // and a size of 5 by 2.
-                    var polygon = selectedObject.GetPoygon(0);
+                    var polygon = selectedObject.GetPolygon(0);
                     if (selectedObject.PolygonType == PolygonType.Circle
                         && selectedObject.CircleCenter.HasValue
                         && selectedObject.CircleRadius.HasValue)
@@ -724,7 +725,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
         /// </summary>
         private bool _IsAllSlabsOfSingleDefinition(IEnumerable<ShapeModel> list)
         {
-            var dis = list.Select(item => this.Project.TemporaryAssignments.GetSlabDefinition(item)?.Label).Distinct().ToList();
+            var dis = list.Select(item => this.Project.TemporaryAssignments.GetShapePlate(item)?.Label).Distinct().ToList();
             return dis.Count == 1;
         }
 
@@ -742,8 +743,8 @@ namespace MeldaZa.Products.Wall.Editor.Plates
         {
             _UpdateSlabForm(SelectedItem == null);
 
-            var tempSlab = new PlateDefinitionModel(Services.DefaultDefinitions.GetDefaultPlateDefinition());
-            Project.Model.AddPlateDefinitions(tempSlab, false);
+            var tempSlab = new PlateDefinitionModel(Services.DefaultDefinitions.CreatePlateDefinition());
+            Project.Model.ResolvePlateDefinition(tempSlab, false);
             TempSlab = tempSlab;
         }
 
@@ -792,7 +793,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
             // The renderer is skipped while the panel is being filled from a new selection; the
             // caller refreshes once when it is done.
             if (SelectedItem != null && m_IsSelectionChanging == false)
-                Services.Viewports.Renderer.Refresh(RenderMode.ModelLayoutViewport);
+                Services.Viewports.Renderer.DrawAll();
         }
 
         private bool _HaveAllSelectedSlabsPlateLabel()
@@ -808,8 +809,8 @@ namespace MeldaZa.Products.Wall.Editor.Plates
         {
             shape.Assignments.PlateType = m_AreaLoadType;
             shape.Assignments.PlateDefinition = null;
-            shape.Assignments.ClearAreaLoads();
-            shape.Assignments.ClearLinearLoads();
+            shape.Assignments.ClearUniformAreaLoads();
+            shape.Assignments.ClearLinearAreaLoads();
         }
         #endregion
 
@@ -854,8 +855,8 @@ namespace MeldaZa.Products.Wall.Editor.Plates
             var target = EditorContext.Selection.Slabs.SelectedObjects;
             if (IsInSelectMode && target.Any() && SelectedItem != null)
             {
-                return target.Count == 1 && !_IsDefinitionSelected(Project.TemporaryAssignments.GetSlabDefinition(target.First())) ||
-                       target.Count > 1 && SelectedItem != null && !target.All(item => _IsDefinitionSelected(Project.TemporaryAssignments.GetSlabDefinition(item)));
+                return target.Count == 1 && !_IsDefinitionSelected(Project.TemporaryAssignments.GetShapePlate(target.First())) ||
+                       target.Count > 1 && SelectedItem != null && !target.All(item => _IsDefinitionSelected(Project.TemporaryAssignments.GetShapePlate(item)));
             }
 
             return false;
@@ -894,7 +895,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                                     item.Assignments.PlateType = ShapeType.Solid;
                                     item.Assignments.PlateDefinition = SelectedItem;
                                 });
-                                Services.RenderingContext.Geometry.RefreshForSelectionOnly();
+                                Services.RenderingContext.Geometry.RebuildGeometries();
                             });
                         }
                     }
@@ -902,7 +903,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                     {
                         target.ForEach(item =>
                         {
-                            Project.TemporaryAssignments.SetPlateDefinition(item, SelectedItem);
+                            Project.TemporaryAssignments.SetShapePlate(item, SelectedItem);
                         });
                     }
 
@@ -917,8 +918,8 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                     SlabType = ShapeType.Solid;
                 }
 
-                Services.Viewports.Renderer.Update();
-                Services.Viewports.Renderer.RefreshDesignLayers();
+                Services.Viewports.Renderer.UpdateAll();
+                Services.Viewports.Renderer.RebuildAll();
             }
         }
 
@@ -1062,13 +1063,13 @@ namespace MeldaZa.Products.Wall.Editor.Plates
             }
             else
             {
-                var polygon = selectedObject.GetPoygon(0);
+                var polygon = selectedObject.GetPolygon(0);
                 var bounds = polygon.BoundingBoxData;
                 // Moves the polygon so that its top-left corner lands on the entered position,
                 // then scales it to the entered size.
                 var delta = new Point(PositionX, PositionY) - bounds.TopLeft;
 
-                polygon = polygon.MovedByVector(delta);
+                polygon = polygon.OffsetPolygon((Point)delta);
 
                 bounds = polygon.BoundingBoxData;
 
@@ -1085,21 +1086,21 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                 // minimum X and the maximum Y of the bounds that were moved in place. For example,
                 // if the moved bounds had MinX 2 and scaling put MinX at 4, the shape shifts by -2
                 // in X.
-                polygon = polygon.MovedByVector(bounds.MinX - polygon.BoundingBoxData.MinX, bounds.MaxY - polygon.BoundingBoxData.MaxY);
-                selectedObject.SetPolygon(polygon);
+                polygon = polygon.OffsetPolygon(new Point(bounds.MinX - polygon.BoundingBoxData.MinX, bounds.MaxY - polygon.BoundingBoxData.MaxY));
+                selectedObject.SetPolygons(polygon);
             }
 
             // With throwExceptionOnFail set, an out-of-range extent throws instead of returning
             // false.
-            if (!Services.ExtentsValidation.ValidateExtentXY(throwExceptionOnFail: true, showMessageDialogOnFail: true))
+            if (!Services.ExtentsValidation.Validate(true, true))
             {
                 return false;
             }
             Services.SnappingCache.UpdateFromModelArgs(Project);
-            Services.RenderingContext.Geometry.RefreshGeometryForObject(selectedObject);
-            Services.Renderer.Update();
+            Services.RenderingContext.Geometry.AddShape(selectedObject);
+            Services.Renderer.UpdateAll();
             SelectToolHelper.ResetEditorState(EditorContext);
-            Services.Renderer.Refresh(RenderMode.ModelLayoutViewport);
+            Services.Renderer.DrawAll();
             return true;
         }
         #endregion

@@ -54,7 +54,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                     continue;
                 }
 
-                if (!shape.Assignments.IsDefinitionEqually(deltaRoot.Assignments)) return false;
+                if (!shape.Assignments.IsEquivalentTo(deltaRoot.Assignments)) return false;
             }
 
             return true;
@@ -62,8 +62,8 @@ namespace MeldaZa.Products.Wall.Editor.Plates
 
         public static void ResetWallRendering(IRenderTarget renderTarget)
         {
-            renderTarget.Invalidate();
-            renderTarget.Render(RenderMode.Full);
+            renderTarget.UpdateAll();
+            renderTarget.DrawAll();
         }
 
         /// <summary>
@@ -308,6 +308,28 @@ namespace MeldaZa.Products.Wall.Editor.Plates
             }
         }
 
+        /// <summary>
+        /// Fills the slab outline (triangulated) in a see-through colour: the plate colour for
+        /// Solid plates, the highlight fill for openings. Nothing is drawn if the outline cannot
+        /// be triangulated.
+        /// </summary>
+        private static void DrawOnSlab(Point3D[] points, EditorContext2 editorContext, HighlightMode highlightMode, ShapeType shapeType)
+        {
+            if (!devDept.Geometry.Utility.Triangulate(points.Select(p => new devDept.Geometry.Point2D(p.X, p.Y)).ToList(), null, false,
+                    out devDept.Geometry.Point2D[] vertices, out devDept.Geometry.IndexTriangle[] triangles))
+            {
+                return;
+            }
+
+            WallEditor wallEditor = editorContext.Editor;
+            RenderContextBase renderContext = wallEditor.renderContext;
+            renderContext.PushBlendState();
+            renderContext.SetColorWireframe(shapeType == ShapeType.Solid ? Color.FromArgb(highlightMode == HighlightMode.Highlighted ? 150 : 90, DrawingConstants.PlateColor) : DrawingConstants.HighlightFillColor, false);
+            renderContext.DrawTriangles(triangles.SelectMany(t => new[] { t.V1, t.V2, t.V3 })
+                .Select(index => wallEditor.WorldToScreen(new Point3D(vertices[index].X, vertices[index].Y, 0))).ToArray());
+            renderContext.PopBlendState();
+        }
+
         private static bool DoOuterPolygonHaveAnyPoints(PolygonData outerPolygon, Point point)
         {
             // Points on the segment ends count as on the line, which is what the final true
@@ -373,7 +395,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                         shapeModel.CircleCenter.Value.Y + movePoint.Y);
                     
                     DataPoint3D point3D = new DataPoint3D(pointNew);
-                    var newPoints = GeometryHelper.CreateRegularPolygon(point3D, shapeModel.CircleRadius.Value, projectContext.Model.SolverOptions.NumberOfSegmentsInCircle, 0, true);
+                    var newPoints = GeometryHelper.CreateRegularPolygon3D(point3D, shapeModel.CircleRadius.Value, projectContext.Model.SolverOptions.NumberOfSegmentsInCircle, 0, true);
                     
                     shapeModel.SetCircleCenter(pointNew);
                     shapeModel.SetPolygons(new PolygonData(newPoints, InfrastructurePolygonType.Circle));
@@ -566,13 +588,13 @@ namespace MeldaZa.Products.Wall.Editor.Plates
         /// </summary>
         private static void ChangeOrderShape(EditorContext2 editorContext, IRenderTarget renderTarget)
         {
-            editorContext.ModelContext.Geometry.RebuildSlabsShapesTrees();
-            using (renderTarget.LockQueries())
+            editorContext.ModelContext.Geometry.RebuildGeometries();
+            using (renderTarget.BeginRenderScope())
             {
-                renderTarget.Invalidate();
-                renderTarget.SlabsRenderer.Rebuild();
-                renderTarget.Render(RenderMode.Full);
-                renderTarget.ApplyRenderContextColors();
+                renderTarget.UpdateAll();
+                renderTarget.SlabsRenderer.Render();
+                renderTarget.DrawAll();
+                renderTarget.RebuildAll();
             }
         }
     }

@@ -5,7 +5,7 @@ namespace MeldaZa.Products.Wall.Editor.Project
     using global::Data.Validation;
     using EditorSupport;
     using jo;
-    using jx;
+    using Services2;
     using ProjectScope;
     using WallInfrastructure;
     using global::Wall.Editor.DisplayOptions;
@@ -257,7 +257,7 @@ namespace MeldaZa.Products.Wall.Editor.Project
         {
             base.OnActivated();
             this.Toolbar.OnActivated();
-            this.DisplayOptions.OnActivated();
+            this.DisplayOptions.SyncEditorContext();
             // Scope display options are applied only when the active viewport is a model editor
             // viewport.
             IModelEditorViewport activeViewport = base.Services.Viewports.ActiveViewport as IModelEditorViewport;

@@ -16,11 +16,9 @@ using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;
 using MeldaZa.Products.Wall.Editor.Select.Core;
-using MeldaZa.Products.Wall.Extensions;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
-using MeldaZa.Products.Wall.Model.Project;
 using MeldaZa.Products.Wall.Viewports.API;
 
 using System;
@@ -495,13 +493,13 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
                 {
                     // Passes only nodes and the spring flag, so supports and linear objects are
                     // left untouched.
-                    RestraintsEditorContext.AssignDefinitions(selectedNodes, new List<LinearObjectModel>(), true, false, null);
+                    RestraintsEditorContext.ApplyDefinitions(selectedNodes, new List<LinearObjectModel>(), true, false, null);
                 }
             }
             else
             {
                 // Execute a validation of label duplication to create a valid unique label.
-                var baseName = ValidationHost.LabelSequencer.GetNextPrefixedCode(Project.Model.SpringDefinitions.Select(definition => definition.Label).ToList(), SpringDefinition.LabelPrefix);
+                var baseName = CoreUtilities.LabelSequencer.GetNextPrefixedCode(Project.Model.SpringDefinitions.Select(definition => definition.Label).ToList(), SpringDefinition.LabelPrefix);
 
                 // The temp is relabeled with the next free prefixed code each time, so its label
                 // never collides with a project definition.
@@ -542,12 +540,12 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
                 if (selectedNodes.Any(node => string.IsNullOrWhiteSpace(node.Assignments.SupportLabel)) || SelectedLinearObjects.Any(linearObject => string.IsNullOrWhiteSpace(linearObject.LinearObjectAssignments.SupportLabel)))
                 {
                     // Passes nodes and linear objects with only the support flag set.
-                    RestraintsEditorContext.AssignDefinitions(selectedNodes, selectedLinearObjects, false, true, null);
+                    RestraintsEditorContext.ApplyDefinitions(selectedNodes, selectedLinearObjects, false, true, null);
                 }
             }
             else
             {
-                string currentName = ValidationHost.LabelSequencer.GetNextPrefixedCode(Project.Model.SupportDefinitions.Select(definition => definition.Label).ToList(), "Sup");
+                string currentName = CoreUtilities.LabelSequencer.GetNextPrefixedCode(Project.Model.SupportDefinitions.Select(definition => definition.Label).ToList(), "Sup");
                 TempSupportDefinition.Label = currentName;
 
                 if (!supportDefinitions.Any(IsValidSameTemp))
@@ -682,7 +680,7 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
                 // callback's return value reports whether any selected item had an assignment.
                 Services.Editor.RunUndoableAction(ClearNodeSpringAssignments);
 
-                (Services.Viewports.ActiveViewport as IModelEditorViewport)?.EditorContext.SnappingCache.ResetModelPointsCache(
+                (Services.Viewports.ActiveViewport as IModelEditorViewport)?.EditorContext.SnappingCache.UpdateFromModelArgs(
                     (Services.Viewports.ActiveViewport as IModelEditorViewport).EditorContext.ProjectContext);
 
                 UpdateView();
@@ -690,7 +688,7 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
             catch (Exception exception)
             {
                 // Failures are reported to the user rather than propagated to the command.
-                Services.ErrorsHandler.HandleUnexpectedException(Strings.StringAnUnknownErrorOccrued.SanitizeResourceString(), exception);
+                Services.ErrorsHandler.HandleException(Strings.StringAnUnknownErrorOccrued.SanitizeResourceString(), exception);
             }
         }
 
@@ -700,14 +698,14 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
             {
                 Services.Editor.RunUndoableAction(ClearGeometrySupportAssignments);
 
-                (Services.Viewports.ActiveViewport as IModelEditorViewport)?.EditorContext.SnappingCache.ResetModelPointsCache(
+                (Services.Viewports.ActiveViewport as IModelEditorViewport)?.EditorContext.SnappingCache.UpdateFromModelArgs(
                     (Services.Viewports.ActiveViewport as IModelEditorViewport).EditorContext.ProjectContext);
 
                 UpdateView();
             }
             catch (Exception exception)
             {
-                Services.ErrorsHandler.HandleUnexpectedException(Strings.StringAnUnknownErrorOccrued.SanitizeResourceString(), exception);
+                Services.ErrorsHandler.HandleException(Strings.StringAnUnknownErrorOccrued.SanitizeResourceString(), exception);
             }
         }
 
@@ -924,15 +922,15 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
 
             foreach (var lineItem in linearObjects)
             {
-                Project.TemporaryAssignments.SetLinearObjectSupport(lineItem, SelectedSupportDefinition);
+                Project.TemporaryAssignments.SetStiffenerSupport(lineItem, SelectedSupportDefinition);
             }
 
             // The render scope groups the renderer update and the forced render into a single
             // pass.
-            using (Services.Renderer.RenderScope())
+            using (Services.Renderer.BeginRenderScope())
             {
-                Services.Renderer.RestraintsRenderer.HandleProjectUpdate();
-                Services.Renderer.ForceRender();
+                Services.Renderer.RestraintsRenderer.Render();
+                Services.Renderer.DrawAll();
             }
         }
 
@@ -953,10 +951,10 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
                 Project.TemporaryAssignments.SetNodeSpring(item, SelectedSpringDefinition);
             }
 
-            using (Services.Renderer.RenderScope())
+            using (Services.Renderer.BeginRenderScope())
             {
-                Services.Renderer.RestraintsRenderer.HandleProjectUpdate();
-                Services.Renderer.ForceRender();
+                Services.Renderer.RestraintsRenderer.Render();
+                Services.Renderer.DrawAll();
             }
             return;
         }
@@ -995,11 +993,11 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
 
         private void UpdateView()
         {
-            using (Services.Renderer.RenderScope())
+            using (Services.Renderer.BeginRenderScope())
             {
-                Services.Renderer.NodesRenderer.HandleProjectUpdate();
-                Services.Renderer.RestraintsRenderer.HandleProjectUpdate();
-                Services.Renderer.ForceRender();
+                Services.Renderer.NodesRenderer.Render();
+                Services.Renderer.RestraintsRenderer.Render();
+                Services.Renderer.DrawAll();
             }
 
             InvalidateCommands();

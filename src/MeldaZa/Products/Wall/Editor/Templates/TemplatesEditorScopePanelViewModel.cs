@@ -34,12 +34,12 @@ namespace MeldaZa.Products.Wall.Editor.Templates
     using CustomEntities;
     using jo;
     using EditorSupport;
-    using ServiceContainers;
+    using Services2;
     using TemplateParsing;
     using TemplateResults;
     using TemplatesScope;
-    using TemplateValues;
-    using ViewportControls;
+    using cx;
+    using ViewportHost2;
     using WallDefinitions;
     using WallInfrastructure;
 
@@ -230,7 +230,7 @@ namespace MeldaZa.Products.Wall.Editor.Templates
 
             // Pending invalid input is committed asynchronously; the script still runs immediately
             // afterwards.
-            if (this.Services.MouseAndKeyboard.HasErrors(this.View as DependencyObject, ignoreGuiInputElements: false, applyValidationResult: false, onlyInTab: false, showModelExist: true))
+            if (this.Services.MouseAndKeyboard.HasErrors(this.View as DependencyObject, checkParentsVisibility: false, excludeRootFromVisibilityCheck: false, onlyBindingErrors: false, commitEditionBeforeCheck: true))
             {
                 LayoutHelper.BeginInvoke(() => this.Services.MouseAndKeyboard.CommitEdition(this.View, false));
             }
@@ -440,7 +440,7 @@ namespace MeldaZa.Products.Wall.Editor.Templates
                     // colorables are reset and load cases reloaded from it.
                     ProjectContext.TryReplaceModel(new WallModel(executionResult.Model), false);
 
-                    this.EditorContext.ModelContext.Geometry.ResetTemplateColorablesAndInfo();
+                    this.EditorContext.ModelContext.Geometry.RebuildGeometries();
 
                     this.LoadModelLoadCaseDefinition(oldValue);
                     ((ViewportRenderer)this.Services.Renderer).RenderView(zoomFit, false, true);
@@ -490,7 +490,7 @@ namespace MeldaZa.Products.Wall.Editor.Templates
                 }
             }
 
-            return this.Services.MouseAndKeyboard.HasErrors(this.View as DependencyObject, ignoreGuiInputElements: false, applyValidationResult: false, onlyInTab: false, showModelExist: false) == false;
+            return this.Services.MouseAndKeyboard.HasErrors(this.View as DependencyObject, checkParentsVisibility: false, excludeRootFromVisibilityCheck: false, onlyBindingErrors: false, commitEditionBeforeCheck: false) == false;
         }
 
         private void SetValuesToTemplateEngine()

@@ -12,6 +12,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
     /// </summary>
     internal interface IPanelLifecycle : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
+        MeldaZa.Products.Wall.Model.Entities.Definitions.StiffenerDefinitionModel SelectedItem { get; }
     }
 
     /// <summary>
@@ -19,6 +20,9 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
     /// </summary>
     internal interface IPanelValidation : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
+        MeldaZa.Products.Wall.Model.Entities.Definitions.PlateDesignCriteriaDefinitionModel SelectedItem { get; }
+
+        EditorSupport.IWallProjectContext Project { get; }
     }
 
     /// <summary>
@@ -75,5 +79,6 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
     /// </summary>
     internal interface IStiffenerDesignCriteriaPanel : MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel
     {
+        MeldaZa.Products.Wall.Model.Entities.Definitions.StiffenerDesignCriteriaDefinitionModel SelectedItem { get; }
     }
 }

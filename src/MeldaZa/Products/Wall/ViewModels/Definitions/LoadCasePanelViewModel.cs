@@ -52,6 +52,27 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
         private readonly                          RadObservableCollection<ComboItem<LoadCaseType>>                            _loadCaseTypes;
         private readonly                          Func<WallModel, IObservableCollection<LoadCaseDefinitionModel>> _itemsSelector;
         private RadObservableCollection<LoadCaseDefinitionModel> _selectedItems;
+
+        public LoadCasePanelViewModel(
+            Lazy<DefinitionEditorArgs> view,
+            Services2.IServiceContainer services,
+            IWallLimits wallLimits,
+            ILoadCaseValidator validator,
+            IDefinitionsContext definitionsContext,
+            LoadsContext2 loadsContext) :
+            base(Strings.StringLoadCases_CAMEL, view, services, definitionsContext)
+        {
+            _definitionsContext = definitionsContext;
+            _loadsContext = loadsContext;
+            _wallLimits = wallLimits;
+            _validator = validator;
+            _refreshAssignedStatusCommand = new DelegateCommand(OnAssignmentsChanged);
+            _loadCaseTypes = new RadObservableCollection<ComboItem<LoadCaseType>>(Enum.GetValues(typeof(LoadCaseType)).Cast<LoadCaseType>()
+                .Select(type => new ComboItem<LoadCaseType>(type, EnumHelpers.GetLoadCaseTypeLabel(type))));
+            _itemsSelector = model => model.LoadCaseDefinitions;
+            _selectedItems = new RadObservableCollection<LoadCaseDefinitionModel>();
+        }
+
         public DelegateCommand                                                           RefreshAssignedStatusCommand => _refreshAssignedStatusCommand;
 
         public              RadObservableCollection<ComboItem<LoadCaseType>>            LoadCaseTypes => _loadCaseTypes;
@@ -382,15 +403,15 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
 
                         foreach (var node in _definitionsContext.Model.Nodes)
                         {
-                            node.Assignments.ReIndexPointLoadsLoadCase();
+                            node.Assignments.RekeyPointLoads();
                         }
                         foreach (var shape in _definitionsContext.Model.Shapes)
                         {
-                            shape.Assignments.ReIndexUniformAreaLoadCase();
+                            shape.Assignments.RekeyAreaLoads();
                         }
                         foreach (var linearObject in _definitionsContext.Model.LinearObjects)
                         {
-                                linearObject.LinearObjectAssignments.ReIndexUniformLineLoadsLoadCase(); 
+                                linearObject.LinearObjectAssignments.RekeyUniformLineLoads(); 
                         }
                     }
         }

@@ -176,12 +176,12 @@ namespace MeldaZa.Products.Wall.ViewModels.DisplayOptions
 
                     // Changing visibility can hide selected objects, so the selection and
                     // interaction state are reset before the selection state is invalidated.
-                    editorViewport.EditorContext.Selection.ClearSelectionAndResetInteractionState();
-                    editorViewport.EditorContext.Selection.State.ClearShowModal();
+                    editorViewport.EditorContext.Selection.TryClearSelection();
+                    editorViewport.EditorContext.Selection.State.UpdateSelection();
                     selectStateInvalidator.SynchronizeSelection(editorViewport.EditorContext, true, true);
 
                     editorViewport.Renderer.RenderView(true, true, true);
-                    editorViewport.Renderer.DynamicDimensionsRenderer.Invalidate();
+                    editorViewport.Renderer.DynamicDimensionsRenderer.Update();
 
                     // A child follows its parent: it is enabled only while the parent is checked
                     // and the scope does not force it hidden.
@@ -228,6 +228,15 @@ namespace MeldaZa.Products.Wall.ViewModels.DisplayOptions
             }
             _suppressNotifications = false;
         }
+        /// <summary>
+        /// While the panel is closed, option changes are no longer written to the render options;
+        /// ResubscribeForRenderOptionsChanges turns that back on.
+        /// </summary>
+        private void UnsubscribeFromRenderOptionsChanges()
+        {
+            _suppressNotifications = true;
+        }
+
         private void UpdateDisplayOptionsBasedOnContext(List<DisplayOption> displayOptions, List<RenderContextKey> forceHiddenOptions)
         {
             displayOptions

@@ -22,6 +22,7 @@ namespace MeldaZa.Products.Wall.ViewModels.DisplayOptions
         ModelDisplay,
         Select,
         Project,
-        NonDrawingScope
+        NonDrawingScope,
+        Results
     }
 }

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Windows;
-using ak;
 using App.WallReports;
 using jc;
 using kz;
@@ -33,7 +32,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
         private IDisposable resultMessagesChangedChangedDisposable;
         private bool isInitializing = true;
         private readonly RangeViewModel rangesViewModel;
-        private readonly WallReportItemsViewModel contentItems;
+        private readonly ReportContentVisibilityTree contentItems;
         private Func<ImagePrintOptions> printOptionsFactory;
 
         internal WallReportExplorerViewModel(FeaturesDescriptor2 featuresDescriptor,
@@ -44,7 +43,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
         {
             this.applicationContext = applicationContext;
             this.reporterSettings = reporterSettings;
-            contentItems = new WallReportItemsViewModel(Options);
+            contentItems = new ReportContentVisibilityTree(Options);
 
             SetUpProducts();
 
@@ -68,7 +67,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
         public override object BottomContent => RangesViewModel.View;
 
         public WallDocumentContentOptions Options => applicationContext.DocumentOptions;
-        internal WallReportItemsViewModel ContentItems => contentItems;
+        internal ReportContentVisibilityTree ContentItems => contentItems;
 
         public override bool HideInactiveItems => hideInactiveItems;
 
@@ -309,7 +308,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
             ResetVisibitilyOptions();
             var helper = new DocumentContentOptionsHelper(Options, model);
             helper.RebuildLoadCombinationOptions();
-            hasContent = contentItems.UpdateForModel(model, Options);
+            hasContent = contentItems.ApplyOptions(model, Options);
             // This runs again from LoadReport, so navigation is updated twice on every load;
             // isInitializing is already false by the second call.
             UpdateNavigationMenu(model);

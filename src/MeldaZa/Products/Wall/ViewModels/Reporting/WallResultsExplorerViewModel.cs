@@ -277,7 +277,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
                     WallDocumentContentOptions option = (WallDocumentContentOptions)singleItem.Options;
                     WallTabularReportDefinition tabularReportDefinition =
                         new WallTabularReportDefinition(option, currentModel, false);
-                    tabularReportDefinition.GenerateHeaders();
+                    tabularReportDefinition.Build();
 
                     string tableName = tabularReportDefinition.AllHeaders.FirstOrDefault(a => String.Equals(a.Option.BookmarkName, singleItem.DocumentOption.BookmarkName, StringComparison.Ordinal))?.HeaderPath ?? singleItem.Name;
 
@@ -329,7 +329,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
         {
             if (singleItem?.DocumentOption != null)
             {
-                Options.AllOptions.ForEach(a => a.Value = false);
+                Options.AllOptions.ForEach(a => a.IsChecked = false);
                 var selectedOption = Options.FindOptionById(singleItem.DocumentOption.BookmarkName);
                 if (selectedOption != null)
                     ReportOptionsHelper.CheckOption(selectedOption);
@@ -360,7 +360,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
         {
             DocumentContentOptionsHelper helper = new DocumentContentOptionsHelper(Options, reportingModel);
             helper.RebuildLoadCombinationOptions();
-            ContentItems.UpdateVisibility(reportingModel, Options);
+            ContentItems.ApplyOptions(reportingModel, Options);
             CreateOptionsIndex();
         }
 

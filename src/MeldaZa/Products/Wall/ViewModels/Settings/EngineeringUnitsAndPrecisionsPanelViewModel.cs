@@ -170,7 +170,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
             // LoadProjectUnits and load the per-system units instead of the project's current
             // units.
             selectedUnitSystem = Project.Model.ModelInfo.UnitSystem;
-            LoadUnits(Project.Model.Units.nbg(), selectedUnitSystem);
+            LoadUnits(Project.Model.Units.ToWallUnits(), selectedUnitSystem);
             // The notification is raised by hand because the setter was bypassed.
             RaisePropertyChanged("SelectedUnitSystem");
         }

@@ -28,6 +28,7 @@ using TemplateEngineSupport;
 using App.WallModel2;
 using App.UnitDisplay;
 using WallInfrastructure;
+using ViewportHost2;
 
 namespace MeldaZa.Products.Wall.ViewModels.Templates
 {
@@ -172,9 +173,9 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
                   viewport.Engine = templateEngine;
                   viewport.RuntimeViewModel = new TemplateRuntimeViewModel(templateEngine);
 
-                  viewport.Project.LoadEyeshotModel(selectedModel, false);
+                  viewport.Project.TryReplaceModel(selectedModel, false);
 
-                  viewport.RenderingContext.Geometry.ManyNodesCrossGrid();
+                  viewport.RenderingContext.Geometry.RebuildGeometries();
                   viewport.ScopeSettings.ActiveScope = _templatesEditorScope;
 
                   var renderOptions = viewport.EditorContext.RenderOptions;
@@ -197,7 +198,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Templates
                         // Queued at ApplicationIdle, so it runs only after the pending render and
                         // layout work is done.
                         LayoutHelper.BeginInvokeOnApplicationThread(
-                           () => viewport.Renderer.SetFunTop(), System.Windows.Threading.DispatcherPriority.ApplicationIdle);
+                           () => viewport.Renderer.InvalidateEditor(), System.Windows.Threading.DispatcherPriority.ApplicationIdle);
                      }
                   );
                }

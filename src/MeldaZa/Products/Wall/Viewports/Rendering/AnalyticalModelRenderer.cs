@@ -45,10 +45,10 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
             if (analyticalModel == null)
                 return;
             var entities = new List<Entity>();
-            // All-results mode needs diagrams switched on, a wall type that supports them and
+            // All-results mode needs diagrams switched on, a stiffener diagram selected and
             // stiffeners in the model; then outlines are drawn even with the mesh hidden.
             var isAllResultsMode = Options.ShowDiagrams &&
-                                   EditorContext.Diagrams.IsDiagramsAvailableForCurrentWallType() &&
+                                   EditorContext.Diagrams.IsStiffenerItemSelected() &&
                                    ProjectContext.Model.HasLinearObjectStiffeners();
             if (Options.ShowMesh || isAllResultsMode)
             {

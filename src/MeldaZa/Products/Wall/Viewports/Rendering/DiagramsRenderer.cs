@@ -849,7 +849,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
                 // built from the winding the check accepts.
                 if (!EyeshotGeometry.VerifyPolygonNormal(points))
                 {
-                    points = points.Reverse().ToArray();
+                    points = Enumerable.Reverse(points).ToArray();
                 }
 
                 diagramDefinition.Region = new CustomRegion(devDept.Eyeshot.Entities.Region.CreatePolygon(points))

@@ -257,8 +257,8 @@ internal sealed class ModelRenderer : BaseRenderer, IDisposable, ViewportRendere
             QueueSlabLoadsRender();
             SlabsRenderer.Reset();
 
-            // Camera parameters are reset only when the model reports no buffer fills.
-            if (ProjectContext.Model.AreBufferFillsNotProvided())
+            // Camera parameters are reset only for an empty model (nothing to zoom to).
+            if (ProjectContext.Model.IsModelEmpty())
             {
                 Editor.ResetCameraParameters();
             }

@@ -6,7 +6,7 @@ using WallViews;
 
 namespace TemplateViews
 {
-    internal sealed partial class TemplateSelectorWindow : Window, ITemplateSelectorView
+    internal sealed partial class TemplateSelectorWindow : Window, ITemplateSelectorView, VisualTree.IDockLayoutHost
     {
         public TemplateSelectorWindow()
         {

@@ -62,6 +62,23 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Application
         }
 
         /// <summary>
+        /// Gives the viewer the document source to show; null clears the viewer.
+        /// </summary>
+        public static void SetPdfDataProvider(RadPdfViewer viewer, FixedDocumentStreamSource provider)
+        {
+            if (viewer == null)
+            {
+                return;
+            }
+
+            viewer.DocumentSource = provider;
+            if (provider == null)
+            {
+                viewer.Document = null;
+            }
+        }
+
+        /// <summary>
         /// Determines whether this instance is busy.
         /// </summary>
         /// <param name="viewer">The viewer.</param>

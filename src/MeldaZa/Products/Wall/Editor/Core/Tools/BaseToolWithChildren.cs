@@ -210,9 +210,11 @@ namespace MeldaZa.Products.Wall.Editor.Core.Tools
 
             if (childTool != null)
             {
-                // The cast throws InvalidCastException if the enabled child is not an
-                // EyeshotEditorTool, so every child put in ChildTools must derive from it.
-                Editor.DeactivateTool((EyeshotEditorTool)childTool);
+                // The child stops receiving the parent's events and runs its deactivation. The
+                // cast throws InvalidCastException if the enabled child is not an EditorToolBase,
+                // so every child put in ChildTools must derive from it.
+                childTool.IsEnabled = false;
+                ((global::App.Diagrams.EditorToolBase)childTool).OnDeactivated();
 
                 return true;
             }

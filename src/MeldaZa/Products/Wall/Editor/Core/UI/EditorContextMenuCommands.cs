@@ -30,5 +30,27 @@ namespace MeldaZa.Products.Wall.Editor.Core.UI
         ContextCommand19,
         ContextCommand20,
         ContextCommand21,
+
+        // The names the main window view model sets the slots up under.
+        Select = ContextCommand01,
+        Undo = ContextCommand02,
+        Redo = ContextCommand03,
+        MovePlateToTop = ContextCommand04,
+        MovePlateUp = ContextCommand05,
+        MovePlateDown = ContextCommand06,
+        MovePlateToBottom = ContextCommand07,
+        SelectAll = ContextCommand08,
+        SelectNodes = ContextCommand09,
+        SelectOpenings = ContextCommand10,
+        SelectPlates = ContextCommand11,
+        SelectRestraints = ContextCommand12,
+        SelectPointLoads = ContextCommand13,
+        SelectLineLoads = ContextCommand14,
+        SelectPressures = ContextCommand15,
+        SelectAreaLoads = ContextCommand16,
+        AddToReport = ContextCommand17,
+        Print = ContextCommand18,
+        UndockGrid = ContextCommand19,
+        DockGrid = ContextCommand20,
     }
 }

@@ -1,20 +1,27 @@
 using System.Windows;
 using System.Windows.Controls;
-using MeldaZa.CoreAssets.Options.App;
 using MeldaZa.CoreAssets.Wall.Core.Core;
 using MeldaZa.CoreAssets.Wall.Core.Core.App;
-using MeldaZa.CoreAssets.Wall.Core.Core.Results;
-using MeldaZa.CoreAssets.Wall.Core.Drawing;
 using Telerik.Windows.Controls;
-using static MeldaZa.CoreAssets.Wall.Core.Core.App.WallBaseViewModel;
 
 namespace MeldaZa.Products.Wall.Editor.Execute.SolverProcessingWindow
 {
     /// <summary>
     /// Interaction logic for SolverProcessingWindowView.xaml
     /// </summary>
-    public partial class SolverProcessingWindowView : WallBaseWindow
+    public partial class SolverProcessingWindowView : WallBaseWindow, WallAnalysis.Presentation.bcq
     {
+        public event System.EventHandler<System.Windows.Controls.ValidationErrorEventArgs> BindingValidationOccurred;
+
+        /// <summary>Whether the title bar offers maximising.</summary>
+        public bool CanMaximize { get; set; } = true;
+
+        /// <summary>Whether the title bar offers minimising.</summary>
+        public bool CanMinimize { get; set; } = true;
+
+        /// <summary>Whether Escape closes the window.</summary>
+        public bool CloseWithEscape { get; set; } = true;
+
         public SolverProcessingWindowView()
         {
             InitializeComponent();

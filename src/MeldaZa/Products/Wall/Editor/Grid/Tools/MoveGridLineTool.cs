@@ -65,14 +65,14 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                     // and clears the prompt window.
                     if (this.isEnabled)
                     {
-                        this.Services.GuiController.PromptForInput(Strings.StringMoveToolSpecifyStartPoint);
+                        this.Services.GuiController.StatusBar.Message.Value = Strings.StringMoveToolSpecifyStartPoint;
                         this.SetFormatSettingPrompt(Strings.StringSpecifyBasePoint, value, promptLock: false);
                         this.SetDefaultDynamicInputGridValuesEnable();
                     }
                     else
                     {
                         this.EnableTool();
-                        this.ClearEditorPromptWindow();
+                        this.HideDynamicInput();
                     }
                 }
             }
@@ -91,12 +91,12 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             this.Services.MessageBus.ShowContextMenu(this);
         }
 
-        public override bool CreateAtPoint(Point3D p, bool promptLock = false)
+        public bool CreateAtPoint(Point3D p, bool promptLock = false)
         {
             // The selection is copied before the move so that changes to the selection during the
             // move do not affect this list.
             var gridLines = this.EditorContext.Selection.Grid.SelectedObjects.ToList();
-            if (this.RunToolStartAction() && this.GridSelection.Any)
+            if (this.HandledMouseEvent() && this.GridSelection.Any)
             {
                 // The first pick fixes the base point and switches to the active phase. The second
                 // pick performs the move.
@@ -107,12 +107,12 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                     this.state = MovePhase.Active;
 
                     // Change the status bar prompt to second prompt
-                    this.Services.GuiController.PromptForInput(Strings.StringMoveToolSpecifyEndPoint);
+                    this.Services.GuiController.StatusBar.Message.Value = Strings.StringMoveToolSpecifyEndPoint;
 
                     // The base handling runs after the phase change, and dynamic input is then
                     // seeded with the base point so typed offsets start from it.
-                    base.CreateAtPoint(p, promptLock);
-                    this.SetDynamicInputPrompt(Strings.StringSpecifyTranslation, true, false, true);
+                    base.CommitPoint(p, promptLock);
+                    this.ShowDynamicInput(Strings.StringSpecifyTranslation, true, false, true);
                     this.Editor.DynamicInput.HandleEditorMousePositionChanged(p);
                     this.SetDefaultDynamicInputGridValuesEnable();
                     this.Editor.Invalidate();
@@ -170,7 +170,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             // as a hover marker.
             this.hoverPoint = null;
             this.Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-            if (!this.RunToolStartAction(showMessage: false))
+            if (!this.HandledMouseEvent(showMessage: false))
             {
                 return;
             }
@@ -216,7 +216,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             // preview offsets are therefore always measured from the base point to the current
             // cursor.
             this.moveStartPoint = this.hoverPoint ?? this.SnapOverlayPoint(SnapMode.Ex_GridDenoterToolClickSnaps | SnapMode.EndPoint, planePosition);
-            this.Services.GuiController.StatusBar.SetPointStatus(this.moveStartPoint);
+            this.Services.GuiController.StatusBar.UpdateCoordinates(this.moveStartPoint);
 
             if (this.state == MovePhase.Active && selectedGridLines.Count > 0)
             {
@@ -238,24 +238,24 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                             var gl = (GridLineModel)gridLine.ModelCopy();
                             gl.Location = offsetLoc.Value;
 
-                            var renderData = this.Renderer.Grid.GetRenderDataForGridLine(gl);
+                            MeldaZa.CoreAssets.Geometry.Data.SegmentData renderData = this.Renderer.Grid.GetSegment(gl);
                             if (!this.GridSelection.IsInOneDirection)
                             {
                                 // In a mixed selection, the render data is also shifted along each
                                 // line's own direction, so the preview follows the cursor on both
                                 // axes.
-                                renderData = gridLine.IsHorizontal ? renderData.TransformTranslate(translationVectorX, 0, 0) : renderData.TransformTranslate(0, translationVectorY, 0);
+                                renderData = gridLine.IsHorizontal ? renderData.Translate(translationVectorX, 0, 0) : renderData.Translate(0, translationVectorY, 0);
                             }
 
                             if (renderData != null)
                             {
-                                var endpoints = this.Editor.GetEndpoints(renderData);
+                                var endpoints = this.Editor.GetSegmentEnds(renderData);
 
                                 if (endpoints != null)
                                 {
-                                    this.RenderContext.SetColorWireframe(DrawingConstants.GridLinePreviewColor, overrideDefault: false);
-                                    this.RenderContext.SetLineSizeExt(2);
-                                    this.RenderContext.DrawLine(endpoints.Item1, endpoints.Item2);
+                                    this.Editor.renderContext.SetColorWireframe(DrawingConstants.GridLinePreviewColor, false);
+                                    this.Editor.renderContext.SetLineSizeExt(2);
+                                    this.Editor.renderContext.DrawLine(endpoints.Item1, endpoints.Item2);
                                 }
                             }
                         }
@@ -269,7 +269,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
 
             if (this.hoverPoint != null && this.state == MovePhase.Idle)
             {
-                this.DrawHoverPoint(this.hoverPoint);
+                this.DrawPoint(this.hoverPoint);
             }
         }
 
@@ -279,7 +279,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             var gridLines = this.EditorContext.Selection.Grid.SelectedObjects.ToList();
 
             // A mouse-up moves lines only when all selected lines share one direction.
-            if (this.RunToolStartAction() && gridLines.Count >= 1 && (gridLines.All(g => g.IsHorizontal) || gridLines.All(g => !g.IsHorizontal)))
+            if (this.HandledMouseEvent() && gridLines.Count >= 1 && (gridLines.All(g => g.IsHorizontal) || gridLines.All(g => !g.IsHorizontal)))
             {
                 planePosition = this.SnapPoint(SnapMode.Ex_GridDenoterToolClickSnaps | SnapMode.EndPoint, planePosition);
                 this.Move(gridLines, planePosition, false);
@@ -318,7 +318,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             // The renderer is refreshed only while a move is in progress.
             if (this.state == MovePhase.Active)
             {
-                this.Renderer.Render();
+                this.Renderer.RefreshAll();
             }
         }
 
@@ -347,7 +347,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             }
             else
             {
-                this.Renderer.ClearOffsetVectorLines();
+                this.Renderer.RefreshAll();
             }
         }
 
@@ -421,7 +421,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
 
                 // Extents and the snapping cache are refreshed inside the same Execute call as the
                 // position changes. This lets later snaps see the new line positions.
-                this.Services.ExtentsValidation.SetModelSizes(true, true);
+                this.Services.ExtentsValidation.Validate(true, true);
                 this.EditorContext.SnappingCache.UpdateFromModelArgs(this.Project);
                 return true;
             });
@@ -429,9 +429,9 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             if (result)
             {
                 this.state = MovePhase.Idle;
-                this.Services.GuiController.PromptForInput(string.Empty);
+                this.Services.GuiController.StatusBar.Message.Value = string.Empty;
 
-                this.Renderer.RenderAllAndRefresh();
+                this.Renderer.DrawAll();
                 // Cancel returns the tool to idle and clears its prompt state after a completed
                 // move.
                 this.Cancel();
@@ -461,6 +461,30 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             // be off by the snapping tolerance.
             var tol = promptLock ? 0 : this.EditorContext.Snapping.GetSnapTolerance();
             return this.Equals(this.moveStartBasePoint, point, tol);
+        }
+
+        /// <summary>
+        /// Shows the dynamic input with a prompt for an absolute point, or hides it when disabled.
+        /// </summary>
+        private void SetFormatSettingPrompt(string prompt, bool enable, bool promptLock)
+        {
+            this.ShowDynamicInput(prompt, true, false, enable);
+        }
+
+        /// <summary>
+        /// True when two coordinates lie within the tolerance of each other.
+        /// </summary>
+        private bool Equals(double first, double second, double tolerance)
+        {
+            return Math.Abs(first - second) <= tolerance;
+        }
+
+        /// <summary>
+        /// True when two points lie within the tolerance of each other.
+        /// </summary>
+        private bool Equals(Point3D first, Point3D second, double tolerance)
+        {
+            return first != null && second != null && first.DistanceTo(second) <= tolerance;
         }
     }
     

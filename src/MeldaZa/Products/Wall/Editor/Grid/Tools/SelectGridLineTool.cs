@@ -94,34 +94,34 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             if (EditorContext.Selection.Grid.SelectedObjects.Any())
             {
                 var isHorizontalActive = EditorContext.Selection.Grid.SelectedObjects.All(a => a.IsHorizontal);
-                EditorContext.Selection.Grid.SelectObjects(isHorizontalActive);
+                EditorContext.Selection.Grid.ReapplyLastSelection(isHorizontalActive);
             }
 
             GridBounds = null;
             State = SelectState.Idle;
             // Labels are refreshed only when Unselect reports that something changed, which avoids
             // a relabel when nothing was selected.
-            if (EditorContext.Selection.Grid.Unselect())
+            if (EditorContext.Selection.Grid.HasSelection())
             {
-                ActiveViewport?.Renderer.Grid.UpdateGridLabels();
+                ActiveViewport?.Renderer.Grid.RefreshGrid();
             }
 
             HideDynamicInput();
-            UnselectObjectsOrderedByArc();
+            TryCancelChild();
             Services.MessageBus.SelectGridLines(EditorContext.Selection.Grid.SelectedObjects.ToList());
-            Renderer.ClearRenderingCache();
+            Renderer.RefreshAll();
         }
 
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
             // A snap to faces parallel to the selected mesh takes precedence, and the distance
             // snap runs only when that does not apply.
-            if (SnapToFacesParallelToSelectedMesh(args))
+            if (TrySnapDynamicInput(args))
             {
                 return;
             }
 
-            args.SnappedPoint = GetSnapPosition(SnapMode.Distance, args.InputPoint);
+            args.SnappedPoint = SnapPoint(SnapMode.Distance, args.InputPoint);
             base.HandleDynamicInputCoordinateSnapRequested(args);
         }
 
@@ -130,10 +130,10 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             base.HandleMouseUp(args, screenPosition, planePosition);
             // Only the left button ends a drag or a marquee. Other buttons just go through the
             // base handling.
-            if (args.ChangedButton == MouseButton.Left && CheckLeftMouseButtonIsPressed(true))
+            if (args.ChangedButton == MouseButton.Left && HandledMouseEvent(true))
             {
                 //Left button
-                if (SelectGridObject(args, screenPosition, planePosition))
+                if (TryMouseUp(args, screenPosition, planePosition))
                 {
                     return;
                 }
@@ -141,7 +141,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                 // The release point is snapped by distance before the offset is measured. The
                 // committed move therefore equals the snapped preview, not the raw pointer
                 // position.
-                planePosition = GetSnapPosition(SnapMode.Distance, planePosition);
+                planePosition = SnapPoint(SnapMode.Distance, planePosition);
 
                 var hover = GetModelToDrag();
                 if (State == SelectState.LineSelected && hover != null && IsOneDirection())
@@ -189,7 +189,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                             }
 
                             WallGridHelper.UpdateGridLineOrder(EditorContext.ProjectContext.Model, hover.IsHorizontal);
-                            Services.ExtentsValidation.QueueFitViewExtentsValidation(true, true);
+                            Services.ExtentsValidation.Validate(true, true);
                             EditorContext.SnappingCache.UpdateFromModelArgs(Project);
 
                             return true;
@@ -198,12 +198,12 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                             State = SelectState.Idle;
                             return;
                         }
-                        Renderer.AdjustGridView();
-                        Renderer.ClearRenderingCache();
+                        Renderer.Grid.ResetGrid();
+                        Renderer.RefreshAll();
                     }
                     else
                     {
-                        Renderer.ClearRenderingCache();
+                        Renderer.RefreshAll();
                     }
                     State = SelectState.Idle;
                 }
@@ -221,10 +221,10 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             base.HandleMouseDown(args, screenPosition, planePosition);
             // A press that selects a hovered object ends here. Otherwise, only a left press that
             // is not skipped begins a drag or a marquee.
-            if (!SelectHoveredObject(args, screenPosition, planePosition))
+            if (!TryMouseDown(args, screenPosition, planePosition))
             {
                 if (args.ChangedButton == MouseButton.Left &&
-                    CheckLeftMouseButtonIsPressed(true) && !IsMouseDownSkipped(args))
+                    HandledMouseEvent(true) && !IsMouseDownSkipped(args))
                 {
                     // Bounds are rebuilt on each press, so hover tests that follow use the current
                     // visible segments.
@@ -271,14 +271,14 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                         // The rectangle is seeded with a stale SelectingEnd from the last mouse
                         // move. It is recomputed during overlay drawing while the marquee is
                         // active.
-                        selectionRect = RectangleSelectionHelper.GetSelectionRectangle(SelectingStart, SelectingEnd, Editor, RenderContext, Renderer);
+                        selectionRect = RectangleSelectionHelper.DrawSelectionRectangle(SelectingStart, SelectingEnd, Editor, Editor.renderContext, Renderer);
                         if (!IsActiveControlKeyDown())
                         {
                             // Without Ctrl, a marquee replaces the selection, so the restore list
                             // is emptied.
                             dragObjects.Clear();
                         }
-                        EditorContext.Selection.Grid.SelectObjects(IsHorizontalActive);
+                        EditorContext.Selection.Grid.ReapplyLastSelection(IsHorizontalActive);
                     }
 
                     if (State == SelectState.LineSelected && IsOneDirection() && model is not null)
@@ -295,7 +295,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                         // as a highlight.
                         EditorContext.Selection.Grid.Hovered.Clear();
 
-                        Renderer.ClearRenderingCacheWithoutGrid();
+                        Renderer.RefreshAll();
                     }
                     return;
                 }
@@ -307,20 +307,20 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             base.HandleMouseMove(args, screenPosition, planePosition);
             // The marquee end is tracked on every move, even when the handler returns early below.
             SelectingEnd = screenPosition;
-            if (SelectObjectsWithoutDrawing(args, screenPosition, planePosition))
+            if (TryMouseMove(args, screenPosition, planePosition))
             {
                 return;
             }
 
-            if (!CheckLeftMouseButtonIsPressed(false))
+            if (!HandledMouseEvent(false))
             {
                 return;
             }
 
             // Idle hovering snaps to end points, while drag and marquee snap by distance.
             // HandleDrawOverlay uses the same choice so the preview matches.
-            planePosition = GetSnapPosition(State == SelectState.Idle ? SnapMode.EndPoint : SnapMode.Distance, planePosition);
-            Services.GuiController.StatusBar.UpdatePosition(planePosition);
+            planePosition = SnapPoint(State == SelectState.Idle ? SnapMode.EndPoint : SnapMode.Distance, planePosition);
+            Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
             if (State == SelectState.LineSelected)
             {
                 //Dragging
@@ -342,7 +342,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                             dragStart);
                     }
 
-                    Renderer.ClearRenderingCacheWithoutGrid();
+                    Renderer.RefreshAll();
                     return;
                 }
             }
@@ -374,7 +374,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                     }
                 }
 
-                Renderer.ClearRenderingCacheWithoutGrid();
+                Renderer.RefreshAll();
             }
             else // State == SelectState.Marquee
             {
@@ -395,7 +395,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                     // Hovered is left empty for this move.
                     if (renderedGrid is null) { return; }
 
-                    var gridPoints = Editor.GetGridLinePoints(renderedGrid);
+                    var gridPoints = Editor.GetSegmentEnds(renderedGrid);
                     if (gridPoints is null) { return; }
 
                     // A line counts only when both of its screen end points fall inside the
@@ -414,27 +414,27 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                 {
                     gridInsideSelection.Clear();
                 }
-                CollectionExtensions2.AddRange(EditorContext.Selection.Grid.Hovered, gridInsideSelection);
+                EditorContext.Selection.Grid.Hovered.AddRange(gridInsideSelection);
             }
         }
 
         public override void HandleDrawOverlay(DrawSceneParams data, Point screenPosition, Point3D planePosition)
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
-            if (!CheckLeftMouseButtonIsPressed(false))
+            if (!HandledMouseEvent(false))
             {
                 return;
             }
 
-            if (DrawIfNeeded(data, screenPosition, planePosition))
+            if (TryDrawOverlay(data, screenPosition, planePosition))
             {
                 return;
             }
 
-            var model = GridSelection.GetLastSelected();
+            var model = GridSelection.SelectedObjects.LastOrDefault();
             // This uses the same snap modes as HandleMouseMove, so the drawn ghost lines match
             // where a release would commit.
-            planePosition = GetPositionToSnap(State == SelectState.Idle ? SnapMode.EndPoint : SnapMode.Distance, planePosition);
+            planePosition = SnapOverlayPoint(State == SelectState.Idle ? SnapMode.EndPoint : SnapMode.Distance, planePosition);
             if (State == SelectState.LineSelected && model != null && IsOneDirection())
             {
                 var displacement = model.IsHorizontal ? planePosition.Y : planePosition.X;
@@ -460,19 +460,19 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
 
                     var gridSegment = Renderer.Grid.GetSegment(newGrid);
                     if (gridSegment is null) { return; }
-                    var gridPoints = Editor.GetGridLinePoints(gridSegment);
+                    var gridPoints = Editor.GetSegmentEnds(gridSegment);
                     if (gridPoints is null) { return; }
 
-                    RenderContext.SetColorWireframe(DrawingConstants.DragLineColor, false);
-                    RenderContext.SetLineSizeExt(2f);
-                    RenderContext.DrawLine(gridPoints.Item1, gridPoints.Item2);
+                    Editor.renderContext.SetColorWireframe(DrawingConstants.DragLineColor, false);
+                    Editor.renderContext.SetLineSizeExt(2f);
+                    Editor.renderContext.DrawLine(gridPoints.Item1, gridPoints.Item2);
                 }
 
-                DrawDragGuidlineOfOneDirection(desphazamientoSnap, planePosition, distance);
+                DrawBaseAndTranslationLine(desphazamientoSnap, planePosition, distance);
             }
             if (selecting && State == SelectState.Marquee)
             {
-                selectionRect = RectangleSelectionHelper.GetSelectionRectangle(SelectingStart, SelectingEnd, Editor, RenderContext, Renderer);
+                selectionRect = RectangleSelectionHelper.DrawSelectionRectangle(SelectingStart, SelectingEnd, Editor, Editor.renderContext, Renderer);
             }
         }
 
@@ -482,7 +482,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             // clear it. The main-window command is cancelled only if nothing was selected
             // beforehand.
             var selectionAny = EditorContext.Selection.Grid.Any;
-            if (SelectTabPressed(args))
+            if (TryKeyUp(args))
             {
                 return;
             }
@@ -495,8 +495,8 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                 WallGridHelper.DeleteGridLines(EditorContext, Services.MessageBus, Services.Editor, gridsToDelete);
                 EditorContext.SnappingCache.UpdateFromModelArgs(Project);
                 HideDynamicInput();
-                Renderer.AdjustGridView();
-                Renderer.ClearRenderingCache();
+                Renderer.Grid.ResetGrid();
+                Renderer.RefreshAll();
                 return;
             }
 
@@ -512,7 +512,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
 
         public override void HandleKeyDown(KeyEventArgs args)
         {
-            if (SelectMultipleTabsPressed(args)) { return; }
+            if (TryKeyDown(args)) { return; }
 
             if (IsActiveControlKeyDown() &&
                 args.Key == Key.A)
@@ -526,19 +526,19 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
         public override void HandleDynamicInputCoordinateChange(DynamicInputCoordinateEventArgs args)
         {
             base.HandleDynamicInputCoordinateChange(args);
-            DynamicCoordinateChanged_ChangeDisplacementTranslate(args);
+            OnDynamicInputCoordinateChanged(args);
         }
 
         public override void HandleDynamicInputCoordinateCommited(DynamicInputCoordinateEventArgs args)
         {
             base.HandleDynamicInputCoordinateCommited(args);
-            DynamicCoordinatesCommitted(args);
+            TryCommitDynamicInput(args);
         }
 
         public override void HandleDynamicInputCoordinateValidation(DynamicInputValueValidationEventArgs args)
         {
             base.HandleDynamicInputCoordinateValidation(args);
-            DynamicInputCoordinateValidation(args);
+            TryValidateDynamicInput(args);
         }
 
         protected override bool IsMouseDownSkipped(MouseButtonEventArgs a)
@@ -564,9 +564,9 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             Services.MessageBus.IsSelectToolEnabled = false;
             // The selection is cleared before Cancel, which then finds nothing to re-apply and
             // still resets the state and caches.
-            EditorContext.Selection.Grid.UnselectAll(true);
-            Viewports.Renderer.Grid.UpdateGridLabels();
-            ResetToolState();
+            EditorContext.Selection.Grid.ClearSelection(true);
+            Viewports.Renderer.Grid.RefreshGrid();
+            TryDeactivateChild();
             Cancel();
         }
 
@@ -575,7 +575,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             base.OnActivated();
             Services.MessageBus.IsSelectToolEnabled = true;
             Services.MessageBus.UpdateDefinitionsView();
-            EditorContext.Selection.Grid.Select(IsHorizontalActive);
+            EditorContext.Selection.Grid.ReapplyLastSelection(IsHorizontalActive);
             Services.MessageBus.SelectGridLines(EditorContext.Selection.Grid.SelectedObjects.ToList());
         }
 
@@ -584,7 +584,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
             base.HandleChangedState();
             State = SelectState.Idle;
             HideDynamicInput();
-            Renderer.ClearRenderingCacheWithoutGrid();
+            Renderer.RefreshAll();
         }
 
         #endregion
@@ -595,10 +595,10 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
         {
             // Ctrl+A replaces the selection with every line in both directions. That is allowed
             // here, and the marquee rules accept it only when the box holds all lines.
-            GridSelection.Unselect();
+            GridSelection.HasSelection();
             GridSelection.Select(this.Project.Model.GridLines, true);
-            ActiveViewport?.Renderer.ClearRenderingCacheWithoutGrid();
-            ActiveViewport?.Renderer.Grid.UpdateGridLabels();
+            ActiveViewport?.Renderer.InvalidateEditor();
+            ActiveViewport?.Renderer.Grid.RefreshGrid();
             Services.MessageBus.SelectGridLines(EditorContext.Selection.Grid.SelectedObjects.ToList());
         }
 
@@ -606,12 +606,28 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
 
         private GridLineModel GetModelToDrag()
         {
-            return EditorContext.Selection.Grid.GetLastSelected();
+            return EditorContext.Selection.Grid.SelectedObjects.LastOrDefault();
         }
 
         private bool IsOneDirection()
         {
             return GridSelection.IsInOneDirection;
+        }
+
+        /// <summary>
+        /// True when two positions along an axis lie within the snapping tolerance of each other.
+        /// </summary>
+        private static bool IsSameAsSnappedPosition(double first, double second, double tolerance)
+        {
+            return Math.Abs(first - second) <= tolerance;
+        }
+
+        /// <summary>
+        /// True while either Ctrl key is held down.
+        /// </summary>
+        private bool IsActiveControlKeyDown()
+        {
+            return Services.MouseAndKeyboard.IsKeyDown(Key.LeftCtrl) || Services.MouseAndKeyboard.IsKeyDown(Key.RightCtrl);
         }
 
         /// <summary>
@@ -630,7 +646,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                     {
                         if (!GridSelection.AllSelected)
                         {
-                            EditorContext.Selection.Grid.DeselectUsingObject(grid, true);
+                            EditorContext.Selection.Grid.RemoveFromSelection(new[] { grid });
                             selectChanged = true;
                         }
                     }
@@ -652,12 +668,12 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                 // from the first selected one. An empty hover therefore clears the selection.
                 if (EditorContext.Selection.Grid.Hovered.FirstOrDefault() != EditorContext.Selection.Grid.SelectedObjects.FirstOrDefault())
                 {
-                    EditorContext.Selection.Grid.UnselectAll(true);
+                    EditorContext.Selection.Grid.ClearSelection(true);
                     EditorContext.Selection.Grid.Select(EditorContext.Selection.Grid.Hovered, true);
                     Services.MessageBus.SelectGridLines(EditorContext.Selection.Grid.SelectedObjects.ToList());
                 }
             }
-            ActiveViewport?.Renderer.Grid.UpdateGridLabels();
+            ActiveViewport?.Renderer.Grid.RefreshGrid();
         }
 
         /// <summary>

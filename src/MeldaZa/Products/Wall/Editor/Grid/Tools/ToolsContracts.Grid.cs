@@ -5,7 +5,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
     /// <summary>
     /// The contract the program registers MoveGridLineTool under.
     /// </summary>
-    internal interface MoveGridLineTool2 : IEditorTool
+    internal interface MoveGridLineTool2 : MeldaZa.Products.Wall.Editor.API.IChildWallEditorTool
     {
         bool IsEnabled { get; set; }
     }

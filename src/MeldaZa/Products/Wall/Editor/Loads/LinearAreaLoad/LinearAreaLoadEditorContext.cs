@@ -3,7 +3,9 @@ using EditorSupport;
 using ViewportState;
 using LoadCases2;
 using LinearAreaLoads2;
-using LoadAssignments;
+using cb;
+using Gui.Wall.Selection;
+using Validation3;
 using Conversions;
 using PlateDesign;
 using UnitFormatting;
@@ -17,7 +19,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Controls;
-using MeldaZa.CoreAssets.AppManager.Geometry;
 using MeldaZa.CoreAssets.AppManager.Wall.Services.LinearAreaLoads;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
@@ -25,12 +26,11 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Assignments;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core;
 using MeldaZa.CoreAssets.Localizer;
-using MeldaZa.Products.Wall.Loads.ViewModels;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities.Assignments;
 using MeldaZa.Products.Wall.Viewports.API;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
-using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Items;
+using UndoAction = MeldaZa.CoreAssets.GUI.Framework.UndoRedo.UndoAction;
 
 namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
 {
@@ -405,7 +405,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
 
                     if (selectedModels.Count == 1)
                     {
-                        var load = selectedModels[0].Assignments.Get(_loadsContext.SelectedLoadCase?.Case);
+                        var load = selectedModels[0].Assignments.GetLinearAreaLoad(_loadsContext.SelectedLoadCase?.Case);
 
                         SetMainProperties(
                             true,
@@ -420,7 +420,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
                     }
                     else
                     {
-                        var loads = selectedModels.Select(a => a.Assignments.Get(_loadsContext.SelectedLoadCase?.Case)).ToList();
+                        var loads = selectedModels.Select(a => a.Assignments.GetLinearAreaLoad(_loadsContext.SelectedLoadCase?.Case)).ToList();
 
                         // Each field shows the shared value, or null when the plates differ. For
                         // example, TopWx values 2, 2 and 3 give null, so the field stays blank and
@@ -492,7 +492,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
 
                     foreach (var shapeModel in filteredModels)
                     {
-                        var assignment = shapeModel.Assignments.Get(_loadsContext.SelectedLoadCase.Case);
+                        var assignment = shapeModel.Assignments.GetLinearAreaLoad(_loadsContext.SelectedLoadCase.Case);
                         // An absent assignment is created only when at least one component is
                         // non-zero. An existing assignment is updated and then removed when all
                         // its components are zero, so a plate never keeps an all-zero load.
@@ -502,7 +502,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
 
                             if (!LinearAreaLoadHelper.HasOnlyZeroComponents(assignment))
                             {
-                                shapeModel.Assignments.Set(assignment);
+                                shapeModel.Assignments.AddLinearAreaLoad(assignment);
                                 result = true;
                             }
                         }
@@ -514,7 +514,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
 
                             if (LinearAreaLoadHelper.HasOnlyZeroComponents(assignment))
                             {
-                                shapeModel.Assignments.Remove(_loadsContext.SelectedLoadCase.Case);
+                                shapeModel.Assignments.RemoveLinearAreaLoad(_loadsContext.SelectedLoadCase.Case);
                             }
                         }
                     }
@@ -675,7 +675,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
         {
             IsLoadsSectionExpanded = CurrentSelection.Any(a =>
             {
-                var wall = a.Assignments.Get(_loadsContext.SelectedLoadCase?.Case);
+                var wall = a.Assignments.GetLinearAreaLoad(_loadsContext.SelectedLoadCase?.Case);
                 return (wall != null && !DefinitionsHelper.IsEmpty((ILinearAreaLoadAssignment)wall));
             });
         }
@@ -767,7 +767,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
                 RemoveError(propertyName);
             }
 
-            var wallModel = _projectContext.Model.GetWallModel();
+            var wallModel = _projectContext.Model.CreateReportContext();
             var heightRange = DesignDefaults.CreateBoundaries(wallModel).Plates.Position;
 
             RangeCheckResult heightValidationResult = ValidationExtensions.ValidateRangeValue(heightRange, value);
@@ -820,7 +820,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
         /// </summary>
         private bool TryValidateLoad(double value, [CallerMemberName] string propertyName = null)
         {
-            var wallModel = _projectContext.Model.GetWallModel();
+            var wallModel = _projectContext.Model.CreateReportContext();
             var loadsRange = DesignDefaults.CreateBoundaries(wallModel).Loads.UniformAreaLoadForce;
 
             RangeCheckResult loadValidationResult = ValidationExtensions.ValidateRangeValue(loadsRange, value);
@@ -952,7 +952,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
                 return true;
             }
 
-            var wallValidator = new LinearAreaLoadAssignmentValidator(_projectContext.Model.GetWallModel(), null);
+            var wallValidator = new LinearAreaLoadAssignmentValidator(_projectContext.Model.CreateReportContext(), null);
             var validationResult = wallValidator.Validate(linearLoadAssignment);
 
             // The positions are re-checked here because an edit to one may have settled or caused
@@ -981,6 +981,25 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
         #region Overrides
 
         bool IValidatable.IsValid => IsValid;
+
+        public bool IsInSlabSelectMode { get; set; }
+
+        void IValidatable.SelectPlates(IList<ShapeModel> plates, bool append, bool raiseEvents) =>
+            SetSelection(append ? _currentSelection.Concat(plates).Distinct().ToList() : plates, false, raiseEvents);
+
+        void IValidatable.SetLoadsExpanded(bool expanded) => IsLoadsSectionExpanded = expanded;
+
+        bool IValidatable.IsSelectionChanged(IList<ShapeModel> plates) => !ListExtensions.SetEquals(_currentSelection, plates);
+
+        void IValidatable.CompleteEdition(bool force)
+        {
+            if (force || IsValid)
+            {
+                ApplyChanges();
+            }
+        }
+
+        void IValidatable.ClearSelection() => SetSelection(new List<ShapeModel>(), false, true);
 
         #endregion
 

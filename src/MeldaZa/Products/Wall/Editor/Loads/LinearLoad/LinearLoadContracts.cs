@@ -19,6 +19,12 @@ namespace LinearLoadEditing
         event EventHandler AssignedInvalidLoad;
 
         IReadOnlyList<LinearObjectModel> CurrentSelection { get; }
+
+        void SetSelection(IList<LinearObjectModel> selection, bool forceExecution = false, bool updateProperties = true);
+
+        void ClearLoadsValues(bool clearingData = false);
+
+        void RefreshOnUiThread();
     }
 
     /// <summary>
@@ -27,5 +33,7 @@ namespace LinearLoadEditing
     internal interface ILinearLoadEditor : ILinearLoadValidatable
     {
         bool ReplaceExistingLoad { get; set; }
+
+        bool CreateLoads(IList<LinearObjectModel> linearObjects);
     }
 }

@@ -7,6 +7,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearLoad
 	using System.Linq;
 	using System.Runtime.CompilerServices;
 	using System.Windows.Controls;
+	using UndoAction = CoreAssets.GUI.Framework.UndoRedo.UndoAction;
 	using CoreAssets.AppManager.Wall.StorageModel;
 	using CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
 	using CoreAssets.AppManager.Wall.StorageModel.Validation.Definitions;
@@ -361,6 +362,15 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearLoad
 		}
 
 		/// <summary>
+		/// Writes the current load values to the given linear objects (replacing or adding as
+		/// ReplaceExistingLoad says); true when any load changed.
+		/// </summary>
+		public bool CreateLoads(IList<LinearObjectModel> linearObjects)
+		{
+			return this.IsAnyValidLoadAssigned(linearObjects, this.ReplaceExistingLoad);
+		}
+
+		/// <summary>
 		/// With clearingData set, the fields are written directly, which skips validation and
 		/// auto-apply. Otherwise the setters run and may apply the zeros.
 		/// </summary>
@@ -613,7 +623,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearLoad
 		/// </summary>
 		private bool ValidateValue(double value, [CallerMemberName] string propertyName = null)
 		{
-			var validator = new LinearLoadAssignmentValidator(projectContext.Model.GetThicknessUnit(), null);
+			var validator = new LinearLoadAssignmentValidator(projectContext.Model.CreateReportContext(), null);
 			var tempAssignment = new UniformLineLoadAssignment();
 
 			ReflectionHelper.SetPathValue(tempAssignment, propertyName, value);
@@ -637,7 +647,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearLoad
 		/// </summary>
 		private bool IsValidLineLoad(double eccentricity, double wx, double wy, double wz)
 		{
-			var validator = new LinearLoadAssignmentValidator(projectContext.Model.GetThicknessUnit(), null);
+			var validator = new LinearLoadAssignmentValidator(projectContext.Model.CreateReportContext(), null);
 			var tempAssignment = new UniformLineLoadAssignment
 			{
 				Wx = wx,

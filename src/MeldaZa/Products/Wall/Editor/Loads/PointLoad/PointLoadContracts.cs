@@ -25,5 +25,11 @@ namespace PointLoadContexts
         bool HasNonZeroAnyLoad();
 
         void UpdateSelection(IList<NodeModel> value, bool forceUpdate = false, bool notifyTextChanges = true);
+
+        void ResetLoads(bool clear = false);
+
+        void RefreshOnUiThread();
+
+        void SetAutoApply(bool value);
     }
 }

@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Controls;
+using UndoAction = MeldaZa.CoreAssets.GUI.Framework.UndoRedo.UndoAction;
 using EditorSupport;
 using FluentValidation.Results;
 using LoadCases2;
@@ -572,7 +573,7 @@ internal class PointLoadEditorContext : NotifyPropertyChangedObjectWithValidatio
 	/// </summary>
 	bool ValidateProperty(double value, [CallerMemberName] string propertyName = null)
 	{
-		PointLoadAssignmentValidator validator = new PointLoadAssignmentValidator(projectContext.Model.GetDefinitions(), null);
+		PointLoadAssignmentValidator validator = new PointLoadAssignmentValidator(projectContext.Model.CreateReportContext(), null);
 		PointLoadAssignmentModel l = new();
 		ReflectionHelper.SetPathValue(l, propertyName, value);
 		ValidationFailure failure = validator.Validate(l).Errors.FirstOrDefault();
@@ -587,7 +588,7 @@ internal class PointLoadEditorContext : NotifyPropertyChangedObjectWithValidatio
 
 	bool IsValidLoad(double ez, double px, double py, double pz, double mx, double my, double mz)
 	{
-		PointLoadAssignmentValidator validator = new PointLoadAssignmentValidator(projectContext.Model.GetDefinitions(), null);
+		PointLoadAssignmentValidator validator = new PointLoadAssignmentValidator(projectContext.Model.CreateReportContext(), null);
 		PointLoadAssignmentModel l = new PointLoadAssignmentModel
 		{
 			Px = px,

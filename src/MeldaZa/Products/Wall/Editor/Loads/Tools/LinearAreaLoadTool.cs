@@ -10,7 +10,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
 using MeldaZa.CoreAssets.Localizer;
-using MeldaZa.Products.Wall.Editor.Core.EditorAutoCad;
+using Gui.Wall.Selection;
 using MeldaZa.Products.Wall.Editor.Core.Tools;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Resources;
@@ -85,7 +85,7 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
     {
         base.OnActivated();
 
-        this.StartService(Strings.StringSpecifyPlate, true, true);
+        this.SetCommandStatus(Strings.StringSpecifyPlate, true, true, false);
     }
 
     /// <inheritdoc />
@@ -107,12 +107,12 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
             return;
         }
 
-        if (!this.ValidatePlaneHit(true))
+        if (!this.ShouldHandleMouseEvent(true))
         {
             return;
         }
 
-        if (this.MustCancelTool(args))
+        if (IsMouseEventHandled(args))
         {
             return;
         }
@@ -126,7 +126,7 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
         this.selectionRectangle = new RectangleF();
         if (this.state == LinearAreaLoadState.Dragging)
         {
-            this.ClearDynamicInput();
+            this.ResetCustomCursor();
         }
         else if (this.state == LinearAreaLoadState.Idle)
         {
@@ -147,12 +147,12 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
             return;
         }
 
-        if (!this.ValidatePlaneHit(true))
+        if (!this.ShouldHandleMouseEvent(true))
         {
             return;
         }
 
-        if (this.MustCancelTool(args))
+        if (IsMouseEventHandled(args))
         {
             return;
         }
@@ -178,7 +178,7 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
 
         // A drag that returns to its start point selects nothing.
         if (this.state == LinearAreaLoadState.Dragging &&
-            this.ArePointsDistinct(this.startPlanePoint, planePosition))
+            ExceedsDragThreshold(this.startPlanePoint, planePosition))
         {
             //update the selection with the remaining shapes found within the selection rectangle
             List<ShapeModel> foundShapes = this.FindShapesInRectangle(allShapes, this.selectionRectangle);
@@ -202,7 +202,7 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
             return;
         }
 
-        if (!this.ValidatePlaneHit(false))
+        if (!this.ShouldHandleMouseEvent(false))
         {
             return;
         }
@@ -210,7 +210,7 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
         if (this.state == LinearAreaLoadState.Idle)
         {
             // A null anchor means no press happened, so moving alone never starts a drag.
-            if (this.startPlanePoint != null && this.ArePointsDistinct(this.startPlanePoint, planePosition))
+            if (this.startPlanePoint != null && ExceedsDragThreshold(this.startPlanePoint, planePosition))
             {
                 //Start rubber band selection
                 this.state = LinearAreaLoadState.Dragging;
@@ -219,7 +219,7 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
             this.Viewports.InvalidateDrawing();
         }
         else if (this.state == LinearAreaLoadState.Dragging &&
-            this.ArePointsDistinct(this.startPlanePoint, planePosition))
+            ExceedsDragThreshold(this.startPlanePoint, planePosition))
         {
             this.Viewports.InvalidateDrawing();
         }
@@ -235,22 +235,22 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
             return;
         }
 
-        if (!this.ValidatePlaneHit(false))
+        if (!this.ShouldHandleMouseEvent(false))
         {
             return;
         }
 
         // Snapped only for the coordinates shown; the rectangle uses the raw screen position.
-        planePosition = this.StaticPlaneAligner(SnapMode.Default, planePosition);
+        planePosition = this.ApplyOrthoLock(SnapMode.Default, planePosition);
 
         //Show hit position in status bar
-        this.Services.GuiController.StatusBar.DrawPoint2DCoordinates(planePosition);
+        this.Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
         // The rectangle is computed here in the overlay pass, so HandleMouseUp uses the last drawn
         // rectangle.
         if (this.state == LinearAreaLoadState.Dragging)
         {
             //Update rubber band rectangle
-            this.selectionRectangle = RectangleSelectionHelper.CalculateRectangle(this.startScreenPoint, screenPosition, this.Editor, ((devDept.Eyeshot.WorkspaceBase)this.Editor).renderContext, this.Renderer);
+            this.selectionRectangle = RectangleSelectionHelper.DrawSelectionRectangle(this.startScreenPoint, screenPosition, this.Editor, ((devDept.Eyeshot.WorkspaceBase)this.Editor).renderContext, this.Renderer);
         }
     }
 
@@ -269,7 +269,7 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
     /// <inheritdoc />
     protected override void UpdateCursor()
     {
-        this.ChangeCurrentCursor(WallResources.Black_Arrow_Add_CursorData);
+        this.SetCustomCursorData(WallResources.Black_Arrow_Add_CursorData);
     }
 
     /// <inheritdoc />
@@ -278,7 +278,7 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
         base.OnDeactivated();
 
         this.Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-        this.ClearDynamicInput();
+        this.ResetCustomCursor();
 
         // Cancel comes last, after dynamic input stops following the insertion point.
         this.Cancel();
@@ -315,7 +315,7 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
 
         // Overlapping slabs resolve to the largest Order; equal Orders keep list order since
         // OrderByDescending is stable.
-        ShapeModel firstOrDefault = shapeModels.Where(shapeModel => shapeModel.Assignments.PlateType == ShapeType.Slab && shapeModel.ContainsPoint(point2D)).OrderByDescending(shape => shape.Assignments.Order).FirstOrDefault();
+        ShapeModel firstOrDefault = shapeModels.Where(shapeModel => shapeModel.Assignments.PlateType == ShapeType.Solid && shapeModel.ContainsPoint(point2D)).OrderByDescending(shape => shape.Assignments.Order).FirstOrDefault();
         return firstOrDefault;
     }
 
@@ -357,17 +357,17 @@ internal sealed class LinearAreaLoadTool : BaseToolWithCustomCursor, IEditorTool
         }
 
         // All selected shapes get loads in one atomic editor action.
-        this.Services.Editor.RunUndoableAction(() => this.linearAreaLoadContext.CreateLoads(selectedShapeModels));
+        this.Services.Editor.RunUndoableAction(() => this.linearAreaLoadContext.ApplyLoadsToSelection(selectedShapeModels));
         this.RefreshRendering();
     }
 
     private void RefreshRendering()
     {
-        using (this.Services.Renderer.EditContext())
+        using (this.Services.Renderer.BeginRenderScope())
         {
-            this.Renderer.ResetAreaLoadsRender();
+            this.Renderer.LinearAreaLoadsRenderer.Render();
 
-            this.Renderer.Refresh();
+            this.Renderer.DrawAll();
         }
     }
 

@@ -158,7 +158,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.Tools
             }
 
             planePosition = ApplyOrthoLock(SnapMode.Default, planePosition);
-            Services.GuiController.StatusBar.UpdateCursorPosition(planePosition);
+            Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
             if (areaLoadState == AreaLoadPhase.Dragging)
             {
@@ -224,7 +224,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.Tools
             }
 
             return shapes
-                .Where(shape => shape.Assignments.PlateType == ShapeType.Standard && shape.ContainsPoint(location))
+                .Where(shape => shape.Assignments.PlateType == ShapeType.Solid && shape.ContainsPoint(location))
                 .OrderByDescending(shape => shape.Assignments.Order)
                 .FirstOrDefault();
         }
@@ -264,16 +264,16 @@ namespace MeldaZa.Products.Wall.Editor.Loads.Tools
                 return;
             }
 
-            Services.Editor.RunUndoableAction(() => uniformAreaLoadContext.CanAssignToSelection(shapes));
+            Services.Editor.RunUndoableAction(() => uniformAreaLoadContext.ApplyLoadsToSelection(shapes));
             InvalidateAreaLoadRenderers();
         }
 
         private void InvalidateAreaLoadRenderers()
         {
-            using (Renderer.SuspendRenderMethod())
+            using (Renderer.BeginRenderScope())
             {
-                Renderer.InvalidateAreaLoads();
-                Renderer.FlushChanges();
+                Renderer.UniformAreaLoadsRenderer.Render();
+                Renderer.DrawAll();
             }
         }
 

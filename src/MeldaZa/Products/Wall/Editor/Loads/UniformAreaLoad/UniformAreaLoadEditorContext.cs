@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using App.Diagrams;
 using EditorSupport;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
-using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Caching.Abstract;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Definitions;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
@@ -57,14 +56,14 @@ namespace MeldaZa.Products.Wall.Editor.Loads.UniformAreaLoad
         private const double Epsilon = 0.0001;
         private readonly IWallProjectContext _project;
         private readonly ViewportManager _viewports;
-        private readonly LoadCases2.LoadsContext2 _loadsContext;
+        private readonly LoadsContext2 _loadsContext;
         private bool _isLoadsSectionExpanded;
 
         #endregion
 
         #region Public constructors
 
-        public UniformAreaLoadEditorContext(IUndoManager undoManager, IWallProjectContext project, ViewportManager viewports, LoadCases2.LoadsContext2 loadsContext)
+        public UniformAreaLoadEditorContext(IUndoManager undoManager, IWallProjectContext project, ViewportManager viewports, LoadsContext2 loadsContext)
         {
             _undoManager = undoManager;
             _project = project;
@@ -306,7 +305,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.UniformAreaLoad
 
                     if (slabs.Count == 1)
                     {
-                        var slabAssignment = slabs[0].Assignments.GetUniformAreaLoadAssignment(_loadsContext.SelectedLoadCase?.Case);
+                        var slabAssignment = slabs[0].Assignments.GetUniformAreaLoad(_loadsContext.SelectedLoadCase?.Case);
 
                         // A panel with no assignment for the load case shows zeros rather than
                         // null.
@@ -317,7 +316,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.UniformAreaLoad
                     else
                     {
                         var assignmentsOfSelectedSlabs = slabs
-                            .Select(slab => slab.Assignments.GetUniformAreaLoadAssignment(_loadsContext.SelectedLoadCase?.Case)).ToList();
+                            .Select(slab => slab.Assignments.GetUniformAreaLoad(_loadsContext.SelectedLoadCase?.Case)).ToList();
 
                         // Missing assignments count as zero, so one loaded panel and one unloaded
                         // panel give null, which shows as varying.
@@ -406,7 +405,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.UniformAreaLoad
             bool hasAnyLoad = CurrentSelection.Any(slab =>
             {
                 IUniformAreaLoadAssignment uniformLoadAssignment =
-                    slab.Assignments.GetUniformAreaLoadAssignment(consideredLoadCase);
+                    slab.Assignments.GetUniformAreaLoad(consideredLoadCase);
 
                 return uniformLoadAssignment != null &&
                     !DefinitionsHelper.IsEmpty(uniformLoadAssignment);
@@ -463,7 +462,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.UniformAreaLoad
                     // ignored.
                     foreach (ShapeModel slab in currentSelection.Where(p => p.Assignments.PlateType == ShapeType.Solid))
                     {
-                        var modelAssignment = slab.Assignments.GetUniformAreaLoadAssignment(_loadsContext.SelectedLoadCase.Case);
+                        var modelAssignment = slab.Assignments.GetUniformAreaLoad(_loadsContext.SelectedLoadCase.Case);
 
                         if (modelAssignment == null)
                         {
@@ -478,7 +477,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.UniformAreaLoad
                             modelAssignment.SetLoadCaseDefinition(_loadsContext.SelectedLoadCase, true);
 
                             // Add the load assignment to the shape;
-                            slab.Assignments.AddUniformAreaLoadAssignment(modelAssignment);
+                            slab.Assignments.AddUniformAreaLoad(modelAssignment);
                             editedAssignments = true;
                         }
 
@@ -521,7 +520,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.UniformAreaLoad
                         if (IsEmptyLoad(tempAssignment))
                         {
                             // The assignment is removed when all load components are zero
-                            editedAssignments = slab.Assignments.RemoveUniformAreaLoadAssignment(_loadsContext.SelectedLoadCase.Case) || editedAssignments;
+                            editedAssignments = slab.Assignments.RemoveUniformAreaLoad(_loadsContext.SelectedLoadCase.Case) || editedAssignments;
                         }
                     }
 
@@ -543,7 +542,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.UniformAreaLoad
         private bool IsSlabLoadAssignmentValid(double value, [CallerMemberName] string nameOfProperty = null)
         {
             var validator =
-                new UniformAreaLoadAssignmentValidator(_project.Model.GetValidationModel(), htmlParams: null);
+                new UniformAreaLoadAssignmentValidator(_project.Model.CreateReportContext(), plate: null);
 
             var uniformAreaLoadAssignmentModelToValidate = new UniformAreaLoadAssignmentModel
             {
@@ -572,7 +571,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.UniformAreaLoad
         private bool IsSlabLoadAssignmentValid(IUniformAreaLoadAssignment targetModel)
         {
             var validator =
-                new UniformAreaLoadAssignmentValidator(_project.Model.GetValidationModel(), htmlParams: null);
+                new UniformAreaLoadAssignmentValidator(_project.Model.CreateReportContext(), plate: null);
 
             var validationResult = validator.Validate(targetModel);
 
@@ -609,6 +608,8 @@ namespace MeldaZa.Products.Wall.Editor.Loads.UniformAreaLoad
         #region Fields and methods from interface AreaLoadEditorContext
 
         bool AreaLoadEditorContext.IsValid => IsValid;
+
+        public bool IsInSlabSelectMode { get; set; }
 
         public event EventHandler AssignedInvalidLoad;
 

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Input;
 using App.Diagrams;
-using bk;
+using SlabTools;
 using CursorTools;
 using CustomEntities;
 using devDept.Eyeshot;
@@ -16,14 +16,10 @@ using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
 using MeldaZa.CoreAssets.Infrastructure;
 using MeldaZa.CoreAssets.Localizer;
-using MeldaZa.CoreEyeshotHelper;
 using MeldaZa.Products.Wall;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
-using MeldaZa.Products.Wall.Model.Entities.Validation;
-using MeldaZa.Products.Wall.ViewModel;
-using MeldaZa.Products.Wall.ViewModel.Ribbon.Plate;
 
 namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 {
@@ -68,7 +64,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
             _secondPoint = null;
 
-            ShowCommandLinePrompt(Strings.StringSpecifyStartPoint);
+            ShowDynamicInput(Strings.StringSpecifyStartPoint, true, false, true);
 
             Editor.Invalidate();
         }
@@ -81,7 +77,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             // through _UseOrthoToDeterminePosition.
             ForceOrthoDisabled = true;
 
-            ShowCommandLinePrompt(Strings.StringSpecifyStartPoint);
+            ShowDynamicInput(Strings.StringSpecifyStartPoint, true, false, true);
         }
 
         public override void OnDeactivated()
@@ -95,7 +91,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             _secondPoint = null;
 
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-            ClearCommandLinePrompt();
+            HideDynamicInput();
             Editor.Invalidate();
         }
 
@@ -122,9 +118,9 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             }
         }
 
-        public override bool HandlePointInput(Point3D point, bool force = false)
+        public override bool CommitPoint(Point3D point, bool force = false)
         {
-            if (!CheckLevelBottomAward(true))
+            if (!HandledMouseEvent(true))
             {
                 return false;
             }
@@ -134,10 +130,10 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                 _firstPoint = point;
                 _state = RectangleToolStage.AwaitingSecondPoint;
 
-                base.HandlePointInput(point, force);
+                base.CommitPoint(point, force);
                 // From here typed input asks for dimensions relative to the first corner rather
                 // than an absolute point.
-                ShowCommandLinePromptForDimensions(Strings.StringSpecifyDimensions, true, false, true);
+                ShowDynamicInput(Strings.StringSpecifyDimensions, true, false, true);
 
                 // Pushes the first corner to dynamic input so that relative values are measured
                 // from it right away.
@@ -157,7 +153,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
             // Typed coordinates take the same path as clicks, so they place the first corner or
             // finish the plate depending on the stage.
-            args.Handled = HandlePointInput(args.Point, true);
+            args.Handled = CommitPoint(args.Point, true);
         }
 
         public override void HandleDynamicInputCoordinateChange(DynamicInputCoordinateEventArgs args)
@@ -175,11 +171,11 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         {
             base.HandleMouseDown(args, screenPosition, planePosition);
 
-            if (!MarkMouseDownHandled(args) && args.ChangedButton == MouseButton.Left)
+            if (!ConsumeMouseButton(args) && args.ChangedButton == MouseButton.Left)
             {
                 // The Ctrl constraint needs an anchor, so it applies only once _firstPoint exists;
                 // otherwise only snapping is applied.
-                planePosition = _ShouldSetCameraSideways() && _firstPoint is object ? _ApplySnap(SnapMode.Default, _UseOrthoToDeterminePosition(planePosition)) : _ApplySnap(SnapMode.Default, planePosition);
+                planePosition = _ShouldSetCameraSideways() && _firstPoint is object ? SnapPoint(SnapMode.Default, _UseOrthoToDeterminePosition(planePosition)) : SnapPoint(SnapMode.Default, planePosition);
 
                 // A click that lands, within snap tolerance, on the first corner in both X and Y
                 // returns here, because _ValuesAreAcceptable is true only when the two points
@@ -193,7 +189,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                 // The Middle test never fails because the outer check already requires Left.
                 if (_state != RectangleToolStage.AwaitingSecondPoint && args.ChangedButton != MouseButton.Middle)
                 {
-                    HandlePointInput(planePosition);
+                    CommitPoint(planePosition);
                 }
             }
         }
@@ -202,9 +198,9 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         {
             base.HandleMouseUp(args, screenPosition, planePosition);
 
-            if (CheckLevelBottomAward(true) && args.ChangedButton == MouseButton.Left)
+            if (HandledMouseEvent(true) && args.ChangedButton == MouseButton.Left)
             {
-                planePosition = _ApplySnap(SnapMode.Default, planePosition);
+                planePosition = SnapPoint(SnapMode.Default, planePosition);
 
                 if (_state == RectangleToolStage.AwaitingSecondPoint && !_ValuesAreAcceptable(planePosition))
                 {
@@ -245,12 +241,12 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             _secondPoint = null;
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
 
-            if (!CheckLevelBottomAward(false))
+            if (!HandledMouseEvent(false))
             {
                 return;
             }
 
-            _ApplySnap(SnapMode.Default, planePosition);
+            SnapPoint(SnapMode.Default, planePosition);
 
             _ShowTooltipEditorVisibilityIfNotDynamicInput();
 
@@ -258,7 +254,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
-            args.SnappedPoint = _ApplySnap(SnapMode.Default, args.InputPoint);
+            args.SnappedPoint = SnapPoint(SnapMode.Default, args.InputPoint);
 
             if (_ShouldSetCameraSideways())
             {
@@ -273,13 +269,13 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             base.HandleDrawOverlay(data, screenPosition, planePosition);
 
             //Make sure the mouse is within the display area, and that the tool is in the correct state
-            if (planePosition is object && CheckLevelBottomAward(false) && !Editor.IsCameraSetSideways())
+            if (planePosition is object && HandledMouseEvent(false) && !Editor.IsCameraSetSideways())
             {
                 // Uses the preview snap, and applies the Ctrl constraint the same way as mouse up,
                 // so the outline matches the commit.
-                planePosition = _ShouldSetCameraSideways() ? _UseOrthoToDeterminePosition(_ApplySnapPreview(SnapMode.Default, planePosition)) : _ApplySnapPreview(SnapMode.Default, planePosition);
+                planePosition = _ShouldSetCameraSideways() ? _UseOrthoToDeterminePosition(SnapOverlayPoint(SnapMode.Default, planePosition)) : SnapOverlayPoint(SnapMode.Default, planePosition);
 
-                Services.GuiController.StatusBar.ShowPosition(planePosition);
+                Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
                 if (_state == RectangleToolStage.AwaitingSecondPoint)
                 {
@@ -287,20 +283,20 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                     Point3D[] pts = WallPlatesHelper.GetRectangleCorners(_firstPoint, _secondPoint ?? planePosition, true);
 
                     WallPlatesHelper.RenderPlateOutlines(pts, EditorContext, HighlightMode.Preview, _slabType);
-                    _DrawDefaultOverlay(_firstPoint, _secondPoint ?? planePosition);
+                    DrawRadius(_firstPoint, _secondPoint ?? planePosition);
                 }
 
                 if (_secondPoint is object && _state == RectangleToolStage.Idle)
                 {
-                    _DrawDefaultOverlayOriginSnappedIcon(_secondPoint);
+                    DrawPoint(_secondPoint);
                 }
             }
         }
 
-        protected override bool MarkMouseDownHandled(MouseButtonEventArgs a)
+        protected override bool ConsumeMouseButton(MouseButtonEventArgs a)
         {
             a.Handled = _state == RectangleToolStage.AwaitingSecondPoint;
-            return base.MarkMouseDownHandled(a);
+            return base.ConsumeMouseButton(a);
         }
 
         public override void HandleDynamicInputCoordinateValidation(DynamicInputValueValidationEventArgs args)
@@ -358,12 +354,12 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                 {
                     WallPlatesHelper.AddPlateShape(EditorContext.ProjectContext.Model, shape, _slabData, _slabType);
 
-                    if (!Services.ExtentsValidation.WithBboxUpdate(updatePlatesFirst: true, showExtent: true))
+                    if (!Services.ExtentsValidation.Validate(true, true))
                     {
                         return false;
                     }
                     EditorContext.SnappingCache.UpdateFromModelArgs(Project);
-                    EditorContext.ModelContext.Geometry.UpdatePlates(shape);
+                    EditorContext.ModelContext.Geometry.AddShape(shape);
                     return true;
                 }))
                 {
@@ -373,12 +369,12 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                     return true;
                 }
                 _state = RectangleToolStage.Idle;
-                ShowCommandLinePrompt(Strings.StringSpecifyStartPoint);
+                ShowDynamicInput(Strings.StringSpecifyStartPoint, true, false, true);
 
                 //Redraw display
-                Renderer.UpdateEntities();
-                Renderer.UpdateGeneralExtents();
-                Renderer.UpdateViewportWorkArea(RenderMode.Entities);
+                Renderer.UpdateAll();
+                Renderer.RebuildAll();
+                Renderer.DrawAll();
                 // The redraw runs only after a successful add, once the model holds the new plate.
                 WallModelHelper.ResetGeometryState(Project.Model, Services.Renderer);
 
@@ -395,7 +391,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             //Only show editor when Dynamic Input is not enabled
             if (!EditorContext.Settings.DynamicInput.Enabled)
             {
-                Viewports.ShowMouseTooltip();
+                Viewports.TryRepaintLastViewport();
             }
         }
 
@@ -403,7 +399,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         {
             // Both coordinates must match within snap tolerance, so a point that differs on only
             // one axis is not caught here.
-            return IsEqual(_firstPoint.X, secondPoint.X, EditorContext.Snapping.GetSnapTolerance()) && IsEqual(_firstPoint.Y, secondPoint.Y, EditorContext.Snapping.GetSnapTolerance());
+            return IsBeyondTolerance(_firstPoint.X, secondPoint.X, EditorContext.Snapping.GetSnapTolerance()) && IsBeyondTolerance(_firstPoint.Y, secondPoint.Y, EditorContext.Snapping.GetSnapTolerance());
         }
 
         /// <summary>

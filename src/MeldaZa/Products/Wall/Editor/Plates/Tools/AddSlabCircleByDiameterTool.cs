@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Input;
 using App.Diagrams;
-using bk;
+using SlabTools;
 using CursorTools;
 using CustomEntities;
 using devDept.Eyeshot;
@@ -15,14 +15,11 @@ using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
 using MeldaZa.CoreAssets.Infrastructure;
 using MeldaZa.CoreAssets.Localizer;
-using MeldaZa.CoreEyeshotHelper;
 using MeldaZa.Products.Wall;
 using MeldaZa.Products.Wall.Editor.API;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
-using MeldaZa.Products.Wall.Model.Entities.Validation;
-using MeldaZa.Products.Wall.ViewModel;
 
 namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 {
@@ -80,7 +77,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
                     if (value)
                     {
-                        ShowCommandLinePrompt(Strings.StringSpecifyStartPoint);
+                        ShowDynamicInput(Strings.StringSpecifyStartPoint, true, false, true);
                     }
                     else
                     {
@@ -124,7 +121,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             // _diameterFirstPoint is kept; it is overwritten by the next first-point input.
             _state = CircleToolStage.Idle;
             _diameterSecondPoint = null;
-            ShowCommandLinePrompt(Strings.StringSpecifyStartPoint);
+            ShowDynamicInput(Strings.StringSpecifyStartPoint, true, false, true);
             Editor.Invalidate();
         }
 
@@ -136,7 +133,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             _diameterFirstPoint = null;
             _diameterSecondPoint = null;
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-            ClearCommandLinePrompt();
+            HideDynamicInput();
             Editor.Invalidate();
         }
 
@@ -163,9 +160,9 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             }
         }
 
-        public override bool HandlePointInput(Point3D point, bool force = false)
+        public override bool CommitPoint(Point3D point, bool force = false)
         {
-            if (!CheckLevelBottomAward(showError: true))
+            if (!HandledMouseEvent(true))
             {
                 return false;
             }
@@ -174,10 +171,10 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             {
                 _diameterFirstPoint = point;
                 _state = CircleToolStage.AwaitingSecondPoint;
-                base.HandlePointInput(point, force);
+                base.CommitPoint(point, force);
                 // Here the second end is asked for as a point, not as dimensions as in the
                 // rectangle tool.
-                ShowCommandLinePromptForPoint(Strings.StringSpecifySecondPoint, true, false, true);
+                ShowDynamicInput(Strings.StringSpecifySecondPoint, true, false, true);
 
                 Editor.DynamicInput.HandleEditorMousePositionChanged(point);
 
@@ -193,7 +190,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         {
             base.HandleDynamicInputCoordinateCommited(args);
 
-            args.Handled = HandlePointInput(args.Point, true);
+            args.Handled = CommitPoint(args.Point, true);
         }
 
         public override void HandleDynamicInputCoordinateChange(DynamicInputCoordinateEventArgs args)
@@ -230,9 +227,9 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         {
             base.HandleMouseDown(args, screenPosition, planePosition);
 
-            if (!MarkMouseDownHandled(args) && args.ChangedButton == MouseButton.Left)
+            if (!ConsumeMouseButton(args) && args.ChangedButton == MouseButton.Left)
             {
-                planePosition = _ApplySnap(SnapMode.Default, planePosition);
+                planePosition = SnapPoint(SnapMode.Default, planePosition);
 
                 if ((_state == CircleToolStage.AwaitingSecondPoint) && !_ValuesAreAcceptable(planePosition))
                 {
@@ -241,7 +238,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
                 // Unlike the rectangle tool, mouse down can also finish the circle in the second
                 // stage when the click is not on the first end.
-                HandlePointInput(planePosition);
+                CommitPoint(planePosition);
             }
         }
 
@@ -249,9 +246,9 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         {
             base.HandleMouseUp(args, screenPosition, planePosition);
 
-            if (CheckLevelBottomAward(true) && args.ChangedButton == MouseButton.Left)
+            if (HandledMouseEvent(true) && args.ChangedButton == MouseButton.Left)
             {
-                planePosition = _ApplySnap(SnapMode.Default, planePosition);
+                planePosition = SnapPoint(SnapMode.Default, planePosition);
 
                 if ((_state == CircleToolStage.AwaitingSecondPoint) && !_ValuesAreAcceptable(planePosition))
                 {
@@ -272,19 +269,19 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             _diameterSecondPoint = null;
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
 
-            if (!CheckLevelBottomAward(showError: false))
+            if (!HandledMouseEvent(false))
             {
                 return;
             }
 
-            _ApplySnap(SnapMode.Default, planePosition);
+            SnapPoint(SnapMode.Default, planePosition);
 
             _ShowTooltipEditorVisibilityIfNotDynamicInput();
         }
 
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
-            args.SnappedPoint = _ApplySnap(SnapMode.Default, args.InputPoint);
+            args.SnappedPoint = SnapPoint(SnapMode.Default, args.InputPoint);
 
             base.HandleDynamicInputCoordinateSnapRequested(args);
         }
@@ -294,13 +291,13 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             base.HandleDrawOverlay(data, screenPosition, planePosition);
 
             //Make sure the mouse is within the display area, and that the tool is in the correct state
-            if (planePosition == null || !CheckLevelBottomAward(showError: false) || Editor.IsCameraSetSideways())
+            if (planePosition == null || !HandledMouseEvent(false) || Editor.IsCameraSetSideways())
             {
                 return;
             }
 
-            planePosition = _ApplySnapPreview(SnapMode.Default, planePosition);
-            Services.GuiController.StatusBar.ShowPosition(planePosition);
+            planePosition = SnapOverlayPoint(SnapMode.Default, planePosition);
+            Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
             if (_state == CircleToolStage.AwaitingSecondPoint)
             {
@@ -315,24 +312,24 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                 Point3D[] pts = EyeshotHelper.ConstructRegularPolygon(
                     centerPoint,
                     radius,
-                    Settings.NumberOfPointInCircleRendering,
+                    EditorContext.Settings.NumberOfPointInCircleRendering,
                     0,
                     useEqualArea: true).ToArray();
 
                 WallPlatesHelper.RenderPlateOutlines(pts, EditorContext, HighlightMode.Preview, _slabType);
-                _DrawDefaultOverlay(_diameterFirstPoint, _diameterSecondPoint ?? planePosition);
+                DrawRadius(_diameterFirstPoint, _diameterSecondPoint ?? planePosition);
             }
 
             if (_diameterSecondPoint is object && _state == CircleToolStage.Idle)
             {
-                _DrawDefaultOverlayOriginSnappedIcon(_diameterSecondPoint);
+                DrawPoint(_diameterSecondPoint);
             }
         }
 
-        protected override bool MarkMouseDownHandled(MouseButtonEventArgs a)
+        protected override bool ConsumeMouseButton(MouseButtonEventArgs a)
         {
             a.Handled = _state == CircleToolStage.AwaitingSecondPoint;
-            return base.MarkMouseDownHandled(a);
+            return base.ConsumeMouseButton(a);
         }
 
         /// <summary>
@@ -372,12 +369,12 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                 {
                     WallPlatesHelper.AddPlateShape(EditorContext.ProjectContext.Model, shape, _slabData, _slabType);
 
-                    if (!Services.ExtentsValidation.WithBboxUpdate(updatePlatesFirst: true, showExtent: true))
+                    if (!Services.ExtentsValidation.Validate(true, true))
                     {
                         return false;
                     }
                     EditorContext.SnappingCache.UpdateFromModelArgs(Project);
-                    EditorContext.ModelContext.Geometry.UpdatePlates(shape);
+                    EditorContext.ModelContext.Geometry.AddShape(shape);
                     return true;
                 }))
                 {
@@ -387,13 +384,13 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                     return true;
                 }
                 _state = CircleToolStage.Idle;
-                ShowCommandLinePrompt(Strings.StringSpecifyStartPoint);
+                ShowDynamicInput(Strings.StringSpecifyStartPoint, true, false, true);
                 _diameterSecondPoint = null;
 
                 //Redraw display
-                Renderer.UpdateEntities();
-                Renderer.UpdateGeneralExtents();
-                Renderer.UpdateViewportWorkArea(RenderMode.Entities);
+                Renderer.UpdateAll();
+                Renderer.RebuildAll();
+                Renderer.DrawAll();
                 WallModelHelper.ResetGeometryState(Project.Model, Services.Renderer);
 
                 return true;
@@ -409,7 +406,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
             //Only show editor when Dynamic Input is not enabled
             if (!EditorContext.Settings.DynamicInput.Enabled)
             {
-                Viewports.ShowMouseTooltip();
+                Viewports.TryRepaintLastViewport();
             }
         }
 
@@ -417,7 +414,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         {
             // Compares whole points within snap tolerance; a match means a zero-diameter circle,
             // which callers reject.
-            return IsEqual(_diameterFirstPoint, secondPoint, EditorContext.Snapping.GetSnapTolerance());
+            return IsBeyondTolerance(_diameterFirstPoint, secondPoint, EditorContext.Snapping.GetSnapTolerance());
         }
     }
 }

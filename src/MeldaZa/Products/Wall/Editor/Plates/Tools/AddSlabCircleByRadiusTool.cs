@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Input;
-using bk;
+using SlabTools;
 using static devDept.Eyeshot.Workspace;
 using devDept.Geometry;
 using CursorTools;
@@ -57,7 +57,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
           // dropped.
           if (value)
           {
-            DisplaySingleCommandMenu(Strings.StringSpecifyCenterPoint, true, false, true);
+            ShowDynamicInput(Strings.StringSpecifyCenterPoint, true, false, true);
           }
           else
           {
@@ -90,7 +90,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
       _innerState = RadiusStep.AwaitingCenter;
       _tempCircleRadius = null;
-      DisplaySingleCommandMenu(Strings.StringSpecifyCenterPoint, true, false, true);
+      ShowDynamicInput(Strings.StringSpecifyCenterPoint, true, false, true);
       Editor.Invalidate();
     }
 
@@ -98,7 +98,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
     public override void OnActivated()
     {
       base.OnActivated();
-      DisplaySingleCommandMenu(Strings.StringSpecifyCenterPoint, true, false, true);
+      ShowDynamicInput(Strings.StringSpecifyCenterPoint, true, false, true);
     }
 
     /// <summary>
@@ -112,7 +112,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
       _circleCenter = null;
       _tempCircleRadius = null;
       Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-      ClearMenu();
+      HideDynamicInput();
       Editor.Invalidate();
     }
 
@@ -139,9 +139,9 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
     /// Returns true when the point was taken. A false result leaves a typed coordinate unhandled,
     /// for example when the view plane check fails.
     /// </summary>
-    public override bool HandlePointInput(Point3D pointToAdd, bool isFromDynamicInput = false)
+    public override bool CommitPoint(Point3D pointToAdd, bool isFromDynamicInput = false)
     {
-      if (!CheckCurrentViewplane(true))
+      if (!HandledMouseEvent(true))
       {
         return false;
       }
@@ -151,9 +151,9 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         _circleCenter = pointToAdd;
         _innerState = RadiusStep.AwaitingRadius;
 
-        base.HandlePointInput(pointToAdd, isFromDynamicInput);
+        base.CommitPoint(pointToAdd, isFromDynamicInput);
 
-        DisplayDistanceCommandMenu(Strings.StringSpecifyRadius, true, false, true);
+        ShowDynamicInput(Strings.StringSpecifyRadius, true, false, true);
         // Moves the dynamic input box to the new centre so the radius that follows is entered
         // relative to it.
         Editor.DynamicInput.HandleEditorMousePositionChanged(pointToAdd);
@@ -167,7 +167,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
     public override void HandleDynamicInputCoordinateCommited(DynamicInputCoordinateEventArgs args)
     {
       base.HandleDynamicInputCoordinateCommited(args);
-      args.Handled = HandlePointInput(args.Point, isFromDynamicInput: true);
+      args.Handled = CommitPoint(args.Point, true);
     }
 
     public override void HandleDynamicInputCoordinateChange(DynamicInputCoordinateEventArgs args)
@@ -205,12 +205,12 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
       // While awaiting the radius, ConsumeMouseDown marks the press handled and it is ignored
       // here. The radius point is then taken on mouse up instead.
-      if (ConsumeMouseDown(args) || args.ChangedButton != MouseButton.Left)
+      if (ConsumeMouseButton(args) || args.ChangedButton != MouseButton.Left)
       {
         return;
       }
 
-      planePosition = SnapPointIncludingOSnap(SnapMode.AllWithObjectSnap, planePosition);
+      planePosition = SnapPoint(SnapMode.AllWithObjectSnap, planePosition);
 
       // The radius point is refused when AreSnappedPointsValid rejects the snapped point against
       // the centre.
@@ -219,16 +219,16 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         return;
       }
 
-      HandlePointInput(planePosition);
+      CommitPoint(planePosition);
     }
 
     public override void HandleMouseUp(MouseButtonEventArgs args, System.Drawing.Point screenPosition, Point3D planePosition)
     {
       base.HandleMouseUp(args, screenPosition, planePosition);
 
-      if (CheckCurrentViewplane(true) && args.ChangedButton == MouseButton.Left)
+      if (HandledMouseEvent(true) && args.ChangedButton == MouseButton.Left)
       {
-        planePosition = SnapPointIncludingOSnap(SnapMode.AllWithObjectSnap, planePosition);
+        planePosition = SnapPoint(SnapMode.AllWithObjectSnap, planePosition);
 
         if (_innerState == RadiusStep.AwaitingRadius && !IsValidPosition(planePosition))
         {
@@ -248,20 +248,20 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
       _tempCircleRadius = null;
       Editor.DynamicInput.ShouldFollowInsertionPoint = false;
 
-      if (!CheckCurrentViewplane(false))
+      if (!HandledMouseEvent(false))
       {
         return;
       }
 
       // The snapped result is not kept. The call only updates the snap state and markers for this
       // position.
-      SnapPointIncludingOSnap(SnapMode.AllWithObjectSnap, planePosition);
+      SnapPoint(SnapMode.AllWithObjectSnap, planePosition);
       RepaintViewportIfNeeded();
     }
 
     public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
     {
-      args.SnappedPoint = SnapPointIncludingOSnap(SnapMode.AllWithObjectSnap, args.InputPoint);
+      args.SnappedPoint = SnapPoint(SnapMode.AllWithObjectSnap, args.InputPoint);
       base.HandleDynamicInputCoordinateSnapRequested(args);
     }
 
@@ -269,19 +269,19 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
     {
       base.HandleDrawOverlay(data, screenPosition, planePosition);
 
-      if (planePosition == null || !CheckCurrentViewplane(false) || Editor.IsCameraSetSideways())
+      if (planePosition == null || !HandledMouseEvent(false) || Editor.IsCameraSetSideways())
       {
         return;
       }
 
-      planePosition = ApplyOrtogonalSnapIfNeeded(SnapMode.AllWithObjectSnap, planePosition);
-      Services.GuiController.StatusBar.ApplySnappedPoint(planePosition);
+      planePosition = SnapOverlayPoint(SnapMode.AllWithObjectSnap, planePosition);
+      Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
       if (_innerState == RadiusStep.AwaitingRadius)
       {
         // The preview uses the rendering point count from Settings, while the stored plate uses
         // the solver's segment count, so the two outlines can differ in detail.
         var radius = Math.Abs(_circleCenter.DistanceTo(_tempCircleRadius ?? planePosition));
-        var polylinePolygon = EyeshotHelper.ConstructRegularPolygon(_circleCenter, radius, Settings.NumberOfPointInCircleRendering, backIsAFace: true);
+        var polylinePolygon = EyeshotHelper.ConstructRegularPolygon(_circleCenter, radius, EditorContext.Settings.NumberOfPointInCircleRendering, backIsAFace: true);
         WallPlatesHelper.RenderPlateOutlines(polylinePolygon.ToArray(), EditorContext, HighlightMode.None, _shapeType);
         DrawRadius(_circleCenter, _tempCircleRadius ?? planePosition);
       }
@@ -292,11 +292,11 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
       }
     }
 
-    protected override bool ConsumeMouseDown(MouseButtonEventArgs args)
+    protected override bool ConsumeMouseButton(MouseButtonEventArgs args)
     {
       // Handled is set before the base call so that the base result can reflect it.
       args.Handled = _innerState == RadiusStep.AwaitingRadius;
-      return base.ConsumeMouseDown(args);
+      return base.ConsumeMouseButton(args);
     }
 
     private void SlabSelection_Changed(object sender, SlabTypeChangedEventArgs e)
@@ -322,11 +322,11 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
           WallPlatesHelper.AddPlateShape(EditorContext.ProjectContext.Model, shape, _plateDefinition, _shapeType);
           // If the new plate leaves the model extents invalid, the model is restored from backup
           // and the snapping and geometry updates are skipped.
-          if (!Services.ExtentsValidation.RestoreFromBackupIfInvalid(true, true))
+          if (!Services.ExtentsValidation.Validate(true, true))
             return false;
 
           EditorContext.SnappingCache.UpdateFromModelArgs(Project);
-          EditorContext.ModelContext.Geometry.UpdateSlabGeometry(shape);
+          EditorContext.ModelContext.Geometry.AddShape(shape);
           return true;
         }))
         {
@@ -337,12 +337,12 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         }
 
         _innerState = RadiusStep.AwaitingCenter;
-        DisplaySingleCommandMenu(Strings.StringSpecifyCenterPoint, true, false, true);
+        ShowDynamicInput(Strings.StringSpecifyCenterPoint, true, false, true);
         _tempCircleRadius = null;
 
-        Renderer.ClearSelection();
-        Renderer.FillPlateTypeNumberCache();
-        Renderer.SetRenderMode(RenderMode.Select);
+        Renderer.UpdateAll();
+        Renderer.RebuildAll();
+        Renderer.DrawAll();
         WallModelHelper.ResetGeometryState(Project.Model, Services.Renderer);
         return true;
       }
@@ -360,7 +360,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
     private bool IsValidPosition(Point3D pointToAdd)
     {
-      return AreSnappedPointsValid(_circleCenter, pointToAdd, EditorContext.Snapping.GetLastSnapData());
+      return IsBeyondTolerance(_circleCenter, pointToAdd, EditorContext.Snapping.GetSnapTolerance());
     }
 
     private enum RadiusStep

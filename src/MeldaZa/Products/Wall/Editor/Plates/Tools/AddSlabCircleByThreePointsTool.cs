@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Input;
-using bk;
+using SlabTools;
 using static devDept.Eyeshot.Workspace;
 using devDept.Geometry;
 using CursorTools;
@@ -57,7 +57,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
           if (value)
           {
-            DisplaySingleCommandMenu(Strings.StringSpecifyStartPoint, true, false, true);
+            ShowDynamicInput(Strings.StringSpecifyStartPoint, true, false, true);
           }
           else
           {
@@ -90,7 +90,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
       _innerState = ThreePointsStep.AwaitingStart;
       _tempCircleRadius = null;
-      DisplaySingleCommandMenu(Strings.StringSpecifyStartPoint, true, false, true);
+      ShowDynamicInput(Strings.StringSpecifyStartPoint, true, false, true);
 
       Editor.Invalidate();
     }
@@ -103,7 +103,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
       _secondCirclePoint = null;
       _tempCircleRadius = null;
       Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-      ClearMenu();
+      HideDynamicInput();
       Editor.Invalidate();
     }
 
@@ -128,9 +128,9 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
     /// <summary>
     /// The first two points are only stored. The circle is computed and added on the third point.
     /// </summary>
-    public override bool HandlePointInput(Point3D pointToAdd, bool isFromDynamicInput = false)
+    public override bool CommitPoint(Point3D pointToAdd, bool isFromDynamicInput = false)
     {
-      if (!CheckCurrentViewplane(true))
+      if (!HandledMouseEvent(true))
       {
         return false;
       }
@@ -139,8 +139,8 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
       {
         _firstCirclePoint = pointToAdd;
         _innerState = ThreePointsStep.AwaitingSecond;
-        base.HandlePointInput(pointToAdd, isFromDynamicInput);
-        DisplayNextPointCommandMenu(Strings.StringSpecifySecondPoint, true, false, true);
+        base.CommitPoint(pointToAdd, isFromDynamicInput);
+        ShowDynamicInput(Strings.StringSpecifySecondPoint, true, false, true);
         Editor.DynamicInput.HandleEditorMousePositionChanged(pointToAdd);
         return true;
       }
@@ -149,8 +149,8 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
       {
         _secondCirclePoint = pointToAdd;
         _innerState = ThreePointsStep.AwaitingLast;
-        base.HandlePointInput(pointToAdd, isFromDynamicInput);
-        DisplayNextPointCommandMenu(Strings.StringSpecifyLastPoint, true, false, true);
+        base.CommitPoint(pointToAdd, isFromDynamicInput);
+        ShowDynamicInput(Strings.StringSpecifyLastPoint, true, false, true);
         Editor.DynamicInput.HandleEditorMousePositionChanged(pointToAdd);
         return true;
       }
@@ -161,7 +161,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
     public override void HandleDynamicInputCoordinateCommited(DynamicInputCoordinateEventArgs args)
     {
       base.HandleDynamicInputCoordinateCommited(args);
-      args.Handled = HandlePointInput(args.Point, isFromDynamicInput: true);
+      args.Handled = CommitPoint(args.Point, true);
     }
 
     public override void HandleDynamicInputCoordinateChange(DynamicInputCoordinateEventArgs args)
@@ -219,28 +219,28 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
     {
       base.HandleMouseDown(args, screenPosition, planePosition);
 
-      if (ConsumeMouseDown(args) || args.ChangedButton != MouseButton.Left)
+      if (ConsumeMouseButton(args) || args.ChangedButton != MouseButton.Left)
       {
         return;
       }
 
-      planePosition = SnapPointIncludingOSnap(SnapMode.AllWithObjectSnap, planePosition);
+      planePosition = SnapPoint(SnapMode.AllWithObjectSnap, planePosition);
 
       if (_innerState == ThreePointsStep.AwaitingLast && !IsValidPosition(planePosition))
       {
         return;
       }
 
-      HandlePointInput(planePosition);
+      CommitPoint(planePosition);
     }
 
     public override void HandleMouseUp(MouseButtonEventArgs args, System.Drawing.Point screenPosition, Point3D planePosition)
     {
       base.HandleMouseUp(args, screenPosition, planePosition);
 
-      if (CheckCurrentViewplane(true) && args.ChangedButton == MouseButton.Left)
+      if (HandledMouseEvent(true) && args.ChangedButton == MouseButton.Left)
       {
-        planePosition = SnapPointIncludingOSnap(SnapMode.AllWithObjectSnap, planePosition);
+        planePosition = SnapPoint(SnapMode.AllWithObjectSnap, planePosition);
 
         if (_innerState == ThreePointsStep.AwaitingLast && !IsValidPosition(planePosition))
         {
@@ -257,18 +257,18 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
       _tempCircleRadius = null;
       Editor.DynamicInput.ShouldFollowInsertionPoint = false;
 
-      if (!CheckCurrentViewplane(false))
+      if (!HandledMouseEvent(false))
       {
         return;
       }
 
-      SnapPointIncludingOSnap(SnapMode.AllWithObjectSnap, planePosition);
+      SnapPoint(SnapMode.AllWithObjectSnap, planePosition);
       RepaintViewportIfNeeded();
     }
 
     public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
     {
-      args.SnappedPoint = SnapPointIncludingOSnap(SnapMode.AllWithObjectSnap, args.InputPoint);
+      args.SnappedPoint = SnapPoint(SnapMode.AllWithObjectSnap, args.InputPoint);
       base.HandleDynamicInputCoordinateSnapRequested(args);
     }
 
@@ -276,13 +276,13 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
     {
       base.HandleDrawOverlay(data, screenPosition, planePosition);
 
-      if (planePosition == null || !CheckCurrentViewplane(false) || Editor.IsCameraSetSideways())
+      if (planePosition == null || !HandledMouseEvent(false) || Editor.IsCameraSetSideways())
       {
         return;
       }
 
-      planePosition = ApplyOrtogonalSnapIfNeeded(SnapMode.AllWithObjectSnap, planePosition);
-      Services.GuiController.StatusBar.ApplySnappedPoint(planePosition);
+      planePosition = SnapOverlayPoint(SnapMode.AllWithObjectSnap, planePosition);
+      Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
       if (_innerState == ThreePointsStep.AwaitingSecond)
       {
@@ -297,7 +297,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         var circle = CalculateCircle(tempPoint);
         if (circle != null)
         {
-          var polylinePolygon = EyeshotHelper.ConstructRegularPolygon(new Point3D(circle.Center.X, circle.Center.Y), circle.Radius, Settings.NumberOfPointInCircleRendering, backIsAFace: true).ToArray();
+          var polylinePolygon = EyeshotHelper.ConstructRegularPolygon(new Point3D(circle.Center.X, circle.Center.Y), circle.Radius, EditorContext.Settings.NumberOfPointInCircleRendering, backIsAFace: true).ToArray();
           WallPlatesHelper.RenderPlateOutlines(polylinePolygon, EditorContext, HighlightMode.None, _shapeType);
         }
 
@@ -311,12 +311,12 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
       }
     }
 
-    protected override bool ConsumeMouseDown(MouseButtonEventArgs args)
+    protected override bool ConsumeMouseButton(MouseButtonEventArgs args)
     {
       // Presses in the second and third steps are handled on mouse up, so a single click does not
       // add two points.
       args.Handled = _innerState == ThreePointsStep.AwaitingLast || _innerState == ThreePointsStep.AwaitingSecond;
-      return base.ConsumeMouseDown(args);
+      return base.ConsumeMouseButton(args);
     }
 
     private void SlabSelection_Changed(object sender, SlabTypeChangedEventArgs e)
@@ -362,11 +362,11 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
           WallPlatesHelper.AddPlateShape(EditorContext.ProjectContext.Model, shape, _plateDefinition, _shapeType);
           // Invalid extents roll the model back, and the tool then cancels through the false
           // result.
-          if (!Services.ExtentsValidation.RestoreFromBackupIfInvalid(true, true))
+          if (!Services.ExtentsValidation.Validate(true, true))
             return false;
 
           EditorContext.SnappingCache.UpdateFromModelArgs(Project);
-          EditorContext.ModelContext.Geometry.UpdateSlabGeometry(shape);
+          EditorContext.ModelContext.Geometry.AddShape(shape);
           return true;
         }))
         {
@@ -376,12 +376,12 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
           return true;
         }
         _innerState = ThreePointsStep.AwaitingStart;
-        DisplaySingleCommandMenu(Strings.StringSpecifyStartPoint, true, false, true);
+        ShowDynamicInput(Strings.StringSpecifyStartPoint, true, false, true);
         _tempCircleRadius = null;
 
-        Renderer.ClearSelection();
-        Renderer.FillPlateTypeNumberCache();
-        Renderer.SetRenderMode(RenderMode.Select);
+        Renderer.UpdateAll();
+        Renderer.RebuildAll();
+        Renderer.DrawAll();
         WallModelHelper.ResetGeometryState(Project.Model, Services.Renderer);
         return true;
       }
@@ -403,10 +403,10 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
     {
       if (_innerState == ThreePointsStep.AwaitingSecond)
       {
-        return _firstCirclePoint == null || AreSnappedPointsValid(_firstCirclePoint, pointToAdd, EditorContext.Snapping.GetLastSnapData());
+        return _firstCirclePoint == null || IsBeyondTolerance(_firstCirclePoint, pointToAdd, EditorContext.Snapping.GetSnapTolerance());
       }
 
-      return _innerState == ThreePointsStep.AwaitingLast && (_secondCirclePoint == null || AreSnappedPointsValid(_secondCirclePoint, pointToAdd, EditorContext.Snapping.GetLastSnapData()));
+      return _innerState == ThreePointsStep.AwaitingLast && (_secondCirclePoint == null || IsBeyondTolerance(_secondCirclePoint, pointToAdd, EditorContext.Snapping.GetSnapTolerance()));
     }
 
     private enum ThreePointsStep

@@ -228,7 +228,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
             RaisePropertyChanged("AnyPlateElementsAvailable");
 
             OnShowDeformedContourChanged();
-            Services.GuiController.StatusBar.ResetLocalToolMessage();
+            Services.GuiController.StatusBar.Message.Value = string.Empty;
 
             var activeViewport = Services.Viewports.ActiveViewport as IModelEditorViewport;
             if (activeViewport != null)
@@ -551,7 +551,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
             {
                 viewport.Host.DisplayMode = (solver.State == SolverState.Solved)
                     ? ViewportDisplayMode.Regular
-                    : ViewportDisplayMode.Obscured;
+                    : ViewportDisplayMode.Overlay;
 
                 viewport.Host.Overlay.ButtonVisibility = System.Windows.Visibility.Collapsed;
 

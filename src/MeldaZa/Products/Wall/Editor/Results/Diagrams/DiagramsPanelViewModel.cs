@@ -1,6 +1,5 @@
 namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 {
-	using CoreAssets.GUI.DockView.Dialogs;
 	using CoreAssets.Wall.Core.Rendering.Core;
 	using CustomEntities;
 	using DiagramKinds;
@@ -8,12 +7,9 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 	using global::App.Diagrams;
 	using global::Wall.Editor.DisplayOptions;
 	using Services2;
-	using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Core;
 	using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
-	using MeldaZa.CoreAssets.GUI.Framework.Enums;
 	using MeldaZa.CoreAssets.GUI.Framework.Tools;
 	using MeldaZa.CoreAssets.Localizer;
-	using MeldaZa.Products.Wall.Editor.Results.Warnings;
 	using System;
 	using System.Linq;
 	using System.Windows;
@@ -220,7 +216,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 			RaisePropertyChanged("ShowMinMaxDiagramValues");
 			RaisePropertyChanged("DiagramScale");
 			RaisePropertyChanged("ShowShearForce");
-			this.Services.GuiController.StatusBar.RemoveStatusbarMessages();
+			this.Services.GuiController.StatusBar.Message.Value = string.Empty;
 
 			// Availability must be refreshed before the checks below, which test membership and
 			// IsPathEnabled against the current project.
@@ -264,7 +260,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 			base.OnActivated();
 		}
 
-		public override void HandleDeactivation()
+		public override void OnDeactivated()
 		{
 			if (IsActive)
 			{
@@ -279,7 +275,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 				}
 			}
 
-			base.HandleDeactivation();
+			base.OnDeactivated();
 		}
 
 		#endregion
@@ -388,8 +384,8 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 				// Any state other than Updated shows the invalid overlay; only Outdated and
 				// NotAvailable set a message, so other states keep the previous text.
 				modelEditorViewport.Host.DisplayMode = _solverResults.State == SolverState.Solved
-					? ViewportDisplayMode.Normal
-					: ViewportDisplayMode.InvalidOverlay;
+					? ViewportDisplayMode.Regular
+					: ViewportDisplayMode.Overlay;
 
 				modelEditorViewport.Host.Overlay.ButtonVisibility = Visibility.Collapsed;
 
@@ -474,7 +470,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 
 				if (needsUpdate)
 				{
-					viewport.Renderer.EnsureDefaultDiagramZoom();
+					viewport.Renderer.RenderView(false, false, true);
 				}
 			}
 			catch (Exception ex)

@@ -146,7 +146,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Tools
 
             if (planePosition != null && TryGetTriangleUnderCursor(screenPosition, out planePositionScreen, out triangleId))
             {
-                Services.GuiController.StatusBar.SetCurrentStatusXY(planePositionScreen.X, planePositionScreen.Y);
+                Services.GuiController.StatusBar.UpdateCoordinates(planePositionScreen.X, planePositionScreen.Y);
             }
             if (_snappedStiffener != null)
             {
@@ -168,6 +168,43 @@ namespace MeldaZa.Products.Wall.Editor.Results.Tools
         #endregion
 
         #region Private Methods
+
+        private DrawingHelper DrawingHelper => ActiveViewport?.DrawingHelper;
+
+        private void SetCursor(System.Windows.Input.Cursor cursor)
+        {
+            if (Editor != null)
+                Editor.Cursor = cursor;
+        }
+
+        /// <summary>
+        /// True when the mouse is over the active viewport's editor; otherwise the editor is
+        /// redrawn first when <paramref name="forceInvalidateView"/> asks for it.
+        /// </summary>
+        private bool IsViewportUnderCursor(bool forceInvalidateView)
+        {
+            bool isUnderCursor = Editor != null && Editor.IsMouseOver;
+            if (!isUnderCursor && forceInvalidateView)
+                Editor?.Invalidate();
+            return isUnderCursor;
+        }
+
+        /// <summary>Draws a small square marker around the snapped point.</summary>
+        private void DrawSnapItem(Point3D point)
+        {
+            if (point == null || Editor == null)
+                return;
+            var screen = Editor.WorldToScreen(point);
+            const double half = 4;
+            var context = Editor.renderContext;
+            context.SetColorWireframe(DrawingConstants.HoverColor);
+            context.DrawLineStrip(new[]
+            {
+                new Point3D(screen.X - half, screen.Y - half), new Point3D(screen.X + half, screen.Y - half),
+                new Point3D(screen.X + half, screen.Y + half), new Point3D(screen.X - half, screen.Y + half),
+                new Point3D(screen.X - half, screen.Y - half),
+            });
+        }
 
         /// <summary>
         /// Interpolates the displacement vector at the cursor from the four corner joint values of
@@ -195,10 +232,10 @@ namespace MeldaZa.Products.Wall.Editor.Results.Tools
             {
                 var deformer = EditorContext.Contours.CurrentDeformer;
 
-                deformer.ApplyDeform(tl, rtl);
-                deformer.ApplyDeform(tr, rtr);
-                deformer.ApplyDeform(bl, rbl);
-                deformer.ApplyDeform(br, rbr);
+                deformer.MovePoint(tl, rtl);
+                deformer.MovePoint(tr, rtr);
+                deformer.MovePoint(bl, rbl);
+                deformer.MovePoint(br, rbr);
             }
 
             var displacementVector = ElementInterpolator.InterpolateVector(
@@ -236,10 +273,10 @@ namespace MeldaZa.Products.Wall.Editor.Results.Tools
 
             if (deformer != null && EditorContext.RenderOptions.ContoursShowDeformed)
             {
-                deformer.ApplyDeform(bl, shellStress.BottomLeft, deformationDir);
-                deformer.ApplyDeform(br, shellStress.BottomRight, deformationDir);
-                deformer.ApplyDeform(tr, shellStress.TopRight, deformationDir);
-                deformer.ApplyDeform(tl, shellStress.TopLeft, deformationDir);
+                deformer.MovePoint(bl, shellStress.BottomLeft, deformationDir);
+                deformer.MovePoint(br, shellStress.BottomRight, deformationDir);
+                deformer.MovePoint(tr, shellStress.TopRight, deformationDir);
+                deformer.MovePoint(tl, shellStress.TopLeft, deformationDir);
             }
 
             // A failed design has no meaningful value, so a message replaces the number, and
@@ -385,16 +422,17 @@ namespace MeldaZa.Products.Wall.Editor.Results.Tools
                 CustomMeshEntity mesh;
                 if (info?.DeformationDirection == PointAxis.Displacement)
                 {
-                    mesh = ActiveViewport.Renderer.CombinedDisplacementContoursRenderer.Mesh;
+                    mesh = (ActiveViewport.Renderer.CombinedDisplacementContoursRenderer as MeldaZa.Products.Wall.Viewports.Rendering.CombinedDisplacementContoursRenderer)?.Mesh;
                 }
                 else
                 {
                     // The flat mesh is used in the default camera or for in-plane X/Y deformation;
                     // otherwise the 3D mesh is used. The flat mesh is also the fallback when the
                     // 3D mesh is null.
+                    var contoursRenderer = ActiveViewport.Renderer.ContoursRenderer as MeldaZa.Products.Wall.Viewports.Rendering.ContoursRenderer;
                     mesh = (Editor.IsCameraInDefaultPosition() ||
-                            displayed ? ActiveViewport.Renderer.ContoursRenderer.Mesh2D : ActiveViewport.Renderer.ContoursRenderer.Mesh3D)
-                                        ?? ActiveViewport.Renderer.ContoursRenderer.Mesh2D;
+                            displayed ? contoursRenderer?.Mesh2D : contoursRenderer?.Mesh3D)
+                                        ?? contoursRenderer?.Mesh2D;
                 }
 
                 if (mesh == null)

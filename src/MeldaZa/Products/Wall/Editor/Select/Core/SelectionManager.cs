@@ -32,6 +32,7 @@ internal sealed class SelectionManager : NotifyPropertyChangedObjectBase, IDispo
 	private readonly ObjectsSelectionManager<LinearObjectModel> _linearObjects = new();
 	private readonly SelectionState _state;
 	private readonly DelegateCommand _removeFromSelectionCommand;
+	private bool _ghostMovement;
 	/// <summary>
 	/// Occurs when objects of one type have been removed from the selection through <see cref="RemoveFromSelectionCommand"/>.
 	/// </summary>
@@ -186,6 +187,43 @@ internal sealed class SelectionManager : NotifyPropertyChangedObjectBase, IDispo
 		SelectionSet selection = Selector.CreateFullSelection();
 		ApplySelection(selection);
 		return selection;
+	}
+	/// <summary>
+	/// Makes the objects of the given set the hovered ones.
+	/// </summary>
+	public void AddNodesByResult(SelectionSet result)
+	{
+		Nodes.Hovered.AddRange(result.Nodes);
+		Slabs.Hovered.AddRange(result.Slabs);
+		Grid.Hovered.AddRange(result.Grid);
+		AreaLoads.Hovered.AddRange(result.AreaLoads);
+		LinearObjects.Hovered.AddRange(result.LinearObjects);
+	}
+	/// <summary>
+	/// Selects each hovered object that is not selected and unselects each one that is.
+	/// </summary>
+	public void SelectHovered(bool toggle, bool byArea)
+	{
+		foreach(IObjectsSelectionManager manager in Managers)
+		{
+			manager.ToggleSelection();
+		}
+		State.UpdateSelection();
+	}
+	/// <summary>
+	/// Starts dragging the selection: while on, the selection is drawn as ghosts at the cursor.
+	/// </summary>
+	public void EnableGhostMovement()
+	{
+		_ghostMovement = true;
+	}
+	public bool MustBeUsedGhosts()
+	{
+		return _ghostMovement && HasAnySelection();
+	}
+	public void CancelTranslation()
+	{
+		_ghostMovement = false;
 	}
 	public bool HasAnySelection()
 	{

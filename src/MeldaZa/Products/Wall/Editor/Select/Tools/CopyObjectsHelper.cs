@@ -50,8 +50,8 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
             // Each copy step filled the selection with its copies. That selection is cleared here,
             // before the second snapshot is taken.
-            editorControl.Selection.Clear();
-            editorControl.Selection.State.ClearSupportStiffenerDefinitions();
+            editorControl.Selection.TryClearSelection();
+            editorControl.Selection.State.UpdateSelection();
 
             var afterCopyHash = WallModelHelper.SerializeModel(editorControl.ProjectContext.Model, false);
 
@@ -94,7 +94,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             // Called with a zero offset after all copies are in the model. It runs the move
             // processing on the new stiffeners without moving them; its out result is discarded.
             MoveObjectsHelper.MoveLinearObjects(editorControl.ProjectContext, copies, default(Point), out _);
-            editorControl.Selection.LinearObjects.ReplaceSilent(copies);
+            editorControl.Selection.LinearObjects.ValidateSelection(copies);
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                 {
                     // The existing node's spring and support assignments are overwritten. The
                     // clone and its new id are then dropped without being added to the model.
-                    existingNode.Assignments.Assign(copy.Assignments);
+                    existingNode.Assignments.CopyFromAssignments(copy.Assignments);
                     copies.Add(existingNode);
                 }
                 else
@@ -138,7 +138,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                 }
             }
 
-            editorControl.Selection.Nodes.ReplaceSilent(copies);
+            editorControl.Selection.Nodes.ValidateSelection(copies);
         }
 
         /// <summary>
@@ -217,8 +217,8 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             // all of them are in the model.
             WallPlatesHelper.OffsetAllShapes(editorControl, copies, copyOffset);
 
-            editorControl.ModelContext.Geometry.UpdateOrHide3d(copies, null);
-            editorControl.Selection.Slabs.ReplaceSilent(copies);
+            editorControl.ModelContext.Geometry.AddShape(copies, null);
+            editorControl.Selection.Slabs.ValidateSelection(copies);
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 	/// <summary>
 	/// Merge slabs tool
 	/// </summary>
-	internal sealed class MergeSlabsTool : EditorToolBase, IEditorTool, IChildWallEditorTool, MergeSlabsTool2
+	internal sealed class MergeSlabsTool : SelectionEditToolBase, IEditorTool, IChildWallEditorTool, MergeSlabsTool2
 	{
 		private readonly EditorService editorService;
 		private readonly SelectStateInvalidator contextsSelectStateInvalidator;
@@ -70,11 +70,11 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
 					if (!canUseSlabsFromSelection && value)
 					{
-						UpdatePromptWithUpdateMessage(CoreAssets.Localizer.Strings.StringSelectReferenceObject, select: true, useCommandLine: true, forceRedraw: false);
+						StartDynamicInput(CoreAssets.Localizer.Strings.StringSelectReferenceObject, true, false, true);
 					}
 					else
 					{
-						ClearPrompts();
+						EndDynamicInput();
 					}
 				}
 			}
@@ -89,7 +89,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 		public override void HandleMouseDown(System.Windows.Input.MouseButtonEventArgs args, System.Drawing.Point screenPosition, Point3D planePosition)
 		{
 			base.HandleMouseDown(args, screenPosition, planePosition);
-			if (IsAnySnapActive(snapToEnd: true) && !ConsumeButtonEvent(args) && args.ChangedButton == System.Windows.Input.MouseButton.Left)
+			if (IsEditAllowed(requireSelection: true) && !TryHandleMouseButton(args) && args.ChangedButton == System.Windows.Input.MouseButton.Left)
 			{
 				Plate mergedPlate = null;
 				var point = new Point2D(planePosition.X, planePosition.Y);
@@ -116,7 +116,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 					mergedPlateAssignments.CopyFromAssignments(mergedPlate.Assignments);
 					// The definition is looked up again by label, so the merged solids use the
 					// project's current definition for that label.
-					mergedPlateAssignments.PlateDefinition = Project.Model.Definitions.GetPlateDefinitionModelByLabel(mergedPlateAssignments.PlateLabel);
+					mergedPlateAssignments.PlateDefinition = Project.Model.Definitions.FindPlate(mergedPlateAssignments.PlateLabel);
 
 					MergeAndUpdateSelectedPlates();
 
@@ -131,8 +131,8 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 		public override void Cancel()
 		{
 			base.Cancel();
-			ClearPrompts();
-			Renderer?.RegenMainModel();
+			EndDynamicInput();
+			Renderer?.UpdateAll();
 			Services.MessageBus.ShowContextMenu(this);
 		}
 
@@ -141,9 +141,9 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 		/// </summary>
 		/// <param name="args">Mouse button event args</param>
 		/// <returns>True, if the event was cancelled</returns>
-		protected override bool ConsumeButtonEvent(System.Windows.Input.MouseButtonEventArgs args)
+		protected override bool TryHandleMouseButton(System.Windows.Input.MouseButtonEventArgs args)
 		{
-			var cancel = base.ConsumeButtonEvent(args);
+			var cancel = base.TryHandleMouseButton(args);
 			args.Handled = true;
 			return cancel;
 		}
@@ -199,7 +199,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 					// MergeSuccessful set returns quietly and leaves the model untouched.
 					if (!result.MergeSuccessful)
 					{
-						Services.DialogService.Warning(Services.DialogService.MainWindow, result.Message.ToPreparedFileName());
+						Services.DialogService.Warning(Services.DialogService.MainWindow, result.Message);
 					}
 
 					return false;
@@ -233,19 +233,19 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 				}
 
 				Selection.Slabs.ClearSelection();
-				Selection.Slabs.AddToMultipleObjects(result2);
-				Services.RenderingContext.Geometry.UpdateSelectionIfNeeded();
+				Selection.Slabs.AddToSelection(result2, true);
+				Services.RenderingContext.Geometry.UpdateGeometries();
 				return true;
 			});
 			// These steps run after the action whether or not the merge succeeded, so the editor
 			// state, the snapping cache and the view are refreshed in both cases.
-			Selection.State.ApplyStateCallback();
+			Selection.State.UpdateSelection();
 			Services.MessageBus.RefreshToolbar();
 			contextsSelectStateInvalidator.SynchronizeSelection(EditorContext, force: false, notify: true);
 			SelectToolHelper.ResetEditorState(EditorContext);
 			EditorContext.SnappingCache.UpdateFromModelArgs(Project);
-			Renderer.RebuildMainModel();
-			Renderer.Draw(RenderMode.Full);
+			Renderer.RebuildAll();
+			Renderer.DrawAll();
 		}
 	}
 }

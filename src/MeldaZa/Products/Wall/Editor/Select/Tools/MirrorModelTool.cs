@@ -31,7 +31,7 @@ using Point3D = devDept.Geometry.Point3D;
 
 namespace MeldaZa.Products.Wall.Editor.Select.Tools
 {
-    internal sealed class MirrorModelTool : EditorToolBase, IEditorTool, IChildWallEditorTool, MirrorModelTool2
+    internal sealed class MirrorModelTool : SelectionEditToolBase, IEditorTool, IChildWallEditorTool, MirrorModelTool2
     {
         private readonly EditorService _editorService;
         private readonly SelectStateInvalidator _contextsSelectStateInvalidator;
@@ -65,12 +65,12 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                     this._isEnabled = value;
                     if (this._isEnabled)
                     {
-                        SetStatusMessage(Strings.StringSpecifyMirrorLineStart, true, false, true);
+                        StartDynamicInput(Strings.StringSpecifyMirrorLineStart, true, false, true);
                     }
                     else
                     {
                         this.Cleanup(false);
-                        this.ResetStatusMessage();
+                        this.EndDynamicInput();
                     }
                 }
             }
@@ -85,21 +85,21 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             this.Cleanup(fire);
         }
 
-        protected override bool HandleContinue(MouseButtonEventArgs args)
+        protected override bool TryHandleMouseButton(MouseButtonEventArgs args)
         {
-            bool handled = base.HandleContinue(args);
+            bool handled = base.TryHandleMouseButton(args);
             // The event is marked handled so the click does not reach other handlers.
             args.Handled = true;
             return handled;
         }
 
-        public override bool AddPoint(Point3D point, bool noAutomaticSnap = false)
+        public override bool SpecifyPoint(Point3D point, bool noAutomaticSnap = false)
         {
-            base.AddPoint(point, noAutomaticSnap);
+            base.SpecifyPoint(point, noAutomaticSnap);
 
             // Points are accepted only while continuing is enabled and at least one node, linear
             // object or plate is selected. Otherwise the method returns false.
-            if (this.IsContinueEnabled(true) && this.InputEnabled())
+            if (this.IsEditAllowed(true) && this.InputEnabled())
             {
                 // The first click stores the start point. SettingStart means the start is known
                 // and the second point is awaited.
@@ -108,7 +108,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                     this._firstPoint = point;
                     this._secondPoint = null;
                     this._state = MirrorStep.SettingStart;
-                    this.SetStatusMessage(Strings.StringSpecifyMirrorLineEnd, true, false, true);
+                    this.StartDynamicInput(Strings.StringSpecifyMirrorLineEnd, true, false, true);
                     this.Editor.DynamicInput.ShouldFollowInsertionPoint = false;
                     this.Editor.DynamicInput.HandleEditorMousePositionChanged(point);
                     return true;
@@ -132,11 +132,11 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         {
             base.HandleMouseDown(args, screenPosition, planePosition);
 
-            if (!HandleContinue(args) && IsContinueEnabled(true) && args.ChangedButton == MouseButton.Left)
+            if (!TryHandleMouseButton(args) && IsEditAllowed(true) && args.ChangedButton == MouseButton.Left)
             {
-                planePosition = GetPointCloseToActiveViewPlane(SnapMode.Default,
+                planePosition = GetPointUsedForMotion(SnapMode.Default,
                     planePosition);
-                AddPoint(planePosition);
+                SpecifyPoint(planePosition);
                 return;
             }
         }
@@ -159,10 +159,10 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
 
-            planePosition = GetSnappedPointCloseToActiveViewPlane(SnapMode.Default,
+            planePosition = GetPointUsedForMotion(SnapMode.Default,
                 planePosition);
 
-            Services.GuiController.StatusBar.SetCoordinates(planePosition);
+            Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
             // A coordinate typed through dynamic input overrides the cursor position as the second
             // point of the preview.
@@ -231,7 +231,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                     StiffenerGeometryHelper.DrawStiffeners(EditorContext, linearObjectsMirrored, HighlightMode.ExtentOutline, null);
                 }
 
-                DrawContextLine(this._firstPoint, planePosition);
+                DrawDashLine(this._firstPoint, planePosition);
             }
         }
 
@@ -251,7 +251,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             {
                 // A typed coordinate becomes the preview end point until it is committed.
                 this._secondPoint = args.Point;
-                Renderer.RefreshView();
+                ((ViewportRenderer)Renderer).InvalidateEditor();
             }
         }
 
@@ -260,14 +260,14 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             base.HandleDynamicInputCoordinateCommited(args);
             // The committed coordinate is added with automatic snapping turned off, so the typed
             // value is used as given.
-            AddPoint(args.Point, true);
+            SpecifyPoint(args.Point, true);
             args.Handled = true;
         }
 
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
             base.HandleDynamicInputCoordinateSnapRequested(args);
-            args.SnappedPoint = GetPointCloseToActiveViewPlane(SnapMode.Default, args.InputPoint);
+            args.SnappedPoint = GetPointUsedForMotion(SnapMode.Default, args.InputPoint);
         }
 
         private bool ShouldMirrorLinearObjects(Point3D planePosition)
@@ -308,10 +308,10 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             this.Editor.DynamicInput.ShouldFollowInsertionPoint = false;
             if (IsEnabled)
             {
-                SetStatusMessage(Strings.StringSpecifyMirrorLineStart, true, false, true);
+                StartDynamicInput(Strings.StringSpecifyMirrorLineStart, true, false, true);
             }
 
-            ResetStatusBar();
+            ResetDynamicInput();
 
             if (fire)
             {
@@ -340,7 +340,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                     bool nodesResult = MirrorNodes(averageDimension);
                     bool objectsResult = MirrorLinearObjects(averageDimension);
                     
-                    if(!Services.ExtentsValidation.ExtendModelExtentsIfNeeded(true, true))
+                    if(!Services.ExtentsValidation.Validate(true, true))
                     {
                         return false;
                     }
@@ -350,9 +350,9 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                     // final geometry.
                     WallModelHelper.RoundAllCoordinates(Project);
                     this.EditorContext.Snapping.Cache.UpdateFromModelArgs(this.EditorContext.ProjectContext);
-                    this.EditorContext.Selection.ResetLocalSelection();
-                    this.EditorContext.Selection.State.ResetState();
-                    Services.RenderingContext.Geometry.Recalculate();
+                    this.EditorContext.Selection.ResetAllManagers();
+                    this.EditorContext.Selection.State.UpdateSelection();
+                    Services.RenderingContext.Geometry.RebuildGeometries();
                     SelectToolHelper.ResetEditorState(this.EditorContext);
                     // Reports a change if any of the three kinds produced new objects.
                     return shapesResult || nodesResult || objectsResult;
@@ -366,7 +366,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             // the tool is ready for a new first point.
             this._state = MirrorStep.Idle;
 
-            this.Services.MessageBus.FireActiveEditorTypeChanged();
+            this.Services.MessageBus.OnEditorSelectionChanged();
             this.Services.MessageBus.RefreshToolbar();
             this.Services.MessageBus.OnEditorNodesSelectionChanged();
             this.Services.MessageBus.InvalidateLoads(ViewEvents.InvalidateLoadsEventArgs.Default);
@@ -444,12 +444,12 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                 // The id is generated after the shape is added to the model. The copies then
                 // become the new plate selection in place of the originals.
                 this.EditorContext.ProjectContext.Model.Shapes.Add(newObject);
-                newObject.Assignments.PlateId = this.Project.Model.GenerateShapeId();
+                newObject.Assignments.PlateId = this.Project.Model.GetNextPlateId();
                 movedModels.Add(newObject);
             }
 
-            this.EditorContext.Selection.Slabs.ResetLocalSelection();
-            this.EditorContext.Selection.Slabs.AddToSelect(movedModels);
+            this.EditorContext.Selection.Slabs.ClearSelection();
+            this.EditorContext.Selection.Slabs.AddToSelection(movedModels, true);
 
             // Returns true whenever any shape was selected, because each selected shape always
             // gets a copy.
@@ -516,16 +516,16 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                 changed = true;
                 newObject.StartPoint = Converter.ConvertI2D(startPoint);
                 newObject.EndPoint = Converter.ConvertI2D(endPoint);
-                newObject.LinearObjectAssignments.Id = this.Project.Model.GenerateLinearObjectId();
+                newObject.LinearObjectAssignments.Id = this.Project.Model.GetNextLinearObjectId();
                 this.Project.Model.LinearObjects.Add(newObject);
                 linearObjects.Add(newObject);
             }
             // A zero offset is passed, so the collected objects are not moved. The call is made
             // only for its side effects on the project.
             MoveObjectsHelper.MoveLinearObjects(Project, linearObjects, new Point(), out var newOneDimensionalObjects);
-            this.EditorContext.Selection.LinearObjects.ResetLocalSelection();
-            this.EditorContext.Selection.LinearObjects.RemoveFromSelect(uselessLinesToRemove);
-            this.EditorContext.Selection.LinearObjects.AddToSelect(linearObjects);
+            this.EditorContext.Selection.LinearObjects.ClearSelection();
+            this.EditorContext.Selection.LinearObjects.RemoveFromSelection(uselessLinesToRemove);
+            this.EditorContext.Selection.LinearObjects.AddToSelection(linearObjects, true);
             return changed;
         }
 
@@ -568,14 +568,14 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                         uselessNodesToRemove.Add(node);
                     }
                     // A fresh id is assigned so the clone never shares an id with its source.
-                    cloneNode.Id = this.Project.Model.GenerateNodeId();
+                    cloneNode.Id = this.Project.Model.GetNextNodeId();
                     this.EditorContext.ProjectContext.Model.Nodes.Add(cloneNode);
                     objects.Add(cloneNode);
                 }
             }
-            this.EditorContext.Selection.Nodes.ResetLocalSelection();
-            this.EditorContext.Selection.Nodes.RemoveFromSelect(uselessNodesToRemove);
-            this.EditorContext.Selection.Nodes.AddToSelect(objects);
+            this.EditorContext.Selection.Nodes.ClearSelection();
+            this.EditorContext.Selection.Nodes.RemoveFromSelection(uselessNodesToRemove);
+            this.EditorContext.Selection.Nodes.AddToSelection(objects, true);
             return changed;
         }
 

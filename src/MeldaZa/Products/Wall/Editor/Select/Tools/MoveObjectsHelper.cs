@@ -31,7 +31,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
                 // The extents check runs after every object has moved, so one out-of-bounds object
                 // rejects the whole move.
-                if (extentsValidation.IsWithinExtents(true, true) == false)
+                if (extentsValidation.Validate(true, true) == false)
                 {
                     return false;
                 }
@@ -40,7 +40,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                 WallModelHelper.RoundAllCoordinates(editorContext.ProjectContext);
                 editorContext.Snapping.Cache.UpdateFromModelArgs(editorContext.ProjectContext);
                 editorContext.Selection.ClearExcludedTypes();
-                editorContext.Selection.State.Restore();
+                editorContext.Selection.State.UpdateSelection();
                 SelectToolHelper.ResetEditorState(editorContext);
 
                 return true;
@@ -63,7 +63,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                 // same spot that are all moving keep their own identity.
                 if (mergeTarget != null && !nodes.Contains(mergeTarget))
                 {
-                    mergeTarget.Assignments.Merge(modelNode.Assignments);
+                    mergeTarget.Assignments.CopyFrom(modelNode.Assignments);
                     wallModel.Nodes.Remove(modelNode);
                     modifiedNodes.Add(modelNode);
                     modifiedNodes.Add(mergeTarget);
@@ -77,7 +77,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                     originalNodes[modelNode] = modelNode;
                 }
             }
-            editorContext.Selection.Nodes.ReselectObjects(modifiedNodes);
+            editorContext.Selection.Nodes.AddToSelection(modifiedNodes, true);
             return originalNodes;
         }
 
@@ -157,7 +157,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         {
             WallPlatesHelper.OffsetAllShapes(editorContext, selectedShapes, vector);
 
-            editorContext.ModelContext.Geometry.RefreshSlabGeometries(selectedShapes, null);
+            editorContext.ModelContext.Geometry.AddShape(selectedShapes, null);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
     /// Splits every selected slab crossed by a two-click line. The first pick sets the start, the
     /// second the end; each slab with two or more resulting pieces is replaced by them.
     /// </summary>
-    internal sealed class SplitSlabsTool : EditorToolBase, IEditorTool, IChildWallEditorTool, LineTool
+    internal sealed class SplitSlabsTool : SelectionEditToolBase, IEditorTool, IChildWallEditorTool, LineTool
     {
         private readonly SelectStateInvalidator _selectionStateInvalidator;
         private bool _isEnabled;
@@ -58,12 +58,12 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                     // resets the state without showing the context menu.
                     if (_isEnabled)
                     {
-                        UpdateStatusBarMessageForState(MeldaZa.CoreAssets.Localizer.Strings.StringSpecifySplitLineStart, value, false, true);
+                        StartDynamicInput(MeldaZa.CoreAssets.Localizer.Strings.StringSpecifySplitLineStart, value, false, true);
                         return;
                     }
                     
                     Clear(shouldCleanup: false);
-                    UpdateStandardStatusBarMessageAndProperties();
+                    EndDynamicInput();
                 }
             }
         }
@@ -87,7 +87,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         public override void HandleDynamicInputCoordinateCommited(
              DynamicInputCoordinateEventArgs args)
         {
-            args.Handled = ProcessPickedPoint(args.Point, true);
+            args.Handled = SpecifyPoint(args.Point, true);
             if (args.Handled)
                 base.HandleDynamicInputCoordinateCommited(args);
         }
@@ -106,16 +106,16 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             base.HandleMouseDown(args, screenPosition, planePosition);
 
             // Right-click is consumed for cancelling, and a split needs slabs to be selectable.
-            if (ShouldConsumeMouseButton(args) || !HasSelectionEnabled(onlySlabs: true) || args.ChangedButton != MouseButton.Left)
+            if (TryHandleMouseButton(args) || !IsEditAllowed(requireSelection: true) || args.ChangedButton != MouseButton.Left)
                 return;
 
-            planePosition = Snapping(SnapMode.EndPoint, planePosition);
+            planePosition = GetPointUsedForMotion(SnapMode.EndPoint, planePosition);
             // The end point must lie farther than the snap tolerance from the start, which rejects
             // an accidental double click.
             if (_state == SplitStep.AwaitingEnd && !ShouldSnap(planePosition))
                 return;
             
-            var pointProcessed = ProcessPickedPoint(planePosition);
+            var pointProcessed = SpecifyPoint(planePosition);
             // A point accepted on mouse down makes the matching mouse up skip, so one click is not
             // picked twice.
             _mouseDownSet = pointProcessed;
@@ -126,16 +126,16 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             base.HandleMouseUp(args, screenPosition, planePosition);
             var slabsSelected = EditorContext.Selection.Slabs.SelectedObjects;
 
-            if (!HasSelectionEnabled(onlySlabs: true) || slabsSelected.Count < 1 || args.ChangedButton != MouseButton.Left
+            if (!IsEditAllowed(requireSelection: true) || slabsSelected.Count < 1 || args.ChangedButton != MouseButton.Left
                 || _mouseDownSet)
                 return;
 
-            planePosition = Snapping(SnapMode.EndPoint, planePosition);
+            planePosition = GetPointUsedForMotion(SnapMode.EndPoint, planePosition);
 
             if (_state == SplitStep.AwaitingEnd && !ShouldSnap(planePosition))
                 return;
 
-            ProcessPickedPoint(planePosition);
+            SpecifyPoint(planePosition);
         }
 
         public override void HandleMouseMove(MouseEventArgs args, System.Drawing.Point screenPosition, Point3D planePosition)
@@ -145,14 +145,14 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             // insertion point until a coordinate is typed.
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
 
-            if (!HasSelectionEnabled(onlySlabs: false) || !EditorContext.Selection.Slabs.SelectedObjects.Any())
+            if (!IsEditAllowed(requireSelection: false) || !EditorContext.Selection.Slabs.SelectedObjects.Any())
             {
                 // Losing the slab selection mid-line abandons the split.
                 Clear(shouldCleanup: true);
                 return;
             }
 
-            planePosition = Snapping(SnapMode.EndPoint, planePosition);
+            planePosition = GetPointUsedForMotion(SnapMode.EndPoint, planePosition);
 
             Editor.Invalidate();
             UpdateLine(planePosition);
@@ -165,7 +165,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         public override void HandleDynamicInputCoordinateSnapRequested(
              DynamicInputCoordinateSnapEventArgs args)
         {
-            args.SnappedPoint = Snapping(SnapMode.EndPoint, args.InputPoint);
+            args.SnappedPoint = GetPointUsedForMotion(SnapMode.EndPoint, args.InputPoint);
             base.HandleDynamicInputCoordinateSnapRequested(args);
         }
 
@@ -179,20 +179,20 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
 
-            planePosition = SnappedPosition(SnapMode.EndPoint, planePosition);
+            planePosition = GetPointUsedForMotion(SnapMode.EndPoint, planePosition);
 
-            Services.GuiController.StatusBar.ReportPoint(planePosition);
+            Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
             
             // The preview is drawn only while a start exists and slabs are still selected.
             if(_state == SplitStep.AwaitingEnd && EditorContext.Selection.Slabs.SelectedObjects.Count > 0)
-                DrawSplitLine(_definingStart, planePosition, Editor, RenderContext);
+                DrawSplitLine(_definingStart, planePosition, Editor, Editor.renderContext);
         }
 
-        public override bool ProcessPickedPoint(Point3D point, bool skipValidation = false)
+        public override bool SpecifyPoint(Point3D point, bool skipValidation = false)
         {
             var selectedShapes = EditorContext.Selection.Slabs.SelectedObjects;
 
-            if (HasSelectionEnabled(onlySlabs: true)
+            if (IsEditAllowed(requireSelection: true)
                  && selectedShapes.Count >= 1)
             {
                 if (_state == SplitStep.Idle)
@@ -202,10 +202,10 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                     _definingStart = new Point3D(point.X, point.Y, point.Z);
                     _definingEnd = new Point3D(point.X, point.Y, point.Z);
                     _state = SplitStep.AwaitingEnd;
-                    Services.GuiController.ShowPrompt(MeldaZa.CoreAssets.Localizer.Strings.StringMoveToolSpecifyEndPoint);
+                    Services.GuiController.SetApplicationTitle(MeldaZa.CoreAssets.Localizer.Strings.StringMoveToolSpecifyEndPoint);
 
-                    base.ProcessPickedPoint(point, skipValidation);
-                    UpdateStatusBarMessageForState(MeldaZa.CoreAssets.Localizer.Strings.StringSpecifySplitLineEnd, true, false, true);
+                    base.SpecifyPoint(point, skipValidation);
+                    StartDynamicInput(MeldaZa.CoreAssets.Localizer.Strings.StringSpecifySplitLineEnd, true, false, true);
                     Editor.DynamicInput.HandleEditorMousePositionChanged(point);
 
                     return true;
@@ -226,7 +226,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
                 if (TrySplit(splitLineStart, splitLineEnd))
                 {
-                    base.ProcessPickedPoint(point, skipValidation);
+                    base.SpecifyPoint(point, skipValidation);
                     Clear(shouldCleanup: false);
 
                     Services.MessageBus.RefreshToolbar();
@@ -237,9 +237,9 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             return false;
         }
 
-        protected override bool ShouldConsumeMouseButton(MouseButtonEventArgs args)
+        protected override bool TryHandleMouseButton(MouseButtonEventArgs args)
         {
-            var canceledClickRight = base.ShouldConsumeMouseButton(args);
+            var canceledClickRight = base.TryHandleMouseButton(args);
             // Every button event is marked handled, so none reaches the viewport, even when not
             // consumed.
             args.Handled = true;
@@ -255,12 +255,12 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
 
             if (IsEnabled)
-                UpdateStatusBarMessageForState(MeldaZa.CoreAssets.Localizer.Strings.StringSpecifySplitLineStart, true, false, true);
+                StartDynamicInput(MeldaZa.CoreAssets.Localizer.Strings.StringSpecifySplitLineStart, true, false, true);
 
-            ClearPreview();
+            ResetDynamicInput();
             if (shouldCleanup)
             {
-                UpdateStandardStatusBarMessageAndProperties();
+                EndDynamicInput();
                 Services.MessageBus.ShowContextMenu(this);
             }
 
@@ -272,7 +272,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             start = editor.WorldToScreen(start);
             end = editor.WorldToScreen(end);
 
-            renderContext.SetColorWireframe(DrawingConstants.SplitLineColor, false);
+            renderContext.SetColorWireframe(DrawingConstants.LineColor, false);
             // Screen coordinates are used because the dashed line is drawn as an overlay.
             renderContext.SetLineStipple(1, 0xF0F, editor.Viewports[0].Camera);
             renderContext.EnableLineStipple(true);
@@ -282,7 +282,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
         private bool ShouldSnap(Point3D position)
         {
-            return IsBeyondTolerance(_definingStart, position, EditorContext.Snapping.GetSnapTolerance());
+            return HaveXyDifference(_definingStart, position, EditorContext.Snapping.GetSnapTolerance());
         }
 
         private void UpdateLine(Point3D point)
@@ -290,7 +290,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             if (_state == SplitStep.AwaitingEnd)
             {
                 _definingEnd = point;
-                Renderer.InvalidateOverlay();
+                ((ViewportRenderer)Renderer).InvalidateEditor();
             }
         }
         
@@ -298,7 +298,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         {
             // Pieces inherit the original's assignments and get plate shapes before the original
             // is removed.
-            splittedSlabs.ForEach(s => s.Assignments.AssignChainTo(original.Assignments));
+            splittedSlabs.ForEach(s => s.Assignments.CopyFrom(original.Assignments));
             splittedSlabs.ForEach(s => WallPlatesHelper.AddPlateShape(Project.Model, s, s.Assignments.PlateDefinition, s.Assignments.PlateType));
             RemoveFromModel(EditorContext, new List<ShapeModel> { original });
 
@@ -309,12 +309,12 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             var otherShapes = Project.Model.Shapes.Except(splittedSlabs).Where(s => s.Assignments.Order >= order);
 
             otherShapes.ForEach(s => s.Assignments.Order += splittedSlabs.Count - 1);
-            splittedSlabs.ForEach((s, i) => s.Assignments.Order = order + i);
+            splittedSlabs.ForEachIndexed((s, i) => s.Assignments.Order = order + i);
 
             // Deselecting the removed original and selecting the pieces keeps the selection on
             // shapes that still exist.
             EditorContext.Selection.Slabs.Select(original, true);
-            EditorContext.Selection.Slabs.SelectUnits(splittedSlabs.ToList(), true);
+            EditorContext.Selection.Slabs.Select(splittedSlabs.ToList(), true);
         }
 
         private bool TrySplit(Point splitLineStart, Point splitLineEnd)
@@ -347,17 +347,17 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
                 // Geometry and snapping caches are invalidated inside the undoable step, so they
                 // stay in line with the changed shapes.
-                EditorContext.ModelContext.Geometry.InvalidateCache(); 
+                EditorContext.ModelContext.Geometry.RebuildGeometries(); 
                 EditorContext.SnappingCache.UpdateFromModelArgs(Project); 
                 SelectToolHelper.ResetEditorState(EditorContext);
                 return somethingWasDone;
             });
-            Selection.State.TryClearSelection();
+            Selection.TryClearSelection();
             Services.MessageBus.RefreshToolbar();
-            _selectionStateInvalidator.UpdateStateForChangedSlabs(EditorContext, false, true);
-            Renderer.RefreshEntities();
-            Renderer.RefreshLabels();
-            Renderer.RegenerateLayer(RenderMode.Surfaces);
+            _selectionStateInvalidator.SynchronizeSelection(EditorContext, false, true);
+            Renderer.SlabsRenderer.Render();
+            Renderer.UpdateAll();
+            ((ViewportRenderer)Renderer).RenderExtruded(RenderMode.Forced);
             Clear(shouldCleanup: false);
 
             // Once an eligible slab exists, this reports success and the tool resets even if no

@@ -1,11 +1,12 @@
 using jo;
+using MeldaZa.Products.Wall.Editor.API;
 
 namespace SelectScopeViewModels
 {
     /// <summary>
     /// The contract the program registers SplitSlabsTool under.
     /// </summary>
-    internal interface LineTool : IEditorTool
+    internal interface LineTool : IChildWallEditorTool
     {
     }
 }

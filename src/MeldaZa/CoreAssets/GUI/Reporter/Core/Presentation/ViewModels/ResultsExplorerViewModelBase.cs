@@ -114,6 +114,15 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
             }
         }
 
+        /// <summary>Shows the table chosen in the tree.</summary>
+        public void ShowOption(ResultsContentOption option)
+        {
+            if (option != null && !option.IsHeader)
+            {
+                RefreshOption(option);
+            }
+        }
+
         public virtual void OnClosing()
         {
             IsBusy = false;

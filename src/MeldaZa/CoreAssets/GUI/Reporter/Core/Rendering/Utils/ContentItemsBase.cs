@@ -53,6 +53,16 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Utils
 
     public static class ReportOptionsHelper
     {
+        /// <summary>Checks the option, everything below it and every option above it.</summary>
+        public static void CheckOption(Option option)
+        {
+            option.Visible(true);
+            for (Option parent = option.Parent; parent != null; parent = parent.Parent)
+            {
+                parent.IsChecked = true;
+            }
+        }
+
         /// <summary>
         /// True when the nodes still match the options: the same number of children under each,
         /// with the labels the label function gives.

@@ -23,7 +23,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
     /// <summary>
     /// Defines a tool used to modify a stiffener.
     /// </summary>
-    internal sealed class ModifyStiffenerToolImpl : EditorToolBase, jo.IEditorTool, IMultiToolChild
+    internal sealed class ModifyStiffenerToolImpl : MeldaZa.Products.Wall.Editor.Select.Tools.SelectionEditToolBase, jo.IEditorTool, IMultiToolChild
     {
         #region Fields
 
@@ -109,10 +109,10 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
         }
 
         /// <inheritdoc/>
-        public override bool CommitPoint(Point3D position, bool doubleClick = false)
+        public override bool SpecifyPoint(Point3D position, bool doubleClick = false)
         {
             var selectedStiffeners = this.EditorContext.Selection.LinearObjects.SelectedObjects;
-            if (!this.IsToolEnabled(true))
+            if (!this.IsEditAllowed(true))
             {
                 return false;
             }
@@ -130,9 +130,9 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
 
             if (this.workingPoint != null)
             {
-                base.CommitPoint(position, doubleClick);
+                base.SpecifyPoint(position, doubleClick);
                 this.State = ToolState.Placing;
-                this.SetCommandPromptText(Strings.StringSpecifyOffsetDistance, true, false, false);
+                this.StartDynamicInput(Strings.StringSpecifyOffsetDistance, true, false, false);
 
                 // Clicking again on the grip just picked opens the numeric input; anything other
                 // than a commit cancels the whole edit.
@@ -180,8 +180,8 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             this.offsetIsValid = true;
             this.workingPoints.Clear();
             this.Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-            this.UpdateCommandPrompt();
-            this.Services.Renderer.TryRegenerateAllSelectionPasses();
+            this.EndDynamicInput();
+            this.Services.Renderer.StiffenersRenderer.Refresh();
         }
 
         public void Reset()
@@ -193,7 +193,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
         {
             base.HandleMouseUp(args, screenPosition, planePosition);
 
-            if (!this.IsToolEnabled(true) || args.ChangedButton != MouseButton.Left || !this.CanExecuteCommand())
+            if (!this.IsEditAllowed(true) || args.ChangedButton != MouseButton.Left || !this.CanExecuteCommand())
             {
                 return;
             }
@@ -202,15 +202,15 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
 
             // When nothing snaps, the fixed fallback snap mode is applied to the raw plane
             // position.
-            planePosition = point ?? this.ApplyFallbacks(FallbackSnapMode, planePosition);
+            planePosition = point ?? this.GetPointUsedForMotion(FallbackSnapMode, planePosition);
 
-            this.CommitPoint(planePosition);
+            this.SpecifyPoint(planePosition);
         }
 
         public override void HandleMouseDown(MouseButtonEventArgs args, Point screenPosition, Point3D planePosition)
         {
             base.HandleMouseDown(args, screenPosition, planePosition);
-            if (this.TryHandleMouseButton(args) || !this.CanExecuteCommand() || args.ChangedButton != MouseButton.Left || !this.IsToolEnabled(true))
+            if (this.TryHandleMouseButton(args) || !this.CanExecuteCommand() || args.ChangedButton != MouseButton.Left || !this.IsEditAllowed(true))
             {
                 return;
             }
@@ -232,7 +232,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
         {
             base.HandleMouseMove(args, screenPosition, planePosition);
             this.Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-            if (this.IsToolEnabled(false) && this.CanExecuteCommand())
+            if (this.IsEditAllowed(false) && this.CanExecuteCommand())
             {
                 this.UpdateViewports();
             }
@@ -241,7 +241,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
         public override void HandleDrawOverlay(Workspace.DrawSceneParams data, Point screenPosition, Point3D planePosition)
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
-            if (planePosition == null || !this.CanExecuteCommand() || !this.IsToolEnabled(true))
+            if (planePosition == null || !this.CanExecuteCommand() || !this.IsEditAllowed(true))
             {
                 return;
             }
@@ -250,12 +250,12 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
 
             var snapped = this.EditorContext.Snapping.PerformSnap(this.workingPoints, planePosition, this.EditorContext.Snapping.GetSnapTolerance());
 
-            this.RenderContext.SetLineSizeExt(1f);
-            this.Services.GuiController.StatusBar.SetPanelText(planePosition);
+            this.Editor.renderContext.SetLineSizeExt(1f);
+            this.Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
             if (this.workingPoint == null)
             {
-                if (this.Selection.LinearObjects.Single)
+                if (this.Selection.LinearObjects.NoOfSelectedObjects == 1)
                 {
                     this.RenderGrips(this.workingPoints.ToArray());
                 }
@@ -263,13 +263,13 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 var tempSnapped = this.EditorContext.Snapping.PerformSnap(this.workingPoints, planePosition, this.EditorContext.Snapping.GetSnapTolerance());
                 if (tempSnapped != null)
                 {
-                    this.RenderSnap(tempSnapped, true);
+                    this.DrawSnapPoint(tempSnapped, true);
                 }
             }
             else if (this.workingPoint != null && this.workingStiffener != null)
             {
-                this.RenderLine(this.workingPoint, DrawingConstants.Yellow, 5f, null);
-                planePosition = snapped ?? this.ApplyOverlayFallbacks(FallbackSnapMode, planePosition);
+                this.DrawPoint(this.workingPoint, System.Drawing.Color.Yellow, 5f, null);
+                planePosition = snapped ?? this.GetPointUsedForMotion(FallbackSnapMode, planePosition);
                 // The cursor is projected onto the stiffener's line, so dragging only changes its
                 // length and never its direction.
                 planePosition = Converter.ConvertD3D(DefinitionsHelper.GetPointAtCoordinate(this.workingStiffener, planePosition.X, planePosition.Y), 0);
@@ -278,7 +278,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 // The end not being dragged stays fixed; the preview runs from it to the projected
                 // cursor point.
                 var otherStiffenerpPoint = this.workingPoints[0] == this.workingPoint ? this.workingPoints[1] : this.workingPoints[0];
-                var stiffener = new LinearObjectModel((ILinearObjectDefinition)this.workingStiffener)
+                var stiffener = new LinearObjectModel((MeldaZa.Products.Wall.Model.Entities.ILinearObjectDefinition)this.workingStiffener)
                 {
                     StartPoint = Converter.ConvertI2D(otherStiffenerpPoint),
                     EndPoint = Converter.ConvertI2D(planePosition)
@@ -307,7 +307,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             // lengthens the stiffener past where it was dragged to.
             var direction = this.GetOffsetDirection(this.targetPoint, this.workingOffsetDistance);
             var otherStiffenerPoint = this.workingPoints[0] == this.workingPoint ? this.workingPoints[1] : this.workingPoints[0];
-            var wingleArmObjectModel = new LinearObjectModel((ILinearObjectDefinition)this.workingStiffener);
+            var wingleArmObjectModel = new LinearObjectModel((MeldaZa.Products.Wall.Model.Entities.ILinearObjectDefinition)this.workingStiffener);
             wingleArmObjectModel.StartPoint = Converter.ConvertI2D(otherStiffenerPoint);
             wingleArmObjectModel.EndPoint = Converter.ConvertI2D(this.targetPoint + direction);
             DefinitionsHelper.NormalizeDirection(wingleArmObjectModel);
@@ -441,7 +441,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 return false;
             }
 
-            var stiffener = this.EditorContext.Selection.LinearObjects.GetLastSelectedObject();
+            var stiffener = this.EditorContext.Selection.LinearObjects.SelectedObjects.LastOrDefault();
             return stiffener != null;
         }
 
@@ -462,7 +462,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             {
                 // The grip currently being dragged is drawn highlighted.
                 var isWorkingPoint = point == this.workingPoint;
-                this.RenderSnap(point, isWorkingPoint);
+                this.DrawSnapPoint(point, isWorkingPoint);
             }
         }
 
@@ -485,16 +485,16 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             this.workingStiffener.StartPoint = wingleArmObjectModel.StartPoint;
             this.workingStiffener.EndPoint = wingleArmObjectModel.EndPoint;
             MoveObjectsHelper.MoveLinearObjects(this.EditorContext.ProjectContext, new List<LinearObjectModel> { this.workingStiffener }, default(CoreAssets.Infrastructure.Data.Point), out _);
-            if (!this.Services.ExtentsValidation.TryValidateExtents(true, true))
+            if (!this.Services.ExtentsValidation.Validate(true, true))
             {
                 return false;
             }
 
             // The snapping cache is rebuilt so later snaps use the new end points.
             this.Services.SnappingCache.UpdateFromModelArgs(this.Project);
-            this.Services.Renderer.ClearSelection();
+            this.Services.Renderer.StiffenersRenderer.Refresh();
             SelectToolHelper.ResetEditorState(this.EditorContext);
-            this.Services.Renderer.Regenerate(CustomEntities.RenderMode.Default);
+            ((CustomEntities.ViewportRenderer)this.Services.Renderer).RenderExtruded(CustomEntities.RenderMode.Default);
             return true;
         }
 

@@ -32,7 +32,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
     /// The state goes Idle, then VertexPicked on mouse down, then Dragging once the snapped pointer
     /// is back at the picked corner.
     /// </summary>
-    internal sealed class MoveVertexToolImpl : EditorToolBase, IEditorTool, IMultiToolChild
+    internal sealed class MoveVertexToolImpl : MeldaZa.Products.Wall.Editor.Select.Tools.SelectionEditToolBase, IEditorTool, IMultiToolChild
     {
         private VertexToolState state;
 
@@ -95,15 +95,15 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             state = VertexToolState.Idle;
             startPoint = null;
             currentPoint = null;
-            Services.Renderer.UnloadRenderable();
-            UpdateAllSettings();
+            ((ViewportRenderer)Services.Renderer).InvalidateEditor();
+            EndDynamicInput();
             base.Cancel();
         }
 
         public override void HandleMouseDown(MouseButtonEventArgs args, Point screenPosition, Point3D planePosition)
         {
             base.HandleMouseDown(args, screenPosition, planePosition);
-            if (!MarkMouseDownHandled(args) && IsActive(true) && args.ChangedButton == MouseButton.Left)
+            if (!TryHandleMouseButton(args) && IsEditAllowed(true) && args.ChangedButton == MouseButton.Left)
             {
                 if (!UpdateSelectedPolygon())
                 {
@@ -113,8 +113,8 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 // Rebuilds both caches from the current outline before snapping, so the picked
                 // corner matches the polygon as it is now.
                 Reset();
-                DataPoint3D? point3D = SnappingProviderHelper.GetNearestPoint(snapPoints,
-                    new DataPoint3D(planePosition.X, planePosition.Y), EditorContext.Snapping.GetTraceBoundary());
+                DataPoint? point3D = snapPoints.GetNearestPoint(
+                    new DataPoint(planePosition.X, planePosition.Y), EditorContext.Snapping.GetSnapTolerance());
                 if (point3D.HasValue)
                 {
                     planePosition = new Point3D(point3D.Value.X, point3D.Value.Y);
@@ -126,7 +126,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                     {
                         startPoint = planePosition;
                         state = VertexToolState.VertexPicked;
-                        ShowPrompt(Strings.StringSpecifyTranslation, true, true, true);
+                        StartRelativeDynamicInput(Strings.StringSpecifyTranslation, true, true, true);
                         Editor.DynamicInput.Config.LastInputPoint = planePosition;
                         return;
                     }
@@ -145,7 +145,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
         public override void HandleMouseMove(MouseEventArgs args, Point screenPosition, Point3D planePosition)
         {
             base.HandleMouseMove(args, screenPosition, planePosition);
-            if (!IsActive(false))
+            if (!IsEditAllowed(false))
             {
                 return;
             }
@@ -154,14 +154,14 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             // currentPoint becomes null away from any corner, so no hover marker is drawn.
             if (state == VertexToolState.Idle)
             {
-                DataPoint3D? point3D = SnappingProviderHelper.GetNearestPoint(snapPoints,
-                    new DataPoint3D(planePosition.X, planePosition.Y), EditorContext.Snapping.GetTraceBoundary());
+                DataPoint? point3D = snapPoints.GetNearestPoint(
+                    new DataPoint(planePosition.X, planePosition.Y), EditorContext.Snapping.GetSnapTolerance());
                 currentPoint = point3D.HasValue ? new Point3D(point3D.Value.X, point3D.Value.Y) : null;
                 planePosition = currentPoint ?? planePosition;
             }
             else
             {
-                planePosition = SnapPoint(SnapMode.Default, planePosition);
+                planePosition = GetPointUsedForMotion(SnapMode.Default, planePosition);
                 currentPoint = planePosition;
             }
 
@@ -179,28 +179,28 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
         public override void HandleMouseUp(MouseButtonEventArgs args, Point screenPosition, Point3D planePosition)
         {
             base.HandleMouseUp(args, screenPosition, planePosition);
-            if (IsActive(true) && args.ChangedButton == MouseButton.Left)
+            if (IsEditAllowed(true) && args.ChangedButton == MouseButton.Left)
             {
-                planePosition = SnapPoint(SnapMode.Default, planePosition);
+                planePosition = GetPointUsedForMotion(SnapMode.Default, planePosition);
                 // A release whose grid-snapped position still equals the start point is taken as a
                 // plain click. It then commits, which does nothing unless Dragging was reached.
                 // Any other release opens typed-coordinate input instead, and anything other than
                 // a commit cancels the pick.
-                Point3D point3D = SnapPoint(SnapMode.SnappingGrid, planePosition);
+                Point3D point3D = GetPointUsedForMotion(SnapMode.SnappingGrid, planePosition);
                 if (ArePointsEqual(point3D, startPoint))
                 {
-                    TryCommitPoint(planePosition, false);
+                    SpecifyPoint(planePosition, false);
                     return;
                 }
 
-                ShowPrompt(Strings.StringSpecifyTranslation, true, false, true);
+                StartRelativeDynamicInput(Strings.StringSpecifyTranslation, true, false, true);
                 Editor.DynamicInput.Config.LastInputPoint = planePosition;
                 if (Editor.DynamicInput.OpenInputDirectly(new Point3D()) != DynamicInputResultState.Commited)
                 {
                     Cancel();
                 }
 
-                UpdateAllSettings();
+                EndDynamicInput();
                 return;
             }
         }
@@ -208,28 +208,28 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
         public override void HandleDrawOverlay(DrawSceneParams data, Point screenPosition, Point3D planePosition)
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
-            if (UpdateSelectedPolygon() && IsActive(true))
+            if (UpdateSelectedPolygon() && IsEditAllowed(true))
             {
                 // With currentPoint null, or while idle, this returns the unchanged closed
                 // outline.
                 List<Point3D> list = GetTranslatedVertices(currentPoint);
-                DrawPoints(list, DrawingConstants.SupportingPointColor, 7.0f);
-                DrawPoints(list, DrawingConstants.SupportingPointHighlightColor, 5.0f);
+                DrawPoints(list, DrawingConstants.SelectedColor, 7.0f);
+                DrawPoints(list, DrawingConstants.HighlightFillColor, 5.0f);
                 if (state != VertexToolState.Idle)
                 {
-                    DrawSnapMarker(SnapMode.Default, planePosition);
+                    DrawSnapPoint(GetPointUsedForMotion(SnapMode.Default, planePosition));
                     // The preview is coloured by the same validity check that the commit applies.
                     HighlightMode material = WallModelHelper.IsValidPolygon(list) ? HighlightMode.Valid : HighlightMode.Invalid;
                     WallPlatesHelper.RenderPlateOutlines(list, EditorContext, material, ShapeType.Solid);
                 }
                 else
                 {
-                    DrawPoint(currentPoint, DrawingConstants.SupportingPointHoverColor, 5.0f, null);
+                    DrawPoint(currentPoint, DrawingConstants.NewColor, 5.0f, null);
                 }
 
                 if (state == VertexToolState.Dragging)
                 {
-                    DrawTranslationLine(startPoint, currentPoint);
+                    DrawDashLine(startPoint, currentPoint);
                     return;
                 }
 
@@ -237,11 +237,11 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             }
         }
 
-        public override bool TryCommitPoint(Point3D point, bool isDynamicInput = false)
+        public override bool SpecifyPoint(Point3D point, bool isDynamicInput = false)
         {
             // The base result is returned as-is when no drag is active. During a drag, a false
             // return means the outline was rejected or the undoable save failed.
-            bool flag = base.TryCommitPoint(point, isDynamicInput);
+            bool flag = base.SpecifyPoint(point, isDynamicInput);
             if (state == VertexToolState.Dragging)
             {
                 List<Point3D> list = GetTranslatedVertices(point);
@@ -262,22 +262,22 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                     // Resets the shape before the first area's vertices are replaced with the new
                     // integer-converted points.
                     shapeModel.ResetToPolygon();
-                    polygon.UpdateVertices(list.Select((Point3D a) => MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Converter.ConvertI3D(a)));
-                    if (!Services.ExtentsValidation.ValidateAndNotify(true, true))
+                    polygon.SetPoints(list.Select((Point3D a) => MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Converter.ConvertI2D(a)));
+                    if (!Services.ExtentsValidation.Validate(true, true))
                     {
                         return false;
                     }
                     // The snapping and geometry caches hold the old corners, so they are cleared
                     // after the change.
                     Services.SnappingCache.UpdateFromModelArgs(Project);
-                    EditorContext.ModelContext.Geometry.InvalidateCache(
-                        EditorContext.Selection.Slabs.SelectedObjects, null);
+                    EditorContext.ModelContext.Geometry.AddShape(
+                        new ShapeModel[0], EditorContext.Selection.Slabs.SelectedObjects);
                     SelectToolHelper.ResetEditorState(EditorContext);
-                    using (Services.Viewports.Renderer.CreateShadingOptions())
+                    using (((ViewportRenderer)Services.Viewports.Renderer).BeginRenderScope())
                     {
-                        Services.Viewports.Renderer.AddTemporarySettings();
-                        Renderer.TrySetDisplayMode(RenderMode.Shaded);
-                        Services.Viewports.ActiveEditor.Renderer.SlabsRenderer.DisplayAll();
+                        Services.Viewports.Renderer.UpdateAll();
+                        ((ViewportRenderer)Renderer).RenderExtruded(RenderMode.Default);
+                        Services.Viewports.ActiveEditor.Renderer.SlabsRenderer.Render();
                     }
                     return true;
                 }))
@@ -298,7 +298,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             // never came back over the start point.
             state = VertexToolState.Dragging;
             currentPoint = args.Point;
-            TryCommitPoint(currentPoint, true);
+            SpecifyPoint(currentPoint, true);
             args.Handled = true;
         }
 
@@ -317,14 +317,14 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 if (!flag)
                 {
                     args.ErrorMessage = Strings.StringInvalidGeometry;
-                    Renderer.UnloadRenderable();
+                    ((ViewportRenderer)Renderer).InvalidateEditor();
                 }
             }
         }
 
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
-            args.SnappedPoint = SnapPoint(SnapMode.Default, args.InputPoint);
+            args.SnappedPoint = GetPointUsedForMotion(SnapMode.Default, args.InputPoint);
             base.HandleDynamicInputCoordinateSnapRequested(args);
         }
 
@@ -338,12 +338,20 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             }
         }
 
-        protected override bool MarkMouseDownHandled(MouseButtonEventArgs args)
+        protected override bool TryHandleMouseButton(MouseButtonEventArgs args)
         {
             // Writes the result into args.Handled, so the click is marked as handled before it
             // reaches any other tool.
-            args.Handled = base.MarkMouseDownHandled(args);
+            args.Handled = base.TryHandleMouseButton(args);
             return args.Handled;
+        }
+
+        /// <summary>
+        /// True when both points are given and lie at the same X and Y.
+        /// </summary>
+        private static bool ArePointsEqual(Point3D first, Point3D second)
+        {
+            return first != null && second != null && first.X == second.X && first.Y == second.Y;
         }
 
         private List<Point3D> GetTranslatedVertices(Point3D point)

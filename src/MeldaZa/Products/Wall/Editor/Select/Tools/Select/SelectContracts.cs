@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using MeldaZa.Products.Wall.Editor.Select.Core;
+using MeldaZa.Products.Wall.Model.Entities;
+
 namespace WallEditing
 {
     /// <summary>
@@ -5,5 +9,18 @@ namespace WallEditing
     /// </summary>
     internal interface ClipboardService
     {
+        List<NodeModel> Nodes { get; }
+
+        List<LinearObjectModel> Stiffeners { get; }
+
+        List<ShapeModel> Slabs { get; }
+
+        bool ContainsAnyItem { get; }
+
+        void ClearItems();
+
+        void DoCopy(SelectionManager selection);
+
+        devDept.Geometry.Point3D GetBoundsCenter();
     }
 }

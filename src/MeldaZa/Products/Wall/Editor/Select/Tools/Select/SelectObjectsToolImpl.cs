@@ -12,6 +12,7 @@ using Palettes;
 using SelectScopeViewModels;
 using StiffenerEditing;
 using MeldaZa.CoreAssets.AppFramework.Editor.Selection;
+using MeldaZa.Products.Wall.Editor.Select.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
@@ -101,7 +102,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
 
         // A working child tool absorbs the cancel; the selection stays intact so a single Escape
         // only leaves the child.
-        if (TryCancelIfChildToolIsWorking()) return;
+        if (TryCancelChild()) return;
 
         // The state is captured before being reset: only a cancel issued while already idle clears
         // the selection, so the first Escape ends a drag and the second one deselects.
@@ -111,14 +112,14 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
 
         if (lastState == ToolState.Idle)
         {
-            if (Selection.AnySelected())
+            if (Selection.HasAnySelection())
             {
                 ClearSelection();
             }
 
             // After the selection has been cleared, any child tool that still reports work is
             // cancelled as well.
-            TryCancelIfChildToolIsWorking();
+            TryCancelChild();
         }
         
         Editor.Invalidate();
@@ -133,10 +134,10 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         // moved far enough from the drag origin to pass the ortho check; before that the normal
         // hover drawing is shown.
         bool isGhost = _state == ToolState.MovingSelection && Selection.MustBeUsedGhosts() &&
-                       IsMustDoOrtho(_translationStartPointBeforeOrtho, planePosition, EditorContext.Snapping.GetOrtho());
+                       IsMustDoOrtho(_translationStartPointBeforeOrtho, planePosition, Services.SettingsManager.OrthoEnabled);
         var driver = isGhost ? SnapMode.GhostDraw : SnapMode.Default;
 
-        if (ReactOnModelDraw(data, screenPosition, planePosition))
+        if (TryDrawOverlay(data, screenPosition, planePosition))
         {
             return;
         }
@@ -145,7 +146,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         // the ghost show the snapped position rather than the raw one.
         planePosition = OrthoOrSnap(driver, planePosition, _translationStartPointBeforeOrtho);
 
-        Services.GuiController.StatusBar.ShowCoordinates(planePosition);
+        Services.GuiController.StatusBar.UpdateCoordinates(planePosition);
 
         if (isGhost)
         {
@@ -163,13 +164,13 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
             if (Selection.Nodes.Hovered.Count == 1)
             {
                 int size = LoadRenderExtensions.NodePixelSize(EditorContext.RenderContext);
-                DrawNode(Selection.Nodes.Hovered.Last().Point, DrawingConstants.NodePoint, size);
+                DrawNode(Selection.Nodes.Hovered.Last().Point, DrawingConstants.SelectedNodeColor, size);
             }
 
             if (Selection.Slabs.Hovered.Count == 1)
             {
                 var hoveredSlab = Selection.Slabs.Hovered.Last();
-                var plateOutline = WallPlatesHelper.GetShapeOutlinePoints(Settings, hoveredSlab, null);
+                var plateOutline = WallPlatesHelper.GetShapeOutlinePoints(Services.SettingsManager, hoveredSlab, null);
                 WallPlatesHelper.RenderPlateOutlines(plateOutline,EditorContext,HighlightMode.Hovered,hoveredSlab.Assignments.PlateType);
             }
 
@@ -183,7 +184,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         // point; the move handler selects with the rectangle from the previous pass.
         if (_isOrtho && _state == ToolState.RectangleSelecting)
         {
-            _drawRect = RectangleSelectionHelper.GetRectangleF(_startPosition, _endPosition, Editor, RenderContext, Renderer);
+            _drawRect = RectangleSelectionHelper.DrawSelectionRectangle(_startPosition, _endPosition, Editor, Editor.renderContext, Renderer);
         }
 
         // Snap settings are restored only in normal drawing; ghost drawing keeps the ghost snap
@@ -197,7 +198,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
     public override void HandleMouseDown(System.Windows.Input.MouseButtonEventArgs args, System.Drawing.Point screenPosition, Point3D planePosition)
     {
         base.HandleMouseDown(args, screenPosition, planePosition);
-        if (ReactOnMouseDown(args, screenPosition, planePosition))
+        if (TryMouseDown(args, screenPosition, planePosition))
         {
             return;
         }
@@ -238,13 +239,13 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
                 _state = ToolState.RectangleSelecting;
                 _isOrtho = true;
                 _startPosition = screenPosition;
-                RectangleSelectionHelper.GetRectangleF(_startPosition, _endPosition, Editor, RenderContext, Renderer);
+                RectangleSelectionHelper.DrawSelectionRectangle(_startPosition, _endPosition, Editor, Editor.renderContext, Renderer);
 
                 if (!IsControlPressed())
                 {
                     // Without Ctrl a new selection area replaces the old one; with Ctrl the
                     // rectangle adds to the current selection.
-                    Selection.StartSelectionArea();
+                    Selection.TryClearSelection();
                 }
             }
         }
@@ -259,20 +260,20 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         _currentMousePosition = new Point3D(planePosition.X, planePosition.Y);
 
         if (!ForceToHandleDraw(false)) return;
-        if (ReactOnMouseMove(args, screenPosition, planePosition))
+        if (TryMouseMove(args, screenPosition, planePosition))
         {
             return;
         }
 
         planePosition = new Point3D(planePosition.X, planePosition.Y);
-        Selection.ClearHighlight();
+        Selection.ResetAllManagers();
 
         if (_state == ToolState.Idle)
         {
             // An empty exclusion set means every node under the cursor may be hovered.
-            var tempSelectRes = Selection.Selector.Select(planePosition, new HashSet<NodeModel>());
+            var tempSelectRes = Selection.Selector.SelectAtPoint(planePosition, new HashSet<NodeModel>());
             Selection.AddNodesByResult(tempSelectRes);
-            Renderer.UpdateByEditorWorkspace();
+            ((ViewportRenderer)Renderer).InvalidateEditor();
         }
         else if (_state == ToolState.RectangleSelecting && _startPointSnappedTo != null)
         {
@@ -281,23 +282,23 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
                 Selection.CancelTranslation();
             }
 
-            var from = Selection.Selector.Select(_drawRect);
+            var from = Selection.Selector.SelectInRectangle(_drawRect);
             Selection.AddNodesByResult(from);
-            Renderer.UpdateByEditorWorkspace();
+            ((ViewportRenderer)Renderer).InvalidateEditor();
         }
         else if (_state == ToolState.MovingSelection &&
-                 IsMustDoOrtho(_translationStartPointBeforeOrtho, planePosition, EditorContext.Snapping.GetOrtho()))
+                 IsMustDoOrtho(_translationStartPointBeforeOrtho, planePosition, Services.SettingsManager.OrthoEnabled))
         {
             // The ortho origin is moved to the latest input point each time the ortho threshold is
             // passed during a drag.
-            _translationStartPointBeforeOrtho = LastInputPoint;
+            _translationStartPointBeforeOrtho = planePosition;
 
             if (!EditorContext.Settings.DynamicInput.Enabled)
             {
                 Viewports.Redraw();
             }
 
-            ShowInfoMsgInStatusBar(Strings.StringSpecifyTranslation, true, true, true);
+            Services.GuiController.SetApplicationTitle(Strings.StringSpecifyTranslation);
         }
     }
 
@@ -306,7 +307,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         base.HandleMouseUp(args, screenPosition, planePosition);
         if (ForceToHandleDraw(true) && args.ChangedButton == System.Windows.Input.MouseButton.Left)
         {
-            if (ReactOnMouseUp(args, screenPosition, planePosition))
+            if (TryMouseUp(args, screenPosition, planePosition))
             {
                 return;
             }
@@ -319,7 +320,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
             {
                 // A drop that never passed the ortho threshold applies no move and only clears the
                 // ghost, so a click on a selected item does not shift it.
-                if (IsMustDoOrtho(_translationStartPointBeforeOrtho, planePosition, EditorContext.Snapping.GetOrtho()))
+                if (IsMustDoOrtho(_translationStartPointBeforeOrtho, planePosition, Services.SettingsManager.OrthoEnabled))
                 {
                     planePosition = OrthoOrSnap(SnapMode.GhostDraw, planePosition, _translationStartPointBeforeOrtho);
                     _translationEndPoint = planePosition;
@@ -327,7 +328,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
                 }
                 else
                 {
-                    Renderer.Clear();
+                    ((ViewportRenderer)Renderer).InvalidateEditor();
                 }
 
                 CancelTranslation();
@@ -344,7 +345,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
     public override void HandleDynamicInputCoordinateCommited(DynamicInputCoordinateEventArgs args)
     {
         base.HandleDynamicInputCoordinateCommited(args);
-        if (ReactOnDynamicInputCoordinateCommited(args)) return;
+        if (TryCommitDynamicInput(args)) return;
 
         // A typed coordinate ends the drag at once with that exact point as the target, without
         // snapping.
@@ -357,7 +358,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
 
     public override void HandleKeyUp(System.Windows.Input.KeyEventArgs args)
     {
-        if (ReactOnKeyUp(args)) return;
+        if (TryKeyUp(args)) return;
 
         base.HandleKeyUp(args);
         // Delete is handled on key up; the Ctrl shortcuts are handled on key down.
@@ -376,7 +377,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
     {
         base.HandleKeyDown(args);
 
-        if (ReactOnKeyDown(args))
+        if (TryKeyDown(args))
         {
             return;
         }
@@ -400,7 +401,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         {
             // Cut copies before it deletes, because deleting empties the selection that the copy
             // reads.
-            if (EditorContext.Selection.AnyObjectSelected())
+            if (EditorContext.Selection.HasAnySelection())
             {
                 CopySelection();
                 DeleteSelection();
@@ -411,7 +412,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
 
     public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
     {
-        if (ReactDynamicInputCoordinateSnapRequested(args))
+        if (TrySnapDynamicInput(args))
         {
             return;
         }
@@ -425,14 +426,14 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
 
     public override void HandleDynamicInputCoordinateChange(DynamicInputCoordinateEventArgs args)
     {
-        if (TrySetCoordinatesFromDynamicInputByBase(args)) return;
+        if (OnDynamicInputCoordinateChanged(args)) return;
 
         base.HandleDynamicInputCoordinateChange(args);
     }
 
     public override void HandleDynamicInputCoordinateValidation(DynamicInputValueValidationEventArgs args)
     {
-        if (ReactOnDynamicInputCoordinateValidation(args)) return;
+        if (TryValidateDynamicInput(args)) return;
 
         base.HandleDynamicInputCoordinateValidation(args);
     }
@@ -449,7 +450,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
     {
         base.OnDeactivated();
         Cancel();
-        TryDeactivateIfChildToolIsWorking();
+        TryDeactivateChild();
         UnsubscribeEvents();
     }
 
@@ -458,7 +459,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
     {
     }
 
-    protected override bool PreprocessMouseButton(System.Windows.Input.MouseButtonEventArgs args)
+    private bool PreprocessMouseButton(System.Windows.Input.MouseButtonEventArgs args)
     {
         // A right click while idle is not consumed, so the host can still open its context menu.
         if (args.ChangedButton == System.Windows.Input.MouseButton.Right && _state == ToolState.Idle)
@@ -466,18 +467,18 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
             return false;
         }
 
-        args.Handled = base.PreprocessMouseButton(args);
+        args.Handled = args.ChangedButton != System.Windows.Input.MouseButton.Left;
         return args.Handled;
     }
 
     private void UndoManagerOnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
-        ActiveViewport?.Renderer.DynamicDimensionsRenderer.Clear();
+        ActiveViewport?.Renderer.DynamicDimensionsRenderer.ClearEntities();
     }
 
     private void SelectionOnSelectionCleared(object sender, EventArgs e)
     {
-        ActiveViewport?.Renderer.DynamicDimensionsRenderer.Clear();
+        ActiveViewport?.Renderer.DynamicDimensionsRenderer.ClearEntities();
         // Any external clearing of the selection also clears dynamic dimensions and refreshes the
         // viewports.
         ClearSelection();
@@ -485,7 +486,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
 
     private void DeleteSelection()
     {
-        if (!EditorContext.Selection.AnyObjectSelected())
+        if (!EditorContext.Selection.HasAnySelection())
         {
             return;
         }
@@ -528,7 +529,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
             // The paste keeps its layout relative to the clipboard centre: with the centre at
             // (2,3) and the cursor at (10,10), each item moves by (8,7).
             var from = _clipboardService.GetBoundsCenter();
-            CopyModelTool.ApplyCopying(from, to, _clipboardService.Nodes, _clipboardService.Stiffeners, _clipboardService.Slabs, true);
+            CopyModelTool.CopyObjects(from, to, _clipboardService.Nodes, _clipboardService.Stiffeners, _clipboardService.Slabs, true);
         }
     }
 
@@ -584,7 +585,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
 
         _state = ToolState.Idle;
         
-        Services.GuiController.SetGuiMessage(string.Empty);
+        Services.GuiController.SetApplicationTitle(string.Empty);
     }
 
     private void DoTranslation(Point translationPoint)
@@ -607,19 +608,19 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         Services.MessageBus.RefreshToolbar();
         Services.MessageBus.OnEditorNodesSelectionChanged();
 
-        Selection.FixSelectedObjectsAfterModelChanged();
+        Selection.ClearExcludedTypes();
     }
 
     private void RedrawData()
     {
         // The order matters: the snapper and caches are cleared before the full redraw, so
         // snapping uses the new geometry.
-        Renderer.Initialize();
-        Renderer.ClearSnapper();
-        Renderer.ClearWorkspaceCashAndModel();
+        ((ViewportRenderer)Renderer).PrepareAllRenderers();
+        EditorContext.SnappingCache.ClearDisabledIntersections();
+        Renderer.RebuildAll();
         Services.Renderer.DrawAll();
-        Renderer.EnableGridSnapEngine(RenderMode.Stiffness); 
-        Services.Renderer.Clear();
+        ((ViewportRenderer)Renderer).RenderExtruded(RenderMode.StiffenersOnly); 
+        ((ViewportRenderer)Services.Renderer).InvalidateEditor();
     }
 
     private void PushTranslationPoint()
@@ -632,17 +633,17 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
 
         if (existedNode != null)
         {
-            Selection.Nodes.UnselectHoveredObject(existedNode, true);
+            Selection.Nodes.RemoveFromHovered(new[] { existedNode });
         }
 
         if (existedLinearObjectleObject != null)
         {
-            Selection.LinearObjects.UnselectHoveredObject(existedLinearObjectleObject, true);
+            Selection.LinearObjects.RemoveFromHovered(new[] { existedLinearObjectleObject });
         }
 
         if (existedSlab != null)
         {
-            Selection.Slabs.UnselectHoveredObject(existedSlab, true);
+            Selection.Slabs.RemoveFromHovered(new[] { existedSlab });
         }
 
         if (isPasteToViewPoint)
@@ -669,7 +670,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         Services.LeftPanelErrorsChecker.CommitActiveScope();
         SelectToolHelper.RefreshViewports(Services, _contextsSelectStateInvalidator);
 
-        Services.Renderer.Redraw();
+        Services.Renderer.DrawAll();
     }
 
     private void SelectByArea()
@@ -683,7 +684,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
 
         foreach (var slab in removedSlabs)
         {
-            slab.Assignments.ClearTempVertices();
+            Project.TemporaryAssignments.ShapeAssignments.Remove(slab);
         }
 
         ClearSelection();
@@ -706,8 +707,8 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
     {
         // Each handler is removed before it is added, so repeated activation never subscribes it
         // twice.
-        UndoManager.PropertyChanged -= UndoManagerOnPropertyChanged;
-        UndoManager.PropertyChanged += UndoManagerOnPropertyChanged;
+        Services.UndoManager.PropertyChanged -= UndoManagerOnPropertyChanged;
+        Services.UndoManager.PropertyChanged += UndoManagerOnPropertyChanged;
 
         Selection.AnySelectionCleared -= SelectionOnSelectionCleared;
         Selection.AnySelectionCleared += SelectionOnSelectionCleared;
@@ -715,13 +716,13 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
 
     private void UnsubscribeEvents()
     {
-        UndoManager.PropertyChanged -= UndoManagerOnPropertyChanged;
+        Services.UndoManager.PropertyChanged -= UndoManagerOnPropertyChanged;
         Selection.AnySelectionCleared -= SelectionOnSelectionCleared;
     }
 
     private void SelectAllItemsInModel()
     {
-        Selection.SelectAllItemsInModel();
+        Selection.SelectFromSelector();
         ClearSelection();
     }
 
@@ -733,6 +734,71 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         Cancel();
     }
     
+    private static bool IsControlPressed()
+    {
+        return (System.Windows.Input.Keyboard.Modifiers & System.Windows.Input.ModifierKeys.Control) == System.Windows.Input.ModifierKeys.Control;
+    }
+
+    /// <summary>
+    /// True while there is an active editor whose input the tool handles.
+    /// </summary>
+    private bool ForceToHandleDraw(bool isButtonEvent)
+    {
+        return EditorContext != null;
+    }
+
+    /// <summary>
+    /// True once the cursor is further than the snap tolerance from the drag origin.
+    /// </summary>
+    private bool IsMustDoOrtho(Point3D origin, Point3D position, bool orthoEnabled)
+    {
+        return SelectionEditToolBase.HaveXyDifference(origin, position, EditorContext.Snapping.GetSnapTolerance());
+    }
+
+    /// <summary>
+    /// Snaps the point; during a drag with ortho on it is kept on the axes through the origin.
+    /// </summary>
+    private Point3D OrthoOrSnap(SnapMode snapMode, Point3D position, Point3D origin = null)
+    {
+        return SelectionEditToolBase.SnapPoint(EditorContext, Services.SettingsManager, snapMode, position, _state == ToolState.MovingSelection ? origin : null);
+    }
+
+    private void SnapPointOrtho(SnapMode snapMode, Point3D position, Point3D origin)
+    {
+        DrawNode(OrthoOrSnap(snapMode, position, origin), DrawingConstants.NewColor, 7);
+    }
+
+    /// <summary>
+    /// Gives the snapping back the intersections it left out while the selection was dragged.
+    /// </summary>
+    private void RestoreSnapSettings()
+    {
+        EditorContext.SnappingCache.ClearDisabledIntersections();
+    }
+
+    private void BeginTranslation(Point3D startPoint, bool fromDynamicInput)
+    {
+        Editor.DynamicInput.Config.LastInputPoint = startPoint;
+        Editor.DynamicInput.Config.Mode = DynamicInputMode.Relative;
+    }
+
+    private void CancelTranslation()
+    {
+        Selection.CancelTranslation();
+        Editor.DynamicInput.Config.Mode = DynamicInputMode.Regular;
+        RestoreSnapSettings();
+    }
+
+    private void DrawDashLine(Point3D start, Point3D end)
+    {
+        SelectionEditToolBase.DrawDashLine(Editor, start, end);
+    }
+
+    private void DrawNode(Point3D point, System.Drawing.Color color, int size)
+    {
+        SelectionEditToolBase.DrawPoints(Editor, new[] { point }, color, size);
+    }
+
     private enum ToolState
     {
         Idle = 0,

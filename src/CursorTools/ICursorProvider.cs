@@ -1,0 +1,9 @@
+namespace gq
+{
+    /// <summary>
+    /// Marks the editor tools that show their own mouse cursor over the editor.
+    /// </summary>
+    internal interface ICursorProvider : jo.IEditorTool
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace jo
+{
+    /// <summary>
+    /// The contract the program registers PointingInteraction under: the project scope's toolbar.
+    /// </summary>
+    internal interface IToolbarManager : IActivatableTool
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using jo;
+
+namespace gq
+{
+    /// <summary>
+    /// Marks the editor tools that place loads or objects on the model by clicking or dragging.
+    /// </summary>
+    internal interface IPlacementTool : IEditorTool
+    {
+    }
+}
