@@ -5,6 +5,7 @@ using FluentValidation.Results;
 using kg;
 using kx;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Definitions;
 
 namespace ConcreteValidation;
@@ -32,4 +33,22 @@ internal sealed class GridLineValidator : ScopeValidatorBase<IGridLine>, GridLin
 	{
 		return new GridLineValidator(_context);
 	}
+
+	/// <summary>
+	/// Gets the smallest spacing allowed between grid lines.
+	/// </summary>
+	public double MinSpacing => SpacingRange.Min ?? 0d;
+
+	/// <summary>
+	/// Gets the largest spacing allowed between grid lines.
+	/// </summary>
+	public double MaxSpacing => SpacingRange.Max ?? double.MaxValue;
+
+	/// <summary>
+	/// True when the spacing lies in the allowed range of grid line spacings.
+	/// </summary>
+	public bool IsValidSpacing(double spacing) => SpacingRange.IsWithinRange(spacing);
+
+	private ValidationMetadata.ValueRange SpacingRange =>
+		PlateDesign.DesignDefaults.CreateBoundaries(_context.Model.CreateReportContext()).Grid.NonFirstSpacing;
 }

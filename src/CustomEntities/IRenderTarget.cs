@@ -54,5 +54,20 @@ namespace CustomEntities
         /// Repaints every model viewport with the entities it already holds.
         /// </summary>
         void RefreshAll();
+
+        /// <summary>
+        /// Renders every model viewport anew (before another model is applied).
+        /// </summary>
+        void ResetAll();
+
+        /// <summary>
+        /// Clears every sub-renderer's entities in every model viewport.
+        /// </summary>
+        void PrepareAllRenderers();
+
+        /// <summary>
+        /// Renders every model viewport again so it follows the current model.
+        /// </summary>
+        void SyncAll();
     }
 }

@@ -14,11 +14,11 @@ namespace GridLinesEditorViewModels
     /// </summary>
     sealed class GridEditorPanel : EditorScope, IEditorScope, GridScope
     {
-        private readonly Lazy<WallGridToolbarView> toolBarView;
+        private readonly Lazy<MeldaZa.Products.Wall.Editor.Grid.Tools.IGridEditorScopeToolbarView> toolBarView;
         private readonly ScopePanelViewModel gridPanelViewModel;
         #region Constructor
 
-        public GridEditorPanel(IWallProjectContext connection, ScopePanelViewModel gridPanelViewModel, Lazy<WallGridToolbarView> toolbar) : base(Strings.StringGrid, connection)
+        public GridEditorPanel(IWallProjectContext connection, ScopePanelViewModel gridPanelViewModel, Lazy<MeldaZa.Products.Wall.Editor.Grid.Tools.IGridEditorScopeToolbarView> toolbar) : base(Strings.StringGrid, connection)
         {
             this.toolBarView = toolbar;
             this.gridPanelViewModel = gridPanelViewModel;
@@ -48,7 +48,7 @@ namespace GridLinesEditorViewModels
                 // reads return the same instance.
                 if (!toolBarView.IsValueCreated)
                 {
-                    WallGridToolbarView toolbarView = toolBarView.Value;
+                    MeldaZa.Products.Wall.Editor.Grid.Tools.IGridEditorScopeToolbarView toolbarView = toolBarView.Value;
                     toolbarView.DataContext = PanelViewModel;
                 }
                 return toolBarView.Value;
@@ -64,7 +64,7 @@ namespace GridLinesEditorViewModels
         {
             // The base scope activates before the panel, and deactivates before it as well.
             base.Activate(parameters);
-            PanelViewModel.Activate();
+            PanelViewModel.OnActivated();
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace GridLinesEditorViewModels
         public override void Deactivate(ScopeActivationParameters parameters)
         {
             base.Deactivate(parameters);
-            PanelViewModel.Deactivate();
+            PanelViewModel.OnDeactivated();
         }
 
 

@@ -27,7 +27,7 @@ namespace GridLinesEditorViewModels
     /// </summary>
     internal sealed class GridLinesEditorMainViewModel : ScopeBase<IGridLinesEditorMainView>, INotifyPropertyChanged, IScopeViewModel<IGridLinesEditorMainView>, IViewHost<IGridLinesEditorMainView>, IPanelViewModel, ScopePanelViewModel
     {
-        private readonly IGridGenerator gridGenerator;
+        private readonly IGridGeneratorViewModel gridGenerator;
         private readonly ISettingsWindowViewModel settingsWindow;
         private readonly CommandBase importExportService;
         private readonly App.GridLines.IGridLineRibbonViewModel toolbarManager;
@@ -40,7 +40,7 @@ namespace GridLinesEditorViewModels
         private readonly DelegateCommand exportGridCommand;
         private readonly DelegateCommand openSettingsCommand;
 
-        public GridLinesEditorMainViewModel(Lazy<IGridLinesEditorMainView> lazyView, IServiceContainer services, IGridLinesEditorHorizontalViewModel horizontalGridEditor, IGridLinesEditorVerticalViewModel verticalGridEditor, App.GridLines.IGridLineRibbonViewModel toolbarManager, IGridGenerator gridGenerator, ISettingsWindowViewModel settingsWindow, CommandBase importExportService, DisplayOptionsViewModelFactory2 displayOptionsViewModelFactory) : base(lazyView, services)
+        public GridLinesEditorMainViewModel(Lazy<IGridLinesEditorMainView> lazyView, IServiceContainer services, IGridLinesEditorHorizontalViewModel horizontalGridEditor, IGridLinesEditorVerticalViewModel verticalGridEditor, App.GridLines.IGridLineRibbonViewModel toolbarManager, IGridGeneratorViewModel gridGenerator, ISettingsWindowViewModel settingsWindow, CommandBase importExportService, DisplayOptionsViewModelFactory2 displayOptionsViewModelFactory) : base(lazyView, services)
         {
             // Every dependency is null-checked here except settingsWindow, so OpenSettings can
             // fail later rather than at construction.
@@ -259,7 +259,7 @@ namespace GridLinesEditorViewModels
         public override void OnActivated()
         {
             Toolbar.OnActivated();
-            Services.GuiController.StatusBar.Clear();
+            Services.GuiController.StatusBar.ClearCoordinates();
             ActivateEditors();
             RefreshAllProperties();
             SetActiveViewportRegularDisplay();
@@ -407,7 +407,7 @@ namespace GridLinesEditorViewModels
             {
                 Toolbar.ActivateTool(Toolbar.AddVerticalWrapper);
             }
-            gridGenerator.Generate();
+            gridGenerator.RefreshSpacingForUnits();
         }
 
         private void AddGridLine(object parameter)

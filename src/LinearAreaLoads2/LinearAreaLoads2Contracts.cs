@@ -1,4 +1,5 @@
 using EditorSupport;
+using Gui.Wall.Selection;
 using Wall.Editor.DisplayOptions;
 using WallInfrastructure;
 
@@ -10,6 +11,14 @@ namespace LinearAreaLoads2
     internal interface ILinearAreaLoadPanel : IViewHost<ILinearAreaLoadsView>, ILinearLoadsViewModel
     {
         DisplayOptionsPopupViewModel DisplayOptionsPopup { get; }
+    }
+
+    /// <summary>
+    /// The contract the program registers LinearAreaLoadContext under: the linear area load editor
+    /// shared by the loads panel, the plate properties panel and the linear area load tool.
+    /// </summary>
+    internal interface IAreaLoadEditor : IValidatable
+    {
     }
 
     /// <summary>

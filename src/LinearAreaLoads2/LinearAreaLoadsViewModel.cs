@@ -228,7 +228,7 @@ namespace LinearAreaLoads2
 
         public void ApplyShapeSelection(IList<ShapeModel> selectedShapes)
         {
-            this.LinearAreaLoadContext.SetSelection(selectedShapes, false, true);
+            this.LinearAreaLoadContext.UpdateSelection(selectedShapes, false, true);
             RefreshState();
         }
 

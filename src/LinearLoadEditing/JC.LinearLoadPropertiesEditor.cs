@@ -76,7 +76,7 @@ namespace LinearLoadEditing
 
         public void AssignLoads(IList<LinearObjectModel> loads)
         {
-            LinearLoadContext.SetSelection(loads, false, true);
+            LinearLoadContext.UpdateSelection(loads, false, true);
             OnEditorStateChanged();
         }
 

@@ -14,12 +14,12 @@ namespace ModelDisplayScopes
 	internal sealed class ModelDisplayPanelViewModel : ScopeBase<IModelDisplayView>, INotifyPropertyChanged, IScopeViewModel<IModelDisplayView>, IViewHost<IModelDisplayView>, IPanelViewModel, IModelDisplayPanelViewModel
 	{
 		private readonly IModelDisplayToolbar m_ToolbarManager;
-		private readonly DisplayOptionsViewModel2 m_EditorOptionsController;
+		private readonly DisplayOptionsController m_EditorOptionsController;
 
 		public ModelDisplayPanelViewModel(Lazy<IModelDisplayView> view, IServiceContainer services, ILoadValidator loadValidator, IModelDisplayToolbar toolbarManager) : base(view, services)
 		{
 			m_ToolbarManager = toolbarManager;
-			m_EditorOptionsController = new DisplayOptionsViewModel2(services, true);
+			m_EditorOptionsController = new DisplayOptionsController(services, true);
 			services.Viewports.ExtrudeButtonClicked += Viewports_ExtrudeButtonClicked;
 		}
 
@@ -31,7 +31,7 @@ namespace ModelDisplayScopes
 			}
 		}
 
-		public DisplayOptionsViewModel2 Controller
+		public DisplayOptionsController Controller
 		{
 			get
 			{

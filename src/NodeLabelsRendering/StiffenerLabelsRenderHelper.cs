@@ -13,11 +13,7 @@ using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads.PointLoads;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads.UniformAreaLoads;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Meshes;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Rendering.Interfaces;
-using MeldaZa.CoreAssets.GUI.DesktopControls.Wpf.Localization;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
-using MeldaZa.CoreAssets.Wall.Core.Extensions;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;
 using MeldaZa.CoreAssets.Wall.Core.Core.Settings;
 using System;
@@ -42,7 +38,7 @@ namespace NodeLabelsRendering
             // Font and colour are resolved before the visibility check, so this work also happens
             // on passes that draw nothing.
             var textColor = LayoutHelper.ToDrawingColor(ModelContext.GeneralSettings.LabelsColor);
-            var font = FontsCache.GetOrCreate(DrawingConstants.UIFontFamily,
+            var font = FontsCache.GetOrCreate(DrawingConstants.DefaultDisplayFontName,
                 (float)ModelContext.GeneralSettings.LabelsSize);
             var sizePixels = LoadRenderExtensions.StiffenerPixelWidth(ModelContext);
             // Labels are hidden while a deformed contour is shown, as well as in extrude, mesh or

@@ -380,7 +380,9 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Resources
         public static string StringMillimeters => "Millimeters";
         public static string StringNotEnoughSpaceToPrepareTheDrawing => "Not enough space to prepare the drawing.";
         public static string StringPage => "Page";
+        public static string StringPleaseFixValidationErrors => "Please fix the validation errors";
         public static string StringSpResults => "Results";
         public static string StringSpResultsIsRefreshingTheView => "Results is refreshing the view...";
+        public static string StringTheValueMustBeGreaterThanZero => "The value must be greater than zero";
     }
 }

@@ -77,6 +77,9 @@ namespace gg
 
         public WordPdfReportDefinition ContextCore => source;
 
+        /// <summary>Fields inserted into the document (figure numbers), kept for a later update.</summary>
+        public List<Aspose.Words.Fields.Field> Fields { get; } = new List<Aspose.Words.Fields.Field>();
+
         public virtual void RenderCover()
         {
         }

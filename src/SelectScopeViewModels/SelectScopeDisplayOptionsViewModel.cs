@@ -5,7 +5,6 @@ using Panels;
 using Services2;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;
 using MeldaZa.Products.Wall.Viewports.API;
-using ViewportEvents;
 using Wall.Editor.DisplayOptions;
 using WallInfrastructure;
 
@@ -16,7 +15,7 @@ namespace SelectScopeViewModels
     /// the active viewport.
     /// </summary>
     internal sealed class SelectScopeDisplayOptionsViewModel : ViewModel2<ISelectScopeDisplayOptionsViewHost>,
-        INotifyPropertyChanged, IViewHost<ISelectScopeDisplayOptionsViewHost>, DisplayOptionsViewModel2
+        INotifyPropertyChanged, IViewHost<ISelectScopeDisplayOptionsViewHost>, ISelectScopeDisplayOptions
     {
         private readonly DisplayOptionsPopupViewModel _displayOptionsViewModel;
         public SelectScopeDisplayOptionsViewModel(Lazy<ISelectScopeDisplayOptionsViewHost> view,
@@ -56,6 +55,14 @@ namespace SelectScopeViewModels
         {
             // Null when the active viewport is not a model editor viewport.
             get => ((Services.Viewports.ActiveViewport as IModelEditorViewport))?.EditorContext?.RenderOptions;
+        }
+
+        /// <summary>
+        /// On the select scope's activation the bindings follow the active editor again.
+        /// </summary>
+        public void OnActivated()
+        {
+            RefreshEditorContext();
         }
 
         /// <summary>

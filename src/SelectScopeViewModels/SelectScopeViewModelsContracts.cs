@@ -5,6 +5,17 @@ namespace SelectScopeViewModels
     /// </summary>
     internal interface ISelectToolViewModel
     {
+        SelectToolView View { get; }
+
+        bool IsViewCreated { get; }
+
+        void OnActivated();
+
+        void OnDeactivated();
+
+        void ActivateTool(ProjectSettings tool);
+
+        bool IsToolEnabled(ProjectSettings tool);
     }
 
     /// <summary>
@@ -15,5 +26,14 @@ namespace SelectScopeViewModels
         void ActivateTool(ProjectSettings tool);
 
         bool IsToolEnabled(ProjectSettings tool);
+    }
+
+    /// <summary>
+    /// The contract the program registers SelectScopeDisplayOptionsViewModel under: the display
+    /// options of the select scope.
+    /// </summary>
+    internal interface ISelectScopeDisplayOptions
+    {
+        void OnActivated();
     }
 }

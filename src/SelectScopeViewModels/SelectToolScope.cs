@@ -10,9 +10,9 @@ namespace SelectScopeViewModels
     internal sealed class SelectToolScope : EditorScope, jo.IEditorScope, ISelectToolScope
     {
         private readonly ISelectToolViewModel viewModel;
-        private readonly Lazy<SelectToolBarView> toolBarView;
+        private readonly Lazy<MeldaZa.Products.Wall.Editor.Select.ISelectScopeToolbarView> toolBarView;
 
-        public SelectToolScope(ISelectToolViewModel viewModel, Lazy<SelectToolBarView> toolBarView, EditorSupport.IWallProjectContext projectContext) : base(Strings.StringSelect, projectContext)
+        public SelectToolScope(ISelectToolViewModel viewModel, Lazy<MeldaZa.Products.Wall.Editor.Select.ISelectScopeToolbarView> toolBarView, EditorSupport.IWallProjectContext projectContext) : base(Strings.StringSelect, projectContext)
         {
             this.viewModel = viewModel;
             this.toolBarView = toolBarView;
@@ -44,7 +44,7 @@ namespace SelectScopeViewModels
             {
                 if (!this.toolBarView.IsValueCreated)
                 {
-                    SelectToolBarView view = this.toolBarView.Value;
+                    MeldaZa.Products.Wall.Editor.Select.ISelectScopeToolbarView view = this.toolBarView.Value;
                     view.DataContext = this.viewModel;
                 }
                 return this.toolBarView.Value;

@@ -15,15 +15,15 @@ namespace SelectScopeViewModels
         private readonly App.Restraints.Editors.RestraintsEditionService restraintsEditionService;
         private readonly SelectStateInvalidator selectStateInvalidator;
         private readonly App.Diagrams.AreaLoadEditorContext areaLoadEditorContext;
-        private readonly LinearAreaLoads2.IValidatable areaLoadValidatable;
+        private readonly Gui.Wall.Selection.IValidatable areaLoadValidatable;
         private App.Diagrams.EditorContext2 editorContext;
         private MeldaZa.Products.Wall.Editor.Nodes.NodesPropertiesEditorViewModel nodesPropertiesEditor;
         private MeldaZa.Products.Wall.Editor.Plates.PlatePropertiesEditorViewModel slabPropertiesEditor;
         private MeldaZa.Products.Wall.Editor.Stiffeners.StiffenersPropertiesEditorViewModel stiffenersPropertiesEditor;
-        private readonly Wall.Editor.MoveTool.EditToolbarViewModel toolbar;
-        private readonly DisplayOptionsViewModel2 displayOptions;
+        private readonly Wall.Editor.MoveTool.ISelectionCommands toolbar;
+        private readonly ISelectScopeDisplayOptions displayOptions;
         private readonly App.Restraints.Editors.RestraintsEditorContext restraintsEditorContext;
-        public SelectToolViewModel(Lazy<SelectToolView> view, Services2.IServiceContainer services, Wall.Editor.MoveTool.EditToolbarViewModel toolbar, DisplayOptionsViewModel2 displayOptions, PointLoadContexts.ILoadValidator loadValidator, LinearLoadEditing.ILinearLoadValidatable linearLoadValidatable, App.Restraints.Editors.RestraintsEditionService restraintsEditionService, SelectStateInvalidator selectStateInvalidator, App.Diagrams.AreaLoadEditorContext areaLoadEditorContext, LinearAreaLoads2.IValidatable areaLoadValidatable, App.Restraints.Editors.RestraintsEditorContext restraintsEditorContext) : base(view, services)
+        public SelectToolViewModel(Lazy<SelectToolView> view, Services2.IServiceContainer services, Wall.Editor.MoveTool.ISelectionCommands toolbar, ISelectScopeDisplayOptions displayOptions, PointLoadContexts.ILoadValidator loadValidator, LinearLoadEditing.ILinearLoadValidatable linearLoadValidatable, App.Restraints.Editors.RestraintsEditionService restraintsEditionService, SelectStateInvalidator selectStateInvalidator, App.Diagrams.AreaLoadEditorContext areaLoadEditorContext, Gui.Wall.Selection.IValidatable areaLoadValidatable, App.Restraints.Editors.RestraintsEditorContext restraintsEditorContext) : base(view, services)
         {
             this.loadValidator = loadValidator;
             this.linearLoadValidatable = linearLoadValidatable;
@@ -38,19 +38,19 @@ namespace SelectScopeViewModels
             // as long as the project, viewports, restraint service, toolbar and message bus it
             // listens to.
             Project.ModelChanged += new EventHandler<EditorSupport.ModelChangedEventArgs>(this.OnModelChanged);
-            Services.Viewports.ActiveViewportChanged += new EventHandler<ViewportEvents.ViewportChangedEventArgs>(this.OnActiveViewportChanged);
+            Services.Viewports.ActiveViewportChanged += new EventHandler<MeldaZa.Products.Wall.Viewports.API.ViewportChangedEventArgs>(this.OnActiveViewportChanged);
             restraintsEditionService.EditionCompleted += new EventHandler(this.OnRestraintsEditionCompleted);
             Toolbar.ToolActivated += new EventHandler<jo.ToolActivatedEventArgs>(this.OnToolActivated);
             Services.MessageBus.SelectToolActivationRequested += new EventHandler<EditorSupport.ToolEventArgs>(this.OnSelectToolActivationRequested);
         }
-        public Wall.Editor.MoveTool.EditToolbarViewModel Toolbar
+        public Wall.Editor.MoveTool.ISelectionCommands Toolbar
         {
             get
             {
                 return this.toolbar;
             }
         }
-        public DisplayOptionsViewModel2 DisplayOptions
+        public ISelectScopeDisplayOptions DisplayOptions
         {
             get
             {
@@ -145,7 +145,7 @@ namespace SelectScopeViewModels
             // The view has to exist before the property editors are read below, since each of them
             // is built from parts of View.
             this.EnsureViewCreated();
-            this.Services.GuiController.StatusBar.ClearMessage();
+            this.Services.GuiController.SetApplicationTitle(string.Empty);
             this.IsActive = true;
             this.Toolbar.OnActivated();
             this.DisplayOptions.OnActivated();
@@ -226,11 +226,11 @@ namespace SelectScopeViewModels
             {
                 // Rendering is suspended so the two invalidations and the refresh produce a single
                 // redraw.
-                using (this.Services.Renderer.SuspendRendering())
+                using (((CustomEntities.ViewportRenderer)this.Services.Renderer).BeginRenderScope())
                 {
-                    this.Services.Renderer.NodesRenderer.Invalidate();
-                    this.Services.Renderer.RestraintsRenderer.Invalidate();
-                    this.Services.Renderer.Refresh();
+                    this.Services.Renderer.NodesRenderer.Render();
+                    this.Services.Renderer.RestraintsRenderer.Render();
+                    ((CustomEntities.ViewportRenderer)this.Services.Renderer).InvalidateEditor();
                 }
             }
         }
@@ -259,7 +259,7 @@ namespace SelectScopeViewModels
                 }
             }
         }
-        private void OnActiveViewportChanged(object sender, ViewportEvents.ViewportChangedEventArgs e)
+        private void OnActiveViewportChanged(object sender, MeldaZa.Products.Wall.Viewports.API.ViewportChangedEventArgs e)
         {
             // Any viewport that is not a model editor viewport sets the context to null.
             this.EditorContext = (e.NewViewport as MeldaZa.Products.Wall.Viewports.API.IModelEditorViewport)?.EditorContext;

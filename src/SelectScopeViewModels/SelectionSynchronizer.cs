@@ -14,9 +14,9 @@ namespace SelectScopeViewModels
         private readonly PointLoadContexts.ILoadValidator loadValidator;
         private readonly LinearLoadEditing.ILinearLoadValidatable linearLoadValidatable;
         private readonly App.Diagrams.AreaLoadEditorContext areaLoadEditorContext;
-        private readonly LinearAreaLoads2.IValidatable areaLoadValidatable;
+        private readonly Gui.Wall.Selection.IValidatable areaLoadValidatable;
 
-        public SelectionSynchronizer(PointLoadContexts.ILoadValidator loadValidator, LinearLoadEditing.ILinearLoadValidatable linearLoadValidatable, App.Diagrams.AreaLoadEditorContext areaLoadEditorContext, LinearAreaLoads2.IValidatable areaLoadValidatable)
+        public SelectionSynchronizer(PointLoadContexts.ILoadValidator loadValidator, LinearLoadEditing.ILinearLoadValidatable linearLoadValidatable, App.Diagrams.AreaLoadEditorContext areaLoadEditorContext, Gui.Wall.Selection.IValidatable areaLoadValidatable)
         {
             this.loadValidator = loadValidator;
             this.linearLoadValidatable = linearLoadValidatable;

@@ -3,7 +3,7 @@ using Wall.SettingsPanels;
 
 namespace SettingsViews
 {
-    internal sealed partial class GeneralReportsPanelView : BaseView, ReporterSettingsData
+    internal sealed partial class GeneralReportsPanelView : BaseView, VisualTree.IDockLayoutHost, ReporterSettingsData
     {
         public GeneralReportsPanelView()
         {

@@ -25,4 +25,12 @@ namespace SlabTools
 
         void Activate();
     }
+
+    /// <summary>
+    /// The contract the program registers AddSlabCircleTool under: the circle tool of the plates
+    /// toolbar.
+    /// </summary>
+    internal interface ICircleSlabTool : ICircleToolHost
+    {
+    }
 }

@@ -37,7 +37,7 @@ namespace SlabTools
         /// <param name="addCircleSlabWrapper"></param>
         /// <param name="polygonSlabWrapper"></param>
         public SlabToolbar(ToolServices services, IRectangleToolHost addSlabRectangleTool,
-            ICircleToolHost addSlabCircleTool, IPolygonSlabTool addSlabPolygonTool, IToggleableTool rectangleTool,
+            ICircleSlabTool addSlabCircleTool, IPolygonSlabTool addSlabPolygonTool, IToggleableTool rectangleTool,
             ICircleByRadiusSlabTool addCircleSlabWrapper, ICircleByThreePointsSlabTool polygonSlabWrapper)
             : base(services.Viewports, services.MessageBus)
         {

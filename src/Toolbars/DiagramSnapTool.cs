@@ -176,7 +176,7 @@ namespace Toolbars
 
         protected override void UpdateCursor()
         {
-            this.SetCursor(WallResources.Cross_Add_CursorData);
+            SetCustomCursorData(WallResources.Cross_Add_CursorData);
         }
 
         /// <summary>
@@ -255,12 +255,6 @@ namespace Toolbars
         }
 
         private DrawingHelper DrawingHelper => ActiveViewport?.DrawingHelper;
-
-        private void SetCursor(System.Windows.Input.Cursor cursor)
-        {
-            if (Editor != null)
-                Editor.Cursor = cursor;
-        }
 
         /// <summary>
         /// True when the mouse is over the active viewport's editor; otherwise the editor is

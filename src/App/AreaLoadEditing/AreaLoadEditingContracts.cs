@@ -13,13 +13,6 @@ namespace App.AreaLoadEditing
     }
 
     /// <summary>
-    /// The uniform area load editor view placed in the plate properties panel.
-    /// </summary>
-    internal interface IUniformAreaLoadEditor : IPanelView
-    {
-    }
-
-    /// <summary>
     /// The contract the program registers UniformAreaLoadPanelView under.
     /// </summary>
     internal interface IAssignUniformAreaLoadPopup : IPanelView

@@ -25,7 +25,6 @@ using Exceptions;
 using ExecuteScopeBindings;
 using GridLinesEditorViewModels;
 using IconResources;
-using ImportExport;
 using ImportExportCommands;
 using Interaction;
 using LegacyImport;
@@ -41,7 +40,6 @@ using ModelDisplayScopes;
 using ModelDisplayToolbars;
 using NodesEditing;
 using Panels;
-using PathProviders;
 using PlateEditing;
 using SlabTools;
 using PointingTools;
@@ -49,12 +47,8 @@ using PointLoadContexts;
 using Wall.LoadCases3;
 using ProjectScope;
 using Prompts;
-using ReportAvailability;
-using ReportErrorHandling;
 using ReportGeneration;
-using ReportingContracts;
 using Reporting.Fonts;
-using ReportSettingsStorage;
 using RestraintTools;
 using ResultsPanels;
 using SelectScopeViewModels;
@@ -149,7 +143,6 @@ using MeldaZa.Products.Wall.Views.Definitions;
 using MeldaZa.Products.Wall.Views.LegacyImport;
 using MeldaZa.Products.Wall.Views.Settings;
 using MeldaZa.Products.Wall.Views.StatusBar;
-using MeldaZa.Products.Wall.Views.Templates;
 using ModelDisplay = MeldaZa.Products.Wall.Editor.ModelDisplay;
 using ValidationApi = MeldaZa.Products.Wall.Model.Validation.API;
 
@@ -298,6 +291,7 @@ namespace App.Bootstrap
             SetActivationMode<IValidatorSet, ValidatorSet>();
             SetActivationMode<StorageModelConverter, WallModelConverter>();
             SetActivationMode<ToolServices, WallEditorContext>();
+            SetActivationMode<WallTools.ToolsContext, WallTools.ToolsContext>();
             SetActivationMode<ClipboardService, ModelClipboardService>();
             SetActivationMode<IDefinitionsContext, WallDefinitionsContext>();
             SetActivationMode<LoadsContext2, LoadCaseSelectionViewModel>();
@@ -358,6 +352,7 @@ namespace App.Bootstrap
             SetActivationMode<IStartPageViewModel, StartPageViewModel>();
             SetActivationMode<IAnimatedIconResourcesProvider, AnimatedIconResourcesProvider>();
             SetViewFor<IEditorView, EditorLeftPanelView>();
+            SetActivationMode<IEditorLeftPanel, EditorLeftPanelViewModel>();
             SetActivationMode<DefinitionsViewModel, DefinitionsWindowViewModel>();
             SetViewFor<IDefinitionsView, DefinitionsWindow>();
             SetActivationMode<IPanelCommands2, PlatePanelViewModel>();
@@ -435,7 +430,7 @@ namespace App.Bootstrap
             SetActivationMode<ICircleByRadiusSlabTool, AddSlabCircleByRadiusTool>();
             SetActivationMode<ICircleByThreePointsSlabTool, AddSlabCircleByThreePointsTool>();
             SetActivationMode<ICircleSlabTool, AddSlabCircleTool>();
-            SetActivationMode<ToolbarControl, ToolsManager>();
+            SetActivationMode<ToolbarControl, SlabToolbar>();
         }
 
         private void RegisterSettingsPanelsAndLoads()
@@ -491,6 +486,8 @@ namespace App.Bootstrap
         {
             SetActivationMode<IRestraintModel, CombinedRestraintsEditor>();
             SetActivationMode<ILinearRestraintsEditor, LinearRestraintsEditor>();
+            SetActivationMode<RestraintsEditionService, LinearRestraintsEditor>();
+            SetActivationMode<IEditorContext, CombinedRestraintsEditor>();
             SetActivationMode<RestraintsEditorContext, NodalRestraintsEditor>();
             SetActivationMode<IRestraintScope, RestraintScopeViewModel>();
             SetActivationMode<IRestraintToolCollection, LinearObjectPlacementTool>();
@@ -521,7 +518,7 @@ namespace App.Bootstrap
             SetActivationMode<EditorToolbar, PointingToolController>();
             SetActivationMode<ScopePanelViewModel, GridLinesEditorMainViewModel>();
             SetActivationMode<GridScope, GridEditorPanel>();
-            SetViewFor<IGridEditorScopePanelView, GridEditorScopePanelView>();
+            SetViewFor<IGridLinesEditorMainView, GridEditorScopePanelView>();
             SetViewFor<IGridLinesEditorHorizontalView, GridLinesEditorHorizontalView>();
             SetViewFor<IGridLinesEditorVerticalView, GridLinesEditorVerticalView>();
             // The horizontal view-model interface maps to GridLinesEditorVerticalViewModel, while
@@ -565,6 +562,7 @@ namespace App.Bootstrap
             SetActivationMode<StiffenersScope, StiffenersEditorScope>();
             SetViewFor<IStiffenerEditorView, StiffenersEditorScopePanelView>();
             SetActivationMode<IScopeToolSet, StiffenerToolViewModel>();
+            SetActivationMode<StiffenerToolViewModel, StiffenerToolViewModel>();
             SetActivationMode<IStiffenerTool, SolidStiffenerTool>();
             SetActivationMode<IStiffenerDefinitionEditor, StiffenerTools.StiffenerDefinitionEditor>();
         }
@@ -584,7 +582,9 @@ namespace App.Bootstrap
             SetActivationMode<MirrorModelTool2, MirrorModelTool>();
             SetActivationMode<SolidTool, VerticalAlignmentTool>();
             SetActivationMode<HorizontalNodesAlignmentTool, HorizontalAlignmentTool>();
-            SetActivationMode<DisplayOptionsViewModel2, SelectScopeDisplayOptionsViewModel>();
+            SetActivationMode<MeasureTool, MeasureDistanceTool>();
+            SetActivationMode<ISelectScopeDisplayOptions, SelectScopeDisplayOptionsViewModel>();
+            SetActivationMode<MeasureTool, MeasureDistanceTool>();
             SetViewFor<ISelectScopeDisplayOptionsViewHost, SelectScopeDisplayOptionsView>();
             SetViewFor<ISelectScopeToolbarView, SelectScopeToolbarView>();
             SetActivationMode<IPlateTracingTool, PlateTracingTool>();

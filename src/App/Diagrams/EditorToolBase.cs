@@ -137,7 +137,17 @@ internal abstract partial class EditorToolBase : IEditorTool
     /// <summary>
     /// Gets or sets the last point the tool committed; relative dynamic input starts from it.
     /// </summary>
-    protected Point3D LastInputPoint { get; set; }
+    protected Point3D LastInputPoint
+    {
+        get => Editor?.DynamicInput.Config.LastInputPoint;
+        set
+        {
+            if (Editor != null)
+            {
+                Editor.DynamicInput.Config.LastInputPoint = value;
+            }
+        }
+    }
 
     /// <summary>
     /// True when the button belongs to view navigation, so the tool leaves it alone.

@@ -16,6 +16,6 @@ namespace Gui.Views
 
         void InitializePrintOptions(InitialPrintOptions options);
         void UpdatePrintOptions(PrintOptionsSetup printOptionsSetup);
-        PrinterPlaceholder.ImagePrintOptions GetPrintOptions();
+        jc.ImagePrintOptions GetPrintOptions();
     }
 }

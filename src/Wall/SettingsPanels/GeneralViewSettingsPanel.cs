@@ -42,6 +42,22 @@ namespace Wall.SettingsPanels
         private readonly RadObservableCollection<ComboItem<WallCameraType>> _cameraTypes;
         private readonly RadObservableCollection<ComboItem<int>> _labelSizes;
 
+        public GeneralViewSettingsPanel(Lazy<GeneralViewSettingsData> data, Services2.IServiceContainer services)
+            : base(MeldaZa.CoreAssets.Localizer.Strings.StringOptions, data, services)
+        {
+            _cameraTypes = new RadObservableCollection<ComboItem<WallCameraType>>
+            {
+                new ComboItem<WallCameraType>(WallCameraType.Isometric, MeldaZa.CoreAssets.Localizer.Strings.StringIsometric),
+                new ComboItem<WallCameraType>(WallCameraType.Perspective, MeldaZa.CoreAssets.Localizer.Strings.StringPerspective)
+            };
+            // Label sizes offered in the list (the default is 10).
+            _labelSizes = new RadObservableCollection<ComboItem<int>>();
+            foreach (int size in new[] { 6, 7, 8, 9, 10, 11, 12, 14, 16, 18, 20 })
+            {
+                _labelSizes.Add(new ComboItem<int>(size, size.ToString()));
+            }
+        }
+
         public Color LabelsColor
         {
             get => _labelsColor;

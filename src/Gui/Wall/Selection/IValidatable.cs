@@ -135,7 +135,7 @@ namespace Gui.Wall.Selection
         void CompleteEdition(bool force = false);
         void ClearSelection();
 
-        void SetSelection(IList<ShapeModel> selectedModels, bool skipComparison = false, bool updateUi = true);
+        void UpdateSelection(IList<ShapeModel> selectedModels, bool skipComparison = false, bool updateUi = true);
 
         bool ApplyLoadsToSelection(IList<ShapeModel> selectedModels);
 

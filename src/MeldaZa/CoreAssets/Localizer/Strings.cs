@@ -317,6 +317,7 @@ namespace MeldaZa.CoreAssets.Localizer
         public const string StringInvalidGeometry = "Invalid geometry";
         public const string StringInvalidParameter = "Invalid parameter {0}";
         public const string StringInvalidSpacingValueFormat = "Invalid spacing value format";
+        public const string StringIsometric = "Isometric";
         public const string StringItIsPossibleItWasMovedRenamedOrDeleted = "It is possible it was moved renamed or deleted";
         public const string StringJ = "J";
         public const string StringK = "K";
@@ -471,6 +472,7 @@ namespace MeldaZa.CoreAssets.Localizer
         public const string StringParallelToWall = "Parallel to wall";
         public const string StringPaste = "Paste";
         public const string StringPath = "Path";
+        public const string StringPerspective = "Perspective";
         public const string StringPlate = "Plate";
         public const string StringPlateCrackingCoefficient_CAMEL = "Plate Cracking Coefficient";
         public const string StringPlateCrackingCoefficients_CAMEL = "Plate Cracking Coefficients";

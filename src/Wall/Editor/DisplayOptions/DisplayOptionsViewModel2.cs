@@ -17,7 +17,7 @@ namespace Wall.Editor.DisplayOptions
     /// options of the currently active viewport, so each getter dereferences ViewportRenderOptions
     /// and needs an active model editor viewport.
     /// </summary>
-    internal sealed class DisplayOptionsViewModel2 : NotifyPropertyChangedObjectBase
+    internal sealed class DisplayOptionsController : NotifyPropertyChangedObjectBase
     {
         private readonly IServiceContainer mServices;
         /// <summary>
@@ -44,7 +44,7 @@ namespace Wall.Editor.DisplayOptions
 
         private readonly DelegateCommand mExtrudeClickedCommand;
 
-        public DisplayOptionsViewModel2(IServiceContainer services, bool kIsGraphicsDependent = false)
+        public DisplayOptionsController(IServiceContainer services, bool kIsGraphicsDependent = false)
         {
             mServices = services;
             mKIsGraphicsDependent = kIsGraphicsDependent;

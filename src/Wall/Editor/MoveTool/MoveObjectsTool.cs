@@ -62,7 +62,7 @@ namespace Wall.Editor.MoveTool
                 else
                 {
                     ResetState(false);
-                    EndDynamicInput();
+                    HideDynamicInput();
                 }
             }
         }
@@ -76,9 +76,9 @@ namespace Wall.Editor.MoveTool
             ResetState(notify);
         }
 
-        public override bool SpecifyPoint(Point3D point3D, bool fromDynamicInput = false)
+        public override bool CommitPoint(Point3D point3D, bool fromDynamicInput = false)
         {
-            if (IsEditAllowed(true) && CheckIfMovingModelObjectsExits())
+            if (HandledMouseEvent(true) && CheckIfMovingModelObjectsExits())
             {
                 if (_state == MoveState.Idle)
                 {
@@ -89,7 +89,7 @@ namespace Wall.Editor.MoveTool
 
                     // The base implementation is called only for the first point; the second point
                     // ends the edit in FinishEdit.
-                    base.SpecifyPoint(point3D, fromDynamicInput);
+                    base.CommitPoint(point3D, fromDynamicInput);
 
                     StartRelativeDynamicInput(Strings.StringSpecifyTranslation, true, false, true);
                     Editor.DynamicInput.HandleEditorMousePositionChanged(point3D);
@@ -106,7 +106,7 @@ namespace Wall.Editor.MoveTool
         public override void HandleDynamicInputCoordinateCommited(DynamicInputCoordinateEventArgs args)
         {
             base.HandleDynamicInputCoordinateCommited(args);
-            args.Handled = SpecifyPoint(args.Point, true);
+            args.Handled = CommitPoint(args.Point, true);
         }
 
         public override void HandleDynamicInputCoordinateChange(DynamicInputCoordinateEventArgs args)
@@ -129,14 +129,14 @@ namespace Wall.Editor.MoveTool
 
             // Points are snapped relative to the base point, which is null until the first click.
             var position = GetPointUsedForMotion(SnapMode.GhostDraw, planePosition, _startPoint);
-            SpecifyPoint(position, false);
+            CommitPoint(position, false);
         }
 
         public override void HandleMouseUp(MouseButtonEventArgs args, Point screenPosition, Point3D planePosition)
         {
             base.HandleMouseUp(args, screenPosition, planePosition);
 
-            if (IsEditAllowed(true) && CheckIfMovingModelObjectsExits())
+            if (HandledMouseEvent(true) && CheckIfMovingModelObjectsExits())
             {
                 var position = GetPointUsedForMotion(SnapMode.GhostDraw, planePosition, _startPoint);
                 // Releasing the mouse after dragging from the base point completes the move in one
@@ -153,7 +153,7 @@ namespace Wall.Editor.MoveTool
             _mousePosition = null;
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
 
-            if (!IsEditAllowed(false))
+            if (!HandledMouseEvent(false))
             {
                 return;
             }
@@ -239,7 +239,7 @@ namespace Wall.Editor.MoveTool
             // A mouse drag accepts any nonzero XY offset, while typed or clicked points must move
             // further than the user movement epsilon to count as a move.
             double epsilon = useMouseDrag ? 0 : EditorContext.Snapping.GetSnapTolerance();
-            return _state == MoveState.BasePointSet && HaveXyDifference(_startPoint, destinationPoint, epsilon);
+            return _state == MoveState.BasePointSet && IsBeyondTolerance(_startPoint, destinationPoint, epsilon);
         }
 
         private bool FinishEdit(Point3D newPoint, bool useMouseDrag = false)

@@ -58,7 +58,7 @@ namespace Wall.Editor.MoveTool
                         return;
                     }
                     this.Reset(false);
-                    this.EndDynamicInput();
+                    this.HideDynamicInput();
                 }
             }
         }
@@ -114,9 +114,9 @@ namespace Wall.Editor.MoveTool
             this.Reset(notifyCancelled);
         }
 
-        public override bool SpecifyPoint(devDept.Geometry.Point3D point, bool fromDynamicInput = false)
+        public override bool CommitPoint(devDept.Geometry.Point3D point, bool fromDynamicInput = false)
         {
-            if (this.IsEditAllowed(true) && this.HasSelection())
+            if (this.HandledMouseEvent(true) && this.HasSelection())
             {
                 if (this.stage == MoveStage.SpecifyBase)
                 {
@@ -125,7 +125,7 @@ namespace Wall.Editor.MoveTool
                     Services.GuiController.SetApplicationTitle(Strings.StringMoveToolSpecifyEndPoint);
                     // The base class sees the point only after the stage has moved on, so its
                     // relative prompt below is anchored to the base point.
-                    base.SpecifyPoint(point, fromDynamicInput);
+                    base.CommitPoint(point, fromDynamicInput);
                     this.StartRelativeDynamicInput(Strings.StringSpecifyTranslation, true, false, true);
                     this.Editor.DynamicInput.HandleEditorMousePositionChanged(point);
                     return true;
@@ -142,7 +142,7 @@ namespace Wall.Editor.MoveTool
         {
             base.HandleDynamicInputCoordinateCommited(args);
             // Marks the coordinate as handled only when the move tool actually used it.
-            args.Handled = this.SpecifyPoint(args.Point, true);
+            args.Handled = this.CommitPoint(args.Point, true);
         }
 
         public override void HandleDynamicInputCoordinateChange(DynamicInputCoordinateEventArgs args)
@@ -163,13 +163,13 @@ namespace Wall.Editor.MoveTool
                 return;
             }
             planePosition = this.GetPointUsedForMotion(MoveSnapModes, planePosition, this.basePoint);
-            this.SpecifyPoint(planePosition);
+            this.CommitPoint(planePosition);
         }
 
         public override void HandleMouseUp(MouseButtonEventArgs args, System.Drawing.Point screenPosition, devDept.Geometry.Point3D planePosition)
         {
             base.HandleMouseUp(args, screenPosition, planePosition);
-            if (this.IsEditAllowed(true) && this.HasSelection())
+            if (this.HandledMouseEvent(true) && this.HasSelection())
             {
                 planePosition = this.GetPointUsedForMotion(MoveSnapModes, planePosition, this.basePoint);
                 // A release can complete the move, so dragging from the base to the target works
@@ -184,7 +184,7 @@ namespace Wall.Editor.MoveTool
             // Mouse movement overrides any typed point, so the preview follows the cursor again.
             this.dynamicInputPoint = null;
             this.Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-            if (!this.IsEditAllowed(false))
+            if (!this.HandledMouseEvent(false))
             {
                 return;
             }
@@ -252,7 +252,7 @@ namespace Wall.Editor.MoveTool
             // Points that are typed in are checked with zero tolerance; points from the mouse use
             // the snapping tolerance.
             double snappingTolerance = fromDynamicInput ? 0d : this.EditorContext.Snapping.GetSnapTolerance();
-            if (!HaveXyDifference(origin, target, snappingTolerance))
+            if (!IsBeyondTolerance(origin, target, snappingTolerance))
             {
                 return false;
             }

@@ -8,6 +8,35 @@ namespace Wall.Editor.MoveTool
     /// </summary>
     internal interface ISelectionCommands
     {
+        event System.EventHandler<ToolActivatedEventArgs> ToolActivated;
+
+        App.Diagrams.ToolWrapper SelectWrapper { get; }
+
+        App.Diagrams.ToolWrapper MoveWrapper { get; }
+
+        App.Diagrams.ToolWrapper MirrorWrapper { get; }
+
+        App.Diagrams.ToolWrapper CopyWrapper { get; }
+
+        App.Diagrams.ToolWrapper OffsetWrapper { get; }
+
+        App.Diagrams.ToolWrapper MergeWrapper { get; }
+
+        App.Diagrams.ToolWrapper SplitWrapper { get; }
+
+        App.Diagrams.ToolWrapper AlignVerticallyWrapper { get; }
+
+        App.Diagrams.ToolWrapper AlignHorizontallyWrapper { get; }
+
+        App.Diagrams.ToolWrapper DeleteWrapper { get; }
+
+        Telerik.Windows.Controls.DelegateCommand DeleteCommand { get; }
+
+        void ActivateTool(App.Diagrams.ToolWrapper tool);
+
+        void OnActivated();
+
+        void OnDeactivated();
     }
 
     /// <summary>

@@ -46,7 +46,7 @@ internal sealed class SelectionCommandsViewModel : LoadSelectionToolBase, INotif
         MergeSlabsTool2 mergeTwoOrMoreWallsTool,
         LineTool splitWallsTool,
         FaceTool lateralOffsetTool,
-        SelectTool selectTool,
+        IWallSelectTool selectTool,
         MoveModelTool moveTool,
         ModelCopyTool copyTool,
         MirrorModelTool2 mirrorTool,
@@ -139,16 +139,16 @@ internal sealed class SelectionCommandsViewModel : LoadSelectionToolBase, INotif
     protected override void RefreshSelectionState()
     {
         base.RefreshSelectionState();
-        var somethingIsSelected = Context.Selection.IsAnythingSelected();
+        var somethingIsSelected = Context.Selection.HasAnySelection();
         MoveWrapper.IsEnabled = somethingIsSelected;
         RefreshWrapperProperties(MoveWrapper);
 
         DeleteWrapper.IsEnabled = somethingIsSelected;
 
-        CopyWrapper.IsEnabled = Context.Selection.IsAnythingSelected();
+        CopyWrapper.IsEnabled = Context.Selection.HasAnySelection();
         RefreshWrapperProperties(CopyWrapper);
 
-        MirrorWrapper.IsEnabled = Context.Selection.IsAnythingSelected();
+        MirrorWrapper.IsEnabled = Context.Selection.HasAnySelection();
         RefreshWrapperProperties(MirrorWrapper);
 
         RotateWrapper.IsEnabled = false;
@@ -212,7 +212,7 @@ internal sealed class SelectionCommandsViewModel : LoadSelectionToolBase, INotif
             EditorViewport.Editor.Focus();
     }
 
-    private void OnModelChanged(object obj, ModelChangedEventArgs ctx)
+    private void OnModelChanged(object obj, EditorSupport.ModelChangedEventArgs ctx)
     {
         // Command-line runs have no panel to refresh.
         if (settings.RuntimeSettings.IsCommandline)
@@ -243,7 +243,7 @@ internal sealed class SelectionCommandsViewModel : LoadSelectionToolBase, INotif
     /// Tools are compared by reference; a request for any other tool, including the select tool, is
     /// ignored.
     /// </summary>
-    private void OnToggleToolRequested(object sender, ToolEventArgs args)
+    private void OnToggleToolRequested(object sender, ViewEvents.ToolEventArgs args)
     {
         if (args.Tool == alignVerticallyTool)
             ActivateWrapper(AlignVerticallyWrapper);
@@ -270,13 +270,13 @@ internal sealed class SelectionCommandsViewModel : LoadSelectionToolBase, INotif
         DeleteCommand.Execute(null);
     }
 
-    private bool CanExecuteDeleteCommand(object _) => Context.Selection.IsAnythingSelected();
+    private bool CanExecuteDeleteCommand(object _) => Context.Selection.HasAnySelection();
 
     private void ExecuteDeleteCommand(object _)
     {
 
         // Checked again because the bus request reaches Execute without going through CanExecute.
-        if(!Context.Selection.IsAnythingSelected())
+        if(!Context.Selection.HasAnySelection())
             return;
         
         // Removal runs as one undoable step so a single undo restores every deleted object.
@@ -285,7 +285,7 @@ internal sealed class SelectionCommandsViewModel : LoadSelectionToolBase, INotif
         ((ViewportRenderer)Viewports.Renderer).RenderView(true, false, true);
 
         RefreshSelectionState();
-        MessageBus.RefreshPanels();
+        MessageBus.OnEditorSelectionChanged();
         MessageBus.RefreshToolbar();
     }
 

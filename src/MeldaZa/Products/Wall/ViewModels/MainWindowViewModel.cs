@@ -145,7 +145,7 @@ namespace MeldaZa.Products.Wall.ViewModels
             _analyticalModelCalculator = analyticalModelCalculator;
             _loadsService = loadsService;
 
-            Services.Logger.Add(loggerExtension);
+            (Services.Logger as global::Levels.Log4NetLogger)?.AddExtension((global::Internal.ILogSink)loggerExtension);
 
             // The undo manager calls SaveState and RestoreState on this instance, so undo and redo
             // always restore the whole model.
@@ -244,7 +244,7 @@ namespace MeldaZa.Products.Wall.ViewModels
 
             // Command state depends on the undo stack, GUI state and loading state; several
             // handlers call this to refresh ribbon and WPF command buttons together.
-            Services.Commands.Refresh();
+            Services.Commands.RefreshCommands();
             CommandManager.InvalidateRequerySuggested();
         }
 
@@ -564,7 +564,7 @@ namespace MeldaZa.Products.Wall.ViewModels
 
                 // Obtain report title from diagram
                 var diagram = BackgroundDiagramsGenerator.BuildCaption(modelEditorViewport.EditorContext,
-                    modelEditorViewport.ScopeSettings.ActiveScope.GetReportSelectionInstruction(
+                    modelEditorViewport.ScopeSettings.ActiveScope.GetViewportTitle(
                         modelEditorViewport));
 
                 // The first non-empty line of the caption is the title; a null caption gives a
@@ -632,7 +632,7 @@ namespace MeldaZa.Products.Wall.ViewModels
             {
                 // Obtain report title from diagram
                 var diagram = BackgroundDiagramsGenerator.BuildCaption(modelEditorViewport.EditorContext,
-                    modelEditorViewport.ScopeSettings.ActiveScope.GetReportSelectionInstruction(
+                    modelEditorViewport.ScopeSettings.ActiveScope.GetViewportTitle(
                         modelEditorViewport));
 
                 var title = diagram?.Split('\r', '\n').FirstOrDefault()?.Trim();
@@ -1132,7 +1132,7 @@ namespace MeldaZa.Products.Wall.ViewModels
         private void OnProjectLoading(object? sender, EventArgs e)
         {
             Services.GuiController.IsBackstageOpen = false;
-            Services.GuiController.StopAllVisualizations();
+            Services.GuiController.CloseBackstage();
 
             var isStartupPageOpen = Services.GuiController.IsStartupPageOpen;
             Services.GuiController.IsStartupPageOpen = false;
@@ -1260,7 +1260,7 @@ namespace MeldaZa.Products.Wall.ViewModels
 
         private void PrepareNewModelsForContexts()
         {
-            Services.Renderer.Reset();
+            Services.Renderer.ResetAll();
         }
 
         private void QueueApplyModel(
@@ -1310,12 +1310,12 @@ namespace MeldaZa.Products.Wall.ViewModels
                 PrepareNewModelsForContexts();
 
                 // Stops when the context rejects the model; the loading flags then stay set.
-                if (!Services.ProjectContext.SetModelToCurrentContext(newModel, isInternalChange))
+                if (!Services.ProjectContext.TryReplaceModel(newModel, isInternalChange))
                     return;
 
-                Services.DefaultDefinitions.Initialize(Project.Model);
+                Services.DefaultDefinitions.LoadWallModel(Project.Model);
 
-                Services.ProjectContext.TemporaryAssignments.Finish();
+                Services.ProjectContext.TemporaryAssignments.ApplyAssignments(Project.Model, true);
                 
                 WallModelHelper.RoundAllCoordinates(Project);
 
@@ -1332,7 +1332,7 @@ namespace MeldaZa.Products.Wall.ViewModels
                     Services.AnalyticalModelCalculator.RefreshOutdatedState();
                 }
 
-                Services.GuiController.StatusBar.ClearInformationAboutPoints();
+                Services.GuiController.StatusBar.ClearCoordinates();
 
                 Services.SettingsManager.DrawingGrid = newDraftingSettings.DraftingSettings.DrawingGridSettings;
                 Services.SettingsManager.DynamicInput = newDraftingSettings.DraftingSettings.DynamicInputSettings;
@@ -1346,9 +1346,9 @@ namespace MeldaZa.Products.Wall.ViewModels
 
                 if (isInternalChange)
                 {
-                    if (_editorScopesManager.ActiveScope?.PanelViewModel is GridScopeViewModel gridScopeViewModel)
+                    if (_editorScopesManager.ActiveScope?.PanelViewModel is GridLinesEditorViewModels.GridLinesEditorMainViewModel gridScopeViewModel)
                     {
-                        gridScopeViewModel.RefreshModel();
+                        gridScopeViewModel.OnActivated();
                     }
                 }
         
@@ -1379,7 +1379,7 @@ namespace MeldaZa.Products.Wall.ViewModels
                 
                 foreach (var modelEditorViewport in Services.Viewports.Viewports.OfType<IModelEditorViewport>())
                 {
-                    modelEditorViewport.EditorContext.Selection.State.ForceLastSelectionWasCalled();
+                    modelEditorViewport.EditorContext.Selection.State.UpdateSelection();
 
                     // After an internal change the current drawing action is kept; after a real
                     // load it is reset.
@@ -1388,9 +1388,9 @@ namespace MeldaZa.Products.Wall.ViewModels
                 }
 
                 Services.Viewports.RefreshActiveViewports();
-                Services.GuiController.StatusBar.ShowPointInformation(null);
+                Services.GuiController.StatusBar.UpdateCoordinates(null);
 
-                Services.RenderingContext.Geometry.RenderingSettingsChanged();
+                Services.RenderingContext.Geometry.Refresh();
 
                 // A real load or a forced reload resets scopes, clears undo history and reports,
                 // and tries to reuse results saved next to the file.
@@ -1439,7 +1439,7 @@ namespace MeldaZa.Products.Wall.ViewModels
                 if (solvedAnalyticalModel?.IsSolved == true)
                 {
                     _solverResultsService.SetResults(solvedAnalyticalModel);
-                    _solverResultsService.State = SolverState.Success;
+                    _solverResultsService.State = SolverState.Solved;
                     _analyticalModelCalculator.AnalyticalModel = solvedAnalyticalModel.OriginalAnalyticalModel;
                 }
             }
@@ -1520,15 +1520,15 @@ namespace MeldaZa.Products.Wall.ViewModels
             var disabledViewports = SetActiveViewportsDynamicInputState(
                 Services.Viewports.Viewports.OfType<IModelEditorViewport>(), false);
 
-            Services.Renderer.IntializeRendering();
+            Services.Renderer.PrepareAllRenderers();
             ((ViewportRenderer)Services.Renderer).RenderView(true, false, true);
-            Services.Renderer.DynamicDimensionsRenderer.Refresh();
+            Services.Renderer.DynamicDimensionsRenderer.Update();
 
             // Restraints and point loads are re-rendered only when a length conversion happened.
             if (_unitsChangeHelper.TryConvertLength(model.ModelInfo.UnitSystem, model.Units, lengthUnit))
             {
-                Services.Renderer.RestraintsRenderer.Invalidate();
-                Services.Renderer.PointLoadsRenderer.Invalidate();
+                Services.Renderer.RestraintsRenderer.Render();
+                Services.Renderer.PointLoadsRenderer.Render();
             }
 
             BeginRefresh(() => SetActiveViewportsDynamicInputState(disabledViewports, true));
@@ -1549,18 +1549,18 @@ namespace MeldaZa.Products.Wall.ViewModels
 
         private void FinishNewProject(bool needsNewViewports)
         {
-            Services.Renderer.IntializeRendering();
+            Services.Renderer.PrepareAllRenderers();
             Services.Viewports.ActiveEditor?.Editor.InitializeBeforeNewProjectLoad();
 
             // Newly created viewports set up communication themselves, so it is done here only for
             // reused ones.
             if (!needsNewViewports)
             {
-                Services.Renderer.IntializeCommunication();
+                Services.Renderer.SyncAll();
             }
 
             ((ViewportRenderer)Services.Renderer).RenderView(true, false, true);
-            Services.Renderer.DynamicDimensionsRenderer.Refresh();
+            Services.Renderer.DynamicDimensionsRenderer.Update();
 
             // Three deferred redraws follow, then a final one, each on a later dispatcher pass.
             ScheduleRendererRefreshes();
@@ -1621,7 +1621,7 @@ namespace MeldaZa.Products.Wall.ViewModels
         {
             LayoutHelper.BeginInvokeOnApplicationThread(() =>
             {
-                Services.Renderer.Refresh();
+                Services.Renderer.RefreshAll();
                 OnViewReady();
                 callback?.Invoke();
             });
@@ -1657,7 +1657,7 @@ namespace MeldaZa.Products.Wall.ViewModels
 
         private void RedrawRenderer()
         {
-            Services.Renderer.Redraw();
+            Services.Renderer.DrawAll();
         }
 
         private void RedrawFirstPass()

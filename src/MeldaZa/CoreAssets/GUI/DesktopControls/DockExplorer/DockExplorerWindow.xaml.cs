@@ -2,8 +2,6 @@
 
 using JetBrains.Annotations;
 
-using MeldaZa.CoreAssets.GUI.DesktopControls.Markup;
-
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 

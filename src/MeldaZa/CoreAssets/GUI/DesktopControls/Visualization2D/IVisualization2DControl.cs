@@ -3,6 +3,7 @@ using System.Windows.Media;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.Infrastructure.Data;
+using MeldaZa.Products.Wall.Editor.Plates.Tools;
 
 namespace MeldaZa.CoreAssets.GUI.DesktopControls.Visualization2D;
 

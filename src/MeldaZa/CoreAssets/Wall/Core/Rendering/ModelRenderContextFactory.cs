@@ -45,7 +45,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
 
             // Clears earlier render data first, so lists are not appended twice when a context is
             // rebuilt.
-            result.WallRenderData.ClearWallRenderData();
+            result.WallRenderData.ClearAll();
             result.WallRenderData.LinearObjects.AddRange(context.Model.LinearObjects);
             result.WallRenderData.GridLines.AddRange(context.Model.GridLines);
 
@@ -53,8 +53,8 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
             GridRenderHelper gridRenderHelper = new GridRenderHelper(result);
             // Grid precalculations must run before the smart grid box is calculated, and the box
             // must exist before the workspace box is read from it.
-            gridRenderHelper.PreGridLinesRenderCalculations();
-            gridRenderHelper.CalculateSmartGridBox();
+            gridRenderHelper.ResetGrid();
+            gridRenderHelper.CalculateGridBoundingBox();
             result.WallRenderData.WorkspaceBoundingBox = GetWorkspaceBoundBox(result.WallRenderData.ModelBoundingBox,
                 gridRenderHelper.SmartGridBox);
 
@@ -67,7 +67,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
             // measured against the final extents.
             result.WallRenderData.GridLinesSegments = context.Model.GridLines.ToDictionary(
                 m => (IGridLine) m,
-                gridRenderHelper.DetectGridLineSegments);
+                gridRenderHelper.GetGridLineSegment);
 
             PrepareShapesGeometry(result);
             AddSolidCentroidInfo(result);

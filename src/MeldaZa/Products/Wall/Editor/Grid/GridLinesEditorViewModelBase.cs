@@ -46,7 +46,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
 
         private readonly FilteredObservableCollection<GridLineModel> _gridLines;
 
-        private readonly App.GridLines.IGridLineRibbonViewModel _toolbarViewModel;
+        private readonly global::App.GridLines.IGridLineRibbonViewModel _toolbarViewModel;
 
         private readonly IWallLimits _wallLimits;
 
@@ -85,7 +85,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
             Lazy<TView> view,
             IServiceContainer services,
             bool horizontal,
-            App.GridLines.IGridLineRibbonViewModel toolbar,
+            global::App.GridLines.IGridLineRibbonViewModel toolbar,
             IWallLimits wallLimits,
             IDefinitionsContext definitionsContext) : base(panelName, view, services, definitionsContext)
         {
@@ -180,7 +180,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
             LayoutHelper.BeginInvokeOnApplicationThread(OnViewReady);
         }
 
-        protected override void ExecuteRemoveRowsCommand(object parameter)
+        protected override void ExecuteRemoveRow(object parameter)
         {
             IChildWallEditorTool editorToolBackup;
             // A running move tool in select mode is cancelled first so it does not keep acting on
@@ -224,8 +224,8 @@ namespace MeldaZa.Products.Wall.Editor.Grid
             EditorContext.Selection.Grid.ClearSelection();
             Services.SnappingCache.UpdateFromModelArgs(Services.ProjectContext);
 
-            Services.Renderer.ClearSelectedObjects();
-            Services.Renderer.Invalidate();
+            Services.Renderer.Grid.ResetGrid();
+            Services.Renderer.RefreshAll();
 
             Grid_SelectionChanged(null, null);
 
@@ -240,8 +240,8 @@ namespace MeldaZa.Products.Wall.Editor.Grid
                 EditorContext.SnappingCache.UpdateFromModelArgs(Project);
             });
 
-            Services.Renderer.ClearSelectedObjects();
-            Services.Renderer.Invalidate();
+            Services.Renderer.Grid.ResetGrid();
+            Services.Renderer.RefreshAll();
         }
 
         protected override void ExecuteCellEditEnded(object prm)
@@ -284,8 +284,8 @@ namespace MeldaZa.Products.Wall.Editor.Grid
                         {
                             WallModelHelper.AddGridLine(Services.ProjectContext.Model, lineChanged, false);
                             EditorContext.SnappingCache.UpdateFromModelArgs(Project);
-                            Services.Renderer.ClearSelectedObjects();
-                            Services.Renderer.Invalidate();
+                            Services.Renderer.Grid.ResetGrid();
+                            Services.Renderer.RefreshAll();
                         });
                     }
                     else
@@ -381,7 +381,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
                     lastLocation = lastGridLine.Location;
                 }
 
-                var boundaries = DesignDefaults.CreateBoundaries(Project.Model.GetUnits());
+                var boundaries = DesignDefaults.CreateBoundaries(Project.Model.CreateReportContext());
                 return ValidationExtensions.IsWithinRange(boundaries.Grid.Location, lastLocation + spacing);
             }
 
@@ -453,7 +453,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
         {
             if (e.Items.Count() == 1 && e.Items.First() is GridLineModel)
             {
-                ExecuteRemoveRowsCommand(null);
+                ExecuteRemoveRow(null);
                 e.Handled = true;
             }
         }
@@ -463,10 +463,10 @@ namespace MeldaZa.Products.Wall.Editor.Grid
             // The drawing selection follows the table only while the select tool is enabled.
             if (Grid.SelectedItem != null && Services.MessageBus.IsSelectToolEnabled)
             {
-                EditorContext.Selection.Grid.ResetSelection();
-                EditorContext.Selection.Grid.SetSelectedItem((GridLineModel)Grid.SelectedItem);
-                Services.Viewports.ActiveEditor?.Renderer.Grid.InvalidateLines();
-                Services.Viewports.Renderer.Invalidate();
+                EditorContext.Selection.Grid.ClearSelection();
+                EditorContext.Selection.Grid.Select((GridLineModel)Grid.SelectedItem, true);
+                Services.Viewports.ActiveEditor?.Renderer.Grid.RefreshGrid();
+                Services.Viewports.Renderer.RefreshAll();
             }
 
             if (_isExactSelect)
@@ -505,7 +505,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
             }
 
             //if orderFromLabel is 0 min or numerical descending then
-            if (labelOrder == LabelOrderAndType.NumericalMin ||
+            if (labelOrder == LabelOrderAndType.LetterDescending ||
                 labelOrder == LabelOrderAndType.NumericalDescending)
             {
                 //then the order the list was created in is the oppoisite of our master list default order types (like 0 min = A,B,C);

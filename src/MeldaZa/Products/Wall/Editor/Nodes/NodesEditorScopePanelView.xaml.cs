@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using MeldaZa.Controls;
 using MeldaZa.CoreAssets.Wall.Core.Core.App;
 using VisualTree;
 using WallInfrastructure;

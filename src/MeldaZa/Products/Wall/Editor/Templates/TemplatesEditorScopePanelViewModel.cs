@@ -535,7 +535,7 @@ namespace MeldaZa.Products.Wall.Editor.Templates
                 viewport.Renderer.RenderView(true, false, true);
                 if (zoomFit)
                 {
-                    viewport.Editor.ZoomFit3D();
+                    viewport.Editor.ZoomFit3D(null, false, true);
                 }
             }
         }

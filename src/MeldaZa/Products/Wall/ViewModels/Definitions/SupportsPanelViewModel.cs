@@ -22,13 +22,13 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
     /// Settings panel for support conditions: labels stay unique, the row count is capped by the
     /// wall limits, and conditions referenced by nodes or linear objects are marked as assigned.
     /// </summary>
-    internal sealed class SupportsPanelViewModel : DefinitionViewModelBase<SupportDefinitionModel, IOrientationPanel>, IProjectDataPanel, IDefinitionPanel, ISupportsPanel
+    internal sealed class SupportsPanelViewModel : DefinitionViewModelBase<SupportDefinitionModel, ISupportsPanelView>, IProjectDataPanel, IDefinitionPanel, ISupportsPanel
     {
         private readonly IDefinitionsContext _definitionsContext;
         private readonly IWallLimits _wallLimits;
         private readonly ViewModelKind _supportValidator;
 
-        public SupportsPanelViewModel(Lazy<IOrientationPanel> view, IServiceContainer services, IDefinitionsContext definitionsContext, IWallLimits wallLimits, ViewModelKind supportValidator) : base(Strings.StringSupports, view, services, definitionsContext)
+        public SupportsPanelViewModel(Lazy<ISupportsPanelView> view, IServiceContainer services, IDefinitionsContext definitionsContext, IWallLimits wallLimits, ViewModelKind supportValidator) : base(Strings.StringSupports, view, services, definitionsContext)
         {
             _definitionsContext = definitionsContext;
             _wallLimits = wallLimits;

@@ -31,7 +31,7 @@ namespace MeldaZa.Products.Wall.ViewModels.DisplayOptions
         private bool _suppressNotifications;
 
         private readonly ScopeType scopeType;
-        private readonly DisplayOptionsViewModel2 controller;
+        private readonly DisplayOptionsController controller;
         private readonly DisplayOption gridOption;
         private readonly DisplayOption platesOption;
         private readonly DisplayOption stiffenersOption;
@@ -53,7 +53,7 @@ namespace MeldaZa.Products.Wall.ViewModels.DisplayOptions
             selectStateInvalidator = contextsSelectStateInvalidator;
             _scopeType = scopeType;
             this.scopeType = scopeType;
-            controller = new DisplayOptionsViewModel2(services, false);
+            controller = new DisplayOptionsController(services, false);
             gridOption = new DisplayOption(nameof(WallRenderOptions.ShowGrid));
             platesOption = new DisplayOption(nameof(WallRenderOptions.ShowPlates));
             stiffenersOption = new DisplayOption(nameof(WallRenderOptions.ShowStiffeners));
@@ -82,7 +82,7 @@ namespace MeldaZa.Products.Wall.ViewModels.DisplayOptions
 
         public ScopeType ScopeType => scopeType;
 
-        public DisplayOptionsViewModel2 Controller => controller;
+        public DisplayOptionsController Controller => controller;
 
         public DisplayOption GridOption => gridOption;
 

@@ -16,6 +16,7 @@ using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Navigation;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Views;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Tabular.TelerikGrid;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Utils;
 using MeldaZa.CoreAssets.Infrastructure;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
@@ -240,7 +241,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
 
                                 TableTitle = singleItem.Renderer.Title;
                                 benchmark.RecordLap("Render");
-                                dialogService.InvalidateWindow(singleItem.Renderer.View?.ParentOfType<Window>());
+                                dialogService.InvalidateWindow((singleItem.Renderer.View as DependencyObject)?.ParentOfType<Window>());
                                 if (AutoAdjustColumnWidth)
                                 {
                                     singleItem.Renderer.AdjustColumnWidth(CurrentAvailableWidth);

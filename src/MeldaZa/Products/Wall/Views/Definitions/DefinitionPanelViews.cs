@@ -56,7 +56,7 @@ namespace Views2
     /// <summary>
     /// The supports panel view.
     /// </summary>
-    internal interface IOrientationPanel : IDefinitionView
+    internal interface ISupportsPanelView : IDefinitionView
     {
     }
 

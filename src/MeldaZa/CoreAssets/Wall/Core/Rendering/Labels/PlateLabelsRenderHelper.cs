@@ -55,11 +55,11 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Labels
 			this.Context.PushBlendState();
 			this.Context.SetState(blendStateType.AlphaBlendSrcAlpha_InvSrcAlpha);
 
-			var font = FontsCache.GetOrCreate(DrawingConstants.LabelTextStyle, _textSize);
+			var font = FontsCache.GetOrCreate(DrawingConstants.DefaultDisplayFontName, _textSize);
             foreach (var plate in this.ModelContext.Model.Plates)
             {
 				// Only surface plates get a label; every other plate type is skipped.
-				if (plate.Assignments.PlateType != Core.Data.PlateType.Surface)
+				if (plate.Assignments.PlateType != AppManager.Wall.StorageModel.ShapeType.Solid)
 				{
                     continue;
 				}

@@ -9,7 +9,6 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
-using MeldaZa.CoreAssets.Wall.Core.Extensions;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;
 using MeldaZa.CoreAssets.Wall.Core.Core.Settings;
 using System;
@@ -157,7 +156,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Labels
             var settings = ModelContext.GeneralSettings;
             _generalLabelSize = settings.LabelsSize;
             _generalLabelColor = EyeshotHelper.Convert(settings.LabelsColor);
-            _labelFont = FontsCache.GetOrCreate(DrawingConstants.UIFontFamily, _generalLabelSize);
+            _labelFont = FontsCache.GetOrCreate(DrawingConstants.DefaultDisplayFontName, _generalLabelSize);
             // Both percentages are multiplied; for example 150 and 50 give a scale of 1.5 × 0.5 =
             // 0.75.
             _scale = (float)((ModelContext.GeneralSettings.GlobalLoadsAndRestraintSize / 100.0) * (Options.RestraintsSize / 100.0));

@@ -60,7 +60,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Labels
         private void GetSettings()
         {
             _uniformAreaLoadCoreLabelsRenderer = new UniformAreaLoadCoreLabelsRenderer(Editor,
-                FontsCache.GetOrCreate(DrawingConstants.UIFontFamily, ModelContext.GeneralSettings.LabelsSize),
+                FontsCache.GetOrCreate(DrawingConstants.DefaultDisplayFontName, ModelContext.GeneralSettings.LabelsSize),
                 ConvertLabelColor(ModelContext.ObjectsSettings.UniformAreaLoadsColor));
         }
 

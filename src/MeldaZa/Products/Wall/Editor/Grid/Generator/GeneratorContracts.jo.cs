@@ -16,5 +16,9 @@ namespace jo
     /// </summary>
     internal interface IGridGeneratorViewModel
     {
+        /// <summary>
+        /// Opens the grid generator with spacings for the model's length unit.
+        /// </summary>
+        void RefreshSpacingForUnits();
     }
 }

@@ -16,6 +16,21 @@ public sealed partial class GridGeneratorView : WallBaseWindow, IDockableHost, I
 	public GridGeneratorView()
 	{
 		InitializeComponent();
+		AddHandler(System.Windows.Controls.Validation.ErrorEvent, new System.EventHandler<ValidationErrorEventArgs>((sender, e) => BindingValidationOccurred?.Invoke(this, e)));
+	}
+
+	public event System.EventHandler<ValidationErrorEventArgs> BindingValidationOccurred;
+
+	public MeldaZa.CoreAssets.GUI.Framework.IViewModel ViewModel => DataContext as MeldaZa.CoreAssets.GUI.Framework.IViewModel;
+
+	public void SetViewModel(MeldaZa.CoreAssets.GUI.Framework.IViewModel viewModel)
+	{
+		DataContext = viewModel;
+	}
+
+	void MeldaZa.CoreAssets.GUI.Framework.IWindow.SetOwner(object owner)
+	{
+		SetOwner(owner as Window);
 	}
 
 	/// <summary>

@@ -14,17 +14,13 @@ using MeldaZa.CoreAssets.AppManager.Wall.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
-using MeldaZa.CoreAssets.GUI.Framework.Messages;
 using MeldaZa.CoreAssets.GUI.Framework.Tools;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Logger;
 using MeldaZa.CoreAssets.Units;
-using MeldaZa.Products.Wall.Helpers;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities;
-using MeldaZa.Products.Wall.Model.Interfaces;
-using MeldaZa.Products.Wall.Model.ModelProcessing;
 using MeldaZa.Products.Wall.Model.Validation;
 using Telerik.Windows.Controls;
 using WallInfrastructure;
@@ -397,7 +393,7 @@ internal sealed class GridGeneratorViewModel : ViewModel2<jo.IGridGeneratorView>
 				// grid selection is published.
 				if (editorContext != null && editorContext.Selection.Grid.Any)
 				{
-					editorContext.Selection.Clear();
+					editorContext.Selection.TryClearSelection();
 					base.Services.MessageBus.SelectGridLines(editorContext.Selection.Grid.SelectedObjects.ToList());
 				}
 				((ViewportRenderer)base.Services.Renderer).RenderView(false, false, true);

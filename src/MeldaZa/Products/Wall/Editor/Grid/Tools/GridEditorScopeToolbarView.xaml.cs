@@ -5,7 +5,7 @@ using WallInfrastructure;
 
 namespace MeldaZa.Products.Wall.Editor.Grid.Tools
 {
-	internal sealed partial class GridEditorScopeToolbarView : MeldaZa.CoreAssets.Wall.Core.Core.App.BaseView, IDockLayoutHost, IPanelView, IGridEditorScopeToolbarView
+	public sealed partial class GridEditorScopeToolbarView : MeldaZa.CoreAssets.Wall.Core.Core.App.BaseView, IDockLayoutHost, IPanelView, IGridEditorScopeToolbarView
 	{
 		public GridEditorScopeToolbarView()
 		{

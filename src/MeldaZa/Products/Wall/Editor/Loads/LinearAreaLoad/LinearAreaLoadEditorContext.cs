@@ -352,7 +352,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
             base.HandleBindingValidationError(e);
         }
 
-        public void SetSelection(IList<ShapeModel> selectedModels, bool skipComparison = false, bool updateUi = true)
+        public void UpdateSelection(IList<ShapeModel> selectedModels, bool skipComparison = false, bool updateUi = true)
         {
             // Reloading is skipped only when the selection and the load case are both unchanged. A
             // null last label means nothing has been loaded yet, so the first call always reloads.
@@ -625,7 +625,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
         {
             // Any model change drops the selection and resets the form. This keeps the panel from
             // pointing at plates of a replaced model.
-            SetSelection(new List<ShapeModel>(), skipComparison: false, updateUi: true);
+            UpdateSelection(new List<ShapeModel>(), skipComparison: false, updateUi: true);
             ClearFormValues(false);
         }
 
@@ -985,7 +985,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
         public bool IsInSlabSelectMode { get; set; }
 
         void IValidatable.SelectPlates(IList<ShapeModel> plates, bool append, bool raiseEvents) =>
-            SetSelection(append ? _currentSelection.Concat(plates).Distinct().ToList() : plates, false, raiseEvents);
+            UpdateSelection(append ? _currentSelection.Concat(plates).Distinct().ToList() : plates, false, raiseEvents);
 
         void IValidatable.SetLoadsExpanded(bool expanded) => IsLoadsSectionExpanded = expanded;
 
@@ -999,7 +999,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
             }
         }
 
-        void IValidatable.ClearSelection() => SetSelection(new List<ShapeModel>(), false, true);
+        void IValidatable.ClearSelection() => UpdateSelection(new List<ShapeModel>(), false, true);
 
         #endregion
 

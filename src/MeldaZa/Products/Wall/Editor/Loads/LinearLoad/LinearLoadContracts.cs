@@ -20,7 +20,7 @@ namespace LinearLoadEditing
 
         IReadOnlyList<LinearObjectModel> CurrentSelection { get; }
 
-        void SetSelection(IList<LinearObjectModel> selection, bool forceExecution = false, bool updateProperties = true);
+        void UpdateSelection(IList<LinearObjectModel> selection, bool forceExecution = false, bool updateProperties = true);
 
         void ClearLoadsValues(bool clearingData = false);
 

@@ -253,7 +253,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearLoad
 		/// Nothing happens when the set of objects and the load case are both unchanged, unless
 		/// forceExecution is set. A null case never short-circuits.
 		/// </summary>
-		public void SetSelection(IList<LinearObjectModel> selection, bool forceExecution = false, bool updateProperties = true)
+		public void UpdateSelection(IList<LinearObjectModel> selection, bool forceExecution = false, bool updateProperties = true)
 		{
 			if (!forceExecution && ListExtensions.SetEquals(currentSelection, selection) && loadCaseFromLastSelection != null)
 			{

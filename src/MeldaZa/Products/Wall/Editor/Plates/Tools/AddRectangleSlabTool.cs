@@ -134,6 +134,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                 // From here typed input asks for dimensions relative to the first corner rather
                 // than an absolute point.
                 ShowDynamicInput(Strings.StringSpecifyDimensions, true, false, true);
+                Editor.DynamicInput.Config.Mode = DynamicInputMode.RelativeRectangle;
 
                 // Pushes the first corner to dynamic input so that relative values are measured
                 // from it right away.

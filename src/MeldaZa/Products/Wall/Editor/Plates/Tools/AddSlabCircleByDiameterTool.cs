@@ -175,6 +175,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                 // Here the second end is asked for as a point, not as dimensions as in the
                 // rectangle tool.
                 ShowDynamicInput(Strings.StringSpecifySecondPoint, true, false, true);
+                Editor.DynamicInput.Config.Mode = DynamicInputMode.Relative;
 
                 Editor.DynamicInput.HandleEditorMousePositionChanged(point);
 

@@ -154,6 +154,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         base.CommitPoint(pointToAdd, isFromDynamicInput);
 
         ShowDynamicInput(Strings.StringSpecifyRadius, true, false, true);
+        Editor.DynamicInput.Config.Mode = DynamicInputMode.Relative;
         // Moves the dynamic input box to the new centre so the radius that follows is entered
         // relative to it.
         Editor.DynamicInput.HandleEditorMousePositionChanged(pointToAdd);

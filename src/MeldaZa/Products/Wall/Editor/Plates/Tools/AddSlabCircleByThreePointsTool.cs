@@ -141,6 +141,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         _innerState = ThreePointsStep.AwaitingSecond;
         base.CommitPoint(pointToAdd, isFromDynamicInput);
         ShowDynamicInput(Strings.StringSpecifySecondPoint, true, false, true);
+        Editor.DynamicInput.Config.Mode = DynamicInputMode.Relative;
         Editor.DynamicInput.HandleEditorMousePositionChanged(pointToAdd);
         return true;
       }
@@ -151,6 +152,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         _innerState = ThreePointsStep.AwaitingLast;
         base.CommitPoint(pointToAdd, isFromDynamicInput);
         ShowDynamicInput(Strings.StringSpecifyLastPoint, true, false, true);
+        Editor.DynamicInput.Config.Mode = DynamicInputMode.Relative;
         Editor.DynamicInput.HandleEditorMousePositionChanged(pointToAdd);
         return true;
       }

@@ -6,7 +6,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
     /// <summary>
     /// A circle in the plane: its centre and radius.
     /// </summary>
-    internal sealed class CircleData
+    public sealed class CircleData
     {
         public CircleData(Point center, double radius)
         {

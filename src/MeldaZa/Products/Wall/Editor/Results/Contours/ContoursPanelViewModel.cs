@@ -228,7 +228,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
             RaisePropertyChanged("AnyPlateElementsAvailable");
 
             OnShowDeformedContourChanged();
-            Services.GuiController.StatusBar.Message.Value = string.Empty;
+            Services.GuiController.StatusBar.ClearTempMessage();
 
             var activeViewport = Services.Viewports.ActiveViewport as IModelEditorViewport;
             if (activeViewport != null)

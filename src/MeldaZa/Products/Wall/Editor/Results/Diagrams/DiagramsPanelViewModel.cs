@@ -216,7 +216,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 			RaisePropertyChanged("ShowMinMaxDiagramValues");
 			RaisePropertyChanged("DiagramScale");
 			RaisePropertyChanged("ShowShearForce");
-			this.Services.GuiController.StatusBar.Message.Value = string.Empty;
+			this.Services.GuiController.StatusBar.ClearTempMessage();
 
 			// Availability must be refreshed before the checks below, which test membership and
 			// IsPathEnabled against the current project.

@@ -61,7 +61,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Tools
 
         protected override void UpdateCursor()
         {
-            SetCursor(WallResources.Cross_Add_CursorData);
+            SetCustomCursorData(WallResources.Cross_Add_CursorData);
         }
 
         /// <summary>
@@ -170,12 +170,6 @@ namespace MeldaZa.Products.Wall.Editor.Results.Tools
         #region Private Methods
 
         private DrawingHelper DrawingHelper => ActiveViewport?.DrawingHelper;
-
-        private void SetCursor(System.Windows.Input.Cursor cursor)
-        {
-            if (Editor != null)
-                Editor.Cursor = cursor;
-        }
 
         /// <summary>
         /// True when the mouse is over the active viewport's editor; otherwise the editor is

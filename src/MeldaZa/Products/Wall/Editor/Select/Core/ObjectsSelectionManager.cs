@@ -194,6 +194,29 @@ internal class ObjectsSelectionManager<T> : IObjectsSelectionManager
         return Hovered.LastOrDefault();
     }
 
+    /// <summary>
+    /// The objects of this kind the model holds (set by SelectionManager); null when unknown.
+    /// </summary>
+    public Func<IEnumerable<T>> ModelObjects { get; set; }
+
+    /// <summary>
+    /// Drops the selected and hovered objects the model no longer holds; true when some were
+    /// dropped.
+    /// </summary>
+    public bool RemoveInvalid()
+    {
+        if (ModelObjects == null)
+        {
+            return false;
+        }
+
+        var modelObjects = new HashSet<T>(ModelObjects());
+        List<T> invalid = _selectedObjects.Union(Hovered).Where(item => !modelObjects.Contains(item)).ToList();
+        RemoveFromSelection(invalid);
+        RemoveFromHovered(invalid);
+        return invalid.Count > 0;
+    }
+
     public int GetSelectedCount()
     {
         return _selectedObjects.Count;

@@ -80,6 +80,9 @@ internal sealed class SelectionManager : NotifyPropertyChangedObjectBase, IDispo
 		_selector = selector;
 		_state = new SelectionState(this);
 		_grid = new GridSelectionManager(selector.Project);
+		_nodes.ModelObjects = () => selector.Project.Model.Nodes;
+		_slabs.ModelObjects = () => selector.Project.Model.Shapes;
+		_linearObjects.ModelObjects = () => selector.Project.Model.LinearObjects;
 		// This order is the order in which every loop over Managers visits them.
 		_managers = new List<IObjectsSelectionManager>
 		{

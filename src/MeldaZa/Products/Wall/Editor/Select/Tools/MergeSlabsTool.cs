@@ -74,7 +74,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 					}
 					else
 					{
-						EndDynamicInput();
+						HideDynamicInput();
 					}
 				}
 			}
@@ -89,7 +89,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 		public override void HandleMouseDown(System.Windows.Input.MouseButtonEventArgs args, System.Drawing.Point screenPosition, Point3D planePosition)
 		{
 			base.HandleMouseDown(args, screenPosition, planePosition);
-			if (IsEditAllowed(requireSelection: true) && !TryHandleMouseButton(args) && args.ChangedButton == System.Windows.Input.MouseButton.Left)
+			if (HandledMouseEvent(true) && !TryHandleMouseButton(args) && args.ChangedButton == System.Windows.Input.MouseButton.Left)
 			{
 				Plate mergedPlate = null;
 				var point = new Point2D(planePosition.X, planePosition.Y);
@@ -131,7 +131,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 		public override void Cancel()
 		{
 			base.Cancel();
-			EndDynamicInput();
+			HideDynamicInput();
 			Renderer?.UpdateAll();
 			Services.MessageBus.ShowContextMenu(this);
 		}

@@ -70,7 +70,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                     else
                     {
                         this.Cleanup(false);
-                        this.EndDynamicInput();
+                        this.HideDynamicInput();
                     }
                 }
             }
@@ -93,13 +93,13 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             return handled;
         }
 
-        public override bool SpecifyPoint(Point3D point, bool noAutomaticSnap = false)
+        public override bool CommitPoint(Point3D point, bool noAutomaticSnap = false)
         {
-            base.SpecifyPoint(point, noAutomaticSnap);
+            base.CommitPoint(point, noAutomaticSnap);
 
             // Points are accepted only while continuing is enabled and at least one node, linear
             // object or plate is selected. Otherwise the method returns false.
-            if (this.IsEditAllowed(true) && this.InputEnabled())
+            if (this.HandledMouseEvent(true) && this.InputEnabled())
             {
                 // The first click stores the start point. SettingStart means the start is known
                 // and the second point is awaited.
@@ -132,11 +132,11 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         {
             base.HandleMouseDown(args, screenPosition, planePosition);
 
-            if (!TryHandleMouseButton(args) && IsEditAllowed(true) && args.ChangedButton == MouseButton.Left)
+            if (!TryHandleMouseButton(args) && HandledMouseEvent(true) && args.ChangedButton == MouseButton.Left)
             {
                 planePosition = GetPointUsedForMotion(SnapMode.Default,
                     planePosition);
-                SpecifyPoint(planePosition);
+                CommitPoint(planePosition);
                 return;
             }
         }
@@ -260,7 +260,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             base.HandleDynamicInputCoordinateCommited(args);
             // The committed coordinate is added with automatic snapping turned off, so the typed
             // value is used as given.
-            SpecifyPoint(args.Point, true);
+            CommitPoint(args.Point, true);
             args.Handled = true;
         }
 

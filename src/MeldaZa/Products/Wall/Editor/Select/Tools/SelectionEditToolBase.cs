@@ -27,40 +27,12 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         protected ISettingsManager Settings => Services.SettingsManager;
 
         /// <summary>
-        /// The last point the tool took in.
-        /// </summary>
-        protected Point3D LastInputPoint { get; private set; }
-
-        /// <summary>
-        /// Takes in a point picked with the mouse or typed in; the base records it as the last input
-        /// point, the origin of relative dynamic input.
-        /// </summary>
-        public virtual bool SpecifyPoint(Point3D point, bool fromDynamicInput = false)
-        {
-            LastInputPoint = point;
-            if (Editor != null)
-            {
-                Editor.DynamicInput.Config.LastInputPoint = point;
-            }
-
-            return true;
-        }
-
-        /// <summary>
         /// True when the button is one the tool leaves to the viewport (right button for the
         /// context menu, middle button for panning).
         /// </summary>
         protected virtual bool TryHandleMouseButton(MouseButtonEventArgs args)
         {
             return args.ChangedButton != MouseButton.Left;
-        }
-
-        /// <summary>
-        /// True when there is an active editor to edit in and, if asked, something selected.
-        /// </summary>
-        protected bool IsEditAllowed(bool requireSelection)
-        {
-            return EditorContext != null && (!requireSelection || Selection.HasAnySelection());
         }
 
         /// <summary>
@@ -77,18 +49,6 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         protected void StartRelativeDynamicInput(string prompt, bool enabled, bool displayOnly, bool showInputBoxes)
         {
             StartDynamicInput(prompt, enabled, displayOnly, showInputBoxes, DynamicInputMode.Relative);
-        }
-
-        protected void EndDynamicInput()
-        {
-            if (Editor == null)
-            {
-                return;
-            }
-
-            Editor.DynamicInput.SetPrompt(null);
-            Editor.DynamicInput.Config.Enabled = false;
-            Editor.DynamicInput.Config.Active = false;
         }
 
         /// <summary>
@@ -112,10 +72,10 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         /// </summary>
         protected Point3D GetPointUsedForMotion(SnapMode snapMode, Point3D point, Point3D basePoint = null)
         {
-            return SnapPoint(EditorContext, Settings, snapMode, point, basePoint);
+            return SnapWithOrtho(EditorContext, Settings, snapMode, point, basePoint);
         }
 
-        internal static Point3D SnapPoint(EditorContext2 editorContext, ISettingsManager settings, SnapMode snapMode, Point3D point, Point3D basePoint)
+        internal static Point3D SnapWithOrtho(EditorContext2 editorContext, ISettingsManager settings, SnapMode snapMode, Point3D point, Point3D basePoint)
         {
             if (point == null || editorContext == null)
             {
@@ -132,15 +92,6 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             var result = new Point3D(point.X, point.Y);
             ortho.ApplyConstraintsOnPosition(result);
             return result;
-        }
-
-        /// <summary>
-        /// True when the two points differ in X or Y by more than the tolerance.
-        /// </summary>
-        internal static bool HaveXyDifference(Point3D first, Point3D second, double tolerance)
-        {
-            return first != null && second != null &&
-                   (System.Math.Abs(first.X - second.X) > tolerance || System.Math.Abs(first.Y - second.Y) > tolerance);
         }
 
         /// <summary>
@@ -212,7 +163,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
             var input = Editor.DynamicInput;
             input.SetPrompt(prompt);
-            input.Config.Enabled = enabled;
+            input.Config.Enabled = enabled && Settings.DynamicInput.Enabled;
             input.Config.EnableDisplayOnly = displayOnly;
             input.Config.ShowInputBoxes = showInputBoxes;
             input.Config.Mode = mode;

@@ -63,7 +63,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                     }
                     
                     Clear(shouldCleanup: false);
-                    EndDynamicInput();
+                    HideDynamicInput();
                 }
             }
         }
@@ -87,7 +87,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         public override void HandleDynamicInputCoordinateCommited(
              DynamicInputCoordinateEventArgs args)
         {
-            args.Handled = SpecifyPoint(args.Point, true);
+            args.Handled = CommitPoint(args.Point, true);
             if (args.Handled)
                 base.HandleDynamicInputCoordinateCommited(args);
         }
@@ -106,7 +106,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             base.HandleMouseDown(args, screenPosition, planePosition);
 
             // Right-click is consumed for cancelling, and a split needs slabs to be selectable.
-            if (TryHandleMouseButton(args) || !IsEditAllowed(requireSelection: true) || args.ChangedButton != MouseButton.Left)
+            if (TryHandleMouseButton(args) || !HandledMouseEvent(true) || args.ChangedButton != MouseButton.Left)
                 return;
 
             planePosition = GetPointUsedForMotion(SnapMode.EndPoint, planePosition);
@@ -115,7 +115,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             if (_state == SplitStep.AwaitingEnd && !ShouldSnap(planePosition))
                 return;
             
-            var pointProcessed = SpecifyPoint(planePosition);
+            var pointProcessed = CommitPoint(planePosition);
             // A point accepted on mouse down makes the matching mouse up skip, so one click is not
             // picked twice.
             _mouseDownSet = pointProcessed;
@@ -126,7 +126,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             base.HandleMouseUp(args, screenPosition, planePosition);
             var slabsSelected = EditorContext.Selection.Slabs.SelectedObjects;
 
-            if (!IsEditAllowed(requireSelection: true) || slabsSelected.Count < 1 || args.ChangedButton != MouseButton.Left
+            if (!HandledMouseEvent(true) || slabsSelected.Count < 1 || args.ChangedButton != MouseButton.Left
                 || _mouseDownSet)
                 return;
 
@@ -135,7 +135,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             if (_state == SplitStep.AwaitingEnd && !ShouldSnap(planePosition))
                 return;
 
-            SpecifyPoint(planePosition);
+            CommitPoint(planePosition);
         }
 
         public override void HandleMouseMove(MouseEventArgs args, System.Drawing.Point screenPosition, Point3D planePosition)
@@ -145,7 +145,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             // insertion point until a coordinate is typed.
             Editor.DynamicInput.ShouldFollowInsertionPoint = false;
 
-            if (!IsEditAllowed(requireSelection: false) || !EditorContext.Selection.Slabs.SelectedObjects.Any())
+            if (!HandledMouseEvent(false) || !EditorContext.Selection.Slabs.SelectedObjects.Any())
             {
                 // Losing the slab selection mid-line abandons the split.
                 Clear(shouldCleanup: true);
@@ -188,11 +188,11 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                 DrawSplitLine(_definingStart, planePosition, Editor, Editor.renderContext);
         }
 
-        public override bool SpecifyPoint(Point3D point, bool skipValidation = false)
+        public override bool CommitPoint(Point3D point, bool skipValidation = false)
         {
             var selectedShapes = EditorContext.Selection.Slabs.SelectedObjects;
 
-            if (IsEditAllowed(requireSelection: true)
+            if (HandledMouseEvent(true)
                  && selectedShapes.Count >= 1)
             {
                 if (_state == SplitStep.Idle)
@@ -204,7 +204,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                     _state = SplitStep.AwaitingEnd;
                     Services.GuiController.SetApplicationTitle(MeldaZa.CoreAssets.Localizer.Strings.StringMoveToolSpecifyEndPoint);
 
-                    base.SpecifyPoint(point, skipValidation);
+                    base.CommitPoint(point, skipValidation);
                     StartDynamicInput(MeldaZa.CoreAssets.Localizer.Strings.StringSpecifySplitLineEnd, true, false, true);
                     Editor.DynamicInput.HandleEditorMousePositionChanged(point);
 
@@ -226,7 +226,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
                 if (TrySplit(splitLineStart, splitLineEnd))
                 {
-                    base.SpecifyPoint(point, skipValidation);
+                    base.CommitPoint(point, skipValidation);
                     Clear(shouldCleanup: false);
 
                     Services.MessageBus.RefreshToolbar();
@@ -260,7 +260,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             ResetDynamicInput();
             if (shouldCleanup)
             {
-                EndDynamicInput();
+                HideDynamicInput();
                 Services.MessageBus.ShowContextMenu(this);
             }
 
@@ -282,7 +282,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
         private bool ShouldSnap(Point3D position)
         {
-            return HaveXyDifference(_definingStart, position, EditorContext.Snapping.GetSnapTolerance());
+            return IsBeyondTolerance(_definingStart, position, EditorContext.Snapping.GetSnapTolerance());
         }
 
         private void UpdateLine(Point3D point)

@@ -18,6 +18,11 @@ namespace kx
 	/// </summary>
 	internal interface GridLineRules : IValidatable
 	{
+		double MinSpacing { get; }
+
+		double MaxSpacing { get; }
+
+		bool IsValidSpacing(double spacing);
 	}
 
 	/// <summary>

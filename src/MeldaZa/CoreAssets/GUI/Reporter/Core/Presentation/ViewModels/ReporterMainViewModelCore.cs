@@ -76,7 +76,13 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
         public bool IsBusy
         {
             get => isBusy;
-            set => SetProperty(ref isBusy, value);
+            set
+            {
+                if (SetProperty(ref isBusy, value))
+                {
+                    SaveCommand?.InvalidateCanExecute();
+                }
+            }
         }
 
         /// <summary>The save button can start a report.</summary>
@@ -136,11 +142,15 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
             isRebuilding = true;
             try
             {
-                if (CanTriggerReportRegeneration())
+                if (ApplicationContext.Model != null)
                 {
                     LoadUnderlyingModel();
-                    RefreshReports();
+                    if (CanTriggerReportRegeneration())
+                    {
+                        RefreshReports();
+                    }
                 }
+                SaveCommand.InvalidateCanExecute();
             }
             catch (Exception exception)
             {

@@ -41,7 +41,6 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
             ExportCommand = new DelegateCommand(_ => ExportShownTable());
             RegenerateCommand = new DelegateCommand(_ => OutdatedReportRebuildRequested?.Invoke(this, EventArgs.Empty));
             SettingsCommand = new DelegateCommand(_ => ReportViewServices?.ShowSettings(View as Window));
-            View.SetViewModel((IViewModel)this);
             if (view is ResultsMainWindow window)
             {
                 window.SelectedTableChanged += (sender, e) => Explorer.ShowOption(e.NewValue as ResultsContentOption);
@@ -103,6 +102,11 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
         public virtual void OnLoaderWindowShown(IGenericLoaderWindow loaderWindow)
         {
             loaderWindow?.Close();
+            // The view is bound on first show, once the derived view model is fully built.
+            if (View.ViewModel == null)
+            {
+                View.SetViewModel((IViewModel)this);
+            }
             View.Show();
             View.BringToFront();
             BeginRefreshing();

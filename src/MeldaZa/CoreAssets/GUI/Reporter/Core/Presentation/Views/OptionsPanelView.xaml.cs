@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Printing;
 
@@ -17,7 +18,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Views
         public void InitializePrintOptions(InitialPrintOptions printOptions)
         {
             PrintOptions = printOptions;
-            PrintOptionsPanel.DataContext = printOptions;
+            ((FrameworkElement)FindName("PrintOptionsPanel")).DataContext = printOptions;
         }
     }
 }

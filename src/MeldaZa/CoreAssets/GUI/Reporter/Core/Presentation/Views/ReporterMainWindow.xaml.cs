@@ -16,7 +16,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Views
         public ReporterMainWindow()
         {
             InitializeComponent();
-            FormatComboBox.ItemsSource = new[] { ReportFileFormat.Pdf, ReportFileFormat.Word, ReportFileFormat.Text, ReportFileFormat.Excel, ReportFileFormat.Csv };
+            ((ComboBox)FindName("FormatComboBox")).ItemsSource = new[] { ReportFileFormat.Pdf, ReportFileFormat.Word, ReportFileFormat.Text, ReportFileFormat.Excel, ReportFileFormat.Csv };
         }
 
         public IViewModel ViewModel { get; private set; }
@@ -43,12 +43,12 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Views
 
         public double GetExplorerScrollPosition()
         {
-            return ExplorerScrollViewer.VerticalOffset;
+            return ((ScrollViewer)FindName("ExplorerScrollViewer")).VerticalOffset;
         }
 
         public void ScrollToTreeViewOffset(double offset)
         {
-            ExplorerScrollViewer.ScrollToVerticalOffset(offset);
+            ((ScrollViewer)FindName("ExplorerScrollViewer")).ScrollToVerticalOffset(offset);
         }
 
         /// <summary>Shows the node with the path (names separated by '/'), expanding the nodes above it.</summary>
@@ -57,7 +57,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Views
             if (string.IsNullOrWhiteSpace(path))
                 return;
 
-            ItemsControl container = ExplorerTree;
+            ItemsControl container = (TreeView)FindName("ExplorerTree");
             TreeViewItem item = null;
             foreach (string name in path.Split('/'))
             {

@@ -11,7 +11,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Views
         public ReporterSettingsWindow()
         {
             InitializeComponent();
-            FontSizeComboBox.ItemsSource = Enum.GetValues(typeof(ReportFontSizes));
+            ((System.Windows.Controls.ComboBox)FindName("FontSizeComboBox")).ItemsSource = Enum.GetValues(typeof(ReportFontSizes));
         }
 
         public IViewModel ViewModel { get; private set; }

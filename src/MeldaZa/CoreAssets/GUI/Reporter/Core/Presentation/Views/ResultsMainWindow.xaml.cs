@@ -27,7 +27,14 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Views
             Hide();
         }
 
-        public Size MainContentGridSize => new Size(MainContentGrid.ActualWidth, MainContentGrid.ActualHeight);
+        public Size MainContentGridSize
+        {
+            get
+            {
+                var grid = (FrameworkElement)FindName("MainContentGrid");
+                return new Size(grid.ActualWidth, grid.ActualHeight);
+            }
+        }
 
         public void SetViewModel(IViewModel viewModel)
         {

@@ -34,9 +34,9 @@ public sealed class MarginSetupViewModel : NotifyPropertyChangedObjectWithValida
         this.dialogService = dialogService;
         marginsSetupWindow = new MarginsSetupWindow();
         // Parent the dialog to whichever window is active, or the main window when none is.
-        marginsSetupWindow.Owner = Application.Current.Windows.OfType<Window>()
+        marginsSetupWindow.Owner = System.Windows.Application.Current.Windows.OfType<Window>()
                                        .FirstOrDefault(w => w.IsActive)
-                                  ?? Application.Current.MainWindow;
+                                  ?? System.Windows.Application.Current.MainWindow;
         CancelCommand = new DelegateCommand(CancelCommandOnExecute);
         OkCommand = new DelegateCommand(OkCommandOnExecute);
         marginsSetupWindow.DataContext = this;
@@ -171,7 +171,7 @@ public sealed class MarginSetupViewModel : NotifyPropertyChangedObjectWithValida
         }
         else
         {
-            dialogService.Error(Resources.StringPleaseFixValidationErrors.AppendPeriod());
+            dialogService.Error(Resources.Localization.StringPleaseFixValidationErrors.AppendPeriod());
         }
     }
 
@@ -182,7 +182,7 @@ public sealed class MarginSetupViewModel : NotifyPropertyChangedObjectWithValida
     {
         if (absoluteMargin <= 0)
         {
-            AddError(property!, Resources.StringTheValueMustBeGreaterThanZero.AppendPeriod());
+            AddError(property!, Resources.Localization.StringTheValueMustBeGreaterThanZero.AppendPeriod());
         }
         else
         {

@@ -21,7 +21,7 @@ public sealed class PrintOptionsViewModel : PrintOptionsViewModelBase
     /// </summary>
     protected override IntPtr GetWindowHandle()
     {
-        return new WindowInteropHelper(Application.Current.Windows.OfType<Window>().FirstOrDefault(w => w.IsActive) ??
-                                       Application.Current.MainWindow).Handle;
+        return new WindowInteropHelper(System.Windows.Application.Current.Windows.OfType<Window>().FirstOrDefault(w => w.IsActive) ??
+                                       System.Windows.Application.Current.MainWindow).Handle;
     }
 }

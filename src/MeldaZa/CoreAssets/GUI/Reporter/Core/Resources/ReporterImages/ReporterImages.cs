@@ -14,7 +14,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Resources.ReporterImages
         /// Passed with OwnerType to every lookup below. Changing either type changes where all the
         /// file names are resolved.
         /// </summary>
-        static readonly System.Type RootType = typeof(Dummy);
+        static readonly System.Type RootType = typeof(ReporterImages);
         static readonly System.Type OwnerType = typeof(ReporterImages);
 
         /// <summary>

@@ -109,10 +109,10 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
         }
 
         /// <inheritdoc/>
-        public override bool SpecifyPoint(Point3D position, bool doubleClick = false)
+        public override bool CommitPoint(Point3D position, bool doubleClick = false)
         {
             var selectedStiffeners = this.EditorContext.Selection.LinearObjects.SelectedObjects;
-            if (!this.IsEditAllowed(true))
+            if (!this.HandledMouseEvent(true))
             {
                 return false;
             }
@@ -130,7 +130,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
 
             if (this.workingPoint != null)
             {
-                base.SpecifyPoint(position, doubleClick);
+                base.CommitPoint(position, doubleClick);
                 this.State = ToolState.Placing;
                 this.StartDynamicInput(Strings.StringSpecifyOffsetDistance, true, false, false);
 
@@ -180,7 +180,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             this.offsetIsValid = true;
             this.workingPoints.Clear();
             this.Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-            this.EndDynamicInput();
+            this.HideDynamicInput();
             this.Services.Renderer.StiffenersRenderer.Refresh();
         }
 
@@ -193,7 +193,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
         {
             base.HandleMouseUp(args, screenPosition, planePosition);
 
-            if (!this.IsEditAllowed(true) || args.ChangedButton != MouseButton.Left || !this.CanExecuteCommand())
+            if (!this.HandledMouseEvent(true) || args.ChangedButton != MouseButton.Left || !this.CanExecuteCommand())
             {
                 return;
             }
@@ -204,13 +204,13 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             // position.
             planePosition = point ?? this.GetPointUsedForMotion(FallbackSnapMode, planePosition);
 
-            this.SpecifyPoint(planePosition);
+            this.CommitPoint(planePosition);
         }
 
         public override void HandleMouseDown(MouseButtonEventArgs args, Point screenPosition, Point3D planePosition)
         {
             base.HandleMouseDown(args, screenPosition, planePosition);
-            if (this.TryHandleMouseButton(args) || !this.CanExecuteCommand() || args.ChangedButton != MouseButton.Left || !this.IsEditAllowed(true))
+            if (this.TryHandleMouseButton(args) || !this.CanExecuteCommand() || args.ChangedButton != MouseButton.Left || !this.HandledMouseEvent(true))
             {
                 return;
             }
@@ -232,7 +232,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
         {
             base.HandleMouseMove(args, screenPosition, planePosition);
             this.Editor.DynamicInput.ShouldFollowInsertionPoint = false;
-            if (this.IsEditAllowed(false) && this.CanExecuteCommand())
+            if (this.HandledMouseEvent(false) && this.CanExecuteCommand())
             {
                 this.UpdateViewports();
             }
@@ -241,7 +241,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
         public override void HandleDrawOverlay(Workspace.DrawSceneParams data, Point screenPosition, Point3D planePosition)
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
-            if (planePosition == null || !this.CanExecuteCommand() || !this.IsEditAllowed(true))
+            if (planePosition == null || !this.CanExecuteCommand() || !this.HandledMouseEvent(true))
             {
                 return;
             }

@@ -96,14 +96,14 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             startPoint = null;
             currentPoint = null;
             ((ViewportRenderer)Services.Renderer).InvalidateEditor();
-            EndDynamicInput();
+            HideDynamicInput();
             base.Cancel();
         }
 
         public override void HandleMouseDown(MouseButtonEventArgs args, Point screenPosition, Point3D planePosition)
         {
             base.HandleMouseDown(args, screenPosition, planePosition);
-            if (!TryHandleMouseButton(args) && IsEditAllowed(true) && args.ChangedButton == MouseButton.Left)
+            if (!TryHandleMouseButton(args) && HandledMouseEvent(true) && args.ChangedButton == MouseButton.Left)
             {
                 if (!UpdateSelectedPolygon())
                 {
@@ -145,7 +145,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
         public override void HandleMouseMove(MouseEventArgs args, Point screenPosition, Point3D planePosition)
         {
             base.HandleMouseMove(args, screenPosition, planePosition);
-            if (!IsEditAllowed(false))
+            if (!HandledMouseEvent(false))
             {
                 return;
             }
@@ -161,7 +161,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             }
             else
             {
-                planePosition = GetPointUsedForMotion(SnapMode.Default, planePosition);
+                planePosition = SnapPoint(SnapMode.Default, planePosition);
                 currentPoint = planePosition;
             }
 
@@ -179,17 +179,17 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
         public override void HandleMouseUp(MouseButtonEventArgs args, Point screenPosition, Point3D planePosition)
         {
             base.HandleMouseUp(args, screenPosition, planePosition);
-            if (IsEditAllowed(true) && args.ChangedButton == MouseButton.Left)
+            if (HandledMouseEvent(true) && args.ChangedButton == MouseButton.Left)
             {
-                planePosition = GetPointUsedForMotion(SnapMode.Default, planePosition);
+                planePosition = SnapPoint(SnapMode.Default, planePosition);
                 // A release whose grid-snapped position still equals the start point is taken as a
                 // plain click. It then commits, which does nothing unless Dragging was reached.
                 // Any other release opens typed-coordinate input instead, and anything other than
                 // a commit cancels the pick.
-                Point3D point3D = GetPointUsedForMotion(SnapMode.SnappingGrid, planePosition);
+                Point3D point3D = SnapPoint(SnapMode.SnappingGrid, planePosition);
                 if (ArePointsEqual(point3D, startPoint))
                 {
-                    SpecifyPoint(planePosition, false);
+                    CommitPoint(planePosition, false);
                     return;
                 }
 
@@ -200,7 +200,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                     Cancel();
                 }
 
-                EndDynamicInput();
+                HideDynamicInput();
                 return;
             }
         }
@@ -208,7 +208,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
         public override void HandleDrawOverlay(DrawSceneParams data, Point screenPosition, Point3D planePosition)
         {
             base.HandleDrawOverlay(data, screenPosition, planePosition);
-            if (UpdateSelectedPolygon() && IsEditAllowed(true))
+            if (UpdateSelectedPolygon() && HandledMouseEvent(true))
             {
                 // With currentPoint null, or while idle, this returns the unchanged closed
                 // outline.
@@ -217,7 +217,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 DrawPoints(list, DrawingConstants.HighlightFillColor, 5.0f);
                 if (state != VertexToolState.Idle)
                 {
-                    DrawSnapPoint(GetPointUsedForMotion(SnapMode.Default, planePosition));
+                    DrawSnapPoint(SnapPoint(SnapMode.Default, planePosition));
                     // The preview is coloured by the same validity check that the commit applies.
                     HighlightMode material = WallModelHelper.IsValidPolygon(list) ? HighlightMode.Valid : HighlightMode.Invalid;
                     WallPlatesHelper.RenderPlateOutlines(list, EditorContext, material, ShapeType.Solid);
@@ -237,11 +237,11 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             }
         }
 
-        public override bool SpecifyPoint(Point3D point, bool isDynamicInput = false)
+        public override bool CommitPoint(Point3D point, bool isDynamicInput = false)
         {
             // The base result is returned as-is when no drag is active. During a drag, a false
             // return means the outline was rejected or the undoable save failed.
-            bool flag = base.SpecifyPoint(point, isDynamicInput);
+            bool flag = base.CommitPoint(point, isDynamicInput);
             if (state == VertexToolState.Dragging)
             {
                 List<Point3D> list = GetTranslatedVertices(point);
@@ -298,7 +298,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             // never came back over the start point.
             state = VertexToolState.Dragging;
             currentPoint = args.Point;
-            SpecifyPoint(currentPoint, true);
+            CommitPoint(currentPoint, true);
             args.Handled = true;
         }
 
@@ -324,7 +324,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
 
         public override void HandleDynamicInputCoordinateSnapRequested(DynamicInputCoordinateSnapEventArgs args)
         {
-            args.SnappedPoint = GetPointUsedForMotion(SnapMode.Default, args.InputPoint);
+            args.SnappedPoint = SnapPoint(SnapMode.Default, args.InputPoint);
             base.HandleDynamicInputCoordinateSnapRequested(args);
         }
 

@@ -128,7 +128,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
     public override void HandleDrawOverlay(devDept.Eyeshot.Workspace.DrawSceneParams data, System.Drawing.Point screenPosition, Point3D planePosition)
     {
         base.HandleDrawOverlay(data, screenPosition, planePosition);
-        if (!ForceToHandleDraw(false)) return;
+        if (!ShouldHandleMouseEvent(false)) return;
 
         // Ghost drawing applies only while dragging with ghosts enabled and once the cursor has
         // moved far enough from the drag origin to pass the ortho check; before that the normal
@@ -203,7 +203,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
             return;
         }
 
-        if (!PreprocessMouseButton(args) && ForceToHandleDraw(true) && args.ChangedButton == System.Windows.Input.MouseButton.Left)
+        if (!PreprocessMouseButton(args) && ShouldHandleMouseEvent(true) && args.ChangedButton == System.Windows.Input.MouseButton.Left)
         {
             // Holding Ctrl forces normal snapping because Ctrl-click adds to the selection instead
             // of starting a drag.
@@ -259,7 +259,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         _endPosition = screenPosition;
         _currentMousePosition = new Point3D(planePosition.X, planePosition.Y);
 
-        if (!ForceToHandleDraw(false)) return;
+        if (!ShouldHandleMouseEvent(false)) return;
         if (TryMouseMove(args, screenPosition, planePosition))
         {
             return;
@@ -305,7 +305,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
     public override void HandleMouseUp(System.Windows.Input.MouseButtonEventArgs args, System.Drawing.Point screenPosition, Point3D planePosition)
     {
         base.HandleMouseUp(args, screenPosition, planePosition);
-        if (ForceToHandleDraw(true) && args.ChangedButton == System.Windows.Input.MouseButton.Left)
+        if (ShouldHandleMouseEvent(true) && args.ChangedButton == System.Windows.Input.MouseButton.Left)
         {
             if (TryMouseUp(args, screenPosition, planePosition))
             {
@@ -740,19 +740,11 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
     }
 
     /// <summary>
-    /// True while there is an active editor whose input the tool handles.
-    /// </summary>
-    private bool ForceToHandleDraw(bool isButtonEvent)
-    {
-        return EditorContext != null;
-    }
-
-    /// <summary>
     /// True once the cursor is further than the snap tolerance from the drag origin.
     /// </summary>
     private bool IsMustDoOrtho(Point3D origin, Point3D position, bool orthoEnabled)
     {
-        return SelectionEditToolBase.HaveXyDifference(origin, position, EditorContext.Snapping.GetSnapTolerance());
+        return IsBeyondTolerance(origin, position, EditorContext.Snapping.GetSnapTolerance());
     }
 
     /// <summary>
@@ -760,7 +752,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
     /// </summary>
     private Point3D OrthoOrSnap(SnapMode snapMode, Point3D position, Point3D origin = null)
     {
-        return SelectionEditToolBase.SnapPoint(EditorContext, Services.SettingsManager, snapMode, position, _state == ToolState.MovingSelection ? origin : null);
+        return SelectionEditToolBase.SnapWithOrtho(EditorContext, Services.SettingsManager, snapMode, position, _state == ToolState.MovingSelection ? origin : null);
     }
 
     private void SnapPointOrtho(SnapMode snapMode, Point3D position, Point3D origin)
@@ -773,7 +765,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
     /// </summary>
     private void RestoreSnapSettings()
     {
-        EditorContext.SnappingCache.ClearDisabledIntersections();
+        EditorContext?.SnappingCache.ClearDisabledIntersections();
     }
 
     private void BeginTranslation(Point3D startPoint, bool fromDynamicInput)
@@ -784,8 +776,12 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
 
     private void CancelTranslation()
     {
-        Selection.CancelTranslation();
-        Editor.DynamicInput.Config.Mode = DynamicInputMode.Regular;
+        Selection?.CancelTranslation();
+        if (Editor != null)
+        {
+            Editor.DynamicInput.Config.Mode = DynamicInputMode.Regular;
+        }
+
         RestoreSnapSettings();
     }
 

@@ -12,7 +12,8 @@ using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Context;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Resources;
 using MeldaZa.CoreAssets.Infrastructure.Data;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
-using ak;
+using Pagination;
+using ReportOutput;
 using Size = MeldaZa.CoreAssets.Infrastructure.Data.Size;
 
 namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
@@ -162,7 +163,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
         // page; the first never does.
         if (drawingCountInThisGroup > 0 && drawingCountInThisGroup % NumberOfDrawingsPerPage == 0)
         {
-          _renderer.CreateNewPage();
+          _renderer.InsertPageBreak();
         }
         _drawingCountPerDrawingGroup[bookmarkBefore] = drawingCountInThisGroup + 1;
       }
@@ -174,7 +175,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
       {
         // Only titled drawings are registered in the renderer's map, as Heading2 screenshot
         // entries.
-        _renderer.ContextCore.Map.Add(new ScreenshotItem(noteTitle, figureName, null, StyleIdentifier.Heading2) { IsScreenshoot = true });
+        _renderer.ContextCore.Map.AddEntry(new ScreenshotItem(noteTitle, figureName, null, StyleIdentifier.Heading2) { IsScreenshoot = true });
       }
       var table = Builder.StartTable();
       var cell = Builder.InsertCell();
@@ -381,7 +382,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
         {
           // Only the final line goes through the writer that keeps text out of the table of
           // contents; earlier lines use the general formatted writer.
-          _renderer.InsertSpecialPurposeText_NotAppearingInTOC(lines[i], StyleIdentifier.BodyText, alignment);
+          _renderer.__n5c714b3ec3f045d39f13697f(lines[i], StyleIdentifier.BodyText, alignment);
         }
       }
 

@@ -1,0 +1,9 @@
+namespace eb
+{
+    /// <summary>
+    /// What an input dialog view model hosts (IInputDialogViewModel).
+    /// </summary>
+    internal sealed class InputDialogResult
+    {
+    }
+}

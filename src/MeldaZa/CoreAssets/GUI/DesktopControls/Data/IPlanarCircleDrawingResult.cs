@@ -1,0 +1,6 @@
+namespace MeldaZa.CoreAssets.GUI.DesktopControls.Data
+{
+    public interface IPlanarCircleDrawingResult : IDrawingResult
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace MeldaZa.CoreAssets.GUI.Framework.Services
+{
+    public interface IModelEditorContextMenuService
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace MeldaZa.CoreAssets.GUI.Framework;
+
+/// <summary>
+/// What <see cref="IBasicSettingsPanel.CommitChanges"/> reports.
+/// </summary>
+public sealed class SettingsCommitResult
+{
+}

@@ -1,0 +1,9 @@
+namespace ShellContracts
+{
+    /// <summary>
+    /// The content of a ribbon panel.
+    /// </summary>
+    internal interface IRibbonPanelContentViewModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ShellContracts
+{
+    /// <summary>
+    /// The toolbar of the main window.
+    /// </summary>
+    internal interface IToolBarViewModel
+    {
+    }
+}
