@@ -109,6 +109,7 @@ namespace devDept.Graphics
         public void SetShader(shaderType shader, object parameters = null, bool tagged = false) { }
 
         public void SetColorWireframe(Color color, bool premultiplyAlpha = true) => CurrentWireColor = color;
+        public void SetColorMaterial(Color color) { }
 
         public void SetLineSize(float size, bool scaleWithDpi = true, bool isPointSize = false) { }
         public void SetLineSizeExt(float size) { }
@@ -127,6 +128,7 @@ namespace devDept.Graphics
         public void DrawLineStrip(Point3D[] vertices) { }
         public void DrawTriangles(Point3D[] vertices) { }
         public void DrawPoints(Point3D[] points) { }
+        public void DrawBufferedPoint(Point3D point) { }
         public void DrawQuad(RectangleF rectangle) { }
         public void EndDrawBufferedLines() { }
 

@@ -38,7 +38,7 @@ namespace MeldaZa.Products.Wall.Editor.Select
             // Points are changed to screen space before drawing, so the size is in pixels.
             pts = editorContext.Editor.WorldToScreen(pts);
             editorContext.Editor.renderContext.SetPointSize(5f);
-            editorContext.Editor.renderContext.SetColorWireframe(color);
+            editorContext.Editor.renderContext.SetColorMaterial(color);
             editorContext.Editor.renderContext.DrawPoints(pts);
         }
 
@@ -80,9 +80,9 @@ namespace MeldaZa.Products.Wall.Editor.Select
 
             point = editorContext.Editor.WorldToScreen(point);
             editorContext.Editor.renderContext.SetPointSize(5f);
-            editorContext.Editor.renderContext.SetColorWireframe(color);
+            editorContext.Editor.renderContext.SetColorMaterial(color);
             editorContext.Editor.renderContext.DrawPoints(new[] { point });
-            editorContext.Editor.renderContext.DrawPoints(new[] { point });
+            editorContext.Editor.renderContext.DrawBufferedPoint(point);
         }
     }
 }
