@@ -584,7 +584,6 @@ namespace App.Bootstrap
             SetActivationMode<HorizontalNodesAlignmentTool, HorizontalAlignmentTool>();
             SetActivationMode<MeasureTool, MeasureDistanceTool>();
             SetActivationMode<ISelectScopeDisplayOptions, SelectScopeDisplayOptionsViewModel>();
-            SetActivationMode<MeasureTool, MeasureDistanceTool>();
             SetViewFor<ISelectScopeDisplayOptionsViewHost, SelectScopeDisplayOptionsView>();
             SetViewFor<ISelectScopeToolbarView, SelectScopeToolbarView>();
             SetActivationMode<IPlateTracingTool, PlateTracingTool>();
