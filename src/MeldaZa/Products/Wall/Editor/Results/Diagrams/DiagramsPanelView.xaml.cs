@@ -10,7 +10,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 	using Telerik.Windows;
 	using Telerik.Windows.Controls;
 
-	internal sealed partial class DiagramsPanelView : BaseView, IDiagramsPanelView
+	internal sealed partial class DiagramsPanelView : BaseView, VisualTree.IDockLayoutHost, IDiagramsPanelView
 	{
 		public DiagramsPanelView()
 		{
