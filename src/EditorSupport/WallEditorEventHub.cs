@@ -183,7 +183,7 @@ namespace EditorSupport
 
         public void NotifyDefinitionsChanged()
         {
-            this.editorLinearObjectMoved?.Invoke(this, EventArgs.Empty);
+            this.definitionsChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>

@@ -100,6 +100,16 @@ namespace GridLinesEditorViewModels
         {
             return gridPanelViewModel.IsGridLineActionEnabled(settings);
         }
+
+        /// <summary>
+        /// The grid editor is a docked panel of the main window with no floating window of its
+        /// own, so there is no docking state to switch.
+        /// </summary>
+        public void SwitchToolDockingState(FloatingToolDockingState dockingState)
+        {
+        }
+
+        public bool CanSwitchToolDockingState(FloatingToolDockingState dockingState) => false;
         #endregion
 
     }

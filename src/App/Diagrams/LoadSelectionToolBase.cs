@@ -2,6 +2,7 @@ using System;
 using EditorSupport;
 using jo;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
+using MeldaZa.Products.Wall.Editor.API;
 using MeldaZa.Products.Wall.Editor.Core.Tools;
 using MeldaZa.Products.Wall.Viewports.API;
 using ViewportState;
@@ -68,6 +69,11 @@ internal abstract class LoadSelectionToolBase : NotifyPropertyChangedObjectBase,
     public virtual void OnDeactivated()
     {
         IsActive = false;
+        // The editor lets go of this toolbar's tool; the next scope hands over its own.
+        if (ActiveTool?.Tool != null && Context?.Editor?.ActiveTool == ActiveTool.Tool)
+        {
+            HandToEditor(null);
+        }
     }
 
     /// <summary>Brings back the tool that was active; derived scopes pick their remembered tool.</summary>
@@ -126,6 +132,32 @@ internal abstract class LoadSelectionToolBase : NotifyPropertyChangedObjectBase,
 
     protected void NotifyToolActivated(ToolActivatedEventArgs args = null)
     {
-        ToolActivated?.Invoke(this, args ?? new ToolActivatedEventArgs(ActiveTool));
+        args ??= new ToolActivatedEventArgs(ActiveTool);
+        HandToEditor(args.Tool?.Tool);
+        ToolActivated?.Invoke(this, args);
+    }
+
+    /// <summary>Makes the tool the active editor's tool; the tool it replaces is deactivated.</summary>
+    private void HandToEditor(IEditorTool tool)
+    {
+        var editor = Context?.Editor;
+        if (editor == null || editor.ActiveTool == tool)
+        {
+            return;
+        }
+
+        (editor.ActiveTool as EditorToolBase)?.OnDeactivated();
+        // A selection command (move, copy, mirror...) starts when enabled and stops when disabled.
+        if (editor.ActiveTool is IChildWallEditorTool previousCommand)
+        {
+            previousCommand.IsEnabled = false;
+        }
+
+        editor.ActiveTool = tool;
+        (tool as EditorToolBase)?.OnActivated();
+        if (tool is IChildWallEditorTool command)
+        {
+            command.IsEnabled = true;
+        }
     }
 }

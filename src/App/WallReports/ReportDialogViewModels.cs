@@ -130,6 +130,7 @@ namespace App.WallReports
             this.request = request ?? throw new ArgumentNullException(nameof(request));
             resultAction = GraphicalReporterResultActionType.None;
             printOptions = settings.GetUnitsContext(request.UnitSystem, PrintOptionsMode.Default).CreatePrintOptions(false);
+            printOptions.FontInfo = ReportFontSizeInfoProvider.Instance.Get(settings.ReportFontSize);
             RaisePropertyChanged(nameof(ImageTitle));
             RaisePropertyChanged(nameof(FilePath));
 

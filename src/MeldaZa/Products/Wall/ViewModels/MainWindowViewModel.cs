@@ -760,14 +760,14 @@ namespace MeldaZa.Products.Wall.ViewModels
                 HandleDockGridCommand, CanExecuteDockGridCommand);  
         }
 
-        private void SwitchGridToolDockingState(GridLinesEditorViewModels.GridLineAction dockingState)
+        private void SwitchGridToolDockingState(FloatingToolDockingState dockingState)
         {
-            _editorScopesManager.Grid.ExecuteCommand(dockingState);
+            _editorScopesManager.Grid.SwitchToolDockingState(dockingState);
         }
 
-        private bool CanSwitchGridToolDockingState(GridLinesEditorViewModels.GridLineAction dockingState)
+        private bool CanSwitchGridToolDockingState(FloatingToolDockingState dockingState)
         {
-            return _editorScopesManager.Grid.CanExecuteCommand(dockingState);
+            return _editorScopesManager.Grid.CanSwitchToolDockingState(dockingState);
         }
 
         private void SwitchSelectScope(ProjectSettings scope)
@@ -942,22 +942,22 @@ namespace MeldaZa.Products.Wall.ViewModels
 
         private void HandleUndockGridCommand(object? _)
         {
-            SwitchGridToolDockingState(GridLinesEditorViewModels.GridLineAction.Move);
+            SwitchGridToolDockingState(FloatingToolDockingState.Floating);
         }
 
         private bool CanExecuteUndockGridCommand(object? _)
         {
-            return CanSwitchGridToolDockingState(GridLinesEditorViewModels.GridLineAction.Move);
+            return CanSwitchGridToolDockingState(FloatingToolDockingState.Floating);
         }
 
         private void HandleDockGridCommand(object? _)
         {
-            SwitchGridToolDockingState(GridLinesEditorViewModels.GridLineAction.Delete);
+            SwitchGridToolDockingState(FloatingToolDockingState.Docked);
         }
 
         private bool CanExecuteDockGridCommand(object? _)
         {
-            return CanSwitchGridToolDockingState(GridLinesEditorViewModels.GridLineAction.Delete);
+            return CanSwitchGridToolDockingState(FloatingToolDockingState.Docked);
         }
 
         #endregion

@@ -260,6 +260,67 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
 
         public void SetFocusExt() => Focus();
 
+        /// <summary>
+        /// The tool that gets this editor's mouse, key and overlay events (null: none); the scopes'
+        /// toolbars hand their active tool over.
+        /// </summary>
+        internal jo.IEditorTool ActiveTool { get; set; }
+
+        protected override void OnMouseDown(System.Windows.Input.MouseButtonEventArgs e)
+        {
+            base.OnMouseDown(e);
+            UpdateScreenPosition(e);
+            // The click that activated this viewport is not a tool click.
+            if (IgnoreNextMouseDown)
+            {
+                IgnoreNextMouseDown = false;
+                return;
+            }
+
+            ActiveTool?.HandleMouseDown(e, ScreenPosition, PlanePosition);
+        }
+
+        protected override void OnMouseUp(System.Windows.Input.MouseButtonEventArgs e)
+        {
+            base.OnMouseUp(e);
+            UpdateScreenPosition(e);
+            ActiveTool?.HandleMouseUp(e, ScreenPosition, PlanePosition);
+        }
+
+        protected override void OnMouseMove(System.Windows.Input.MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            UpdateScreenPosition(e);
+            ActiveTool?.HandleMouseMove(e, ScreenPosition, PlanePosition);
+        }
+
+        protected override void OnKeyDown(System.Windows.Input.KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            ActiveTool?.HandleKeyDown(e);
+        }
+
+        protected override void OnKeyUp(System.Windows.Input.KeyEventArgs e)
+        {
+            base.OnKeyUp(e);
+            ActiveTool?.HandleKeyUp(e);
+        }
+
+        protected override void DrawOverlay(DrawSceneParams data)
+        {
+            base.DrawOverlay(data);
+            if (DrawToolsOverlay)
+            {
+                ActiveTool?.HandleDrawOverlay(data, ScreenPosition, PlanePosition);
+            }
+        }
+
+        private void UpdateScreenPosition(System.Windows.Input.MouseEventArgs e)
+        {
+            System.Windows.Point position = e.GetPosition(this);
+            ScreenPosition = new System.Drawing.Point((int)position.X, (int)position.Y);
+        }
+
         /// <summary>Clears the view state before another project is loaded.</summary>
         public void InitializeBeforeNewProjectLoad()
         {

@@ -104,6 +104,10 @@ namespace MeldaZa.Products.Wall.Editor.Stiffeners
             {
                 stiffenerForm.LoadData();
             }
+
+            // The stiffener tool places the published definition, so it gets the shown one before
+            // any edit.
+            Services.MessageBus.AssignMaterialToStiffeners(tempStiffener ?? SelectedItem, SectionTypeExt);
         }
 
         public void Deactivate()

@@ -171,6 +171,8 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
             if (!cancelClosing)
             {
                 View.CancelOperation();
+                // OK ends the window; the check made on opening (OpenPanel) leaves it as it is.
+                if (IsAcceptingChanges) View.Close();
             }
         }
 

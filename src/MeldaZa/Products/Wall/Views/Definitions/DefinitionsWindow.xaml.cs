@@ -14,5 +14,15 @@ namespace MeldaZa.Products.Wall.Views.Definitions
         {
             InitializeComponent();
         }
+
+        private void PanelsTree_OnSelectedItemChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<object> e)
+        {
+            // A plain TreeView's SelectedItem cannot be bound, so a picked item is handed to the
+            // view model here, which makes its panel the active one.
+            if (DataContext is DefinitionsWindowViewModel viewModel)
+            {
+                viewModel.SelectedTreeItem = e.NewValue as MeldaZa.Products.Wall.ViewModels.Dto.ProjectDataTreeItem;
+            }
+        }
     }
 }

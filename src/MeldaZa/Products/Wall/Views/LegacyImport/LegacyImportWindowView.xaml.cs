@@ -30,5 +30,19 @@ namespace MeldaZa.Products.Wall.Views.LegacyImport
         {
             base.SetOwner(owner as Window);
         }
+
+        /// <summary>
+        /// The dialog is made once and shown again for each import, so closing it only hides it (a
+        /// closed window cannot be shown again).
+        /// </summary>
+        protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
+        {
+            base.OnClosing(e);
+            if (!e.Cancel)
+            {
+                e.Cancel = true;
+                Hide();
+            }
+        }
     }
 }

@@ -19,5 +19,19 @@ namespace TemplateViews
         {
             Owner = owner as Window;
         }
+
+        /// <summary>
+        /// The window is made once and shown again for each selection, so closing it only hides
+        /// it (a closed window cannot be shown again).
+        /// </summary>
+        protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
+        {
+            base.OnClosing(e);
+            if (!e.Cancel)
+            {
+                e.Cancel = true;
+                Hide();
+            }
+        }
     }
 }

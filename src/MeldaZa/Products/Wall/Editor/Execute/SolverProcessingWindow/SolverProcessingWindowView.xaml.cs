@@ -32,6 +32,17 @@ namespace MeldaZa.Products.Wall.Editor.Execute.SolverProcessingWindow
         }
 
         /// <summary>
+        /// Closing only collapses the window: the view is built once, so the next analysis shows it
+        /// again (StartAnalysis skips a Hidden window, not a Collapsed one).
+        /// </summary>
+        protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
+        {
+            base.OnClosing(e);
+            e.Cancel = true;
+            Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>
         /// Keeps the dialog at its fixed size and centred, with no maximise, minimise, resize or
         /// closing by Escape.
         /// </summary>

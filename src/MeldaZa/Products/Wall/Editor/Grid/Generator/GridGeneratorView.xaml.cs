@@ -34,6 +34,19 @@ public sealed partial class GridGeneratorView : WallBaseWindow, IDockableHost, I
 	}
 
 	/// <summary>
+	/// The generator window is made once and reopened, so closing it only hides it.
+	/// </summary>
+	protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
+	{
+		base.OnClosing(e);
+		if (!e.Cancel)
+		{
+			e.Cancel = true;
+			Hide();
+		}
+	}
+
+	/// <summary>
 	/// Pushes the pending text of every enabled box into its binding so validation runs before
 	/// Generate reads the values; disabled boxes are skipped so switched-off directions raise no
 	/// errors.

@@ -41,6 +41,8 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
             // HandleNavigationKeyDown more than once.
             KeyDown += ContoursEditorPanelView_KeyDown;
             TreeView.KeyDown += ContoursEditorPanelView_KeyDown;
+            // The tree's SelectedItem is read-only, so the choice is handed to the view model here.
+            TreeView.SelectedItemChanged += (sender, e) => ((ContoursPanelViewModel)DataContext).SelectedItem = e.NewValue as ContourTreeItem;
             // Makes the panel able to take focus for key input without drawing a focus rectangle.
             Focusable = true;
             FocusVisualStyle = null;

@@ -17,6 +17,8 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 			InitializeComponent();
 			KeyDown += ContoursEditorPanelView_KeyDown;
 			TreeView.KeyDown += ContoursEditorPanelView_KeyDown;
+			// The tree's SelectedItem is read-only, so the choice is handed to the view model here.
+			TreeView.SelectedItemChanged += (sender, e) => ((DiagramsPanelViewModel)DataContext).SelectedItem = e.NewValue as DiagramTreeItem;
 			Focusable = true;
 			FocusVisualStyle = null;
 			Loaded += ContoursEditorPanelView_Loaded;

@@ -234,6 +234,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
 				Selection.Slabs.ClearSelection();
 				Selection.Slabs.AddToSelection(result2, true);
+				Services.RenderingContext.Geometry.RebuildGeometries();
 				Services.RenderingContext.Geometry.UpdateGeometries();
 				return true;
 			});

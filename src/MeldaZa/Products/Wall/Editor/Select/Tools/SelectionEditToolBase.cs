@@ -27,11 +27,16 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
         protected ISettingsManager Settings => Services.SettingsManager;
 
         /// <summary>
-        /// True when the button is one the tool leaves to the viewport (right button for the
-        /// context menu, middle button for panning).
+        /// True when the button is not the tool's (right button, middle button for panning); a
+        /// right click cancels the tool, as its callers expect.
         /// </summary>
         protected virtual bool TryHandleMouseButton(MouseButtonEventArgs args)
         {
+            if (args.ChangedButton == MouseButton.Right)
+            {
+                Cancel();
+            }
+
             return args.ChangedButton != MouseButton.Left;
         }
 

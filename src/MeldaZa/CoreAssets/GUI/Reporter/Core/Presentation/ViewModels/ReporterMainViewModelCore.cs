@@ -228,6 +228,10 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
             try
             {
                 PopulateReportCatalog();
+                // The checked sections may have changed since the last save, so the report is made
+                // again from the current options.
+                ((IReportGenerator)Reports).ResetGeneration();
+                ((ProjectReportsGeneratorCore)Reports).Generate(format);
                 using (Stream stream = FileSystemService.OpenWrite(path))
                 {
                     ((IReportGenerator)Reports).WriteReport(format, stream);

@@ -271,7 +271,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                     // after the change.
                     Services.SnappingCache.UpdateFromModelArgs(Project);
                     EditorContext.ModelContext.Geometry.AddShape(
-                        new ShapeModel[0], EditorContext.Selection.Slabs.SelectedObjects);
+                        EditorContext.Selection.Slabs.SelectedObjects, null);
                     SelectToolHelper.ResetEditorState(EditorContext);
                     using (((ViewportRenderer)Services.Viewports.Renderer).BeginRenderScope())
                     {

@@ -163,7 +163,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 }
 
                 Services.SnappingCache.UpdateFromModelArgs(Project);
-                EditorContext.ModelContext.Geometry.AddShape(new ShapeModel[0], EditorContext.Selection.Slabs.SelectedObjects);
+                EditorContext.ModelContext.Geometry.AddShape(EditorContext.Selection.Slabs.SelectedObjects, null);
                 SelectToolHelper.ResetEditorState(EditorContext);
                 return true;
             });

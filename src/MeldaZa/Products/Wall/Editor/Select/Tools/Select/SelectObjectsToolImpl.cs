@@ -291,7 +291,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
         {
             // The ortho origin is moved to the latest input point each time the ortho threshold is
             // passed during a drag.
-            _translationStartPointBeforeOrtho = planePosition;
+            _translationStartPointBeforeOrtho = LastInputPoint;
 
             if (!EditorContext.Settings.DynamicInput.Enabled)
             {
