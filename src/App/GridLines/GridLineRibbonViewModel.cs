@@ -53,6 +53,7 @@ namespace App.GridLines
             selectWrapper = new ToolWrapper((IEditorTool)selectGridLineTool);
 
             DeleteGridLineCommand = new DelegateCommand(DeleteGridLine, CanDeleteGridLine);
+            ActivateGridToolCommand = new DelegateCommand(ActivateWrapper);
 
             // These subscriptions are never removed, so the bus holds this view model for as long
             // as the bus lives.
@@ -85,6 +86,11 @@ namespace App.GridLines
         public ToolWrapper SelectWrapper => selectWrapper;
 
         public DelegateCommand DeleteGridLineCommand { get; }
+
+        /// <summary>
+        /// The grid panel's tool buttons: the parameter is the wrapper of the tool to turn on.
+        /// </summary>
+        public DelegateCommand ActivateGridToolCommand { get; }
 
         public override void OnActivated()
         {
