@@ -151,11 +151,11 @@ namespace Toolbars
 
             if (this.stiffenerSnapItem?.Point != null)
             {
-                this.HighlightPoint(this.stiffenerSnapItem.Point);
+                this.DrawSnapItem(this.stiffenerSnapItem.Point);
             }
             else if (this.hoverPoint2D != null)
             {
-                this.HighlightPoint(this.hoverPoint2D);
+                this.DrawSnapItem(this.hoverPoint2D);
             }
 
             if (screenCoordinates != null)
@@ -252,37 +252,6 @@ namespace Toolbars
             Point2D p1 = new Point2D(aboveResult, aboveValueLocation), p2 = new Point2D(belowResult, belowValueLocation);
             var equation = new EyeshootGeneralLineEquation(p1, p2, false);
             return equation.CalculateX(currentLoc.Y);
-        }
-
-        private DrawingHelper DrawingHelper => ActiveViewport?.DrawingHelper;
-
-        /// <summary>
-        /// True when the mouse is over the active viewport's editor; otherwise the editor is
-        /// redrawn first when <paramref name="forceInvalidateView"/> asks for it.
-        /// </summary>
-        private bool IsViewportUnderCursor(bool forceInvalidateView)
-        {
-            bool isUnderCursor = Editor != null && Editor.IsMouseOver;
-            if (!isUnderCursor && forceInvalidateView)
-                Editor?.Invalidate();
-            return isUnderCursor;
-        }
-
-        /// <summary>Draws a small square marker around the hovered diagram point.</summary>
-        private void HighlightPoint(Point3D point)
-        {
-            if (point == null || Editor == null)
-                return;
-            var screen = Editor.WorldToScreen(point);
-            const double half = 4;
-            var context = Editor.renderContext;
-            context.SetColorWireframe(DrawingConstants.HoverColor);
-            context.DrawLineStrip(new[]
-            {
-                new Point3D(screen.X - half, screen.Y - half), new Point3D(screen.X + half, screen.Y - half),
-                new Point3D(screen.X + half, screen.Y + half), new Point3D(screen.X - half, screen.Y + half),
-                new Point3D(screen.X - half, screen.Y - half),
-            });
         }
 
         private static readonly System.Drawing.Font selectionForm = FontsCache.GetOrCreate(DrawingConstants.DefaultFontName, DrawingConstants.MarkerSizeAlt);

@@ -1,8 +1,3 @@
-using System;
-using System.Windows;
-using System.Windows.Controls;
-using MeldaZa.CoreAssets.Wall.Core.Core.App;
-using VisualTree;
 using WallInfrastructure;
 
 namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
@@ -10,25 +5,11 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
     /// <summary>
     /// Interaction logic for LinearAreaLoadPanelView.xaml
     /// </summary>
-    public sealed partial class LinearAreaLoadPanelView : BaseView, IDockLayoutHost, IPanelView, global::LinearAreaLoads2.ILinearAreaLoadsView
+    public sealed partial class LinearAreaLoadPanelView : LoadsPanelViewBase, IPanelView, global::LinearAreaLoads2.ILinearAreaLoadsView
     {
         public LinearAreaLoadPanelView()
         {
             InitializeComponent();
-        }
-
-        public event EventHandler LoadCasesIsEnabledChanged;
-
-        public event EventHandler LoadsSelectionChanged;
-
-        private void LoadCases_OnIsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
-        {
-            LoadCasesIsEnabledChanged?.Invoke(this, EventArgs.Empty);
-        }
-
-        private void LoadCases_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
-            LoadsSelectionChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -169,37 +169,6 @@ namespace MeldaZa.Products.Wall.Editor.Results.Tools
 
         #region Private Methods
 
-        private DrawingHelper DrawingHelper => ActiveViewport?.DrawingHelper;
-
-        /// <summary>
-        /// True when the mouse is over the active viewport's editor; otherwise the editor is
-        /// redrawn first when <paramref name="forceInvalidateView"/> asks for it.
-        /// </summary>
-        private bool IsViewportUnderCursor(bool forceInvalidateView)
-        {
-            bool isUnderCursor = Editor != null && Editor.IsMouseOver;
-            if (!isUnderCursor && forceInvalidateView)
-                Editor?.Invalidate();
-            return isUnderCursor;
-        }
-
-        /// <summary>Draws a small square marker around the snapped point.</summary>
-        private void DrawSnapItem(Point3D point)
-        {
-            if (point == null || Editor == null)
-                return;
-            var screen = Editor.WorldToScreen(point);
-            const double half = 4;
-            var context = Editor.renderContext;
-            context.SetColorWireframe(DrawingConstants.HoverColor);
-            context.DrawLineStrip(new[]
-            {
-                new Point3D(screen.X - half, screen.Y - half), new Point3D(screen.X + half, screen.Y - half),
-                new Point3D(screen.X + half, screen.Y + half), new Point3D(screen.X - half, screen.Y + half),
-                new Point3D(screen.X - half, screen.Y - half),
-            });
-        }
-
         /// <summary>
         /// Interpolates the displacement vector at the cursor from the four corner joint values of
         /// the element. It uses Location3D, while the scalar path uses Location.
