@@ -14,11 +14,7 @@ internal abstract partial class EditorToolBase
     /// </summary>
     public virtual bool CommitPoint(Point3D point, bool fromCoordinateInput = false)
     {
-        if (Editor != null)
-        {
-            Editor.DynamicInput.Config.LastInputPoint = point;
-        }
-
+        LastInputPoint = point;
         return point != null;
     }
 
@@ -44,10 +40,7 @@ internal abstract partial class EditorToolBase
     /// <summary>
     /// True when a model editor viewport is active, so the tool can act on the event.
     /// </summary>
-    protected bool ShouldHandleMouseEvent(bool isButtonEvent)
-    {
-        return Editor != null;
-    }
+    protected bool ShouldHandleMouseEvent(bool isButtonEvent) => HandledMouseEvent();
 
     /// <summary>
     /// True when an earlier handler already consumed the mouse button event.
@@ -60,10 +53,7 @@ internal abstract partial class EditorToolBase
     /// <summary>
     /// True when the pointer moved off the press point, so the gesture is a drag, not a click.
     /// </summary>
-    protected static bool ExceedsDragThreshold(Point3D start, Point3D current)
-    {
-        return start != null && current != null && start.DistanceTo(current) > 1e-6;
-    }
+    protected static bool ExceedsDragThreshold(Point3D start, Point3D current) => IsBeyondTolerance(start, current, 1e-6);
 
     /// <summary>
     /// Shows the command prompt of the tool in the dynamic input.
@@ -111,7 +101,7 @@ internal abstract partial class EditorToolBase
     /// </summary>
     protected void DrawLineFromPreviousPoint(Point3D position)
     {
-        var previous = Editor?.DynamicInput.Config.LastInputPoint;
+        var previous = LastInputPoint;
         if (previous == null || position == null || ActiveViewport == null)
         {
             return;

@@ -17,12 +17,12 @@ using Telerik.Windows.Controls;
 
 namespace App.WallReports
 {
-    /// <summary>The settings dialog of the report viewer; it edits the report settings directly.</summary>
-    internal sealed class SettingsViewModel : IReportPrintService
+    /// <summary>A settings dialog of the report windows; it edits the report settings directly.</summary>
+    internal abstract class ReportSettingsDialog
     {
-        private readonly ReporterSettingsWindow window;
+        private readonly Window window;
 
-        public SettingsViewModel(IDependencyResolver resolver, ReporterSettingsWindow window, ILogger logger, ReporterSettings2 settings, FeaturesDescriptor2 featuresDescriptor, ICommandFactory commandFactory)
+        protected ReportSettingsDialog(Window window, ReporterSettings2 settings)
         {
             this.window = window ?? throw new ArgumentNullException(nameof(window));
             window.DataContext = settings;
@@ -35,21 +35,21 @@ namespace App.WallReports
         }
     }
 
-    /// <summary>The settings dialog of the results tables; it edits the report settings directly.</summary>
-    internal sealed class ResultsSettingsViewModel : IReportViewServices
+    /// <summary>The settings dialog of the report viewer.</summary>
+    internal sealed class SettingsViewModel : ReportSettingsDialog, IReportPrintService
     {
-        private readonly ResultsSettingsWindow window;
-
-        public ResultsSettingsViewModel(IDependencyResolver resolver, FeaturesDescriptor2 featuresDescriptor, ResultsSettingsWindow window, ILogger logger, ReporterSettings2 settings)
+        public SettingsViewModel(IDependencyResolver resolver, ReporterSettingsWindow window, ILogger logger, ReporterSettings2 settings, FeaturesDescriptor2 featuresDescriptor, ICommandFactory commandFactory)
+            : base(window, settings)
         {
-            this.window = window ?? throw new ArgumentNullException(nameof(window));
-            window.DataContext = settings;
         }
+    }
 
-        public void ShowSettings(Window owner)
+    /// <summary>The settings dialog of the results tables.</summary>
+    internal sealed class ResultsSettingsViewModel : ReportSettingsDialog, IReportViewServices
+    {
+        public ResultsSettingsViewModel(IDependencyResolver resolver, FeaturesDescriptor2 featuresDescriptor, ResultsSettingsWindow window, ILogger logger, ReporterSettings2 settings)
+            : base(window, settings)
         {
-            window.Owner = owner;
-            window.ShowDialog();
         }
     }
 

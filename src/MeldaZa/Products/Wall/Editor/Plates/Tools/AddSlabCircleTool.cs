@@ -19,7 +19,6 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
     internal sealed class AddSlabCircleTool : EditorToolBase, ICircleSlabTool
     {
         private CircleToolViewModel _selectedTool;
-        private bool _isActive;
 
         public AddSlabCircleTool(ToolServices services, IToggleableTool byDiameterTool, ICircleByRadiusSlabTool byRadiusTool,
             ICircleByThreePointsSlabTool byThreePointsTool)
@@ -55,7 +54,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                 }
 
                 _selectedTool = value;
-                if (_isActive)
+                if (IsActive)
                 {
                     Activate();
                 }
@@ -79,14 +78,12 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
         public override void OnActivated()
         {
             base.OnActivated();
-            _isActive = true;
             Activate();
         }
 
         public override void OnDeactivated()
         {
             base.OnDeactivated();
-            _isActive = false;
             if (Child != null)
             {
                 Child.IsEnabled = false;

@@ -205,13 +205,20 @@ internal class ObjectsSelectionManager<T> : IObjectsSelectionManager
     /// </summary>
     public bool RemoveInvalid()
     {
-        if (ModelObjects == null)
-        {
-            return false;
-        }
+        return ModelObjects != null && RemoveMissing(new HashSet<T>(ModelObjects()));
+    }
 
-        var modelObjects = new HashSet<T>(ModelObjects());
-        List<T> invalid = _selectedObjects.Union(Hovered).Where(item => !modelObjects.Contains(item)).ToList();
+    /// <summary>
+    /// Drops the selected and hovered objects that are not among the resources; true when some
+    /// were dropped.
+    /// </summary>
+    public bool RemoveMissing(HashSet<T> resources)
+    {
+        // Union visits an object that is both selected and hovered once; removals are collected
+        // first so the collections are not modified while being enumerated.
+        List<T> invalid = _selectedObjects.Union(Hovered).Where(item => !resources.Contains(item)).ToList();
+        // The same list is removed from both selection and hover, so neither keeps an object
+        // missing from the model.
         RemoveFromSelection(invalid);
         RemoveFromHovered(invalid);
         return invalid.Count > 0;

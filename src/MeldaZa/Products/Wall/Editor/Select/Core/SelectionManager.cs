@@ -404,20 +404,7 @@ internal sealed class SelectionManager : NotifyPropertyChangedObjectBase, IDispo
 	}
 	private void ValidateHoveredAndSelection<T>(HashSet<T> resources, ObjectsSelectionManager<T> selectionManager)
 	{
-		var invalidHoveredObjects = new List<T>();
-		// Union visits an object that is both selected and hovered once; removals are collected
-		// first so the collections are not modified while being enumerated.
-		foreach(T selected in selectionManager.SelectedObjects.Union(selectionManager.Hovered))
-		{
-			if(resources.Contains(selected) == false)
-			{
-				invalidHoveredObjects.Add(selected);
-			}
-		}
-		// The same list is removed from both selection and hover, so neither keeps an object
-		// missing from the model.
-		selectionManager.RemoveFromSelection(invalidHoveredObjects);
-		selectionManager.RemoveFromHovered(invalidHoveredObjects);
+		selectionManager.RemoveMissing(resources);
 	}
 	private string GetDescription()
 	{

@@ -185,7 +185,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             
             // The preview is drawn only while a start exists and slabs are still selected.
             if(_state == SplitStep.AwaitingEnd && EditorContext.Selection.Slabs.SelectedObjects.Count > 0)
-                DrawSplitLine(_definingStart, planePosition, Editor, Editor.renderContext);
+                DrawDashLine(_definingStart, planePosition);
         }
 
         public override bool CommitPoint(Point3D point, bool skipValidation = false)
@@ -267,19 +267,6 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             Editor.Invalidate();
         }
         
-        private void DrawSplitLine(Point3D start, Point3D end, WallEditor editor, RenderContextBase renderContext)
-        {
-            start = editor.WorldToScreen(start);
-            end = editor.WorldToScreen(end);
-
-            renderContext.SetColorWireframe(DrawingConstants.LineColor, false);
-            // Screen coordinates are used because the dashed line is drawn as an overlay.
-            renderContext.SetLineStipple(1, 0xF0F, editor.Viewports[0].Camera);
-            renderContext.EnableLineStipple(true);
-            renderContext.DrawLine(start, end);
-            renderContext.EnableLineStipple(false);
-        }
-
         private bool ShouldSnap(Point3D position)
         {
             return IsBeyondTolerance(_definingStart, position, EditorContext.Snapping.GetSnapTolerance());

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Navigation;
+using MeldaZa.CoreAssets.Infrastructure.Extensions;
 
 namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Utils
 {
@@ -22,14 +23,10 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Utils
                 .GroupBy(parts => parts[0])
                 .ToDictionary(g => g.Key, g => g.Last()[1] == "1");
 
-            var stack = new Stack<ReportContentVisibilityOption>(options);
-            while (stack.Count > 0)
+            foreach (var option in options.FlattenHierarchy(o => o.Children))
             {
-                var option = stack.Pop();
                 if (states.TryGetValue(option.Path(), out bool isChecked))
                     option.IsChecked = isChecked;
-                foreach (var child in option.Children)
-                    stack.Push(child);
             }
         }
     }

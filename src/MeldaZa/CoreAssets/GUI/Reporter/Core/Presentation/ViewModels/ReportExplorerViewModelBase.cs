@@ -4,6 +4,7 @@ using System.Linq;
 using App.WallReports;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Navigation;
+using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using ReportGeneration;
 using Telerik.Windows.Data;
 
@@ -113,14 +114,8 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
         /// <summary>Runs the action on every node of the tree, depth first.</summary>
         protected void RecurseChildren(Action<ReportContentVisibilityOption> action)
         {
-            var stack = new Stack<ReportContentVisibilityOption>(Items.Reverse());
-            while (stack.Count > 0)
-            {
-                var item = stack.Pop();
+            foreach (var item in Items.FlattenHierarchy(i => i.Children))
                 action(item);
-                foreach (var child in item.Children.Reverse())
-                    stack.Push(child);
-            }
         }
 
         /// <summary>Tells the view that the nodes one can move to changed.</summary>

@@ -29,7 +29,6 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
     {
         private string title;
         private bool isBusy;
-        private bool isReadyToStart = true;
         private bool isRebuilding;
 
         protected ReporterMainViewModelCore(IDependencyResolver resolver, ReporterMainWindow window, ILogger logger, IFileSystemService fileSystemService,
@@ -37,20 +36,16 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
             IReportSettingsStore settingsStore, ApplicationContext2 applicationContext, IReportExportService exportService,
             ExceptionHandlerType exceptionHandler, global::Reporting.Fonts.IReportOptionsProvider optionsProvider, bool isStandalone)
         {
-            Resolver = resolver;
             View = window ?? throw new ArgumentNullException(nameof(window));
-            Logger = logger;
             FileSystemService = fileSystemService;
             FeaturesDescriptor = featuresDescriptor;
             DialogService = dialogService;
             SettingsManager = (ReporterSettings2)navigator;
             PrintService = printService;
-            SettingsStore = settingsStore;
             ApplicationContext = applicationContext ?? throw new ArgumentNullException(nameof(applicationContext));
             OptionsPanelViewModel = exportService;
             ExceptionHandler = exceptionHandler;
             OptionsProvider = optionsProvider;
-            IsStandalone = isStandalone;
 
             SaveCommand = new DelegateCommand(_ => SaveReport(), _ => !IsBusy && HasReportLoaded());
             RegenerateCommand = new DelegateCommand(_ => OutdatedReportRebuildRequested?.Invoke(this, EventArgs.Empty));
@@ -85,17 +80,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
             }
         }
 
-        /// <summary>The save button can start a report.</summary>
-        public bool IsReadyToStart
-        {
-            get => isReadyToStart;
-            set => SetProperty(ref isReadyToStart, value);
-        }
-
         public OutdatedModelDisplayMode OutdatedModelDisplayMode { get; set; }
-
-        /// <summary>The viewer runs on its own, outside the main window.</summary>
-        public bool IsStandalone { get; }
 
         public DelegateCommand SaveCommand { get; }
 
@@ -117,17 +102,11 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
 
         public virtual string ReportIsUnavailableOrOutdatedMessaage => string.Empty;
 
-        protected IDependencyResolver Resolver { get; }
-
-        protected ILogger Logger { get; }
-
         protected IFileSystemService FileSystemService { get; }
 
         protected IDialogService DialogService { get; }
 
         protected IReportPrintService PrintService { get; }
-
-        protected IReportSettingsStore SettingsStore { get; }
 
         protected ExceptionHandlerType ExceptionHandler { get; }
 
@@ -292,7 +271,6 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
         /// <summary>Enables (true) or disables the buttons that start a report.</summary>
         protected void SetButtonsToReadyToStartState(bool isReady)
         {
-            IsReadyToStart = isReady;
             SaveCommand.InvalidateCanExecute();
         }
 

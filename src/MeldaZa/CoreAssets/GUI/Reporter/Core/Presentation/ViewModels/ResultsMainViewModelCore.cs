@@ -29,9 +29,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
         protected ResultsMainViewModelCore(IDependencyResolver resolver, IResultsModel view, ILogger logger, IFileSystemService fileSystemService,
             IReportViewServices reportViewServices, ExceptionHandlerType exceptionHandler, ReporterSettings2 reporterSettings, FeaturesDescriptor2 featuresDescriptor)
         {
-            Resolver = resolver;
             View = view ?? throw new ArgumentNullException(nameof(view));
-            Logger = logger;
             FileSystemService = fileSystemService;
             ReportViewServices = reportViewServices;
             ExceptionHandler = exceptionHandler;
@@ -87,10 +85,6 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
         public abstract string ResultsAreUnavailableOrOutdatedMessaage { get; }
 
         public virtual string RegenerateResultsMessage => string.Empty;
-
-        protected IDependencyResolver Resolver { get; }
-
-        protected ILogger Logger { get; }
 
         protected IFileSystemService FileSystemService { get; }
 
