@@ -300,10 +300,6 @@ namespace App.NodeTools;
     /// <summary>
     /// Keeps the dynamic input window at a typed point; nothing happens without one.
     /// </summary>
-    private void DrawNodesPreview(Point3D point)
-    {
-      if (point != null)
-        Editor.DynamicInput.SetWindowPosition(point);
-    }
+    private void DrawNodesPreview(Point3D point) => DrawDynamicInputCrosshair(point);
     #endregion Private Methods
   }

@@ -474,10 +474,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
         /// <summary>
         /// True when two coordinates lie within the tolerance of each other.
         /// </summary>
-        private bool Equals(double first, double second, double tolerance)
-        {
-            return Math.Abs(first - second) <= tolerance;
-        }
+        private bool Equals(double first, double second, double tolerance) => !IsBeyondTolerance(first, second, tolerance);
 
         /// <summary>
         /// True when two points lie within the tolerance of each other.

@@ -617,10 +617,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
         /// <summary>
         /// True when two positions along an axis lie within the snapping tolerance of each other.
         /// </summary>
-        private static bool IsSameAsSnappedPosition(double first, double second, double tolerance)
-        {
-            return Math.Abs(first - second) <= tolerance;
-        }
+        private static bool IsSameAsSnappedPosition(double first, double second, double tolerance) => !IsBeyondTolerance(first, second, tolerance);
 
         /// <summary>
         /// True while either Ctrl key is held down.
