@@ -1,9 +1,17 @@
+using System;
+using System.IO;
 using System.Linq;
 using App.UnitDisplay;
+using App.WallModel2;
+using Logging2;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.AppManager.Wall.Templates;
 using MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine;
+using MeldaZa.CoreAssets.GUI.Framework.IO;
 using MeldaZa.CoreAssets.Units;
+using MeshGeneration;
+using Runtime.Utilities;
 using TemplateEngineSupport;
 using Xunit;
 
@@ -66,6 +74,33 @@ namespace Wall.Tests
             Assert.Contains(result.Model.GridLines, g => g.Label == "W" && g.Location == 4.5 && !g.IsHorizontal);
             Assert.Equal("width 4.5", engine.GetEvaluationResult().DebugMessages.Single().Message);
             Assert.Equal("width", result.ParameterNames.Single().Key);
+        }
+
+        /// <summary>
+        /// The package shipped in the program's Templates folder, read as the template gallery
+        /// reads it and run as New from a template runs it (default values, bare base model): the
+        /// wall with its door gives a project that validates, the door cut out of the wall.
+        /// </summary>
+        [Fact]
+        public void ShippedTemplatePackageGivesAProjectThatValidates()
+        {
+            var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates");
+            var group = new TemplatePackageReader(LogService.Instance, new FileSystemService()).ReadGroups(path, "en-US").Single();
+            var template = group.TemplateDefinitions.Single();
+            var model = TemplateEngineModel.CreateForDefinition(template.Definition, group.TemplatesGroup, UnitSystem.SIMetric, DesignCode.ACI14, "en-US");
+            var engine = new TemplateEngine(model, () => WallModelFactory.CreateBaseModel(DesignCode.ACI14, UnitSystem.SIMetric, true), new EngineConfiguration());
+
+            engine.ApplyEffectiveValues();
+            var result = engine.Evaluate(false);
+
+            Assert.Empty(result.Errors);
+            Assert.Empty(result.ResultValidationFailures);
+            var validation = new WallStorageModelValidator(WallStorageExtensions.ToReportModel(result.Model)).Validate(result.Model);
+            Assert.True(validation.IsValid, string.Join(" | ", validation.Errors.Select(e => e.ErrorMessage)));
+
+            // 6 x 3 m wall less its 1 x 2.1 m door.
+            var analytical = AnalyticalModelFactory.Create(result.Model, TokenCancellationSignal.None, null);
+            Assert.Equal(15.9, analytical.GetSortedElements().Sum(e => e.Area), 6);
         }
 
         [Fact]
