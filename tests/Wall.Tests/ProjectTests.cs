@@ -1,58 +1,41 @@
 using System;
 using System.IO;
-using App.Bootstrap;
-using EditorSupport;
+using App.UnitDisplay;
+using LegacyImport2;
+using MeldaZa.CoreAssets.AppManager.Wall.Storage;
+using MeldaZa.CoreAssets.Units;
 using Xunit;
 
 namespace Wall.Tests
 {
     /// <summary>
-    /// Project commands (B1, B3, B8), below the views and behind the licence check: the services
-    /// are the ones the program registers.
+    /// New project (B1) below the project controller, whose window Mono cannot load: the storage
+    /// model factory opens the project template of the startup design code and unit system through
+    /// the template locator the program registers. Saving and opening a project are StorageTests.
     /// </summary>
     public class ProjectTests
     {
-        private static IProjectController CreateProjectController(out IWallProjectContext context)
-        {
-            var registration = new AppDependencyRegistration(true);
-            registration.RegisterAll();
-            context = registration.Resolve<IWallProjectContext>();
-            return registration.Resolve<IProjectController>();
-        }
-
         [Fact]
-        public void NewProjectIsSavedAndOpenedAgain()
+        public void EveryShippedProjectTemplateOpensAsTheDefaultModelOfItsCodeAndUnits()
         {
-            var controller = CreateProjectController(out var context);
-            var path = Path.Combine(Path.GetTempPath(), "ProjectTests-" + Guid.NewGuid().ToString("N") + ".walx");
-            try
+            // The program's folder "Templates", here beside the tests, where the build copies it.
+            var templates = new TemplatePathResolver(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates"));
+
+            foreach (var code in new DefaultLocalization().AvailableDesignCodes.Keys)
             {
-                Assert.True(controller.CreateNewProject());
-                Assert.Null(context.CurrentlyLoadedFilePath);
+                foreach (var units in new[] { UnitSystem.SIMetric, UnitSystem.USCustomary })
+                {
+                    using (var stream = templates.OpenTemplate(units, code))
+                    {
+                        var result = new StorageProvider().OpenFileInput(stream);
 
-                context.CurrentlyLoadedFilePath = path;
-                Assert.True(controller.SaveProject());
-                Assert.True(File.Exists(path));
-
-                Assert.True(controller.LoadFile(path, false));
-                Assert.Equal(path, context.CurrentlyLoadedFilePath);
-                Assert.Equal(Path.GetFileName(path), context.CurrentProjectFileName);
+                        Assert.True(result.IsValid, templates.GetTemplatePath(units, code));
+                        Assert.Equal(code, result.Model.ModelInfo.DesignCode);
+                        Assert.Equal(units, result.Model.ModelInfo.UnitSystem);
+                        Assert.Equal(WallModelFactory.CreateDefaultModel(code, units).PlateDefinitions[0].Label, Assert.Single(result.Model.PlateDefinitions).Label);
+                    }
+                }
             }
-            finally
-            {
-                File.Delete(path);
-                File.Delete(path + ".bak");
-            }
-        }
-
-        [Fact]
-        public void OpeningAMissingFileIsReported()
-        {
-            var controller = CreateProjectController(out var context);
-            var path = Path.Combine(Path.GetTempPath(), "ProjectTests-missing-" + Guid.NewGuid().ToString("N") + ".walx");
-
-            Assert.False(controller.LoadFile(path, false));
-            Assert.Null(context.CurrentlyLoadedFilePath);
         }
     }
 }
