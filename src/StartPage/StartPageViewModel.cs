@@ -25,7 +25,7 @@ namespace MeldaZa.Products.Wall.StartPage
             {
                 if (p is RecentDocumentListEntry entry)
                 {
-                    projectController.LoadFile(entry.FullPath, true);
+                    Services.MessageBus.NotifyStatus(true, entry.FullPath);
                 }
             });
             RemoveRecentProjectCommand = new DelegateCommand(p => projectHistory.Remove(p as RecentDocumentListEntry));
