@@ -50,12 +50,7 @@ namespace Wall.SettingsPanels
                 new ComboItem<WallCameraType>(WallCameraType.Isometric, MeldaZa.CoreAssets.Localizer.Strings.StringIsometric),
                 new ComboItem<WallCameraType>(WallCameraType.Perspective, MeldaZa.CoreAssets.Localizer.Strings.StringPerspective)
             };
-            // Label sizes offered in the list (the default is 10).
-            _labelSizes = new RadObservableCollection<ComboItem<int>>();
-            foreach (int size in new[] { 6, 7, 8, 9, 10, 11, 12, 14, 16, 18, 20 })
-            {
-                _labelSizes.Add(new ComboItem<int>(size, size.ToString()));
-            }
+            _labelSizes = CreateLabelSizes();
         }
 
         public Color LabelsColor

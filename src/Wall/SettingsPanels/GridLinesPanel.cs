@@ -30,8 +30,7 @@ namespace Wall.SettingsPanels
         private Color _minorDrawingGridColor;
         private Color _snapPointsColor;
         /// <summary>
-        /// These three combo collections are never assigned in this class, so their getters return
-        /// null unless other code sets them.
+        /// These three combo collections are filled once in the constructor.
         /// </summary>
         private readonly RadObservableCollection<ComboItem<GridLineType>> _allGridLineTypes;
         private readonly RadObservableCollection<ComboItem<GridLineThickness>> _allGridLineThickness;
@@ -163,7 +162,25 @@ namespace Wall.SettingsPanels
             }
         }
 
-        public GridLinesPanel(Lazy<GridLinesSettingsItem> data, Services2.IServiceContainer editorService) : base(Strings.StringGrids, data, editorService) { }
+        public GridLinesPanel(Lazy<GridLinesSettingsItem> data, Services2.IServiceContainer editorService) : base(Strings.StringGrids, data, editorService)
+        {
+            _allGridLineTypes = new RadObservableCollection<ComboItem<GridLineType>>();
+            foreach (GridLineType type in Enum.GetValues(typeof(GridLineType)))
+            {
+                _allGridLineTypes.Add(new ComboItem<GridLineType>(type, type.ToString()));
+            }
+            _allGridLineThickness = new RadObservableCollection<ComboItem<GridLineThickness>>();
+            foreach (GridLineThickness thickness in Enum.GetValues(typeof(GridLineThickness)))
+            {
+                _allGridLineThickness.Add(new ComboItem<GridLineThickness>(thickness, thickness.ToString()));
+            }
+            // Decimal places 0 to 4.
+            _availablePrecisions = new RadObservableCollection<ComboItem<int>>();
+            for (int precision = 0; precision <= 4; precision++)
+            {
+                _availablePrecisions.Add(new ComboItem<int>(precision, precision.ToString()));
+            }
+        }
 
         public override void CommitChanges()
         {
