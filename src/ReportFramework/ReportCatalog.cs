@@ -166,7 +166,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Generation
 
         protected abstract void GenerateCsvReport();
 
-        protected ReportDocument GetCurrentReport(ReportFileFormat fileFormat)
+        public ReportDocument GetCurrentReport(ReportFileFormat fileFormat)
         {
             switch (fileFormat)
             {

@@ -39,6 +39,9 @@ namespace Telerik.Windows.Documents.Fixed
 {
 	public class FixedDocumentStreamSource
 	{
+		public FixedDocumentStreamSource(System.IO.Stream stream)
+		{
+		}
 	}
 }
 

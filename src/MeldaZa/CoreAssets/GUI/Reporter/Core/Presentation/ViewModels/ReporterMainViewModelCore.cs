@@ -17,6 +17,7 @@ using MeldaZa.CoreAssets.Logger;
 using ReportGeneration;
 using ReportOutput;
 using Telerik.Windows.Controls;
+using Telerik.Windows.Documents.Fixed;
 
 namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
 {
@@ -241,11 +242,31 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
             onCompleted?.Invoke();
         }
 
-        /// <summary>Makes the report of the selected format again from the current options.</summary>
+        /// <summary>
+        /// Makes the report of the selected format again from the current options and shows its
+        /// PDF (Word and PDF) or its PDF preview (text) in the matching viewer. Excel and CSV have
+        /// no preview.
+        /// </summary>
         protected virtual void RefreshReports()
         {
             PopulateReportCatalog();
             ((IReportGenerator)Reports).ResetGeneration();
+            ApplyFormatChange();
+            ReportFileFormat format = ApplicationContext.Options.SelectedFileFormat;
+            var generator = (ProjectReportsGeneratorCore)Reports;
+            generator.Generate(format);
+            var report = generator.GetCurrentReport(format);
+            Stream pdf = format == ReportFileFormat.Text ? report.DisplayContent : report.ReportContent;
+            if (pdf != null && (format == ReportFileFormat.Text || ReportFileFormats.IsDocumentFormat(format)))
+            {
+                // The viewer gets its own copy: the generator's buffers are reset by the next
+                // generation (a save makes the report again).
+                var preview = new MemoryStream();
+                pdf.Position = 0;
+                pdf.CopyTo(preview);
+                preview.Position = 0;
+                (format == ReportFileFormat.Text ? View.TextViewer : View.WordAndPdfViewer).SetDocumentSource(new FixedDocumentStreamSource(preview));
+            }
             ApplicationContext.IsDirty = false;
             ApplicationContext.Options.IsReportFileFormatChangeAllowed = true;
             ReportGenerated?.Invoke(this, EventArgs.Empty);
