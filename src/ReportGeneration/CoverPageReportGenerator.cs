@@ -27,6 +27,11 @@ namespace ReportGeneration
 			DocumentSetup.Initialize();
 
 			WordPdfReportGeneratorCore.SetupPage(builder, printOptions);
+			// The margins chosen in the print dialog, in points.
+			builder.PageSetup.LeftMargin = printOptions.Margins.Left;
+			builder.PageSetup.TopMargin = printOptions.Margins.Top;
+			builder.PageSetup.RightMargin = printOptions.Margins.Right;
+			builder.PageSetup.BottomMargin = printOptions.Margins.Bottom;
 
 			builder.Font.Size = printOptions.FontInfo.TableOfContentsContentFontSize;
 			builder.Font.Color = System.Drawing.Color.Black;

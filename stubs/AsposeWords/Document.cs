@@ -1,5 +1,5 @@
 // Stand-in for Aspose.Words: the document model (Document, sections, page setup, headers and
-// footers, paragraphs). Save writes .docx through DocumentFormat.OpenXml and .pdf through PDFsharp.
+// footers, paragraphs). Print does nothing. Save writes .docx through DocumentFormat.OpenXml and .pdf through PDFsharp.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,6 +23,11 @@ namespace Aspose.Words
 
         /// <summary>Counters of SEQ fields, by sequence name.</summary>
         internal readonly Dictionary<string, int> SequenceCounters = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>Prints the document; the stand-in sends nothing to the printer.</summary>
+        public void Print(System.Drawing.Printing.PrinterSettings printerSettings)
+        {
+        }
 
         public void Save(Stream stream, SaveFormat saveFormat)
         {

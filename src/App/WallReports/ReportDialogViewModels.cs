@@ -7,8 +7,11 @@ using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.GUI.Framework;
 using MeldaZa.CoreAssets.GUI.Framework.IO;
 using MeldaZa.CoreAssets.GUI.Framework.Services;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Application.API;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Views;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Printing;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Printing.Presentation;
 using MeldaZa.CoreAssets.Logger;
 using EditorSupport;
 using ReportGeneration;
@@ -110,6 +113,8 @@ namespace App.WallReports
                 View.Close();
             });
             SavePdfCommand = new DelegateCommand(_ => SavePdf());
+            PrintCommand = new DelegateCommand(_ => Print());
+            Options = new PrintOptionsViewModel(settings, ReportFontSizeInfoProvider.Instance, logger, dialogService);
             CloseCommand = new DelegateCommand(_ => View.Close());
             view.SetViewModel(this);
         }
@@ -117,6 +122,11 @@ namespace App.WallReports
         public DelegateCommand AddToReportCommand { get; }
 
         public DelegateCommand SavePdfCommand { get; }
+
+        public DelegateCommand PrintCommand { get; }
+
+        /// <summary>The printer, paper, orientation and margins the view is printed or saved with.</summary>
+        public PrintOptionsViewModel Options { get; }
 
         public DelegateCommand CloseCommand { get; }
 
@@ -131,13 +141,15 @@ namespace App.WallReports
             resultAction = GraphicalReporterResultActionType.None;
             printOptions = settings.GetUnitsContext(request.UnitSystem, PrintOptionsMode.Default).CreatePrintOptions(false);
             printOptions.FontInfo = ReportFontSizeInfoProvider.Instance.Get(settings.ReportFontSize);
+            settings.SetMarginsOnWordPrintOptions(printOptions.Margins, request.UnitSystem, PrintOptionsMode.Default);
+            Options.Load(printOptions, request.UnitSystem == ReporterUnitsSystem.USCustomary);
             RaisePropertyChanged(nameof(ImageTitle));
             RaisePropertyChanged(nameof(FilePath));
 
             View.Owner = request.WindowOwner as Window;
             View.ShowDialog();
 
-            return new ReportResponse { ResultAction = resultAction, PrintOptions = printOptions };
+            return new ReportResponse { ResultAction = resultAction, PrintOptions = Options.ApplyTo(printOptions) };
         }
 
         private void SavePdf()
@@ -151,11 +163,25 @@ namespace App.WallReports
             }
             try
             {
-                ReportResult result = generator.GenerateDocument(request, printOptions);
+                ReportResult result = generator.GenerateDocument(request, Options.ApplyTo(printOptions));
                 using (Stream stream = fileSystemService.OpenWrite(path))
                 {
                     result.PdfReport.CopyTo(stream);
                 }
+            }
+            catch (Exception exception)
+            {
+                exceptionHandler.ShowMessageBox(exception);
+            }
+        }
+
+        /// <summary>Prints the view's page on the chosen printer.</summary>
+        private void Print()
+        {
+            try
+            {
+                ReportResult result = generator.GenerateDocument(request, Options.ApplyTo(printOptions));
+                result.Document.Print(Options.GetPrinterSettings());
             }
             catch (Exception exception)
             {

@@ -8,7 +8,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Printing.Presentation;
 /// Base of the print options view models: holds the report settings, font sizes, logger and
 /// dialog service; the derived class supplies the window that owns the print dialogs.
 /// </summary>
-public abstract class PrintOptionsViewModelBase
+public abstract class PrintOptionsViewModelBase : DesktopControls.Data.NotifyPropertyChangedObjectBase
 {
     protected PrintOptionsViewModelBase(IReportNavigator settingsManager, IReportOptionsProvider fontSizeInfoProvider,
         Logger.ILogger logger, Framework.Services.IDialogService dialogService)
