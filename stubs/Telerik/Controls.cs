@@ -106,6 +106,10 @@ namespace Telerik.Windows.Controls
 		}
 	}
 
+	public class RadMenu : Menu
+	{
+	}
+
 	public class RadMenuItem : MenuItem
 	{
 		public static readonly DependencyProperty IsSeparatorProperty = DependencyProperty.Register(
