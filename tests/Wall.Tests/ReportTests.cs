@@ -15,6 +15,10 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
 using MeldaZa.CoreAssets.GUI.Framework.IO;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Application.API;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Printing;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Printing.Presentation;
 using MeldaZa.CoreAssets.Infrastructure.Data;
 using MeldaZa.CoreAssets.Storage.Settings;
 using MeldaZa.CoreAssets.Units;
@@ -163,9 +167,19 @@ namespace Wall.Tests
             }
         }
 
-        private static string ReadPdf(string path)
+        private static string ReadPdf(string path) => ReadPdf(File.ReadAllBytes(path));
+
+        private static string ReadPdf(Stream stream)
         {
-            using (PdfDocument document = PdfDocument.Open(path))
+            var copy = new MemoryStream();
+            stream.Position = 0;
+            stream.CopyTo(copy);
+            return ReadPdf(copy.ToArray());
+        }
+
+        private static string ReadPdf(byte[] pdf)
+        {
+            using (PdfDocument document = PdfDocument.Open(pdf))
             {
                 return string.Join("\n", document.GetPages().Select(p => string.Join(" ", p.GetWords().Select(w => w.Text))));
             }
@@ -243,6 +257,63 @@ namespace Wall.Tests
             string pdf = ReadPdf(settings.PdfReportPath);
             Assert.Contains("Sum of reactions", pdf);
             Assert.Contains("50.4", pdf);
+        }
+
+        /// <summary>
+        /// The report viewer's preview: with the catalog filled as the viewer fills it, the Word/PDF
+        /// report gives its PDF and the text report its laid-out PDF pages, which the viewer shows.
+        /// </summary>
+        [Fact]
+        public void ReportViewerPreviewIsAPdfOfTheSelectedFormat()
+        {
+            WallReportingModel model = CreateReportingModel(MinimalProject.Create(), null);
+            var store = new MemorySettings();
+            var settings = new ReporterUserSettings(null, store, store);
+            var generator = new WallReportGenerator2(settings);
+            generator.SetWallModel(model);
+            generator.SetContentOptions(CreateOptions(model));
+            generator.SetPrintSettings(settings.GetUnitsContext(ReporterUnitsSystem.SI, PrintOptionsMode.Default).CreatePrintOptions(false));
+
+            generator.Generate(ReportFileFormat.Pdf);
+            Assert.Contains("Plt-200", ReadPdf(generator.GetCurrentReport(ReportFileFormat.Pdf).ReportContent));
+
+            generator.Generate(ReportFileFormat.Text);
+            Assert.Contains("Plt-200", ReadPdf(generator.GetCurrentReport(ReportFileFormat.Text).DisplayContent));
+        }
+
+        /// <summary>
+        /// Printing a view of an SI model: the print options show the normal margins in millimetres,
+        /// and the paper, orientation and margins chosen there lay out the printed page in points.
+        /// </summary>
+        [Fact]
+        public void ViewPrintPageTakesTheChosenPaperAndMargins()
+        {
+            var store = new MemorySettings();
+            var settings = new ReporterUserSettings(null, store, store);
+            jc.ImagePrintOptions printOptions = settings.GetUnitsContext(ReporterUnitsSystem.SI, PrintOptionsMode.Default).CreatePrintOptions(false);
+            settings.SetMarginsOnWordPrintOptions(printOptions.Margins, ReporterUnitsSystem.SI, PrintOptionsMode.Default);
+            var options = new PrintOptionsViewModel(settings, ReportFontSizeInfoProvider.Instance, null, null);
+            options.Load(printOptions, false);
+            Assert.Equal(20, options.Margins.Left, 6);
+
+            // Landscape, with a left margin of 25.4 mm = 1 in = 72 pt.
+            options.Orientation = Aspose.Words.Orientation.Landscape;
+            options.Margins.Left = 25.4;
+            var request = new ReportRequest
+            {
+                ImageData = new ReporterImageData(CreatePicture(), "View"),
+                UnitSystem = ReporterUnitsSystem.SI,
+                ProductInfo = "Report test",
+                LicenseInfo = "Licensed to: Report test",
+            };
+            ReportResult result = new CoverPageReportGenerator().GenerateDocument(request, options.ApplyTo(printOptions));
+
+            Aspose.Words.PageSetup page = result.Document.Sections.First().PageSetup;
+            Assert.Equal(Aspose.Words.PaperSize.A4, page.PaperSize);
+            Assert.Equal(Aspose.Words.Orientation.Landscape, page.Orientation);
+            Assert.Equal(72, page.LeftMargin, 6);
+            // 20 mm = 20 / 25.4 × 72 = 56.69 pt.
+            Assert.Equal(56.692913, page.TopMargin, 5);
         }
     }
 }
