@@ -1,6 +1,8 @@
 using App.Diagrams;
 using App.LoadsEditor;
 using App.Restraints.Editors;
+using MeldaZa.Products.Wall.Editor.Results;
+using ModelDisplayScopes;
 using PlateEditing;
 using ProjectScope;
 using SelectScopeViewModels;
@@ -31,6 +33,10 @@ namespace jo
         NodesScope Nodes { get; }
 
         PlatesScope Plates { get; }
+
+        IModelDisplayScope ModelDisplay { get; }
+
+        ResultsScope Results { get; }
 
         IEditorScope ActiveScope { get; }
 
