@@ -14,6 +14,11 @@ namespace jo
 
         IPanelView PanelView { get; }
 
+        /// <summary>
+        /// The scope's toolbar, shown under the ribbon while the scope is active (null: none).
+        /// </summary>
+        IPanelView ToolBarView { get; }
+
         bool IsActive { get; }
 
         /// <summary>

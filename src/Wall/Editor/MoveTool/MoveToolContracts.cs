@@ -32,6 +32,8 @@ namespace Wall.Editor.MoveTool
 
         Telerik.Windows.Controls.DelegateCommand DeleteCommand { get; }
 
+        Telerik.Windows.Controls.DelegateCommand ActivateSelectionToolCommand { get; }
+
         void ActivateTool(App.Diagrams.ToolWrapper tool);
 
         void OnActivated();

@@ -68,6 +68,7 @@ internal sealed class SelectionCommandsViewModel : LoadSelectionToolBase, INotif
         this.selectStateInvalidator = selectStateInvalidator;
 
         DeleteCommand = new DelegateCommand(ExecuteDeleteCommand, CanExecuteDeleteCommand);
+        ActivateSelectionToolCommand = new DelegateCommand(ActivateWrapper);
         AlignHorizontallyWrapper = new ToolWrapper((IEditorTool)this.alignHorizontallyTool);
         AlignVerticallyWrapper = new ToolWrapper((IEditorTool)this.alignVerticallyTool);
         MergeWrapper = new ToolWrapper((IEditorTool)this.mergeTwoOrMoreWallsTool);
@@ -104,6 +105,10 @@ internal sealed class SelectionCommandsViewModel : LoadSelectionToolBase, INotif
     public ToolWrapper AlignVerticallyWrapper { get; }
     public ToolWrapper AlignHorizontallyWrapper { get; }
     public DelegateCommand DeleteCommand { get; }
+    /// <summary>
+    /// The select toolbar's tool buttons: the parameter is the wrapper of the tool to turn on.
+    /// </summary>
+    public DelegateCommand ActivateSelectionToolCommand { get; }
     /// <summary>
     /// Delete is driven by DeleteCommand; this wrapper only mirrors its enabled state for the
     /// panel.

@@ -10,7 +10,11 @@ namespace MeldaZa.Products.Wall.Editor.Select
     {
     }
 
-    internal sealed class SelectScopeToolbarView : BaseView, ISelectScopeToolbarView, VisualTree.IDockLayoutHost
+    internal sealed partial class SelectScopeToolbarView : BaseView, ISelectScopeToolbarView, VisualTree.IDockLayoutHost
     {
+        public SelectScopeToolbarView()
+        {
+            InitializeComponent();
+        }
     }
 }
