@@ -99,10 +99,27 @@ namespace Telerik.Windows.Controls
 			remove => RemoveHandler(DropDownOpenedEvent, value);
 		}
 
+		/// <summary>The content of the drop-down; a logical child, so it inherits the button's DataContext.</summary>
+		public static readonly DependencyProperty DropDownContentProperty = DependencyProperty.Register(
+			nameof(DropDownContent), typeof(object), typeof(RadDropDownButton), new PropertyMetadata(null, OnDropDownContentChanged));
+
+		public object DropDownContent
+		{
+			get => GetValue(DropDownContentProperty);
+			set => SetValue(DropDownContentProperty, value);
+		}
+
 		protected override void OnChecked(RoutedEventArgs e)
 		{
 			base.OnChecked(e);
 			RaiseEvent(new RoutedEventArgs(DropDownOpenedEvent, this));
+		}
+
+		private static void OnDropDownContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			var button = (RadDropDownButton)d;
+			button.RemoveLogicalChild(e.OldValue);
+			button.AddLogicalChild(e.NewValue);
 		}
 	}
 

@@ -35,6 +35,8 @@ namespace MeldaZa.Products.Wall.Editor.Grid
     /// </summary>
     internal interface IWallGridScopeContainer<TView>
     {
+        TView View { get; }
+
         bool IsValid { get; }
 
         bool HasGridValidationErrors { get; }
