@@ -12,6 +12,11 @@ namespace Wall.Editor.DisplayOptions
         DisplayOption NodesOption { get; }
 
         /// <summary>
+        /// Gets the popup's view: its toggle button and the options it opens.
+        /// </summary>
+        MeldaZa.Products.Wall.Views.DisplayOptions.IDisplayOptionsView View { get; }
+
+        /// <summary>
         /// Raised when the popup opens.
         /// </summary>
         event System.EventHandler PopupOpened;
