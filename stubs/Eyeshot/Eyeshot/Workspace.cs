@@ -74,6 +74,15 @@ namespace devDept.Eyeshot
     {
         private readonly RenderContextBase context = new NullRenderContext();
 
+        /// <summary>
+        /// The background is transparent and drawn, so the control receives mouse events and its
+        /// context menu over its whole area.
+        /// </summary>
+        protected WorkspaceBase()
+        {
+            Background = System.Windows.Media.Brushes.Transparent;
+        }
+
         public RenderContextBase renderContext => context;
 
         public bool IsDisposed { get; private set; }
@@ -91,6 +100,11 @@ namespace devDept.Eyeshot
         public virtual void Dispose()
         {
             IsDisposed = true;
+        }
+
+        protected override void OnRender(System.Windows.Media.DrawingContext drawingContext)
+        {
+            drawingContext.DrawRectangle(Background, null, new System.Windows.Rect(RenderSize));
         }
     }
 

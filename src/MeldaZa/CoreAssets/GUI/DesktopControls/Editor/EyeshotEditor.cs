@@ -20,9 +20,20 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
 
         private viewType currentView = viewType.Top;
 
+        /// <summary>The view toolbar's extrude toggle, in the top right corner of the view.</summary>
+        private readonly System.Windows.Controls.Primitives.ToggleButton extrudeButton = new()
+        {
+            Content = "Extrude",
+            HorizontalAlignment = System.Windows.HorizontalAlignment.Right,
+            VerticalAlignment = System.Windows.VerticalAlignment.Top,
+            Margin = new System.Windows.Thickness(4)
+        };
+
         protected EyeshotEditor(bool flipPlane = false, bool enableHardwareAcceleration = true, bool showViewControls = true)
         {
             DynamicInput = new DynamicInputProvider(this);
+            extrudeButton.Click += OnExtrudeToggleClick;
+            AddVisualChild(extrudeButton);
         }
 
         /// <summary>Dynamic input (coordinate boxes next to the cursor) of the editor.</summary>
@@ -69,9 +80,24 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
         /// <summary>State of the view toolbar's extrude button.</summary>
         public bool ExtrudeButtonChecked { get; private set; }
 
-        public void SetExtrudeButtonState(bool isChecked) => ExtrudeButtonChecked = isChecked;
+        public void SetExtrudeButtonState(bool isChecked) => extrudeButton.IsChecked = ExtrudeButtonChecked = isChecked;
 
         protected void OnExtrudeButtonClicked(ToolbarButtonClickEventArgs e) => ExtrudeButtonClicked?.Invoke(this, e);
+
+        /// <summary>The extrude toggle is the control's only visual child (the control has no template).</summary>
+        protected override int VisualChildrenCount => 1;
+
+        protected override System.Windows.Media.Visual GetVisualChild(int index) => extrudeButton;
+
+        /// <summary>
+        /// The toggle keeps showing the state the scope sets through SetExtrudeButtonState; its
+        /// click only asks for the change.
+        /// </summary>
+        private void OnExtrudeToggleClick(object sender, System.Windows.RoutedEventArgs e)
+        {
+            extrudeButton.IsChecked = ExtrudeButtonChecked;
+            OnExtrudeButtonClicked(new ToolbarButtonClickEventArgs());
+        }
 
         /// <summary>True while the camera looks at the model from the 2D home view.</summary>
         public bool IsCameraInDefaultPosition() => currentView == ViewHomeView;
