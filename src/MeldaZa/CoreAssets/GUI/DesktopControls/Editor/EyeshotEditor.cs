@@ -26,7 +26,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
             Content = "Extrude",
             HorizontalAlignment = System.Windows.HorizontalAlignment.Right,
             VerticalAlignment = System.Windows.VerticalAlignment.Top,
-            Margin = new System.Windows.Thickness(4)
+            Margin = new System.Windows.Thickness(4),
+            Focusable = false
         };
 
         protected EyeshotEditor(bool flipPlane = false, bool enableHardwareAcceleration = true, bool showViewControls = true)
