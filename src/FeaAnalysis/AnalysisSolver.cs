@@ -11,7 +11,7 @@ namespace FeaAnalysis
     public delegate void SolverMessageHandler(ref string message);
 
     /// <summary>
-    /// Linear finite-element analysis of a wall in the X-Y plane, loads and bending out of plane
+    /// Finite-element analysis of a wall in the X-Y plane, loads and bending out of plane
     /// along Z. Six unknowns per node (ux, uy, uz, rx, ry, rz); plates are a bilinear
     /// plane-stress membrane plus the DKQ bending element of QuadElementMath; stiffeners are the
     /// plane frame and the grid member of FrameElementMatrices. Ids are 1-based. Setters and
@@ -20,8 +20,10 @@ namespace FeaAnalysis
     /// kN/m2, kN/mm; US ft, in, ksi, pcf, kip, kip.ft, kip/ft, psf, kip/in. The setters convert them
     /// to kN, m, kPa, kN/m3 or kip, ft, ksf, kcf; results come back in the same kN or kip and m or
     /// ft, displacements in mm or in and rotations in radians. Cracking factors multiply the stiffness: service combinations use
-    /// the service factors, ultimate ones the ultimate factors. Second-order effects are not
-    /// computed: the option is accepted and reported, and has no effect.
+    /// the service factors, ultimate ones the ultimate factors. The analysis is linear unless
+    /// setModelOptions asks for second-order effects: each combination is then solved again with
+    /// the geometric stiffness of the stiffener axial and plate membrane forces of its previous
+    /// solution until the displacements settle.
     /// </summary>
     public class AnalysisSolver
     {
@@ -30,6 +32,9 @@ namespace FeaAnalysis
         private const byte ServiceLevel = 0;
         private const byte UltimateLevel = 1;
         private const double ShearStrengthFactor = 0.75;
+        private const byte DetailedEquation = 2;
+        private const int SecondOrderPasses = 10;
+        private const double SecondOrderTolerance = 1e-3;
         private const string ResultsFileName = "wall0052.res";
         private const string MessagesFileName = "wall0022.res";
         private const string ResultsFileTag = "FeaAnalysis.wall0052";
@@ -503,7 +508,8 @@ namespace FeaAnalysis
         /// <summary>
         /// Concrete shear check of the section at a row cut over the ultimate combinations: check 1
         /// in plane (Vc = 0.17 sqrt(f'c) t 0.8L in MPa units), check 2 out of plane (Vc = 0.17
-        /// sqrt(f'c) L d), phi 0.75. Gives the governing combination with its Nu, Mu, Vu and
+        /// sqrt(f'c) L d), phi 0.75; with the detailed wall shear design option check 1 takes
+        /// DetailedShearStrength per combination. Gives the governing combination with its Nu, Mu, Vu and
         /// phiVc; flag is 0 when no check was possible, 1 when Vu is within phiVc, 2 when it
         /// exceeds it. f'c is taken in the stress unit of E: kPa with metric units, else ksf.
         /// </summary>
@@ -660,10 +666,6 @@ namespace FeaAnalysis
                     AnalysisState.StatusFlags = 5;
                     return;
                 }
-                if (secondOrder != 0)
-                {
-                    Message("Warning: second-order effects are not computed; the analysis is linear.");
-                }
                 AnalysisState.Links = nodes;
                 int dofCount = (nodes.Length - 1) * Dof;
                 bool[] restrained = new bool[dofCount];
@@ -686,6 +688,13 @@ namespace FeaAnalysis
                 for (byte level = ServiceLevel; level <= UltimateLevel; level++)
                 {
                     if (!SolveLevel(level, dofCount, restrained, caseLoads, combinationDisplacements)) return;
+                }
+                if (secondOrder != 0)
+                {
+                    for (short c = 1; c <= combinationCount; c++)
+                    {
+                        if (!SolveSecondOrder(c, dofCount, restrained, caseLoads, combinationDisplacements)) return;
+                    }
                 }
 
                 for (short c = 1; c <= combinationCount; c++)
@@ -838,8 +847,7 @@ namespace FeaAnalysis
 
         /// <summary>
         /// Assembles and factors the stiffness of one load level and fills the displacements of
-        /// its combinations. Unknowns with no stiffness at all (the in-plane rotation of a node
-        /// that no stiffener reaches) are held at zero.
+        /// its combinations.
         /// </summary>
         private bool SolveLevel(byte level, int dofCount, bool[] restrained, double[][] caseLoads, double[][] combinationDisplacements)
         {
@@ -851,32 +859,8 @@ namespace FeaAnalysis
             if (!used) return true;
 
             int halfBand = HalfBandwidth();
-            var matrix = new double[dofCount, halfBand + 1];
-            for (int e = 1; e < plates.Length; e++)
-            {
-                AddToBand(matrix, PlateStiffness(e, level), PlateDofs(e));
-            }
-            for (int s = 1; s < stiffeners.Length; s++)
-            {
-                AddToBand(matrix, StiffenerStiffness(s), StiffenerDofs(s));
-            }
-            for (int s = 1; s < springNodes.Length; s++)
-            {
-                if (springNodes[s] < 1) continue;
-                for (int k = 0; k < Dof; k++) matrix[DofIndex(springNodes[s], k), 0] += springStiffness[s, k];
-            }
             bool[] held = new bool[dofCount];
-            for (int i = 0; i < dofCount; i++)
-            {
-                held[i] = restrained[i] || matrix[i, 0] == 0.0;
-                if (!held[i]) continue;
-                for (int j = 0; j <= halfBand; j++)
-                {
-                    matrix[i, j] = 0.0;
-                    if (i - j >= 0) matrix[i - j, j] = 0.0;
-                }
-                matrix[i, 0] = 1.0;
-            }
+            double[,] matrix = AssembleStiffness(level, restrained, null, held);
             if (!FactorBand(matrix, halfBand))
             {
                 Message("Error: the structure is unstable; check its supports and springs.");
@@ -904,6 +888,83 @@ namespace FeaAnalysis
                 if (combinationLevel[c] == level) combinationDisplacements[c] = Combine(caseDisplacements, c, dofCount);
             }
             return true;
+        }
+
+        /// <summary>
+        /// Second order: solves one combination again with the geometric stiffness of the axial
+        /// and membrane forces of its previous solution, until the displacements settle or
+        /// SecondOrderPasses passes are done. A stiffness that is no longer positive means the
+        /// combination buckles.
+        /// </summary>
+        private bool SolveSecondOrder(short combination, int dofCount, bool[] restrained, double[][] caseLoads, double[][] combinationDisplacements)
+        {
+            int halfBand = HalfBandwidth();
+            double[] load = Combine(caseLoads, combination, dofCount);
+            for (int pass = 1; pass <= SecondOrderPasses; pass++)
+            {
+                double[] previous = combinationDisplacements[combination];
+                bool[] held = new bool[dofCount];
+                double[,] matrix = AssembleStiffness(combinationLevel[combination], restrained, previous, held);
+                if (!FactorBand(matrix, halfBand))
+                {
+                    Message("Error: the structure buckles under combination " + combination + " with second-order effects.");
+                    AnalysisState.StatusFlags = 5;
+                    return false;
+                }
+                double[] u = (double[])load.Clone();
+                for (int i = 0; i < dofCount; i++)
+                {
+                    if (held[i]) u[i] = 0.0;
+                }
+                SolveBand(matrix, halfBand, u);
+                combinationDisplacements[combination] = u;
+                double change = 0.0, size = 0.0;
+                for (int i = 0; i < dofCount; i++)
+                {
+                    change = Math.Max(change, Math.Abs(u[i] - previous[i]));
+                    size = Math.Max(size, Math.Abs(u[i]));
+                }
+                if (change <= SecondOrderTolerance * size) return true;
+            }
+            Message("Warning: the second-order displacements of combination " + combination + " did not settle in " + SecondOrderPasses + " passes.");
+            return true;
+        }
+
+        /// <summary>
+        /// The banded stiffness of one load level, with the geometric stiffness of the forces of
+        /// state under second order (state null: none). Unknowns with no stiffness at all (the
+        /// in-plane rotation of a node that no stiffener reaches) are marked in held and held at
+        /// zero, as are the restrained ones.
+        /// </summary>
+        private double[,] AssembleStiffness(byte level, bool[] restrained, double[] state, bool[] held)
+        {
+            int halfBand = HalfBandwidth();
+            var matrix = new double[held.Length, halfBand + 1];
+            for (int e = 1; e < plates.Length; e++)
+            {
+                AddToBand(matrix, PlateStiffness(e, level, state), PlateDofs(e));
+            }
+            for (int s = 1; s < stiffeners.Length; s++)
+            {
+                AddToBand(matrix, StiffenerStiffness(s, state), StiffenerDofs(s));
+            }
+            for (int s = 1; s < springNodes.Length; s++)
+            {
+                if (springNodes[s] < 1) continue;
+                for (int k = 0; k < Dof; k++) matrix[DofIndex(springNodes[s], k), 0] += springStiffness[s, k];
+            }
+            for (int i = 0; i < held.Length; i++)
+            {
+                held[i] = restrained[i] || matrix[i, 0] == 0.0;
+                if (!held[i]) continue;
+                for (int j = 0; j <= halfBand; j++)
+                {
+                    matrix[i, j] = 0.0;
+                    if (i - j >= 0) matrix[i - j, j] = 0.0;
+                }
+                matrix[i, 0] = 1.0;
+            }
+            return matrix;
         }
 
         private void ComputePlateForces(short combination, double[] u)
@@ -953,11 +1014,11 @@ namespace FeaAnalysis
             double[] internalForces = new double[u.Length];
             for (int e = 1; e < plates.Length; e++)
             {
-                AddProduct(internalForces, PlateStiffness(e, level), PlateDofs(e), u);
+                AddProduct(internalForces, PlateStiffness(e, level, u), PlateDofs(e), u);
             }
             for (int s = 1; s < stiffeners.Length; s++)
             {
-                AddProduct(internalForces, StiffenerStiffness(s), StiffenerDofs(s), u);
+                AddProduct(internalForces, StiffenerStiffness(s, u), StiffenerDofs(s), u);
             }
             double[] nodeReaction = new double[u.Length];
             for (int i = 0; i < u.Length; i++)
@@ -1020,11 +1081,13 @@ namespace FeaAnalysis
                         }
                     }
                 }
-                double axial = 0.0;
                 FrameElementMatrices.AccumulateElementForces(ref stiffeners[s], ref frameForces, ref frameDisplacements);
-                FrameElementMatrices.AccumulateLoadCases(ref axial, ref stiffeners[s], ref gridForces, ref gridDisplacements, combinationCount);
                 for (short c = 1; c <= combinationCount; c++)
                 {
+                    // One call recovers combinations 1 to c with one axial force; each keeps only
+                    // its own, c, so it is recovered with its own axial force.
+                    double axial = SecondOrderAxialForce(s, combinationDisplacements[c]);
+                    FrameElementMatrices.AccumulateLoadCases(ref axial, ref stiffeners[s], ref gridForces, ref gridDisplacements, c);
                     for (int end = 0; end < 2; end++)
                     {
                         int b = 6 * end;
@@ -1072,7 +1135,7 @@ namespace FeaAnalysis
                             }
                         }
                         if (!touches) continue;
-                        double[] forces = ElementForces(PlateStiffness(e, level), PlateDofs(e), u, plateCaseLoads, e, combination);
+                        double[] forces = ElementForces(PlateStiffness(e, level, u), PlateDofs(e), u, plateCaseLoads, e, combination);
                         for (int i = 0; i < 4; i++)
                         {
                             if (OnRow(corners[i + 1], row, tolerance)) AddNodeForces(nodeForces, corners[i + 1], forces, Dof * i, side);
@@ -1085,7 +1148,7 @@ namespace FeaAnalysis
                         {
                             int other = ends[3 - end];
                             if (!OnRow(ends[end], row, tolerance) || side * (nodes[other].arcz - rowY[row]) <= tolerance) continue;
-                            double[] forces = ElementForces(StiffenerStiffness(s), StiffenerDofs(s), u, stiffenerCaseLoads, s, combination);
+                            double[] forces = ElementForces(StiffenerStiffness(s, u), StiffenerDofs(s), u, stiffenerCaseLoads, s, combination);
                             AddNodeForces(nodeForces, ends[end], forces, Dof * (end - 1), side);
                         }
                     }
@@ -1161,18 +1224,22 @@ namespace FeaAnalysis
                     double length = sectionLengths[row, cut];
                     double strength = sectionStrength[row, cut];
                     if (length <= 0.0 || strength <= 0.0) continue;
-                    double rootStrength = metricUnits != 0
-                        ? 0.17 * Math.Sqrt(strength / 1000.0) * 1000.0
-                        : 2.0 * Math.Sqrt(strength * 1000.0 / 144.0) * 144.0 / 1000.0;
+                    double root = metricUnits != 0
+                        ? Math.Sqrt(strength / 1000.0) * 1000.0
+                        : Math.Sqrt(strength * 1000.0 / 144.0) * 144.0 / 1000.0;
+                    double rootStrength = (metricUnits != 0 ? 0.17 : 2.0) * root;
                     for (int check = 1; check <= 2; check++)
                     {
                         double area = check == 1 ? sectionThickness[row, cut] * 0.8 * length : length * sectionDepth[row, cut];
-                        double phiVc = ShearStrengthFactor * rootStrength * area;
+                        double simplified = ShearStrengthFactor * rootStrength * area;
                         double worst = -1.0;
                         for (short c = 1; c <= combinationCount; c++)
                         {
                             if (combinationLevel[c] != UltimateLevel || sectionForces[c, row, cut, 0] == 0.0) continue;
                             double vu = Math.Abs(sectionForces[c, row, cut, check == 1 ? 2 : 4]);
+                            double phiVc = check == 1 && shearDesign == DetailedEquation
+                                ? ShearStrengthFactor * DetailedShearStrength(root, sectionThickness[row, cut], length, sectionForces[c, row, cut, 3], sectionForces[c, row, cut, 7], vu)
+                                : simplified;
                             double ratio = phiVc > 0.0 ? vu / phiVc : double.MaxValue;
                             if (ratio <= worst) continue;
                             worst = ratio;
@@ -1186,6 +1253,23 @@ namespace FeaAnalysis
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// ACI 318's detailed in-plane shear strength of a wall section, lambda 1, d = 0.8 lw: the
+        /// lesser of 0.27 sqrt(f'c) h d + Nu d / (4 lw) and [0.05 sqrt(f'c) + lw (0.1 sqrt(f'c) +
+        /// 0.2 Nu / (lw h)) / (Mu/Vu - lw/2)] h d, the second only where Mu/Vu - lw/2 > 0 (MPa;
+        /// 3.3, 0.6 and 1.25 in psi). root is sqrt(f'c) in MPa or psi, given in the stress unit of
+        /// E; Nu is positive in compression.
+        /// </summary>
+        private double DetailedShearStrength(double root, double thickness, double length, double axial, double moment, double shear)
+        {
+            bool metric = metricUnits != 0;
+            double depth = 0.8 * length;
+            double strength = (metric ? 0.27 : 3.3) * root * thickness * depth + axial * depth / (4.0 * length);
+            double arm = shear > 0.0 ? Math.Abs(moment) / shear - length / 2.0 : double.PositiveInfinity;
+            if (arm <= 0.0) return strength;
+            return Math.Min(strength, ((metric ? 0.05 : 0.6) * root + length * ((metric ? 0.1 : 1.25) * root + 0.2 * axial / (length * thickness)) / arm) * thickness * depth);
         }
 
         private double[] ElementForces(double[,] stiffness, int[] dofs, double[] u, double[][][] caseLoads, int element, short combination)
@@ -1277,9 +1361,10 @@ namespace FeaAnalysis
         /// <summary>
         /// The 24x24 plate stiffness in node order BL, BR, TR, TL, six unknowns each: the
         /// membrane on ux, uy and the DKQ bending element on uz, rx, ry, each with the cracking
-        /// factor of the level.
+        /// factor of the level. Under second order the membrane forces Nx, Ny, Nxy of state (at
+        /// the plate centre) add their geometric stiffness on uz, rx, ry; tension stiffens.
         /// </summary>
-        private double[,] PlateStiffness(int element, byte level)
+        private double[,] PlateStiffness(int element, byte level, double[] state)
         {
             AnalysisState.ElementRecord plate = plates[element];
             bool ultimate = level == UltimateLevel;
@@ -1297,6 +1382,21 @@ namespace FeaAnalysis
             QuadElementMath.AssembleStiffnessMatrix(ref plates[element], ref packed, ref recovery);
             double nu = plate.ardk;
             double rigidity = outOfPlane * plate.ElasticModulus * Math.Pow(plate.Thickness, 3.0) / (12.0 * (1.0 - nu * nu));
+            var membraneForces = new double[3];
+            var slopesX = new ElementVector { aqtm = new double[79] };
+            var slopesY = new ElementVector { aqtm = new double[79] };
+            var slopesMixed = new ElementVector { aqtm = new double[79] };
+            if (secondOrder != 0 && state != null)
+            {
+                QuadElementMath.AssembleMassTerms(ref plates[element], ref slopesX, ref slopesY, ref slopesMixed);
+                for (int r = 0; r < 3; r++)
+                {
+                    for (int i = 0; i < 4; i++)
+                    {
+                        for (int k = 0; k < 2; k++) membraneForces[r] += centre[r, 2 * i + k] * state[DofIndex(plate.ardi[i + 1], k)];
+                    }
+                }
+            }
             int index = 0;
             for (int i = 1; i <= 12; i++)
             {
@@ -1305,7 +1405,8 @@ namespace FeaAnalysis
                     index++;
                     int p = Dof * ((i - 1) / 3) + (i - 1) % 3 + 2;
                     int q = Dof * ((j - 1) / 3) + (j - 1) % 3 + 2;
-                    result[p, q] = rigidity * packed.aqtm[index];
+                    result[p, q] = rigidity * packed.aqtm[index] + membraneForces[0] * slopesX.aqtm[index]
+                        + membraneForces[1] * slopesY.aqtm[index] + membraneForces[2] * slopesMixed.aqtm[index];
                     result[q, p] = result[p, q];
                 }
             }
@@ -1391,13 +1492,14 @@ namespace FeaAnalysis
 
         /// <summary>
         /// The 12x12 stiffener stiffness, six unknowns per end: the plane frame on ux, uy, rz and
-        /// the grid member on uz, rx, ry.
+        /// the grid member on uz, rx, ry, which under second order takes the geometric stiffness
+        /// of the axial force of state.
         /// </summary>
-        private double[,] StiffenerStiffness(int element)
+        private double[,] StiffenerStiffness(int element, double[] state)
         {
             var frame = new double[7, 7];
             var grid = new double[7, 7];
-            double axial = 0.0;
+            double axial = SecondOrderAxialForce(element, state);
             FrameElementMatrices.TransformToGlobal(ref stiffeners[element], ref frame);
             FrameElementMatrices.AddGlobalStiffness(ref axial, ref stiffeners[element], ref grid);
             int[] inPlane = { 0, 1, 5 };
@@ -1412,6 +1514,21 @@ namespace FeaAnalysis
                 }
             }
             return result;
+        }
+
+        /// <summary>
+        /// The axial force of a stiffener (tension positive) from the in-plane displacements of
+        /// state under second order; 0 otherwise.
+        /// </summary>
+        private double SecondOrderAxialForce(int element, double[] state)
+        {
+            if (secondOrder == 0 || state == null) return 0.0;
+            AnalysisState.StiffenerRecord stiffener = stiffeners[element];
+            int[] n = stiffener.Nodes;
+            double length = StiffenerLength(element);
+            double stretch = (state[DofIndex(n[2], 0)] - state[DofIndex(n[1], 0)]) * (nodes[n[2]].arcy - nodes[n[1]].arcy)
+                + (state[DofIndex(n[2], 1)] - state[DofIndex(n[1], 1)]) * (nodes[n[2]].arcz - nodes[n[1]].arcz);
+            return stiffener.ElasticModulus * stiffener.Area * stiffener.AreaFactor * stretch / (length * length);
         }
 
         private double StiffenerLength(int element)

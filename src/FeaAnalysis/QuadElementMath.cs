@@ -415,9 +415,9 @@ namespace FeaAnalysis
         }
 
         /// <summary>
-        /// Integrates products of the second derivatives of the rectangle Hermite functions with
-        /// 3x3 Gauss points. It fills three packed upper-triangle sets of 78 entries: the y-y, z-z
-        /// and symmetrised mixed products. Width and height come from the 1-3 diagonal, so the
+        /// Integrates products of the slopes (first derivatives) of the rectangle Hermite functions
+        /// with 3x3 Gauss points. It fills three packed upper-triangle sets of 78 entries: the y-y,
+        /// z-z and symmetrised mixed products. Width and height come from the 1-3 diagonal, so the
         /// element is assumed to be an axis-aligned rectangle.
         /// </summary>
         public static void AssembleMassTerms(ref AnalysisState.ElementRecord element, ref ElementVector termsY, ref ElementVector termsZ, ref ElementVector termsMixed)

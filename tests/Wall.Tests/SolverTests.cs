@@ -90,6 +90,17 @@ namespace Wall.Tests
             return solver;
         }
 
+        /// <summary>
+        /// Adds a line load along the top edge (nodes 25 to 30) to case A.
+        /// </summary>
+        private static void AddTopEdgeLoad(AnalysisSolver solver, float px, float py)
+        {
+            for (int node = 25; node < 30; node++)
+            {
+                Assert.Equal(0, solver.setLineLoad(1, node, node + 1, px, py, 0f, 0f));
+            }
+        }
+
         private static List<string> Solve(AnalysisSolver solver, string folder = null)
         {
             var messages = new List<string>();
@@ -241,6 +252,62 @@ namespace Wall.Tests
             {
                 Directory.Delete(folder, true);
             }
+        }
+
+        /// <summary>
+        /// The wall as a cantilever strip under 2500 kN/m of compression on its top edge (P = 7500
+        /// kN for S1) besides the pressure. Pcr = pi^2 E t^3 b / (12 (1 - nu^2) 4 H^2) = 22 560 kN,
+        /// so P/Pcr = 0.33: with second-order effects the tip deflection grows by about 1/(1 -
+        /// P/Pcr) = 1.50 over the linear run (1.48 for the uniform pressure), and the base moment
+        /// takes P times that deflection on top of 43.2 kN.m.
+        /// </summary>
+        [Fact]
+        public void MinimalWallUnderCompression_SecondOrderAmplifiesDeflectionAndBaseMoment()
+        {
+            AnalysisSolver linear = CreateMinimalWall(true);
+            AddTopEdgeLoad(linear, 0f, -2500f);
+            Solve(linear);
+            AnalysisSolver secondOrder = CreateMinimalWall(true);
+            Assert.Equal(0, secondOrder.setModelOptions(1, 0, 0, 7));
+            AddTopEdgeLoad(secondOrder, 0f, -2500f);
+            List<string> messages = Solve(secondOrder);
+
+            Assert.DoesNotContain(messages, m => m.StartsWith("Warning") || m.StartsWith("Error"));
+            double linearTip = TopDeflection(linear, ServiceCombination);
+            double amplification = TopDeflection(secondOrder, ServiceCombination) / linearTip;
+            Assert.InRange(amplification, 0.9 / (1.0 - 7500.0 / 22560.0), 1.1 / (1.0 - 7500.0 / 22560.0));
+            Assert.Equal(43.2, Math.Abs(SectionForces(linear, 1, 2, ServiceCombination)[5]), 1);
+            double moment = 43.2 + 7500.0 * Math.Abs(TopDeflection(secondOrder, ServiceCombination)) / 1000.0;
+            Assert.InRange(Math.Abs(SectionForces(secondOrder, 1, 2, ServiceCombination)[5]), 0.95 * moment, 1.05 * moment);
+        }
+
+        /// <summary>
+        /// The in-plane shear check of the base section under 10 kN/m along the top edge and 100
+        /// kN/m of compression (U1: Vu = 42 kN, Mu = 100.8 kN.m, Nu = 420 kN), lw = 3.0 m, h = 0.2
+        /// m, d = 2.4 m, f'c = 25 MPa. Simplified: phiVc = 0.75 x 0.17 x 5 MPa x 0.2 x 2.4 = 306
+        /// kN. Detailed: 0.27 x 5 MPa x 0.48 m2 + 420 x 2.4 / 12 = 732 kN, against [0.05 x 5 MPa +
+        /// 3.0 (0.1 x 5 MPa + 0.2 x 420 / 0.6) / (2.4 - 1.5)] x 0.48 m2 = 1144 kN, so phiVc = 0.75
+        /// x 732 = 549 kN.
+        /// </summary>
+        [Theory]
+        [InlineData(1, 306.0)]
+        [InlineData(2, 549.0)]
+        public void MinimalWall_InPlaneShearStrengthFollowsTheChosenEquation(byte equation, double expected)
+        {
+            AnalysisSolver solver = CreateMinimalWall(true);
+            Assert.Equal(0, solver.setModelOptions(0, equation, 0, 7));
+            AddTopEdgeLoad(solver, 10f, -100f);
+            Solve(solver);
+
+            byte flag = 0;
+            short combination = 0;
+            float nu = 0, mu = 0, vu = 0, phiVc = 0, unused = 0;
+            Assert.Equal(0, solver.getParticularPierCheckStatus(1, 2, 1, ref flag, ref combination, ref nu, ref mu, ref vu, ref phiVc, ref unused, ref unused, ref unused, ref unused));
+            Assert.Equal(UltimateCombination, combination);
+            Assert.Equal(420.0, nu, 1);
+            Assert.Equal(100.8, Math.Abs(mu), 1);
+            Assert.Equal(42.0, vu, 1);
+            Assert.Equal(expected, phiVc, 0);
         }
 
         private sealed class NoCancellation : CancellationChecker
