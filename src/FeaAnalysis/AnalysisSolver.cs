@@ -508,9 +508,9 @@ namespace FeaAnalysis
         /// <summary>
         /// Concrete shear check of the section at a row cut over the ultimate combinations: check 1
         /// in plane (Vc = 0.17 sqrt(f'c) t 0.8L in MPa units), check 2 out of plane (Vc = 0.17
-        /// sqrt(f'c) L d), phi 0.75; with the detailed wall shear design option check 1 takes
-        /// DetailedShearStrength per combination. Gives the governing combination with its Nu, Mu, Vu and
-        /// phiVc; flag is 0 when no check was possible, 1 when Vu is within phiVc, 2 when it
+        /// sqrt(f'c) L d), phi 0.75; with the detailed wall shear option, check 1 takes
+        /// DetailedShearStrength per combination. Gives the governing combination with its Nu, Mu,
+        /// Vu and phiVc; flag is 0 when no check was possible, 1 when Vu is within phiVc, 2 when it
         /// exceeds it. f'c is taken in the stress unit of E: kPa with metric units, else ksf.
         /// </summary>
         public byte getParticularPierCheckStatus(short row, short cut, short check, ref byte flag, ref short combination,
@@ -1084,8 +1084,8 @@ namespace FeaAnalysis
                 FrameElementMatrices.AccumulateElementForces(ref stiffeners[s], ref frameForces, ref frameDisplacements);
                 for (short c = 1; c <= combinationCount; c++)
                 {
-                    // One call recovers combinations 1 to c with one axial force; each keeps only
-                    // its own, c, so it is recovered with its own axial force.
+                    // A call recovers combinations 1 to c with one axial force and only c is kept,
+                    // so each combination is recovered with its own axial force.
                     double axial = SecondOrderAxialForce(s, combinationDisplacements[c]);
                     FrameElementMatrices.AccumulateLoadCases(ref axial, ref stiffeners[s], ref gridForces, ref gridDisplacements, c);
                     for (int end = 0; end < 2; end++)
@@ -1238,7 +1238,7 @@ namespace FeaAnalysis
                             if (combinationLevel[c] != UltimateLevel || sectionForces[c, row, cut, 0] == 0.0) continue;
                             double vu = Math.Abs(sectionForces[c, row, cut, check == 1 ? 2 : 4]);
                             double phiVc = check == 1 && shearDesign == DetailedEquation
-                                ? ShearStrengthFactor * DetailedShearStrength(root, sectionThickness[row, cut], length, sectionForces[c, row, cut, 3], sectionForces[c, row, cut, 7], vu)
+                                ? ShearStrengthFactor * DetailedShearStrength(root, sectionThickness[row, cut], length, c, row, cut)
                                 : simplified;
                             double ratio = phiVc > 0.0 ? vu / phiVc : double.MaxValue;
                             if (ratio <= worst) continue;
@@ -1259,15 +1259,22 @@ namespace FeaAnalysis
         /// ACI 318's detailed in-plane shear strength of a wall section, lambda 1, d = 0.8 lw: the
         /// lesser of 0.27 sqrt(f'c) h d + Nu d / (4 lw) and [0.05 sqrt(f'c) + lw (0.1 sqrt(f'c) +
         /// 0.2 Nu / (lw h)) / (Mu/Vu - lw/2)] h d, the second only where Mu/Vu - lw/2 > 0 (MPa;
-        /// 3.3, 0.6 and 1.25 in psi). root is sqrt(f'c) in MPa or psi, given in the stress unit of
-        /// E; Nu is positive in compression.
+        /// 3.3, 0.6 and 1.25 in psi), with the combination's Nu (positive in compression), Muz and
+        /// Vux at the row cut. root is sqrt(f'c) in MPa or psi, given in the stress unit of E.
         /// </summary>
-        private double DetailedShearStrength(double root, double thickness, double length, double axial, double moment, double shear)
+        private double DetailedShearStrength(double root, double thickness, double length, short combination, int row, int cut)
         {
             bool metric = metricUnits != 0;
+            double axial = sectionForces[combination, row, cut, 3];
+            double shear = Math.Abs(sectionForces[combination, row, cut, 2]);
+            double moment = Math.Abs(sectionForces[combination, row, cut, 7]);
+            // Vux or Muz below 1e-9 of the section's forces is round-off of the sums and counts as
+            // none: no moment makes Mu/Vu - lw/2 negative, no shear makes Mu/Vu infinite.
+            double noise = 1e-9 * (Math.Abs(axial) + shear + Math.Abs(sectionForces[combination, row, cut, 4])
+                + (Math.Abs(sectionForces[combination, row, cut, 5]) + Math.Abs(sectionForces[combination, row, cut, 6]) + moment) / length);
             double depth = 0.8 * length;
             double strength = (metric ? 0.27 : 3.3) * root * thickness * depth + axial * depth / (4.0 * length);
-            double arm = shear > 0.0 ? Math.Abs(moment) / shear - length / 2.0 : double.PositiveInfinity;
+            double arm = moment <= noise * length ? -1.0 : shear <= noise ? double.PositiveInfinity : moment / shear - length / 2.0;
             if (arm <= 0.0) return strength;
             return Math.Min(strength, ((metric ? 0.05 : 0.6) * root + length * ((metric ? 0.1 : 1.25) * root + 0.2 * axial / (length * thickness)) / arm) * thickness * depth);
         }

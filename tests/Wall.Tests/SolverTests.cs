@@ -287,16 +287,18 @@ namespace Wall.Tests
         /// m, d = 2.4 m, f'c = 25 MPa. Simplified: phiVc = 0.75 x 0.17 x 5 MPa x 0.2 x 2.4 = 306
         /// kN. Detailed: 0.27 x 5 MPa x 0.48 m2 + 420 x 2.4 / 12 = 732 kN, against [0.05 x 5 MPa +
         /// 3.0 (0.1 x 5 MPa + 0.2 x 420 / 0.6) / (2.4 - 1.5)] x 0.48 m2 = 1144 kN, so phiVc = 0.75
-        /// x 732 = 549 kN.
+        /// x 732 = 549 kN. Without the horizontal load there is no in-plane moment, so the first
+        /// expression alone applies: 549 kN again.
         /// </summary>
         [Theory]
-        [InlineData(1, 306.0)]
-        [InlineData(2, 549.0)]
-        public void MinimalWall_InPlaneShearStrengthFollowsTheChosenEquation(byte equation, double expected)
+        [InlineData(1, 10f, 306.0)]
+        [InlineData(2, 10f, 549.0)]
+        [InlineData(2, 0f, 549.0)]
+        public void MinimalWall_InPlaneShearStrengthFollowsTheChosenEquation(byte equation, float horizontalLoad, double expected)
         {
             AnalysisSolver solver = CreateMinimalWall(true);
             Assert.Equal(0, solver.setModelOptions(0, equation, 0, 7));
-            AddTopEdgeLoad(solver, 10f, -100f);
+            AddTopEdgeLoad(solver, horizontalLoad, -100f);
             Solve(solver);
 
             byte flag = 0;
@@ -305,8 +307,8 @@ namespace Wall.Tests
             Assert.Equal(0, solver.getParticularPierCheckStatus(1, 2, 1, ref flag, ref combination, ref nu, ref mu, ref vu, ref phiVc, ref unused, ref unused, ref unused, ref unused));
             Assert.Equal(UltimateCombination, combination);
             Assert.Equal(420.0, nu, 1);
-            Assert.Equal(100.8, Math.Abs(mu), 1);
-            Assert.Equal(42.0, vu, 1);
+            Assert.Equal(10.08 * horizontalLoad, Math.Abs(mu), 1);
+            Assert.Equal(4.2 * horizontalLoad, vu, 1);
             Assert.Equal(expected, phiVc, 0);
         }
 
