@@ -16,6 +16,10 @@ namespace SelectScopeViewModels
         void ActivateTool(ProjectSettings tool);
 
         bool IsToolEnabled(ProjectSettings tool);
+
+        void SwitchToScope(ProjectSettings scope);
+
+        bool CanSwitchToScope(ProjectSettings scope);
     }
 
     /// <summary>
@@ -26,6 +30,10 @@ namespace SelectScopeViewModels
         void ActivateTool(ProjectSettings tool);
 
         bool IsToolEnabled(ProjectSettings tool);
+
+        void SwitchToScope(ProjectSettings scope);
+
+        bool CanSwitchToScope(ProjectSettings scope);
     }
 
     /// <summary>

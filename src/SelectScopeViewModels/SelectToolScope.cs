@@ -76,5 +76,15 @@ namespace SelectScopeViewModels
         {
             return this.viewModel.IsToolEnabled(tool);
         }
+
+        public void SwitchToScope(ProjectSettings scope)
+        {
+            this.viewModel.SwitchToScope(scope);
+        }
+
+        public bool CanSwitchToScope(ProjectSettings scope)
+        {
+            return this.viewModel.CanSwitchToScope(scope);
+        }
     }
 }

@@ -201,6 +201,35 @@ namespace SelectScopeViewModels
             App.Diagrams.ToolWrapper wrapper = this.GetToolWrapper(tool);
             return wrapper?.IsEnabled ?? false;
         }
+        /// <summary>
+        /// Selects every object of the kind in the model instead of the current selection; All
+        /// takes the select-all (Ctrl+A) path.
+        /// </summary>
+        public void SwitchToScope(ProjectSettings scope)
+        {
+            MeldaZa.Products.Wall.Editor.Select.Core.SelectionManager selection = this.EditorContext?.Selection;
+            if (selection == null)
+            {
+                return;
+            }
+            if (scope == ProjectSettings.All)
+            {
+                selection.SelectFromSelector();
+            }
+            else
+            {
+                selection.TryClearSelection();
+                selection.ApplySelection(MeldaZa.Products.Wall.Editor.Select.Core.ObjectsSelector.CreateSelection(this.Project.Model, scope));
+            }
+            SelectToolHelper.RefreshViewports(this.Services, this.selectStateInvalidator);
+        }
+        /// <summary>
+        /// True when the model holds an object of the kind.
+        /// </summary>
+        public bool CanSwitchToScope(ProjectSettings scope)
+        {
+            return MeldaZa.Products.Wall.Editor.Select.Core.ObjectsSelector.CreateSelection(this.Project.Model, scope).HasAnyItems();
+        }
         private void OnSelectToolActivationRequested(object sender, EditorSupport.ToolEventArgs e)
         {
             this.ActivateTool(e.Tool);

@@ -133,7 +133,9 @@ internal abstract class LoadSelectionToolBase : NotifyPropertyChangedObjectBase,
     protected void NotifyToolActivated(ToolActivatedEventArgs args = null)
     {
         args ??= new ToolActivatedEventArgs(ActiveTool);
-        HandToEditor(args.Tool?.Tool);
+        // The editor gets the scope's active tool; the args may name a toggled child tool (grid
+        // move) that the active tool drives itself.
+        HandToEditor(ActiveTool?.Tool);
         ToolActivated?.Invoke(this, args);
     }
 

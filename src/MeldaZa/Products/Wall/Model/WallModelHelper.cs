@@ -9,6 +9,7 @@ using SelectScopeViewModels;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Nts;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.Products.Wall.Model.Entities;
+using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using System.Collections.Generic;
 using System.Linq;
 using StorageModel = MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
@@ -242,6 +243,30 @@ namespace MeldaZa.Products.Wall.Model
 			{
 				obj.Label = LabelSequencer.GetNextPrefixedCode(existingLabelSet, baseLabel);
 			}
+		}
+
+		/// <summary>
+		/// Gives the stiffeners an edited definition: the model's definition with the same values
+		/// when there is one, otherwise the edited one, added under the next free label.
+		/// </summary>
+		public static StiffenerDefinitionModel AssignStiffenerDefinition(
+			WallModel model,
+			IEnumerable<LinearObjectModel> stiffeners,
+			StiffenerDefinitionModel definition)
+		{
+			var assigned = model.StiffenerDefinitions.FirstOrDefault(item => StorageModel.DefinitionsHelper.ValuesEqual((StorageModel.Entities.Definitions.IStiffenerDefinition)item, definition));
+			if (assigned == null)
+			{
+				assigned = definition;
+				EnsureUniqueLabel(model.StiffenerDefinitions, assigned, StorageModel.Entities.Definitions.StiffenerDefinition.LabelPrefix);
+				assigned.Guid = IdHelpers.GenerateId();
+				model.StiffenerDefinitions.Add(assigned);
+			}
+			foreach (var stiffener in stiffeners)
+			{
+				stiffener.LinearObjectAssignments.StiffenerDefinition = assigned;
+			}
+			return assigned;
 		}
 
 		/// <summary>

@@ -772,12 +772,12 @@ namespace MeldaZa.Products.Wall.ViewModels
 
         private void SwitchSelectScope(ProjectSettings scope)
         {
-            _editorScopesManager.Select.ActivateTool(scope);
+            _editorScopesManager.Select.SwitchToScope(scope);
         }
 
         private bool CanSwitchSelectScope(ProjectSettings scope)
         {
-            return _editorScopesManager.Select.IsToolEnabled(scope);
+            return _editorScopesManager.Select.CanSwitchToScope(scope);
         }
         
         /// <summary>

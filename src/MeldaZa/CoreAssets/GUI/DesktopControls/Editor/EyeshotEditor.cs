@@ -261,8 +261,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
         public void SetFocusExt() => Focus();
 
         /// <summary>
-        /// The tool that gets this editor's mouse, key and overlay events (null: none); the scopes'
-        /// toolbars hand their active tool over.
+        /// The tool that gets this editor's mouse, key, overlay and dynamic input events (null:
+        /// none); the scopes' toolbars hand their active tool over.
         /// </summary>
         internal jo.IEditorTool ActiveTool { get; set; }
 
@@ -277,6 +277,13 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
                 return;
             }
 
+            // While the input opened directly waits, a click commits it, as Enter does.
+            if (DynamicInput.IsOpenDirectly)
+            {
+                DynamicInput.HandleKey(System.Windows.Input.Key.Enter);
+                return;
+            }
+
             ActiveTool?.HandleMouseDown(e, ScreenPosition, PlanePosition);
         }
 
@@ -284,19 +291,32 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
         {
             base.OnMouseUp(e);
             UpdateScreenPosition(e);
-            ActiveTool?.HandleMouseUp(e, ScreenPosition, PlanePosition);
+            if (!DynamicInput.IsOpenDirectly)
+            {
+                ActiveTool?.HandleMouseUp(e, ScreenPosition, PlanePosition);
+            }
         }
 
         protected override void OnMouseMove(System.Windows.Input.MouseEventArgs e)
         {
             base.OnMouseMove(e);
             UpdateScreenPosition(e);
-            ActiveTool?.HandleMouseMove(e, ScreenPosition, PlanePosition);
+            if (!DynamicInput.IsOpenDirectly)
+            {
+                ActiveTool?.HandleMouseMove(e, ScreenPosition, PlanePosition);
+            }
         }
 
         protected override void OnKeyDown(System.Windows.Input.KeyEventArgs e)
         {
             base.OnKeyDown(e);
+            // Keys typed into the dynamic input reach the tool through its dynamic input handlers.
+            if (DynamicInput.HandleKey(e.Key))
+            {
+                e.Handled = true;
+                return;
+            }
+
             ActiveTool?.HandleKeyDown(e);
         }
 

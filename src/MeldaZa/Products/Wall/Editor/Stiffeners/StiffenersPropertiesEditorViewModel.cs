@@ -1,8 +1,11 @@
+using System.Collections.Generic;
 using System.Linq;
 using App.Diagrams;
 using App.Restraints.Editors;
 using LinearLoadEditing;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
+using MeldaZa.Products.Wall.Model;
+using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using Services2;
 using StiffenerEditing;
@@ -12,7 +15,8 @@ namespace MeldaZa.Products.Wall.Editor.Stiffeners
     /// <summary>
     /// The stiffener properties panel: edits the stiffener definition the stiffener tools place
     /// (or, in select mode, the one of the selected stiffeners) through a StiffenerDefinitionEditor
-    /// form; each valid edit is published on the message bus as the stiffener material.
+    /// form; each valid edit is published on the message bus as the stiffener material, or in
+    /// select mode given to the selected stiffeners as one undoable model change.
     /// </summary>
     internal sealed class StiffenersPropertiesEditorViewModel : EditorViewModelBase
     {
@@ -29,6 +33,7 @@ namespace MeldaZa.Products.Wall.Editor.Stiffeners
             IsInSelectMode = isInSelectMode;
             LinearLoadContext = linearLoadContext;
             RestraintsEditor = restraintsEditor;
+            Services.MessageBus.EditorStiffenersSelectionChanged += (sender, e) => LoadSelectedStiffenersDefinition();
         }
 
         public ILinearLoadValidatable LinearLoadContext { get; }
@@ -54,7 +59,7 @@ namespace MeldaZa.Products.Wall.Editor.Stiffeners
 
         /// <summary>
         /// The definition as last edited in the form; a new value is assigned as the stiffener
-        /// material through the message bus.
+        /// material through the message bus, or in select mode to the selected stiffeners.
         /// </summary>
         public StiffenerDefinitionModel TempStiffener
         {
@@ -63,7 +68,14 @@ namespace MeldaZa.Products.Wall.Editor.Stiffeners
             {
                 if (SetProperty(ref tempStiffener, value) && value != null)
                 {
-                    Services.MessageBus.AssignMaterialToStiffeners(value, SectionTypeExt);
+                    if (IsInSelectMode)
+                    {
+                        AssignToSelectedStiffeners(value);
+                    }
+                    else
+                    {
+                        Services.MessageBus.AssignMaterialToStiffeners(value, SectionTypeExt);
+                    }
                 }
             }
         }
@@ -83,12 +95,13 @@ namespace MeldaZa.Products.Wall.Editor.Stiffeners
             : StiffenerSectionTypeExt.Rectangle;
 
         /// <summary>
-        /// Picks the edited definition (the first of the project, or a default one) when none is
-        /// selected yet, and loads it into the form.
+        /// Picks the edited definition (the selected stiffeners' one in select mode, else the first
+        /// of the project, or a default one) when none is selected yet, and loads it into the form.
         /// </summary>
         public void Activate()
         {
             IsActive = true;
+            LoadSelectedStiffenersDefinition();
             if (SelectedItem == null)
             {
                 SelectedItem = Project.Model?.StiffenerDefinitions.FirstOrDefault()
@@ -113,6 +126,44 @@ namespace MeldaZa.Products.Wall.Editor.Stiffeners
         public void Deactivate()
         {
             IsActive = false;
+        }
+
+        /// <summary>
+        /// The selected linear objects that are stiffeners (select mode).
+        /// </summary>
+        private List<LinearObjectModel> SelectedStiffeners =>
+            Services.Viewports.ActiveEditor?.EditorContext.Selection.LinearObjects.SelectedObjects
+                .Where(item => item.LinearObjectAssignments.StiffenerDefinition != null).ToList() ?? new List<LinearObjectModel>();
+
+        /// <summary>
+        /// In select mode the form shows the definition of the first selected stiffener.
+        /// </summary>
+        private void LoadSelectedStiffenersDefinition()
+        {
+            var definition = IsInSelectMode && IsActive ? SelectedStiffeners.FirstOrDefault()?.LinearObjectAssignments.StiffenerDefinition : null;
+            if (definition != null)
+            {
+                SelectedItem = definition;
+            }
+        }
+
+        /// <summary>
+        /// Gives the selected stiffeners the edited definition as one undoable model change.
+        /// </summary>
+        private void AssignToSelectedStiffeners(StiffenerDefinitionModel definition)
+        {
+            var stiffeners = SelectedStiffeners;
+            if (stiffeners.Count == 0)
+            {
+                return;
+            }
+
+            StiffenerDefinitionModel assigned = null;
+            if (Services.Editor.RunUndoableAction(() => assigned = WallModelHelper.AssignStiffenerDefinition(Project.Model, stiffeners, definition)))
+            {
+                SelectedItem = assigned;
+                Services.Renderer.StiffenersRenderer.Refresh();
+            }
         }
 
         public void SubscribeComboBoxes()

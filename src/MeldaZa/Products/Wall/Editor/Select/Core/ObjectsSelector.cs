@@ -118,6 +118,51 @@ namespace MeldaZa.Products.Wall.Editor.Select.Core
         }
 
         /// <summary>
+        /// Every object of the model of one kind of the context menu's select items; restraints
+        /// are the supported or sprung nodes and the supported lines, pressures the plates with
+        /// uniform area loads and area loads the plates with linear area loads.
+        /// </summary>
+        internal static SelectionSet CreateSelection(WallModel model, SelectScopeViewModels.ProjectSettings kind)
+        {
+            SelectionSet selection = new SelectionSet();
+            switch (kind)
+            {
+                case SelectScopeViewModels.ProjectSettings.All:
+                    selection.Nodes.AddRange(model.Nodes);
+                    selection.LinearObjects.AddRange(model.LinearObjects);
+                    selection.Slabs.AddRange(model.Shapes);
+                    break;
+                case SelectScopeViewModels.ProjectSettings.Nodes:
+                    selection.Nodes.AddRange(model.Nodes);
+                    break;
+                case SelectScopeViewModels.ProjectSettings.Plates:
+                    selection.Slabs.AddRange(model.Shapes.Where(shape => shape.Assignments.PlateType == ShapeType.Solid));
+                    break;
+                case SelectScopeViewModels.ProjectSettings.Openings:
+                    selection.Slabs.AddRange(model.Shapes.Where(shape => shape.Assignments.PlateType == ShapeType.Opening));
+                    break;
+                case SelectScopeViewModels.ProjectSettings.Restraints:
+                    selection.Nodes.AddRange(model.Nodes.Where(node => node.Assignments.SupportDefinition != null || node.Assignments.SpringDefinition != null));
+                    selection.LinearObjects.AddRange(model.LinearObjects.Where(line => line.LinearObjectAssignments.SupportDefinition != null));
+                    break;
+                case SelectScopeViewModels.ProjectSettings.PointLoads:
+                    selection.Nodes.AddRange(model.Nodes.Where(node => node.Assignments.HasPointLoads()));
+                    break;
+                case SelectScopeViewModels.ProjectSettings.LineLoads:
+                    selection.LinearObjects.AddRange(model.LinearObjects.Where(line => line.LinearObjectAssignments.UniformLineLoadsAssignments.Any()));
+                    break;
+                case SelectScopeViewModels.ProjectSettings.Pressures:
+                    selection.Slabs.AddRange(model.Shapes.Where(shape => shape.Assignments.UniformAreaLoads.Any()));
+                    break;
+                case SelectScopeViewModels.ProjectSettings.AreaLoads:
+                    selection.Slabs.AddRange(model.Shapes.Where(shape => shape.Assignments.LinearAreaLoads.Any()));
+                    break;
+            }
+
+            return selection;
+        }
+
+        /// <summary>
         /// Rectangle selection takes every object whose whole extent lies inside; nodes, stiffeners
         /// and plates can all appear in one result.
         /// </summary>
