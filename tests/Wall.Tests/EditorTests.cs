@@ -22,6 +22,13 @@ using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using SimpleInjector;
 using ValidatorLocation;
+using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
+using MeldaZa.Products.Wall.Editor.Select.Core;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
+using MeldaZa.CoreAssets.Infrastructure.Data;
+using Data.Validation;
+using SelectScopeViewModels;
+using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using Xunit;
 
 namespace Wall.Tests
@@ -229,6 +236,124 @@ namespace Wall.Tests
             Assert.Equal(new[] { 0.0, 3.0, 3.0, 1.5 }, lines.Select(gl => gl.Spacing));
             Assert.Equal(4, lines.Select(gl => gl.Label).Distinct().Count());
             Assert.DoesNotContain(lines, gl => string.IsNullOrEmpty(gl.Label));
+        }
+            /// <summary>
+        /// The minimal project with three nodes (one with a support) and a stiffener beside its
+        /// support line, as the editor holds it.
+        /// </summary>
+        private static WallModelStore CreateProjectWithNodesAndStiffener()
+        {
+            var storage = MinimalProject.Create();
+            storage.Nodes.Add(new Node(new Point(0, 2.4)) { Id = 1 });
+            storage.Nodes.Add(new Node(new Point(3, 2.4)) { Id = 2 });
+            storage.Nodes.Add(new Node(new Point(1.5, 2.4)) { Id = 3 });
+            storage.Nodes[2].Assignments.SupportLabel = "Fixed";
+            var stiffener = new LinearObject(new Point(1.5, 0), new Point(1.5, 2.4));
+            stiffener.Assignments.StiffenerLabel = storage.StiffenerDefinitions.First().Label;
+            stiffener.Assignments.Id = 2;
+            storage.LinearObjects.Add(stiffener);
+
+            var project = CreateProject();
+            var container = new Container();
+            container.RegisterInstance<MeldaZa.Products.Wall.Model.Validation.API.IStiffenerDefinitionValidator>(new StiffenerDefinitionValidator(project));
+            ValidatorLocator.Container = container;
+            project.TryReplaceModel(new WallModel(storage), false);
+            return project;
+        }
+
+        /// <summary>
+        /// The context menu's "Select Nodes" (SelectToolViewModel.SwitchToScope) selects the set
+        /// ObjectsSelector.CreateSelection gives for the kind: every node of the model and nothing
+        /// else; restraints are the supported nodes and lines. A kind the model does not hold gives
+        /// an empty set, so its menu item is disabled (CanSwitchToScope).
+        /// </summary>
+        [Fact]
+        public void SelectNodesTakesEveryNodeOfTheModel()
+        {
+            var model = CreateProjectWithNodesAndStiffener().Model;
+
+            var nodes = ObjectsSelector.CreateSelection(model, ProjectSettings.Nodes);
+            var restraints = ObjectsSelector.CreateSelection(model, ProjectSettings.Restraints);
+
+            Assert.Equal(new[] { 1, 2, 3 }, nodes.Nodes.Select(n => n.Id));
+            Assert.Empty(nodes.Slabs);
+            Assert.Empty(nodes.LinearObjects);
+            Assert.Equal(new[] { 3 }, restraints.Nodes.Select(n => n.Id));
+            Assert.Equal(new[] { 1 }, restraints.LinearObjects.Select(l => l.LinearObjectAssignments.Id));
+            Assert.False(ObjectsSelector.CreateSelection(model, ProjectSettings.Openings).HasAnyItems());
+        }
+
+        /// <summary>
+        /// A stiffener edit in select mode (StiffenersPropertiesEditorViewModel) runs
+        /// WallModelHelper.AssignStiffenerDefinition as one undoable step (the editor's
+        /// UndoableOperationRunner runs it through UndoAction.Run): the edited section becomes a new
+        /// definition under the next free label on the selected stiffener, and undo, which restores
+        /// the whole model as MainWindowViewModel does, brings back the old one.
+        /// </summary>
+        [Fact]
+        public void SelectModeStiffenerEditChangesTheDefinitionAndUndoRestoresIt()
+        {
+            var project = CreateProjectWithNodesAndStiffener();
+            var undoManager = (DefaultUndoManager)project.UndoManager;
+            undoManager.Owner = new ProjectOwner(project);
+            LinearObjectModel Stiffener() => project.Model.LinearObjects.Single(l => l.LinearObjectAssignments.Id == 2);
+            var original = Stiffener().LinearObjectAssignments.StiffenerDefinition;
+            // The form's edit as a definition (StiffenerDefinitionEditor sets TempStiffener).
+            var edited = new StiffenerDefinitionModel(new StiffenerDefinition(original) { DimensionB = original.DimensionB + 0.1 });
+
+            UndoAction.Run(undoManager, () => WallModelHelper.AssignStiffenerDefinition(project.Model, new[] { Stiffener() }, edited));
+
+            var assigned = Stiffener().LinearObjectAssignments.StiffenerDefinition;
+            Assert.Same(edited, assigned);
+            Assert.NotEqual(original.Label, Stiffener().LinearObjectAssignments.StiffenerLabel);
+            Assert.Equal(original.DimensionB + 0.1, assigned.DimensionB, 9);
+            Assert.Contains(assigned, project.Model.StiffenerDefinitions);
+
+            undoManager.Undo(UndoManagerFlags.EnableRedo);
+
+            Assert.Equal(original.Label, Stiffener().LinearObjectAssignments.StiffenerLabel);
+            Assert.Equal(original.DimensionB, Stiffener().LinearObjectAssignments.StiffenerDefinition.DimensionB, 9);
+        }
+
+        /// <summary>
+        /// A vertex drag committed through the dynamic input (MoveVertexToolImpl): the corner
+        /// released at (3.5, 2.4) with the typed offset (0.5, 0.6) goes to the point the input
+        /// commits, last input point plus offset, and the tool's commit writes the outline with
+        /// ShapeModel.ResetToPolygon and PolygonData.SetPoints. The tool and the input provider
+        /// hang on the WPF editor control, so the test starts at the committed point.
+        /// </summary>
+        [Fact]
+        public void DynamicInputCommitMovesThePlateVertex()
+        {
+            var shape = CreateProjectWithNodesAndStiffener().Model.Shapes.Single();
+            var polygon = shape.GetPolygon(0);
+            var vertices = polygon.Points2D.Select(p => new devDept.Geometry.Point3D(p.X, p.Y)).ToList();
+            var committed = new devDept.Geometry.Point3D(3.5, 2.4) + new devDept.Geometry.Point3D(0.5, 0.6);
+
+            vertices[vertices.FindIndex(p => p.X == 3 && p.Y == 2.4)] = committed;
+            Assert.True(WallModelHelper.IsValidPolygon(vertices));
+            shape.ResetToPolygon();
+            polygon.SetPoints(vertices.Select(p => Converter.ConvertI2D(p)));
+
+            Assert.Equal(new[] { (0.0, 0.0), (3.0, 0.0), (4.0, 3.0), (0.0, 2.4) }, shape.GetPolygon(0).Points2D.Select(p => (p.X, p.Y)).Distinct());
+            // Shoelace area of (0,0) (3,0) (4,3) (0,2.4): (9 + 9.6) / 2.
+            Assert.Equal(9.3, GeometryConverter.ToPolygonGeometry(shape.ToPlate()).Area, 6);
+        }
+
+        /// <summary>
+        /// Saves the project as a storage copy and restores it as a new model, as
+        /// MainWindowViewModel (a WPF view model) does for the undo manager.
+        /// </summary>
+        private sealed class ProjectOwner : IMementoOwner
+        {
+            private readonly WallModelStore project;
+
+            public ProjectOwner(WallModelStore project) => this.project = project;
+
+            public IMemento SaveState() => new WallModelMemento(project.Model.ToStorageModel());
+
+            public void RestoreState(IMemento memento, UndoManagerFlags flags) =>
+                project.TryReplaceModel(new WallModel(((WallModelMemento)memento).Model), true);
         }
     }
 }

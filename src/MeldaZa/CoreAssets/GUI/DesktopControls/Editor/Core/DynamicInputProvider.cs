@@ -119,7 +119,9 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core
         /// </summary>
         public bool HandleKey(Key key)
         {
-            if (!Config.Enabled || Config.EnableDisplayOnly)
+            // The input opened directly takes keys until it ends, even if a tool hides the input
+            // meanwhile.
+            if (directInput == null && (!Config.Enabled || Config.EnableDisplayOnly))
             {
                 return false;
             }
@@ -138,7 +140,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core
                 return true;
             }
 
-            if (!Config.Active)
+            if (!Config.Active && directInput == null)
             {
                 return false;
             }
