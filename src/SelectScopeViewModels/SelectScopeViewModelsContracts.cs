@@ -27,10 +27,6 @@ namespace SelectScopeViewModels
     /// </summary>
     internal interface ISelectToolScope : jo.IEditorScope
     {
-        void ActivateTool(ProjectSettings tool);
-
-        bool IsToolEnabled(ProjectSettings tool);
-
         void SwitchToScope(ProjectSettings scope);
 
         bool CanSwitchToScope(ProjectSettings scope);

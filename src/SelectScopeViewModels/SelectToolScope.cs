@@ -67,16 +67,6 @@ namespace SelectScopeViewModels
             base.Deactivate(parameters);
         }
 
-        public void ActivateTool(ProjectSettings tool)
-        {
-            this.viewModel.ActivateTool(tool);
-        }
-
-        public bool IsToolEnabled(ProjectSettings tool)
-        {
-            return this.viewModel.IsToolEnabled(tool);
-        }
-
         public void SwitchToScope(ProjectSettings scope)
         {
             this.viewModel.SwitchToScope(scope);

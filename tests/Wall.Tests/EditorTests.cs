@@ -299,14 +299,14 @@ namespace Wall.Tests
             LinearObjectModel Stiffener() => project.Model.LinearObjects.Single(l => l.LinearObjectAssignments.Id == 2);
             var original = Stiffener().LinearObjectAssignments.StiffenerDefinition;
             // The form's edit as a definition (StiffenerDefinitionEditor sets TempStiffener).
-            var edited = new StiffenerDefinitionModel(new StiffenerDefinition(original) { DimensionB = original.DimensionB + 0.1 });
+            var edited = new StiffenerDefinitionModel(new StiffenerDefinition(original) { DimensionB = 350 });
 
             UndoAction.Run(undoManager, () => WallModelHelper.AssignStiffenerDefinition(project.Model, new[] { Stiffener() }, edited));
 
             var assigned = Stiffener().LinearObjectAssignments.StiffenerDefinition;
             Assert.Same(edited, assigned);
             Assert.NotEqual(original.Label, Stiffener().LinearObjectAssignments.StiffenerLabel);
-            Assert.Equal(original.DimensionB + 0.1, assigned.DimensionB, 9);
+            Assert.Equal(350, assigned.DimensionB, 9);
             Assert.Contains(assigned, project.Model.StiffenerDefinitions);
 
             undoManager.Undo(UndoManagerFlags.EnableRedo);

@@ -156,7 +156,15 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core
                     typedText = typedText.Length > 0 ? typedText.Substring(0, typedText.Length - 1) : typedText;
                     return true;
                 case Key.Enter:
-                    var typed = typedText.Length == 0 && typedX == null && directInput != null ? directInputValues : TypedValues();
+                    // With nothing typed, Enter stays the tool's key, except in the input opened
+                    // directly, where it commits the values the input was opened with.
+                    bool nothingTyped = typedText.Length == 0 && typedX == null;
+                    if (nothingTyped && directInput == null)
+                    {
+                        return false;
+                    }
+
+                    var typed = nothingTyped ? directInputValues : TypedValues();
                     ClearTyped();
                     EndDirectInput(CommitInput(typed));
                     return true;
