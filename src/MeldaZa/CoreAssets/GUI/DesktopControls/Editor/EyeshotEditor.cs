@@ -20,6 +20,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
 
         private viewType currentView = viewType.Top;
 
+        private bool ignoreNextMouseUp;
+
         protected EyeshotEditor(bool flipPlane = false, bool enableHardwareAcceleration = true, bool showViewControls = true)
         {
             DynamicInput = new DynamicInputProvider(this);
@@ -277,9 +279,11 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
                 return;
             }
 
-            // While the input opened directly waits, a click commits it, as Enter does.
+            // While the input opened directly waits, a click commits it, as Enter does; its
+            // release is not a tool click either.
             if (DynamicInput.IsOpenDirectly)
             {
+                ignoreNextMouseUp = true;
                 DynamicInput.HandleKey(System.Windows.Input.Key.Enter);
                 return;
             }
@@ -291,6 +295,12 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
         {
             base.OnMouseUp(e);
             UpdateScreenPosition(e);
+            if (ignoreNextMouseUp)
+            {
+                ignoreNextMouseUp = false;
+                return;
+            }
+
             if (!DynamicInput.IsOpenDirectly)
             {
                 ActiveTool?.HandleMouseUp(e, ScreenPosition, PlanePosition);
