@@ -16,6 +16,10 @@ namespace SelectScopeViewModels
         void ActivateTool(ProjectSettings tool);
 
         bool IsToolEnabled(ProjectSettings tool);
+
+        void SwitchToScope(ProjectSettings scope);
+
+        bool CanSwitchToScope(ProjectSettings scope);
     }
 
     /// <summary>
@@ -23,9 +27,9 @@ namespace SelectScopeViewModels
     /// </summary>
     internal interface ISelectToolScope : jo.IEditorScope
     {
-        void ActivateTool(ProjectSettings tool);
+        void SwitchToScope(ProjectSettings scope);
 
-        bool IsToolEnabled(ProjectSettings tool);
+        bool CanSwitchToScope(ProjectSettings scope);
     }
 
     /// <summary>

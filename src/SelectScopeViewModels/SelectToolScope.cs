@@ -67,14 +67,14 @@ namespace SelectScopeViewModels
             base.Deactivate(parameters);
         }
 
-        public void ActivateTool(ProjectSettings tool)
+        public void SwitchToScope(ProjectSettings scope)
         {
-            this.viewModel.ActivateTool(tool);
+            this.viewModel.SwitchToScope(scope);
         }
 
-        public bool IsToolEnabled(ProjectSettings tool)
+        public bool CanSwitchToScope(ProjectSettings scope)
         {
-            return this.viewModel.IsToolEnabled(tool);
+            return this.viewModel.CanSwitchToScope(scope);
         }
     }
 }

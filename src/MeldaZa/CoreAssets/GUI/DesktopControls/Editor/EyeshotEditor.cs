@@ -30,6 +30,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
             Focusable = false
         };
 
+        private bool ignoreNextMouseUp;
+
         protected EyeshotEditor(bool flipPlane = false, bool enableHardwareAcceleration = true, bool showViewControls = true)
         {
             DynamicInput = new DynamicInputProvider(this);
@@ -288,8 +290,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
         public void SetFocusExt() => Focus();
 
         /// <summary>
-        /// The tool that gets this editor's mouse, key and overlay events (null: none); the scopes'
-        /// toolbars hand their active tool over.
+        /// The tool that gets this editor's mouse, key, overlay and dynamic input events (null:
+        /// none); the scopes' toolbars hand their active tool over.
         /// </summary>
         internal jo.IEditorTool ActiveTool { get; set; }
 
@@ -304,6 +306,15 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
                 return;
             }
 
+            // While the input opened directly waits, a click commits it, as Enter does; its
+            // release is not a tool click either.
+            if (DynamicInput.IsOpenDirectly)
+            {
+                ignoreNextMouseUp = true;
+                DynamicInput.HandleKey(System.Windows.Input.Key.Enter);
+                return;
+            }
+
             ActiveTool?.HandleMouseDown(e, ScreenPosition, PlanePosition);
         }
 
@@ -311,19 +322,38 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
         {
             base.OnMouseUp(e);
             UpdateScreenPosition(e);
-            ActiveTool?.HandleMouseUp(e, ScreenPosition, PlanePosition);
+            if (ignoreNextMouseUp)
+            {
+                ignoreNextMouseUp = false;
+                return;
+            }
+
+            if (!DynamicInput.IsOpenDirectly)
+            {
+                ActiveTool?.HandleMouseUp(e, ScreenPosition, PlanePosition);
+            }
         }
 
         protected override void OnMouseMove(System.Windows.Input.MouseEventArgs e)
         {
             base.OnMouseMove(e);
             UpdateScreenPosition(e);
-            ActiveTool?.HandleMouseMove(e, ScreenPosition, PlanePosition);
+            if (!DynamicInput.IsOpenDirectly)
+            {
+                ActiveTool?.HandleMouseMove(e, ScreenPosition, PlanePosition);
+            }
         }
 
         protected override void OnKeyDown(System.Windows.Input.KeyEventArgs e)
         {
             base.OnKeyDown(e);
+            // Keys typed into the dynamic input reach the tool through its dynamic input handlers.
+            if (DynamicInput.HandleKey(e.Key))
+            {
+                e.Handled = true;
+                return;
+            }
+
             ActiveTool?.HandleKeyDown(e);
         }
 
