@@ -70,14 +70,9 @@ namespace ClipperLib
 			foreach (var path in paths)
 				solution.Add(path.Select(p => new IntPoint(p.X, p.Y)).ToList());
 		}
-
-		public static C2.FillRule ToFillRule(PolyFillType fillType)
-		{
-			return C2.FillRule.EvenOdd;
-		}
 	}
 
-	/// <summary>Boolean operations on closed integer polygons (init options: 1 reverse solution, 2 strictly simple, 4 preserve collinear).</summary>
+	/// <summary>Boolean operations on closed integer polygons (init options: 2 strictly simple, 4 preserve collinear).</summary>
 	public class Clipper
 	{
 		private readonly C2.Paths64 subjects = new C2.Paths64();
@@ -85,12 +80,9 @@ namespace ClipperLib
 
 		public Clipper(int initOptions = 0)
 		{
-			ReverseSolution = (initOptions & 1) != 0;
 			StrictlySimple = (initOptions & 2) != 0;
 			PreserveCollinear = (initOptions & 4) != 0;
 		}
-
-		public bool ReverseSolution { get; set; }
 
 		/// <summary>Kept for the callers; Clipper2 has no such switch.</summary>
 		public bool StrictlySimple { get; set; }
@@ -127,7 +119,6 @@ namespace ClipperLib
 			var clipper = new C2.Clipper64
 			{
 				PreserveCollinear = PreserveCollinear,
-				ReverseSolution = ReverseSolution,
 			};
 			clipper.AddSubject(subjects);
 			clipper.AddClip(clips);
@@ -141,7 +132,7 @@ namespace ClipperLib
 			}
 
 			var result = new C2.Paths64();
-			if (!clipper.Execute(type, Convert.ToFillRule(subjFillType), result))
+			if (!clipper.Execute(type, C2.FillRule.EvenOdd, result))
 				return false;
 			Convert.CopyTo(result, solution);
 			return true;
