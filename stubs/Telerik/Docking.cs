@@ -47,13 +47,7 @@ namespace Telerik.Windows.Controls
 
 		public event EventHandler<StateChangeEventArgs> Close;
 
-		/// <summary>Size of the pane's floating window; Size.Empty when never set.</summary>
-		public static Size GetFloatingSize(DependencyObject element) => (Size)element.GetValue(FloatingSizeProperty);
-
 		public static void SetFloatingSize(DependencyObject element, Size value) => element.SetValue(FloatingSizeProperty, value);
-
-		/// <summary>Screen location of the pane's floating window.</summary>
-		public static Point GetFloatingLocation(DependencyObject element) => (Point)element.GetValue(FloatingLocationProperty);
 
 		public static void SetFloatingLocation(DependencyObject element, Point value) => element.SetValue(FloatingLocationProperty, value);
 
