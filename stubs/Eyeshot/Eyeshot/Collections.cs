@@ -139,7 +139,7 @@ namespace devDept.Eyeshot
         {
             foreach (var e in this.ToList())
             {
-                if (e.RegenMode != regenType.None) e.Regen(new RegenParams(0));
+                if (e.RegenMode != regenType.None) e.Regen(new RegenParams());
             }
         }
 

@@ -11,17 +11,14 @@ namespace devDept.Eyeshot
 
         public RegenParams(double chordalErr, Workspace workspace)
         {
-            ChordalErr = chordalErr;
             this.workspace = workspace;
         }
 
         /// <summary>Without a workspace (a signature naming the WPF control could not be compiled under Mono).</summary>
-        internal RegenParams(double chordalErr)
+        internal RegenParams()
         {
-            ChordalErr = chordalErr;
         }
 
-        public double ChordalErr { get; }
         public Workspace Workspace => (Workspace)workspace;
     }
 

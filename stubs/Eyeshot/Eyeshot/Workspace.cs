@@ -131,10 +131,11 @@ namespace devDept.Eyeshot
         /// <summary>Camera rotation of the 3D home command.</summary>
         public Quaternion ViewHome3DRotation { get; set; } = new Quaternion();
 
-        /// <summary>True after FlipViewCubeOrientation was called an odd number of times.</summary>
-        public bool ViewCubeFlipped { get; private set; }
+        /// <summary>The view cube is not drawn, so there is nothing to flip.</summary>
+        public void FlipViewCubeOrientation()
+        {
+        }
 
-        public void FlipViewCubeOrientation() => ViewCubeFlipped = !ViewCubeFlipped;
         public bool KeepSceneUpright { get; set; }
 
         /// <summary>Lower corner of the bounding box of the visible entities (from UpdateBoundingBox).</summary>

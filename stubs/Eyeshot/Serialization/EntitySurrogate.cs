@@ -29,14 +29,6 @@ namespace devDept.Serialization
         public object EntityData { get; set; }
         public bool Visible { get; set; }
 
-        /// <summary>Builds the entity back from the surrogate.</summary>
-        public Entity ConvertToEntity()
-        {
-            var entity = ConvertToObject();
-            ApplyDataToObject(entity);
-            return entity;
-        }
-
         protected virtual Entity ConvertToObject()
         {
             var entity = (Entity)copy.Clone();

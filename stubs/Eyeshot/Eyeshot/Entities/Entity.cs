@@ -118,7 +118,7 @@ namespace devDept.Eyeshot.Entities
             RegenMode = regenType.None;
         }
 
-        public virtual void Regen(double chordalErr) => Regen(new RegenParams(chordalErr));
+        public virtual void Regen(double chordalErr) => Regen(new RegenParams());
 
         public virtual void Compile(CompileParams data)
         {

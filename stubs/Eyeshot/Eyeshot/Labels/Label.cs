@@ -1,4 +1,4 @@
-// Stand-in for devDept Eyeshot: devDept.Eyeshot.Labels (screen labels; they keep their text and draw nothing).
+// Stand-in for devDept Eyeshot: devDept.Eyeshot.Labels (screen labels; they draw nothing).
 using System;
 using System.Drawing;
 using devDept.Geometry;
@@ -8,13 +8,6 @@ namespace devDept.Eyeshot.Labels
 {
     public class Label : IDisposable
     {
-        protected Label(Point3D anchorPoint)
-        {
-            AnchorPoint = anchorPoint;
-        }
-
-        public Point3D AnchorPoint { get; set; }
-
         public virtual void Regen(RenderContextBase renderContext, float sizeScale)
         {
         }
@@ -26,15 +19,8 @@ namespace devDept.Eyeshot.Labels
 
     public class TextOnly : Label
     {
-        public TextOnly(Point3D anchorPoint, string text, Font font, Color color) : base(anchorPoint)
+        public TextOnly(Point3D anchorPoint, string text, Font font, Color color)
         {
-            Text = text;
-            Font = font;
-            Color = color;
         }
-
-        public string Text { get; set; }
-        public Font Font { get; set; }
-        public Color Color { get; set; }
     }
 }
