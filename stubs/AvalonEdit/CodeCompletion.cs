@@ -1,7 +1,6 @@
 // Stand-in for ICSharpCode.AvalonEdit.CodeCompletion: the ICompletionData contract that the
 // project's completion entries implement.
 using System;
-using System.Windows.Media;
 using ICSharpCode.AvalonEdit.Document;
 using ICSharpCode.AvalonEdit.Editing;
 
@@ -9,15 +8,9 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
 {
 	public interface ICompletionData
 	{
-		ImageSource Image { get; }
-
 		string Text { get; }
 
-		object Content { get; }
-
 		object Description { get; }
-
-		double Priority { get; }
 
 		void Complete(TextArea textArea, ISegment completionSegment, EventArgs insertionRequestEventArgs);
 	}

@@ -24,29 +24,20 @@ namespace ICSharpCode.AvalonEdit.Document
 		int TextLength { get; }
 
 		char GetCharAt(int offset);
-
-		string GetText(int offset, int length);
-
-		string GetText(ISegment segment);
 	}
 
 	public interface IDocumentLine : ISegment
 	{
 		int LineNumber { get; }
-
-		int TotalLength { get; }
-
-		int DelimiterLength { get; }
 	}
 
 	public enum AnchorMovementType
 	{
-		Default,
 		BeforeInsertion,
 		AfterInsertion,
 	}
 
-	public struct TextLocation : IEquatable<TextLocation>, IComparable<TextLocation>
+	public struct TextLocation
 	{
 		public TextLocation(int line, int column)
 		{
@@ -58,41 +49,23 @@ namespace ICSharpCode.AvalonEdit.Document
 
 		public int Column { get; }
 
-		public bool Equals(TextLocation other) => Line == other.Line && Column == other.Column;
-
-		public override bool Equals(object obj) => obj is TextLocation other && Equals(other);
-
-		public override int GetHashCode() => unchecked(Line * 397 ^ Column);
-
 		public int CompareTo(TextLocation other) => Line != other.Line ? Line.CompareTo(other.Line) : Column.CompareTo(other.Column);
-
-		public static bool operator ==(TextLocation left, TextLocation right) => left.Equals(right);
-
-		public static bool operator !=(TextLocation left, TextLocation right) => !left.Equals(right);
 
 		public static bool operator <(TextLocation left, TextLocation right) => left.CompareTo(right) < 0;
 
 		public static bool operator >(TextLocation left, TextLocation right) => left.CompareTo(right) > 0;
-
-		public static bool operator <=(TextLocation left, TextLocation right) => left.CompareTo(right) <= 0;
-
-		public static bool operator >=(TextLocation left, TextLocation right) => left.CompareTo(right) >= 0;
 
 		public override string ToString() => $"(Line {Line}, Col {Column})";
 	}
 
 	public sealed class DocumentLine : IDocumentLine
 	{
-		internal DocumentLine(TextDocument document, int lineNumber, int offset, int length, int delimiterLength)
+		internal DocumentLine(int lineNumber, int offset, int length)
 		{
-			Document = document;
 			LineNumber = lineNumber;
 			Offset = offset;
 			Length = length;
-			DelimiterLength = delimiterLength;
 		}
-
-		internal TextDocument Document { get; }
 
 		public int LineNumber { get; }
 
@@ -101,10 +74,6 @@ namespace ICSharpCode.AvalonEdit.Document
 		public int Length { get; }
 
 		public int EndOffset => Offset + Length;
-
-		public int DelimiterLength { get; }
-
-		public int TotalLength => Length + DelimiterLength;
 
 		public override string ToString() => $"[DocumentLine Number={LineNumber} Offset={Offset} Length={Length}]";
 	}
@@ -191,11 +160,6 @@ namespace ICSharpCode.AvalonEdit.Document
 				throw new ArgumentNullException(nameof(document));
 			start = document.CreateAnchor(offset, AnchorMovementType.AfterInsertion);
 			end = document.CreateAnchor(offset + length, AnchorMovementType.BeforeInsertion);
-		}
-
-		public AnchorSegment(TextDocument document, ISegment segment)
-			: this(document, segment.Offset, segment.Length)
-		{
 		}
 
 		public int Offset => start.Offset;
@@ -353,13 +317,7 @@ namespace ICSharpCode.AvalonEdit.Document
 		private bool changedDuringUpdate;
 
 		public TextDocument()
-			: this(string.Empty)
 		{
-		}
-
-		public TextDocument(string initialText)
-		{
-			text = initialText ?? string.Empty;
 			UndoStack = new UndoStack { Owner = this };
 			RebuildLines();
 		}
@@ -451,8 +409,6 @@ namespace ICSharpCode.AvalonEdit.Document
 
 		public void Remove(int offset, int length) => Replace(offset, length, string.Empty);
 
-		public void Remove(ISegment segment) => Replace(segment.Offset, segment.Length, string.Empty);
-
 		public void Replace(ISegment segment, string text) => Replace(segment.Offset, segment.Length, text);
 
 		public void Replace(int offset, int length, string newText)
@@ -513,7 +469,7 @@ namespace ICSharpCode.AvalonEdit.Document
 			return new Disposer(UndoStack.EndUndoGroup);
 		}
 
-		internal TextAnchor CreateAnchor(int offset, AnchorMovementType movementType = AnchorMovementType.Default)
+		internal TextAnchor CreateAnchor(int offset, AnchorMovementType movementType)
 		{
 			if (offset < 0 || offset > text.Length)
 				throw new ArgumentOutOfRangeException(nameof(offset));
@@ -551,12 +507,12 @@ namespace ICSharpCode.AvalonEdit.Document
 				if (c == '\r' || c == '\n')
 				{
 					var delimiter = c == '\r' && i + 1 < text.Length && text[i + 1] == '\n' ? 2 : 1;
-					lines.Add(new DocumentLine(this, number++, lineStart, i - lineStart, delimiter));
+					lines.Add(new DocumentLine(number++, lineStart, i - lineStart));
 					i += delimiter - 1;
 					lineStart = i + 1;
 				}
 			}
-			lines.Add(new DocumentLine(this, number, lineStart, text.Length - lineStart, 0));
+			lines.Add(new DocumentLine(number, lineStart, text.Length - lineStart));
 		}
 
 		private sealed class Disposer : IDisposable

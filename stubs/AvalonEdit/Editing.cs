@@ -58,7 +58,7 @@ namespace ICSharpCode.AvalonEdit.Editing
 
 		public ObservableCollection<UIElement> LeftMargins { get; } = new ObservableCollection<UIElement>();
 
-		public IReadOnlySectionProvider ReadOnlySectionProvider { get; set; } = NoReadOnlySections.Instance;
+		public IReadOnlySectionProvider ReadOnlySectionProvider { get; } = NoReadOnlySections.Instance;
 
 		public void ClearSelection() => Selection = Selection.Empty(this);
 
@@ -144,13 +144,7 @@ namespace ICSharpCode.AvalonEdit.Editing
 			}
 		}
 
-		public TextLocation Location
-		{
-			get => textArea.Document?.GetLocation(offset) ?? new TextLocation(1, 1);
-			set => Offset = textArea.Document?.GetOffset(value) ?? 0;
-		}
-
-		public int Line => Location.Line;
+		public TextLocation Location => textArea.Document?.GetLocation(offset) ?? new TextLocation(1, 1);
 
 		public int Column => Location.Column;
 
@@ -166,9 +160,9 @@ namespace ICSharpCode.AvalonEdit.Editing
 			}
 		}
 
-		public bool IsVisible { get; private set; }
-
-		public void Show() => IsVisible = true;
+		public void Show()
+		{
+		}
 
 		public void BringCaretToView() => textArea.TextView.MakeVisible(Location.Line);
 
@@ -266,8 +260,6 @@ namespace ICSharpCode.AvalonEdit.Editing
 
 	public interface ITextAreaInputHandler
 	{
-		TextArea TextArea { get; }
-
 		void Attach();
 
 		void Detach();
@@ -388,8 +380,6 @@ namespace ICSharpCode.AvalonEdit.Editing
 			get => (TextView)GetValue(TextViewProperty);
 			set => SetValue(TextViewProperty, value);
 		}
-
-		public TextDocument Document => TextView?.Document;
 
 		void ITextViewConnect.AddToTextView(TextView textView)
 		{

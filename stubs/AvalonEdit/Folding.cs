@@ -12,10 +12,6 @@ namespace ICSharpCode.AvalonEdit.Folding
 {
 	public class NewFolding : ISegment
 	{
-		public NewFolding()
-		{
-		}
-
 		public NewFolding(int start, int end)
 		{
 			if (!(start <= end))

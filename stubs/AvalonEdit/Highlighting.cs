@@ -1,6 +1,6 @@
 // Stand-in for ICSharpCode.AvalonEdit.Highlighting: the highlighting definition model (rule sets,
 // rules, spans, named colours, brushes) and the HighlightingManager registry of definitions by
-// name and file extension.
+// name.
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -10,35 +10,17 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 {
 	public interface IHighlightingDefinition
 	{
-		string Name { get; }
-
-		HighlightingRuleSet MainRuleSet { get; }
-
-		IEnumerable<HighlightingColor> NamedHighlightingColors { get; }
-
-		IDictionary<string, string> Properties { get; }
-
-		HighlightingRuleSet GetNamedRuleSet(string name);
-
-		HighlightingColor GetNamedColor(string name);
 	}
 
 	public abstract class HighlightingBrush
 	{
-		public abstract Brush GetBrush();
 	}
 
 	public sealed class SimpleHighlightingBrush : HighlightingBrush
 	{
-		private readonly SolidColorBrush brush;
-
 		public SimpleHighlightingBrush(Color color)
 		{
-			brush = new SolidColorBrush(color);
-			brush.Freeze();
 		}
-
-		public override Brush GetBrush() => brush;
 	}
 
 	public class HighlightingColor
@@ -80,7 +62,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 	public class HighlightingManager
 	{
 		private readonly Dictionary<string, IHighlightingDefinition> byName = new Dictionary<string, IHighlightingDefinition>();
-		private readonly Dictionary<string, IHighlightingDefinition> byExtension = new Dictionary<string, IHighlightingDefinition>(StringComparer.OrdinalIgnoreCase);
 		private readonly object lockObj = new object();
 
 		public static HighlightingManager Instance { get; } = new HighlightingManager();
@@ -99,9 +80,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 			{
 				if (name != null)
 					byName[name] = highlighting;
-				if (extensions != null)
-					foreach (var extension in extensions)
-						byExtension[extension] = highlighting;
 			}
 		}
 	}

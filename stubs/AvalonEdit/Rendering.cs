@@ -16,13 +16,10 @@ namespace ICSharpCode.AvalonEdit.Rendering
 	{
 		Background,
 		Selection,
-		Text,
-		Caret,
 	}
 
 	public enum VisualYPosition
 	{
-		LineTop,
 		TextTop,
 		LineBottom,
 		TextBottom,
@@ -30,14 +27,10 @@ namespace ICSharpCode.AvalonEdit.Rendering
 
 	public interface IBackgroundRenderer
 	{
-		KnownLayer Layer { get; }
-
-		void Draw(TextView textView, DrawingContext drawingContext);
 	}
 
 	public interface IVisualLineTransformer
 	{
-		void Transform(ITextRunConstructionContext context, IList<VisualLineElement> elements);
 	}
 
 	public interface ITextViewConnect
@@ -50,10 +43,6 @@ namespace ICSharpCode.AvalonEdit.Rendering
 	public interface ITextRunConstructionContext
 	{
 		TextDocument Document { get; }
-
-		TextView TextView { get; }
-
-		VisualLine VisualLine { get; }
 	}
 
 	public class TextView : FrameworkElement
@@ -88,9 +77,9 @@ namespace ICSharpCode.AvalonEdit.Rendering
 
 		public double VerticalOffset => scrollOffset.Y;
 
-		public double DefaultLineHeight => 16;
+		private const double DefaultLineHeight = 16;
 
-		public double WideSpaceWidth => 8;
+		private const double WideSpaceWidth = 8;
 
 		public Point GetVisualPosition(TextViewPosition position, VisualYPosition yPositionMode)
 		{
@@ -130,88 +119,37 @@ namespace ICSharpCode.AvalonEdit.Rendering
 		}
 	}
 
+	/// <summary>No visual line is made (nothing is laid out).</summary>
 	public class VisualLine
 	{
-		internal VisualLine(DocumentLine firstDocumentLine)
-		{
-			FirstDocumentLine = firstDocumentLine;
-		}
-
 		public DocumentLine FirstDocumentLine { get; }
 
-		public ReadOnlyCollection<TextLine> TextLines { get; } = new ReadOnlyCollection<TextLine>(new List<TextLine>());
+		public ReadOnlyCollection<TextLine> TextLines { get; }
 
-		public double VisualTop { get; internal set; }
-
-		public double Height { get; internal set; }
-
-		public double GetTextLineVisualYPosition(TextLine textLine, VisualYPosition yPositionMode)
-			=> yPositionMode == VisualYPosition.LineBottom || yPositionMode == VisualYPosition.TextBottom ? VisualTop + Height : VisualTop;
+		public double GetTextLineVisualYPosition(TextLine textLine, VisualYPosition yPositionMode) => 0;
 	}
 
 	public class VisualLineElement
 	{
-		public VisualLineElement(int relativeTextOffset, int documentLength)
-		{
-			RelativeTextOffset = relativeTextOffset;
-			DocumentLength = documentLength;
-			TextRunProperties = new VisualLineElementTextRunProperties();
-		}
-
-		public int RelativeTextOffset { get; }
-
-		public int DocumentLength { get; }
-
 		public VisualLineElementTextRunProperties TextRunProperties { get; }
 	}
 
 	public class VisualLineElementTextRunProperties
 	{
-		public Brush ForegroundBrush { get; private set; }
-
-		public void SetForegroundBrush(Brush foregroundBrush) => ForegroundBrush = foregroundBrush;
+		public void SetForegroundBrush(Brush foregroundBrush)
+		{
+		}
 	}
 
-	/// <summary>Colours parts of each document line; ColorizeLine is called per line with CurrentContext set.</summary>
+	/// <summary>Colours parts of each document line; no line is built, so ColorizeLine is not called.</summary>
 	public abstract class DocumentColorizingTransformer : IVisualLineTransformer
 	{
-		private IList<VisualLineElement> currentElements;
-		private int currentLineOffset;
-
-		protected ITextRunConstructionContext CurrentContext { get; private set; }
-
-		public void Transform(ITextRunConstructionContext context, IList<VisualLineElement> elements)
-		{
-			if (context == null)
-				throw new ArgumentNullException(nameof(context));
-			CurrentContext = context;
-			currentElements = elements;
-			var line = context.VisualLine.FirstDocumentLine;
-			currentLineOffset = line.Offset;
-			try
-			{
-				ColorizeLine(line);
-			}
-			finally
-			{
-				CurrentContext = null;
-				currentElements = null;
-			}
-		}
+		protected ITextRunConstructionContext CurrentContext { get; }
 
 		protected abstract void ColorizeLine(DocumentLine line);
 
 		protected void ChangeLinePart(int startOffset, int endOffset, Action<VisualLineElement> action)
 		{
-			if (currentElements == null)
-				return;
-			foreach (var element in currentElements)
-			{
-				var elementStart = currentLineOffset + element.RelativeTextOffset;
-				var elementEnd = elementStart + element.DocumentLength;
-				if (elementStart < endOffset && elementEnd > startOffset)
-					action(element);
-			}
 		}
 	}
 }

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Runtime.Serialization;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
@@ -38,25 +37,10 @@ namespace ICSharpCode.AvalonEdit.Search
 		ISearchResult FindNext(ITextSource document, int offset, int length);
 	}
 
-	[Serializable]
 	public class SearchPatternException : Exception
 	{
-		public SearchPatternException()
-		{
-		}
-
-		public SearchPatternException(string message)
-			: base(message)
-		{
-		}
-
 		public SearchPatternException(string message, Exception innerException)
 			: base(message, innerException)
-		{
-		}
-
-		protected SearchPatternException(SerializationInfo info, StreamingContext context)
-			: base(info, context)
 		{
 		}
 	}
@@ -163,13 +147,7 @@ namespace ICSharpCode.AvalonEdit.Search
 	{
 		public TextSegmentCollection<SearchResult> CurrentResults { get; } = new TextSegmentCollection<SearchResult>();
 
-		public KnownLayer Layer => KnownLayer.Selection;
-
 		public Brush MarkerBrush { get; set; } = Brushes.LightGreen;
-
-		public void Draw(TextView textView, DrawingContext drawingContext)
-		{
-		}
 	}
 
 	/// <summary>Shows a search panel in the adorner layer over a text area.</summary>

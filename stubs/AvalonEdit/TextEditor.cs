@@ -11,7 +11,7 @@ using ICSharpCode.AvalonEdit.Highlighting;
 
 namespace ICSharpCode.AvalonEdit
 {
-	public struct TextViewPosition : IEquatable<TextViewPosition>
+	public struct TextViewPosition
 	{
 		public TextViewPosition(int line, int column, int visualColumn)
 		{
@@ -42,16 +42,6 @@ namespace ICSharpCode.AvalonEdit
 		public int VisualColumn { get; set; }
 
 		public TextLocation Location => new TextLocation(Line, Column);
-
-		public bool Equals(TextViewPosition other) => Line == other.Line && Column == other.Column && VisualColumn == other.VisualColumn;
-
-		public override bool Equals(object obj) => obj is TextViewPosition other && Equals(other);
-
-		public override int GetHashCode() => unchecked((Line * 397 ^ Column) * 397 ^ VisualColumn);
-
-		public static bool operator ==(TextViewPosition left, TextViewPosition right) => left.Equals(right);
-
-		public static bool operator !=(TextViewPosition left, TextViewPosition right) => !left.Equals(right);
 	}
 
 	public class TextEditorOptions
