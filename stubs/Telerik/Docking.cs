@@ -35,7 +35,7 @@ namespace Telerik.Windows.Controls
 					oldPane.IsActive = false;
 				if (value != null)
 					value.IsActive = true;
-				ActivePaneChanged?.Invoke(this, new ActivePangeChangedEventArgs(oldPane, value));
+				ActivePaneChanged?.Invoke(this, new ActivePangeChangedEventArgs(value));
 			}
 		}
 
@@ -194,13 +194,10 @@ namespace Telerik.Windows.Controls.Docking
 
 	public class ActivePangeChangedEventArgs : RadRoutedEventArgs
 	{
-		public ActivePangeChangedEventArgs(RadPane oldPane, RadPane newPane)
+		public ActivePangeChangedEventArgs(RadPane newPane)
 		{
-			OldPane = oldPane;
 			NewPane = newPane;
 		}
-
-		public RadPane OldPane { get; }
 
 		public RadPane NewPane { get; }
 	}

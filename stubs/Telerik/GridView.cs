@@ -39,23 +39,12 @@ namespace Telerik.Windows.Controls
 		private static void OnSelectedItemChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			var control = (DataControl)d;
-			var removed = e.OldValue == null ? new object[0] : new[] { e.OldValue };
-			var added = e.NewValue == null ? new object[0] : new[] { e.NewValue };
-			control.SelectionChanged?.Invoke(control, new SelectionChangeEventArgs(removed, added));
+			control.SelectionChanged?.Invoke(control, new SelectionChangeEventArgs());
 		}
 	}
 
 	public class SelectionChangeEventArgs : RadRoutedEventArgs
 	{
-		public SelectionChangeEventArgs(IList<object> removedItems, IList<object> addedItems)
-		{
-			RemovedItems = removedItems;
-			AddedItems = addedItems;
-		}
-
-		public IList<object> RemovedItems { get; }
-
-		public IList<object> AddedItems { get; }
 	}
 
 	public class RadGridView : GridViewDataControl
