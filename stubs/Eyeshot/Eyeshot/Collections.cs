@@ -37,15 +37,9 @@ namespace devDept.Eyeshot
         public TextStyle(string name, string fontFamilyName, FontStyle fontStyle, float widthFactor)
         {
             Name = name;
-            FontFamilyName = fontFamilyName;
-            FontStyle = fontStyle;
-            WidthFactor = widthFactor;
         }
 
         public string Name { get; }
-        public string FontFamilyName { get; set; }
-        public FontStyle FontStyle { get; set; }
-        public float WidthFactor { get; set; }
     }
 
     /// <summary>Collection of named items, keyed by name (case-insensitive).</summary>
