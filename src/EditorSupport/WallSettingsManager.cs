@@ -43,8 +43,7 @@ namespace EditorSupport
         /// <summary>
         /// Held only in memory. Nothing in this class reads or writes it in the user store.
         /// </summary>
-        // Made on first read: the grid parameters hold WPF colours, which do not load where WPF is
-        // absent (the command line under Mono).
+        // Made on first read.
         private DrawingGridControl.GridParameters drawingGridParams;
         /// <summary>
         /// Fixed sizes with no stored counterpart, so users cannot change them.

@@ -260,8 +260,6 @@ namespace cz
 
         public void SetAlignment(ParagraphAlignment alignment) => __ncc2967f7fbd48edf1ac2b3f5(alignment);
 
-        public ParagraphAlignment GetColumnAlignment(int column) => alignments[column];
-
         // Looks of the table: shading and borders only show in the Word/PDF output.
         public void __nca5bf50c853b50bd87feb9dc(CellStyle style, params int[] columns)
         {

@@ -12,9 +12,4 @@ namespace ReportHelpers
     internal enum ehz
     {
     }
-
-    /// <summary>The item the table is about.</summary>
-    internal enum ehy
-    {
-    }
 }

@@ -57,8 +57,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework
     }
 
     /// <summary>
-    /// Made on use rather than held in a field, so the manager loads where WPF is absent (Mono)
-    /// as long as no colour is read or written.
+    /// A converter is made for each colour read or write.
     /// </summary>
     protected ColorConverter ColorConverter => new ColorConverter();
 

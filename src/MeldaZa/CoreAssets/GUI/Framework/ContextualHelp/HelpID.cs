@@ -39,7 +39,5 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls
             "HelpInfo", typeof(ElementHelpInfo), typeof(DocumentationHelper), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
 
         public static ElementHelpInfo GetHelpInfo(DependencyObject element) => (ElementHelpInfo)element.GetValue(HelpInfoProperty);
-
-        public static void SetHelpInfo(DependencyObject element, ElementHelpInfo value) => element.SetValue(HelpInfoProperty, value);
     }
 }

@@ -71,7 +71,7 @@ public interface IFileSystemService
 	string CleanFileName(string fileName, string replacement = "");
 
 	/// <summary>
-	/// The owner is the WPF window of the dialog; it is typed object so the interface loads where WPF is absent (Mono).
+	/// The owner is the window of the dialog.
 	/// </summary>
 	string BrowseDirectoryDialogAsFile(
 		object owner,
