@@ -31,8 +31,8 @@ using Xunit;
 namespace Wall.Tests
 {
     /// <summary>
-    /// The command-line run (jobs A1-A6): the licence check that gates it, and behind the check the
-    /// executor Bootstrapper.Run resolves, on the minimal project of ENGINE.md (e).
+    /// The command-line run: the licence check that gates it, and behind the check the
+    /// executor Bootstrapper.Run resolves, on the minimal project.
     /// </summary>
     public sealed class CliRunTests : IDisposable
     {

@@ -8,7 +8,7 @@ using Xunit;
 namespace Wall.Tests
 {
     /// <summary>
-    /// The command-line program's option parsing (jobs A1-A7), as Bootstrapper.Run calls it.
+    /// The command-line program's option parsing as Bootstrapper.Run calls it.
     /// </summary>
     public sealed class CommandLineTests : IDisposable
     {

@@ -24,8 +24,9 @@ using Xunit;
 namespace Wall.Tests
 {
     /// <summary>
-    /// C1-C4 (keyword text files through the file services the import/export operations call),
-    /// B7 (legacy binary import), J1 (DXF reader) and J2 (SPTX reader and serializer).
+    /// Grid lines, loads and load combinations as keyword text files (through the file services the
+    /// import/export operations call), the legacy binary import, the DXF reader and the SPTX reader
+    /// and serializer.
     /// </summary>
     public class DataExchangeTests : IDisposable
     {

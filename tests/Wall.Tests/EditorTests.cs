@@ -35,21 +35,6 @@ namespace Wall.Tests
 {
     public class EditorTests
     {
-        /// <summary>
-        /// The grid generator (GridGeneratorViewModel.OnGenerate) turns each direction's spacing
-        /// text into grid line locations through SpacingParser.BuildPositions, with the model's
-        /// dimension formatter (WallUnitHelpers.CreateUnitFormatter).
-        /// </summary>
-        [Fact]
-        public void GridSpacingTextGivesTheGridLineLocations()
-        {
-            var formatter = WallUnitHelpers.CreateUnitFormatter(LengthUnit.Meter, 3);
-
-            IList<double> locations = new SpacingParser().BuildPositions(1.0, formatter, "3x2.5 1");
-
-            Assert.Equal(new[] { 1.0, 3.5, 6.0, 8.5, 9.5 }, locations);
-        }
-
         [Theory]
         [InlineData("2.5x3")]
         [InlineData("2x3x1")]
@@ -62,11 +47,6 @@ namespace Wall.Tests
             Assert.Null(new SpacingParser().BuildPositions(0.0, formatter, spacing));
         }
 
-        /// <summary>
-        /// The definitions window edits ConcreteDefinitionModel rows of the project's WallModel;
-        /// each edit is checked by the validator its Validator attribute names, which the program
-        /// registers as ConcreteValidationRule (AppDependencyRegistration.RegisterValidators).
-        /// </summary>
         /// <summary>
         /// The project context as the program builds it: one undo manager, given to the model
         /// store and to UndoManagerProvider2 (AppDependencyRegistration), holding the default
@@ -81,6 +61,11 @@ namespace Wall.Tests
             return project;
         }
 
+        /// <summary>
+        /// The definitions window edits ConcreteDefinitionModel rows of the project's WallModel;
+        /// each edit is checked by the validator its Validator attribute names, which the program
+        /// registers as ConcreteValidationRule (AppDependencyRegistration.RegisterValidators).
+        /// </summary>
         private static ConcreteDefinitionModel EditableConcrete()
         {
             var project = CreateProject();
@@ -161,50 +146,6 @@ namespace Wall.Tests
             Assert.True(secondPlate.Assignments.Order > firstPlate.Assignments.Order);
         }
 
-        private static ShapeModel Rectangle(double x0, double y0, double x1, double y1)
-        {
-            var vertices = WallPlatesHelper.GetRectangleCorners(new devDept.Geometry.Point3D(x0, y0, 0), new devDept.Geometry.Point3D(x1, y1, 0), false);
-            var shape = new ShapeModel(new PolygonData(vertices.Select(x => Converter.ConvertI3D(x))));
-            shape.Assignments.PlateType = ShapeType.Solid;
-            return shape;
-        }
-
-        /// <summary>
-        /// The merge tool (MergeSlabsTool.MergeAndUpdateSelectedPlates) turns the selected plates
-        /// into geometries, merges them with ShapesMergeHelper and turns the result back into
-        /// plates.
-        /// </summary>
-        [Fact]
-        public void TwoAdjacentPlatesMergeIntoOne()
-        {
-            var solids = new[] { Rectangle(0, 0, 2, 3), Rectangle(2, 0, 5, 3) }
-                .Select(it => GeometryConverter.ToPolygonGeometry(it.ToPlate())).ToList();
-
-            var merger = new ShapesMergeHelper(solids, new List<NetTopologySuite.Geometries.Geometry>());
-            Assert.True(merger.TryMerge(out var result), result.Message);
-
-            var plates = result.Polygons.SelectMany(GeometryConverter.ToPlates).ToList();
-            var plate = Assert.Single(plates);
-            var merged = GeometryConverter.ToPolygonGeometry(plate);
-            Assert.Equal(15.0, merged.Area, 6);
-            Assert.Equal(0.0, merged.EnvelopeInternal.MinX, 6);
-            Assert.Equal(5.0, merged.EnvelopeInternal.MaxX, 6);
-            Assert.Equal(3.0, merged.EnvelopeInternal.MaxY, 6);
-        }
-
-        [Fact]
-        public void TwoSeparatePlatesHaveNothingToMerge()
-        {
-            var solids = new[] { Rectangle(0, 0, 2, 3), Rectangle(4, 0, 6, 3) }
-                .Select(it => GeometryConverter.ToPolygonGeometry(it.ToPlate())).ToList();
-
-            var merger = new ShapesMergeHelper(solids, new List<NetTopologySuite.Geometries.Geometry>());
-
-            Assert.False(merger.TryMerge(out var result));
-            Assert.True(result.MergeSuccessful);
-            Assert.Empty(result.Polygons);
-        }
-
         /// <summary>
         /// The grid generator (GridGeneratorViewModel.OnGenerate with RemoveExistingGridLines)
         /// removes the direction's lines, adds one line per position of the spacing text through
@@ -237,7 +178,7 @@ namespace Wall.Tests
             Assert.Equal(4, lines.Select(gl => gl.Label).Distinct().Count());
             Assert.DoesNotContain(lines, gl => string.IsNullOrEmpty(gl.Label));
         }
-            /// <summary>
+        /// <summary>
         /// The minimal project with three nodes (one with a support) and a stiffener beside its
         /// support line, as the editor holds it.
         /// </summary>

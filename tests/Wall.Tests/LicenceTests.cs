@@ -4,7 +4,7 @@ using Xunit;
 namespace Wall.Tests
 {
     /// <summary>
-    /// The licence check both programs begin with (I5): the licensing library is absent here, so
+    /// The licence check both programs begin with: the licensing library is absent here, so
     /// the check refuses, and releasing the (absent) licence does not fail.
     /// </summary>
     public sealed class LicenceTests

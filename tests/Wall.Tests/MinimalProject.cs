@@ -8,7 +8,7 @@ using MeldaZa.CoreAssets.Units;
 namespace Wall.Tests
 {
     /// <summary>
-    /// The minimal project of ENGINE.md (e): the default ACI 14 SI model with one 3.0 x 2.4 m plate
+    /// The minimal project: the default ACI 14 SI model with one 3.0 x 2.4 m plate
     /// under 5 kN/m² out of plane (case A) and a fixed support along its base.
     /// </summary>
     internal static class MinimalProject

@@ -28,7 +28,7 @@ namespace Wall.Tests
         }
 
         /// <summary>
-        /// Merge plates (E6) as MergeSlabsTool runs it: the selected plates go to ShapesMergeHelper
+        /// Merge plates as MergeSlabsTool runs it: the selected plates go to ShapesMergeHelper
         /// through GeometryConverter, and the merged outline comes back as one plate.
         /// </summary>
         [Fact]
@@ -58,7 +58,7 @@ namespace Wall.Tests
         }
 
         /// <summary>
-        /// Split plates (E6) as SplitSlabsTool runs it: a line across the plate gives two pieces.
+        /// Split plates as SplitSlabsTool runs it: a line across the plate gives two pieces.
         /// </summary>
         [Fact]
         public void LineAcrossPlateSplitsItInTwo()

@@ -9,7 +9,7 @@ using Xunit;
 namespace Wall.Tests
 {
     /// <summary>
-    /// New project (B1) below the project controller, whose window Mono cannot load: the storage
+    /// New project below the project controller, whose window Mono cannot load: the storage
     /// model factory opens the project template of the startup design code and unit system through
     /// the template locator the program registers. Saving and opening a project are StorageTests.
     /// </summary>

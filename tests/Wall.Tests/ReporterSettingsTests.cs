@@ -9,7 +9,7 @@ using Xunit;
 namespace Wall.Tests
 {
     /// <summary>
-    /// Report settings (H5): the reporter's user settings as they go to settings.xml and come back.
+    /// Report settings: the reporter's user settings as they go to settings.xml and come back.
     /// </summary>
     public sealed class ReporterSettingsTests : IDisposable
     {

@@ -18,7 +18,7 @@ using Xunit;
 namespace Wall.Tests
 {
     /// <summary>
-    /// New project from a parametric template (B2): a package and its template are read, and the
+    /// New project from a parametric template: a package and its template are read, and the
     /// template engine runs the template script with the parameter values given.
     /// </summary>
     public class TemplateTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace Wall.Tests
 {
     /// <summary>
-    /// Undo and redo (job I4): an edit run through UndoAction.Run (what EditorService's runner calls)
+    /// Undo and redo: an edit run through UndoAction.Run (what EditorService's runner calls)
     /// with the DefaultUndoManager, whose owner saves and restores the whole model as
     /// MainWindowViewModel does, and the UndoChangeTracker's dirty flag following the undo stack.
     /// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace Wall.Tests
 {
     /// <summary>
-    /// Job I3: switching a project between SI and US customary units, as
+    /// Switching a project between SI and US customary units, as
     /// EditorSupport.UnitsService.ApplyUnits does it on the storage model (UnitsConverter from the
     /// model's units to the other system's units, then the new unit system in ModelInfo).
     /// </summary>

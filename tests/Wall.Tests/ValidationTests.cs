@@ -17,8 +17,8 @@ using Xunit;
 namespace Wall.Tests
 {
     /// <summary>
-    /// Jobs A1 step 4 and F1 step 1: a storage model is validated before it is solved, as
-    /// CommandlineExecutor does it (WallStorageModelValidator over the model's own context).
+    /// A storage model is validated before it is solved, as CommandlineExecutor does it
+    /// (WallStorageModelValidator over the model's own context).
     /// </summary>
     public class ValidationTests
     {
@@ -53,19 +53,33 @@ namespace Wall.Tests
             Assert.Equal("Model must contain at least one support or spring", Assert.Single(result.Errors).ErrorMessage);
         }
 
+        /// <summary>
+        /// Cross-references are by label: a plate, node or line naming a definition the model does
+        /// not hold is refused, and the failure points at the item and the property.
+        /// </summary>
         [Fact]
-        public void APlateNamingAnUndefinedDefinitionIsRefused()
+        public void AnObjectNamingAnUndefinedDefinitionIsRefused()
         {
-            var model = MinimalProject.Create();
-            model.Plates[0].Assignments.PlateLabel = "Plt-999";
+            void Check(System.Action<WallStorageModel> change, string message, ValidationErrorCode property, int itemIndex)
+            {
+                var model = MinimalProject.Create();
+                change(model);
 
-            var result = Validate(model);
+                var result = Validate(model);
 
-            Assert.False(result.IsValid);
-            ValidationFailure failure = Assert.Single(result.Errors, e => e.ErrorMessage == "Plates plate definition with label Plt-999 not defined");
-            var metadata = Assert.IsType<ValidatedItemMetadata>(failure.CustomState);
-            Assert.Equal(ValidationErrorCode.PlateDefinition, metadata.Property);
-            Assert.Equal(1, metadata.ItemIndex);
+                Assert.False(result.IsValid);
+                ValidationFailure failure = Assert.Single(result.Errors, e => e.ErrorMessage == message);
+                var metadata = Assert.IsType<ValidatedItemMetadata>(failure.CustomState);
+                Assert.Equal(property, metadata.Property);
+                Assert.Equal(itemIndex, metadata.ItemIndex);
+            }
+
+            Check(m => m.Plates[0].Assignments.PlateLabel = "Plt-999",
+                "Plates plate definition with label Plt-999 not defined", ValidationErrorCode.PlateDefinition, 1);
+            Check(m => m.Nodes.Add(new Node(new Point(1.5, 1.2)) { Id = 7, Assignments = { SpringLabel = "Spr-9" } }),
+                "Nodes spring definition with label Spr-9 not defined", ValidationErrorCode.SpringNotDefined, 7);
+            Check(m => m.LinearObjects[0].Assignments.SupportLabel = "Pinned",
+                "Stiffeners support definition with label Pinned not defined", ValidationErrorCode.SupportNotDefined, 1);
         }
 
         [Fact]
@@ -82,39 +96,6 @@ namespace Wall.Tests
             Assert.Equal(string.Format(Strings.StringTheValueShallBeGreaterOrEqualToXAndSmallerOrEqualToY, "3.50", "138.00"), failure.ErrorMessage);
             var metadata = Assert.IsType<ValidatedItemMetadata>(failure.CustomState);
             Assert.Equal(ValidationErrorCode.CompressiveStrength, metadata.Property);
-        }
-
-        [Fact]
-        public void ANodeNamingAnUndefinedSpringIsRefused()
-        {
-            var model = MinimalProject.Create();
-            var node = new Node(new Point(1.5, 1.2)) { Id = 7 };
-            node.Assignments.SpringLabel = "Spr-9";
-            model.Nodes.Add(node);
-
-            var result = Validate(model);
-
-            Assert.False(result.IsValid);
-            ValidationFailure failure = Assert.Single(result.Errors);
-            Assert.Equal("Nodes spring definition with label Spr-9 not defined", failure.ErrorMessage);
-            var metadata = Assert.IsType<ValidatedItemMetadata>(failure.CustomState);
-            Assert.Equal(ValidationErrorCode.SpringNotDefined, metadata.Property);
-            Assert.Equal(7, metadata.ItemIndex);
-        }
-
-        [Fact]
-        public void ALinearObjectNamingAnUndefinedSupportIsRefused()
-        {
-            var model = MinimalProject.Create();
-            model.LinearObjects[0].Assignments.SupportLabel = "Pinned";
-
-            var result = Validate(model);
-
-            Assert.False(result.IsValid);
-            ValidationFailure failure = Assert.Single(result.Errors);
-            Assert.Equal("Stiffeners support definition with label Pinned not defined", failure.ErrorMessage);
-            var metadata = Assert.IsType<ValidatedItemMetadata>(failure.CustomState);
-            Assert.Equal(ValidationErrorCode.SupportNotDefined, metadata.Property);
         }
 
         [Fact]
