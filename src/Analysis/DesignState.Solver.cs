@@ -23,7 +23,7 @@ namespace Analysis
 		/// </summary>
 		public static byte GetLoadCombination(this AnalysisSolver solver, short element, short combination, ref float nx, ref float ny, ref float nxy, ref float mx, ref float my, ref float mxy)
 		{
-			return solver.getPlateInternalForcesAndMoments(element, combination, ref mx, ref my, ref mxy, ref nx, ref ny, ref nxy);
+			return solver.getPlateInternalForcesAndMoments(element, combination, ref nx, ref ny, ref nxy, ref mx, ref my, ref mxy);
 		}
 
 		/// <summary>
@@ -57,7 +57,7 @@ namespace Analysis
 				{
 					continue;
 				}
-				if (solver.getPlateInternalForcesAndMoments(element, combo, ref mx, ref my, ref mxy, ref nx, ref ny, ref nxy) == 1)
+				if (solver.getPlateInternalForcesAndMoments(element, combo, ref nx, ref ny, ref nxy, ref mx, ref my, ref mxy) == 1)
 				{
 					return 1;
 				}

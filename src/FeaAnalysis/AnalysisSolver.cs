@@ -431,12 +431,12 @@ namespace FeaAnalysis
         }
 
         /// <summary>
-        /// Per unit length at the plate centre: moments mx = -D(w,xx + nu w,yy), my, mxy, then
-        /// the membrane forces Nx, Ny, Nxy.
+        /// Per unit length at the plate centre: the membrane forces Nx, Ny, Nxy, then the moments
+        /// mx = -D(w,xx + nu w,yy), my, mxy.
         /// </summary>
-        public byte getPlateInternalForcesAndMoments(int element, short combination, ref float mx, ref float my, ref float mxy, ref float ux, ref float uy, ref float uxy)
+        public byte getPlateInternalForcesAndMoments(int element, short combination, ref float nx, ref float ny, ref float nxy, ref float mx, ref float my, ref float mxy)
         {
-            return ReadSix(plateForces, element, combination, ref mx, ref my, ref mxy, ref ux, ref uy, ref uxy);
+            return ReadSix(plateForces, element, combination, ref mx, ref my, ref mxy, ref nx, ref ny, ref nxy);
         }
 
         public byte getNumberNodalReactions(ref int count)

@@ -168,7 +168,7 @@ namespace Wall.Tests
             // Wood-Armer moment |my| + |mxy| (mx is only the Poisson share and smaller than |mxy|
             // would need for the other branch). The solver's values are used below.
             float mx = 0, my = 0, mxy = 0, nx = 0, ny = 0, nxy = 0;
-            Assert.Equal(0, solver.getPlateInternalForcesAndMoments(1, UltimateCombination, ref mx, ref my, ref mxy, ref nx, ref ny, ref nxy));
+            Assert.Equal(0, solver.getPlateInternalForcesAndMoments(1, UltimateCombination, ref nx, ref ny, ref nxy, ref mx, ref my, ref mxy));
             Assert.InRange(Math.Abs(my), 13.0, 18.0);
             double mu = Math.Abs(my) + Math.Abs(mxy);
 
