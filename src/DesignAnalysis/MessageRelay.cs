@@ -311,10 +311,10 @@ namespace DesignAnalysis
 		}
 
 		/// <summary>
-		/// Flexure of one stiffener: steel area, ratio (percent), combination, Pu, the two
-		/// moments and the status.
+		/// Flexure of one stiffener: steel area, ratio (percent), combination, the two moments,
+		/// Pu and the status.
 		/// </summary>
-		public static byte ault(int index, ref float area, ref float ratio, ref short combination, ref float axial, ref float moment2, ref float moment3, ref byte status)
+		public static byte ault(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
 			if (DesignState2.valuesN == null || index < 1 || index > DesignState2.countS)
 			{
@@ -332,9 +332,9 @@ namespace DesignAnalysis
 
 		/// <summary>
 		/// Shear of one stiffener in its two directions: for each the steel area per length,
-		/// combination, Pu, Mu, Vu and the largest spacing, then the status.
+		/// combination, the largest spacing, Pu, Vu and Mu, then the status.
 		/// </summary>
-		public static byte aulu(int index, ref float area1, ref short combination1, ref float axial1, ref float moment1, ref float shear1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float moment2, ref float shear2, ref float spacing2, ref byte status)
+		public static byte aulu(int index, ref float area1, ref short combination1, ref float spacing1, ref float axial1, ref float shear1, ref float moment1, ref float area2, ref short combination2, ref float spacing2, ref float axial2, ref float shear2, ref float moment2, ref byte status)
 		{
 			if (DesignState2.valuesU == null || index < 1 || index > DesignState2.countS)
 			{
@@ -358,9 +358,9 @@ namespace DesignAnalysis
 
 		/// <summary>
 		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
-		/// Pu, Tu, Vu, the largest spacing, the torsion flag and the status.
+		/// Pu, Vu, Tu, the largest spacing, the torsion flag and the status.
 		/// </summary>
-		public static byte aulv(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float torsion, ref float shear, ref float spacing, ref byte flag, ref byte status)
+		public static byte aulv(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
 			if (DesignState2.valuesRG == null || index < 1 || index > DesignState2.countS)
 			{
@@ -379,11 +379,11 @@ namespace DesignAnalysis
 		}
 
 		/// <summary>
-		/// Totals of one stiffener: longitudinal steel for flexure and for torsion, their sum,
-		/// the transverse steel per length for torsion, for shear (larger direction) and their
-		/// sum, then the flexure and the shear/torsion status.
+		/// Totals of one stiffener: longitudinal steel for flexure and for torsion, the
+		/// transverse steel per length for shear in y and in z and for torsion, the largest
+		/// spacing both shear directions allow, then the flexure and the shear/torsion status.
 		/// </summary>
-		public static byte aulw(int index, ref float flexureArea, ref float torsionArea, ref float totalArea, ref float torsionTransverse, ref float shearTransverse, ref float totalTransverse, ref byte flexureStatus, ref byte shearStatus)
+		public static byte aulw(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
 			if (DesignState2.valuesN == null || index < 1 || index > DesignState2.countS)
 			{
@@ -391,10 +391,10 @@ namespace DesignAnalysis
 			}
 			flexureArea = (float)DesignState2.valuesN[index] / (SectionLength * SectionLength);
 			torsionArea = (float)DesignState2.valuesH2[index] / (SectionLength * SectionLength);
-			totalArea = flexureArea + torsionArea;
 			torsionTransverse = (float)DesignState2.valuesRG[index] / (SectionLength * SectionLength);
-			shearTransverse = (float)(Math.Max(DesignState2.valuesU[index], DesignState2.valuesRA[index]) / (SectionLength * SectionLength));
-			totalTransverse = torsionTransverse + shearTransverse;
+			shearY = (float)DesignState2.valuesU[index] / (SectionLength * SectionLength);
+			shearZ = (float)DesignState2.valuesRA[index] / (SectionLength * SectionLength);
+			spacing = (float)Math.Min(DesignState2.valuesZ[index], DesignState2.valuesRF[index]) / SectionLength;
 			flexureStatus = (byte)DesignState2.indexesT2[index];
 			shearStatus = (byte)DesignState2.indexesRO[index];
 			return 0;

@@ -315,10 +315,10 @@ namespace Analysis.Design
         }
 
         /// <summary>
-        /// Flexure of one stiffener: steel area, ratio (percent), combination, Pu, the two
-        /// moments and the status.
+        /// Flexure of one stiffener: steel area, ratio (percent), combination, the two moments,
+        /// Pu and the status.
         /// </summary>
-        public static byte ComputeBoundaryZone(int index, ref float area, ref float ratio, ref short combination, ref float axial, ref float moment2, ref float moment3, ref byte status)
+        public static byte ComputeBoundaryZone(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
         {
             if (SharedState.DoubleBufferX == null || index < 1 || index > SharedState.ElementCount)
             {
@@ -337,9 +337,9 @@ namespace Analysis.Design
 
         /// <summary>
         /// Shear of one stiffener in its two directions: for each the steel area per length,
-        /// combination, Pu, Mu, Vu and the largest spacing, then the status.
+        /// combination, the largest spacing, Pu, Vu and Mu, then the status.
         /// </summary>
-        public static byte ComputeDetailing(int index, ref float area1, ref short combination1, ref float axial1, ref float moment1, ref float shear1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float moment2, ref float shear2, ref float spacing2, ref byte status)
+        public static byte ComputeDetailing(int index, ref float area1, ref short combination1, ref float spacing1, ref float axial1, ref float shear1, ref float moment1, ref float area2, ref short combination2, ref float spacing2, ref float axial2, ref float shear2, ref float moment2, ref byte status)
         {
             if (SharedState.DoubleBufferAB == null || index < 1 || index > SharedState.ElementCount)
             {
@@ -364,9 +364,9 @@ namespace Analysis.Design
 
         /// <summary>
         /// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
-        /// Pu, Tu, Vu, the largest spacing, the torsion flag and the status.
+        /// Pu, Vu, Tu, the largest spacing, the torsion flag and the status.
         /// </summary>
-        public static byte ComputeLoadCombination(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float torsion, ref float shear, ref float spacing, ref byte flag, ref byte status)
+        public static byte ComputeLoadCombination(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
         {
             if (SharedState.DoubleBufferAL == null || index < 1 || index > SharedState.ElementCount)
             {
@@ -386,11 +386,11 @@ namespace Analysis.Design
         }
 
         /// <summary>
-        /// Totals of one stiffener: longitudinal steel for flexure and for torsion, their sum,
-        /// the transverse steel per length for torsion, for shear (larger direction) and their
-        /// sum, then the flexure and the shear/torsion status.
+        /// Totals of one stiffener: longitudinal steel for flexure and for torsion, the
+        /// transverse steel per length for shear in y and in z and for torsion, the largest
+        /// spacing both shear directions allow, then the flexure and the shear/torsion status.
         /// </summary>
-        public static byte ComputeEdgeMembers(int index, ref float flexureArea, ref float torsionArea, ref float totalArea, ref float torsionTransverse, ref float shearTransverse, ref float totalTransverse, ref byte flexureStatus, ref byte shearStatus)
+        public static byte ComputeEdgeMembers(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
         {
             if (SharedState.DoubleBufferX == null || index < 1 || index > SharedState.ElementCount)
             {
@@ -398,14 +398,14 @@ namespace Analysis.Design
             }
             flexureArea = (float)SharedState.DoubleBufferX[index];
             torsionArea = (float)SharedState.DoubleBufferAM[index];
-            totalArea = flexureArea + torsionArea;
             torsionTransverse = (float)SharedState.DoubleBufferAL[index];
-            shearTransverse = (float)Math.Max(SharedState.DoubleBufferAB[index], SharedState.DoubleBufferAG[index]);
-            totalTransverse = torsionTransverse + shearTransverse;
+            shearY = (float)SharedState.DoubleBufferAB[index];
+            shearZ = (float)SharedState.DoubleBufferAG[index];
+            spacing = (float)Math.Min(SharedState.DoubleBufferAF[index], SharedState.DoubleBufferAK[index]);
             flexureStatus = (byte)SharedState.ShortBufferI[index];
             shearStatus = (byte)SharedState.ShortBufferN[index];
-            flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; totalArea /= SectionLength * SectionLength;
-            torsionTransverse /= SectionLength * SectionLength; shearTransverse /= SectionLength * SectionLength; totalTransverse /= SectionLength * SectionLength;
+            flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; shearY /= SectionLength * SectionLength; shearZ /= SectionLength * SectionLength;
+            torsionTransverse /= SectionLength * SectionLength; spacing /= SectionLength;
             return 0;
         }
 

@@ -307,10 +307,10 @@ namespace App.Design
 		}
 
 		/// <summary>
-		/// Flexure of one stiffener: steel area, ratio (percent), combination, Pu, the two
-		/// moments and the status.
+		/// Flexure of one stiffener: steel area, ratio (percent), combination, the two moments,
+		/// Pu and the status.
 		/// </summary>
-		public static byte avvx(int index, ref float area, ref float ratio, ref short combination, ref float axial, ref float moment2, ref float moment3, ref byte status)
+		public static byte avvx(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
 			if (DesignState.ShellThicknesses == null || index < 1 || index > DesignState.SectionCount)
 			{
@@ -329,9 +329,9 @@ namespace App.Design
 
 		/// <summary>
 		/// Shear of one stiffener in its two directions: for each the steel area per length,
-		/// combination, Pu, Mu, Vu and the largest spacing, then the status.
+		/// combination, the largest spacing, Pu, Vu and Mu, then the status.
 		/// </summary>
-		public static byte avvy(int index, ref float area1, ref short combination1, ref float axial1, ref float moment1, ref float shear1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float moment2, ref float shear2, ref float spacing2, ref byte status)
+		public static byte avvy(int index, ref float area1, ref short combination1, ref float spacing1, ref float axial1, ref float shear1, ref float moment1, ref float area2, ref short combination2, ref float spacing2, ref float axial2, ref float shear2, ref float moment2, ref byte status)
 		{
 			if (DesignState.SoilLayerDepths == null || index < 1 || index > DesignState.SectionCount)
 			{
@@ -356,9 +356,9 @@ namespace App.Design
 
 		/// <summary>
 		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
-		/// Pu, Tu, Vu, the largest spacing, the torsion flag and the status.
+		/// Pu, Vu, Tu, the largest spacing, the torsion flag and the status.
 		/// </summary>
-		public static byte avvz(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float torsion, ref float shear, ref float spacing, ref byte flag, ref byte status)
+		public static byte avvz(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
 			if (DesignState.FootingCapacities == null || index < 1 || index > DesignState.SectionCount)
 			{
@@ -378,11 +378,11 @@ namespace App.Design
 		}
 
 		/// <summary>
-		/// Totals of one stiffener: longitudinal steel for flexure and for torsion, their sum,
-		/// the transverse steel per length for torsion, for shear (larger direction) and their
-		/// sum, then the flexure and the shear/torsion status.
+		/// Totals of one stiffener: longitudinal steel for flexure and for torsion, the
+		/// transverse steel per length for shear in y and in z and for torsion, the largest
+		/// spacing both shear directions allow, then the flexure and the shear/torsion status.
 		/// </summary>
-		public static byte avwa(int index, ref float flexureArea, ref float torsionArea, ref float totalArea, ref float torsionTransverse, ref float shearTransverse, ref float totalTransverse, ref byte flexureStatus, ref byte shearStatus)
+		public static byte avwa(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
 			if (DesignState.ShellThicknesses == null || index < 1 || index > DesignState.SectionCount)
 			{
@@ -390,14 +390,14 @@ namespace App.Design
 			}
 			flexureArea = (float)DesignState.ShellThicknesses[index];
 			torsionArea = (float)DesignState.FootingWidths[index];
-			totalArea = flexureArea + torsionArea;
 			torsionTransverse = (float)DesignState.FootingCapacities[index];
-			shearTransverse = (float)Math.Max(DesignState.SoilLayerDepths[index], DesignState.SoilModuli[index]);
-			totalTransverse = torsionTransverse + shearTransverse;
+			shearY = (float)DesignState.SoilLayerDepths[index];
+			shearZ = (float)DesignState.SoilModuli[index];
+			spacing = (float)Math.Min(DesignState.SoilFrictions[index], DesignState.FootingMoments[index]);
 			flexureStatus = (byte)DesignState.SoilLayerCounts[index];
 			shearStatus = (byte)DesignState.TendonCounts[index];
-			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; totalArea /= SectionLength * SectionLength;
-			torsionTransverse /= SectionLength * SectionLength; shearTransverse /= SectionLength * SectionLength; totalTransverse /= SectionLength * SectionLength;
+			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; shearY /= SectionLength * SectionLength; shearZ /= SectionLength * SectionLength;
+			torsionTransverse /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
 

@@ -315,10 +315,10 @@ namespace App.Sections2
 		}
 
 		/// <summary>
-		/// Flexure of one stiffener: steel area, ratio (percent), combination, Pu, the two
-		/// moments and the status.
+		/// Flexure of one stiffener: steel area, ratio (percent), combination, the two moments,
+		/// Pu and the status.
 		/// </summary>
-		public static byte avdr(int index, ref float area, ref float ratio, ref short combination, ref float axial, ref float moment2, ref float moment3, ref byte status)
+		public static byte avdr(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
 			if (DesignModule.DoubleBufferIl == null || index < 1 || index > DesignModule.ShortValueFq)
 			{
@@ -337,9 +337,9 @@ namespace App.Sections2
 
 		/// <summary>
 		/// Shear of one stiffener in its two directions: for each the steel area per length,
-		/// combination, Pu, Mu, Vu and the largest spacing, then the status.
+		/// combination, the largest spacing, Pu, Vu and Mu, then the status.
 		/// </summary>
-		public static byte avds(int index, ref float area1, ref short combination1, ref float axial1, ref float moment1, ref float shear1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float moment2, ref float shear2, ref float spacing2, ref byte status)
+		public static byte avds(int index, ref float area1, ref short combination1, ref float spacing1, ref float axial1, ref float shear1, ref float moment1, ref float area2, ref short combination2, ref float spacing2, ref float axial2, ref float shear2, ref float moment2, ref byte status)
 		{
 			if (DesignModule.DoubleBufferIs == null || index < 1 || index > DesignModule.ShortValueFq)
 			{
@@ -364,9 +364,9 @@ namespace App.Sections2
 
 		/// <summary>
 		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
-		/// Pu, Tu, Vu, the largest spacing, the torsion flag and the status.
+		/// Pu, Vu, Tu, the largest spacing, the torsion flag and the status.
 		/// </summary>
-		public static byte avdt(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float torsion, ref float shear, ref float spacing, ref byte flag, ref byte status)
+		public static byte avdt(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
 			if (DesignModule.DoubleBufferJe == null || index < 1 || index > DesignModule.ShortValueFq)
 			{
@@ -386,11 +386,11 @@ namespace App.Sections2
 		}
 
 		/// <summary>
-		/// Totals of one stiffener: longitudinal steel for flexure and for torsion, their sum,
-		/// the transverse steel per length for torsion, for shear (larger direction) and their
-		/// sum, then the flexure and the shear/torsion status.
+		/// Totals of one stiffener: longitudinal steel for flexure and for torsion, the
+		/// transverse steel per length for shear in y and in z and for torsion, the largest
+		/// spacing both shear directions allow, then the flexure and the shear/torsion status.
 		/// </summary>
-		public static byte avdu(int index, ref float flexureArea, ref float torsionArea, ref float totalArea, ref float torsionTransverse, ref float shearTransverse, ref float totalTransverse, ref byte flexureStatus, ref byte shearStatus)
+		public static byte avdu(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
 			if (DesignModule.DoubleBufferIl == null || index < 1 || index > DesignModule.ShortValueFq)
 			{
@@ -398,14 +398,14 @@ namespace App.Sections2
 			}
 			flexureArea = (float)DesignModule.DoubleBufferIl[index];
 			torsionArea = (float)DesignModule.DoubleBufferJf[index];
-			totalArea = flexureArea + torsionArea;
 			torsionTransverse = (float)DesignModule.DoubleBufferJe[index];
-			shearTransverse = (float)Math.Max(DesignModule.DoubleBufferIs[index], DesignModule.DoubleBufferIy[index]);
-			totalTransverse = torsionTransverse + shearTransverse;
+			shearY = (float)DesignModule.DoubleBufferIs[index];
+			shearZ = (float)DesignModule.DoubleBufferIy[index];
+			spacing = (float)Math.Min(DesignModule.DoubleBufferIx[index], DesignModule.DoubleBufferJd[index]);
 			flexureStatus = (byte)DesignModule.ShortBufferIr[index];
 			shearStatus = (byte)DesignModule.ShortBufferJm[index];
-			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; totalArea /= SectionLength * SectionLength;
-			torsionTransverse /= SectionLength * SectionLength; shearTransverse /= SectionLength * SectionLength; totalTransverse /= SectionLength * SectionLength;
+			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; shearY /= SectionLength * SectionLength; shearZ /= SectionLength * SectionLength;
+			torsionTransverse /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
 
