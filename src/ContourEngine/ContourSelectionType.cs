@@ -1,16 +1,18 @@
 namespace ContourEngine
 {
     /// <summary>
-    /// Result family a contour shows: the envelope of the service combinations, one service or
-    /// ultimate combination, or the design results.
+    /// Result family a contour shows: the envelope (service displacements and the design's
+    /// reinforcement), or one service or ultimate combination. The tree's envelope items are
+    /// None, the same as Envelope; Design is an ultimate combination, indexed after the service
+    /// ones.
     /// </summary>
     public enum ContourSelectionType
     {
         None,
-        Envelope,
+        Envelope = None,
         Service,
         Ultimate,
-        Design
+        Design = Ultimate
     }
 
     /// <summary>
