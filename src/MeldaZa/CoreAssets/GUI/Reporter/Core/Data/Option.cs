@@ -50,7 +50,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Data
             return true;
         }
 
-        public bool akos() => IsIncluded();
+        public bool akos() => IsEnabled;
 
         /// <summary>True when this option or any option below it is included.</summary>
         public bool AnyIncluded() => IsIncluded() || children.Any(c => c.AnyIncluded());
