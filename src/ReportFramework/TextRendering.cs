@@ -472,7 +472,14 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text
             {
                 width = (int)(width * table.WidthPercent.Value / 100f);
             }
-            int[] columns = ColumnSizes(table.ColumnWidths, table.ColumnCount, width);
+            // Each column is at least as wide as its longest single-column value plus the space
+            // before it, so no value is cut.
+            var needed = new int[table.ColumnCount];
+            foreach (ReportTableCell cell in rows.SelectMany(r => r.Cells).Where(c => c.Merge <= 1 && c.CellIndex < needed.Length))
+            {
+                needed[cell.CellIndex] = Math.Max(needed[cell.CellIndex], (cell.Value ?? string.Empty).Length + 1);
+            }
+            int[] columns = ColumnSizes(table.ColumnWidths, table.ColumnCount, width, needed);
             string rule = new string('-', columns.Sum());
             var lines = new List<string> { rule };
             bool headerDone = table.abvr == 0;
@@ -512,14 +519,35 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text
             Paginator.WriteText(string.Empty, false);
         }
 
-        private static int[] ColumnSizes(double[] relative, int count, int width)
+        /// <summary>
+        /// Splits the width by the relative column widths (rounded down), widens a column its
+        /// values need, and takes that back from the columns with the most room to spare, so
+        /// the table fits the width whenever its values do.
+        /// </summary>
+        private static int[] ColumnSizes(double[] relative, int count, int width, int[] needed)
         {
             double total = relative.Length == count ? relative.Sum() : count;
             var sizes = new int[count];
             for (int i = 0; i < count; i++)
             {
                 double share = relative.Length == count && total > 0 ? relative[i] / total : 1.0 / count;
-                sizes[i] = Math.Max(6, (int)Math.Round(share * width));
+                sizes[i] = Math.Max(needed[i], (int)(share * width));
+            }
+            for (int excess = sizes.Sum() - width; excess > 0; excess--)
+            {
+                int roomiest = -1;
+                for (int i = 0; i < count; i++)
+                {
+                    if (sizes[i] > needed[i] && (roomiest < 0 || sizes[i] - needed[i] > sizes[roomiest] - needed[roomiest]))
+                    {
+                        roomiest = i;
+                    }
+                }
+                if (roomiest < 0)
+                {
+                    break;
+                }
+                sizes[roomiest]--;
             }
             return sizes;
         }

@@ -34,8 +34,8 @@ namespace WallReportRendering
             "the program is not and cannot be  certified infallible. The final and only responsibility for\r\n" +
             "analysis, design    and   engineering   documents     is    the    licensee's.   Accordingly,\r\n" +
             "MELDAZA disclaims all responsibility in contract, negligence  or other  tort for   any\r\n" +
-            "analysis, design  or engineering documents prepared in connection  with the use of the bridaTix\r\n" +
-            "program.                                                                                         \r\n";
+            "analysis, design  or engineering documents prepared in connection  with the use of the\r\n" +
+            "bridaTix program.\r\n";
 
         private readonly WallDocumentContext _context;
 
