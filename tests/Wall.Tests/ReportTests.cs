@@ -14,6 +14,8 @@ using MeldaZa.CoreAssets.AppManager.Wall.Solver;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Utils;
 using MeldaZa.CoreAssets.GUI.Framework.IO;
 using MeldaZa.CoreAssets.Infrastructure.Data;
 using MeldaZa.CoreAssets.Storage.Settings;
@@ -22,6 +24,7 @@ using MeshLoading;
 using Records;
 using Runtime.Utilities;
 using ReportGeneration;
+using TextReportInternals;
 using UglyToad.PdfPig;
 using Xunit;
 
@@ -209,20 +212,27 @@ namespace Wall.Tests
             }
         }
 
+        private WallSolverState Solve(WallStorageModel input)
+        {
+            var executor = new SolverExecutor(null, new NoCancellation(), new FileSystemService());
+            WallSolverState state = executor.RunSolverOnResult(executor.PrepareSolverResult(input), Path.Combine(folder, "minimal.results"));
+            Assert.True(state.IsSolved);
+            return state;
+        }
+
         [Fact]
         public void ResultTablesHoldTheSolverNumbers()
         {
             WallStorageModel input = MinimalProject.Create();
-            var executor = new SolverExecutor(null, new NoCancellation(), new FileSystemService());
-            WallSolverState state = executor.RunSolverOnResult(executor.PrepareSolverResult(input), Path.Combine(folder, "minimal.results"));
-            Assert.True(state.IsSolved);
-            WallReportingModel model = CreateReportingModel(input, state);
+            WallReportingModel model = CreateReportingModel(input, Solve(input));
 
             ReportSettings settings = GenerateAll(model);
 
             // Sum of reactions at the centre of gravity: 5 kN/m² × 3.0 m × 2.4 m = 36 kN under S1,
             // 1.4 × 36 = 50.4 kN under U1.
             string text = File.ReadAllText(settings.TxtReportPath);
+            // A page starts with a form feed, which takes no column.
+            Assert.All(File.ReadAllLines(settings.TxtReportPath), line => Assert.True(line.TrimStart('\f').Length <= TextPaginator.DefaultLineWidth, line));
             Assert.Contains("Results", text);
             Assert.Contains("Sum of reactions", text);
             Assert.Matches(new Regex(@"Reactions\s.*\b36(\.0+)?\b"), text);
@@ -243,6 +253,32 @@ namespace Wall.Tests
             string pdf = ReadPdf(settings.PdfReportPath);
             Assert.Contains("Sum of reactions", pdf);
             Assert.Contains("50.4", pdf);
+        }
+
+        [Fact]
+        public void ResultsTableExportsToExcel()
+        {
+            WallStorageModel input = MinimalProject.Create();
+            WallReportingModel model = CreateReportingModel(input, Solve(input));
+            WallDocumentContentOptions options = CreateOptions(model);
+            // The results tables export the shown table alone: every option is cleared, then the
+            // table's own is checked, and the results limits apply.
+            foreach (Option option in options.AllOptions)
+            {
+                option.IsChecked = false;
+            }
+            ReportOptionsHelper.CheckOption(options.ResultsUltimateSumOfReactions);
+            model.ResultsLimits = model.ReporterLimits;
+            model.UseResultsElementAndNodeLimits = true;
+            var settings = new ReportSettings { UseSimpleExcelSheetName = true, XlsReportPath = Path.Combine(folder, "table.xlsx") };
+            var store = new MemorySettings();
+
+            new WallReportGenerator(new ReporterUserSettings(null, store, store), new FileSystemService()).GenerateReports(model, settings, options);
+
+            // U1: 1.4 x 36 kN = 50.4 kN.
+            string cells = ReadCells(settings.XlsReportPath);
+            Assert.Contains("Sum of reactions", cells);
+            Assert.Matches(new Regex(@"^-?50\.40*$", RegexOptions.Multiline), cells);
         }
     }
 }

@@ -58,9 +58,9 @@ namespace Wall.Tests
             }
         }
 
-        private WallSolverState Solve()
+        private WallSolverState Solve(WallStorageModel input = null)
         {
-            WallStorageModel input = MinimalProject.Create();
+            input = input ?? MinimalProject.Create();
             var executor = new SolverExecutor(null, new NoCancellation(), new FileSystemService());
             WallSolverState state = executor.RunSolverOnResult(executor.PrepareSolverResult(input), Path.Combine(folder, "minimal.results"));
             Assert.True(state.IsSolved);
@@ -142,6 +142,72 @@ namespace Wall.Tests
                 Assert.Equal(expected, Math.Abs(DiagramHelpers.GetForceValue(baseCut, DiagramType.Mux)), 0);
                 Assert.Equal(Math.Abs(DiagramHelpers.GetForceValue(baseCut, DiagramType.Mux)), Math.Max(Math.Abs(min), Math.Abs(max)), 3);
             }
+        }
+
+        [Fact]
+        public void PlateForcesUnderSelfWeightAloneAreMembraneForces()
+        {
+            // Without the out-of-plane pressure only the self weight is left, which loads the
+            // wall in its plane.
+            WallStorageModel input = MinimalProject.Create();
+            input.Plates[0].Assignments.UniformAreaLoadAssignments.Clear();
+            WallSolverState state = Solve(input);
+
+            // Element 1 (0..0.6 m at the fixed base) carries the wall above its centre under S1:
+            // 2400 kg/m3 x 9.81 x 0.2 m x 2.1 m = 9.9 kN/m of compression, and nothing bends it.
+            ElementInternalForcesAndMoments forces = state.EngineResultsCache.AreaElementInternalForcesAndMoments.Single(f => f.CombinationIndex == 0 && f.ElementId == 1);
+            Assert.InRange(forces.Nyy, -11.5f, -8.5f);
+            Assert.InRange(Math.Abs(forces.Myy), 0f, 0.01f);
+        }
+
+        [Fact]
+        public void StiffenerFlexureRowHoldsTheGoverningForces()
+        {
+            // A 300 x 300 mm column along the free edge x = 3.0 m.
+            WallStorageModel input = MinimalProject.Create();
+            var column = new LinearObject(new Point(3, 0), new Point(3, 2.4));
+            column.Assignments.StiffenerLabel = "R300x300";
+            column.Assignments.Id = 2;
+            input.LinearObjects.Add(column);
+            WallSolverState state = Solve(input);
+
+            EngineResultsCache results = state.EngineResultsCache;
+            StiffenerFlexureReinforcementEnvelope row = results.StiffenerFlexureReinforcementEnvelopes.Single(e => e.StiffenerId == 1);
+            StiffenerInternalForces forces = results.StiffenerInternalForces.Single(f => f.CombinationIndex == row.LoadConbinationIndex && f.StiffenerElementId == 1);
+            // The base member is pressed by the self weight and bent out of the wall's plane by
+            // the pressure; the row holds the forces of its governing combination.
+            Assert.True(Math.Abs(forces.StartForces.Nx) > 1f, $"N = {forces.StartForces.Nx}");
+            Assert.Equal(Math.Abs(forces.StartForces.Nx), Math.Abs(row.Pu), 1);
+            Assert.Equal(Math.Abs(forces.StartForces.BMy), Math.Abs(row.Muy), 1);
+            Assert.Equal(Math.Abs(forces.StartForces.BMz), Math.Abs(row.Muz), 1);
+        }
+
+        [Fact]
+        public void UltimateAndEnvelopeContoursSpanTheirResults()
+        {
+            WallSolverState state = Solve();
+            EngineResultsCache results = state.EngineResultsCache;
+
+            // U1, the first ultimate combination, follows S1 in the solver's combinations.
+            float[] ultimate = results.NodeDisplacements.Where(d => d.CombinationIndex == 1).Select(d => d.Dz).ToArray();
+            var parameters = new ContoursDrawingParameters(ContourSelectionType.Ultimate, ContourQuantityType.Dz, 0) { ColorTable = Toggle.Feet5Colors };
+            ContoursDrawingData data = new ContoursDrawingBuilder().CreateDrawingData(state, parameters);
+            Assert.Equal(ultimate.Min(), data.MinValue, 3);
+            Assert.Equal(ultimate.Max(), data.MaxValue, 3);
+            Assert.NotEmpty(ContourExtremeValuesHelper.ComputeExtremeValues(state).UltimateDz.Extremes);
+
+            // The envelope items of the contours tree: the least Dz of the service combinations.
+            float[] envelope = results.NodeDisplacementEnvelopes.Select(e => e.Dz.MinNegativeValue).ToArray();
+            parameters = new ContoursDrawingParameters(ContourSelectionType.None, DirectionalContourType.DzNegative, 0) { ColorTable = Toggle.Feet5Colors };
+            data = new ContoursDrawingBuilder().CreateDrawingData(state, parameters);
+            Assert.Equal(envelope.Min(), data.MinValue, 3);
+            Assert.Equal(envelope.Max(), data.MaxValue, 3);
+
+            // The vertical steel of the design: the base elements carry the most.
+            float[] steel = results.PlateFlexureReinforcementEnvelopes.Select(e => e.AreaOfSteel_v).ToArray();
+            parameters = new ContoursDrawingParameters(ContourSelectionType.None, DirectionalContourType.AsY, 0) { ColorTable = Toggle.Feet5Colors };
+            data = new ContoursDrawingBuilder().CreateDrawingData(state, parameters);
+            Assert.Equal(steel.Max(), data.MaxValue, 3);
         }
     }
 }
