@@ -334,9 +334,9 @@ namespace App.Sections
 
 		/// <summary>
 		/// Shear of one stiffener in its two directions: for each the steel area per length,
-		/// combination, the largest spacing, Pu, Vu and Mu, then the status.
+		/// combination, Pu, Vu, the torsion Tu and the largest spacing, then the status.
 		/// </summary>
-		public static byte ReadMomentValues(int index, ref float area1, ref short combination1, ref float spacing1, ref float axial1, ref float shear1, ref float moment1, ref float area2, ref short combination2, ref float spacing2, ref float axial2, ref float shear2, ref float moment2, ref byte status)
+		public static byte ReadMomentValues(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
 			if (DesignState.ValuesE == null || index < 1 || index > DesignState.ItemCountB)
 			{
