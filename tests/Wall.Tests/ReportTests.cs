@@ -231,8 +231,13 @@ namespace Wall.Tests
             // Sum of reactions at the centre of gravity: 5 kN/m² × 3.0 m × 2.4 m = 36 kN under S1,
             // 1.4 × 36 = 50.4 kN under U1.
             string text = File.ReadAllText(settings.TxtReportPath);
-            // A page starts with a form feed, which takes no column.
-            Assert.All(File.ReadAllLines(settings.TxtReportPath), line => Assert.True(line.TrimStart('\f').Length <= TextPaginator.DefaultLineWidth, line));
+            // No line runs past the page (a page starts with a form feed, which takes no column),
+            // and no table is wider than the page: its rules, as wide as the table, are never
+            // cut at the page width and carried over to the next line.
+            string[] lines = File.ReadAllLines(settings.TxtReportPath);
+            Assert.All(lines, line => Assert.True(line.TrimStart('\f').Length <= TextPaginator.DefaultLineWidth, line));
+            Func<string, bool> isRule = line => line.Length > 0 && line.All(c => c == '-');
+            Assert.DoesNotContain(lines.Zip(lines.Skip(1), (above, below) => above.Length == TextPaginator.DefaultLineWidth && isRule(above) && isRule(below) && below.Length != above.Length), cut => cut);
             Assert.Contains("Results", text);
             Assert.Contains("Sum of reactions", text);
             Assert.Matches(new Regex(@"Reactions\s.*\b36(\.0+)?\b"), text);
