@@ -270,8 +270,8 @@ namespace Wall.Tests
             float area = 0, ratio = 0, axial = 0, moment2 = 0, moment3 = 0;
             short combination = 0;
             byte status = 0;
-            Assert.Equal(0, engine.getDesignStiffFlex(member, ref area, ref ratio, ref combination, ref axial, ref moment2, ref moment3, ref status));
-            return new float[] { area, ratio, combination, axial, moment2, moment3, status };
+            Assert.Equal(0, engine.getDesignStiffFlex(member, ref area, ref ratio, ref combination, ref moment2, ref moment3, ref axial, ref status));
+            return new float[] { area, ratio, combination, moment2, moment3, axial, status };
         }
 
         private static float[] StiffenerShear(IWallDesignEngine engine, int member)
