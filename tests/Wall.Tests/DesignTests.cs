@@ -168,7 +168,7 @@ namespace Wall.Tests
             // Wood-Armer moment |my| + |mxy| (mx is only the Poisson share and smaller than |mxy|
             // would need for the other branch). The solver's values are used below.
             float mx = 0, my = 0, mxy = 0, nx = 0, ny = 0, nxy = 0;
-            Assert.Equal(0, solver.getPlateInternalForcesAndMoments(1, UltimateCombination, ref mx, ref my, ref mxy, ref nx, ref ny, ref nxy));
+            Assert.Equal(0, solver.getPlateInternalForcesAndMoments(1, UltimateCombination, ref nx, ref ny, ref nxy, ref mx, ref my, ref mxy));
             Assert.InRange(Math.Abs(my), 13.0, 18.0);
             double mu = Math.Abs(my) + Math.Abs(mxy);
 
@@ -270,8 +270,8 @@ namespace Wall.Tests
             float area = 0, ratio = 0, axial = 0, moment2 = 0, moment3 = 0;
             short combination = 0;
             byte status = 0;
-            Assert.Equal(0, engine.getDesignStiffFlex(member, ref area, ref ratio, ref combination, ref axial, ref moment2, ref moment3, ref status));
-            return new float[] { area, ratio, combination, axial, moment2, moment3, status };
+            Assert.Equal(0, engine.getDesignStiffFlex(member, ref area, ref ratio, ref combination, ref moment2, ref moment3, ref axial, ref status));
+            return new float[] { area, ratio, combination, moment2, moment3, axial, status };
         }
 
         private static float[] StiffenerShear(IWallDesignEngine engine, int member)

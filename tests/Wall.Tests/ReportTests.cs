@@ -14,6 +14,8 @@ using MeldaZa.CoreAssets.AppManager.Wall.Solver;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Utils;
 using MeldaZa.CoreAssets.GUI.Framework.IO;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Application.API;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
@@ -26,6 +28,7 @@ using MeshLoading;
 using Records;
 using Runtime.Utilities;
 using ReportGeneration;
+using TextReportInternals;
 using UglyToad.PdfPig;
 using Xunit;
 
@@ -223,20 +226,32 @@ namespace Wall.Tests
             }
         }
 
+        private WallSolverState Solve(WallStorageModel input)
+        {
+            var executor = new SolverExecutor(null, new NoCancellation(), new FileSystemService());
+            WallSolverState state = executor.RunSolverOnResult(executor.PrepareSolverResult(input), Path.Combine(folder, "minimal.results"));
+            Assert.True(state.IsSolved);
+            return state;
+        }
+
         [Fact]
         public void ResultTablesHoldTheSolverNumbers()
         {
             WallStorageModel input = MinimalProject.Create();
-            var executor = new SolverExecutor(null, new NoCancellation(), new FileSystemService());
-            WallSolverState state = executor.RunSolverOnResult(executor.PrepareSolverResult(input), Path.Combine(folder, "minimal.results"));
-            Assert.True(state.IsSolved);
-            WallReportingModel model = CreateReportingModel(input, state);
+            WallReportingModel model = CreateReportingModel(input, Solve(input));
 
             ReportSettings settings = GenerateAll(model);
 
             // Sum of reactions at the centre of gravity: 5 kN/m² × 3.0 m × 2.4 m = 36 kN under S1,
             // 1.4 × 36 = 50.4 kN under U1.
             string text = File.ReadAllText(settings.TxtReportPath);
+            // No line runs past the page (a page starts with a form feed, which takes no column),
+            // and no table is wider than the page: its rules, as wide as the table, are never
+            // cut at the page width and carried over to the next line.
+            string[] lines = File.ReadAllLines(settings.TxtReportPath);
+            Assert.All(lines, line => Assert.True(line.TrimStart('\f').Length <= TextPaginator.DefaultLineWidth, line));
+            Func<string, bool> isRule = line => line.Length > 0 && line.All(c => c == '-');
+            Assert.DoesNotContain(lines.Zip(lines.Skip(1), (above, below) => above.Length == TextPaginator.DefaultLineWidth && isRule(above) && isRule(below) && below.Length != above.Length), cut => cut);
             Assert.Contains("Results", text);
             Assert.Contains("Sum of reactions", text);
             Assert.Matches(new Regex(@"Reactions\s.*\b36(\.0+)?\b"), text);
@@ -314,6 +329,32 @@ namespace Wall.Tests
             Assert.Equal(72, page.LeftMargin, 6);
             // 20 mm = 20 / 25.4 × 72 = 56.69 pt.
             Assert.Equal(56.692913, page.TopMargin, 5);
+        }
+
+        [Fact]
+        public void ResultsTableExportsToExcel()
+        {
+            WallStorageModel input = MinimalProject.Create();
+            WallReportingModel model = CreateReportingModel(input, Solve(input));
+            WallDocumentContentOptions options = CreateOptions(model);
+            // The results tables export the shown table alone: every option is cleared, then the
+            // table's own is checked, and the results limits apply.
+            foreach (Option option in options.AllOptions)
+            {
+                option.IsChecked = false;
+            }
+            ReportOptionsHelper.CheckOption(options.ResultsUltimateSumOfReactions);
+            model.ResultsLimits = model.ReporterLimits;
+            model.UseResultsElementAndNodeLimits = true;
+            var settings = new ReportSettings { UseSimpleExcelSheetName = true, XlsReportPath = Path.Combine(folder, "table.xlsx") };
+            var store = new MemorySettings();
+
+            new WallReportGenerator(new ReporterUserSettings(null, store, store), new FileSystemService()).GenerateReports(model, settings, options);
+
+            // U1: 1.4 x 36 kN = 50.4 kN.
+            string cells = ReadCells(settings.XlsReportPath);
+            Assert.Contains("Sum of reactions", cells);
+            Assert.Matches(new Regex(@"^-?50\.40*$", RegexOptions.Multiline), cells);
         }
     }
 }
