@@ -12,7 +12,6 @@ namespace Wall.Tests
     {
         private const short ServiceCombination = 1;
         private const short UltimateCombination = 2;
-        private const int NodesPerRow = 6;
         private const float Thickness = 0.2f;
         private const float ConcreteStrength = 25000f;
         private const float SteelStrength = 420000f;
@@ -38,63 +37,11 @@ namespace Wall.Tests
         }
 
         /// <summary>
-        /// The engine model of ENGINE.md (e) as AnalysisModelBuilder gives it to the solver, in the
-        /// metric reference units (m, mm, MPa, kg/m3, kN): 30 nodes on 6 x 5 grid lines 0.6 m apart,
-        /// 20 plates t = 200 mm (C25, E = 25 278.73 MPa), the six base nodes fixed, Pz = -5 kN/m2
-        /// in case A without self weight, S1 = 1.0 A and U1 = 1.4 A. With a stiffener: a 300 x 300 mm column along the free edge
-        /// x = 3.0 m, in four members from the base node 6 to the top node 30.
+        /// The minimal project's engine model, solved.
         /// </summary>
         private static AnalysisSolver SolveMinimalWall(bool withStiffener = false)
         {
-            var solver = new AnalysisSolver();
-            solver.clearAnalysisModel();
-            Assert.Equal(0, solver.setEngineUnits(1));
-            Assert.Equal(0, solver.setModelOptions(0, 0, 0, 7));
-            Assert.Equal(0, solver.setNumberOfGridRows(5));
-            for (int j = 0; j < 5; j++)
-            {
-                Assert.Equal(0, solver.setCoordinatesOfGridRow(j + 1, 0.6f * j));
-            }
-            Assert.Equal(0, solver.setNumberOfNodes(30));
-            for (int j = 0; j < 5; j++)
-            {
-                for (int i = 0; i < NodesPerRow; i++)
-                {
-                    Assert.Equal(0, solver.setCoordinatesOfStructureNode(j * NodesPerRow + i + 1, 0.6f * i, 0.6f * j));
-                }
-            }
-            Assert.Equal(0, solver.setNumberOfPlates(20));
-            for (int element = 1; element <= 20; element++)
-            {
-                int bottomLeft = (element - 1) / 5 * NodesPerRow + (element - 1) % 5 + 1;
-                Assert.Equal(0, solver.setPlate(element, bottomLeft, bottomLeft + 1, bottomLeft + NodesPerRow + 1, bottomLeft + NodesPerRow,
-                    1000f * Thickness, 25278.73f, 0.2f, 2400f, 1f, 1f, 1f, 1f, 1000f * CoverHorizontal, 1000f * CoverVertical, ConcreteStrength / 1000f, 1f, 0f, SteelStrength / 1000f));
-            }
-            Assert.Equal(0, solver.setNumberOfStiffeners(withStiffener ? 4 : 0));
-            for (int member = 1; withStiffener && member <= 4; member++)
-            {
-                Assert.Equal(0, solver.setStiffener(member, member * NodesPerRow, (member + 1) * NodesPerRow, 0, 300f, 300f,
-                    25278.73f, 0.2f, 2400f, 90000f, 1.142e9f, 6.75e8f, 6.75e8f, 1f, 1f, 1f, 1f));
-            }
-            Assert.Equal(0, solver.setNumberOfPointSupport(NodesPerRow));
-            for (int i = 1; i <= NodesPerRow; i++)
-            {
-                Assert.Equal(0, solver.setPointSupport(i, i, 1, 1, 1, 1, 1, 1));
-            }
-            Assert.Equal(0, solver.setNumberOfSprings(0));
-            Assert.Equal(0, solver.setNumberOfLoadCases(6, 0));
-            for (int element = 1; element <= 20; element++)
-            {
-                Assert.Equal(0, solver.setSurfaceLoad(1, element, 0f, 0f, -5f));
-            }
-            Assert.Equal(0, solver.setNumberOfLoadCombinations(2, 1, 1));
-            Assert.Equal(0, solver.setNumberOfCases(ServiceCombination, 0));
-            Assert.Equal(0, solver.setNumberOfCases(UltimateCombination, 1));
-            for (short loadCase = 1; loadCase <= 6; loadCase++)
-            {
-                Assert.Equal(0, solver.setLoadCaseFactor(ServiceCombination, loadCase, loadCase == 1 ? 1.0f : 0f));
-                Assert.Equal(0, solver.setLoadCaseFactor(UltimateCombination, loadCase, loadCase == 1 ? 1.4f : 0f));
-            }
+            AnalysisSolver solver = MinimalProject.CreateEngineModel(withStiffener: withStiffener);
             solver.Run(1, 1, false, null, (ref string message) => { });
             byte status = 0;
             solver.GetAnalysisStatus(ref status);

@@ -35,7 +35,7 @@ using Xunit;
 namespace Wall.Tests
 {
     /// <summary>
-    /// The command-line reports (A1-A5) of the minimal project of ENGINE.md (e), made as
+    /// The command-line reports of the minimal project, made as
     /// CommandlineExecutor.PrepareReportOptions and GenerateReports make them.
     /// </summary>
     public sealed class ReportTests : IDisposable

@@ -23,8 +23,7 @@ using Xunit;
 namespace Wall.Tests
 {
     /// <summary>
-    /// Results views (G1, G2) below their views, on the solved minimal
-    /// project of ENGINE.md (e).
+    /// Results views (contours, diagrams) below their views, on the solved minimal project.
     /// </summary>
     public sealed class ResultsTests : IDisposable
     {

@@ -25,72 +25,6 @@ namespace Wall.Tests
         private const int NodesPerRow = 6;
 
         /// <summary>
-        /// The engine model of ENGINE.md (e), fed to the solver as AnalysisModelBuilder does: 6 x 5
-        /// grid lines (0.6 m apart across, 0.6 m up), 30 nodes numbered row by row from the base,
-        /// 20 plates t = 200 mm, E = 25 278.73 MPa, nu = 0.2, the six base nodes fixed, Pz = -5
-        /// kN/m2 in case A, S1 = 1.0 A and U1 = 1.4 A, metric reference units (m, mm, MPa, kg/m3,
-        /// kN), no self weight.
-        /// </summary>
-        private static AnalysisSolver CreateMinimalWall(bool supported)
-        {
-            var solver = new AnalysisSolver();
-            float[] xs = { 0f, 0.6f, 1.2f, 1.8f, 2.4f, 3.0f };
-            float[] ys = { 0f, 0.6f, 1.2f, 1.8f, 2.4f };
-            solver.clearAnalysisModel();
-            Assert.Equal(0, solver.setEngineUnits(1));
-            Assert.Equal(0, solver.setModelOptions(0, 0, 0, 7));
-            Assert.Equal(0, solver.setNumberOfGridRows(ys.Length));
-            for (int i = 0; i < ys.Length; i++)
-            {
-                Assert.Equal(0, solver.setCoordinatesOfGridRow(i + 1, ys[i]));
-            }
-            Assert.Equal(0, solver.setNumberOfNodes(30));
-            for (int j = 0; j < ys.Length; j++)
-            {
-                for (int i = 0; i < xs.Length; i++)
-                {
-                    Assert.Equal(0, solver.setCoordinatesOfStructureNode(j * NodesPerRow + i + 1, xs[i], ys[j]));
-                }
-            }
-            Assert.Equal(0, solver.setNumberOfPlates(20));
-            int element = 0;
-            for (int j = 0; j < 4; j++)
-            {
-                for (int i = 0; i < 5; i++)
-                {
-                    element++;
-                    int bottomLeft = j * NodesPerRow + i + 1;
-                    Assert.Equal(0, solver.setPlate(element, bottomLeft, bottomLeft + 1, bottomLeft + NodesPerRow + 1, bottomLeft + NodesPerRow,
-                        200f, 25278.73f, 0.2f, 2400f, 1f, 1f, 1f, 1f, 50f, 150f, 25f, 1f, 0f, 420f));
-                }
-            }
-            Assert.Equal(0, solver.setNumberOfStiffeners(0));
-            Assert.Equal(0, solver.setNumberOfPointSupport(supported ? NodesPerRow : 0));
-            if (supported)
-            {
-                for (int i = 1; i <= NodesPerRow; i++)
-                {
-                    Assert.Equal(0, solver.setPointSupport(i, i, 1, 1, 1, 1, 1, 1));
-                }
-            }
-            Assert.Equal(0, solver.setNumberOfSprings(0));
-            Assert.Equal(0, solver.setNumberOfLoadCases(6, 0));
-            for (int e = 1; e <= 20; e++)
-            {
-                Assert.Equal(0, solver.setSurfaceLoad(1, e, 0f, 0f, -5f));
-            }
-            Assert.Equal(0, solver.setNumberOfLoadCombinations(2, 1, 1));
-            Assert.Equal(0, solver.setNumberOfCases(ServiceCombination, 0));
-            Assert.Equal(0, solver.setNumberOfCases(UltimateCombination, 1));
-            for (short loadCase = 1; loadCase <= 6; loadCase++)
-            {
-                Assert.Equal(0, solver.setLoadCaseFactor(ServiceCombination, loadCase, loadCase == 1 ? 1.0f : 0f));
-                Assert.Equal(0, solver.setLoadCaseFactor(UltimateCombination, loadCase, loadCase == 1 ? 1.4f : 0f));
-            }
-            return solver;
-        }
-
-        /// <summary>
         /// Adds a line load along the top edge (nodes 25 to 30) to case A.
         /// </summary>
         private static void AddTopEdgeLoad(AnalysisSolver solver, float px, float py)
@@ -134,7 +68,7 @@ namespace Wall.Tests
         [Fact]
         public void MinimalWall_ReactionsBalanceTheAppliedLoad()
         {
-            AnalysisSolver solver = CreateMinimalWall(true);
+            AnalysisSolver solver = MinimalProject.CreateEngineModel();
             Solve(solver);
             byte status = 0;
             solver.GetAnalysisStatus(ref status);
@@ -165,7 +99,7 @@ namespace Wall.Tests
         [Fact]
         public void MinimalWall_BaseMomentIsLoadTimesHalfHeight()
         {
-            AnalysisSolver solver = CreateMinimalWall(true);
+            AnalysisSolver solver = MinimalProject.CreateEngineModel();
             Solve(solver);
 
             // The cut just above the base row carries the whole wall: V = 36 kN and M = 36 x 1.2 =
@@ -183,7 +117,7 @@ namespace Wall.Tests
         [Fact]
         public void MinimalWall_TipDeflectionNearCantileverStrip()
         {
-            AnalysisSolver solver = CreateMinimalWall(true);
+            AnalysisSolver solver = MinimalProject.CreateEngineModel();
             Solve(solver);
 
             // Strip in cylindrical bending: w H^4 / (8 D), D = E t^3 / (12 (1 - nu^2)) = 17 555
@@ -198,7 +132,7 @@ namespace Wall.Tests
         [Fact]
         public void MinimalWall_ResultsWrittenAndLoadedBackAreTheSame()
         {
-            AnalysisSolver solver = CreateMinimalWall(true);
+            AnalysisSolver solver = MinimalProject.CreateEngineModel();
             Solve(solver);
             string folder = Path.Combine(Path.GetTempPath(), "SolverTests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -210,7 +144,7 @@ namespace Wall.Tests
                 Assert.True(File.Exists(file));
 
                 // The reuse path builds the model again on a new solver, then loads the file.
-                AnalysisSolver reloaded = CreateMinimalWall(true);
+                AnalysisSolver reloaded = MinimalProject.CreateEngineModel();
                 Assert.Equal(0, reloaded.LoadResults(ref file, 1));
                 byte status = 0;
                 reloaded.GetAnalysisStatus(ref status);
@@ -232,7 +166,7 @@ namespace Wall.Tests
         [Fact]
         public void ModelWithoutSupport_IsReportedNotSolved()
         {
-            AnalysisSolver solver = CreateMinimalWall(false);
+            AnalysisSolver solver = MinimalProject.CreateEngineModel(supported: false);
             string folder = Path.Combine(Path.GetTempPath(), "SolverTests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try
@@ -264,10 +198,10 @@ namespace Wall.Tests
         [Fact]
         public void MinimalWallUnderCompression_SecondOrderAmplifiesDeflectionAndBaseMoment()
         {
-            AnalysisSolver linear = CreateMinimalWall(true);
+            AnalysisSolver linear = MinimalProject.CreateEngineModel();
             AddTopEdgeLoad(linear, 0f, -2500f);
             Solve(linear);
-            AnalysisSolver secondOrder = CreateMinimalWall(true);
+            AnalysisSolver secondOrder = MinimalProject.CreateEngineModel();
             Assert.Equal(0, secondOrder.setModelOptions(1, 0, 0, 7));
             AddTopEdgeLoad(secondOrder, 0f, -2500f);
             List<string> messages = Solve(secondOrder);
@@ -296,7 +230,7 @@ namespace Wall.Tests
         [InlineData(2, 0f, 549.0)]
         public void MinimalWall_InPlaneShearStrengthFollowsTheChosenEquation(byte equation, float horizontalLoad, double expected)
         {
-            AnalysisSolver solver = CreateMinimalWall(true);
+            AnalysisSolver solver = MinimalProject.CreateEngineModel();
             Assert.Equal(0, solver.setModelOptions(0, equation, 0, 7));
             AddTopEdgeLoad(solver, horizontalLoad, -100f);
             Solve(solver);
@@ -324,7 +258,7 @@ namespace Wall.Tests
         }
 
         /// <summary>
-        /// The minimal project of ENGINE.md (e) through the program's own chain: the model goes to
+        /// The minimal project through the program's own chain: the model goes to
         /// the reference units (m, mm, MPa, kg/m3, kN/m2), is meshed, sent to the solver and read
         /// back. The S1 tip deflection is the strip value in mm with the default plate's service
         /// out-of-plane cracking factor 0.7 (PCC1): 1.18 / 0.7 = 1.69 mm; the S1 vertical reactions
