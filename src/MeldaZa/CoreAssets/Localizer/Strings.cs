@@ -127,7 +127,6 @@ namespace MeldaZa.CoreAssets.Localizer
         public const string StringCoordinate_Y = "Coordinate Y";
         public const string StringCopy = "Copy";
         public const string StringCouldNotAddToReporter = "Could not add to reporter";
-        public const string StringCouldNotCreateLinearObjectFromTheGivenParameters = "Could not create linear object from the given parameters";
         public const string StringCouldNotFindTheDefaultProjectTemplateForUnitSystemXAndDesignCodeY = "Could not find the default project template for unit system {0} and design code {1}";
         public const string StringCouldNotGenerateCombinations = "Could not generate combinations";
         public const string StringCouldNotLoadManualFile = "Could not load manual file";
@@ -312,7 +311,6 @@ namespace MeldaZa.CoreAssets.Localizer
         public const string StringInertia_Iy_Parenthesis = "Inertia (Iy)";
         public const string StringInertia_Iz_Parenthesis = "Inertia (Iz)";
         public const string StringInputFileDoesNotExist = "Input file does not exist";
-        public const string StringInsertLine = "Insert line";
         public const string StringInvalidDataSpecified = "Invalid data specified";
         public const string StringInvalidGeometry = "Invalid geometry";
         public const string StringInvalidParameter = "Invalid parameter {0}";
@@ -572,9 +570,7 @@ namespace MeldaZa.CoreAssets.Localizer
         public const string StringSection = "Section";
         public const string StringSectionType = "Section type";
         public const string StringSelect = "Select";
-        public const string StringSelectEndPoint = "Select end point";
         public const string StringSelectReferenceObject = "Select reference object";
-        public const string StringSelectStartPoint = "Select start point";
         public const string StringSelfWeightCanOnlyBeAppliedToLoadCasesDeadAndOthers = "Self weight can only be applied to load cases dead and others";
         public const string StringSelfWeightIsIncludedUnderCaseA = "Self weight is included under case A";
         public const string StringSelfWeightIsNotIncludedUnderCaseA = "Self weight is not included under case A";
@@ -801,14 +797,12 @@ namespace MeldaZa.CoreAssets.Localizer
         public const string StringXCoord = "X coord";
         public const string StringXDashDim = "X-dim";
         public const string StringXIsNotAnEnumeration = "{0} is not an enumeration";
-        public const string StringXLowercase = "x";
         public const string StringXVertical = "X vertical";
         public const string StringY = "Y";
         public const string StringYCoord = "Y coord";
         public const string StringYCoordinate = "Y coordinate";
         public const string StringYDashDim = "Y-dim";
         public const string StringYHorizontal = "Y horizontal";
-        public const string StringYLowercase = "y";
         public const string StringYes = "Yes";
         public const string StringYesDetailedEquations = "Yes detailed equations";
         public const string StringYesSimplifiedEquations = "Yes simplified equations";

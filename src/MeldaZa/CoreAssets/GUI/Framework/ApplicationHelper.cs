@@ -43,23 +43,6 @@ namespace MeldaZa.CoreAssets.GUI.Framework
                 ? applicationFilePath
                 : global::Alphaleonis.Win32.Filesystem.Path.GetDirectoryName(applicationFilePath);
         }
-
-        public static bool IsShuttingDown()
-        {
-            try
-            {
-                var current = global::System.Windows.Application.Current;
-                // Assigning ShutdownMode to itself is a probe, because WPF rejects the write once
-                // shutdown has begun. Any exception, including a missing Application.Current or a
-                // call from another thread, is read as shutting down.
-                current.ShutdownMode = current.ShutdownMode;
-                return false;
-            }
-            catch (Exception)
-            {
-            }
-            return true;
-        }
     }
 
     public static class AssemblyHelper

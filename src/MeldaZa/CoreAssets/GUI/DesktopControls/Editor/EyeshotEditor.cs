@@ -58,8 +58,6 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
         /// <summary>Colour treated as transparent in exported images.</summary>
         public Color TransparentColorThreshold { get; set; }
 
-        public double DpiScaleX { get; set; } = 1;
-
         public double DpiScaleY { get; set; } = 1;
 
         /// <summary>World point of the lower-left corner of the view; null before the view is laid out.</summary>
