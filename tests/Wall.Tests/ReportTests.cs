@@ -297,6 +297,40 @@ namespace Wall.Tests
         }
 
         /// <summary>
+        /// The report viewer's print options panel starts an SI model on A4 portrait; Letter
+        /// landscape chosen there lays out the pages of the report the viewer makes.
+        /// </summary>
+        [Fact]
+        public void ReportViewerPagesTakeThePaperChosenInThePrintOptionsPanel()
+        {
+            WallReportingModel model = CreateReportingModel(MinimalProject.Create(), null);
+            var store = new MemorySettings();
+            var settings = new ReporterUserSettings(null, store, store);
+            var panel = new PrintOptionsViewModel(null, null, null, null);
+            panel.Load(settings.CreatePrintOptions(ReporterUnitsSystem.SI, PrintOptionsMode.Default));
+            Assert.Equal(Aspose.Words.PaperSize.A4, panel.PaperSize);
+            Assert.Equal(Aspose.Words.Orientation.Portrait, panel.Orientation);
+
+            panel.PaperSize = Aspose.Words.PaperSize.Letter;
+            panel.Orientation = Aspose.Words.Orientation.Landscape;
+            var generator = new WallReportGenerator2(settings);
+            generator.SetWallModel(model);
+            generator.SetContentOptions(CreateOptions(model));
+            generator.SetPrintSettings(panel.ApplyPageTo(settings.GetUnitsContext(ReporterUnitsSystem.SI, PrintOptionsMode.Default).CreatePrintOptions(false)));
+            generator.Generate(ReportFileFormat.Pdf);
+
+            var pdf = new MemoryStream();
+            Stream report = generator.GetCurrentReport(ReportFileFormat.Pdf).ReportContent;
+            report.Position = 0;
+            report.CopyTo(pdf);
+            using (PdfDocument document = PdfDocument.Open(pdf.ToArray()))
+            {
+                // Letter landscape: 11 in x 8.5 in = 792 pt x 612 pt.
+                Assert.All(document.GetPages(), page => Assert.Equal((792, 612), (Math.Round(page.Width), Math.Round(page.Height))));
+            }
+        }
+
+        /// <summary>
         /// Printing a view of an SI model: the print options show the normal margins in millimetres,
         /// and the paper, orientation and margins chosen there lay out the printed page in points.
         /// </summary>

@@ -1,3 +1,4 @@
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Application;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Application.API;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
 using ReportGeneration;
@@ -60,12 +61,9 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Printing
         /// <summary>The printer and paper a report starts with: the default printer, A4 for SI and Letter for US customary.</summary>
         public static InitialPrintOptions CreatePrintOptions(this ReporterSettings2 settings, ReporterUnitsSystem unitsSystem, PrintOptionsMode mode)
         {
-            return new InitialPrintOptions
-            {
-                PrinterName = PrinterPlaceholder.cum.ajmq(),
-                PaperOrientation = PaperOrientation.Portrait,
-                AsposePaperSize = unitsSystem == ReporterUnitsSystem.SI ? Aspose.Words.PaperSize.A4 : Aspose.Words.PaperSize.Letter,
-            };
+            PrintOptionsInitializer.EnsureInitialized();
+            // A copy: the caller sets its own unit label and dialog service on it.
+            return (unitsSystem == ReporterUnitsSystem.SI ? PrintOptionsInitializer.MetricOptions : PrintOptionsInitializer.EnglishOptions).ajkc();
         }
     }
 }

@@ -272,7 +272,10 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
             ReportGenerated?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>The print options of the model's unit system, with the chosen report font.</summary>
+        /// <summary>
+        /// The print options of the model's unit system on the paper and orientation chosen in the
+        /// print options panel, with the chosen report font.
+        /// </summary>
         protected jc.ImagePrintOptions GetBasePrintOptions()
         {
             var model = ApplicationContext.Model;
@@ -281,7 +284,8 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
                 return null;
             }
             var unitsSystem = (ReporterUnitsSystem)model.UnitSystem;
-            jc.ImagePrintOptions printOptions = SettingsManager.GetUnitsContext(unitsSystem, PrintOptionsMode.Default).CreatePrintOptions(unitsSystem == ReporterUnitsSystem.USCustomary);
+            jc.ImagePrintOptions printOptions = OptionsPanelViewModel.View.PrintOptions.ApplyPageTo(
+                SettingsManager.GetUnitsContext(unitsSystem, PrintOptionsMode.Default).CreatePrintOptions(unitsSystem == ReporterUnitsSystem.USCustomary));
             if (OptionsProvider != null)
             {
                 printOptions.FontInfo = OptionsProvider.GetFontSet(SettingsManager.ReportFontSize);

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Printing;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Printing.Presentation;
 
 namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Views
 {
@@ -12,13 +13,16 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Views
             InitializeComponent();
         }
 
-        /// <summary>The print options shown; set for each model's unit system.</summary>
-        public InitialPrintOptions PrintOptions { get; private set; }
+        /// <summary>The print options chosen in the panel; set again for each model's unit system.</summary>
+        public PrintOptionsViewModel PrintOptions { get; private set; }
 
         public void InitializePrintOptions(InitialPrintOptions printOptions)
         {
-            PrintOptions = printOptions;
-            ((FrameworkElement)FindName("PrintOptionsPanel")).DataContext = printOptions;
+            // The options bring the dialog service of the print dialogs; the panel reads no report
+            // settings, fonts or log.
+            PrintOptions = new PrintOptionsViewModel(null, null, null, printOptions.DialogService);
+            PrintOptions.Load(printOptions);
+            ((FrameworkElement)FindName("PrintOptionsPanel")).DataContext = PrintOptions;
         }
     }
 }

@@ -83,11 +83,26 @@ public sealed class PrintOptionsViewModel : PrintOptionsViewModelBase
         RaisePropertyChanged(nameof(Margins));
     }
 
-    /// <summary>Writes the chosen paper, orientation and margins into the options and returns them.</summary>
-    public jc.ImagePrintOptions ApplyTo(jc.ImagePrintOptions options)
+    /// <summary>Shows the printer, paper and orientation a report starts with.</summary>
+    public void Load(InitialPrintOptions options)
+    {
+        PrinterName = options.PrinterName;
+        PaperSize = options.AsposePaperSize;
+        Orientation = options.PaperOrientation == PaperOrientation.Landscape ? Aspose.Words.Orientation.Landscape : Aspose.Words.Orientation.Portrait;
+    }
+
+    /// <summary>Writes the chosen paper and orientation into the options and returns them.</summary>
+    public jc.ImagePrintOptions ApplyPageTo(jc.ImagePrintOptions options)
     {
         options.PaperSize = PaperSize;
         options.Orientation = Orientation;
+        return options;
+    }
+
+    /// <summary>Writes the chosen paper, orientation and margins into the options and returns them.</summary>
+    public jc.ImagePrintOptions ApplyTo(jc.ImagePrintOptions options)
+    {
+        ApplyPageTo(options);
         Margins.ApplyTo(options.Margins);
         options.Margins.Left *= pointsPerUnit;
         options.Margins.Top *= pointsPerUnit;
