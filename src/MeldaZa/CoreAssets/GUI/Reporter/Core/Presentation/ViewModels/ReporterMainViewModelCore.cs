@@ -51,6 +51,14 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
             SaveCommand = new DelegateCommand(_ => SaveReport(), _ => !IsBusy && HasReportLoaded());
             RegenerateCommand = new DelegateCommand(_ => OutdatedReportRebuildRequested?.Invoke(this, EventArgs.Empty));
             SettingsCommand = new DelegateCommand(_ => PrintService?.ShowSettings(View));
+            ApplicationContext.Options.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(ReportOutputOptions.SelectedFileFormat))
+                {
+                    RequestRebuild();
+                }
+            };
+            exportService.View.PageSetupChanged += (sender, e) => RequestRebuild();
         }
 
         /// <summary>Raised when the user asks to make the outdated report again.</summary>
@@ -291,6 +299,20 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
                 printOptions.FontInfo = OptionsProvider.GetFontSet(SettingsManager.ReportFontSize);
             }
             return printOptions;
+        }
+
+        /// <summary>
+        /// A change of the file format or of the page marks the shown report outdated and asks for
+        /// it again, as Regenerate does. A change while the report is being made (the explorer
+        /// picks another format) needs no request: that report takes it.
+        /// </summary>
+        private void RequestRebuild()
+        {
+            if (HasReportLoaded() && !isRebuilding)
+            {
+                ApplicationContext.IsDirty = true;
+                OutdatedReportRebuildRequested?.Invoke(this, EventArgs.Empty);
+            }
         }
 
         /// <summary>Enables (true) or disables the buttons that start a report.</summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Printing;
@@ -13,6 +14,9 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Views
             InitializeComponent();
         }
 
+        /// <summary>The printer, paper or orientation was changed in the panel.</summary>
+        public event EventHandler PageSetupChanged;
+
         /// <summary>The print options chosen in the panel; set again for each model's unit system.</summary>
         public PrintOptionsViewModel PrintOptions { get; private set; }
 
@@ -22,6 +26,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Views
             // settings, fonts or log.
             PrintOptions = new PrintOptionsViewModel(null, null, null, printOptions.DialogService);
             PrintOptions.Load(printOptions);
+            PrintOptions.PropertyChanged += (sender, e) => PageSetupChanged?.Invoke(this, EventArgs.Empty);
             ((FrameworkElement)FindName("PrintOptionsPanel")).DataContext = PrintOptions;
         }
     }
