@@ -41,6 +41,11 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
         private ProjectDataTreeItem activeTreeItem;
         private ProjectDataTreeItem selectedTreeItem;
         private bool isInitialized;
+        /// <summary>
+        /// Set once InitializeViewModel has given every panel its data (InitializeData); until
+        /// then the panels hold nothing to check or commit.
+        /// </summary>
+        private bool arePanelsLoaded;
         private readonly List<IProjectDataPanel> panels = new List<IProjectDataPanel>();
         private readonly RadObservableCollection<ProjectDataTreeItem> items = new RadObservableCollection<ProjectDataTreeItem>();
         private readonly RadObservableCollection<ProjectDataTreeItem> allItems = new RadObservableCollection<ProjectDataTreeItem>();
@@ -296,8 +301,18 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
             this.ForEachItem(this.AllItems.Add);
         }
 
+        /// <summary>
+        /// Does nothing before the view-model was first initialized: a derived dialog may run
+        /// this check on opening, before InitializeViewModel has loaded the panels, and checking
+        /// or committing unloaded panels would fail or write their defaults over the settings.
+        /// </summary>
         protected virtual void AcceptChanges(CancelEventArgs e = null)
         {
+            if (!this.arePanelsLoaded)
+            {
+                return;
+            }
+
             this.ValidateClose(e);
         }
 
@@ -434,6 +449,7 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
         {
             this.EnsureItemsLoaded();
             this.InitializeDataPanels();
+            this.arePanelsLoaded = true;
             // Falls back to the item holding the first registered panel; with no panels or no
             // match, null is selected.
             var item = this.TabToOpen ?? this.AllItems.FirstOrDefault(this.ItemMatchesFirstPanel);
