@@ -297,6 +297,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
         {
             base.OnMouseDown(e);
             UpdateScreenPosition(e);
+            // The clicked viewport takes the keyboard focus, so typed input and keys reach it.
+            Focus();
             // The click that activated this viewport is not a tool click.
             if (IgnoreNextMouseDown)
             {
