@@ -287,11 +287,26 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
 
         public void SetFocusExt() => Focus();
 
+        private jo.IEditorTool activeTool;
+
         /// <summary>
         /// The tool that gets this editor's mouse, key, overlay and dynamic input events (null:
-        /// none); the scopes' toolbars hand their active tool over.
+        /// none); the scopes' toolbars hand their active tool over. The input opened directly for
+        /// the tool before ends as canceled, so its values never reach the new tool.
         /// </summary>
-        internal jo.IEditorTool ActiveTool { get; set; }
+        internal jo.IEditorTool ActiveTool
+        {
+            get => activeTool;
+            set
+            {
+                if (DynamicInput.IsOpenDirectly)
+                {
+                    DynamicInput.HandleKey(System.Windows.Input.Key.Escape);
+                }
+
+                activeTool = value;
+            }
+        }
 
         protected override void OnMouseDown(System.Windows.Input.MouseButtonEventArgs e)
         {

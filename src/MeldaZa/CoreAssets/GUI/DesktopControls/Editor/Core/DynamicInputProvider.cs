@@ -68,8 +68,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core
         /// <summary>
         /// Opens the input prefilled with the given values and waits (a nested dispatcher loop)
         /// until Enter or a click commits them, or what was typed instead, to the active tool, or
-        /// Escape cancels. With the input off or display-only there is nothing to type, so the
-        /// given values are committed at once.
+        /// Escape or a change of the active tool cancels. With the input off or display-only there
+        /// is nothing to type, so the given values are committed at once.
         /// </summary>
         public DynamicInputResultState OpenInputDirectly(Point3D point)
         {
