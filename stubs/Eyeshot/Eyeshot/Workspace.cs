@@ -1,6 +1,6 @@
 // Stand-in for devDept Eyeshot: the viewport control (WorkspaceBase/Workspace) as a plain WPF control that
-// keeps its document state (entities, layers, blocks, materials, camera, viewports) and renders nothing;
-// image export gives a blank bitmap.
+// keeps its document state (entities, layers, blocks, materials, camera, viewports) and renders nothing
+// (a repaint request runs the overlay pass, which draws nothing); image export gives a blank bitmap.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -165,9 +165,29 @@ namespace devDept.Eyeshot
         protected virtual void OnCameraMoveBegin(CameraMoveEventArgs e) => CameraMoveBegin?.Invoke(this, e);
         protected virtual void OnCameraMoveEnd(CameraMoveEventArgs e) => CameraMoveEnd?.Invoke(this, e);
 
-        /// <summary>Nothing is drawn here: a request for a repaint does nothing.</summary>
+        private bool drawingOverlay;
+
+        /// <summary>
+        /// Nothing is drawn here: a request for a repaint runs the overlay pass once, as the
+        /// control's paint does, so the overlay code runs; a repaint asked for from inside the
+        /// pass does nothing.
+        /// </summary>
         public void Invalidate()
         {
+            if (drawingOverlay)
+            {
+                return;
+            }
+
+            drawingOverlay = true;
+            try
+            {
+                DrawOverlay(new DrawSceneParams());
+            }
+            finally
+            {
+                drawingOverlay = false;
+            }
         }
 
         public void PaintBackBufferAndSwapBuffers()
