@@ -7,14 +7,14 @@ namespace MeldaZa.Products.Wall.Views.StatusBar
 {
     /// <summary>
     /// The status bar view of the main window: the unit system and notification menus, the message,
-    /// the cursor and snapped coordinates and the design code of the status bar items.
+    /// the cursor coordinates and the design code of the status bar items.
     /// </summary>
     internal sealed class StatusBarView : BaseView, IStatusBarView
     {
         public StatusBarView()
         {
             var panel = new DockPanel();
-            foreach (string item in new[] { "DesignCode", "CurrentCoordinates", "SnappedCoordinates" })
+            foreach (string item in new[] { "DesignCode", "CurrentCoordinates" })
             {
                 var text = new TextBlock { Margin = new System.Windows.Thickness(12, 2, 6, 2) };
                 text.SetBinding(TextBlock.TextProperty, new Binding("StatusBar." + item + ".Value"));
