@@ -1,12 +1,16 @@
 // Stand-in for Telerik UI for WPF docking (Telerik.Windows.Controls RadDocking, RadSplitContainer,
 // RadPaneGroup, RadPane; Telerik.Windows.Controls.Docking; Telerik.Windows.Controls.Navigation):
 // plain WPF containers that keep the pane tree, the active pane and the pane flags, and raise the
-// activation events. Nothing floats or docks on screen.
+// activation events. The docking and the split containers fill the space they are given, their
+// items side by side in even parts (a split container's in its Orientation). Nothing floats or
+// docks on screen: a floating pane's container is one more part of the docking.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using Telerik.Windows.Controls.Docking;
 
@@ -21,6 +25,11 @@ namespace Telerik.Windows.Controls
 			"FloatingLocation", typeof(Point), typeof(RadDocking), new PropertyMetadata(default(Point)));
 
 		private RadPane activePane;
+
+		static RadDocking()
+		{
+			ItemsPanelProperty.OverrideMetadata(typeof(RadDocking), new FrameworkPropertyMetadata(RadSplitContainer.RowPanel));
+		}
 
 		public RadPane ActivePane
 		{
@@ -58,7 +67,18 @@ namespace Telerik.Windows.Controls
 	public class RadSplitContainer : ItemsControl
 	{
 		public static readonly DependencyProperty OrientationProperty = DependencyProperty.Register(
-			nameof(Orientation), typeof(Orientation), typeof(RadSplitContainer), new PropertyMetadata(Orientation.Horizontal));
+			nameof(Orientation), typeof(Orientation), typeof(RadSplitContainer), new PropertyMetadata(Orientation.Horizontal,
+				(d, e) => ((RadSplitContainer)d).ItemsPanel = (Orientation)e.NewValue == Orientation.Horizontal ? RowPanel : ColumnPanel));
+
+		// Even parts in one row or one column: unlike the default StackPanel, each item gets a finite share.
+		internal static readonly ItemsPanelTemplate RowPanel = UniformPanel(UniformGrid.RowsProperty);
+
+		private static readonly ItemsPanelTemplate ColumnPanel = UniformPanel(UniformGrid.ColumnsProperty);
+
+		static RadSplitContainer()
+		{
+			ItemsPanelProperty.OverrideMetadata(typeof(RadSplitContainer), new FrameworkPropertyMetadata(RowPanel));
+		}
 
 		public Orientation Orientation
 		{
@@ -81,6 +101,17 @@ namespace Telerik.Windows.Controls
 					foreach (var p in container.EnumeratePanes())
 						yield return p;
 			}
+		}
+
+		// The viewports' re-layout can leave an emptied container in the docking; like Telerik's, an
+		// empty one takes no part of the space.
+		protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e) => Visibility = HasItems ? Visibility.Visible : Visibility.Collapsed;
+
+		private static ItemsPanelTemplate UniformPanel(DependencyProperty oneLineProperty)
+		{
+			var panel = new FrameworkElementFactory(typeof(UniformGrid));
+			panel.SetValue(oneLineProperty, 1);
+			return new ItemsPanelTemplate(panel);
 		}
 	}
 
