@@ -6,6 +6,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Markup;
 using System.Windows.Media;
 
@@ -94,9 +95,21 @@ namespace Telerik.Windows.Controls
 			remove => RemoveHandler(DropDownOpenedEvent, value);
 		}
 
-		/// <summary>The content of the drop-down; a logical child, so it inherits the button's DataContext.</summary>
+		/// <summary>The content of the drop-down, shown in a popup below the button while it is checked.</summary>
 		public static readonly DependencyProperty DropDownContentProperty = DependencyProperty.Register(
 			nameof(DropDownContent), typeof(object), typeof(RadDropDownButton), new PropertyMetadata(null, OnDropDownContentChanged));
+
+		// Open while checked; a click outside closes it and unchecks the button. The popup has no
+		// logical parent (its events stop at it, so such a click does not also press the button);
+		// it takes the button's DataContext by binding, and the content inherits it.
+		private readonly Popup popup = new Popup { StaysOpen = false };
+
+		public RadDropDownButton()
+		{
+			popup.PlacementTarget = this;
+			popup.SetBinding(Popup.IsOpenProperty, new Binding(nameof(IsChecked)) { Source = this, Mode = BindingMode.TwoWay });
+			popup.SetBinding(DataContextProperty, new Binding(nameof(DataContext)) { Source = this });
+		}
 
 		public object DropDownContent
 		{
@@ -112,9 +125,7 @@ namespace Telerik.Windows.Controls
 
 		private static void OnDropDownContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			var button = (RadDropDownButton)d;
-			button.RemoveLogicalChild(e.OldValue);
-			button.AddLogicalChild(e.NewValue);
+			((RadDropDownButton)d).popup.Child = (UIElement)e.NewValue;
 		}
 	}
 
