@@ -70,8 +70,16 @@ namespace Telerik.Windows.Controls
 	{
 	}
 
+	/// <summary>A text box bound two-way to Value (kept within Minimum and Maximum); the text is taken when the box loses focus.</summary>
 	public class RadNumericUpDown : RangeBase
 	{
+		static RadNumericUpDown()
+		{
+			var box = new FrameworkElementFactory(typeof(TextBox));
+			box.SetBinding(TextBox.TextProperty, new Binding(nameof(Value)) { RelativeSource = RelativeSource.TemplatedParent, Mode = BindingMode.TwoWay });
+			TemplateProperty.OverrideMetadata(typeof(RadNumericUpDown), new FrameworkPropertyMetadata(new ControlTemplate(typeof(RadNumericUpDown)) { VisualTree = box }));
+			FocusableProperty.OverrideMetadata(typeof(RadNumericUpDown), new FrameworkPropertyMetadata(false));
+		}
 	}
 
 	public class RadSpreadsheet : Control
