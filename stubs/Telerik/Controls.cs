@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
 
@@ -183,6 +184,10 @@ namespace Telerik.Windows.Controls
 		public void ExpandAll() => SetExpanded(this, true);
 
 		public void CollapseAll() => SetExpanded(this, false);
+
+		// Called by name (reflection) by the Results panels with the window's arrow keys; with no
+		// item selected, Up and Down focus the first item, which selects it.
+		private void HandleKeyDown(KeyEventArgs e) => OnKeyDown(e);
 
 		protected override DependencyObject GetContainerForItemOverride() => new RadTreeViewItem();
 
