@@ -6,6 +6,8 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
 
@@ -69,8 +71,16 @@ namespace Telerik.Windows.Controls
 	{
 	}
 
+	/// <summary>A text box bound two-way to Value (kept within Minimum and Maximum); the text is taken when the box loses focus.</summary>
 	public class RadNumericUpDown : RangeBase
 	{
+		static RadNumericUpDown()
+		{
+			var box = new FrameworkElementFactory(typeof(TextBox));
+			box.SetBinding(TextBox.TextProperty, new Binding(nameof(Value)) { RelativeSource = RelativeSource.TemplatedParent, Mode = BindingMode.TwoWay });
+			TemplateProperty.OverrideMetadata(typeof(RadNumericUpDown), new FrameworkPropertyMetadata(new ControlTemplate(typeof(RadNumericUpDown)) { VisualTree = box }));
+			FocusableProperty.OverrideMetadata(typeof(RadNumericUpDown), new FrameworkPropertyMetadata(false));
+		}
 	}
 
 	public class RadSpreadsheet : Control
@@ -94,9 +104,21 @@ namespace Telerik.Windows.Controls
 			remove => RemoveHandler(DropDownOpenedEvent, value);
 		}
 
-		/// <summary>The content of the drop-down; a logical child, so it inherits the button's DataContext.</summary>
+		/// <summary>The content of the drop-down, shown in a popup below the button while it is checked.</summary>
 		public static readonly DependencyProperty DropDownContentProperty = DependencyProperty.Register(
 			nameof(DropDownContent), typeof(object), typeof(RadDropDownButton), new PropertyMetadata(null, OnDropDownContentChanged));
+
+		// Open while checked; a click outside closes it and unchecks the button. The popup has no
+		// logical parent (its events stop at it, so such a click does not also press the button);
+		// it takes the button's DataContext by binding, and the content inherits it.
+		private readonly Popup popup = new Popup { StaysOpen = false };
+
+		public RadDropDownButton()
+		{
+			popup.PlacementTarget = this;
+			popup.SetBinding(Popup.IsOpenProperty, new Binding(nameof(IsChecked)) { Source = this, Mode = BindingMode.TwoWay });
+			popup.SetBinding(DataContextProperty, new Binding(nameof(DataContext)) { Source = this });
+		}
 
 		public object DropDownContent
 		{
@@ -112,9 +134,7 @@ namespace Telerik.Windows.Controls
 
 		private static void OnDropDownContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			var button = (RadDropDownButton)d;
-			button.RemoveLogicalChild(e.OldValue);
-			button.AddLogicalChild(e.NewValue);
+			((RadDropDownButton)d).popup.Child = (UIElement)e.NewValue;
 		}
 	}
 
@@ -164,6 +184,10 @@ namespace Telerik.Windows.Controls
 		public void ExpandAll() => SetExpanded(this, true);
 
 		public void CollapseAll() => SetExpanded(this, false);
+
+		// Called by name (reflection) by the Results panels with the window's arrow keys; with no
+		// item selected, Up and Down focus the first item, which selects it.
+		private void HandleKeyDown(KeyEventArgs e) => OnKeyDown(e);
 
 		protected override DependencyObject GetContainerForItemOverride() => new RadTreeViewItem();
 
