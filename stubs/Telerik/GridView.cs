@@ -1,45 +1,32 @@
 // Stand-in for Telerik UI for WPF grid view (Telerik.Windows.Controls RadGridView, DataControl,
 // columns, column groups, lengths and edit event args; Telerik.Windows.Controls.GridView cells,
-// rows and the data control): an ItemsControl that keeps its columns, column groups, selection,
-// current item and edit state, and raises the grid events. It draws no cells.
+// rows and the data control): a WPF DataGrid that shows the declared columns, or one generated
+// column per property of the rows when none is declared, and lists both in Columns. Selection,
+// editing and deleting are the DataGrid's own, and raise SelectionChanged, CellValidating,
+// EditCanceled and Deleting. Column groups are kept but not drawn.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Threading;
 using Telerik.Windows.Controls.GridView;
 
 namespace Telerik.Windows.Controls
 {
-	public class DataControl : ItemsControl
+	public class DataControl : DataGrid
 	{
-		public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(
-			nameof(SelectedItem), typeof(object), typeof(DataControl),
-			new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSelectedItemChanged));
+		public new event EventHandler<SelectionChangeEventArgs> SelectionChanged;
 
-		public static readonly DependencyProperty CurrentItemProperty = DependencyProperty.Register(
-			nameof(CurrentItem), typeof(object), typeof(DataControl), new PropertyMetadata(null));
-
-		public object SelectedItem
+		protected override void OnSelectionChanged(SelectionChangedEventArgs e)
 		{
-			get => GetValue(SelectedItemProperty);
-			set => SetValue(SelectedItemProperty, value);
-		}
-
-		public object CurrentItem
-		{
-			get => GetValue(CurrentItemProperty);
-			set => SetValue(CurrentItemProperty, value);
-		}
-
-		public event EventHandler<SelectionChangeEventArgs> SelectionChanged;
-
-		private static void OnSelectedItemChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-		{
-			var control = (DataControl)d;
-			control.SelectionChanged?.Invoke(control, new SelectionChangeEventArgs());
+			base.OnSelectionChanged(e);
+			SelectionChanged?.Invoke(this, new SelectionChangeEventArgs());
 		}
 	}
 
@@ -60,11 +47,18 @@ namespace Telerik.Windows.Controls
 		}
 	}
 
+	/// <summary>A column of the grid, shown by its DataGrid column (a text column unless the DataGrid generated it).</summary>
 	public class GridViewColumn : DependencyObject
 	{
 		private string uniqueName;
 
-		public object Header { get; set; }
+		internal DataGridColumn DataGridColumn { get; set; } = new DataGridTextColumn();
+
+		public object Header
+		{
+			get => DataGridColumn.Header;
+			set => DataGridColumn.Header = value;
+		}
 
 		public string UniqueName
 		{
@@ -72,15 +66,33 @@ namespace Telerik.Windows.Controls
 			set => uniqueName = value;
 		}
 
-		public GridViewLength Width { get; set; } = new GridViewLength(1, GridViewLengthUnitType.Auto);
+		public GridViewLength Width
+		{
+			get => new GridViewLength(DataGridColumn.Width.Value, DataGridColumn.Width.IsStar ? GridViewLengthUnitType.Star
+				: DataGridColumn.Width.IsAbsolute ? GridViewLengthUnitType.Pixel : GridViewLengthUnitType.Auto);
+			set => DataGridColumn.Width = new DataGridLength(value.Value, value.UnitType == GridViewLengthUnitType.Star ? DataGridLengthUnitType.Star
+				: value.UnitType == GridViewLengthUnitType.Pixel ? DataGridLengthUnitType.Pixel : DataGridLengthUnitType.Auto);
+		}
 
-		public double MinWidth { get; set; } = 20;
+		public double MinWidth
+		{
+			get => DataGridColumn.MinWidth;
+			set => DataGridColumn.MinWidth = value;
+		}
 
-		public bool IsVisible { get; set; } = true;
+		public bool IsVisible
+		{
+			get => DataGridColumn.Visibility == Visibility.Visible;
+			set => DataGridColumn.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
+		}
 
 		public bool IsFilterable { get; set; } = true;
 
-		public bool IsSortable { get; set; } = true;
+		public bool IsSortable
+		{
+			get => DataGridColumn.CanUserSort;
+			set => DataGridColumn.CanUserSort = value;
+		}
 
 		public string ColumnGroupName { get; set; }
 
@@ -93,7 +105,13 @@ namespace Telerik.Windows.Controls
 
 	public class GridViewDataColumn : GridViewColumn
 	{
-		public Binding DataMemberBinding { get; set; }
+		private Binding dataMemberBinding;
+
+		public Binding DataMemberBinding
+		{
+			get => dataMemberBinding;
+			set => ((DataGridBoundColumn)DataGridColumn).Binding = dataMemberBinding = value;
+		}
 	}
 
 	public class GridViewColumnGroup : DependencyObject
@@ -169,13 +187,21 @@ namespace Telerik.Windows.Controls.GridView
 {
 	public class GridViewDataControl : DataControl
 	{
-		private GridViewRow rowInEditMode;
+		public GridViewDataControl()
+		{
+			// The real grid's defaults: columns sized to their cells, and no row for adding items.
+			ColumnWidth = DataGridLength.Auto;
+			CanUserAddRows = false;
+			Columns.CollectionChanged += OnColumnsChanged;
+			base.Columns.CollectionChanged += OnDataGridColumnsChanged;
+		}
 
-		public GridViewColumnCollection Columns { get; } = new GridViewColumnCollection();
+		/// <summary>The declared columns, then the generated ones; each is shown by its DataGrid column.</summary>
+		public new GridViewColumnCollection Columns { get; } = new GridViewColumnCollection();
 
 		public ObservableCollection<GridViewColumnGroup> ColumnGroups { get; } = new ObservableCollection<GridViewColumnGroup>();
 
-		public GridViewRow RowInEditMode => rowInEditMode;
+		public GridViewRow RowInEditMode => ItemContainerGenerator.ContainerFromItem(CurrentItem) is GridViewRow row && row.IsEditing ? row : null;
 
 		public event EventHandler<GridViewCellValidatingEventArgs> CellValidating;
 
@@ -183,58 +209,125 @@ namespace Telerik.Windows.Controls.GridView
 
 		public event EventHandler EditCanceled;
 
-		public void ScrollIntoView(object item)
-		{
-			if (ItemContainerGenerator.ContainerFromItem(item) is FrameworkElement container)
-				container.BringIntoView();
-		}
-
 		public void ScrollIndexIntoView(int index, GridViewColumn column)
 		{
 			if (index >= 0 && index < Items.Count)
-				ScrollIntoView(Items[index]);
+				ScrollIntoView(Items[index], column.DataGridColumn);
 		}
 
+		/// <summary>The callback runs after layout (Loaded priority), so the row of a just added item exists.</summary>
 		public void ScrollIntoViewAsync(object item, Action<FrameworkElement> scrollFinishedCallback)
 		{
 			ScrollIntoView(item);
-			Dispatcher.BeginInvoke(new Action(() =>
+			Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(() =>
 				scrollFinishedCallback?.Invoke(ItemContainerGenerator.ContainerFromItem(item) as FrameworkElement)));
 		}
 
 		public void InvalidateScrollbarsAsync()
 			=> Dispatcher.BeginInvoke(new Action(InvalidateMeasure));
 
-		internal void BeginEdit(GridViewRow row) => rowInEditMode = row;
+		/// <summary>Commits the cell and row being edited, as the real grid does; false when one stays invalid.</summary>
+		public new bool CommitEdit() => CommitEdit(DataGridEditingUnit.Row, true);
 
-		public bool CommitEdit()
+		/// <summary>Cancels the cell and row being edited, as the real grid does.</summary>
+		public new bool CancelEdit() => CancelEdit(DataGridEditingUnit.Row);
+
+		protected override DependencyObject GetContainerForItemOverride() => new GridViewRow();
+
+		/// <summary>
+		/// A committed cell is first validated by the CellValidating handlers with the editor's value;
+		/// one that is not valid stays in edit mode.
+		/// </summary>
+		protected override void OnCellEditEnding(DataGridCellEditEndingEventArgs e)
 		{
-			rowInEditMode = null;
-			return true;
+			base.OnCellEditEnding(e);
+			if (e.Cancel || e.EditAction != DataGridEditAction.Commit)
+				return;
+			var editorProperty = e.EditingElement is TextBox ? TextBox.TextProperty
+				: e.EditingElement is ToggleButton ? ToggleButton.IsCheckedProperty : Selector.SelectedItemProperty;
+			var cell = new GridViewCell { Owner = this, Column = Columns.First(column => column.DataGridColumn == e.Column), DataContext = e.Row.Item };
+			var args = new GridViewCellValidatingEventArgs(cell, (GridViewRow)e.Row, e.EditingElement, e.EditingElement.GetValue(editorProperty));
+			CellValidating?.Invoke(this, args);
+			e.Cancel = !args.IsValid;
 		}
 
-		public bool CancelEdit()
+		protected override void OnExecutedCancelEdit(ExecutedRoutedEventArgs e)
 		{
-			if (rowInEditMode == null)
-				return false;
-			rowInEditMode = null;
+			base.OnExecutedCancelEdit(e);
 			EditCanceled?.Invoke(this, EventArgs.Empty);
-			return true;
+		}
+
+		/// <summary>The Delete key removes the selected rows unless a Deleting handler cancels or handles it.</summary>
+		protected override void OnExecutedDelete(ExecutedRoutedEventArgs e)
+		{
+			var args = new GridViewDeletingEventArgs(SelectedItems.Cast<object>());
+			Deleting?.Invoke(this, args);
+			if (args.Cancel || args.Handled)
+				e.Handled = true;
+			else
+				base.OnExecutedDelete(e);
+		}
+
+		/// <summary>A declared column is shown and ends the generation of columns, as in the real grid.</summary>
+		private void OnColumnsChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.Action == NotifyCollectionChangedAction.Reset)
+				base.Columns.Clear();
+			foreach (GridViewColumn column in e.OldItems ?? new GridViewColumn[0])
+			{
+				if (!column.DataGridColumn.IsAutoGenerated)
+					base.Columns.Remove(column.DataGridColumn);
+			}
+			foreach (GridViewColumn column in e.NewItems ?? new GridViewColumn[0])
+			{
+				if (!column.DataGridColumn.IsAutoGenerated)
+				{
+					AutoGenerateColumns = false;
+					base.Columns.Add(column.DataGridColumn);
+				}
+			}
+		}
+
+		/// <summary>Each column the DataGrid generates for a property of the rows is listed in Columns, named by the property.</summary>
+		private void OnDataGridColumnsChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			foreach (DataGridColumn column in e.OldItems ?? new DataGridColumn[0])
+			{
+				if (column.IsAutoGenerated)
+					Columns.Remove(Columns.First(item => item.DataGridColumn == column));
+			}
+			foreach (DataGridColumn column in e.NewItems ?? new DataGridColumn[0])
+			{
+				if (column.IsAutoGenerated)
+					Columns.Add(new GridViewDataColumn { DataGridColumn = column, UniqueName = column.SortMemberPath });
+			}
 		}
 	}
 
-	public class GridViewRow : Control
+	/// <summary>The grid's row container; its cells are those of the grid's columns.</summary>
+	public class GridViewRow : DataGridRow
 	{
-		public IList<GridViewCell> Cells { get; } = new List<GridViewCell>();
+		public IList<GridViewCell> Cells
+		{
+			get
+			{
+				var grid = (GridViewDataControl)ItemsControl.ItemsControlFromItemContainer(this);
+				return grid.Columns.Select(column => new GridViewCell { Owner = grid, Column = column, DataContext = Item }).ToList();
+			}
+		}
 	}
 
+	/// <summary>A cell of the grid: the column and the row's item.</summary>
 	public class GridViewCell : ContentControl
 	{
+		internal GridViewDataControl Owner { get; set; }
+
 		public GridViewColumn Column { get; set; }
 
 		public void BeginEdit()
 		{
-			this.ParentOfType<GridViewDataControl>()?.BeginEdit(this.ParentOfType<GridViewRow>());
+			Owner.CurrentCell = new DataGridCellInfo(DataContext, Column.DataGridColumn);
+			Owner.BeginEdit();
 		}
 	}
 
