@@ -447,11 +447,12 @@ namespace MeldaZa.Products.Wall.Editor.Grid
 
         /// <summary>
         /// Single-row deletes from the table go through the command so model removal, undo grouping
-        /// and drawing cleanup apply; other deletes are left to the grid.
+        /// and drawing cleanup apply; other deletes are left to the grid. The base class hears the
+        /// same event: a delete it has handled is not done twice.
         /// </summary>
         private void Grid_Deleting(object sender, GridViewDeletingEventArgs e)
         {
-            if (e.Items.Count() == 1 && e.Items.First() is GridLineModel)
+            if (!e.Handled && e.Items.Count() == 1 && e.Items.First() is GridLineModel)
             {
                 ExecuteRemoveRow(null);
                 e.Handled = true;

@@ -888,6 +888,12 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
         /// <param name="e">Event arguments.</param>
         private void Grid_Deleting(object sender, GridViewDeletingEventArgs e)
         {
+            // A derived panel's own handler of the same event may have removed the row already.
+            if (e.Handled)
+            {
+                return;
+            }
+
             // The grid's own delete is always cancelled. Deleting goes through the same checks as
             // the remove command, so rows that are in use are kept.
             e.Handled = true;
