@@ -168,13 +168,13 @@ namespace devDept.Eyeshot
         private bool drawingOverlay;
 
         /// <summary>
-        /// Nothing is drawn here: a request for a repaint runs the overlay pass once, as the
-        /// control's paint does, so the overlay code runs; a repaint asked for from inside the
-        /// pass does nothing.
+        /// Nothing is drawn here: a request for a repaint of a shown (loaded) control runs the
+        /// overlay pass once, as the control's paint does, so the overlay code runs; a repaint
+        /// asked for from inside the pass does nothing.
         /// </summary>
         public void Invalidate()
         {
-            if (drawingOverlay)
+            if (drawingOverlay || !IsLoaded)
             {
                 return;
             }
