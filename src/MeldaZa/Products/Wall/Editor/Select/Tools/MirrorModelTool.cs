@@ -191,8 +191,8 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
 
                 //draw nodes
                 var nodes = EditorContext.Selection.Nodes.SelectedObjects;
-                // The array has the size of the selection. Entries whose mirror failed stay null
-                // and are still passed to the draw call.
+                // The array has the size of the selection. Entries whose mirror failed (the cursor
+                // still on the first point) stay null and are left out of the draw call.
                 Point3D[] mirroredNodes = new Point3D[nodes.Count];
                 for (int i = 0; i < nodes.Count; i++)
                 {
@@ -205,7 +205,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                     }
                 }
 
-                MatsModelDisplayHelper.DrawPoints(EditorContext, mirroredNodes);
+                MatsModelDisplayHelper.DrawPoints(EditorContext, mirroredNodes.Where(p => p != null).ToArray());
 
 
                 //draw linear objects
