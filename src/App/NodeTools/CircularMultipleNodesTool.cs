@@ -176,9 +176,9 @@ namespace App.NodeTools
 
                 if (nodes is { Count: > 0 })
                 {
-                    // With typed input the window is anchored to the second-to-last node; this
-                    // index needs at least two nodes, and a one-node list would throw here.
-                    var referencePoint = dynamicInputPoint != null ? nodes[nodes.Count - 2] : planePosition;
+                    // With typed input the window is anchored to the second-to-last node, or to
+                    // the only node of a one-node list.
+                    var referencePoint = dynamicInputPoint != null ? nodes[Math.Max(nodes.Count - 2, 0)] : planePosition;
                     DrawRadius(centerPoint, referencePoint);
                     if (dynamicInputPoint != null)
                     {
