@@ -123,6 +123,13 @@ namespace devDept.Eyeshot
             Viewports.Add(new Viewport());
         }
 
+        /// <summary>The one viewport covers the whole control, so its size follows the control's.</summary>
+        protected override void OnRenderSizeChanged(System.Windows.SizeChangedInfo sizeInfo)
+        {
+            base.OnRenderSizeChanged(sizeInfo);
+            ActiveViewport.Size = new Size((int)sizeInfo.NewSize.Width, (int)sizeInfo.NewSize.Height);
+        }
+
         public EntityList Entities { get; } = new EntityList();
         public LayerKeyedCollection Layers { get; } = new LayerKeyedCollection();
         public BlockKeyedCollection Blocks { get; } = new BlockKeyedCollection();
