@@ -134,8 +134,12 @@ namespace devDept.Graphics
 
         public void ClearColor(Color color) { }
 
-        /// <summary>No device here: a null handle.</summary>
-        public IntPtr DeviceContext() => IntPtr.Zero;
+        /// <summary>No window device here: the device context of a 1 x 1 bitmap, for measuring text.</summary>
+        public IntPtr DeviceContext() => MeasuringDeviceContext.Value;
+
+        // The graphics is kept, so its device context stays valid.
+        private static readonly System.Drawing.Graphics MeasuringGraphics = System.Drawing.Graphics.FromImage(new Bitmap(1, 1));
+        private static readonly Lazy<IntPtr> MeasuringDeviceContext = new Lazy<IntPtr>(MeasuringGraphics.GetHdc);
 
         public void Compile(EntityGraphicsData data, Action<RenderContextBase, object> drawCallback, object parameters) { }
         public void Draw(EntityGraphicsData data, primitiveType primitive) { }
