@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -245,8 +246,14 @@ namespace Telerik.Windows.Controls.GridView
 				return;
 			var editorProperty = e.EditingElement is TextBox ? TextBox.TextProperty
 				: e.EditingElement is ToggleButton ? ToggleButton.IsCheckedProperty : Selector.SelectedItemProperty;
+			// As in the real grid the value comes in the bound property's type: valid text is converted, other text is kept.
+			var newValue = e.EditingElement.GetValue(editorProperty);
+			var binding = e.EditingElement.GetBindingExpression(editorProperty);
+			var converter = binding?.ResolvedSource == null ? null : TypeDescriptor.GetProperties(binding.ResolvedSource)[binding.ResolvedSourcePropertyName]?.Converter;
+			if (newValue is string text && converter != null && converter.IsValid(text))
+				newValue = converter.ConvertFromInvariantString(text);
 			var cell = new GridViewCell { Owner = this, Column = Columns.First(column => column.DataGridColumn == e.Column), DataContext = e.Row.Item };
-			var args = new GridViewCellValidatingEventArgs(cell, (GridViewRow)e.Row, e.EditingElement, e.EditingElement.GetValue(editorProperty));
+			var args = new GridViewCellValidatingEventArgs(cell, (GridViewRow)e.Row, e.EditingElement, newValue);
 			CellValidating?.Invoke(this, args);
 			e.Cancel = !args.IsValid;
 		}
