@@ -53,6 +53,9 @@ namespace Telerik.Windows.Controls
 	{
 		private string uniqueName;
 
+		/// <summary>A column that is not a data column has no editor, so its cells are not edited, as in the real grid.</summary>
+		public GridViewColumn() => DataGridColumn.IsReadOnly = !(this is GridViewDataColumn);
+
 		internal DataGridColumn DataGridColumn { get; set; } = new DataGridTextColumn();
 
 		public object Header
