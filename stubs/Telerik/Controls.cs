@@ -71,7 +71,7 @@ namespace Telerik.Windows.Controls
 	{
 	}
 
-	/// <summary>A text box bound two-way to Value (kept within Minimum and Maximum); the text is taken when the box loses focus.</summary>
+	/// <summary>A text box bound two-way to Value (kept within Minimum and Maximum); the text is taken on Enter or when the box loses focus.</summary>
 	public class RadNumericUpDown : RangeBase
 	{
 		static RadNumericUpDown()
@@ -80,6 +80,14 @@ namespace Telerik.Windows.Controls
 			box.SetBinding(TextBox.TextProperty, new Binding(nameof(Value)) { RelativeSource = RelativeSource.TemplatedParent, Mode = BindingMode.TwoWay });
 			TemplateProperty.OverrideMetadata(typeof(RadNumericUpDown), new FrameworkPropertyMetadata(new ControlTemplate(typeof(RadNumericUpDown)) { VisualTree = box }));
 			FocusableProperty.OverrideMetadata(typeof(RadNumericUpDown), new FrameworkPropertyMetadata(false));
+		}
+
+		// Enter takes the text too, before a default button that Enter presses reads the value.
+		protected override void OnPreviewKeyDown(KeyEventArgs e)
+		{
+			if (e.Key == Key.Enter)
+				(e.OriginalSource as TextBox)?.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();
+			base.OnPreviewKeyDown(e);
 		}
 	}
 
