@@ -96,10 +96,6 @@ namespace MeldaZa.Products.Wall.Editor.Core.UI
 
             // A later set-up of the same slot replaces its command.
             commands[command] = new DelegateCommand(action, predicate);
-            if (menu.IsOpen)
-            {
-                item.IsEnabled = commands[command].CanExecute(null);
-            }
         }
 
         public bool MenuHasJustClosed()
