@@ -643,6 +643,7 @@ namespace WallAnalysis.Presentation
                     // after an unsolved run.
                     solverController.State = SolverState.Idle;
                     ProcessingCompleted = true;
+                    RaiseUIUpdateRequest();
 
                     // After a cancel the window is only closed and no analyser message is shown.
                     if (cancelRequested)

@@ -33,12 +33,17 @@ namespace MeldaZa.Products.Wall.Editor.Execute.SolverProcessingWindow
 
         /// <summary>
         /// Closing only collapses the window: the view is built once, so the next analysis shows it
-        /// again (StartAnalysis skips a Hidden window, not a Collapsed one).
+        /// again (StartAnalysis skips a Hidden window, not a Collapsed one). The title bar's X during
+        /// a run goes through the view model's closing button, which cancels the solve first (its
+        /// own Close, made while this closing runs, throws and is ignored there).
         /// </summary>
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
             base.OnClosing(e);
             e.Cancel = true;
+            var viewModel = DataContext as WallAnalysis.Presentation.AnalysisProgressViewModel;
+            if (viewModel != null && !viewModel.ProcessingCompleted)
+                viewModel.HandleCloseButtonCommand.Execute(null);
             Visibility = Visibility.Collapsed;
         }
 
