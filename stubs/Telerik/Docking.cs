@@ -1,9 +1,11 @@
 // Stand-in for Telerik UI for WPF docking (Telerik.Windows.Controls RadDocking, RadSplitContainer,
 // RadPaneGroup, RadPane; Telerik.Windows.Controls.Docking; Telerik.Windows.Controls.Navigation):
 // plain WPF containers that keep the pane tree, the active pane and the pane flags, and raise the
-// activation events. The docking and the split containers fill the space they are given, their
-// items side by side in even parts (a split container's in its Orientation). Nothing floats or
-// docks on screen: a floating pane's container is one more part of the docking.
+// activation events; a mouse press or keyboard focus inside a pane group activates its selected
+// pane. The docking and the split containers fill the space they are given, their visible items
+// side by side in even parts (a split container's in its Orientation); a group whose panes are all
+// hidden, and a split container with no visible item, take no part. Nothing floats or docks on
+// screen: a floating pane's container is one more part of the docking.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -11,6 +13,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Input;
 using System.Windows.Media;
 using Telerik.Windows.Controls.Docking;
 
@@ -103,9 +106,16 @@ namespace Telerik.Windows.Controls
 			}
 		}
 
-		// The viewports' re-layout can leave an emptied container in the docking; like Telerik's, an
-		// empty one takes no part of the space.
-		protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e) => Visibility = HasItems ? Visibility.Visible : Visibility.Collapsed;
+		// The viewports' re-layout can leave an emptied container in the docking, and ResetViewports
+		// hides the old panes; like Telerik's, a container with no visible item takes no part of
+		// the space.
+		protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e) => UpdateVisibility();
+
+		internal void UpdateVisibility()
+		{
+			Visibility = Items.OfType<UIElement>().Any(i => i.Visibility != Visibility.Collapsed) ? Visibility.Visible : Visibility.Collapsed;
+			(Parent as RadSplitContainer)?.UpdateVisibility();
+		}
 
 		private static ItemsPanelTemplate UniformPanel(DependencyProperty oneLineProperty)
 		{
@@ -126,6 +136,43 @@ namespace Telerik.Windows.Controls
 		protected override DependencyObject GetContainerForItemOverride() => new RadPane();
 
 		protected override bool IsItemItsOwnContainerOverride(object item) => item is RadPane;
+
+		// The group shows its selected pane's content, so a press (a handled one too: Preview) or
+		// keyboard focus inside it activates that pane, as in Telerik's docking.
+		protected override void OnPreviewMouseDown(MouseButtonEventArgs e)
+		{
+			base.OnPreviewMouseDown(e);
+			ActivateSelectedPane();
+		}
+
+		protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
+		{
+			base.OnIsKeyboardFocusWithinChanged(e);
+			if ((bool)e.NewValue)
+				ActivateSelectedPane();
+		}
+
+		protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e)
+		{
+			base.OnItemsChanged(e);
+			UpdateVisibility();
+		}
+
+		// A hidden selected pane gives way to a visible one; with none visible the group collapses.
+		internal void UpdateVisibility()
+		{
+			var visiblePane = EnumeratePanes().FirstOrDefault(p => !p.IsHidden);
+			if (visiblePane != null && SelectedPane?.IsHidden != false)
+				SelectedItem = visiblePane;
+			Visibility = visiblePane != null ? Visibility.Visible : Visibility.Collapsed;
+			(Parent as RadSplitContainer)?.UpdateVisibility();
+		}
+
+		private void ActivateSelectedPane()
+		{
+			if (SelectedPane?.IsActive == false)
+				SelectedPane.IsActive = true;
+		}
 	}
 
 	public class RadPane : TabItem
@@ -204,6 +251,7 @@ namespace Telerik.Windows.Controls
 		{
 			var pane = (RadPane)d;
 			pane.Visibility = (bool)e.NewValue ? Visibility.Collapsed : Visibility.Visible;
+			(pane.Parent as RadPaneGroup)?.UpdateVisibility();
 			pane.ParentOfType<RadDocking>()?.OnPaneStateChanged(pane);
 		}
 	}
