@@ -422,7 +422,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
         /// </summary>
         public static bool CanRaiseSelectedPlateOrder(EditorContext2 editorContext)
         {
-            if (!editorContext.ProjectContext.Model.Shapes.Any()) return false;
+            if (!editorContext.ProjectContext.Model.Shapes.Any(shape => shape.Assignments.PlateType == ShapeType.Solid)) return false;
 
             int maxOrder = editorContext.ProjectContext.Model.Shapes.Where(shape => shape.Assignments.PlateType == ShapeType.Solid).Max(shape => shape.Assignments.Order);
             SlabsSelectionManager slabsSelection = editorContext.Selection.Slabs;
@@ -437,7 +437,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
         /// </summary>
         public static bool CanLowerSelectedPlateOrder(EditorContext2 editorContext)
         {
-            if (!editorContext.ProjectContext.Model.Shapes.Any()) return false;
+            if (!editorContext.ProjectContext.Model.Shapes.Any(shape => shape.Assignments.PlateType == ShapeType.Solid)) return false;
 
             int minOrder = editorContext.ProjectContext.Model.Shapes.Where(shape => shape.Assignments.PlateType == ShapeType.Solid).Min(shape => shape.Assignments.Order);
             SlabsSelectionManager slabsSelection = editorContext.Selection.Slabs;
