@@ -411,6 +411,7 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
         /// </summary>
         protected ProjectDataTreeItem FindTabToOpen(Enum itemType)
         {
+            this.EnsureItemsLoaded();
             return this.AllItems.Where(p => p.Panel != null && p.PanelType != null).FirstOrDefault(p => itemType.Equals(p.PanelType));
         }
 
