@@ -2,8 +2,9 @@
 // columns, column groups, lengths and edit event args; Telerik.Windows.Controls.GridView cells,
 // rows and the data control): a WPF DataGrid that shows the declared columns, or one generated
 // column per property of the rows when none is declared, and lists both in Columns. Selection,
-// editing and deleting are the DataGrid's own, and raise SelectionChanged, CellValidating,
-// EditCanceled and Deleting. Column groups are kept but not drawn.
+// editing and deleting are the DataGrid's own, and raise SelectionChanged, BeginningEdit,
+// CellValidating, CellValidated, CellEditEnded, EditCanceled and Deleting. Column groups are kept
+// but not drawn.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -205,9 +206,18 @@ namespace Telerik.Windows.Controls.GridView
 
 		public ObservableCollection<GridViewColumnGroup> ColumnGroups { get; } = new ObservableCollection<GridViewColumnGroup>();
 
+		/// <summary>The cell whose edit is ending, kept from CellEditEnding until its commit or cancel has run.</summary>
+		private (GridViewCell Cell, DataGridCell Container, DataGridEditAction Action, PropertyDescriptor Property, object Source, object OldValue) endingEdit;
+
 		public GridViewRow RowInEditMode => ItemContainerGenerator.ContainerFromItem(CurrentItem) is GridViewRow row && row.IsEditing ? row : null;
 
+		public new event EventHandler<GridViewBeginningEditRoutedEventArgs> BeginningEdit;
+
 		public event EventHandler<GridViewCellValidatingEventArgs> CellValidating;
+
+		public event EventHandler<GridViewCellValidatedEventArgs> CellValidated;
+
+		public event EventHandler<GridViewCellEditEndedEventArgs> CellEditEnded;
 
 		public event EventHandler<GridViewDeletingEventArgs> Deleting;
 
@@ -238,32 +248,56 @@ namespace Telerik.Windows.Controls.GridView
 
 		protected override DependencyObject GetContainerForItemOverride() => new GridViewRow();
 
+		/// <summary>A cell about to enter edit mode raises BeginningEdit, unless a DataGrid handler cancelled it.</summary>
+		protected override void OnBeginningEdit(DataGridBeginningEditEventArgs e)
+		{
+			base.OnBeginningEdit(e);
+			if (!e.Cancel)
+				BeginningEdit?.Invoke(this, new GridViewBeginningEditRoutedEventArgs());
+		}
+
 		/// <summary>
-		/// A committed cell is first validated by the CellValidating handlers with the editor's value;
-		/// one that is not valid stays in edit mode.
+		/// A committed cell is first validated by the CellValidating handlers with the editor's value,
+		/// then CellValidated is raised; one that is not valid stays in edit mode. The bound value
+		/// before the edit is kept for CellEditEnded.
 		/// </summary>
 		protected override void OnCellEditEnding(DataGridCellEditEndingEventArgs e)
 		{
 			base.OnCellEditEnding(e);
-			if (e.Cancel || e.EditAction != DataGridEditAction.Commit)
+			if (e.Cancel)
 				return;
 			var editorProperty = e.EditingElement is TextBox ? TextBox.TextProperty
 				: e.EditingElement is ToggleButton ? ToggleButton.IsCheckedProperty : Selector.SelectedItemProperty;
-			// As in the real grid the value comes in the bound property's type: valid text is converted, other text is kept.
-			var newValue = e.EditingElement.GetValue(editorProperty);
 			var binding = e.EditingElement.GetBindingExpression(editorProperty);
-			var converter = binding?.ResolvedSource == null ? null : TypeDescriptor.GetProperties(binding.ResolvedSource)[binding.ResolvedSourcePropertyName]?.Converter;
-			if (newValue is string text && converter != null && converter.IsValid(text))
-				newValue = converter.ConvertFromInvariantString(text);
+			var property = binding?.ResolvedSource == null ? null : TypeDescriptor.GetProperties(binding.ResolvedSource)[binding.ResolvedSourcePropertyName];
+			var oldValue = property?.GetValue(binding.ResolvedSource);
 			var cell = new GridViewCell { Owner = this, Column = Columns.First(column => column.DataGridColumn == e.Column), DataContext = e.Row.Item };
-			var args = new GridViewCellValidatingEventArgs(cell, (GridViewRow)e.Row, e.EditingElement, newValue);
-			CellValidating?.Invoke(this, args);
-			e.Cancel = !args.IsValid;
+			if (e.EditAction == DataGridEditAction.Commit)
+			{
+				// As in the real grid the value comes in the bound property's type: valid text is converted, other text is kept.
+				var newValue = e.EditingElement.GetValue(editorProperty);
+				var converter = property?.Converter;
+				if (newValue is string text && converter != null && converter.IsValid(text))
+					newValue = converter.ConvertFromInvariantString(text);
+				var args = new GridViewCellValidatingEventArgs(cell, (GridViewRow)e.Row, e.EditingElement, newValue);
+				CellValidating?.Invoke(this, args);
+				e.Cancel = !args.IsValid;
+				CellValidated?.Invoke(this, new GridViewCellValidatedEventArgs());
+			}
+			if (!e.Cancel)
+				endingEdit = (cell, e.EditingElement.ParentOfType<DataGridCell>(), e.EditAction, property, binding?.ResolvedSource, oldValue);
+		}
+
+		protected override void OnExecutedCommitEdit(ExecutedRoutedEventArgs e)
+		{
+			base.OnExecutedCommitEdit(e);
+			RaiseCellEditEnded();
 		}
 
 		protected override void OnExecutedCancelEdit(ExecutedRoutedEventArgs e)
 		{
 			base.OnExecutedCancelEdit(e);
+			RaiseCellEditEnded();
 			EditCanceled?.Invoke(this, EventArgs.Empty);
 		}
 
@@ -276,6 +310,21 @@ namespace Telerik.Windows.Controls.GridView
 				e.Handled = true;
 			else
 				base.OnExecutedDelete(e);
+		}
+
+		/// <summary>
+		/// Once the cell whose edit was ending has left edit mode (its value committed or reverted),
+		/// CellEditEnded gets the bound values before and after the edit.
+		/// </summary>
+		private void RaiseCellEditEnded()
+		{
+			var edit = endingEdit;
+			endingEdit = default;
+			if (edit.Container != null && !edit.Container.IsEditing)
+			{
+				var editAction = edit.Action == DataGridEditAction.Commit ? GridViewEditAction.Commit : GridViewEditAction.Cancel;
+				CellEditEnded?.Invoke(this, new GridViewCellEditEndedEventArgs(edit.Cell, editAction, edit.OldValue, edit.Property?.GetValue(edit.Source)));
+			}
 		}
 
 		/// <summary>A declared column is shown and ends the generation of columns, as in the real grid.</summary>
@@ -349,6 +398,14 @@ namespace Telerik.Windows.Controls.GridView
 	{
 		Cancel,
 		Commit,
+	}
+
+	public class GridViewBeginningEditRoutedEventArgs : EventArgs
+	{
+	}
+
+	public class GridViewCellValidatedEventArgs : EventArgs
+	{
 	}
 
 	public class GridViewCellValidatingEventArgs : EventArgs
