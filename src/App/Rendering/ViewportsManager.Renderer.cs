@@ -165,7 +165,7 @@ namespace App.Rendering
 						continue;
 					}
 
-					editorViewport.Renderer.RenderView();
+					editorViewport.Renderer.RenderView(resetSelection: true);
 				}
 			}
 		}
@@ -183,7 +183,7 @@ namespace App.Rendering
 					continue;
 				}
 
-				editorViewport.Renderer.RenderView();
+				editorViewport.Renderer.RenderView(resetSelection: true);
 			}
 		}
 
@@ -214,7 +214,7 @@ namespace App.Rendering
 					continue;
 				}
 
-				editorViewport.Renderer.RenderView();
+				editorViewport.Renderer.RenderView(resetSelection: true);
 			}
 		}
 

@@ -123,12 +123,19 @@ namespace devDept.Eyeshot
             Viewports.Add(new Viewport());
         }
 
-        /// <summary>The one viewport covers the whole control, so its size follows the control's.</summary>
+        /// <summary>
+        /// The one viewport covers the whole control, so its size follows the control's. A fit done with
+        /// no size is done again, with its margin, when the control gets one; a fitted view is kept.
+        /// </summary>
         protected override void OnRenderSizeChanged(System.Windows.SizeChangedInfo sizeInfo)
         {
             base.OnRenderSizeChanged(sizeInfo);
             ActiveViewport.Size = new Size((int)sizeInfo.NewSize.Width, (int)sizeInfo.NewSize.Height);
+            if (pendingFitMargin is int margin && ActualWidth > 0 && ActualHeight > 0) ZoomFit(margin);
         }
+
+        /// <summary>Margin of the last fit, while it was done with no size (null once a fit had a size).</summary>
+        private int? pendingFitMargin;
 
         public EntityList Entities { get; } = new EntityList();
         public LayerKeyedCollection Layers { get; } = new LayerKeyedCollection();
@@ -242,15 +249,18 @@ namespace devDept.Eyeshot
         }
 
         /// <summary>Centres the camera on the entities' bounding box and scales it to fill the control.</summary>
-        public void ZoomFit()
+        public void ZoomFit() => ZoomFit(Zoom.FitMargin);
+
+        private void ZoomFit(int margin)
         {
+            pendingFitMargin = ActualWidth > 0 && ActualHeight > 0 ? (int?)null : margin;
             UpdateBoundingBox();
             var min = BoundingBoxMin;
             var max = BoundingBoxMax;
             Camera.Target = (min + max) / 2;
             double w = Math.Max(max.X - min.X, 1e-9), h = Math.Max(max.Y - min.Y, 1e-9);
             double pw = ActualWidth > 0 ? ActualWidth : 1, ph = ActualHeight > 0 ? ActualHeight : 1;
-            Camera.ZoomFactor = Math.Min(pw / w, ph / h) * (1 - 2 * Zoom.FitMargin / 100.0);
+            Camera.ZoomFactor = Math.Min(pw / w, ph / h) * (1 - 2 * margin / 100.0);
             ViewFitted?.Invoke(this, EventArgs.Empty);
         }
 
