@@ -51,9 +51,21 @@ internal abstract partial class EditorToolBase
     }
 
     /// <summary>
-    /// True when the pointer moved off the press point, so the gesture is a drag, not a click.
+    /// True when the pointer moved off the press point, so the gesture is a drag, not a click:
+    /// on screen the points lie farther apart than the system's minimum drag distance.
     /// </summary>
-    protected static bool ExceedsDragThreshold(Point3D start, Point3D current) => IsBeyondTolerance(start, current, 1e-6);
+    protected bool ExceedsDragThreshold(Point3D start, Point3D current)
+    {
+        if (start == null || current == null || Editor == null)
+        {
+            return false;
+        }
+
+        var startScreen = Editor.WorldToScreen(start);
+        var currentScreen = Editor.WorldToScreen(current);
+        return IsBeyondTolerance(startScreen.X, currentScreen.X, System.Windows.SystemParameters.MinimumHorizontalDragDistance) ||
+            IsBeyondTolerance(startScreen.Y, currentScreen.Y, System.Windows.SystemParameters.MinimumVerticalDragDistance);
+    }
 
     /// <summary>
     /// Shows the command prompt of the tool in the dynamic input.

@@ -356,6 +356,11 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
             if (!DynamicInput.IsOpenDirectly)
             {
                 ActiveTool?.HandleMouseMove(e, ScreenPosition, PlanePosition);
+                // With dynamic input on, the tools leave the repaint after a move to it.
+                if (DynamicInput.Config.Enabled)
+                {
+                    Invalidate();
+                }
             }
         }
 
@@ -369,7 +374,14 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
                 return;
             }
 
-            ActiveTool?.HandleKeyDown(e);
+            var tool = ActiveTool;
+            tool?.HandleKeyDown(e);
+            // An Escape the input did not take cancels the tool's work in progress, after the tool
+            // has seen the key and unless the key ended the tool.
+            if (e.Key == System.Windows.Input.Key.Escape && ActiveTool == tool)
+            {
+                tool?.Cancel();
+            }
         }
 
         protected override void OnKeyUp(System.Windows.Input.KeyEventArgs e)
