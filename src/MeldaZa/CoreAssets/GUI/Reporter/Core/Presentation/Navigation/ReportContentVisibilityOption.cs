@@ -84,6 +84,13 @@ public class ReportContentVisibilityOption : INotifyPropertyChanged
         }
     }
 
+    /// <summary>Tells the view the enabled and checked state again, after the option was changed directly.</summary>
+    public void RaiseOptionStateChanged()
+    {
+        OnPropertyChanged(nameof(IsEnabled));
+        OnPropertyChanged(nameof(IsChecked));
+    }
+
     protected void OnPropertyChanged(string propertyName)
     {
         PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));

@@ -118,10 +118,11 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
                 action(item);
         }
 
-        /// <summary>Tells the view that the nodes one can move to changed.</summary>
+        /// <summary>Tells the view that the nodes one can move to, and the state of every node, changed.</summary>
         protected void UpdateNavigationOptions()
         {
             RaisePropertyChanged(nameof(Items));
+            RecurseChildren(child => child.RaiseOptionStateChanged());
             RaisePropertyChanged(nameof(HideInactiveItems));
         }
 

@@ -165,10 +165,11 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
             ShownContentOption = option;
         }
 
-        /// <summary>Shows the chosen table for the model just loaded.</summary>
+        /// <summary>Tells the view the state of every item and shows the chosen table for the model just loaded.</summary>
         protected void OnModelChanged()
         {
             RaisePropertyChanged(nameof(Items));
+            ToggleAllItems(item => item.RaiseOptionStateChanged());
             if (ShownContentOption != null)
             {
                 RefreshOption(ShownContentOption, true);

@@ -25,6 +25,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
     {
         private string title;
         private bool showPleaseWaitProgramIsSolving;
+        private bool isWindowShowing;
 
         protected ResultsMainViewModelCore(IDependencyResolver resolver, IResultsModel view, ILogger logger, IFileSystemService fileSystemService,
             IReportViewServices reportViewServices, ExceptionHandlerType exceptionHandler, ReporterSettings2 reporterSettings, FeaturesDescriptor2 featuresDescriptor)
@@ -103,13 +104,19 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
             }
             View.Show();
             View.BringToFront();
+            isWindowShowing = true;
             BeginRefreshing();
+            isWindowShowing = false;
         }
 
-        /// <summary>Loads the tables again when they can be.</summary>
+        /// <summary>
+        /// Loads the tables again when they can be. In MessageWithButton mode only a showing of the
+        /// window loads them; a refresh the availability check asks for leaves the outdated message
+        /// and its Regenerate button up.
+        /// </summary>
         protected virtual void BeginRefreshing()
         {
-            if (!CanRefreshResults())
+            if (!CanRefreshResults() || (OutdatedModelDisplayMode == OutdatedModelDisplayMode.MessageWithButton && !isWindowShowing))
             {
                 return;
             }
