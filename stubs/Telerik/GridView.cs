@@ -3,8 +3,9 @@
 // rows and the data control): a WPF DataGrid that shows the declared columns, or one generated
 // column per property of the rows when none is declared, and lists both in Columns. Selection,
 // editing and deleting are the DataGrid's own, and raise SelectionChanged, BeginningEdit,
-// CellValidating, CellValidated, CellEditEnded, EditCanceled and Deleting. Column groups are kept
-// but not drawn.
+// CellValidating, CellValidated, CellEditEnded, EditCanceled and Deleting; as in the real grid, a
+// committed cell writes its item and an edit is committed when focus leaves the grid. Column groups
+// are kept but not drawn.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -16,6 +17,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
+using System.Windows.Media;
 using System.Windows.Threading;
 using Telerik.Windows.Controls.GridView;
 
@@ -209,6 +211,9 @@ namespace Telerik.Windows.Controls.GridView
 		/// <summary>The cell whose edit is ending, kept from CellEditEnding until its commit or cancel has run.</summary>
 		private (GridViewCell Cell, DataGridCell Container, DataGridEditAction Action, PropertyDescriptor Property, object Source, object OldValue) endingEdit;
 
+		/// <summary>The cell whose BeginningEdit was raised and whose CellEditEnded is still to come.</summary>
+		private GridViewCell openEdit;
+
 		public GridViewRow RowInEditMode => ItemContainerGenerator.ContainerFromItem(CurrentItem) is GridViewRow row && row.IsEditing ? row : null;
 
 		public new event EventHandler<GridViewBeginningEditRoutedEventArgs> BeginningEdit;
@@ -252,14 +257,18 @@ namespace Telerik.Windows.Controls.GridView
 		protected override void OnBeginningEdit(DataGridBeginningEditEventArgs e)
 		{
 			base.OnBeginningEdit(e);
-			if (!e.Cancel)
-				BeginningEdit?.Invoke(this, new GridViewBeginningEditRoutedEventArgs());
+			if (e.Cancel)
+				return;
+			openEdit = new GridViewCell { Owner = this, Column = Columns.First(column => column.DataGridColumn == e.Column), DataContext = e.Row.Item };
+			BeginningEdit?.Invoke(this, new GridViewBeginningEditRoutedEventArgs());
 		}
 
 		/// <summary>
 		/// A committed cell is first validated by the CellValidating handlers with the editor's value,
 		/// then CellValidated is raised; one that is not valid stays in edit mode. The bound value
-		/// before the edit is kept for CellEditEnded.
+		/// before the edit is kept for CellEditEnded. A valid value is written to the item now, as the
+		/// real grid does: the cell's binding is in the row's binding group, which would write it only
+		/// when the row commits (not on Tab or a click on another cell of the row).
 		/// </summary>
 		protected override void OnCellEditEnding(DataGridCellEditEndingEventArgs e)
 		{
@@ -284,8 +293,12 @@ namespace Telerik.Windows.Controls.GridView
 				e.Cancel = !args.IsValid;
 				CellValidated?.Invoke(this, new GridViewCellValidatedEventArgs());
 			}
-			if (!e.Cancel)
-				endingEdit = (cell, e.EditingElement.ParentOfType<DataGridCell>(), e.EditAction, property, binding?.ResolvedSource, oldValue);
+			if (e.Cancel)
+				return;
+			// Kept before the item is written, so rows reset by that change do not drop this edit.
+			endingEdit = (cell, e.EditingElement.ParentOfType<DataGridCell>(), e.EditAction, property, binding?.ResolvedSource, oldValue);
+			if (e.EditAction == DataGridEditAction.Commit)
+				binding?.UpdateSource();
 		}
 
 		protected override void OnExecutedCommitEdit(ExecutedRoutedEventArgs e)
@@ -299,6 +312,33 @@ namespace Telerik.Windows.Controls.GridView
 			base.OnExecutedCancelEdit(e);
 			RaiseCellEditEnded();
 			EditCanceled?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// As in the real grid, an edit is committed when keyboard focus leaves the grid, or cancelled
+		/// when the commit is refused. A drop-down editor's popup is not in the grid's visual tree but
+		/// counts as inside it.
+		/// </summary>
+		protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
+		{
+			base.OnIsKeyboardFocusWithinChanged(e);
+			if (!IsKeyboardFocusWithin && RowInEditMode != null && !IsInGrid(Keyboard.FocusedElement as DependencyObject) && !CommitEdit())
+				CancelEdit();
+		}
+
+		/// <summary>
+		/// An edit whose row is reset or removed is dropped with no commit or cancel of the DataGrid
+		/// (its collection view cancels the row's edit): it ends with Cancel, its values not known.
+		/// </summary>
+		protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e)
+		{
+			base.OnItemsChanged(e);
+			var edit = openEdit;
+			if (edit != null && endingEdit.Container == null && (e.Action == NotifyCollectionChangedAction.Reset || e.OldItems?.Contains(edit.DataContext) == true))
+			{
+				openEdit = null;
+				CellEditEnded?.Invoke(this, new GridViewCellEditEndedEventArgs(edit, GridViewEditAction.Cancel, null, null));
+			}
 		}
 
 		/// <summary>The Delete key removes the selected rows unless a Deleting handler cancels or handles it.</summary>
@@ -322,9 +362,18 @@ namespace Telerik.Windows.Controls.GridView
 			endingEdit = default;
 			if (edit.Container != null && !edit.Container.IsEditing)
 			{
+				openEdit = null;
 				var editAction = edit.Action == DataGridEditAction.Commit ? GridViewEditAction.Commit : GridViewEditAction.Cancel;
 				CellEditEnded?.Invoke(this, new GridViewCellEditEndedEventArgs(edit.Cell, editAction, edit.OldValue, edit.Property?.GetValue(edit.Source)));
 			}
+		}
+
+		/// <summary>Whether the element is in the grid; a popup's content joins it through the popup, its logical parent.</summary>
+		private bool IsInGrid(DependencyObject element)
+		{
+			while (element != null && element != this)
+				element = LogicalTreeHelper.GetParent(element) ?? (element is Visual ? VisualTreeHelper.GetParent(element) : null);
+			return element != null;
 		}
 
 		/// <summary>A declared column is shown and ends the generation of columns, as in the real grid.</summary>

@@ -297,7 +297,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
 
         private void ReIndex(LoadCaseDefinitionModel row)
         {
-            var _is_selected_item_assigned = IsSelectedItemAssigned();
+            var _is_selected_item_assigned = row.IsAssigned;
             // Captured before the row is removed. Afterwards ItemsData.First() would be a
             // different row, and the self-weight hand-over at the end would be lost.
             var _is_first = ReferenceEquals(ItemsData.First(), row);
@@ -305,8 +305,8 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             var _is_self_weight_included = row.IsSelfWeightIncluded;
 
             base.RemoveRow(row);
-            // Returns after the row is already gone from the list, so its coefficients and later
-            // codes are left as they were.
+            // An assigned row keeps its coefficients and the later codes; ExecuteRemoveRow passes
+            // only rows that are not assigned, so this return is not reached from there.
             if (_is_selected_item_assigned)
             {
                 return;
