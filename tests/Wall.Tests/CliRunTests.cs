@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using App.Bootstrap;
 using App.UnitDisplay;
 using App.WallModel2;
@@ -87,14 +88,20 @@ namespace Wall.Tests
             Run("-i", input);
             string analysisResults = Path.Combine(folder, "reuse.results", "wall0052.res");
             DateTime written = File.GetLastWriteTimeUtc(analysisResults);
-            string firstReport = File.ReadAllText(Path.Combine(folder, "reuse.txt"));
+            string firstReport = Undated(File.ReadAllText(Path.Combine(folder, "reuse.txt")));
             console.GetStringBuilder().Clear();
 
             Run("-i", input, "-e");
 
             Assert.Contains(Strings.StringSolverResultsFound, console.ToString());
             Assert.Equal(written, File.GetLastWriteTimeUtc(analysisResults));
-            Assert.Equal(firstReport, File.ReadAllText(Path.Combine(folder, "reuse.txt")));
+            Assert.Equal(firstReport, Undated(File.ReadAllText(Path.Combine(folder, "reuse.txt"))));
+        }
+
+        /// <summary>The report without the date and time that each page header shows.</summary>
+        private static string Undated(string report)
+        {
+            return Regex.Replace(report, @"\d+(:\d+)+( [AP]M)?|\d+(/\d+)+", string.Empty);
         }
 
         /// <summary>
