@@ -195,7 +195,10 @@ namespace AldaRen.brivaNix.Business
             // int-based.
             fileType = ( TransferFileType )values[0];
             // Steps past the header so the table loop starts after it.
-            this.currentLine += 1;
+            if (!this.IsLastLine())
+            {
+                this.currentLine += 1;
+            }
         }
 
         private void ReadTable( TransferFile transferFile )
