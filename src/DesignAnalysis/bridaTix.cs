@@ -985,10 +985,17 @@ namespace DesignAnalysis
 					}
 					if (DesignState2.aune != 0)
 					{
+						b4 = (double)DesignState2.valuesH[(int)num8] * DesignState2.ausw;
+						b5 = (double)DesignState2.valuesI[(int)num8] * DesignState2.autc;
 						short num32 = DesignState2.aunp;
 						num3 = 1;
 						while (num3 <= num32)
 						{
+							if (DesignState2.gridQK[(int)num8, (int)num3] == 0f)
+							{
+								DesignState2.gridQK[(int)num8, (int)num3] = 1f;
+								DesignState2.gridQL[(int)num8, (int)num3] = 1f;
+							}
 							num5 = 1;
 							do
 							{

@@ -996,12 +996,20 @@ internal static class UltimateLoadSolver
                 {
                     RefineNeutralAxis();
                 }
-                // The modulus and density read during the first-direction pass are reused here.
-                // The stiffness factor keeps narrowing the minimum already recorded for each load.
+                // The modulus and density are read again for this section. The stiffness factor
+                // keeps narrowing the minimum already recorded for each load, or starts at 1 when
+                // the first direction was not designed.
                 if (SharedState.StiffnessCheck != 0)
                 {
+                    concreteModulus = SharedState.DoubleBufferH[(int)section] * SharedState.StressFactor;
+                    densityValue = SharedState.DoubleBufferI[(int)section] * SharedState.DensityFactor;
                     for (short load = 1; load <= loadCount; load++)
                     {
+                        if (SharedState.FloatMatrixF[(int)section, (int)load] == 0f)
+                        {
+                            SharedState.FloatMatrixF[(int)section, (int)load] = 1f;
+                            SharedState.FloatMatrixG[(int)section, (int)load] = 1f;
+                        }
                         byte axialSide = 1;
                         do
                         {
