@@ -532,14 +532,15 @@ namespace Analysis
                             while (axis <= 2);
                         }
 
+                        SectionDesign.ReserveQj = 0.0;
+                        SectionDesign.ReserveQk = 0.0;
                         if (SectionDesign.Status == 0)
                         {
                             SelectShearCase();
                         }
 
-                        // ReserveQj and ReserveQk are stored without being reset here first. If
-                        // SelectShearCase is skipped because of a nonzero status, these slots take
-                        // whatever values they held before.
+                        // ReserveQj and ReserveQk are reset here first. If SelectShearCase is
+                        // skipped because of a nonzero status, these slots take zero.
                         DesignState.doubleBufferAI[section] = SectionDesign.ReserveQj * DesignState.areaFactor;
                         DesignState.doubleBufferAJ[section] = SectionDesign.ReserveQk * DesignState.momentOutputFactor;
                         DesignState.torsionCombinations[section] = SectionDesign.BestIndex;

@@ -505,6 +505,8 @@ namespace DesignTool
                         }
                         while (component <= 2);
                     }
+                    SectionDesigner.ReferenceB = 0.0;
+                    SectionDesigner.ReferenceC = 0.0;
                     if (SectionDesigner.SolveStatus == 0)
                     {
                         SelectGoverningShear();

@@ -507,11 +507,12 @@ namespace Analysis.Design
                             torsionComponent = checked((short)(torsionComponent + 1));
                         }
                     }
+                    // TorsionReinforcement and TorsionLongitudinal are set inside
+                    // FindShearCriticalCase, so after an error they stay zero.
+                    SectionOptimizer.TorsionReinforcement = 0.0;
+                    SectionOptimizer.TorsionLongitudinal = 0.0;
                     if (SectionOptimizer.ErrorCode == 0)
                     {
-                        // TorsionReinforcement and TorsionLongitudinal are set only inside
-                        // FindShearCriticalCase. After an error they keep whatever values they
-                        // held before.
                         FindShearCriticalCase();
                     }
                     SharedState.DoubleBufferAL[j] = SectionOptimizer.TorsionReinforcement * SharedState.ShearAreaUnit;

@@ -463,6 +463,8 @@ namespace App.Design
 						while (direction <= 2);
 					}
 					// The shear design reads ExtraC and ExtraD, filled in the pass just above.
+					Solver2.Reserve = 0.0;
+					Solver2.Pressure = 0.0;
 					if (Solver2.Status == 0)
 					{
 						SectionDesigner.SelectShearSection();

@@ -471,6 +471,8 @@ namespace App.Sections
 						}
 						while (num9 <= 2);
 					}
+					SectionDesigner.Offset = 0.0;
+					SectionDesigner.Bias = 0.0;
 					if (SectionDesigner.Status == 0)
 					{
 						CapacityCalculator.SelectSecondaryShear();
