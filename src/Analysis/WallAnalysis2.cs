@@ -712,6 +712,14 @@ namespace Analysis
 				DesignState.doubleBufferS[(int)step] = 0.0;
 				DesignState.doubleBufferT[(int)step] = 0.0;
 				DesignState.shortBufferL[(int)step] = 0;
+				if (DesignState.stiffnessCheckFlag != 0)
+				{
+					for (short c = 1; c <= DesignState.lowLimit; c++)
+					{
+						DesignState.floatGridE[(int)step, (int)c] = 1f;
+						DesignState.floatGridF[(int)step, (int)c] = 1f;
+					}
+				}
 				byte slot = 1;
 				do
 				{
@@ -1037,6 +1045,8 @@ namespace Analysis
 					}
 					if (DesignState.stiffnessCheckFlag != 0)
 					{
+						crackStrength = (double)DesignState.ratioProfileA[(int)step] * DesignState.stressUnitFactor;
+						elasticModulus = (double)DesignState.stiffnessProfileA[(int)step] * DesignState.modulusUnitFactor;
 						combinationCount = DesignState.lowLimit;
 						combination = 1;
 						while (combination <= combinationCount)
