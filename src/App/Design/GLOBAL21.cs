@@ -1012,9 +1012,16 @@ namespace App.Design
                     }
                     if (DesignState.ModeFlag != 0)
                     {
+                        deflectionLimit = DesignState.DeflectionLimits[i] * DesignState.Coefficient31;
+                        span = DesignState.Spans[i] * DesignState.Coefficient37;
                         short memberLimit = DesignState.MemberCount;
                         for (short member = 1; member <= memberLimit; member = (short)checked(unchecked((int)member + 1)))
                         {
+                            if (DesignState.ShellDampingMatrix[i, member] == 0f)
+                            {
+                                DesignState.ShellDampingMatrix[i, member] = 1f;
+                                DesignState.CapacityRatioMatrix[i, member] = 1f;
+                            }
                             for (short upper = 1; upper <= 2; upper = checked((short)unchecked((int)upper + 1)))
                             {
                                 for (short lower = 1; lower <= 2; lower = checked((short)unchecked((int)lower + 1)))
