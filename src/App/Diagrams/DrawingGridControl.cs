@@ -86,9 +86,9 @@ namespace App.Diagrams
             rc.SetLineSize(gridParams.LineWidth, true, false);
 
             rc.SetColorWireframe(eyeShotLineColor, false);
-            rc.Draw(_linesData, primitiveType.LineLoop);
+            rc.Draw(_linesData, primitiveType.Lines);
             rc.SetColorWireframe(eyeShotMainColor, false);
-            rc.Draw(_mainLinesData, primitiveType.LineLoop);
+            rc.Draw(_mainLinesData, primitiveType.Lines);
 
             DrawBoundingRect(rc, gridParams);
 
