@@ -212,6 +212,9 @@ namespace App.GridLines
                 }
             }
 
+            if (Context == null)
+                return;
+
             var selectedGridLines = Context.Selection.Grid.SelectedObjects.ToList();
 
             if (!selectedGridLines.Any())
