@@ -403,10 +403,10 @@ namespace App.NodeTools
             List<Point3D> linearStepPoints = new List<Point3D>();
             // Count mode spreads nodes evenly with both ends included. Example: 5 nodes on a 0 to
             // 8 line give t = 0, 0.25, 0.5, 0.75, 1, so nodes at 0, 2, 4, 6, 8. A count of 1
-            // divides zero by zero and gives a NaN t.
+            // places its single node at the start.
             if (addType == MultipleNodesType.NodesCount)
             {
-                var structuralMemberPoints = Enumerable.Range(0, nodesCount).Select(a => a * (1.0 / (nodesCount - 1.0)))
+                var structuralMemberPoints = Enumerable.Range(0, nodesCount).Select(a => nodesCount == 1 ? 0.0 : a * (1.0 / (nodesCount - 1.0)))
                     .Select(a => Mix(start, end, a)).ToList();
                 linearStepPoints.AddRange(structuralMemberPoints);
             }
@@ -415,7 +415,10 @@ namespace App.NodeTools
                 // A start and end at the same place give a zero direction; IsValidSegment is used
                 // to keep clicks from getting here.
                 var lineDirection = new Vector3D(start, end);
-                lineDirection.Normalize();
+                if (start.DistanceTo(end) > 0)
+                {
+                    lineDirection.Normalize();
+                }
 
                 var distance =
                     Project.Model.Units.Metadata.DimensionStructureFormatter.Round(
