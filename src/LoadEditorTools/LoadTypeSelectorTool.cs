@@ -58,7 +58,10 @@ namespace LoadEditorTools
                 if (loadTypeWrapper != null)
                 {
                     ActivateTool(loadTypeWrapper);
-                    Viewports.ActiveViewport.ScopeSettings.LastActiveLoadsTool = loadTypeWrapper;
+                    if (Viewports.ActiveViewport != null)
+                    {
+                        Viewports.ActiveViewport.ScopeSettings.LastActiveLoadsTool = loadTypeWrapper;
+                    }
                 }
             }
         }

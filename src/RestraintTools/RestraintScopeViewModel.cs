@@ -58,9 +58,9 @@ namespace RestraintTools
             if (value != ActiveTool) {
                 if (value is ToolWrapper newTool) {
                     ActivateTool(newTool);
-                    // Assumes an active viewport exists; it is not null-checked here, unlike in
-                    // RestoreActiveTool.
-                    Viewports.ActiveViewport.ScopeSettings.LastActiveRestraintsTool = newTool;
+                    if (Viewports.ActiveViewport != null) {
+                        Viewports.ActiveViewport.ScopeSettings.LastActiveRestraintsTool = newTool;
+                    }
                 }
             }
         }

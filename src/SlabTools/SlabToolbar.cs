@@ -123,7 +123,10 @@ namespace SlabTools
                     ActivateTool(wrapper);
                     // The choice is stored per viewport, so the next OnActivated in that viewport
                     // restores this tool instead of the rectangle default.
-                    Viewports.ActiveViewport.ScopeSettings.LastActivePlatesTool = wrapper;
+                    if (Viewports.ActiveViewport != null)
+                    {
+                        Viewports.ActiveViewport.ScopeSettings.LastActivePlatesTool = wrapper;
+                    }
                 }
             }
         }

@@ -231,7 +231,10 @@ namespace StiffenerEditing
                 Toolbar.ActivateTool(tool);
                 // Stores the choice in the viewport's scope settings so that the same stiffener
                 // tool can be found again for that viewport.
-                Services.Viewports.ActiveViewport.ScopeSettings.LastActiveStiffenersTool = tool;
+                if (Services.Viewports.ActiveViewport != null)
+                {
+                    Services.Viewports.ActiveViewport.ScopeSettings.LastActiveStiffenersTool = tool;
+                }
                 if (tool == Toolbar.SolidStiffenerToolWrapper)
                 {
                     PropertiesEditor.ShowSolidStiffenerProperties();

@@ -69,7 +69,10 @@ namespace Toolbars
                     ActivateTool(wrapper);
 
                     // Stored per viewport so that reactivating the scope restores this choice.
-                    Viewports.ActiveViewport.ScopeSettings.LastActiveResultsTool = wrapper;
+                    if (Viewports.ActiveViewport != null)
+                    {
+                        Viewports.ActiveViewport.ScopeSettings.LastActiveResultsTool = wrapper;
+                    }
                 }
             }
         }

@@ -52,8 +52,9 @@ namespace App.NodeTools;
       if (o != ActiveTool && o is ToolWrapper toolWrapper)
       {
         ActivateTool(toolWrapper);
-        // This line reads ActiveViewport without a null check, unlike OnActivated.
-        Viewports.ActiveViewport.ScopeSettings.LastActiveNodesTool = toolWrapper;
+        // This line reads ActiveViewport with a null check, like OnActivated.
+        if (Viewports.ActiveViewport is { } activeViewport)
+          activeViewport.ScopeSettings.LastActiveNodesTool = toolWrapper;
       }
     }
   }
