@@ -177,7 +177,7 @@ namespace App.Restraints.Editors
       if (definition == null)
       {
         // Clear view
-        this.label = null;
+        this.Label = null;
 
         // Property setters are used here so each cleared value is validated and announced;
         // isLoading still keeps them out of the preview.

@@ -164,9 +164,7 @@ internal sealed class SupportDefinitionEditor : BindableFormBase<RestraintsPrope
 		ResetValidation();
 		if (selectedSupportDefinition == null)
 		{
-			// The label is cleared through its field, so no change notification is raised for it
-			// in this branch.
-			label = null;
+			Label = null;
 			Dx = false;
 			Dy = false;
 			Dz = false;
