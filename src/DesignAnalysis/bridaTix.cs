@@ -434,6 +434,8 @@ namespace DesignAnalysis
 				{
 					num10 = (short)unchecked((int)(num10 + 1));
 					short num12 = (short)(num10 % 2);
+					// A midpoint equal to an end means the bracket can no longer be narrowed.
+					bool flag3 = false;
 					if (num12 == 0)
 					{
 						num9 = (num4 - num8) * num3 + (num8 - num) * num6;
@@ -442,11 +444,12 @@ namespace DesignAnalysis
 					else
 					{
 						num9 = 0.5 * (num6 + num3);
+						flag3 = num9 == num6 || num9 == num3;
 					}
 					double num15 = WallDesignEngine.ComputeStressPoint(ref num9, ref num7, ref num14);
 					num11 = WallSectionHelpers.GetReductionFactor(ref num15);
 					num7 *= num11;
-					flag2 = WallDesignEngine.UpdateBracket(ref num8, ref num7, ref num9, ref num, ref num4, ref num3, ref num6);
+					flag2 = WallDesignEngine.UpdateBracket(ref num8, ref num7, ref num9, ref num, ref num4, ref num3, ref num6) || flag3;
 				}
 				while (!flag2);
 			}

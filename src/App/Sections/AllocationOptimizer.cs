@@ -444,8 +444,10 @@ namespace App.Sections
 						num15 = (short)(num15 + 1);
 						// Even steps take the linear-interpolation estimate and odd steps take the
 						// midpoint. The midpoint steps ensure progress when interpolation stalls.
-						// The loop has no iteration limit.
+						// The loop has no iteration limit; it also ends once a midpoint step can
+						// no longer narrow the bracket.
 						short num16 = (short)(num15 % 2);
+						bool flag2 = false;
 						if (num16 == 0)
 						{
 							num9 = (num5 - num12) * num4 + (num12 - num2) * num7;
@@ -454,11 +456,12 @@ namespace App.Sections
 						else
 						{
 							num9 = 0.5 * (num7 + num4);
+							flag2 = num9 == num7 || num9 == num4;
 						}
 						double num17 = EvaluateGradient(ref num9, ref num13, ref num14);
 						num10 = SectionConstants.GetUnityValue(ref num17);
 						num13 *= num10;
-						if (num11 = UpdateBracket(ref num12, ref num13, ref num9, ref num2, ref num5, ref num4, ref num7))
+						if (num11 = UpdateBracket(ref num12, ref num13, ref num9, ref num2, ref num5, ref num4, ref num7) || flag2)
 						{
 							break;
 						}
@@ -896,6 +899,17 @@ namespace App.Sections
 					else
 					{
 						DesignState.RankB[num33] = StatusCode;
+						if (DesignState.UseAltResults != 0)
+						{
+							num15 = DesignState.MinRatios[num33] * DesignState.ScalarAE;
+							z = DesignState.MaxRatios[num33] * DesignState.ScalarAK;
+							short num51 = DesignState.CombinationCount;
+							for (short num52 = (short)1; num52 <= num51; num52 = (short)(num52 + 1))
+							{
+								DesignState.MatrixG[num33, num52] = 1f;
+								DesignState.MatrixH[num33, num52] = 1f;
+							}
+						}
 					}
 					// The governing result is the larger of the designed amount and the detailing
 					// minimum, together with its index and status.
