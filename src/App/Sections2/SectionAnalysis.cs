@@ -979,9 +979,16 @@ namespace App.Sections2
 						}
 						if (DesignModule.ByteValueFc != 0)
 						{
+							num30 = DesignModule.DoubleBufferGf[num7] * DesignModule.FloatValueKu;
+							num31 = DesignModule.DoubleBufferGg[num7] * DesignModule.FloatValueLa;
 							short num39 = DesignModule.ShortValueFn;
 							for (short num40 = 1; num40 <= num39; num40 = (short)unchecked(num40 + 1))
 							{
+								if (DesignModule.FloatGridIi[num7, num40] == 0f)
+								{
+									DesignModule.FloatGridIi[num7, num40] = 1f;
+									DesignModule.FloatGridIj[num7, num40] = 1f;
+								}
 								short num34 = 1;
 								do
 								{
