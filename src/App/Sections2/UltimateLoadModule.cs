@@ -557,6 +557,8 @@ namespace App.Sections2
                         num2 = checked((short)unchecked(num2 + 1));
                     }
 
+                    SectionSolver.TotalCapacity = 0.0;
+                    SectionSolver.TotalDemandRatio = 0.0;
                     if (SectionSolver.Status == 0)
                     {
                         WallShearCalculator.ComputeTotalSectionDemand();
