@@ -108,6 +108,7 @@ namespace App.WallReports
                                         MessageBoxImage.Exclamation,
                                         MessageBoxResult.OK,
                                         MessageBoxOptions.None);
+                ShowPleaseWaitProgramIsSolving = false;
                 return;
             }
 
