@@ -2,6 +2,7 @@ using AldaRen.brivaNix.Business;
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace App.WallTransfer
 {
@@ -37,9 +38,9 @@ namespace App.WallTransfer
                         break;
                     case ColumnType.Float_Double:
                         // Ten significant digits, so values like 0.1234567890123 lose their last
-                        // digits on a round trip; the result follows the current culture's decimal
-                        // separator.
-                        line += ( ( double )values[i] ).ToString( "g10" );
+                        // digits on a round trip; the result always uses the invariant culture's
+                        // decimal separator.
+                        line += ( ( double )values[i] ).ToString( "g10", CultureInfo.InvariantCulture );
                         break;
                     default:
                         throw new NotImplementedException();

@@ -134,9 +134,8 @@ namespace AldaRen.brivaNix.Business
                         values[i] = uint.Parse( tokens[i] );
                         break;
                     case ColumnType.Float_Double:
-                        // Parsed with the current culture, which has to match the culture the file
-                        // was written under.
-                        values[i] = double.Parse( tokens[i] );
+                        // Parsed with the invariant culture, as TextStorage writes it.
+                        values[i] = double.Parse( tokens[i], System.Globalization.CultureInfo.InvariantCulture );
                         break;
                     default:
                         throw new NotImplementedException();
