@@ -360,7 +360,6 @@ namespace ContourEngine
             }
 
             valueObject = new CornerValues();
-            elementValuesCache[elementId] = valueObject;
             switch (currentContourType)
             {
                 case ContourSelectionType.Envelope:
@@ -394,6 +393,7 @@ namespace ContourEngine
                             if (IsDesignFailed(elementId, currentContourType, directionalType))
                             {
                                 valueObject.DesignFailed = true;
+                                elementValuesCache[elementId] = valueObject;
                                 return true;
                             }
 
@@ -514,6 +514,7 @@ namespace ContourEngine
                                 valueObject.DesignFailed = IsDesignFailed(elementId, currentContourType, subSelection);
                                 if (valueObject.DesignFailed)
                                 {
+                                    elementValuesCache[elementId] = valueObject;
                                     return true;
                                 }
 
@@ -547,6 +548,7 @@ namespace ContourEngine
             valueObject.BottomLeft = Round(valueObject.BottomLeft);
             valueObject.TopRight = Round(valueObject.TopRight);
             valueObject.BottomRight = Round(valueObject.BottomRight);
+            elementValuesCache[elementId] = valueObject;
             return true;
         }
 
