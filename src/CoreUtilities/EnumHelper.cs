@@ -555,9 +555,8 @@ namespace CoreUtilities
         {
             foreach (TEnum t in values)
             {
-                // If any member cannot be read as a long, which happens for every enum whose
-                // underlying type is not int, the whole check fails instead of skipping that
-                // member.
+                // If any member cannot be read as a long, such as a ulong-based value above
+                // long.MaxValue, the whole check fails instead of skipping that member.
                 if (!EnumToLong<TEnum>(t, out long tvalue))
                 {
                     return false;
@@ -990,10 +989,9 @@ namespace CoreUtilities
                             break;
                         }
 
-                        // A member matches when it shares any bit with the value, not when all of
-                        // its bits are set. With members A=1, B=2 and AB=3, the value 1 yields
-                        // both A and AB.
-                        if ((l & curFlag) != 0)
+                        // A member matches only when all of its bits are set in the value. With
+                        // members A=1, B=2 and AB=3, the value 1 yields A alone.
+                        if (curFlag != 0 && (l & curFlag) == curFlag)
                         {
                             TEnum found = possibleFlags[i];
                             if (!output.Contains(found))
@@ -1155,8 +1153,7 @@ namespace CoreUtilities
             output = 0;
             if (StringValueToEnum(values, value, ignoreCase, out TEnum found))
             {
-                // This goes through EnumToLong, which unboxes as int, so long-based enumerations
-                // fail here even when the string parsed.
+                // This goes through EnumToLong, which reads the underlying integral value.
                 success = EnumToLong(found, out output);
             }
 
@@ -1209,11 +1206,10 @@ namespace CoreUtilities
             output = 0;
             try
             {
-                // The boxed value is unboxed as int, so this succeeds only when the underlying
-                // type of TEnum is int; for a long, byte or other underlying type the cast throws
-                // and the method returns false. Values beyond the int range therefore never reach
-                // the long output.
-                output = (int)(object)enumToConvert;
+                // The value is converted through IConvertible, so any underlying integral type
+                // works; a ulong-based value above long.MaxValue throws and the method returns
+                // false.
+                output = Convert.ToInt64(enumToConvert, CultureInfo.InvariantCulture);
                 success = true;
             }
             catch
@@ -1457,10 +1453,9 @@ namespace CoreUtilities
 
             for (int i = 0; i < values.GetLength(0); i++)
             {
-                // Unboxing to int throws InvalidCastException when the underlying type of TEnum is
-                // not int, so this method and GetLongValues work only for int-based enumerations,
-                // even though the result is typed as long.
-                sVals.Add((int)(object)values[i]);
+                // Conversion goes through IConvertible, so any underlying integral type works; a
+                // ulong-based value above long.MaxValue throws OverflowException.
+                sVals.Add(Convert.ToInt64(values[i], CultureInfo.InvariantCulture));
             }
 
             return sVals.ToArray();
