@@ -697,6 +697,16 @@ namespace Design
 				{
 					Status = 6;
 				}
+				if (DesignState.StiffnessMode != 0)
+				{
+					crackingModulus = DesignState.CrackingModuli[wall] * DesignState.StressUnit;
+					crackingInertia = DesignState.CrackingInertias[wall] * DesignState.InertiaUnit;
+					for (short combination = 1; combination <= DesignState.CombinationCount; combination++)
+					{
+						DesignState.Gammas[wall, combination] = 1f;
+						DesignState.StiffnessFactors[wall, combination] = 1f;
+					}
+				}
 				if (Status == 0)
 				{
 					short loadCount = DesignState.CombinationCount;
