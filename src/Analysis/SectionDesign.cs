@@ -876,8 +876,8 @@ namespace Analysis
 						{
 							step++;
 							// Odd steps bisect and even steps interpolate linearly, so the step is
-							// always taken inside the bracket. The loop ends only when the force
-							// is within 0.0001 of the axial load.
+							// always taken inside the bracket. The loop ends when the force is
+							// within 0.0001 of the axial load or the bracket can no longer be split.
 							if (step % 2 == 0)
 							{
 								trial = (upperForce - axial) * lowerTrial + (axial - lowerForce) * upperTrial;
@@ -893,7 +893,7 @@ namespace Analysis
 							// capacities.
 							factor = WallHelpers.InterpolateReduction(ref peakStrain);
 							netForce = factor * netForce;
-							if (Math.Abs(axial - netForce) < 0.0001)
+							if (Math.Abs(axial - netForce) < 0.0001 || trial == lowerTrial || trial == upperTrial)
 							{
 								break;
 							}

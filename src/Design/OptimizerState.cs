@@ -688,9 +688,14 @@ namespace Design
 							factor = DesignHelpers.GetStrengthReduction(ref strain);
 							force = factor * force;
 							double error = Math.Abs(targetLoad - force);
-							// There is no iteration cap. The loop exits only when the force error
-							// falls below 0.0001.
+							// There is no iteration cap. The loop exits when the force error
+							// falls below 0.0001, or when a bisection step can no longer split
+							// the depth bracket.
 							if (error < 0.0001)
+							{
+								break;
+							}
+							else if (iteration % 2 != 0 && (depth == lowerDepth || depth == upperDepth))
 							{
 								break;
 							}

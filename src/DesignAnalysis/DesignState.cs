@@ -837,8 +837,8 @@ internal sealed class DesignState
                     }
 
                     // Odd iterations use bisection and even ones use linear interpolation (regula
-                    // falsi) on the bracket. The loop stops only within 0.0001 of the target force
-                    // and has no iteration limit.
+                    // falsi) on the bracket. The loop stops within 0.0001 of the target force or
+                    // once the bracket can no longer be split, and has no iteration limit.
                     int iteration = 0;
                     while (true)
                     {
@@ -858,7 +858,7 @@ internal sealed class DesignState
                         // it is applied to the force before it is compared with the target.
                         factor = WallSectionHelpers.GetReductionFactor(ref maxStrain);
                         force = factor * force;
-                        if (Math.Abs(axial - force) < 0.0001)
+                        if (Math.Abs(axial - force) < 0.0001 || depth == lowDepth || depth == highDepth)
                         {
                             break;
                         }

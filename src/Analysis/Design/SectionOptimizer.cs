@@ -745,7 +745,7 @@ namespace Analysis.Design
                             factor = ResistanceHelpers.ComputeTransitionFactor(ref strain);
                             capacity = factor * capacity;
                             double difference = Math.Abs(force - capacity);
-                            if (difference < 0.0001)
+                            if (difference < 0.0001 || depth == lowDepth || depth == highDepth)
                             {
                                 break;
                             }

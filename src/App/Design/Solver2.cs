@@ -558,7 +558,8 @@ namespace App.Design
 							// The loop alternates a secant (false position) step with a bisection
 							// step. The bisection step guarantees the bracket shrinks even when
 							// the secant step stalls. There is no iteration cap; the loop ends
-							// only when the force is within 0.0001 of load.
+							// when the force is within 0.0001 of load or the bracket can no longer
+							// be split.
 							if (iteration % 2 == 0)
 							{
 								depth = (highForce - load) * lowDepth + (load - lowForce) * highDepth;
@@ -573,7 +574,7 @@ namespace App.Design
 							// so the target is factor*force and not a fixed multiple.
 							factor = ForceCalc.UnitDamping(ref strain);
 							force = factor * force;
-							if (Math.Abs(load - force) < 0.0001)
+							if (Math.Abs(load - force) < 0.0001 || depth == lowDepth || depth == highDepth)
 							{
 								break;
 							}

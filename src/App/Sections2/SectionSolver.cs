@@ -732,9 +732,9 @@ namespace App.Sections2
 						factor = Factors.GetUnitFactor(ref strainLimit);
 						axial = factor * axial;
 						double error = Math.Abs(load - axial);
-						// The loop ends only when the force is within 0.0001 of load. There is no
-						// iteration cap.
-						if (error < 0.0001)
+						// The loop ends when the force is within 0.0001 of load or the bracket can
+						// no longer be split. There is no iteration cap.
+						if (error < 0.0001 || depth == lowDepth || depth == highDepth)
 						{
 							break;
 						}
