@@ -468,6 +468,8 @@ internal sealed class UltimateLoadDesign
                         OptimizerState.InPlaneForcesC[num30, num29] = array3[num29] * DesignState.ForceUnit;
                     }
                 }
+                OptimizerState.TieArea = 0.0;
+                OptimizerState.TieLength = 0.0;
                 if (OptimizerState.ErrorCode == 0)
                 {
                     FindGoverningShear();
