@@ -521,6 +521,8 @@ internal sealed class UltimateLoadDesigner
 
                 // The torsion-only pass needs both components B and C in forcesO and forcesP. The
                 // errorCode from the Y pass gates it.
+                DesignState.requiredAreaO = 0.0;
+                DesignState.resultP = 0.0;
                 if (DesignState.errorCode == 0)
                 {
                     SearchCriticalCaseTwo();
