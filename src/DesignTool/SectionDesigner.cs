@@ -667,8 +667,8 @@ namespace DesignTool
 						}
 						int iteration = 0;
 						// Alternates regula-falsi steps with bisection steps so that one-sided
-						// convergence cannot stall. The loop has no iteration cap and relies on
-						// the bracket holding the target load.
+						// convergence cannot stall. The loop has no iteration cap; it also stops
+						// once the depth bracket can no longer be split.
 						while (true)
 						{
 							iteration++;
@@ -686,7 +686,7 @@ namespace DesignTool
 							// is rescaled on every iteration.
 							factor = DesignHelpers.InterpolateStiffness(ref strain);
 							force = factor * force;
-							if (Math.Abs(load - force) < 0.0001)
+							if (Math.Abs(load - force) < 0.0001 || depth == lowDepth || depth == highDepth)
 							{
 								break;
 							}
