@@ -757,6 +757,14 @@ internal static class WallDesignEngine
                 slot++;
             }
             while (slot <= 2);
+            if (DesignState.HasExtendedData != 0)
+            {
+                for (short load = 1; load <= DesignState.asla; load++)
+                {
+                    DesignState.FloatMatrixC[combination, load] = 1f;
+                    DesignState.FloatMatrixD[combination, load] = 1f;
+                }
+            }
         }
 
         // At least one ultimate-load combination is required. Raising error 6 aborts the whole
@@ -1048,6 +1056,8 @@ internal static class WallDesignEngine
 
                 if (DesignState.HasExtendedData != 0)
                 {
+                    concreteModulus = DesignState.asls[combination] * DesignState.OffsetH;
+                    concreteDensity = DesignState.aslt[combination] * DesignState.asqn;
                     loadCount = DesignState.asla;
                     for (short load = 1; load <= loadCount; load++)
                     {
