@@ -72,7 +72,7 @@ namespace DraftingSettingsModel {
             get { return this.dynamicInputSettings; }
             set {
                 if (this.dynamicInputSettings != value) {
-                    var oldValue = this.drawingGridSettings;
+                    var oldValue = this.dynamicInputSettings;
                     this.RaiseUndoablePropertyChanging(oldValue, value);
                     this.dynamicInputSettings = value;
                     this.RaiseUndoablePropertyChanged(oldValue, value);
@@ -84,7 +84,7 @@ namespace DraftingSettingsModel {
             get { return this.snappingSettings; }
             set {
                 if (this.snappingSettings != value) {
-                    var oldValue = this.drawingGridSettings;
+                    var oldValue = this.snappingSettings;
                     this.RaiseUndoablePropertyChanging(oldValue, value);
                     this.snappingSettings = value;
                     this.RaiseUndoablePropertyChanged(oldValue, value);
@@ -96,7 +96,7 @@ namespace DraftingSettingsModel {
             get { return this.statusBarSettings; }
             set {
                 if (this.statusBarSettings != value) {
-                    var oldValue = this.drawingGridSettings;
+                    var oldValue = this.statusBarSettings;
                     this.RaiseUndoablePropertyChanging(oldValue, value);
                     this.statusBarSettings = value;
                     this.RaiseUndoablePropertyChanged(oldValue, value);
