@@ -56,7 +56,7 @@ namespace DraftingSettingsModel {
             get { return spacingY; }
             set {
                 if (spacingY != value) {
-                    var oldValue = spacingX;
+                    var oldValue = spacingY;
                     RaiseUndoablePropertyChanging(oldValue, value);
                     spacingY = value;
                     RaiseUndoablePropertyChanged(oldValue, value);
