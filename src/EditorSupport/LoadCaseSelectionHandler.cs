@@ -42,6 +42,10 @@ namespace EditorSupport
         /// </summary>
         public void Activate()
         {
+            viewportManager.ActiveViewportChanged -= OnActiveViewportChanged;
+            viewportManager.ActiveViewportChanged += OnActiveViewportChanged;
+            loadsContext.SelectedLoadCaseChanged -= OnSelectedLoadCaseChanged;
+            loadsContext.SelectedLoadCaseChanged += OnSelectedLoadCaseChanged;
             var viewPortController = viewportManager.ActiveEditor;
             // A missing or disposed editor leaves the selection unchanged.
             if (viewPortController == null || viewPortController.Editor.IsDisposed)
@@ -68,13 +72,12 @@ namespace EditorSupport
         }
 
         /// <summary>
-        /// Handlers are subscribed here and never removed in this class; each call adds another
-        /// subscription.
+        /// Handlers subscribed in Activate are removed here.
         /// </summary>
         public void Deactivate()
         {
-            viewportManager.ActiveViewportChanged += OnActiveViewportChanged;
-            loadsContext.SelectedLoadCaseChanged += OnSelectedLoadCaseChanged;
+            viewportManager.ActiveViewportChanged -= OnActiveViewportChanged;
+            loadsContext.SelectedLoadCaseChanged -= OnSelectedLoadCaseChanged;
         }
 
         /// <summary>
