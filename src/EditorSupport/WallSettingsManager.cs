@@ -563,16 +563,16 @@ namespace EditorSupport
         public void CopyFrom(ISettingsManager
              settings)
         {
-            dynamicInput = DynamicInputViewModel.FromDynamicInputSettings(DynamicInput.ToDynamicInputSettings());
-            drawingGrid = DrawingGridViewModel.FromDrawingGridSettings(DrawingGrid.ToDrawingGridSettings());
-            gridSettings = GridSettings.Clone();
-            objectsSettings = new ObjectsSettings(ObjectsSettings);
-            reporterSettings = ReporterSettings.Clone();
-            generalSettings = new GeneralSettings(GeneralSettings);
-            diagramColors = new DiagramsColorsSettings(DiagramColors);
-            statusBar = StatusBarSettingsMemento.FromSettings(StatusBar.ToSettings());
-            snappingSettings = SnappingSettingsMemento.FromSettings(SnappingSettings.ToSettings());
-            viewControlsSettings = new ViewControlsSettings(ViewControlsSettings);
+            dynamicInput = DynamicInputViewModel.FromDynamicInputSettings(settings.DynamicInput.ToDynamicInputSettings());
+            drawingGrid = DrawingGridViewModel.FromDrawingGridSettings(settings.DrawingGrid.ToDrawingGridSettings());
+            gridSettings = settings.GridSettings.Clone();
+            objectsSettings = new ObjectsSettings(settings.ObjectsSettings);
+            reporterSettings = settings.ReporterSettings.Clone();
+            generalSettings = new GeneralSettings(settings.GeneralSettings);
+            diagramColors = new DiagramsColorsSettings(settings.DiagramColors);
+            statusBar = StatusBarSettingsMemento.FromSettings(settings.StatusBar.ToSettings());
+            snappingSettings = SnappingSettingsMemento.FromSettings(settings.SnappingSettings.ToSettings());
+            viewControlsSettings = new ViewControlsSettings(settings.ViewControlsSettings);
         }
 
         public ISettingsManager Clone()
