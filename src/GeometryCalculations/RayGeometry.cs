@@ -222,6 +222,10 @@ namespace GeometryCalculations
 
             if (tzMin > tMin) { tMin = tzMin; }
             if (tzMax < tMax) { tMax = tzMax; }
+            if (tMax < 0)
+            {
+                return false;
+            }
 
             hitZ = Point3D.Add(origin, lh.Vector3D2.Multiply(tMin, direction)).Z;
             return true;
@@ -291,7 +295,7 @@ namespace GeometryCalculations
             var offset = 0;
             // The X sign is flipped in the second and third quarters so the tan slope points the
             // right way. Example: 180 degrees gives (-1, 0, 0).
-            var xSign = angle > Math.PI / 2 && angle < 3 * Math.PI / 2 ? -1.0 : 1.0;
+            var xSign = (angle > Math.PI / 2 && angle < 3 * Math.PI / 2) || (angle < -Math.PI / 2 && angle > -3 * Math.PI / 2) ? -1.0 : 1.0;
             var y = slope * xSign + offset;
 
             var v = new lh.Vector3D2(xSign, y, 0);
