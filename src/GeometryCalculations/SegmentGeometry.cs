@@ -176,15 +176,14 @@ namespace GeometryCalculations
             // test runs, so parallel segments that are offset from each other return false.
             if (IsPointOnLine(segment1, segment2.StartPoint, useDoubleEpsilon) && IsPointOnLine(segment1, segment2.EndPoint, useDoubleEpsilon))
             {
-                // Both coordinates must lie strictly between segment 1's endpoints. For a segment
-                // parallel to an axis, one coordinate is constant and this test is false, so the
-                // shared-endpoint checks below decide.
-                if (IsStartPointInsideSegment(segment1, segment2))
+                // Both coordinates must lie strictly between segment 1's endpoints, or the point
+                // must lie on segment 1 away from both of its endpoints.
+                if (IsStartPointInsideSegment(segment1, segment2) || IsPointStrictlyInsideSegment(segment1, segment2.StartPoint, useDoubleEpsilon))
                 {
                     return true;
                 }
 
-                if (IsEndPointInsideSegment(segment1, segment2))
+                if (IsEndPointInsideSegment(segment1, segment2) || IsPointStrictlyInsideSegment(segment1, segment2.EndPoint, useDoubleEpsilon))
                 {
                     return true;
                 }
@@ -634,6 +633,13 @@ namespace GeometryCalculations
                         startPoint = Point3D.anqv(startPoint, segmentVector);
                         result.Add(startPoint);
 
+                        if (diff <= segmentVector.Length * 2)
+                        {
+                            startPoint = Point3D.anqv(startPoint, Vector3D2.Multiply(segmentVector, (diff - segmentVector.Length) / segmentVector.Length));
+                            result.Add(startPoint);
+                            break;
+                        }
+
                         startPoint = Point3D.anqv(startPoint, segmentVector);
                         lengthVector = Vector3D2.Add(lengthVector, Vector3D2.Multiply(segmentVector, 2));
 
@@ -827,6 +833,16 @@ namespace GeometryCalculations
                    && !CoordinateComparer.xvl(line2.StartPoint.Y, line1.StartPoint.Y)
                    && line2.StartPoint.Y > line1.EndPoint.Y
                    && !CoordinateComparer.xvl(line2.StartPoint.Y, line1.EndPoint.Y);
+        }
+
+        /// <summary>
+        /// Checks if the point lies on the segment and matches neither of its end points.
+        /// </summary>
+        private static bool IsPointStrictlyInsideSegment(SegmentData line1, Point point, bool useDoubleEpsilon)
+        {
+            return IsPointOnSegment(line1, point, useDoubleEpsilon)
+                   && !(CoordinateComparer.xvl(point.X, line1.StartPoint.X) && CoordinateComparer.xvl(point.Y, line1.StartPoint.Y))
+                   && !(CoordinateComparer.xvl(point.X, line1.EndPoint.X) && CoordinateComparer.xvl(point.Y, line1.EndPoint.Y));
         }
 
         /// <summary>
