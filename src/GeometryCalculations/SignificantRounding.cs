@@ -44,7 +44,7 @@ namespace GeometryCalculations
             }
 
             var num2 = System.Math.Pow(10.0, num1);
-            return (float) (num2 * System.Math.Round(d / num2, decimals));
+            return num2 * System.Math.Round(d / num2, decimals);
         }
     }
 }
