@@ -250,7 +250,7 @@ namespace GeometryCalculations
 
             // This is a reference comparison, so a last point equal in value but a different
             // object still adds a closing line back to the first point.
-            if (pointList.First() != pointList.Last())
+            if (isClosedShape && pointList.First() != pointList.Last())
             {
                 builder.AddLine(pointList[0].X, pointList[0].Y);
             }
