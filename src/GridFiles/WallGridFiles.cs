@@ -19,9 +19,9 @@ namespace GridFiles
                 string fileContent = exporter.Export(context, wallSM);
 
                 FileWriter manager = new FileWriter();
-                // The result is not checked, so success is reported even if the write returns
-                // false.
-                manager.TryWriteFile(path, fileContent);
+                // A write that returns false is reported as a failed result.
+                if (!manager.TryWriteFile(path, fileContent))
+                    return new ImportResult() { Error = "Could not write the grid file." };
 
                 return new ImportResult() { Success = true };
             }
