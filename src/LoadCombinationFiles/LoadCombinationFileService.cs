@@ -20,11 +20,10 @@ namespace LoadCombinationFiles
                 var commandBuilder = new CommandBuilder();
                 var result = exporter.Export(commandBuilder, wallStorageModel);
                 var fileWriter = new FileWriter();
-                // The success value from TryWriteFile is ignored, so Success reflects only that no
-                // exception was thrown.
-                fileWriter.TryWriteFile(filePath, result);
+                // Success reflects the value returned by TryWriteFile.
+                var written = fileWriter.TryWriteFile(filePath, result);
 
-                return new ImportResult { Success = true };
+                return new ImportResult { Success = written };
             }
             catch (Exception ex)
             {
