@@ -135,7 +135,7 @@ namespace LoadEditorTools
 
                 // Clearing the anchor stops the next mouse move from being read as the
                 // continuation of this drag.
-                canvasMouseDown = null;
+                ResetPhase();
             }
         }
 
