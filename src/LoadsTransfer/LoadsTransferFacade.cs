@@ -18,13 +18,12 @@ internal sealed class LoadsTransferFacade
             var content = exporter.Export(exporterModel, model);
 
             var textWriter = new FileWriter();
-            // The boolean returned by TryWriteFile is ignored, so a write it reports as failed
-            // still returns success.
-            textWriter.TryWriteFile(filePath, content);
+            // The boolean returned by TryWriteFile decides whether the result reports success.
+            var written = textWriter.TryWriteFile(filePath, content);
 
             return new ImportResult()
             {
-                Success = true
+                Success = written
             };
         }
         catch (Exception e)
