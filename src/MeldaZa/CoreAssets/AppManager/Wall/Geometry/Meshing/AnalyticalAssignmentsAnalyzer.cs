@@ -214,11 +214,11 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing
         }
 
         /// <summary>
-        /// Returns null for null input, despite the name.
+        /// Returns an empty string for null input, otherwise the trimmed text.
         /// </summary>
         private string ToEmptyIfNullOrTrim(string source)
         {
-            return source?.Trim();
+            return source?.Trim() ?? string.Empty;
         }
 
         /// <summary>
