@@ -496,9 +496,9 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing
             // its own position, bottom-right of the one to the west, and top corners of those to
             // the north.
             var diagElementSeOrigin = GetElementAt(columnIndex, rowIndex);
-            var diagElementSwOrigin = GetElementAt(columnIndex - 1, rowIndex);
+            var diagElementSwOrigin = columnIndex > 0 ? GetElementAt(columnIndex - 1, rowIndex) : null;
             var diagElementNeOrigin = GetElementAt(columnIndex, rowIndex - 1);
-            var diagElementNwOrigin = GetElementAt(columnIndex - 1, rowIndex - 1);
+            var diagElementNwOrigin = columnIndex > 0 ? GetElementAt(columnIndex - 1, rowIndex - 1) : null;
 
             // assign the joint to the corners of the surrounding elements:
             diagElementSeOrigin?.SetBottomLeftJoint(model.Joints.Last());
