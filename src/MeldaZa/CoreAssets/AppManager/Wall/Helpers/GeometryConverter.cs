@@ -55,6 +55,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Helpers
             }
 
             var plates = new List<Plate>();
+            shapes.RemoveAll(it => it == null);
             // Solid plates are added before opening plates, so plates[0] is the first solid area
             // whenever one exists.
             var filledPolygons = shapes.SelectMany(it => it.Polygons.Where(pp => !pp.IsOpening)).ToList();
