@@ -39,7 +39,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads
                 // Only later nodes are scanned, so closeness is measured against this node, not
                 // chained: A-B and B-C close but A-C far gives A absorbing B, and C kept
                 // separately.
-                var tailNodes = nodesToProcess.Skip(i + 1).Where(n => AreNodesCloseEnough(n, node)).ToList();
+                var tailNodes = nodesToProcess.Skip(i + 1).Where(n => !processedNodes.Contains(n) && AreNodesCloseEnough(n, node)).ToList();
                 var assignments = tailNodes.SelectMany(n => n.Assignments.PointLoads).Concat(node.Assignments.PointLoads);
                 var mergedLoads = MergeLoadCaseAssignments(assignments);
                 // The kept node is mutated in place; its own loads were already captured in the
