@@ -224,7 +224,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting
             // values are what it sees.
             Options.DefinitionsObjects.UpdateIsEnabled();
 
-            Options.Contents.IsEnabled = concreteDefinitions;
+            Options.DefinitionPropertiesConcrete.IsEnabled = concreteDefinitions;
             Options.DefinitionsPropertiesReinforcement.IsEnabled = reinforcementDefinitions;
             Options.DefinitionsPropertiesPlateCrackingCoefficients.IsEnabled = plateCrackingCoefficientDefinitions;
             Options.DefinitionsPropertiesPlateDesignCriteria.IsEnabled = plateDesignCriteriaDefinitions;
@@ -352,7 +352,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting
 
                 Options.ResultsSolverMessages.IsEnabled = solverWarningAndErrorMessagesExist;
 
-                Options.ResultsServiceNodalDisplacements.IsEnabled = nodeDisplacementResultsExist;
+                Options.ResultsEnvelopeNodalDisplacements.IsEnabled = nodeDisplacementResultsExist;
                 Options.ResultsEnvelopePlateFlexureReinforcement.IsEnabled = plateFlexureReinforcementResultsExist;
                 Options.ResultsEnvelopeStiffenerFlexureReinforcement.IsEnabled = stiffenerFlexureReinforcementResultsExist;
                 Options.ResultsEnvelopeStiffenerShearReinforcement.IsEnabled = stiffenerShearReinforcementResultsExist;
