@@ -330,7 +330,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting
             if(options.DefinitionsLoadsCombinations.IsChecked)
             {
                 var combinationsCount = storageModel.UltimateLoadCombinations.Count + storageModel.ServiceLoadCombinations.Count;
-                totalLines += ProcessCountAndGetTotalAddedLines(combinationsCount * Math.Min(1, storageModel.LoadCaseDefinitions.Count / 9), 3);
+                totalLines += ProcessCountAndGetTotalAddedLines(combinationsCount * Math.Max(1, storageModel.LoadCaseDefinitions.Count / 9), 3);
             }
         }
     }
