@@ -98,7 +98,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Solver.Contours
                 {
                     // With precision 5 the format is "F5", so 0.0000123 shows as "0.00001" instead
                     // of a row of zeros.
-                    legendItem.MinText = legendItem.MinValue.ToString(string.Format("F{0}", data.Parameters.DisplacementTranslationPrecision), CultureInfo.CurrentCulture);
+                    legendItem.MinText = legendItem.MinText.Length == 0 ? legendItem.MinText : legendItem.MinValue.ToString(string.Format("F{0}", data.Parameters.DisplacementTranslationPrecision), CultureInfo.CurrentCulture);
                     legendItem.MaxText = legendItem.MaxValue.ToString(string.Format("F{0}", data.Parameters.DisplacementTranslationPrecision), CultureInfo.CurrentCulture);
                 }
             }
