@@ -89,14 +89,13 @@ namespace MeldaZa.CoreAssets.DataExchange.DXF.Legacy
         }
 
         /// <summary>
-        /// Keeps only the leading run of digits, '.', '-', 'E' and 'e', so "1.5mm" parses as 1.5.
-        /// Unparsable or empty input yields 0 rather than an error; '+' stops the run, so "1e+3"
-        /// becomes "1e" and yields 0.
+        /// Keeps only the leading run of digits, '.', '-', '+', 'E' and 'e', so "1.5mm" parses as 1.5.
+        /// Unparsable or empty input yields 0 rather than an error; "1e+3" parses as 1000.
         /// </summary>
         public static double ParseDouble(string str)
         {
             str = new string(str.Trim()
-                              .TakeWhile(c => c == '.' || c == '-' || char.IsDigit(c) || c == 'E' || c == 'e')
+                              .TakeWhile(c => c == '.' || c == '-' || c == '+' || char.IsDigit(c) || c == 'E' || c == 'e')
                               .ToArray());
             double rtn;
             if (str.Length > 0 && double.TryParse(str, NumberStyles.Any, CultureInfo.InvariantCulture, out rtn))
@@ -167,9 +166,9 @@ namespace MeldaZa.CoreAssets.DataExchange.DXF.Legacy
                             switch (section)
                             {
                                 case SectionKind.Header:
-                                    // The header is read with isEndPossible false, so an immediate
-                                    // ENDSEC is stored as content instead of ending the section.
-                                    ReadSection(header, file, false);
+                                    // The header is read with isEndPossible true, so an immediate
+                                    // ENDSEC ends the section instead of being stored as content.
+                                    ReadSection(header, file, true);
                                     break;
                                 case SectionKind.Classes:
                                     ReadSection(classes, file);
