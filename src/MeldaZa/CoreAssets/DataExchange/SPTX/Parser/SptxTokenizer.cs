@@ -20,7 +20,8 @@ namespace MeldaZa.CoreAssets.DataExchange.SPTX.Parser
             Character.In(' ', '\t');
 
         private static readonly TextParser<TextSpan> NewLine =
-            Span.EqualTo(Environment.NewLine);
+            Superpower.Combinators.Or(Superpower.Combinators.Try(Span.EqualTo("\r\n")),
+                                      Span.EqualTo("\n"));
 
         private static readonly TextParser<TextSpan> Boolean =
             Superpower.Combinators.Or(Span.EqualToIgnoreCase("true"),

@@ -156,9 +156,9 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.Common
         /// </summary>
         public static readonly TextParser<char> BlankParser = Character.In(' ', '\t');
         /// <summary>
-        /// Uses the platform line ending, so on Windows a lone "\n" does not match this span.
+        /// Matches "\r\n" or a lone "\n", whatever the platform line ending.
         /// </summary>
-        public static readonly TextParser<TextSpan> NewLineSpanParser = Superpower.Parsers.Span.EqualTo(Environment.NewLine);
+        public static readonly TextParser<TextSpan> NewLineSpanParser = Superpower.Parsers.Span.EqualTo("\r\n").Try().Or(Superpower.Parsers.Span.EqualTo("\n"));
         /* BELOW PARSERS are TextLevel Parsers*/
         public static readonly TextParser<string> WordParser = (from start in Character.ExceptIn('"', ' ', '\n', '\r', '\t').AtLeastOnce()
                                                                 select new string(start));
