@@ -31,6 +31,10 @@ namespace MeldaZa.CoreAssets.DataExchange.SPTX.Serializer
             for (var i = 0; i < unknownNodes.Count; i++)
             {
                 var node1 = unknownNodes[i];
+                if (tableNodes.Contains(node1))
+                {
+                    ignoredIndexes[i] = true;
+                }
                 for (var j = i + 1; j < unknownNodes.Count; j++)
                 {
                     var node2 = unknownNodes[j];
