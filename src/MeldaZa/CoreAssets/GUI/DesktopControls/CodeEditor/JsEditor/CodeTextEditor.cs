@@ -35,6 +35,9 @@ public sealed class CodeTextEditor : TextEditor, INotifyPropertyChanged
     private readonly IntellisenseHandler intellisenseHandler;
     private readonly MergingDocumentationProvider documentationProvider = new();
     private readonly LocalVariablesDocumentation localVariablesDocumentation = new();
+    private DispatcherTimer realTimeTimer;
+    private Window parentWindow;
+    private bool isRendererInstalled;
 
     public IDialogService DialogService { get; set; } = new DialogService(new EditorSupport.ApplicationInfoProvider());
 
@@ -60,7 +63,7 @@ public sealed class CodeTextEditor : TextEditor, INotifyPropertyChanged
 
         // Foldings are rebuilt on a fixed two-second tick rather than on each edit, so fold
         // markers can lag typing by up to two seconds.
-        var realTimeTimer = new DispatcherTimer()
+        realTimeTimer = new DispatcherTimer()
         {
             Interval = TimeSpan.FromSeconds(2),
         };
@@ -219,11 +222,18 @@ public sealed class CodeTextEditor : TextEditor, INotifyPropertyChanged
 
     private void OnEditorLoaded(object sender, RoutedEventArgs e)
     {
+        realTimeTimer.Start();
+
         // The selection renderer and search panel are added in a deferred call, after the load
-        // pass.
+        // pass. The renderer is added once; the panel uninstalls itself on unload, so each load
+        // installs a new one.
         LayoutHelper.BeginInvokeOnApplicationThread(() =>
         {
-            TextArea.TextView.BackgroundRenderers.Add(new SelectionRenderer(TextArea, null));
+            if (!isRendererInstalled)
+            {
+                isRendererInstalled = true;
+                TextArea.TextView.BackgroundRenderers.Add(new SelectionRenderer(TextArea, null));
+            }
             SearchAndReplacePanel.Install(this);
         });
 
@@ -232,6 +242,7 @@ public sealed class CodeTextEditor : TextEditor, INotifyPropertyChanged
         var parent = Telerik.Windows.Controls.ParentOfTypeExtensions.ParentOfType<Window>(this);
         if (parent != null)
         {
+            parentWindow = parent;
             parent.StateChanged += ParentWindow_StateChanged;
             parent.Deactivated += ParentWindow_Deactivated;
             parent.Closed += ParentWindow_Closed;
@@ -241,6 +252,14 @@ public sealed class CodeTextEditor : TextEditor, INotifyPropertyChanged
     private void OnEditorUnloaded(object sender, RoutedEventArgs e)
     {
         intellisenseHandler.Close();
+        realTimeTimer.Stop();
+        if (parentWindow != null)
+        {
+            parentWindow.StateChanged -= ParentWindow_StateChanged;
+            parentWindow.Deactivated -= ParentWindow_Deactivated;
+            parentWindow.Closed -= ParentWindow_Closed;
+            parentWindow = null;
+        }
     }
 
     private void OnEditorMouseHoverStopped(object sender, MouseEventArgs e)
