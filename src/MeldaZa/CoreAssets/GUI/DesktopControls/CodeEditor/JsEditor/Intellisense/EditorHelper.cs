@@ -70,6 +70,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.JsEditor.Intellisens
                 return false;
             }
 
+            var leadingLength = currentLineText.Length - currentLineText.TrimStart().Length;
             currentLineText = currentLineText.Trim();
 
             string[] comments =
@@ -85,7 +86,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.JsEditor.Intellisens
             {
                 foreach (var comment in comments)
                 {
-                    if (currentLineText.IndexOf(comment, System.StringComparison.OrdinalIgnoreCase) >= offset)
+                    var commentIndex = currentLineText.IndexOf(comment, System.StringComparison.OrdinalIgnoreCase);
+                    if (commentIndex >= 0 && commentIndex < offset - 1 - leadingLength)
                     {
                         return true;
                     }
