@@ -104,7 +104,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.JsEditor
                 // leaves ParameterIndex unset.
                 var parameterIndex = callExpression.ChildNodes.ToList().IndexOf(node);
 
-                if (parameterIndex > 0)
+                if (parameterIndex > 0 && nodeInfo != null)
                 {
                     nodeInfo.ParameterIndex = parameterIndex - 1;
                 }
