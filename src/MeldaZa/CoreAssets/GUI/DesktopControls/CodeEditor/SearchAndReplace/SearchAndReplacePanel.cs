@@ -218,11 +218,11 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.SearchAndReplace
                using (textEditor.DeclareChangeBlock())
                {
                   textArea.Document.Replace(nextResult, replaceWith);
-                  // Advances at least one character even when the replacement is empty, so a
+                  // Advances one character when both the match and the replacement are empty, so a
                   // zero-length match cannot be found at the same offset forever. Starting past
                   // the inserted text also keeps it from being searched again: replacing "a" with
                   // "aa" at offset 5 resumes at 7.
-                  startOffset = nextResult.StartOffset + Math.Max(1, replaceWith.Length);
+                  startOffset = nextResult.StartOffset + (replaceWith.Length == 0 && nextResult.Length == 0 ? 1 : replaceWith.Length);
                }
                didReplaceCausingChange = true;
             }
