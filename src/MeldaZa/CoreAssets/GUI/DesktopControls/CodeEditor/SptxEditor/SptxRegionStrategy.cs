@@ -51,6 +51,11 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.SptxEditor
                 roots.Add(newItem);
         }
 
+        private static bool StartsWithToken(string text, string token)
+        {
+            return text.StartsWithIgnoreCase(token) && (text.Length == token.Length || !char.IsLetterOrDigit(text[token.Length]) && text[token.Length] != '_');
+        }
+
         private List<RegionInfo> CreateNewRegions(TextDocument document, out List<SptxRegionStartStackItem> codeTreeItems)
         {
             this.HeadSptxItems.Clear();
@@ -73,7 +78,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.SptxEditor
                 {
                     string input = document.GetText((ISegment) line);
                     string text = input.TrimStart(Array.Empty<char>());
-                    if (text.StartsWithIgnoreCase(TableStartToken))
+                    if (StartsWithToken(text, TableStartToken))
                     {
                         string name = text.Substring(TableStartToken.Length).Trim();
                         // Counts the leading whitespace so the item offset points at the token
@@ -84,7 +89,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.SptxEditor
                         stackedSptxItems.Push(newItem);
                         foundNamedBlock = true;
                     }
-                    else if (text.StartsWithIgnoreCase(BlockStartToken))
+                    else if (StartsWithToken(text, BlockStartToken))
                     {
                         string name = text.Substring(BlockStartToken.Length).Trim();
                         int startTokenLength = input.TakeWhile<char>(new Func<char, bool>(char.IsWhiteSpace)).Count<char>();
@@ -92,7 +97,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.SptxEditor
                         this.HandleNewItem(stackedSptxItems, codeTreeItems, newItem);
                         stackedSptxItems.Push(newItem);
                     }
-                    else if (text.StartsWithIgnoreCase(EndToken) && stackedSptxItems.Count > 0)
+                    else if (StartsWithToken(text, EndToken) && stackedSptxItems.Count > 0)
                     {
                         SptxRegionStartStackItem startedSptxItem = stackedSptxItems.Pop();
                         // Collects sections lying directly inside the root block (one level down),
