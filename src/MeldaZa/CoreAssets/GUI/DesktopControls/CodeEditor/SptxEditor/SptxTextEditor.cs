@@ -53,6 +53,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.SptxEditor
 		public static readonly DependencyProperty CodeTreeItemsProperty = SptxTextEditor.CodeTreeItemsPropertyKey.DependencyProperty;
 
 		private bool loadedOnce;
+		private DispatcherTimer dispatcherTimer;
 		private readonly FoldingManager foldingManager;
 		private readonly SptxTextColorizer textColorizer;
 
@@ -145,6 +146,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.SptxEditor
 			base.Options.ConvertTabsToSpaces = true;
 			base.Options.IndentationSize = 4;
 			base.Options.EnableTextDragDrop = true;
+			CodeTreeItems = new CustomObservableCollection<CodeTreeNode>();
 			base.Foreground = new SolidColorBrush(Color.FromRgb(0, 0, 0));
 			base.FontFamily = new FontFamily("Consolas, Courier");
 			// The folding manager must exist before the indent-line renderer that takes it.
@@ -359,10 +361,11 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.SptxEditor
 			// must be created only once.
 			if (loadedOnce)
 			{
+				dispatcherTimer.Start();
 				return;
 			}
 			sptxRegionStrategy = new SptxRegionStrategy(RootBlockName);
-			DispatcherTimer dispatcherTimer = new DispatcherTimer();
+			dispatcherTimer = new DispatcherTimer();
 			dispatcherTimer.Interval = TimeSpan.FromSeconds(0.5);
 			// Polls every 0.5 s; UpdateRegions returns early when regions are unchanged, so the
 			// tree and foldings are rebuilt only on a change.
@@ -379,6 +382,11 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.SptxEditor
 				base.TextArea.TextView.BackgroundRenderers.Add(new SelectionRenderer(base.TextArea, null));
 				searchAndReplacePanel = SearchAndReplacePanel.Install(this);
 			});
+		}
+
+		private void OnEditorUnloaded(object sender, RoutedEventArgs e)
+		{
+			dispatcherTimer?.Stop();
 		}
 
 		private void MyExecuteCollapseAllBlocksCommandCommand(object parameter)
@@ -642,6 +650,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.SptxEditor
 		{
 			base.PreviewMouseWheel += OnEditorPreviewMouseWheel;
 			base.Loaded += OnEditorLoaded;
+			base.Unloaded += OnEditorUnloaded;
 		}
 	}
 }
