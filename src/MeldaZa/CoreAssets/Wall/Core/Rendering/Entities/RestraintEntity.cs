@@ -265,6 +265,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Entities
 			// Blend state and model view are popped in reverse order of pushing; the render scope
 			// restores the rest on dispose.
 			context.PopBlendState();
+			context.EnableXOR(false);
 
 			prm.RenderContext.PopModelView();
 		}

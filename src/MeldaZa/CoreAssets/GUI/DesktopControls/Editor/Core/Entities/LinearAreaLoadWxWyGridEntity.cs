@@ -134,6 +134,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
 			DoDraw(scaleFactor, context);
 			
 			context.PopBlendState();
+			context.EnableXOR(false);
 
 			data.RenderContext.PopModelView();
 		}

@@ -84,6 +84,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
                 var factor = 1 / screenToWorld;
                 DoDraw(factor, context);
                 context.PopBlendState();
+                context.EnableXOR(false);
                 data.RenderContext.PopModelView();
             }
         }
