@@ -132,9 +132,24 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
 
 		public override object Clone()
 		{
-			// The clone constructor copies only base Entity data, so the clone has none of the
-			// properties set, including Editor, meshes and load data.
-			return new LinearAreaLoadWzArrowsEntity(this);
+			// The clone constructor copies only base Entity data, so the properties, including
+			// Editor, meshes and load data, are copied here.
+			return new LinearAreaLoadWzArrowsEntity(this)
+			{
+				BoundingBox = BoundingBox,
+				Editor = Editor,
+				PlateMesh = PlateMesh,
+				FullPlateMesh = FullPlateMesh,
+				ArrowsColor = ArrowsColor,
+				VisualOrder = VisualOrder,
+				CustomScale = CustomScale,
+				UniformAreaLoadWzValue = UniformAreaLoadWzValue,
+				LinearAreaLoad = LinearAreaLoad,
+				MaxAbsWzLoadValue = MaxAbsWzLoadValue,
+				YLocationOfZeroWz = YLocationOfZeroWz,
+				UniformAreaLoadLayerOffset = UniformAreaLoadLayerOffset,
+				LinearAreaLoadLayerOffset = LinearAreaLoadLayerOffset,
+			};
 		}
 
 		public override void Regen(RegenParams data)
