@@ -43,8 +43,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
         #region Constructors
 
         /// <summary>
-        /// Only this constructor assigns Editor, which Draw and Regen use to convert between screen
-        /// pixels and world units.
+        /// This constructor and the copy constructor assign Editor, which Draw and Regen use to
+        /// convert between screen pixels and world units.
         /// </summary>
         public LinearLoadEntity(EyeshotEditor editor) : base(System.Drawing.Color.Black, entityNatureType.Other)
         {
@@ -60,8 +60,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
         }
 
         /// <summary>
-        /// Points, color and vertices are copied only when the source is a LinearLoadEntity; the
-        /// scale, margin, render data and visual order keep their defaults.
+        /// Points, color, vertices, editor and render data are copied only when the source is a
+        /// LinearLoadEntity; the scale, margin and visual order keep their defaults.
         /// </summary>
         public LinearLoadEntity(Entity another) : base(another)
         {
@@ -71,6 +71,9 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
                 this.EndPoint = linearLoadEntity.EndPoint;
                 this.Color = linearLoadEntity.Color;
                 this.Vertices = another.Vertices;
+                this.Editor = linearLoadEntity.Editor;
+                this.RenderData = linearLoadEntity.RenderData;
+                this.SharedRenderData = linearLoadEntity.SharedRenderData;
             }
         }
 
