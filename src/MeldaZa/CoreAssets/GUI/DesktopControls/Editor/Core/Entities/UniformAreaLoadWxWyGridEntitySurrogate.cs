@@ -36,7 +36,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
                 WxLoadValue, WyLoadValue)
             {
                 ArrowColor = ArrowColor,
-                ArrowScale = ArrowScale
+                ArrowScale = ArrowScale,
+                VisualOrder = VisualOrder
             };
             // Runs after construction so base entity data overrides nothing set above.
             CopyDataToObject(uniformAreaLoadWxWyEntity);
