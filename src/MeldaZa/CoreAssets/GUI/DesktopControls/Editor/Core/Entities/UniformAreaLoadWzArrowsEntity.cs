@@ -54,6 +54,19 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
         public UniformAreaLoadWzArrowsEntity(Entity another)
             : base(another)
         {
+            var source = another as UniformAreaLoadWzArrowsEntity;
+            if (source != null)
+            {
+                BoundingBox = source.BoundingBox;
+                Editor = source.Editor;
+                PlateMesh = source.PlateMesh;
+                ArrowsColor = source.ArrowsColor;
+                VisualOrder = source.VisualOrder;
+                CustomScale = source.CustomScale;
+                WzLoadValue = source.WzLoadValue;
+                MaxAbsWzLoadValue = source.MaxAbsWzLoadValue;
+                LayerOffset = source.LayerOffset;
+            }
         }
 
         public UniformAreaLoadWzArrowsEntity(SerializationInfo info, StreamingContext context)
