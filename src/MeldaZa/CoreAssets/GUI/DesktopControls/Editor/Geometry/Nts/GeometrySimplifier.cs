@@ -77,7 +77,7 @@ public static class GeometrySimplifier
         return lineString.Factory.CreateLineString(retainCoordinates.ToArray());
     }
     /// <summary>
-    /// Returns null if the shell simplifies to nothing, and Polygon.Empty if it keeps fewer than 3
+    /// Returns null if the shell simplifies to nothing, and Polygon.Empty if it keeps fewer than 4
     /// coordinates. Holes that vanish are dropped.
     /// </summary>
     public static Polygon RemoveCollinearVertices(Polygon polygon, double areaThreshold = DefaultAreaThreshold)
@@ -96,13 +96,13 @@ public static class GeometrySimplifier
         {
             LineString hole = polygon.InteriorRings[i];
             hole = RemoveCollinearVertices(hole, areaThreshold);
-            if (hole != null && !hole.IsEmpty)
+            if (hole != null && hole.NumPoints >= 4)
             {
                 holes.Add(hole);
             }
         }
 
-        if (shell.Coordinates.Length < 3)
+        if (shell.Coordinates.Length < 4)
         {
             return Polygon.Empty;
         }
