@@ -35,12 +35,12 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Nts
             if (closestPointOnLine == null)
                 return null;
 
-            // The foot point is used only when it is nearer than the segment distance, which holds
+            // The foot point is used only when it is not nearer than the segment distance, which holds
             // only if it lies inside the segment; otherwise the nearer endpoint wins.
-            if (CoordinateComparer.IsLess(point.Distance(closestPointOnLine), distanceToSegment.Value))
+            if (!CoordinateComparer.IsLess(point.Distance(closestPointOnLine), distanceToSegment.Value))
                 return closestPointOnLine;
 
-            if (CoordinateComparer.IsLess(startPoint.Distance(point), distanceToSegment.Value))
+            if (!CoordinateComparer.IsLess(distanceToSegment.Value, startPoint.Distance(point)))
                 return startPoint;
 
             return endPoint;
