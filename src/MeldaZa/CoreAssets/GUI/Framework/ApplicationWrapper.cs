@@ -123,11 +123,12 @@ namespace MeldaZa.CoreAssets.GUI.Framework
         public void InvalidateResources()
         {
             // The sources are copied with ToList before the loop because adding to the collection
-            // while enumerating it would throw. The existing entries stay, so the list ends up
-            // with a second copy of each one.
-            foreach (var item in application.Resources.MergedDictionaries.Select(item => item.Source).ToList())
+            // while enumerating it would throw. Each existing entry is removed and replaced by a
+            // fresh copy loaded from the same source.
+            foreach (var item in application.Resources.MergedDictionaries.ToList())
             {
-                application.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = item });
+                application.Resources.MergedDictionaries.Remove(item);
+                application.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = item.Source });
             }
         }
         /// <summary>
