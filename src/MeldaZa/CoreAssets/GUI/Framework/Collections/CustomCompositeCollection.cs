@@ -28,6 +28,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Collections
             {
                 // A reset of either source rebuilds from both, restoring first-then-second order.
                 case NotifyCollectionChangedAction.Reset:
+                case NotifyCollectionChangedAction.Replace:
                     Clear();
                     MyAddSubCollections();
                     break;
