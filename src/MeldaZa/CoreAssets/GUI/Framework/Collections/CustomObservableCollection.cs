@@ -429,6 +429,8 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Collections
             // Clearing an empty collection raises nothing.
             if (Count <= 0) return; //nothing to remove
             RaiseCollectionChanging(NotifyCollectionChangedAction.Reset, default, default(int?));
+            foreach (var item in Items)
+                UnregisterEvents(item);
             base.ClearItems();
             RaiseCollectionChanged(NotifyCollectionChangedAction.Reset, default, default(int?));
         }
@@ -455,6 +457,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Collections
 
             RaiseCollectionChanging(NotifyCollectionChangedAction.Replace, item, oldItem, index);
             base.SetItem(index, item);
+            UnregisterEvents(oldItem);
             RaiseCollectionChanged(NotifyCollectionChangedAction.Replace, item, oldItem, index);
         }
 
@@ -465,6 +468,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Collections
 
             RaiseCollectionChanging(NotifyCollectionChangedAction.Remove, oldItem, index);
             base.RemoveItem(index);
+            UnregisterEvents(oldItem);
             RaiseCollectionChanged(NotifyCollectionChangedAction.Remove, oldItem, index);
         }
 
@@ -492,6 +496,14 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Collections
             if (!DisposeRemovedItems) return;
             if (item is IDisposable disposable)
                 disposable.Dispose();
+        }
+
+        private void UnregisterEvents(T item)
+        {
+            if (item is INotifyPropertyChanged changed)
+                changed.PropertyChanged -= Item_PropertyChanged;
+            if (item is INotifyPropertyChanging changing)
+                changing.PropertyChanging -= Item_PropertyChanging;
         }
 
         private void RegisterEvents()
