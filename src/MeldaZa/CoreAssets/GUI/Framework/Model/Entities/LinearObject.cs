@@ -66,10 +66,10 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Model.Entities
         {
             Guard.RequireNotNull(linearObject, nameof(linearObject), Component.GUIFramework, "{B859F130-8F57-481D-BC50-43E771F1F251}");
 
-            // Fields are written directly, so copying the endpoints raises no undo or change
-            // notifications.
-            this.startPoint = linearObject.StartPoint;
-            this.endPoint = linearObject.EndPoint;
+            // Endpoints are assigned through the properties, so copying them is recorded for undo
+            // and raises change notifications.
+            this.StartPoint = linearObject.StartPoint;
+            this.EndPoint = linearObject.EndPoint;
 
             // Segment must be rebuilt whenever an endpoint changes, or it would still describe the
             // old line.
