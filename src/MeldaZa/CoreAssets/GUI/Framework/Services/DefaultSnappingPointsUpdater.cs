@@ -25,9 +25,10 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Services
             CoreUtilities.Guard.RequireNotNull(snappingProvider, "snappingProvider", MeldaZa.CoreAssets.Infrastructure.Exceptions.Component.GUI, "{D152A9E0-5B25-46EA-B13E-E64ADCDA327C}");
             CoreUtilities.Guard.RequireNotNull(mainModel, "mainModel", MeldaZa.CoreAssets.Infrastructure.Exceptions.Component.GUI, "{B22590D2-4379-4B0E-ABB3-5708E2D91977}");
             
-            // Only segment data is cleared here; point data is appended onto whatever the provider
-            // already holds. Repeated calls therefore accumulate model points.
+            // Segment and point data are cleared here, so repeated calls replace the model points
+            // rather than accumulate them.
             snappingProvider.SnappingSegmentData.Clear();
+            snappingProvider.SnappingPointData.Clear();
             snappingProvider.SnappingPointData.AddRange(mainModel.PrepareAllModelSnapPoints());
 
             // Each model edge is copied into a new SnappingSegmentData, carrying its source
