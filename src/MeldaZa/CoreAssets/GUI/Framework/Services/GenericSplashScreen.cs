@@ -119,6 +119,11 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Services
 
         private void ShowImpl()
         {
+            if (this.closed)
+            {
+                return;
+            }
+
             try
             {
                 this.InitWindow();
@@ -159,7 +164,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Services
                 ShowInTaskbar = false,
                 WindowStartupLocation = WindowStartupLocation.CenterScreen,
                 ResizeMode = ResizeMode.NoResize,
-                IsHitTestVisible = false,
+                IsHitTestVisible = true,
                 SizeToContent = SizeToContent.WidthAndHeight,
                 Content = this.ImageFromStream(source)
             };
