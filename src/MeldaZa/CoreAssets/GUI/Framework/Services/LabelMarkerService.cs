@@ -123,6 +123,8 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Services
             // The position and text are stored before the configured check, unlike the two-point
             // overload which stores nothing when unconfigured.
             this.currentPosition = position;
+            this.currentStartPoint = null;
+            this.currentEndPoint = null;
             this.currentText = text;
 
             if (this.isConfigured == false)
