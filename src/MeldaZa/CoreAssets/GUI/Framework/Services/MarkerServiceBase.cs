@@ -102,6 +102,10 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Services
             // Point3D equality is exact, so oldPosition must equal the stored key exactly. The
             // entry moves to the end of the list with its new key.
             var itemToUpdate = this.currentMarkers.FirstOrDefault(item => item.Key == oldPosition);
+            if (itemToUpdate.Value == null)
+            {
+                return;
+            }
 
             this.currentMarkers.Remove(itemToUpdate);
 
