@@ -69,7 +69,10 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Services
 
                     // Redraws to apply the color, but an existing drawing result keeps its
                     // LineColor; only a newly created one takes the new color.
-                    this.MyRedraw();
+                    if (this.isConfigured)
+                    {
+                        this.MyRedraw();
+                    }
                 }
             }
         }
