@@ -128,9 +128,8 @@ namespace MeldaZa.CoreAssets.GUI.Framework
                                            bool defaultValue,
                                            out bool value)
     {
-      // ReadBoolean returns true whenever the text it gets parses as a Boolean. The default it
-      // passes down is itself such text, so this branch runs only for text that is stored but
-      // unparseable.
+      // ReadBoolean returns false both for a key the user store does not hold and for stored text
+      // that does not parse. Either way the application value is looked up under its own key.
       if (!ReadBoolean(key, defaultValue, UserSettingProvider, out value))
       {
         ReadBoolean(defaultSettingKey, defaultValue, ApplicationSettingProvider, out value);
@@ -401,9 +400,9 @@ namespace MeldaZa.CoreAssets.GUI.Framework
       {
         var defaultValueString = defaultValue.ToString(CultureInfo.InvariantCulture);
         string resultString;
-        ReadString(key, defaultValueString, settingsProvider, out resultString);
+        var found = ReadString(key, defaultValueString, settingsProvider, out resultString);
         if (bool.TryParse(resultString, out resultValue))
-          return true;
+          return found;
         else
         {
           resultValue = defaultValue;
