@@ -9,7 +9,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Tools
     /// <summary>
     /// Base class for creation/edition tools.
     /// </summary>
-    public sealed class EditionToolBaseForAssignment : EditionToolBase
+    public class EditionToolBaseForAssignment : EditionToolBase
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="EditionToolBaseForAssignment"/> class.
