@@ -278,8 +278,8 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Tools.Geometry.DrawLinearObject
     /// <summary>
     /// Rejects a new line that partly overlaps an existing one. It fires only when one new endpoint
     /// lies on the existing segment without coinciding with either of its ends, and the other new
-    /// endpoint also passes the point-on-segment test against the existing line's endpoints. A new
-    /// line that merely starts or ends at an existing line's end does not trigger this branch.
+    /// endpoint lies on the existing line, inside or beyond the segment. A new line that merely
+    /// starts or ends at an existing line's end, or branches off it, does not trigger this branch.
     /// </summary>
     private static bool MyIsCollinearWithExistingLine(Point logicalStartPoint, Point logicalEndPoint, LinearObject linearObject)
     {
@@ -293,14 +293,14 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Tools.Geometry.DrawLinearObject
         return false;
       }
 
-      var isLogStartPointOutsideLinearObject = SegmentGeometry.IsPointOnSegment(linearObject.StartPoint, linearObject.EndPoint, logicalStartPoint);
-      var isLogEndPointOutsideLinearObject = SegmentGeometry.IsPointOnSegment(linearObject.StartPoint, linearObject.EndPoint, logicalEndPoint);
+      var isLogStartPointOnLinearObjectLine = SegmentGeometry.IsPointOnLine(linearObject.Segment, logicalStartPoint);
+      var isLogEndPointOnLinearObjectLine = SegmentGeometry.IsPointOnLine(linearObject.Segment, logicalEndPoint);
 
       var isLogStartPointAndLinearObjectPointEqual = PointsConverter.ArePointsNear(logicalStartPoint, linearObject.StartPoint) || PointsConverter.ArePointsNear(logicalStartPoint, linearObject.EndPoint);
       var isLogEndPointAndLinearObjectPointEqual = PointsConverter.ArePointsNear(logicalEndPoint, linearObject.StartPoint) || PointsConverter.ArePointsNear(logicalEndPoint, linearObject.EndPoint);
 
-      if (isLogicalStartPointOnExistingLine && !isLogStartPointAndLinearObjectPointEqual && isLogEndPointOutsideLinearObject ||
-          isLogicalEndPointOnExistingLine && !isLogEndPointAndLinearObjectPointEqual && isLogStartPointOutsideLinearObject)
+      if (isLogicalStartPointOnExistingLine && !isLogStartPointAndLinearObjectPointEqual && isLogEndPointOnLinearObjectLine ||
+          isLogicalEndPointOnExistingLine && !isLogEndPointAndLinearObjectPointEqual && isLogStartPointOnLinearObjectLine)
       {
         return true;
       }
