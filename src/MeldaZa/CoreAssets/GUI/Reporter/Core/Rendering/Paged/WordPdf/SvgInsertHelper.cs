@@ -93,10 +93,10 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
     public Size ComputeDrawingSize(double scaleFactor, bool useWidthForHeight = false)
     {
       var ps = Builder.PageSetup;
-      // Both branches pick the page's short side for width and long side for height only when
-      // Orientation agrees with the page dimensions; the values come straight from PageSetup.
-      double width  = ps.Orientation == Orientation.Portrait ? ps.PageWidth : ps.PageHeight;
-      double height = ps.Orientation == Orientation.Landscape ? ps.PageHeight : ps.PageWidth;
+      // Width and height come straight from PageSetup, whose page sides already follow the
+      // orientation.
+      double width  = ps.PageWidth;
+      double height = ps.PageHeight;
       double svgWidth  = (width - ps.LeftMargin - ps.RightMargin) * scaleFactor;
       // the SVG drawings contain too much white space around them. Thus I estimated that
       // ~70% of the max height available is in fact suitable as max SVG height.
