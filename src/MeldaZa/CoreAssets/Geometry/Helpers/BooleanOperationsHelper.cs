@@ -770,7 +770,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
             if (points == null)
                 return false;
 
-            return SqlGeometryHelper.IsAreaValid(points.SqlGeometry).GetValueOrDefault();
+            return SqlGeometryHelper.IsAreaValid(points.SqlGeometry) == false;
         }
 
         #endregion
@@ -870,10 +870,11 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
 
                 if (ArePointsNear(currentPoint, nextPoint, 1))
                 {
-                    // The neighbour is removed before i so that i still points at the tip when the
-                    // neighbour lies after it.
-                    points.RemoveAt(nextIntPointIndex);
-                    points.RemoveAt(i);
+                    // The higher index is removed first so that the lower index still points at
+                    // the same point.
+                    points.RemoveAt(Math.Max(nextIntPointIndex, i));
+                    points.RemoveAt(Math.Min(nextIntPointIndex, i));
+                    i = Math.Min(i, points.Count);
                 }
 
                 // Fewer than three points can no longer form a closed path, so the scan stops
