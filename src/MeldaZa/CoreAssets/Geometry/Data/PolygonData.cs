@@ -82,7 +82,7 @@ namespace MeldaZa.CoreAssets.Geometry.Data
         /// <summary>
         /// True when every turn of the outline goes the same way.
         /// </summary>
-        public bool IsConvex => GeometryHelper.IsConvexPolygon(points2D.Take(Math.Max(0, points2D.Count - 1)).ToList());
+        public bool IsConvex => GeometryHelper.IsConvexPolygon(points2D);
 
         public BoundingBoxData BoundingBoxData => boundingBoxData ??= new BoundingBoxData(points2D);
 

@@ -739,7 +739,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
                 // The sign of the turn at vertex2, formed with its neighbours.
                 var icross = Math.Sign((v1X * v2Y) - (v1Y * v2X));
 
-                if (iCrossNullable == null)
+                if (iCrossNullable == null && icross != 0)
                 {
                     iCrossNullable = icross;
                 }
@@ -1433,7 +1433,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
             {
                 result.Add(firstPoint);
                 result.Add(new Point3D(firstPoint.X + lineAxisOffset, firstPoint.Y, firstPoint.Z));
-                result.Add(new Point3D(firstPoint.X + lineAxisOffset, firstPoint.Y, secondPoint.Z));
+                result.Add(new Point3D(firstPoint.X + lineAxisOffset, secondPoint.Y, secondPoint.Z));
                 result.Add(secondPoint);
                 result.Add(firstPoint);
             }
