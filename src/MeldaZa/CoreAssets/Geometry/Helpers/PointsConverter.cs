@@ -223,7 +223,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
         }
 
         /// <summary>
-        /// Coordinates are truncated onto the grid by ScaleToLong, so points closer than one grid
+        /// Coordinates are rounded onto the grid by ScaleToLong, so points closer than one grid
         /// step may become equal.
         /// </summary>
         internal static List<IntPoint> FromClipperPoints(IReadOnlyCollection<Point> points)
@@ -279,15 +279,14 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
 
         public static long ScaleToLong(double a)
         {
-            // The cast truncates toward zero instead of rounding. With Scale 1000, 1.2349 becomes
-            // 1234 and -1.2349 becomes -1234. Round the value first if the nearest grid step is
-            // needed.
-            return (long)(a * Scale);
+            // The value is rounded to the nearest grid step before the cast. With Scale 1000,
+            // 1.2349 becomes 1235 and -1.2349 becomes -1235.
+            return (long)Math.Round(a * Scale);
         }
 
         public static double ScaleToDouble(long a)
         {
-            // This is the inverse of ScaleToLong, but any fraction that truncation dropped is not
+            // This is the inverse of ScaleToLong, but any fraction that rounding dropped is not
             // restored. With Scale 1000, 1234 becomes 1.234.
             return ((double)a / Scale);
         }

@@ -48,7 +48,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
             Guard.RequireNotNull(intPoints, nameof(intPoints), Component.Geometry, "{B5602C1A-C671-4A74-B573-137A8D8D1AB6}");
             // Results of clipping get an undefined polygon type because the original type cannot
             // be recovered.
-            return new PolygonData((IEnumerable<Point3D>)PointsConverter.FromClipperPoints(intPoints), PolygonType.Undefined);
+            return new PolygonData(PointsConverter.FromClipperPoints((IEnumerable<IntPoint>)intPoints), PolygonType.Undefined);
         }
     }
 }
