@@ -104,6 +104,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
                         continue;
                     }
                     newP2Points.Add(p2A);
+                    existingP2Points.Add(p2A);
                     foundRefinement = true;
                 }
                 AddPointsToPolygonInCorrectOrder(newP2Points, p1, p1A, i);
