@@ -462,8 +462,7 @@ namespace MeldaZa.CoreAssets.Infrastructure.Helpers
                     propertyInfo = type.GetProperty(propertyName);
                     item = propertyInfo.GetValue(item, null);
                     // For an indexed segment, propertyInfo stays the collection property, so
-                    // writing at the last segment replaces the whole collection on its owner
-                    // rather than one element.
+                    // writing at the last segment goes through the collection's indexer.
                     item = ((System.Collections.IList)item)[index];
                 }
                 else
@@ -474,7 +473,14 @@ namespace MeldaZa.CoreAssets.Infrastructure.Helpers
 
                 if (name == paths.Last())
                 {
-                    propertyInfo.SetValue(result, value, null);
+                    if (indexer && IsIndexProperty(name))
+                    {
+                        ((System.Collections.IList)propertyInfo.GetValue(result, null))[ExtractIndex(name)] = value;
+                    }
+                    else
+                    {
+                        propertyInfo.SetValue(result, value, null);
+                    }
                 }
 
                 // if there is no value for a part of the chain the value can not be invoked
@@ -546,9 +552,8 @@ namespace MeldaZa.CoreAssets.Infrastructure.Helpers
                 throw new ArgumentNullException("methodName");
             }
 
-            // GetMethod with only a name throws AmbiguousMatchException when the type has
-            // overloads of that name.
-            return item.GetType().GetMethod(methodName) != null;
+            // Any public method with that name counts, including overloaded ones.
+            return item.GetType().GetMethods().Any(m => string.Equals(m.Name, methodName, StringComparison.Ordinal));
         }
 
         /// <summary>
