@@ -167,10 +167,9 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Entities
         {
             if (this.Start != this.End)
             {
-                // Start and End are cloned as min and max without sorting, so for lines running in
-                // negative directions min may hold larger coordinates than max.
-                min = (Point3D)this.Start.Clone();
-                max = (Point3D)this.End.Clone();
+                // Start and End are sorted per component so min never holds larger coordinates than max.
+                min = new Point3D(Math.Min(this.Start.X, this.End.X), Math.Min(this.Start.Y, this.End.Y), Math.Min(this.Start.Z, this.End.Z));
+                max = new Point3D(Math.Max(this.Start.X, this.End.X), Math.Max(this.Start.Y, this.End.Y), Math.Max(this.Start.Z, this.End.Z));
             }
             else
             {
@@ -206,9 +205,23 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Entities
         /// <returns>A new object that is a copy of this instance.</returns>
         public override object Clone()
         {
-            // Only editor, start and end are copied; render types, colors, offset, scale, order
-            // and cross settings are reset on the clone.
-            return new RestraintEntity(this.Editor, this.Start, this.End);
+            // Editor, start, end, render types, colors, offset, scale, order and cross settings
+            // are copied to the clone.
+            var clone = new RestraintEntity(this.Editor, this.Start, this.End)
+            {
+                Position = (Point3D)this.Position?.Clone(),
+                Offset = this.Offset,
+                VisualOrder = this.VisualOrder,
+                SpringColor = this.SpringColor,
+                CustomScale = this.CustomScale,
+                NumberOfCrosses = this.NumberOfCrosses,
+                Color = this.Color,
+                ColorMethod = this.ColorMethod
+            };
+            clone._crossSize = this._crossSize;
+            clone._bearingCrossType = this._bearingCrossType;
+            clone._renderTypes.AddRange(this._renderTypes);
+            return clone;
         }
 
         /// <summary>
