@@ -106,7 +106,8 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Entities
                 Thickness = stiffenerAnother.Thickness;
                 MaterialName = stiffenerAnother.MaterialName;
                 EdgesColor = EdgesColor;
-                Vertices = another.Vertices;
+                Editor = stiffenerAnother.Editor;
+                Vertices = (Point3D[])another.Vertices?.Clone();
                 Triangles = another.Triangles;
                 VisualOrder = stiffenerAnother.VisualOrder;
             }
