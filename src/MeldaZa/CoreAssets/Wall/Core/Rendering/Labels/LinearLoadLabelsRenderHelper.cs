@@ -51,8 +51,8 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Labels
 				if(renderData!=null)
 					labelsRenderer.DrawLabels(sharedData,renderData,GetLabelOffset(item));
 			}
-			// Calls the base render after the labels; unlike the other helpers no blend state is
-			// popped here.
+			Context.PopBlendState();
+			// Calls the base render after the labels, once the blend state is popped.
 			base.Render();
 		}
 		void CreateRenderer()
