@@ -86,14 +86,14 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering
                 double zOrder;
                 if (plate.IsOpening() && IsPlateSelected(p.Index))
                 {
-                    // Added to the current z, so z grows on every pass while the plate stays
-                    // selected.
-                    zOrder = entity.Vertices[0].Z + plateShift;
+                    // Added to the plate's own stacking offset, so z stays fixed while the plate
+                    // stays selected.
+                    zOrder = zVisualOrder + plateShift;
                     refreshed = UpdateEntityProperties(entity, zOrder, LDefaultSlabSelectionColor, 2, LSelectedOpening);
                 }
                 else if (plate.IsSolid() && IsSlabSelected(p.Index))
                 {
-                    zOrder = entity.Vertices[0].Z + plateShift;
+                    zOrder = zVisualOrder + plateShift;
                     refreshed = UpdateEntityProperties(entity, zOrder, LDefaultSlabSelectionColor, 2, LSelectedSlab);
                 }
                 else if (plate.IsOpening())
