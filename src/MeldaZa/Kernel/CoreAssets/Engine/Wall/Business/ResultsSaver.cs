@@ -438,11 +438,10 @@ namespace MeldaZa.Kernel.CoreAssets.Engine.Wall.Business {
 
                     StorageProxy.Instance.WriteData((int)FileIdentifiers.StiffenersInternalForces, (short)(j + 1));
                     StorageProxy.Instance.WriteData((int)FileIdentifiers.StiffenersInternalForces, (short)(le.EndNodeIndex + 1));
-                    // The end-node entry is filled from StartForces as well, so both ends of a
-                    // stiffener carry identical values.
+                    // The end-node entry is filled from EndForces.
                     f = new float[] {
-                        stiffenerInternalForce.StartForces.Nx, stiffenerInternalForce.StartForces.Vy, stiffenerInternalForce.StartForces.Vz,
-                        stiffenerInternalForce.StartForces.Tx, stiffenerInternalForce.StartForces.BMy, stiffenerInternalForce.StartForces.BMz
+                        stiffenerInternalForce.EndForces.Nx, stiffenerInternalForce.EndForces.Vy, stiffenerInternalForce.EndForces.Vz,
+                        stiffenerInternalForce.EndForces.Tx, stiffenerInternalForce.EndForces.BMy, stiffenerInternalForce.EndForces.BMz
                     };
                     StorageProxy.Instance.WriteData((int)FileIdentifiers.StiffenersInternalForces, f);
                 }
@@ -596,10 +595,10 @@ namespace MeldaZa.Kernel.CoreAssets.Engine.Wall.Business {
             StorageProxy.Instance.WriteData((int)FileIdentifiers.PlateFlexureReinforcementEnvelopes, (short)areaElCount);
             for (int i = 0; i < areaElCount; i++) {
                 PlateFlexureReinforcementEnvelope plateFlexureReinEnvelope = results.PlateFlexureReinforcementEnvelopes[i];
-                // The first two shorts both hold DesignStatus_h. The combination indexes follow,
+                // The first two shorts hold DesignStatus_h and DesignStatus_v. The combination indexes follow,
                 // 1-based, and then the curtain count.
                 short[] s = new short[] {
-                    (short)plateFlexureReinEnvelope.DesignStatus_h,(short)plateFlexureReinEnvelope.DesignStatus_h,
+                    (short)plateFlexureReinEnvelope.DesignStatus_h,(short)plateFlexureReinEnvelope.DesignStatus_v,
                     (short)(plateFlexureReinEnvelope.CombinationIndex_h+1),(short)(plateFlexureReinEnvelope.CombinationIndex_v+1),
                     (short)plateFlexureReinEnvelope.NumCurtains
                 };
