@@ -1036,7 +1036,7 @@ namespace MeldaZa.Kernel.CoreAssets.Engine.Wall.Business
                 }
                 writeLines("{0}{1}{2,5} {3,-8} {4,5} {5,5} {6,10:f2}" + "\n",
                     liner1, liner2,
-                    i + 1, direction, startNodeNumber, endNodeNumber, length);
+                    i + 1, direction, startNodeNumber + 1, endNodeNumber + 1, length);
             }
             writeLines("\n");
             putSeparatingLine("\n{0}STIFFENER ELEMENT ASSIGNMENTS:", liner1);
@@ -1094,7 +1094,7 @@ namespace MeldaZa.Kernel.CoreAssets.Engine.Wall.Business
                         zSupport = "Load applied";
 
                     writeLines("{0}{1,5} {2,6} {3,6} {4,-14} {5,-14} {6,-12}" + "\n",
-                        liner3, nodeIndex + 1, xIndex, yIndex, xSupport, ySupport, zSupport);
+                        liner3, nodeIndex + 1, xIndex + 1, yIndex + 1, xSupport, ySupport, zSupport);
                 }
             }
         }
@@ -1582,7 +1582,7 @@ namespace MeldaZa.Kernel.CoreAssets.Engine.Wall.Business
                         }
                         desPlusStr = designCombination(reinfo.CombinationIndex_v);
                         str1 =
-                            $@"                {{0,10}} {{1,12:{"e4"}}} {{2,12:{"e4"}}} {{3,-8}} {{4,10:{"e2"}}} {{5,5:f2}}";
+                            $@"                {{0,10}} {{1,12:{"e4"}}} {{2,12:{"e4"}}} {{3,-8}} {{4,10:{"e2"}}} {{5,5:f2}}{{6}}";
                         str1 = string.Format(str1, $@"  Vertical", reinfo.Mu_v, reinfo.Pu_v, desPlusStr,
                             reinfo.AreaOfSteel_v, reinfo.RatioOfSteel_v,
                             tie);
