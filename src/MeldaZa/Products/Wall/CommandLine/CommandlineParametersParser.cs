@@ -49,9 +49,10 @@ namespace MeldaZa.Products.Wall.CommandLine
         }
 
         /// <summary>
-        /// Returns true only when parsing had no errors and the input file exists. Usage text is
-        /// printed on any error, on a missing input or on a help request, so callers need print
-        /// nothing more on false. result is always assigned, even when the method returns false.
+        /// Returns true only when parsing had no errors, no unknown parameter was given and the
+        /// input file exists. Usage text is printed on any error, on an unknown parameter, on a
+        /// missing input or on a help request, so callers need print nothing more on false.
+        /// result is always assigned, even when the method returns false.
         /// </summary>
         public static bool TryParseOptions(string[] args, out CliOptions result)
         {
@@ -133,7 +134,7 @@ namespace MeldaZa.Products.Wall.CommandLine
             var isHelpCall = CommandlineParametersParser.IsHelpRequestOnly(args) || commandLineParserResult.HelpCalled;
 
             // paramters validation
-            if (commandLineParserResult.HasErrors || !isInputFileExisting || isHelpCall)
+            if (commandLineParserResult.HasErrors || !isInputFileExisting || isHelpCall || !string.IsNullOrWhiteSpace(unknownParameter))
             {
                 // On a help call the parser result is withheld, so a bare "-h" prints no "required
                 // input" or "file missing" errors, only usage.
@@ -141,7 +142,7 @@ namespace MeldaZa.Products.Wall.CommandLine
             }
 
             result = options;
-            return !commandLineParserResult.HasErrors && isInputFileExisting;
+            return !commandLineParserResult.HasErrors && isInputFileExisting && string.IsNullOrWhiteSpace(unknownParameter);
         }
 
         public static void ShowBanner()
