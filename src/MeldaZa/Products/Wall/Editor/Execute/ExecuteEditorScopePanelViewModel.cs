@@ -317,6 +317,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 
 				if (Math.Abs(oldValue - value) > 0.001)
 				{
+					Project.Model.SolverOptions.MaximumMeshSize = oldValue;
 					// Unlike the other options, this one regenerates the mesh inside the undoable
 					// command, so undo restores both the size and the mesh.
 					using (Services.UndoManagerScopeService.DisableAnalyticalChangesDetection(true))
