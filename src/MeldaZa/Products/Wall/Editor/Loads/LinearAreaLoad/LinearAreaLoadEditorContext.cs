@@ -281,12 +281,12 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
             get => _bottomWz;
             set
             {
-                if (AreEqual(_bottomWz, value))
+                if (value.HasValue && !TryValidateLoad(value.Value))
                 {
                     return;
                 }
 
-                if (value.HasValue && !TryValidateLoad(value.Value))
+                if (AreEqual(_bottomWz, value))
                 {
                     return;
                 }
@@ -510,7 +510,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
                         {
                             // Null form fields keep the assignment's own values, so plates with
                             // differing values keep them.
-                            result = RefreshServiceFromEditorContext(assignment);
+                            result |= RefreshServiceFromEditorContext(assignment);
 
                             if (LinearAreaLoadHelper.HasOnlyZeroComponents(assignment))
                             {
