@@ -374,7 +374,7 @@ internal class PointLoadEditorContext : NotifyPropertyChangedObjectWithValidatio
 	public void SetAutoApply(bool value)
 	{
 		autoApply = value;
-		ResetLoads();
+		ResetLoads(true);
 	}
 
 	/// <summary>
