@@ -349,9 +349,9 @@ namespace MeldaZa.Products.Wall.Editor.Loads.UniformAreaLoad
         {
             _areLoadsApplicable = applicable;
 
-            // Resetting after the flag is set can write zeros to the current selection when
-            // auto-apply has just been turned on.
-            ResetConfiguration();
+            // Resets only the shown values, so the zeros are never written to the current
+            // selection.
+            ResetConfiguration(true);
         }
 
         public bool ApplyLoadsToSelection(IList<ShapeModel> slabs)
