@@ -109,7 +109,7 @@ namespace MeldaZa.Products.Wall.Editor.Nodes
 
                 // The result of the tolerance check gates the move below; the value is stored
                 // either way.
-                var changed = this.Project.Model.Units.Metadata.DimensionStructureFormatter.IsWithinTolerance(this.singleSelectedNodeXPosition, value);
+                var changed = !this.Project.Model.Units.Metadata.DimensionStructureFormatter.IsWithinTolerance(this.singleSelectedNodeXPosition, value);
                 this.SetProperty(ref this.singleSelectedNodeXPosition, value);
 
                 // Only a user edit on a valid form moves nodes; updates from the selection never
@@ -132,7 +132,7 @@ namespace MeldaZa.Products.Wall.Editor.Nodes
                     return;
                 }
 
-                var changed = this.Project.Model.Units.Metadata.DimensionStructureFormatter.IsWithinTolerance(this.singleSelectedNodeYPosition, value);
+                var changed = !this.Project.Model.Units.Metadata.DimensionStructureFormatter.IsWithinTolerance(this.singleSelectedNodeYPosition, value);
                 this.SetProperty(ref this.singleSelectedNodeYPosition, value);
 
                 // Both coordinates are passed, so editing Y keeps the current X.
