@@ -545,7 +545,7 @@ namespace MeldaZa.Products.Wall.Editor.Plates
                 // Otherwise the combo box shows "- var -" and the definition editors are hidden.
                 if (_IsAllSlabsOfSingleDefinition(selectedObjects))
                 {
-                    SelectedItem = selectedObjects.First().Assignments.PlateDefinition;
+                    SelectedItem = Project.TemporaryAssignments.GetShapePlate(selectedObjects.First());
                     SlabType = selectedObjects.First().Assignments.PlateType;
                     var isOpening = SlabType == ShapeType.Opening;
                     SectionExpanderVisibility = EditorContext.Selection.State.Slabs.OnlySelected;
