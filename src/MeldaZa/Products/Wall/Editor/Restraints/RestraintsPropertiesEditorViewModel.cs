@@ -730,9 +730,8 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
         }
 
         /// <summary>
-        /// Rebuilds the panel state from a new selection. With no nodes when nodes are supported,
-        /// or no linear objects when linear objects are supported, it returns early and leaves the
-        /// initializing flag set, so edits stay disabled until the next call.
+        /// Rebuilds the panel state from a new selection. A kind that is supported but has no
+        /// selected items is skipped, so the other kind still decides the shown definitions.
         /// </summary>
         private void InitializeSelectMode(IList<NodeModel> nodes, IList<LinearObjectModel> linearObjects)
         {
@@ -747,13 +746,8 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
             var springs = new List<SpringDefinitionModel>();
             var supports = new List<SupportDefinitionModel>();
 
-            if (SupportsNodes)
+            if (SupportsNodes && nodes.Any())
             {
-                if (!nodes.Any())
-                {
-                    return;
-                }
-
                 selectedNodes.AddRange(nodes);
 
                 // Distinct includes null, so nodes split between one definition and none count as
@@ -768,13 +762,8 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
                 ShowGridIfSingleSupportSelected = !_isMuliSupportSelected;
             }
 
-            if (SupportsLinearObjects)
+            if (SupportsLinearObjects && linearObjects.Any())
             {
-                if (!linearObjects.Any())
-                {
-                    return;
-                }
-
                 selectedLinearObjects.AddRange(linearObjects);
 
                 // When both kinds are supported, the linear-object supports replace the node ones,
@@ -1028,8 +1017,8 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
             {
                 var selection = EditorContext.Selection;
 
-                // This always passes an empty node list, so with node support enabled this call
-                // returns early and ends with an empty node selection.
+                // This always passes an empty node list, so the call ends with an empty node
+                // selection.
                 InitializeSelectMode([], selection.State.LinearObjects.OnlySelected ? [.. selection.LinearObjects.SelectedObjects] : []);
             }
         }
