@@ -47,6 +47,18 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
             Focusable = true;
             FocusVisualStyle = null;
             Loaded += ContoursEditorPanelView_Loaded;
+            Unloaded += ContoursEditorPanelView_Unloaded;
+        }
+
+        private Window _hookedWindow;
+
+        private void ContoursEditorPanelView_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (_hookedWindow != null)
+            {
+                _hookedWindow.KeyDown -= ContoursEditorPanelView_KeyDown;
+                _hookedWindow = null;
+            }
         }
 
         private void ContoursEditorPanelView_Loaded(object sender, RoutedEventArgs e)
@@ -54,7 +66,9 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
             // Hooks the window once it is loaded, because the visual parents do not exist in the
             // constructor. First() throws if no Window ancestor is found.
             var ancestorWindow = this.GetParents().OfType<Window>().First();
+            ancestorWindow.KeyDown -= ContoursEditorPanelView_KeyDown;
             ancestorWindow.KeyDown += ContoursEditorPanelView_KeyDown;
+            _hookedWindow = ancestorWindow;
         }
 
         /// <summary>

@@ -22,6 +22,18 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 			Focusable = true;
 			FocusVisualStyle = null;
 			Loaded += ContoursEditorPanelView_Loaded;
+			Unloaded += ContoursEditorPanelView_Unloaded;
+		}
+
+		private Window _hookedWindow;
+
+		private void ContoursEditorPanelView_Unloaded(object sender, RoutedEventArgs e)
+		{
+			if (_hookedWindow != null)
+			{
+				_hookedWindow.KeyDown -= ContoursEditorPanelView_KeyDown;
+				_hookedWindow = null;
+			}
 		}
 
 		public bool HandleNavigationKeyDown(KeyEventArgs keyEventArgs)
@@ -39,10 +51,12 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 
 		private void ContoursEditorPanelView_Loaded(object sender, RoutedEventArgs e)
 		{
-			// Runs on every Loaded event, so each reload adds another window KeyDown handler; the
-			// handler is never detached. First() throws if the panel is not inside a Window.
+			// Runs on every Loaded event; the window handler is detached again on Unloaded. First()
+			// throws if the panel is not inside a Window.
 			var window = this.GetParents().OfType<Window>().First();
+			window.KeyDown -= ContoursEditorPanelView_KeyDown;
 			window.KeyDown += ContoursEditorPanelView_KeyDown;
+			_hookedWindow = window;
 		}
 
 		private void ContoursEditorPanelView_KeyDown(object sender, KeyEventArgs e)
