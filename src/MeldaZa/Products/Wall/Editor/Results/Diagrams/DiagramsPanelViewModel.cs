@@ -234,7 +234,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 				// The viewport's stored selection overrides the default chosen just above, so
 				// switching back to this panel restores what that viewport last showed.
 				_selectedItem = viewport.EditorContext.Diagrams.SelectedItem as DiagramTreeItem ?? DefaultItem;
-				if (!ItemsContainer.AllItems.Where(item => item.IsPathEnabled()).Contains(_selectedItem) && !SelectedItem.IsHeader)
+				if (!ItemsContainer.AllItems.Where(item => item.IsPathEnabled()).Contains(_selectedItem) && !(SelectedItem?.IsHeader ?? false))
 				{
 					// If selected item is not available, use the default item.
 					_selectedItem = DefaultItem;
