@@ -358,6 +358,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
                     return shapesResult || nodesResult || objectsResult;
                 }))
                 {
+                    this.Cleanup(false);
                     return true;
                 }
             }
