@@ -332,8 +332,11 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             // the offset runs along the stiffener's axis.
             if (this.targetPoint != this.workingPoint)
             {
-                direction.X = this.targetPoint.X - point.X;
-                direction.Y = this.targetPoint.Y - point.Y;
+                var dragX = this.targetPoint.X - this.workingPoint.X;
+                var dragY = this.targetPoint.Y - this.workingPoint.Y;
+                var dragLength = System.Math.Sqrt((dragX * dragX) + (dragY * dragY));
+                direction.X = dragLength > 0 ? dragX / dragLength * distance : 0;
+                direction.Y = dragLength > 0 ? dragY / dragLength * distance : 0;
             }
             else
             {
