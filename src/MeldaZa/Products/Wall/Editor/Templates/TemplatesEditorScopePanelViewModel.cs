@@ -94,10 +94,9 @@ namespace MeldaZa.Products.Wall.Editor.Templates
         private TemplateEngine Engine => Viewport?.Engine;
 
         /// <summary>
-        /// Unlike the other members, this dereferences ProjectContext without a null check and
-        /// throws when no FixedViewport is active.
+        /// Like the other members, this returns null when no FixedViewport is active.
         /// </summary>
-        public WallModel CurrentModel => ProjectContext.Model;
+        public WallModel CurrentModel => ProjectContext?.Model;
 
         public LoadCaseDefinitionModel LoadCase
         {
