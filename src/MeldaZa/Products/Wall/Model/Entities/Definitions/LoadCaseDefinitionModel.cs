@@ -241,7 +241,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Definitions
                     return this.DisplayValue;
                 }
 
-                return this.Label + " - " + EnumHelpers.GetLoadCaseTypeLabel(this.LoadCaseType);
+                return this.DisplayValue + " - " + EnumHelpers.GetLoadCaseTypeLabel(this.LoadCaseType);
             }
         }
 
