@@ -411,7 +411,9 @@ namespace MeldaZa.Products.Wall.Services
             }
             else
             {
+#if DEBUG
                 Debugger.Launch();
+#endif
                 storageModel = global::App.UnitDisplay.WallModelFactory.CreateDefaultModel(designCode, unitSystem);
                 definitions = definitionsSelector(storageModel);
                 defaultDefinition = definitions.First();
