@@ -269,8 +269,8 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions.Forms
             // A round section needs a circular reinforcement layout. If the current criteria is
             // not circular, the first circular one in the collection is picked. When none exists,
             // the criteria becomes null and the label keeps its old text. The check reads the
-            // current criteria, so it must not be null at this point.
-            if (sectionType is StiffenerSectionType.Round && StiffenerDesignCriteriaDefinition.Layout != StiffenerReinforcementLayout.Circular)
+            // current criteria, and a null criteria counts as not circular.
+            if (sectionType is StiffenerSectionType.Round && StiffenerDesignCriteriaDefinition?.Layout != StiffenerReinforcementLayout.Circular)
             {
                 StiffenerDesignCriteriaDefinition = stiffenerDesignCriteriaDefinitions.FirstOrDefault(a => a.Layout == StiffenerReinforcementLayout.Circular);
             }
