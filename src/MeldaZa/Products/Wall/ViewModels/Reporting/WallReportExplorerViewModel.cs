@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Windows;
+using System.Windows.Threading;
 using App.WallReports;
 using jc;
 using kz;
@@ -88,12 +89,13 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
             // Selection changes are throttled so that a burst of clicks leads to only one recount,
             // 500 ms after the last change; the handle is kept so the subscription can be
             // disposed.
+            var dispatcher = Dispatcher.CurrentDispatcher;
             resultMessagesChangedChangedDisposable = Observable
                 .FromEventPattern<EventHandler<EventArgs>, EventArgs>(
                     handler => SelectionChanged += handler,
                     handler => SelectionChanged -= handler)
                 .Throttle(TimeSpan.FromMilliseconds(500))
-                .Subscribe(e => { UpdateDeveloperHelp(); });
+                .Subscribe(e => { dispatcher.BeginInvoke(new Action(UpdateDeveloperHelp)); });
         }
 
         public void ApplyReportingModel(WallReportingModel model)
@@ -127,9 +129,11 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
             UpdateRangesViewModel(model, isNewModel);
             UpdateScreenshootsOptions(model);
             bool hasContent;
+            var wasInitializing = isInitializing;
             UpdateContentItems(model, out hasContent);
             ApplyReportingModel(model);
             UpdateCommandsCanExecute();
+            isInitializing = wasInitializing;
             UpdateNavigationMenu(model);
             UpdateDeveloperHelp();
             UpdateNavigationOptions();
@@ -310,7 +314,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
             helper.RebuildLoadCombinationOptions();
             hasContent = contentItems.ApplyOptions(model, Options);
             // This runs again from LoadReport, so navigation is updated twice on every load;
-            // isInitializing is already false by the second call.
+            // LoadReport restores isInitializing before the second call.
             UpdateNavigationMenu(model);
             helper.UpdateOptionStates();
             RestoreVisibilityOptions();
