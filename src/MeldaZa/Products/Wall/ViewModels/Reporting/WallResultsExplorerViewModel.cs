@@ -176,12 +176,13 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
             if (singleItem?.Renderer != null && singleItem.IsEnabled)
             {
                 // Only one refresh runs at a time. A call made while the lock is held returns at
-                // once, with no queuing, and the lock is released only in the finally block of the
-                // UI continuation, so every path after a successful TryAcquire must reach that
-                // block.
+                // once, with no queuing, and the lock is released in the finally block of the
+                // UI continuation, or at once if setup throws before the background task starts.
                 if (!refreshLock.TryAcquire())
                     return;
 
+                try
+                {
                 var benchmark =  new Benchmark($"RefreshResultsOption: {singleItem.Name}");
                 ShownContentOption = singleItem;
                 IsBusy = true;
@@ -270,6 +271,14 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
                         }, DispatcherPriority.ContextIdle
                     );
                 });
+                }
+                catch
+                {
+                    IsRefreshing = false;
+                    IsBusy = false;
+                    refreshLock.Release();
+                    throw;
+                }
             }
             else if (singleItem != null)
             {
