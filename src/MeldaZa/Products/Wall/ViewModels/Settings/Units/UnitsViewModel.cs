@@ -67,7 +67,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings.Units
             // length under forces. They stay independent settings because each row is bound to
             // different members.
             springsGroup.AddUnit(new UnitViewModel<ForcePerLengthUnit>(units, defaultUnits, Strings.StringLinearStiffness_PASCAL, z => z.SpringLinearStiffness, (z, value) => z.SpringLinearStiffness = value, z => z.SpringLinearStiffnessPrecision, (z, value) => z.SpringLinearStiffnessPrecision = value, precisions.SpringLinearStiffness, precisions.SpringLinearStiffnessPrecision));
-            springsGroup.AddUnit(new UnitViewModel<MomentPerAngleUnit>(units, defaultUnits, Strings.StringRotationalStiffness_PASCAL, z => z.SpringRotationalStiffness, (z, value) => z.SpringRotationalStiffness = value, z => z.SpringRotationalStiffnessPrecision, (z, value) => z.SpringRotationalStiffnessPrecision = value, precisions.SpringRotationalStiffness, precisions.SpringLinearStiffnessPrecision));
+            springsGroup.AddUnit(new UnitViewModel<MomentPerAngleUnit>(units, defaultUnits, Strings.StringRotationalStiffness_PASCAL, z => z.SpringRotationalStiffness, (z, value) => z.SpringRotationalStiffness = value, z => z.SpringRotationalStiffnessPrecision, (z, value) => z.SpringRotationalStiffnessPrecision = value, precisions.SpringRotationalStiffness, precisions.SpringRotationalStiffnessPrecision));
             UnitGroups.Add(springsGroup);
 
             var forcesGroup = new UnitsGroup(Strings.StringForces_UPPER);
