@@ -74,6 +74,15 @@ namespace Wall.Tests
         }
 
         [Fact]
+        public void UnknownParameterBesideAnExistingInputStopsTheRun()
+        {
+            Assert.False(CommandlineParametersParser.TryParseOptions(new[] { "-i", input, "--rpfd" }, out _));
+
+            Assert.Contains("Unknown parameter specified. Parameter: rpfd", console.ToString());
+            Assert.Contains("USAGE", console.ToString());
+        }
+
+        [Fact]
         public void HelpRequestPrintsUsageOnly()
         {
             Assert.True(CommandlineParametersParser.IsHelpRequestOnly(new[] { "-h" }));

@@ -74,6 +74,34 @@ namespace Wall.Tests
         }
 
         [Fact]
+        public void Exports_ToAMissingFolder_ReportFailure()
+        {
+            var model = CreateModel();
+            string file = Path.Combine(PathOf("absent"), "export.txt");
+
+            Assert.False(WallGridFiles.ExportToFile(model, file).Success);
+            Assert.False(LoadsTransferFacade.ExportLoads(model, file).Success);
+            Assert.False(LoadCombinationFileService.Export(model, file).Success);
+        }
+
+        [Fact]
+        public void GridImport_WindowsAndUnixLineEndings_BothRead()
+        {
+            foreach (var newLine in new[] { "\r\n", "\n" })
+            {
+                var model = CreateModel();
+                model.GridLines.Clear();
+                string file = PathOf("grid-lines.txt");
+                File.WriteAllText(file, string.Join(newLine, "GRID", "2", "A 0.00", "B 3.50", "1", "1 2.40", ""));
+
+                var result = WallGridFiles.ImportFromFile(model, file);
+
+                Assert.True(result.Success, result.Error);
+                Assert.Equal(new[] { ("1", 2.4), ("A", 0.0), ("B", 3.5) }, model.GridLines.Select(g => (g.Label, g.Location)).OrderBy(g => g.Label, StringComparer.Ordinal));
+            }
+        }
+
+        [Fact]
         public void GridImport_MalformedLocation_IsReportedAndKeepsTheGrid()
         {
             var model = CreateModel();
@@ -130,6 +158,26 @@ namespace Wall.Tests
             Assert.False(result.Success);
             Assert.False(string.IsNullOrWhiteSpace(result.Error));
             Assert.DoesNotContain(model.Nodes, n => n.Assignments.PointLoads.Any());
+        }
+
+        /// <summary>
+        /// The merge the import offers for imported point loads (Model.Import TryMergePointLoads):
+        /// a node near two nodes that are far apart adds its load to the first of them only.
+        /// </summary>
+        [Fact]
+        public void PointLoadMerge_NodeNearTwoKeptNodes_IsCountedOnce()
+        {
+            var nodes = new List<Node>();
+            foreach (var (x, px) in new[] { (0.0, 1.0), (0.15, 10.0), (0.09, 100.0) })
+            {
+                var node = new Node(new Point(x, 0.0));
+                node.Assignments.PointLoads.Add(new PointLoadAssignment { LoadCase = "A", Px = px });
+                nodes.Add(node);
+            }
+
+            var merged = new MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads.PointLoadMerger(0.1).MergeCoincidentNodes(nodes);
+
+            Assert.Equal(new[] { 101.0, 10.0 }, merged.Select(n => Assert.Single(n.Assignments.PointLoads).Px));
         }
 
         [Fact]

@@ -70,5 +70,24 @@ namespace Wall.Tests
             Assert.Equal(2, result.Shapes.Count);
             Assert.Equal(new[] { 2.0, 4.0 }, result.Shapes.Select(s => s.ToGeometry().Area).OrderBy(a => a).Select(a => System.Math.Round(a, 6)));
         }
+
+        /// <summary>
+        /// Cut a polygon out of a plate as the legacy import does when it merges similar plates
+        /// (SimilarPlatesMerger through BooleanOperationsHelper.AddPolygonToShape): the rest of
+        /// the plate stays, with its corners where they were.
+        /// </summary>
+        [Fact]
+        public void CuttingAPolygonOutOfAPlateKeepsTheRest()
+        {
+            var shape = ShapeData.FromPolygons(new[] { new PolygonData(new[] { new Point3D(0, 0, 0), new Point3D(10, 0, 0), new Point3D(10, 5, 0), new Point3D(0, 5, 0) }) });
+            var cut = new PolygonData(new[] { new Point3D(0, 0, 0), new Point3D(2.01, 0, 0), new Point3D(2.01, 5, 0), new Point3D(0, 5, 0) });
+
+            Assert.True(MeldaZa.CoreAssets.Geometry.Helpers.BooleanOperationsHelper.AddPolygonToShape(shape, cut));
+
+            var rest = Assert.Single(shape.Polygons);
+            Assert.Equal(2.01, rest.BoundingBoxData.MinX, 9);
+            Assert.Equal(10.0, rest.BoundingBoxData.MaxX, 9);
+            Assert.Equal(39.95, rest.SqlGeometry.STArea().Value, 6);
+        }
     }
 }

@@ -135,5 +135,17 @@ namespace Wall.Tests
 
             Assert.Throws<Esprima.ParserException>(() => engine.EvaluateCondition("width >"));
         }
+
+        /// <summary>
+        /// Bars placed by a template through the script helpers: a single row of three bars in a
+        /// 10 x 5 rectangle lies halfway up it.
+        /// </summary>
+        [Fact]
+        public void SingleRowOfBarsLiesHalfwayUpTheRectangle()
+        {
+            var bars = ReinforcementPatternInterop.CreateBarPoints(1, 3, 0, 0, 10, 5, true, true, true, true, true);
+
+            Assert.Equal(new[] { (0.0, 2.5), (5.0, 2.5), (10.0, 2.5) }, bars.Select(b => (b.X, b.Y)));
+        }
     }
 }
