@@ -129,12 +129,13 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
             UpdateRangesViewModel(model, isNewModel);
             UpdateScreenshootsOptions(model);
             bool hasContent;
-            var wasInitializing = isInitializing;
             UpdateContentItems(model, out hasContent);
             ApplyReportingModel(model);
             UpdateCommandsCanExecute();
-            isInitializing = wasInitializing;
             UpdateNavigationMenu(model);
+            // From now on, reloads reapply the saved explorer configuration instead of choosing
+            // between saved and default visibility.
+            isInitializing = false;
             UpdateDeveloperHelp();
             UpdateNavigationOptions();
             // Returns whether the model has anything to report, as reported by the content items.
@@ -256,9 +257,6 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
                 ExplorerConfigurationHelper.ApplyExplorerConfiguration(reporterSettings.ReporterExplorerConfiguration, options);
             }
 
-            // From now on, reloads reapply the saved explorer configuration instead of choosing
-            // between saved and default visibility.
-            isInitializing = false;
             // This dereferences model without a null check, so a null model fails here even though
             // earlier steps tolerate it.
             previousModelFileName = model.GeneralInfo.FileName;
@@ -314,7 +312,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
             helper.RebuildLoadCombinationOptions();
             hasContent = contentItems.ApplyOptions(model, Options);
             // This runs again from LoadReport, so navigation is updated twice on every load;
-            // LoadReport restores isInitializing before the second call.
+            // LoadReport clears isInitializing only after the second call.
             UpdateNavigationMenu(model);
             helper.UpdateOptionStates();
             RestoreVisibilityOptions();
