@@ -232,7 +232,7 @@ internal sealed class ModelRenderer : BaseRenderer, IDisposable, ViewportRendere
 
         RunInvokableAction(() =>
         {
-            if (!resetSelection)
+            if (resetSelection)
             {
                 ClearSelection();
             }
