@@ -88,7 +88,7 @@ namespace PlateDesign
             {
                 // This returns the shared cached instance, so callers on this path must not change
                 // its ranges. The converting path below returns an instance owned by the caller.
-                return context.UnitSystem == UnitSystem.USCustomary ? UsBoundaries : MetricBoundaries;
+                return context.UnitSystem == UnitSystem.SIMetric ? MetricBoundaries : UsBoundaries;
             }
 
             // not equal means we will need to convert
