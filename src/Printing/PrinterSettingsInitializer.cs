@@ -40,6 +40,7 @@ namespace Printing
 
         public void RefreshPrinters()
         {
+            InstalledPrinters.Clear();
             InstalledPrinters.AddRange(PrinterPlaceholder.cum.ajmo());
             DefaultPrinterName = PrinterPlaceholder.cum.ajmq();
 
