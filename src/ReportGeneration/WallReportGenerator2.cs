@@ -198,6 +198,7 @@ namespace ReportGeneration
                         MemoryOptimization = true
                     });
 
+                _aposePdfReportStream.Stream.SeekToBeginning();
                 var outlineExtractor = new bh.OutlineExtractor(_aposePdfReportStream.Stream, generator.DocumentContext.Map);
 
 
@@ -212,9 +213,9 @@ namespace ReportGeneration
                     WordPdfReportImpl.Builder = generator.Builder;
                 }
 
-                // Listeners are notified before IsValid is set to true, unlike the other formats.
-                WordPdfReportImpl.OnValidationChange();
+                // Listeners are notified after IsValid is set to true, as with the other formats.
                 WordPdfReportImpl.IsValid = true;
+                WordPdfReportImpl.OnValidationChange();
                 _benchmarks.Add(benchmark);
                 CompleteStep();
             }
@@ -283,6 +284,7 @@ namespace ReportGeneration
             // Always false here, since the earlier return handles the no-options case.
             CsvReportImpl.IsEmpty = _contentOptions.HasOptions() == false;
             CsvReportImpl.IsValid = true;
+            CsvReportImpl.OnValidationChange();
             _benchmarks.Add(benchmark);
         }
 
