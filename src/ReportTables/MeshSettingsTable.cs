@@ -49,9 +49,9 @@ namespace ReportTables
                 WriteRow(cellBuilder, Strings.StringNumberOFElements, analyticalModel.NumberOfElements.ToString(), string.Empty);
                 WriteRow(cellBuilder, Strings.StringMinimumElementSize, dimensionFormatter.CreateDisplayValue(analyticalModel.MinElementSize.ToString()), dimensionSymbol);
                 WriteRow(cellBuilder, Strings.StringMaximumElementSize, dimensionFormatter.CreateDisplayValue(analyticalModel.MaxElementSize.ToString()), dimensionSymbol);
-                // The aspect ratio is a pure ratio, so it gets no unit symbol even though it goes
+                // The aspect ratio is a pure ratio, so it gets no unit symbol and does not go
                 // through the dimension formatter.
-                WriteRow(cellBuilder, Strings.StringMaximumAspectRatio, dimensionFormatter.CreateDisplayValue(analyticalModel.MaxAspectRatio.ToString()), string.Empty);
+                WriteRow(cellBuilder, Strings.StringMaximumAspectRatio, analyticalModel.MaxAspectRatio?.ToString("F2") ?? string.Empty, string.Empty);
             }
         }
 

@@ -154,7 +154,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
                 // blank.
                 viewModel.MinElementSize = model.MinElementSize.HasValue ? unitValueFormatter.CreateDisplayValue(model.MinElementSize.Value) : Strings.StringHyphenNoneHyphen;
                 viewModel.MaxElementSize = model.MaxElementSize.HasValue ? unitValueFormatter.CreateDisplayValue(model.MaxElementSize.Value) : Strings.StringHyphenNoneHyphen;
-                viewModel.MaxAspectRatio = model.MaxAspectRatio.HasValue ? unitValueFormatter.CreateDisplayValue(model.MaxAspectRatio.Value) : Strings.StringHyphenNoneHyphen;
+                viewModel.MaxAspectRatio = model.MaxAspectRatio.HasValue ? model.MaxAspectRatio.Value.ToString("F2", CultureInfo.CurrentCulture) : Strings.StringHyphenNoneHyphen;
             }
             else if (!hasFaildedOn)
                 viewModel.ResetResultsPlaceholders();
