@@ -45,7 +45,7 @@ namespace ProjectScope
             get {
                 // Always read from the active editor; the setter keeps no value and only raises
                 // change notifications.
-                return Services.Viewports?.ActiveEditor.EditorContext;
+                return Services.Viewports?.ActiveEditor?.EditorContext;
             }
             set {
                 RaisePropertyChanged(nameof(EditorContext));

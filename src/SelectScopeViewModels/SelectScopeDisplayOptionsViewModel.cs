@@ -41,9 +41,8 @@ namespace SelectScopeViewModels
         /// </summary>
         public App.Diagrams.EditorContext2 EditorContext
         {
-            // Throws when a viewport manager exists but has no active editor, since only Viewports
-            // is null-checked.
-            get => Services.Viewports?.ActiveEditor.EditorContext;
+            // Null when there is no viewport manager or no active editor.
+            get => Services.Viewports?.ActiveEditor?.EditorContext;
             set
             {
                 RaisePropertyChanged(nameof(EditorContext));
