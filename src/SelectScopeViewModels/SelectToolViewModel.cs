@@ -58,8 +58,8 @@ namespace SelectScopeViewModels
             }
         }
         /// <summary>
-        /// Null whenever the active viewport is not a model editor viewport; OnModelChanged
-        /// dereferences it without a check.
+        /// Null whenever the active viewport is not a model editor viewport; readers check for
+        /// null before use.
         /// </summary>
         public App.Diagrams.EditorContext2 EditorContext
         {
@@ -156,8 +156,11 @@ namespace SelectScopeViewModels
             this.StiffenersPropertiesEditor.Activate();
             this.SetActiveViewportRegularDisplay();
             // Applies after SetActiveViewportRegularDisplay so the select scope display options
-            // take effect last; throws if EditorContext is null.
-            Wall.Editor.DisplayOptions.DisplayOptionApplier.ApplyScopeOptions(this.EditorContext.RenderOptions, this.Services.Renderer, MeldaZa.Products.Wall.ViewModels.DisplayOptions.ScopeType.Select, true);
+            // take effect last; skipped if EditorContext is null.
+            if (this.EditorContext != null)
+            {
+                Wall.Editor.DisplayOptions.DisplayOptionApplier.ApplyScopeOptions(this.EditorContext.RenderOptions, this.Services.Renderer, MeldaZa.Products.Wall.ViewModels.DisplayOptions.ScopeType.Select, true);
+            }
         }
         public override void OnDeactivated()
         {
@@ -270,7 +273,7 @@ namespace SelectScopeViewModels
         private void OnModelChanged(object sender, EditorSupport.ModelChangedEventArgs e)
         {
             this.RefreshAllProperties();
-            if (e.IsUndoRedo)
+            if (e.IsUndoRedo && this.EditorContext != null)
             {
                 // Each category is invalidated only when RemoveInvalid reports that it actually
                 // dropped something.
