@@ -201,11 +201,12 @@ namespace Serialization
             
             if (isChar)
             {
-                // In char mode the size counts chars, and the reader's UTF-8 decoding turns bytes
-                // into those chars.
-                char[] readString = new char[size];
+                // In char mode the size counts UTF-16 chars, two bytes each, which are decoded as
+                // little-endian UTF-16.
+                byte[] readBytes = new byte[size * 2];
 
-                Reader.Read(readString, 0, (int) size);
+                Reader.Read(readBytes, 0, (int) size * 2);
+                char[] readString = Encoding.Unicode.GetChars(readBytes);
                 var stringExtractor = new StringBuilder();
                 stringExtractor.Append(readString);
 
