@@ -416,7 +416,7 @@ namespace StiffenerEditing
             // Example: 40 segments give a step of 2π/40, or 9 degrees.
             double step = 2 * System.Math.PI / segments;
             double centerX = center.X;
-            double centerZ = center.Z;
+            double centerZ = center.Y;
             {
                 for (int index = segments - 1; index >= 0; index--)
                 {
