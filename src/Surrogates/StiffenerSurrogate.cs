@@ -67,7 +67,7 @@ namespace Surrogates
                 EndPoint = controlEntity.EndPoint;
                 Thickness = controlEntity.Thickness;
                 Color = controlEntity.Color;
-                EdgesColor = EdgesColor;
+                EdgesColor = controlEntity.EdgesColor;
                 Vertices = a.Vertices;
                 Triangles = controlEntity.Triangles;
                 Editor = controlEntity.Editor;

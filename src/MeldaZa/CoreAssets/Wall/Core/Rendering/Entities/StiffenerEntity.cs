@@ -105,7 +105,7 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Entities
                 EndPoint = stiffenerAnother.EndPoint;
                 Thickness = stiffenerAnother.Thickness;
                 MaterialName = stiffenerAnother.MaterialName;
-                EdgesColor = EdgesColor;
+                EdgesColor = stiffenerAnother.EdgesColor;
                 Editor = stiffenerAnother.Editor;
                 Vertices = (Point3D[])another.Vertices?.Clone();
                 Triangles = another.Triangles;
