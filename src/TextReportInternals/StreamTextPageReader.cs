@@ -67,12 +67,15 @@ namespace TextReportInternals
       // false even though the page was set.
       var hasText = _sb.Length>0;
       _sb.Clear();
-      if (!string.IsNullOrWhiteSpace(bookmark))
+      if (!string.IsNullOrEmpty(bookmark))
       {
         // The carried-over text is kept in the buffer so it becomes the first line of the next
         // page.
         bookmark = bookmark.Substring(1); // remove FF
-        _sb.AppendLine(bookmark);
+        if (!string.IsNullOrWhiteSpace(bookmark))
+        {
+          _sb.AppendLine(bookmark);
+        }
         HasNextPage = true;
       }
 
