@@ -24,7 +24,7 @@ namespace UnitConversion
         /// matched before any shorter alternative can match it. A minus sign is allowed only on the
         /// leading number of each form, and the fraction denominator can never be negative.
         /// </summary>
-        private static readonly Regex FtInConvertRegex = new Regex(@"((?<Foots>-?\d+)\s*'\s*(?<InchesInteger>-?\d+)\s*(?<InchesFractionNumerator>\d+)\s*/\s*(?<InchesFractionDenominator>\d+)\s*"")|((?<Foots>-?\d+)\s*'\s*(?<InchesFractionNumerator>-?\d+)\s*/\s*(?<InchesFractionDenominator>\d+)\s*"")|((?<InchesFractionNumerator>-?\d+)\s*/\s*(?<InchesFractionDenominator>\d+)\s*"")|((?<InchesInteger>-?\d+)\s*(?<InchesFractionNumerator>\d+)\s*/\s*(?<InchesFractionDenominator>\d+)\s*"")|((?<Foots>-?\d+)\s*'\s*(?<InchesInteger>-?\d+)\s*"")|((?<Foots>-?\d+)\s*')|((?<InchesInteger>-?\d+)\s*"")",
+        private static readonly Regex FtInConvertRegex = new Regex(@"((?<Foots>-?\d+)\s*'\s*(?<InchesInteger>-?\d+)\s+(?<InchesFractionNumerator>\d+)\s*/\s*(?<InchesFractionDenominator>\d+)\s*"")|((?<Foots>-?\d+)\s*'\s*(?<InchesFractionNumerator>-?\d+)\s*/\s*(?<InchesFractionDenominator>\d+)\s*"")|((?<InchesFractionNumerator>-?\d+)\s*/\s*(?<InchesFractionDenominator>\d+)\s*"")|((?<InchesInteger>-?\d+)\s+(?<InchesFractionNumerator>\d+)\s*/\s*(?<InchesFractionDenominator>\d+)\s*"")|((?<Foots>-?\d+)\s*'\s*(?<InchesInteger>-?\d+)\s*"")|((?<Foots>-?\d+)\s*')|((?<InchesInteger>-?\d+)\s*"")",
             RegexOptions.Singleline | RegexOptions.Compiled | RegexOptions.IgnoreCase);
 
         /// <summary>
@@ -106,7 +106,10 @@ namespace UnitConversion
         {
             Int64 foots, inchesInteger, inchesFractionNumerator, inchesFractionDenominator;
             GetFootInches(total, fractionation, out foots, out inchesInteger, out inchesFractionNumerator, out inchesFractionDenominator, unit);
-            return GetFootInchesString(foots, inchesInteger, inchesFractionNumerator, inchesFractionDenominator);
+            String text = GetFootInchesString(foots, inchesInteger, inchesFractionNumerator, inchesFractionDenominator);
+
+            // Below one foot there are no feet to carry the sign, so it is written before the inches.
+            return unit == LengthUnit.Foot && foots == 0 && total < 0 && text != "0\"" ? "-" + text : text;
         }
 
         /// <summary>
@@ -195,7 +198,7 @@ namespace UnitConversion
 
                 if (unit == LengthUnit.Foot && inchesInteger == 12)
                 {
-                    foots = foots + 1;
+                    foots = total < 0 ? foots - 1 : foots + 1;
                     inchesInteger = 0;
                 }
             }
@@ -312,14 +315,16 @@ namespace UnitConversion
             Int64 footsInteger, inchesInteger, inchesFractionNumerator, inchesFractionDenominator;
             ValidMatchIntoValue(FtInConvertRegex.Match(footsInString), out footsInteger, out inchesInteger, out inchesFractionNumerator, out inchesFractionDenominator);
 
-            return GetLengthConvertedFromForeignUnit(footsInteger, inchesInteger, inchesFractionNumerator, inchesFractionDenominator, lengthUnit);
+            // Only a minus on the leading number gives the sign; in "5'-6\"" the dash separates.
+            Boolean negative = footsInString.StartsWith("-", StringComparison.Ordinal);
+            return GetLengthConvertedFromForeignUnit(footsInteger, inchesInteger, inchesFractionNumerator, inchesFractionDenominator, lengthUnit, negative);
         }
 
         /// <summary>
         /// A denominator of 0 means no fraction was captured, so only the whole inches are used and
         /// there is no division by zero.
         /// </summary>
-        private static Double GetLengthConvertedFromForeignUnit(Int64 footsInteger, Int64 inchesInteger, Int64 inchesFractionNumerator, Int64 inchesFractionDenominator, LengthUnit lengthUnit)
+        private static Double GetLengthConvertedFromForeignUnit(Int64 footsInteger, Int64 inchesInteger, Int64 inchesFractionNumerator, Int64 inchesFractionDenominator, LengthUnit lengthUnit, Boolean negative)
         {
             Double inchesTotal;
             if (inchesFractionDenominator != 0)
@@ -338,14 +343,13 @@ namespace UnitConversion
 
             if (lengthUnit == LengthUnit.Foot)
             {
-                // The sign of the feet is applied to the sum of the absolute values. For example,
-                // -5' 6" gives -(5 + 0.5) = -5.5 ft. Any feet value is left out of the result when
-                // the unit is Inch.
-                Double footsFractionInFoots = _lengthConverter.Convert(LengthUnit.Inch, LengthUnit.Foot, inchesTotal);
+                // The sign of the leading number is applied to the sum of the absolute values. For
+                // example, -5' 6 1/2" gives -(5 + 6.5 / 12) ft, -6 1/2" gives -6.5 / 12 ft and 0'-6"
+                // gives 0.5 ft. Any feet value is left out of the result when the unit is Inch.
+                Double inchesAbsolute = Math.Abs(inchesInteger) + (inchesFractionDenominator != 0 ? Math.Abs((Double)inchesFractionNumerator) / inchesFractionDenominator : 0.0D);
+                Double footsFractionInFoots = _lengthConverter.Convert(LengthUnit.Inch, LengthUnit.Foot, inchesAbsolute);
 
-                int signed = Math.Sign(footsInteger);
-                signed = signed == 0 ? 1 : signed;
-                return signed * (Math.Abs(footsInteger) + Math.Abs(footsFractionInFoots));
+                return (negative ? -1 : 1) * (Math.Abs(footsInteger) + footsFractionInFoots);
             }
 
             // Returned for any unit other than Foot or Inch.
