@@ -77,8 +77,8 @@ namespace Validation
 		private static readonly Dictionary<NodeKind , HashSet<NodeKind>> AllowedPropertyTypes = new Dictionary<NodeKind , HashSet<NodeKind>>
 		{
 			[NodeKind.Property] = new HashSet<NodeKind> { NodeKind.Property , NodeKind.Table , NodeKind.Block } ,
-			[NodeKind.Table] = new HashSet<NodeKind> { NodeKind.Property , NodeKind.Block } ,
-			[NodeKind.Block] = new HashSet<NodeKind> { NodeKind.Property , NodeKind.Table }
+			[NodeKind.Table] = new HashSet<NodeKind> { NodeKind.Property } ,
+			[NodeKind.Block] = new HashSet<NodeKind> { NodeKind.Property }
 		};
 
 		private enum NodeKind
