@@ -51,6 +51,7 @@ namespace WallReportRendering
 
             Builder.RowFormat.ClearFormatting();
             Builder.ParagraphFormat.ClearFormatting();
+            Builder.PopFont();
         }
 
         protected override void RenderContent()
