@@ -18,7 +18,7 @@ namespace WallReportRendering
         {
             // The header renderer writes XML test tags only when the report is asked to include
             // them.
-            WallDocumentContext context = new WallDocumentContext(new PageHeaderRenderer(DefaultNumberOfLines, model, common) { WriteXmlTestTags = includeTestTags }, options.SplitLongTables, model.GeneralInfo.ProductAndVersion, options);
+            WallDocumentContext context = new WallDocumentContext(new PageHeaderRenderer(DefaultNumberOfLines, model, common) { WriteXmlTestTags = includeTestTags }, includeTestTags, model.GeneralInfo.ProductAndVersion, options);
             WallPagedReportDefinition definition = new WallPagedReportDefinition(new ReportContext(new CoverPageRenderer(context), options, model, contentDefinition, includeTestTags));
 
             Initialize(context, definition);
