@@ -243,6 +243,24 @@ namespace Wall.Tests
             Assert.Empty(model.LinearObjects);
         }
 
+        [Fact]
+        public void LegacyArchive_UnicodeString_IsReadAsUtf16AndTheNextFieldFollows()
+        {
+            var stream = new MemoryStream();
+            var w = new BinaryWriter(stream);
+            w.Write((byte)0xFF); // a Unicode string: 0xFF, 0xFFFE, then the length in chars
+            w.Write((ushort)0xFFFE);
+            w.Write((byte)3);
+            w.Write(Encoding.Unicode.GetBytes("Wäl"));
+            w.Write((byte)2);
+            w.Write(Encoding.UTF8.GetBytes("OK"));
+            stream.Position = 0;
+
+            var reader = new Serialization.ArchiveReader(stream);
+            Assert.Equal("Wäl", reader.ReadString());
+            Assert.Equal("OK", reader.ReadString());
+        }
+
         /// <summary>
         /// A schema 7 project: header, one thickness, six case labels, no loads or combinations,
         /// and a grid of 2 x 2 lines whose first node carries the plate of the only cell.
@@ -428,6 +446,22 @@ namespace Wall.Tests
             Assert.Equal(contract.Name, again.Name);
             Assert.Equal(contract.Storeys, again.Storeys);
             Assert.Equal(contract.Points.Select(p => (p.X, p.Y)), again.Points.Select(p => (p.X, p.Y)));
+        }
+
+        [Fact]
+        public void SptxText_RepeatedTablesAndATableAndBlockOfOneName_AreRead()
+        {
+            // Arrays are written as tables or blocks repeating one name; a table and a block may
+            // share a name.
+            var document = SptxReader.ParseText(
+                "BLOCK Wall\n" +
+                "    TABLE Points\n        X  Y\n        1.5  2.5\n    END\n" +
+                "    TABLE Points\n        X  Y\n        3.5  4.5\n    END\n" +
+                "    BLOCK Points\n        Name  \"a\"\n    END\n" +
+                "END\n");
+
+            Assert.Equal(2, document.Root.Tables.Count());
+            Assert.Single(document.Root.InnerBlocks);
         }
     }
 }

@@ -226,6 +226,22 @@ namespace Wall.Tests
             }
         }
 
+        [Fact]
+        public void WordReportTextAfterTheCoverIsNotInTheFooterFontSize()
+        {
+            ReportSettings settings = GenerateAll(CreateReportingModel(MinimalProject.Create(), null));
+
+            using (WordprocessingDocument document = WordprocessingDocument.Open(settings.DocReportPath, false))
+            {
+                var runs = document.MainDocumentPart.Document.Body.Descendants<DocumentFormat.OpenXml.Wordprocessing.Run>()
+                    .Where(r => r.InnerText.Trim().Length > 0).ToList();
+                int cover = runs.FindLastIndex(r => r.InnerText.Contains("All rights reserved"));
+                Assert.InRange(cover, 0, runs.Count - 2);
+                // The footer is written at 7 pt, 14 half-points.
+                Assert.NotEqual("14", runs[cover + 1].RunProperties?.FontSize?.Val?.Value);
+            }
+        }
+
         private WallSolverState Solve(WallStorageModel input)
         {
             var executor = new SolverExecutor(null, new NoCancellation(), new FileSystemService());

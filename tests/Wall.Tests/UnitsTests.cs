@@ -89,5 +89,21 @@ namespace Wall.Tests
             // 7.874 in back in millimetres is 199.9996 mm (SI section precision 0 leaves it unrounded).
             Assert.Equal(200.0, model.PlateDefinitions.Single(p => p.Label == "Plt-200").Thickness, 2);
         }
+
+        [Fact]
+        public void FootInchTextKeepsTheSignAndTheFraction()
+        {
+            // US dimension fields show and read feet as feet, inches and sixteenths.
+            var formatter = new MeldaZa.CoreAssets.Units.Formatters.FootInchUnitValueFormatter(16);
+            double Read(string text) => double.Parse(formatter.CreateBoundValue(text), System.Globalization.CultureInfo.InvariantCulture);
+
+            Assert.Equal("5' 15/16\"", formatter.CreateDisplayValue(5.078125));
+            Assert.Equal(5.078125, Read("5' 15/16\""), 9);
+            Assert.Equal("-2 1/4\"", formatter.CreateDisplayValue(-0.1875));
+            Assert.Equal(-0.1875, Read("-2 1/4\""), 9);
+            Assert.Equal("-2'", formatter.CreateDisplayValue(-1.999));
+            // The dash after the foot mark separates; it gives no sign.
+            Assert.Equal(0.5, Read("0'-6\""), 9);
+        }
     }
 }
