@@ -184,8 +184,8 @@ namespace FeaAnalysis
         public byte setCoordinatesOfStructureNode(int node, float x, float y)
         {
             if (!IsNode(node)) return 1;
-            nodes[node].arcy = x;
-            nodes[node].arcz = y;
+            nodes[node].X = x;
+            nodes[node].Y = y;
             return 0;
         }
 
@@ -206,8 +206,8 @@ namespace FeaAnalysis
             if (thickness <= 0f || elasticModulus <= 0f || poissonRatio < 0f || poissonRatio >= 0.5f) return 1;
             plates[element] = new AnalysisState.ElementRecord
             {
-                ardi = new[] { 0, nodeBottomLeft, nodeBottomRight, nodeTopRight, nodeTopLeft },
-                ardk = poissonRatio,
+                Nodes = new[] { 0, nodeBottomLeft, nodeBottomRight, nodeTopRight, nodeTopLeft },
+                PoissonRatio = poissonRatio,
                 Thickness = thickness * SectionLength,
                 ElasticModulus = elasticModulus * Stress,
                 UnitWeight = unitWeight * Weight,
@@ -733,7 +733,7 @@ namespace FeaAnalysis
             }
             for (int e = 1; e < plates.Length; e++)
             {
-                if (plates[e].ardi == null)
+                if (plates[e].Nodes == null)
                 {
                     Message("Error: plate " + e + " is not defined.");
                     ok = false;
@@ -820,14 +820,14 @@ namespace FeaAnalysis
                     {
                         double share = nodalShares[3 * i + k + 1];
                         plateCaseLoads[load.Case][load.Element][Dof * i + k] += share;
-                        caseLoads[load.Case][DofIndex(plates[load.Element].ardi[i + 1], k)] += share;
+                        caseLoads[load.Case][DofIndex(plates[load.Element].Nodes[i + 1], k)] += share;
                     }
                 }
             }
             foreach (LineLoad load in lineLoads)
             {
-                double dx = nodes[load.Node2].arcy - nodes[load.Node1].arcy;
-                double dy = nodes[load.Node2].arcz - nodes[load.Node1].arcz;
+                double dx = nodes[load.Node2].X - nodes[load.Node1].X;
+                double dy = nodes[load.Node2].Y - nodes[load.Node1].Y;
                 double half = 0.5 * Math.Sqrt(dx * dx + dy * dy);
                 double[] values = { load.Px, load.Py, load.Pz, -load.Eccentricity * load.Py, load.Eccentricity * load.Px, 0.0 };
                 for (int k = 0; k < Dof; k++)
@@ -975,17 +975,17 @@ namespace FeaAnalysis
                 bool ultimate = combinationLevel[combination] == UltimateLevel;
                 double inPlane = ultimate ? plate.CrackInPlaneUltimate : plate.CrackInPlaneService;
                 double outOfPlane = ultimate ? plate.CrackOutOfPlaneUltimate : plate.CrackOutOfPlaneService;
-                double nu = plate.ardk;
+                double nu = plate.PoissonRatio;
                 double rigidity = outOfPlane * plate.ElasticModulus * Math.Pow(plate.Thickness, 3.0) / (12.0 * (1.0 - nu * nu));
-                var stiffness = new ElementVector { aqtm = new double[79] };
-                var recovery = new ElementMatrix { aqts = new double[4, 13] };
+                var stiffness = new ElementVector { Values = new double[79] };
+                var recovery = new ElementMatrix { Values = new double[4, 13] };
                 QuadElementMath.AssembleStiffnessMatrix(ref plates[e], ref stiffness, ref recovery);
                 for (int r = 1; r <= 3; r++)
                 {
                     double sum = 0.0;
                     for (int i = 0; i < 4; i++)
                     {
-                        for (int k = 0; k < 3; k++) sum += recovery.aqts[r, 3 * i + k + 1] * u[DofIndex(plate.ardi[i + 1], k + 2)];
+                        for (int k = 0; k < 3; k++) sum += recovery.Values[r, 3 * i + k + 1] * u[DofIndex(plate.Nodes[i + 1], k + 2)];
                     }
                     plateForces[combination, e, r - 1] = -rigidity * sum;
                 }
@@ -996,7 +996,7 @@ namespace FeaAnalysis
                     double sum = 0.0;
                     for (int i = 0; i < 4; i++)
                     {
-                        for (int k = 0; k < 2; k++) sum += centre[r, 2 * i + k] * u[DofIndex(plate.ardi[i + 1], k)];
+                        for (int k = 0; k < 2; k++) sum += centre[r, 2 * i + k] * u[DofIndex(plate.Nodes[i + 1], k)];
                     }
                     plateForces[combination, e, 3 + r] = sum;
                 }
@@ -1046,8 +1046,8 @@ namespace FeaAnalysis
         {
             for (int n = 1; n < nodes.Length; n++)
             {
-                double dx = nodes[n].arcy - gravityX;
-                double dy = nodes[n].arcz - gravityY;
+                double dx = nodes[n].X - gravityX;
+                double dy = nodes[n].Y - gravityY;
                 int b = DofIndex(n, 0);
                 double fx = vector[b], fy = vector[b + 1], fz = vector[b + 2];
                 sums[combination, 0] += fx;
@@ -1117,9 +1117,9 @@ namespace FeaAnalysis
                     double length = 0.0, weightedX = 0.0, weight = 0.0;
                     for (int e = 1; e < plates.Length; e++)
                     {
-                        int[] corners = plates[e].ardi;
+                        int[] corners = plates[e].Nodes;
                         double centreY = 0.0;
-                        for (int i = 1; i <= 4; i++) centreY += 0.25 * nodes[corners[i]].arcz;
+                        for (int i = 1; i <= 4; i++) centreY += 0.25 * nodes[corners[i]].Y;
                         if (side * (centreY - rowY[row]) <= 0.0) continue;
                         bool touches = false;
                         for (int i = 1; i <= 4; i++)
@@ -1128,10 +1128,10 @@ namespace FeaAnalysis
                             if (OnRow(corners[i], row, tolerance)) touches = true;
                             if (OnRow(corners[i], row, tolerance) && OnRow(next, row, tolerance))
                             {
-                                double edge = Math.Abs(nodes[next].arcy - nodes[corners[i]].arcy);
+                                double edge = Math.Abs(nodes[next].X - nodes[corners[i]].X);
                                 length += edge;
                                 weight += edge * plates[e].Thickness;
-                                weightedX += edge * plates[e].Thickness * 0.5 * (nodes[next].arcy + nodes[corners[i]].arcy);
+                                weightedX += edge * plates[e].Thickness * 0.5 * (nodes[next].X + nodes[corners[i]].X);
                             }
                         }
                         if (!touches) continue;
@@ -1147,7 +1147,7 @@ namespace FeaAnalysis
                         for (int end = 1; end <= 2; end++)
                         {
                             int other = ends[3 - end];
-                            if (!OnRow(ends[end], row, tolerance) || side * (nodes[other].arcz - rowY[row]) <= tolerance) continue;
+                            if (!OnRow(ends[end], row, tolerance) || side * (nodes[other].Y - rowY[row]) <= tolerance) continue;
                             double[] forces = ElementForces(StiffenerStiffness(s, u), StiffenerDofs(s), u, stiffenerCaseLoads, s, combination);
                             AddNodeForces(nodeForces, ends[end], forces, Dof * (end - 1), side);
                         }
@@ -1161,14 +1161,14 @@ namespace FeaAnalysis
                     else
                     {
                         xc = 0.0;
-                        foreach (int n in nodeForces.Keys) xc += nodes[n].arcy / nodeForces.Count;
+                        foreach (int n in nodeForces.Keys) xc += nodes[n].X / nodeForces.Count;
                     }
                     var result = new double[8];
                     result[0] = 1.0;
                     result[1] = xc;
                     foreach (KeyValuePair<int, double[]> pair in nodeForces)
                     {
-                        double dx = nodes[pair.Key].arcy - xc;
+                        double dx = nodes[pair.Key].X - xc;
                         double[] f = pair.Value;
                         result[2] += f[0];
                         result[3] += f[1];
@@ -1196,12 +1196,12 @@ namespace FeaAnalysis
             int count = 0;
             for (int e = 1; e < plates.Length; e++)
             {
-                int[] corners = plates[e].ardi;
+                int[] corners = plates[e].Nodes;
                 double centreY = 0.0;
                 bool touches = false;
                 for (int i = 1; i <= 4; i++)
                 {
-                    centreY += 0.25 * nodes[corners[i]].arcz;
+                    centreY += 0.25 * nodes[corners[i]].Y;
                     if (OnRow(corners[i], row, tolerance)) touches = true;
                 }
                 if (!touches || side * (centreY - rowY[row]) <= 0.0) continue;
@@ -1303,7 +1303,7 @@ namespace FeaAnalysis
 
         private bool OnRow(int node, int row, double tolerance)
         {
-            return Math.Abs(nodes[node].arcz - rowY[row]) <= tolerance;
+            return Math.Abs(nodes[node].Y - rowY[row]) <= tolerance;
         }
 
         private double ModelExtent()
@@ -1311,7 +1311,7 @@ namespace FeaAnalysis
             double extent = 0.0;
             for (int n = 1; n < nodes.Length; n++)
             {
-                extent = Math.Max(extent, Math.Max(Math.Abs(nodes[n].arcy), Math.Abs(nodes[n].arcz)));
+                extent = Math.Max(extent, Math.Max(Math.Abs(nodes[n].X), Math.Abs(nodes[n].Y)));
             }
             return extent;
         }
@@ -1324,15 +1324,15 @@ namespace FeaAnalysis
             double w = 0.0, wx = 0.0, wy = 0.0, a = 0.0, ax = 0.0, ay = 0.0;
             for (int e = 1; e < plates.Length; e++)
             {
-                int[] c = plates[e].ardi;
+                int[] c = plates[e].Nodes;
                 double area = 0.0, cx = 0.0, cy = 0.0;
                 for (int i = 1; i <= 4; i++)
                 {
                     int j = c[i % 4 + 1];
-                    double cross = nodes[c[i]].arcy * nodes[j].arcz - nodes[j].arcy * nodes[c[i]].arcz;
+                    double cross = nodes[c[i]].X * nodes[j].Y - nodes[j].X * nodes[c[i]].Y;
                     area += 0.5 * cross;
-                    cx += (nodes[c[i]].arcy + nodes[j].arcy) * cross / 6.0;
-                    cy += (nodes[c[i]].arcz + nodes[j].arcz) * cross / 6.0;
+                    cx += (nodes[c[i]].X + nodes[j].X) * cross / 6.0;
+                    cy += (nodes[c[i]].Y + nodes[j].Y) * cross / 6.0;
                 }
                 if (area == 0.0) continue;
                 double weight = Math.Abs(area) * plates[e].Thickness * plates[e].UnitWeight;
@@ -1346,8 +1346,8 @@ namespace FeaAnalysis
             for (int s = 1; s < stiffeners.Length; s++)
             {
                 int[] n = stiffeners[s].Nodes;
-                double mx = 0.5 * (nodes[n[1]].arcy + nodes[n[2]].arcy);
-                double my = 0.5 * (nodes[n[1]].arcz + nodes[n[2]].arcz);
+                double mx = 0.5 * (nodes[n[1]].X + nodes[n[2]].X);
+                double my = 0.5 * (nodes[n[1]].Y + nodes[n[2]].Y);
                 double weight = stiffeners[s].UnitWeight * stiffeners[s].Area * StiffenerLength(s);
                 w += weight;
                 wx += weight * mx;
@@ -1384,15 +1384,15 @@ namespace FeaAnalysis
             {
                 for (int j = 0; j < 8; j++) result[Dof * (i / 2) + i % 2, Dof * (j / 2) + j % 2] = membrane[i, j];
             }
-            var packed = new ElementVector { aqtm = new double[79] };
-            var recovery = new ElementMatrix { aqts = new double[4, 13] };
+            var packed = new ElementVector { Values = new double[79] };
+            var recovery = new ElementMatrix { Values = new double[4, 13] };
             QuadElementMath.AssembleStiffnessMatrix(ref plates[element], ref packed, ref recovery);
-            double nu = plate.ardk;
+            double nu = plate.PoissonRatio;
             double rigidity = outOfPlane * plate.ElasticModulus * Math.Pow(plate.Thickness, 3.0) / (12.0 * (1.0 - nu * nu));
             var membraneForces = new double[3];
-            var slopesX = new ElementVector { aqtm = new double[79] };
-            var slopesY = new ElementVector { aqtm = new double[79] };
-            var slopesMixed = new ElementVector { aqtm = new double[79] };
+            var slopesX = new ElementVector { Values = new double[79] };
+            var slopesY = new ElementVector { Values = new double[79] };
+            var slopesMixed = new ElementVector { Values = new double[79] };
             if (secondOrder != 0 && state != null)
             {
                 QuadElementMath.AssembleMassTerms(ref plates[element], ref slopesX, ref slopesY, ref slopesMixed);
@@ -1400,7 +1400,7 @@ namespace FeaAnalysis
                 {
                     for (int i = 0; i < 4; i++)
                     {
-                        for (int k = 0; k < 2; k++) membraneForces[r] += centre[r, 2 * i + k] * state[DofIndex(plate.ardi[i + 1], k)];
+                        for (int k = 0; k < 2; k++) membraneForces[r] += centre[r, 2 * i + k] * state[DofIndex(plate.Nodes[i + 1], k)];
                     }
                 }
             }
@@ -1412,8 +1412,8 @@ namespace FeaAnalysis
                     index++;
                     int p = Dof * ((i - 1) / 3) + (i - 1) % 3 + 2;
                     int q = Dof * ((j - 1) / 3) + (j - 1) % 3 + 2;
-                    result[p, q] = rigidity * packed.aqtm[index] + membraneForces[0] * slopesX.aqtm[index]
-                        + membraneForces[1] * slopesY.aqtm[index] + membraneForces[2] * slopesMixed.aqtm[index];
+                    result[p, q] = rigidity * packed.Values[index] + membraneForces[0] * slopesX.Values[index]
+                        + membraneForces[1] * slopesY.Values[index] + membraneForces[2] * slopesMixed.Values[index];
                     result[q, p] = result[p, q];
                 }
             }
@@ -1427,7 +1427,7 @@ namespace FeaAnalysis
         private double[,] MembraneStiffness(int element, double factor, out double[,] centre)
         {
             AnalysisState.ElementRecord plate = plates[element];
-            double nu = plate.ardk;
+            double nu = plate.PoissonRatio;
             double scale = factor * plate.ElasticModulus * plate.Thickness / (1.0 - nu * nu);
             double[,] d = { { scale, scale * nu, 0.0 }, { scale * nu, scale, 0.0 }, { 0.0, 0.0, scale * (1.0 - nu) / 2.0 } };
             var k = new double[8, 8];
@@ -1476,8 +1476,8 @@ namespace FeaAnalysis
             {
                 dXi[i] = 0.25 * xiNode[i] * (1.0 + eta * etaNode[i]);
                 dEta[i] = 0.25 * etaNode[i] * (1.0 + xi * xiNode[i]);
-                double x = nodes[plate.ardi[i + 1]].arcy;
-                double y = nodes[plate.ardi[i + 1]].arcz;
+                double x = nodes[plate.Nodes[i + 1]].X;
+                double y = nodes[plate.Nodes[i + 1]].Y;
                 j11 += dXi[i] * x;
                 j12 += dXi[i] * y;
                 j21 += dEta[i] * x;
@@ -1533,16 +1533,16 @@ namespace FeaAnalysis
             AnalysisState.StiffenerRecord stiffener = stiffeners[element];
             int[] n = stiffener.Nodes;
             double length = StiffenerLength(element);
-            double stretch = (state[DofIndex(n[2], 0)] - state[DofIndex(n[1], 0)]) * (nodes[n[2]].arcy - nodes[n[1]].arcy)
-                + (state[DofIndex(n[2], 1)] - state[DofIndex(n[1], 1)]) * (nodes[n[2]].arcz - nodes[n[1]].arcz);
+            double stretch = (state[DofIndex(n[2], 0)] - state[DofIndex(n[1], 0)]) * (nodes[n[2]].X - nodes[n[1]].X)
+                + (state[DofIndex(n[2], 1)] - state[DofIndex(n[1], 1)]) * (nodes[n[2]].Y - nodes[n[1]].Y);
             return stiffener.ElasticModulus * stiffener.Area * stiffener.AreaFactor * stretch / (length * length);
         }
 
         private double StiffenerLength(int element)
         {
             int[] n = stiffeners[element].Nodes;
-            double dx = nodes[n[2]].arcy - nodes[n[1]].arcy;
-            double dy = nodes[n[2]].arcz - nodes[n[1]].arcz;
+            double dx = nodes[n[2]].X - nodes[n[1]].X;
+            double dy = nodes[n[2]].Y - nodes[n[1]].Y;
             return Math.Sqrt(dx * dx + dy * dy);
         }
 
@@ -1551,7 +1551,7 @@ namespace FeaAnalysis
             var dofs = new int[4 * Dof];
             for (int i = 0; i < 4; i++)
             {
-                for (int k = 0; k < Dof; k++) dofs[Dof * i + k] = DofIndex(plates[element].ardi[i + 1], k);
+                for (int k = 0; k < Dof; k++) dofs[Dof * i + k] = DofIndex(plates[element].Nodes[i + 1], k);
             }
             return dofs;
         }
@@ -1571,7 +1571,7 @@ namespace FeaAnalysis
             int band = Dof - 1;
             for (int e = 1; e < plates.Length; e++)
             {
-                int[] n = plates[e].ardi;
+                int[] n = plates[e].Nodes;
                 int low = Math.Min(Math.Min(n[1], n[2]), Math.Min(n[3], n[4]));
                 int high = Math.Max(Math.Max(n[1], n[2]), Math.Max(n[3], n[4]));
                 band = Math.Max(band, Dof * (high - low) + Dof - 1);

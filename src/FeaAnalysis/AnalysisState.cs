@@ -2,25 +2,24 @@ namespace FeaAnalysis
 {
     /// <summary>
     /// Globals shared by the element routines, the progress window and the solver. Node
-    /// coordinates are in the wall plane: arcy is horizontal (X) and arcz is vertical (Y).
+    /// coordinates are in the wall plane: X is horizontal and Y is vertical.
     /// Arrays are 1-based, as the element code indexes them.
     /// </summary>
     internal static class AnalysisState
     {
         internal struct NodeRecord
         {
-            public double arcy;
-            public double arcz;
+            public double X;
+            public double Y;
         }
 
         /// <summary>
-        /// A 4-node plate: ardi[1..4] are the corner nodes counter-clockwise from bottom left, ardk
-        /// is Poisson's ratio.
+        /// A 4-node plate: Nodes[1..4] are the corner nodes counter-clockwise from bottom left.
         /// </summary>
         internal struct ElementRecord
         {
-            public int[] ardi;
-            public double ardk;
+            public int[] Nodes;
+            public double PoissonRatio;
             public double Thickness;
             public double ElasticModulus;
             public double UnitWeight;

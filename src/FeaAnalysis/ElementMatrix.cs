@@ -1,10 +1,10 @@
 namespace FeaAnalysis
 {
     /// <summary>
-    /// A 3x12 element matrix, 1-based: aqts[1..3, 1..12].
+    /// A 3x12 element matrix, 1-based: Values[1..3, 1..12].
     /// </summary>
     internal struct ElementMatrix
     {
-        public double[,] aqts;
+        public double[,] Values;
     }
 }

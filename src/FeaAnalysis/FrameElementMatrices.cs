@@ -224,8 +224,8 @@ namespace FeaAnalysis
         /// </summary>
         public static void ComputeRotationMatrix(ref AnalysisState.StiffenerRecord element, ref double length)
         {
-            double dy = AnalysisState.Links[element.Nodes[2]].arcy - AnalysisState.Links[element.Nodes[1]].arcy;
-            double dz = AnalysisState.Links[element.Nodes[2]].arcz - AnalysisState.Links[element.Nodes[1]].arcz;
+            double dy = AnalysisState.Links[element.Nodes[2]].X - AnalysisState.Links[element.Nodes[1]].X;
+            double dz = AnalysisState.Links[element.Nodes[2]].Y - AnalysisState.Links[element.Nodes[1]].Y;
             length = Math.Sqrt(dy * dy + dz * dz);
             dy /= length;
             dz /= length;
@@ -457,8 +457,8 @@ namespace FeaAnalysis
         /// </summary>
         public static void ComputeBeamRotation(ref AnalysisState.StiffenerRecord element, ref double length)
         {
-            double dy = AnalysisState.Links[element.Nodes[2]].arcy - AnalysisState.Links[element.Nodes[1]].arcy;
-            double dz = AnalysisState.Links[element.Nodes[2]].arcz - AnalysisState.Links[element.Nodes[1]].arcz;
+            double dy = AnalysisState.Links[element.Nodes[2]].X - AnalysisState.Links[element.Nodes[1]].X;
+            double dz = AnalysisState.Links[element.Nodes[2]].Y - AnalysisState.Links[element.Nodes[1]].Y;
             length = Math.Sqrt(dy * dy + dz * dz);
             dy /= length;
             dz /= length;

@@ -133,14 +133,14 @@ namespace FeaAnalysis
                     // too large, which the 0.0625 factor below cancels. For example, a unit square
                     // gives 2*2 - 0 = 4, times 0.0625 is 0.25, and summed with weights totalling 4
                     // that comes to the area 1.
-                    double dyDXi = etaMinus * (AnalysisState.Links[element.ardi[2]].arcy - AnalysisState.Links[element.ardi[1]].arcy);
-                    dyDXi += etaPlus * (AnalysisState.Links[element.ardi[3]].arcy - AnalysisState.Links[element.ardi[4]].arcy);
-                    double dzDXi = etaMinus * (AnalysisState.Links[element.ardi[2]].arcz - AnalysisState.Links[element.ardi[1]].arcz);
-                    dzDXi += etaPlus * (AnalysisState.Links[element.ardi[3]].arcz - AnalysisState.Links[element.ardi[4]].arcz);
-                    double dyDEta = xiMinus * (AnalysisState.Links[element.ardi[4]].arcy - AnalysisState.Links[element.ardi[1]].arcy);
-                    dyDEta += xiPlus * (AnalysisState.Links[element.ardi[3]].arcy - AnalysisState.Links[element.ardi[2]].arcy);
-                    double dzDEta = xiMinus * (AnalysisState.Links[element.ardi[4]].arcz - AnalysisState.Links[element.ardi[1]].arcz);
-                    dzDEta += xiPlus * (AnalysisState.Links[element.ardi[3]].arcz - AnalysisState.Links[element.ardi[2]].arcz);
+                    double dyDXi = etaMinus * (AnalysisState.Links[element.Nodes[2]].X - AnalysisState.Links[element.Nodes[1]].X);
+                    dyDXi += etaPlus * (AnalysisState.Links[element.Nodes[3]].X - AnalysisState.Links[element.Nodes[4]].X);
+                    double dzDXi = etaMinus * (AnalysisState.Links[element.Nodes[2]].Y - AnalysisState.Links[element.Nodes[1]].Y);
+                    dzDXi += etaPlus * (AnalysisState.Links[element.Nodes[3]].Y - AnalysisState.Links[element.Nodes[4]].Y);
+                    double dyDEta = xiMinus * (AnalysisState.Links[element.Nodes[4]].X - AnalysisState.Links[element.Nodes[1]].X);
+                    dyDEta += xiPlus * (AnalysisState.Links[element.Nodes[3]].X - AnalysisState.Links[element.Nodes[2]].X);
+                    double dzDEta = xiMinus * (AnalysisState.Links[element.Nodes[4]].Y - AnalysisState.Links[element.Nodes[1]].Y);
+                    dzDEta += xiPlus * (AnalysisState.Links[element.Nodes[3]].Y - AnalysisState.Links[element.Nodes[2]].Y);
                     double detJ = 0.0625 * ((dyDXi * dzDEta) - (dyDEta * dzDXi));
                     // For a parallelogram the four node weights each come to a quarter of the
                     // area. For other shapes they differ, but they still add up to the element
@@ -291,18 +291,18 @@ namespace FeaAnalysis
         /// </summary>
         public static void SetupElementGeometry(ref short gaussOrder, ref AnalysisState.ElementRecord element)
         {
-            zDiff[1] = AnalysisState.Links[element.ardi[1]].arcz - AnalysisState.Links[element.ardi[2]].arcz;
-            zDiff[2] = AnalysisState.Links[element.ardi[2]].arcz - AnalysisState.Links[element.ardi[3]].arcz;
-            zDiff[3] = AnalysisState.Links[element.ardi[3]].arcz - AnalysisState.Links[element.ardi[4]].arcz;
-            zDiff[4] = AnalysisState.Links[element.ardi[4]].arcz - AnalysisState.Links[element.ardi[1]].arcz;
-            zDiff[5] = AnalysisState.Links[element.ardi[3]].arcz - AnalysisState.Links[element.ardi[1]].arcz;
-            zDiff[6] = AnalysisState.Links[element.ardi[4]].arcz - AnalysisState.Links[element.ardi[2]].arcz;
-            yDiff[1] = AnalysisState.Links[element.ardi[2]].arcy - AnalysisState.Links[element.ardi[1]].arcy;
-            yDiff[2] = AnalysisState.Links[element.ardi[3]].arcy - AnalysisState.Links[element.ardi[2]].arcy;
-            yDiff[3] = AnalysisState.Links[element.ardi[4]].arcy - AnalysisState.Links[element.ardi[3]].arcy;
-            yDiff[4] = AnalysisState.Links[element.ardi[1]].arcy - AnalysisState.Links[element.ardi[4]].arcy;
-            yDiff[5] = AnalysisState.Links[element.ardi[1]].arcy - AnalysisState.Links[element.ardi[3]].arcy;
-            yDiff[6] = AnalysisState.Links[element.ardi[2]].arcy - AnalysisState.Links[element.ardi[4]].arcy;
+            zDiff[1] = AnalysisState.Links[element.Nodes[1]].Y - AnalysisState.Links[element.Nodes[2]].Y;
+            zDiff[2] = AnalysisState.Links[element.Nodes[2]].Y - AnalysisState.Links[element.Nodes[3]].Y;
+            zDiff[3] = AnalysisState.Links[element.Nodes[3]].Y - AnalysisState.Links[element.Nodes[4]].Y;
+            zDiff[4] = AnalysisState.Links[element.Nodes[4]].Y - AnalysisState.Links[element.Nodes[1]].Y;
+            zDiff[5] = AnalysisState.Links[element.Nodes[3]].Y - AnalysisState.Links[element.Nodes[1]].Y;
+            zDiff[6] = AnalysisState.Links[element.Nodes[4]].Y - AnalysisState.Links[element.Nodes[2]].Y;
+            yDiff[1] = AnalysisState.Links[element.Nodes[2]].X - AnalysisState.Links[element.Nodes[1]].X;
+            yDiff[2] = AnalysisState.Links[element.Nodes[3]].X - AnalysisState.Links[element.Nodes[2]].X;
+            yDiff[3] = AnalysisState.Links[element.Nodes[4]].X - AnalysisState.Links[element.Nodes[3]].X;
+            yDiff[4] = AnalysisState.Links[element.Nodes[1]].X - AnalysisState.Links[element.Nodes[4]].X;
+            yDiff[5] = AnalysisState.Links[element.Nodes[1]].X - AnalysisState.Links[element.Nodes[3]].X;
+            yDiff[6] = AnalysisState.Links[element.Nodes[2]].X - AnalysisState.Links[element.Nodes[4]].X;
             // Each coefficient is a multiple of an edge component divided by the squared edge
             // length. For example, a horizontal edge with yDiff=2 and zDiff=0 gives ySix=3,
             // yyThree=3, zzThree=0 and zyThree=0.
@@ -336,11 +336,11 @@ namespace FeaAnalysis
             }
             elasticity[1, 1] = 1.0;
             elasticity[2, 2] = 1.0;
-            // ardk goes in as Poisson's ratio in a plane-stress matrix with no modulus: [[1, nu,
+            // PoissonRatio goes in as Poisson's ratio in a plane-stress matrix with no modulus: [[1, nu,
             // 0], [nu, 1, 0], [0, 0, (1-nu)/2]].
-            elasticity[1, 2] = element.ardk;
-            elasticity[2, 1] = element.ardk;
-            elasticity[3, 3] = (1.0 - element.ardk) / 2.0;
+            elasticity[1, 2] = element.PoissonRatio;
+            elasticity[2, 1] = element.PoissonRatio;
+            elasticity[3, 3] = (1.0 - element.PoissonRatio) / 2.0;
         }
 
         /// <summary>
@@ -428,16 +428,16 @@ namespace FeaAnalysis
                 for (short j = i; j <= 12; j++)
                 {
                     index++;
-                    termsY.aqtm[index] = 0.0;
-                    termsZ.aqtm[index] = 0.0;
-                    termsMixed.aqtm[index] = 0.0;
+                    termsY.Values[index] = 0.0;
+                    termsZ.Values[index] = 0.0;
+                    termsMixed.Values[index] = 0.0;
                 }
             }
 
             short order = 3;
             GetGaussPoints(ref order, ref gaussPoints, ref gaussWeights);
-            elementHeight = System.Math.Abs(AnalysisState.Links[element.ardi[3]].arcz - AnalysisState.Links[element.ardi[1]].arcz);
-            elementWidth = System.Math.Abs(AnalysisState.Links[element.ardi[3]].arcy - AnalysisState.Links[element.ardi[1]].arcy);
+            elementHeight = System.Math.Abs(AnalysisState.Links[element.Nodes[3]].Y - AnalysisState.Links[element.Nodes[1]].Y);
+            elementWidth = System.Math.Abs(AnalysisState.Links[element.Nodes[3]].X - AnalysisState.Links[element.Nodes[1]].X);
             double area = elementWidth * elementHeight;
             for (short m = 1; m <= order; m++)
             {
@@ -455,12 +455,12 @@ namespace FeaAnalysis
                         for (short j = i; j <= 12; j++)
                         {
                             index++;
-                            termsY.aqtm[index] += strainMatrix[1, i] * strainMatrix[1, j] * factor;
-                            termsZ.aqtm[index] += strainMatrix[2, i] * strainMatrix[2, j] * factor;
+                            termsY.Values[index] += strainMatrix[1, i] * strainMatrix[1, j] * factor;
+                            termsZ.Values[index] += strainMatrix[2, i] * strainMatrix[2, j] * factor;
                             // Both orders of the mixed product are added, because only the upper
                             // triangle is stored and the mixed set must stay symmetric.
-                            termsMixed.aqtm[index] += strainMatrix[1, i] * strainMatrix[2, j] * factor;
-                            termsMixed.aqtm[index] += strainMatrix[2, i] * strainMatrix[1, j] * factor;
+                            termsMixed.Values[index] += strainMatrix[1, i] * strainMatrix[2, j] * factor;
+                            termsMixed.Values[index] += strainMatrix[2, i] * strainMatrix[1, j] * factor;
                         }
                     }
                 }
@@ -496,7 +496,7 @@ namespace FeaAnalysis
 
         /// <summary>
         /// Builds the 12x12 element stiffness at 3x3 Gauss points and packs the upper triangle row
-        /// by row into stiffness.aqtm: 78 entries, where (1,1) is index 1, (1,12) is index 12 and
+        /// by row into stiffness.Values: 78 entries, where (1,1) is index 1, (1,12) is index 12 and
         /// (2,2) is index 13. It also fills stressRecovery with the area-averaged stress matrix,
         /// negated. The elasticity matrix has no modulus or thickness factor, so results are per
         /// unit of those.
@@ -510,11 +510,11 @@ namespace FeaAnalysis
                 for (short j = i; j <= 12; j++)
                 {
                     index++;
-                    stiffness.aqtm[index] = 0.0;
+                    stiffness.Values[index] = 0.0;
                 }
                 for (short k = 1; k <= 3; k++)
                 {
-                    stressRecovery.aqts[k, i] = 0.0;
+                    stressRecovery.Values[k, i] = 0.0;
                 }
             }
 
@@ -567,7 +567,7 @@ namespace FeaAnalysis
                         {
                             // The subtraction stores the negated integral; callers get minus the
                             // mean stress matrix.
-                            stressRecovery.aqts[row, col] = stressRecovery.aqts[row, col] - stressMatrix[row, col] * weight;
+                            stressRecovery.Values[row, col] = stressRecovery.Values[row, col] - stressMatrix[row, col] * weight;
                         }
                     }
                     index = 0;
@@ -578,7 +578,7 @@ namespace FeaAnalysis
                             index++;
                             for (short p = 1; p <= 3; p++)
                             {
-                                stiffness.aqtm[index] += strainMatrix[p, i] * stressMatrix[p, j] * weight;
+                                stiffness.Values[index] += strainMatrix[p, i] * stressMatrix[p, j] * weight;
                             }
                         }
                     }
@@ -591,7 +591,7 @@ namespace FeaAnalysis
                     // Dividing by the summed weights (the element area) turns the integrated
                     // stress matrix into its mean over the element. If the nodes make a zero-area
                     // element, this divides by zero and gives NaN or infinity.
-                    stressRecovery.aqts[row, col] = stressRecovery.aqts[row, col] / totalArea;
+                    stressRecovery.Values[row, col] = stressRecovery.Values[row, col] / totalArea;
                 }
             }
         }
