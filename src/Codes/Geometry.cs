@@ -77,23 +77,23 @@ namespace Codes
 
         public bool HasCase(OptionKind ts) => this.contourCase == ts;
 
-        public void Classify(double po, double p1, bool bpo44, bool bp144)
+        public void Classify(double lowerLevel, double upperLevel, bool isLast, bool isFirst)
         {
-            this.lowerLevel = po;
-            this.upperLevel = p1;
-            this.cvLeft.UpdateStatus(po, p1, bpo44, bp144);
-            this.cvRight.UpdateStatus(po, p1, bpo44, bp144);
-            this.cvMiddle.UpdateStatus(po, p1, bpo44, bp144);
+            this.lowerLevel = lowerLevel;
+            this.upperLevel = upperLevel;
+            this.cvLeft.UpdateStatus(lowerLevel, upperLevel, isLast, isFirst);
+            this.cvRight.UpdateStatus(lowerLevel, upperLevel, isLast, isFirst);
+            this.cvMiddle.UpdateStatus(lowerLevel, upperLevel, isLast, isFirst);
             // Each vertex status is packed as a base-3 digit: right*9 + middle*3 + left. This
             // assumes each status lies in 0..2, which gives 27 cases.
             this.contourCase = (OptionKind)(9 * (int)this.cvRight.Status + 3 * (int)this.cvMiddle.Status + (int)this.cvLeft.Status);
         }
 
-        public void SetCorners(Point l, Point m, Point r, double pvlue, double xvalue, double yvalue, bool cw)
+        public void SetCorners(Point l, Point m, Point r, double firstValue, double secondValue, double thirdValue, bool keepLocation)
         {
-            this.cvLeft.Set(l, pvlue, cw);
-            this.cvMiddle.Set(m, xvalue, cw);
-            this.cvRight.Set(r, yvalue, cw);
+            this.cvLeft.Set(l, firstValue, keepLocation);
+            this.cvMiddle.Set(m, secondValue, keepLocation);
+            this.cvRight.Set(r, thirdValue, keepLocation);
         }
 
         /// <summary>
@@ -200,22 +200,22 @@ namespace Codes
 
         public ContourVertex ThirdCorner => this.cbLeft;
 
-        public void Classify(double db4e, double db41, bool ba5f, bool ba7d)
+        public void Classify(double lowerLevel, double upperLevel, bool isLast, bool isFirst)
         {
-            this.lowerLevel = db4e;
-            this.upperLevel = db41;
-            this.cbTop.UpdateStatus(db4e, db41, ba5f, ba7d);
-            this.cbLeft.UpdateStatus(db4e, db41, ba5f, ba7d);
-            this.cbBottom.UpdateStatus(db4e, db41, ba5f, ba7d);
+            this.lowerLevel = lowerLevel;
+            this.upperLevel = upperLevel;
+            this.cbTop.UpdateStatus(lowerLevel, upperLevel, isLast, isFirst);
+            this.cbLeft.UpdateStatus(lowerLevel, upperLevel, isLast, isFirst);
+            this.cbBottom.UpdateStatus(lowerLevel, upperLevel, isLast, isFirst);
             // The same base-3 packing is used here: left*9 + bottom*3 + top.
             this.contourCase = (OptionKind)(9 * (int)this.cbLeft.Status + 3 * (int)this.cbBottom.Status + (int)this.cbTop.Status);
         }
 
-        public void SetCorners(Point l, Point m, Point r, double pvlue, double xvalue, double yvalue, bool cw)
+        public void SetCorners(Point l, Point m, Point r, double firstValue, double secondValue, double thirdValue, bool keepLocation)
         {
-            this.cbTop.Set(l, pvlue, cw);
-            this.cbBottom.Set(m, xvalue, cw);
-            this.cbLeft.Set(r, yvalue, cw);
+            this.cbTop.Set(l, firstValue, keepLocation);
+            this.cbBottom.Set(m, secondValue, keepLocation);
+            this.cbLeft.Set(r, thirdValue, keepLocation);
         }
 
         /// <summary>
@@ -230,9 +230,9 @@ namespace Codes
             this.rightLevel = ac;
         }
 
-        private static Point GetCoordsAtVal(Point a, Point b, double mac, double mad, double min)
+        private static Point GetCoordsAtVal(Point a, Point b, double startValue, double endValue, double level)
         {
-            double div = Math.Abs(min - mac) / Math.Abs(mad - mac);
+            double div = Math.Abs(level - startValue) / Math.Abs(endValue - startValue);
             if (div >= 1) return b;
 
             var vrt = b - a;
