@@ -337,11 +337,11 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Storage
                     }
                 }
             }
-            catch (DefaultErrorException scvf)
+            catch (DefaultErrorException exception)
             {
                 // A stream that is not a readable archive, such as a new empty file, counts as
                 // safe to overwrite; any other failure propagates.
-                if (scvf.ErrorCode != ErrorCode.WrongFormat)
+                if (exception.ErrorCode != ErrorCode.WrongFormat)
                 {
                     throw;
                 }

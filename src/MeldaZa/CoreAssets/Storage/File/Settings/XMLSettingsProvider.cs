@@ -334,12 +334,12 @@ namespace MeldaZa.CoreAssets.Storage.File.Settings {
         /// <summary>
         /// Sets the given setting
         /// </summary>
-        /// <param name="cug">The setting.</param>
+        /// <param name="setting">The setting.</param>
         /// <param name="key">The key.</param>
         /// <param name="value">The value.</param>
-        private static void UpdateSetting(XElement cug, string key, string value) {
-            cug.SetAttributeValue(KeyAttributeName, key);
-            var val = cug.Element(ValueElementName);
+        private static void UpdateSetting(XElement setting, string key, string value) {
+            setting.SetAttributeValue(KeyAttributeName, key);
+            var val = setting.Element(ValueElementName);
             if (val != null) {
                 // The value is stored as CDATA, so any text round-trips without escaping.
                 val.ReplaceNodes(new XCData(value));
@@ -349,12 +349,12 @@ namespace MeldaZa.CoreAssets.Storage.File.Settings {
         /// <summary>
         /// Tries to get setting value.
         /// </summary>
-        /// <param name="cug">The setting.</param>
+        /// <param name="setting">The setting.</param>
         /// <param name="value">The value. Empty <c>string</c> in case of no value.</param>
         /// <returns><c>true</c> if the setting has a value; otherwise, <c>false</c>.</returns>
-        private static bool TryGetSettingValue(XElement cug, out string value) {
+        private static bool TryGetSettingValue(XElement setting, out string value) {
             value = string.Empty;
-            var val = cug.Element(ValueElementName);
+            var val = setting.Element(ValueElementName);
             if (val != null) {
                 // Value returns the text of the element, so an empty Value element yields an empty
                 // string and still counts as present.
@@ -368,13 +368,13 @@ namespace MeldaZa.CoreAssets.Storage.File.Settings {
         /// <summary>
         /// Gets the setting value.
         /// </summary>
-        /// <param name="cug">The setting.</param>
+        /// <param name="setting">The setting.</param>
         /// <param name="defaultValue">Value to be used as default.</param>
         /// <param name="value">The value.</param>
         /// <returns><c>true</c> if the setting has a value; otherwise, <c>false</c>.</returns>
-        private static bool GetSettingValue(XElement cug, string defaultValue, out string value) {
+        private static bool GetSettingValue(XElement setting, string defaultValue, out string value) {
             value = string.Empty;
-            var val = cug.Element(ValueElementName);
+            var val = setting.Element(ValueElementName);
             if (val != null) {
                 value = val.Value;
                 return true;
