@@ -515,9 +515,9 @@ namespace WallAnalysis.Presentation
                 // validated before starting.
                 if (Project.Model.SolverOptions.RunOption == RunOption.Design)
                 {
-                    var wsrePresenter = new SolverExecutor(this, TokenCancellationSignal.None, FileSystem);
+                    var solverExecutor = new SolverExecutor(this, TokenCancellationSignal.None, FileSystem);
                     var solFilePath = SolverExecutor.GetResultsDirectory(Project.CurrentlyLoadedFilePath);
-                    if (!wsrePresenter.ValidateModelFiles(Project.Model.ToStorageModel(), solFilePath))
+                    if (!solverExecutor.ValidateModelFiles(Project.Model.ToStorageModel(), solFilePath))
                     {
                         DialogService.Error(DialogService.ActiveWindow, Strings.StringCannotExecuteDesign.GetLocalizedString().AppendNewLine().AppendNewLine() + Strings.StringAnalysisIsNotDone.GetLocalizedString());
                         return false;

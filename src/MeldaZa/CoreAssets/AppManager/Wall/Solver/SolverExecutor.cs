@@ -296,7 +296,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Solver
         {
             // Maps each entity to its list position. This relies on the clone keeping the same
             // order and count as the original, and a duplicate entity would throw here.
-            var originalLinearObjeYnIndizes = original
+            var originalLinearObjectIndizes = original
                 .LinearObjects
                 .Select((o, i) => new { item = o, index = i }).ToDictionary(arg => (ILinearObject)arg.item, arg => arg.index);
             var originalShapeIndizes = original
@@ -310,19 +310,19 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Solver
                     continue;
                 // Throws KeyNotFoundException if an element refers to an entity that is not in the
                 // original model.
-                var index = originalLinearObjeYnIndizes[linearMeshElement.LinearObject];
+                var index = originalLinearObjectIndizes[linearMeshElement.LinearObject];
                 linearMeshElement.LinearObject = reference.LinearObjects[index];
             }
             foreach (var element in analytical.GetSortedElements())
             {
                 if (element.VerticalStiffener != null)
                 {
-                    var index = originalLinearObjeYnIndizes[element.VerticalStiffener];
+                    var index = originalLinearObjectIndizes[element.VerticalStiffener];
                     element.VerticalStiffener = reference.LinearObjects[index];
                 }
                 if (element.HorizontalStiffener != null)
                 {
-                    var index = originalLinearObjeYnIndizes[element.HorizontalStiffener];
+                    var index = originalLinearObjectIndizes[element.HorizontalStiffener];
                     element.HorizontalStiffener = reference.LinearObjects[index];
                 }
                 // Stiffener links are remapped before this early continue, so elements with no

@@ -100,8 +100,8 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             this.workingOffsetDistance = args.CoordinateX.Value;
             if (this.State == ToolState.Placing)
             {
-                var wingleArmObjectModel = this.CreateStiffenerWithContinuedLength();
-                if (!StiffenerGeometryHelper.ValidateStiffenerLength(this.Project, wingleArmObjectModel, out var error))
+                var stiffenerModel = this.CreateStiffenerWithContinuedLength();
+                if (!StiffenerGeometryHelper.ValidateStiffenerLength(this.Project, stiffenerModel, out var error))
                 {
                     args.ErrorMessage = error;
                 }
@@ -307,11 +307,11 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
             // lengthens the stiffener past where it was dragged to.
             var direction = this.GetOffsetDirection(this.targetPoint, this.workingOffsetDistance);
             var otherStiffenerPoint = this.workingPoints[0] == this.workingPoint ? this.workingPoints[1] : this.workingPoints[0];
-            var wingleArmObjectModel = new LinearObjectModel((MeldaZa.Products.Wall.Model.Entities.ILinearObjectDefinition)this.workingStiffener);
-            wingleArmObjectModel.StartPoint = Converter.ConvertI2D(otherStiffenerPoint);
-            wingleArmObjectModel.EndPoint = Converter.ConvertI2D(this.targetPoint + direction);
-            DefinitionsHelper.NormalizeDirection(wingleArmObjectModel);
-            return wingleArmObjectModel;
+            var stiffenerModel = new LinearObjectModel((MeldaZa.Products.Wall.Model.Entities.ILinearObjectDefinition)this.workingStiffener);
+            stiffenerModel.StartPoint = Converter.ConvertI2D(otherStiffenerPoint);
+            stiffenerModel.EndPoint = Converter.ConvertI2D(this.targetPoint + direction);
+            DefinitionsHelper.NormalizeDirection(stiffenerModel);
+            return stiffenerModel;
         }
 
         /// <summary>
@@ -476,8 +476,8 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 return false;
             }
 
-            var wingleArmObjectModel = this.CreateStiffenerWithContinuedLength();
-            var canOffsetStiffener = StiffenerGeometryHelper.ValidateStiffenerLength(this.Project, wingleArmObjectModel, out _);
+            var stiffenerModel = this.CreateStiffenerWithContinuedLength();
+            var canOffsetStiffener = StiffenerGeometryHelper.ValidateStiffenerLength(this.Project, stiffenerModel, out _);
             if (canOffsetStiffener == false)
             {
                 return false;
@@ -485,8 +485,8 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
 
             // The model is only changed after the length check passes; a later extents failure
             // returns false after these points are already set.
-            this.workingStiffener.StartPoint = wingleArmObjectModel.StartPoint;
-            this.workingStiffener.EndPoint = wingleArmObjectModel.EndPoint;
+            this.workingStiffener.StartPoint = stiffenerModel.StartPoint;
+            this.workingStiffener.EndPoint = stiffenerModel.EndPoint;
             MoveObjectsHelper.MoveLinearObjects(this.EditorContext.ProjectContext, new List<LinearObjectModel> { this.workingStiffener }, default(CoreAssets.Infrastructure.Data.Point), out _);
             if (!this.Services.ExtentsValidation.Validate(true, true))
             {

@@ -626,19 +626,19 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
     private void PushTranslationPoint()
     {
         var existedNode = GetTranslationPointByPriority(Selection.Nodes);
-        var existedLinearObjectleObject = GetTranslationPointByPriority(Selection.LinearObjects);
+        var existedLinearObject = GetTranslationPointByPriority(Selection.LinearObjects);
         var existedSlab = GetTranslationPointByPriority(Selection.Slabs);
 
-        var isPasteToViewPoint = existedNode == null && existedLinearObjectleObject == null && existedSlab == null;
+        var isPasteToViewPoint = existedNode == null && existedLinearObject == null && existedSlab == null;
 
         if (existedNode != null)
         {
             Selection.Nodes.RemoveFromHovered(new[] { existedNode });
         }
 
-        if (existedLinearObjectleObject != null)
+        if (existedLinearObject != null)
         {
-            Selection.LinearObjects.RemoveFromHovered(new[] { existedLinearObjectleObject });
+            Selection.LinearObjects.RemoveFromHovered(new[] { existedLinearObject });
         }
 
         if (existedSlab != null)
