@@ -45,7 +45,7 @@ namespace WallForceTables {
             string y = formatter.CreateDisplayValue((double)centerOfGravity.Y);
             // The note shows the centre of gravity's X and Y in structure dimension units so
             // readers know the point the sums refer to.
-            return new List<string>() { ((string)Strings.StringNote_UPPER_Colon) + string.Format((string)Strings.StringSumOfForcesWithRespectToCenterOfGravity, (object)x, (object)y, (object)dimensionSymbol), string.Empty, ((string)Strings.StringGlobalCordinates) };
+            return new List<string>() { Strings.StringNote_UPPER_Colon + string.Format(Strings.StringSumOfForcesWithRespectToCenterOfGravity, (object)x, (object)y, (object)dimensionSymbol), string.Empty, Strings.StringGlobalCordinates };
         }
 
         private void WriteHeader(TableWriter table) {
@@ -55,7 +55,7 @@ namespace WallForceTables {
             // The first column holds the row labels (Loads, Reactions), so it is left aligned
             // while the numeric columns stay right aligned.
             table.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Left, 0);
-            table.__n10afa212ce4e3ca3d9156737(new string[7] { ((string)Strings.StringSum), ((string)Strings.StringFx), ((string)Strings.StringFy), ((string)Strings.StringFz), ((string)Strings.StringMx), ((string)Strings.StringMy), ((string)Strings.StringMz) });
+            table.__n10afa212ce4e3ca3d9156737(new string[7] { Strings.StringSum, Strings.StringFx, Strings.StringFy, Strings.StringFz, Strings.StringMx, Strings.StringMy, Strings.StringMz });
             table.__n10afa212ce4e3ca3d9156737(new string[7] { string.Empty, forceSymbol, forceSymbol, forceSymbol, momentSymbol, momentSymbol, momentSymbol });
         }
 
@@ -69,8 +69,8 @@ namespace WallForceTables {
             // must be in the same combination order and equal length; a shorter loads list throws
             // here.
             PointLoad pointLoad = Model.Results.EngineResultsCacheInUserUnits.SumOfLoadsAtCenterOfGravity[Model.Results.EngineResultsCacheInUserUnits.SumOfRactionsAtCenterOfGravity.IndexOf(nodeReaction)];
-            table.__n10afa212ce4e3ca3d9156737(new string[7] { ((string)Strings.StringLoads), formatter.CreateDisplayValue((double)pointLoad.Px), formatter.CreateDisplayValue((double)pointLoad.Py), formatter.CreateDisplayValue((double)pointLoad.Pz), formatter2.CreateDisplayValue((double)pointLoad.Mx), formatter2.CreateDisplayValue((double)pointLoad.My), formatter2.CreateDisplayValue((double)pointLoad.Mz) });
-            table.__n10afa212ce4e3ca3d9156737(new string[7] { ((string)Strings.StringReactions), formatter.CreateDisplayValue((double)nodeReaction.Fx), formatter.CreateDisplayValue((double)nodeReaction.Fy), formatter.CreateDisplayValue((double)nodeReaction.Fz), formatter2.CreateDisplayValue((double)nodeReaction.Mx), formatter2.CreateDisplayValue((double)nodeReaction.My), formatter2.CreateDisplayValue((double)nodeReaction.Mz) });
+            table.__n10afa212ce4e3ca3d9156737(new string[7] { Strings.StringLoads, formatter.CreateDisplayValue((double)pointLoad.Px), formatter.CreateDisplayValue((double)pointLoad.Py), formatter.CreateDisplayValue((double)pointLoad.Pz), formatter2.CreateDisplayValue((double)pointLoad.Mx), formatter2.CreateDisplayValue((double)pointLoad.My), formatter2.CreateDisplayValue((double)pointLoad.Mz) });
+            table.__n10afa212ce4e3ca3d9156737(new string[7] { Strings.StringReactions, formatter.CreateDisplayValue((double)nodeReaction.Fx), formatter.CreateDisplayValue((double)nodeReaction.Fy), formatter.CreateDisplayValue((double)nodeReaction.Fz), formatter2.CreateDisplayValue((double)nodeReaction.Mx), formatter2.CreateDisplayValue((double)nodeReaction.My), formatter2.CreateDisplayValue((double)nodeReaction.Mz) });
         }
     }
 }

@@ -44,9 +44,9 @@ namespace WallForceTables {
 
         public override IEnumerable<string> GetAffectedItems() {
             return new List<string>() {
-                (string)Strings.StringGlobalCordinates,
-                (string)Strings.StringHorizontalPlus,
-                (string)Strings.StringHorizontalMinus
+                Strings.StringGlobalCordinates,
+                Strings.StringHorizontalPlus,
+                Strings.StringHorizontalMinus
             };
         }
 
@@ -57,10 +57,10 @@ namespace WallForceTables {
             table.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Right);
             // Each group spans three columns: section (No., Y, X centroid), in-plane (Vux, Nuy,
             // Muz), out-of-plane (Vuz, Mux, Muy).
-            table.__n75fd41004edce8c6067f03d5(3, ParagraphAlignment.Center, new string[1] { ((string)Strings.StringWallCrossection) });
-            table.__n75fd41004edce8c6067f03d5(3, ParagraphAlignment.Center, new string[1] { ((string)Strings.StringInPlaneForces) });
-            table.__n75fd41004edce8c6067f03d5(3, ParagraphAlignment.Center, new string[1] { ((string)Strings.StringOutOdPlaneForces) });
-            table.__n10afa212ce4e3ca3d9156737(new string[9] { ((string)Strings.StringNoDot), ((string)Strings.StringYCoordinate), ((string)Strings.StringXCentroid), ((string)Strings.StringVux), ((string)Strings.StringNuy), ((string)Strings.StringMuz), ((string)Strings.StringVuz), ((string)Strings.StringMux_Clean), ((string)Strings.StringMuy_Clean) });
+            table.__n75fd41004edce8c6067f03d5(3, ParagraphAlignment.Center, new string[1] { Strings.StringWallCrossection });
+            table.__n75fd41004edce8c6067f03d5(3, ParagraphAlignment.Center, new string[1] { Strings.StringInPlaneForces });
+            table.__n75fd41004edce8c6067f03d5(3, ParagraphAlignment.Center, new string[1] { Strings.StringOutOdPlaneForces });
+            table.__n10afa212ce4e3ca3d9156737(new string[9] { Strings.StringNoDot, Strings.StringYCoordinate, Strings.StringXCentroid, Strings.StringVux, Strings.StringNuy, Strings.StringMuz, Strings.StringVuz, Strings.StringMux_Clean, Strings.StringMuy_Clean });
             table.__n10afa212ce4e3ca3d9156737(new string[9] { string.Empty, dimensionSymbol, dimensionSymbol, forceSymbol, forceSymbol, momentSymbol, forceSymbol, momentSymbol, momentSymbol });
         }
 

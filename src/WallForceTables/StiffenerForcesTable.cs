@@ -42,7 +42,7 @@ namespace WallForceTables {
         }
 
         public override IEnumerable<string> GetAffectedItems() {
-            return new List<string>() { ((string)Strings.StringLocalCordinates) };
+            return new List<string>() { Strings.StringLocalCordinates };
         }
 
         private void WriteHeader(TableWriter table) {
@@ -51,7 +51,7 @@ namespace WallForceTables {
             table.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Right);
             // Column order here must match the value order in WriteRows: Nx, Vy, Vz are forces and
             // Tx, My, Mz are moments.
-            table.__n10afa212ce4e3ca3d9156737(new string[8] { ((string)Strings.StringElement), ((string)Strings.StringNode), ((string)Strings.StringNx), ((string)Strings.StringVy), ((string)Strings.StringVz), ((string)Strings.StringTx), ((string)Strings.StringMy), ((string)Strings.StringMz) });
+            table.__n10afa212ce4e3ca3d9156737(new string[8] { Strings.StringElement, Strings.StringNode, Strings.StringNx, Strings.StringVy, Strings.StringVz, Strings.StringTx, Strings.StringMy, Strings.StringMz });
             // Unit row: element and node columns carry no unit, so they stay empty.
             table.__n10afa212ce4e3ca3d9156737(new string[8] { string.Empty, string.Empty, forceSymbol, forceSymbol, forceSymbol, momentSymbol, momentSymbol, momentSymbol });
         }

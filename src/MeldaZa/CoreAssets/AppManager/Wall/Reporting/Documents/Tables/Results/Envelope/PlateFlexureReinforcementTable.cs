@@ -38,10 +38,10 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
             // The ties note is added only when some envelope's vertical status is Pass_UseTies,
             // matching the "*" written in WriteRows.
             if (Enumerable.Any<PlateFlexureReinforcementEnvelope>((IEnumerable<PlateFlexureReinforcementEnvelope>)this.Model.Results.EngineResultsCacheInUserUnits.PlateFlexureReinforcementEnvelopes, (Func<PlateFlexureReinforcementEnvelope, bool>)((PlateFlexureReinforcementEnvelope envelope) => envelope.DesignStatus_v == DesignStatus.Pass_UseTies))) {
-                notes.Add(((string)Strings.StringNote_UPPER_Colon) + ((string)Strings.StringTiesRequiredForVerticalReinforcementInCompressionWithBarSizesAbove20M));
+                notes.Add(Strings.StringNote_UPPER_Colon + Strings.StringTiesRequiredForVerticalReinforcementInCompressionWithBarSizesAbove20M);
                 notes.Add(string.Empty);
             }
-            notes.AddRange((IEnumerable<string>)new string[1] { (string)Strings.StringGlobalCordinates });
+            notes.AddRange((IEnumerable<string>)new string[1] { Strings.StringGlobalCordinates });
             return (IEnumerable<string>)notes;
         }
 
@@ -57,27 +57,27 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
             // count do not.
             if (DesignCodeExtensions.IsAciDesignCodeAlt(this.Model.Input.ModelInfo.DesignCode)) {
                 table.__n10afa212ce4e3ca3d9156737(new string[9] {
-                    (string)Strings.StringElement,
-                    (string)Strings.StringCurtains,
-                    (string)Strings.StringDirection,
-                    (string)Strings.StringMuxdy,
-                    (string)Strings.StringNuxdy,
-                    (string)Strings.StringLdComb,
-                    (string)Strings.StringAsxdy,
-                    (string)Strings.StringRho,
-                    (string)Strings.StringTie
+                    Strings.StringElement,
+                    Strings.StringCurtains,
+                    Strings.StringDirection,
+                    Strings.StringMuxdy,
+                    Strings.StringNuxdy,
+                    Strings.StringLdComb,
+                    Strings.StringAsxdy,
+                    Strings.StringRho,
+                    Strings.StringTie
                 });
             } else {
                 table.__n10afa212ce4e3ca3d9156737(new string[9] {
-                    (string)Strings.StringElement,
-                    (string)Strings.StringCurtains,
-                    (string)Strings.StringDirection,
-                    (string)Strings.StringMfxdy,
-                    (string)Strings.StringNfxdy,
-                    (string)Strings.StringLdComb,
-                    (string)Strings.StringAsxdy,
-                    (string)Strings.StringRho,
-                    (string)Strings.StringTie
+                    Strings.StringElement,
+                    Strings.StringCurtains,
+                    Strings.StringDirection,
+                    Strings.StringMfxdy,
+                    Strings.StringNfxdy,
+                    Strings.StringLdComb,
+                    Strings.StringAsxdy,
+                    Strings.StringRho,
+                    Strings.StringTie
                 });
             }
             table.__n10afa212ce4e3ca3d9156737(new string[9] { string.Empty, string.Empty, string.Empty, momentSymbol, forceSymbol, string.Empty, areaSymbol, percentSymbol, string.Empty });
@@ -101,8 +101,8 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
                     string pu_h = componentPerLinearMeterFormatter.CreateDisplayValue((double)envelope.Pu_h);
                     // A negative combination index means no governing combination, shown as not
                     // applicable.
-                    string comb_v = envelope.CombinationIndex_v < 0 ? (string)Strings.StringNA : this.GetCombinationLabel(envelope.CombinationIndex_v);
-                    string comb_h = envelope.CombinationIndex_h < 0 ? (string)Strings.StringNA : this.GetCombinationLabel(envelope.CombinationIndex_h);
+                    string comb_v = envelope.CombinationIndex_v < 0 ? Strings.StringNA : this.GetCombinationLabel(envelope.CombinationIndex_v);
+                    string comb_h = envelope.CombinationIndex_h < 0 ? Strings.StringNA : this.GetCombinationLabel(envelope.CombinationIndex_h);
                     string as_v = reinforcementAreaPerLinearMeterFormatter.CreateDisplayValue((double)envelope.AreaOfSteel_v);
                     string as_h = reinforcementAreaPerLinearMeterFormatter.CreateDisplayValue((double)envelope.AreaOfSteel_h);
                     string rho_v = percentFormatter.CreateDisplayValue((double)envelope.RatioOfSteel_v);
@@ -114,26 +114,26 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
                         if (envelope.DesignStatus_h == DesignStatus.Fail_RequiredRFTExceedMaximum) {
                             // Six cells are written, then the merged message fills the remaining
                             // columns of the row.
-                            table.__n10afa212ce4e3ca3d9156737(new string[6] { elementId, curtains, (string)Strings.StringHorizontal, mu_h, pu_h, comb_h });
-                            table.__na5a6c21deb6b2f90f72abb58(new string[1] { ((string)Strings.StringExceedMaximum).anmg(false) });
+                            table.__n10afa212ce4e3ca3d9156737(new string[6] { elementId, curtains, Strings.StringHorizontal, mu_h, pu_h, comb_h });
+                            table.__na5a6c21deb6b2f90f72abb58(new string[1] { Strings.StringExceedMaximum.anmg(false) });
                             hasExceededMaximum = true;
                         } else {
                             // Only the first three cells are written; the centred failure message
                             // spans the rest, since no forces or areas are reported.
-                            table.__n10afa212ce4e3ca3d9156737(elementId, curtains, (string)Strings.StringHorizontal);
+                            table.__n10afa212ce4e3ca3d9156737(elementId, curtains, Strings.StringHorizontal);
                             table.__na5a6c21deb6b2f90f72abb58(ParagraphAlignment.Center, new string[1] { this.GetFailureMessage(envelope.DesignStatus_h) });
                             hasDesignFailure = true;
                         }
                     } else {
-                        table.__n10afa212ce4e3ca3d9156737(new string[9] { elementId, curtains, (string)Strings.StringHorizontal, mu_h, pu_h, comb_h, as_h, rho_h, string.Empty });
+                        table.__n10afa212ce4e3ca3d9156737(new string[9] { elementId, curtains, Strings.StringHorizontal, mu_h, pu_h, comb_h, as_h, rho_h, string.Empty });
                     }
                     if (envelope.DesignStatus_v != DesignStatus.Pass_UseTies && envelope.DesignStatus_v != DesignStatus.DESIGN_PASS) {
                         if (envelope.DesignStatus_v == DesignStatus.Fail_RequiredRFTExceedMaximum) {
-                            table.__n10afa212ce4e3ca3d9156737(new string[6] { string.Empty, string.Empty, (string)Strings.StringVertical, mu_v, pu_v, comb_v });
-                            table.__na5a6c21deb6b2f90f72abb58(new string[1] { ((string)Strings.StringExceedMaximum).anmg(false) });
+                            table.__n10afa212ce4e3ca3d9156737(new string[6] { string.Empty, string.Empty, Strings.StringVertical, mu_v, pu_v, comb_v });
+                            table.__na5a6c21deb6b2f90f72abb58(new string[1] { Strings.StringExceedMaximum.anmg(false) });
                             hasExceededMaximum = true;
                         } else {
-                            table.__n10afa212ce4e3ca3d9156737(string.Empty, string.Empty, (string)Strings.StringVertical);
+                            table.__n10afa212ce4e3ca3d9156737(string.Empty, string.Empty, Strings.StringVertical);
                             table.__na5a6c21deb6b2f90f72abb58(ParagraphAlignment.Center, new string[1] { this.GetFailureMessage(envelope.DesignStatus_v) });
                             hasDesignFailure = true;
                         }
@@ -143,7 +143,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
                         if (envelope.DesignStatus_v == DesignStatus.Pass_UseTies) {
                             text = "*";
                         }
-                        table.__n10afa212ce4e3ca3d9156737(new string[9] { string.Empty, string.Empty, (string)Strings.StringVertical, mu_v, pu_v, comb_v, as_v, rho_v, text });
+                        table.__n10afa212ce4e3ca3d9156737(new string[9] { string.Empty, string.Empty, Strings.StringVertical, mu_v, pu_v, comb_v, as_v, rho_v, text });
                     }
                 }
             }
