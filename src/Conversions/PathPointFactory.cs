@@ -62,10 +62,10 @@ namespace Conversions
 
 		public static IEnumerable<Point3D> CreateCornerBoundedLine(int stepCount, double spacing, Point3D firstPoint, Point3D secondPoint, Point3D cornerPoint, bool includeStart, bool includeEnd)
 		{
-			EyeshootGeneralLineEquation line = new(firstPoint, secondPoint, false);
+			EyeshotGeneralLineEquation line = new(firstPoint, secondPoint, false);
 			// The normal of the normal through the corner is the line through cornerPoint parallel
 			// to the first-second line. It bounds how far the rows are shifted.
-			EyeshootGeneralLineEquation limit = line.Normal(cornerPoint).Normal(cornerPoint);
+			EyeshotGeneralLineEquation limit = line.Normal(cornerPoint).Normal(cornerPoint);
 			Point3D firstLimit = line.Normal(firstPoint).Intersection(limit).ToPoint3D();
 			Point3D secondLimit = line.Normal(secondPoint).Intersection(limit).ToPoint3D();
 			for (int k = 0; k < stepCount; k++)

@@ -250,7 +250,7 @@ namespace Toolbars
         private double CalculateIntermediateValueAt(double aboveValueLocation, double belowValueLocation, Point3D currentLoc, double aboveResult, double belowResult)
         {
             Point2D p1 = new Point2D(aboveResult, aboveValueLocation), p2 = new Point2D(belowResult, belowValueLocation);
-            var equation = new EyeshootGeneralLineEquation(p1, p2, false);
+            var equation = new EyeshotGeneralLineEquation(p1, p2, false);
             return equation.CalculateX(currentLoc.Y);
         }
 

@@ -336,7 +336,7 @@ namespace App.Diagrams
             //If an extended line is snapped try to snap to the drawing grid intersection
             if (!(snapResult.Line is null) && m_settings.DrawingGrid.GridEnabled && m_settings.SnappingSettings.SnapDrawingGrid)
             {
-                EyeshootGeneralLineEquation gridLine = FindGridLine(snapResult.SnappedPoint,
+                EyeshotGeneralLineEquation gridLine = FindGridLine(snapResult.SnappedPoint,
                     m_settings.DrawingGrid.SpacingX, m_settings.DrawingGrid.SpacingY, distance);
 
                 Point3D intersection = gridLine?.Intersection3D(snapResult.Line);

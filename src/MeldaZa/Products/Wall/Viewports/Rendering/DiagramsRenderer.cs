@@ -466,8 +466,8 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
             {
                 // Both points share X = center, so this is the vertical base line x = center. The
                 // second point only needs a Y that differs from the first.
-                var centerLine = new EyeshootGeneralLineEquation(new Point2D(center, 0d), new Point2D(center, center * 2d), false);
-                var valueLine = new EyeshootGeneralLineEquation(valueStart, valueEnd, false);
+                var centerLine = new EyeshotGeneralLineEquation(new Point2D(center, 0d), new Point2D(center, center * 2d), false);
+                var valueLine = new EyeshotGeneralLineEquation(valueStart, valueEnd, false);
 
                 Point2D intersection = valueLine.Intersection(centerLine);
                 // The 2D intersection is lifted back to the diagram elevation so it lies in the
@@ -1107,9 +1107,9 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
             }
             else
             {
-                var scaledLine = new EyeshootGeneralLineEquation(startPoint, endPoint, false);
+                var scaledLine = new EyeshotGeneralLineEquation(startPoint, endPoint, false);
 
-                var regularLine = new EyeshootGeneralLineEquation(startPointEnd, endPointEnd, false);
+                var regularLine = new EyeshotGeneralLineEquation(startPointEnd, endPointEnd, false);
 
                 Point2D intersection = regularLine.Intersection(scaledLine);
                 // The intersection is converted at Z = 0 and moved to the stiffener elevation on

@@ -8,9 +8,9 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core
     /// <summary>
     /// Line in the XY plane in general form A*x + B*y + C = 0.
     /// </summary>
-    public sealed class EyeshootGeneralLineEquation
+    public sealed class EyeshotGeneralLineEquation
     {
-        private EyeshootGeneralLineEquation(double a, double b, double c)
+        private EyeshotGeneralLineEquation(double a, double b, double c)
         {
             this.A = a;
             this.B = b;
@@ -21,7 +21,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core
         /// The line through both points. With normalize, (A, B) is scaled to unit length, so
         /// A*x + B*y + C is the signed distance of (x, y) from the line.
         /// </summary>
-        public EyeshootGeneralLineEquation(Point2D first, Point2D second, bool normalize)
+        public EyeshotGeneralLineEquation(Point2D first, Point2D second, bool normalize)
             : this(second.Y - first.Y, first.X - second.X, (second.X * first.Y) - (first.X * second.Y))
         {
             if (normalize)
@@ -45,15 +45,15 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core
         /// <summary>
         /// The perpendicular line through the point.
         /// </summary>
-        public EyeshootGeneralLineEquation Normal(Point2D point)
+        public EyeshotGeneralLineEquation Normal(Point2D point)
         {
-            return new EyeshootGeneralLineEquation(-this.B, this.A, (this.B * point.X) - (this.A * point.Y));
+            return new EyeshotGeneralLineEquation(-this.B, this.A, (this.B * point.X) - (this.A * point.Y));
         }
 
         /// <summary>
         /// The crossing point, or null for parallel lines.
         /// </summary>
-        public Point2D Intersection(EyeshootGeneralLineEquation other)
+        public Point2D Intersection(EyeshotGeneralLineEquation other)
         {
             double determinant = (this.A * other.B) - (other.A * this.B);
             if (CoordinateComparer.EqualsZero(determinant))
@@ -70,7 +70,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core
         public Point3D Intersection3D(ExtendedSnapLineData line)
         {
             var through = new Point2D(line.Point.X + line.DirectionX, line.Point.Y + line.DirectionY);
-            Point2D point = this.Intersection(new EyeshootGeneralLineEquation(line.Point, through, false));
+            Point2D point = this.Intersection(new EyeshotGeneralLineEquation(line.Point, through, false));
             return point == null ? null : new Point3D(point.X, point.Y);
         }
 

@@ -176,7 +176,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools
         /// meant to be crossed with the line the point was snapped onto, and a point on a vertical
         /// grid line can only move along it to a horizontal one, and vice versa.
         /// </summary>
-        protected EyeshootGeneralLineEquation FindGridLine(Point3D point, double spacingX, double spacingY, double distance)
+        protected EyeshotGeneralLineEquation FindGridLine(Point3D point, double spacingX, double spacingY, double distance)
         {
             if (point == null)
             {
@@ -184,7 +184,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools
             }
 
             double bestDistance = distance;
-            EyeshootGeneralLineEquation best = null;
+            EyeshotGeneralLineEquation best = null;
 
             if (spacingX > 0d)
             {
@@ -193,7 +193,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools
                 if (d <= bestDistance && !CoordinateComparer.EqualsZero(d))
                 {
                     bestDistance = d;
-                    best = new EyeshootGeneralLineEquation(new Point2D(x, 0d), new Point2D(x, 1d), false);
+                    best = new EyeshotGeneralLineEquation(new Point2D(x, 0d), new Point2D(x, 1d), false);
                 }
             }
 
@@ -203,7 +203,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools
                 double d = Math.Abs(point.Y - y);
                 if (d <= bestDistance && !CoordinateComparer.EqualsZero(d))
                 {
-                    best = new EyeshootGeneralLineEquation(new Point2D(0d, y), new Point2D(1d, y), false);
+                    best = new EyeshotGeneralLineEquation(new Point2D(0d, y), new Point2D(1d, y), false);
                 }
             }
 
@@ -221,7 +221,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools
             double distance,
             Func<Point2D, double, ExtendedSnapResult> snapToIntersections,
             Func<List<List<ExtendedSnapLineData>>> getLines,
-            Func<Point3D, EyeshootGeneralLineEquation> getGridLine)
+            Func<Point3D, EyeshotGeneralLineEquation> getGridLine)
         {
             if (boundingBox == null || startPoint == null)
             {
