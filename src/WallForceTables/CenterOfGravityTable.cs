@@ -45,7 +45,7 @@ namespace WallForceTables {
             string y = formatter.CreateDisplayValue((double)centerOfGravity.Y);
             // The note shows the centre of gravity's X and Y in structure dimension units so
             // readers know the point the sums refer to.
-            return new List<string>() { Strings.StringNote_UPPER_Colon + string.Format(Strings.StringSumOfForcesWithRespectToCenterOfGravity, (object)x, (object)y, (object)dimensionSymbol), string.Empty, Strings.StringGlobalCordinates };
+            return new List<string>() { Strings.StringNote_UPPER_Colon + string.Format(Strings.StringSumOfForcesWithRespectToCenterOfGravity, x, y, dimensionSymbol), string.Empty, Strings.StringGlobalCordinates };
         }
 
         private void WriteHeader(TableWriter table) {
