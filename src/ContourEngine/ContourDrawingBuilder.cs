@@ -69,7 +69,7 @@ namespace ContourEngine
 			{
 				System.Collections.Generic.IReadOnlyList<MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing.MeshElement> l = a.OriginalAnalyticalModel.GetSortedElements();
 				// Reserves room for TrianglesPerElement triangles per element.
-				ListHelper.EnsureTotalCapacity<MeldaZa.CoreAssets.AppManager.Wall.Solver.Contours.DrawingElementXYZ>(c.DrawingElements, l.Count * 4);
+				ListHelper.EnsureTotalCapacity<MeldaZa.CoreAssets.AppManager.Wall.Solver.Contours.DrawingElementXYZ>(c.DrawingElements, l.Count * TrianglesPerElement);
 			}
             // This loop runs in both modes, so the centre value is interpolated and cached even
             // when no triangles are added.

@@ -355,7 +355,7 @@ namespace MatrixStorage
             {
                 stream.Close();
                 stream = new FileStream(
-                    GetContainerFileName(containerId), FileMode.Append, FileAccess.Write, FileShare.None, 4096);
+                    GetContainerFileName(containerId), FileMode.Append, FileAccess.Write, FileShare.None, BufferSize);
                 _streams[containerId] = stream;
             }
 
@@ -425,7 +425,7 @@ namespace MatrixStorage
                 _streams[containerId].Close();
                 string fileName = GetContainerFileName(containerId);
                 _streams[containerId] = new FileStream(
-                    fileName, FileMode.Open, FileAccess.Read, FileShare.Read, 4096);
+                    fileName, FileMode.Open, FileAccess.Read, FileShare.Read, BufferSize);
             }
             _streams[containerId].Position = dataBeg;
             // A single Read call may return fewer bytes than requested; the count is not checked.

@@ -370,7 +370,7 @@ namespace MatrixStorage
                 stream.Close();
                 // The reopened stream is not stored back, so it is never kept for later writes.
                 stream = new FileStream(
-                    GetContainerFileName(containerId), FileMode.Append, FileAccess.Write, FileShare.None, 4096);
+                    GetContainerFileName(containerId), FileMode.Append, FileAccess.Write, FileShare.None, BufferSize);
             }
 
             var dataSize = dataBytes.Length;
@@ -423,7 +423,7 @@ namespace MatrixStorage
                 _streams[containerId].Close();
                 string fileName = GetContainerFileName(containerId);
                 _streams[containerId] = new FileStream(
-                    fileName, FileMode.Open, FileAccess.Read, FileShare.Read, 4096);
+                    fileName, FileMode.Open, FileAccess.Read, FileShare.Read, BufferSize);
             }
             _streams[containerId].Position = dataBeg;
             _streams[containerId].Read(dataBytes, 0, dataSize);

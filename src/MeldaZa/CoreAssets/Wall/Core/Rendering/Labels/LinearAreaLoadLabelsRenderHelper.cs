@@ -109,11 +109,11 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Labels
 			// A component counts as present at an absolute value of 0.0001 or more, the same
 			// threshold GetLoadDirection uses, so the single-axis branches here agree with the
 			// chosen suffix.
-			if(Math.Abs(x)>=0.0001&&Math.Abs(y)<0.0001&&Math.Abs(z)<0.0001)
+			if(Math.Abs(x)>=Tolerance&&Math.Abs(y)<Tolerance&&Math.Abs(z)<Tolerance)
 				return "("+xText+units+")";
-			if(Math.Abs(y)>=0.0001&&Math.Abs(x)<0.0001&&Math.Abs(z)<0.0001)
+			if(Math.Abs(y)>=Tolerance&&Math.Abs(x)<Tolerance&&Math.Abs(z)<Tolerance)
 				return "("+yText+units+")";
-			if(Math.Abs(z)>=0.0001&&Math.Abs(y)<0.0001&&Math.Abs(x)<0.0001)
+			if(Math.Abs(z)>=Tolerance&&Math.Abs(y)<Tolerance&&Math.Abs(x)<Tolerance)
 				return "("+zText+units+")";
 			return "("+xText+", "+yText+", "+zText+units+")";
 		}
@@ -123,15 +123,15 @@ namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Labels
 		}
 		LoadDirection GetLoadDirection(LinearAreaLoadValue value)
 		{
-			if(Math.Abs(value.Wx)>=0.0001&&Math.Abs(value.Wy)<0.0001&&Math.Abs(value.Wz)<0.0001)
+			if(Math.Abs(value.Wx)>=Tolerance&&Math.Abs(value.Wy)<Tolerance&&Math.Abs(value.Wz)<Tolerance)
 				return LoadDirection.X;
-			if(Math.Abs(value.Wy)>=0.0001&&Math.Abs(value.Wx)<0.0001&&Math.Abs(value.Wz)<0.0001)
+			if(Math.Abs(value.Wy)>=Tolerance&&Math.Abs(value.Wx)<Tolerance&&Math.Abs(value.Wz)<Tolerance)
 				return LoadDirection.Y;
-			if(Math.Abs(value.Wz)>=0.0001&&Math.Abs(value.Wy)<0.0001&&Math.Abs(value.Wx)<0.0001)
+			if(Math.Abs(value.Wz)>=Tolerance&&Math.Abs(value.Wy)<Tolerance&&Math.Abs(value.Wx)<Tolerance)
 				return LoadDirection.Z;
 			// Uses <= where the branches above use <, but a value of exactly 0.0001 is already
 			// caught above only if it is the single nonzero axis; all-small components end here.
-			if(Math.Abs(value.Wy)<=0.0001&&Math.Abs(value.Wx)<=0.0001&&Math.Abs(value.Wz)<=0.0001)
+			if(Math.Abs(value.Wy)<=Tolerance&&Math.Abs(value.Wx)<=Tolerance&&Math.Abs(value.Wz)<=Tolerance)
 				return LoadDirection.NoLoad;
 			return LoadDirection.Mixed;
 		}
