@@ -23,10 +23,10 @@ namespace ProjectInfoTables
 		/// </summary>
 		public override void WriteTable(DocumentBuilder2 builder)
 		{
-			var ig = new DefaultLocalization();
+			var localization = new DefaultLocalization();
 			// These indexers throw if the model's design code or unit system has no entry.
-			string designCode = ig.AvailableDesignCodes[Model.Input.ModelInfo.DesignCode];
-			string units = ig.AvailableUnitSystems[Model.Input.ModelInfo.UnitSystem];
+			string designCode = localization.AvailableDesignCodes[Model.Input.ModelInfo.DesignCode];
+			string units = localization.AvailableUnitSystems[Model.Input.ModelInfo.UnitSystem];
 
 			DateTime dt = Model.Input.ModelInfo.Date;
 			// Date and time are formatted with the current thread culture.
