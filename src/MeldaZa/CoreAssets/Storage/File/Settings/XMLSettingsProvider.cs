@@ -327,8 +327,7 @@ namespace MeldaZa.CoreAssets.Storage.File.Settings {
         /// <param name="key">The setting key.</param>
         /// <returns>The setting; <c>null</c> if not found.</returns>
         private static XElement FindSetting(XElement settings, string key) {
-            var keyVar = key;
-            return settings.Elements(SettingElementName).Where(element => element.Attribute(KeyAttributeName) != null && element.Attribute(KeyAttributeName).Value == keyVar).FirstOrDefault();
+            return settings.Elements(SettingElementName).Where(element => element.Attribute(KeyAttributeName) != null && element.Attribute(KeyAttributeName).Value == key).FirstOrDefault();
         }
 
         /// <summary>
