@@ -13,45 +13,45 @@ namespace DesignAnalysis
 
         /// <summary>
         /// The flag and input are passed through untouched, so any null handling of input rests
-        /// with MessageRelay.aulg.
+        /// with MessageRelay.RunDesign.
         /// </summary>
         public byte RunDesign(bool flag, DesignInput input)
         {
-            byte result = MessageRelay.aulg(flag, input);
+            byte result = MessageRelay.RunDesign(flag, input);
             return result;
         }
 
         public byte Initialize()
         {
-            byte result = MessageRelay.aulh();
+            byte result = MessageRelay.Reset();
             return result;
         }
 
         /// <summary>
-        /// The state byte is passed by reference, so whatever MessageRelay.auli writes into it
+        /// The state byte is passed by reference, so whatever MessageRelay.GetDesignStatus writes into it
         /// reaches the COM caller.
         /// </summary>
         public byte GetDesignStatus(ref byte state)
         {
-            byte result = MessageRelay.auli(ref state);
+            byte result = MessageRelay.GetDesignStatus(ref state);
             return result;
         }
 
         public byte setEngineUnits(byte state)
         {
-            byte result = MessageRelay.aulj(state);
+            byte result = MessageRelay.SetEngineUnits(state);
             return result;
         }
 
         public byte setNumberOfNodes(int index)
         {
-            byte result = MessageRelay.aulk(index);
+            byte result = MessageRelay.SetNumberOfNodes(index);
             return result;
         }
 
         public byte setNumberOfPlates(int index)
         {
-            byte result = MessageRelay.aull(index);
+            byte result = MessageRelay.SetNumberOfPlates(index);
             return result;
         }
 
@@ -61,13 +61,13 @@ namespace DesignAnalysis
         /// </summary>
         public byte setPlate(int index, float value1, float value2, float value3, float value4, byte value5, float value6, float value7, float value8, float value9, float value10, float value11, byte value12, byte value13, byte value14, float value15, float value16, float value17, float value18)
         {
-            byte result = MessageRelay.aulm(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18);
+            byte result = MessageRelay.SetPlate(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18);
             return result;
         }
 
         public byte setNumberOfStiffeners(int index)
         {
-            byte result = MessageRelay.auln(index);
+            byte result = MessageRelay.SetNumberOfStiffeners(index);
             return result;
         }
 
@@ -77,19 +77,19 @@ namespace DesignAnalysis
         /// </summary>
         public byte setStiffener(int index, byte value1, byte value2, float value3, float value4, float value5, float value6, float value7, float value8, float value9, byte value10, float value11, float value12, float value13, float value14, float value15, byte value16, float value17, float value18, float value19, float value20, byte value21)
         {
-            byte result = MessageRelay.aulo(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18, value19, value20, value21);
+            byte result = MessageRelay.SetStiffener(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18, value19, value20, value21);
             return result;
         }
 
         public byte setNumberOfLoadCombinations(int index)
         {
-            byte result = MessageRelay.aulp(index);
+            byte result = MessageRelay.SetNumberOfLoadCombinations(index);
             return result;
         }
 
         public byte setNumberOfCases(short value1, byte value2)
         {
-            byte result = MessageRelay.aulq(value1, value2);
+            byte result = MessageRelay.SetCombinationLevel(value1, value2);
             return result;
         }
 
@@ -99,89 +99,89 @@ namespace DesignAnalysis
         /// </summary>
         public byte getEnvelopedNodeDisplacements(int index, ref float value1, ref short value2, ref float value3, ref short value4, ref float value5, ref short value6, ref float value7, ref short value8, ref float value9, ref short value10, ref float value11, ref short value12)
         {
-            byte result = MessageRelay.aulr(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12);
+            byte result = MessageRelay.GetEnvelopedNodeDisplacements(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12);
             return result;
         }
 
         public byte getDesignPlate(int index, ref byte value1, ref float value2, ref float value3, ref float value4, ref float value5, ref short value6, ref byte value7, ref float value8, ref float value9, ref float value10, ref float value11, ref short value12, ref byte value13)
         {
-            byte result = MessageRelay.auls(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
+            byte result = MessageRelay.GetDesignPlate(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
             return result;
         }
 
         public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref byte value7)
         {
-            byte result = MessageRelay.ault(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7);
+            byte result = MessageRelay.GetStiffenerFlexure(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7);
             return result;
         }
 
         public byte getDesignStiffShear(int index, ref float value1, ref short value2, ref float value3, ref float value4, ref float value5, ref float value6, ref float value7, ref short value8, ref float value9, ref float value10, ref float value11, ref float value12, ref byte value13)
         {
-            byte result = MessageRelay.aulu(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
+            byte result = MessageRelay.GetStiffenerShear(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
             return result;
         }
 
         public byte getTorsionNeededStif(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref float value7, ref byte value8, ref byte value9)
         {
-            byte result = MessageRelay.aulv(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9);
+            byte result = MessageRelay.GetStiffenerTorsion(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9);
             return result;
         }
 
         public byte getSegmentResultsUsage(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte value7, ref byte value8)
         {
-            byte result = MessageRelay.aulw(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8);
+            byte result = MessageRelay.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8);
             return result;
         }
 
         /// <summary>
         /// Text arrives by reference, so the caller's string afterwards is whatever
-        /// MessageRelay.aulx leaves in it.
+        /// MessageRelay.LoadResults leaves in it.
         /// </summary>
         public byte LoadResults(ref string text, int index)
         {
-            byte result = MessageRelay.aulx(ref text, index);
+            byte result = MessageRelay.LoadResults(ref text, index);
             return result;
         }
 
         public byte WriteResults(ref string text, ref int value)
         {
-            byte result = MessageRelay.auly(ref text, ref value);
+            byte result = MessageRelay.WriteResults(ref text, ref value);
             return result;
         }
 
         public byte getCodeConcreteModulusParameters(float value1, float value2, byte value3, ref float value4, ref float value5)
         {
-            byte result = MessageRelay.aulz(value1, value2, value3, ref value4, ref value5);
+            byte result = MessageRelay.GetConcreteModulusParameters(value1, value2, value3, ref value4, ref value5);
             return result;
         }
 
         public byte setModelOptions(byte value1, byte value2)
         {
-            byte result = MessageRelay.auma(value1, value2);
+            byte result = MessageRelay.SetModelOptions(value1, value2);
             return result;
         }
 
         public byte ComputeSpacing(byte mode, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short value5, ref byte value6)
         {
-            byte result = MessageRelay.aumb(mode, index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6);
+            byte result = MessageRelay.GetPlateShearSteel(mode, index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6);
             return result;
         }
 
         public byte ComputeBars(byte mode, int index, ref float value1, ref float value2, ref short value3, ref byte value4)
         {
-            byte result = MessageRelay.aumc(mode, index, ref value1, ref value2, ref value3, ref value4);
+            byte result = MessageRelay.GetPlateFlexure(mode, index, ref value1, ref value2, ref value3, ref value4);
             return result;
         }
 
         public byte ComputeLoads(int index, short value1, byte value2, ref float value3, ref float value4)
         {
-            byte result = MessageRelay.aumd(index, value1, value2, ref value3, ref value4);
+            byte result = MessageRelay.GetCrackedStiffnessRatios(index, value1, value2, ref value3, ref value4);
             return result;
         }
 
         public byte ComputeMoments(int index, short value1, float value2, float value3)
         {
-            byte result = MessageRelay.aume(index, value1, value2, value3);
+            byte result = MessageRelay.SetCrackedStiffnessRatios(index, value1, value2, value3);
             return result;
         }
 

@@ -12,7 +12,7 @@ namespace DesignAnalysis
 {
 	/// <summary>
 	/// The ACI 318-14 design engine behind AciDesign: every facade member forwards here. Inputs
-	/// come in the program's reference units chosen by aulj (metric: mm, MPa, kg/m3; otherwise in,
+	/// come in the program's reference units chosen by SetEngineUnits (metric: mm, MPa, kg/m3; otherwise in,
 	/// ksi, pcf) and are stored 1-based in DesignState2 in kN, m, kN/m2 and kN/m3 (or kip, ft,
 	/// kip/ft2 and kip/ft3); the solver forces are kN and m (or kip and ft); the design itself works
 	/// in lb, in and psi. Steel areas and spacings go out in mm2, mm2/m and mm (or in2, in2/ft and
@@ -42,7 +42,7 @@ namespace DesignAnalysis
 		/// Runs the design over the analysis results of the input's solver, in the progress window
 		/// when showForms is set. A failed or cancelled run leaves the design status at 0.
 		/// </summary>
-		public static byte aulg(bool showForms, DesignInput input)
+		public static byte RunDesign(bool showForms, DesignInput input)
 		{
 			DesignState2.designCompleted = 0;
 			DesignState2.errorMessage = "";
@@ -68,7 +68,7 @@ namespace DesignAnalysis
 		/// <summary>
 		/// Clears the model and results of the previous run.
 		/// </summary>
-		public static byte aulh()
+		public static byte Reset()
 		{
 			DesignEngine.ResetState();
 			DesignEngine.ReleaseArrays();
@@ -78,7 +78,7 @@ namespace DesignAnalysis
 		/// <summary>
 		/// Status 1 when the last design run (or the loaded results) completed.
 		/// </summary>
-		public static byte auli(ref byte state)
+		public static byte GetDesignStatus(ref byte state)
 		{
 			state = DesignState2.designCompleted;
 			return 0;
@@ -87,7 +87,7 @@ namespace DesignAnalysis
 		/// <summary>
 		/// Sets the unit factors from the input units to lb, in and psi and the code constants.
 		/// </summary>
-		public static byte aulj(byte metric)
+		public static byte SetEngineUnits(byte metric)
 		{
 			DesignFactors.InitializeConstants();
 			metricUnits = metric;
@@ -121,13 +121,13 @@ namespace DesignAnalysis
 			return 0;
 		}
 
-		public static byte aulk(int count)
+		public static byte SetNumberOfNodes(int count)
 		{
 			DesignState2.serviceCount = checked((short)count);
 			return 0;
 		}
 
-		public static byte aull(int count)
+		public static byte SetNumberOfPlates(int count)
 		{
 			DesignState2.countR = checked((short)count);
 			DesignState2.singlesU = new float[count + 1];
@@ -154,7 +154,7 @@ namespace DesignAnalysis
 		/// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
 		/// and vertical bars on either face.
 		/// </summary>
-		public static byte aulm(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+		public static byte SetPlate(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
 		{
 			if (index < 1 || index > DesignState2.countR)
 			{
@@ -181,7 +181,7 @@ namespace DesignAnalysis
 			return 0;
 		}
 
-		public static byte auln(int count)
+		public static byte SetNumberOfStiffeners(int count)
 		{
 			DesignState2.countS = checked((short)count);
 			DesignState2.indexesJ = new short[count + 1];
@@ -209,7 +209,7 @@ namespace DesignAnalysis
 		/// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
 		/// (left-right, top-bottom); the last flag is not used.
 		/// </summary>
-		public static byte aulo(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+		public static byte SetStiffener(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
 		{
 			if (index < 1 || index > DesignState2.countS)
 			{
@@ -238,7 +238,7 @@ namespace DesignAnalysis
 			return 0;
 		}
 
-		public static byte aulp(int count)
+		public static byte SetNumberOfLoadCombinations(int count)
 		{
 			DesignState2.combinationCount = checked((short)count);
 			DesignState2.combinationTypes = new short[count + 1];
@@ -248,7 +248,7 @@ namespace DesignAnalysis
 		/// <summary>
 		/// The level of one combination: 0 service, 1 ultimate.
 		/// </summary>
-		public static byte aulq(short combination, byte level)
+		public static byte SetCombinationLevel(short combination, byte level)
 		{
 			if (combination < 1 || combination > DesignState2.combinationCount)
 			{
@@ -262,7 +262,7 @@ namespace DesignAnalysis
 		/// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
 		/// combination.
 		/// </summary>
-		public static byte aulr(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+		public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
 		{
 			if (DesignState2.maxValueByService == null || node < 1 || node >= DesignState2.maxValueByService.Length)
 			{
@@ -288,7 +288,7 @@ namespace DesignAnalysis
 		/// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
 		/// for the vertical steel.
 		/// </summary>
-		public static byte auls(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+		public static byte GetDesignPlate(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
 			if (DesignState2.gridQE == null || index < 1 || index > DesignState2.countR)
 			{
@@ -314,7 +314,7 @@ namespace DesignAnalysis
 		/// Flexure of one stiffener: steel area, ratio (percent), combination, the two moments,
 		/// Pu and the status.
 		/// </summary>
-		public static byte ault(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
+		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
 			if (DesignState2.valuesN == null || index < 1 || index > DesignState2.countS)
 			{
@@ -334,7 +334,7 @@ namespace DesignAnalysis
 		/// Shear of one stiffener in its two directions: for each the steel area per length,
 		/// combination, Pu, Vu, the torsion Tu and the largest spacing, then the status.
 		/// </summary>
-		public static byte aulu(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
+		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
 			if (DesignState2.valuesU == null || index < 1 || index > DesignState2.countS)
 			{
@@ -360,7 +360,7 @@ namespace DesignAnalysis
 		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
 		/// Pu, Vu, Tu, the largest spacing, the torsion flag and the status.
 		/// </summary>
-		public static byte aulv(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
+		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
 			if (DesignState2.valuesRG == null || index < 1 || index > DesignState2.countS)
 			{
@@ -383,7 +383,7 @@ namespace DesignAnalysis
 		/// transverse steel per length for shear in y and in z and for torsion, the largest
 		/// spacing both shear directions allow, then the flexure and the shear/torsion status.
 		/// </summary>
-		public static byte aulw(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
+		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
 			if (DesignState2.valuesN == null || index < 1 || index > DesignState2.countS)
 			{
@@ -401,9 +401,9 @@ namespace DesignAnalysis
 		}
 
 		/// <summary>
-		/// Reads the design results written by auly; 0 on success.
+		/// Reads the design results written by WriteResults; 0 on success.
 		/// </summary>
-		public static byte aulx(ref string path, int mode)
+		public static byte LoadResults(ref string path, int mode)
 		{
 			try
 			{
@@ -481,7 +481,7 @@ namespace DesignAnalysis
 		/// Writes the design results to path (a file, or a folder that gets wall0053.res) and
 		/// advances line by one.
 		/// </summary>
-		public static byte auly(ref string path, ref int line)
+		public static byte WriteResults(ref string path, ref int line)
 		{
 			try
 			{
@@ -525,7 +525,7 @@ namespace DesignAnalysis
 		/// ACI 318-14 19.2.2.1: Ec = wc^1.5 33 sqrt(f'c) (lb/ft3, psi), given back as multiplier
 		/// and exponent of Ec = multiplier f'c^exponent in the input units.
 		/// </summary>
-		public static byte aulz(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+		public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
 			if (DesignState2.valueW <= 0f || unitWeight <= 0f)
 			{
@@ -541,7 +541,7 @@ namespace DesignAnalysis
 		/// The wall shear design option is not read by this code; the second flag turns on the
 		/// cracked-stiffness ratios of the plates.
 		/// </summary>
-		public static byte auma(byte shearDesign, byte crackingRatios)
+		public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
 		{
 			DesignState2.extraGridsFlag = crackingRatios;
 			return 0;
@@ -552,7 +552,7 @@ namespace DesignAnalysis
 		/// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
 		/// combination and status.
 		/// </summary>
-		public static byte aumb(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
 			if (DesignState2.gridY == null || index < 1 || index > DesignState2.countR || part < 1 || part > 3)
 			{
@@ -571,7 +571,7 @@ namespace DesignAnalysis
 		/// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
 		/// before the minimum is applied: area per length, ratio (percent), combination, status.
 		/// </summary>
-		public static byte aumc(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+		public static byte GetPlateFlexure(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
 			if (DesignState2.scratchDoublesM == null || index < 1 || index > DesignState2.countR || direction < 1 || direction > 2)
 			{
@@ -598,7 +598,7 @@ namespace DesignAnalysis
 		/// The cracked-stiffness ratios of one plate element for one combination, as kept by the
 		/// design when the cracking option is on.
 		/// </summary>
-		public static byte aumd(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+		public static byte GetCrackedStiffnessRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
 		{
 			if (DesignState2.gridQK == null || index < 1 || index > DesignState2.countR || combination < 1 || combination > DesignState2.combinationCount)
 			{
@@ -612,7 +612,7 @@ namespace DesignAnalysis
 		/// <summary>
 		/// Sets the cracked-stiffness ratios of one plate element for one combination.
 		/// </summary>
-		public static byte aume(int index, short combination, float ratio1, float ratio2)
+		public static byte SetCrackedStiffnessRatios(int index, short combination, float ratio1, float ratio2)
 		{
 			if (DesignState2.gridQK == null || index < 1 || index > DesignState2.countR || combination < 1 || combination > DesignState2.combinationCount)
 			{

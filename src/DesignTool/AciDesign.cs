@@ -24,46 +24,46 @@ namespace DesignTool
 		/// </summary>
 		public byte RunDesign(bool flag, App.Support.DesignInput input)
 		{
-			byte result = StatusMessenger.asir(flag, input);
+			byte result = StatusMessenger.RunDesign(flag, input);
 			return result;
 		}
 
 		public byte GetResult()
 		{
-			byte result = StatusMessenger.asis();
+			byte result = StatusMessenger.Reset();
 			return result;
 		}
 
 		/// <summary>
-		/// The ref parameter is marshalled both ways, so a value changed by StatusMessenger.asit
+		/// The ref parameter is marshalled both ways, so a value changed by StatusMessenger.GetDesignStatus
 		/// reaches the caller's variable.
 		/// </summary>
 		public byte GetDesignStatus(ref byte value)
 		{
-			byte result = StatusMessenger.asit(ref value);
+			byte result = StatusMessenger.GetDesignStatus(ref value);
 			return result;
 		}
 
 		public byte setEngineUnits(byte value)
 		{
-			byte result = StatusMessenger.asiu(value);
+			byte result = StatusMessenger.SetEngineUnits(value);
 			return result;
 		}
 
 		public byte setNumberOfNodes(int level)
 		{
-			byte result = StatusMessenger.asiv(level);
+			byte result = StatusMessenger.SetNumberOfNodes(level);
 			return result;
 		}
 
 		public byte setNumberOfPlates(int count)
 		{
-			byte result = StatusMessenger.asiw(count);
+			byte result = StatusMessenger.SetNumberOfPlates(count);
 			return result;
 		}
 
 		/// <summary>
-		/// Argument order must match StatusMessenger.asix exactly; many neighbouring parameters
+		/// Argument order must match StatusMessenger.SetPlate exactly; many neighbouring parameters
 		/// share a type, so a swap still compiles but passes the wrong value.
 		/// </summary>
 		public byte setPlate(
@@ -87,19 +87,19 @@ namespace DesignTool
 			float value13,
 			float value14)
 		{
-			byte result = StatusMessenger.asix(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
+			byte result = StatusMessenger.SetPlate(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
 			return result;
 		}
 
 		public byte setNumberOfStiffeners(int bar)
 		{
-			byte result = StatusMessenger.asiy(bar);
+			byte result = StatusMessenger.SetNumberOfStiffeners(bar);
 			return result;
 		}
 
 		/// <summary>
 		/// Floats and bytes alternate here, so reordering parameters will not always fail to
-		/// compile; keep this list, the interface member and the asiz call in the same order.
+		/// compile; keep this list, the interface member and the SetStiffener call in the same order.
 		/// </summary>
 		public byte setStiffener(
 			int index,
@@ -125,19 +125,19 @@ namespace DesignTool
 			float value16,
 			byte option5)
 		{
-			byte result = StatusMessenger.asiz(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
+			byte result = StatusMessenger.SetStiffener(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
 			return result;
 		}
 
 		public byte setNumberOfLoadCombinations(int grade)
 		{
-			byte result = StatusMessenger.asja(grade);
+			byte result = StatusMessenger.SetNumberOfLoadCombinations(grade);
 			return result;
 		}
 
 		public byte setNumberOfCases(short value, byte option)
 		{
-			byte result = StatusMessenger.asjb(value, option);
+			byte result = StatusMessenger.SetCombinationLevel(value, option);
 			return result;
 		}
 
@@ -160,7 +160,7 @@ namespace DesignTool
 			ref float value6,
 			ref short count6)
 		{
-			byte result = StatusMessenger.asjc(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
+			byte result = StatusMessenger.GetEnvelopedNodeDisplacements(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
 			return result;
 		}
 
@@ -184,13 +184,13 @@ namespace DesignTool
 			ref short count2,
 			ref byte option3)
 		{
-			byte result = StatusMessenger.asjd(index, ref option1, ref value1, ref value2, ref value3, ref value4, ref count1, ref option2, ref value5, ref value6, ref value7, ref value8, ref count2, ref option3);
+			byte result = StatusMessenger.GetDesignPlate(index, ref option1, ref value1, ref value2, ref value3, ref value4, ref count1, ref option2, ref value5, ref value6, ref value7, ref value8, ref count2, ref option3);
 			return result;
 		}
 
 		public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option)
 		{
-			byte result = StatusMessenger.asje(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref option);
+			byte result = StatusMessenger.GetStiffenerFlexure(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref option);
 			return result;
 		}
 
@@ -210,7 +210,7 @@ namespace DesignTool
 			ref float value10,
 			ref byte option)
 		{
-			byte result = StatusMessenger.asjf(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref option);
+			byte result = StatusMessenger.GetStiffenerShear(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref option);
 			return result;
 		}
 
@@ -226,7 +226,7 @@ namespace DesignTool
 			ref byte option1,
 			ref byte option2)
 		{
-			byte result = StatusMessenger.asjg(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
+			byte result = StatusMessenger.GetStiffenerTorsion(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
 			return result;
 		}
 
@@ -241,27 +241,27 @@ namespace DesignTool
 			ref byte option1,
 			ref byte option2)
 		{
-			byte result = StatusMessenger.asjh(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
+			byte result = StatusMessenger.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
 			return result;
 		}
 		
 		/// <summary>
 		/// The string is passed by ref together with a separate length; the two are handed on
-		/// unchanged for StatusMessenger.asji to use.
+		/// unchanged for StatusMessenger.LoadResults to use.
 		/// </summary>
 		public byte LoadResults(ref string title, int length)
 		{
-			byte result = StatusMessenger.asji(ref title, length);
+			byte result = StatusMessenger.LoadResults(ref title, length);
 			return result;
 		}
 
 		/// <summary>
-		/// Both the title and its length are ref, so either may be replaced by StatusMessenger.asjj
+		/// Both the title and its length are ref, so either may be replaced by StatusMessenger.WriteResults
 		/// before the call returns.
 		/// </summary>
 		public byte WriteResults(ref string title, ref int length)
 		{
-			byte result = StatusMessenger.asjj(ref title, ref length);
+			byte result = StatusMessenger.WriteResults(ref title, ref length);
 			return result;
 		}
 
@@ -271,37 +271,37 @@ namespace DesignTool
 		/// </summary>
 		public byte getCodeConcreteModulusParameters(float value1, float value2, byte option, ref float result1, ref float result2)
 		{
-			byte result = StatusMessenger.asjk(value1, value2, option, ref result1, ref result2);
+			byte result = StatusMessenger.GetConcreteModulusParameters(value1, value2, option, ref result1, ref result2);
 			return result;
 		}
 
 		public byte setModelOptions(byte option1, byte option2)
 		{
-			byte result = StatusMessenger.asjl(option1, option2);
+			byte result = StatusMessenger.SetModelOptions(option1, option2);
 			return result;
 		}
 
 		public byte ComputeCapacity(byte option1, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short count, ref byte option2)
 		{
-			byte result = StatusMessenger.asjm(option1, index, ref value1, ref value2, ref value3, ref value4, ref count, ref option2);
+			byte result = StatusMessenger.GetPlateShearSteel(option1, index, ref value1, ref value2, ref value3, ref value4, ref count, ref option2);
 			return result;
 		}
 		
 		public byte ComputeStress(byte option1, int index, ref float value1, ref float value2, ref short count, ref byte option2)
 		{
-			byte result = StatusMessenger.asjn(option1, index, ref value1, ref value2, ref count, ref option2);
+			byte result = StatusMessenger.GetPlateFlexure(option1, index, ref value1, ref value2, ref count, ref option2);
 			return result;
 		}
 
 		public byte ComputeFactor(int index, short count, byte option, ref float value1, ref float value2)
 		{
-			byte result = StatusMessenger.asjo(index, count, option, ref value1, ref value2);
+			byte result = StatusMessenger.GetCrackedStiffnessRatios(index, count, option, ref value1, ref value2);
 			return result;
 		}
 
 		public byte ComputeLength(int index, short count, float value1, float value2)
 		{
-			byte result = StatusMessenger.asjp(index, count, value1, value2);
+			byte result = StatusMessenger.SetCrackedStiffnessRatios(index, count, value1, value2);
 			return result;
 		}
 

@@ -12,7 +12,7 @@ namespace DesignTool
 {
 	/// <summary>
 	/// The ACI 318-05 design engine behind AciDesign: every facade member forwards here. Inputs
-	/// are stored 1-based in DesignState and taken in the units chosen by asiu (metric: kN, m,
+	/// are stored 1-based in DesignState and taken in the units chosen by SetEngineUnits (metric: kN, m,
 	/// kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself works in lb,
 	/// in and psi. Members return 0 on success and 1 on error.
 	/// </summary>
@@ -24,7 +24,7 @@ namespace DesignTool
 		/// Runs the design over the analysis results of the input's solver, in the progress window
 		/// when showForms is set. A failed or cancelled run leaves the design status at 0.
 		/// </summary>
-		public static byte asir(bool showForms, DesignInput input)
+		public static byte RunDesign(bool showForms, DesignInput input)
 		{
 			DesignState.DesignResult = 0;
 			DesignState.ErrorMessage = "";
@@ -50,7 +50,7 @@ namespace DesignTool
 		/// <summary>
 		/// Clears the model and results of the previous run.
 		/// </summary>
-		public static byte asis()
+		public static byte Reset()
 		{
 			LoadTableBuilder.ResetState();
 			LoadTableBuilder.ClearTables();
@@ -60,7 +60,7 @@ namespace DesignTool
 		/// <summary>
 		/// Status 1 when the last design run (or the loaded results) completed.
 		/// </summary>
-		public static byte asit(ref byte state)
+		public static byte GetDesignStatus(ref byte state)
 		{
 			state = DesignState.DesignResult;
 			return 0;
@@ -77,7 +77,7 @@ namespace DesignTool
 		/// <summary>
 		/// Sets the unit factors from the input units to lb, in and psi and the code constants.
 		/// </summary>
-		public static byte asiu(byte metric)
+		public static byte SetEngineUnits(byte metric)
 		{
 			DesignParameters.InitializeParameters();
 			metricUnits = metric;
@@ -111,13 +111,13 @@ namespace DesignTool
 			return 0;
 		}
 
-		public static byte asiv(int count)
+		public static byte SetNumberOfNodes(int count)
 		{
 			DesignState.LoadCount = checked((short)count);
 			return 0;
 		}
 
-		public static byte asiw(int count)
+		public static byte SetNumberOfPlates(int count)
 		{
 			DesignState.CombinationIndex = checked((short)count);
 			DesignState.ServiceOffsets = new float[count + 1];
@@ -144,7 +144,7 @@ namespace DesignTool
 		/// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
 		/// and vertical bars on either face.
 		/// </summary>
-		public static byte asix(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+		public static byte SetPlate(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
 		{
 			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
 			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
@@ -173,7 +173,7 @@ namespace DesignTool
 			return 0;
 		}
 
-		public static byte asiy(int count)
+		public static byte SetNumberOfStiffeners(int count)
 		{
 			DesignState.PointCount = checked((short)count);
 			DesignState.GridIndices = new short[count + 1];
@@ -201,7 +201,7 @@ namespace DesignTool
 		/// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
 		/// (left-right, top-bottom); the last flag is not used.
 		/// </summary>
-		public static byte asiz(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+		public static byte SetStiffener(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
 		{
 			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
 			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
@@ -233,7 +233,7 @@ namespace DesignTool
 			return 0;
 		}
 
-		public static byte asja(int count)
+		public static byte SetNumberOfLoadCombinations(int count)
 		{
 			DesignState.CombinationCount = checked((short)count);
 			DesignState.CombinationTypes = new short[count + 1];
@@ -243,7 +243,7 @@ namespace DesignTool
 		/// <summary>
 		/// The level of one combination: 0 service, 1 ultimate.
 		/// </summary>
-		public static byte asjb(short combination, byte level)
+		public static byte SetCombinationLevel(short combination, byte level)
 		{
 			if (combination < 1 || combination > DesignState.CombinationCount)
 			{
@@ -257,7 +257,7 @@ namespace DesignTool
 		/// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
 		/// combination.
 		/// </summary>
-		public static byte asjc(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+		public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
 		{
 			if (DesignState.MaxAxial == null || node < 1 || node >= DesignState.MaxAxial.Length)
 			{
@@ -283,7 +283,7 @@ namespace DesignTool
 		/// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
 		/// for the vertical steel.
 		/// </summary>
-		public static byte asjd(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+		public static byte GetDesignPlate(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
 			if (DesignState.MatrixE == null || index < 1 || index > DesignState.CombinationIndex)
 			{
@@ -310,7 +310,7 @@ namespace DesignTool
 		/// Flexure of one stiffener: steel area, ratio (percent), combination, the two moments,
 		/// Pu and the status.
 		/// </summary>
-		public static byte asje(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
+		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
 			if (DesignState.TimesA == null || index < 1 || index > DesignState.PointCount)
 			{
@@ -331,7 +331,7 @@ namespace DesignTool
 		/// Shear of one stiffener in its two directions: for each the steel area per length,
 		/// combination, Pu, Vu, the torsion Tu and the largest spacing, then the status.
 		/// </summary>
-		public static byte asjf(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
+		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
 			if (DesignState.TimesF == null || index < 1 || index > DesignState.PointCount)
 			{
@@ -358,7 +358,7 @@ namespace DesignTool
 		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
 		/// Pu, Vu, Tu, the largest spacing, the torsion flag and the status.
 		/// </summary>
-		public static byte asjg(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
+		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
 			if (DesignState.TimesP == null || index < 1 || index > DesignState.PointCount)
 			{
@@ -382,7 +382,7 @@ namespace DesignTool
 		/// transverse steel per length for shear in y and in z and for torsion, the largest
 		/// spacing both shear directions allow, then the flexure and the shear/torsion status.
 		/// </summary>
-		public static byte asjh(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
+		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
 			if (DesignState.TimesA == null || index < 1 || index > DesignState.PointCount)
 			{
@@ -402,9 +402,9 @@ namespace DesignTool
 		}
 
 		/// <summary>
-		/// Reads the design results written by asjj; 0 on success.
+		/// Reads the design results written by WriteResults; 0 on success.
 		/// </summary>
-		public static byte asji(ref string path, int mode)
+		public static byte LoadResults(ref string path, int mode)
 		{
 			try
 			{
@@ -482,7 +482,7 @@ namespace DesignTool
 		/// Writes the design results to path (a file, or a folder that gets wall0053.res) and
 		/// advances line by one.
 		/// </summary>
-		public static byte asjj(ref string path, ref int line)
+		public static byte WriteResults(ref string path, ref int line)
 		{
 			try
 			{
@@ -526,7 +526,7 @@ namespace DesignTool
 		/// ACI 318-05 8.5.1: Ec = wc^1.5 33 sqrt(f'c) (lb/ft3, psi), given back as multiplier
 		/// and exponent of Ec = multiplier f'c^exponent in the input units.
 		/// </summary>
-		public static byte asjk(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+		public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
 			unitWeight *= Weight; compressiveStrength *= Stress;
 			if (DesignState.OffsetH <= 0f || unitWeight <= 0f)
@@ -544,7 +544,7 @@ namespace DesignTool
 		/// The wall shear design option is not read by this code; the second flag turns on the
 		/// cracked-stiffness ratios of the plates.
 		/// </summary>
-		public static byte asjl(byte shearDesign, byte crackingRatios)
+		public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
 		{
 			DesignState.HasExtendedData = crackingRatios;
 			return 0;
@@ -555,7 +555,7 @@ namespace DesignTool
 		/// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
 		/// combination and status.
 		/// </summary>
-		public static byte asjm(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
 			if (DesignState.MatrixA == null || index < 1 || index > DesignState.CombinationIndex || part < 1 || part > 3)
 			{
@@ -574,7 +574,7 @@ namespace DesignTool
 		/// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
 		/// before the minimum is applied: area per length, ratio (percent), combination, status.
 		/// </summary>
-		public static byte asjn(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+		public static byte GetPlateFlexure(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
 			if (DesignState.ResultsA == null || index < 1 || index > DesignState.CombinationIndex || direction < 1 || direction > 2)
 			{
@@ -601,7 +601,7 @@ namespace DesignTool
 		/// The cracked-stiffness ratios of one plate element for one combination, as kept by the
 		/// design when the cracking option is on.
 		/// </summary>
-		public static byte asjo(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+		public static byte GetCrackedStiffnessRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
 		{
 			if (DesignState.FloatMatrixC == null || index < 1 || index > DesignState.CombinationIndex || combination < 1 || combination > DesignState.CombinationCount)
 			{
@@ -615,7 +615,7 @@ namespace DesignTool
 		/// <summary>
 		/// Sets the cracked-stiffness ratios of one plate element for one combination.
 		/// </summary>
-		public static byte asjp(int index, short combination, float ratio1, float ratio2)
+		public static byte SetCrackedStiffnessRatios(int index, short combination, float ratio1, float ratio2)
 		{
 			if (DesignState.FloatMatrixC == null || index < 1 || index > DesignState.CombinationIndex || combination < 1 || combination > DesignState.CombinationCount)
 			{
