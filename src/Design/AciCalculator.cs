@@ -12,7 +12,7 @@ namespace Design
 {
 	/// <summary>
 	/// The ACI 318-02 design engine behind AciDesign: every facade member forwards here. Inputs
-	/// are stored 1-based in DesignState and taken in the units chosen by SetFlag (metric: kN, m,
+	/// are stored 1-based in DesignState and taken in the units chosen by SetEngineUnits (metric: kN, m,
 	/// kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself works in lb,
 	/// in and psi. Members return 0 on success and 1 on error.
 	/// </summary>
@@ -25,7 +25,7 @@ namespace Design
 		/// Runs the design over the analysis results of the input's solver, in the progress window
 		/// when showForms is set. A failed or cancelled run leaves the design status at 0.
 		/// </summary>
-		public static byte CheckInput(bool showForms, DesignInput input)
+		public static byte RunDesign(bool showForms, DesignInput input)
 		{
 			DesignState.DesignCompleted = 0;
 			DesignState.ErrorMessage = "";
@@ -51,7 +51,7 @@ namespace Design
 		/// <summary>
 		/// Clears the model and results of the previous run.
 		/// </summary>
-		public static byte GetStatus()
+		public static byte Reset()
 		{
 			ServiceLoadDesign.ResetData();
 			ServiceLoadDesign.ReleaseArrays();
@@ -61,7 +61,7 @@ namespace Design
 		/// <summary>
 		/// Status 1 when the last design run (or the loaded results) completed.
 		/// </summary>
-		public static byte ReadFlag(ref byte state)
+		public static byte GetDesignStatus(ref byte state)
 		{
 			state = DesignState.DesignCompleted;
 			return 0;
@@ -78,7 +78,7 @@ namespace Design
 		/// <summary>
 		/// Sets the unit factors from the input units to lb, in and psi and the code constants.
 		/// </summary>
-		public static byte SetFlag(byte metric)
+		public static byte SetEngineUnits(byte metric)
 		{
 			Tuning.InitializeDefaults();
 			metricUnits = metric;
@@ -112,13 +112,13 @@ namespace Design
 			return 0;
 		}
 
-		public static byte GetIntResult(int count)
+		public static byte SetNumberOfNodes(int count)
 		{
 			DesignState.ColumnCount = checked((short)count);
 			return 0;
 		}
 
-		public static byte GetIntCode(int count)
+		public static byte SetNumberOfPlates(int count)
 		{
 			DesignState.GridColumns = checked((short)count);
 			DesignState.CellWidths = new float[count + 1];
@@ -145,7 +145,7 @@ namespace Design
 		/// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
 		/// and vertical bars on either face.
 		/// </summary>
-		public static byte ComputeSectionCapacity(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+		public static byte SetPlate(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
 		{
 			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
 			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
@@ -174,7 +174,7 @@ namespace Design
 			return 0;
 		}
 
-		public static byte ComputeIndexValue(int count)
+		public static byte SetNumberOfStiffeners(int count)
 		{
 			DesignState.GridRows = checked((short)count);
 			DesignState.Links = new short[count + 1];
@@ -202,7 +202,7 @@ namespace Design
 		/// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
 		/// (left-right, top-bottom); the last flag is not used.
 		/// </summary>
-		public static byte SetDesignParameters(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+		public static byte SetStiffener(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
 		{
 			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
 			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
@@ -234,7 +234,7 @@ namespace Design
 			return 0;
 		}
 
-		public static byte GetRebarSize(int count)
+		public static byte SetNumberOfLoadCombinations(int count)
 		{
 			DesignState.RowCount = checked((short)count);
 			DesignState.CellTypes = new short[count + 1];
@@ -244,7 +244,7 @@ namespace Design
 		/// <summary>
 		/// The level of one combination: 0 service, 1 ultimate.
 		/// </summary>
-		public static byte ComputeSpacing(short combination, byte level)
+		public static byte SetCombinationLevel(short combination, byte level)
 		{
 			if (combination < 1 || combination > DesignState.RowCount)
 			{
@@ -258,7 +258,7 @@ namespace Design
 		/// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
 		/// combination.
 		/// </summary>
-		public static byte ReadSectionProperties(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+		public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
 		{
 			if (DesignState.BucketValues == null || node < 1 || node >= DesignState.BucketValues.Length)
 			{
@@ -284,7 +284,7 @@ namespace Design
 		/// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
 		/// for the vertical steel.
 		/// </summary>
-		public static byte ReadReinforcement(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+		public static byte GetDesignPlate(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
 			if (DesignState.Strains == null || index < 1 || index > DesignState.GridColumns)
 			{
@@ -311,7 +311,7 @@ namespace Design
 		/// Flexure of one stiffener: steel area, ratio (percent), combination, the two moments,
 		/// Pu and the status.
 		/// </summary>
-		public static byte ReadLoadFactors(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
+		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
 			if (DesignState.Totals == null || index < 1 || index > DesignState.GridRows)
 			{
@@ -332,7 +332,7 @@ namespace Design
 		/// Shear of one stiffener in its two directions: for each the steel area per length,
 		/// combination, Pu, Vu, the torsion Tu and the largest spacing, then the status.
 		/// </summary>
-		public static byte ReadMomentValues(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
+		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
 			if (DesignState.PathLengths == null || index < 1 || index > DesignState.GridRows)
 			{
@@ -359,7 +359,7 @@ namespace Design
 		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
 		/// Pu, Vu, Tu, the largest spacing, the torsion flag and the status.
 		/// </summary>
-		public static byte ReadShearValues(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
+		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
 			if (DesignState.Beams == null || index < 1 || index > DesignState.GridRows)
 			{
@@ -383,7 +383,7 @@ namespace Design
 		/// transverse steel per length for shear in y and in z and for torsion, the largest
 		/// spacing both shear directions allow, then the flexure and the shear/torsion status.
 		/// </summary>
-		public static byte ReadDevelopmentLengths(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
+		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
 			if (DesignState.Totals == null || index < 1 || index > DesignState.GridRows)
 			{
@@ -403,9 +403,9 @@ namespace Design
 		}
 
 		/// <summary>
-		/// Reads the design results written by ReadStringWithCount; 0 on success.
+		/// Reads the design results written by WriteResults; 0 on success.
 		/// </summary>
-		public static byte ReadString(ref string path, int mode)
+		public static byte LoadResults(ref string path, int mode)
 		{
 			try
 			{
@@ -483,7 +483,7 @@ namespace Design
 		/// Writes the design results to path (a file, or a folder that gets wall0053.res) and
 		/// advances line by one.
 		/// </summary>
-		public static byte ReadStringWithCount(ref string path, ref int line)
+		public static byte WriteResults(ref string path, ref int line)
 		{
 			try
 			{
@@ -527,7 +527,7 @@ namespace Design
 		/// ACI 318-02 8.5.1: Ec = wc^1.5 33 sqrt(f'c) (lb/ft3, psi), given back as multiplier
 		/// and exponent of Ec = multiplier f'c^exponent in the input units.
 		/// </summary>
-		public static byte ComputeBearingStress(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+		public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
 			unitWeight *= Weight; compressiveStrength *= Stress;
 			if (DesignState.Gamma <= 0f || unitWeight <= 0f)
@@ -545,7 +545,7 @@ namespace Design
 		/// The wall shear design option is not read by this code; the second flag turns on the
 		/// cracked-stiffness ratios of the plates.
 		/// </summary>
-		public static byte SetOptions(byte shearDesign, byte crackingRatios)
+		public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
 		{
 			DesignState.PhaseTwo = crackingRatios;
 			return 0;
@@ -556,7 +556,7 @@ namespace Design
 		/// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
 		/// combination and status.
 		/// </summary>
-		public static byte ComputeStirrupSpacing(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
 			if (DesignState.Flexibilities == null || index < 1 || index > DesignState.GridColumns || part < 1 || part > 3)
 			{
@@ -575,7 +575,7 @@ namespace Design
 		/// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
 		/// before the minimum is applied: area per length, ratio (percent), combination, status.
 		/// </summary>
-		public static byte ComputeTensionLimit(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+		public static byte GetPlateFlexure(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
 			if (DesignState.Weights == null || index < 1 || index > DesignState.GridColumns || direction < 1 || direction > 2)
 			{
@@ -602,7 +602,7 @@ namespace Design
 		/// The cracked-stiffness ratios of one plate element for one combination, as kept by the
 		/// design when the cracking option is on.
 		/// </summary>
-		public static byte ComputeDeflection(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+		public static byte GetCrackedStiffnessRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
 		{
 			if (DesignState.Gammas == null || index < 1 || index > DesignState.GridColumns || combination < 1 || combination > DesignState.RowCount)
 			{
@@ -616,7 +616,7 @@ namespace Design
 		/// <summary>
 		/// Sets the cracked-stiffness ratios of one plate element for one combination.
 		/// </summary>
-		public static byte ComputeCrackWidth(int index, short combination, float ratio1, float ratio2)
+		public static byte SetCrackedStiffnessRatios(int index, short combination, float ratio1, float ratio2)
 		{
 			if (DesignState.Gammas == null || index < 1 || index > DesignState.GridColumns || combination < 1 || combination > DesignState.RowCount)
 			{
