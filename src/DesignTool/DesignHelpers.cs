@@ -7,39 +7,39 @@ internal static class DesignHelpers
     public const double DefaultTolerance = 0.01;
 
     /// <summary>
-    /// Strength factor by tension-steel strain: RatioF up to yield, aspe at asps and beyond, linear
+    /// Strength factor by tension-steel strain: RatioF up to yield, PhiTensionControlled at SteelStrain and beyond, linear
     /// in between.
     /// </summary>
     public static double InterpolateStiffness(ref double strain)
     {
-        double result = DesignState.aspe;
+        double result = DesignState.PhiTensionControlled;
         if (strain <= WallDesignEngine.TensionYieldStrain)
         {
             result = DesignState.RatioF;
         }
-        else if (strain < DesignState.asps)
+        else if (strain < DesignState.SteelStrain)
         {
-            result = (DesignState.asps - strain) * DesignState.RatioF + (strain - WallDesignEngine.TensionYieldStrain) * DesignState.aspe;
-            result /= DesignState.asps - WallDesignEngine.TensionYieldStrain;
+            result = (DesignState.SteelStrain - strain) * DesignState.RatioF + (strain - WallDesignEngine.TensionYieldStrain) * DesignState.PhiTensionControlled;
+            result /= DesignState.SteelStrain - WallDesignEngine.TensionYieldStrain;
         }
 
         return result;
     }
 
     /// <summary>
-    /// Load limit from 3√f'c (not below aspy) times effective depth over unreduced yield. This
+    /// Load limit from 3√f'c (not below MinimumStress) times effective depth over unreduced yield. This
     /// overwrites the shared EffectiveDepth field.
     /// </summary>
     public static double ComputeLoadLimit(ref double cover)
     {
         var stress = 3.0 * Math.Sqrt(DesignState.TotalWeight);
-        if (stress < DesignState.aspy)
+        if (stress < DesignState.MinimumStress)
         {
-            stress = DesignState.aspy;
+            stress = DesignState.MinimumStress;
         }
 
         WallDesignEngine.EffectiveDepth = WallDesignEngine.Thickness - cover;
-        var result = stress * WallDesignEngine.EffectiveDepth / (WallDesignEngine.TensionYield / DesignState.aspd);
+        var result = stress * WallDesignEngine.EffectiveDepth / (WallDesignEngine.TensionYield / DesignState.StrengthReduction);
         return result;
     }
 

@@ -429,80 +429,66 @@ namespace DesignTool
 
 		public static float UltimateStrain { get { return RatioH; } set { RatioH = value; } }
 
-		public static short askl;
+		public static short ProgressStep;
 
-		public static string askn { get { return ErrorMessage; } set { ErrorMessage = value; } }
+		public static double[] YieldStrengths { get { return ServiceLimitsA; } set { ServiceLimitsA = value; } }
 
-		public static short asla { get { return CombinationCount; } set { CombinationCount = value; } }
+		public static double[] MinHorizontalPercents { get { return ServiceLimitsC; } set { ServiceLimitsC = value; } }
 
-		public static short[] asle { get { return CombinationTypes; } set { CombinationTypes = value; } }
+		public static double[] MaxHorizontalPercents { get { return ServiceLimitsD; } set { ServiceLimitsD = value; } }
 
-		public static double[] asli { get { return ServiceLimitsA; } set { ServiceLimitsA = value; } }
+		public static short[] CurtainCounts { get { return ServiceIndices; } set { ServiceIndices = value; } }
 
-		public static double[] aslk { get { return ServiceLimitsC; } set { ServiceLimitsC = value; } }
+		public static float[,] BarCovers { get { return ServiceMatrix; } set { ServiceMatrix = value; } }
 
-		public static double[] asll { get { return ServiceLimitsD; } set { ServiceLimitsD = value; } }
+		public static byte[] BelowMinimumAllowed { get { return GridMarkers; } set { GridMarkers = value; } }
 
-		public static short[] aslo { get { return ServiceIndices; } set { ServiceIndices = value; } }
+		public static double[] ConcreteModuli { get { return GridValuesA; } set { GridValuesA = value; } }
 
-		public static float[,] aslp { get { return ServiceMatrix; } set { ServiceMatrix = value; } }
+		public static double[] UnitWeights { get { return GridValuesB; } set { GridValuesB = value; } }
 
-		public static byte[] aslr { get { return GridMarkers; } set { GridMarkers = value; } }
+		public static float[] HorizontalFlexureRatios { get { return ResultsB; } set { ResultsB = value; } }
 
-		public static double[] asls { get { return GridValuesA; } set { GridValuesA = value; } }
+		public static double[] HorizontalMoments { get { return ResultsC; } set { ResultsC = value; } }
 
-		public static double[] aslt { get { return GridValuesB; } set { GridValuesB = value; } }
+		public static short[] HorizontalFlexureStatus { get { return ResultsIndexB; } set { ResultsIndexB = value; } }
 
-		public static float[] asmy { get { return ResultsB; } set { ResultsB = value; } }
+		public static double[] VerticalFlexureAreas { get { return ResultsE; } set { ResultsE = value; } }
 
-		public static double[] asna { get { return ResultsC; } set { ResultsC = value; } }
+		public static float[] VerticalFlexureRatios { get { return ResultsF; } set { ResultsF = value; } }
 
-		public static short[] asnc { get { return ResultsIndexB; } set { ResultsIndexB = value; } }
+		public static short[] VerticalFlexureCombinations { get { return ResultsIndexC; } set { ResultsIndexC = value; } }
 
-		public static double[] asnd { get { return ResultsE; } set { ResultsE = value; } }
+		public static double[] VerticalMoments { get { return ResultsG; } set { ResultsG = value; } }
 
-		public static float[] asne { get { return ResultsF; } set { ResultsF = value; } }
+		public static short[] VerticalFlexureStatus { get { return ResultsIndexD; } set { ResultsIndexD = value; } }
 
-		public static short[] asnf { get { return ResultsIndexC; } set { ResultsIndexC = value; } }
+		public static double[,] ShearSteelRatios { get { return MatrixB; } set { MatrixB = value; } }
 
-		public static double[] asng { get { return ResultsG; } set { ResultsG = value; } }
+		public static double[,] ShearCapacities { get { return MatrixD; } set { MatrixD = value; } }
 
-		public static short[] asni { get { return ResultsIndexD; } set { ResultsIndexD = value; } }
+		public static short[,] ShearSteelStatus { get { return IndexMatrixB; } set { IndexMatrixB = value; } }
 
-		public static double[,] asnk { get { return MatrixB; } set { MatrixB = value; } }
+		public static short[,] PlateStatus { get { return IndexMatrixD; } set { IndexMatrixD = value; } }
 
-		public static double[,] asnn { get { return MatrixD; } set { MatrixD = value; } }
+		public static float PhiTensionControlled { get { return RatioE; } set { RatioE = value; } }
 
-		public static short[,] asno { get { return IndexMatrixB; } set { IndexMatrixB = value; } }
+		public static float CrackedInertiaFactor { get { return RatioG; } set { RatioG = value; } }
 
-		public static short[,] asns { get { return IndexMatrixD; } set { IndexMatrixD = value; } }
+		public static float AxialCapacityFactor { get { return RatioM; } set { RatioM = value; } }
 
-		public static float aspd { get { return RatioD; } set { RatioD = value; } }
+		public static float MaxTensionYield { get { return CapacityA; } set { CapacityA = value; } }
 
-		public static float aspe { get { return RatioE; } set { RatioE = value; } }
+		public static float MaxCompressionYield { get { return CapacityB; } set { CapacityB = value; } }
 
-		public static float aspg { get { return RatioG; } set { RatioG = value; } }
+		public static float MinVerticalRatio { get { return StepB; } set { StepB = value; } }
 
-		public static float asph { get { return RatioH; } set { RatioH = value; } }
+		public static float MinHorizontalRatio { get { return StepC; } set { StepC = value; } }
 
-		public static float aspm { get { return RatioM; } set { RatioM = value; } }
+		public static float LengthScale { get { return OffsetL; } set { OffsetL = value; } }
 
-		public static float aspn { get { return CapacityA; } set { CapacityA = value; } }
+		public static float UnitWeightScale { get { return OffsetN; } set { OffsetN = value; } }
 
-		public static float aspo { get { return CapacityB; } set { CapacityB = value; } }
-
-		public static float asps { get { return RatioS; } set { RatioS = value; } }
-
-		public static float aspw { get { return StepB; } set { StepB = value; } }
-
-		public static float aspx { get { return StepC; } set { StepC = value; } }
-
-		public static float aspy { get { return ScaleY; } set { ScaleY = value; } }
-
-		public static float asql { get { return OffsetL; } set { OffsetL = value; } }
-
-		public static float asqn { get { return OffsetN; } set { OffsetN = value; } }
-
-		public static double[] aslg { get { return ServiceValues; } set { ServiceValues = value; } }
+		public static double[] CompressiveStrengths { get { return ServiceValues; } set { ServiceValues = value; } }
 	} // Module Ende.
 }

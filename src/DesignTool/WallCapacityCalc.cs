@@ -9,7 +9,7 @@ internal static class WallCapacityCalc
     /// <summary>
     /// Effective-to-gross inertia ratio in the range 0..1. It is 1 when uncracked or when the steel
     /// depth lies within the compression zone. Type 1 loads use a moment-curvature interpolation
-    /// scaled by aspg. Other loads use the cubic Branson form.
+    /// scaled by CrackedInertiaFactor. Other loads use the cubic Branson form.
     /// </summary>
     public static double CalcEffectiveInertiaRatio(double concreteStrength, double concreteModulus, double concreteDensity, double yieldStrength, double steelModulus, double blockFactor, double thickness, double steelArea, double depth, double nominalMoment, double axialForce, double appliedMoment, short combinationType)
     {
@@ -46,7 +46,7 @@ internal static class WallCapacityCalc
             {
                 if (combinationType == 1)
                 {
-                    crackedInertia *= DesignState.aspg;
+                    crackedInertia *= DesignState.CrackedInertiaFactor;
                     // Divides by zero when the nominal moment equals the cracking moment.
                     ratio = (Math.Abs(appliedMoment) - crackingMoment) / (Math.Abs(nominalMoment) - crackingMoment);
                     equivalentMoment = crackingMoment + ratio * (Math.Abs(nominalMoment) * (grossInertia / crackedInertia) - crackingMoment);

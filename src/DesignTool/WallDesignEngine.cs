@@ -126,10 +126,10 @@ internal static class WallDesignEngine
 
         // TrialMoment holds the total steel area per unit length, split evenly between the layers.
         var layerArea = TrialMoment / LayerCount;
-        // Linear strain at the first layer from the extreme-fibre strain asph. Positive means
+        // Linear strain at the first layer from the extreme-fibre strain UltimateStrain. Positive means
         // tension when the layer lies below the neutral axis. A depth of zero would divide by
         // zero.
-        var firstStrain = DesignState.asph * (CompressionDepth - depth) / depth;
+        var firstStrain = DesignState.UltimateStrain * (CompressionDepth - depth) / depth;
         var clampedStrain = firstStrain;
         // Elastic-perfectly-plastic steel: stress stops rising at yield in compression and in
         // tension.
@@ -158,7 +158,7 @@ internal static class WallDesignEngine
         double secondArm;
         if (LayerCount == 2)
         {
-            var secondStrain = DesignState.asph * (EffectiveDepth - depth) / depth;
+            var secondStrain = DesignState.UltimateStrain * (EffectiveDepth - depth) / depth;
             clampedStrain = secondStrain;
             if (clampedStrain < -CompressionYieldStrain)
             {
@@ -196,7 +196,7 @@ internal static class WallDesignEngine
     /// <summary>
     /// Evaluates every load combination at the current TrialMoment. Each one is checked for both
     /// axial bounds and both moment bounds, so 4 cases per load. The worst demand/capacity ratio
-    /// among loads flagged asle==1 is recorded. StatusCode becomes 3 only when that ratio exceeds
+    /// among loads flagged UltimateFlags==1 is recorded. StatusCode becomes 3 only when that ratio exceeds
     /// 1.
     /// </summary>
     public static void RunLoadCombinations()
@@ -205,7 +205,7 @@ internal static class WallDesignEngine
         StatusCode = 0;
         // Starting just below zero lets a ratio of exactly 0 still register a critical load.
         var worst = -0.0001;
-        var loadCount = DesignState.asla;
+        var loadCount = DesignState.CombinationCount;
         for (short load = 1; load <= loadCount; load++)
         {
             for (short side = 1; side <= 2; side++)
@@ -245,7 +245,7 @@ internal static class WallDesignEngine
                         DepthExceeded = true;
                     }
 
-                    if (DesignState.asle[load] == 1 && ratio > worst)
+                    if (DesignState.UltimateFlags[load] == 1 && ratio > worst)
                     {
                         CriticalLoad = load;
                         CriticalForce = LowerBounds[load, side];
@@ -407,11 +407,11 @@ internal static class WallDesignEngine
     {
         double nominal = default;
         double limit;
-        // Keeps asph - CompressionYieldStrain positive so the balanced-depth limit below stays
+        // Keeps UltimateStrain - CompressionYieldStrain positive so the balanced-depth limit below stays
         // finite and positive. This permanently lowers the shared field for later calls.
-        if (CompressionYieldStrain > DesignState.asph - 0.0001)
+        if (CompressionYieldStrain > DesignState.UltimateStrain - 0.0001)
         {
-            CompressionYieldStrain = DesignState.asph - 0.0001;
+            CompressionYieldStrain = DesignState.UltimateStrain - 0.0001;
         }
 
         // Bracket low end: factored squash capacity, negative because compression counts as
@@ -421,14 +421,14 @@ internal static class WallDesignEngine
         var lowDepth = Thickness / StressBlockFactor;
         // The depth must also be deep enough for the tension layer to reach compression yield. The
         // larger of the two depths is used.
-        limit = DesignState.asph * EffectiveDepth / (DesignState.asph - CompressionYieldStrain);
+        limit = DesignState.UltimateStrain * EffectiveDepth / (DesignState.UltimateStrain - CompressionYieldStrain);
         if (lowDepth < limit)
         {
             lowDepth = limit;
         }
 
         // Bracket high end: factored pure tension at zero depth.
-        var highForce = DesignState.aspe * (TensionYield * TrialMoment);
+        var highForce = DesignState.PhiTensionControlled * (TensionYield * TrialMoment);
         var tensionCapacity = highForce;
         var highDepth = 0.0;
         // Axial tension is capped at 95% of tension capacity so a solution still exists. The cap
@@ -447,17 +447,17 @@ internal static class WallDesignEngine
         }
 
         // First guess: the depth at which the tension steel just yields, taken with factor RatioF.
-        var trialDepth = DesignState.asph * EffectiveDepth / (DesignState.asph + TensionYieldStrain);
+        var trialDepth = DesignState.UltimateStrain * EffectiveDepth / (DesignState.UltimateStrain + TensionYieldStrain);
         ComputeLayerResponse(ref trialDepth, ref force, ref nominal);
         double factor = DesignState.RatioF;
         force *= factor;
         bool converged;
         if (!(converged = CheckConvergence(ref target, ref force, ref trialDepth, ref lowForce, ref highForce, ref lowDepth, ref highDepth)))
         {
-            // Second guess: the depth where the steel strain reaches asps, taken with factor aspe.
-            trialDepth = DesignState.asph * EffectiveDepth / (DesignState.asph + DesignState.asps);
+            // Second guess: the depth where the steel strain reaches SteelStrain, taken with factor PhiTensionControlled.
+            trialDepth = DesignState.UltimateStrain * EffectiveDepth / (DesignState.UltimateStrain + DesignState.SteelStrain);
             ComputeLayerResponse(ref trialDepth, ref force, ref nominal);
-            factor = DesignState.aspe;
+            factor = DesignState.PhiTensionControlled;
             force *= factor;
             converged = CheckConvergence(ref target, ref force, ref trialDepth, ref lowForce, ref highForce, ref lowDepth, ref highDepth);
         }
@@ -520,18 +520,18 @@ internal static class WallDesignEngine
 
     /// <summary>
     /// Minimum steel ratio for the first pass: the input percentage, raised to a code minimum
-    /// unless aslr is set. ServiceFlags chooses between aspx and MinWeight.
+    /// unless BelowMinimumAllowed is set. ServiceFlags chooses between MinHorizontalRatio and MinWeight.
     /// </summary>
     public static double GetLayer1Ratio(short combination)
     {
-        var ratio = DesignState.aslk[combination] / 100.0;
-        if (DesignState.aslr[combination] == 0)
+        var ratio = DesignState.MinHorizontalPercents[combination] / 100.0;
+        if (DesignState.BelowMinimumAllowed[combination] == 0)
         {
             if (DesignState.ServiceFlags[combination] == 0)
             {
-                if (ratio < DesignState.aspx)
+                if (ratio < DesignState.MinHorizontalRatio)
                 {
-                    ratio = DesignState.aspx;
+                    ratio = DesignState.MinHorizontalRatio;
                 }
             }
             else if (ratio < DesignState.MinWeight)
@@ -546,13 +546,13 @@ internal static class WallDesignEngine
     public static double GetLayer2Ratio(short combination)
     {
         var ratio = DesignState.ServiceLimitsE[combination] / 100.0;
-        if (DesignState.aslr[combination] == 0)
+        if (DesignState.BelowMinimumAllowed[combination] == 0)
         {
             if (DesignState.ServiceFlags[combination] == 0)
             {
-                if (ratio < DesignState.aspw)
+                if (ratio < DesignState.MinVerticalRatio)
                 {
-                    ratio = DesignState.aspw;
+                    ratio = DesignState.MinVerticalRatio;
                 }
             }
             else if (ratio < DesignState.MinWeight)
@@ -580,12 +580,12 @@ internal static class WallDesignEngine
         CriticalLoad = 0;
         CriticalMoment = 0.0;
         CriticalForce = 0.0;
-        var loadCount = DesignState.asla;
+        var loadCount = DesignState.CombinationCount;
         short maxLoad = default;
         short minLoad = default;
         for (short load = 1; load <= loadCount; load++)
         {
-            if (DesignState.asle[load] != 1)
+            if (DesignState.UltimateFlags[load] != 1)
             {
                 continue;
             }
@@ -605,9 +605,9 @@ internal static class WallDesignEngine
 
         minForce *= 1.0001;
         maxForce *= 1.0001;
-        // Required steel ratio from factored squash capacity: solves -F = φ·aspm·(fc·t + ρt(fy' -
+        // Required steel ratio from factored squash capacity: solves -F = φ·AxialCapacityFactor·(fc·t + ρt(fy' -
         // fc)) for ρ.
-        var ratio = -minForce / (DesignState.RatioF * DesignState.aspm * Thickness) - ConcreteStress;
+        var ratio = -minForce / (DesignState.RatioF * DesignState.AxialCapacityFactor * Thickness) - ConcreteStress;
         ratio /= CompressionYield - ConcreteStress;
         if (ratio > MaxRatio)
         {
@@ -625,7 +625,7 @@ internal static class WallDesignEngine
         }
 
         // The tension-only requirement is given a further 1% margin.
-        ratio = 1.01 * maxForce / (DesignState.aspe * Thickness * TensionYield);
+        ratio = 1.01 * maxForce / (DesignState.PhiTensionControlled * Thickness * TensionYield);
         if (ratio > MaxRatio)
         {
             StatusCode = 3;
@@ -647,8 +647,8 @@ internal static class WallDesignEngine
     }
 
     /// <summary>
-    /// Designs every combination in turn. The first pass uses covers aslp[,1] and aslp[,3] and the
-    /// first-pass limits. The second pass uses covers aslp[,2] and aslp[,4], service limits and a
+    /// Designs every combination in turn. The first pass uses covers BarCovers[,1] and BarCovers[,3] and the
+    /// first-pass limits. The second pass uses covers BarCovers[,2] and BarCovers[,4], service limits and a
     /// deflection floor. Then a third table row is filled from the calculator. The governing value
     /// for each pass is whichever of the computed or tabulated steel is larger.
     /// </summary>
@@ -673,44 +673,44 @@ internal static class WallDesignEngine
         double concreteModulus = default(double);
         double concreteDensity = default(double);
         DesignState.ResultsA = new double[DesignState.CombinationIndex + 1];
-        DesignState.asmy = new float[DesignState.CombinationIndex + 1];
+        DesignState.HorizontalFlexureRatios = new float[DesignState.CombinationIndex + 1];
         DesignState.ResultsIndexA = new short[DesignState.CombinationIndex + 1];
-        DesignState.asna = new double[DesignState.CombinationIndex + 1];
+        DesignState.HorizontalMoments = new double[DesignState.CombinationIndex + 1];
         DesignState.ResultsD = new double[DesignState.CombinationIndex + 1];
-        DesignState.asnc = new short[DesignState.CombinationIndex + 1];
-        DesignState.asnd = new double[DesignState.CombinationIndex + 1];
-        DesignState.asne = new float[DesignState.CombinationIndex + 1];
-        DesignState.asnf = new short[DesignState.CombinationIndex + 1];
-        DesignState.asng = new double[DesignState.CombinationIndex + 1];
+        DesignState.HorizontalFlexureStatus = new short[DesignState.CombinationIndex + 1];
+        DesignState.VerticalFlexureAreas = new double[DesignState.CombinationIndex + 1];
+        DesignState.VerticalFlexureRatios = new float[DesignState.CombinationIndex + 1];
+        DesignState.VerticalFlexureCombinations = new short[DesignState.CombinationIndex + 1];
+        DesignState.VerticalMoments = new double[DesignState.CombinationIndex + 1];
         DesignState.ResultsH = new double[DesignState.CombinationIndex + 1];
-        DesignState.asni = new short[DesignState.CombinationIndex + 1];
-        LowerBounds = new double[DesignState.asla + 1, 3];
-        MomentBounds = new double[DesignState.asla + 1, 3];
+        DesignState.VerticalFlexureStatus = new short[DesignState.CombinationIndex + 1];
+        LowerBounds = new double[DesignState.CombinationCount + 1, 3];
+        MomentBounds = new double[DesignState.CombinationCount + 1, 3];
         DesignState.MatrixA = new double[DesignState.CombinationIndex + 1, 4];
-        DesignState.asnk = new double[DesignState.CombinationIndex + 1, 4];
+        DesignState.ShearSteelRatios = new double[DesignState.CombinationIndex + 1, 4];
         DesignState.IndexMatrixA = new short[DesignState.CombinationIndex + 1, 4];
         DesignState.MatrixC = new double[DesignState.CombinationIndex + 1, 4];
-        DesignState.asnn = new double[DesignState.CombinationIndex + 1, 4];
-        DesignState.asno = new short[DesignState.CombinationIndex + 1, 4];
+        DesignState.ShearCapacities = new double[DesignState.CombinationIndex + 1, 4];
+        DesignState.ShearSteelStatus = new short[DesignState.CombinationIndex + 1, 4];
         DesignState.MatrixE = new double[DesignState.CombinationIndex + 1, 3];
         DesignState.MatrixF = new double[DesignState.CombinationIndex + 1, 3];
         DesignState.IndexMatrixC = new short[DesignState.CombinationIndex + 1, 3];
-        DesignState.asns = new short[DesignState.CombinationIndex + 1, 3];
+        DesignState.PlateStatus = new short[DesignState.CombinationIndex + 1, 3];
         if (DesignState.HasExtendedData != 0)
         {
-            DepthTable = new double[DesignState.asla + 1, 3, 3];
-            MomentTable = new double[DesignState.asla + 1, 3, 3];
-            DesignState.FloatMatrixC = new float[DesignState.CombinationIndex + 1, DesignState.asla + 1];
-            DesignState.FloatMatrixD = new float[DesignState.CombinationIndex + 1, DesignState.asla + 1];
+            DepthTable = new double[DesignState.CombinationCount + 1, 3, 3];
+            MomentTable = new double[DesignState.CombinationCount + 1, 3, 3];
+            DesignState.FloatMatrixC = new float[DesignState.CombinationIndex + 1, DesignState.CombinationCount + 1];
+            DesignState.FloatMatrixD = new float[DesignState.CombinationIndex + 1, DesignState.CombinationCount + 1];
         }
 
         // Index of the first ultimate load. It is used as the default critical load so results
         // never point at load 0 unless none exists.
         short firstUltimate = 0;
-        short loadCount = DesignState.asla;
+        short loadCount = DesignState.CombinationCount;
         for (short load = 1; load <= loadCount; load++)
         {
-            if (DesignState.asle[load] != 1)
+            if (DesignState.UltimateFlags[load] != 1)
             {
                 continue;
             }
@@ -719,31 +719,31 @@ internal static class WallDesignEngine
             break;
         }
 
-        var counter = DesignState.askl;
+        var counter = DesignState.ProgressStep;
         var combinationCount = DesignState.CombinationIndex;
         for (short combination = 1; combination <= combinationCount; combination++)
         {
             DesignState.ResultsA[combination] = 0.0;
-            DesignState.asmy[combination] = 0f;
+            DesignState.HorizontalFlexureRatios[combination] = 0f;
             DesignState.ResultsIndexA[combination] = firstUltimate;
-            DesignState.asna[combination] = 0.0;
+            DesignState.HorizontalMoments[combination] = 0.0;
             DesignState.ResultsD[combination] = 0.0;
-            DesignState.asnc[combination] = 0;
-            DesignState.asnd[combination] = 0.0;
-            DesignState.asne[combination] = 0f;
-            DesignState.asnf[combination] = firstUltimate;
-            DesignState.asng[combination] = 0.0;
+            DesignState.HorizontalFlexureStatus[combination] = 0;
+            DesignState.VerticalFlexureAreas[combination] = 0.0;
+            DesignState.VerticalFlexureRatios[combination] = 0f;
+            DesignState.VerticalFlexureCombinations[combination] = firstUltimate;
+            DesignState.VerticalMoments[combination] = 0.0;
             DesignState.ResultsH[combination] = 0.0;
-            DesignState.asni[combination] = 0;
+            DesignState.VerticalFlexureStatus[combination] = 0;
             byte slot = 1;
             do
             {
                 DesignState.MatrixA[combination, slot] = 0.0;
-                DesignState.asnk[combination, slot] = 0.0;
+                DesignState.ShearSteelRatios[combination, slot] = 0.0;
                 DesignState.IndexMatrixA[combination, slot] = firstUltimate;
                 DesignState.MatrixC[combination, slot] = 0.0;
-                DesignState.asnn[combination, slot] = 0.0;
-                DesignState.asno[combination, slot] = 0;
+                DesignState.ShearCapacities[combination, slot] = 0.0;
+                DesignState.ShearSteelStatus[combination, slot] = 0;
                 slot++;
             }
             while (slot <= 3);
@@ -753,13 +753,13 @@ internal static class WallDesignEngine
                 DesignState.MatrixE[combination, slot] = 0.0;
                 DesignState.MatrixF[combination, slot] = 0.0;
                 DesignState.IndexMatrixC[combination, slot] = firstUltimate;
-                DesignState.asns[combination, slot] = 0;
+                DesignState.PlateStatus[combination, slot] = 0;
                 slot++;
             }
             while (slot <= 2);
             if (DesignState.HasExtendedData != 0)
             {
-                for (short load = 1; load <= DesignState.asla; load++)
+                for (short load = 1; load <= DesignState.CombinationCount; load++)
                 {
                     DesignState.FloatMatrixC[combination, load] = 1f;
                     DesignState.FloatMatrixD[combination, load] = 1f;
@@ -771,7 +771,7 @@ internal static class WallDesignEngine
         // run.
         if (firstUltimate == 0)
         {
-            DesignState.askn = "There is no ultimate-load combination defined";
+            DesignState.ErrorMessage = "There is no ultimate-load combination defined";
             Information.Err().Clear();
             Information.Err().Raise(6);
         }
@@ -779,40 +779,40 @@ internal static class WallDesignEngine
         combinationCount = DesignState.CombinationIndex;
         for (short combination = 1; combination <= combinationCount; combination++)
         {
-            DesignState.askl = counter;
+            DesignState.ProgressStep = counter;
             var text = combination + "/" + DesignState.CombinationIndex;
             DesignState.ShowCounter(ref text);
             Application.DoEvents();
             DesignState.WaitWhileSuspended();
             // Material values for this combination are converted to the engine's internal units.
-            // Yield strengths are capped before aspd is applied.
-            Thickness = DesignState.ServiceOffsets[combination] * DesignState.asql;
-            TensionYield = DesignState.asli[combination] * DesignState.OffsetH;
-            if (TensionYield > DesignState.aspn)
+            // Yield strengths are capped before StrengthReduction is applied.
+            Thickness = DesignState.ServiceOffsets[combination] * DesignState.LengthScale;
+            TensionYield = DesignState.YieldStrengths[combination] * DesignState.OffsetH;
+            if (TensionYield > DesignState.MaxTensionYield)
             {
-                TensionYield = DesignState.aspn;
+                TensionYield = DesignState.MaxTensionYield;
             }
 
-            TensionYield *= DesignState.aspd;
-            CompressionYield = DesignState.asli[combination] * DesignState.OffsetH;
-            if (CompressionYield > DesignState.aspo)
+            TensionYield *= DesignState.StrengthReduction;
+            CompressionYield = DesignState.YieldStrengths[combination] * DesignState.OffsetH;
+            if (CompressionYield > DesignState.MaxCompressionYield)
             {
-                CompressionYield = DesignState.aspo;
+                CompressionYield = DesignState.MaxCompressionYield;
             }
 
-            CompressionYield *= DesignState.aspd;
-            SteelModulus = DesignState.aspd * DesignState.ServiceLimitsB[combination] * DesignState.OffsetH;
+            CompressionYield *= DesignState.StrengthReduction;
+            SteelModulus = DesignState.StrengthReduction * DesignState.ServiceLimitsB[combination] * DesignState.OffsetH;
             TensionYieldStrain = TensionYield / SteelModulus;
             CompressionYieldStrain = CompressionYield / SteelModulus;
-            DesignState.TotalWeight = DesignState.aslg[combination] * DesignState.OffsetH;
+            DesignState.TotalWeight = DesignState.CompressiveStrengths[combination] * DesignState.OffsetH;
             var fixedFactor = DesignParameters.GetFixedFactor((float)DesignState.TotalWeight);
             StressBlockFactor = DesignParameters.ComputeClampedFactor((float)DesignState.TotalWeight);
             ConcreteStress = fixedFactor * DesignParameters.GetBaseFactor(DesignState.ServiceFlags[combination]) * DesignState.TotalWeight;
             UnitFactor = 1.0;
-            LayerCount = DesignState.aslo[combination];
+            LayerCount = DesignState.CurtainCounts[combination];
             if (DesignState.Calculator.__n1c2328338e3aacc97e2bfd8f(combination, 1, ref resultIndex, ref resultValid, ref ratio, ref limitRatio, ref capacity, ref firstValue, ref secondValue, ref span, ref height) == 1)
             {
-                DesignState.askn = "";
+                DesignState.ErrorMessage = "";
                 Information.Err().Clear();
                 Information.Err().Raise(6);
             }
@@ -822,11 +822,11 @@ internal static class WallDesignEngine
             double limit = capacity * (DesignState.OffsetH / TensionYield) / DesignState.OffsetI;
             limitRatio = (float)(limitRatio * (DesignState.OffsetH / TensionYield));
             ratio = (float)LoadTableBuilder.Maximum(ratio, limitRatio);
-            span = span * DesignState.asql * DesignState.OffsetM;
-            height = height * DesignState.asql * DesignState.OffsetM;
-            DesignState.askl = checked((short)(DesignState.askl + 1));
+            span = span * DesignState.LengthScale * DesignState.OffsetM;
+            height = height * DesignState.LengthScale * DesignState.OffsetM;
+            DesignState.ProgressStep = checked((short)(DesignState.ProgressStep + 1));
             StatusCode = 0;
-            CoverA = DesignState.aslp[combination, 1] * DesignState.asql;
+            CoverA = DesignState.BarCovers[combination, 1] * DesignState.LengthScale;
             if (CoverA < 0.01)
             {
                 CoverA = 0.01;
@@ -834,7 +834,7 @@ internal static class WallDesignEngine
 
             if (LayerCount == 2)
             {
-                CoverB = DesignState.aslp[combination, 3] * DesignState.asql;
+                CoverB = DesignState.BarCovers[combination, 3] * DesignState.LengthScale;
                 if (CoverB < 0.01)
                 {
                     CoverB = 0.01;
@@ -864,7 +864,7 @@ internal static class WallDesignEngine
             }
 
             MinRatio = GetLayer1Ratio(combination);
-            MaxRatio = DesignState.asll[combination] / 100.0;
+            MaxRatio = DesignState.MaxHorizontalPercents[combination] / 100.0;
             if (MinRatio > MaxRatio)
             {
                 StatusCode = 6;
@@ -872,12 +872,12 @@ internal static class WallDesignEngine
 
             if (StatusCode == 0)
             {
-                loadCount = DesignState.asla;
+                loadCount = DesignState.CombinationCount;
                 for (short load = 1; load <= loadCount; load++)
                 {
                     if (DesignState.Calculator.__n564acb425f4e95eb62947d01(combination, load, ref forceA, ref forceB, ref forceC, ref momentA, ref momentB, ref momentC) == 1)
                     {
-                        DesignState.askn = "";
+                        DesignState.ErrorMessage = "";
                         Information.Err().Clear();
                         Information.Err().Raise(6);
                     }
@@ -893,24 +893,24 @@ internal static class WallDesignEngine
                 }
 
                 SetupSectionBounds();
-                // When aslr is set, the tabulated minimum ratio is dropped for this pass.
-                if (DesignState.aslr[combination] == 1)
+                // When BelowMinimumAllowed is set, the tabulated minimum ratio is dropped for this pass.
+                if (DesignState.BelowMinimumAllowed[combination] == 1)
                 {
                     ratio = 0f;
                 }
 
                 DesignState.MatrixA[combination, 1] = LoadTableBuilder.Maximum(limit, ratio * Thickness) * DesignState.OffsetI;
-                DesignState.asnk[combination, 1] = LoadTableBuilder.Maximum(ratio, limit / Thickness) * 100.0;
+                DesignState.ShearSteelRatios[combination, 1] = LoadTableBuilder.Maximum(ratio, limit / Thickness) * 100.0;
                 DesignState.MatrixC[combination, 1] = firstValue;
-                DesignState.asnn[combination, 1] = secondValue;
+                DesignState.ShearCapacities[combination, 1] = secondValue;
                 DesignState.IndexMatrixA[combination, 1] = checked((short)resultIndex);
                 if (resultValid)
                 {
-                    DesignState.asno[combination, 1] = 0;
+                    DesignState.ShearSteelStatus[combination, 1] = 0;
                 }
                 else
                 {
-                    DesignState.asno[combination, 1] = 3;
+                    DesignState.ShearSteelStatus[combination, 1] = 3;
                 }
 
                 if (StatusCode == 0)
@@ -920,9 +920,9 @@ internal static class WallDesignEngine
 
                 if (DesignState.HasExtendedData != 0)
                 {
-                    concreteModulus = DesignState.asls[combination] * DesignState.OffsetH;
-                    concreteDensity = DesignState.aslt[combination] * DesignState.asqn;
-                    loadCount = DesignState.asla;
+                    concreteModulus = DesignState.ConcreteModuli[combination] * DesignState.OffsetH;
+                    concreteDensity = DesignState.UnitWeights[combination] * DesignState.UnitWeightScale;
+                    loadCount = DesignState.CombinationCount;
                     for (short load = 1; load <= loadCount; load++)
                     {
                         DesignState.FloatMatrixC[combination, load] = 1f;
@@ -931,7 +931,7 @@ internal static class WallDesignEngine
                         {
                             for (short face = 1; face <= 2; face++)
                             {
-                                var inertiaRatio = WallCapacityCalc.CalcEffectiveInertiaRatio(DesignState.TotalWeight, concreteModulus, concreteDensity, TensionYield, SteelModulus, StressBlockFactor, Thickness, TrialMoment / LayerCount, DepthTable[load, side, face], MomentTable[load, side, face], LowerBounds[load, side], MomentBounds[load, face], DesignState.asle[load]);
+                                var inertiaRatio = WallCapacityCalc.CalcEffectiveInertiaRatio(DesignState.TotalWeight, concreteModulus, concreteDensity, TensionYield, SteelModulus, StressBlockFactor, Thickness, TrialMoment / LayerCount, DepthTable[load, side, face], MomentTable[load, side, face], LowerBounds[load, side], MomentBounds[load, face], DesignState.UltimateFlags[load]);
                                 DesignState.FloatMatrixD[combination, load] = (float)LoadTableBuilder.MinimumClamped(DesignState.FloatMatrixD[combination, load], inertiaRatio);
                             }
                         }
@@ -939,15 +939,15 @@ internal static class WallDesignEngine
                 }
 
                 DesignState.ResultsA[combination] = TrialMoment * DesignState.OffsetI;
-                DesignState.asmy[combination] = (float)(TrialRatio * 100.0);
+                DesignState.HorizontalFlexureRatios[combination] = (float)(TrialRatio * 100.0);
                 DesignState.ResultsIndexA[combination] = CriticalLoad;
-                DesignState.asna[combination] = CriticalMoment / DesignState.OffsetE;
+                DesignState.HorizontalMoments[combination] = CriticalMoment / DesignState.OffsetE;
                 DesignState.ResultsD[combination] = CriticalForce / DesignState.OffsetD;
-                DesignState.asnc[combination] = StatusCode;
+                DesignState.HorizontalFlexureStatus[combination] = StatusCode;
             }
             else
             {
-                DesignState.asnc[combination] = StatusCode;
+                DesignState.HorizontalFlexureStatus[combination] = StatusCode;
             }
 
             // The governing pass-1 result is whichever of the computed steel or the tabulated
@@ -955,28 +955,28 @@ internal static class WallDesignEngine
             if (DesignState.ResultsA[combination] < DesignState.MatrixA[combination, 1])
             {
                 DesignState.MatrixE[combination, 1] = DesignState.MatrixA[combination, 1];
-                DesignState.MatrixF[combination, 1] = DesignState.asnk[combination, 1];
+                DesignState.MatrixF[combination, 1] = DesignState.ShearSteelRatios[combination, 1];
                 DesignState.IndexMatrixC[combination, 1] = DesignState.IndexMatrixA[combination, 1];
-                DesignState.asns[combination, 1] = DesignState.asno[combination, 1];
+                DesignState.PlateStatus[combination, 1] = DesignState.ShearSteelStatus[combination, 1];
             }
             else
             {
                 DesignState.MatrixE[combination, 1] = DesignState.ResultsA[combination];
-                DesignState.MatrixF[combination, 1] = DesignState.asmy[combination];
+                DesignState.MatrixF[combination, 1] = DesignState.HorizontalFlexureRatios[combination];
                 DesignState.IndexMatrixC[combination, 1] = DesignState.ResultsIndexA[combination];
-                DesignState.asns[combination, 1] = DesignState.asnc[combination];
+                DesignState.PlateStatus[combination, 1] = DesignState.HorizontalFlexureStatus[combination];
             }
 
             // Status 3 (overstressed) from either source always propagates to the governing
             // result.
-            if (DesignState.asno[combination, 1] == 3 | DesignState.asnc[combination] == 3)
+            if (DesignState.ShearSteelStatus[combination, 1] == 3 | DesignState.HorizontalFlexureStatus[combination] == 3)
             {
-                DesignState.asns[combination, 1] = 3;
+                DesignState.PlateStatus[combination, 1] = 3;
             }
 
-            DesignState.askl = checked((short)(DesignState.askl + 1));
+            DesignState.ProgressStep = checked((short)(DesignState.ProgressStep + 1));
             StatusCode = 0;
-            CoverA = DesignState.aslp[combination, 2] * DesignState.asql;
+            CoverA = DesignState.BarCovers[combination, 2] * DesignState.LengthScale;
             if (CoverA < 0.01)
             {
                 CoverA = 0.01;
@@ -984,7 +984,7 @@ internal static class WallDesignEngine
 
             if (LayerCount == 2)
             {
-                CoverB = DesignState.aslp[combination, 4] * DesignState.asql;
+                CoverB = DesignState.BarCovers[combination, 4] * DesignState.LengthScale;
                 if (CoverB < 0.01)
                 {
                     CoverB = 0.01;
@@ -1013,11 +1013,11 @@ internal static class WallDesignEngine
             ratio = (float)DesignHelpers.ComputeDeflectionFactor(combination, span, height, limit);
             limit = ratio * Thickness;
             DesignState.MatrixA[combination, 2] = limit * DesignState.OffsetI;
-            DesignState.asnk[combination, 2] = (double)ratio * 100.0;
+            DesignState.ShearSteelRatios[combination, 2] = (double)ratio * 100.0;
             DesignState.MatrixC[combination, 2] = 0.0;
-            DesignState.asnn[combination, 2] = 0.0;
+            DesignState.ShearCapacities[combination, 2] = 0.0;
             DesignState.IndexMatrixA[combination, 2] = checked((short)resultIndex);
-            DesignState.asno[combination, 2] = 0;
+            DesignState.ShearSteelStatus[combination, 2] = 0;
             MaxRatio = DesignState.ServiceLimitsF[combination] / 100.0;
             if (MinRatio > MaxRatio)
             {
@@ -1026,12 +1026,12 @@ internal static class WallDesignEngine
 
             if (StatusCode == 0)
             {
-                loadCount = DesignState.asla;
+                loadCount = DesignState.CombinationCount;
                 for (short load = 1; load <= loadCount; load++)
                 {
                     if (DesignState.Calculator.__n564acb425f4e95eb62947d01(combination, load, ref forceA, ref forceB, ref forceC, ref momentA, ref momentB, ref momentC) == 1)
                     {
-                        DesignState.askn = "";
+                        DesignState.ErrorMessage = "";
                         Information.Err().Clear();
                         Information.Err().Raise(6);
                     }
@@ -1056,64 +1056,64 @@ internal static class WallDesignEngine
 
                 if (DesignState.HasExtendedData != 0)
                 {
-                    concreteModulus = DesignState.asls[combination] * DesignState.OffsetH;
-                    concreteDensity = DesignState.aslt[combination] * DesignState.asqn;
-                    loadCount = DesignState.asla;
+                    concreteModulus = DesignState.ConcreteModuli[combination] * DesignState.OffsetH;
+                    concreteDensity = DesignState.UnitWeights[combination] * DesignState.UnitWeightScale;
+                    loadCount = DesignState.CombinationCount;
                     for (short load = 1; load <= loadCount; load++)
                     {
                         for (short side = 1; side <= 2; side++)
                         {
                             for (short face = 1; face <= 2; face++)
                             {
-                                var inertiaRatio = WallCapacityCalc.CalcEffectiveInertiaRatio(DesignState.TotalWeight, concreteModulus, concreteDensity, TensionYield, SteelModulus, StressBlockFactor, Thickness, TrialMoment / LayerCount, DepthTable[load, side, face], MomentTable[load, side, face], LowerBounds[load, side], MomentBounds[load, face], DesignState.asle[load]);
+                                var inertiaRatio = WallCapacityCalc.CalcEffectiveInertiaRatio(DesignState.TotalWeight, concreteModulus, concreteDensity, TensionYield, SteelModulus, StressBlockFactor, Thickness, TrialMoment / LayerCount, DepthTable[load, side, face], MomentTable[load, side, face], LowerBounds[load, side], MomentBounds[load, face], DesignState.UltimateFlags[load]);
                                 DesignState.FloatMatrixD[combination, load] = (float)LoadTableBuilder.MinimumClamped(DesignState.FloatMatrixD[combination, load], inertiaRatio);
                             }
                         }
                     }
                 }
 
-                DesignState.asnd[combination] = TrialMoment * DesignState.OffsetI;
-                DesignState.asne[combination] = (float)(TrialRatio * 100.0);
-                DesignState.asnf[combination] = CriticalLoad;
-                DesignState.asng[combination] = CriticalMoment / DesignState.OffsetE;
+                DesignState.VerticalFlexureAreas[combination] = TrialMoment * DesignState.OffsetI;
+                DesignState.VerticalFlexureRatios[combination] = (float)(TrialRatio * 100.0);
+                DesignState.VerticalFlexureCombinations[combination] = CriticalLoad;
+                DesignState.VerticalMoments[combination] = CriticalMoment / DesignState.OffsetE;
                 DesignState.ResultsH[combination] = CriticalForce / DesignState.OffsetD;
-                DesignState.asni[combination] = StatusCode;
+                DesignState.VerticalFlexureStatus[combination] = StatusCode;
             }
             else
             {
-                DesignState.asni[combination] = StatusCode;
+                DesignState.VerticalFlexureStatus[combination] = StatusCode;
             }
 
             // Marks status 1 when a high-ratio design had the neutral axis deeper than the
             // compression steel in any case.
-            if (DesignState.asni[combination] == 0 && TrialRatio >= DesignState.ScaleZ && DepthExceeded)
+            if (DesignState.VerticalFlexureStatus[combination] == 0 && TrialRatio >= DesignState.ScaleZ && DepthExceeded)
             {
-                DesignState.asni[combination] = 1;
+                DesignState.VerticalFlexureStatus[combination] = 1;
             }
 
-            if (DesignState.asnd[combination] < DesignState.MatrixA[combination, 2])
+            if (DesignState.VerticalFlexureAreas[combination] < DesignState.MatrixA[combination, 2])
             {
                 DesignState.MatrixE[combination, 2] = DesignState.MatrixA[combination, 2];
-                DesignState.MatrixF[combination, 2] = DesignState.asnk[combination, 2];
+                DesignState.MatrixF[combination, 2] = DesignState.ShearSteelRatios[combination, 2];
                 DesignState.IndexMatrixC[combination, 2] = DesignState.IndexMatrixA[combination, 2];
-                DesignState.asns[combination, 2] = DesignState.asno[combination, 2];
+                DesignState.PlateStatus[combination, 2] = DesignState.ShearSteelStatus[combination, 2];
             }
             else
             {
-                DesignState.MatrixE[combination, 2] = DesignState.asnd[combination];
-                DesignState.MatrixF[combination, 2] = DesignState.asne[combination];
-                DesignState.IndexMatrixC[combination, 2] = DesignState.asnf[combination];
-                DesignState.asns[combination, 2] = DesignState.asni[combination];
+                DesignState.MatrixE[combination, 2] = DesignState.VerticalFlexureAreas[combination];
+                DesignState.MatrixF[combination, 2] = DesignState.VerticalFlexureRatios[combination];
+                DesignState.IndexMatrixC[combination, 2] = DesignState.VerticalFlexureCombinations[combination];
+                DesignState.PlateStatus[combination, 2] = DesignState.VerticalFlexureStatus[combination];
             }
 
-            if (DesignState.asno[combination, 2] == 3 | DesignState.asni[combination] == 3)
+            if (DesignState.ShearSteelStatus[combination, 2] == 3 | DesignState.VerticalFlexureStatus[combination] == 3)
             {
-                DesignState.asns[combination, 2] = 3;
+                DesignState.PlateStatus[combination, 2] = 3;
             }
 
             if (DesignState.Calculator.__n1c2328338e3aacc97e2bfd8f(combination, 2, ref resultIndex, ref resultValid, ref ratio, ref limitRatio, ref capacity, ref firstValue, ref secondValue, ref span, ref height) == 1)
             {
-                DesignState.askn = "";
+                DesignState.ErrorMessage = "";
                 Information.Err().Clear();
                 Information.Err().Raise(6);
             }
@@ -1121,21 +1121,21 @@ internal static class WallDesignEngine
             limit = capacity * (DesignState.OffsetH / TensionYield) / DesignState.OffsetI;
             limitRatio = (float)(limitRatio * (DesignState.OffsetH / TensionYield));
             ratio = (float)LoadTableBuilder.Maximum(ratio, limitRatio);
-            span = span * DesignState.asql * DesignState.OffsetM;
-            height = height * DesignState.asql * DesignState.OffsetM;
+            span = span * DesignState.LengthScale * DesignState.OffsetM;
+            height = height * DesignState.LengthScale * DesignState.OffsetM;
             limit = LoadTableBuilder.Maximum(limit, ratio * height);
             DesignState.MatrixA[combination, 3] = limit * DesignState.OffsetI;
-            DesignState.asnk[combination, 3] = LoadTableBuilder.Maximum(ratio, limit / height) * 100.0;
+            DesignState.ShearSteelRatios[combination, 3] = LoadTableBuilder.Maximum(ratio, limit / height) * 100.0;
             DesignState.MatrixC[combination, 3] = firstValue;
-            DesignState.asnn[combination, 3] = secondValue;
+            DesignState.ShearCapacities[combination, 3] = secondValue;
             DesignState.IndexMatrixA[combination, 3] = checked((short)resultIndex);
             if (resultValid)
             {
-                DesignState.asno[combination, 3] = 0;
+                DesignState.ShearSteelStatus[combination, 3] = 0;
             }
             else
             {
-                DesignState.asno[combination, 3] = 3;
+                DesignState.ShearSteelStatus[combination, 3] = 3;
             }
         }
     }
