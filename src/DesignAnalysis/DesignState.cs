@@ -384,11 +384,11 @@ internal sealed class DesignState
         // its ratio is exactly zero.
         double maxRatio = -0.0001;
         Status = 0;
-        short loadCount = DesignState2.aunp;
+        short loadCount = DesignState2.comboCount;
         for (short load = 1; load <= loadCount; load++)
         {
             // Only loads flagged with 1 take part; any other flag value skips the load entirely.
-            if (DesignState2.aunt[load] != 1)
+            if (DesignState2.comboTypes[load] != 1)
             {
                 continue;
             }
@@ -619,10 +619,10 @@ internal sealed class DesignState
         double minAxial = 0.0;
         short maxLoad = 0;
         short minLoad = 0;
-        short loadCount = DesignState2.aunp;
+        short loadCount = DesignState2.comboCount;
         for (short load = 1; load <= loadCount; load++)
         {
-            if (DesignState2.aunt[load] != 1)
+            if (DesignState2.comboTypes[load] != 1)
             {
                 continue;
             }
@@ -649,7 +649,7 @@ internal sealed class DesignState
         // Solves the compressive capacity formula used in ComputeCapacities for the steel ratio.
         // minAxial is negative, so -minAxial is the compressive demand. It is divided by two
         // factors, and the concrete share NetArea * ConcreteStress is then removed.
-        double ratio = (-minAxial / (DesignState2.auru * DesignState2.ratioB) - NetArea * ConcreteStress) / (GrossArea * (CompressiveYieldStress - ConcreteStress));
+        double ratio = (-minAxial / (DesignState2.phiCompressionControlled * DesignState2.ratioB) - NetArea * ConcreteStress) / (GrossArea * (CompressiveYieldStress - ConcreteStress));
         if (ratio > MaxRatio)
         {
             Status = 3;
@@ -671,7 +671,7 @@ internal sealed class DesignState
 
         // Tension is carried by steel alone, so the ratio is the tensile demand over the factored
         // yield capacity, with a further 1% margin.
-        ratio = 1.01 * maxAxial / (DesignState2.aurt * GrossArea * TensileYieldStress);
+        ratio = 1.01 * maxAxial / (DesignState2.phiTensionControlled * GrossArea * TensileYieldStress);
         if (ratio > MaxRatio)
         {
             Status = 3;
@@ -700,15 +700,15 @@ internal sealed class DesignState
             width = SectionDepth;
         }
 
-        // Takes the larger of 3*sqrt(ausr) and ausn as the stress factor for the minimum flexural
+        // Takes the larger of 3*sqrt(concreteStrength) and minimumStress as the stress factor for the minimum flexural
         // steel.
-        if (3d * Math.Sqrt(DesignState2.ausr) > DesignState2.ausn)
+        if (3d * Math.Sqrt(DesignState2.concreteStrength) > DesignState2.minimumStress)
         {
-            MinFlexuralArea = 3d * Math.Sqrt(DesignState2.ausr) * EffectiveDepth * width / (CompressiveYieldStress / DesignState2.aurs);
+            MinFlexuralArea = 3d * Math.Sqrt(DesignState2.concreteStrength) * EffectiveDepth * width / (CompressiveYieldStress / DesignState2.strengthReduction);
         }
         else
         {
-            MinFlexuralArea = DesignState2.ausn * EffectiveDepth * width / (CompressiveYieldStress / DesignState2.aurs);
+            MinFlexuralArea = DesignState2.minimumStress * EffectiveDepth * width / (CompressiveYieldStress / DesignState2.strengthReduction);
         }
     }
 
@@ -729,14 +729,14 @@ internal sealed class DesignState
         // the compressive sign from here on.
         TensileYieldStrain = TensileYieldStress / SteelModulus;
         CompressiveYieldStrain = -CompressiveYieldStress / SteelModulus;
-        // Each factor maps a steel strain to a depth fraction, c/d = aurw / (aurw + strain). They
-        // give the balanced depth, the compression yield depth and the depth at the aush strain.
-        double balancedFactor = DesignState2.aurw / (DesignState2.aurw + TensileYieldStrain);
-        double compressionFactor = DesignState2.aurw / (DesignState2.aurw + CompressiveYieldStrain);
-        double transitionFactor = DesignState2.aurw / (DesignState2.aurw + DesignState2.aush);
+        // Each factor maps a steel strain to a depth fraction, c/d = ultimateStrain / (ultimateStrain + strain). They
+        // give the balanced depth, the compression yield depth and the depth at the tensionStrainLimit strain.
+        double balancedFactor = DesignState2.ultimateStrain / (DesignState2.ultimateStrain + TensileYieldStrain);
+        double compressionFactor = DesignState2.ultimateStrain / (DesignState2.ultimateStrain + CompressiveYieldStrain);
+        double transitionFactor = DesignState2.ultimateStrain / (DesignState2.ultimateStrain + DesignState2.tensionStrainLimit);
         double blockFactor = 1.0 / StressBlockFactor;
-        double compressionCapacity = -DesignState2.auru * (NetArea * ConcreteStress + SteelArea * (CompressiveYieldStress - ConcreteStress));
-        double tensionCapacity = DesignState2.aurt * SteelArea * TensileYieldStress;
+        double compressionCapacity = -DesignState2.phiCompressionControlled * (NetArea * ConcreteStress + SteelArea * (CompressiveYieldStress - ConcreteStress));
+        double tensionCapacity = DesignState2.phiTensionControlled * SteelArea * TensileYieldStress;
         bool scaled = false;
         // Above 95% of the tension capacity, the search runs at 95% and the moments are scaled
         // down linearly. At 95% the scale is 20*(1-0.95) = 1, and at 100% it reaches 0. With no
@@ -783,13 +783,13 @@ internal sealed class DesignState
                 RotatedBarY[index] = BarYByDirection[index, direction];
             }
 
-            // The first trial is at the balanced depth and is factored by auru. Forces below the
+            // The first trial is at the balanced depth and is factored by phiCompressionControlled. Forces below the
             // axial value bracket the answer against pure tension at depth 0, and higher forces
             // bracket it against full compression.
             double depth = (TopFiber - LowestBar) * balancedFactor;
             ComputeAxialForce(ref force, ref depth);
-            double factor = DesignState2.auru;
-            force = DesignState2.auru * force;
+            double factor = DesignState2.phiCompressionControlled;
+            force = DesignState2.phiCompressionControlled * force;
             if (!(Math.Abs(force - axial) < 0.0001))
             {
                 double lowForce;
@@ -821,8 +821,8 @@ internal sealed class DesignState
 
                 depth = (TopFiber - LowestBar) * transitionFactor;
                 ComputeAxialForce(ref force, ref depth);
-                factor = DesignState2.aurt;
-                force = DesignState2.aurt * force;
+                factor = DesignState2.phiTensionControlled;
+                force = DesignState2.phiTensionControlled * force;
                 if (!(Math.Abs(force - axial) < 0.0001))
                 {
                     if (force > axial)
@@ -878,7 +878,7 @@ internal sealed class DesignState
             }
 
             // The moments are taken at the depth found. factor keeps whichever reduction factor
-            // gave the match: auru, aurt or the strain-based one.
+            // gave the match: phiCompressionControlled, phiTensionControlled or the strain-based one.
             IntegrateSection(ref force, ref momentX, ref momentY, ref centroid, ref depth);
             if (scaled)
             {
@@ -1260,9 +1260,9 @@ internal sealed class DesignState
         short barCount = checked((short)Math.Round(BarCount));
         for (short bar = 1; bar <= barCount; bar++)
         {
-            // Linear strain, which is zero at the neutral axis and takes the value -aurw at the
+            // Linear strain, which is zero at the neutral axis and takes the value -ultimateStrain at the
             // top fiber. It is positive for bars below the axis, which are in tension.
-            double strain = -(RotatedBarY[bar] - neutralAxis) * DesignState2.aurw / depth;
+            double strain = -(RotatedBarY[bar] - neutralAxis) * DesignState2.ultimateStrain / depth;
             if (strain > TensileYieldStrain)
             {
                 strain = TensileYieldStrain;
@@ -1310,11 +1310,11 @@ internal sealed class DesignState
 
     /// <summary>
     /// Same force integration as IntegrateSection but without moments. It returns the largest bar
-    /// strain, used for the reduction factor, or -aurw if there are no bars.
+    /// strain, used for the reduction factor, or -ultimateStrain if there are no bars.
     /// </summary>
     public static double ComputeAxialForce(ref double force, ref double depth)
     {
-        double maxStrain = -DesignState2.aurw;
+        double maxStrain = -DesignState2.ultimateStrain;
         double blockBottom = TopFiber - depth * StressBlockFactor;
         double neutralAxis = TopFiber - depth;
         force = 0.0;
@@ -1461,7 +1461,7 @@ internal sealed class DesignState
         }
 
         double steelForce = 0.0;
-        double strainPerDistance = DesignState2.aurw / depth;
+        double strainPerDistance = DesignState2.ultimateStrain / depth;
         double blockDepth = (1.0 - StressBlockFactor) * depth;
         short barCount = checked((short)Math.Round(BarCount));
         for (short bar = 1; bar <= barCount; bar++)
@@ -1974,8 +1974,6 @@ internal sealed class DesignState
 
     public static double GetStrengthModifier(ref double value) => GetStrengthFactor(ref value);
 
-    public static double aukl(ref double value) => GetStrengthFactor(ref value);
-
     /// <summary>
     /// Steps down through three factors as the value falls below floatsThree[1] and then to or
     /// below floatsThree[2].
@@ -1985,15 +1983,15 @@ internal sealed class DesignState
         double result;
         if (value >= DesignState2.floatsThree[1])
         {
-            result = DesignState2.ausi[1];
+            result = DesignState2.lambdaFactors[1];
         }
         else if (value > DesignState2.floatsThree[2])
         {
-            result = DesignState2.ausi[2];
+            result = DesignState2.lambdaFactors[2];
         }
         else
         {
-            result = DesignState2.ausi[3];
+            result = DesignState2.lambdaFactors[3];
         }
 
         return result;

@@ -5,7 +5,7 @@ namespace DesignAnalysis
 {
 	/// <summary>
 	/// The analysis results as the ACI 318-14 design modules read them from DesignState2.solver
-	/// (also reached as auno and forceTable). Each call returns 1 on error and 0 otherwise, as
+	/// (also reached as forceTable). Each call returns 1 on error and 0 otherwise, as
 	/// the solver does.
 	/// </summary>
 	internal static class DesignSolverResults
@@ -39,7 +39,7 @@ namespace DesignAnalysis
 		/// <summary>
 		/// In-plane shear of one plate element (ACI 318-14 11.5.4, shear per unit length over the
 		/// ultimate combinations, Vu = |Nxy|, Vc = 2 lambda sqrt(f'c) h d, d = 0.8 of the length,
-		/// phi = aurv) for the reinforcement of direction 1 (horizontal) or 2 (vertical). Gives the
+		/// phi = phiShear) for the reinforcement of direction 1 (horizontal) or 2 (vertical). Gives the
 		/// governing combination, whether Vu stays within phi 10 sqrt(f'c) h d, the least ratio
 		/// (0.0025 once Vu exceeds phi Vc / 2), a stress term (0 here), the force per length the
 		/// steel must carry over d (Av fy d / s = Vs), Vu and phi Vc in the input units, then a
@@ -73,25 +73,25 @@ namespace DesignAnalysis
 				return 1;
 			}
 			// Internal units: lb, in, psi.
-			double t = DesignState2.aunu[element] * DesignState2.auta;
-			double fc = DesignState2.aunv[element] * DesignState2.ausw;
+			double t = DesignState2.thicknesses[element] * DesignState2.lengthScale;
+			double fc = DesignState2.compressiveStrengths[element] * DesignState2.stressScale;
 			if (fc > DesignState2.factorF)
 			{
 				fc = DesignState2.factorF;
 			}
-			double rootFc = DesignFactors.GetBaseGain(DesignState2.aunw[element]) * Math.Sqrt(fc);
-			double vuInternal = vu * DesignState2.auss;
-			double phi = DesignState2.aurv;
+			double rootFc = DesignFactors.GetBaseGain(DesignState2.precastFlags[element]) * Math.Sqrt(fc);
+			double vuInternal = vu * DesignState2.forcePerLengthScale;
+			double phi = DesignState2.phiShear;
 			double vc = 2.0 * rootFc * t * 0.8;
 			double vs = vuInternal / phi - vc;
 			passes = vuInternal <= phi * 10.0 * rootFc * t * 0.8;
 			minimumRatio = vuInternal > 0.5 * phi * vc ? 0.0025f : 0f;
 			stressRatio = 0f;
-			steelForce = vs > 0.0 ? (float)(vs / 0.8 * DesignState2.valueX / DesignState2.ausw) : 0f;
+			steelForce = vs > 0.0 ? (float)(vs / 0.8 * DesignState2.valueX / DesignState2.stressScale) : 0f;
 			shear = (float)vu;
-			capacity = (float)(phi * vc / DesignState2.auss);
-			height = 2.5f * DesignState2.aunu[element];
-			length = DesignState2.aunu[element];
+			capacity = (float)(phi * vc / DesignState2.forcePerLengthScale);
+			height = 2.5f * DesignState2.thicknesses[element];
+			length = DesignState2.thicknesses[element];
 			return 0;
 		}
 	}

@@ -441,61 +441,51 @@ namespace DesignAnalysis
 
 		// The section modules read the members above under the names below as well; each name
 		// below is the same variable as the one it returns.
-		public static short auna;
-
-		public static string aunc { get { return errorMessage; } set { errorMessage = value; } }
-
-		public static byte aune { get { return extraGridsFlag; } set { extraGridsFlag = value; } }
-
-		public static AnalysisSolver auno { get { return solver; } }
+		public static short progressStep;
 
 		public static AnalysisSolver forceTable { get { return solver; } }
 
-		public static short aunp { get { return combinationCount; } set { combinationCount = value; } }
-
 		public static short comboCount { get { return combinationCount; } set { combinationCount = value; } }
-
-		public static short[] aunt { get { return combinationTypes; } set { combinationTypes = value; } }
 
 		public static short[] comboTypes { get { return combinationTypes; } set { combinationTypes = value; } }
 
-		public static short aunr { get { return countR; } set { countR = value; } }
+		public static short plateCount { get { return countR; } set { countR = value; } }
 
 		public static short caseCount { get { return countS; } set { countS = value; } }
 
-		public static float[] aunu { get { return singlesU; } set { singlesU = value; } }
+		public static float[] thicknesses { get { return singlesU; } set { singlesU = value; } }
 
-		public static double[] aunv { get { return valuesV; } set { valuesV = value; } }
+		public static double[] compressiveStrengths { get { return valuesV; } set { valuesV = value; } }
 
-		public static byte[] aunw { get { return bytesW; } set { bytesW = value; } }
+		public static byte[] precastFlags { get { return bytesW; } set { bytesW = value; } }
 
-		public static double[] aunx { get { return valuesNX; } set { valuesNX = value; } }
+		public static double[] yieldStrengths { get { return valuesNX; } set { valuesNX = value; } }
 
-		public static double[] auny { get { return valuesNY; } set { valuesNY = value; } }
+		public static double[] steelModuli { get { return valuesNY; } set { valuesNY = value; } }
 
-		public static double[] aunz { get { return valuesNZ; } set { valuesNZ = value; } }
+		public static double[] minHorizontalPercents { get { return valuesNZ; } set { valuesNZ = value; } }
 
-		public static short[] auod { get { return indexesD; } set { indexesD = value; } }
+		public static short[] curtainCounts { get { return indexesD; } set { indexesD = value; } }
 
-		public static byte[] auog { get { return flagsG; } set { flagsG = value; } }
+		public static byte[] belowMinimumAllowed { get { return flagsG; } set { flagsG = value; } }
 
-		public static double[] aupm { get { return scratchDoublesM; } set { scratchDoublesM = value; } }
+		public static double[] horizontalFlexureAreas { get { return scratchDoublesM; } set { scratchDoublesM = value; } }
 
-		public static float[] aupn { get { return scratchSinglesN; } set { scratchSinglesN = value; } }
+		public static float[] horizontalFlexureRatios { get { return scratchSinglesN; } set { scratchSinglesN = value; } }
 
-		public static short[] aupo { get { return scratchIndexesO; } set { scratchIndexesO = value; } }
+		public static short[] horizontalFlexureCombinations { get { return scratchIndexesO; } set { scratchIndexesO = value; } }
 
-		public static double[] aupp { get { return scratchDoublesP; } set { scratchDoublesP = value; } }
+		public static double[] horizontalMoments { get { return scratchDoublesP; } set { scratchDoublesP = value; } }
 
-		public static short[] aupr { get { return scratchIndexesR; } set { scratchIndexesR = value; } }
+		public static short[] horizontalFlexureStatus { get { return scratchIndexesR; } set { scratchIndexesR = value; } }
 
-		public static double[] aups { get { return scratchDoublesS; } set { scratchDoublesS = value; } }
+		public static double[] verticalFlexureAreas { get { return scratchDoublesS; } set { scratchDoublesS = value; } }
 
-		public static float[] aupt { get { return scratchSinglesT; } set { scratchSinglesT = value; } }
+		public static float[] verticalFlexureRatios { get { return scratchSinglesT; } set { scratchSinglesT = value; } }
 
-		public static short[] aupu { get { return scratchIndexesU; } set { scratchIndexesU = value; } }
+		public static short[] verticalFlexureCombinations { get { return scratchIndexesU; } set { scratchIndexesU = value; } }
 
-		public static double[,] aupy { get { return gridY; } set { gridY = value; } }
+		public static double[,] shearSteelAreas { get { return gridY; } set { gridY = value; } }
 
 		public static byte[] typesN { get { return flagsN; } set { flagsN = value; } }
 
@@ -525,27 +515,27 @@ namespace DesignAnalysis
 
 		public static short[] codesO { get { return indexesRO; } set { indexesRO = value; } }
 
-		public static float[] ausi { get { return floatsFour; } }
+		public static float[] lambdaFactors { get { return floatsFour; } }
 
-		public static float aurs { get { return factorS; } }
+		public static float strengthReduction { get { return factorS; } }
 
-		public static float aurt { get { return factorT; } }
+		public static float phiTensionControlled { get { return factorT; } }
 
 		public static double phiTension { get { return factorT; } }
 
-		public static float auru { get { return factorU; } }
+		public static float phiCompressionControlled { get { return factorU; } }
 
 		public static double phiCompression { get { return factorU; } }
 
-		public static float aurv { get { return factorV; } }
+		public static float phiShear { get { return factorV; } }
 
-		public static float aurw { get { return factorW; } }
+		public static float ultimateStrain { get { return factorW; } }
 
-		public static float ausc { get { return factorC; } }
+		public static float maxTensionYield { get { return factorC; } }
 
 		public static float limitC { get { return factorC; } }
 
-		public static float ausd { get { return factorD; } }
+		public static float maxCompressionYield { get { return factorD; } }
 
 		public static float limitD { get { return factorD; } }
 
@@ -553,45 +543,39 @@ namespace DesignAnalysis
 
 		public static float limitF { get { return factorF; } }
 
-		public static float aush { get { return factorH; } }
-
 		public static float tensionStrainLimit { get { return factorH; } }
 
-		public static float ausk { get { return factorK; } }
+		public static float twoCurtainThickness { get { return factorK; } }
 
-		public static float ausl { get { return factorL; } }
+		public static float minVerticalRatio { get { return factorL; } }
 
-		public static float ausm { get { return factorM; } }
+		public static float minHorizontalRatio { get { return factorM; } }
 
-		public static float ausn { get { return factorN; } }
+		public static float minimumStress { get { return factorN; } }
 
-		public static float auso { get { return factorO; } }
+		public static float warningRatio { get { return factorO; } }
 
-		public static float ausq { get { return factorSQ; } }
+		public static float minPrecastRatio { get { return factorSQ; } }
 
-		public static double ausr { get { return valueR; } set { valueR = value; } }
+		public static double concreteStrength { get { return valueR; } set { valueR = value; } }
 
-		public static float auss { get { return valueS; } }
+		public static float forcePerLengthScale { get { return valueS; } }
 
-		public static float aust { get { return valueT; } }
+		public static float momentPerLengthScale { get { return valueT; } }
 
 		public static float forceScale { get { return valueU; } }
 
 		public static float momentScale { get { return valueV; } }
 
-		public static float ausw { get { return valueW; } }
-
 		public static float stressScale { get { return valueW; } }
 
 		public static float scaleY { get { return valueY; } }
 
-		public static float auta { get { return valueA; } }
-
 		public static float lengthScale { get { return valueA; } }
 
-		public static float autb { get { return valueB; } }
+		public static float spanScale { get { return valueB; } }
 
-		public static float autc { get { return valueC; } }
+		public static float unitWeightScale { get { return valueC; } }
 
 		public static float scaleC { get { return valueC; } }
 

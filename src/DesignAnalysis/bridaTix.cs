@@ -119,7 +119,7 @@ namespace DesignAnalysis
 			// Strain-like ratio at ReducedDepth for depth a, clipped to the range from
 			// -MinCoverRatio to MaxCoverRatio before it is scaled by SectionModulus. The unclipped
 			// value num5 is what gets returned.
-			double num5 = DesignState2.aurw * (WallDesignEngine.ReducedDepth - a) / a;
+			double num5 = DesignState2.ultimateStrain * (WallDesignEngine.ReducedDepth - a) / a;
 			double num6 = num5;
 			if (num6 < -WallDesignEngine.MinCoverRatio)
 			{
@@ -144,7 +144,7 @@ namespace DesignAnalysis
 			// then the larger of the two unclipped ratios.
 			if (WallDesignEngine.LoadCaseType == 2)
 			{
-				double num10 = DesignState2.aurw * (WallDesignEngine.EffectiveDepth - a) / a;
+				double num10 = DesignState2.ultimateStrain * (WallDesignEngine.EffectiveDepth - a) / a;
 				num6 = num10;
 				if (num6 < -WallDesignEngine.MinCoverRatio)
 				{
@@ -179,8 +179,8 @@ namespace DesignAnalysis
 		}
 
 		/// <summary>
-		/// Runs over every combination from 1 to aunp with both limit pairs (2×2). It records the
-		/// largest result for combinations whose aunt flag is 1 and sets StatusCode 3 once that
+		/// Runs over every combination from 1 to comboCount with both limit pairs (2×2). It records the
+		/// largest result for combinations whose comboTypes flag is 1 and sets StatusCode 3 once that
 		/// result goes over 1.0.
 		/// </summary>
 		public static void RunCombinationSearch()
@@ -189,7 +189,7 @@ namespace DesignAnalysis
 			WallDesignEngine.StatusCode = 0;
 			// Starting slightly below zero means a result of exactly 0 can still be chosen.
 			double num = -0.0001;
-			short num2 = DesignState2.aunp;
+			short num2 = DesignState2.comboCount;
 			short num3 = 1;
 			while (num3 <= num2)
 			{
@@ -228,16 +228,16 @@ namespace DesignAnalysis
 						{
 							WallDesignEngine.UltimateLoadFlag = true;
 						}
-						if (DesignState2.aunt[(int)num3] == 1 && num9 > num)
+						if (DesignState2.comboTypes[(int)num3] == 1 && num9 > num)
 						{
 							WallDesignEngine.CriticalComboIndex = num3;
 							WallDesignEngine.CriticalRatioB = WallDesignEngine.LowerSpanLimits[(int)num3, (int)num4];
 							WallDesignEngine.CriticalRatioA = WallDesignEngine.UpperSpanLimits[(int)num3, (int)num7];
 							num = num9;
 						}
-						// The deflection grids are written only when aune is not zero. That is the
+						// The deflection grids are written only when extraGridsFlag is not zero. That is the
 						// only case where RunWallDesign allocates them.
-						if (DesignState2.aune != 0)
+						if (DesignState2.extraGridsFlag != 0)
 						{
 							WallDesignEngine.LowerDeflectionGrid[(int)num3, (int)num4, (int)num7] = WallDesignEngine.EffectiveDepth;
 							WallDesignEngine.UpperDeflectionGrid[(int)num3, (int)num4, (int)num7] = WallDesignEngine.SpanRatio;
@@ -378,23 +378,23 @@ namespace DesignAnalysis
 		public static double ComputeSectionCapacity(ref double a, ref double b, ref double c)
 		{
 			double num14 = 0.0;
-			// MinCoverRatio is kept just below aurw so the denominator that follows stays
+			// MinCoverRatio is kept just below ultimateStrain so the denominator that follows stays
 			// positive. The field itself is changed.
-			if (WallDesignEngine.MinCoverRatio > DesignState2.aurw - 0.0001)
+			if (WallDesignEngine.MinCoverRatio > DesignState2.ultimateStrain - 0.0001)
 			{
-				WallDesignEngine.MinCoverRatio = DesignState2.aurw - 0.0001;
+				WallDesignEngine.MinCoverRatio = DesignState2.ultimateStrain - 0.0001;
 			}
-			double num = -DesignState2.auru * ((WallDesignEngine.MomentDemandLimit - WallDesignEngine.ConcreteStress) * WallDesignEngine.CurrentLoad + WallDesignEngine.ConcreteStress * WallDesignEngine.WallHeight);
+			double num = -DesignState2.phiCompressionControlled * ((WallDesignEngine.MomentDemandLimit - WallDesignEngine.ConcreteStress) * WallDesignEngine.CurrentLoad + WallDesignEngine.ConcreteStress * WallDesignEngine.WallHeight);
 			double num2 = num;
 			double num3 = WallDesignEngine.WallHeight / WallDesignEngine.StressBlockFactor;
 			// The lower depth bound is the larger of WallHeight/StressBlockFactor and the depth at
 			// which the strain reaches -MinCoverRatio.
-			double num16 = DesignState2.aurw * WallDesignEngine.EffectiveDepth / (DesignState2.aurw - WallDesignEngine.MinCoverRatio);
+			double num16 = DesignState2.ultimateStrain * WallDesignEngine.EffectiveDepth / (DesignState2.ultimateStrain - WallDesignEngine.MinCoverRatio);
 			if (num3 < num16)
 			{
 				num3 = num16;
 			}
-			double num4 = DesignState2.aurt * (WallDesignEngine.ShearDemandLimit * WallDesignEngine.CurrentLoad);
+			double num4 = DesignState2.phiTensionControlled * (WallDesignEngine.ShearDemandLimit * WallDesignEngine.CurrentLoad);
 			double num5 = num4;
 			double num6 = 0.0;
 			// The axial demand is capped at 95% of capacity. Over the cap, flag is set and the
@@ -411,19 +411,19 @@ namespace DesignAnalysis
 				num8 = num7;
 				flag = true;
 			}
-			double num9 = DesignState2.aurw * WallDesignEngine.EffectiveDepth / (DesignState2.aurw + WallDesignEngine.MaxCoverRatio);
-			// Tries the depth at the MaxCoverRatio strain first, then the depth at aush. If
+			double num9 = DesignState2.ultimateStrain * WallDesignEngine.EffectiveDepth / (DesignState2.ultimateStrain + WallDesignEngine.MaxCoverRatio);
+			// Tries the depth at the MaxCoverRatio strain first, then the depth at tensionStrainLimit. If
 			// neither matches, it alternates bisection (odd steps) with linear interpolation (even
 			// steps) inside the bracket.
 			WallDesignEngine.ComputeStressPoint(ref num9, ref num7, ref num14);
-			double num11 = DesignState2.auru;
+			double num11 = DesignState2.phiCompressionControlled;
 			num7 *= num11;
 			bool flag2 = WallDesignEngine.UpdateBracket(ref num8, ref num7, ref num9, ref num, ref num4, ref num3, ref num6);
 			if (!flag2)
 			{
-				num9 = DesignState2.aurw * WallDesignEngine.EffectiveDepth / (DesignState2.aurw + DesignState2.aush);
+				num9 = DesignState2.ultimateStrain * WallDesignEngine.EffectiveDepth / (DesignState2.ultimateStrain + DesignState2.tensionStrainLimit);
 				WallDesignEngine.ComputeStressPoint(ref num9, ref num7, ref num14);
-				num11 = DesignState2.aurt;
+				num11 = DesignState2.phiTensionControlled;
 				num7 *= num11;
 				flag2 = WallDesignEngine.UpdateBracket(ref num8, ref num7, ref num9, ref num, ref num4, ref num3, ref num6);
 			}
@@ -484,24 +484,24 @@ namespace DesignAnalysis
 		}
 
 		/// <summary>
-		/// The stored percentage is turned into a fraction. Only when auog is 0 is it raised to
-		/// ausm, or to ausq if aunw is nonzero. Example: 25 gives 0.25.
+		/// The stored percentage is turned into a fraction. Only when belowMinimumAllowed is 0 is it raised to
+		/// minHorizontalRatio, or to minPrecastRatio if precastFlags is nonzero. Example: 25 gives 0.25.
 		/// </summary>
 		public static double GetMinimumRatio(short a)
 		{
-			double num = (double)DesignState2.aunz[(int)a] / 100.0;
-			if (DesignState2.auog[(int)a] == 0)
+			double num = (double)DesignState2.minHorizontalPercents[(int)a] / 100.0;
+			if (DesignState2.belowMinimumAllowed[(int)a] == 0)
 			{
-				if (DesignState2.aunw[(int)a] == 0)
+				if (DesignState2.precastFlags[(int)a] == 0)
 				{
-					if (num < DesignState2.ausm)
+					if (num < DesignState2.minHorizontalRatio)
 					{
-						num = DesignState2.ausm;
+						num = DesignState2.minHorizontalRatio;
 					}
 				}
-				else if (num < DesignState2.ausq)
+				else if (num < DesignState2.minPrecastRatio)
 				{
-					num = DesignState2.ausq;
+					num = DesignState2.minPrecastRatio;
 				}
 			}
 			return num;
@@ -510,18 +510,18 @@ namespace DesignAnalysis
 		public static double GetSecondaryRatio(short a)
 		{
 			double num = (double)DesignState2.resultsB[(int)a] / 100.0;
-			if (DesignState2.auog[(int)a] == 0)
+			if (DesignState2.belowMinimumAllowed[(int)a] == 0)
 			{
-				if (DesignState2.aunw[(int)a] == 0)
+				if (DesignState2.precastFlags[(int)a] == 0)
 				{
-					if (num < DesignState2.ausl)
+					if (num < DesignState2.minVerticalRatio)
 					{
-						num = DesignState2.ausl;
+						num = DesignState2.minVerticalRatio;
 					}
 				}
-				else if (num < DesignState2.ausq)
+				else if (num < DesignState2.minPrecastRatio)
 				{
-					num = DesignState2.ausq;
+					num = DesignState2.minPrecastRatio;
 				}
 			}
 			return num;
@@ -545,11 +545,11 @@ namespace DesignAnalysis
 			WallDesignEngine.CriticalRatioB = 0.0;
 			short num7 = 0;
 			short num8 = 0;
-			short num3 = DesignState2.aunp;
+			short num3 = DesignState2.comboCount;
 			short num4 = 1;
 			while (num4 <= num3)
 			{
-				if (DesignState2.aunt[(int)num4] == 1)
+				if (DesignState2.comboTypes[(int)num4] == 1)
 				{
 					if (num < WallDesignEngine.LowerSpanLimits[(int)num4, 1])
 					{
@@ -568,7 +568,7 @@ namespace DesignAnalysis
 			// load is not right at the limit.
 			num2 *= 1.0001;
 			num *= 1.0001;
-			double num5 = (-num2 / (DesignState2.auru * DesignState2.ratioB * WallDesignEngine.WallHeight) - WallDesignEngine.ConcreteStress) / (WallDesignEngine.MomentDemandLimit - WallDesignEngine.ConcreteStress);
+			double num5 = (-num2 / (DesignState2.phiCompressionControlled * DesignState2.ratioB * WallDesignEngine.WallHeight) - WallDesignEngine.ConcreteStress) / (WallDesignEngine.MomentDemandLimit - WallDesignEngine.ConcreteStress);
 			if (num5 > WallDesignEngine.MaxNeutralAxisRatio)
 			{
 				WallDesignEngine.StatusCode = 3;
@@ -582,7 +582,7 @@ namespace DesignAnalysis
 				WallDesignEngine.NeutralAxisRatio = num5;
 				WallDesignEngine.MinLoad = num6;
 			}
-			num5 = 1.01 * num / (DesignState2.aurt * WallDesignEngine.WallHeight * WallDesignEngine.ShearDemandLimit);
+			num5 = 1.01 * num / (DesignState2.phiTensionControlled * WallDesignEngine.WallHeight * WallDesignEngine.ShearDemandLimit);
 			if (num5 > WallDesignEngine.MaxNeutralAxisRatio)
 			{
 				WallDesignEngine.StatusCode = 3;
@@ -622,74 +622,74 @@ namespace DesignAnalysis
 			float num41 = 0f;
 			double b4 = 0.0;
 			double b5 = 0.0;
-			// Every per-wall array is sized aunr+1 and per-combination arrays aunp+1, because
+			// Every per-wall array is sized plateCount+1 and per-combination arrays comboCount+1, because
 			// indexing starts at 1.
-			DesignState2.aupm = new double[(int)DesignState2.aunr + 1];
-			DesignState2.aupn = new float[(int)DesignState2.aunr + 1];
-			DesignState2.aupo = new short[(int)DesignState2.aunr + 1];
-			DesignState2.aupp = new double[(int)DesignState2.aunr + 1];
-			DesignState2.scratchDoublesQ = new double[(int)DesignState2.aunr + 1];
-			DesignState2.aupr = new short[(int)DesignState2.aunr + 1];
-			DesignState2.aups = new double[(int)DesignState2.aunr + 1];
-			DesignState2.aupt = new float[(int)DesignState2.aunr + 1];
-			DesignState2.aupu = new short[(int)DesignState2.aunr + 1];
-			DesignState2.scratchDoublesV = new double[(int)DesignState2.aunr + 1];
-			DesignState2.scratchDoublesW = new double[(int)DesignState2.aunr + 1];
-			DesignState2.scratchIndexesX = new short[(int)DesignState2.aunr + 1];
-			WallDesignEngine.LowerSpanLimits = new double[(int)DesignState2.aunp + 1, 3];
-			WallDesignEngine.UpperSpanLimits = new double[(int)DesignState2.aunp + 1, 3];
-			DesignState2.aupy = new double[(int)DesignState2.aunr + 1, 4];
-			DesignState2.gridZ = new double[(int)DesignState2.aunr + 1, 4];
-			DesignState2.gridQA = new short[(int)DesignState2.aunr + 1, 4];
-			DesignState2.gridQB = new double[(int)DesignState2.aunr + 1, 4];
-			DesignState2.gridQC = new double[(int)DesignState2.aunr + 1, 4];
-			DesignState2.gridQD = new short[(int)DesignState2.aunr + 1, 4];
-			DesignState2.gridQE = new double[(int)DesignState2.aunr + 1, 3];
-			DesignState2.gridQF = new double[(int)DesignState2.aunr + 1, 3];
-			DesignState2.gridQG = new short[(int)DesignState2.aunr + 1, 3];
-			DesignState2.gridQH = new short[(int)DesignState2.aunr + 1, 3];
-			if (DesignState2.aune != 0)
+			DesignState2.horizontalFlexureAreas = new double[(int)DesignState2.plateCount + 1];
+			DesignState2.horizontalFlexureRatios = new float[(int)DesignState2.plateCount + 1];
+			DesignState2.horizontalFlexureCombinations = new short[(int)DesignState2.plateCount + 1];
+			DesignState2.horizontalMoments = new double[(int)DesignState2.plateCount + 1];
+			DesignState2.scratchDoublesQ = new double[(int)DesignState2.plateCount + 1];
+			DesignState2.horizontalFlexureStatus = new short[(int)DesignState2.plateCount + 1];
+			DesignState2.verticalFlexureAreas = new double[(int)DesignState2.plateCount + 1];
+			DesignState2.verticalFlexureRatios = new float[(int)DesignState2.plateCount + 1];
+			DesignState2.verticalFlexureCombinations = new short[(int)DesignState2.plateCount + 1];
+			DesignState2.scratchDoublesV = new double[(int)DesignState2.plateCount + 1];
+			DesignState2.scratchDoublesW = new double[(int)DesignState2.plateCount + 1];
+			DesignState2.scratchIndexesX = new short[(int)DesignState2.plateCount + 1];
+			WallDesignEngine.LowerSpanLimits = new double[(int)DesignState2.comboCount + 1, 3];
+			WallDesignEngine.UpperSpanLimits = new double[(int)DesignState2.comboCount + 1, 3];
+			DesignState2.shearSteelAreas = new double[(int)DesignState2.plateCount + 1, 4];
+			DesignState2.gridZ = new double[(int)DesignState2.plateCount + 1, 4];
+			DesignState2.gridQA = new short[(int)DesignState2.plateCount + 1, 4];
+			DesignState2.gridQB = new double[(int)DesignState2.plateCount + 1, 4];
+			DesignState2.gridQC = new double[(int)DesignState2.plateCount + 1, 4];
+			DesignState2.gridQD = new short[(int)DesignState2.plateCount + 1, 4];
+			DesignState2.gridQE = new double[(int)DesignState2.plateCount + 1, 3];
+			DesignState2.gridQF = new double[(int)DesignState2.plateCount + 1, 3];
+			DesignState2.gridQG = new short[(int)DesignState2.plateCount + 1, 3];
+			DesignState2.gridQH = new short[(int)DesignState2.plateCount + 1, 3];
+			if (DesignState2.extraGridsFlag != 0)
 			{
-				WallDesignEngine.LowerDeflectionGrid = new double[(int)DesignState2.aunp + 1, 3, 3];
-				WallDesignEngine.UpperDeflectionGrid = new double[(int)DesignState2.aunp + 1, 3, 3];
-				DesignState2.gridQK = new float[(int)DesignState2.aunr + 1, (int)DesignState2.aunp + 1];
-				DesignState2.gridQL = new float[(int)DesignState2.aunr + 1, (int)DesignState2.aunp + 1];
+				WallDesignEngine.LowerDeflectionGrid = new double[(int)DesignState2.comboCount + 1, 3, 3];
+				WallDesignEngine.UpperDeflectionGrid = new double[(int)DesignState2.comboCount + 1, 3, 3];
+				DesignState2.gridQK = new float[(int)DesignState2.plateCount + 1, (int)DesignState2.comboCount + 1];
+				DesignState2.gridQL = new float[(int)DesignState2.plateCount + 1, (int)DesignState2.comboCount + 1];
 			}
-			// The first combination with aunt equal to 1 is the default critical index. If there
+			// The first combination with comboTypes equal to 1 is the default critical index. If there
 			// is none, error 6 is raised.
 			short num = 0;
-			short num2 = DesignState2.aunp;
+			short num2 = DesignState2.comboCount;
 			short num3 = 1;
 			while (num3 <= num2)
 			{
-				if (DesignState2.aunt[(int)num3] == 1)
+				if (DesignState2.comboTypes[(int)num3] == 1)
 				{
 					num = num3;
 					break;
 				}
 				num3 = (short)unchecked((int)(num3 + 1));
 			}
-			short num4 = DesignState2.auna;
-			short num5 = DesignState2.aunr;
+			short num4 = DesignState2.progressStep;
+			short num5 = DesignState2.plateCount;
 			short num6 = 1;
 			while (num6 <= num5)
 			{
-				DesignState2.aupm[(int)num6] = 0.0;
-				DesignState2.aupn[(int)num6] = 0f;
-				DesignState2.aupo[(int)num6] = num;
-				DesignState2.aupp[(int)num6] = 0.0;
+				DesignState2.horizontalFlexureAreas[(int)num6] = 0.0;
+				DesignState2.horizontalFlexureRatios[(int)num6] = 0f;
+				DesignState2.horizontalFlexureCombinations[(int)num6] = num;
+				DesignState2.horizontalMoments[(int)num6] = 0.0;
 				DesignState2.scratchDoublesQ[(int)num6] = 0.0;
-				DesignState2.aupr[(int)num6] = 0;
-				DesignState2.aups[(int)num6] = 0.0;
-				DesignState2.aupt[(int)num6] = 0f;
-				DesignState2.aupu[(int)num6] = num;
+				DesignState2.horizontalFlexureStatus[(int)num6] = 0;
+				DesignState2.verticalFlexureAreas[(int)num6] = 0.0;
+				DesignState2.verticalFlexureRatios[(int)num6] = 0f;
+				DesignState2.verticalFlexureCombinations[(int)num6] = num;
 				DesignState2.scratchDoublesV[(int)num6] = 0.0;
 				DesignState2.scratchDoublesW[(int)num6] = 0.0;
 				DesignState2.scratchIndexesX[(int)num6] = 0;
 				byte b = 1;
 				do
 				{
-					DesignState2.aupy[(int)num6, (int)b] = 0.0;
+					DesignState2.shearSteelAreas[(int)num6, (int)b] = 0.0;
 					DesignState2.gridZ[(int)num6, (int)b] = 0.0;
 					DesignState2.gridQA[(int)num6, (int)b] = num;
 					DesignState2.gridQB[(int)num6, (int)b] = 0.0;
@@ -712,61 +712,61 @@ namespace DesignAnalysis
 			}
 			if (num == 0)
 			{
-				DesignState2.aunc = "There is no ultimate-load combination defined";
+				DesignState2.errorMessage = "There is no ultimate-load combination defined";
 				Information.Err().Clear();
 				Information.Err().Raise(6, null, null, null, null);
 			}
-			short num7 = DesignState2.aunr;
+			short num7 = DesignState2.plateCount;
 			short num8 = 1;
 			while (num8 <= num7)
 			{
-				// auna is reset to its entry value for each wall and then goes up by one for each
+				// progressStep is reset to its entry value for each wall and then goes up by one for each
 				// of the two directions.
-				DesignState2.auna = num4;
-				string text = Microsoft.VisualBasic.CompilerServices.Conversions.ToString(num8) + "/" + Microsoft.VisualBasic.CompilerServices.Conversions.ToString(DesignState2.aunr);
+				DesignState2.progressStep = num4;
+				string text = Microsoft.VisualBasic.CompilerServices.Conversions.ToString(num8) + "/" + Microsoft.VisualBasic.CompilerServices.Conversions.ToString(DesignState2.plateCount);
 				string @string = text;
 				DesignState2.ShowCounter(ref @string);
 				System.Windows.Forms.Application.DoEvents();
 				DesignState2.WaitWhileSuspended();
-				WallDesignEngine.WallHeight = (double)DesignState2.aunu[(int)num8] * DesignState2.auta;
-				WallDesignEngine.ShearDemandLimit = (double)DesignState2.aunx[(int)num8] * DesignState2.ausw;
-				// Both limits start from the same scaled aunx value, capped separately by ausc and
-				// ausd, and are then scaled by aurs.
-				if (WallDesignEngine.ShearDemandLimit > DesignState2.ausc)
+				WallDesignEngine.WallHeight = (double)DesignState2.thicknesses[(int)num8] * DesignState2.lengthScale;
+				WallDesignEngine.ShearDemandLimit = (double)DesignState2.yieldStrengths[(int)num8] * DesignState2.stressScale;
+				// Both limits start from the same scaled yieldStrengths value, capped separately by maxTensionYield and
+				// maxCompressionYield, and are then scaled by strengthReduction.
+				if (WallDesignEngine.ShearDemandLimit > DesignState2.maxTensionYield)
 				{
-					WallDesignEngine.ShearDemandLimit = DesignState2.ausc;
+					WallDesignEngine.ShearDemandLimit = DesignState2.maxTensionYield;
 				}
-				WallDesignEngine.ShearDemandLimit *= DesignState2.aurs;
-				WallDesignEngine.MomentDemandLimit = (double)DesignState2.aunx[(int)num8] * DesignState2.ausw;
-				if (WallDesignEngine.MomentDemandLimit > DesignState2.ausd)
+				WallDesignEngine.ShearDemandLimit *= DesignState2.strengthReduction;
+				WallDesignEngine.MomentDemandLimit = (double)DesignState2.yieldStrengths[(int)num8] * DesignState2.stressScale;
+				if (WallDesignEngine.MomentDemandLimit > DesignState2.maxCompressionYield)
 				{
-					WallDesignEngine.MomentDemandLimit = DesignState2.ausd;
+					WallDesignEngine.MomentDemandLimit = DesignState2.maxCompressionYield;
 				}
-				WallDesignEngine.MomentDemandLimit *= DesignState2.aurs;
-				WallDesignEngine.SectionModulus = DesignState2.aurs * (double)DesignState2.auny[(int)num8] * DesignState2.ausw;
+				WallDesignEngine.MomentDemandLimit *= DesignState2.strengthReduction;
+				WallDesignEngine.SectionModulus = DesignState2.strengthReduction * (double)DesignState2.steelModuli[(int)num8] * DesignState2.stressScale;
 				WallDesignEngine.MaxCoverRatio = WallDesignEngine.ShearDemandLimit / WallDesignEngine.SectionModulus;
 				WallDesignEngine.MinCoverRatio = WallDesignEngine.MomentDemandLimit / WallDesignEngine.SectionModulus;
-				DesignState2.ausr = (double)DesignState2.aunv[(int)num8] * DesignState2.ausw;
-				float num9 = DesignFactors.GetFixedRatio((float)DesignState2.ausr);
-				WallDesignEngine.StressBlockFactor = (double)DesignFactors.ClampRatio((float)DesignState2.ausr);
-				WallDesignEngine.ConcreteStress = (double)num9 * (double)DesignFactors.GetBaseGain(DesignState2.aunw[(int)num8]) * DesignState2.ausr;
+				DesignState2.concreteStrength = (double)DesignState2.compressiveStrengths[(int)num8] * DesignState2.stressScale;
+				float num9 = DesignFactors.GetFixedRatio((float)DesignState2.concreteStrength);
+				WallDesignEngine.StressBlockFactor = (double)DesignFactors.ClampRatio((float)DesignState2.concreteStrength);
+				WallDesignEngine.ConcreteStress = (double)num9 * (double)DesignFactors.GetBaseGain(DesignState2.precastFlags[(int)num8]) * DesignState2.concreteStrength;
 				WallDesignEngine.DesignFactor = 1.0;
-				WallDesignEngine.LoadCaseType = DesignState2.auod[(int)num8];
-				byte b2 = DesignState2.auno.__n1c2328338e3aacc97e2bfd8f(num8, 1, ref num10, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
+				WallDesignEngine.LoadCaseType = DesignState2.curtainCounts[(int)num8];
+				byte b2 = DesignState2.solver.__n1c2328338e3aacc97e2bfd8f(num8, 1, ref num10, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
 				if (b2 == 1)
 				{
-					DesignState2.aunc = "";
+					DesignState2.errorMessage = "";
 					Information.Err().Clear();
 					Information.Err().Raise(6, null, null, null, null);
 				}
-				double num21 = num14 * (DesignState2.ausw / WallDesignEngine.ShearDemandLimit) / DesignState2.valueX;
-				num13 = (float)(num13 * (DesignState2.ausw / WallDesignEngine.ShearDemandLimit));
+				double num21 = num14 * (DesignState2.stressScale / WallDesignEngine.ShearDemandLimit) / DesignState2.valueX;
+				num13 = (float)(num13 * (DesignState2.stressScale / WallDesignEngine.ShearDemandLimit));
 				num12 = (float)DesignEngine.MaxOf((double)num12, (double)num13);
-				num17 = num17 * DesignState2.auta * DesignState2.autb;
-				num18 = num18 * DesignState2.auta * DesignState2.autb;
-				DesignState2.auna += 1;
+				num17 = num17 * DesignState2.lengthScale * DesignState2.spanScale;
+				num18 = num18 * DesignState2.lengthScale * DesignState2.spanScale;
+				DesignState2.progressStep += 1;
 				WallDesignEngine.StatusCode = 0;
-				WallDesignEngine.TensionBoundA = (double)DesignState2.gridE[(int)num8, 1] * DesignState2.auta;
+				WallDesignEngine.TensionBoundA = (double)DesignState2.gridE[(int)num8, 1] * DesignState2.lengthScale;
 				// Cover is held at 0.01 or more. Status 5 means the two covers overlap, 2 that a
 				// single-layer wall is too tall without flagsF, 4 that a cover reaches the full
 				// height, and 6 that the minimum ratio is above the maximum.
@@ -776,7 +776,7 @@ namespace DesignAnalysis
 				}
 				if (WallDesignEngine.LoadCaseType == 2)
 				{
-					WallDesignEngine.TensionBoundB = (double)DesignState2.gridE[(int)num8, 3] * DesignState2.auta;
+					WallDesignEngine.TensionBoundB = (double)DesignState2.gridE[(int)num8, 3] * DesignState2.lengthScale;
 					if (WallDesignEngine.TensionBoundB < 0.01)
 					{
 						WallDesignEngine.TensionBoundB = 0.01;
@@ -789,7 +789,7 @@ namespace DesignAnalysis
 				else
 				{
 					WallDesignEngine.TensionBoundB = WallDesignEngine.WallHeight - WallDesignEngine.TensionBoundA;
-					if (DesignState2.flagsF[(int)num8] == 0 & WallDesignEngine.WallHeight > DesignState2.ausk + 0.0001)
+					if (DesignState2.flagsF[(int)num8] == 0 & WallDesignEngine.WallHeight > DesignState2.twoCurtainThickness + 0.0001)
 					{
 						WallDesignEngine.StatusCode = 2;
 					}
@@ -806,34 +806,34 @@ namespace DesignAnalysis
 				}
 				if (WallDesignEngine.StatusCode == 0)
 				{
-					short num22 = DesignState2.aunp;
+					short num22 = DesignState2.comboCount;
 					num3 = 1;
 					while (num3 <= num22)
 					{
-						b2 = DesignState2.auno.__n564acb425f4e95eb62947d01(num8, num3, ref num36, ref num37, ref num38, ref num39, ref num40, ref num41);
+						b2 = DesignState2.solver.__n564acb425f4e95eb62947d01(num8, num3, ref num36, ref num37, ref num38, ref num39, ref num40, ref num41);
 						if (b2 == 1)
 						{
-							DesignState2.aunc = "";
+							DesignState2.errorMessage = "";
 							Information.Err().Clear();
 							Information.Err().Raise(6, null, null, null, null);
 						}
-						double num23 = (double)num36 * DesignState2.auss;
-						double num24 = (double)num37 * DesignState2.auss;
-						double num25 = (double)num38 * DesignState2.auss;
+						double num23 = (double)num36 * DesignState2.forcePerLengthScale;
+						double num24 = (double)num37 * DesignState2.forcePerLengthScale;
+						double num25 = (double)num38 * DesignState2.forcePerLengthScale;
 						WallDesignEngine.ComputeLimitPair(ref num23, ref num24, ref num25, ref WallDesignEngine.LowerSpanLimits[(int)num3, 1], ref WallDesignEngine.LowerSpanLimits[(int)num3, 2]);
-						num23 = (double)num39 * DesignState2.aust;
-						num24 = (double)num40 * DesignState2.aust;
-						num25 = (double)num41 * DesignState2.aust;
+						num23 = (double)num39 * DesignState2.momentPerLengthScale;
+						num24 = (double)num40 * DesignState2.momentPerLengthScale;
+						num25 = (double)num41 * DesignState2.momentPerLengthScale;
 						WallDesignEngine.ComputeLimitPair(ref num23, ref num24, ref num25, ref WallDesignEngine.UpperSpanLimits[(int)num3, 1], ref WallDesignEngine.UpperSpanLimits[(int)num3, 2]);
 						num3 = (short)unchecked((int)(num3 + 1));
 					}
 					WallDesignEngine.ComputeTensionLimits();
-					// When auog is 1 the minimum from num12 is ignored, so only num21 governs.
-					if (DesignState2.auog[num8] == 1)
+					// When belowMinimumAllowed is 1 the minimum from num12 is ignored, so only num21 governs.
+					if (DesignState2.belowMinimumAllowed[num8] == 1)
 					{
 						num12 = 0f;
 					}
-					DesignState2.aupy[(int)num8, 1] = DesignEngine.MaxOf(num21, (double)num12 * WallDesignEngine.WallHeight) * DesignState2.valueX;
+					DesignState2.shearSteelAreas[(int)num8, 1] = DesignEngine.MaxOf(num21, (double)num12 * WallDesignEngine.WallHeight) * DesignState2.valueX;
 					DesignState2.gridZ[(int)num8, 1] = DesignEngine.MaxOf((double)num12, num21 / WallDesignEngine.WallHeight) * 100.0;
 					DesignState2.gridQB[(int)num8, 1] = num15;
 					DesignState2.gridQC[(int)num8, 1] = num16;
@@ -850,11 +850,11 @@ namespace DesignAnalysis
 					{
 						WallDesignEngine.RefineLoadSearch();
 					}
-					if (DesignState2.aune != 0)
+					if (DesignState2.extraGridsFlag != 0)
 					{
-						b4 = (double)DesignState2.valuesH[(int)num8] * DesignState2.ausw;
-						b5 = (double)DesignState2.valuesI[(int)num8] * DesignState2.autc;
-						short num26 = DesignState2.aunp;
+						b4 = (double)DesignState2.valuesH[(int)num8] * DesignState2.stressScale;
+						b5 = (double)DesignState2.valuesI[(int)num8] * DesignState2.unitWeightScale;
+						short num26 = DesignState2.comboCount;
 						num3 = 1;
 						while (num3 <= num26)
 						{
@@ -866,7 +866,7 @@ namespace DesignAnalysis
 								num6 = 1;
 								do
 								{
-									double num27 = WallCrackingCalculator.ComputeCrackedRatio(DesignState2.ausr, b4, b5, WallDesignEngine.ShearDemandLimit, WallDesignEngine.SectionModulus, WallDesignEngine.StressBlockFactor, WallDesignEngine.WallHeight, WallDesignEngine.CurrentLoad / (double)WallDesignEngine.LoadCaseType, WallDesignEngine.LowerDeflectionGrid[(int)num3, (int)num5, (int)num6], WallDesignEngine.UpperDeflectionGrid[(int)num3, (int)num5, (int)num6], WallDesignEngine.LowerSpanLimits[(int)num3, (int)num5], WallDesignEngine.UpperSpanLimits[(int)num3, (int)num6], DesignState2.aunt[num3]);
+									double num27 = WallCrackingCalculator.ComputeCrackedRatio(DesignState2.concreteStrength, b4, b5, WallDesignEngine.ShearDemandLimit, WallDesignEngine.SectionModulus, WallDesignEngine.StressBlockFactor, WallDesignEngine.WallHeight, WallDesignEngine.CurrentLoad / (double)WallDesignEngine.LoadCaseType, WallDesignEngine.LowerDeflectionGrid[(int)num3, (int)num5, (int)num6], WallDesignEngine.UpperDeflectionGrid[(int)num3, (int)num5, (int)num6], WallDesignEngine.LowerSpanLimits[(int)num3, (int)num5], WallDesignEngine.UpperSpanLimits[(int)num3, (int)num6], DesignState2.comboTypes[num3]);
 									// gridQK is set to 1 and never lowered. Only gridQL collects
 									// the bounded cracked ratio across combinations.
 									DesignState2.gridQL[(int)num8, (int)num3] = (float)DesignEngine.SelectBounded((double)DesignState2.gridQL[(int)num8, (int)num3], num27);
@@ -879,47 +879,47 @@ namespace DesignAnalysis
 							num3 = (short)unchecked((int)(num3 + 1));
 						}
 					}
-					DesignState2.aupm[(int)num8] = WallDesignEngine.CurrentLoad * DesignState2.valueX;
-					DesignState2.aupn[(int)num8] = (float)(WallDesignEngine.CurrentRatio * 100.0);
-					DesignState2.aupo[(int)num8] = WallDesignEngine.CriticalComboIndex;
-					DesignState2.aupp[(int)num8] = WallDesignEngine.CriticalRatioA / DesignState2.aust;
-					DesignState2.scratchDoublesQ[(int)num8] = WallDesignEngine.CriticalRatioB / DesignState2.auss;
-					DesignState2.aupr[(int)num8] = WallDesignEngine.StatusCode;
+					DesignState2.horizontalFlexureAreas[(int)num8] = WallDesignEngine.CurrentLoad * DesignState2.valueX;
+					DesignState2.horizontalFlexureRatios[(int)num8] = (float)(WallDesignEngine.CurrentRatio * 100.0);
+					DesignState2.horizontalFlexureCombinations[(int)num8] = WallDesignEngine.CriticalComboIndex;
+					DesignState2.horizontalMoments[(int)num8] = WallDesignEngine.CriticalRatioA / DesignState2.momentPerLengthScale;
+					DesignState2.scratchDoublesQ[(int)num8] = WallDesignEngine.CriticalRatioB / DesignState2.forcePerLengthScale;
+					DesignState2.horizontalFlexureStatus[(int)num8] = WallDesignEngine.StatusCode;
 				}
 				else
 				{
-					DesignState2.aupr[(int)num8] = WallDesignEngine.StatusCode;
+					DesignState2.horizontalFlexureStatus[(int)num8] = WallDesignEngine.StatusCode;
 				}
 				// The reported value is the larger of the designed and minimum reinforcement.
 				// Status 3 from either source is always kept.
-				if (DesignState2.aupm[(int)num8] < DesignState2.aupy[(int)num8, 1])
+				if (DesignState2.horizontalFlexureAreas[(int)num8] < DesignState2.shearSteelAreas[(int)num8, 1])
 				{
-					DesignState2.gridQE[(int)num8, 1] = DesignState2.aupy[(int)num8, 1];
+					DesignState2.gridQE[(int)num8, 1] = DesignState2.shearSteelAreas[(int)num8, 1];
 					DesignState2.gridQF[(int)num8, 1] = DesignState2.gridZ[(int)num8, 1];
 					DesignState2.gridQG[(int)num8, 1] = DesignState2.gridQA[(int)num8, 1];
 					DesignState2.gridQH[(int)num8, 1] = DesignState2.gridQD[(int)num8, 1];
 				}
 				else
 				{
-					DesignState2.gridQE[(int)num8, 1] = DesignState2.aupm[(int)num8];
-					DesignState2.gridQF[(int)num8, 1] = DesignState2.aupn[(int)num8];
-					DesignState2.gridQG[(int)num8, 1] = DesignState2.aupo[(int)num8];
-					DesignState2.gridQH[(int)num8, 1] = DesignState2.aupr[(int)num8];
+					DesignState2.gridQE[(int)num8, 1] = DesignState2.horizontalFlexureAreas[(int)num8];
+					DesignState2.gridQF[(int)num8, 1] = DesignState2.horizontalFlexureRatios[(int)num8];
+					DesignState2.gridQG[(int)num8, 1] = DesignState2.horizontalFlexureCombinations[(int)num8];
+					DesignState2.gridQH[(int)num8, 1] = DesignState2.horizontalFlexureStatus[(int)num8];
 				}
-				if (DesignState2.gridQD[(int)num8, 1] == 3 | DesignState2.aupr[(int)num8] == 3)
+				if (DesignState2.gridQD[(int)num8, 1] == 3 | DesignState2.horizontalFlexureStatus[(int)num8] == 3)
 				{
 					DesignState2.gridQH[(int)num8, 1] = 3;
 				}
-				DesignState2.auna += 1;
+				DesignState2.progressStep += 1;
 				WallDesignEngine.StatusCode = 0;
-				WallDesignEngine.TensionBoundA = (double)DesignState2.gridE[(int)num8, 2] * DesignState2.auta;
+				WallDesignEngine.TensionBoundA = (double)DesignState2.gridE[(int)num8, 2] * DesignState2.lengthScale;
 				if (WallDesignEngine.TensionBoundA < 0.01)
 				{
 					WallDesignEngine.TensionBoundA = 0.01;
 				}
 				if (WallDesignEngine.LoadCaseType == 2)
 				{
-					WallDesignEngine.TensionBoundB = (double)DesignState2.gridE[(int)num8, 4] * DesignState2.auta;
+					WallDesignEngine.TensionBoundB = (double)DesignState2.gridE[(int)num8, 4] * DesignState2.lengthScale;
 					if (WallDesignEngine.TensionBoundB < 0.01)
 					{
 						WallDesignEngine.TensionBoundB = 0.01;
@@ -932,7 +932,7 @@ namespace DesignAnalysis
 				else
 				{
 					WallDesignEngine.TensionBoundB = WallDesignEngine.WallHeight - WallDesignEngine.TensionBoundA;
-					if (DesignState2.flagsF[(int)num8] == 0 & WallDesignEngine.WallHeight > DesignState2.ausk + 0.0001)
+					if (DesignState2.flagsF[(int)num8] == 0 & WallDesignEngine.WallHeight > DesignState2.twoCurtainThickness + 0.0001)
 					{
 						WallDesignEngine.StatusCode = 2;
 					}
@@ -944,7 +944,7 @@ namespace DesignAnalysis
 				WallDesignEngine.NeutralAxisRatio = WallDesignEngine.GetSecondaryRatio(num8);
 				num12 = (float)WallSectionHelpers.ComputeDeflectionFactor(num8, num17, num18, num21);
 				num21 = (double)num12 * WallDesignEngine.WallHeight;
-				DesignState2.aupy[(int)num8, 2] = num21 * DesignState2.valueX;
+				DesignState2.shearSteelAreas[(int)num8, 2] = num21 * DesignState2.valueX;
 				DesignState2.gridZ[(int)num8, 2] = (double)num12 * 100.0;
 				DesignState2.gridQB[(int)num8, 2] = 0.0;
 				DesignState2.gridQC[(int)num8, 2] = 0.0;
@@ -957,27 +957,27 @@ namespace DesignAnalysis
 				}
 				if (WallDesignEngine.StatusCode == 0)
 				{
-					short num28 = DesignState2.aunp;
+					short num28 = DesignState2.comboCount;
 					num3 = 1;
 					while (num3 <= num28)
 					{
-						b2 = DesignState2.auno.__n564acb425f4e95eb62947d01(num8, num3, ref num36, ref num37, ref num38, ref num39, ref num40, ref num41);
+						b2 = DesignState2.solver.__n564acb425f4e95eb62947d01(num8, num3, ref num36, ref num37, ref num38, ref num39, ref num40, ref num41);
 						if (b2 == 1)
 						{
-							DesignState2.aunc = "";
+							DesignState2.errorMessage = "";
 							Information.Err().Clear();
 							Information.Err().Raise(6, null, null, null, null);
 						}
-						double num29 = (double)num36 * DesignState2.auss;
-						double num30 = (double)num37 * DesignState2.auss;
-						double num31 = (double)num38 * DesignState2.auss;
+						double num29 = (double)num36 * DesignState2.forcePerLengthScale;
+						double num30 = (double)num37 * DesignState2.forcePerLengthScale;
+						double num31 = (double)num38 * DesignState2.forcePerLengthScale;
 						// The first two arguments are swapped compared with the first pass, so in
 						// this direction num37 is the base value and num36 only sets the branch
 						// test.
 						WallDesignEngine.ComputeLimitPair(ref num30, ref num29, ref num31, ref WallDesignEngine.LowerSpanLimits[(int)num3, 1], ref WallDesignEngine.LowerSpanLimits[(int)num3, 2]);
-						num29 = (double)num39 * DesignState2.aust;
-						num30 = (double)num40 * DesignState2.aust;
-						num31 = (double)num41 * DesignState2.aust;
+						num29 = (double)num39 * DesignState2.momentPerLengthScale;
+						num30 = (double)num40 * DesignState2.momentPerLengthScale;
+						num31 = (double)num41 * DesignState2.momentPerLengthScale;
 						WallDesignEngine.ComputeLimitPair(ref num30, ref num29, ref num31, ref WallDesignEngine.UpperSpanLimits[(int)num3, 1], ref WallDesignEngine.UpperSpanLimits[(int)num3, 2]);
 						num3 = (short)unchecked((int)(num3 + 1));
 					}
@@ -986,11 +986,11 @@ namespace DesignAnalysis
 					{
 						WallDesignEngine.RefineLoadSearch();
 					}
-					if (DesignState2.aune != 0)
+					if (DesignState2.extraGridsFlag != 0)
 					{
-						b4 = (double)DesignState2.valuesH[(int)num8] * DesignState2.ausw;
-						b5 = (double)DesignState2.valuesI[(int)num8] * DesignState2.autc;
-						short num32 = DesignState2.aunp;
+						b4 = (double)DesignState2.valuesH[(int)num8] * DesignState2.stressScale;
+						b5 = (double)DesignState2.valuesI[(int)num8] * DesignState2.unitWeightScale;
+						short num32 = DesignState2.comboCount;
 						num3 = 1;
 						while (num3 <= num32)
 						{
@@ -1005,7 +1005,7 @@ namespace DesignAnalysis
 								num6 = 1;
 								do
 								{
-									double num33 = WallCrackingCalculator.ComputeCrackedRatio(DesignState2.ausr, b4, b5, WallDesignEngine.ShearDemandLimit, WallDesignEngine.SectionModulus, WallDesignEngine.StressBlockFactor, WallDesignEngine.WallHeight, WallDesignEngine.CurrentLoad / (double)WallDesignEngine.LoadCaseType, WallDesignEngine.LowerDeflectionGrid[(int)num3, (int)num5, (int)num6], WallDesignEngine.UpperDeflectionGrid[(int)num3, (int)num5, (int)num6], WallDesignEngine.LowerSpanLimits[(int)num3, (int)num5], WallDesignEngine.UpperSpanLimits[(int)num3, (int)num6], DesignState2.aunt[num3]);
+									double num33 = WallCrackingCalculator.ComputeCrackedRatio(DesignState2.concreteStrength, b4, b5, WallDesignEngine.ShearDemandLimit, WallDesignEngine.SectionModulus, WallDesignEngine.StressBlockFactor, WallDesignEngine.WallHeight, WallDesignEngine.CurrentLoad / (double)WallDesignEngine.LoadCaseType, WallDesignEngine.LowerDeflectionGrid[(int)num3, (int)num5, (int)num6], WallDesignEngine.UpperDeflectionGrid[(int)num3, (int)num5, (int)num6], WallDesignEngine.LowerSpanLimits[(int)num3, (int)num5], WallDesignEngine.UpperSpanLimits[(int)num3, (int)num6], DesignState2.comboTypes[num3]);
 									DesignState2.gridQL[(int)num8, (int)num3] = (float)DesignEngine.SelectBounded((double)DesignState2.gridQL[(int)num8, (int)num3], num33);
 									num6 = (short)unchecked((int)(num6 + 1));
 								}
@@ -1016,11 +1016,11 @@ namespace DesignAnalysis
 							num3 = (short)unchecked((int)(num3 + 1));
 						}
 					}
-					DesignState2.aups[(int)num8] = WallDesignEngine.CurrentLoad * DesignState2.valueX;
-					DesignState2.aupt[(int)num8] = (float)(WallDesignEngine.CurrentRatio * 100.0);
-					DesignState2.aupu[(int)num8] = WallDesignEngine.CriticalComboIndex;
-					DesignState2.scratchDoublesV[(int)num8] = WallDesignEngine.CriticalRatioA / DesignState2.aust;
-					DesignState2.scratchDoublesW[(int)num8] = WallDesignEngine.CriticalRatioB / DesignState2.auss;
+					DesignState2.verticalFlexureAreas[(int)num8] = WallDesignEngine.CurrentLoad * DesignState2.valueX;
+					DesignState2.verticalFlexureRatios[(int)num8] = (float)(WallDesignEngine.CurrentRatio * 100.0);
+					DesignState2.verticalFlexureCombinations[(int)num8] = WallDesignEngine.CriticalComboIndex;
+					DesignState2.scratchDoublesV[(int)num8] = WallDesignEngine.CriticalRatioA / DesignState2.momentPerLengthScale;
+					DesignState2.scratchDoublesW[(int)num8] = WallDesignEngine.CriticalRatioB / DesignState2.forcePerLengthScale;
 					DesignState2.scratchIndexesX[(int)num8] = WallDesignEngine.StatusCode;
 				}
 				else
@@ -1028,23 +1028,23 @@ namespace DesignAnalysis
 					DesignState2.scratchIndexesX[(int)num8] = WallDesignEngine.StatusCode;
 				}
 				// Status 1 marks the second direction when it passes but the ratio is at least
-				// auso and the ultimate-load flag was raised.
-				if (DesignState2.scratchIndexesX[(int)num8] == 0 && WallDesignEngine.CurrentRatio >= (double)DesignState2.auso && WallDesignEngine.UltimateLoadFlag)
+				// warningRatio and the ultimate-load flag was raised.
+				if (DesignState2.scratchIndexesX[(int)num8] == 0 && WallDesignEngine.CurrentRatio >= (double)DesignState2.warningRatio && WallDesignEngine.UltimateLoadFlag)
 				{
 					DesignState2.scratchIndexesX[(int)num8] = 1;
 				}
-				if (DesignState2.aups[(int)num8] < DesignState2.aupy[(int)num8, 2])
+				if (DesignState2.verticalFlexureAreas[(int)num8] < DesignState2.shearSteelAreas[(int)num8, 2])
 				{
-					DesignState2.gridQE[(int)num8, 2] = DesignState2.aupy[(int)num8, 2];
+					DesignState2.gridQE[(int)num8, 2] = DesignState2.shearSteelAreas[(int)num8, 2];
 					DesignState2.gridQF[(int)num8, 2] = DesignState2.gridZ[(int)num8, 2];
 					DesignState2.gridQG[(int)num8, 2] = DesignState2.gridQA[(int)num8, 2];
 					DesignState2.gridQH[(int)num8, 2] = DesignState2.gridQD[(int)num8, 2];
 				}
 				else
 				{
-					DesignState2.gridQE[(int)num8, 2] = DesignState2.aups[(int)num8];
-					DesignState2.gridQF[(int)num8, 2] = DesignState2.aupt[(int)num8];
-					DesignState2.gridQG[(int)num8, 2] = DesignState2.aupu[(int)num8];
+					DesignState2.gridQE[(int)num8, 2] = DesignState2.verticalFlexureAreas[(int)num8];
+					DesignState2.gridQF[(int)num8, 2] = DesignState2.verticalFlexureRatios[(int)num8];
+					DesignState2.gridQG[(int)num8, 2] = DesignState2.verticalFlexureCombinations[(int)num8];
 					DesignState2.gridQH[(int)num8, 2] = DesignState2.scratchIndexesX[(int)num8];
 				}
 				if (DesignState2.gridQD[(int)num8, 2] == 3 | DesignState2.scratchIndexesX[(int)num8] == 3)
@@ -1053,20 +1053,20 @@ namespace DesignAnalysis
 				}
 				// The third slot only takes minimum reinforcement, based on num18 instead of wall
 				// height. num18 must be nonzero.
-				b2 = DesignState2.auno.__n1c2328338e3aacc97e2bfd8f(num8, 2, ref num10, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
+				b2 = DesignState2.solver.__n1c2328338e3aacc97e2bfd8f(num8, 2, ref num10, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
 				if (b2 == 1)
 				{
-					DesignState2.aunc = "";
+					DesignState2.errorMessage = "";
 					Information.Err().Clear();
 					Information.Err().Raise(6, null, null, null, null);
 				}
-				num21 = num14 * (DesignState2.ausw / WallDesignEngine.ShearDemandLimit) / DesignState2.valueX;
-				num13 = (float)(num13 * (DesignState2.ausw / WallDesignEngine.ShearDemandLimit));
+				num21 = num14 * (DesignState2.stressScale / WallDesignEngine.ShearDemandLimit) / DesignState2.valueX;
+				num13 = (float)(num13 * (DesignState2.stressScale / WallDesignEngine.ShearDemandLimit));
 				num12 = (float)DesignEngine.MaxOf((double)num12, (double)num13);
-				num17 = num17 * DesignState2.auta * DesignState2.autb;
-				num18 = num18 * DesignState2.auta * DesignState2.autb;
+				num17 = num17 * DesignState2.lengthScale * DesignState2.spanScale;
+				num18 = num18 * DesignState2.lengthScale * DesignState2.spanScale;
 				num21 = DesignEngine.MaxOf(num21, (double)num12 * (double)num18);
-				DesignState2.aupy[(int)num8, 3] = num21 * DesignState2.valueX;
+				DesignState2.shearSteelAreas[(int)num8, 3] = num21 * DesignState2.valueX;
 				DesignState2.gridZ[(int)num8, 3] = DesignEngine.MaxOf((double)num12, num21 / (double)num18) * 100.0;
 				DesignState2.gridQB[(int)num8, 3] = num15;
 				DesignState2.gridQC[(int)num8, 3] = num16;
@@ -1088,36 +1088,36 @@ namespace DesignAnalysis
 		public const double Tolerance = 0.01;
 
 		/// <summary>
-		/// Factor runs linearly from auru at MaxCoverRatio to aurt at aush. Past aush it is aurt.
+		/// Factor runs linearly from phiCompressionControlled at MaxCoverRatio to phiTensionControlled at tensionStrainLimit. Past tensionStrainLimit it is phiTensionControlled.
 		/// </summary>
 		public static double GetReductionFactor(ref double a)
 		{
-			double num = DesignState2.aurt;
+			double num = DesignState2.phiTensionControlled;
 			if (a <= WallDesignEngine.MaxCoverRatio)
 			{
-				num = DesignState2.auru;
+				num = DesignState2.phiCompressionControlled;
 			}
-			else if (a < DesignState2.aush)
+			else if (a < DesignState2.tensionStrainLimit)
 			{
-				num = (DesignState2.aush - a) * DesignState2.auru + (a - WallDesignEngine.MaxCoverRatio) * DesignState2.aurt;
-				num /= DesignState2.aush - WallDesignEngine.MaxCoverRatio;
+				num = (DesignState2.tensionStrainLimit - a) * DesignState2.phiCompressionControlled + (a - WallDesignEngine.MaxCoverRatio) * DesignState2.phiTensionControlled;
+				num /= DesignState2.tensionStrainLimit - WallDesignEngine.MaxCoverRatio;
 			}
 			return num;
 		}
 
 		/// <summary>
-		/// Limit stress is 3·sqrt(ausr), never below ausn. It is multiplied by the depth left after
+		/// Limit stress is 3·sqrt(concreteStrength), never below minimumStress. It is multiplied by the depth left after
 		/// cover a, over the unfactored ShearDemandLimit.
 		/// </summary>
 		public static double ComputeMinimumSpacing(ref double a)
 		{
-			double num = 3.0 * Math.Sqrt(DesignState2.ausr);
-			if (num < DesignState2.ausn)
+			double num = 3.0 * Math.Sqrt(DesignState2.concreteStrength);
+			if (num < DesignState2.minimumStress)
 			{
-				num = DesignState2.ausn;
+				num = DesignState2.minimumStress;
 			}
 			WallDesignEngine.EffectiveDepth = WallDesignEngine.WallHeight - a;
-			double num2 = num * WallDesignEngine.EffectiveDepth / (WallDesignEngine.ShearDemandLimit / DesignState2.aurs);
+			double num2 = num * WallDesignEngine.EffectiveDepth / (WallDesignEngine.ShearDemandLimit / DesignState2.strengthReduction);
 			return num2;
 		}
 
@@ -1161,7 +1161,7 @@ namespace DesignAnalysis
 				double num6 = g;
 				double num7 = Math.Pow(g, 3.0) / 12.0;
 				double num8 = Math.Pow(g, 2.0) / 6.0;
-				double num9 = DesignState.aukl(ref c);
+				double num9 = DesignState.GetStrengthFactor(ref c);
 				double num10 = 7.5 * num9 * Math.Pow(a, 0.5);
 				num10 = 2.0 / 3.0 * num10;
 				// The cracking moment is the section modulus g²/6 times the two-thirds-reduced
@@ -1177,7 +1177,7 @@ namespace DesignAnalysis
 				{
 					if (o == 1)
 					{
-						num5 *= DesignState2.aurv;
+						num5 *= DesignState2.phiShear;
 					}
 					// If |l| equals the cracking value this divides by zero. Callers pass the
 					// span-limit and deflection-grid entries here.
