@@ -37,7 +37,7 @@ namespace Design
 				FormHolder.ResetDesignForm();
 				FormHolder.frmDesign.ShowDialog();
 			}
-			else if (ServiceLoadDesign.arpz(input) == 0)
+			else if (ServiceLoadDesign.RunDesign(input) == 0)
 			{
 				DesignState.DesignCompleted = 1;
 			}

@@ -289,7 +289,7 @@ internal sealed partial class DesignForm : Form
             DesignState.RunState = 0;
             // A zero result marks the design as completed; any other result, including a cancel
             // raised from WaitWhileSuspended, marks it as not completed.
-            if (ServiceLoadDesign.arpz(null) == 0)
+            if (ServiceLoadDesign.RunDesign(null) == 0)
             {
                 DesignState.DesignCompleted = 1;
                 this.lblStatus.Text = "Design completed";

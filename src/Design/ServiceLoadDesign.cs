@@ -140,7 +140,7 @@ internal sealed class ServiceLoadDesign
     /// it stopped (no combination of a level, a solver error or a cancel), with the reason in
     /// ErrorMessage.
     /// </summary>
-    public static byte arpz(App.Support.DesignInput input)
+    public static byte RunDesign(App.Support.DesignInput input)
     {
         try
         {
