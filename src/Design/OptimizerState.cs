@@ -751,7 +751,7 @@ namespace Design
 				angle = 1.570796327;
 				if (y < 0d)
 				{
-					angle += 3.141592654;
+					angle += DesignState.Pi;
 				}
 			}
 			else if (Math.Abs(y) < 0.0001)
@@ -759,7 +759,7 @@ namespace Design
 				angle = 0d;
 				if (x < 0d)
 				{
-					angle += 3.141592654;
+					angle += DesignState.Pi;
 				}
 			}
 			else
@@ -769,7 +769,7 @@ namespace Design
 				{
 					if (y < 0d)
 					{
-						angle += 3.141592654;
+						angle += DesignState.Pi;
 					}
 				}
 				else
@@ -779,7 +779,7 @@ namespace Design
 					angle = 6.283185308 + angle;
 					if (x < 0d)
 					{
-						angle -= 3.141592654;
+						angle -= DesignState.Pi;
 					}
 				}
 			}

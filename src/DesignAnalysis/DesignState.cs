@@ -918,7 +918,7 @@ internal sealed class DesignState
             double result = 1.570796327;
             if (y < 0.0)
             {
-                result += 3.141592654;
+                result += DesignState2.PiApprox;
             }
 
             return result;
@@ -929,7 +929,7 @@ internal sealed class DesignState
             double result = 0.0;
             if (x < 0.0)
             {
-                result += 3.141592654;
+                result += DesignState2.PiApprox;
             }
 
             return result;
@@ -943,7 +943,7 @@ internal sealed class DesignState
         {
             if (y < 0.0)
             {
-                result2 += 3.141592654;
+                result2 += DesignState2.PiApprox;
             }
 
             return result2;
@@ -952,7 +952,7 @@ internal sealed class DesignState
         result2 = 6.283185308 + result2;
         if (x < 0.0)
         {
-            result2 -= 3.141592654;
+            result2 -= DesignState2.PiApprox;
         }
 
         return result2;

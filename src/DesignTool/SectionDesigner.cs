@@ -736,7 +736,7 @@ namespace DesignTool
 				double angle = 1.570796327;
 				if (y < 0.0)
 				{
-					angle += 3.141592654;
+					angle += DesignState.PiApprox;
 				}
 				return angle;
 			}
@@ -745,7 +745,7 @@ namespace DesignTool
 				double angle = 0.0;
 				if (x < 0.0)
 				{
-					angle += 3.141592654;
+					angle += DesignState.PiApprox;
 				}
 				return angle;
 			}
@@ -754,7 +754,7 @@ namespace DesignTool
 			{
 				if (y < 0.0)
 				{
-					result += 3.141592654;
+					result += DesignState.PiApprox;
 				}
 			}
 			else
@@ -763,7 +763,7 @@ namespace DesignTool
 				result = 6.283185308 + result;
 				if (x < 0.0)
 				{
-					result -= 3.141592654;
+					result -= DesignState.PiApprox;
 				}
 			}
 			return result;
