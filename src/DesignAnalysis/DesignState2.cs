@@ -109,9 +109,9 @@ namespace DesignAnalysis
 			Failed
 		}
 
-		public const int LargeLimitA = 16777216;
+		public const int WsMaximize = 16777216;
 
-		public const int LargeLimitB = 536870912;
+		public const int WsMinimize = 536870912;
 
 		public const double PiApprox = 3.141592654;
 
@@ -433,7 +433,7 @@ namespace DesignAnalysis
 
 		public static float valueC;
 
-		public const decimal maxDecimal = -2147220991m;
+		public const decimal CancelErrorCode = -2147220991m;
 
 		public static float[] floatsFour = new float[4];
 
@@ -630,7 +630,7 @@ namespace DesignAnalysis
 		/// <summary>
 		/// Blocks while runCommand is 1, repainting the suspend notice and sleeping one second
 		/// between message pumps. It then restores the plain status. If runCommand is 2, it raises
-		/// error -2147220991, the same number as maxDecimal, with an empty errorMessage.
+		/// error -2147220991, the same number as CancelErrorCode, with an empty errorMessage.
 		/// </summary>
 		public static void WaitWhileSuspended()
 		{

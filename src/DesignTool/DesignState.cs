@@ -16,8 +16,8 @@ namespace DesignTool
 	sealed class DesignState
 	{ // Module begin
 		
-		public const int MaxGridCells = 0x1000000;
-		public const int MaxBufferCells = 0x20000000;
+		public const int WsMaximize = 0x1000000;
+		public const int WsMinimize = 0x20000000;
 		public const double PiApprox = 3.141592654D;
 		public const double Tolerance = 0.0001;
 		
