@@ -43,8 +43,7 @@ internal sealed class DesignState
 
     public static string GetStatus()
     {
-        var str = StatusText;
-        return str;
+        return StatusText;
     }
 
     [DllImport("user32", CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]

@@ -7,8 +7,7 @@ internal sealed class FormHolder
     {
         get
         {
-            var form = designForm;
-            return form;
+            return designForm;
         }
     }
 

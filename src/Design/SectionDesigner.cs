@@ -971,8 +971,7 @@ namespace Design
 				stress = DesignState.MinShearStress;
 			}
 			SectionDesigner.LowerBound = SectionDesigner.WallThickness - cover;
-			double limit = stress * SectionDesigner.LowerBound / (SectionDesigner.YieldStress / DesignState.StressScale);
-			return limit;
+			return stress * SectionDesigner.LowerBound / (SectionDesigner.YieldStress / DesignState.StressScale);
 		}
 
 		public static double ComputeCompressionFactor(short wall, float height, float length, double area)

@@ -48,8 +48,7 @@ internal sealed class Tuning
     /// </summary>
     public static float GetBaseFactor(byte index)
     {
-        var num = DesignState.BaseFactor;
-        return num;
+        return DesignState.BaseFactor;
     }
 
     /// <summary>
@@ -71,8 +70,7 @@ internal sealed class Tuning
     /// </summary>
     public static float GetDefaultRatio(float value)
     {
-        var num = 0.85f;
-        return num;
+        return 0.85f;
     }
 
     public static float ClampRatio(float value)

@@ -792,8 +792,7 @@ internal sealed class UltimateLoadDesign
     /// </summary>
     public static double GetPrimaryLimit()
     {
-        var result = OptimizerState.PrimaryDepth;
-        return result;
+        return OptimizerState.PrimaryDepth;
     }
 
     /// <summary>
@@ -802,7 +801,6 @@ internal sealed class UltimateLoadDesign
     /// </summary>
     public static double GetSecondaryLimit()
     {
-        var result = OptimizerState.SecondaryDepth;
-        return result;
+        return OptimizerState.SecondaryDepth;
     }
 }

@@ -17,14 +17,12 @@ namespace DesignAnalysis
         /// </summary>
         public byte RunDesign(bool flag, DesignInput input)
         {
-            byte result = MessageRelay.RunDesign(flag, input);
-            return result;
+            return MessageRelay.RunDesign(flag, input);
         }
 
         public byte Initialize()
         {
-            byte result = MessageRelay.Reset();
-            return result;
+            return MessageRelay.Reset();
         }
 
         /// <summary>
@@ -33,26 +31,22 @@ namespace DesignAnalysis
         /// </summary>
         public byte GetDesignStatus(ref byte state)
         {
-            byte result = MessageRelay.GetDesignStatus(ref state);
-            return result;
+            return MessageRelay.GetDesignStatus(ref state);
         }
 
         public byte setEngineUnits(byte state)
         {
-            byte result = MessageRelay.SetEngineUnits(state);
-            return result;
+            return MessageRelay.SetEngineUnits(state);
         }
 
         public byte setNumberOfNodes(int index)
         {
-            byte result = MessageRelay.SetNumberOfNodes(index);
-            return result;
+            return MessageRelay.SetNumberOfNodes(index);
         }
 
         public byte setNumberOfPlates(int index)
         {
-            byte result = MessageRelay.SetNumberOfPlates(index);
-            return result;
+            return MessageRelay.SetNumberOfPlates(index);
         }
 
         /// <summary>
@@ -61,14 +55,12 @@ namespace DesignAnalysis
         /// </summary>
         public byte setPlate(int index, float value1, float value2, float value3, float value4, byte value5, float value6, float value7, float value8, float value9, float value10, float value11, byte value12, byte value13, byte value14, float value15, float value16, float value17, float value18)
         {
-            byte result = MessageRelay.SetPlate(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18);
-            return result;
+            return MessageRelay.SetPlate(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18);
         }
 
         public byte setNumberOfStiffeners(int index)
         {
-            byte result = MessageRelay.SetNumberOfStiffeners(index);
-            return result;
+            return MessageRelay.SetNumberOfStiffeners(index);
         }
 
         /// <summary>
@@ -77,20 +69,17 @@ namespace DesignAnalysis
         /// </summary>
         public byte setStiffener(int index, byte value1, byte value2, float value3, float value4, float value5, float value6, float value7, float value8, float value9, byte value10, float value11, float value12, float value13, float value14, float value15, byte value16, float value17, float value18, float value19, float value20, byte value21)
         {
-            byte result = MessageRelay.SetStiffener(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18, value19, value20, value21);
-            return result;
+            return MessageRelay.SetStiffener(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18, value19, value20, value21);
         }
 
         public byte setNumberOfLoadCombinations(int index)
         {
-            byte result = MessageRelay.SetNumberOfLoadCombinations(index);
-            return result;
+            return MessageRelay.SetNumberOfLoadCombinations(index);
         }
 
         public byte setNumberOfCases(short value1, byte value2)
         {
-            byte result = MessageRelay.SetCombinationLevel(value1, value2);
-            return result;
+            return MessageRelay.SetCombinationLevel(value1, value2);
         }
 
         /// <summary>
@@ -99,38 +88,32 @@ namespace DesignAnalysis
         /// </summary>
         public byte getEnvelopedNodeDisplacements(int index, ref float value1, ref short value2, ref float value3, ref short value4, ref float value5, ref short value6, ref float value7, ref short value8, ref float value9, ref short value10, ref float value11, ref short value12)
         {
-            byte result = MessageRelay.GetEnvelopedNodeDisplacements(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12);
-            return result;
+            return MessageRelay.GetEnvelopedNodeDisplacements(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12);
         }
 
         public byte getDesignPlate(int index, ref byte value1, ref float value2, ref float value3, ref float value4, ref float value5, ref short value6, ref byte value7, ref float value8, ref float value9, ref float value10, ref float value11, ref short value12, ref byte value13)
         {
-            byte result = MessageRelay.GetDesignPlate(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
-            return result;
+            return MessageRelay.GetDesignPlate(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
         }
 
         public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref byte value7)
         {
-            byte result = MessageRelay.GetStiffenerFlexure(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7);
-            return result;
+            return MessageRelay.GetStiffenerFlexure(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7);
         }
 
         public byte getDesignStiffShear(int index, ref float value1, ref short value2, ref float value3, ref float value4, ref float value5, ref float value6, ref float value7, ref short value8, ref float value9, ref float value10, ref float value11, ref float value12, ref byte value13)
         {
-            byte result = MessageRelay.GetStiffenerShear(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
-            return result;
+            return MessageRelay.GetStiffenerShear(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
         }
 
         public byte getTorsionNeededStif(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref float value7, ref byte value8, ref byte value9)
         {
-            byte result = MessageRelay.GetStiffenerTorsion(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9);
-            return result;
+            return MessageRelay.GetStiffenerTorsion(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9);
         }
 
         public byte getSegmentResultsUsage(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte value7, ref byte value8)
         {
-            byte result = MessageRelay.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8);
-            return result;
+            return MessageRelay.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8);
         }
 
         /// <summary>
@@ -139,50 +122,42 @@ namespace DesignAnalysis
         /// </summary>
         public byte LoadResults(ref string text, int index)
         {
-            byte result = MessageRelay.LoadResults(ref text, index);
-            return result;
+            return MessageRelay.LoadResults(ref text, index);
         }
 
         public byte WriteResults(ref string text, ref int value)
         {
-            byte result = MessageRelay.WriteResults(ref text, ref value);
-            return result;
+            return MessageRelay.WriteResults(ref text, ref value);
         }
 
         public byte getCodeConcreteModulusParameters(float value1, float value2, byte value3, ref float value4, ref float value5)
         {
-            byte result = MessageRelay.GetConcreteModulusParameters(value1, value2, value3, ref value4, ref value5);
-            return result;
+            return MessageRelay.GetConcreteModulusParameters(value1, value2, value3, ref value4, ref value5);
         }
 
         public byte setModelOptions(byte value1, byte value2)
         {
-            byte result = MessageRelay.SetModelOptions(value1, value2);
-            return result;
+            return MessageRelay.SetModelOptions(value1, value2);
         }
 
         public byte ComputeSpacing(byte mode, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short value5, ref byte value6)
         {
-            byte result = MessageRelay.GetPlateShearSteel(mode, index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6);
-            return result;
+            return MessageRelay.GetPlateShearSteel(mode, index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6);
         }
 
         public byte ComputeBars(byte mode, int index, ref float value1, ref float value2, ref short value3, ref byte value4)
         {
-            byte result = MessageRelay.GetPlateFlexure(mode, index, ref value1, ref value2, ref value3, ref value4);
-            return result;
+            return MessageRelay.GetPlateFlexure(mode, index, ref value1, ref value2, ref value3, ref value4);
         }
 
         public byte ComputeLoads(int index, short value1, byte value2, ref float value3, ref float value4)
         {
-            byte result = MessageRelay.GetCrackedStiffnessRatios(index, value1, value2, ref value3, ref value4);
-            return result;
+            return MessageRelay.GetCrackedStiffnessRatios(index, value1, value2, ref value3, ref value4);
         }
 
         public byte ComputeMoments(int index, short value1, float value2, float value3)
         {
-            byte result = MessageRelay.SetCrackedStiffnessRatios(index, value1, value2, value3);
-            return result;
+            return MessageRelay.SetCrackedStiffnessRatios(index, value1, value2, value3);
         }
 
         /// <summary>

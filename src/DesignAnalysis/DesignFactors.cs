@@ -52,8 +52,7 @@ namespace DesignAnalysis
 		/// </summary>
 		public static float GetBaseGain(byte a)
 		{
-			float result = DesignState2.baseGain;
-			return result;
+			return DesignState2.baseGain;
 		}
 
 		/// <summary>
@@ -61,8 +60,7 @@ namespace DesignAnalysis
 		/// </summary>
 		public static float GetFixedRatio(float a)
 		{
-			float result = 0.85f;
-			return result;
+			return 0.85f;
 		}
 
 		/// <summary>

@@ -856,13 +856,11 @@ internal sealed class UltimateLoadDesigner
     /// </summary>
     public static double GetReductionFactorX()
     {
-        var result = DesignState.factorX;
-        return result;
+        return DesignState.factorX;
     }
 
     public static double GetReductionFactorY()
     {
-        var result = DesignState.factorY;
-        return result;
+        return DesignState.factorY;
     }
 }

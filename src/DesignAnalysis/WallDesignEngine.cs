@@ -1117,8 +1117,7 @@ namespace DesignAnalysis
 				num = DesignState2.minimumStress;
 			}
 			WallDesignEngine.EffectiveDepth = WallDesignEngine.WallHeight - a;
-			double num2 = num * WallDesignEngine.EffectiveDepth / (WallDesignEngine.ShearDemandLimit / DesignState2.strengthReduction);
-			return num2;
+			return num * WallDesignEngine.EffectiveDepth / (WallDesignEngine.ShearDemandLimit / DesignState2.strengthReduction);
 		}
 
 		public static double ComputeDeflectionFactor(short a, float b, float c, double d)

@@ -24,14 +24,12 @@ namespace DesignTool
 		/// </summary>
 		public byte RunDesign(bool flag, App.Support.DesignInput input)
 		{
-			byte result = StatusMessenger.RunDesign(flag, input);
-			return result;
+			return StatusMessenger.RunDesign(flag, input);
 		}
 
 		public byte GetResult()
 		{
-			byte result = StatusMessenger.Reset();
-			return result;
+			return StatusMessenger.Reset();
 		}
 
 		/// <summary>
@@ -40,26 +38,22 @@ namespace DesignTool
 		/// </summary>
 		public byte GetDesignStatus(ref byte value)
 		{
-			byte result = StatusMessenger.GetDesignStatus(ref value);
-			return result;
+			return StatusMessenger.GetDesignStatus(ref value);
 		}
 
 		public byte setEngineUnits(byte value)
 		{
-			byte result = StatusMessenger.SetEngineUnits(value);
-			return result;
+			return StatusMessenger.SetEngineUnits(value);
 		}
 
 		public byte setNumberOfNodes(int level)
 		{
-			byte result = StatusMessenger.SetNumberOfNodes(level);
-			return result;
+			return StatusMessenger.SetNumberOfNodes(level);
 		}
 
 		public byte setNumberOfPlates(int count)
 		{
-			byte result = StatusMessenger.SetNumberOfPlates(count);
-			return result;
+			return StatusMessenger.SetNumberOfPlates(count);
 		}
 
 		/// <summary>
@@ -87,14 +81,12 @@ namespace DesignTool
 			float value13,
 			float value14)
 		{
-			byte result = StatusMessenger.SetPlate(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
-			return result;
+			return StatusMessenger.SetPlate(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
 		}
 
 		public byte setNumberOfStiffeners(int bar)
 		{
-			byte result = StatusMessenger.SetNumberOfStiffeners(bar);
-			return result;
+			return StatusMessenger.SetNumberOfStiffeners(bar);
 		}
 
 		/// <summary>
@@ -125,20 +117,17 @@ namespace DesignTool
 			float value16,
 			byte option5)
 		{
-			byte result = StatusMessenger.SetStiffener(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
-			return result;
+			return StatusMessenger.SetStiffener(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
 		}
 
 		public byte setNumberOfLoadCombinations(int grade)
 		{
-			byte result = StatusMessenger.SetNumberOfLoadCombinations(grade);
-			return result;
+			return StatusMessenger.SetNumberOfLoadCombinations(grade);
 		}
 
 		public byte setNumberOfCases(short value, byte option)
 		{
-			byte result = StatusMessenger.SetCombinationLevel(value, option);
-			return result;
+			return StatusMessenger.SetCombinationLevel(value, option);
 		}
 
 		/// <summary>
@@ -160,8 +149,7 @@ namespace DesignTool
 			ref float value6,
 			ref short count6)
 		{
-			byte result = StatusMessenger.GetEnvelopedNodeDisplacements(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
-			return result;
+			return StatusMessenger.GetEnvelopedNodeDisplacements(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
 		}
 
 		/// <summary>
@@ -184,14 +172,12 @@ namespace DesignTool
 			ref short count2,
 			ref byte option3)
 		{
-			byte result = StatusMessenger.GetDesignPlate(index, ref option1, ref value1, ref value2, ref value3, ref value4, ref count1, ref option2, ref value5, ref value6, ref value7, ref value8, ref count2, ref option3);
-			return result;
+			return StatusMessenger.GetDesignPlate(index, ref option1, ref value1, ref value2, ref value3, ref value4, ref count1, ref option2, ref value5, ref value6, ref value7, ref value8, ref count2, ref option3);
 		}
 
 		public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option)
 		{
-			byte result = StatusMessenger.GetStiffenerFlexure(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref option);
-			return result;
+			return StatusMessenger.GetStiffenerFlexure(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref option);
 		}
 
 		public byte getDesignStiffShear(
@@ -210,8 +196,7 @@ namespace DesignTool
 			ref float value10,
 			ref byte option)
 		{
-			byte result = StatusMessenger.GetStiffenerShear(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref option);
-			return result;
+			return StatusMessenger.GetStiffenerShear(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref option);
 		}
 
 		public byte getTorsionNeededStif(
@@ -226,8 +211,7 @@ namespace DesignTool
 			ref byte option1,
 			ref byte option2)
 		{
-			byte result = StatusMessenger.GetStiffenerTorsion(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
-			return result;
+			return StatusMessenger.GetStiffenerTorsion(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
 		}
 
 		public byte getSegmentResultsUsage(
@@ -241,8 +225,7 @@ namespace DesignTool
 			ref byte option1,
 			ref byte option2)
 		{
-			byte result = StatusMessenger.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
-			return result;
+			return StatusMessenger.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
 		}
 		
 		/// <summary>
@@ -251,8 +234,7 @@ namespace DesignTool
 		/// </summary>
 		public byte LoadResults(ref string title, int length)
 		{
-			byte result = StatusMessenger.LoadResults(ref title, length);
-			return result;
+			return StatusMessenger.LoadResults(ref title, length);
 		}
 
 		/// <summary>
@@ -261,8 +243,7 @@ namespace DesignTool
 		/// </summary>
 		public byte WriteResults(ref string title, ref int length)
 		{
-			byte result = StatusMessenger.WriteResults(ref title, ref length);
-			return result;
+			return StatusMessenger.WriteResults(ref title, ref length);
 		}
 
 		/// <summary>
@@ -271,38 +252,32 @@ namespace DesignTool
 		/// </summary>
 		public byte getCodeConcreteModulusParameters(float value1, float value2, byte option, ref float result1, ref float result2)
 		{
-			byte result = StatusMessenger.GetConcreteModulusParameters(value1, value2, option, ref result1, ref result2);
-			return result;
+			return StatusMessenger.GetConcreteModulusParameters(value1, value2, option, ref result1, ref result2);
 		}
 
 		public byte setModelOptions(byte option1, byte option2)
 		{
-			byte result = StatusMessenger.SetModelOptions(option1, option2);
-			return result;
+			return StatusMessenger.SetModelOptions(option1, option2);
 		}
 
 		public byte ComputeCapacity(byte option1, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short count, ref byte option2)
 		{
-			byte result = StatusMessenger.GetPlateShearSteel(option1, index, ref value1, ref value2, ref value3, ref value4, ref count, ref option2);
-			return result;
+			return StatusMessenger.GetPlateShearSteel(option1, index, ref value1, ref value2, ref value3, ref value4, ref count, ref option2);
 		}
 		
 		public byte ComputeStress(byte option1, int index, ref float value1, ref float value2, ref short count, ref byte option2)
 		{
-			byte result = StatusMessenger.GetPlateFlexure(option1, index, ref value1, ref value2, ref count, ref option2);
-			return result;
+			return StatusMessenger.GetPlateFlexure(option1, index, ref value1, ref value2, ref count, ref option2);
 		}
 
 		public byte ComputeFactor(int index, short count, byte option, ref float value1, ref float value2)
 		{
-			byte result = StatusMessenger.GetCrackedStiffnessRatios(index, count, option, ref value1, ref value2);
-			return result;
+			return StatusMessenger.GetCrackedStiffnessRatios(index, count, option, ref value1, ref value2);
 		}
 
 		public byte ComputeLength(int index, short count, float value1, float value2)
 		{
-			byte result = StatusMessenger.SetCrackedStiffnessRatios(index, count, value1, value2);
-			return result;
+			return StatusMessenger.SetCrackedStiffnessRatios(index, count, value1, value2);
 		}
 
 		/// <summary>

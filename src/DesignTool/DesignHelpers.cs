@@ -39,8 +39,7 @@ internal static class DesignHelpers
         }
 
         WallDesignEngine.EffectiveDepth = WallDesignEngine.Thickness - cover;
-        var result = stress * WallDesignEngine.EffectiveDepth / (WallDesignEngine.TensionYield / DesignState.StrengthReduction);
-        return result;
+        return stress * WallDesignEngine.EffectiveDepth / (WallDesignEngine.TensionYield / DesignState.StrengthReduction);
     }
 
     public static double ComputeDeflectionFactor(short combination, float span, float height, double limit)

@@ -243,8 +243,7 @@ namespace DesignTool
 		
 		public static string GetStatus()
 		{
-			string status = currentStatus;
-            return status;
+			return currentStatus;
 		}
 		
 		/// <summary>

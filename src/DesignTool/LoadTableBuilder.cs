@@ -342,8 +342,7 @@ namespace DesignTool
 		/// </summary>
 		public static float GetBaseFactor(byte index)
 		{
-			float factor = DesignState.BaseFactor;
-			return factor;
+			return DesignState.BaseFactor;
 		}
 	  
 		/// <summary>
@@ -365,8 +364,7 @@ namespace DesignTool
 		/// </summary>
 		public static float GetFixedFactor(float value)
 		{
-			float factor = 0.85f;
-			return factor;
+			return 0.85f;
 		}
 	  
 		/// <summary>

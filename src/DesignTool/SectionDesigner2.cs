@@ -801,14 +801,12 @@ namespace DesignTool
 
         public static double GetDepthAllowance()
         {
-            double depthAllowance = SectionDesigner.DepthAllowance;
-            return depthAllowance;
+            return SectionDesigner.DepthAllowance;
         }
 
         public static double GetWidthAllowance()
         {
-            double widthAllowance = SectionDesigner.WidthAllowance;
-            return widthAllowance;
+            return SectionDesigner.WidthAllowance;
         }
     }
 }
