@@ -13,14 +13,14 @@ namespace DesignAnalysis
 			if (DesignState2.runCommand == 1)
 			{
 				DesignState2.runCommand = 0;
-				((Control)this.Command1).Text = "&Suspend";
-				((Control)this.Command2).Enabled = false;
+				this.Command1.Text = "&Suspend";
+				this.Command2.Enabled = false;
 			}
 			else
 			{
 				DesignState2.runCommand = 1;
-				((Control)this.Command1).Text = "&Resume";
-				((Control)this.Command2).Enabled = true;
+				this.Command1.Text = "&Resume";
+				this.Command2.Enabled = true;
 			}
 			Application.DoEvents();
 		}

@@ -37,9 +37,9 @@ namespace DesignAnalysis
 		[DebuggerNonUserCode]
 		public DesignForm()
 		{
-			((Form)this).Activated += new EventHandler(this.DesignForm_Activated);
-			((Form)this).Load += new EventHandler(this.DesignForm_Load);
-			((Form)this).FormClosed += new FormClosedEventHandler(this.DesignForm_FormClosed);
+			this.Activated += new EventHandler(this.DesignForm_Activated);
+			this.Load += new EventHandler(this.DesignForm_Load);
+			this.FormClosed += new FormClosedEventHandler(this.DesignForm_FormClosed);
 			InitializeComponent();
 		}
 
@@ -285,9 +285,9 @@ namespace DesignAnalysis
 			// Value 2 is read by WaitWhileSuspended at its next check, which raises the cancel
 			// error inside the running loop.
 			DesignState2.runCommand = 2;
-			((Control)this.lblStatus).Text = DesignState2.GetStatus() + " - Cancelling design";
-			((Control)this.Command1).Enabled = false;
-			((Control)this.Command2).Enabled = false;
+			this.lblStatus.Text = DesignState2.GetStatus() + " - Cancelling design";
+			this.Command1.Enabled = false;
+			this.Command2.Enabled = false;
 			// Pumps messages so the disabled buttons and the new status text show at once.
 			Application.DoEvents();
 		}
@@ -305,30 +305,30 @@ namespace DesignAnalysis
 				if (DesignEngine.Execute(null) == 0)
 				{
 					DesignState2.designCompleted = 1;
-					((Control)this.lblStatus).Text = "Design completed";
+					this.lblStatus.Text = "Design completed";
 				}
 				else
 				{
 					DesignState2.designCompleted = 0;
-					((Control)this.lblStatus).Text = "Design canelled";
+					this.lblStatus.Text = "Design canelled";
 				}
-				((Form)this).Close();
+				this.Close();
 			}
 		}
 
 		private void DesignForm_Load(object sender, EventArgs e)
 		{
-			((Control)this.lblStatus).Text = "";
-			((Control)this.lblCounter).Text = "";
-			((Control)this.Command1).Enabled = true;
-			((Control)this.Command2).Enabled = false;
+			this.lblStatus.Text = "";
+			this.lblCounter.Text = "";
+			this.Command1.Enabled = true;
+			this.Command2.Enabled = false;
 			// Label updates from the shared state module happen only while this is 1.
 			DesignState2.formVisible = 1;
 			// Centers the form on the primary screen: half the difference between screen size and
 			// form size, worked in twips and converted back to pixels.
-			float num = (float)(0.5 * (Support.PixelsToTwipsX((double)Screen.PrimaryScreen.Bounds.Width) - Support.PixelsToTwipsX((double)((Control)this).Width)));
-			float num2 = (float)(0.5 * (Support.PixelsToTwipsY((double)Screen.PrimaryScreen.Bounds.Height) - Support.PixelsToTwipsY((double)((Control)this).Height)));
-			((Control)this).SetBounds((int)Math.Round(Support.TwipsToPixelsX((double)num)), (int)Math.Round(Support.TwipsToPixelsY((double)num2)), ((Control)this).Width, ((Control)this).Height);
+			float num = (float)(0.5 * (Support.PixelsToTwipsX((double)Screen.PrimaryScreen.Bounds.Width) - Support.PixelsToTwipsX((double)this.Width)));
+			float num2 = (float)(0.5 * (Support.PixelsToTwipsY((double)Screen.PrimaryScreen.Bounds.Height) - Support.PixelsToTwipsY((double)this.Height)));
+			this.SetBounds((int)Math.Round(Support.TwipsToPixelsX((double)num)), (int)Math.Round(Support.TwipsToPixelsY((double)num2)), this.Width, this.Height);
 			Application.DoEvents();
 		}
 
