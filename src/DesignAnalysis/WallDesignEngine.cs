@@ -752,7 +752,7 @@ namespace DesignAnalysis
 				WallDesignEngine.ConcreteStress = (double)num9 * (double)DesignFactors.GetBaseGain(DesignState2.precastFlags[(int)num8]) * DesignState2.concreteStrength;
 				WallDesignEngine.DesignFactor = 1.0;
 				WallDesignEngine.LoadCaseType = DesignState2.curtainCounts[(int)num8];
-				byte b2 = DesignState2.solver.__n1c2328338e3aacc97e2bfd8f(num8, 1, ref num10, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
+				byte b2 = DesignState2.solver.GetPlateInPlaneShear(num8, 1, ref num10, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
 				if (b2 == 1)
 				{
 					DesignState2.errorMessage = "";
@@ -810,7 +810,7 @@ namespace DesignAnalysis
 					num3 = 1;
 					while (num3 <= num22)
 					{
-						b2 = DesignState2.solver.__n564acb425f4e95eb62947d01(num8, num3, ref num36, ref num37, ref num38, ref num39, ref num40, ref num41);
+						b2 = DesignState2.solver.GetPlateForces(num8, num3, ref num36, ref num37, ref num38, ref num39, ref num40, ref num41);
 						if (b2 == 1)
 						{
 							DesignState2.errorMessage = "";
@@ -961,7 +961,7 @@ namespace DesignAnalysis
 					num3 = 1;
 					while (num3 <= num28)
 					{
-						b2 = DesignState2.solver.__n564acb425f4e95eb62947d01(num8, num3, ref num36, ref num37, ref num38, ref num39, ref num40, ref num41);
+						b2 = DesignState2.solver.GetPlateForces(num8, num3, ref num36, ref num37, ref num38, ref num39, ref num40, ref num41);
 						if (b2 == 1)
 						{
 							DesignState2.errorMessage = "";
@@ -1053,7 +1053,7 @@ namespace DesignAnalysis
 				}
 				// The third slot only takes minimum reinforcement, based on num18 instead of wall
 				// height. num18 must be nonzero.
-				b2 = DesignState2.solver.__n1c2328338e3aacc97e2bfd8f(num8, 2, ref num10, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
+				b2 = DesignState2.solver.GetPlateInPlaneShear(num8, 2, ref num10, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
 				if (b2 == 1)
 				{
 					DesignState2.errorMessage = "";

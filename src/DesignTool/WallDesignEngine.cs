@@ -810,7 +810,7 @@ internal static class WallDesignEngine
             ConcreteStress = fixedFactor * DesignParameters.GetBaseFactor(DesignState.ServiceFlags[combination]) * DesignState.TotalWeight;
             UnitFactor = 1.0;
             LayerCount = DesignState.CurtainCounts[combination];
-            if (DesignState.Calculator.__n1c2328338e3aacc97e2bfd8f(combination, 1, ref resultIndex, ref resultValid, ref ratio, ref limitRatio, ref capacity, ref firstValue, ref secondValue, ref span, ref height) == 1)
+            if (DesignState.Calculator.GetPlateInPlaneShear(combination, 1, ref resultIndex, ref resultValid, ref ratio, ref limitRatio, ref capacity, ref firstValue, ref secondValue, ref span, ref height) == 1)
             {
                 DesignState.ErrorMessage = "";
                 Information.Err().Clear();
@@ -875,7 +875,7 @@ internal static class WallDesignEngine
                 loadCount = DesignState.CombinationCount;
                 for (short load = 1; load <= loadCount; load++)
                 {
-                    if (DesignState.Calculator.__n564acb425f4e95eb62947d01(combination, load, ref forceA, ref forceB, ref forceC, ref momentA, ref momentB, ref momentC) == 1)
+                    if (DesignState.Calculator.GetPlateForces(combination, load, ref forceA, ref forceB, ref forceC, ref momentA, ref momentB, ref momentC) == 1)
                     {
                         DesignState.ErrorMessage = "";
                         Information.Err().Clear();
@@ -1029,7 +1029,7 @@ internal static class WallDesignEngine
                 loadCount = DesignState.CombinationCount;
                 for (short load = 1; load <= loadCount; load++)
                 {
-                    if (DesignState.Calculator.__n564acb425f4e95eb62947d01(combination, load, ref forceA, ref forceB, ref forceC, ref momentA, ref momentB, ref momentC) == 1)
+                    if (DesignState.Calculator.GetPlateForces(combination, load, ref forceA, ref forceB, ref forceC, ref momentA, ref momentB, ref momentC) == 1)
                     {
                         DesignState.ErrorMessage = "";
                         Information.Err().Clear();
@@ -1111,7 +1111,7 @@ internal static class WallDesignEngine
                 DesignState.PlateStatus[combination, 2] = 3;
             }
 
-            if (DesignState.Calculator.__n1c2328338e3aacc97e2bfd8f(combination, 2, ref resultIndex, ref resultValid, ref ratio, ref limitRatio, ref capacity, ref firstValue, ref secondValue, ref span, ref height) == 1)
+            if (DesignState.Calculator.GetPlateInPlaneShear(combination, 2, ref resultIndex, ref resultValid, ref ratio, ref limitRatio, ref capacity, ref firstValue, ref secondValue, ref span, ref height) == 1)
             {
                 DesignState.ErrorMessage = "";
                 Information.Err().Clear();
