@@ -22,7 +22,7 @@ namespace Design
 		/// Forces per unit length of one plate element for one combination: the membrane forces
 		/// Nx, Ny, Nxy first, then the moments Mx, My, Mxy.
 		/// </summary>
-		public static byte GetFactoredLoads(this AnalysisSolver solver, short element, short combination, ref float nx, ref float ny, ref float nxy, ref float mx, ref float my, ref float mxy)
+		public static byte GetPlateForces(this AnalysisSolver solver, short element, short combination, ref float nx, ref float ny, ref float nxy, ref float mx, ref float my, ref float mxy)
 		{
 			return solver.getPlateInternalForcesAndMoments(element, combination, ref nx, ref ny, ref nxy, ref mx, ref my, ref mxy);
 		}
@@ -47,7 +47,7 @@ namespace Design
 		/// wall proportions of its own) adds no vertical steel beyond the minimum, the length being
 		/// the thickness. Reads thickness and f'c from DesignState.
 		/// </summary>
-		public static byte GetServiceLoads(this AnalysisSolver solver, short element, short direction, ref int combination, ref bool passes, ref float minimumRatio, ref float stressRatio, ref float steelForce, ref float shear, ref float capacity, ref float height, ref float length)
+		public static byte GetPlateInPlaneShear(this AnalysisSolver solver, short element, short direction, ref int combination, ref bool passes, ref float minimumRatio, ref float stressRatio, ref float steelForce, ref float shear, ref float capacity, ref float height, ref float length)
 		{
 			float mx = 0f, my = 0f, mxy = 0f, nx = 0f, ny = 0f, nxy = 0f;
 			double vu = -1.0;

@@ -649,7 +649,7 @@ namespace Design
 				ConcreteStress = defaultRatio * Tuning.GetBaseFactor(DesignState.ElementDataC[wall]) * DesignState.ConcreteStrength;
 				ReserveFactor = 1.0;
 				LayerCount = DesignState.Indices[wall];
-				if (DesignState.LoadSource.GetServiceLoads(wall, 1, ref serviceCombination, ref serviceOk, ref requiredRatio, ref alternateRatio, ref serviceArea, ref firstValue, ref secondValue, ref wallHeight, ref wallLength) == 1)
+				if (DesignState.LoadSource.GetPlateInPlaneShear(wall, 1, ref serviceCombination, ref serviceOk, ref requiredRatio, ref alternateRatio, ref serviceArea, ref firstValue, ref secondValue, ref wallHeight, ref wallLength) == 1)
 				{
 					DesignState.ErrorMessage = "";
 					Information.Err().Clear();
@@ -712,7 +712,7 @@ namespace Design
 					short loadCount = DesignState.CombinationCount;
 					for (short combination = 1; combination <= loadCount; combination++)
 					{
-						if (DesignState.LoadSource.GetFactoredLoads(wall, combination, ref axialPrimary, ref axialSecondary, ref axialRange, ref momentPrimary, ref momentSecondary, ref momentRange) == 1)
+						if (DesignState.LoadSource.GetPlateForces(wall, combination, ref axialPrimary, ref axialSecondary, ref axialRange, ref momentPrimary, ref momentSecondary, ref momentRange) == 1)
 						{
 							DesignState.ErrorMessage = "";
 							Information.Err().Clear();
@@ -847,7 +847,7 @@ namespace Design
 					short loadCount = DesignState.CombinationCount;
 					for (short combination = 1; combination <= loadCount; combination++)
 					{
-						if (DesignState.LoadSource.GetFactoredLoads(wall, combination, ref axialPrimary, ref axialSecondary, ref axialRange, ref momentPrimary, ref momentSecondary, ref momentRange) == 1)
+						if (DesignState.LoadSource.GetPlateForces(wall, combination, ref axialPrimary, ref axialSecondary, ref axialRange, ref momentPrimary, ref momentSecondary, ref momentRange) == 1)
 						{
 							DesignState.ErrorMessage = "";
 							Information.Err().Clear();
@@ -915,7 +915,7 @@ namespace Design
 				{
 					DesignState.Thicknesses[wall, 2] = 3;
 				}
-				if (DesignState.LoadSource.GetServiceLoads(wall, 2, ref serviceCombination, ref serviceOk, ref requiredRatio, ref alternateRatio, ref serviceArea, ref firstValue, ref secondValue, ref wallHeight, ref wallLength) == 1)
+				if (DesignState.LoadSource.GetPlateInPlaneShear(wall, 2, ref serviceCombination, ref serviceOk, ref requiredRatio, ref alternateRatio, ref serviceArea, ref firstValue, ref secondValue, ref wallHeight, ref wallLength) == 1)
 				{
 					DesignState.ErrorMessage = "";
 					Information.Err().Clear();
