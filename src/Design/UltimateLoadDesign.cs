@@ -229,21 +229,21 @@ internal sealed class UltimateLoadDesign
             }
             // Offsets are floored at 0.01 so the later geometry never works with a zero or
             // negative offset.
-            if (OptimizerState.OffsetAY < 0.01)
+            if (OptimizerState.OffsetAY < DesignHelpers.MinimumOffset)
             {
-                OptimizerState.OffsetAY = 0.01;
+                OptimizerState.OffsetAY = DesignHelpers.MinimumOffset;
             }
-            if (OptimizerState.OffsetAX < 0.01)
+            if (OptimizerState.OffsetAX < DesignHelpers.MinimumOffset)
             {
-                OptimizerState.OffsetAX = 0.01;
+                OptimizerState.OffsetAX = DesignHelpers.MinimumOffset;
             }
-            if (OptimizerState.OffsetBY < 0.01)
+            if (OptimizerState.OffsetBY < DesignHelpers.MinimumOffset)
             {
-                OptimizerState.OffsetBY = 0.01;
+                OptimizerState.OffsetBY = DesignHelpers.MinimumOffset;
             }
-            if (OptimizerState.OffsetBX < 0.01)
+            if (OptimizerState.OffsetBX < DesignHelpers.MinimumOffset)
             {
-                OptimizerState.OffsetBX = 0.01;
+                OptimizerState.OffsetBX = DesignHelpers.MinimumOffset;
             }
             // Error 5 is set when two offsets would use up the whole length, less a tolerance of
             // 0.0001. For example, an offset of 6 on a length of 12 fails. The error skips all
