@@ -1,4 +1,4 @@
-namespace App.Grid2
+namespace App.GridRows
 {
     /// <summary>
     /// Base of the grid rows: each column index has a text, a value and a background slot, and

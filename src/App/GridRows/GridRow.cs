@@ -1,7 +1,7 @@
 using Telerik.Windows.Controls;
 using fz;
 
-namespace App.Grid2
+namespace App.GridRows
 {
     /// <summary>
     /// Row of a grid with nine columns, indexed 0 to 8. Each column has three independent slots:
