@@ -1,4 +1,4 @@
-using App.WallModel2;
+using App.WallModelValidation;
 using EditorSupport;
 using FluentValidation.Results;
 using kg;

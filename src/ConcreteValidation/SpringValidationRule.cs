@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using App.WallModel2;
+using App.WallModelValidation;
 using az;
 using EditorSupport;
 using FluentValidation.Results;

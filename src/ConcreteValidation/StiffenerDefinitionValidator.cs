@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using App.WallModel2;
+using App.WallModelValidation;
 using EditorSupport;
 using FluentValidation.Results;
 using kg;

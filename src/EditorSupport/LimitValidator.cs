@@ -18,7 +18,7 @@ namespace EditorSupport
     private readonly IWallProjectContext projectContext;
     private readonly IWindowProvider windowProvider;
     private readonly IDialogService dialogService;
-    private readonly IWallLimits limits = new App.WallModel2.WallLimits();
+    private readonly IWallLimits limits = new App.WallModelValidation.WallLimits();
 
     private readonly MeldaZa.CoreAssets.Infrastructure.NonBlockingLock nonBlockingLock = new MeldaZa.CoreAssets.Infrastructure.NonBlockingLock();
 

@@ -6,7 +6,7 @@ namespace ExecuteScopeBindings
 	/// </summary>
 	internal sealed class ExecuteSolverOptionsValidator : MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Definitions.SolverOptionsValidator<MeldaZa.Products.Wall.Editor.Execute.ExecuteEditorScopePanelViewModel>
 	{
-		public ExecuteSolverOptionsValidator(App.WallModel2.ValidationContext2 context)
+		public ExecuteSolverOptionsValidator(App.WallModelValidation.ValidationContext2 context)
 			: base(context)
 		{
 		}

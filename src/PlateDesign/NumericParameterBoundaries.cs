@@ -2,7 +2,7 @@ namespace PlateDesign
 {
     using System;
     using App.UnitDisplay;
-    using App.WallModel2;
+    using App.WallModelValidation;
     using Conversions;
     using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
     using MeldaZa.CoreAssets.Units;

@@ -9,7 +9,7 @@ using System.Runtime.CompilerServices;
 using Forms;
 using WallInfrastructure;
 using MeldaZa.Products.Wall.Model;
-using App.WallModel2;
+using App.WallModelValidation;
 
 namespace PlateEditing
 {
@@ -31,7 +31,7 @@ namespace PlateEditing
 
 		private MeldaZa.Products.Wall.Model.Entities.Definitions.PlateDesignCriteriaDefinitionModel designCriteriaDefinition;
 
-		private readonly App.WallModel2.WallLimits limits = new App.WallModel2.WallLimits();
+		private readonly App.WallModelValidation.WallLimits limits = new App.WallModelValidation.WallLimits();
 
 		private bool isLoading;
 

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using App.WallModel2;
+using App.WallModelValidation;
 using az;
 using Forms;
 using kg;

@@ -1,4 +1,4 @@
-using App.WallModel2;
+using App.WallModelValidation;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.Products.Wall.Model;
 

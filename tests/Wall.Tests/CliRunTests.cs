@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using App.Bootstrap;
 using App.UnitDisplay;
-using App.WallModel2;
+using App.WallModelValidation;
 using App.WallReports;
 using CommandlineSupport;
 using CoreUtilities;

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using App.UnitDisplay;
-using App.WallModel2;
+using App.WallModelValidation;
 using Logging2;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;

@@ -1,6 +1,6 @@
 using System.Linq;
 using App.UnitDisplay;
-using App.WallModel2;
+using App.WallModelValidation;
 using FluentValidation.Results;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;

@@ -6,7 +6,7 @@ using App.LoadsEditor;
 using App.NodeTools;
 using App.Restraints.Editors;
 using App.UnitDisplay;
-using App.WallModel2;
+using App.WallModelValidation;
 using App.WallReports;
 using WallInfrastructure;
 using CommandlineSupport;

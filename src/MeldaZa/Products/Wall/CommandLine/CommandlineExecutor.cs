@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using App.WallModel2;
+using App.WallModelValidation;
 using App.WallReports;
 using CadDocument;
 using CommandlineSupport;

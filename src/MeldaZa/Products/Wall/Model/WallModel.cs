@@ -17,7 +17,7 @@ namespace MeldaZa.Products.Wall.Model {
     using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
 
     using global::App.UnitDisplay;
-    using global::App.WallModel2;
+    using global::App.WallModelValidation;
     using Data.Validation;
     using DraftingSettingsModel;
     using Helpers2;

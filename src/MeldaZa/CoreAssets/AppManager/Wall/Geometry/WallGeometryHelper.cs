@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using App.WallModel2;
+using App.WallModelValidation;
 
 using devDept.Geometry;
 

@@ -34,7 +34,7 @@ using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.Geometry.Helpers;
 using MeldaZa.Products.Wall.Editor.Core;
 using App.Diagrams;
-using App.WallModel2;
+using App.WallModelValidation;
 using App.WallReports;
 using Conversions;
 using EditorSupport;

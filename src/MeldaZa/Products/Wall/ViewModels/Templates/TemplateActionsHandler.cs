@@ -25,7 +25,7 @@ using Services2;
 using TemplatesScope;
 using TemplateResults;
 using TemplateEngineSupport;
-using App.WallModel2;
+using App.WallModelValidation;
 using App.UnitDisplay;
 using WallInfrastructure;
 using ViewportHost2;

@@ -3,7 +3,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using App.WallModel2;
+using App.WallModelValidation;
 using Helpers2;
 using MeshGeneration;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using App.WallModel2;
+using App.WallModelValidation;
 using FluentValidation;
 using MeldaZa.CoreAssets.AppManager.Wall.IO.Grid.Model;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;

@@ -1,4 +1,4 @@
-using App.WallModel2;
+using App.WallModelValidation;
 using FluentValidation;
 using FluentValidation.Results;
 using LoadCombinations2;

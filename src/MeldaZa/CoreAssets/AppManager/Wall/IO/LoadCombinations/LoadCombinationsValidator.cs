@@ -27,7 +27,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.IO.LoadCombinations
         /// load case limit, the same number as the first line, and coefficients within the design
         /// boundaries; the two sections together stay within the combinations limit.
         /// </summary>
-        public LoadCombinationsValidator(App.WallModel2.ValidationContext2 validationContext, IWallLimits wallLimits)
+        public LoadCombinationsValidator(App.WallModelValidation.ValidationContext2 validationContext, IWallLimits wallLimits)
         {
             designDoc = DesignDefaults.CreateBoundaries(validationContext);
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using App.WallModel2;
+using App.WallModelValidation;
 using dl;
 using LoadCombinationExport;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;

@@ -1,7 +1,7 @@
 namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads;
 using System.Collections.Generic;
 using System.Linq;
-using App.WallModel2;
+using App.WallModelValidation;
 using AppManager.Wall.Core;
 using AppManager.Wall.IO.Loads;
 using AppManager.Wall.StorageModel;

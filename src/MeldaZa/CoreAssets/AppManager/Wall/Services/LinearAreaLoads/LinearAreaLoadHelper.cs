@@ -1,4 +1,4 @@
-using App.WallModel2;
+using App.WallModelValidation;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Assignments;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads.LinearAreaLoads;

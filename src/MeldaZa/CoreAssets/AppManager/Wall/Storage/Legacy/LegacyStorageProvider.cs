@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using App.WallModel2;
+using App.WallModelValidation;
 using CadDocument;
 using Failures;
 using Runtime.Utilities;

@@ -1,5 +1,5 @@
 using App.UnitDisplay;
-using App.WallModel2;
+using App.WallModelValidation;
 using CadDocument;
 using LegacyRecords;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;

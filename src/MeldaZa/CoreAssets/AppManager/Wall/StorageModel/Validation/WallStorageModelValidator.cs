@@ -1,5 +1,5 @@
 using System.Linq;
-using App.WallModel2;
+using App.WallModelValidation;
 using ValidationMetadata;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation

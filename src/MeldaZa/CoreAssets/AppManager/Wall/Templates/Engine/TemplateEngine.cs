@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using App.UnitDisplay;
-using App.WallModel2;
+using App.WallModelValidation;
 using cx;
 using DesignCodeSupport;
 using Failures;

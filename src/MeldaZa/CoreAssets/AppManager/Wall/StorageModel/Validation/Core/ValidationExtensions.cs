@@ -111,7 +111,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core
         /// owner's loads; the label check does not use it.
         /// </summary>
         public static IRuleBuilderOptions<T, string> Configure<T>(this IRuleBuilderInitial<T, string> ruleBuilder,
-            App.WallModel2.ValidationContext2 context, System.Func<T, IValidator> ownerValidatorFactory)
+            App.WallModelValidation.ValidationContext2 context, System.Func<T, IValidator> ownerValidatorFactory)
         {
             string propertyName = string.Empty;
             ruleBuilder.Configure(rule => propertyName = rule.PropertyName ?? string.Empty);

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using App.WallModel2;
+using App.WallModelValidation;
 using FluentValidation;
 using MeldaZa.CoreAssets.AppManager.Wall.Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;

@@ -2,7 +2,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core;
 using System;
 using System.Collections.Generic;
 using FluentValidation;
-using App.WallModel2;
+using App.WallModelValidation;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using ValidationMetadata;
 

@@ -1,4 +1,4 @@
-using App.WallModel2;
+using App.WallModelValidation;
 using FluentValidation;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core;

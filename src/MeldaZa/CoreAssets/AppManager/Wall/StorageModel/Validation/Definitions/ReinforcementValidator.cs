@@ -4,7 +4,7 @@ using System.Linq;
 
 using FluentValidation;
 
-using App.WallModel2;
+using App.WallModelValidation;
 
 using Conversions;
 

@@ -1,5 +1,5 @@
 using System.Linq.Expressions;
-using App.WallModel2;
+using App.WallModelValidation;
 using FluentValidation;
 using FluentValidation.Results;
 using SchemaAndOptions;

@@ -1,4 +1,4 @@
-using App.WallModel2;
+using App.WallModelValidation;
 using FluentValidation;
 using FluentValidation.Resources;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;

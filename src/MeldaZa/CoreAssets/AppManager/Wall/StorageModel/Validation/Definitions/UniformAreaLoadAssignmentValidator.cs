@@ -1,6 +1,6 @@
 using FluentValidation;
 
-using App.WallModel2;
+using App.WallModelValidation;
 
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;

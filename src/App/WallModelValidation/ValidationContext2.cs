@@ -5,7 +5,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
 using MeldaZa.CoreAssets.Units;
 using System;
 
-namespace App.WallModel2
+namespace App.WallModelValidation
 {
     /// <summary>
     /// Carries units, design code and optional definition data into validators; a null definitions

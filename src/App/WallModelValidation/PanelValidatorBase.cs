@@ -4,7 +4,7 @@ using PlateDesign;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace App.WallModel2
+namespace App.WallModelValidation
 {
     /// <summary>
     /// Base for panel validators: takes its design limits from the validation context and records

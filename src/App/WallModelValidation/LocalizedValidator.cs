@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace App.WallModel2;
+namespace App.WallModelValidation;
 
 /// <summary>
 /// Wraps another validator and passes every error message it reports through a format template,

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace App.WallModel2
+namespace App.WallModelValidation
 {
     /// <summary>
     /// Fixed model limits shared through a single instance; every value is a constant, so the

@@ -1,6 +1,6 @@
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 
-namespace App.WallModel2
+namespace App.WallModelValidation
 {
     internal static class WallStorageExtensions
     {
