@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using Microsoft.VisualBasic.Devices;
 
-namespace AppHost2;
+namespace AppHost;
 
 [GeneratedCode("MyTemplate", "11.0.0.0")]
 [EditorBrowsable(EditorBrowsableState.Never)]
