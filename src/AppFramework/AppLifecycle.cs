@@ -2,7 +2,7 @@ using System.CodeDom.Compiler;
 using System.ComponentModel;
 using Microsoft.VisualBasic.ApplicationServices;
 
-namespace AppFramework2;
+namespace AppFramework;
 
 [EditorBrowsable(EditorBrowsableState.Never)]
 [GeneratedCode("MyTemplate", "11.0.0.0")]

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using Microsoft.VisualBasic.Devices;
 
-namespace AppFramework2;
+namespace AppFramework;
 
 [EditorBrowsable(EditorBrowsableState.Never)]
 [GeneratedCode("MyTemplate", "11.0.0.0")]
