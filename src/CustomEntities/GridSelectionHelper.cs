@@ -1,6 +1,6 @@
 using System;
 using App.Diagrams;
-using Helpers2;
+using Helpers;
 using PointComparison;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
 using MeldaZa.CoreAssets.Geometry.Data;

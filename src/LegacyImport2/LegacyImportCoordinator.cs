@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Threading;
 using CadDocument;
-using Helpers2;
+using Helpers;
 using LegacyImport;
 using Runtime.Utilities;
 using WallStorage;

@@ -2,7 +2,7 @@ using Aspose.Words;
 
 using System.IO;
 
-using Helpers2;
+using Helpers;
 using Pagination;
 using jc;
 

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Helpers2;
+using Helpers;
 
 namespace ReportGeneration
 {

@@ -3,7 +3,7 @@ using System.IO;
 
 using App.Reporting.Tabular;
 using CoreUtilities;
-using Helpers2;
+using Helpers;
 using TextReportInternals;
 using WallReportRendering;
 using jc;

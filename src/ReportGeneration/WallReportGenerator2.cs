@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using Helpers2;
+using Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;
 using MeldaZa.CoreAssets.GUI.Framework;

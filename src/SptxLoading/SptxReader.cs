@@ -2,7 +2,7 @@ using System.IO;
 using System;
 using System.Text;
 using Configuration2;
-using Helpers2;
+using Helpers;
 using Sptx.Documents;
 
 namespace SptxLoading

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
-using Helpers2;
+using Helpers;
 
 namespace TextReportInternals
 {

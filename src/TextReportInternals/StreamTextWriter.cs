@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Helpers2;
+using Helpers;
 
 namespace TextReportInternals
 {

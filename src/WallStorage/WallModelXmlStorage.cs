@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using Archive;
 using FileEvents;
-using Helpers2;
+using Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.Infrastructure.Data;
 using MeldaZa.CoreAssets.Storage;

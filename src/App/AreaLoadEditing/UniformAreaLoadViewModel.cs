@@ -2,7 +2,7 @@ namespace App.AreaLoadEditing {
     using WallInfrastructure;
     using Services2;
     using App.Diagrams;
-    using Helpers2;
+    using Helpers;
     using System.Windows.Controls;
     using System;
     using MeldaZa.Products.Wall.Resources;

@@ -9,7 +9,7 @@ using devDept.Geometry;
 using EditorEvents;
 using EditorSupport;
 using gq;
-using Helpers2;
+using Helpers;
 using jo;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;

@@ -11,7 +11,7 @@ namespace MeldaZa.CoreAssets.DataExchange.CSV
 	using CoreUtilities;
 	using CsvRecords;
 	using Failures;
-	using Helpers2;
+	using Helpers;
 
 	using MeldaZa.CoreAssets.Infrastructure.Exceptions;
 	using MeldaZa.CoreAssets.Infrastructure.Extensions;

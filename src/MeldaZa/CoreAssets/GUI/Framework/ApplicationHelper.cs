@@ -95,7 +95,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework
         public override string ToString()
         {
             var stringBuilder = new global::System.Text.StringBuilder();
-            global::Helpers2.CollectionExtensions2.ForEachIndexed<MeldaZa.CoreAssets.Infrastructure.Helpers.Benchmark>(this.benchmarks,
+            global::Helpers.CollectionExtensions2.ForEachIndexed<MeldaZa.CoreAssets.Infrastructure.Helpers.Benchmark>(this.benchmarks,
                 delegate(MeldaZa.CoreAssets.Infrastructure.Helpers.Benchmark item)
                 {
                     // A blank line separates entries, and Trim drops the trailing one. An empty

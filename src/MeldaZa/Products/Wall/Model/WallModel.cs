@@ -20,7 +20,7 @@ namespace MeldaZa.Products.Wall.Model {
     using global::App.WallModelValidation;
     using Data.Validation;
     using DraftingSettingsModel;
-    using Helpers2;
+    using Helpers;
     using MeshLoading;
     using WallUnitsModel;
 

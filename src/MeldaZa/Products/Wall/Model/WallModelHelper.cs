@@ -3,7 +3,7 @@ using CoreUtilities;
 using CustomEntities;
 using devDept.Geometry;
 using EditorSupport;
-using Helpers2;
+using Helpers;
 using SchemaAndOptions;
 using SelectScopeViewModels;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Nts;

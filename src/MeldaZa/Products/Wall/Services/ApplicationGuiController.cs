@@ -1,7 +1,7 @@
 using App.StatusBarUi;
 using App.UnitDisplay;
 using EditorSupport;
-using Helpers2;
+using Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;

@@ -2,7 +2,7 @@ using devDept.Geometry;
 using Point3D = devDept.Geometry.Point3D;
 using EditorSupport;
 using GeometryCalculations;
-using Helpers2;
+using Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;

@@ -9,7 +9,7 @@ using App.WallReports;
 using CustomEntities;
 using Data.Validation;
 using EditorSupport;
-using Helpers2;
+using Helpers;
 using Panels;
 using Records;
 using Runtime.Utilities;

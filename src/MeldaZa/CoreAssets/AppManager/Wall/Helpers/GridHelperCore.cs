@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
 using System.Linq;
 using System;
-using Helpers2;
+using Helpers;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.Helpers
 {

@@ -9,7 +9,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Media;
 using EngineSupport;
-using Helpers2;
+using Helpers;
 using MeshLoading;
 using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;

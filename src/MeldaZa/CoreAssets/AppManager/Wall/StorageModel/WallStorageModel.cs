@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using App.UnitDisplay;
-using Helpers2;
+using Helpers;
 using JetBrains.Annotations;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;

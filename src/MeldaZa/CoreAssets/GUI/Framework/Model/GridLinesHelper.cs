@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Linq;
 using MeldaZa.CoreAssets.GUI.Framework.Model.Entities;
 using CoreUtilities;
-using Helpers2;
+using Helpers;
 
 namespace MeldaZa.CoreAssets.GUI.Framework.Model
 {

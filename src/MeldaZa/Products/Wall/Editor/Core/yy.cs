@@ -8,7 +8,7 @@ using App.Restraints.Editors;
 using devDept.Eyeshot;
 using EditorSupport;
 using ExecuteScopeBindings;
-using Helpers2;
+using Helpers;
 using hx;
 using CustomEntities;
 using Logging2;

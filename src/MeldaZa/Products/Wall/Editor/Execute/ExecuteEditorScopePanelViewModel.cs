@@ -39,7 +39,7 @@ using App.WallReports;
 using Conversions;
 using EditorSupport;
 using ExecuteScopeBindings;
-using Helpers2;
+using Helpers;
 using SchemaAndOptions;
 using Services2;
 using ViewEvents;

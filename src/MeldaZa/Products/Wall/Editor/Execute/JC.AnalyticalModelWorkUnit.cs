@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Windows;
 using ExecuteScopeBindings;
-using Helpers2;
+using Helpers;
 using Runtime.Utilities;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;

@@ -6,7 +6,7 @@ using CustomEntities;
 using devDept.Graphics;
 using EditorSupport;
 using GeometryCalculations;
-using Helpers2;
+using Helpers;
 using Microsoft.SqlServer.Types;
 using NetTopologySuite.Geometries;
 using Palettes;

@@ -9,7 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using EditorSupport;
-using Helpers2;
+using Helpers;
 using Panels;
 using Services2;
 using Validation2;

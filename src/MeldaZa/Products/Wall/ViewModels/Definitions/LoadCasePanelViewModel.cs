@@ -18,7 +18,7 @@ using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 
 using CoreUtilities;
-using Helpers2;
+using Helpers;
 using kx;
 using LoadCases2;
 using SchemaAndOptions;

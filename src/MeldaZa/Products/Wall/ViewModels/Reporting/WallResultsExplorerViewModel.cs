@@ -2,7 +2,7 @@ using App.Reporting.Tabular;
 using App.WallReports;
 using CoreUtilities;
 using fz;
-using Helpers2;
+using Helpers;
 using kz;
 using ReportGeneration;
 using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using App.UnitDisplay;
-using Helpers2;
+using Helpers;
 using Panels;
 using Services2;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;

@@ -8,7 +8,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
     using DiagramKinds;
     using EditorSupport;
     using EngineSupport;
-    using Helpers2;
+    using Helpers;
     using MeshLoading;
     using Palettes;
     using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;

@@ -22,7 +22,7 @@ using App.Diagrams;
 using CustomEntities;
 using EditorSupport;
 using Fclp.Internals.Extensions;
-using Helpers2;
+using Helpers;
 using Palettes;
 using StiffenerEditing;
 using Color = System.Drawing.Color;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using devDept.Geometry;
 using Point3D = devDept.Geometry.Point3D;
-using Helpers2;
+using Helpers;
 using MeshGeneration;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using App.WallModelValidation;
-using Helpers2;
+using global::Helpers;
 using MeshGeneration;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;

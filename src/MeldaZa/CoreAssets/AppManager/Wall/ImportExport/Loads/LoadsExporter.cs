@@ -1,4 +1,4 @@
-using Helpers2;
+using Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;

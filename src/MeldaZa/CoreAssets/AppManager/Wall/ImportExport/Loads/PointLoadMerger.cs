@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Helpers2;
+using Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
 

@@ -4,7 +4,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.JsEditor
     using System.Linq;
     using Documentation;
     using Esprima.Ast;
-    using Helpers2;
+    using Helpers;
     using ICSharpCode.AvalonEdit;
     using Intellisense;
 

@@ -6,7 +6,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.JsEditor
     using Documentation;
     using Esprima;
     using Esprima.Ast;
-    using Helpers2;
+    using Helpers;
     using ICSharpCode.AvalonEdit;
     using ICSharpCode.AvalonEdit.Document;
     using Intellisense;

@@ -1,5 +1,5 @@
 using CoreUtilities;
-using Helpers2;
+using Helpers;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Helpers2;
+using Helpers;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Utils;
 using MeldaZa.CoreAssets.Wall.Core.Core.App;
 using Telerik.Windows.Controls;

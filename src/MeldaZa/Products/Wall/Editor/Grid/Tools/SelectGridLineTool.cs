@@ -3,7 +3,7 @@ using static devDept.Eyeshot.Workspace;
 using devDept.Geometry;
 using GeometryCalculations;
 using gq;
-using Helpers2;
+using Helpers;
 using jo;
 using Palettes;
 using MeldaZa.CoreAssets.Geometry.Data;

@@ -1,7 +1,7 @@
 using App.Geometry;
 using ContourEngine;
 using EditorSupport;
-using Helpers2;
+using Helpers;
 using ReportHelpers;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Media;
 using App.Geometry;
 using ContourEngine;
-using Helpers2;
+using Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.Solver.Contours;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.Localizer;

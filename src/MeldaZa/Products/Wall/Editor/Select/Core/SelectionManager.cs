@@ -12,7 +12,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using Helpers2;
+using Helpers;
 using Palettes;
 using WallSelectionHelpers;
 using Telerik.Windows.Controls;

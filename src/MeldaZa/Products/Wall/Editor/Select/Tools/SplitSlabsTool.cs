@@ -7,7 +7,7 @@ using devDept.Eyeshot;
 using devDept.Geometry;
 using Point3D = devDept.Geometry.Point3D;
 using devDept.Graphics;
-using Helpers2;
+using Helpers;
 using jo;
 using Palettes;
 using SelectScopeViewModels;

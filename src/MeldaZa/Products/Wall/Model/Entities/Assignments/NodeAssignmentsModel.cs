@@ -3,7 +3,7 @@ using cb;
 using dh;
 using System.Collections.Generic;
 using System.Linq;
-using Helpers2;
+using Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;

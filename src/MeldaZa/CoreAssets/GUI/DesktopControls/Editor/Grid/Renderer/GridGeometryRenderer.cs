@@ -16,7 +16,7 @@ using devDept.Geometry;
 using Point3D = devDept.Geometry.Point3D;
 using devDept.Geometry.Entities;
 using devDept.Graphics;
-using Helpers2;
+using Helpers;
 using DimensionStructureSystem =
     MeldaZa.CoreAssets.Units.LengthUnit;
 using Point = MeldaZa.CoreAssets.Infrastructure.Data.Point;

@@ -7,7 +7,7 @@ using Aspose.Words.Drawing;
 using Aspose.Words.Tables;
 using gg;
 using Formatting;
-using Helpers2;
+using Helpers;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Context;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Resources;
 using MeldaZa.CoreAssets.Infrastructure.Data;

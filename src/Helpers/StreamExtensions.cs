@@ -6,7 +6,7 @@ using CoreUtilities;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Infrastructure.Exceptions;
 
-namespace Helpers2
+namespace Helpers
 {
     static class StreamExtensions
     {

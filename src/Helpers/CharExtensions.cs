@@ -1,4 +1,4 @@
-namespace Helpers2
+namespace Helpers
 {
 	/// <summary>
 	/// Extensions for char values.
@@ -24,4 +24,4 @@ namespace Helpers2
 			return false;
 		} // IsGreekLowercase
 	} // CharExtensions
-} // Helpers2
+} // Helpers

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 
-namespace Helpers2
+namespace Helpers
 {
   /// <summary>
   /// Helpers for sets, lists and sequences. All but SelectLazy reject null arguments at the moment
@@ -187,4 +187,4 @@ namespace Helpers2
     }
     #endregion
   } // CollectionExtensions2
-} // Helpers2
+} // Helpers

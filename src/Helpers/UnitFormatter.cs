@@ -1,7 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 
-namespace Helpers2
+namespace Helpers
 {
   /// <summary>
   /// Extensions for Int objects.
@@ -32,4 +32,4 @@ namespace Helpers2
       return "F" + value.ToString(CultureInfo.InvariantCulture);
     } // FormatAsFixed
   } // UnitFormatter
-} // Helpers2
+} // Helpers

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 using CoreUtilities;
 
-namespace Helpers2
+namespace Helpers
 {
   /// <summary>
   /// Extensions for Enum objects.
@@ -167,4 +167,4 @@ namespace Helpers2
       public ulong? Unsigned { get; set; }
     } // EnumValueInfo
  } // EnumExtensions
-} // Helpers2
+} // Helpers

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-namespace Helpers2
+namespace Helpers
 {
   /// <summary>
   /// Adapts a comparison delegate to the comparer interfaces.
@@ -31,4 +31,4 @@ namespace Helpers2
       return comparison((T)x, (T)y);
     } // Compare
   } // ComparisonComparer<T>
-} // Helpers2
+} // Helpers
