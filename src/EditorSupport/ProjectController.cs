@@ -6,7 +6,6 @@ using Exceptions;
 using Failures;
 using FileEvents;
 using LegacyImport;
-using LegacyImport2;
 using Services2;
 using Shell;
 using MeldaZa.CoreAssets.AppManager.Wall.Storage;

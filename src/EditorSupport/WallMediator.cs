@@ -4,7 +4,7 @@ namespace EditorSupport
     using WallStorage;
     using App.UnitDisplay;
     using ViewportState;
-    using LegacyImport2;
+    using LegacyImport;
     using MeldaZa.CoreAssets.GUI.Framework.Tools;
     using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
     using MeldaZa.CoreAssets.GUI.Framework.Services;

@@ -4,7 +4,6 @@ using System.Windows;
 using CadDocument;
 using Panels;
 using WallInfrastructure;
-using LegacyImport2;
 using Telerik.Windows.Controls;
 using MeldaZa.CoreAssets;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;

@@ -1,5 +1,4 @@
 using CadDocument;
-using LegacyImport2;
 using WallInfrastructure;
 using System;
 using System.ComponentModel;

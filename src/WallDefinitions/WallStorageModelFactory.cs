@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using App.UnitDisplay;
 using EditorSupport;
-using LegacyImport2;
+using LegacyImport;
 using MeldaZa.CoreAssets.AppManager.Wall.Storage;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;

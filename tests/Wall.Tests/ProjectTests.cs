@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using App.UnitDisplay;
-using LegacyImport2;
+using LegacyImport;
 using MeldaZa.CoreAssets.AppManager.Wall.Storage;
 using MeldaZa.CoreAssets.Units;
 using Xunit;

@@ -28,7 +28,6 @@ using IconResources;
 using ImportExportCommands;
 using Interaction;
 using LegacyImport;
-using LegacyImport2;
 using LinearAreaLoads2;
 using LinearLoadEditing;
 using LoadCases2;

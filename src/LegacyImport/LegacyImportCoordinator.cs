@@ -3,13 +3,12 @@ using System.IO;
 using System.Threading;
 using CadDocument;
 using Helpers;
-using LegacyImport;
 using Runtime.Utilities;
 using WallStorage;
 using ILogger = MeldaZa.CoreAssets.Logger.ILogger;
 using OperationCanceledException = System.OperationCanceledException;
 
-namespace LegacyImport2
+namespace LegacyImport
 {
     /// <summary>
     /// Shows the import dialog modally, starts the import when the dialog asks for it, and keeps

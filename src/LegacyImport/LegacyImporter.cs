@@ -8,7 +8,7 @@ using LegacyStorageProvider = MeldaZa.CoreAssets.AppManager.Wall.Storage.Legacy.
 using ILogger = MeldaZa.CoreAssets.Logger.ILogger;
 using LoggingLevel = MeldaZa.CoreAssets.Logger.LoggingLevel;
 
-namespace LegacyImport2
+namespace LegacyImport
 {
     /// <summary>
     /// Runs a legacy import on a worker thread and raises progress events on the application

@@ -2,7 +2,7 @@ using System.IO;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.Units;
 
-namespace LegacyImport2
+namespace LegacyImport
 {
     /// <summary>
     /// Finds the template model a new project starts from, by unit system and design code.

@@ -1,7 +1,7 @@
 using System;
 using CadDocument;
 
-namespace LegacyImport2
+namespace LegacyImport
 {
     /// <summary>
     /// Carries the text shown in the import dialog together with the step that produced it.

@@ -8,7 +8,7 @@ using MeldaZa.CoreAssets.Units;
 using File = Alphaleonis.Win32.Filesystem.File;
 using Path = Alphaleonis.Win32.Filesystem.Path;
 
-namespace LegacyImport2
+namespace LegacyImport
 {
     /// <summary>
     /// Finds template model files by unit system and design code, under a root folder that is
