@@ -33,7 +33,7 @@ using LinearLoadEditing;
 using LoadCases2;
 using LoadEditorTools;
 using Logging2;
-using Logging3;
+using Logging;
 using MainShell;
 using ModelDisplayScopes;
 using ModelDisplayToolbars;

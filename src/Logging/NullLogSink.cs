@@ -2,7 +2,7 @@ using MeldaZa.CoreAssets.Logger;
 using EditorSupport;
 using Internal;
 
-namespace Logging3
+namespace Logging
 {
     /// <summary>
     /// A log sink that drops every message; the project passed in is kept but never read.
