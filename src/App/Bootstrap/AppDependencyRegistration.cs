@@ -28,7 +28,7 @@ using IconResources;
 using ImportExportCommands;
 using Interaction;
 using LegacyImport;
-using LinearAreaLoads2;
+using LinearAreaLoads;
 using LinearLoadEditing;
 using LoadCases2;
 using LoadEditorTools;

@@ -10,7 +10,7 @@ using EditorSupport;
 
 using jo;
 
-using LinearAreaLoads2;
+using LinearAreaLoads;
 
 using Services2;
 

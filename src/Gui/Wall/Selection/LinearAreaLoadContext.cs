@@ -4,7 +4,7 @@ namespace Gui.Wall.Selection
 	using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
 	using MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad;
 	using global::EditorSupport;
-	using global::LinearAreaLoads2;
+	using global::LinearAreaLoads;
 	using global::ViewportState;
 	using global::Wall.LoadCases3;
 

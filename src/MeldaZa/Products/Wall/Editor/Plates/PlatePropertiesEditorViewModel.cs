@@ -5,7 +5,7 @@ using CustomEntities;
 using EditorSupport;
 using Gui.Wall.Selection;
 using Fclp.Internals.Extensions;
-using LinearAreaLoads2;
+using LinearAreaLoads;
 using MathHelpers;
 using PlateEditing;
 using SchemaAndOptions;

@@ -2,7 +2,7 @@ using Wall.LoadCases3;
 using EditorSupport;
 using ViewportState;
 using LoadCases2;
-using LinearAreaLoads2;
+using LinearAreaLoads;
 using cb;
 using Gui.Wall.Selection;
 using Validation3;

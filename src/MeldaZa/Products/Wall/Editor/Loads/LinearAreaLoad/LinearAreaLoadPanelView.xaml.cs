@@ -5,7 +5,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad
     /// <summary>
     /// Interaction logic for LinearAreaLoadPanelView.xaml
     /// </summary>
-    public sealed partial class LinearAreaLoadPanelView : LoadsPanelViewBase, IPanelView, global::LinearAreaLoads2.ILinearAreaLoadsView
+    public sealed partial class LinearAreaLoadPanelView : LoadsPanelViewBase, IPanelView, global::LinearAreaLoads.ILinearAreaLoadsView
     {
         public LinearAreaLoadPanelView()
         {

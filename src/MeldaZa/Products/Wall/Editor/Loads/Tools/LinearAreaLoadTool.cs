@@ -4,7 +4,7 @@ using global::App.Diagrams;
 using devDept.Geometry;
 using gq;
 using jo;
-using LinearAreaLoads2;
+using LinearAreaLoads;
 using SelectScopeViewModels;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.Geometry.Data;

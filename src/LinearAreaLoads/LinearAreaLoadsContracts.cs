@@ -3,7 +3,7 @@ using Gui.Wall.Selection;
 using Wall.Editor.DisplayOptions;
 using WallInfrastructure;
 
-namespace LinearAreaLoads2
+namespace LinearAreaLoads
 {
     /// <summary>
     /// The contract the program registers LinearAreaLoadsViewModel under.

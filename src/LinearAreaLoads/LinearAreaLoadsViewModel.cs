@@ -16,7 +16,7 @@ using Services2;
 using Wall.Editor.DisplayOptions;
 using WallInfrastructure;
 
-namespace LinearAreaLoads2
+namespace LinearAreaLoads
 {
     #region View Model
 
