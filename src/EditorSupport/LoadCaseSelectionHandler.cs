@@ -1,7 +1,6 @@
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using System.Linq;
 using App.Diagrams;
-using LoadCases2;
 using SelectScopeViewModels;
 using ViewportState;
 using MeldaZa.Products.Wall.Viewports.API;

@@ -1,6 +1,6 @@
 using EditorSupport;
 using Data.Validation;
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using MeldaZa.CoreAssets.GUI.Framework;
 using MeldaZa.CoreAssets.GUI.Framework.IO;
 using MeldaZa.CoreAssets.GUI.Framework.Services;

@@ -1,11 +1,10 @@
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using System;
 using Data.Validation;
 using dl;
 using EditorSupport;
 using Gui.Input;
 using GridFiles;
-using LoadCases2;
 using LoadCombinationFiles;
 using LoadsTransfer;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;

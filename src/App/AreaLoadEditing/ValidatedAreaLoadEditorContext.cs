@@ -1,8 +1,7 @@
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
 using App.Diagrams;
 using EditorSupport;
-using LoadCases2;
 using ViewportState;
 
 namespace App.AreaLoadEditing

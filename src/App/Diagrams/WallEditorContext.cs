@@ -13,7 +13,7 @@ using EditorSupport;
 using ViewportState;
 using WallValidation;
 using Data.Validation;
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using jo;
 using WallTools;
 

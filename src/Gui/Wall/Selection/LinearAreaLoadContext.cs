@@ -6,7 +6,7 @@ namespace Gui.Wall.Selection
 	using global::EditorSupport;
 	using global::LinearAreaLoads;
 	using global::ViewportState;
-	using global::Wall.LoadCases3;
+	using global::LoadCaseSelection;
 
 	/// <summary>
 	/// Adds nothing to the base editor. It only exposes the base IsValid through IValidatable, so

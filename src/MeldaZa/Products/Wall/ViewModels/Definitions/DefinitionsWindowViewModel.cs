@@ -1,4 +1,4 @@
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -7,7 +7,6 @@ using System.Windows;
 using CustomEntities;
 using EditorSupport;
 using Fclp.Internals.Extensions;
-using LoadCases2;
 using SelectScopeViewModels;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
 using MeldaZa.CoreAssets.AppFramework.Mvvm;

@@ -1,4 +1,4 @@
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using FluentValidation;
 
 using SimpleInjector;
@@ -20,7 +20,6 @@ using MeldaZa.Products.Wall.ViewModels.Core.API;
 using CoreUtilities;
 using Helpers;
 using kx;
-using LoadCases2;
 using SchemaAndOptions;
 using Validation2;
 using Views2;

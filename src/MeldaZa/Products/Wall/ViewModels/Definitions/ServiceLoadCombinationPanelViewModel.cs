@@ -1,9 +1,8 @@
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using CoreUtilities;
-using LoadCases2;
 using SchemaAndOptions;
 using Services2;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;

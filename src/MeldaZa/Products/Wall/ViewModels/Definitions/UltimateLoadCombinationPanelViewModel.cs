@@ -1,14 +1,13 @@
 #nullable enable
 
 using System;
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using CoreUtilities;
 using kx;
-using LoadCases2;
 using SchemaAndOptions;
 using Services2;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;

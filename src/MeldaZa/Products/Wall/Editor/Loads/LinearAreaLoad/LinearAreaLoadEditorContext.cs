@@ -1,7 +1,6 @@
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using EditorSupport;
 using ViewportState;
-using LoadCases2;
 using LinearAreaLoads;
 using cb;
 using Gui.Wall.Selection;

@@ -24,7 +24,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.LinearLoad
 	using Model.Entities;
 	using Model.Entities.Assignments;
 	using global::ViewportState;
-	using global::Wall.LoadCases3;
+	using global::LoadCaseSelection;
 
 	/// <summary>
 	/// Edits the uniform line load of the selected linear objects for the selected load case. A
@@ -672,7 +672,7 @@ namespace LinearLoadEditing
 	using MeldaZa.Products.Wall.Editor.Loads.LinearLoad;
 	using EditorSupport;
 	using ViewportState;
-	using Wall.LoadCases3;
+	using LoadCaseSelection;
 
 	internal sealed class LinearLoadContext : LinearLoadEditorContext, INotifyPropertyChanged, ILinearLoadValidatable, ILinearLoadEditor
 	{

@@ -1,4 +1,4 @@
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using UndoAction = MeldaZa.CoreAssets.GUI.Framework.UndoRedo.UndoAction;
 using EditorSupport;
 using FluentValidation.Results;
-using LoadCases2;
 using PointLoadContexts;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Definitions;

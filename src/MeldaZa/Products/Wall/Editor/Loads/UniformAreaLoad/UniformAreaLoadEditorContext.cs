@@ -1,4 +1,4 @@
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -6,13 +6,13 @@ using Telerik.Windows.Controls;
 using App.Diagrams;
 using EditorSupport;
 
-namespace LoadCases2
+namespace LoadCaseSelection
 {
     /// <summary>
     /// Tracks the selected load case and the commands that step through the model's load case list
     /// in order.
     /// </summary>
-    internal sealed class LoadCaseSelectionViewModel : NotifyPropertyChangedObjectBase, global::Wall.LoadCases3.LoadsContext2
+    internal sealed class LoadCaseSelectionViewModel : NotifyPropertyChangedObjectBase, LoadsContext2
     {
         #region PropertiesNotActedOn
 

@@ -2,7 +2,7 @@ using System;
 
 using App.Diagrams;
 
-namespace Wall.LoadCases3
+namespace LoadCaseSelection
 {
     /// <summary>
     /// Holds the selected load case, the modified and visited flags, and the navigation commands.
