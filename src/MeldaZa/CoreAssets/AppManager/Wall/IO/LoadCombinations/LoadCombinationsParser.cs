@@ -1,7 +1,6 @@
 using App.WallModelValidation;
 using FluentValidation;
 using FluentValidation.Results;
-using LoadCombinations2;
 using LoadCombinationSupport;
 using Parsing;
 using MeldaZa.CoreAssets.AppManager.Wall.IO.Common;

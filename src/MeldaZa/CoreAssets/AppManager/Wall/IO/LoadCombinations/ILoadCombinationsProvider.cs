@@ -1,4 +1,4 @@
-namespace LoadCombinations2
+namespace MeldaZa.CoreAssets.AppManager.Wall.IO.LoadCombinations
 {
     internal interface ILoadCombinationsProvider
     {
