@@ -13,7 +13,6 @@ using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Units;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using UnitFormatting;
-using Validation3;
 
 namespace StiffenerEditing
 {

@@ -1,5 +1,4 @@
 using MeldaZa.CoreAssets.Units.Formatters;
-using Validation3;
 
 namespace UnitFormatting
 {

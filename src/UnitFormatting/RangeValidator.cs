@@ -3,7 +3,6 @@ using System.Globalization;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Units.Formatters;
-using Validation3;
 
 namespace UnitFormatting
 {

@@ -9,7 +9,6 @@ namespace MeldaZa.CoreAssets.Units.UnitSets
     using Infrastructure.Extensions;
     using UnitFormatting;
     using UnitSetTypes;
-    using Validation3;
 
     /// <summary>
     /// Provides support for associating unit sets with specific units and defining the types and degrees of precision and formatting that are appropriate for the properties that those unit sets define. Provides support also for easily determining the default formatting for a specific unit set unit.

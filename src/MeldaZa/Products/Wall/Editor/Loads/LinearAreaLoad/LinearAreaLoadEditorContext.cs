@@ -4,7 +4,6 @@ using ViewportState;
 using LinearAreaLoads;
 using cb;
 using Gui.Wall.Selection;
-using Validation3;
 using Conversions;
 using PlateDesign;
 using UnitFormatting;

@@ -143,7 +143,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core
             throw new System.ArgumentException("No definitions are known for the label property '" + propertyName + "'.", nameof(propertyName));
         }
 
-        public static Validation3.RangeCheckResult ValidateRangeValue(this ValueRange interval, double doubleValue)
+        public static UnitFormatting.RangeCheckResult ValidateRangeValue(this ValueRange interval, double doubleValue)
         {
             // The value is remapped before testing, so the bounds apply in the range's own scale.
             doubleValue = interval.RemapExponentialScale(doubleValue);

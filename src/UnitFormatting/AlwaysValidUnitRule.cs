@@ -1,7 +1,6 @@
-namespace Validation3
+namespace UnitFormatting
 {
     using MeldaZa.CoreAssets.Units.Formatters;
-    using UnitFormatting;
 
     /// <summary>
     /// A rule that accepts every value.

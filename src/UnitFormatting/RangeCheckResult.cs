@@ -1,4 +1,4 @@
-namespace Validation3
+namespace UnitFormatting
 {
     /// <summary>
     /// Represent the result of a <see cref="IFormattedValueFactory.FormatValue"/> operation.
