@@ -6,7 +6,7 @@ namespace ViewportState
 {
     /// <summary>
     /// A viewport showing the model editor: its editor control, editing context and renderer
-    /// (implemented by the model editor viewports and ViewportHost2.ResultsViewport).
+    /// (implemented by the model editor viewports and ResultsViewport).
     /// </summary>
     internal interface EditorViewport2
     {

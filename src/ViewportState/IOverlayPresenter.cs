@@ -6,7 +6,7 @@ namespace ViewportState
 {
     /// <summary>
     /// A message with an optional button shown over a viewport (implemented by
-    /// ViewportHost2.OverlayPresenter).
+    /// OverlayPresenter).
     /// </summary>
     internal interface IOverlayPresenter
     {

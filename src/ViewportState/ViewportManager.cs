@@ -5,7 +5,6 @@ using jo;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor;
 using MeldaZa.Products.Wall.Viewports.API;
 using Telerik.Windows.Controls;
-using ViewportHost2;
 
 namespace ViewportState
 {

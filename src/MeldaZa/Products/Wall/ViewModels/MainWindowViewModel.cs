@@ -50,7 +50,6 @@ using ViewportState;
 using Wall.SettingsPanels;
 using WallDefinitions;
 using WallInfrastructure;
-using ViewportHost2;
 using hq;
 using Services2;
 using jo;

@@ -14,7 +14,6 @@ using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.Products.Wall.Services;
 using MeldaZa.Products.Wall.Services.Settings;
 using MeldaZa.Products.Wall.Viewports.API;
-using ViewportHost2;
 using MeldaZa.Products.Wall.Viewports.Wpf;
 using MeldaZa.Products.Wall.Viewports.Wpf.Editors;
 using devDept.Eyeshot;

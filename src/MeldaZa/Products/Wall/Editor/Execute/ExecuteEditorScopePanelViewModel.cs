@@ -28,7 +28,7 @@ using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.ViewModels.DisplayOptions;
 using MeldaZa.Products.Wall.Viewports;
 using MeldaZa.Products.Wall.Viewports.API;
-using ViewportHost2;
+using ViewportState;
 using WallAnalysis.Presentation;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.Geometry.Helpers;

@@ -1,5 +1,5 @@
 using System.Windows.Input;
-using ViewportHost2;
+using ViewportState;
 
 namespace MeldaZa.Products.Wall.Editor.Templates
 {

@@ -39,7 +39,7 @@ namespace MeldaZa.Products.Wall.Editor.Templates
     using TemplateResults;
     using TemplatesScope;
     using cx;
-    using ViewportHost2;
+    using ViewportState;
     using WallDefinitions;
     using WallInfrastructure;
 

@@ -28,7 +28,7 @@ using TemplateEngineSupport;
 using App.WallModelValidation;
 using App.UnitDisplay;
 using WallInfrastructure;
-using ViewportHost2;
+using ViewportState;
 
 namespace MeldaZa.Products.Wall.ViewModels.Templates
 {

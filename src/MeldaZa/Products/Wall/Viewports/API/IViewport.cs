@@ -3,7 +3,7 @@ using System;
 using MeldaZa.Products.Wall.Core.Services;
 
 using MeldaZa.CoreAssets.Wall.Core.Core;
-using ViewportHost2;
+using ViewportState;
 using MeldaZa.Products.Wall.ViewModels.DisplayOptions;
 using MeldaZa.Products.Wall.ViewModels;
 using MeldaZa.Products.Wall.Services;

@@ -1,7 +1,7 @@
 using App.Diagrams;
 using CustomEntities;
 using EditorSupport;
-using ViewportHost2;
+using ViewportState;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;

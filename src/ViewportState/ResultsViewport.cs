@@ -1,7 +1,6 @@
 using EditorSupport;
 using App.Diagrams;
 using CustomEntities;
-using ViewportState;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine;
 using MeldaZa.Products.Wall.Services;
@@ -12,7 +11,7 @@ using MeldaZa.CoreAssets.GUI.Framework.UndoRedo;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor;
 
-namespace ViewportHost2
+namespace ViewportState
 {
     /// <summary>
     /// Results view that owns its own model store, snapping cache, geometry, analysis tracker,

@@ -1,7 +1,6 @@
-namespace ViewportHost2
+namespace ViewportState
 {
     using EditorSupport;
-    using ViewportState;
 
     using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
     using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;

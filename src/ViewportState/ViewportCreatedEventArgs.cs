@@ -1,6 +1,6 @@
 using MeldaZa.Products.Wall.Viewports.API;
 
-namespace ViewportHost2
+namespace ViewportState
 {
     /// <summary>
     /// Carries the viewport that has just been created.

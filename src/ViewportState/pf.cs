@@ -1,7 +1,6 @@
 using System.Threading;
-using ViewportState;
 
-namespace ViewportHost2
+namespace ViewportState
 {
     /// <summary>
     /// Base of the viewports: the state the viewports manager keeps per viewport (host pane, scope

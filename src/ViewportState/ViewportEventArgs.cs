@@ -2,7 +2,7 @@ using System;
 
 using MeldaZa.Products.Wall.Viewports.API;
 
-namespace ViewportHost2
+namespace ViewportState
 {
     /// <summary>
     /// Base for viewport event data. The viewport is not null-checked, so it may be null.

@@ -2,7 +2,7 @@ using System;
 using Telerik.Windows.Controls;
 using MeldaZa.Products.Wall.Viewports.API;
 
-namespace ViewportHost2
+namespace ViewportState
 {
     /// <summary>
     /// Two viewports shown together in one split container. All three references are required and

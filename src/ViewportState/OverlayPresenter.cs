@@ -5,10 +5,9 @@ using MeldaZa.Products.Wall.Viewports.API;
 using System.Windows;
 using Panels;
 using WallInfrastructure;
-using ViewportState;
 using Services2;
 
-namespace ViewportHost2
+namespace ViewportState
 {
     /// <summary>
     /// Overlay view model. It holds a message and an action button, and the button command is

@@ -1,4 +1,4 @@
-namespace ViewportHost2
+namespace ViewportState
 {
     internal enum ViewportType
     {

@@ -4,13 +4,12 @@ using System.Windows.Media;
 using Telerik.Windows.Controls;
 using System.Windows.Controls;
 using Telerik.Windows.Controls.Docking;
-using ViewportState;
 using MeldaZa.Products.Wall.Viewports;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
 using Telerik.Windows.Controls.Animation;
 
-namespace ViewportHost2
+namespace ViewportState
 {
     /// <summary>
     /// Wraps a RadPane. A border around a grid holds the viewport content with the overlay on top,

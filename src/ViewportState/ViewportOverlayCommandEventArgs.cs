@@ -1,6 +1,6 @@
 using MeldaZa.Products.Wall.Viewports.API;
 
-namespace ViewportHost2
+namespace ViewportState
 {
     /// <summary>
     /// Carries the viewport whose overlay command ran.
