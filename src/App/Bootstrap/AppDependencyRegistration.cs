@@ -14,7 +14,6 @@ using ConcreteValidation;
 using ContourViews;
 using Data.Validation;
 using Validation2;
-using Views2;
 using DiagramKinds;
 using DraftingSettingsViewModels;
 using DraftingSettingsViews;
@@ -362,7 +361,7 @@ namespace App.Bootstrap
             SetActivationMode<IReinforcementDefinitionPanel, ReinforcementPanelViewModel>();
             SetViewFor<IReinforcementPanel, ReinforcementPanelView>();
             SetActivationMode<IStiffenerCrackingCoefficientPanel, StiffenerCrackingCoefficientPanelViewModel>();
-            SetViewFor<Views2.StiffenerCrackingCoefficientPanel, StiffenerCrackingCoefficientPanelView>();
+            SetViewFor<StiffenerCrackingCoefficientPanel, StiffenerCrackingCoefficientPanelView>();
             SetActivationMode<ISupportsPanel, SupportsPanelViewModel>();
             SetViewFor<ISupportsPanelView, SupportsPanelView>();
             SetActivationMode<ISpringDefinitionPanel, SpringPanelViewModel>();

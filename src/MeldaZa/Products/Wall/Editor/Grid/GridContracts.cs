@@ -12,21 +12,21 @@ namespace MeldaZa.Products.Wall.Editor.Grid
     /// <summary>
     /// The contract the program registers GridLinesEditorHorizontalView under.
     /// </summary>
-    internal interface IGridLinesEditorHorizontalView : Views2.IDefinitionView
+    internal interface IGridLinesEditorHorizontalView : MeldaZa.Products.Wall.Views.Definitions.IDefinitionView
     {
     }
 
     /// <summary>
     /// The contract the program registers GridLinesEditorVerticalView under.
     /// </summary>
-    internal interface IGridLinesEditorVerticalView : Views2.IDefinitionView
+    internal interface IGridLinesEditorVerticalView : MeldaZa.Products.Wall.Views.Definitions.IDefinitionView
     {
     }
 
     /// <summary>
     /// The grid line table view of either direction.
     /// </summary>
-    internal interface IGridLinesEditorView : Views2.IDefinitionView
+    internal interface IGridLinesEditorView : MeldaZa.Products.Wall.Views.Definitions.IDefinitionView
     {
     }
 

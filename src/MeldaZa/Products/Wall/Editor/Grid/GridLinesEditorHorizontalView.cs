@@ -1,4 +1,4 @@
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 using VisualTree;
 using WallInfrastructure;
 

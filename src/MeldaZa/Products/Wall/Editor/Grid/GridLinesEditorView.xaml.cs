@@ -7,7 +7,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
     public partial class GridLinesEditorView : BaseView,
         global::VisualTree.IDockLayoutHost,
         global::WallInfrastructure.IPanelView,
-        global::Views2.IDefinitionView,
+        global::MeldaZa.Products.Wall.Views.Definitions.IDefinitionView,
         global::GridSizing.IColumnSizing
     {
         public GridLinesEditorView()

@@ -34,7 +34,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid
    /// filtered by IsHorizontal, so horizontal and vertical panels share one source list.
    /// </summary>
    internal abstract class GridLinesEditorViewModelBase<TView> : DefinitionViewModelBase<GridLineModel, TView>, IWallGridScopeContainer<TView>
-        where TView : class, Views2.IDefinitionView
+        where TView : class, MeldaZa.Products.Wall.Views.Definitions.IDefinitionView
     {
         #region Fields
 

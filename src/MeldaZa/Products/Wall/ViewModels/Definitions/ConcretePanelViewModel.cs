@@ -11,9 +11,9 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
     using CollectionItemChangedEventArgs =
         MeldaZa.CoreAssets.GUI.Framework.Collections.CollectionItemChangedEventArgs;
 
-    internal sealed class ConcretePanelViewModel : DefinitionViewModelBase<ConcreteDefinitionModel, Views2.ConcretePanelView2>,
+    internal sealed class ConcretePanelViewModel : DefinitionViewModelBase<ConcreteDefinitionModel, MeldaZa.Products.Wall.Views.Definitions.ConcretePanelView2>,
         System.ComponentModel.INotifyPropertyChanged,
-        WallInfrastructure.IViewHost<Views2.ConcretePanelView2>,
+        WallInfrastructure.IViewHost<MeldaZa.Products.Wall.Views.Definitions.ConcretePanelView2>,
         MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel,
         Validation2.IDefinitionPanel,
         Validation2.IConcretePanel
@@ -23,7 +23,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
         private readonly kx.ConcreteDefinitionValidator concreteValidator;
 
         public ConcretePanelViewModel(
-            Lazy<Views2.ConcretePanelView2> view,
+            Lazy<MeldaZa.Products.Wall.Views.Definitions.ConcretePanelView2> view,
             Services2.IServiceContainer services,
             IDefinitionsContext definitionsContext,
             IWallLimits wallLimits,

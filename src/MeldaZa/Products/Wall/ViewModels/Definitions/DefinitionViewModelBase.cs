@@ -13,7 +13,7 @@ using Helpers;
 using Panels;
 using Services2;
 using Validation2;
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 using WallUnitsModel;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 using MeldaZa.Products.Wall.Model;

@@ -21,7 +21,7 @@ using MeldaZa.Products.Wall.ViewModels.Core.API;
 using MeldaZa.Products.Wall.ViewModels.Dto;
 using Telerik.Windows.Controls;
 using Validation2;
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions {
     internal sealed class DefinitionsWindowViewModel : TreeWindowViewModelBase<IDefinitionsView>, DefinitionsViewModel {

@@ -22,7 +22,7 @@ using Helpers;
 using kx;
 using SchemaAndOptions;
 using Validation2;
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 using WallInfrastructure;
 
 using System;

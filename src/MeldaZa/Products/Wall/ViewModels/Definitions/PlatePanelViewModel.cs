@@ -11,7 +11,7 @@ using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 using kx;
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions
 {

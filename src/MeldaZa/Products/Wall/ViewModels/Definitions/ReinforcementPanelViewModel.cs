@@ -13,7 +13,7 @@ using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using Validation2;
 using kx;
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 using Strings = CoreAssets.Localizer.Strings;
 
 /// <summary>

@@ -14,8 +14,8 @@ using SchemaAndOptions;
 using Services2;
 using Validation2;
 using kx;
-using Views2;
-using Lazy = System.Lazy<Views2.StiffenerCrackingCoefficientPanel>;
+using MeldaZa.Products.Wall.Views.Definitions;
+using Lazy = System.Lazy<MeldaZa.Products.Wall.Views.Definitions.StiffenerCrackingCoefficientPanel>;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions;
 

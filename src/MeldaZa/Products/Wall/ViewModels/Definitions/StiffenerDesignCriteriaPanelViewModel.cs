@@ -15,8 +15,8 @@ using CoreUtilities;
 using SchemaAndOptions;
 using Services2;
 using Validation2;
-using Views2;
-using Lazy = System.Lazy<Views2.StiffenerDesignCriteriaPanelView2>;
+using MeldaZa.Products.Wall.Views.Definitions;
+using Lazy = System.Lazy<MeldaZa.Products.Wall.Views.Definitions.StiffenerDesignCriteriaPanelView2>;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions;
 

@@ -26,7 +26,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
 	/// round and one rectangular definition, and every round one needs design criteria with a
 	/// circular reinforcement layout.
 	/// </summary>
-	internal sealed class StiffenerPanelViewModel : DefinitionViewModelBase<StiffenerDefinitionModel, Views2.StiffenerPanelView2>, IProjectDataPanel, IPanelLifecycle {
+	internal sealed class StiffenerPanelViewModel : DefinitionViewModelBase<StiffenerDefinitionModel, MeldaZa.Products.Wall.Views.Definitions.StiffenerPanelView2>, IProjectDataPanel, IPanelLifecycle {
 		private readonly IWallLimits wallLimits;
 		private readonly IStiffenerDefinitionValidator validator;
 
@@ -44,7 +44,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
 		public IDefinitionsContext DefinitionsContext { get; }
 		public StiffenerFormViewModel FormViewModel { get; private set; }
 
-		public StiffenerPanelViewModel(Lazy<Views2.StiffenerPanelView2> view, Services2.IServiceContainer services, IDefinitionsContext definitionsContext, IWallLimits wallLimits, IStiffenerDefinitionValidator validator)
+		public StiffenerPanelViewModel(Lazy<MeldaZa.Products.Wall.Views.Definitions.StiffenerPanelView2> view, Services2.IServiceContainer services, IDefinitionsContext definitionsContext, IWallLimits wallLimits, IStiffenerDefinitionValidator validator)
 			: base(Strings.StringStiffeners, view, services, definitionsContext)
 		{
 			DefinitionsContext = definitionsContext;
@@ -58,7 +58,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
 		protected override Func<WallModel, IObservableCollection<StiffenerDefinitionModel>> ItemsSelector { get; } =
 			model => model.StiffenerDefinitions;
 
-		protected override void OnViewInitialized(Views2.StiffenerPanelView2 view)
+		protected override void OnViewInitialized(MeldaZa.Products.Wall.Views.Definitions.StiffenerPanelView2 view)
 		{
 			base.OnViewInitialized(view);
 

@@ -2,7 +2,7 @@ using Validation2;
 using Services2;
 using kx;
 using SchemaAndOptions;
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 using CoreUtilities;
 using System;
 using System.Linq;

@@ -25,7 +25,7 @@ using MeldaZa.Products.Wall.ViewModels.Core.API;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Data;
 using Validation2;
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions
 {

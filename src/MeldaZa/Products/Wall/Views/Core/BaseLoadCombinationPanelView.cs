@@ -16,7 +16,7 @@ using WallInfrastructure;
 
 namespace MeldaZa.Products.Wall.Views.Core
 {
-    public class BaseLoadCombinationPanelView : BaseView, IDockLayoutHost, IPanelView, Views2.IDefinitionView
+    public class BaseLoadCombinationPanelView : BaseView, IDockLayoutHost, IPanelView, MeldaZa.Products.Wall.Views.Definitions.IDefinitionView
     {
         private readonly List<GridViewColumn> loadCaseColumns = new List<GridViewColumn>();
 

@@ -1,7 +1,7 @@
 using MeldaZa.CoreAssets.GUI.DesktopControls.Grid;
 using WallInfrastructure;
 
-namespace Views2
+namespace MeldaZa.Products.Wall.Views.Definitions
 {
     /// <summary>
     /// A definitions panel view: the grid its view model edits the definitions in.

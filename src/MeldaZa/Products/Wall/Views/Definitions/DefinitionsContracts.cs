@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 using WallInfrastructure;
 
 namespace MeldaZa.Products.Wall

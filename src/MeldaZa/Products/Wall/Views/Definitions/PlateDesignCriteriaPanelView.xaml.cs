@@ -5,7 +5,6 @@ using MeldaZa.Products.Wall.Views.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Grid;
 using VisualTree;
 using WallInfrastructure;
-using Views2;
 using Color = System.Windows.Media.Color;
 namespace MeldaZa.Products.Wall.Views.Definitions
 {

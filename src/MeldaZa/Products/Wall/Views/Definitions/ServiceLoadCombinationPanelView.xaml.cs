@@ -8,7 +8,6 @@ using Color = System.Windows.Media.Color;
 using System.Reactive.Linq;
 using VisualTree;
 using WallInfrastructure;
-using Views2;
 namespace MeldaZa.Products.Wall.Views.Definitions
 {
 	/// <summary>

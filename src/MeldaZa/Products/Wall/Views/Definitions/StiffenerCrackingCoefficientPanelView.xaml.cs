@@ -5,14 +5,13 @@ using MeldaZa.Products.Wall.Views.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Grid;
 using VisualTree;
 using WallInfrastructure;
-using Views2;
 using Color = System.Windows.Media.Color;
 namespace MeldaZa.Products.Wall.Views.Definitions
 {
 	/// <summary>
 	///     Interaction logic for StiffenerCrackingCoefficientPanelView.xaml
 	/// </summary>
-	public sealed partial class StiffenerCrackingCoefficientPanelView : BaseDefinitionView, IDockLayoutHost, IPanelView, IDefinitionView, Views2.StiffenerCrackingCoefficientPanel
+	public sealed partial class StiffenerCrackingCoefficientPanelView : BaseDefinitionView, IDockLayoutHost, IPanelView, IDefinitionView, StiffenerCrackingCoefficientPanel
 	{
 		#region Constructors
 

@@ -2,7 +2,6 @@ using MeldaZa.Products.Wall.Views.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Grid;
 using VisualTree;
 using WallInfrastructure;
-using Views2;
 namespace MeldaZa.Products.Wall.Views.Definitions
 {
 	/// <summary>

@@ -10,7 +10,7 @@ using az;
 using Forms;
 using kg;
 using Validation2;
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 using WallUnitsModel;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions.Forms
