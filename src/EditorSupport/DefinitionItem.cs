@@ -1,4 +1,3 @@
-using Validation2;
 
 namespace EditorSupport
 {

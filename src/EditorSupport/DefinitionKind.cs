@@ -1,4 +1,4 @@
-namespace Validation2
+namespace EditorSupport
 {
     /// <summary>
     /// The panels of the definitions window.

@@ -2,7 +2,7 @@ using System.ComponentModel;
 using Services2;
 using MeldaZa.Products.Wall.Editor.Grid;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
-using Validation2;
+using MeldaZa.Products.Wall.ViewModels.Definitions;
 using WallInfrastructure;
 
 namespace GridLinesEditorViewModels

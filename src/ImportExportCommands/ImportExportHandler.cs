@@ -8,7 +8,6 @@ using App.Diagrams;
 using CustomEntities;
 using EditorSupport;
 using Services2;
-using Validation2;
 
 namespace ImportExportCommands
 {

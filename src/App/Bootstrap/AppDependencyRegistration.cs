@@ -13,7 +13,6 @@ using CommandlineSupport;
 using ConcreteValidation;
 using ContourViews;
 using Data.Validation;
-using Validation2;
 using DiagramKinds;
 using DraftingSettingsViewModels;
 using DraftingSettingsViews;

@@ -53,7 +53,6 @@ using WallInfrastructure;
 using hq;
 using Services2;
 using jo;
-using Validation2;
 using MainShell;
 
 namespace MeldaZa.Products.Wall.ViewModels

@@ -34,7 +34,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
-using Validation2;
 using PolygonType = MeldaZa.CoreAssets.AppManager.Wall.StorageModel.PolygonType;
 
 namespace MeldaZa.Products.Wall.Editor.Plates

@@ -610,12 +610,12 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
 
         private void OnGoToDefinitionsSupport(object parameter)
         {
-            ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(new DefinitionItem(Validation2.DefinitionKind.Support, SelectedSupportDefinition));
+            ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(new DefinitionItem(DefinitionKind.Support, SelectedSupportDefinition));
         }
 
         private void OnGoToDefinitionsSpring(object parameter)
         {
-            ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(new DefinitionItem(Validation2.DefinitionKind.Spring, SelectedSpringDefinition));
+            ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(new DefinitionItem(DefinitionKind.Spring, SelectedSpringDefinition));
         }
 
         private bool CanExecuteClearSprings(object parameter)

@@ -15,8 +15,8 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
         System.ComponentModel.INotifyPropertyChanged,
         WallInfrastructure.IViewHost<MeldaZa.Products.Wall.Views.Definitions.ConcretePanelView2>,
         MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel,
-        Validation2.IDefinitionPanel,
-        Validation2.IConcretePanel
+        IDefinitionPanel,
+        IConcretePanel
     {
         private readonly IDefinitionsContext definitionsContext;
         private readonly IWallLimits definitionsLimits;

@@ -12,7 +12,6 @@ using EditorSupport;
 using Helpers;
 using Panels;
 using Services2;
-using Validation2;
 using MeldaZa.Products.Wall.Views.Definitions;
 using WallUnitsModel;
 using MeldaZa.Products.Wall.ViewModels.Core.API;

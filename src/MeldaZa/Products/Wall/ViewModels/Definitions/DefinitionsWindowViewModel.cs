@@ -20,7 +20,6 @@ using MeldaZa.Products.Wall.ViewModels.Core;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 using MeldaZa.Products.Wall.ViewModels.Dto;
 using Telerik.Windows.Controls;
-using Validation2;
 using MeldaZa.Products.Wall.Views.Definitions;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Validation2
+namespace MeldaZa.Products.Wall.ViewModels.Definitions
 {
     /// <summary>
     /// A panel of the definitions window; it asks the window to check the panels' validity again.

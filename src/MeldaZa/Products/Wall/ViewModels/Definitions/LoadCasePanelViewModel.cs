@@ -21,7 +21,6 @@ using CoreUtilities;
 using Helpers;
 using kx;
 using SchemaAndOptions;
-using Validation2;
 using MeldaZa.Products.Wall.Views.Definitions;
 using WallInfrastructure;
 

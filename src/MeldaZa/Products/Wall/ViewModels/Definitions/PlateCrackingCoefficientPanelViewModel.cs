@@ -16,7 +16,6 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Model.Validation.API;
-using Validation2;
 using MeldaZa.Products.Wall.Views.Definitions;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions

@@ -11,7 +11,6 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
-using Validation2;
 using kx;
 using MeldaZa.Products.Wall.Views.Definitions;
 using Strings = CoreAssets.Localizer.Strings;

@@ -12,7 +12,6 @@ using MeldaZa.Products.Wall.Model.Validation.API;
 using CoreUtilities;
 using SchemaAndOptions;
 using Services2;
-using Validation2;
 using kx;
 using MeldaZa.Products.Wall.Views.Definitions;
 using Lazy = System.Lazy<MeldaZa.Products.Wall.Views.Definitions.StiffenerCrackingCoefficientPanel>;

@@ -14,7 +14,6 @@ using MeldaZa.Products.Wall.ViewModels.Definitions.Forms;
 using CoreUtilities;
 using SchemaAndOptions;
 using Services2;
-using Validation2;
 using MeldaZa.Products.Wall.Views.Definitions;
 using Lazy = System.Lazy<MeldaZa.Products.Wall.Views.Definitions.StiffenerDesignCriteriaPanelView2>;
 

@@ -1,4 +1,3 @@
-using Validation2;
 using Services2;
 using kx;
 using SchemaAndOptions;

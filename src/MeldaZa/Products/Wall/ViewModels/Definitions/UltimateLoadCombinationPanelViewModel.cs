@@ -24,7 +24,6 @@ using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Data;
-using Validation2;
 using MeldaZa.Products.Wall.Views.Definitions;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions

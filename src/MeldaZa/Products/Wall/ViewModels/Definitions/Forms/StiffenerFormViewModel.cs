@@ -9,7 +9,6 @@ using MeldaZa.Products.Wall.Model.Validation.API;
 using az;
 using Forms;
 using kg;
-using Validation2;
 using MeldaZa.Products.Wall.Views.Definitions;
 using WallUnitsModel;
 

@@ -1,4 +1,4 @@
-namespace Validation2
+namespace MeldaZa.Products.Wall.ViewModels.Definitions
 {
     /// <summary>
     /// The contract the program registers ConcretePanelViewModel under.
