@@ -1,4 +1,3 @@
-using Configuration2;
 using Sptx.Documents;
 using MeldaZa.CoreAssets.DataExchange.SPTX.Serializer;
 

@@ -1,7 +1,7 @@
 using System.IO;
 using System;
 using System.Text;
-using Configuration2;
+using MeldaZa.CoreAssets.DataExchange.SPTX.Serializer;
 using Helpers;
 using Sptx.Documents;
 

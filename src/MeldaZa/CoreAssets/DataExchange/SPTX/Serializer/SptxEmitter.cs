@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Text;
-using Configuration2;
 using Helpers;
 using Sptx.Documents;
 using MeldaZa.CoreAssets.DataExchange.SPTX.Model;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using BlockAttributes;
-using Configuration2;
 using Helpers;
 using Sptx.Documents;
 using MeldaZa.CoreAssets.DataExchange.SPTX.Serializer.Attributes;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
-using Configuration2;
+using MeldaZa.CoreAssets.DataExchange.SPTX.Serializer;
 using MeldaZa.CoreAssets.DataExchange.SPTX.Serializer.Attributes;
 
 namespace MeldaZa.CoreAssets.DataExchange.SPTX.Serializer.Utilities

@@ -9,12 +9,11 @@ using SptxLoading;
 using Sptx.Documents;
 using MeldaZa.CoreAssets.DataExchange.SPTX.Model;
 using MeldaZa.CoreAssets.DataExchange.SPTX.Model.Values;
-using MeldaZa.CoreAssets.DataExchange.SPTX.Serializer;
 using MeldaZa.CoreAssets.DataExchange.SPTX.Serializer.Attributes;
 using MeldaZa.CoreAssets.DataExchange.SPTX.Serializer.Utilities;
 using Validation;
 
-namespace Configuration2
+namespace MeldaZa.CoreAssets.DataExchange.SPTX.Serializer
 {
     /// <summary>
     /// This class deserializes an SPTX block to an object instantiated from a

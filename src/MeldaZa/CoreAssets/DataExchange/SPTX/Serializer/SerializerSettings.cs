@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Configuration2
+namespace MeldaZa.CoreAssets.DataExchange.SPTX.Serializer
 {
     /// <summary>
     /// Helper class which help DynamicDataTypes property or field which be a DynamicDataType 

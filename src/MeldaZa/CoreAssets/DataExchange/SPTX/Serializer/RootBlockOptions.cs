@@ -1,4 +1,4 @@
-namespace Configuration2
+namespace MeldaZa.CoreAssets.DataExchange.SPTX.Serializer
 {
     /// <summary>
     /// SptxDeserialization Options

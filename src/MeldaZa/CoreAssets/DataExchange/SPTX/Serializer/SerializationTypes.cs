@@ -2,7 +2,7 @@ using System;
 using System.Reflection;
 using BlockAttributes;
 
-namespace Configuration2
+namespace MeldaZa.CoreAssets.DataExchange.SPTX.Serializer
 {
     internal static class SerializationTypes
     {
