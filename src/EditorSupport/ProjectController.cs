@@ -6,7 +6,7 @@ using Exceptions;
 using Failures;
 using FileEvents;
 using LegacyImport;
-using Services2;
+using EditorServices;
 using Shell;
 using MeldaZa.CoreAssets.AppManager.Wall.Storage;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;

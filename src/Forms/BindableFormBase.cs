@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Interactivity;
 using Data.Validation;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.Infrastructure.Helpers;
 using WallInfrastructure;
 

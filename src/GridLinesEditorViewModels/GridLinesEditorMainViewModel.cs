@@ -4,7 +4,7 @@ using System.ComponentModel;
 using App.Diagrams;
 using CustomEntities;
 using ImportExportCommands;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
 using MeldaZa.CoreAssets.GUI.Framework.Tools;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;

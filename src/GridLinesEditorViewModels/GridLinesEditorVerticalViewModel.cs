@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using Services2;
+using EditorServices;
 using MeldaZa.Products.Wall.Editor.Grid;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 using MeldaZa.Products.Wall.ViewModels.Definitions;

@@ -1,5 +1,5 @@
 using jo;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Editor.API;

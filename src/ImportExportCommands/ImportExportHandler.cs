@@ -7,7 +7,7 @@ using MeldaZa.CoreAssets.GUI.Framework.Tools;
 using App.Diagrams;
 using CustomEntities;
 using EditorSupport;
-using Services2;
+using EditorServices;
 
 namespace ImportExportCommands
 {

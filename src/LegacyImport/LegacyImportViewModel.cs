@@ -68,7 +68,7 @@ internal sealed class LegacyImportViewModel : ViewModel2<ProjectModel>, INotifyP
 
     public DelegateCommand ExecuteCloseCommand => executeCloseCommand;
 
-    public LegacyImportViewModel(Lazy<ProjectModel> model, Services2.IServiceContainer serviceContainer)
+    public LegacyImportViewModel(Lazy<ProjectModel> model, EditorServices.IServiceContainer serviceContainer)
         : base(model, serviceContainer)
     {
         executeImportCommand = new DelegateCommand(OnExecuteImport);

@@ -12,7 +12,7 @@ using App.Diagrams;
 using EditorSupport;
 using Gui.Wall.Selection;
 using Panels;
-using Services2;
+using EditorServices;
 using Wall.Editor.DisplayOptions;
 using WallInfrastructure;
 

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Controls;
 using EditorSupport;
 using Panels;
-using Services2;
+using EditorServices;
 using MeldaZa.Products.Wall.Viewports.API;
 using Wall.Editor.DisplayOptions;
 using WallInfrastructure;

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using App.Diagrams;
 using EditorSupport;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;

@@ -1,6 +1,6 @@
 using App.Diagrams;
 using jo;
-using Services2;
+using EditorServices;
 using ModelDisplayToolbars;
 using PointLoadContexts;
 using MeldaZa.Products.Wall.Editor.ModelDisplay;

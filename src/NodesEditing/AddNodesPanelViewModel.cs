@@ -28,7 +28,7 @@ namespace NodesEditing
 
         public AddNodesPanelViewModel(
             Lazy<jo.NodesEditor> view,
-            Services2.IServiceContainer services,
+            EditorServices.IServiceContainer services,
             jo.NodesToolbar toolbar,
             DisplayOptionsViewModelFactory2 displayOptionsViewModelFactory, IWallLimits wallLimits)
             : base(view, services)

@@ -4,7 +4,7 @@ using CustomEntities;
 using Data.Validation;
 using EditorSupport;
 using LoadCaseSelection;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.GUI.DesktopControls;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.GUI.Framework;

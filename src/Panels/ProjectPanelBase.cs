@@ -1,5 +1,5 @@
 using System;
-using Services2;
+using EditorServices;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 using WallInfrastructure;
 

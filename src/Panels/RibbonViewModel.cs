@@ -1,5 +1,5 @@
 using System;
-using Services2;
+using EditorServices;
 using WallInfrastructure;
 
 namespace Panels

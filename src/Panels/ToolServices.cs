@@ -1,4 +1,4 @@
-using Services2;
+using EditorServices;
 
 namespace jo
 {

@@ -5,7 +5,7 @@ namespace Panels
     using EditorSupport;
     using FluentValidation;
     using FluentValidation.Results;
-    using Services2;
+    using EditorServices;
     using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
     using MeldaZa.CoreAssets.GUI.Framework.Services;
     using MeldaZa.Products.Wall.Viewports;

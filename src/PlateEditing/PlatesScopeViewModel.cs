@@ -28,7 +28,7 @@ namespace PlateEditing
         private readonly DisplayOptionsPopupViewModel displayOptionsPopup;
         private readonly Telerik.Windows.Controls.DelegateCommand goToNextCategoryCommand;
         private readonly Telerik.Windows.Controls.DelegateCommand goToPreviousCategoryCommand;
-        public PlatesScopeViewModel(System.Lazy<PlatesView> view, Services2.IServiceContainer services, SlabTools.ToolbarControl toolbar, AreaLoadEditorContext areaLoadEditorContext, Gui.Wall.Selection.IValidatable validatable, DisplayOptionsViewModelFactory2 displayOptionsFactory) : base(view, services)
+        public PlatesScopeViewModel(System.Lazy<PlatesView> view, EditorServices.IServiceContainer services, SlabTools.ToolbarControl toolbar, AreaLoadEditorContext areaLoadEditorContext, Gui.Wall.Selection.IValidatable validatable, DisplayOptionsViewModelFactory2 displayOptionsFactory) : base(view, services)
         {
             this.toolbar = toolbar;
             this.areaLoadEditorContext = areaLoadEditorContext;

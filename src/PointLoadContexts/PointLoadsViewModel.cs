@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using App.Diagrams;
 using EditorSupport;
 using Panels;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;

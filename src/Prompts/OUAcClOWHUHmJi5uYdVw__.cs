@@ -9,7 +9,7 @@ using FluentValidation;
 using Panels;
 using Gui.Input;
 using PromptViews;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.Units.Formatters;
 using MeldaZa.CoreAssets.Units.UnitSets;
 using Telerik.Windows.Controls;

@@ -6,7 +6,7 @@ using App.Diagrams;
 using ContourViews;
 using DiagramKinds;
 using jo;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Editor.Results.Contours;
 using MeldaZa.Products.Wall.Editor.Results.Diagrams;

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using App.Diagrams;
 using Panels;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;
 using MeldaZa.Products.Wall.Viewports.API;
 using Wall.Editor.DisplayOptions;

@@ -17,7 +17,7 @@ namespace SelectScopeViewModels
         /// Pushes pending definition changes to the model and redraws every view that shows the
         /// selection; the active editor is used here without a null check.
         /// </summary>
-        public static void RefreshViewports(Services2.IServiceContainer services, SelectStateInvalidator invalidator)
+        public static void RefreshViewports(EditorServices.IServiceContainer services, SelectStateInvalidator invalidator)
         {
             MeldaZa.Products.Wall.Viewports.API.IModelEditorViewport activeEditor = services.Viewports.ActiveEditor;
             // Returns whether the change assigned something, which decides if the full renderer

@@ -23,7 +23,7 @@ namespace SelectScopeViewModels
         private readonly Wall.Editor.MoveTool.ISelectionCommands toolbar;
         private readonly ISelectScopeDisplayOptions displayOptions;
         private readonly App.Restraints.Editors.RestraintsEditorContext restraintsEditorContext;
-        public SelectToolViewModel(Lazy<SelectToolView> view, Services2.IServiceContainer services, Wall.Editor.MoveTool.ISelectionCommands toolbar, ISelectScopeDisplayOptions displayOptions, PointLoadContexts.ILoadValidator loadValidator, LinearLoadEditing.ILinearLoadValidatable linearLoadValidatable, App.Restraints.Editors.RestraintsEditionService restraintsEditionService, SelectStateInvalidator selectStateInvalidator, App.Diagrams.AreaLoadEditorContext areaLoadEditorContext, Gui.Wall.Selection.IValidatable areaLoadValidatable, App.Restraints.Editors.RestraintsEditorContext restraintsEditorContext) : base(view, services)
+        public SelectToolViewModel(Lazy<SelectToolView> view, EditorServices.IServiceContainer services, Wall.Editor.MoveTool.ISelectionCommands toolbar, ISelectScopeDisplayOptions displayOptions, PointLoadContexts.ILoadValidator loadValidator, LinearLoadEditing.ILinearLoadValidatable linearLoadValidatable, App.Restraints.Editors.RestraintsEditionService restraintsEditionService, SelectStateInvalidator selectStateInvalidator, App.Diagrams.AreaLoadEditorContext areaLoadEditorContext, Gui.Wall.Selection.IValidatable areaLoadValidatable, App.Restraints.Editors.RestraintsEditorContext restraintsEditorContext) : base(view, services)
         {
             this.loadValidator = loadValidator;
             this.linearLoadValidatable = linearLoadValidatable;

@@ -8,7 +8,7 @@ using MainShell;
 using LoadCombinationExport;
 using System.IO;
 using EditorSupport;
-using Services2;
+using EditorServices;
 using jo;
 using System.Windows.Threading;
 using System.ComponentModel;

@@ -4,7 +4,7 @@ using EditorSupport;
 using MeldaZa.CoreAssets.GUI.Framework.Collections;
 using MeldaZa.Products.Wall.ViewModels.Dto;
 using Panels;
-using Services2;
+using EditorServices;
 using Shell;
 using ShellContracts;
 using Telerik.Windows.Controls;

@@ -6,7 +6,7 @@ using App.Diagrams;
 using App.Restraints.Editors;
 using LinearLoadEditing;
 using Palettes;
-using Services2;
+using EditorServices;
 using StiffenerTools;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;

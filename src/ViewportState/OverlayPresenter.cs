@@ -5,7 +5,7 @@ using MeldaZa.Products.Wall.Viewports.API;
 using System.Windows;
 using Panels;
 using WallInfrastructure;
-using Services2;
+using EditorServices;
 
 namespace ViewportState
 {

@@ -29,7 +29,7 @@ namespace App.AreaLoadEditing
 
         public UniformAreaLoadPropertiesViewModel(
             Lazy<IAssignUniformAreaLoadPopup> view,
-            Services2.IServiceContainer services,
+            EditorServices.IServiceContainer services,
             UniformAreaLoadSettings pointLoadContext,
             DisplayOptionsViewModelFactory2 displayOptionsViewModelFactory)
             : base(view, services)

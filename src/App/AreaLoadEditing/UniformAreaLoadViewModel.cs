@@ -1,6 +1,6 @@
 namespace App.AreaLoadEditing {
     using WallInfrastructure;
-    using Services2;
+    using EditorServices;
     using App.Diagrams;
     using Helpers;
     using System.Windows.Controls;

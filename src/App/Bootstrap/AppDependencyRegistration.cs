@@ -48,7 +48,7 @@ using Reporting.Fonts;
 using RestraintTools;
 using ResultsPanels;
 using SelectScopeViewModels;
-using Services2;
+using EditorServices;
 using Settings;
 using SettingsViews;
 using Shell;

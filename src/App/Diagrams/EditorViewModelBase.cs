@@ -1,7 +1,7 @@
 using EditorSupport;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
-using Services2;
+using EditorServices;
 using WallInfrastructure;
 
 namespace App.Diagrams

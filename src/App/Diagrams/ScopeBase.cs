@@ -12,7 +12,7 @@ namespace App.Diagrams
     internal class ScopeBase<TView> : ViewModel2<TView>, IViewHost<TView>, System.ComponentModel.INotifyPropertyChanged, IScopeViewModel<TView>, IPanelViewModel where TView : class, IPanelView
     {
         private bool isActive;
-        public ScopeBase(System.Lazy<TView> view, Services2.IServiceContainer services) : base(view, services) { }
+        public ScopeBase(System.Lazy<TView> view, EditorServices.IServiceContainer services) : base(view, services) { }
         public bool IsActive
         {
             get => isActive;

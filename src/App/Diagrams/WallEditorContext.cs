@@ -8,7 +8,7 @@ using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
 using MeldaZa.CoreAssets.Logger;
 using MeldaZa.Products.Wall.Services;
 using Panels;
-using Services2;
+using EditorServices;
 using EditorSupport;
 using ViewportState;
 using WallValidation;

@@ -12,7 +12,7 @@ using jo;
 
 using LinearAreaLoads;
 
-using Services2;
+using EditorServices;
 
 using Wall.Editor.DisplayOptions;
 

@@ -39,7 +39,7 @@ namespace App.WallReports
 
         private readonly RadObservableCollection<RangeRowViewModel> allRanges = new RadObservableCollection<RangeRowViewModel>();
 
-        public RangesViewModel(Lazy<IRangesView> wrapper, Services2.IServiceContainer validationProvider, bool useInvariantCulture)
+        public RangesViewModel(Lazy<IRangesView> wrapper, EditorServices.IServiceContainer validationProvider, bool useInvariantCulture)
             : base(wrapper, validationProvider) {
 
             EnableBindingValidationErrorsHandling = true;

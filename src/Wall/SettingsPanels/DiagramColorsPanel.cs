@@ -25,7 +25,7 @@ namespace Wall.SettingsPanels
         private Color _shearDiagramFillColor;
         private Color _shearDiagramBoundariesColor;
 
-        public DiagramColorsPanel(Lazy<DiagramsSettingsItem> data, Services2.IServiceContainer editorService) 
+        public DiagramColorsPanel(Lazy<DiagramsSettingsItem> data, EditorServices.IServiceContainer editorService) 
             : base(Strings.StringDiagrams, data, editorService) { }
 
         public Color PositiveDiagramsFillColor

@@ -42,7 +42,7 @@ namespace Wall.SettingsPanels
         private readonly RadObservableCollection<ComboItem<WallCameraType>> _cameraTypes;
         private readonly RadObservableCollection<ComboItem<int>> _labelSizes;
 
-        public GeneralViewSettingsPanel(Lazy<GeneralViewSettingsData> data, Services2.IServiceContainer services)
+        public GeneralViewSettingsPanel(Lazy<GeneralViewSettingsData> data, EditorServices.IServiceContainer services)
             : base(MeldaZa.CoreAssets.Localizer.Strings.StringOptions, data, services)
         {
             _cameraTypes = new RadObservableCollection<ComboItem<WallCameraType>>

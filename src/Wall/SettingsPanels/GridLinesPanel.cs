@@ -162,7 +162,7 @@ namespace Wall.SettingsPanels
             }
         }
 
-        public GridLinesPanel(Lazy<GridLinesSettingsItem> data, Services2.IServiceContainer editorService) : base(Strings.StringGrids, data, editorService)
+        public GridLinesPanel(Lazy<GridLinesSettingsItem> data, EditorServices.IServiceContainer editorService) : base(Strings.StringGrids, data, editorService)
         {
             _allGridLineTypes = new RadObservableCollection<ComboItem<GridLineType>>();
             foreach (GridLineType type in Enum.GetValues(typeof(GridLineType)))

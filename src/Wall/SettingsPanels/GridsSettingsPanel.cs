@@ -36,7 +36,7 @@ namespace Wall.SettingsPanels
         IChangesInfo,
         IGridsSettingsPanel
     {
-        public GridsSettingsPanel(Lazy<GridsSettingsData> data, Services2.IServiceContainer services)
+        public GridsSettingsPanel(Lazy<GridsSettingsData> data, EditorServices.IServiceContainer services)
             : base(MeldaZa.CoreAssets.Localizer.Strings.StringGrids, data, services)
         {
             VerticalLabelOrderAndTypes = new RadObservableCollection<ComboItem<LabelOrderAndType>>(CreateLabelOrderAndTypes());

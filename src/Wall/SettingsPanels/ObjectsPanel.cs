@@ -67,7 +67,7 @@ namespace Wall.SettingsPanels
         public CustomObservableCollection<ComboItem<LinearSupportCrossSize>> AvailableLinearSupportCrossSizes => _availableLinearSupportCrossSizes;
         public CustomObservableCollection<ComboItem<LinearSupportNumberOfCrosses>> AvailableLinearSupportNoOfCrosses => _availableLinearSupportNoOfCrosses;
 
-        public ObjectsPanel(Lazy<ObjectsSettingsItem> data, Services2.IServiceContainer editorService) : base(Strings.StringObjects, data, editorService)
+        public ObjectsPanel(Lazy<ObjectsSettingsItem> data, EditorServices.IServiceContainer editorService) : base(Strings.StringObjects, data, editorService)
         {
         }
 

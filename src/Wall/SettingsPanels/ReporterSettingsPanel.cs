@@ -32,7 +32,7 @@ namespace Wall.SettingsPanels
         private bool _showStructuralGrid;
         private readonly RadObservableCollection<ComboItem<int>> _labelSizes;
 
-        public ReporterSettingsPanel(System.Lazy<ReporterSettingsData> data, Services2.IServiceContainer editorService) : base(MeldaZa.CoreAssets.Localizer.Strings.StringReports, data, editorService)
+        public ReporterSettingsPanel(System.Lazy<ReporterSettingsData> data, EditorServices.IServiceContainer editorService) : base(MeldaZa.CoreAssets.Localizer.Strings.StringReports, data, editorService)
         {
             _labelSizes = CreateLabelSizes();
         }

@@ -14,7 +14,7 @@ namespace Wall.SettingsPanels
     internal abstract class SettingsPanelBase<T> : ProjectPanelBase<T>
         where T : class, IPanelView
     {
-        protected SettingsPanelBase(string title, Lazy<T> data, Services2.IServiceContainer editorService) 
+        protected SettingsPanelBase(string title, Lazy<T> data, EditorServices.IServiceContainer editorService) 
             : base(title, data, editorService) { }
 
         /// <summary>

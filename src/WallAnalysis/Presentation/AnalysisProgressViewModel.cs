@@ -6,7 +6,7 @@ using jo;
 using MeshLoading;
 using Panels;
 using Runtime.Utilities;
-using Services2;
+using EditorServices;
 using WallInfrastructure;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.Solver;

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using App.Diagrams;
 using EditorContracts;
 using EditorSupport;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;
 using MeldaZa.Products.Wall.Editor.Restraints;
 using MeldaZa.Products.Wall.ViewModels;

@@ -1,7 +1,7 @@
 using App.Diagrams;
 using EditorSupport;
 using Palettes;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;

@@ -17,7 +17,7 @@ using Telerik.Windows.Controls;
 using Telerik.Windows.Data;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 using MeldaZa.Products.Wall.ViewModels.Dto;
-using Services2;
+using EditorServices;
 using Panels;
 using WallInfrastructure;
 

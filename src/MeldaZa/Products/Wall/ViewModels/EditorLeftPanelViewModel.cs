@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using jo;
 using Panels;
-using Services2;
+using EditorServices;
 using ShellContracts;
 
 namespace MeldaZa.Products.Wall.ViewModels

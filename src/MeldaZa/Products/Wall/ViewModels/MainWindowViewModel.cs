@@ -51,7 +51,7 @@ using Wall.SettingsPanels;
 using WallDefinitions;
 using WallInfrastructure;
 using hq;
-using Services2;
+using EditorServices;
 using jo;
 using MainShell;
 

@@ -41,7 +41,7 @@ using EditorSupport;
 using ExecuteScopeBindings;
 using Helpers;
 using SchemaAndOptions;
-using Services2;
+using EditorServices;
 using ViewEvents;
 using Wall.Editor.DisplayOptions;
 using WallInfrastructure;

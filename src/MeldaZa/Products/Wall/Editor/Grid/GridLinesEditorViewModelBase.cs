@@ -4,7 +4,7 @@ using CustomEntities;
 using EditorEvents;
 using EditorSupport;
 using PlateDesign;
-using Services2;
+using EditorServices;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;

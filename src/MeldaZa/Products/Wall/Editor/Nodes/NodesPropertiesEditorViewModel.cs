@@ -7,7 +7,7 @@ using EditorSupport;
 using PlateDesign;
 using PointLoadContexts;
 using SelectScopeViewModels;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Editor.Select.Tools;

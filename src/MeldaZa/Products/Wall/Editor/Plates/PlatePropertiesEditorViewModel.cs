@@ -10,7 +10,7 @@ using MathHelpers;
 using PlateEditing;
 using SchemaAndOptions;
 using SelectScopeViewModels;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;

@@ -5,7 +5,7 @@ namespace MeldaZa.Products.Wall.Editor.Project
     using global::Data.Validation;
     using EditorSupport;
     using jo;
-    using Services2;
+    using EditorServices;
     using ProjectScope;
     using WallInfrastructure;
     using global::Wall.Editor.DisplayOptions;

@@ -84,7 +84,7 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
         /// Wires the panel to the restraint writer, the two definition forms and the project and
         /// message-bus events; the event subscriptions made here are never removed in this class.
         /// </summary>
-        public RestraintsPropertiesEditorViewModel(Services2.IServiceContainer services, IRestraintModelWriter restraintsEditorContext, IPanelView view)
+        public RestraintsPropertiesEditorViewModel(EditorServices.IServiceContainer services, IRestraintModelWriter restraintsEditorContext, IPanelView view)
             : base(services, view)
         {
             RestraintsEditorContext = restraintsEditorContext;

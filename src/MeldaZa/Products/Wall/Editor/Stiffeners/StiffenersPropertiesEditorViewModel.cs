@@ -7,7 +7,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
-using Services2;
+using EditorServices;
 using StiffenerEditing;
 
 namespace MeldaZa.Products.Wall.Editor.Stiffeners

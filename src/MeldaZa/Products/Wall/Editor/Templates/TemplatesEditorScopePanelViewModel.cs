@@ -34,7 +34,7 @@ namespace MeldaZa.Products.Wall.Editor.Templates
     using CustomEntities;
     using jo;
     using EditorSupport;
-    using Services2;
+    using EditorServices;
     using TemplateParsing;
     using TemplateResults;
     using TemplatesScope;

@@ -24,7 +24,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
 
         public ConcretePanelViewModel(
             Lazy<MeldaZa.Products.Wall.Views.Definitions.ConcretePanelView2> view,
-            Services2.IServiceContainer services,
+            EditorServices.IServiceContainer services,
             IDefinitionsContext definitionsContext,
             IWallLimits wallLimits,
             kx.ConcreteDefinitionValidator concreteValidator)

@@ -11,7 +11,7 @@ using System.Windows.Data;
 using EditorSupport;
 using Helpers;
 using Panels;
-using Services2;
+using EditorServices;
 using MeldaZa.Products.Wall.Views.Definitions;
 using WallUnitsModel;
 using MeldaZa.Products.Wall.ViewModels.Core.API;

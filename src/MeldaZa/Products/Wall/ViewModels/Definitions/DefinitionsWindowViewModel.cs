@@ -69,7 +69,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
         private bool ShouldShowLoadCasesWarning =>
             this.loadCasesContext.LoadCasesModified && (!this.loadCasesContext.UltimateLoadCombinationsVisited || !this.loadCasesContext.ServiceLoadCombinationsVisited);
 
-        public DefinitionsWindowViewModel(Lazy<IDefinitionsView> view, Services2.IServiceContainer services, EditorService editorService, IDefinitionsContext definitionsContext, LoadsContext2 loadCasesContext,
+        public DefinitionsWindowViewModel(Lazy<IDefinitionsView> view, EditorServices.IServiceContainer services, EditorService editorService, IDefinitionsContext definitionsContext, LoadsContext2 loadCasesContext,
                                           IPanelCommands2 platePanel, IPanelLifecycle stiffenerPanel, IReinforcementDefinitionPanel reinforcementPanel,
                                           IStiffenerCrackingCoefficientPanel stiffenerCrackingCoefficientPanel, IPanelValidation plateDesignCriteriaPanel,ISupportsPanel supportsPanel,
                                           ISpringDefinitionPanel springPanel, IConcretePanel concretePanel, IPanelCommands plateCrackingCoefficientPanel, IDefinitionViewModel loadCasePanel, ICommitableData serviceLoadCombinationPanel,

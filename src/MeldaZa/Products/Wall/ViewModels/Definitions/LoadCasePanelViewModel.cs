@@ -53,7 +53,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
 
         public LoadCasePanelViewModel(
             Lazy<DefinitionEditorArgs> view,
-            Services2.IServiceContainer services,
+            EditorServices.IServiceContainer services,
             IWallLimits wallLimits,
             ILoadCaseValidator validator,
             IDefinitionsContext definitionsContext,

@@ -21,13 +21,13 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
     {
         private readonly IDefinitionsContext definitionsContext;
 
-        public LoadCombinationsHelper(Services2.IServiceContainer services, IDefinitionsContext definitionsContext)
+        public LoadCombinationsHelper(EditorServices.IServiceContainer services, IDefinitionsContext definitionsContext)
         {
             this.Services = services;
             this.definitionsContext = definitionsContext;
         }
 
-        public Services2.IServiceContainer Services { get; }
+        public EditorServices.IServiceContainer Services { get; }
 
         /// <summary>
         /// Returns true only when the list was replaced. On refusal, cancel or exception the list

@@ -3,7 +3,7 @@ using System.Linq;
 using CoreUtilities;
 using kx;
 using SchemaAndOptions;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.GUI.Framework.Collections;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using CoreUtilities;
 using SchemaAndOptions;
-using Services2;
+using EditorServices;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;

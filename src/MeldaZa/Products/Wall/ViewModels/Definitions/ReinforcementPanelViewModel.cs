@@ -5,7 +5,7 @@ using System.Linq;
 using Core.API;
 using CoreUtilities;
 using SchemaAndOptions;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;

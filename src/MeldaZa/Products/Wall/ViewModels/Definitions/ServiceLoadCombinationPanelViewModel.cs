@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CoreUtilities;
 using SchemaAndOptions;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;

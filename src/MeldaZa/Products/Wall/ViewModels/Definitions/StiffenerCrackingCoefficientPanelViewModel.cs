@@ -11,7 +11,7 @@ using MeldaZa.Products.Wall.ViewModels.Core.API;
 using MeldaZa.Products.Wall.Model.Validation.API;
 using CoreUtilities;
 using SchemaAndOptions;
-using Services2;
+using EditorServices;
 using kx;
 using MeldaZa.Products.Wall.Views.Definitions;
 using Lazy = System.Lazy<MeldaZa.Products.Wall.Views.Definitions.StiffenerCrackingCoefficientPanel>;

@@ -13,7 +13,7 @@ using MeldaZa.Products.Wall.ViewModels.Core.API;
 using MeldaZa.Products.Wall.ViewModels.Definitions.Forms;
 using CoreUtilities;
 using SchemaAndOptions;
-using Services2;
+using EditorServices;
 using MeldaZa.Products.Wall.Views.Definitions;
 using Lazy = System.Lazy<MeldaZa.Products.Wall.Views.Definitions.StiffenerDesignCriteriaPanelView2>;
 

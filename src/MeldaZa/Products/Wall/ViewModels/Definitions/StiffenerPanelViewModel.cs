@@ -44,7 +44,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
 		public IDefinitionsContext DefinitionsContext { get; }
 		public StiffenerFormViewModel FormViewModel { get; private set; }
 
-		public StiffenerPanelViewModel(Lazy<MeldaZa.Products.Wall.Views.Definitions.StiffenerPanelView2> view, Services2.IServiceContainer services, IDefinitionsContext definitionsContext, IWallLimits wallLimits, IStiffenerDefinitionValidator validator)
+		public StiffenerPanelViewModel(Lazy<MeldaZa.Products.Wall.Views.Definitions.StiffenerPanelView2> view, EditorServices.IServiceContainer services, IDefinitionsContext definitionsContext, IWallLimits wallLimits, IStiffenerDefinitionValidator validator)
 			: base(Strings.StringStiffeners, view, services, definitionsContext)
 		{
 			DefinitionsContext = definitionsContext;

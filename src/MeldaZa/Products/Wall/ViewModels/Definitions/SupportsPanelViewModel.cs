@@ -1,4 +1,4 @@
-using Services2;
+using EditorServices;
 using kx;
 using SchemaAndOptions;
 using MeldaZa.Products.Wall.Views.Definitions;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using App.Diagrams;
-using Services2;
+using EditorServices;
 using Palettes;
 using Panels;
 using SelectScopeViewModels;

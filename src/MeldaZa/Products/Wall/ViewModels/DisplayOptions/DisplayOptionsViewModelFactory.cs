@@ -1,4 +1,4 @@
-using Services2;
+using EditorServices;
 using MeldaZa.Products.Wall.Views.DisplayOptions;
 using System;
 using Wall.Editor.DisplayOptions;

@@ -1,5 +1,5 @@
 using App.WallReports;
-using Services2;
+using EditorServices;
 using MeldaZa.Products.Wall.Views.Reporting;
 using System;
 

@@ -34,7 +34,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
         
         public EngineeringStartupDefaultsPanelViewModel(
             System.Lazy<SettingsPanelView> view, 
-            Services2.IServiceContainer services, 
+            EditorServices.IServiceContainer services, 
             global::App.UnitDisplay.ApplicationFacade facade)
             : base(MeldaZa.CoreAssets.Localizer.Strings.StringStartupDefaults_CAMEL, view, services)
         {

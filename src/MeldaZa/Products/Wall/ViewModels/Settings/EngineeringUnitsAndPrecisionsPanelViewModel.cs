@@ -37,7 +37,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Settings
         
         public EngineeringUnitsAndPrecisionsPanelViewModel(
             System.Lazy<UnitsPanelView> view, 
-            Services2.IServiceContainer services, 
+            EditorServices.IServiceContainer services, 
             EditorSupport.IUnitConversionService unitsChangeHelper)
             : base(MeldaZa.CoreAssets.Localizer.Strings.StringUnitsPrecisions, view, services)
         {

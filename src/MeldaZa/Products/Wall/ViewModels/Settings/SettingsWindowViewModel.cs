@@ -15,7 +15,7 @@ using CustomEntities;
 using EditorSupport;
 using Wall.SettingsPanels;
 using WallInfrastructure;
-using Services2;
+using EditorServices;
 using WallViews;
 using DelegateCommand = Telerik.Windows.Controls.DelegateCommand;
 

@@ -21,7 +21,7 @@ using FluentValidation.Results;
 using WallDefinitions;
 using EditorSupport;
 using App.WallReports;
-using Services2;
+using EditorServices;
 using TemplatesScope;
 using TemplateResults;
 using TemplateEngineSupport;

@@ -6,7 +6,7 @@ using System.Reactive.Linq;
 using App.UnitDisplay;
 using Helpers;
 using Panels;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.Templates;
 using MeldaZa.CoreAssets.AppManager.Wall.Templates.Storage;

@@ -1,5 +1,5 @@
 using System;
-using Services2;
+using EditorServices;
 using ViewportState;
 using MeldaZa.Products.Wall.Viewports.API;
 

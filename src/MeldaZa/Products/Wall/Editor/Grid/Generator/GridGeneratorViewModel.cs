@@ -9,7 +9,7 @@ using CustomEntities;
 using EditorSupport;
 using GridSpacing;
 using Panels;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;

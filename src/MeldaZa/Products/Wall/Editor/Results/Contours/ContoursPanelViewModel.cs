@@ -6,7 +6,7 @@ using Codes;
 using ContourEngine;
 using ContourViews;
 using EditorSupport;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.AppManager.Wall.Solver.Contours;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;

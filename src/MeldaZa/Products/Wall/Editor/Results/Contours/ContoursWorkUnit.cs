@@ -23,7 +23,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
   /// </summary>
   internal sealed class ContoursWorkUnit : WorkUnit
   {
-    private readonly Services2.IServiceContainer services;
+    private readonly EditorServices.IServiceContainer services;
     private readonly WallEditor editor;
     private readonly ISolverController solverResults;
     private readonly ContourTreeItem treeItem;
@@ -32,7 +32,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
     private readonly IModelEditorViewport viewport;
     private readonly ContourViews.IContourTreeView contourTreeView;
 
-    public ContoursWorkUnit(Services2.IServiceContainer services, WallEditor editor, ISolverController solverResults, ContourTreeItem treeItem, ContoursDrawingParameters parameters, bool force, IModelEditorViewport viewport, ContourViews.IContourTreeView contoursPanelViewModel)
+    public ContoursWorkUnit(EditorServices.IServiceContainer services, WallEditor editor, ISolverController solverResults, ContourTreeItem treeItem, ContoursDrawingParameters parameters, bool force, IModelEditorViewport viewport, ContourViews.IContourTreeView contoursPanelViewModel)
     {
       this.services = services;
       this.editor = editor;

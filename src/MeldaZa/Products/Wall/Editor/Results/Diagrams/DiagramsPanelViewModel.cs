@@ -6,7 +6,7 @@ namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 	using EditorSupport;
 	using global::App.Diagrams;
 	using global::Wall.Editor.DisplayOptions;
-	using Services2;
+	using EditorServices;
 	using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
 	using MeldaZa.CoreAssets.GUI.Framework.Tools;
 	using MeldaZa.CoreAssets.Localizer;

@@ -14,7 +14,7 @@ using ViewportState;
 using WallTools;
 using WallValidation;
 
-namespace Services2
+namespace EditorServices
 {
     /// <summary>
     /// The shared services of the editor (implemented by Panels.EditorContext2).
