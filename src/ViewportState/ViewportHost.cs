@@ -18,7 +18,7 @@ namespace ViewportState
     internal sealed class ViewportHost : NotifyPropertyChangedObjectBase
     {
         #region Private Fields
-        private readonly IOverlayFactory app;
+        private readonly IOverlayFactory overlayFactory;
         private readonly System.Windows.Controls.Border border = new System.Windows.Controls.Border();
         private readonly Grid grid = new Grid();
         private System.Windows.FrameworkElement element;
@@ -34,9 +34,9 @@ namespace ViewportState
         /// <summary>
         /// Private; hosts are built through Create, which prepares the pane first.
         /// </summary>
-        private ViewportHost( RadPane pane, IOverlayFactory app )
+        private ViewportHost( RadPane pane, IOverlayFactory overlayFactory )
         {
-            this.app = app;
+            this.overlayFactory = overlayFactory;
             this.pane = pane ?? throw new System.ArgumentNullException( "pane" );
 
             // Panes may float but may not dock into the document host or be pinned.
@@ -205,7 +205,7 @@ namespace ViewportState
             {
                 grid.Children.Add( _app );
 
-                Overlay = app.CreatePresenter();
+                Overlay = overlayFactory.CreatePresenter();
 
                 element = _app;
 
