@@ -130,7 +130,7 @@ namespace LinearAreaLoads
         {
             if (!e.IsUndoRedo)
             {
-                ((IValidatable)this.LinearAreaLoadContext).ClearFormValues(false);
+                this.LinearAreaLoadContext.ClearFormValues(false);
             }
         }
 
