@@ -103,7 +103,7 @@ namespace App.WallModelValidation
         {
             get
             {
-                return 255;
+                return MeldaZa.CoreAssets.AppManager.Wall.Core.WallGlobalInfo.MaxNumberOfLoadCombinations;
             }
         }
         public int TotalNoOfNodes
