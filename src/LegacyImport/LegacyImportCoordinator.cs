@@ -97,12 +97,11 @@ namespace LegacyImport
             // disposed.
             cancellationTokenSource = new CancellationTokenSource();
             var cancellationSignal = new TokenCancellationSignal(cancellationTokenSource.Token);
-            var fileStream = stream;
             // The same stream is reused for every request; after a first read its position is not
             // reset here.
-            StreamExtensions.TrackLargeStreamForDisposal(fileStream);
+            StreamExtensions.TrackLargeStreamForDisposal(stream);
 
-            var importer = new LegacyModelImporter(logger, fileStream, legacyLoadSettings, cancellationSignal);
+            var importer = new LegacyModelImporter(logger, stream, legacyLoadSettings, cancellationSignal);
             importer.ImportingProgressUpdated += onImporterImportingProgressChanged;
             importer.StartImport();
         }
