@@ -4,7 +4,6 @@ using System.Windows;
 using CadDocument;
 using Panels;
 using WallInfrastructure;
-using LegacyImport2;
 using Telerik.Windows.Controls;
 using MeldaZa.CoreAssets;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
@@ -69,7 +68,7 @@ internal sealed class LegacyImportViewModel : ViewModel2<ProjectModel>, INotifyP
 
     public DelegateCommand ExecuteCloseCommand => executeCloseCommand;
 
-    public LegacyImportViewModel(Lazy<ProjectModel> model, Services2.IServiceContainer serviceContainer)
+    public LegacyImportViewModel(Lazy<ProjectModel> model, EditorServices.IServiceContainer serviceContainer)
         : base(model, serviceContainer)
     {
         executeImportCommand = new DelegateCommand(OnExecuteImport);

@@ -8,12 +8,12 @@ using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
 using MeldaZa.CoreAssets.Logger;
 using MeldaZa.Products.Wall.Services;
 using Panels;
-using Services2;
+using EditorServices;
 using EditorSupport;
 using ViewportState;
 using WallValidation;
 using Data.Validation;
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using jo;
 using WallTools;
 

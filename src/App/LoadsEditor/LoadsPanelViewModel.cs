@@ -10,9 +10,9 @@ using EditorSupport;
 
 using jo;
 
-using LinearAreaLoads2;
+using LinearAreaLoads;
 
-using Services2;
+using EditorServices;
 
 using Wall.Editor.DisplayOptions;
 

@@ -9,7 +9,7 @@ using App.WallReports;
 using CustomEntities;
 using Data.Validation;
 using EditorSupport;
-using Helpers2;
+using Helpers;
 using Panels;
 using Records;
 using Runtime.Utilities;
@@ -50,11 +50,9 @@ using ViewportState;
 using Wall.SettingsPanels;
 using WallDefinitions;
 using WallInfrastructure;
-using ViewportHost2;
 using hq;
-using Services2;
+using EditorServices;
 using jo;
-using Validation2;
 using MainShell;
 
 namespace MeldaZa.Products.Wall.ViewModels

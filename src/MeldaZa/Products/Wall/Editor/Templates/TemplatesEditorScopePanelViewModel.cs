@@ -34,12 +34,12 @@ namespace MeldaZa.Products.Wall.Editor.Templates
     using CustomEntities;
     using jo;
     using EditorSupport;
-    using Services2;
+    using EditorServices;
     using TemplateParsing;
     using TemplateResults;
     using TemplatesScope;
     using cx;
-    using ViewportHost2;
+    using ViewportState;
     using WallDefinitions;
     using WallInfrastructure;
 

@@ -11,20 +11,20 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
     using CollectionItemChangedEventArgs =
         MeldaZa.CoreAssets.GUI.Framework.Collections.CollectionItemChangedEventArgs;
 
-    internal sealed class ConcretePanelViewModel : DefinitionViewModelBase<ConcreteDefinitionModel, Views2.ConcretePanelView2>,
+    internal sealed class ConcretePanelViewModel : DefinitionViewModelBase<ConcreteDefinitionModel, MeldaZa.Products.Wall.Views.Definitions.ConcretePanelView2>,
         System.ComponentModel.INotifyPropertyChanged,
-        WallInfrastructure.IViewHost<Views2.ConcretePanelView2>,
+        WallInfrastructure.IViewHost<MeldaZa.Products.Wall.Views.Definitions.ConcretePanelView2>,
         MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel,
-        Validation2.IDefinitionPanel,
-        Validation2.IConcretePanel
+        IDefinitionPanel,
+        IConcretePanel
     {
         private readonly IDefinitionsContext definitionsContext;
         private readonly IWallLimits definitionsLimits;
         private readonly kx.ConcreteDefinitionValidator concreteValidator;
 
         public ConcretePanelViewModel(
-            Lazy<Views2.ConcretePanelView2> view,
-            Services2.IServiceContainer services,
+            Lazy<MeldaZa.Products.Wall.Views.Definitions.ConcretePanelView2> view,
+            EditorServices.IServiceContainer services,
             IDefinitionsContext definitionsContext,
             IWallLimits wallLimits,
             kx.ConcreteDefinitionValidator concreteValidator)

@@ -1,4 +1,4 @@
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using FluentValidation;
 
 using SimpleInjector;
@@ -18,12 +18,10 @@ using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 
 using CoreUtilities;
-using Helpers2;
+using Helpers;
 using kx;
-using LoadCases2;
 using SchemaAndOptions;
-using Validation2;
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 using WallInfrastructure;
 
 using System;
@@ -55,7 +53,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
 
         public LoadCasePanelViewModel(
             Lazy<DefinitionEditorArgs> view,
-            Services2.IServiceContainer services,
+            EditorServices.IServiceContainer services,
             IWallLimits wallLimits,
             ILoadCaseValidator validator,
             IDefinitionsContext definitionsContext,

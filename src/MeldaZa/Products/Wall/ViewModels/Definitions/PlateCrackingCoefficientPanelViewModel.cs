@@ -3,7 +3,7 @@ using System.Linq;
 using CoreUtilities;
 using kx;
 using SchemaAndOptions;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.GUI.Framework.Collections;
@@ -16,8 +16,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Model.Validation.API;
-using Validation2;
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions
 {

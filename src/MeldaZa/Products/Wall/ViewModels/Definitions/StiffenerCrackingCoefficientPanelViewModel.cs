@@ -11,11 +11,10 @@ using MeldaZa.Products.Wall.ViewModels.Core.API;
 using MeldaZa.Products.Wall.Model.Validation.API;
 using CoreUtilities;
 using SchemaAndOptions;
-using Services2;
-using Validation2;
+using EditorServices;
 using kx;
-using Views2;
-using Lazy = System.Lazy<Views2.StiffenerCrackingCoefficientPanel>;
+using MeldaZa.Products.Wall.Views.Definitions;
+using Lazy = System.Lazy<MeldaZa.Products.Wall.Views.Definitions.StiffenerCrackingCoefficientPanel>;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions;
 

@@ -21,14 +21,14 @@ using FluentValidation.Results;
 using WallDefinitions;
 using EditorSupport;
 using App.WallReports;
-using Services2;
+using EditorServices;
 using TemplatesScope;
 using TemplateResults;
 using TemplateEngineSupport;
-using App.WallModel2;
+using App.WallModelValidation;
 using App.UnitDisplay;
 using WallInfrastructure;
-using ViewportHost2;
+using ViewportState;
 
 namespace MeldaZa.Products.Wall.ViewModels.Templates
 {

@@ -1,11 +1,9 @@
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using EditorSupport;
 using ViewportState;
-using LoadCases2;
-using LinearAreaLoads2;
+using LinearAreaLoads;
 using cb;
 using Gui.Wall.Selection;
-using Validation3;
 using Conversions;
 using PlateDesign;
 using UnitFormatting;

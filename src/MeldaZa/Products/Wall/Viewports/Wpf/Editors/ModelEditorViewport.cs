@@ -1,7 +1,7 @@
 using App.Diagrams;
 using CustomEntities;
 using EditorSupport;
-using ViewportHost2;
+using ViewportState;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
@@ -17,7 +17,7 @@ namespace MeldaZa.Products.Wall.Viewports.Wpf.Editors
     /// renderer are its own, the project, undo manager, snapping cache, geometry and analysis
     /// tracker are the application's.
     /// </summary>
-    internal sealed class ModelEditorViewport : pf, IModelEditorViewport
+    internal sealed class ModelEditorViewport : ViewportBase, IModelEditorViewport
     {
         #region Private Fields
         private readonly EditorContext editorContext;
