@@ -1,6 +1,6 @@
 namespace CursorTools
 {
-    internal class CustomCursorTool : MeldaZa.Products.Wall.Editor.Core.Tools.BaseToolWithCustomCursor, jo.IEditorTool, gq.ICursorProvider
+    internal class CustomCursorTool : MeldaZa.Products.Wall.Editor.Core.Tools.BaseToolWithCustomCursor, jo.IEditorTool, ICursorProvider
 	{
 		public CustomCursorTool(jo.ToolServices iToolInfo) : base(iToolInfo)
         {

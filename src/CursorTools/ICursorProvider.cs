@@ -1,4 +1,4 @@
-namespace gq
+namespace CursorTools
 {
     /// <summary>
     /// Marks the editor tools that show their own mouse cursor over the editor.

@@ -2,7 +2,6 @@ namespace CustomEntities
 {
     using devDept.Eyeshot.Entities;
     using devDept.Geometry;
-    using hx;
     using App.Diagrams;
     using EditorSupport;
     using PointComparison;

@@ -11,7 +11,7 @@ namespace CustomEntities
 
         DynamicDimensionsRendererBase DynamicDimensionsRenderer { get; }
 
-        hx.EditorMessage Grid { get; }
+        MeldaZa.Products.Wall.Viewports.Rendering.EditorMessage Grid { get; }
 
         IRestraintsRenderer RestraintsRenderer { get; }
 

@@ -1,6 +1,5 @@
 namespace CustomEntities
 {
-    using hx;
     using System.Linq;
     using System.Drawing;
     using System.Collections.Generic;

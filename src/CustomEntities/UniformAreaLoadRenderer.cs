@@ -7,7 +7,6 @@ using System;
 using App.Diagrams;
 using App.Rendering;
 using EditorSupport;
-using hx;
 using PointComparison;
 
 namespace CustomEntities

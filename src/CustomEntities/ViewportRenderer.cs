@@ -1,5 +1,5 @@
 using System;
-using hx;
+using MeldaZa.Products.Wall.Viewports.Rendering;
 
 namespace CustomEntities
 {

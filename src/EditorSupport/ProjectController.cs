@@ -19,7 +19,7 @@ using MeldaZa.CoreAssets.GUI.Framework.Tools;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
 using ViewEvents;
 using WallStorage;
-using hq;
+using ProjectFileTypes;
 
 namespace EditorSupport
 {

@@ -153,12 +153,12 @@ namespace EditorSupport
                 // as wall with the project extension.
                 value = Alphaleonis.Win32.Filesystem.Path.ChangeExtension(
                     value,
-                    hq.FileExtensionInfo.InputFileExtension);
+                    ProjectFileTypes.FileExtensionInfo.InputFileExtension);
 
                 return Alphaleonis.Win32.Filesystem.Path.GetFileName(value);
             }
 
-            return $"Untitled.{hq.FileExtensionInfo.InputFileExtension}";
+            return $"Untitled.{ProjectFileTypes.FileExtensionInfo.InputFileExtension}";
         }
         #endregion
 

@@ -9,7 +9,6 @@ using App.Support;
 
 using FeaAnalysis;
 
-using ie;
 
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.Business;
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Model;

@@ -1,5 +1,4 @@
 using Alphaleonis.Win32.Filesystem;
-using ie;
 using MeldaZa.Kernel.Fem.ResFiles.Output;
 
 namespace EngineSupport;

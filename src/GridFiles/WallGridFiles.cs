@@ -1,7 +1,7 @@
 using MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Grids;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using System;
-using dl;
+using MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common;
 using LoadCombinationExport;
 
 namespace GridFiles

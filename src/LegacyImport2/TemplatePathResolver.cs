@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using App.UnitDisplay;
-using hq;
+using ProjectFileTypes;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Units;

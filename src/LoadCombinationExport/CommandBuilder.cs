@@ -7,7 +7,7 @@ namespace LoadCombinationExport
 	/// <summary>
 	/// Builds command text line by line, quoting and escaping values.
 	/// </summary>
-	internal sealed class CommandBuilder : dl.CommandBuilderBase
+	internal sealed class CommandBuilder : MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common.CommandBuilderBase
 	{
 		private const string CharBlank = " ";
 		private const string CharDoubleQuotes = "\"";

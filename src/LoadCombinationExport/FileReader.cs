@@ -3,7 +3,7 @@ using System.IO;
 
 namespace LoadCombinationExport
 {
-    internal sealed class FileReader : dl.FileReaderBase
+    internal sealed class FileReader : MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common.FileReaderBase
     {
         /// <summary>
         /// Returns an empty string if the file cannot be read, so callers cannot tell a failure

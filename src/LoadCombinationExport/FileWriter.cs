@@ -3,7 +3,7 @@ using System.IO;
 
 namespace LoadCombinationExport
 {
-    internal sealed class FileWriter : dl.FileWriterBase
+    internal sealed class FileWriter : MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common.FileWriterBase
     {
         /// <summary>
         /// Returns false on any write failure; writes content's string form with the default

@@ -6,7 +6,7 @@ namespace LoadCombinationExport
     /// Mutable result of an import, carrying success, an error text and flags for what the import
     /// found or changed.
     /// </summary>
-    internal sealed class ImportResult : dl.IOperationResult
+    internal sealed class ImportResult : MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common.IOperationResult
     {
         private bool m_Success;
         private string m_Error;

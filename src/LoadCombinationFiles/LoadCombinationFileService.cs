@@ -1,5 +1,5 @@
 using System;
-using dl;
+using MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common;
 using LoadCombinationExport;
 using MeldaZa.CoreAssets.AppManager.Wall.ImportExport.LoadCombinations;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;

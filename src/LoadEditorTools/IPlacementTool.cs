@@ -1,6 +1,6 @@
 using jo;
 
-namespace gq
+namespace LoadEditorTools
 {
     /// <summary>
     /// Marks the editor tools that place loads or objects on the model by clicking or dragging.

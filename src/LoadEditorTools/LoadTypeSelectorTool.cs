@@ -1,6 +1,5 @@
 using App.Diagrams;
 using EditorSupport;
-using gq;
 using jo;
 using Telerik.Windows.Controls;
 using ViewportState;

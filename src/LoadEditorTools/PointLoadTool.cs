@@ -5,7 +5,6 @@ using App.Diagrams;
 using devDept.Eyeshot;
 using devDept.Geometry;
 using EditorSupport;
-using gq;
 using jo;
 using PointLoadContexts;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;

@@ -3,7 +3,6 @@ namespace LoadEditorTools;
 using App.Diagrams;
 using WallInfrastructure;
 using LinearLoadEditing;
-using gq;
 using StiffenerEditing;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;

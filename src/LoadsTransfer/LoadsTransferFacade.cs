@@ -1,6 +1,6 @@
 namespace LoadsTransfer;
 using System;
-using dl;
+using MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common;
 using LoadCombinationExport;
 using MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;

@@ -1,5 +1,5 @@
 using System;
-namespace hq
+namespace ProjectFileTypes
 {
   /// <summary>
   /// Helpers for wall file extensions.

@@ -12,7 +12,6 @@ using MeldaZa.Products.Wall.Editor.Core.Tools;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Resources;
-using gq;
 using EditorSupport;
 using App.Restraints.Editors;
 using App.Diagrams;

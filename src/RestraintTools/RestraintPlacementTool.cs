@@ -3,7 +3,6 @@ using App.Restraints.Editors;
 using devDept.Geometry;
 using Point3D = devDept.Geometry.Point3D;
 using EditorSupport;
-using gq;
 using jo;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.Infrastructure.Data;

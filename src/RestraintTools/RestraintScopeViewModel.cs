@@ -1,5 +1,4 @@
 using App.Diagrams;
-using gq;
 using jo;
 using System.ComponentModel;
 using Telerik.Windows.Controls;

@@ -1,7 +1,7 @@
 using System;
 using MeldaZa.CoreAssets.AppManager.Wall.Templates;
 
-namespace cx
+namespace TemplateParsing
 {
     /// <summary>
     /// A literal parameter value read from template text.

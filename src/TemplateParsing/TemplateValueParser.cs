@@ -46,7 +46,7 @@ namespace TemplateParsing
 		/// List and LoadTypeList keep the raw text, null included. Numbers use the invariant
 		/// culture, so "1.5" parses and "1,5" does not.
 		/// </summary>
-		public static bool TryParseParameterValue(TemplateParameterType type, string text, out cx.ParameterValue value)
+		public static bool TryParseParameterValue(TemplateParameterType type, string text, out ParameterValue value)
 		{
 			value = null;
 			switch (type)
@@ -56,7 +56,7 @@ namespace TemplateParsing
 				bool flag;
 				if (bool.TryParse(text, out flag))
 				{
-					value = new cx.ParameterValue(flag);
+					value = new ParameterValue(flag);
 					return true;
 				}
 				return false;
@@ -67,7 +67,7 @@ namespace TemplateParsing
 				int num;
 				if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out num))
 				{
-					value = new cx.ParameterValue(num);
+					value = new ParameterValue(num);
 					return true;
 				}
 				return false;
@@ -78,14 +78,14 @@ namespace TemplateParsing
 				double num2;
 				if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out num2))
 				{
-					value = new cx.ParameterValue(num2);
+					value = new ParameterValue(num2);
 					return true;
 				}
 				return false;
 			}
 			case TemplateParameterType.List:
 			case TemplateParameterType.LoadTypeList:
-				value = new cx.ParameterValue(text);
+				value = new ParameterValue(text);
 				return true;
 			default:
 				// A type not handled above is a caller error and throws, instead of being reported

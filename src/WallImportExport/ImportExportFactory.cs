@@ -1,4 +1,4 @@
-using dl;
+using MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common;
 
 namespace EditorSupport
 {

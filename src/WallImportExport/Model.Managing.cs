@@ -1,7 +1,7 @@
 using Wall.LoadCases3;
 using System;
 using Data.Validation;
-using dl;
+using MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common;
 using EditorSupport;
 using Gui.Input;
 using GridFiles;

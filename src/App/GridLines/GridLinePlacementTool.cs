@@ -6,7 +6,6 @@ using CursorTools;
 using devDept.Eyeshot;
 using devDept.Geometry;
 using GeometryCalculations;
-using gq;
 using jo;
 using Palettes;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;

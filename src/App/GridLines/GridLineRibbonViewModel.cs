@@ -4,7 +4,6 @@ using System.Linq;
 using App.Diagrams;
 using EditorEvents;
 using EditorSupport;
-using gq;
 using jo;
 using MeldaZa.Products.Wall.Editor.API;
 using MeldaZa.Products.Wall.Editor.Grid;

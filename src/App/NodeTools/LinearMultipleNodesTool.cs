@@ -8,7 +8,6 @@ using devDept.Eyeshot;
 using devDept.Geometry;
 using EditorEvents;
 using EditorSupport;
-using gq;
 using Helpers2;
 using jo;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;

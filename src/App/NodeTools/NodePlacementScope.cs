@@ -18,7 +18,6 @@ using devDept.Geometry;
 
 using EditorSupport;
 
-using gq;
 
 using jo;
 

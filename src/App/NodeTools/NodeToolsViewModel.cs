@@ -1,6 +1,5 @@
 using App.Diagrams;
 
-using gq;
 
 using jo;
 

@@ -1,4 +1,4 @@
-using hx;
+using MeldaZa.Products.Wall.Viewports.Rendering;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.Wall.Core.Rendering;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CustomEntities;
-using hx;
+using MeldaZa.Products.Wall.Viewports.Rendering;
 using Logging2;
 using Runtime.Utilities;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;

@@ -1,4 +1,3 @@
-using eb;
 using WallInfrastructure;
 using System.ComponentModel;
 

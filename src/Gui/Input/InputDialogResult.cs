@@ -1,4 +1,4 @@
-namespace eb
+namespace Gui.Input
 {
     /// <summary>
     /// What an input dialog view model hosts (IInputDialogViewModel).

@@ -8,7 +8,7 @@ namespace Wall.Assignments
     /// The support and stiffener definitions are settable. The uniform line load list is read-only
     /// here.
     /// </summary>
-    internal interface ILinearObjectAssignmentsModel : dh.ILinearObjectAssignments
+    internal interface ILinearObjectAssignmentsModel : MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments.ILinearObjectAssignments
     {
         SupportDefinitionModel SupportDefinition
         {

@@ -8,7 +8,7 @@ namespace Wall.Assignments
     /// Both load lists are read-only, and only the plate definition is settable through this
     /// interface.
     /// </summary>
-    internal interface IPlateLoadEditor : dh.IPlateAssignments
+    internal interface IPlateLoadEditor : MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments.IPlateAssignments
     {
         IReadOnlyList<UniformAreaLoadAssignmentModel> UniformAreaLoads
         {

@@ -8,7 +8,7 @@ namespace Wall.Assignments
     /// The definitions are settable, but the point load list is read-only, so loads are not
     /// replaced through this interface.
     /// </summary>
-    internal interface ISpringSupportEditor : dh.INodeAssignments
+    internal interface ISpringSupportEditor : MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments.INodeAssignments
     {
         SpringDefinitionModel SpringDefinition
         {

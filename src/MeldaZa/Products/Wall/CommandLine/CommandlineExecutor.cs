@@ -12,7 +12,7 @@ using Data.Validation;
 using EditorSupport;
 using EngineSupport;
 using Failures;
-using hq;
+using ProjectFileTypes;
 using MeshLoading;
 using ReportGeneration;
 using Runtime.Utilities;

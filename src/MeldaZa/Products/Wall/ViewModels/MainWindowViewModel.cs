@@ -51,7 +51,7 @@ using Wall.SettingsPanels;
 using WallDefinitions;
 using WallInfrastructure;
 using ViewportHost2;
-using hq;
+using ProjectFileTypes;
 using Services2;
 using jo;
 using Validation2;

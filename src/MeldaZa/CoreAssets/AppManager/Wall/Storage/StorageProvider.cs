@@ -368,12 +368,12 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Storage
         /// </summary>
         private SaveFormat? GetInputFileFormat(string path)
         {
-            if (hq.FileExtensionInfo.IsLegacyInputFile(path))
+            if (ProjectFileTypes.FileExtensionInfo.IsLegacyInputFile(path))
             {
                 return SaveFormat.Legacy;
             }
 
-            if (hq.FileExtensionInfo.HasWalxExtension(path))
+            if (ProjectFileTypes.FileExtensionInfo.HasWalxExtension(path))
             {
                 return SaveFormat.Json;
             }

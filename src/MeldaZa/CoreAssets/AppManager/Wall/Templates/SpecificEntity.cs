@@ -3,7 +3,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.Templates;
 using MeldaZa.CoreAssets.Units;
 
-namespace cq
+namespace MeldaZa.CoreAssets.AppManager.Wall.Templates
 {
     /// <summary>
     /// A template entry that applies only to some unit systems and design codes.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using cq;
 using MeldaZa.CoreAssets.AppManager.Wall.Templates.Storage;
 using MeldaZa.CoreAssets.Units;
 

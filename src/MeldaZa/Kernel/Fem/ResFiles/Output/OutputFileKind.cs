@@ -1,4 +1,4 @@
-namespace ie
+namespace MeldaZa.Kernel.Fem.ResFiles.Output
 {
 	/// <summary>
 	/// The product whose results files are named: "mats0001.res" or "wall0001.res".

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml;
-using ie;
 using FileLists;
 
 namespace MeldaZa.Kernel.Fem.ResFiles.Output

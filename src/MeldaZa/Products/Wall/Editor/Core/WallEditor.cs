@@ -6,7 +6,6 @@ using App.Diagrams;
 using devDept.Eyeshot;
 using devDept.Eyeshot.Entities;
 using EditorSupport;
-using hx;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.Products.Wall.Viewports.Rendering;

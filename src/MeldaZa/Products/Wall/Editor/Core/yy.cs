@@ -9,7 +9,7 @@ using devDept.Eyeshot;
 using EditorSupport;
 using ExecuteScopeBindings;
 using Helpers2;
-using hx;
+using MeldaZa.Products.Wall.Viewports.Rendering;
 using CustomEntities;
 using Logging2;
 using ModelDisplayScopes;

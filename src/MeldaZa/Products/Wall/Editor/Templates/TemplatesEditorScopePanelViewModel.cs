@@ -38,7 +38,6 @@ namespace MeldaZa.Products.Wall.Editor.Templates
     using TemplateParsing;
     using TemplateResults;
     using TemplatesScope;
-    using cx;
     using ViewportHost2;
     using WallDefinitions;
     using WallInfrastructure;

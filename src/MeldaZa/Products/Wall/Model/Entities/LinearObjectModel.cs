@@ -2,8 +2,7 @@ namespace MeldaZa.Products.Wall.Model.Entities
 {
     using MeldaZa.Products.Wall.Model.Validation.API;
     using az;
-    using cb;
-    using dh;
+    using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
     using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
     using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
     using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;

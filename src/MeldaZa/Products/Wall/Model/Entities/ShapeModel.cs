@@ -1,6 +1,6 @@
 namespace MeldaZa.Products.Wall.Model.Entities
 {
-    using dh;
+    using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
     using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
     using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;
     using MeldaZa.CoreAssets.Geometry.Data;

@@ -1,7 +1,6 @@
 using App.Diagrams;
 using devDept.Graphics;
 using EditorSupport;
-using hx;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;
 using MeldaZa.Products.Wall.Editor.Core;
 

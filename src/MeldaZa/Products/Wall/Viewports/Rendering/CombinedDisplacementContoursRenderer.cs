@@ -29,12 +29,12 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
     {
         private const string MaterialName = "CombinedDisplacementContourMaterial";
         private readonly List<Entity> _entities = new List<Entity>();
-        private readonly hx.EditorMessage _gridRendered;
+        private readonly EditorMessage _gridRendered;
 
         private readonly ISolverController _solverResults;
         private bool _useDeformedGeometry;
 
-        public CombinedDisplacementContoursRenderer(IWallProjectContext projectContext, EditorContext2 editorContext, ISolverController solverResults, hx.EditorMessage gridRendered)
+        public CombinedDisplacementContoursRenderer(IWallProjectContext projectContext, EditorContext2 editorContext, ISolverController solverResults, EditorMessage gridRendered)
             : base(projectContext, editorContext, null)
         {
             _solverResults = solverResults;

@@ -2,7 +2,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.Wall.Core.Rendering;
 
-namespace hx
+namespace MeldaZa.Products.Wall.Viewports.Rendering
 {
     /// <summary>
     /// The grid of the model viewports: its boxes and the rendering of its lines (implemented by

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using Logging2;
 using App.UnitDisplay;
-using hx;
 using devDept.Eyeshot;
 using devDept.Graphics;
 using App.Diagrams;

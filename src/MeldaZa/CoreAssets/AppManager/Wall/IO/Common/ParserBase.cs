@@ -1,4 +1,4 @@
-namespace fi
+namespace MeldaZa.CoreAssets.AppManager.Wall.IO.Common
 {
     /// <summary>
     /// Base of the keyword text parsers.

@@ -1,4 +1,4 @@
-namespace dl
+namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common
 {
     /// <summary>
     /// Line-by-line writer of the keyword text files; the exporters write through it.

@@ -1,4 +1,4 @@
-namespace dl
+namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common
 {
     /// <summary>
     /// Base of the keyword text exporters (grid, loads, load combinations).

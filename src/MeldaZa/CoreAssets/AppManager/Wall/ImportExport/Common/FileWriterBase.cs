@@ -1,4 +1,4 @@
-namespace dl
+namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common
 {
     /// <summary>
     /// Base of the writers of the keyword text files.

@@ -1,4 +1,4 @@
-namespace dl
+namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common
 {
     /// <summary>
     /// Marks the keyword text importers (grid, loads, load combinations).

@@ -1,4 +1,4 @@
-namespace dl
+namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common
 {
     /// <summary>
     /// The outcome of a text import or export, as the transfer dialogs read it.

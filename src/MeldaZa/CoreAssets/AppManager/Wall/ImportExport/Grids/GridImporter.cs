@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
-using dl;
+using MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common;
 using LoadCombinationExport;
 using Parsing;
 using Model = MeldaZa.CoreAssets.AppManager.Wall.IO.Grid.Model;

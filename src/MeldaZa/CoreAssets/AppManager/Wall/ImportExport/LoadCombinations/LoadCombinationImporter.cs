@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using App.WallModel2;
-using dl;
+using MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common;
 using LoadCombinationExport;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.IO.LoadCombinations;

@@ -8,7 +8,7 @@ using AppManager.Wall.StorageModel;
 using AppManager.Wall.StorageModel.Entities;
 using AppManager.Wall.StorageModel.Entities.Assignments;
 using AppManager.Wall.StorageModel.Entities.Definitions;
-using dl;
+using MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common;
 using global::MeldaZa.CoreAssets.Geometry.Helpers;
 using Infrastructure.Data;
 using Infrastructure.Extensions;

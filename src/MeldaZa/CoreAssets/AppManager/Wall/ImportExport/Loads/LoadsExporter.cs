@@ -14,14 +14,14 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads
     /// Exports the load cases, loaded nodes and point loads of a <see cref="WallStorageModel"/> 
     /// into the sections of a load input file.
     /// </summary>
-    public sealed class LoadsExporter : dl.ExporterBase
+    public sealed class LoadsExporter : MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common.ExporterBase
     {
         /// <summary>
         /// Generates the contents of a load input file from the given Model.
         /// </summary>
         /// <param name="writer">Builder to which data should be written.</param>
         /// <param name="wall">The wall whose properties should be exported.</param>
-        public string Export(dl.CommandBuilderBase writer, WallStorageModel wall)
+        public string Export(MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common.CommandBuilderBase writer, WallStorageModel wall)
         {
             // Only nodes carrying at least one point load are exported, and this list is shared by
             // POINTS and LOADS so their joint numbering agrees.
@@ -34,7 +34,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads
             return writer.GetText();
         }
 
-        private void WriteLoadCases(dl.CommandBuilderBase writer, IList<LoadCaseDefinition> lcDefs)
+        private void WriteLoadCases(MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common.CommandBuilderBase writer, IList<LoadCaseDefinition> lcDefs)
         {
             writer.WriteLine("LOADCASES");
 
@@ -53,7 +53,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads
             }
         }
 
-        private void WriteNodes(dl.CommandBuilderBase writer, WallStorageModel wall, List<Node> nodes)
+        private void WriteNodes(MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common.CommandBuilderBase writer, WallStorageModel wall, List<Node> nodes)
         {
             writer.WriteLine("POINTS");
 
@@ -71,7 +71,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads
             }
         }
 
-        private void WritePointLoads(dl.CommandBuilderBase writer, WallStorageModel wall, List<Node> nodes, IList<LoadCaseDefinition> lcDefs)
+        private void WritePointLoads(MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common.CommandBuilderBase writer, WallStorageModel wall, List<Node> nodes, IList<LoadCaseDefinition> lcDefs)
         {
             writer.WriteLine("LOADS");
 

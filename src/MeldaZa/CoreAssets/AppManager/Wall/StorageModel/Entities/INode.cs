@@ -2,7 +2,7 @@ using MeldaZa.CoreAssets.Infrastructure.Data;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities
 {
-    using dh;
+    using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
 
     /// <summary>
     /// Represents a <c>node</c> in analytical model.

@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.Runtime.Serialization;
-using dh;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
 using MeldaZa.CoreAssets.Infrastructure.Data;
 using Point = MeldaZa.CoreAssets.Infrastructure.Data.Point;

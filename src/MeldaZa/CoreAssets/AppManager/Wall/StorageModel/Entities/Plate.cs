@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using dh;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
 using MeldaZa.CoreAssets.Infrastructure.Data;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using App.UnitDisplay;
 using App.WallModel2;
-using cx;
 using DesignCodeSupport;
 using Failures;
 using MeldaZa.CoreAssets;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using cq;
+using MeldaZa.CoreAssets.AppManager.Wall.Templates;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.Templates.Storage
 {

@@ -1,6 +1,6 @@
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor;
 
-namespace ej
+namespace MeldaZa.CoreAssets.Wall.Core.Rendering.Core
 {
 	/// <summary>
 	/// Base of the helpers that draw labels over an editor's overlay.

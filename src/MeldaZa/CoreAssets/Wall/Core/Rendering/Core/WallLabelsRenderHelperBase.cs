@@ -1,5 +1,4 @@
 using devDept.Graphics;
-using ej;
 using PointComparison;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;

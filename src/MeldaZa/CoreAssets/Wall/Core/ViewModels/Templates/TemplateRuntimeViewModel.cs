@@ -11,7 +11,6 @@ using ZoneInfo = MeldaZa.CoreAssets.Wall.Core.Rendering.Core.ZoneInfo;
 using System.Linq;
 using MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine.DTO;
 using DataPart = MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Plate;
-using cx;
 using DesignCodeSupport;
 using Logging2;
 using Palettes;

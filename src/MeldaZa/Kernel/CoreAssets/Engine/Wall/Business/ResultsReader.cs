@@ -6,7 +6,6 @@ using System.IO;
 using MeldaZa.Kernel.Fem.ResFiles.Output;
 using FeaAnalysis;
 using EngineSupport;
-using ie;
 
 namespace MeldaZa.Kernel.CoreAssets.Engine.Wall.Business
 {

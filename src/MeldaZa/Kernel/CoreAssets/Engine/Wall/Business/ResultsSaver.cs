@@ -4,7 +4,6 @@ namespace MeldaZa.Kernel.CoreAssets.Engine.Wall.Business {
     using System.IO;
     using System.Linq;
     using EngineSupport;
-    using ie;
     using MatrixStorage;
     using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Model;
     using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;

@@ -8,7 +8,6 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
     using global::App.Diagrams;
     using devDept.Geometry;
     using GeometryCalculations;
-    using gq;
     using jo;
     using Palettes;
     using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;

@@ -2,7 +2,6 @@ using App.Diagrams;
 using static devDept.Eyeshot.Workspace;
 using devDept.Geometry;
 using GeometryCalculations;
-using gq;
 using Helpers2;
 using jo;
 using Palettes;

@@ -3,7 +3,6 @@ using EditorSupport;
 using ViewportState;
 using LoadCases2;
 using LinearAreaLoads2;
-using cb;
 using Gui.Wall.Selection;
 using Validation3;
 using Conversions;

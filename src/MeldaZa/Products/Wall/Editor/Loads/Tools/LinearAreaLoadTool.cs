@@ -2,7 +2,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.Tools;
 
 using global::App.Diagrams;
 using devDept.Geometry;
-using gq;
+using LoadEditorTools;
 using jo;
 using LinearAreaLoads2;
 using SelectScopeViewModels;

@@ -6,7 +6,7 @@ using App.AreaLoadEditing;
 using App.Diagrams;
 using devDept.Eyeshot;
 using devDept.Geometry;
-using gq;
+using LoadEditorTools;
 using jo;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
 using MeldaZa.CoreAssets.Localizer;

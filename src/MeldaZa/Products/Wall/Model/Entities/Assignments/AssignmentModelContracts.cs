@@ -3,12 +3,12 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
 using MeldaZa.Products.Wall.Model.Entities.Assignments;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 
-namespace cb
+namespace MeldaZa.Products.Wall.Model.Entities.Assignments
 {
 	/// <summary>
 	/// A node's assignments with the definitions their labels name.
 	/// </summary>
-	internal interface INodeAssignmentsModel : dh.INodeAssignments
+	internal interface INodeAssignmentsModel : MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments.INodeAssignments
 	{
 		SupportDefinitionModel SupportDefinition { get; }
 
@@ -20,7 +20,7 @@ namespace cb
 	/// <summary>
 	/// A plate's assignments with its definition and area load models.
 	/// </summary>
-	internal interface IPlateAssignmentsModel : dh.IPlateAssignments
+	internal interface IPlateAssignmentsModel : MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments.IPlateAssignments
 	{
 		PlateDefinitionModel PlateDefinition { get; }
 
@@ -32,7 +32,7 @@ namespace cb
 	/// <summary>
 	/// A linear object's assignments with the definitions their labels name.
 	/// </summary>
-	internal interface ILinearObjectAssignmentsModel : dh.ILinearObjectAssignments
+	internal interface ILinearObjectAssignmentsModel : MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments.ILinearObjectAssignments
 	{
 		SupportDefinitionModel SupportDefinition { get; }
 

@@ -9,7 +9,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Assignments;
 /// Area load whose values vary linearly between a top and a bottom level, each level given by a Y
 /// position and three load components.
 /// </summary>
-internal sealed class LinearAreaLoadAssignmentModel : NotifyPropertyChangedObjectBase, cb.ILinearAreaLoadAssignmentModel, ILinearAreaLoadAssignment
+internal sealed class LinearAreaLoadAssignmentModel : NotifyPropertyChangedObjectBase, ILinearAreaLoadAssignmentModel, ILinearAreaLoadAssignment
 {
     private string loadCase;
 
@@ -52,7 +52,7 @@ internal sealed class LinearAreaLoadAssignmentModel : NotifyPropertyChangedObjec
         BottomWz = other.BottomWz;
     }
 
-    public LinearAreaLoadAssignmentModel(cb.ILinearAreaLoadAssignmentModel other)
+    public LinearAreaLoadAssignmentModel(ILinearAreaLoadAssignmentModel other)
         : this((ILinearAreaLoadAssignment)other)
     {
         // Set straight into the field after the chained copy, so it does not overwrite the copied

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using dh;
 using Fclp.Internals.Extensions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
@@ -14,7 +13,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Assignments;
 /// Support, stiffener and uniform line loads on one linear object, with at most one uniform line
 /// load per load case name.
 /// </summary>
-internal sealed class LinearObjectAssignmentsModel : NotifyPropertyChangedObjectBase, cb.ILinearObjectAssignmentsModel, ILinearObjectAssignments
+internal sealed class LinearObjectAssignmentsModel : NotifyPropertyChangedObjectBase, ILinearObjectAssignmentsModel, ILinearObjectAssignments
 {
     private string supportLabel;
 
@@ -32,7 +31,7 @@ internal sealed class LinearObjectAssignmentsModel : NotifyPropertyChangedObject
     /// </summary>
     private readonly Dictionary<string, UniformLineLoadAssignmentModel> uniformLineLoads = new Dictionary<string, UniformLineLoadAssignmentModel>();
 
-    public LinearObjectAssignmentsModel(cb.ILinearObjectAssignmentsModel other)
+    public LinearObjectAssignmentsModel(ILinearObjectAssignmentsModel other)
     {
         if (other == null)
         {
@@ -244,7 +243,7 @@ internal sealed class LinearObjectAssignmentsModel : NotifyPropertyChangedObject
 
     private void AddUniformLineLoadCopy(UniformLineLoadAssignmentModel load)
     {
-        AddUniformLineLoad(new UniformLineLoadAssignmentModel((cb.IUniformLineLoadAssignmentModel)load));
+        AddUniformLineLoad(new UniformLineLoadAssignmentModel((IUniformLineLoadAssignmentModel)load));
     }
 
     private void AddUniformLineLoadFromData(IUniformLineLoadAssignment load)

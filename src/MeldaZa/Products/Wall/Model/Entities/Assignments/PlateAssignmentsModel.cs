@@ -1,6 +1,4 @@
 using System;
-using cb;
-using dh;
 using System.Collections.Generic;
 using System.Linq;
 using Helpers2;

@@ -8,7 +8,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Assignments;
 /// <summary>
 /// Point load for one load case, holding three forces, three moments and Ez.
 /// </summary>
-internal sealed class PointLoadAssignmentModel : NotifyPropertyChangedObjectBase, cb.IPointLoadAssignmentModel, IPointLoadAssignment
+internal sealed class PointLoadAssignmentModel : NotifyPropertyChangedObjectBase, IPointLoadAssignmentModel, IPointLoadAssignment
 {
     private LoadCaseDefinitionModel loadCaseDefinition;
 
@@ -64,7 +64,7 @@ internal sealed class PointLoadAssignmentModel : NotifyPropertyChangedObjectBase
         mz = other.Mz;
     }
 
-    internal PointLoadAssignmentModel(cb.IPointLoadAssignmentModel other)
+    internal PointLoadAssignmentModel(IPointLoadAssignmentModel other)
         : this((IPointLoadAssignment)other)
     {
         if (other == null)
@@ -234,6 +234,6 @@ internal sealed class PointLoadAssignmentModel : NotifyPropertyChangedObjectBase
     /// </summary>
     public PointLoadAssignmentModel Clone()
     {
-        return new PointLoadAssignmentModel((cb.IPointLoadAssignmentModel)this);
+        return new PointLoadAssignmentModel((IPointLoadAssignmentModel)this);
     }
 }

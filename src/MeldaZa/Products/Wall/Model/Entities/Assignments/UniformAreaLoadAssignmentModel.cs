@@ -8,7 +8,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Assignments;
 /// <summary>
 /// Uniform area load for one load case, given as three load components.
 /// </summary>
-internal sealed class UniformAreaLoadAssignmentModel : NotifyPropertyChangedObjectBase, cb.IUniformAreaLoadAssignmentModel, IUniformAreaLoadAssignment
+internal sealed class UniformAreaLoadAssignmentModel : NotifyPropertyChangedObjectBase, IUniformAreaLoadAssignmentModel, IUniformAreaLoadAssignment
 {
     private string loadCase;
 
@@ -36,7 +36,7 @@ internal sealed class UniformAreaLoadAssignmentModel : NotifyPropertyChangedObje
         wz = other.Wz;
     }
 
-    public UniformAreaLoadAssignmentModel(cb.IUniformAreaLoadAssignmentModel other)
+    public UniformAreaLoadAssignmentModel(IUniformAreaLoadAssignmentModel other)
         : this((IUniformAreaLoadAssignment)other)
     {
         loadCaseDefinition = other.LoadCaseDefinition;

@@ -1,4 +1,3 @@
-using cb;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;

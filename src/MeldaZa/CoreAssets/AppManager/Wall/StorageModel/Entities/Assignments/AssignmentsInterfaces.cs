@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
 
-namespace dh
+namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments
 {
     /// <summary>
     /// What is assigned to a node: its support, its spring and its point loads.

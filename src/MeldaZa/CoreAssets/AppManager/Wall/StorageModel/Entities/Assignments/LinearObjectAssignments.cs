@@ -8,7 +8,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments
 
     // Note: SP0009 ignored for auto-deserialization support
     [DataContract(Name = "LinearObjectAssignments", Namespace = "http://wall-schemas.example/schemas/xml/Wall_10_0_0/")]
-    public sealed class LinearObjectAssignments : dh.ILinearObjectAssignments
+    public sealed class LinearObjectAssignments : ILinearObjectAssignments
     {
         /// <summary>
         /// The list is created by its initializer, which runs before any constructor body, so the
@@ -21,7 +21,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments
         /// Initializes a new instance of the <see cref="LinearObjectAssignments"/> class.
         /// </summary>
         /// <param name="other">The other.</param>
-        public LinearObjectAssignments(dh.ILinearObjectAssignments other)
+        public LinearObjectAssignments(ILinearObjectAssignments other)
         {
             if (other == null)
             {
@@ -59,7 +59,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments
         [IgnoreDataMember]
         [SuppressMessage("Microsoft.Design", "CA1033:InterfaceMethodsShouldBeCallableByChildTypes", Justification = "Public method takes care of this. It was done to avoid redefining every public property in this class.")]
         [SuppressMessage("DesignRules", "SP0026:Member must have a macro-level summary", Justification = "Has <inheritdoc/>.")]
-        IReadOnlyList<IUniformLineLoadAssignment> dh.ILinearObjectAssignments.UniformLineLoads => this.UniformLineLoads;
+        IReadOnlyList<IUniformLineLoadAssignment> ILinearObjectAssignments.UniformLineLoads => this.UniformLineLoads;
 
         [DataMember(Name = "Id", Order = 30)]
         public int Id { get; set; }

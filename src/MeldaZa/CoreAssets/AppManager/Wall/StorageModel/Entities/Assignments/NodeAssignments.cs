@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
-using dh;
 using MeldaZa.CoreAssets.GUI.Framework.Core;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments

@@ -3,7 +3,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
     using Aspose.Words;
     using Pagination;
     using cz;
-    using dh;
+    using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
     using Formatting;
     using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
     using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents;
