@@ -1,8 +1,7 @@
 using App.WallModel2;
 using EditorSupport;
 using FluentValidation.Results;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Definitions;
 

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using App.WallModel2;
-using az;
 using EditorSupport;
 using FluentValidation.Results;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Definitions;
 

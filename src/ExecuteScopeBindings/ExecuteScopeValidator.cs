@@ -4,7 +4,7 @@ using MeldaZa.Products.Wall.Editor.Execute;
 
 namespace ExecuteScopeBindings
 {
-	internal sealed class ExecuteScopeValidator : kg.ScopeValidatorBase<ExecuteEditorScopePanelViewModel>
+	internal sealed class ExecuteScopeValidator : MeldaZa.Products.Wall.Model.Validation.Core.ScopeValidatorBase<ExecuteEditorScopePanelViewModel>
 	{
 		private readonly IWallProjectContext projectContext;
 
@@ -21,7 +21,7 @@ namespace ExecuteScopeBindings
 		/// <summary>
 		/// The copy shares the same project context; no validation state is held here to duplicate.
 		/// </summary>
-		public override kx.IValidatable Clone()
+		public override MeldaZa.Products.Wall.Model.Validation.Core.IValidatable Clone()
 		{
 			return new ExecuteScopeValidator(this.projectContext);
 		}

@@ -184,7 +184,7 @@ namespace Panels
             return true;
         }
 
-        protected bool ValidateProperty(kx.IValidatable rule, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        protected bool ValidateProperty(MeldaZa.Products.Wall.Model.Validation.Core.IValidatable rule, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             var validationResult = rule.Validate(this);
             var firstFailure = validationResult.Errors.FirstOrDefault(failure => string.Equals(failure.PropertyName, propertyName));

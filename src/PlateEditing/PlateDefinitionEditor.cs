@@ -16,8 +16,8 @@ namespace PlateEditing
 	/// <summary>
 	/// Validation rules for this form come from the type named in this attribute.
 	/// </summary>
-	[kg.Validator(typeof(kx.IPlateValidator), true)]
-	internal sealed class PlateDefinitionEditor : Forms.BindableFormBase<PlatePropertiesEditorViewModel>, System.ComponentModel.INotifyPropertyChanged, System.ComponentModel.INotifyDataErrorInfo, WallUnitsModel.IModelCopyable, MeldaZa.CoreAssets.AppManager.Wall.StorageModel.IDefinition, az.IPlateDefinitionModel, MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions.IPlateDefinition
+	[MeldaZa.Products.Wall.Model.Validation.Core.Validator(typeof(MeldaZa.Products.Wall.Model.Validation.Core.IPlateValidator), true)]
+	internal sealed class PlateDefinitionEditor : Forms.BindableFormBase<PlatePropertiesEditorViewModel>, System.ComponentModel.INotifyPropertyChanged, System.ComponentModel.INotifyDataErrorInfo, WallUnitsModel.IModelCopyable, MeldaZa.CoreAssets.AppManager.Wall.StorageModel.IDefinition, MeldaZa.Products.Wall.Model.Validation.Core.IPlateDefinitionModel, MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions.IPlateDefinition
 	{
 		private string label;
 

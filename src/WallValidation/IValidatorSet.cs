@@ -1,4 +1,4 @@
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 
 namespace WallValidation
 {

@@ -5,7 +5,7 @@ using App.UnitDisplay;
 using ConcreteValidation;
 using Conversions;
 using EditorSupport;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;

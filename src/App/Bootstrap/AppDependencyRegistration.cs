@@ -66,7 +66,7 @@ using TemplateViews;
 using Toolbars;
 using Gui.Input;
 using UnitsSettingsViews;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using ValidatorLocation;
 using ViewportState;
 using Wall.Context;

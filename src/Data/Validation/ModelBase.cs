@@ -5,7 +5,7 @@ using FluentValidation;
 using FluentValidation.Results;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using WallUnitsModel;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using ValidatorLocation;
 
 namespace Data.Validation

@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using az;
 using Forms;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;

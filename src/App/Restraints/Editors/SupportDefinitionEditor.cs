@@ -1,15 +1,13 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using az;
 using Forms;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.Products.Wall.Editor.Restraints;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using WallInfrastructure;
 using WallUnitsModel;
 

@@ -1081,7 +1081,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 		private bool SetAndValidateProperty([CallerMemberName] string propertyName = null)
 		{
 			// A new validator is built for each call, so it always sees the current project.
-			return ValidateProperty((kx.IValidatable)new ExecuteScopeValidator(Project), propertyName);
+			return ValidateProperty((MeldaZa.Products.Wall.Model.Validation.Core.IValidatable)new ExecuteScopeValidator(Project), propertyName);
 		}
 
 		private bool HandleAspectRatioExceeded()

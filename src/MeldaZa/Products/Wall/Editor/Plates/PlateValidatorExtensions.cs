@@ -1,5 +1,5 @@
 using System;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using MeldaZa.CoreAssets.Localizer;
 
 namespace MeldaZa.Products.Wall.Editor.Plates

@@ -1,7 +1,7 @@
 namespace MeldaZa.Products.Wall.Model.Entities
 {
     using MeldaZa.Products.Wall.Model.Validation.API;
-    using az;
+    using MeldaZa.Products.Wall.Model.Validation.Core;
     using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
     using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
     using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities;

@@ -20,14 +20,14 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
     {
         private readonly IDefinitionsContext definitionsContext;
         private readonly IWallLimits definitionsLimits;
-        private readonly kx.ConcreteDefinitionValidator concreteValidator;
+        private readonly MeldaZa.Products.Wall.Model.Validation.Core.ConcreteDefinitionValidator concreteValidator;
 
         public ConcretePanelViewModel(
             Lazy<Views2.ConcretePanelView2> view,
             Services2.IServiceContainer services,
             IDefinitionsContext definitionsContext,
             IWallLimits wallLimits,
-            kx.ConcreteDefinitionValidator concreteValidator)
+            MeldaZa.Products.Wall.Model.Validation.Core.ConcreteDefinitionValidator concreteValidator)
             : base(Strings.StringConcrete, view, services, definitionsContext)
         {
             this.definitionsContext = definitionsContext;
@@ -124,7 +124,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             if (args.PropertyName == nameof(ConcreteDefinitionModel.CompressiveStrength) ||
                 args.PropertyName == nameof(ConcreteDefinitionModel.DensityAndUnitWeight))
             {
-                if (args.Item is az.ConcreteItem concrete)
+                if (args.Item is MeldaZa.Products.Wall.Model.Validation.Core.ConcreteItem concrete)
                 {
                     concrete.YoungModulus = this.GetYoungModulus(concrete.CompressiveStrength, concrete.DensityAndUnitWeight);
                 }

@@ -19,7 +19,7 @@ using MeldaZa.Products.Wall.ViewModels.Core.API;
 
 using CoreUtilities;
 using Helpers2;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using LoadCases2;
 using SchemaAndOptions;
 using Validation2;

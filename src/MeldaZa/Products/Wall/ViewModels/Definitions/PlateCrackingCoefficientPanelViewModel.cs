@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using CoreUtilities;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using SchemaAndOptions;
 using Services2;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;

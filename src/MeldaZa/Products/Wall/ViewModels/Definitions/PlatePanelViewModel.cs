@@ -10,7 +10,7 @@ using MeldaZa.CoreAssets.GUI.Framework.Collections;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using Views2;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions

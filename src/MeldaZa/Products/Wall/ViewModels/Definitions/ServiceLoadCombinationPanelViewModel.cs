@@ -21,7 +21,7 @@ using MeldaZa.Products.Wall.ViewModels.Core.API;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using Views2;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions

@@ -13,7 +13,7 @@ using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using Validation2;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using Views2;
 using Strings = CoreAssets.Localizer.Strings;
 

@@ -13,7 +13,7 @@ using CoreUtilities;
 using SchemaAndOptions;
 using Services2;
 using Validation2;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using Views2;
 using Lazy = System.Lazy<Views2.StiffenerCrackingCoefficientPanel>;
 

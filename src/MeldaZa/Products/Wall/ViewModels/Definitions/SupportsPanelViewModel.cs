@@ -1,6 +1,6 @@
 using Validation2;
 using Services2;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using SchemaAndOptions;
 using Views2;
 using CoreUtilities;

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using CoreUtilities;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using LoadCases2;
 using SchemaAndOptions;
 using Services2;

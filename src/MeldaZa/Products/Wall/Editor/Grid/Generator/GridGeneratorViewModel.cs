@@ -276,7 +276,7 @@ internal sealed class GridGeneratorViewModel : ViewModel2<jo.IGridGeneratorView>
 		// Parse failures are swallowed so val stays null and turn into a format error below
 		// instead of an exception.
 		Ignore.Run<Exception>(new Action(() => val = _spacingParser.ParseSpacings(base.Project.Model.Units.Metadata.DimensionStructureFormatter, spacing)), (ILogger)null);
-		kx.GridLineRules issuesRegistry = base.Services.Validators.GridLineValidator;
+		MeldaZa.Products.Wall.Model.Validation.Core.GridLineRules issuesRegistry = base.Services.Validators.GridLineValidator;
 		if (string.IsNullOrWhiteSpace(spacing) || val == null)
 		{
 			AddError(propertyName, Strings.StringInvalidSpacingValueFormat.ToDisplayText());

@@ -3,9 +3,7 @@ using FluentValidation;
 using FluentValidation.Results;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using Data.Validation;
-using az;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using SchemaAndOptions;
 
 namespace MeldaZa.Products.Wall.Model.Entities.Definitions

@@ -1,7 +1,6 @@
 using System;
 using Data.Validation;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 
 namespace MeldaZa.Products.Wall.Model.Entities.Definitions;
@@ -11,7 +10,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Definitions;
 /// follows the definition whenever the definition is assigned.
 /// </summary>
 [Validator(typeof(LoadCaseCoefficientDto), false)]
-internal sealed class LoadCaseCoefficientModel : ValidatedModel, az.ILoadCaseCoefficientData, ILoadCaseCoefficient
+internal sealed class LoadCaseCoefficientModel : ValidatedModel, MeldaZa.Products.Wall.Model.Validation.Core.ILoadCaseCoefficientData, ILoadCaseCoefficient
 {
     private LoadCaseDefinitionModel loadCaseDefinition;
 
@@ -49,7 +48,7 @@ internal sealed class LoadCaseCoefficientModel : ValidatedModel, az.ILoadCaseCoe
         guid = other.Guid;
     }
 
-    public LoadCaseCoefficientModel(az.ILoadCaseCoefficientData other)
+    public LoadCaseCoefficientModel(MeldaZa.Products.Wall.Model.Validation.Core.ILoadCaseCoefficientData other)
     {
         _ = other ?? throw new ArgumentNullException("other");
         loadCaseDefinition = other.LoadCaseDefinition;

@@ -1,8 +1,6 @@
 using System;
-using az;
 using Data.Validation;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using ReportHelpers;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;

@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Data.Validation;
-using az;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;

@@ -1,7 +1,5 @@
-using az;
 using Data.Validation;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;

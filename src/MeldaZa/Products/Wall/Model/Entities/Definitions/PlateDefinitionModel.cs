@@ -1,11 +1,9 @@
 using System;
 using Data.Validation;
-using az;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 
 namespace MeldaZa.Products.Wall.Model.Entities.Definitions
 {

@@ -1,11 +1,10 @@
 using System;
 using Data.Validation;
-using az;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.Products.Wall.Model.Validation.API;
-using kg;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 
 namespace MeldaZa.Products.Wall.Model.Entities.Definitions
 {

@@ -1,11 +1,9 @@
 namespace MeldaZa.Products.Wall.Model.Entities.Definitions;
 
 using Data.Validation;
-using az;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 
 /// <summary>
 /// Copyable spring definition with a label, an id and six spring constants: translations Dx, Dy, Dz

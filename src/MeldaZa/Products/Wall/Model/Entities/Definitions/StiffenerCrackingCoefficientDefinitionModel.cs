@@ -1,7 +1,6 @@
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using MeldaZa.Products.Wall.Model.Validation.API;
 using Data.Validation;
 using SchemaAndOptions;

@@ -3,8 +3,7 @@ using Data.Validation;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using MeldaZa.Products.Wall.Model.Validation.API;
 
 namespace MeldaZa.Products.Wall.Model.Entities.Definitions {

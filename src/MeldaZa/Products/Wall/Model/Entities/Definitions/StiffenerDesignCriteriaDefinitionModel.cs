@@ -1,8 +1,7 @@
 using System;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using MeldaZa.Products.Wall.Model.Validation.API;
 using Data.Validation;
 using SchemaAndOptions;

@@ -4,9 +4,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using Data.Validation;
 using WallUnitsModel;
-using az;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using SchemaAndOptions;
 
 namespace MeldaZa.Products.Wall.Model.Entities.Definitions

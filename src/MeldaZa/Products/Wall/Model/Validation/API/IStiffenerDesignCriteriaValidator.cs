@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 
 namespace MeldaZa.Products.Wall.Model.Validation.API
 {

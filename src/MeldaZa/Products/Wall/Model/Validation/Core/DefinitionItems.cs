@@ -3,7 +3,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 
-namespace az
+namespace MeldaZa.Products.Wall.Model.Validation.Core
 {
 	/// <summary>
 	/// A concrete definition as the definitions window edits it.

@@ -1,6 +1,6 @@
 using FluentValidation.Results;
 
-namespace kx
+namespace MeldaZa.Products.Wall.Model.Validation.Core
 {
 	/// <summary>
 	/// A validator the models find through ValidatorLocator.

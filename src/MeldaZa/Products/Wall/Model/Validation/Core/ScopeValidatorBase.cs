@@ -1,7 +1,7 @@
 using FluentValidation.Results;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 
-namespace kg
+namespace MeldaZa.Products.Wall.Model.Validation.Core
 {
 	/// <summary>
 	/// A validator of one item type, usable where an untyped IValidatable is expected.

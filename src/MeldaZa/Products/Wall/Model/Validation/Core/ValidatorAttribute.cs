@@ -1,6 +1,6 @@
 using System;
 
-namespace kg
+namespace MeldaZa.Products.Wall.Model.Validation.Core
 {
 	/// <summary>
 	/// Names the validator (a registered contract) that checks the class it marks; with

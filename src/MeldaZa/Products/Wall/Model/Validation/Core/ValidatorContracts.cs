@@ -1,9 +1,8 @@
 using System.Collections.Generic;
-using az;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.Products.Wall.Model.Validation.API;
 
-namespace kx
+namespace MeldaZa.Products.Wall.Model.Validation.Core
 {
 	/// <summary>
 	/// Validates one concrete definition; TotalConcretes holds the other definitions to compare with.

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using SimpleInjector;
 
 namespace ValidatorLocation
