@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
-using js;
 using MeldaZa.CoreAssets.AppManager.Wall.Templates;
 using MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine;
 using MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine.Runtime;

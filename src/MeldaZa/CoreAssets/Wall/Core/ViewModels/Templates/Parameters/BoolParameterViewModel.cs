@@ -3,7 +3,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine;
 using MeldaZa.CoreAssets.Wall.Core.ViewModels.Templates;
 using System.Globalization;
 
-namespace js
+namespace MeldaZa.CoreAssets.Wall.Core.ViewModels.Templates.Parameters
 {
     /// <summary>
     /// Parameter view model for a boolean template parameter, kept in step with the engine through
