@@ -116,7 +116,7 @@ namespace jc
     }
 }
 
-namespace kz
+namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Application
 {
     /// <summary>Gives the print settings of reports for a unit system.</summary>
     public interface IReportNavigator
@@ -133,7 +133,7 @@ namespace ReportGeneration
     /// <summary>
     /// Report settings stored per user and per system, each under its property name.
     /// </summary>
-    public abstract class ReporterSettings2 : INotifyPropertyChanged, kz.IReportNavigator
+    public abstract class ReporterSettings2 : INotifyPropertyChanged, IReportNavigator
     {
         private readonly ILogger logger;
 

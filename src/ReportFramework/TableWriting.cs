@@ -96,7 +96,7 @@ namespace cz
 
         public float PreferredWidth { get; set; }
 
-        public fz.AutoSizeMode AutoSizeMode { get; set; }
+        public Pagination.AutoSizeMode AutoSizeMode { get; set; }
 
         public bool IsHeaderRow => CurrentRowIndex < abvr;
 
@@ -356,7 +356,7 @@ namespace cz
     }
 }
 
-namespace fz
+namespace Pagination
 {
     public enum AutoSizeMode
     {

@@ -423,7 +423,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Data
     }
 }
 
-namespace bh
+namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
 {
     /// <summary>
     /// Reads the headings of a saved PDF report from the document map: the entries of the PDF

@@ -7,8 +7,8 @@ using Helpers2;
 using TextReportInternals;
 using WallReportRendering;
 using jc;
-using kz;
-using bh;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Application;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf;
 
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;

@@ -156,7 +156,7 @@ namespace ReportGeneration
 
                 if (TextReportImpl.DisplayContent != null)
                 {
-                    var outlineExtractor = new bh.OutlineExtractor(TextReportImpl.DisplayContent, generator.DocumentMap);
+                    var outlineExtractor = new MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf.OutlineExtractor(TextReportImpl.DisplayContent, generator.DocumentMap);
                     TextReportImpl.Outlines.AddRange(outlineExtractor.ExtractOutlines().ToArray());
                 }
 
@@ -199,7 +199,7 @@ namespace ReportGeneration
                     });
 
                 _aposePdfReportStream.Stream.SeekToBeginning();
-                var outlineExtractor = new bh.OutlineExtractor(_aposePdfReportStream.Stream, generator.DocumentContext.Map);
+                var outlineExtractor = new MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf.OutlineExtractor(_aposePdfReportStream.Stream, generator.DocumentContext.Map);
 
 
                 WordPdfReportImpl.Outlines.AddRange(outlineExtractor.ExtractOutlines().ToArray());

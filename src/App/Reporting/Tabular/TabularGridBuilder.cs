@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using cp;
 using cz;
 using Formatting;
-using fz;
+using Pagination;
 using ReportHelpers;
 using ReportGeneration;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tabular;

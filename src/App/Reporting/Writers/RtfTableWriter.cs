@@ -2,7 +2,7 @@ using System;
 using Aspose.Words;
 using Aspose.Words.Tables;
 using Formatting;
-using fz;
+using Pagination;
 using cz;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf;
 

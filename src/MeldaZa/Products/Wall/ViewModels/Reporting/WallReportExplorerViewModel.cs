@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Threading;
 using App.WallReports;
 using jc;
-using kz;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Application;
 using Records;
 using ReportGeneration;
 using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;

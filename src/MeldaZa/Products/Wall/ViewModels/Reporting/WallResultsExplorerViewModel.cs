@@ -1,9 +1,9 @@
 using App.Reporting.Tabular;
 using App.WallReports;
 using CoreUtilities;
-using fz;
+using Pagination;
 using Helpers2;
-using kz;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Application;
 using ReportGeneration;
 using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting;

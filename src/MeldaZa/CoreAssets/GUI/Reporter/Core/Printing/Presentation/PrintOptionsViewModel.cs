@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Interop;
-using kz;
+using MeldaZa.CoreAssets.GUI.Reporter.Core.Application;
 using Printing;
 using Reporting.Fonts;
 using Telerik.Windows.Controls;
