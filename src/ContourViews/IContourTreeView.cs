@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using App.Diagrams;
-using jo;
+using EditorContracts;
 using MeldaZa.Products.Wall.Editor.Results.Contours;
 using WallInfrastructure;
 

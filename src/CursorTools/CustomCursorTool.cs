@@ -1,8 +1,8 @@
 namespace CursorTools
 {
-    internal class CustomCursorTool : MeldaZa.Products.Wall.Editor.Core.Tools.BaseToolWithCustomCursor, jo.IEditorTool, ICursorProvider
+    internal class CustomCursorTool : MeldaZa.Products.Wall.Editor.Core.Tools.BaseToolWithCustomCursor, EditorContracts.IEditorTool, ICursorProvider
 	{
-		public CustomCursorTool(jo.ToolServices iToolInfo) : base(iToolInfo)
+		public CustomCursorTool(EditorContracts.ToolServices iToolInfo) : base(iToolInfo)
         {
 
 		}

@@ -1,5 +1,5 @@
 using System;
-using jo;
+using EditorContracts;
 using MeldaZa.Products.Wall.Editor.Core;
 using MeldaZa.Products.Wall.Editor.Core.UI;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using App.Diagrams;
 using EditorEvents;
-using jo;
+using EditorContracts;
 using SelectScopeViewModels;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.Products.Wall.Editor.Nodes;

@@ -7,7 +7,7 @@ namespace EditorSupport
     using App.Diagrams;
     using EditorEvents;
     using WallDefinitions;
-    using jo;
+    using EditorContracts;
     using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
     using MeldaZa.Products.Wall.Editor.Nodes;
     using MeldaZa.Products.Wall.Editor.Stiffeners;

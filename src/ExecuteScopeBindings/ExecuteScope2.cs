@@ -10,11 +10,11 @@ namespace ExecuteScopeBindings
 	/// The panel view model doubles as the command source, so view, view creation state and
 	/// activation all go through one object.
 	/// </summary>
-	internal sealed class ExecuteScope2 : MeldaZa.Products.Wall.Editor.Core.EditorScope, jo.IEditorScope, ExecuteScope
+	internal sealed class ExecuteScope2 : MeldaZa.Products.Wall.Editor.Core.EditorScope, EditorContracts.IEditorScope, ExecuteScope
 	{
         private readonly IScopeCommandSource panelViewModel;
 
-		public override jo.IPanelViewModel PanelViewModel => this.panelViewModel;
+		public override EditorContracts.IPanelViewModel PanelViewModel => this.panelViewModel;
 
 		public override IPanelView PanelView => this.panelViewModel.View;
 

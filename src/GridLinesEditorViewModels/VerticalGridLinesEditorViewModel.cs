@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 using Services2;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.Localizer;

@@ -1,4 +1,4 @@
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// The contract the program registers PointingInteraction under: the project scope's toolbar.

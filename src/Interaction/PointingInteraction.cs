@@ -2,7 +2,7 @@ namespace Interaction
 {
     using App.Diagrams;
     using CursorTools;
-    using jo;
+    using EditorContracts;
     using System.ComponentModel;
     using System.Windows.Input;
 

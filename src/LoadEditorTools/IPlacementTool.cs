@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 
 namespace LoadEditorTools
 {

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using Telerik.Windows.Controls;
-using jo;
+using EditorContracts;
 
 namespace App.Diagrams
 {

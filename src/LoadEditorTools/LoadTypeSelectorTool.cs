@@ -1,6 +1,6 @@
 using App.Diagrams;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using Telerik.Windows.Controls;
 using ViewportState;
 

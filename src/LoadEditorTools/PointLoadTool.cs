@@ -5,7 +5,7 @@ using App.Diagrams;
 using devDept.Eyeshot;
 using devDept.Geometry;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using PointLoadContexts;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.Localizer;

@@ -9,7 +9,7 @@ using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Editor.Core.Tools;
 using devDept.Geometry;
-using jo;
+using EditorContracts;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

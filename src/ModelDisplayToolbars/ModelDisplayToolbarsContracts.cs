@@ -3,7 +3,7 @@ namespace ModelDisplayToolbars
     /// <summary>
     /// The contract the program registers ToolbarPointingHandler under.
     /// </summary>
-    internal interface IModelDisplayToolbar : jo.IActivatableTool
+    internal interface IModelDisplayToolbar : EditorContracts.IActivatableTool
     {
     }
 }

@@ -19,7 +19,7 @@ namespace NodesEditing
     /// Panel for the nodes scope holding the count or spacing used when adding several nodes, plus
     /// display options.
     /// </summary>
-    internal sealed class AddNodesPanelViewModel : ScopeBase<jo.NodesEditor>, INotifyPropertyChanged, IScopeViewModel<jo.NodesEditor>, IViewHost<jo.NodesEditor>, jo.IPanelViewModel, jo.INodesScopePanelViewModel
+    internal sealed class AddNodesPanelViewModel : ScopeBase<EditorContracts.NodesEditor>, INotifyPropertyChanged, IScopeViewModel<EditorContracts.NodesEditor>, IViewHost<EditorContracts.NodesEditor>, EditorContracts.IPanelViewModel, EditorContracts.INodesScopePanelViewModel
     {
         private MultipleNodesType addType;
         private int addNodesCount;
@@ -27,9 +27,9 @@ namespace NodesEditing
         private readonly IWallLimits wallLimits;
 
         public AddNodesPanelViewModel(
-            Lazy<jo.NodesEditor> view,
+            Lazy<EditorContracts.NodesEditor> view,
             Services2.IServiceContainer services,
-            jo.NodesToolbar toolbar,
+            EditorContracts.NodesToolbar toolbar,
             DisplayOptionsViewModelFactory2 displayOptionsViewModelFactory, IWallLimits wallLimits)
             : base(view, services)
         {
@@ -49,9 +49,9 @@ namespace NodesEditing
             this.Services.MessageBus.ProjectLoaded += this.MessageBusOnProjectLoaded;
         }
 
-        jo.NodesEditor IViewHost<jo.NodesEditor>.View => this.View;
+        EditorContracts.NodesEditor IViewHost<EditorContracts.NodesEditor>.View => this.View;
 
-        public jo.NodesToolbar Toolbar { get; }
+        public EditorContracts.NodesToolbar Toolbar { get; }
 
         public DisplayOptionsPopupViewModel DisplayOptionsPopup { get; }
 
@@ -168,7 +168,7 @@ namespace NodesEditing
             }
         }
 
-        private void ToolbarToolActivated(object sender, jo.ToolActivatedEventArgs e)
+        private void ToolbarToolActivated(object sender, EditorContracts.ToolActivatedEventArgs e)
         {
             // The circular tool always works by count, so the add type is forced to NodesCount.
             if ((object)e.Tool == this.Toolbar.AddCircularNodesWrapper)

@@ -10,18 +10,18 @@ namespace NodesEditing
     /// <summary>
     /// Editor scope for nodes that forwards activation and deactivation to its panel view model.
     /// </summary>
-    internal sealed class NodesEditorScope : EditorScope, jo.IEditorScope, jo.NodesScope
+    internal sealed class NodesEditorScope : EditorScope, EditorContracts.IEditorScope, EditorContracts.NodesScope
     {
-        private readonly jo.INodesScopePanelViewModel panelViewModel;
+        private readonly EditorContracts.INodesScopePanelViewModel panelViewModel;
 
-        public NodesEditorScope(IWallProjectContext scopeContext, jo.INodesScopePanelViewModel panelViewModel)
+        public NodesEditorScope(IWallProjectContext scopeContext, EditorContracts.INodesScopePanelViewModel panelViewModel)
             : base(Strings.StringNodes, scopeContext)
         {
             // The panel is required, since every override below goes through it.
             this.panelViewModel = panelViewModel ?? throw new ArgumentNullException(nameof(panelViewModel));
         }
 
-        public override jo.IPanelViewModel PanelViewModel { get => this.panelViewModel; }
+        public override EditorContracts.IPanelViewModel PanelViewModel { get => this.panelViewModel; }
 
         public override IPanelView PanelView => this.panelViewModel.View;
 

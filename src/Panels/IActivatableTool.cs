@@ -1,7 +1,7 @@
 using System;
 using App.Diagrams;
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// A toolbar of tool wrappers with one active tool at a time; activated and deactivated with

@@ -2,7 +2,7 @@ using App.Diagrams;
 using MeldaZa.Products.Wall.Viewports.API;
 using WallInfrastructure;
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// An editing scope of the model editor (project, grid, plates, loads...): its panel, and the

@@ -4,7 +4,7 @@ using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using static devDept.Eyeshot.Workspace;
 using Point = System.Drawing.Point;
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// A tool of the model editor: receives the editor's mouse, keyboard, overlay drawing and

@@ -1,4 +1,4 @@
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// The view model of a scope's panel; told when its scope becomes active or inactive.

@@ -1,7 +1,7 @@
 using System;
 using App.Diagrams;
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// A toolbar tool was switched on or off.

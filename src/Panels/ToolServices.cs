@@ -1,6 +1,6 @@
 using Services2;
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// The services a tool works with: the editor's shared services (implemented by

@@ -1,6 +1,6 @@
 using App.Diagrams;
 using WallInfrastructure;
-using jo;
+using EditorContracts;
 
 namespace PlateEditing
 {

@@ -2,7 +2,7 @@ using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Editor.Core;
 using App.Diagrams;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using WallInfrastructure;
 
 namespace PlateEditing

@@ -1,7 +1,7 @@
 using MeldaZa.Products.Wall.Editor.Plates;
 using MeldaZa.Products.Wall.ViewModels.DisplayOptions;
 using App.Diagrams;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;
 using MeldaZa.Products.Wall.Viewports.API;

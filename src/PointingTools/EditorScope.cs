@@ -3,13 +3,13 @@ using System.ComponentModel;
 
 namespace PointingTools
 {
-    internal sealed class PointingToolController : LoadSelectionToolBase, INotifyPropertyChanged, jo.IActivatableTool, jo.EditorToolbar
+    internal sealed class PointingToolController : LoadSelectionToolBase, INotifyPropertyChanged, EditorContracts.IActivatableTool, EditorContracts.EditorToolbar
     {
         /// <summary>
         /// The pointing tool is created once per controller and reused on each activation through
         /// its wrapper.
         /// </summary>
-        public PointingToolController(jo.ToolServices iToolInfo) : base(iToolInfo.Viewports, iToolInfo.MessageBus)
+        public PointingToolController(EditorContracts.ToolServices iToolInfo) : base(iToolInfo.Viewports, iToolInfo.MessageBus)
         {
             var pointingTool = new PointingTool(iToolInfo);
             PointingWrapper = new ToolWrapper(pointingTool);
@@ -28,7 +28,7 @@ namespace PointingTools
 
     internal sealed class PointingTool : CursorTools.CustomCursorTool
     {
-        public PointingTool(jo.ToolServices iToolInfo) : base(iToolInfo)
+        public PointingTool(EditorContracts.ToolServices iToolInfo) : base(iToolInfo)
         {
         }
     }

@@ -16,7 +16,7 @@ using EditorSupport;
 using App.Restraints.Editors;
 using App.Diagrams;
 using StiffenerEditing;
-using jo;
+using EditorContracts;
 
 namespace RestraintTools
 {

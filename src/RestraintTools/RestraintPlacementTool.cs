@@ -3,7 +3,7 @@ using App.Restraints.Editors;
 using devDept.Geometry;
 using Point3D = devDept.Geometry.Point3D;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.Infrastructure.Data;
 using MeldaZa.Products.Wall.Editor.Core.Tools;

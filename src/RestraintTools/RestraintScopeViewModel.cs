@@ -1,5 +1,5 @@
 using App.Diagrams;
-using jo;
+using EditorContracts;
 using System.ComponentModel;
 using Telerik.Windows.Controls;
 

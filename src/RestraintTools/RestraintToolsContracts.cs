@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using jo;
+using EditorContracts;
 
 namespace App.Diagrams
 {

@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 using ContourViews;
 using MeldaZa.Products.Wall.Editor.Results.Diagrams;
 using MeldaZa.Products.Wall.Viewports.API;

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using App.Diagrams;
 using ContourViews;
 using DiagramKinds;
-using jo;
+using EditorContracts;
 using Services2;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Editor.Results.Contours;

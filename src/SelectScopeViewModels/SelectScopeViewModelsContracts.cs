@@ -25,7 +25,7 @@ namespace SelectScopeViewModels
     /// <summary>
     /// The contract the program registers SelectToolScope under.
     /// </summary>
-    internal interface ISelectToolScope : jo.IEditorScope
+    internal interface ISelectToolScope : EditorContracts.IEditorScope
     {
         void SwitchToScope(ProjectSettings scope);
 

@@ -7,7 +7,7 @@ namespace SelectScopeViewModels
     /// <summary>
     /// Scope that ties the select tool view model to the editor's scope lifecycle and toolbar.
     /// </summary>
-    internal sealed class SelectToolScope : EditorScope, jo.IEditorScope, ISelectToolScope
+    internal sealed class SelectToolScope : EditorScope, EditorContracts.IEditorScope, ISelectToolScope
     {
         private readonly ISelectToolViewModel viewModel;
         private readonly Lazy<MeldaZa.Products.Wall.Editor.Select.ISelectScopeToolbarView> toolBarView;

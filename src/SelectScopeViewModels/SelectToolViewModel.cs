@@ -8,7 +8,7 @@ namespace SelectScopeViewModels
     /// Panel view model for the select scope: owns the lazily built property editors for nodes,
     /// slabs and stiffeners and routes tool requests to the edit toolbar.
     /// </summary>
-    internal sealed class SelectToolViewModel : App.Diagrams.ScopeBase<SelectToolView>, INotifyPropertyChanged, App.Diagrams.IScopeViewModel<SelectToolView>, WallInfrastructure.IViewHost<SelectToolView>, jo.IPanelViewModel, ISelectToolViewModel
+    internal sealed class SelectToolViewModel : App.Diagrams.ScopeBase<SelectToolView>, INotifyPropertyChanged, App.Diagrams.IScopeViewModel<SelectToolView>, WallInfrastructure.IViewHost<SelectToolView>, EditorContracts.IPanelViewModel, ISelectToolViewModel
     {
         private readonly PointLoadContexts.ILoadValidator loadValidator;
         private readonly LinearLoadEditing.ILinearLoadValidatable linearLoadValidatable;
@@ -40,7 +40,7 @@ namespace SelectScopeViewModels
             Project.ModelChanged += new EventHandler<EditorSupport.ModelChangedEventArgs>(this.OnModelChanged);
             Services.Viewports.ActiveViewportChanged += new EventHandler<MeldaZa.Products.Wall.Viewports.API.ViewportChangedEventArgs>(this.OnActiveViewportChanged);
             restraintsEditionService.EditionCompleted += new EventHandler(this.OnRestraintsEditionCompleted);
-            Toolbar.ToolActivated += new EventHandler<jo.ToolActivatedEventArgs>(this.OnToolActivated);
+            Toolbar.ToolActivated += new EventHandler<EditorContracts.ToolActivatedEventArgs>(this.OnToolActivated);
             Services.MessageBus.SelectToolActivationRequested += new EventHandler<EditorSupport.ToolEventArgs>(this.OnSelectToolActivationRequested);
         }
         public Wall.Editor.MoveTool.ISelectionCommands Toolbar
@@ -240,7 +240,7 @@ namespace SelectScopeViewModels
         /// <summary>
         /// Switching to another toolbar tool commits any edit still pending in the property panel.
         /// </summary>
-        private void OnToolActivated(object sender, jo.ToolActivatedEventArgs e)
+        private void OnToolActivated(object sender, EditorContracts.ToolActivatedEventArgs e)
         {
             this.CommitPendingEdit();
         }

@@ -9,7 +9,7 @@ using LoadCombinationExport;
 using System.IO;
 using EditorSupport;
 using Services2;
-using jo;
+using EditorContracts;
 using System.Windows.Threading;
 using System.ComponentModel;
 using System.Windows;

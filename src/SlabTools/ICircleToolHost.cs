@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 
 using Telerik.Windows.Data;
 

@@ -10,7 +10,7 @@ using Telerik.Windows.Controls;
 namespace SlabTools
 {
     using App.Diagrams;
-    using jo;
+    using EditorContracts;
     using MeldaZa.Products.Wall.Editor;
     using MeldaZa.Products.Wall.Editor.Plates.Tools;
     using MeldaZa.Products.Wall.ViewModels.Dto;

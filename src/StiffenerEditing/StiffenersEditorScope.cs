@@ -8,7 +8,7 @@ namespace StiffenerEditing
     /// <summary>
     /// Editor scope for stiffeners; the panel view model is connected to the scope's lifecycle.
     /// </summary>
-    internal sealed class StiffenersEditorScope : MeldaZa.Products.Wall.Editor.Core.EditorScope, jo.IEditorScope,
+    internal sealed class StiffenersEditorScope : MeldaZa.Products.Wall.Editor.Core.EditorScope, EditorContracts.IEditorScope,
         StiffenersScope
     {
         private readonly IStiffenerEditorViewModel viewModel;
@@ -19,7 +19,7 @@ namespace StiffenerEditing
             viewModel = vm;
         }
 
-        public override jo.IPanelViewModel PanelViewModel
+        public override EditorContracts.IPanelViewModel PanelViewModel
         {
             get { return viewModel; }
         }

@@ -1,6 +1,6 @@
 using App.Diagrams;
 using EditorSupport;
-using jo;
+using EditorContracts;
 
 namespace StiffenerTools
 {

@@ -8,7 +8,7 @@ using App.Diagrams;
 using CursorTools;
 using CustomEntities;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using Palettes;
 using StiffenerEditing;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;

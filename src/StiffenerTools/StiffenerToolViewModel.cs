@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Windows.Input;
 using App.Diagrams;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.GUI.DesktopControls;
 using ViewportState;
 

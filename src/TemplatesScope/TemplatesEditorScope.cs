@@ -2,7 +2,7 @@ namespace TemplatesScope
 {
     using App.Diagrams;
 
-    using jo;
+    using EditorContracts;
 
     using EditorSupport;
 

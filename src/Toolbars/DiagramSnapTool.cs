@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 using devDept.Geometry;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using App.Diagrams;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using Telerik.Windows.Controls;
 
 namespace Toolbars

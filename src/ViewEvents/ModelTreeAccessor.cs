@@ -1,6 +1,6 @@
 using System;
 using App.Diagrams;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 
 namespace ViewEvents

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CustomEntities;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor;
 using MeldaZa.Products.Wall.Viewports.API;
 using Telerik.Windows.Controls;

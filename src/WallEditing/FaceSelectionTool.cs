@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Editor.Select.Tools.Select;
 using Wall.Editor.MoveTool;

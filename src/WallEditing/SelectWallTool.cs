@@ -5,7 +5,7 @@ using CustomEntities;
 using static devDept.Eyeshot.Workspace;
 using devDept.Geometry;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using SelectScopeViewModels;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;

@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 using MeldaZa.Products.Wall.Editor.API;
 
 namespace WallEditing

@@ -20,7 +20,6 @@ using DraftingSettingsViewModels;
 using DraftingSettingsViews;
 using EditorContracts;
 using EditorSupport;
-using jo;
 using Exceptions;
 using ExecuteScopeBindings;
 using GridLinesEditorViewModels;
@@ -514,7 +513,7 @@ namespace App.Bootstrap
             SetActivationMode<ISolverProcessingWindow, AnalysisProgressViewModel>();
             SetActivationMode<IScopeCommandSource, ExecuteEditorScopePanelViewModel>();
             SetActivationMode<ExecuteScope, ExecuteScope2>();
-            SetViewFor<jo.IPanelViewHost, ExecuteEditorScopePanelView>();
+            SetViewFor<EditorContracts.IPanelViewHost, ExecuteEditorScopePanelView>();
             SetActivationMode<EditorToolbar, PointingToolController>();
             SetActivationMode<ScopePanelViewModel, GridLinesEditorMainViewModel>();
             SetActivationMode<GridScope, GridEditorPanel>();

@@ -3,7 +3,7 @@ using System.Windows.Input;
 using CustomEntities;
 using devDept.Geometry;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.Products.Wall.Editor.Core;
 using MeldaZa.Products.Wall.Editor.Select.Core;

@@ -8,7 +8,7 @@ using ProjectScope;
 using SelectScopeViewModels;
 using StiffenerEditing;
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// The editing scopes and the switching between them for the active viewport (implemented by

@@ -1,6 +1,6 @@
 using System;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.Products.Wall.Editor.API;
 using MeldaZa.Products.Wall.Editor.Core.Tools;

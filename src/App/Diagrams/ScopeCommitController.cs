@@ -1,7 +1,7 @@
 using System.Windows;
 using MeldaZa.CoreAssets.GUI.Framework.IO;
 using WallInfrastructure;
-using jo;
+using EditorContracts;
 using ViewportState;
 
 namespace App.Diagrams;

@@ -2,7 +2,7 @@ using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using System;
 using System.Diagnostics;
 using System.Windows;
-using jo;
+using EditorContracts;
 
 namespace App.Diagrams;
 

@@ -14,7 +14,7 @@ using ViewportState;
 using WallValidation;
 using Data.Validation;
 using Wall.LoadCases3;
-using jo;
+using EditorContracts;
 using WallTools;
 
 namespace App.Diagrams;

@@ -6,7 +6,7 @@ using CursorTools;
 using devDept.Eyeshot;
 using devDept.Geometry;
 using GeometryCalculations;
-using jo;
+using EditorContracts;
 using Palettes;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;

@@ -4,7 +4,7 @@ using System.Linq;
 using App.Diagrams;
 using EditorEvents;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using MeldaZa.Products.Wall.Editor.API;
 using MeldaZa.Products.Wall.Editor.Grid;
 using Telerik.Windows.Controls;

@@ -5,7 +5,7 @@ using MeldaZa.Products.Wall.Editor.Core;
 
 using EditorSupport;
 
-using jo;
+using EditorContracts;
 
 using WallInfrastructure;
 

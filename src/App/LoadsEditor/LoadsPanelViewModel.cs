@@ -8,7 +8,7 @@ using System.ComponentModel;
 
 using EditorSupport;
 
-using jo;
+using EditorContracts;
 
 using LinearAreaLoads2;
 

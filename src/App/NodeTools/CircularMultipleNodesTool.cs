@@ -8,7 +8,7 @@ using devDept.Eyeshot;
 using devDept.Geometry;
 using EditorEvents;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.Geometry.Helpers;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;

@@ -9,7 +9,7 @@ using devDept.Geometry;
 using EditorEvents;
 using EditorSupport;
 using Helpers2;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;

@@ -19,7 +19,7 @@ using devDept.Geometry;
 using EditorSupport;
 
 
-using jo;
+using EditorContracts;
 
 // ! ReSharper disable ForeachCanBePartlyConvertedToQueryUsingAnotherGetEnumerator
 

@@ -1,7 +1,7 @@
 using App.Diagrams;
 
 
-using jo;
+using EditorContracts;
 
 using Telerik.Windows.Controls;
 

@@ -2,7 +2,7 @@ using App.WallReports;
 using EditorSupport;
 using EngineSupport;
 using Failures;
-using jo;
+using EditorContracts;
 using MeshLoading;
 using Panels;
 using Runtime.Utilities;

@@ -1,7 +1,7 @@
 using App.Diagrams;
 using MeldaZa.Products.Wall.Editor.Restraints;
 using WallInfrastructure;
-using jo;
+using EditorContracts;
 
 namespace App.Restraints.Editors
 {

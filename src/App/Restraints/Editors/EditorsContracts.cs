@@ -3,7 +3,7 @@ using App.Diagrams;
 using MeldaZa.Products.Wall.Editor.Restraints;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using WallInfrastructure;
-using jo;
+using EditorContracts;
 
 namespace App.Restraints.Editors
 {

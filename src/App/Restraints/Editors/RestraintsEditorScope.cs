@@ -1,4 +1,3 @@
-using jo;
 using App.Diagrams;
 using EditorContracts;
 using EditorSupport;

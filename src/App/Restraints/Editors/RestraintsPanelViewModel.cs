@@ -1,4 +1,3 @@
-using jo;
 using System;
 using System.ComponentModel;
 using App.Diagrams;

@@ -3,7 +3,7 @@ using System.Windows.Input;
 using App.Diagrams;
 using CustomEntities;
 using devDept.Geometry;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Editor.API;

@@ -4,7 +4,7 @@ using App.Diagrams;
 using CustomEntities;
 using devDept.Eyeshot;
 using devDept.Geometry;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Nts;

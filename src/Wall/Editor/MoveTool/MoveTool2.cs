@@ -14,7 +14,7 @@ namespace Wall.Editor.MoveTool
     /// Two-step move: first click sets the base point, second click sets the target, and the
     /// selection is then shifted by target minus base in one transaction.
     /// </summary>
-    internal sealed class MoveTool2 : SelectionEditToolBase, jo.IEditorTool, IChildWallEditorTool, ModelCopyTool
+    internal sealed class MoveTool2 : SelectionEditToolBase, EditorContracts.IEditorTool, IChildWallEditorTool, ModelCopyTool
     {
         /// <summary>
         /// Combined snap flags used for every point this tool takes in.
@@ -29,7 +29,7 @@ namespace Wall.Editor.MoveTool
         private devDept.Geometry.Point3D dynamicInputPoint;
         private MoveStage stage;
 
-        public MoveTool2(jo.ToolServices toolServices, SelectScopeViewModels.SelectStateInvalidator selectStateInvalidator, EditorSupport.ILayerVisibility layerVisibility, EditorSupport.EditorService editorService) : base(toolServices)
+        public MoveTool2(EditorContracts.ToolServices toolServices, SelectScopeViewModels.SelectStateInvalidator selectStateInvalidator, EditorSupport.ILayerVisibility layerVisibility, EditorSupport.EditorService editorService) : base(toolServices)
         {
             this.selectStateInvalidator = selectStateInvalidator;
             this.layerVisibility = layerVisibility;

@@ -1,7 +1,7 @@
 using App.Diagrams;
 using CustomEntities;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using SelectScopeViewModels;
 using MeldaZa.Products.Wall.Editor.API;
 using MeldaZa.Products.Wall.Model;

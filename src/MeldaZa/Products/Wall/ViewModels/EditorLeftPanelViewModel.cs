@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using jo;
+using EditorContracts;
 using Panels;
 using Services2;
 using ShellContracts;

@@ -53,7 +53,7 @@ using WallInfrastructure;
 using ViewportHost2;
 using ProjectFileTypes;
 using Services2;
-using jo;
+using EditorContracts;
 using Validation2;
 using MainShell;
 

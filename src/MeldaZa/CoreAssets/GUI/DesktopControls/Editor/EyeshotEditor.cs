@@ -287,14 +287,14 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor
 
         public void SetFocusExt() => Focus();
 
-        private jo.IEditorTool activeTool;
+        private EditorContracts.IEditorTool activeTool;
 
         /// <summary>
         /// The tool that gets this editor's mouse, key, overlay and dynamic input events (null:
         /// none); the scopes' toolbars hand their active tool over. The input opened directly for
         /// the tool before ends as canceled, so its values never reach the new tool.
         /// </summary>
-        internal jo.IEditorTool ActiveTool
+        internal EditorContracts.IEditorTool ActiveTool
         {
             get => activeTool;
             set

@@ -10,7 +10,7 @@ using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using App.Diagrams;
 using EditorSupport;
 using ExecuteScopeBindings;
-using jo;
+using EditorContracts;
 using WallInfrastructure;
 
 using Telerik.Windows.Controls;

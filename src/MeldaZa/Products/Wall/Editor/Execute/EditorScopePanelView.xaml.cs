@@ -8,7 +8,7 @@ using WallInfrastructure;
 
 namespace MeldaZa.Products.Wall.Editor.Execute
 {
-    public sealed partial class ExecuteEditorScopePanelView : BaseView, IDockLayoutHost, IPanelView, jo.IPanelViewHost
+    public sealed partial class ExecuteEditorScopePanelView : BaseView, IDockLayoutHost, IPanelView, EditorContracts.IPanelViewHost
     {
         public ExecuteEditorScopePanelView()
         {

@@ -1,6 +1,6 @@
 using VisualTree;
 using WallInfrastructure;
-using jo;
+using EditorContracts;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
@@ -11,7 +11,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid {
     ///     Interaction logic for GridEditorScopePanelView.xaml
     /// </summary>
     [SuppressMessage("ReSharper", "CheckNamespace")]
-    public sealed partial class GridEditorScopePanelView : BaseView, IDockLayoutHost, IPanelView, IGridEditorScopePanelView, jo.IGridLinesEditorMainView {
+    public sealed partial class GridEditorScopePanelView : BaseView, IDockLayoutHost, IPanelView, IGridEditorScopePanelView, EditorContracts.IGridLinesEditorMainView {
 
         public GridEditorScopePanelView() {
             InitializeComponent();

@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 using App.Diagrams;
 using CustomEntities;
 using EditorEvents;

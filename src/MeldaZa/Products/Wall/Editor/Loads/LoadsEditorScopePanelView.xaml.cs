@@ -16,7 +16,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads
     /// <summary>
     /// Interaction logic for LoadsEditorScopePanelView.xaml
     /// </summary>
-    public sealed partial class LoadsEditorScopePanelView : BaseView, IDockLayoutHost, IPanelView, jo.ILoadsPanelView
+    public sealed partial class LoadsEditorScopePanelView : BaseView, IDockLayoutHost, IPanelView, EditorContracts.ILoadsPanelView
     {
         public LoadsEditorScopePanelView()
         {

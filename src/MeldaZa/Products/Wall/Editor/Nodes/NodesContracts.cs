@@ -1,6 +1,6 @@
 using WallInfrastructure;
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// The contract the program registers NodesEditorScopePanelView under.

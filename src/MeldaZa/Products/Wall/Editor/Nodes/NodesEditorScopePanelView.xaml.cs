@@ -9,7 +9,7 @@ namespace MeldaZa.Products.Wall.Editor.Nodes
     /// <summary>
     /// Interaction logic for NodesEditorScopePanelView.xaml
     /// </summary>
-    public sealed partial class NodesEditorScopePanelView : BaseView, IDockLayoutHost, IPanelView, jo.NodesEditor
+    public sealed partial class NodesEditorScopePanelView : BaseView, IDockLayoutHost, IPanelView, EditorContracts.NodesEditor
     {
         public NodesEditorScopePanelView()
         {

@@ -1,7 +1,7 @@
 using App.Diagrams;
 using MeldaZa.Products.Wall.Editor.Project;
 using WallInfrastructure;
-using jo;
+using EditorContracts;
 
 namespace EditorSupport
 {

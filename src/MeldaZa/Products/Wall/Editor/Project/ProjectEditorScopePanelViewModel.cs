@@ -4,7 +4,7 @@ namespace MeldaZa.Products.Wall.Editor.Project
     using global::App.UnitDisplay;
     using global::Data.Validation;
     using EditorSupport;
-    using jo;
+    using EditorContracts;
     using Services2;
     using ProjectScope;
     using WallInfrastructure;

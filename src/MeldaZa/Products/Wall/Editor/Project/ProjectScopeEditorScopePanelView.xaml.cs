@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.Wall.Core.Core.App;
 using VisualTree;
 using WallInfrastructure;

@@ -1,6 +1,6 @@
 using App.Diagrams;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using ResultsPanels;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Editor.Core;

@@ -32,7 +32,7 @@ namespace MeldaZa.Products.Wall.Editor.Templates
 
     using global::App.Diagrams;
     using CustomEntities;
-    using jo;
+    using EditorContracts;
     using EditorSupport;
     using Services2;
     using TemplateParsing;

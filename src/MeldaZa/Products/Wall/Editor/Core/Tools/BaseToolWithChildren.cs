@@ -10,7 +10,7 @@ namespace MeldaZa.Products.Wall.Editor.Core.Tools
 {
     using static devDept.Eyeshot.Workspace;
     using devDept.Geometry;
-    using jo;
+    using EditorContracts;
 
     /// <summary>
     /// Allows child definition on a tool instance

@@ -1,6 +1,6 @@
 using App.Diagrams;
 using devDept.Geometry;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using Palettes;
 

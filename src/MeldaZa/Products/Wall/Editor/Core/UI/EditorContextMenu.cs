@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using Telerik.Windows.Controls;
 
 namespace MeldaZa.Products.Wall.Editor.Core.UI

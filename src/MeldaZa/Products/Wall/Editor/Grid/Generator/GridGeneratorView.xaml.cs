@@ -11,7 +11,7 @@ using WallInfrastructure;
 
 namespace MeldaZa.Products.Wall.Editor.Grid.Generator;
 
-public sealed partial class GridGeneratorView : WallBaseWindow, IDockableHost, IDockLayoutHost, ICommandRegistrar, IPanelView, jo.IGridGeneratorView
+public sealed partial class GridGeneratorView : WallBaseWindow, IDockableHost, IDockLayoutHost, ICommandRegistrar, IPanelView, EditorContracts.IGridGeneratorView
 {
 	public GridGeneratorView()
 	{

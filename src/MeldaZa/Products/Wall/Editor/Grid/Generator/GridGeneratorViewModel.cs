@@ -27,7 +27,7 @@ using WallInfrastructure;
 
 namespace MeldaZa.Products.Wall.Editor.Grid.Generator;
 
-internal sealed class GridGeneratorViewModel : ViewModel2<jo.IGridGeneratorView>, INotifyPropertyChanged, IViewHost<jo.IGridGeneratorView>, jo.IGridGeneratorViewModel
+internal sealed class GridGeneratorViewModel : ViewModel2<EditorContracts.IGridGeneratorView>, INotifyPropertyChanged, IViewHost<EditorContracts.IGridGeneratorView>, EditorContracts.IGridGeneratorViewModel
 {
 	private readonly IWallLimits _wallLimits;
 
@@ -191,7 +191,7 @@ internal sealed class GridGeneratorViewModel : ViewModel2<jo.IGridGeneratorView>
 		}
 	}
 
-	public GridGeneratorViewModel(Lazy<jo.IGridGeneratorView> view, IServiceContainer services, IWallLimits wallLimits)
+	public GridGeneratorViewModel(Lazy<EditorContracts.IGridGeneratorView> view, IServiceContainer services, IWallLimits wallLimits)
 		: base(view, services)
 	{
 		_wallLimits = wallLimits;

@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 using System.Windows.Controls;
 using VisualTree;
 using WallInfrastructure;

@@ -8,7 +8,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
     using global::App.Diagrams;
     using devDept.Geometry;
     using GeometryCalculations;
-    using jo;
+    using EditorContracts;
     using Palettes;
     using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
     using MeldaZa.CoreAssets.GUI.Framework.Collections;

@@ -3,7 +3,7 @@ using static devDept.Eyeshot.Workspace;
 using devDept.Geometry;
 using GeometryCalculations;
 using Helpers2;
-using jo;
+using EditorContracts;
 using Palettes;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;

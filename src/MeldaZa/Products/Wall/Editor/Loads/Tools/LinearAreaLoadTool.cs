@@ -3,7 +3,7 @@ namespace MeldaZa.Products.Wall.Editor.Loads.Tools;
 using global::App.Diagrams;
 using devDept.Geometry;
 using LoadEditorTools;
-using jo;
+using EditorContracts;
 using LinearAreaLoads2;
 using SelectScopeViewModels;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;

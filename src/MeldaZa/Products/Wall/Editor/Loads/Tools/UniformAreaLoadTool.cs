@@ -7,7 +7,7 @@ using App.Diagrams;
 using devDept.Eyeshot;
 using devDept.Geometry;
 using LoadEditorTools;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Editor.Core.Tools;

@@ -1,5 +1,5 @@
 using WallInfrastructure;
-using jo;
+using EditorContracts;
 
 namespace MeldaZa.Products.Wall.Editor.Loads.UniformAreaLoad
 {

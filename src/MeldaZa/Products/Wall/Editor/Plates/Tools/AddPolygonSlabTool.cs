@@ -3,7 +3,7 @@ using System.Linq;
 using System.Windows.Input;
 using App.Diagrams;
 using devDept.Geometry;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;

@@ -8,7 +8,7 @@ using CustomEntities;
 using devDept.Eyeshot;
 using devDept.Eyeshot.Entities;
 using devDept.Geometry;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.AppManager.Wall;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.Geometry.Data;

@@ -7,7 +7,7 @@ using devDept.Geometry;
 using CursorTools;
 using App.Diagrams;
 using CustomEntities;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Windows.Input;
 using App.Diagrams;
 using devDept.Geometry;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.Localizer;
 using SlabTools;

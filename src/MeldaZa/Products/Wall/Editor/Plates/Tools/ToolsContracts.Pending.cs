@@ -1,6 +1,6 @@
 using App.Diagrams;
 using SlabTools;
-using jo;
+using EditorContracts;
 
 namespace App.Diagrams
 {

@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 using SlabTools;
 
 namespace MeldaZa.Products.Wall.Editor.Plates.Tools

@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 #nullable disable
 using App.Diagrams;
 using App.Geometry;

@@ -1,6 +1,6 @@
 namespace MeldaZa.Products.Wall.Editor.Results.Diagrams
 {
-	using jo;
+	using EditorContracts;
 	using WallInfrastructure;
 
 	/// <summary>The diagrams panel of the results scope.</summary>

@@ -10,7 +10,7 @@ using devDept.Eyeshot;
 using devDept.Eyeshot.Entities;
 using devDept.Geometry;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using Palettes;
 using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
 using MeldaZa.CoreAssets.AppManager.Wall.Solver.Contours;

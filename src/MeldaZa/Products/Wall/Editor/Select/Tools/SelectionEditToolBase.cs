@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Input;
 using App.Diagrams;
 using devDept.Geometry;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools;
 using MeldaZa.Products.Wall.Editor.Core;

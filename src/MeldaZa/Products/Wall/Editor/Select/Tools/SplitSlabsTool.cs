@@ -8,7 +8,7 @@ using devDept.Geometry;
 using Point3D = devDept.Geometry.Point3D;
 using devDept.Graphics;
 using Helpers2;
-using jo;
+using EditorContracts;
 using Palettes;
 using SelectScopeViewModels;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;

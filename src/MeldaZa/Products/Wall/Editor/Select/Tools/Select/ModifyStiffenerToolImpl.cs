@@ -23,7 +23,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
     /// <summary>
     /// Defines a tool used to modify a stiffener.
     /// </summary>
-    internal sealed class ModifyStiffenerToolImpl : MeldaZa.Products.Wall.Editor.Select.Tools.SelectionEditToolBase, jo.IEditorTool, IMultiToolChild
+    internal sealed class ModifyStiffenerToolImpl : MeldaZa.Products.Wall.Editor.Select.Tools.SelectionEditToolBase, EditorContracts.IEditorTool, IMultiToolChild
     {
         #region Fields
 
@@ -49,7 +49,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
 
         #region Constructors
 
-        public ModifyStiffenerToolImpl(jo.ToolServices services, MoveModelTool moveModelTool)
+        public ModifyStiffenerToolImpl(EditorContracts.ToolServices services, MoveModelTool moveModelTool)
             : base(services)
         {
             this.moveModelTool = moveModelTool;

@@ -1,6 +1,6 @@
 using App.Diagrams;
 using CustomEntities;
-using jo;
+using EditorContracts;
 using Palettes;
 using SelectScopeViewModels;
 using Wall.Editor.MoveTool;

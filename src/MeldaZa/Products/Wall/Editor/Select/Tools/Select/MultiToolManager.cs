@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 
 using System;
 using System.Collections.Generic;

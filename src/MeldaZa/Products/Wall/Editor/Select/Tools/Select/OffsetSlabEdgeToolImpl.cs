@@ -4,7 +4,7 @@ using System.Windows.Input;
 using App.Diagrams;
 using CustomEntities;
 using devDept.Geometry;
-using jo;
+using EditorContracts;
 using Palettes;
 using SelectScopeViewModels;
 using Wall.Editor.MoveTool;

@@ -7,7 +7,7 @@ using devDept.Eyeshot;
 using devDept.Geometry;
 using Point3D = devDept.Geometry.Point3D;
 using EditorSupport;
-using jo;
+using EditorContracts;
 using Palettes;
 using SelectScopeViewModels;
 using StiffenerEditing;

@@ -2,7 +2,7 @@ using App.Diagrams;
 using GridLinesEditorViewModels;
 using WallInfrastructure;
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// The view of the grid-lines editor panel.

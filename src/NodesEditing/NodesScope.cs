@@ -1,7 +1,7 @@
 using App.Diagrams;
 using WallInfrastructure;
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// The contract the program registers NodesEditorScope under.

@@ -2,7 +2,7 @@ using System.ComponentModel;
 using App.Diagrams;
 using Telerik.Windows.Controls;
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// The contract the program registers NodeToolsViewModel under.

@@ -1,7 +1,7 @@
 using MeldaZa.CoreAssets.GUI.Framework;
 using WallInfrastructure;
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// The contract the program registers GridGeneratorView under.

@@ -1,7 +1,7 @@
 using App.Diagrams;
 using WallInfrastructure;
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// The view of the execute scope's panel (ExecuteEditorScopePanelView).
@@ -17,13 +17,13 @@ namespace App.Diagrams
     /// The contract the program registers ExecuteEditorScopePanelViewModel under: the panel of
     /// the execute scope.
     /// </summary>
-    internal interface IScopeCommandSource : IScopeViewModel<jo.IPanelViewHost>, WallInfrastructure.IViewHost<jo.IPanelViewHost>, jo.IPanelViewModel
+    internal interface IScopeCommandSource : IScopeViewModel<EditorContracts.IPanelViewHost>, WallInfrastructure.IViewHost<EditorContracts.IPanelViewHost>, EditorContracts.IPanelViewModel
     {
         bool IsViewCreated { get; }
     }
 }
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// The toolbar of the execute scope (PointingToolController): its pointing tool is opened when

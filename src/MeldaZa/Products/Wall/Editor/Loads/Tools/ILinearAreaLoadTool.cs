@@ -1,6 +1,5 @@
-using jo;
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// The contract the program registers LinearAreaLoadTool under.
