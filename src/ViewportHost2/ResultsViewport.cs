@@ -18,7 +18,7 @@ namespace ViewportHost2
     /// Results view that owns its own model store, snapping cache, geometry, analysis tracker,
     /// editor context and renderer. Undo goes through an EmptyUndoManager.
     /// </summary>
-    internal sealed class ResultsViewport : pf, MeldaZa.Products.Wall.Viewports.API.IViewport, EditorViewport2, FixedViewport
+    internal sealed class ResultsViewport : ViewportBase, MeldaZa.Products.Wall.Viewports.API.IViewport, EditorViewport2, FixedViewport
     {
         #region Private Fields
         private readonly IOutdatableAnalysis modelCalculator;

@@ -17,7 +17,7 @@ namespace MeldaZa.Products.Wall.Viewports.Wpf.Editors
     /// renderer are its own, the project, undo manager, snapping cache, geometry and analysis
     /// tracker are the application's.
     /// </summary>
-    internal sealed class ModelEditorViewport : pf, IModelEditorViewport
+    internal sealed class ModelEditorViewport : ViewportBase, IModelEditorViewport
     {
         #region Private Fields
         private readonly EditorContext editorContext;

@@ -7,11 +7,11 @@ namespace ViewportHost2
     /// Base of the viewports: the state the viewports manager keeps per viewport (host pane, scope
     /// settings, activity, a running number, closing mark); the view is the subclass's.
     /// </summary>
-    internal abstract class pf
+    internal abstract class ViewportBase
     {
         private static int lastIdentifier;
 
-        protected pf()
+        protected ViewportBase()
         {
             AutoIdentifier = Interlocked.Increment(ref lastIdentifier);
         }
