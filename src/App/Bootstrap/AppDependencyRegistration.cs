@@ -509,7 +509,7 @@ namespace App.Bootstrap
             SetActivationMode<IDiagramsPanel, DiagramsPanelViewModel>();
             SetActivationMode<IDiagramsPointingTool, DiagramSnapTool>();
             SetViewFor<IDiagramsPanelView, DiagramsPanelView>();
-            SetViewFor<bcq, SolverProcessingWindowView>();
+            SetViewFor<ISolverProcessingWindowView, SolverProcessingWindowView>();
             SetActivationMode<ISolverProcessingWindow, AnalysisProgressViewModel>();
             SetActivationMode<IScopeCommandSource, ExecuteEditorScopePanelViewModel>();
             SetActivationMode<ExecuteScope, ExecuteScope2>();

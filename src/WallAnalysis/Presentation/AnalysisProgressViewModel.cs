@@ -30,9 +30,9 @@ namespace WallAnalysis.Presentation
     /// <summary>
     /// View model of the analysis progress window that runs the solver.
     /// </summary>
-    internal sealed class AnalysisProgressViewModel : ViewModel2<bcq>,
+    internal sealed class AnalysisProgressViewModel : ViewModel2<ISolverProcessingWindowView>,
         INotifyPropertyChanged,
-        IViewHost<bcq>,
+        IViewHost<ISolverProcessingWindowView>,
         ISolverProcessingWindow,
         ExecutorBase,
         IEngineEventSink
@@ -74,7 +74,7 @@ namespace WallAnalysis.Presentation
         /// Default Constructor
         /// </summary>
         #region Constructor
-        public AnalysisProgressViewModel(Lazy<bcq> valueFactory, IServiceContainer services
+        public AnalysisProgressViewModel(Lazy<ISolverProcessingWindowView> valueFactory, IServiceContainer services
             , IChangeTracker changeTracker
             , IProjectController projectController
             , ISolverController solverResultsService

@@ -4,7 +4,7 @@ using WallInfrastructure;
 namespace WallAnalysis.Presentation
 {
     /// <summary>The analysis progress window (SolverProcessingWindowView).</summary>
-    internal interface bcq : IPanelView
+    internal interface ISolverProcessingWindowView : IPanelView
     {
         Visibility Visibility { get; }
 

@@ -9,7 +9,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute.SolverProcessingWindow
     /// <summary>
     /// Interaction logic for SolverProcessingWindowView.xaml
     /// </summary>
-    public partial class SolverProcessingWindowView : WallBaseWindow, WallAnalysis.Presentation.bcq, VisualTree.IDockLayoutHost
+    public partial class SolverProcessingWindowView : WallBaseWindow, WallAnalysis.Presentation.ISolverProcessingWindowView, VisualTree.IDockLayoutHost
     {
         public event System.EventHandler<System.Windows.Controls.ValidationErrorEventArgs> BindingValidationOccurred;
 
