@@ -26,7 +26,7 @@ namespace App.Diagrams;
 /// </summary>
 internal sealed class WallEditorContext : Panels.EditorContext2, IServiceContainer, ToolServices
 {
-    private readonly IContextMenuController twh;
+    private readonly IContextMenuController _contextMenuController;
 
     public WallEditorContext(
         ILogger logger,
@@ -94,7 +94,7 @@ internal sealed class WallEditorContext : Panels.EditorContext2, IServiceContain
     {
         // Stored without a null check, so EditorContextMenu returns exactly what the container
         // supplied.
-        twh = contextMenuController;
+        _contextMenuController = contextMenuController;
     }
 
     /// <summary>
@@ -102,6 +102,6 @@ internal sealed class WallEditorContext : Panels.EditorContext2, IServiceContain
     /// </summary>
     public IContextMenuController EditorContextMenu
     {
-        get { return twh; }
+        get { return _contextMenuController; }
     }
 }
