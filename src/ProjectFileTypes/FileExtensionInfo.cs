@@ -141,4 +141,4 @@ namespace ProjectFileTypes
     /// </summary>
     private static readonly string LegacyTestExtension = "wa4";
   } // FileExtensionInfo
-} // hq
+} // ProjectFileTypes
