@@ -513,7 +513,7 @@ namespace App.Bootstrap
             SetActivationMode<ISolverProcessingWindow, AnalysisProgressViewModel>();
             SetActivationMode<IScopeCommandSource, ExecuteEditorScopePanelViewModel>();
             SetActivationMode<ExecuteScope, ExecuteScope2>();
-            SetViewFor<EditorContracts.IPanelViewHost, ExecuteEditorScopePanelView>();
+            SetViewFor<IPanelViewHost, ExecuteEditorScopePanelView>();
             SetActivationMode<EditorToolbar, PointingToolController>();
             SetActivationMode<ScopePanelViewModel, GridLinesEditorMainViewModel>();
             SetActivationMode<GridScope, GridEditorPanel>();

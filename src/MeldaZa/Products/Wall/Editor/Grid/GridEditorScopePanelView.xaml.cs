@@ -11,7 +11,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid {
     ///     Interaction logic for GridEditorScopePanelView.xaml
     /// </summary>
     [SuppressMessage("ReSharper", "CheckNamespace")]
-    public sealed partial class GridEditorScopePanelView : BaseView, IDockLayoutHost, IPanelView, IGridEditorScopePanelView, EditorContracts.IGridLinesEditorMainView {
+    public sealed partial class GridEditorScopePanelView : BaseView, IDockLayoutHost, IPanelView, IGridEditorScopePanelView, IGridLinesEditorMainView {
 
         public GridEditorScopePanelView() {
             InitializeComponent();

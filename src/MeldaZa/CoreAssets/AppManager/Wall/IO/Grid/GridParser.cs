@@ -12,7 +12,7 @@ using Parsing;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.IO.Grid
 {
-    public sealed class GridParser : MeldaZa.CoreAssets.AppManager.Wall.IO.Common.ParserBase
+    public sealed class GridParser : ParserBase
     {
         public ParseResult<Model.Grid> Parse(string text)
         {

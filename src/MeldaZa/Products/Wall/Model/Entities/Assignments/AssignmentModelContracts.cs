@@ -8,7 +8,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Assignments
 	/// <summary>
 	/// A node's assignments with the definitions their labels name.
 	/// </summary>
-	internal interface INodeAssignmentsModel : MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments.INodeAssignments
+	internal interface INodeAssignmentsModel : INodeAssignments
 	{
 		SupportDefinitionModel SupportDefinition { get; }
 
@@ -20,7 +20,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Assignments
 	/// <summary>
 	/// A plate's assignments with its definition and area load models.
 	/// </summary>
-	internal interface IPlateAssignmentsModel : MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments.IPlateAssignments
+	internal interface IPlateAssignmentsModel : IPlateAssignments
 	{
 		PlateDefinitionModel PlateDefinition { get; }
 
@@ -32,7 +32,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Assignments
 	/// <summary>
 	/// A linear object's assignments with the definitions their labels name.
 	/// </summary>
-	internal interface ILinearObjectAssignmentsModel : MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments.ILinearObjectAssignments
+	internal interface ILinearObjectAssignmentsModel : ILinearObjectAssignments
 	{
 		SupportDefinitionModel SupportDefinition { get; }
 

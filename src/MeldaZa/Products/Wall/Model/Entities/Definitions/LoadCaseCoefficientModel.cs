@@ -10,7 +10,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Definitions;
 /// follows the definition whenever the definition is assigned.
 /// </summary>
 [Validator(typeof(LoadCaseCoefficientDto), false)]
-internal sealed class LoadCaseCoefficientModel : ValidatedModel, MeldaZa.Products.Wall.Model.Validation.Core.ILoadCaseCoefficientData, ILoadCaseCoefficient
+internal sealed class LoadCaseCoefficientModel : ValidatedModel, ILoadCaseCoefficientData, ILoadCaseCoefficient
 {
     private LoadCaseDefinitionModel loadCaseDefinition;
 
@@ -48,7 +48,7 @@ internal sealed class LoadCaseCoefficientModel : ValidatedModel, MeldaZa.Product
         guid = other.Guid;
     }
 
-    public LoadCaseCoefficientModel(MeldaZa.Products.Wall.Model.Validation.Core.ILoadCaseCoefficientData other)
+    public LoadCaseCoefficientModel(ILoadCaseCoefficientData other)
     {
         _ = other ?? throw new ArgumentNullException("other");
         loadCaseDefinition = other.LoadCaseDefinition;

@@ -25,11 +25,11 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine.Runtime
             this.definition = definition;
             this.name = name;
             this.unitInfo = unitInfo;
-            if (value != null && TemplateValueParser.TryParseParameterValue(definition.Type, value.Value, out TemplateParsing.ParameterValue parsed))
+            if (value != null && TemplateValueParser.TryParseParameterValue(definition.Type, value.Value, out ParameterValue parsed))
             {
                 effectiveValue = parsed.ToValue(definition.Type);
             }
-            selectOptions = options?.Select(o => new ParameterOption(TemplateValueParser.TryParseParameterValue(definition.Type, o.Value, out TemplateParsing.ParameterValue v) ? v.ToValue(definition.Type) : o.Value, o.Text ?? o.Value)).ToList();
+            selectOptions = options?.Select(o => new ParameterOption(TemplateValueParser.TryParseParameterValue(definition.Type, o.Value, out ParameterValue v) ? v.ToValue(definition.Type) : o.Value, o.Text ?? o.Value)).ToList();
             TemplateValueParser.TryParseOrderedExpression(definition.OverridingExpression, out parameterOverrideExpression, out parameterOverrideOrder);
         }
 
@@ -51,7 +51,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine.Runtime
         /// <summary>
         /// The last value taken from the editor, as literal.
         /// </summary>
-        public TemplateParsing.ParameterValue Value { get; set; }
+        public ParameterValue Value { get; set; }
 
         public string ParameterOverrideExpression => parameterOverrideExpression;
 

@@ -33,7 +33,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
         private bool isRebuilding;
 
         protected ReporterMainViewModelCore(IDependencyResolver resolver, ReporterMainWindow window, ILogger logger, IFileSystemService fileSystemService,
-            FeaturesDescriptor2 featuresDescriptor, IDialogService dialogService, MeldaZa.CoreAssets.GUI.Reporter.Core.Application.IReportNavigator navigator, IReportPrintService printService,
+            FeaturesDescriptor2 featuresDescriptor, IDialogService dialogService, IReportNavigator navigator, IReportPrintService printService,
             IReportSettingsStore settingsStore, ApplicationContext2 applicationContext, IReportExportService exportService,
             ExceptionHandlerType exceptionHandler, global::Reporting.Fonts.IReportOptionsProvider optionsProvider, bool isStandalone)
         {
