@@ -1,7 +1,6 @@
 using App.Diagrams;
 using EditorSupport;
-using gq;
-using jo;
+using EditorContracts;
 using Telerik.Windows.Controls;
 using ViewportState;
 

@@ -1,6 +1,6 @@
 using EditorServices;
 
-namespace jo
+namespace EditorContracts
 {
     /// <summary>
     /// The services a tool works with: the editor's shared services (implemented by

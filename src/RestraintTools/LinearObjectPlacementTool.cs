@@ -12,12 +12,11 @@ using MeldaZa.Products.Wall.Editor.Core.Tools;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.Resources;
-using gq;
 using EditorSupport;
 using App.Restraints.Editors;
 using App.Diagrams;
 using StiffenerEditing;
-using jo;
+using EditorContracts;
 
 namespace RestraintTools
 {

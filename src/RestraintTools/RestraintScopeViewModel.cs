@@ -1,6 +1,5 @@
 using App.Diagrams;
-using gq;
-using jo;
+using EditorContracts;
 using System.ComponentModel;
 using Telerik.Windows.Controls;
 

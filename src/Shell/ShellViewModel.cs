@@ -9,7 +9,7 @@ using LoadCombinationExport;
 using System.IO;
 using EditorSupport;
 using EditorServices;
-using jo;
+using EditorContracts;
 using System.Windows.Threading;
 using System.ComponentModel;
 using System.Windows;

@@ -18,9 +18,8 @@ using devDept.Geometry;
 
 using EditorSupport;
 
-using gq;
 
-using jo;
+using EditorContracts;
 
 // ! ReSharper disable ForeachCanBePartlyConvertedToQueryUsingAnotherGetEnumerator
 

@@ -50,9 +50,9 @@ using ViewportState;
 using Wall.SettingsPanels;
 using WallDefinitions;
 using WallInfrastructure;
-using hq;
+using ProjectFileTypes;
 using EditorServices;
-using jo;
+using EditorContracts;
 using MainShell;
 
 namespace MeldaZa.Products.Wall.ViewModels

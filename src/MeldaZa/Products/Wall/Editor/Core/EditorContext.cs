@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -9,7 +9,7 @@ using devDept.Eyeshot;
 using EditorSupport;
 using ExecuteScopeBindings;
 using Helpers;
-using hx;
+using MeldaZa.Products.Wall.Viewports.Rendering;
 using CustomEntities;
 using Logging2;
 using ModelDisplayScopes;

@@ -32,13 +32,12 @@ namespace MeldaZa.Products.Wall.Editor.Templates
 
     using global::App.Diagrams;
     using CustomEntities;
-    using jo;
+    using EditorContracts;
     using EditorSupport;
     using EditorServices;
     using TemplateParsing;
     using TemplateResults;
     using TemplatesScope;
-    using cx;
     using ViewportState;
     using WallDefinitions;
     using WallInfrastructure;

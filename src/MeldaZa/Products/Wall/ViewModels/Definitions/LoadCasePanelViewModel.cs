@@ -19,7 +19,7 @@ using MeldaZa.Products.Wall.ViewModels.Core.API;
 
 using CoreUtilities;
 using Helpers;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using SchemaAndOptions;
 using MeldaZa.Products.Wall.Views.Definitions;
 using WallInfrastructure;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using CoreUtilities;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using SchemaAndOptions;
 using EditorServices;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;

@@ -20,7 +20,7 @@ using MeldaZa.Products.Wall.ViewModels.Core.API;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using MeldaZa.Products.Wall.Views.Definitions;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions

@@ -12,7 +12,7 @@ using MeldaZa.Products.Wall.Model.Validation.API;
 using CoreUtilities;
 using SchemaAndOptions;
 using EditorServices;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using MeldaZa.Products.Wall.Views.Definitions;
 using Lazy = System.Lazy<MeldaZa.Products.Wall.Views.Definitions.StiffenerCrackingCoefficientPanel>;
 

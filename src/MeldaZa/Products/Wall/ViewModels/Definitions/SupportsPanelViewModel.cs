@@ -1,5 +1,5 @@
 using EditorServices;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using SchemaAndOptions;
 using MeldaZa.Products.Wall.Views.Definitions;
 using CoreUtilities;

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using CoreUtilities;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using SchemaAndOptions;
 using EditorServices;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;

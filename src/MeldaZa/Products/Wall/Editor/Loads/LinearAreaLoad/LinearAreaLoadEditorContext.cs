@@ -2,7 +2,6 @@ using LoadCaseSelection;
 using EditorSupport;
 using ViewportState;
 using LinearAreaLoads;
-using cb;
 using Gui.Wall.Selection;
 using Conversions;
 using PlateDesign;
