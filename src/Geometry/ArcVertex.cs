@@ -1,8 +1,6 @@
 namespace Geometry
 {
-	using ah;
-
-	using gk;
+	using DxfImport.Drawing;
 
 	using MeldaZa.CoreAssets.DataExchange.ExternFormat;
 

@@ -2,7 +2,7 @@ using System;
 using Failures;
 using MeldaZa.CoreAssets.Infrastructure.Exceptions;
 
-namespace fh
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// Raised when an outside drawing file cannot be imported.

@@ -1,4 +1,4 @@
-namespace gk
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A ray of a drawing.

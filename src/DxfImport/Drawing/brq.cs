@@ -1,4 +1,4 @@
-namespace gk
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A layer a drawing entity lies on.

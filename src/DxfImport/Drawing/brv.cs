@@ -1,4 +1,4 @@
-namespace gk
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A drawing entity on a layer.

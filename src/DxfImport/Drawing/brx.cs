@@ -1,4 +1,4 @@
-namespace ah
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A reader of an outside drawing file.

@@ -1,4 +1,4 @@
-namespace ah
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A drawing read from an outside file.

@@ -1,4 +1,4 @@
-namespace ah
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// The drawing a reader reads into.

@@ -1,6 +1,6 @@
 using MeldaZa.CoreAssets.DataExchange.ExternFormat;
 
-namespace gk
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// The arc of a drawing vertex.

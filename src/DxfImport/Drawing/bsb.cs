@@ -1,4 +1,4 @@
-namespace ah
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A circle of a drawing.

@@ -1,4 +1,4 @@
-namespace ah
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A colour by its red, green and blue components.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using MeldaZa.CoreAssets.DataExchange.ExternFormat;
 
-namespace ah
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// The drawing read from a DXF file: its circles, polylines, layers and unit.

@@ -1,6 +1,6 @@
 using MeldaZa.CoreAssets.DataExchange.ExternFormat;
 
-namespace ah
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A point of a drawing, on a layer.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Geometry;
 
-namespace ah
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A polyline of a drawing.
