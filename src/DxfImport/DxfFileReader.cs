@@ -9,12 +9,12 @@ using DxfImport.Drawing;
 
 namespace DxfImport
 {
-    internal sealed class DxfFileReader : IDisposable, brx
+    internal sealed class DxfFileReader : IDisposable, IDrawingReader
     {
         #region Fields
 
         private readonly System.IO.StreamReader reader;
-        private readonly Dictionary<string, bsh> layers = new Dictionary<string, bsh>();
+        private readonly Dictionary<string, DrawingLayer> layers = new Dictionary<string, DrawingLayer>();
 
         #endregion
         #region Constructors
@@ -31,14 +31,14 @@ namespace DxfImport
             }
             catch (UnauthorizedAccessException ex)
             {
-                throw new brk(MeldaZa.CoreAssets.Localizer.Strings.StringImportFileProcessAborted.anlz(), 
+                throw new DrawingImportException(MeldaZa.CoreAssets.Localizer.Strings.StringImportFileProcessAborted.anlz(), 
                    "{CBABD262-1D11-48B8-BB52-EA1CDA9C3207}", 
                    MeldaZa.CoreAssets.Infrastructure.Exceptions.Component.DataExchange, 
                    Failures.ErrorCode.Importing, Failures.ErrorCode2.ComponentInvocation, ex);
             }
             catch (System.IO.IOException ex)
             {
-                throw new brk(MeldaZa.CoreAssets.Localizer.Strings.StringImportFileProcessAborted.anlz(), 
+                throw new DrawingImportException(MeldaZa.CoreAssets.Localizer.Strings.StringImportFileProcessAborted.anlz(), 
                    "{F4B266B8-DF66-423B-8563-57F4B2989D9F}", 
                    MeldaZa.CoreAssets.Infrastructure.Exceptions.Component.DataExchange, 
                    Failures.ErrorCode.Importing, Failures.ErrorCode2.ComponentInvocation, ex);
@@ -46,7 +46,7 @@ namespace DxfImport
             }
             catch (Exception exception)
             {
-                throw new brk(MeldaZa.CoreAssets.Localizer.Strings.StringImportFileProcessAborted.anlz(), 
+                throw new DrawingImportException(MeldaZa.CoreAssets.Localizer.Strings.StringImportFileProcessAborted.anlz(), 
                    "{4CBE4493-5410-4590-AAD2-8E6D461C0948}", 
                    MeldaZa.CoreAssets.Infrastructure.Exceptions.Component.DataExchange, 
                    Failures.ErrorCode.Unknown, exception);
@@ -67,9 +67,9 @@ namespace DxfImport
         #endregion Constructors
         #region Public Methods
 
-        public bry ReadDrawing(brz current)
+        public IDrawing ReadDrawing(ITargetDrawing current)
         {
-            bsj model = new bsj();
+            DxfDrawing model = new DxfDrawing();
             // Consumes the whole stream, so ReadDrawing can run only once for each reader.
             var contents = DxfHelper.ReadSections(reader);
             // Index 4 is the entities section in the order fixed by ReadSections.
@@ -78,7 +78,7 @@ namespace DxfImport
             
             // Only circles and the two polyline kinds reach the model; arcs, lines, texts and
             // inserts are parsed but dropped.
-            model.Circles.AddRange(entities.Circles.Select(circle => new bsb(ToPoint(circle), circle.Radius, GetLayer(circle.Layer))));
+            model.Circles.AddRange(entities.Circles.Select(circle => new DrawingCircle(ToPoint(circle), circle.Radius, GetLayer(circle.Layer))));
             model.Polylines.AddRange(entities.Polylines.Select(ToPolyline));
             model.Polylines.AddRange(entities.LwPolylines.Select(ToPolyline));
 
@@ -138,14 +138,14 @@ namespace DxfImport
         #endregion
         #region Dxf related
         
-        private bsn ToPolyline(LwPolyline polyline)
+        private DrawingPolyline ToPolyline(LwPolyline polyline)
         {
-            return new bsn(polyline.Points.Select(ToVertex).ToList(), polyline.IsClosed, GetLayer(polyline.Layer));
+            return new DrawingPolyline(polyline.Points.Select(ToVertex).ToList(), polyline.IsClosed, GetLayer(polyline.Layer));
         }
 
-        private bsn ToPolyline(Polyline polyline)
+        private DrawingPolyline ToPolyline(Polyline polyline)
         {
-           return new bsn(polyline.Points.Select(ToVertex).ToList(), polyline.IsClosed, GetLayer(polyline.Layer));
+           return new DrawingPolyline(polyline.Points.Select(ToVertex).ToList(), polyline.IsClosed, GetLayer(polyline.Layer));
         }
 
         private ArcVertex ToVertex(DxfEntity point)
@@ -153,20 +153,20 @@ namespace DxfImport
             return new ArcVertex(ToPoint(point));
         }
 
-        private bsl ToPoint(DxfEntity point)
+        private DrawingPoint ToPoint(DxfEntity point)
         {
-            return new bsl(point.X, point.Y, point.Z, GetLayer(point.Layer));
+            return new DrawingPoint(point.X, point.Y, point.Z, GetLayer(point.Layer));
         }
         /// <summary>
         /// One layer object per name, so entities on the same layer share it. New layers get color
         /// components 0, 0, 0.
         /// </summary>
-        private bsh GetLayer(string name)
+        private DrawingLayer GetLayer(string name)
         {
-            bsh layer;
+            DrawingLayer layer;
             if (!layers.TryGetValue(name, out layer))
             {
-                layer = new bsh(name, new bsc(0, 0, 0));
+                layer = new DrawingLayer(name, new DrawingColor(0, 0, 0));
                 layers.Add(name, layer);
             }
             return layer;

@@ -37,14 +37,14 @@ namespace Geometry
 			}
 		}
 
-		public ArcVertex(bsl point)
+		public ArcVertex(DrawingPoint point)
 		{
 			this.Point = point;
 
 			this.Arc = null;
 		}
 
-		public ArcVertex(bsl point, bsa arc)
+		public ArcVertex(DrawingPoint point, DrawingArc arc)
 		{
 			this.Point = point;
 

@@ -5,11 +5,11 @@ namespace Geometry
 	using MeldaZa.CoreAssets.DataExchange.ExternFormat;
 
 	[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "DXFX")]
-	internal sealed class LayeredRay : brp, brv
+	internal sealed class LayeredRay : IDrawingRay, ILayeredEntity
 	{
 		private IPoint direction;
 		private IPoint origin;
-		private brq layer;
+		private IDrawingLayer layer;
 
 		public IPoint Direction
 		{
@@ -35,7 +35,7 @@ namespace Geometry
 			}
 		}
 
-		public brq Layer
+		public IDrawingLayer Layer
 		{
 			get
 			{
@@ -47,7 +47,7 @@ namespace Geometry
 			}
 		}
 
-		public LayeredRay(bsl origin, bsl direction, brq layer)
+		public LayeredRay(DrawingPoint origin, DrawingPoint direction, IDrawingLayer layer)
 		{
 			this.Origin = origin;
 

@@ -390,7 +390,7 @@ namespace Wall.Tests
 
             using (var reader = new DxfFileReader(new StreamReader(new MemoryStream(Encoding.ASCII.GetBytes(Dxf)))))
             {
-                var drawing = Assert.IsType<DxfImport.Drawing.bsj>(reader.ReadDrawing(null));
+                var drawing = Assert.IsType<DxfImport.Drawing.DxfDrawing>(reader.ReadDrawing(null));
                 Assert.Equal(0.5, Assert.Single(drawing.Circles).Radius);
                 Assert.Equal(3, Assert.Single(drawing.Polylines).Vertices.Count);
                 Assert.Equal(new[] { "Holes", "Outline" }, drawing.Layers.Select(l => l.Name).OrderBy(n => n));

@@ -3,9 +3,9 @@ namespace DxfImport.Drawing
     /// <summary>
     /// A layer of a drawing: its name and colour.
     /// </summary>
-    internal sealed class bsh
+    internal sealed class DrawingLayer
     {
-        public bsh(string name, bsc color)
+        public DrawingLayer(string name, DrawingColor color)
         {
             Name = name;
             Color = color;
@@ -13,6 +13,6 @@ namespace DxfImport.Drawing
 
         public string Name { get; }
 
-        public bsc Color { get; }
+        public DrawingColor Color { get; }
     }
 }

@@ -6,13 +6,13 @@ namespace DxfImport.Drawing
     /// <summary>
     /// The drawing read from a DXF file: its circles, polylines, layers and unit.
     /// </summary>
-    internal sealed class bsj : bry
+    internal sealed class DxfDrawing : IDrawing
     {
-        public List<bsb> Circles { get; } = new List<bsb>();
+        public List<DrawingCircle> Circles { get; } = new List<DrawingCircle>();
 
-        public List<bsn> Polylines { get; } = new List<bsn>();
+        public List<DrawingPolyline> Polylines { get; } = new List<DrawingPolyline>();
 
-        public List<bsh> Layers { get; } = new List<bsh>();
+        public List<DrawingLayer> Layers { get; } = new List<DrawingLayer>();
 
         public ExternDrawingUnit DrawingUnit { get; set; }
     }

@@ -1,9 +1,9 @@
 namespace DxfImport.Drawing
 {
     /// <summary>
-    /// A drawing entity on a layer.
+    /// A drawing read from an outside file.
     /// </summary>
-    internal interface brv
+    internal interface IDrawing
     {
     }
 }

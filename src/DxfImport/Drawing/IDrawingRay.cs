@@ -1,9 +1,9 @@
 namespace DxfImport.Drawing
 {
     /// <summary>
-    /// The drawing a reader reads into.
+    /// A ray of a drawing.
     /// </summary>
-    internal interface brz
+    internal interface IDrawingRay
     {
     }
 }

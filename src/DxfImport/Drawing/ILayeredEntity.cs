@@ -1,9 +1,9 @@
 namespace DxfImport.Drawing
 {
     /// <summary>
-    /// A layer a drawing entity lies on.
+    /// A drawing entity on a layer.
     /// </summary>
-    internal interface brq
+    internal interface ILayeredEntity
     {
     }
 }

@@ -5,7 +5,7 @@ namespace DxfImport.Drawing
     /// <summary>
     /// The arc of a drawing vertex.
     /// </summary>
-    internal sealed class bsa : ArcSegment
+    internal sealed class DrawingArc : ArcSegment
     {
     }
 }

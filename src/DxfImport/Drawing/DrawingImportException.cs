@@ -7,14 +7,14 @@ namespace DxfImport.Drawing
     /// <summary>
     /// Raised when an outside drawing file cannot be imported.
     /// </summary>
-    internal sealed class brk : BaseException
+    internal sealed class DrawingImportException : BaseException
     {
-        public brk(string message, string trackingGuid, Component componentCode, ErrorCode exceptionTypeCode, ErrorCode2 exceptionCode, Exception innerException)
+        public DrawingImportException(string message, string trackingGuid, Component componentCode, ErrorCode exceptionTypeCode, ErrorCode2 exceptionCode, Exception innerException)
             : base(message, trackingGuid, componentCode, exceptionTypeCode, exceptionCode, innerException)
         {
         }
 
-        public brk(string message, string trackingGuid, Component componentCode, ErrorCode exceptionTypeCode, Exception innerException)
+        public DrawingImportException(string message, string trackingGuid, Component componentCode, ErrorCode exceptionTypeCode, Exception innerException)
             : base(message, trackingGuid, componentCode, exceptionTypeCode, ErrorCode2.None, innerException)
         {
         }

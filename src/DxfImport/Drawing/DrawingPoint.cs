@@ -5,9 +5,9 @@ namespace DxfImport.Drawing
     /// <summary>
     /// A point of a drawing, on a layer.
     /// </summary>
-    internal sealed class bsl : IPoint
+    internal sealed class DrawingPoint : IPoint
     {
-        public bsl(double x, double y, double z, bsh layer)
+        public DrawingPoint(double x, double y, double z, DrawingLayer layer)
         {
             X = x;
             Y = y;
@@ -21,6 +21,6 @@ namespace DxfImport.Drawing
 
         public double Z { get; set; }
 
-        public bsh Layer { get; }
+        public DrawingLayer Layer { get; }
     }
 }

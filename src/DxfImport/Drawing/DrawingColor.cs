@@ -3,9 +3,9 @@ namespace DxfImport.Drawing
     /// <summary>
     /// A colour by its red, green and blue components.
     /// </summary>
-    internal sealed class bsc
+    internal sealed class DrawingColor
     {
-        public bsc(int red, int green, int blue)
+        public DrawingColor(int red, int green, int blue)
         {
             Red = red;
             Green = green;

@@ -3,19 +3,19 @@ namespace DxfImport.Drawing
     /// <summary>
     /// A circle of a drawing.
     /// </summary>
-    internal sealed class bsb
+    internal sealed class DrawingCircle
     {
-        public bsb(bsl center, double radius, bsh layer)
+        public DrawingCircle(DrawingPoint center, double radius, DrawingLayer layer)
         {
             Center = center;
             Radius = radius;
             Layer = layer;
         }
 
-        public bsl Center { get; }
+        public DrawingPoint Center { get; }
 
         public double Radius { get; }
 
-        public bsh Layer { get; }
+        public DrawingLayer Layer { get; }
     }
 }

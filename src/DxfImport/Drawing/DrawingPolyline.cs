@@ -6,9 +6,9 @@ namespace DxfImport.Drawing
     /// <summary>
     /// A polyline of a drawing.
     /// </summary>
-    internal sealed class bsn
+    internal sealed class DrawingPolyline
     {
-        public bsn(List<ArcVertex> vertices, bool isClosed, bsh layer)
+        public DrawingPolyline(List<ArcVertex> vertices, bool isClosed, DrawingLayer layer)
         {
             Vertices = vertices;
             IsClosed = isClosed;
@@ -19,6 +19,6 @@ namespace DxfImport.Drawing
 
         public bool IsClosed { get; }
 
-        public bsh Layer { get; }
+        public DrawingLayer Layer { get; }
     }
 }

@@ -1,9 +1,9 @@
 namespace DxfImport.Drawing
 {
     /// <summary>
-    /// A drawing read from an outside file.
+    /// A layer a drawing entity lies on.
     /// </summary>
-    internal interface bry
+    internal interface IDrawingLayer
     {
     }
 }

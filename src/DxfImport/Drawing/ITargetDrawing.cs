@@ -1,9 +1,9 @@
 namespace DxfImport.Drawing
 {
     /// <summary>
-    /// A ray of a drawing.
+    /// The drawing a reader reads into.
     /// </summary>
-    internal interface brp
+    internal interface ITargetDrawing
     {
     }
 }

@@ -3,9 +3,9 @@ namespace DxfImport.Drawing
     /// <summary>
     /// A reader of an outside drawing file.
     /// </summary>
-    internal interface brx
+    internal interface IDrawingReader
     {
-        bry ReadDrawing(brz current);
+        IDrawing ReadDrawing(ITargetDrawing current);
 
         bool CanRead();
 
