@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using fp;
-
 using CoreUtilities;
 
 using lh;

@@ -13,13 +13,13 @@ namespace GeometryCalculations
     internal sealed class SegmentSnapshot
     {
         private MeldaZa.CoreAssets.Geometry.Data.SegmentData segment;
-        private fp.LineEquation generalLineEquation;
+        private LineEquation generalLineEquation;
         private MeldaZa.CoreAssets.Infrastructure.Data.Rect boundingRect;
 
         public SegmentSnapshot(MeldaZa.CoreAssets.Geometry.Data.SegmentData segment)
         {
             this.Segment = segment;
-            this.GeneralLineEquation = new fp.LineEquation(segment.StartPoint, segment.EndPoint);
+            this.GeneralLineEquation = new LineEquation(segment.StartPoint, segment.EndPoint);
             this.BoundingRect = new MeldaZa.CoreAssets.Infrastructure.Data.Rect(
                 segment.StartPoint,
                 segment.EndPoint);
@@ -31,7 +31,7 @@ namespace GeometryCalculations
             private set => this.segment = value;
         }
 
-        public fp.LineEquation GeneralLineEquation
+        public LineEquation GeneralLineEquation
         {
             get => this.generalLineEquation;
             private set => this.generalLineEquation = value;

@@ -13,6 +13,6 @@ namespace MeldaZa.CoreAssets.Geometry.Data
 
         public SegmentData LineSegment { get; set; }
 
-        public fp.LineEquation LineEquation => new fp.LineEquation(this.LineSegment.StartPoint, this.LineSegment.EndPoint);
+        public GeometryCalculations.LineEquation LineEquation => new GeometryCalculations.LineEquation(this.LineSegment.StartPoint, this.LineSegment.EndPoint);
     }
 }

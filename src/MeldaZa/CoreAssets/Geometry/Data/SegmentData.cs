@@ -15,7 +15,7 @@ namespace MeldaZa.CoreAssets.Geometry.Data
     [DebuggerDisplay("{StartPoint} -> {EndPoint}")]
     public class SegmentData
     {
-        private fp.LineEquation equation;
+        private LineEquation equation;
         /// <summary>
         /// These are the bounding box of the two endpoints. Every constructor fills them in, and
         /// only Overlaps reads them.
@@ -71,7 +71,7 @@ namespace MeldaZa.CoreAssets.Geometry.Data
 
         public bool IsHorizontalFast => this.StartPoint.Y == this.EndPoint.Y;
 
-        private fp.LineEquation Equation
+        private LineEquation Equation
         {
             get
             {
@@ -79,7 +79,7 @@ namespace MeldaZa.CoreAssets.Geometry.Data
                 // equation cannot go out of date.
                 if (this.equation == null)
                 {
-                    this.equation = new fp.LineEquation(this.StartPoint, this.EndPoint);                    
+                    this.equation = new LineEquation(this.StartPoint, this.EndPoint);                    
                 }
 
                 return this.equation;
@@ -116,7 +116,7 @@ namespace MeldaZa.CoreAssets.Geometry.Data
         /// <returns>true if vertical, false otherwise.</returns>
         public bool IsVertical()
         {
-            return this.Equation.xst(fp.LineEquation.YAxis, false);
+            return this.Equation.xst(LineEquation.YAxis, false);
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace MeldaZa.CoreAssets.Geometry.Data
         /// <returns>true if horizontal, false otherwise.</returns>
         public bool IsHorizontal()
         {
-            return this.Equation.xst(fp.LineEquation.XAxis, false);
+            return this.Equation.xst(LineEquation.XAxis, false);
         }
 
         /// <summary>

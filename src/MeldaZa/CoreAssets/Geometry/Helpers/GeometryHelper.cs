@@ -1457,7 +1457,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
                     MiscExtensions.Swap(ref f, ref s);
                 }
 
-                var currentLine = new fp.LineEquation(f, s);
+                var currentLine = new LineEquation(f, s);
                 // When |A| is below 0.1, a much smaller offset is used.
                 if (Math.Abs(currentLine.A) < 0.1)
                 {

@@ -355,7 +355,7 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools.Select
                 }
                 else
                 {
-                    var lineSegment = new fp.LineEquation(start, end);
+                    var lineSegment = new GeometryCalculations.LineEquation(start, end);
                     var vector = lineSegment.GetDirectionComponent();
                     vector = CoreAssets.Infrastructure.Data.Vector.Multiply(vector, distance);
                     direction.X = vector.X;

@@ -1,7 +1,6 @@
-namespace fp
+namespace GeometryCalculations
 {
     using System;
-    using GeometryCalculations;
     using MeldaZa.CoreAssets.Infrastructure.Data;
 
     /// <summary>
