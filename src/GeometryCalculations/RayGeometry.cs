@@ -14,9 +14,9 @@ namespace GeometryCalculations
         /// <summary>
         /// Rotates a quarter turn in the XY plane: (x, y, z) becomes (-y, x, z). Z is kept.
         /// </summary>
-        public static lh.Vector3D2 Perpendicular(lh.Vector3D2 vector)
+        public static Vector3D2 Perpendicular(Vector3D2 vector)
         {
-            return new lh.Vector3D2(
+            return new Vector3D2(
                 -1 * vector.Y,
                 1 * vector.X,
                 1 * vector.Z);
@@ -32,10 +32,10 @@ namespace GeometryCalculations
             "CA1021:AvoidOutParameters",
             MessageId = "4#")]
         public static bool RayHitsLineParameter(
-            lh.Vector3D2 origin,
-            lh.Vector3D2 direction,
-            lh.Vector3D2 normal,
-            lh.Vector3D2 linePoint,
+            Vector3D2 origin,
+            Vector3D2 direction,
+            Vector3D2 normal,
+            Vector3D2 linePoint,
             out double parameter)
         {
             parameter = 0;
@@ -43,7 +43,7 @@ namespace GeometryCalculations
             // Near zero means the direction is parallel to the line; parameter stays 0.
             if (Math.Abs(denominator) > Tolerance)
             {
-                var offset = lh.Vector3D2.Subtract(linePoint, origin);
+                var offset = Vector3D2.Subtract(linePoint, origin);
                 parameter = Dot(offset, normal) / denominator;
                 if (parameter >= Tolerance && parameter <= 0.9999)
                 {
@@ -66,15 +66,15 @@ namespace GeometryCalculations
             MessageId = "5#")]
         public static bool RayIntersectsTriangle(
             Point3D origin,
-            lh.Vector3D2 direction,
+            Vector3D2 direction,
             Point3D vertex0,
             Point3D vertex1,
             Point3D vertex2,
             out double distance)
         {
             distance = 0;
-            var edge1 = new lh.Vector3D2(vertex1.X - vertex0.X, vertex1.Y - vertex0.Y, vertex1.Z - vertex0.Z);
-            var edge2 = new lh.Vector3D2(vertex2.X - vertex0.X, vertex2.Y - vertex0.Y, vertex2.Z - vertex0.Z);
+            var edge1 = new Vector3D2(vertex1.X - vertex0.X, vertex1.Y - vertex0.Y, vertex1.Z - vertex0.Z);
+            var edge2 = new Vector3D2(vertex2.X - vertex0.X, vertex2.Y - vertex0.Y, vertex2.Z - vertex0.Z);
             var pVector = Cross(direction, edge2);
             var determinant = Dot(edge1, pVector);
             if (determinant > -Tolerance && determinant < Tolerance)
@@ -100,7 +100,7 @@ namespace GeometryCalculations
                 return true;
             }
 
-            var tVector = new lh.Vector3D2(origin.X - vertex0.X, origin.Y - vertex0.Y, origin.Z - vertex0.Z);
+            var tVector = new Vector3D2(origin.X - vertex0.X, origin.Y - vertex0.Y, origin.Z - vertex0.Z);
             var u = Dot(tVector, pVector) * inverseDeterminant;
             if (u >= -Tolerance && u <= 1.0001)
             {
@@ -160,7 +160,7 @@ namespace GeometryCalculations
             MessageId = "4#")]
         public static bool RaySphereEntry(
             Point3D origin,
-            lh.Vector3D2 direction,
+            Vector3D2 direction,
             Point3D center,
             double radius,
             out Point3D hitPoint)
@@ -171,7 +171,7 @@ namespace GeometryCalculations
             // distance to the entry point. Example: center 5 ahead, radius 3 gives an entry 2
             // along.
             direction.Normalize();
-            lh.Vector3D2 toCenter = new lh.Vector3D2(center.X - origin.X, center.Y - origin.Y, center.Z - origin.Z);
+            Vector3D2 toCenter = new Vector3D2(center.X - origin.X, center.Y - origin.Y, center.Z - origin.Z);
             double projection = Dot(toCenter, direction);
             if (projection < 0) { return false; }
 
@@ -180,7 +180,7 @@ namespace GeometryCalculations
             if (distanceSquared > radius * radius) return false;
             double halfChord = Math.Sqrt(radius * radius - distanceSquared);
 
-            hitPoint = Point3D.Add(origin, lh.Vector3D2.Multiply(projection - halfChord, direction));
+            hitPoint = Point3D.Add(origin, Vector3D2.Multiply(projection - halfChord, direction));
             return true;
         }
 
@@ -190,7 +190,7 @@ namespace GeometryCalculations
             MessageId = "4#")]
         public static bool RayBoxEntry(
             Point3D origin,
-            lh.Vector3D2 direction,
+            Vector3D2 direction,
             Point3D minimum,
             Point3D maximum,
             out double hitZ)
@@ -227,7 +227,7 @@ namespace GeometryCalculations
                 return false;
             }
 
-            hitZ = Point3D.Add(origin, lh.Vector3D2.Multiply(tMin, direction)).Z;
+            hitZ = Point3D.Add(origin, Vector3D2.Multiply(tMin, direction)).Z;
             return true;
 
         }
@@ -236,7 +236,7 @@ namespace GeometryCalculations
         /// Results below 0.0001 in size are snapped to 0, so every caller treats nearly
         /// perpendicular vectors as exactly perpendicular.
         /// </summary>
-        public static double Dot(lh.Vector3D2 first, lh.Vector3D2 second)
+        public static double Dot(Vector3D2 first, Vector3D2 second)
         {
             var tolerance = 0.0001;
             double result = first.X * second.X + first.Y * second.Y + first.Z * second.Z;
@@ -248,21 +248,21 @@ namespace GeometryCalculations
             return result;
         }
 
-        public static lh.Vector3D2 Cross(lh.Vector3D2 first, lh.Vector3D2 second)
+        public static Vector3D2 Cross(Vector3D2 first, Vector3D2 second)
         {
             var x = first.Y * second.Z - first.Z * second.Y;
             var y = first.Z * second.X - first.X * second.Z;
             var z = first.X * second.Y - first.Y * second.X;
 
-            return new lh.Vector3D2(x, y, z);
+            return new Vector3D2(x, y, z);
         }
 
         /// <summary>
         /// Angle of the XY projection in degrees, in [0, 360). Example: (0, -1) gives 270.
         /// </summary>
-        public static double PlanarAngleDegrees(lh.Vector3D2 direction)
+        public static double PlanarAngleDegrees(Vector3D2 direction)
         {
-            var v = new lh.Vector3D2(direction.X, direction.Y, 0);
+            var v = new Vector3D2(direction.X, direction.Y, 0);
 
             var angle = Math.Atan2(v.Y, v.X) / Math.PI * 180;
             if (angle < 0)
@@ -273,7 +273,7 @@ namespace GeometryCalculations
             return angle;
         }
 
-        public static lh.Vector3D2 DirectionFromAngle(double angle)
+        public static Vector3D2 DirectionFromAngle(double angle)
         {
             // A negative angle stays negative after %, so -90 misses the exact 270 case and goes
             // through tan.
@@ -281,12 +281,12 @@ namespace GeometryCalculations
             // 90 and 270 are handled apart because tan is unbounded there.
             if (angle == 90)
             {
-                return new lh.Vector3D2(0, 1, 0);
+                return new Vector3D2(0, 1, 0);
             }
 
             if (angle == 270)
             {
-                return new lh.Vector3D2(0, -1, 0);
+                return new Vector3D2(0, -1, 0);
             }
 
             angle = angle * Math.PI / 180;
@@ -298,7 +298,7 @@ namespace GeometryCalculations
             var xSign = (angle > Math.PI / 2 && angle < 3 * Math.PI / 2) || (angle < -Math.PI / 2 && angle > -3 * Math.PI / 2) ? -1.0 : 1.0;
             var y = slope * xSign + offset;
 
-            var v = new lh.Vector3D2(xSign, y, 0);
+            var v = new Vector3D2(xSign, y, 0);
             v.Normalize();
             return v;
         }
@@ -314,9 +314,9 @@ namespace GeometryCalculations
             return ((first.X * second.Y) - (first.Y * second.X));
         }
 
-        private static bool IsVertexOnRay(Point3D origin, lh.Vector3D2 direction, Point3D vertex, out double distance)
+        private static bool IsVertexOnRay(Point3D origin, Vector3D2 direction, Point3D vertex, out double distance)
         {
-            if (HaveSameDirection(direction, new lh.Vector3D2(vertex.X - origin.X, vertex.Y - origin.Y, vertex.Z - origin.Z)))
+            if (HaveSameDirection(direction, new Vector3D2(vertex.X - origin.X, vertex.Y - origin.Y, vertex.Z - origin.Z)))
             {
                 distance = (vertex.X - origin.X) / direction.X;
                 return true;
@@ -326,7 +326,7 @@ namespace GeometryCalculations
             return false;
         }
 
-        private static bool HaveSameDirection(lh.Vector3D2 first, lh.Vector3D2 second)
+        private static bool HaveSameDirection(Vector3D2 first, Vector3D2 second)
         {
             // Both vectors are normalized before comparison, so only direction matters, not
             // length.

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using CoreUtilities;
 
-using lh;
-
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.Geometry.Helpers;
 using MeldaZa.CoreAssets.Infrastructure.Data;

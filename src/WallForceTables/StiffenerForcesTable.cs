@@ -12,7 +12,6 @@ using MeldaZa.CoreAssets.Units;
 using MeldaZa.CoreAssets.Units.Formatters;
 using Pagination;
 using cz;
-using lh;
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;
 using Conversions;
 

@@ -8,7 +8,6 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
     using CoreUtilities;
     using Failures;
     using GeometryCalculations;
-    using lh;
     using Microsoft.SqlServer.Types;
     using MeldaZa.CoreAssets.Geometry.Data;
     using MeldaZa.CoreAssets.Infrastructure.Data;

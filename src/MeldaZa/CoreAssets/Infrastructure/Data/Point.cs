@@ -121,7 +121,7 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
 
 		internal string ConvertToString(string format, IFormatProvider provider)
 		{
-			char separator = lh.ListSeparatorHelper.GetListSeparator(provider);
+			char separator = ListSeparatorHelper.GetListSeparator(provider);
 			// Index 0 is the separator, 1 is X, 2 is Y; a null format yields "{1:}", the default
 			// formatting. With ';' as separator, (1.5, 2) gives "1.5;2".
 			return string.Format(provider, "{1:" + format + "}{0}{2:" + format + "}", separator, XField, YField);

@@ -1,5 +1,4 @@
 using System;
-using lh;
 
 namespace MeldaZa.CoreAssets.Infrastructure.Data
 {

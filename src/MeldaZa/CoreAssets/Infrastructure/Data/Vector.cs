@@ -284,7 +284,7 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
         {
             // The separator depends on the provider so that it does not clash with the decimal
             // separator of a culture that uses commas in numbers.
-            char listSeparator = lh.ListSeparatorHelper.GetListSeparator(formatProvider);
+            char listSeparator = ListSeparatorHelper.GetListSeparator(formatProvider);
             return string.Format(formatProvider,
                                  "{1:" + format + "}{0}{2:" + format + "}",
                                  (object)listSeparator,

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows.Media;
-using lh;
 using MeldaZa.CoreAssets.Infrastructure.Data;
 
 

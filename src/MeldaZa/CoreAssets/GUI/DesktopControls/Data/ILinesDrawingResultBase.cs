@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
-using lh;
 using MeldaZa.CoreAssets.Infrastructure.Data;
 
 namespace MeldaZa.CoreAssets.GUI.DesktopControls.Data

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Media;
 using MeldaZa.CoreAssets.Infrastructure.Data;
-using lh;
 
 namespace MeldaZa.CoreAssets.GUI.DesktopControls.Data
 {

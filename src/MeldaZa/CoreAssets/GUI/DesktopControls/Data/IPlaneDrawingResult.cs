@@ -1,6 +1,5 @@
 using System.Windows.Media;
 using MeldaZa.CoreAssets.Infrastructure.Data;
-using lh;
 
 namespace MeldaZa.CoreAssets.GUI.DesktopControls.Data
 {

@@ -11,7 +11,6 @@ using MeldaZa.CoreAssets.Units;
 using MeldaZa.CoreAssets.Units.Formatters;
 using cz;
 using Pagination;
-using lh;
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;
 using Conversions;
 

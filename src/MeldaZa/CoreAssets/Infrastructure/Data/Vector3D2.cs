@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using MeldaZa.CoreAssets.Infrastructure.Exceptions;
 
-namespace lh
+namespace MeldaZa.CoreAssets.Infrastructure.Data
 {
     /// <summary>
     /// Represents a displacement in the 3-D space.

@@ -1,9 +1,8 @@
 using System;
-using MeldaZa.CoreAssets.Infrastructure.Data;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 
-namespace lh
+namespace MeldaZa.CoreAssets.Infrastructure.Data
 {
     /// <summary>
     /// Identifies a size in the space.

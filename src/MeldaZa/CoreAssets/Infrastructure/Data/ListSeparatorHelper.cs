@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-namespace lh
+namespace MeldaZa.CoreAssets.Infrastructure.Data
 {
   internal static class ListSeparatorHelper
   {
