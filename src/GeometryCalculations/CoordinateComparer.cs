@@ -20,24 +20,14 @@ namespace GeometryCalculations
         public const double DoubleEpsilon = 1e-10;
 
         /// <summary>
-        /// Same as Tolerance.
-        /// </summary>
-        public const double xvh = Tolerance;
-
-        /// <summary>
         /// Zero within the tight tolerance.
         /// </summary>
-        public static bool xvn(double value) => Math.Abs(value) < DoubleEpsilon;
+        public static bool EqualsZeroWithinDoubleEpsilon(double value) => Math.Abs(value) < DoubleEpsilon;
 
         /// <summary>
         /// Zero within the coordinate tolerance.
         /// </summary>
-        public static bool xvm(double value) => Math.Abs(value) < Tolerance;
-
-        /// <summary>
-        /// Equal within the coordinate tolerance.
-        /// </summary>
-        public static bool xvl(double value1, double value2) => AreEqual(value1, value2);
+        public static bool EqualsZero(double value) => Math.Abs(value) < Tolerance;
 
         public static bool AreEqual(double value1, double value2) => Math.Abs(value1 - value2) < Tolerance;
 
@@ -46,8 +36,6 @@ namespace GeometryCalculations
         public static bool DoubleEquals(double value1, double value2) => AreEqual(value1, value2);
 
         public static bool BasicallyEquals(double value1, double value2) => AreEqual(value1, value2);
-
-        public static bool EqualsZero(double value) => xvm(value);
 
         public static bool IsAboveTolerance(double value) => value > Tolerance;
 

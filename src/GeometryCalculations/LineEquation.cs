@@ -57,7 +57,7 @@ namespace GeometryCalculations
         public bool xst(LineEquation other, bool useDoubleEpsilon)
         {
             double cross = (A * other.B) - (B * other.A);
-            return useDoubleEpsilon ? CoordinateComparer.xvn(cross) : CoordinateComparer.xvm(cross);
+            return useDoubleEpsilon ? CoordinateComparer.EqualsZeroWithinDoubleEpsilon(cross) : CoordinateComparer.EqualsZero(cross);
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace GeometryCalculations
         public Point? xsr(LineEquation other)
         {
             double determinant = (A * other.B) - (B * other.A);
-            if (CoordinateComparer.xvn(determinant))
+            if (CoordinateComparer.EqualsZeroWithinDoubleEpsilon(determinant))
             {
                 return null;
             }

@@ -79,7 +79,7 @@ namespace GeometryCalculations
             // through.
             double num = TriangleArea(startPoint, endPoint, p);
 
-            return useDoubleEpsilon ? CoordinateComparer.xvn(num) : CoordinateComparer.xvm(num);
+            return useDoubleEpsilon ? CoordinateComparer.EqualsZeroWithinDoubleEpsilon(num) : CoordinateComparer.EqualsZero(num);
         }
 
         /// <summary>
@@ -110,15 +110,15 @@ namespace GeometryCalculations
 
             // Collinearity is tested first. The two dot-product checks below then only decide
             // whether the point falls between the endpoints along the line.
-            if (useDoubleEpsilon ? CoordinateComparer.xvn(area) : CoordinateComparer.xvm(area))
+            if (useDoubleEpsilon ? CoordinateComparer.EqualsZeroWithinDoubleEpsilon(area) : CoordinateComparer.EqualsZero(area))
             {
                 // dp is the projection of (p - start) onto (end - start), scaled by the segment
                 // length. A negative value means the point lies before the start. For example,
                 // start (0,0), end (4,0) and p (-1,0) give dp = -4.
                 double dp = ((px - x1) * (x2 - x1)) + ((py - y1) * (y2 - y1));
-                // Values that pass xvn are not rejected, so a point that sits on the start point
+                // Values that pass EqualsZeroWithinDoubleEpsilon are not rejected, so a point that sits on the start point
                 // within tolerance still counts as on the segment.
-                if (dp < 0.0 && !CoordinateComparer.xvn(dp))
+                if (dp < 0.0 && !CoordinateComparer.EqualsZeroWithinDoubleEpsilon(dp))
                 {
                     return false;
                 }
@@ -127,9 +127,9 @@ namespace GeometryCalculations
                 // means the point lies past the end. With the example above and p (5,0), dp = 20
                 // and l2 = 16.
                 double l2 = ((x2 - x1) * (x2 - x1)) + ((y2 - y1) * (y2 - y1));
-                // Values that xvl treats as equal to l2 are kept, so the end point itself counts
+                // Values that AreEqual treats as equal to l2 are kept, so the end point itself counts
                 // as on the segment.
-                if (dp > l2 && !CoordinateComparer.xvl(dp, l2))
+                if (dp > l2 && !CoordinateComparer.AreEqual(dp, l2))
                 {
                     return false;
                 }
@@ -187,8 +187,8 @@ namespace GeometryCalculations
                 // When the segments share an endpoint, they overlap only if both run away from
                 // that point in the same direction. Segments that merely meet end to end point in
                 // opposite directions and return false.
-                if (CoordinateComparer.xvl(segment2.StartPoint.X, segment1.StartPoint.X)
-                    && CoordinateComparer.xvl(segment2.StartPoint.Y, segment1.StartPoint.Y))
+                if (CoordinateComparer.AreEqual(segment2.StartPoint.X, segment1.StartPoint.X)
+                    && CoordinateComparer.AreEqual(segment2.StartPoint.Y, segment1.StartPoint.Y))
                 {
                     /*
                      * Get the directions of segment 1 and 2, normalize them and verify if they are equal
@@ -201,12 +201,12 @@ namespace GeometryCalculations
                     direction1.Normalize();
                     direction2.Normalize();
 
-                    return CoordinateComparer.xvl(direction1.X, direction2.X)
-                           && CoordinateComparer.xvl(direction1.Y, direction2.Y);
+                    return CoordinateComparer.AreEqual(direction1.X, direction2.X)
+                           && CoordinateComparer.AreEqual(direction1.Y, direction2.Y);
                 }
 
-                if (CoordinateComparer.xvl(segment2.EndPoint.X, segment1.EndPoint.X)
-                    && CoordinateComparer.xvl(segment2.EndPoint.Y, segment1.EndPoint.Y))
+                if (CoordinateComparer.AreEqual(segment2.EndPoint.X, segment1.EndPoint.X)
+                    && CoordinateComparer.AreEqual(segment2.EndPoint.Y, segment1.EndPoint.Y))
                 {
                     // Here the shared point is the end of both segments, so both directions are
                     // taken from end towards start.
@@ -216,12 +216,12 @@ namespace GeometryCalculations
                     direction1.Normalize();
                     direction2.Normalize();
 
-                    return CoordinateComparer.xvl(direction1.X, direction2.X)
-                           && CoordinateComparer.xvl(direction1.Y, direction2.Y);
+                    return CoordinateComparer.AreEqual(direction1.X, direction2.X)
+                           && CoordinateComparer.AreEqual(direction1.Y, direction2.Y);
                 }
 
-                if (CoordinateComparer.xvl(segment2.EndPoint.X, segment1.StartPoint.X)
-                    && CoordinateComparer.xvl(segment2.EndPoint.Y, segment1.StartPoint.Y))
+                if (CoordinateComparer.AreEqual(segment2.EndPoint.X, segment1.StartPoint.X)
+                    && CoordinateComparer.AreEqual(segment2.EndPoint.Y, segment1.StartPoint.Y))
                 {
                     // Segment 2's end meets segment 1's start, so segment 2 is reversed to measure
                     // both directions from the shared point.
@@ -231,12 +231,12 @@ namespace GeometryCalculations
                     direction1.Normalize();
                     direction2.Normalize();
 
-                    return CoordinateComparer.xvl(direction1.X, direction2.X)
-                           && CoordinateComparer.xvl(direction1.Y, direction2.Y);
+                    return CoordinateComparer.AreEqual(direction1.X, direction2.X)
+                           && CoordinateComparer.AreEqual(direction1.Y, direction2.Y);
                 }
 
-                if (CoordinateComparer.xvl(segment2.StartPoint.X, segment1.EndPoint.X)
-                    && CoordinateComparer.xvl(segment2.StartPoint.Y, segment1.EndPoint.Y))
+                if (CoordinateComparer.AreEqual(segment2.StartPoint.X, segment1.EndPoint.X)
+                    && CoordinateComparer.AreEqual(segment2.StartPoint.Y, segment1.EndPoint.Y))
                 {
                     // Segment 1's end meets segment 2's start, so segment 1 is reversed to measure
                     // both directions from the shared point.
@@ -246,8 +246,8 @@ namespace GeometryCalculations
                     direction1.Normalize();
                     direction2.Normalize();
 
-                    return CoordinateComparer.xvl(direction1.X, direction2.X)
-                           && CoordinateComparer.xvl(direction1.Y, direction2.Y);
+                    return CoordinateComparer.AreEqual(direction1.X, direction2.X)
+                           && CoordinateComparer.AreEqual(direction1.Y, direction2.Y);
                 }
             }
 
@@ -336,12 +336,12 @@ namespace GeometryCalculations
             }
 
             Point point = intersectionPoint.Value;
-            // A hit within xvh of any endpoint, in both X and Y, counts as an endpoint contact and
+            // A hit within Tolerance of any endpoint, in both X and Y, counts as an endpoint contact and
             // is discarded. This includes the collinear case, which always returns an endpoint.
-            if ((Math.Abs(point.X - segment1.StartPoint.X) < CoordinateComparer.xvh && Math.Abs(point.Y - segment1.StartPoint.Y) < CoordinateComparer.xvh)
-                || (Math.Abs(point.X - segment1.EndPoint.X) < CoordinateComparer.xvh && Math.Abs(point.Y - segment1.EndPoint.Y) < CoordinateComparer.xvh)
-                || (Math.Abs(point.X - segment2.StartPoint.X) < CoordinateComparer.xvh && Math.Abs(point.Y - segment2.StartPoint.Y) < CoordinateComparer.xvh)
-                || (Math.Abs(point.X - segment2.EndPoint.X) < CoordinateComparer.xvh && Math.Abs(point.Y - segment2.EndPoint.Y) < CoordinateComparer.xvh))
+            if ((Math.Abs(point.X - segment1.StartPoint.X) < CoordinateComparer.Tolerance && Math.Abs(point.Y - segment1.StartPoint.Y) < CoordinateComparer.Tolerance)
+                || (Math.Abs(point.X - segment1.EndPoint.X) < CoordinateComparer.Tolerance && Math.Abs(point.Y - segment1.EndPoint.Y) < CoordinateComparer.Tolerance)
+                || (Math.Abs(point.X - segment2.StartPoint.X) < CoordinateComparer.Tolerance && Math.Abs(point.Y - segment2.StartPoint.Y) < CoordinateComparer.Tolerance)
+                || (Math.Abs(point.X - segment2.EndPoint.X) < CoordinateComparer.Tolerance && Math.Abs(point.Y - segment2.EndPoint.Y) < CoordinateComparer.Tolerance))
             {
                 return null;
             }
@@ -376,7 +376,7 @@ namespace GeometryCalculations
             double negativeSlope = (y41MinY3 * x24MinX3) - (x13MinX3 * y24MinY3);
 
             // If d is 0, lines are parallel or identical
-            if (CoordinateComparer.xvn(d) && CoordinateComparer.xvn(negativeSlope))
+            if (CoordinateComparer.EqualsZeroWithinDoubleEpsilon(d) && CoordinateComparer.EqualsZeroWithinDoubleEpsilon(negativeSlope))
             {
                 return FindTouchingEndpoint(startPointInSegment1, endPointInSegment1, startPointInSegment2, endPointInSegment2);
             }
@@ -387,15 +387,15 @@ namespace GeometryCalculations
                 // If value is less than 0 or greater than 1 there is no interception
                 double ua = negativeSlope / d;
                 // ua is the parameter along segment 1 and ub is the parameter along segment 2.
-                // Each is allowed xvh of slack beyond [0, 1] so that hits at the endpoints survive
+                // Each is allowed Tolerance of slack beyond [0, 1] so that hits at the endpoints survive
                 // rounding.
-                if (ua < (CoordinateComparer.xvh * (-1)) || ua > 1 + CoordinateComparer.xvh)
+                if (ua < (CoordinateComparer.Tolerance * (-1)) || ua > 1 + CoordinateComparer.Tolerance)
                 {
                     return null;
                 }
 
                 double ub = ((y41MinY3 * x21MinX1) - (x13MinX3 * y21MinY1)) / d;
-                if (ub < (CoordinateComparer.xvh * (-1)) || ub > 1 + CoordinateComparer.xvh)
+                if (ub < (CoordinateComparer.Tolerance * (-1)) || ub > 1 + CoordinateComparer.Tolerance)
                 {
                     return null;
                 }
@@ -489,9 +489,9 @@ namespace GeometryCalculations
             // Three cases follow. A vertical gridline spans MinY to MaxY at Location.X. A
             // horizontal one is evaluated at MinX and MaxX. Any other gridline is cut at MinY and
             // MaxY, with x clamped to the workspace.
-            if (!CoordinateComparer.xvl(gridLineDefinition.Angle, 90) && !CoordinateComparer.xvl(lineEquation.Tangent, Math.Tan(90)))
+            if (!CoordinateComparer.AreEqual(gridLineDefinition.Angle, 90) && !CoordinateComparer.AreEqual(lineEquation.Tangent, Math.Tan(90)))
             {
-                if (!CoordinateComparer.xvl(gridLineDefinition.Angle, 0) && !CoordinateComparer.xvn(lineEquation.Tangent))
+                if (!CoordinateComparer.AreEqual(gridLineDefinition.Angle, 0) && !CoordinateComparer.EqualsZeroWithinDoubleEpsilon(lineEquation.Tangent))
                 {
                     /* calculates the line boundaries */
                     Point? min;
@@ -669,11 +669,11 @@ namespace GeometryCalculations
         /// <returns>Distance from a point to a line.</returns>
         public static double? DistanceToSegment(Point startPoint, Point endPoint, Point point)
         {
-            // Returns null for a segment whose length is NaN or passes xvm, because the cross
+            // Returns null for a segment whose length is NaN or passes EqualsZero, because the cross
             // product below divides by the length.
             double length = Math.Sqrt(Vector.Dot(endPoint - startPoint, endPoint - startPoint));
 
-            if (!double.IsNaN(length) && !CoordinateComparer.xvm(length))
+            if (!double.IsNaN(length) && !CoordinateComparer.EqualsZero(length))
             {
                 // Cross product divided by base length gives the signed perpendicular distance to
                 // the infinite line. Its absolute value is used only when the projection falls
@@ -734,14 +734,14 @@ namespace GeometryCalculations
             // The foot of the perpendicular is returned only when its distance matches the segment
             // distance, which means the foot lies within the segment. Otherwise the nearest end is
             // chosen.
-            if (CoordinateComparer.xvl(GeometryHelper.GetDistance(point, perpendicularInterceptionOnLineAt.Value), distanceFromLineOfPoint.Value))
+            if (CoordinateComparer.AreEqual(GeometryHelper.GetDistance(point, perpendicularInterceptionOnLineAt.Value), distanceFromLineOfPoint.Value))
             {
                 return perpendicularInterceptionOnLineAt;
             }
 
             // Whichever endpoint lies at the segment distance is chosen. The end point is used
             // when the start point does not match.
-            return new Point?(CoordinateComparer.xvl(GeometryHelper.GetDistance(segment.StartPoint, point), distanceFromLineOfPoint.Value)
+            return new Point?(CoordinateComparer.AreEqual(GeometryHelper.GetDistance(segment.StartPoint, point), distanceFromLineOfPoint.Value)
                 ? segment.StartPoint
                 : segment.EndPoint);
         }
@@ -810,25 +810,25 @@ namespace GeometryCalculations
         private static bool IsStartPointInsideSegment(SegmentData line1, SegmentData line2)
         {
             if (line2.StartPoint.X > line1.StartPoint.X
-                && !CoordinateComparer.xvl(line2.StartPoint.X, line1.StartPoint.X)
+                && !CoordinateComparer.AreEqual(line2.StartPoint.X, line1.StartPoint.X)
                 && line2.StartPoint.X < line1.EndPoint.X
-                && !CoordinateComparer.xvl(line2.StartPoint.X, line1.EndPoint.X)
+                && !CoordinateComparer.AreEqual(line2.StartPoint.X, line1.EndPoint.X)
                 && line2.StartPoint.Y > line1.StartPoint.Y
-                && !CoordinateComparer.xvl(line2.StartPoint.Y, line1.StartPoint.Y)
+                && !CoordinateComparer.AreEqual(line2.StartPoint.Y, line1.StartPoint.Y)
                 && line2.StartPoint.Y < line1.EndPoint.Y
-                && !CoordinateComparer.xvl(line2.StartPoint.Y, line1.EndPoint.Y))
+                && !CoordinateComparer.AreEqual(line2.StartPoint.Y, line1.EndPoint.Y))
             {
                 return true;
             }
 
             return line2.StartPoint.X < line1.StartPoint.X
-                   && !CoordinateComparer.xvl(line2.StartPoint.X, line1.StartPoint.X)
+                   && !CoordinateComparer.AreEqual(line2.StartPoint.X, line1.StartPoint.X)
                    && line2.StartPoint.X > line1.EndPoint.X
-                   && !CoordinateComparer.xvl(line2.StartPoint.X, line1.EndPoint.X)
+                   && !CoordinateComparer.AreEqual(line2.StartPoint.X, line1.EndPoint.X)
                    && line2.StartPoint.Y < line1.StartPoint.Y
-                   && !CoordinateComparer.xvl(line2.StartPoint.Y, line1.StartPoint.Y)
+                   && !CoordinateComparer.AreEqual(line2.StartPoint.Y, line1.StartPoint.Y)
                    && line2.StartPoint.Y > line1.EndPoint.Y
-                   && !CoordinateComparer.xvl(line2.StartPoint.Y, line1.EndPoint.Y);
+                   && !CoordinateComparer.AreEqual(line2.StartPoint.Y, line1.EndPoint.Y);
         }
 
         /// <summary>
@@ -837,8 +837,8 @@ namespace GeometryCalculations
         private static bool IsPointStrictlyInsideSegment(SegmentData line1, Point point, bool useDoubleEpsilon)
         {
             return IsPointOnSegment(line1, point, useDoubleEpsilon)
-                   && !(CoordinateComparer.xvl(point.X, line1.StartPoint.X) && CoordinateComparer.xvl(point.Y, line1.StartPoint.Y))
-                   && !(CoordinateComparer.xvl(point.X, line1.EndPoint.X) && CoordinateComparer.xvl(point.Y, line1.EndPoint.Y));
+                   && !(CoordinateComparer.AreEqual(point.X, line1.StartPoint.X) && CoordinateComparer.AreEqual(point.Y, line1.StartPoint.Y))
+                   && !(CoordinateComparer.AreEqual(point.X, line1.EndPoint.X) && CoordinateComparer.AreEqual(point.Y, line1.EndPoint.Y));
         }
 
         /// <summary>
@@ -850,25 +850,25 @@ namespace GeometryCalculations
         private static bool IsEndPointInsideSegment(SegmentData line1, SegmentData line2)
         {
             if (line2.EndPoint.X > line1.StartPoint.X
-                && !CoordinateComparer.xvl(line2.EndPoint.X, line1.StartPoint.X)
+                && !CoordinateComparer.AreEqual(line2.EndPoint.X, line1.StartPoint.X)
                 && line2.EndPoint.X < line1.EndPoint.X
-                && !CoordinateComparer.xvl(line2.EndPoint.X, line1.EndPoint.X)
+                && !CoordinateComparer.AreEqual(line2.EndPoint.X, line1.EndPoint.X)
                 && line2.EndPoint.Y > line1.StartPoint.Y
-                && !CoordinateComparer.xvl(line2.EndPoint.Y, line1.StartPoint.Y)
+                && !CoordinateComparer.AreEqual(line2.EndPoint.Y, line1.StartPoint.Y)
                 && line2.EndPoint.Y < line1.EndPoint.Y
-                && !CoordinateComparer.xvl(line2.EndPoint.Y, line1.EndPoint.Y))
+                && !CoordinateComparer.AreEqual(line2.EndPoint.Y, line1.EndPoint.Y))
             {
                 return true;
             }
 
             return line2.EndPoint.X < line1.StartPoint.X
-                   && !CoordinateComparer.xvl(line2.EndPoint.X, line1.StartPoint.X)
+                   && !CoordinateComparer.AreEqual(line2.EndPoint.X, line1.StartPoint.X)
                    && line2.EndPoint.X > line1.EndPoint.X
-                   && !CoordinateComparer.xvl(line2.EndPoint.X, line1.EndPoint.X)
+                   && !CoordinateComparer.AreEqual(line2.EndPoint.X, line1.EndPoint.X)
                    && line2.EndPoint.Y < line1.StartPoint.Y
-                   && !CoordinateComparer.xvl(line2.EndPoint.Y, line1.StartPoint.Y)
+                   && !CoordinateComparer.AreEqual(line2.EndPoint.Y, line1.StartPoint.Y)
                    && line2.EndPoint.Y > line1.EndPoint.Y
-                   && !CoordinateComparer.xvl(line2.EndPoint.Y, line1.EndPoint.Y);
+                   && !CoordinateComparer.AreEqual(line2.EndPoint.Y, line1.EndPoint.Y);
         }
 
         #endregion

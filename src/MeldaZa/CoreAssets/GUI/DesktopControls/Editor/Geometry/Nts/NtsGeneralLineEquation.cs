@@ -37,7 +37,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Nts
         public Coordinate Intersection(NtsGeneralLineEquation other)
         {
             double determinant = (A * other.B) - (B * other.A);
-            if (CoordinateComparer.xvn(determinant))
+            if (CoordinateComparer.EqualsZeroWithinDoubleEpsilon(determinant))
                 return null;
             return new Coordinate(((B * other.C) - (other.B * C)) / determinant, ((other.A * C) - (A * other.C)) / determinant);
         }
