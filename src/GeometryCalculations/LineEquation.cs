@@ -54,7 +54,7 @@ namespace GeometryCalculations
         /// Whether this line is parallel to the other; useDoubleEpsilon picks the tighter
         /// tolerance.
         /// </summary>
-        public bool xst(LineEquation other, bool useDoubleEpsilon)
+        public bool IsParallelTo(LineEquation other, bool useDoubleEpsilon)
         {
             double cross = (A * other.B) - (B * other.A);
             return useDoubleEpsilon ? CoordinateComparer.EqualsZeroWithinDoubleEpsilon(cross) : CoordinateComparer.EqualsZero(cross);
@@ -63,7 +63,7 @@ namespace GeometryCalculations
         /// <summary>
         /// The crossing point of the two lines, or null when they are parallel.
         /// </summary>
-        public Point? xsr(LineEquation other)
+        public Point? GetIntersectionPoint(LineEquation other)
         {
             double determinant = (A * other.B) - (B * other.A);
             if (CoordinateComparer.EqualsZeroWithinDoubleEpsilon(determinant))
@@ -79,7 +79,7 @@ namespace GeometryCalculations
         /// <summary>
         /// The line through the point at right angles to this one.
         /// </summary>
-        public LineEquation xss(Point point)
+        public LineEquation GetPerpendicularThrough(Point point)
         {
             return new LineEquation(B, -A, (A * point.Y) - (B * point.X));
         }
@@ -89,17 +89,17 @@ namespace GeometryCalculations
         /// </summary>
         public Point GetPointOnLine(Point point)
         {
-            return this.xsr(this.xss(point)) ?? point;
+            return this.GetIntersectionPoint(this.GetPerpendicularThrough(point)) ?? point;
         }
 
         /// <summary>
         /// y at the given x (NaN or infinite for a vertical line).
         /// </summary>
-        public double xsq(double x) => -((A * x) + C) / B;
+        public double GetY(double x) => -((A * x) + C) / B;
 
         /// <summary>
         /// x at the given y (NaN or infinite for a horizontal line).
         /// </summary>
-        public double xsp(double y) => -((B * y) + C) / A;
+        public double GetX(double y) => -((B * y) + C) / A;
     }
 }

@@ -518,7 +518,7 @@ namespace GeometryCalculations
 
                 // A horizontal gridline takes its Y from the line equation at each X edge, so it
                 // spans the full workspace width.
-                return new SegmentData(new MeldaZa.CoreAssets.Infrastructure.Data.Point(workspaceSize.MinX, lineEquation.xsq(workspaceSize.MinX)), new MeldaZa.CoreAssets.Infrastructure.Data.Point(workspaceSize.MaxX, lineEquation.xsq(workspaceSize.MaxX)));
+                return new SegmentData(new MeldaZa.CoreAssets.Infrastructure.Data.Point(workspaceSize.MinX, lineEquation.GetY(workspaceSize.MinX)), new MeldaZa.CoreAssets.Infrastructure.Data.Point(workspaceSize.MaxX, lineEquation.GetY(workspaceSize.MaxX)));
             }
 
             return new SegmentData(new MeldaZa.CoreAssets.Infrastructure.Data.Point(gridLineDefinition.Location.X, workspaceSize.MinY), new MeldaZa.CoreAssets.Infrastructure.Data.Point(gridLineDefinition.Location.X, workspaceSize.MaxY));
@@ -540,7 +540,7 @@ namespace GeometryCalculations
             Guard.RequireNotNull(workspaceSize, "workspaceSize", Component.Geometry, "{785519A9-2B7B-459E-A88D-DDEB88BA6521}");
 
             /* obtains in the X coordinates */
-            double valueXForY = lineEquation.xsp(y);
+            double valueXForY = lineEquation.GetX(y);
 
             // A line with no finite X for this Y returns null. Callers using .Value then throw.
             if (double.IsNaN(valueXForY) || double.IsInfinity(valueXForY))
@@ -554,11 +554,11 @@ namespace GeometryCalculations
             // returned Y then differs from the requested y.
             if (valueXForY < workspaceSize.MinX)
             {
-                result = new Point(workspaceSize.MinX, lineEquation.xsq(workspaceSize.MinX));
+                result = new Point(workspaceSize.MinX, lineEquation.GetY(workspaceSize.MinX));
             }
             else if (valueXForY > workspaceSize.MaxX)
             {
-                result = new Point(workspaceSize.MaxX, lineEquation.xsq(workspaceSize.MaxX));
+                result = new Point(workspaceSize.MaxX, lineEquation.GetY(workspaceSize.MaxX));
             }
 
             return result;
@@ -709,8 +709,8 @@ namespace GeometryCalculations
         public static Point? ProjectPointOntoLine(Point startPoint, Point endPoint, Point point)
         {
             LineEquation line = new LineEquation(startPoint, endPoint);
-            LineEquation lineToPoint = line.xss(point);
-            return line.xsr(lineToPoint);
+            LineEquation lineToPoint = line.GetPerpendicularThrough(point);
+            return line.GetIntersectionPoint(lineToPoint);
         }
 
         public static Point? GetClosestPointOnSegment(SegmentData segment, Point point)

@@ -116,7 +116,7 @@ namespace MeldaZa.CoreAssets.Geometry.Data
         /// <returns>true if vertical, false otherwise.</returns>
         public bool IsVertical()
         {
-            return this.Equation.xst(LineEquation.YAxis, false);
+            return this.Equation.IsParallelTo(LineEquation.YAxis, false);
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace MeldaZa.CoreAssets.Geometry.Data
         /// <returns>true if horizontal, false otherwise.</returns>
         public bool IsHorizontal()
         {
-            return this.Equation.xst(LineEquation.XAxis, false);
+            return this.Equation.IsParallelTo(LineEquation.XAxis, false);
         }
 
         /// <summary>
