@@ -22,13 +22,13 @@ internal sealed class Arc : DxfEntity
                 switch (info2.GroupCode)
                 {
                     case 51:
-                        EndAngle = DxfHelper.ParseDouble(info2.xis());
+                        EndAngle = DxfHelper.ParseDouble(info2.GetValueText());
                         break;
                     case 50:
-                        StartAngle = DxfHelper.ParseDouble(info2.xis());
+                        StartAngle = DxfHelper.ParseDouble(info2.GetValueText());
                         break;
                     case 40:
-                        Radius = DxfHelper.ParseDouble(info2.xis());
+                        Radius = DxfHelper.ParseDouble(info2.GetValueText());
                         // The centre is known here because the base constructor has already read
                         // codes 10 and 20. For centre (2,3) and radius 1, the bounds are 1..3 by
                         // 2..4.

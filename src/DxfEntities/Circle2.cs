@@ -26,7 +26,7 @@ internal sealed class Circle2 : DxfEntity
                 // bounds stay inverted.
                 if (info2.GroupCode == 40)
                 {
-                    Radius = DxfHelper.ParseDouble(info2.xis());
+                    Radius = DxfHelper.ParseDouble(info2.GetValueText());
                     ExpandBounds(X + Radius, Y + Radius);
                     ExpandBounds(X - Radius, Y - Radius);
                 }

@@ -51,23 +51,23 @@ namespace DxfEntities
                     case 9:
                         break;
                     case 30:
-                        Z = DxfHelper.ParseDouble(info2.xis());
+                        Z = DxfHelper.ParseDouble(info2.GetValueText());
                         break;
                     case 20:
-                        Y = DxfHelper.ParseDouble(info2.xis());
+                        Y = DxfHelper.ParseDouble(info2.GetValueText());
                         if (Y < MinY)
                         { MinY = Y; }
                         if (Y > MaxY)
                         { MaxY = Y; }
                         break;
                     case 6:
-                        LineType = info2.xis();
+                        LineType = info2.GetValueText();
                         break;
                     case 8:
-                        Layer = info2.xis();
+                        Layer = info2.GetValueText();
                         break;
                     case 10:
-                        X = DxfHelper.ParseDouble(info2.xis());
+                        X = DxfHelper.ParseDouble(info2.GetValueText());
                         if (X < MinX)
                         { MinX = X; }
                         if (X > MaxX)

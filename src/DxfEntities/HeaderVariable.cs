@@ -14,9 +14,9 @@ namespace DxfEntities
         {
             CoreUtilities.Guard.RequireNotNull(info, "info",
                MeldaZa.CoreAssets.Infrastructure.Exceptions.Component.DataExchange, "{5C1F0E57-2B7D-4E0A-9C44-7A3B1E6D2F08}");
-            VariableName = info.FirstOrDefault(pair => pair.GroupCode == 9)?.xis();
+            VariableName = info.FirstOrDefault(pair => pair.GroupCode == 9)?.GetValueText();
             // A variable without a value pair reads as 0.
-            IntValue = DxfHelper.ParseInt(info.FirstOrDefault(pair => pair.GroupCode != 9)?.xis() ?? string.Empty);
+            IntValue = DxfHelper.ParseInt(info.FirstOrDefault(pair => pair.GroupCode != 9)?.GetValueText() ?? string.Empty);
         }
 
         public string VariableName { get; }

@@ -20,10 +20,10 @@ namespace DxfEntities
                 switch (pair.GroupCode)
                 {
                     case 11:
-                        endX = DxfHelper.ParseDouble(pair.xis());
+                        endX = DxfHelper.ParseDouble(pair.GetValueText());
                         break;
                     case 21:
-                        endY = DxfHelper.ParseDouble(pair.xis());
+                        endY = DxfHelper.ParseDouble(pair.GetValueText());
                         break;
                 }
             }

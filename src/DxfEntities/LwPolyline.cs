@@ -15,7 +15,7 @@ namespace DxfEntities
             : base(info)
         {
             ResetBounds();
-            var elevation = info.Where(pair => pair.GroupCode == 38).Select(pair => pair.xis()).FirstOrDefault() ?? "0";
+            var elevation = info.Where(pair => pair.GroupCode == 38).Select(pair => pair.GetValueText()).FirstOrDefault() ?? "0";
             Points = new List<DxfEntity>();
             List<GroupPair> vertex = null;
             foreach (GroupPair pair in info)
@@ -23,7 +23,7 @@ namespace DxfEntities
                 switch (pair.GroupCode)
                 {
                     case 70:
-                        IsClosed = (DxfHelper.ParseInt(pair.xis()) & 1) == 1;
+                        IsClosed = (DxfHelper.ParseInt(pair.GetValueText()) & 1) == 1;
                         break;
                     case 10:
                         AddVertex(vertex);

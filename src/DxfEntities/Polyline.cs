@@ -15,7 +15,7 @@ namespace DxfEntities
             : base(info.First())
         {
             ResetBounds();
-            IsClosed = info[0].Where(pair => pair.GroupCode == 70).Any(pair => (DxfHelper.ParseInt(pair.xis()) & 1) == 1);
+            IsClosed = info[0].Where(pair => pair.GroupCode == 70).Any(pair => (DxfHelper.ParseInt(pair.GetValueText()) & 1) == 1);
             Points = new List<DxfEntity>();
             // The groups are copied into vertices here, as the caller reuses its list.
             foreach (List<GroupPair> vertexInfo in info.Skip(1))

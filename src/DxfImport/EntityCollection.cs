@@ -127,7 +127,7 @@ namespace DxfImport
            {
               List<GroupPair> item = sections[i];
               // Assumes every entity list has at least one pair; an empty list would throw here.
-              string codeName = item[0].xis();
+              string codeName = item[0].GetValueText();
               EntityKind entityType = KindFromName(codeName);
 
               switch (entityType)
@@ -155,7 +155,7 @@ namespace DxfImport
                        polyline.Add(sections[i]);
                        // Throws if the section ends before a SEQEND; on return, i points at the
                        // SEQEND, which the outer loop then skips.
-                       codeName = sections[++i][0].xis();
+                       codeName = sections[++i][0].GetValueText();
                     } while (
                         DxfHelper.CompareText(codeName, "SEQEND", 6) !=
                         0);

@@ -22,7 +22,7 @@ namespace DxfImport
         /// <summary>
         /// The value as text.
         /// </summary>
-        public string xis()
+        public string GetValueText()
         {
             return new string(Value.ToArray());
         }
