@@ -587,7 +587,7 @@ namespace GeometryCalculations
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1002:DoNotExposeGenericLists")]
         public static List<Point3D> SubdivideSegment(Point3D startPoint, Point3D endPoint, double LinePointSpacing)
         {
-            Vector3D2 lengthVector = Point3D.anqw(endPoint, startPoint);
+            Vector3D2 lengthVector = Point3D.Subtract(endPoint, startPoint);
 
             double length = lengthVector.Length;
 
@@ -626,17 +626,17 @@ namespace GeometryCalculations
 
                     if (diff > segmentVector.Length)
                     {
-                        startPoint = Point3D.anqv(startPoint, segmentVector);
+                        startPoint = Point3D.Add(startPoint, segmentVector);
                         result.Add(startPoint);
 
                         if (diff <= segmentVector.Length * 2)
                         {
-                            startPoint = Point3D.anqv(startPoint, Vector3D2.Multiply(segmentVector, (diff - segmentVector.Length) / segmentVector.Length));
+                            startPoint = Point3D.Add(startPoint, Vector3D2.Multiply(segmentVector, (diff - segmentVector.Length) / segmentVector.Length));
                             result.Add(startPoint);
                             break;
                         }
 
-                        startPoint = Point3D.anqv(startPoint, segmentVector);
+                        startPoint = Point3D.Add(startPoint, segmentVector);
                         lengthVector = Vector3D2.Add(lengthVector, Vector3D2.Multiply(segmentVector, 2));
 
                         continue;
@@ -644,7 +644,7 @@ namespace GeometryCalculations
 
                     // The last partial step is scaled to the remaining distance, so the final
                     // point lands on endPoint rather than overshooting it.
-                    startPoint = Point3D.anqv(startPoint, Vector3D2.Multiply(segmentVector, diff / segmentVector.Length));
+                    startPoint = Point3D.Add(startPoint, Vector3D2.Multiply(segmentVector, diff / segmentVector.Length));
                     result.Add(startPoint);
                     break;
                 }

@@ -213,13 +213,13 @@ namespace MeldaZa.CoreAssets.Geometry.Data
             // The shift is applied to Point3D copies, and the result is built through the Point3D
             // constructor. This segment is left unchanged.
             var startPoint = new Point3D(this.StartPoint.X, this.StartPoint.Y);
-            startPoint.anqp(
+            startPoint.Offset(
                 xCoordinateChange,
                 yCoordinateChange,
                 zCoordinateChange);
 
             var endPoint = new Point3D(this.EndPoint.X, this.EndPoint.Y);
-            endPoint.anqp(
+            endPoint.Offset(
                 xCoordinateChange,
                 yCoordinateChange,
                 zCoordinateChange);

@@ -52,7 +52,7 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
 		/// <summary>
 		/// Moves the point in place by the given offsets.
 		/// </summary>
-		public void anqp(double offsetX, double offsetY, double offsetZ)
+		public void Offset(double offsetX, double offsetY, double offsetZ)
 		{
 			XField += offsetX;
 			YField += offsetY;
@@ -65,27 +65,11 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
 		}
 
 		/// <summary>
-		/// The point moved by the vector.
-		/// </summary>
-		public static Point3D anqv(Point3D point, Vector3D2 vector)
-		{
-			return Vector3D2.AddToPoint3D(vector, point);
-		}
-
-		/// <summary>
 		/// The vector from point2 to point1.
 		/// </summary>
 		public static Vector3D2 Subtract(Point3D point1, Point3D point2)
 		{
 			return new Vector3D2(point1.XField - point2.XField, point1.YField - point2.YField, point1.ZField - point2.ZField);
-		}
-
-		/// <summary>
-		/// The vector from point2 to point1.
-		/// </summary>
-		public static Vector3D2 anqw(Point3D point1, Point3D point2)
-		{
-			return Subtract(point1, point2);
 		}
 
 		public static bool AreEqual(Point3D point1, Point3D point2)
