@@ -48,9 +48,5 @@ namespace Failures
         /// The messages, types and stack traces, for logs and details panes.
         /// </summary>
         public static string GenerateFormattedString(Exception exception) => exception.ToString();
-
-        public static string amrc(Exception exception) => GenerateFormattedString(exception);
-
-        public static string amre(Exception exception) => GenerateFormattedString(exception);
     }
 }

@@ -58,7 +58,7 @@ namespace MeldaZa.CoreAssets.Logger.Logging
 
         public void Log(LoggingLevel level, Exception exception)
         {
-            WriteEntry(level.ToString(), () => ExceptionFormatter.amrc(exception), exception);
+            WriteEntry(level.ToString(), () => ExceptionFormatter.GenerateFormattedString(exception), exception);
         }
 
         public bool IsEnabled(LoggingLevel level)
@@ -105,7 +105,7 @@ namespace MeldaZa.CoreAssets.Logger.Logging
             catch (Exception ex)
             {
                 // The logger never throws. A failed write only reaches the console.
-                Console.WriteLine("Failed to write logs." + Environment.NewLine + ExceptionFormatter.amre(ex));
+                Console.WriteLine("Failed to write logs." + Environment.NewLine + ExceptionFormatter.GenerateFormattedString(ex));
             }
         }
     }
