@@ -26,7 +26,7 @@ namespace App.Geometry
 			double factor = 6.75 * deformedShape * stressValueScaler;
 			// Values come in the contour unit and are converted to the point unit before they are
 			// projected.
-			_scaleFactor = LengthConverter.aoiw(contoursReferenceUnit, pointsUnit);
+			_scaleFactor = LengthConverter.GetFactor(contoursReferenceUnit, pointsUnit);
 			double maxValue = finalMax * _scaleFactor;
 			double minValue = finalMin * _scaleFactor;
 			IntervalProjection projection1 = ComputeProjection(factor, minValue, maxValue);

@@ -62,14 +62,6 @@ namespace MeldaZa.CoreAssets.Units
             return fromInches / GetInches(targetUnit);
         }
 
-        /// <summary>
-        /// Scale factor from one length unit to another (same as <see cref="GetFactor"/>).
-        /// </summary>
-        public static double aoiw(LengthUnit fromUnit, LengthUnit targetUnit)
-        {
-            return GetFactor(fromUnit, targetUnit);
-        }
-
         private static double GetInches(LengthUnit unit)
         {
             if (inches.TryGetValue(unit, out double result))
