@@ -31,14 +31,14 @@ namespace DxfImport
             }
             catch (UnauthorizedAccessException ex)
             {
-                throw new DrawingImportException(MeldaZa.CoreAssets.Localizer.Strings.StringImportFileProcessAborted.anlz(), 
+                throw new DrawingImportException(MeldaZa.CoreAssets.Localizer.Strings.StringImportFileProcessAborted.Localize(), 
                    "{CBABD262-1D11-48B8-BB52-EA1CDA9C3207}", 
                    MeldaZa.CoreAssets.Infrastructure.Exceptions.Component.DataExchange, 
                    Failures.ErrorCode.Importing, Failures.ErrorCode2.ComponentInvocation, ex);
             }
             catch (System.IO.IOException ex)
             {
-                throw new DrawingImportException(MeldaZa.CoreAssets.Localizer.Strings.StringImportFileProcessAborted.anlz(), 
+                throw new DrawingImportException(MeldaZa.CoreAssets.Localizer.Strings.StringImportFileProcessAborted.Localize(), 
                    "{F4B266B8-DF66-423B-8563-57F4B2989D9F}", 
                    MeldaZa.CoreAssets.Infrastructure.Exceptions.Component.DataExchange, 
                    Failures.ErrorCode.Importing, Failures.ErrorCode2.ComponentInvocation, ex);
@@ -46,7 +46,7 @@ namespace DxfImport
             }
             catch (Exception exception)
             {
-                throw new DrawingImportException(MeldaZa.CoreAssets.Localizer.Strings.StringImportFileProcessAborted.anlz(), 
+                throw new DrawingImportException(MeldaZa.CoreAssets.Localizer.Strings.StringImportFileProcessAborted.Localize(), 
                    "{4CBE4493-5410-4590-AAD2-8E6D461C0948}", 
                    MeldaZa.CoreAssets.Infrastructure.Exceptions.Component.DataExchange, 
                    Failures.ErrorCode.Unknown, exception);

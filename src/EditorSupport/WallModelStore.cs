@@ -175,7 +175,7 @@ namespace EditorSupport
                 // Model is never null; TryReplaceModel checks too, before raising any event.
                 if (value == null)
                 {
-                    throw new ArgumentNullException(nameof(value), StringExtensions.anlz("The model cannot be null"));
+                    throw new ArgumentNullException(nameof(value), StringExtensions.Localize("The model cannot be null"));
                 }
 
                 // Assigning the same instance raises no notification.

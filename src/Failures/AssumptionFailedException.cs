@@ -20,9 +20,9 @@ namespace Failures
             if (checkValue == null)
             {
                 throw new AssumptionFailedException(
-                    MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.anlv(Strings.StringAssumptionFailed,
+                    MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.Localize(Strings.StringAssumptionFailed,
                                                                                               true) +
-                    MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.anme(Strings.StringTheValueXCannotBeNull, new object[] { name }),
+                    MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.FormatString(Strings.StringTheValueXCannotBeNull, new object[] { name }),
                     additionalInfo, component);
             }
         }

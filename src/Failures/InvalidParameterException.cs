@@ -29,7 +29,7 @@ namespace Failures
                                         Component component,
                                         ErrorCode severity,
                                         ErrorCode2 errorCode)
-            : base(message + MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.anlz(MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.anme(MeldaZa.CoreAssets.Localizer.Strings.StringInvalidParameter, new object[] { argumentName }),
+            : base(message + MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.Localize(MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.FormatString(MeldaZa.CoreAssets.Localizer.Strings.StringInvalidParameter, new object[] { argumentName }),
                                                                                                                        true),
                    additionalInfo, component, severity, errorCode)
         {

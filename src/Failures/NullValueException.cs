@@ -37,7 +37,7 @@ namespace Failures
                                     Component component,
                                     ErrorCode severity,
                                     ErrorCode2 errorCode)
-            : base(argumentName, MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.anlz(MeldaZa.CoreAssets.Localizer.Strings.StringValueShouldNotBeNull, true), additionalInfo,
+            : base(argumentName, MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.Localize(MeldaZa.CoreAssets.Localizer.Strings.StringValueShouldNotBeNull, true), additionalInfo,
                    component,
                    severity, errorCode)
         {

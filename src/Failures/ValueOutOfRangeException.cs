@@ -51,7 +51,7 @@ namespace Failures
             Component component,
             ErrorCode severity,
             ErrorCode2 errorCode)
-            : base(argumentName, MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.anlz(Strings.StringValueIsOutOfRange, true),
+            : base(argumentName, MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.Localize(Strings.StringValueIsOutOfRange, true),
                    additionalInfo, component,
                    severity, errorCode)
         {

@@ -35,7 +35,7 @@ namespace FileEvents
 			}
 			catch (Exception e)
 			{
-				throw new DefaultErrorException(StringExtensions.anlz(Strings.StringCouldNotWriteTheXMLData), "{23DC09AE-27D7-424C-9BE4-166207FCF0BC}", Component.AppManager, ErrorCode.Serialization, ErrorCode2.XmlWriteFailed, e);
+				throw new DefaultErrorException(StringExtensions.Localize(Strings.StringCouldNotWriteTheXMLData), "{23DC09AE-27D7-424C-9BE4-166207FCF0BC}", Component.AppManager, ErrorCode.Serialization, ErrorCode2.XmlWriteFailed, e);
 			}
 		}
 
@@ -57,7 +57,7 @@ namespace FileEvents
 			}
 			catch (Exception innerException)
 			{
-				throw new DefaultErrorException(StringExtensions.anlz(Strings.StringCouldNotWriteTheXMLData), "{6EF91810-B152-4A53-9F6A-27B06C3B803B}", Component.AppManager, ErrorCode.Serialization, ErrorCode2.XmlWriteFailed, innerException);
+				throw new DefaultErrorException(StringExtensions.Localize(Strings.StringCouldNotWriteTheXMLData), "{6EF91810-B152-4A53-9F6A-27B06C3B803B}", Component.AppManager, ErrorCode.Serialization, ErrorCode2.XmlWriteFailed, innerException);
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace FileEvents
 			}
 			catch (SerializationException innerException)
 			{
-				throw new DefaultErrorException(StringExtensions.anlz(Strings.StringCouldNotReadTheXMLData), "{B82FFCE8-348D-4BD8-8B95-0858B3CB7294}", Component.AppManager, ErrorCode.Serialization, ErrorCode2.XmlReadFailed, innerException);
+				throw new DefaultErrorException(StringExtensions.Localize(Strings.StringCouldNotReadTheXMLData), "{B82FFCE8-348D-4BD8-8B95-0858B3CB7294}", Component.AppManager, ErrorCode.Serialization, ErrorCode2.XmlReadFailed, innerException);
 			}
 			return result;
 		}
@@ -98,7 +98,7 @@ namespace FileEvents
 			}
 			catch (SerializationException innerException)
 			{
-				throw new DefaultErrorException(StringExtensions.anlz(Strings.StringCouldNotReadTheXMLData), "{8AE17BAC-CF42-4B7B-8C12-EB1A91C28C81}", Component.AppManager, ErrorCode.Serialization, ErrorCode2.XmlReadFailed, innerException);
+				throw new DefaultErrorException(StringExtensions.Localize(Strings.StringCouldNotReadTheXMLData), "{8AE17BAC-CF42-4B7B-8C12-EB1A91C28C81}", Component.AppManager, ErrorCode.Serialization, ErrorCode2.XmlReadFailed, innerException);
 			}
 			return result;
 		}

@@ -28,7 +28,7 @@ namespace ReportHelpers
             if (text.Length > maxLength)
             {
                 // Keeps maxLength - 3 characters before the helper runs; 21 keeps 18.
-                return StringExtensions.anmb(StringExtensions.anmj(text, maxLength - 3));
+                return StringExtensions.AppendEllipsis(StringExtensions.Left(text, maxLength - 3));
             }
 
             return text;

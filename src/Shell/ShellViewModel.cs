@@ -197,7 +197,7 @@ sealed class ShellViewModel : ViewModel2<IRibbonView>, IViewHost<IRibbonView>, I
 				{
 					// Access-denied errors get a dedicated message, and anything else falls
 					// through to the generic handler.
-					if(!this.Services.ErrorsHandler.TryHandleUnauthorizedAccessException(Localizer.Strings.StringCouldNotOpenTheFile.anlz(), e, Localizer.Strings.StringImport))
+					if(!this.Services.ErrorsHandler.TryHandleUnauthorizedAccessException(Localizer.Strings.StringCouldNotOpenTheFile.Localize(), e, Localizer.Strings.StringImport))
 					{
 						this.Services.ErrorsHandler.HandleUnexpectedException(e, Localizer.Strings.StringImport);
 					}
@@ -254,7 +254,7 @@ sealed class ShellViewModel : ViewModel2<IRibbonView>, IViewHost<IRibbonView>, I
 				}
 				catch(Exception ex)
 				{
-					if(!this.Services.ErrorsHandler.TryHandleUnauthorizedAccessException(Localizer.Strings.StringCouldNotSaveTheFile.anlz(), ex, Localizer.Strings.StringExport))
+					if(!this.Services.ErrorsHandler.TryHandleUnauthorizedAccessException(Localizer.Strings.StringCouldNotSaveTheFile.Localize(), ex, Localizer.Strings.StringExport))
 					{
 						this.Services.ErrorsHandler.HandleUnexpectedException(ex, Localizer.Strings.StringExport);
 					}

@@ -98,7 +98,7 @@ namespace UnitConversion
 
             // This is reached only when T is an enum type that none of the branches above test
             // for.
-            throw new NotSupportedException($"Unit {type.Name} not supported".anlz());
+            throw new NotSupportedException($"Unit {type.Name} not supported".Localize());
         }
 
         public double Convert(AngleUnit src, AngleUnit dest, double value)

@@ -38,7 +38,7 @@ internal sealed class ViewportBoundsValidator : IBoundsValidator
 		}
 		if (showMessage)
 		{
-			string text = MeldaZa.CoreAssets.Localizer.Strings.StringCannotCompleteAction.anlz(true) + MeldaZa.CoreAssets.Localizer.Strings.StringViewportExtentsExceeded.anlz();
+			string text = MeldaZa.CoreAssets.Localizer.Strings.StringCannotCompleteAction.Localize(true) + MeldaZa.CoreAssets.Localizer.Strings.StringViewportExtentsExceeded.Localize();
 			_dialogService.Show(_dialogService.ActiveWindow, text, MeldaZa.CoreAssets.AppManager.Wall.Core.WallGlobalInfo.ShortName, MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.OK, MessageBoxOptions.None);
 		}
 		// Throwing here means the method never returns false while revertOnFailure is true;

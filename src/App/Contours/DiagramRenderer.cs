@@ -320,7 +320,7 @@ namespace App.Contours
             aTopLeftCornerPoint.X += DiagramElementsZOffsetInMillimeters + 2;
             aTopLeftCornerPoint.Y -= DiagramElementsZOffsetInMillimeters + 2;
             Editor.DrawTextExt((int)aTopLeftCornerPoint.X, (int)aTopLeftCornerPoint.Y,
-                StringExtensions.anlz("Note: All values are zero"),
+                StringExtensions.Localize("Note: All values are zero"),
                 font, color, Color.Transparent, ContentAlignment.TopLeft, false);
         }
 

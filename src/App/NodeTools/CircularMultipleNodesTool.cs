@@ -326,7 +326,7 @@ namespace App.NodeTools
         {
             if (state == CircularToolState.AwaitingRadius)
             {
-                ShowDynamicInput(Strings.StringSpecifyRadius.anmp() +
+                ShowDynamicInput(Strings.StringSpecifyRadius.AppendTrailingSpace() +
                                   GetOptionForPrompt(), true, false, true);
             }
         }
@@ -447,7 +447,7 @@ namespace App.NodeTools
         {
             if (addType != MultipleNodesType.NodesCount)
             {
-                return Project.Model.Units.Metadata.DimensionStructureFormatter.CreateDisplayValue(nodesSpacing).anmp() +
+                return Project.Model.Units.Metadata.DimensionStructureFormatter.CreateDisplayValue(nodesSpacing).AppendTrailingSpace() +
                        Project.Model.Units.Metadata.DimensionStructureSymbol.Symbol;
             }
 

@@ -98,7 +98,7 @@ namespace App.NodeTools
             {
                 startPoint = inputPoint;
                 state = LinearToolState.AwaitingEnd;
-                ShowDynamicInput(Strings.StringSpecifyEndPoint.anmp() +
+                ShowDynamicInput(Strings.StringSpecifyEndPoint.AppendTrailingSpace() +
                                   "(" + GetOptionAsString() + ")", true, false, true);
                 Editor.DynamicInput.HandleEditorMousePositionChanged(inputPoint);
                 base.CommitPoint(inputPoint, movePointer);
@@ -178,7 +178,7 @@ namespace App.NodeTools
             // Any mode except count is shown as a spacing with the model's length unit.
             if (addType != MultipleNodesType.NodesCount)
             {
-                return Project.Model.Units.Metadata.DimensionStructureFormatter.CreateDisplayValue(nodesSpacing).anmp() +
+                return Project.Model.Units.Metadata.DimensionStructureFormatter.CreateDisplayValue(nodesSpacing).AppendTrailingSpace() +
                        Project.Model.Units.Metadata.DimensionStructureSymbol.Symbol;
             }
 
@@ -210,7 +210,7 @@ namespace App.NodeTools
             // does not show the option.
             if (state == LinearToolState.AwaitingEnd)
             {
-                Editor.DynamicInput.SetPrompt(Strings.StringSpecifyEndPoint.anmp() +
+                Editor.DynamicInput.SetPrompt(Strings.StringSpecifyEndPoint.AppendTrailingSpace() +
                                               "(" + GetOptionAsString() + ")");
             }
         }

@@ -45,7 +45,7 @@ internal sealed class LocalizedValidator<T> : AbstractValidator<T>
         {
             // Each original message becomes the argument of the template, so the template supplies
             // the surrounding wording.
-            failure.ErrorMessage = messageFormat.anme(failure.ErrorMessage);
+            failure.ErrorMessage = messageFormat.FormatString(failure.ErrorMessage);
         }
     }
 }

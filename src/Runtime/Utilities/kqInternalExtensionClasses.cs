@@ -231,7 +231,7 @@ namespace Runtime.Utilities
                 {
                     onExceptionAction.Invoke(
                         MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.
-                            anlz("Failed to dispose object"), exception);
+                            Localize("Failed to dispose object"), exception);
                 }
             }
         }

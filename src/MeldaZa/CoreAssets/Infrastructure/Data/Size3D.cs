@@ -76,9 +76,9 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
                 // The empty check runs before the range check, so assigning any value to an empty
                 // size throws InvalidOperationException, not ArgumentException.
                 if (IsEmpty)
-                    throw new InvalidOperationException(StringExtensions.anlz(Strings.StringCannotModifyEmptySize));
+                    throw new InvalidOperationException(StringExtensions.Localize(Strings.StringCannotModifyEmptySize));
                 if (value < 0)
-                    throw new ArgumentException(StringExtensions.anlz(Strings.StringDimensionCannotBeNegative));
+                    throw new ArgumentException(StringExtensions.Localize(Strings.StringDimensionCannotBeNegative));
                 xField = value;
             }
         }
@@ -104,9 +104,9 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
                 // Same order as X: an empty size rejects every assignment before the value itself
                 // is checked.
                 if (IsEmpty)
-                    throw new InvalidOperationException(StringExtensions.anlz(Strings.StringCannotModifyEmptySize));
+                    throw new InvalidOperationException(StringExtensions.Localize(Strings.StringCannotModifyEmptySize));
                 if (value < 0)
-                    throw new ArgumentException(StringExtensions.anlz(Strings.StringDimensionCannotBeNegative));
+                    throw new ArgumentException(StringExtensions.Localize(Strings.StringDimensionCannotBeNegative));
                 yField = value;
             }
         }
@@ -132,9 +132,9 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
                 // Same order as X: an empty size rejects every assignment before the value itself
                 // is checked.
                 if (IsEmpty)
-                    throw new InvalidOperationException(StringExtensions.anlz(Strings.StringCannotModifyEmptySize));
+                    throw new InvalidOperationException(StringExtensions.Localize(Strings.StringCannotModifyEmptySize));
                 if (value < 0)
-                    throw new ArgumentException(StringExtensions.anlz(Strings.StringDimensionCannotBeNegative));
+                    throw new ArgumentException(StringExtensions.Localize(Strings.StringDimensionCannotBeNegative));
                 zField = value;
             }
         }
@@ -175,7 +175,7 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
             // Zero passes, so a size of (0, 0, 0) is valid and not empty. NaN also passes, because
             // every comparison with NaN is false.
             if (x < 0 || y < 0 || z < 0)
-                throw new ArgumentException(StringExtensions.anlz(Strings.StringDimensionCannotBeNegative));
+                throw new ArgumentException(StringExtensions.Localize(Strings.StringDimensionCannotBeNegative));
             xField = x;
             yField = y;
             zField = z;

@@ -27,14 +27,6 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
       return text + ". ";
     }
 
-    public static string anlz(this string text, bool endSentence = false) => text.Localize(endSentence);
-
-    public static string anlv(this string text, bool endSentence = false) => text.Localize(endSentence);
-
-    public static string anma(this string text) => text.Localize();
-
-    public static string anmg(this string text, bool endSentence = false) => text.Localize(endSentence);
-
     public static string Translate(this string text, bool endSentence = false) => text.Localize(endSentence);
 
     public static string GetLocalizedString(this string text, bool endSentence = false) => text.Localize(endSentence);
@@ -151,8 +143,6 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
 
     public static string AppendSeparator(this string text, bool appendSpace = false) => text.Localize().AppendColon(appendSpace);
 
-    public static string anmp(this string text) => text.Localize().AppendSpace();
-
     public static string AppendTrailingSpace(this string text) => text.Localize().AppendSpace();
 
     public static string ToLine(this string text) => text.Localize().AppendNewLine();
@@ -230,8 +220,6 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
     /// <summary>
     /// Fills the placeholders of the localized text with the arguments, in the invariant culture.
     /// </summary>
-    public static string anme(this string format, params object[] args) => format.Localize().FormatWith(args);
-
     public static string Format(this string format, params object[] args) => format.Localize().FormatWith(args);
 
     public static string FormatString(this string format, params object[] args) => format.Localize().FormatWith(args);

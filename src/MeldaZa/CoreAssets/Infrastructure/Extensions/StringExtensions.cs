@@ -770,29 +770,5 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
     {
       return String.IsNullOrEmpty(value) ? String.Empty : value + '\u00A0';
     }
-
-    /// <summary>
-    /// The first characters of the text (see <see cref="Left"/>).
-    /// </summary>
-    public static string anmj(string value, int numberOfCharacters)
-    {
-      return value.Left(numberOfCharacters);
-    }
-
-    /// <summary>
-    /// The text followed by an ellipsis (see <see cref="AppendEllipsis(string)"/>).
-    /// </summary>
-    public static string anmb(string value)
-    {
-      return value.AppendEllipsis();
-    }
-
-    /// <summary>
-    /// The text cut to the given length with an ellipsis (see <see cref="TruncateWithEllipsis"/>).
-    /// </summary>
-    public static string anmx(string value, int maxCharacters)
-    {
-      return value.TruncateWithEllipsis(maxCharacters);
-    }
   }
 }

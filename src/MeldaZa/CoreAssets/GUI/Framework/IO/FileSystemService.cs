@@ -41,12 +41,12 @@ namespace MeldaZa.CoreAssets.GUI.Framework.IO
 			}
 
 			if (string.Equals(source, target, StringComparison.OrdinalIgnoreCase)) {
-				throw new ArgumentException ("Source must not be equal target".anlz ());
+				throw new ArgumentException ("Source must not be equal target".Localize ());
 			}
 
 			if (!File.Exists(source))
 			{
-				throw new ArgumentException("Source does not exist".anlz());
+				throw new ArgumentException("Source does not exist".Localize());
 			}
 
 			// Clear destination
@@ -615,7 +615,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.IO
 
 		private static string MyCreateFilterTag(FileExtensionFilter fileExtensionFilter)
 		{
-			return "{0} ({1})|{1}".anme(fileExtensionFilter.Label, MyCreateExtensionTag(fileExtensionFilter.Extension));
+			return "{0} ({1})|{1}".FormatString(fileExtensionFilter.Label, MyCreateExtensionTag(fileExtensionFilter.Extension));
 		}
 
 		private static string MyCreateExtensionTag(string extension)

@@ -223,7 +223,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
         {
             get
             {
-                return Strings.StringDefinitionUsedInTheModelOrOtherDefinitionSCannotBeDeleted.anlz();
+                return Strings.StringDefinitionUsedInTheModelOrOtherDefinitionSCannotBeDeleted.Localize();
             }
         }
 
@@ -930,7 +930,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             // ItemsSelector is null unless a derived panel overrides it. Reading or writing rows
             // needs it, so its absence fails at once.
             if (this.ItemsSelector == null)
-                throw new InvalidOperationException((this.GetType().Name + ": ItemsSelector not defined").anlz());
+                throw new InvalidOperationException((this.GetType().Name + ": ItemsSelector not defined").Localize());
         }
 
         private void AutoSizeColumns(object param)
@@ -944,7 +944,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             }
             catch (Exception e)
             {
-                this.Services.ErrorsHandler.HandleUnexpectedException("Could not size columns".anlz(), e, new OperationSourceInfo(Strings.StringGrid));
+                this.Services.ErrorsHandler.HandleUnexpectedException("Could not size columns".Localize(), e, new OperationSourceInfo(Strings.StringGrid));
             }
         }
 
@@ -968,7 +968,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             }
             catch (Exception e)
             {
-                this.Services.ErrorsHandler.HandleUnexpectedException("Could not autosize columns".anlz(), e, new OperationSourceInfo(Strings.StringGrid));
+                this.Services.ErrorsHandler.HandleUnexpectedException("Could not autosize columns".Localize(), e, new OperationSourceInfo(Strings.StringGrid));
             }
         }
 

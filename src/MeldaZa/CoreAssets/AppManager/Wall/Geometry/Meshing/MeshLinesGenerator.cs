@@ -73,7 +73,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing
                     double step = length / (count + 1);
                     // Throws before inserting once the line count would exceed MaxLineCount, 2000.
                     if (lines.Count + count > MaxLineCount)
-                        throw new AnalyticalModelException(StringExtensions.anlz(Strings.StringMeshTooComplexPleaseIncreaseMaxMeshSize), AnalyticalModelExceptionCode.MeshToComplex);
+                        throw new AnalyticalModelException(StringExtensions.Localize(Strings.StringMeshTooComplexPleaseIncreaseMaxMeshSize), AnalyticalModelExceptionCode.MeshToComplex);
                     lines.InsertRange(index, Enumerable.Range(1, count).Select(n => start + n * step));
                     for (int lineIndex = 0; lineIndex < lines.Count; ++lineIndex)
                         lines[lineIndex] = MeshMath.RoundToPrecision(lines[lineIndex]);

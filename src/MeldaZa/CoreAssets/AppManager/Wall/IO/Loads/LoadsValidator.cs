@@ -33,7 +33,7 @@ public sealed class LoadsValidator : FluentValidation.AbstractValidator<MeldaZa.
 	{
 		RuleFor((MeldaZa.CoreAssets.AppManager.Wall.IO.Loads.Model.Loads loads) => loads.LoadCases.Definitions)
 			.Must((List<LoadCaseDefinition> definitions) => definitions.Count <= wallLimits.LoadCases)
-			.WithMessage(loads => Strings.StringValidationErrorX.anme(Strings.StringNoOfLoadCaseDefinitionsShouldBeLessOrEqualToX.anme(wallLimits.LoadCases)).anma());
+			.WithMessage(loads => Strings.StringValidationErrorX.FormatString(Strings.StringNoOfLoadCaseDefinitionsShouldBeLessOrEqualToX.FormatString(wallLimits.LoadCases)).Localize());
 		RuleFor((MeldaZa.CoreAssets.AppManager.Wall.IO.Loads.Model.Loads loads) => loads)
 			.Must(IsSelfWeightAllowed)
 			.WithMessage(loads => FormatError(loads.LoadCases.Definitions.First().FilePosition, Strings.StringSelfWeightCanOnlyBeAppliedToLoadCasesDeadAndOthers));
@@ -51,7 +51,7 @@ public sealed class LoadsValidator : FluentValidation.AbstractValidator<MeldaZa.
 			.WithMessage((loads, assignment) => FormatError(assignment.FilePosition, Strings.StringNode + " " + assignment.PointNumber));
 		RuleForEach((MeldaZa.CoreAssets.AppManager.Wall.IO.Loads.Model.Loads loads) => loads.PointLoads)
 			.Must((loads, assignment) => CaseLabelExists(assignment, loads.LoadCases.Definitions))
-			.WithMessage((loads, assignment) => FormatError(assignment.FilePosition, Strings.StringPointLoadLoadCase0NotDefined.anme(assignment.CaseLabel)));
+			.WithMessage((loads, assignment) => FormatError(assignment.FilePosition, Strings.StringPointLoadLoadCase0NotDefined.FormatString(assignment.CaseLabel)));
 		RuleForEach((MeldaZa.CoreAssets.AppManager.Wall.IO.Loads.Model.Loads loads) => loads.PointLoads)
 			.Must((loads, assignment) => IsUniqueAssignment(assignment, loads))
 			.WithMessage((loads, assignment) => FormatError(assignment.FilePosition, Strings.StringDuplicate + " " + Strings.StringPointLoad));
@@ -146,6 +146,6 @@ public sealed class LoadsValidator : FluentValidation.AbstractValidator<MeldaZa.
 
 	private static string FormatError(MeldaZa.CoreAssets.AppManager.Wall.IO.Common.Position position, string message)
 	{
-		return Strings.StringValidationErrorXY.anme(position, message).anma();
+		return Strings.StringValidationErrorXY.FormatString(position, message).Localize();
 	}
 }

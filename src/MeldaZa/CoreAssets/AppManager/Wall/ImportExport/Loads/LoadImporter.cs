@@ -49,7 +49,7 @@ public sealed class LoadImporter : ICombinationImporter
         // prove empty still pass this check.
         if (loadCaseDefinitions.Any() == false && loadPoints.Any() == false)
         {
-            var error = Strings.StringNothingToImport.anma();
+            var error = Strings.StringNothingToImport.Localize();
 
             return new ImportResult
             {

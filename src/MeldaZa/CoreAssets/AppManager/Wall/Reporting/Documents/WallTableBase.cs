@@ -130,7 +130,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents
             // Zero or a negative count gives no dashes; a count of 3 gives "--- Title ---".
             string dashes = dashCount > 0 ? string.Empty.PadRight(dashCount, '-') : string.Empty;
 
-            return MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.anme("{1} {0} {1}", new object[]
+            return MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.FormatString("{1} {0} {1}", new object[]
             {
                 title,
                 dashes
@@ -178,7 +178,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents
         {
             if (!string.IsNullOrWhiteSpace(text))
             {
-                return MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.anmx(text, TruncationPadding + 2).Trim();
+                return MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.TruncateWithEllipsis(text, TruncationPadding + 2).Trim();
             }
             return string.Empty;
         }
@@ -187,7 +187,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents
         {
             if (!string.IsNullOrWhiteSpace(text))
             {
-                return MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.anmx(text, TruncationPadding + 9).Trim();
+                return MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.TruncateWithEllipsis(text, TruncationPadding + 9).Trim();
             }
             return string.Empty;
         }
@@ -196,7 +196,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents
         {
             if (!string.IsNullOrWhiteSpace(text))
             {
-                return MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.anmx(text, TruncationPadding + 6).Trim();
+                return MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.TruncateWithEllipsis(text, TruncationPadding + 6).Trim();
             }
             return string.Empty;
         }
@@ -208,7 +208,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents
         {
             if (!string.IsNullOrWhiteSpace(text))
             {
-                return MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.anmx(text, TruncationPadding + 19).Trim();
+                return MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.TruncateWithEllipsis(text, TruncationPadding + 19).Trim();
             }
             return string.Empty;
         }
@@ -217,7 +217,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents
         {
             if (!string.IsNullOrWhiteSpace(text))
             {
-                return MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.anmx(text, TruncationPadding + 15).Trim();
+                return MeldaZa.CoreAssets.Infrastructure.Extensions.StringExtensions.TruncateWithEllipsis(text, TruncationPadding + 15).Trim();
             }
             return string.Empty;
         }

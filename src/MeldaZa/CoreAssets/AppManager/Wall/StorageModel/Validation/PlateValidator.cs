@@ -38,7 +38,7 @@ public sealed class PlateValidator : PanelValidatorBase<Plate>
                 .Must(ValidatePolygonOrientation)
                 .When(plate => plate.Polygons.Count > 0 &&
                                ValidationExtensions.IsWithinRange(Boundaries.Plates.SectionPolygonPointsNumber, plate.Polygons[0].Points.Count))
-                .WithMessage(plate => Strings.StringThePolygon0MustBeASimpleNonIntersectingPolygon.anme(plate.Assignments.PlateId).anlz())
+                .WithMessage(plate => Strings.StringThePolygon0MustBeASimpleNonIntersectingPolygon.FormatString(plate.Assignments.PlateId).Localize())
                 .WithItemMetadata(plate => MetadataFactory.CreateItemType18WithIndex(ValidationErrorCode.Plate, plate.Assignments.PlateId));
 
         RuleForEach(p => p.Assignments.LinearAreaLoadAssignments).SetValidator(plate =>
@@ -52,7 +52,7 @@ public sealed class PlateValidator : PanelValidatorBase<Plate>
         RuleFor(item => item.Assignments.PlateLabel)
             .MustExistInDictionary(context.DefinitionsCache?.PlateDefinitions)
             .When(plate => context.CheckDefinitionsReferences && (plate.Assignments.PlateType == ShapeType.Solid))
-            .WithMessage(plate => Strings.StringPlatesPlateDefinitionWithLabel0NotDefined.anme(plate.Assignments.PlateLabel).anlz())
+            .WithMessage(plate => Strings.StringPlatesPlateDefinitionWithLabel0NotDefined.FormatString(plate.Assignments.PlateLabel).Localize())
             .WithItemMetadata(plate => MetadataFactory.CreateItemType18WithIndex(ValidationErrorCode.PlateDefinition, plate.Assignments.PlateId));
     }
 

@@ -160,7 +160,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions.Forms
 
             // The label text is chosen before the null check, so the thickness wording follows the
             // project's unit system even when no definition is selected.
-            AllowOneCurtainText = (ViewModel.Project.Model.ModelInfo.UnitSystem == MeldaZa.CoreAssets.Units.UnitSystem.SIMetric) ? StringExtensions.anlz(CoreAssets.Localizer.Strings.StringAllowOneCurtainInWallsThickerThan250Mm) : StringExtensions.anlz(CoreAssets.Localizer.Strings.StringAllowOneCurtainInWallsThickerThan10In);
+            AllowOneCurtainText = (ViewModel.Project.Model.ModelInfo.UnitSystem == MeldaZa.CoreAssets.Units.UnitSystem.SIMetric) ? StringExtensions.Localize(CoreAssets.Localizer.Strings.StringAllowOneCurtainInWallsThickerThan250Mm) : StringExtensions.Localize(CoreAssets.Localizer.Strings.StringAllowOneCurtainInWallsThickerThan10In);
 
             // With no selected definition the fields keep their previous values.
             if (model == null) return;

@@ -77,7 +77,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Definitions
 
         protected string MaxLengthMessage(int length)
         {
-            return Strings.StringTheValueShallNotBeLongerThan0Characters.anme(length);
+            return Strings.StringTheValueShallNotBeLongerThan0Characters.FormatString(length);
         }
         
         private bool HasNoOtherGridLinesAtSameLocation(IGridLine gridLine)
@@ -127,12 +127,12 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Definitions
         {
             // The lower bound is shown as a fixed 0 and the upper bound is MaxSpacing, which is
             // read from the first-line range rather than the non-first range.
-            return Strings.StringValueShallBeBetweenAAndB.anme(0, Boundaries.Grid.NonFirstSpacing.Formatter.CreateDisplayValue(MaxSpacing));
+            return Strings.StringValueShallBeBetweenAAndB.FormatString(0, Boundaries.Grid.NonFirstSpacing.Formatter.CreateDisplayValue(MaxSpacing));
         }
 
         private string IntervalMessageForFirstGridline(IGridLine item)
         {
-            return Strings.StringValueShallBeBetweenAAndB.anme(Boundaries.Grid.FirstSpacing.Formatter.CreateDisplayValue(MinSpacing),Boundaries.Grid.FirstSpacing.Formatter.CreateDisplayValue(MaxSpacing));
+            return Strings.StringValueShallBeBetweenAAndB.FormatString(Boundaries.Grid.FirstSpacing.Formatter.CreateDisplayValue(MinSpacing),Boundaries.Grid.FirstSpacing.Formatter.CreateDisplayValue(MaxSpacing));
         }
     }
 }

@@ -30,7 +30,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Nts
             }
             catch (Exception ex)
             {
-                LogService.LogWarning(StringExtensions.anlz("Could not validate polygon"), ex);
+                LogService.LogWarning(StringExtensions.Localize("Could not validate polygon"), ex);
                 return false;
             }
         }
@@ -53,7 +53,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Nts
             }
             catch (Exception ex)
             {
-                LogService.LogWarning(StringExtensions.anlz("Could not validate polygon"), ex);
+                LogService.LogWarning(StringExtensions.Localize("Could not validate polygon"), ex);
                 return false;
             }
         }
@@ -78,7 +78,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Nts
             }
             catch (Exception ex)
             {
-                LogService.LogWarning(StringExtensions.anlz("Could not validate polygon"), ex);
+                LogService.LogWarning(StringExtensions.Localize("Could not validate polygon"), ex);
                 return false;
             }
         }

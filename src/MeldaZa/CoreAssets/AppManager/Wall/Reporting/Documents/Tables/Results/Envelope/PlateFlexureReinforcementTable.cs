@@ -114,7 +114,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
                             // Six cells are written, then the merged message fills the remaining
                             // columns of the row.
                             table.__n10afa212ce4e3ca3d9156737(new string[6] { elementId, curtains, (string)Strings.StringHorizontal, mu_h, pu_h, comb_h });
-                            table.__na5a6c21deb6b2f90f72abb58(new string[1] { ((string)Strings.StringExceedMaximum).anmg(false) });
+                            table.__na5a6c21deb6b2f90f72abb58(new string[1] { ((string)Strings.StringExceedMaximum).Localize(false) });
                             hasExceededMaximum = true;
                         } else {
                             // Only the first three cells are written; the centred failure message
@@ -129,7 +129,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
                     if (envelope.DesignStatus_v != DesignStatus.Pass_UseTies && envelope.DesignStatus_v != DesignStatus.DESIGN_PASS) {
                         if (envelope.DesignStatus_v == DesignStatus.Fail_RequiredRFTExceedMaximum) {
                             table.__n10afa212ce4e3ca3d9156737(new string[6] { string.Empty, string.Empty, (string)Strings.StringVertical, mu_v, pu_v, comb_v });
-                            table.__na5a6c21deb6b2f90f72abb58(new string[1] { ((string)Strings.StringExceedMaximum).anmg(false) });
+                            table.__na5a6c21deb6b2f90f72abb58(new string[1] { ((string)Strings.StringExceedMaximum).Localize(false) });
                             hasExceededMaximum = true;
                         } else {
                             table.__n10afa212ce4e3ca3d9156737(string.Empty, string.Empty, (string)Strings.StringVertical);
