@@ -316,7 +316,7 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
         /// </summary>
         /// <param name="provider">The numeric formatting.</param>
         /// <returns>A <see cref="String"/> representing the <see cref="Size3D"/> instance.</returns>
-        public string ToString5(IFormatProvider provider)
+        public string ToString(IFormatProvider provider)
         {
             return FormatWith((string)null, provider);
         }

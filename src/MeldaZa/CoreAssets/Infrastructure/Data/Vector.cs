@@ -263,7 +263,7 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
         /// </summary>
         /// <param name="formatProvider"></param>
         /// <returns></returns>
-        public string ToString2(IFormatProvider formatProvider)
+        public string ToString(IFormatProvider formatProvider)
         {
             return FormatWith(null, formatProvider);
         }

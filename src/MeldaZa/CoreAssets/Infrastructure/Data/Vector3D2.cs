@@ -398,7 +398,7 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
             return FormatWith(null, null);
         }
 
-        public string ToString6(IFormatProvider provider)
+        public string ToString(IFormatProvider provider)
         {
             return FormatWith(null, provider);
         }
