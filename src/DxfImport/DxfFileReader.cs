@@ -118,7 +118,7 @@ namespace DxfImport
         #endregion Public Methods
         #region Private Methods
 
-        private void Dispose4(bool disposing)
+        private void Dispose(bool disposing)
         {
             if (reader != null)
             {
@@ -131,7 +131,7 @@ namespace DxfImport
         /// <summary>Performs application-defined tasks associated with freeing, releasing, or resetting unmanaged resources.</summary>
         public void Dispose()
         {
-            Dispose4(true);
+            Dispose(true);
             GC.SuppressFinalize(this);
         }
 
