@@ -288,7 +288,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
         {
             // This is the inverse of ScaleToLong, but any fraction that rounding dropped is not
             // restored. With Scale 1000, 1234 becomes 1.234.
-            return ((double)a / Scale);
+            return a / Scale;
         }
 
         /// <summary>

@@ -307,7 +307,7 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
         /// <returns>A <see cref="String"/> representing the <see cref="Size3D"/> instance.</returns>
         public override string ToString()
         {
-            return FormatWith((string)null, (IFormatProvider)null);
+            return FormatWith(null, null);
         }
 
         /// <summary>
@@ -318,7 +318,7 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
         /// <returns>A <see cref="String"/> representing the <see cref="Size3D"/> instance.</returns>
         public string ToString(IFormatProvider provider)
         {
-            return FormatWith((string)null, provider);
+            return FormatWith(null, provider);
         }
 
         #endregion Base class overrides

@@ -287,9 +287,9 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
             char listSeparator = ListSeparatorHelper.GetListSeparator(formatProvider);
             return string.Format(formatProvider,
                                  "{1:" + format + "}{0}{2:" + format + "}",
-                                 (object)listSeparator,
-                                 (object)this.xField,
-                                 (object)this.yField);
+                                 listSeparator,
+                                 this.xField,
+                                 this.yField);
         }
         #endregion IFormattable
 
