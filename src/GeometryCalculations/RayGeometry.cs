@@ -238,9 +238,8 @@ namespace GeometryCalculations
         /// </summary>
         public static double Dot(Vector3D2 first, Vector3D2 second)
         {
-            var tolerance = 0.0001;
             double result = first.X * second.X + first.Y * second.Y + first.Z * second.Z;
-            if (Math.Abs(result) < tolerance)
+            if (Math.Abs(result) < Tolerance)
             {
                 return 0;
             }

@@ -782,8 +782,7 @@ namespace MeldaZa.CoreAssets.Geometry.Helpers
         /// </summary>
         private static Clipper GetClipper()
         {
-            var clipper = new Clipper(0) { PreserveCollinear = true };
-            return clipper;
+            return new Clipper(0) { PreserveCollinear = true };
         }
 
         /// <summary>
