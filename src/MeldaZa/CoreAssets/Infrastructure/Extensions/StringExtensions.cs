@@ -766,7 +766,7 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
     /// The text followed by a non-breaking space (as HTML's &amp;nbsp;), so it stays joined to
     /// what follows.
     /// </summary>
-    public static string HtmlSerializer(this string value)
+    public static string NonBreakingSpaceBeforeIfNonEmpty(this string value)
     {
       return String.IsNullOrEmpty(value) ? String.Empty : value + '\u00A0';
     }

@@ -206,7 +206,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Definitions
                 }
 
                 // This string must be with no spaces between.
-                return this.loadCase.HtmlSerializer() + TruncationExtensions.Truncate(this.Label);
+                return this.loadCase.NonBreakingSpaceBeforeIfNonEmpty() + TruncationExtensions.Truncate(this.Label);
             }
         }
 
@@ -226,7 +226,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Definitions
                 }
 
                 // This string must be with no spaces between.
-                return this.loadCase.HtmlSerializer() + this.Label;
+                return this.loadCase.NonBreakingSpaceBeforeIfNonEmpty() + this.Label;
             }
         }
 
