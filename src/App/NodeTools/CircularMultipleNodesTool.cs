@@ -325,7 +325,7 @@ namespace App.NodeTools
         {
             if (state == CircularToolState.AwaitingRadius)
             {
-                ShowDynamicInput(Strings.StringSpecifyRadius.anmp() +
+                ShowDynamicInput(Strings.StringSpecifyRadius.AppendTrailingSpace() +
                                   GetOptionForPrompt(), true, false, true);
             }
         }
@@ -446,7 +446,7 @@ namespace App.NodeTools
         {
             if (addType != MultipleNodesType.NodesCount)
             {
-                return Project.Model.Units.Metadata.DimensionStructureFormatter.CreateDisplayValue(nodesSpacing).anmp() +
+                return Project.Model.Units.Metadata.DimensionStructureFormatter.CreateDisplayValue(nodesSpacing).AppendTrailingSpace() +
                        Project.Model.Units.Metadata.DimensionStructureSymbol.Symbol;
             }
 

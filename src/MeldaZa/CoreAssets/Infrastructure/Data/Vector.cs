@@ -263,7 +263,7 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
         /// </summary>
         /// <param name="formatProvider"></param>
         /// <returns></returns>
-        public string ToString2(IFormatProvider formatProvider)
+        public string ToString(IFormatProvider formatProvider)
         {
             return FormatWith(null, formatProvider);
         }
@@ -284,12 +284,12 @@ namespace MeldaZa.CoreAssets.Infrastructure.Data
         {
             // The separator depends on the provider so that it does not clash with the decimal
             // separator of a culture that uses commas in numbers.
-            char listSeparator = lh.ListSeparatorHelper.GetListSeparator(formatProvider);
+            char listSeparator = ListSeparatorHelper.GetListSeparator(formatProvider);
             return string.Format(formatProvider,
                                  "{1:" + format + "}{0}{2:" + format + "}",
-                                 (object)listSeparator,
-                                 (object)this.xField,
-                                 (object)this.yField);
+                                 listSeparator,
+                                 this.xField,
+                                 this.yField);
         }
         #endregion IFormattable
 

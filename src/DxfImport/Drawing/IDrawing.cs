@@ -1,9 +1,9 @@
-namespace ah
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A drawing read from an outside file.
     /// </summary>
-    internal interface bry
+    internal interface IDrawing
     {
     }
 }

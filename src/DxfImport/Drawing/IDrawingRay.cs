@@ -1,9 +1,9 @@
-namespace gk
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A ray of a drawing.
     /// </summary>
-    internal interface brp
+    internal interface IDrawingRay
     {
     }
 }

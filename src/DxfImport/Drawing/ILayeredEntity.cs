@@ -1,9 +1,9 @@
-namespace gk
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A drawing entity on a layer.
     /// </summary>
-    internal interface brv
+    internal interface ILayeredEntity
     {
     }
 }

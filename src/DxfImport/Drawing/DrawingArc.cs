@@ -1,11 +1,11 @@
 using MeldaZa.CoreAssets.DataExchange.ExternFormat;
 
-namespace gk
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// The arc of a drawing vertex.
     /// </summary>
-    internal sealed class bsa : ArcSegment
+    internal sealed class DrawingArc : ArcSegment
     {
     }
 }

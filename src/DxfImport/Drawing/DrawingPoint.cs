@@ -1,13 +1,13 @@
 using MeldaZa.CoreAssets.DataExchange.ExternFormat;
 
-namespace ah
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A point of a drawing, on a layer.
     /// </summary>
-    internal sealed class bsl : IPoint
+    internal sealed class DrawingPoint : IPoint
     {
-        public bsl(double x, double y, double z, bsh layer)
+        public DrawingPoint(double x, double y, double z, DrawingLayer layer)
         {
             X = x;
             Y = y;
@@ -21,6 +21,6 @@ namespace ah
 
         public double Z { get; set; }
 
-        public bsh Layer { get; }
+        public DrawingLayer Layer { get; }
     }
 }

@@ -1,9 +1,9 @@
-namespace gk
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A layer a drawing entity lies on.
     /// </summary>
-    internal interface brq
+    internal interface IDrawingLayer
     {
     }
 }

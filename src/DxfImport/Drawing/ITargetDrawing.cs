@@ -1,9 +1,9 @@
-namespace ah
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// The drawing a reader reads into.
     /// </summary>
-    internal interface brz
+    internal interface ITargetDrawing
     {
     }
 }

@@ -1,9 +1,8 @@
 using System;
-using MeldaZa.CoreAssets.Infrastructure.Data;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 
-namespace lh
+namespace MeldaZa.CoreAssets.Infrastructure.Data
 {
     /// <summary>
     /// Identifies a size in the space.
@@ -77,9 +76,9 @@ namespace lh
                 // The empty check runs before the range check, so assigning any value to an empty
                 // size throws InvalidOperationException, not ArgumentException.
                 if (IsEmpty)
-                    throw new InvalidOperationException(StringExtensions.anlz(Strings.StringCannotModifyEmptySize));
+                    throw new InvalidOperationException(StringExtensions.Localize(Strings.StringCannotModifyEmptySize));
                 if (value < 0)
-                    throw new ArgumentException(StringExtensions.anlz(Strings.StringDimensionCannotBeNegative));
+                    throw new ArgumentException(StringExtensions.Localize(Strings.StringDimensionCannotBeNegative));
                 xField = value;
             }
         }
@@ -105,9 +104,9 @@ namespace lh
                 // Same order as X: an empty size rejects every assignment before the value itself
                 // is checked.
                 if (IsEmpty)
-                    throw new InvalidOperationException(StringExtensions.anlz(Strings.StringCannotModifyEmptySize));
+                    throw new InvalidOperationException(StringExtensions.Localize(Strings.StringCannotModifyEmptySize));
                 if (value < 0)
-                    throw new ArgumentException(StringExtensions.anlz(Strings.StringDimensionCannotBeNegative));
+                    throw new ArgumentException(StringExtensions.Localize(Strings.StringDimensionCannotBeNegative));
                 yField = value;
             }
         }
@@ -133,9 +132,9 @@ namespace lh
                 // Same order as X: an empty size rejects every assignment before the value itself
                 // is checked.
                 if (IsEmpty)
-                    throw new InvalidOperationException(StringExtensions.anlz(Strings.StringCannotModifyEmptySize));
+                    throw new InvalidOperationException(StringExtensions.Localize(Strings.StringCannotModifyEmptySize));
                 if (value < 0)
-                    throw new ArgumentException(StringExtensions.anlz(Strings.StringDimensionCannotBeNegative));
+                    throw new ArgumentException(StringExtensions.Localize(Strings.StringDimensionCannotBeNegative));
                 zField = value;
             }
         }
@@ -176,7 +175,7 @@ namespace lh
             // Zero passes, so a size of (0, 0, 0) is valid and not empty. NaN also passes, because
             // every comparison with NaN is false.
             if (x < 0 || y < 0 || z < 0)
-                throw new ArgumentException(StringExtensions.anlz(Strings.StringDimensionCannotBeNegative));
+                throw new ArgumentException(StringExtensions.Localize(Strings.StringDimensionCannotBeNegative));
             xField = x;
             yField = y;
             zField = z;
@@ -308,7 +307,7 @@ namespace lh
         /// <returns>A <see cref="String"/> representing the <see cref="Size3D"/> instance.</returns>
         public override string ToString()
         {
-            return FormatWith((string)null, (IFormatProvider)null);
+            return FormatWith(null, null);
         }
 
         /// <summary>
@@ -317,9 +316,9 @@ namespace lh
         /// </summary>
         /// <param name="provider">The numeric formatting.</param>
         /// <returns>A <see cref="String"/> representing the <see cref="Size3D"/> instance.</returns>
-        public string ToString5(IFormatProvider provider)
+        public string ToString(IFormatProvider provider)
         {
-            return FormatWith((string)null, provider);
+            return FormatWith(null, provider);
         }
 
         #endregion Base class overrides

@@ -1,11 +1,11 @@
-namespace ah
+namespace DxfImport.Drawing
 {
     /// <summary>
     /// A reader of an outside drawing file.
     /// </summary>
-    internal interface brx
+    internal interface IDrawingReader
     {
-        bry ReadDrawing(brz current);
+        IDrawing ReadDrawing(ITargetDrawing current);
 
         bool CanRead();
 
