@@ -45,7 +45,7 @@ namespace CoverContentsRules
                 Renderer.WriteTableOfContents(false);
 
                 // Only the Word/PDF renderer inserts a page break after the contents.
-                if (!(Renderer is gg.IReportRenderer))
+                if (!(Renderer is ReportFramework.WordPdf.IReportRenderer))
                     return;
 
                 if (Options.ProjectGeneralInformation.IsIncluded()

@@ -2,8 +2,8 @@ using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf;
 using TextReportInternals;
 using App.Reporting.Excel;
 using App.Reporting.Text;
-using cz;
-using gg;
+using ReportFramework;
+using ReportFramework.WordPdf;
 
 namespace Formatting
 {

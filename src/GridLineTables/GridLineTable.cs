@@ -1,6 +1,6 @@
 using System.Linq;
 using Aspose.Words;
-using cz;
+using ReportFramework;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;
 using MeldaZa.CoreAssets.Localizer;

@@ -1,4 +1,4 @@
-using cz;
+using ReportFramework;
 using Pagination;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;

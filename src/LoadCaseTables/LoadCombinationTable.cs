@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Aspose.Words;
-using cz;
+using ReportFramework;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;

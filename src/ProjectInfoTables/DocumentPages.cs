@@ -1,5 +1,5 @@
 using App.UnitDisplay;
-using cz;
+using ReportFramework;
 using Formatting;
 using Pagination;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents;

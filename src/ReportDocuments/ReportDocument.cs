@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using Aspose.Words;
 using Aspose.Words.Bookmarks;
 using Aspose.Words.Layout;
-using cu;
+using ReportFramework;
 using DocumentNavigation;
-using gg;
+using ReportFramework.WordPdf;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Generation.API;
 
 namespace ReportDocuments

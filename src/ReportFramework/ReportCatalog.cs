@@ -86,7 +86,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Generation.API
     }
 }
 
-namespace cu
+namespace ReportFramework
 {
     /// <summary>The reports of a project that the viewer lists.</summary>
     public interface IReportCatalog
@@ -112,7 +112,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Generation
     /// Base of the project report generators: holds the text, Word/PDF, Excel and CSV reports and
     /// generates the one asked for.
     /// </summary>
-    public abstract class ProjectReportsGeneratorCore : cu.IReportCatalog
+    public abstract class ProjectReportsGeneratorCore : ReportFramework.IReportCatalog
     {
         private readonly ReportDocument textReport = new ReportDocument();
         private readonly ReportDocument wordPdfReport = new ReportDocument();
@@ -212,11 +212,11 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text
     /// </summary>
     public sealed class TextReportPreviewGenerator
     {
-        private jc.ImagePrintOptions printOptions;
+        private ReportFramework.ImagePrintOptions printOptions;
 
         public DocumentBuilder Builder { get; private set; }
 
-        public void ApplyPrintOptions(jc.ImagePrintOptions options)
+        public void ApplyPrintOptions(ReportFramework.ImagePrintOptions options)
         {
             printOptions = options;
         }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Aspose.Words;
-using cz;
+using ReportFramework;
 
 namespace Formatting
 {
@@ -36,7 +36,7 @@ namespace Formatting
     }
 }
 
-namespace lw
+namespace ReportFramework
 {
     /// <summary>
     /// What the sections of one report run share: the renderer they write through.

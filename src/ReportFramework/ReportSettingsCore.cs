@@ -82,10 +82,10 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Application
         }
 
         /// <summary>US customary reports are printed on Letter, SI ones on A4.</summary>
-        public jc.ImagePrintOptions CreatePrintOptions(bool usCustomary)
+        public ReportFramework.ImagePrintOptions CreatePrintOptions(bool usCustomary)
         {
             bool letter = usCustomary || unitsSystem == ReporterUnitsSystem.USCustomary;
-            return new jc.ImagePrintOptions
+            return new ReportFramework.ImagePrintOptions
             {
                 PaperSize = letter ? Aspose.Words.PaperSize.Letter : Aspose.Words.PaperSize.A4,
             };
@@ -93,7 +93,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Application
     }
 }
 
-namespace jc
+namespace ReportFramework
 {
     /// <summary>Page and font settings of a printed report.</summary>
     public sealed class ImagePrintOptions
@@ -116,7 +116,7 @@ namespace jc
     }
 }
 
-namespace kz
+namespace ReportFramework
 {
     /// <summary>Gives the print settings of reports for a unit system.</summary>
     public interface IReportNavigator
@@ -133,7 +133,7 @@ namespace ReportGeneration
     /// <summary>
     /// Report settings stored per user and per system, each under its property name.
     /// </summary>
-    public abstract class ReporterSettings2 : INotifyPropertyChanged, kz.IReportNavigator
+    public abstract class ReporterSettings2 : INotifyPropertyChanged, ReportFramework.IReportNavigator
     {
         private readonly ILogger logger;
 

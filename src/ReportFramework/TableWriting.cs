@@ -6,7 +6,7 @@ using Aspose.Words;
 using Pagination;
 using TextReportInternals;
 
-namespace cz
+namespace ReportFramework
 {
     /// <summary>
     /// A report part that writes itself into whatever output the builder stands for.
@@ -96,7 +96,7 @@ namespace cz
 
         public float PreferredWidth { get; set; }
 
-        public fz.AutoSizeMode AutoSizeMode { get; set; }
+        public ReportFramework.AutoSizeMode AutoSizeMode { get; set; }
 
         public bool IsHeaderRow => CurrentRowIndex < abvr;
 
@@ -356,7 +356,7 @@ namespace cz
     }
 }
 
-namespace fz
+namespace ReportFramework
 {
     public enum AutoSizeMode
     {
@@ -449,12 +449,12 @@ namespace Pagination
 
         public static readonly CellStyle abhp = new CellStyle();
 
-        public static void ApplyTableStyle(cz.TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.abvr;
+        public static void ApplyTableStyle(ReportFramework.TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.abvr;
 
-        public static void abic(cz.TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.abvr;
+        public static void abic(ReportFramework.TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.abvr;
 
         /// <summary>Marks the column of failed designs; it shows only in the Word/PDF output.</summary>
-        public static void ApplyFailureStyle(cz.TableWriter writer, int column, bool hasFailures)
+        public static void ApplyFailureStyle(ReportFramework.TableWriter writer, int column, bool hasFailures)
         {
             if (writer == null)
             {
@@ -462,7 +462,7 @@ namespace Pagination
             }
         }
 
-        public static void abie(cz.TableWriter writer, int column, bool hasFailures) => ApplyFailureStyle(writer, column, hasFailures);
+        public static void abie(ReportFramework.TableWriter writer, int column, bool hasFailures) => ApplyFailureStyle(writer, column, hasFailures);
     }
 
     /// <summary>
@@ -470,17 +470,17 @@ namespace Pagination
     /// </summary>
     public static class CellFormatting
     {
-        public static void AddCellYesOrNo(cz.TableWriter writer, bool condition, string yes, string no)
+        public static void AddCellYesOrNo(ReportFramework.TableWriter writer, bool condition, string yes, string no)
         {
             writer.AddCell(condition ? yes : no);
         }
 
-        public static void AddConditionalCell(cz.TableWriter writer, bool condition, string whenTrue, string whenFalse)
+        public static void AddConditionalCell(ReportFramework.TableWriter writer, bool condition, string whenTrue, string whenFalse)
         {
             writer.AddCell(condition ? whenTrue : whenFalse);
         }
 
-        public static void aiuj(cz.TableWriter writer, bool condition, string text)
+        public static void aiuj(ReportFramework.TableWriter writer, bool condition, string text)
         {
             if (condition)
             {
@@ -539,7 +539,7 @@ namespace Pagination
     }
 }
 
-namespace cz
+namespace ReportFramework
 {
     /// <summary>Base of the table writers that count header rows and columns themselves.</summary>
     public abstract class TableWriterBase : TableWriter
@@ -556,6 +556,6 @@ namespace Formatting
     /// <summary>Gives the column widths, in pixels, of a table row type; null when it has none.</summary>
     public interface IColumnMapper
     {
-        int[] __n08cbecc4936e6601058cc7b4(cz.GridRowData row);
+        int[] __n08cbecc4936e6601058cc7b4(ReportFramework.GridRowData row);
     }
 }

@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using Aspose.Words;
 using ClosedXML.Excel;
-using cz;
+using ReportFramework;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
 using ReportOutput;
 using TextReportInternals;
@@ -20,13 +20,13 @@ namespace TextReportInternals
     {
         private readonly int[] numbers = new int[4];
         private readonly List<ReportHeading> collectedHeaders = new List<ReportHeading>();
-        private readonly List<cp.GridRenderArgs> sections = new List<cp.GridRenderArgs>();
+        private readonly List<TextReportInternals.GridRenderArgs> sections = new List<TextReportInternals.GridRenderArgs>();
 
         public BookmarkMap DocumentMap { get; private set; } = new BookmarkMap();
 
         public IReadOnlyList<ReportHeading> CollectedHeaders => collectedHeaders;
 
-        public IReadOnlyList<cp.GridRenderArgs> Sections => sections;
+        public IReadOnlyList<TextReportInternals.GridRenderArgs> Sections => sections;
 
         /// <summary>Collects the sections again from the current options and model.</summary>
         public void Build()
@@ -86,7 +86,7 @@ namespace TextReportInternals
             {
                 return;
             }
-            sections.Add(new cp.GridRenderArgs(header, table, notes?.Invoke()));
+            sections.Add(new TextReportInternals.GridRenderArgs(header, table, notes?.Invoke()));
         }
     }
 
@@ -103,7 +103,7 @@ namespace TextReportInternals
     }
 }
 
-namespace cp
+namespace TextReportInternals
 {
     /// <summary>One section of a tabular report: heading, table and notes.</summary>
     public sealed class GridRenderArgs
@@ -238,8 +238,6 @@ namespace cp
 
 namespace App.Reporting.Text
 {
-    using cp;
-
     /// <summary>Table writer of the CSV export: one line per row, merged cells padded with empty fields.</summary>
     internal sealed class SpanElement : RecordingTableWriter
     {

@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Aspose.Words;
-using cz;
+using ReportFramework;
 using ReportOutput;
 using TextReportInternals;
 
@@ -171,7 +171,7 @@ namespace TextReportInternals
         /// <summary>Current number of each heading level, 1 to 4.</summary>
         public int[] HeadingNumbers { get; } = new int[4];
 
-        public jc.ImagePrintOptions PrintOptions { get; set; }
+        public ReportFramework.ImagePrintOptions PrintOptions { get; set; }
 
         /// <summary>Headings of the former rendering, for the table of contents.</summary>
         public List<ReportHeading> PreviousHeadings { get; set; } = new List<ReportHeading>();
@@ -200,7 +200,7 @@ namespace TextReportInternals
         /// The lines a page of the text report holds for the print options, and the page size in
         /// points (default lines and a Letter page without options).
         /// </summary>
-        public static void CalculateCollectionMetrics(jc.ImagePrintOptions printOptions, out int rowsPerPage, out double pageWidth, out double pageHeight)
+        public static void CalculateCollectionMetrics(ReportFramework.ImagePrintOptions printOptions, out int rowsPerPage, out double pageWidth, out double pageHeight)
         {
             pageWidth = 612;
             pageHeight = 792;
@@ -227,14 +227,14 @@ namespace TextReportInternals
         }
 
         /// <summary>The lines a page holds for the print options, and the left and right margins.</summary>
-        public static void FromPrintOptions(jc.ImagePrintOptions printOptions, out int linesPerPage, out double leftMargin, out double rightMargin)
+        public static void FromPrintOptions(ReportFramework.ImagePrintOptions printOptions, out int linesPerPage, out double leftMargin, out double rightMargin)
         {
             CalculateCollectionMetrics(printOptions, out linesPerPage, out _, out _);
             leftMargin = printOptions?.Margins?.Left ?? 0;
             rightMargin = printOptions?.Margins?.Right ?? 0;
         }
 
-        private lw.ReportDefinitionBase definition;
+        private ReportFramework.ReportDefinitionBase definition;
 
         protected IReportRenderer(bool includeTestTags)
         {
@@ -249,18 +249,18 @@ namespace TextReportInternals
 
         public int NumberOfPages => DocumentContext.Paginator.NumberOfPages;
 
-        protected void Initialize(TextContentPagedReportDocumentContext context, lw.ReportDefinitionBase definition)
+        protected void Initialize(TextContentPagedReportDocumentContext context, ReportFramework.ReportDefinitionBase definition)
         {
             DocumentContext = context ?? throw new ArgumentNullException(nameof(context));
             this.definition = definition ?? throw new ArgumentNullException(nameof(definition));
         }
 
-        public void ApplyPrintOptions(jc.ImagePrintOptions printOptions)
+        public void ApplyPrintOptions(ReportFramework.ImagePrintOptions printOptions)
         {
             DocumentContext.PrintOptions = printOptions;
         }
 
-        public void Render(jc.ImagePrintOptions printOptions)
+        public void Render(ReportFramework.ImagePrintOptions printOptions)
         {
             ApplyPrintOptions(printOptions);
             RenderPages();
@@ -286,7 +286,7 @@ namespace TextReportInternals
 
         private void RenderPages()
         {
-            foreach (lw.csl page in definition.Pages)
+            foreach (ReportFramework.csl page in definition.Pages)
             {
                 page.RenderPages();
             }

@@ -6,11 +6,11 @@ using System.Linq;
 using Aspose.Words;
 using Aspose.Words.Saving;
 using Aspose.Words.Tables;
-using cz;
+using ReportFramework;
 using ReportOutput;
 using TextReportInternals;
 
-namespace gg
+namespace ReportFramework.WordPdf
 {
     /// <summary>
     /// The document a Word/PDF report is built in, with its print settings and what it includes.
@@ -21,7 +21,7 @@ namespace gg
 
         public Document Document => Builder?.Document;
 
-        public jc.ImagePrintOptions PrintOptions { get; set; }
+        public ReportFramework.ImagePrintOptions PrintOptions { get; set; }
 
         public bool IncludeCover { get; set; }
 
@@ -327,28 +327,28 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
     /// </summary>
     public abstract class WordPdfReportGeneratorCore
     {
-        private gg.WordPdfReportDefinition source;
-        private lw.ReportDefinitionBase definition;
+        private ReportFramework.WordPdf.WordPdfReportDefinition source;
+        private ReportFramework.ReportDefinitionBase definition;
 
-        public gg.WordPdfReportDefinition DocumentContext => source;
+        public ReportFramework.WordPdf.WordPdfReportDefinition DocumentContext => source;
 
         public DocumentBuilder Builder => source.Builder;
 
         public Document Document => source.Document;
 
-        protected void Initialize(gg.WordPdfReportDefinition source, lw.ReportDefinitionBase definition)
+        protected void Initialize(ReportFramework.WordPdf.WordPdfReportDefinition source, ReportFramework.ReportDefinitionBase definition)
         {
             this.source = source ?? throw new ArgumentNullException(nameof(source));
             this.definition = definition ?? throw new ArgumentNullException(nameof(definition));
         }
 
-        public void ApplyPrintOptions(jc.ImagePrintOptions printOptions)
+        public void ApplyPrintOptions(ReportFramework.ImagePrintOptions printOptions)
         {
             source.PrintOptions = printOptions;
         }
 
         /// <summary>Builds the document with the given print settings.</summary>
-        public void Generate(jc.ImagePrintOptions printOptions)
+        public void Generate(ReportFramework.ImagePrintOptions printOptions)
         {
             ApplyPrintOptions(printOptions);
             Build();
@@ -360,7 +360,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
             BuildDocument(definition);
         }
 
-        protected abstract void BuildDocument(lw.ReportDefinitionBase definition);
+        protected abstract void BuildDocument(ReportFramework.ReportDefinitionBase definition);
 
         /// <summary>The document is laid out when it is saved, so there is nothing left to do here.</summary>
         public void Render()
@@ -394,7 +394,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
         }
 
         /// <summary>Sets paper size and orientation of the current section from the print options.</summary>
-        public static void SetupPage(DocumentBuilder builder, jc.ImagePrintOptions printOptions)
+        public static void SetupPage(DocumentBuilder builder, ReportFramework.ImagePrintOptions printOptions)
         {
             if (printOptions == null)
             {
@@ -405,7 +405,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
         }
 
         /// <summary>Sets up the current section's page and numbers its pages from 1.</summary>
-        public static void ResetPageNumbering(DocumentBuilder builder, jc.ImagePrintOptions printOptions)
+        public static void ResetPageNumbering(DocumentBuilder builder, ReportFramework.ImagePrintOptions printOptions)
         {
             SetupPage(builder, printOptions);
             builder.CurrentSection.PageSetup.RestartPageNumbering = true;
@@ -423,7 +423,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Data
     }
 }
 
-namespace bh
+namespace ReportFramework.WordPdf
 {
     /// <summary>
     /// Reads the headings of a saved PDF report from the document map: the entries of the PDF
@@ -433,7 +433,7 @@ namespace bh
     {
         private readonly Stream pdfStream;
         private readonly BookmarkMap map;
-        private readonly List<gg.OutlineEntry> entries = new List<gg.OutlineEntry>();
+        private readonly List<ReportFramework.WordPdf.OutlineEntry> entries = new List<ReportFramework.WordPdf.OutlineEntry>();
 
         public OutlineExtractor(Stream pdfStream, BookmarkMap map)
         {
@@ -441,9 +441,9 @@ namespace bh
             this.map = map ?? throw new ArgumentNullException(nameof(map));
         }
 
-        public IReadOnlyList<gg.OutlineEntry> Entries => entries;
+        public IReadOnlyList<ReportFramework.WordPdf.OutlineEntry> Entries => entries;
 
-        public IEnumerable<gg.OutlineEntry> ExtractOutlines()
+        public IEnumerable<ReportFramework.WordPdf.OutlineEntry> ExtractOutlines()
         {
             Extract();
             return entries;
@@ -457,7 +457,7 @@ namespace bh
                 int level = item.Style == StyleIdentifier.Heading1 ? 1
                     : item.Style == StyleIdentifier.Heading2 ? 2
                     : item.Style == StyleIdentifier.Heading3 ? 3 : 4;
-                entries.Add(new gg.OutlineEntry(item.Bookmark, item.DisplayHeader ?? item.Header, level));
+                entries.Add(new ReportFramework.WordPdf.OutlineEntry(item.Bookmark, item.DisplayHeader ?? item.Header, level));
             }
         }
     }

@@ -4,7 +4,7 @@ using System.IO;
 
 using Helpers2;
 using Pagination;
-using jc;
+using ReportFramework;
 
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Pages;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.Misc;

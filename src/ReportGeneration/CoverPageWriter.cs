@@ -5,7 +5,7 @@ using Aspose.Words;
 using Aspose.Words.Tables;
 
 using Pagination;
-using jc;
+using ReportFramework;
 
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Resources;

@@ -10,7 +10,7 @@ namespace ReportGeneration {
   /// Per-user report limits, each stored by its own property name with a fixed default used when
   /// nothing is stored.
   /// </summary>
-  internal sealed class ReporterUserSettings : ReporterSettings2, INotifyPropertyChanged, kz.IReportNavigator {
+  internal sealed class ReporterUserSettings : ReporterSettings2, INotifyPropertyChanged, ReportFramework.IReportNavigator {
     private readonly ReportFontSizes defaultReporterFontSize;
     private readonly bool defaultKeepReporterExplorerConfiguration = true;
 

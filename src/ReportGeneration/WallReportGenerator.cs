@@ -6,9 +6,8 @@ using CoreUtilities;
 using Helpers2;
 using TextReportInternals;
 using WallReportRendering;
-using jc;
-using kz;
-using bh;
+using ReportFramework;
+using ReportFramework.WordPdf;
 
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;

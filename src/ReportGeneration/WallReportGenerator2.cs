@@ -18,11 +18,11 @@ namespace ReportGeneration
     /// and content options set beforehand; each generator leaves its report reset and invalid when
     /// the model is missing.
     /// </summary>
-    internal sealed class WallReportGenerator2 : ProjectReportsGeneratorCore, cu.IReportCatalog, IReportGenerator
+    internal sealed class WallReportGenerator2 : ProjectReportsGeneratorCore, ReportFramework.IReportCatalog, IReportGenerator
     {
         private readonly ReporterSettings2 _setting;
         private WallReportingModel _model;
-        private jc.ImagePrintOptions _printSettings;
+        private ReportFramework.ImagePrintOptions _printSettings;
         private WallDocumentContentOptions _contentOptions;
         private readonly TempFileBuffer _aposePdfReportStream = new TempFileBuffer();
         private readonly TempFileBuffer _textReportBuffer = new TempFileBuffer();
@@ -81,7 +81,7 @@ namespace ReportGeneration
             _model = model;
         }
 
-        public void SetPrintSettings(jc.ImagePrintOptions printSettings)
+        public void SetPrintSettings(ReportFramework.ImagePrintOptions printSettings)
         {
             _printSettings = printSettings;
         }
@@ -156,7 +156,7 @@ namespace ReportGeneration
 
                 if (TextReportImpl.DisplayContent != null)
                 {
-                    var outlineExtractor = new bh.OutlineExtractor(TextReportImpl.DisplayContent, generator.DocumentMap);
+                    var outlineExtractor = new ReportFramework.WordPdf.OutlineExtractor(TextReportImpl.DisplayContent, generator.DocumentMap);
                     TextReportImpl.Outlines.AddRange(outlineExtractor.ExtractOutlines().ToArray());
                 }
 
@@ -199,7 +199,7 @@ namespace ReportGeneration
                     });
 
                 _aposePdfReportStream.Stream.SeekToBeginning();
-                var outlineExtractor = new bh.OutlineExtractor(_aposePdfReportStream.Stream, generator.DocumentContext.Map);
+                var outlineExtractor = new ReportFramework.WordPdf.OutlineExtractor(_aposePdfReportStream.Stream, generator.DocumentContext.Map);
 
 
                 WordPdfReportImpl.Outlines.AddRange(outlineExtractor.ExtractOutlines().ToArray());

@@ -7,7 +7,7 @@ namespace ReportHelpers
     /// Base for report sections; it exposes the model and options of the shared context and turns
     /// an option into its bookmark name before passing items on.
     /// </summary>
-    internal abstract class ReportSectionBase : lw.csl
+    internal abstract class ReportSectionBase : ReportFramework.csl
     {
         private readonly ReportContext context;
 
@@ -51,16 +51,16 @@ namespace ReportHelpers
         /// <summary>
         /// Always returns null and ApplyLayout does nothing, so no row gets a layout from here.
         /// </summary>
-        protected MeshLoading.RowOperationResult GetLayoutFor(cz.GridRowData row)
+        protected MeshLoading.RowOperationResult GetLayoutFor(ReportFramework.GridRowData row)
         {
             return null;
         }
 
-        protected void ApplyLayout(cz.GridRowData row, MeshLoading.RowOperationResult result)
+        protected void ApplyLayout(ReportFramework.GridRowData row, MeshLoading.RowOperationResult result)
         {
         }
 
-        public void AddWithOption(cz.GridRowData row, MeldaZa.CoreAssets.GUI.Reporter.Core.Data.Option option)
+        public void AddWithOption(ReportFramework.GridRowData row, MeldaZa.CoreAssets.GUI.Reporter.Core.Data.Option option)
         {
             aivb(row, Options.GetBookmarkName(option));
         }
@@ -82,7 +82,7 @@ namespace ReportHelpers
     /// <summary>
     /// Holds the options, model and settings shared by every section in one report run.
     /// </summary>
-    public sealed class ReportContext : lw.cso
+    public sealed class ReportContext : ReportFramework.cso
     {
         private readonly MeldaZa.CoreAssets.AppManager.Wall.Reporting.WallDocumentContentOptions options;
         private readonly MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel model;

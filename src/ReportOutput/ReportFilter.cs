@@ -1,7 +1,7 @@
 using MeldaZa.CoreAssets.GUI.Framework.IO;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
 
-namespace ki
+namespace ReportOutput
 {
     /// <summary>
     /// A save dialog filter that also names the report format it saves.

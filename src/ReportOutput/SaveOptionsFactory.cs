@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using ki;
 using MeldaZa.CoreAssets.GUI.Framework.IO;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
 using System;

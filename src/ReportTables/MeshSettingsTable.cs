@@ -2,7 +2,7 @@ namespace ReportTables
 {
     using Aspose.Words;
     using Pagination;
-    using cz;
+    using ReportFramework;
     using Formatting;
     using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents;
     using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables;

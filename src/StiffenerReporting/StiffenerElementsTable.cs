@@ -1,5 +1,5 @@
 using System.Linq;
-using cz;
+using ReportFramework;
 using Pagination;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;

@@ -10,7 +10,7 @@ using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Units;
 using MeldaZa.CoreAssets.Units.Formatters;
 using Pagination;
-using cz;
+using ReportFramework;
 using lh;
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Model;
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;

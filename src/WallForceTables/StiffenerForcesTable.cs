@@ -11,7 +11,7 @@ using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Units;
 using MeldaZa.CoreAssets.Units.Formatters;
 using Pagination;
-using cz;
+using ReportFramework;
 using lh;
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;
 using Conversions;

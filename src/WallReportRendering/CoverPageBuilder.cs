@@ -14,7 +14,7 @@ namespace WallReportRendering
     /// Word/PDF cover renderer. It writes the logo and title block, then an optional model image,
     /// then the disclaimer in the first-page footer.
     /// </summary>
-    internal sealed class CoverPageBuilder : gg.IReportRenderer
+    internal sealed class CoverPageBuilder : ReportFramework.WordPdf.IReportRenderer
     {
         private readonly WallReportSource _source;
         private int _diagramsCounter;

@@ -57,7 +57,7 @@ namespace WallReportRendering
             get { return _model; }
         }
 
-        protected override void BuildDocument(lw.ReportDefinitionBase definition)
+        protected override void BuildDocument(ReportFramework.ReportDefinitionBase definition)
         {
             if(definition == null)
             {

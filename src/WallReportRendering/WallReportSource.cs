@@ -10,7 +10,7 @@ namespace WallReportRendering
     /// Word/PDF report definition that carries the wall model and options. Both are required and
     /// never null after construction.
     /// </summary>
-    internal sealed class WallReportSource : gg.WordPdfReportDefinition
+    internal sealed class WallReportSource : ReportFramework.WordPdf.WordPdfReportDefinition
     {
         private readonly WallReportingModel _model;
         private readonly WallDocumentContentOptions _options;

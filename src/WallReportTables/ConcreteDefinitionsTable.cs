@@ -2,7 +2,7 @@ using System.Linq;
 
 using Aspose.Words;
 
-using cz;
+using ReportFramework;
 
 using Pagination;
 

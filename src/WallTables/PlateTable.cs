@@ -1,4 +1,4 @@
-using cz;
+using ReportFramework;
 using Pagination;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;

@@ -355,7 +355,7 @@ namespace Wall.Tests
         {
             var store = new MemorySettings();
             var settings = new ReporterUserSettings(null, store, store);
-            jc.ImagePrintOptions printOptions = settings.GetUnitsContext(ReporterUnitsSystem.SI, PrintOptionsMode.Default).CreatePrintOptions(false);
+            ReportFramework.ImagePrintOptions printOptions = settings.GetUnitsContext(ReporterUnitsSystem.SI, PrintOptionsMode.Default).CreatePrintOptions(false);
             settings.SetMarginsOnWordPrintOptions(printOptions.Margins, ReporterUnitsSystem.SI, PrintOptionsMode.Default);
             var options = new PrintOptionsViewModel(settings, ReportFontSizeInfoProvider.Instance, null, null);
             options.Load(printOptions, false);

@@ -1,5 +1,5 @@
 using Telerik.Windows.Controls;
-using fz;
+using ReportFramework;
 
 namespace App.Grid2
 {

@@ -37,7 +37,7 @@ namespace App.WallReports
 {
     internal sealed class WallReportExplorerViewModel2 : ReporterMainViewModelCore<WallReportExplorerViewModel>, INotifyPropertyChanged, IViewModel<ReporterMainWindow>, IViewModel, IReportHostSettings, IReportViewHost
     {
-        public WallReportExplorerViewModel2(IDependencyResolver resolver, FeaturesDescriptor2 featuresDescriptor, ReporterMainWindow window, ILogger logger, IFileSystemService fileSystemService, IDialogService dialogService, kz.IReportNavigator navigator, IReportPrintService printService, IReportSettingsStore settingsStore, ApplicationContext2 applicationContext, IReportExportService exportService, ExceptionHandlerType exceptionHandler, global::Reporting.Fonts.IReportOptionsProvider optionsProvider, RangeViewModelFactory explorerSettings, IReportAvailabilityChecker availabilityChecker, ISolverController solverController, IMouseAndKeyboardService mouseAndKeyboardService) : base(resolver, window, logger, fileSystemService, featuresDescriptor, dialogService, navigator, printService, settingsStore, applicationContext, exportService, exceptionHandler, optionsProvider, false)
+        public WallReportExplorerViewModel2(IDependencyResolver resolver, FeaturesDescriptor2 featuresDescriptor, ReporterMainWindow window, ILogger logger, IFileSystemService fileSystemService, IDialogService dialogService, ReportFramework.IReportNavigator navigator, IReportPrintService printService, IReportSettingsStore settingsStore, ApplicationContext2 applicationContext, IReportExportService exportService, ExceptionHandlerType exceptionHandler, global::Reporting.Fonts.IReportOptionsProvider optionsProvider, RangeViewModelFactory explorerSettings, IReportAvailabilityChecker availabilityChecker, ISolverController solverController, IMouseAndKeyboardService mouseAndKeyboardService) : base(resolver, window, logger, fileSystemService, featuresDescriptor, dialogService, navigator, printService, settingsStore, applicationContext, exportService, exceptionHandler, optionsProvider, false)
         {
             this.explorerSettings = explorerSettings;
             OutdatedModelDisplayMode = OutdatedModelDisplayMode.MessageWithButton;
@@ -69,7 +69,7 @@ namespace App.WallReports
                 if (this.explorer == null)
                 {
                     this.explorer = new WallReportExplorerViewModel(base.FeaturesDescriptor, base.ExceptionHandler, base.ApplicationContext, (ReporterSettings2)(object)this.SettingsManager, this.explorerSettings);
-                    this.explorer.PrintOptionsFactory = new Func<jc.ImagePrintOptions>(this.CreatePrintOptions);
+                    this.explorer.PrintOptionsFactory = new Func<ReportFramework.ImagePrintOptions>(this.CreatePrintOptions);
                     this.AttachExplorer();
                     this.explorer.SubscribeToSelectionChanges();
                     this.explorer.NavigationRequested += new EventHandler<ReportNavigationEventArgs>(this.OnNavigationRequested);
@@ -78,7 +78,7 @@ namespace App.WallReports
             }
         }
 
-        protected override cu.IReportCatalog Reports
+        protected override ReportFramework.IReportCatalog Reports
         {
             get
             {
@@ -145,7 +145,7 @@ namespace App.WallReports
             return Strings.StringUntitled;
         }
 
-        protected override jc.ImagePrintOptions CreatePrintOptions()
+        protected override ReportFramework.ImagePrintOptions CreatePrintOptions()
         {
             // There is nothing to lay out without model input. The callers PopulateReportCatalog
             // and the metrics code then receive null print options.
@@ -153,7 +153,7 @@ namespace App.WallReports
             {
                 return null;
             }
-            jc.ImagePrintOptions printOptions = this.GetBasePrintOptions();
+            ReportFramework.ImagePrintOptions printOptions = this.GetBasePrintOptions();
             if (printOptions == null)
             {
                 return null;

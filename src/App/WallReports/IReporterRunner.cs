@@ -42,5 +42,5 @@ internal sealed class ReportResponse
 {
     public GraphicalReporterResultActionType ResultAction { get; set; }
 
-    public jc.ImagePrintOptions PrintOptions { get; set; }
+    public ReportFramework.ImagePrintOptions PrintOptions { get; set; }
 }

@@ -96,7 +96,7 @@ namespace App.WallReports
         private readonly ExceptionHandlerType exceptionHandler;
         private CoverPageReportGenerator generator;
         private ReportRequest request;
-        private jc.ImagePrintOptions printOptions;
+        private ReportFramework.ImagePrintOptions printOptions;
         private GraphicalReporterResultActionType resultAction;
 
         public GraphicalReporter(IDependencyResolver resolver, GraphicalReporterWindow view, ILogger logger, IWallProjectContext projectContext, ReporterSettings2 settings,

@@ -6,7 +6,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
 using ReportHelpers;
 using MeshLoading;
-using bh;
+using ReportFramework.WordPdf;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Navigation;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;

@@ -16,6 +16,6 @@ namespace Gui.Views
 
         void InitializePrintOptions(InitialPrintOptions options);
         void UpdatePrintOptions(PrintOptionsSetup printOptionsSetup);
-        jc.ImagePrintOptions GetPrintOptions();
+        ReportFramework.ImagePrintOptions GetPrintOptions();
     }
 }

@@ -21,7 +21,7 @@ namespace WallReport.Tables
             this.isMaxDisplacementChecked = this.Model.Input.SolverOptions.MaxAllowedOutOfPlaneDeflectionType != default;
         }
 
-        public override void WriteTable(cz.DocumentBuilder2 builder)
+        public override void WriteTable(ReportFramework.DocumentBuilder2 builder)
         {
             // Eight columns: node, then a value and combination pair for each of X, Y and Z, then
             // a narrow column for the over-limit flag.
@@ -36,13 +36,13 @@ namespace WallReport.Tables
                 2.25,
                 1.0
             });
-            using (cz.TableWriter table = builder.StartTable(2, widths.GetWidths()))
+            using (ReportFramework.TableWriter table = builder.StartTable(2, widths.GetWidths()))
             {
                 this.WriteHeader(table);
                 this.WriteRows(table);
                 // Widths above are relative weights; stretching the table to full page width
                 // scales them in proportion.
-                cz.TableLayout.SetWidthPercent(table, 100f);
+                ReportFramework.TableLayout.SetWidthPercent(table, 100f);
             }
         }
 
@@ -53,7 +53,7 @@ namespace WallReport.Tables
             return items;
         }
 
-        private void WriteHeader(cz.TableWriter table)
+        private void WriteHeader(ReportFramework.TableWriter table)
         {
             string displacementSymbol = UnitsMetadata.DisplacementTranslationSymbol.Symbol;
             // Value columns sit right-aligned so digits line up, and the combination label columns
@@ -66,7 +66,7 @@ namespace WallReport.Tables
             table.WriteRow(string.Empty, displacementSymbol, string.Empty, displacementSymbol, string.Empty, displacementSymbol, string.Empty, string.Empty);
         }
 
-        private void WriteRows(cz.TableWriter table)
+        private void WriteRows(ReportFramework.TableWriter table)
         {
             MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter formatter = UnitsMetadata.DisplacementTranslationFormatter;
             foreach (MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.NodeDisplacementEnvelope envelope in this.Model.Results.EngineResultsCacheInUserUnits.NodeDisplacementEnvelopes)

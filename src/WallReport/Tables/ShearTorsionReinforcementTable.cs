@@ -12,7 +12,7 @@ namespace WallReport.Tables
         {
         }
 
-        public override void WriteTable(cz.DocumentBuilder2 builder)
+        public override void WriteTable(ReportFramework.DocumentBuilder2 builder)
         {
             Pagination.ColumnWidths widths = new Pagination.ColumnWidths(new double[7]
             {
@@ -25,7 +25,7 @@ namespace WallReport.Tables
                 3.0
             });
             // Three header rows repeat on each page: a group row, a names row and a units row.
-            using (cz.TableWriter table = builder.StartTable(3, widths.GetWidths()))
+            using (ReportFramework.TableWriter table = builder.StartTable(3, widths.GetWidths()))
             {
                 this.WriteHeader(table);
                 this.WriteRows(table);
@@ -33,7 +33,7 @@ namespace WallReport.Tables
                 // it is applied after the rows are written so it covers the merged header cells as
                 // well.
                 table.ApplyStyle(Pagination.DocumentStyles.HeaderStyle, 0, 2);
-                cz.TableLayout.SetWidthPercent(table, 100f);
+                ReportFramework.TableLayout.SetWidthPercent(table, 100f);
             }
         }
 
@@ -50,7 +50,7 @@ namespace WallReport.Tables
             };
         }
 
-        private void WriteHeader(cz.TableWriter table)
+        private void WriteHeader(ReportFramework.TableWriter table)
         {
             string areaPerLengthSymbol = UnitsMetadata.ReinforcementAreaPerLengthSymbol.Symbol;
             string areaSymbol = UnitsMetadata.ReinforcementAreaSymbol.Symbol;
@@ -67,7 +67,7 @@ namespace WallReport.Tables
             table.WriteRow(string.Empty, areaSymbol, areaSymbol, areaPerLengthSymbol, areaPerLengthSymbol, areaPerLengthSymbol, dimensionSymbol);
         }
 
-        private void WriteRows(cz.TableWriter table)
+        private void WriteRows(ReportFramework.TableWriter table)
         {
             MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaPerLengthFormatter = UnitsMetadata.ReinforcementAreaPerLengthFormatter;
             MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaFormatter = UnitsMetadata.ReinforcementAreaFormatter;

@@ -12,7 +12,7 @@ namespace WallReport.Tables
         {
         }
 
-        public override void WriteTable(cz.DocumentBuilder2 builder)
+        public override void WriteTable(ReportFramework.DocumentBuilder2 builder)
         {
             Pagination.ColumnWidths widths = new Pagination.ColumnWidths(new double[7]
             {
@@ -24,11 +24,11 @@ namespace WallReport.Tables
                 2.5,
                 2.5
             });
-            using (cz.TableWriter table = builder.StartTable(2, widths.GetWidths()))
+            using (ReportFramework.TableWriter table = builder.StartTable(2, widths.GetWidths()))
             {
                 this.WriteHeader(table);
                 this.WriteRows(table);
-                cz.TableLayout.SetWidthPercent(table, 100f);
+                ReportFramework.TableLayout.SetWidthPercent(table, 100f);
             }
         }
 
@@ -42,7 +42,7 @@ namespace WallReport.Tables
             };
         }
 
-        private void WriteHeader(cz.TableWriter table)
+        private void WriteHeader(ReportFramework.TableWriter table)
         {
             string areaPerLengthSymbol = UnitsMetadata.ReinforcementAreaPerLengthSymbol.Symbol;
             string dimensionSymbol = UnitsMetadata.DimensionSectionSymbol.Symbol;
@@ -56,7 +56,7 @@ namespace WallReport.Tables
             table.WriteRow(string.Empty, areaPerLengthSymbol, dimensionSymbol, string.Empty, forceSymbol, forceSymbol, momentSymbol);
         }
 
-        private void WriteRows(cz.TableWriter table)
+        private void WriteRows(ReportFramework.TableWriter table)
         {
             MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaPerLengthFormatter = UnitsMetadata.ReinforcementAreaPerLengthFormatter;
             MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter dimensionFormatter = UnitsMetadata.DimensionSectionFormatter;

@@ -12,7 +12,7 @@ namespace WallReport.Tables
         {
         }
 
-        public override void WriteTable(cz.DocumentBuilder2 builder)
+        public override void WriteTable(ReportFramework.DocumentBuilder2 builder)
         {
             // The last width is kept small because it only holds a direction mark such as "(y)".
             Pagination.ColumnWidths widths = new Pagination.ColumnWidths(new double[9]
@@ -27,11 +27,11 @@ namespace WallReport.Tables
                 2.5,
                 0.5
             });
-            using (cz.TableWriter table = builder.StartTable(2, widths.GetWidths()))
+            using (ReportFramework.TableWriter table = builder.StartTable(2, widths.GetWidths()))
             {
                 this.WriteHeader(table);
                 this.WriteRows(table);
-                cz.TableLayout.SetWidthPercent(table, 100f);
+                ReportFramework.TableLayout.SetWidthPercent(table, 100f);
             }
         }
 
@@ -43,7 +43,7 @@ namespace WallReport.Tables
             };
         }
 
-        private void WriteHeader(cz.TableWriter table)
+        private void WriteHeader(ReportFramework.TableWriter table)
         {
             string areaPerLengthSymbol = UnitsMetadata.ReinforcementAreaPerLengthSymbol.Symbol;
             string areaSymbol = UnitsMetadata.ReinforcementAreaSymbol.Symbol;
@@ -57,7 +57,7 @@ namespace WallReport.Tables
             table.WriteRow(string.Empty, areaPerLengthSymbol, areaSymbol, dimensionSymbol, string.Empty, forceSymbol, momentSymbol, forceSymbol, string.Empty);
         }
 
-        private void WriteRows(cz.TableWriter table)
+        private void WriteRows(ReportFramework.TableWriter table)
         {
             MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaPerLengthFormatter = UnitsMetadata.ReinforcementAreaPerLengthFormatter;
             MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaFormatter = UnitsMetadata.ReinforcementAreaFormatter;

@@ -6,8 +6,7 @@ using System.IO;
 using System.Linq;
 using Aspose.Words;
 using TextReportInternals;
-using cp;
-using cz;
+using ReportFramework;
 using App.Reporting.Writers;
 
 namespace App.Reporting.Excel {

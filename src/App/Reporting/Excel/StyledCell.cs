@@ -1,6 +1,6 @@
 using System;
 using App.Reporting.Writers;
-using cz;
+using ReportFramework;
 
 namespace App.Reporting.Excel
 {

@@ -52,7 +52,7 @@ namespace App.Reporting.Tabular
         }
 
 		public int[] __n08cbecc4936e6601058cc7b4(
-		cz.GridRowData row)
+		ReportFramework.GridRowData row)
 		{
 			// A null row, or a row type not listed, gives null rather than an empty array.
 			if (row == null)

@@ -40,7 +40,7 @@ namespace App.Reporting.Tabular
 			this.abjt(wallTabularReportDefinition);
 		}
 		#region Methods
-		protected override int[] __ndae66c146b3547226e4f0c24(cz.GridRowData row)
+		protected override int[] __ndae66c146b3547226e4f0c24(ReportFramework.GridRowData row)
 		{
 			// A null result means the row type has no fixed widths; handling that is left to the
 			// base.
@@ -60,7 +60,7 @@ namespace App.Reporting.Tabular
 			}
 		}
 
-		protected override void AddParagraph(string text, cz.GridRowData row)
+		protected override void AddParagraph(string text, ReportFramework.GridRowData row)
 		{
 			base.AddParagraph(text, row);
 		}

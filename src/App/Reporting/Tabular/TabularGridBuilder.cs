@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using cp;
-using cz;
+using TextReportInternals;
+using ReportFramework;
 using Formatting;
-using fz;
 using ReportHelpers;
 using ReportGeneration;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tabular;

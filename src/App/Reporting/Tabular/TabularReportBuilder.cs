@@ -23,7 +23,7 @@ namespace App.Reporting.Tabular
         MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel model,
         TextReportInternals.ITextWriter writer,
 		ReportGeneration.ReporterSettings2 settings)
-			: base(new cp.ExportContext(new SymbolNormalizer(), writer))
+			: base(new TextReportInternals.ExportContext(new SymbolNormalizer(), writer))
 		{
 			// Options is checked before anything else so a missing value fails at once; settings
 			// is stored even when null.

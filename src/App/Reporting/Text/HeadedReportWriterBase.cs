@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using cp;
-using cz;
+using TextReportInternals;
+using ReportFramework;
 using App.Reporting.Writers;
 
 namespace App.Reporting.Text {

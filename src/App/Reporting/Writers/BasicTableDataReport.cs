@@ -5,7 +5,7 @@ using System.Linq;
 using Aspose.Words;
 using Aspose.Words.Tables;
 using TextReportInternals;
-using cz;
+using ReportFramework;
 using Pagination;
 
 namespace App.Reporting.Writers {

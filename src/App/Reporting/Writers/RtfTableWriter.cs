@@ -2,8 +2,7 @@ using System;
 using Aspose.Words;
 using Aspose.Words.Tables;
 using Formatting;
-using fz;
-using cz;
+using ReportFramework;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf;
 
 namespace App.Reporting.Writers {

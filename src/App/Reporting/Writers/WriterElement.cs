@@ -1,5 +1,5 @@
 using Pagination;
-using cz;
+using ReportFramework;
 
 namespace App.Reporting.Writers {
 	/// <summary>

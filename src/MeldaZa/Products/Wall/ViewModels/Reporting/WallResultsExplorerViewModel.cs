@@ -1,9 +1,8 @@
 using App.Reporting.Tabular;
 using App.WallReports;
 using CoreUtilities;
-using fz;
+using ReportFramework;
 using Helpers2;
-using kz;
 using ReportGeneration;
 using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting;

@@ -8,7 +8,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents
     /// Base for wall report tables, with unit conversion, localized yes/no and free/fixed text,
     /// fixed length truncation and checks of node and element ranges.
     /// </summary>
-    internal abstract class WallTableBase : cz.csk
+    internal abstract class WallTableBase : ReportFramework.csk
     {
         protected const int StandardColumnWidth = 86;
 
@@ -119,7 +119,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents
             return definition.DefaultUnit.UnitSymbol.Symbol;
         }
 
-        protected string FormatTitleWithDashes(cz.TableWriter writer, string title, int dashCount, int imageDashCount = 1)
+        protected string FormatTitleWithDashes(ReportFramework.TableWriter writer, string title, int dashCount, int imageDashCount = 1)
         {
             // Image output replaces the given dash count with imageDashCount, 1 by default.
             if (Formatting.CellKindExtensions.IsImageElement(writer))
@@ -140,19 +140,19 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents
         /// <summary>
         /// Both bounds count as in range; with plates 1 to 10, both 1 and 10 are in.
         /// </summary>
-        protected bool IsInPlateRange(cz.TableWriter writer, int number)
+        protected bool IsInPlateRange(ReportFramework.TableWriter writer, int number)
         {
             Records.ElementRanges limits = GetLimits(writer);
             return number >= limits.PlateElementsFrom && number <= limits.PlateElementsTo;
         }
 
-        protected bool IsInStiffenerRange(cz.TableWriter writer, int number)
+        protected bool IsInStiffenerRange(ReportFramework.TableWriter writer, int number)
         {
             Records.ElementRanges limits = GetLimits(writer);
             return number >= limits.StiffenerElementsFrom && number <= limits.StiffenerElementsTo;
         }
 
-        protected bool IsInNodeRange(cz.TableWriter writer, int number)
+        protected bool IsInNodeRange(ReportFramework.TableWriter writer, int number)
         {
             Records.ElementRanges limits = GetLimits(writer);
             return number >= limits.NodesFrom && number <= limits.NodesTo;
@@ -234,7 +234,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents
         /// Only non-image output, when the model is not set to use result limits, takes the
         /// reporter limits; every other case takes the result limits.
         /// </summary>
-        private Records.ElementRanges GetLimits(cz.TableWriter writer)
+        private Records.ElementRanges GetLimits(ReportFramework.TableWriter writer)
         {
             if (!Formatting.CellKindExtensions.IsImageElement(writer) && !Model.UseResultsElementAndNodeLimits)
             {

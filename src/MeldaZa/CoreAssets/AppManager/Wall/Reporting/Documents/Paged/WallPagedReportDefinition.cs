@@ -4,7 +4,7 @@ using Aspose.Words;
 using CoverContentsRules;
 using GridLineTables;
 using LoadCaseTables;
-using lw;
+using ReportFramework;
 using MeshLoading;
 using NodeSupportTables;
 using ProjectInfoTables;

@@ -1,8 +1,8 @@
 using Aspose.Words;
 using Aspose.Words.Drawing;
 using Aspose.Words.Tables;
-using gg;
-using jc;
+using ReportFramework.WordPdf;
+using ReportFramework;
 using Pagination;
 using ReportGeneration;
 using ReportHelpers;

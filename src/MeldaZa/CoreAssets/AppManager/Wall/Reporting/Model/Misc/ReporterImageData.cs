@@ -1,6 +1,6 @@
 using System;
 using MeldaZa.CoreAssets.Infrastructure.Data;
-using jc;
+using ReportFramework;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.Misc;
 

@@ -33,7 +33,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
         private bool isRebuilding;
 
         protected ReporterMainViewModelCore(IDependencyResolver resolver, ReporterMainWindow window, ILogger logger, IFileSystemService fileSystemService,
-            FeaturesDescriptor2 featuresDescriptor, IDialogService dialogService, kz.IReportNavigator navigator, IReportPrintService printService,
+            FeaturesDescriptor2 featuresDescriptor, IDialogService dialogService, ReportFramework.IReportNavigator navigator, IReportPrintService printService,
             IReportSettingsStore settingsStore, ApplicationContext2 applicationContext, IReportExportService exportService,
             ExceptionHandlerType exceptionHandler, global::Reporting.Fonts.IReportOptionsProvider optionsProvider, bool isStandalone)
         {
@@ -121,7 +121,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
 
         protected global::Reporting.Fonts.IReportOptionsProvider OptionsProvider { get; }
 
-        protected abstract cu.IReportCatalog Reports { get; }
+        protected abstract ReportFramework.IReportCatalog Reports { get; }
 
         /// <summary>Loads the current model into the report and shows the window.</summary>
         public virtual void OnLoaderWindowClosed(IGenericLoaderWindow loaderWindow)
@@ -179,7 +179,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
 
         protected abstract string GetDefaultFileName();
 
-        protected abstract jc.ImagePrintOptions CreatePrintOptions();
+        protected abstract ReportFramework.ImagePrintOptions CreatePrintOptions();
 
         /// <summary>Gives the report catalog the model, the options and the print settings.</summary>
         protected abstract void PopulateReportCatalog();
@@ -284,7 +284,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
         /// The print options of the model's unit system on the paper and orientation chosen in the
         /// print options panel, with the chosen report font.
         /// </summary>
-        protected jc.ImagePrintOptions GetBasePrintOptions()
+        protected ReportFramework.ImagePrintOptions GetBasePrintOptions()
         {
             var model = ApplicationContext.Model;
             if (model == null)
@@ -292,7 +292,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.ViewModels
                 return null;
             }
             var unitsSystem = (ReporterUnitsSystem)model.UnitSystem;
-            jc.ImagePrintOptions printOptions = OptionsPanelViewModel.View.PrintOptions.ApplyPageTo(
+            ReportFramework.ImagePrintOptions printOptions = OptionsPanelViewModel.View.PrintOptions.ApplyPageTo(
                 SettingsManager.GetUnitsContext(unitsSystem, PrintOptionsMode.Default).CreatePrintOptions(unitsSystem == ReporterUnitsSystem.USCustomary));
             if (OptionsProvider != null)
             {

@@ -1,5 +1,5 @@
 using System;
-using kz;
+using ReportFramework;
 using Reporting.Fonts;
 
 namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Printing.Presentation;

@@ -1,5 +1,5 @@
 using Aspose.Words;
-using cz;
+using ReportFramework;
 using Pagination;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;

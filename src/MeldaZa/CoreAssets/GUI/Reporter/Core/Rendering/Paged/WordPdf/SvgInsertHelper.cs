@@ -5,7 +5,7 @@ using System.Linq;
 using Aspose.Words;
 using Aspose.Words.Drawing;
 using Aspose.Words.Tables;
-using gg;
+using ReportFramework.WordPdf;
 using Formatting;
 using Helpers2;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Context;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using cz;
+using ReportFramework;
 using Pagination;
 using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;

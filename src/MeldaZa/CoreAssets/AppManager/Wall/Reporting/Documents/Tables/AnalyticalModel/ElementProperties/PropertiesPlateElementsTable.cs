@@ -2,7 +2,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
 {
     using Aspose.Words;
     using Pagination;
-    using cz;
+    using ReportFramework;
     using Formatting;
     using System.Collections.Generic;
     using System.Linq;

@@ -1,4 +1,4 @@
-using cz;
+using ReportFramework;
 using Formatting;
 using Pagination;
 using SchemaAndOptions;

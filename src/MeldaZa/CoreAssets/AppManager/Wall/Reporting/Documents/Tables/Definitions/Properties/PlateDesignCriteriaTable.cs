@@ -3,7 +3,7 @@ using System.Linq;
 
 using Aspose.Words;
 
-using cz;
+using ReportFramework;
 
 using Formatting;
 

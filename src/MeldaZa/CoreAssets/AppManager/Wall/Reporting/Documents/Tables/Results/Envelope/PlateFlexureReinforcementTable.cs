@@ -9,7 +9,7 @@ using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Units;
 using MeldaZa.CoreAssets.Units.Formatters;
-using cz;
+using ReportFramework;
 using Pagination;
 using lh;
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;

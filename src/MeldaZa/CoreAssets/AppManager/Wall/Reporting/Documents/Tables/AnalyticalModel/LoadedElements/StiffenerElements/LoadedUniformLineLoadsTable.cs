@@ -2,7 +2,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
 {
     using Aspose.Words;
     using Pagination;
-    using cz;
+    using ReportFramework;
     using Formatting;
     using System.Linq;
     using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
