@@ -11,7 +11,7 @@ namespace Printing
     internal sealed class PrinterInfo
     {
         private readonly string printerName;
-        private PrinterPlaceholder.cul status;
+        private PrinterPlaceholder.PrinterListStatus status;
         private PaperSize defaultPaperSize;
         private PrinterSettings settings;
         private readonly List<PaperSize> paperSizes = new List<PaperSize>();
@@ -40,7 +40,7 @@ namespace Printing
         /// <summary>
         /// Gets printer status.
         /// </summary>
-        public PrinterPlaceholder.cul Status
+        public PrinterPlaceholder.PrinterListStatus Status
         {
             get { return status; }
             private set { status = value; }
@@ -60,7 +60,7 @@ namespace Printing
         public bool IsReady
         {
             // An Unknown status, including one set after a failed query, counts as not ready.
-            get { return Status == PrinterPlaceholder.cul.Ready; }
+            get { return Status == PrinterPlaceholder.PrinterListStatus.Ready; }
         }
 
         /// <summary>
@@ -92,11 +92,11 @@ namespace Printing
             // Each query has its own try block, so one failure keeps the results of the others.
             try
             {
-                Status = PrinterPlaceholder.cum.ajmn(PrinterName);
+                Status = PrinterPlaceholder.PrinterList.ajmn(PrinterName);
             }
             catch
             {
-                Status = PrinterPlaceholder.cul.Unknown;
+                Status = PrinterPlaceholder.PrinterListStatus.Unknown;
             }
 
             try

@@ -41,8 +41,8 @@ namespace Printing
         public void RefreshPrinters()
         {
             InstalledPrinters.Clear();
-            InstalledPrinters.AddRange(PrinterPlaceholder.cum.ajmo());
-            DefaultPrinterName = PrinterPlaceholder.cum.ajmq();
+            InstalledPrinters.AddRange(PrinterPlaceholder.PrinterList.ajmo());
+            DefaultPrinterName = PrinterPlaceholder.PrinterList.ajmq();
 
             var tasks = new Task[InstalledPrinters.Count];
 

@@ -41,9 +41,9 @@ namespace ReportFramework
     /// <summary>
     /// What the sections of one report run share: the renderer they write through.
     /// </summary>
-    public abstract class cso
+    public abstract class ReportContextBase
     {
-        protected cso(Formatting.IReportWriter renderer, bool renderXmlTestTags)
+        protected ReportContextBase(Formatting.IReportWriter renderer, bool renderXmlTestTags)
         {
             Renderer = renderer ?? throw new ArgumentNullException(nameof(renderer));
             RenderXmlTestTags = renderXmlTestTags;
@@ -57,11 +57,11 @@ namespace ReportFramework
     /// <summary>
     /// One part of a paged report.
     /// </summary>
-    public abstract class csl
+    public abstract class ReportPage
     {
-        private readonly cso context;
+        private readonly ReportContextBase context;
 
-        protected csl(cso context)
+        protected ReportPage(ReportContextBase context)
         {
             this.context = context ?? throw new ArgumentNullException(nameof(context));
         }
@@ -98,11 +98,11 @@ namespace ReportFramework
     /// </summary>
     public abstract class ReportDefinitionBase
     {
-        private readonly List<csl> pages = new List<csl>();
+        private readonly List<ReportPage> pages = new List<ReportPage>();
 
-        public IReadOnlyList<csl> Pages => pages;
+        public IReadOnlyList<ReportPage> Pages => pages;
 
-        protected void AddPage(csl page)
+        protected void AddPage(ReportPage page)
         {
             pages.Add(page ?? throw new ArgumentNullException(nameof(page)));
         }

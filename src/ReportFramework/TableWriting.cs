@@ -19,7 +19,7 @@ namespace ReportFramework
     /// <summary>
     /// Base of the report tables: the table writes its rows through the builder it is given.
     /// </summary>
-    public abstract class csk : GridRowData
+    public abstract class ReportTableBase : GridRowData
     {
         public abstract void WriteTable(DocumentBuilder2 builder);
 

@@ -286,7 +286,7 @@ namespace TextReportInternals
 
         private void RenderPages()
         {
-            foreach (ReportFramework.csl page in definition.Pages)
+            foreach (ReportFramework.ReportPage page in definition.Pages)
             {
                 page.RenderPages();
             }

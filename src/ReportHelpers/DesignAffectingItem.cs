@@ -5,8 +5,8 @@ namespace ReportHelpers
     /// </summary>
     internal sealed class TableSpecification
     {
-        private ehx resultType;
-        private ehz tableType;
+        private TableResultType resultType;
+        private TableKind tableType;
         /// <summary>
         /// Starts at -1 rather than 0; treating a negative value as "no combination" is up to the
         /// caller.
@@ -14,7 +14,7 @@ namespace ReportHelpers
         private int combinationIndex = -1;
         private AffectedItemType affectedItem;
 
-        public ehx ResultType
+        public TableResultType ResultType
         {
             get
             {
@@ -26,7 +26,7 @@ namespace ReportHelpers
             }
         }
 
-        public ehz TableType
+        public TableKind TableType
         {
             get
             {

@@ -4,12 +4,12 @@ namespace ReportHelpers
     // value, so the kinds declare none.
 
     /// <summary>The result a table shows.</summary>
-    internal enum ehx
+    internal enum TableResultType
     {
     }
 
     /// <summary>The kind of table.</summary>
-    internal enum ehz
+    internal enum TableKind
     {
     }
 }

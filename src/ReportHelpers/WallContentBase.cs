@@ -7,7 +7,7 @@ namespace ReportHelpers
     /// Base for report sections; it exposes the model and options of the shared context and turns
     /// an option into its bookmark name before passing items on.
     /// </summary>
-    internal abstract class ReportSectionBase : ReportFramework.csl
+    internal abstract class ReportSectionBase : ReportFramework.ReportPage
     {
         private readonly ReportContext context;
 
@@ -82,7 +82,7 @@ namespace ReportHelpers
     /// <summary>
     /// Holds the options, model and settings shared by every section in one report run.
     /// </summary>
-    public sealed class ReportContext : ReportFramework.cso
+    public sealed class ReportContext : ReportFramework.ReportContextBase
     {
         private readonly MeldaZa.CoreAssets.AppManager.Wall.Reporting.WallDocumentContentOptions options;
         private readonly MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel model;

@@ -8,7 +8,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents
     /// Base for wall report tables, with unit conversion, localized yes/no and free/fixed text,
     /// fixed length truncation and checks of node and element ranges.
     /// </summary>
-    internal abstract class WallTableBase : ReportFramework.csk
+    internal abstract class WallTableBase : ReportFramework.ReportTableBase
     {
         protected const int StandardColumnWidth = 86;
 

@@ -81,17 +81,17 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Application
             try
             {
                 // Gets printers list 
-                var printers = PrinterPlaceholder.cum.ajmo();
+                var printers = PrinterPlaceholder.PrinterList.ajmo();
                 if (printers.Count <= 0)
                 {
                     return;
                 }
 
-                var printerName = PrinterPlaceholder.cum.ajmq();
+                var printerName = PrinterPlaceholder.PrinterList.ajmq();
                 // A blank default name falls back to the first printer reported Ready; if none is
                 // ready, nothing is applied.
                 printerName = string.IsNullOrWhiteSpace(printerName)
-                    ? printers.FirstOrDefault(printer => (PrinterPlaceholder.cum.ajmn(printer) == PrinterPlaceholder.cul.Ready))
+                    ? printers.FirstOrDefault(printer => (PrinterPlaceholder.PrinterList.ajmn(printer) == PrinterPlaceholder.PrinterListStatus.Ready))
                     : printerName;
 
                 // Gets default printer and its settings

@@ -106,14 +106,14 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Printing
 namespace PrinterPlaceholder
 {
     /// <summary>Printer status as the printer list reports it.</summary>
-    public enum cul
+    public enum PrinterListStatus
     {
         Unknown,
         Ready,
     }
 
     /// <summary>The printers installed on this machine.</summary>
-    public static class cum
+    public static class PrinterList
     {
         /// <summary>Names of the installed printers.</summary>
         public static List<string> ajmo()
@@ -129,10 +129,10 @@ namespace PrinterPlaceholder
         }
 
         /// <summary>Ready when the printer can be used.</summary>
-        public static cul ajmn(string printerName)
+        public static PrinterListStatus ajmn(string printerName)
         {
             var settings = new PrinterSettings { PrinterName = printerName };
-            return settings.IsValid ? cul.Ready : cul.Unknown;
+            return settings.IsValid ? PrinterListStatus.Ready : PrinterListStatus.Unknown;
         }
     }
 }
