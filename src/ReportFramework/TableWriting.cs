@@ -47,8 +47,6 @@ namespace ReportFramework
         public TableWriter AddTable(int headerRowCount = 2, params double[] columnWidths) => CreateWriter(headerRowCount, columnWidths);
 
         public TableWriter InsertReportTable(int headerRowCount, double[] columnWidths) => CreateWriter(headerRowCount, columnWidths);
-
-        public TableWriter __n78d6a4bdf62a3d512695e640(int headerRowCount, double[] columnWidths) => CreateWriter(headerRowCount, columnWidths);
     }
 
     /// <summary>
@@ -63,7 +61,7 @@ namespace ReportFramework
         protected TableWriter(int headerRowCount, params double[] columnWidths)
         {
             ColumnWidths = columnWidths ?? new double[0];
-            abvr = headerRowCount;
+            HeaderRowCount = headerRowCount;
             alignments = new ParagraphAlignment[Math.Max(1, ColumnWidths.Length)];
             HtmlColumns = new bool[alignments.Length];
         }
@@ -73,10 +71,10 @@ namespace ReportFramework
         public int ColumnCount => alignments.Length;
 
         /// <summary>Number of header rows.</summary>
-        public int abvr { get; }
+        public int HeaderRowCount { get; }
 
         /// <summary>Number of column positions written so far.</summary>
-        public int abvs { get; private set; }
+        public int WrittenColumnCount { get; private set; }
 
         public int CurrentRowIndex { get; private set; }
 
@@ -98,29 +96,29 @@ namespace ReportFramework
 
         public ReportFramework.AutoSizeMode AutoSizeMode { get; set; }
 
-        public bool IsHeaderRow => CurrentRowIndex < abvr;
+        public bool IsHeaderRow => CurrentRowIndex < HeaderRowCount;
 
         /// <summary>Writes a cell that spans <paramref name="merge"/> columns.</summary>
-        public abstract void __n75fd41004edce8c6067f03d5(int merge, ParagraphAlignment alignment, string text);
+        public abstract void WriteSpanningCell(int merge, ParagraphAlignment alignment, string text);
 
-        public virtual void __n75fd41004edce8c6067f03d5(int merge, ParagraphAlignment alignment, params string[] texts)
+        public virtual void WriteSpanningCell(int merge, ParagraphAlignment alignment, params string[] texts)
         {
-            __n75fd41004edce8c6067f03d5(merge, alignment, string.Join(string.Empty, texts));
+            WriteSpanningCell(merge, alignment, string.Join(string.Empty, texts));
         }
 
         /// <summary>Writes one cell with the column's style.</summary>
-        protected abstract void __n45c6b2e69b6efe9e971fe05e(CellStyle style, string text);
+        protected abstract void WriteStyledCell(CellStyle style, string text);
 
         /// <summary>Called before every cell; a new row starts when the cell index is back at 0.</summary>
-        protected virtual void __nf0b2566ab65ada7f501df3a5()
+        protected virtual void BeforeCell()
         {
         }
 
         /// <summary>Moves the position on by the span of the cell just written.</summary>
-        protected void __n6854cb02fc3ec4212ee22a61(int merge)
+        protected void AdvancePosition(int merge)
         {
             merge = Math.Max(1, merge);
-            abvs += merge;
+            WrittenColumnCount += merge;
             CurrentCellIndex += merge;
             if (CurrentCellIndex >= ColumnCount)
             {
@@ -144,49 +142,45 @@ namespace ReportFramework
         }
 
         // Single cells.
-        public void __n21210903cba0f9c5fa23c515(string text)
+        public void AddCell(string text)
         {
-            __nf0b2566ab65ada7f501df3a5();
+            BeforeCell();
             CurrentStyle.HorizontalAlignment = alignments[CurrentCellIndex];
-            __n45c6b2e69b6efe9e971fe05e(CurrentStyle, text ?? string.Empty);
+            WriteStyledCell(CurrentStyle, text ?? string.Empty);
         }
 
-        public void AddCell(string text) => __n21210903cba0f9c5fa23c515(text);
+        public void WriteCell(string text) => AddCell(text);
 
-        public void WriteCell(string text) => __n21210903cba0f9c5fa23c515(text);
+        public void NewTableCell(string text) => AddCell(text);
 
-        public void NewTableCell(string text) => __n21210903cba0f9c5fa23c515(text);
+        public void AddSubCell(string text) => AddCell(text);
 
-        public void AddSubCell(string text) => __n21210903cba0f9c5fa23c515(text);
+        public void AddDataCell(object value) => AddCell(Convert.ToString(value, CultureInfo.InvariantCulture));
 
-        public void AddDataCell(object value) => __n21210903cba0f9c5fa23c515(Convert.ToString(value, CultureInfo.InvariantCulture));
-
-        public void FillSplitterCell(string text) => __n21210903cba0f9c5fa23c515(text);
+        public void FillSplitterCell(string text) => AddCell(text);
 
         // Several cells in a row.
-        public void __n10afa212ce4e3ca3d9156737(params string[] texts)
+        public void AddCells(params string[] texts)
         {
             foreach (string text in texts)
             {
-                __n21210903cba0f9c5fa23c515(text);
+                AddCell(text);
             }
         }
 
-        public void AddCells(params string[] texts) => __n10afa212ce4e3ca3d9156737(texts);
+        public void AddCell(params string[] texts) => AddCells(texts);
 
-        public void AddCell(params string[] texts) => __n10afa212ce4e3ca3d9156737(texts);
+        public void WriteRow(params string[] texts) => AddCells(texts);
 
-        public void WriteRow(params string[] texts) => __n10afa212ce4e3ca3d9156737(texts);
+        public void AddRow(params string[] texts) => AddCells(texts);
 
-        public void AddRow(params string[] texts) => __n10afa212ce4e3ca3d9156737(texts);
+        public void FillCells(params string[] texts) => AddCells(texts);
 
-        public void FillCells(params string[] texts) => __n10afa212ce4e3ca3d9156737(texts);
-
-        public void AddHeaderRow(params string[] texts) => __n10afa212ce4e3ca3d9156737(texts);
+        public void AddHeaderRow(params string[] texts) => AddCells(texts);
 
         public void AddRowWithContent(params object[] contents)
         {
-            __n10afa212ce4e3ca3d9156737(contents.Select(c => Convert.ToString(c, CultureInfo.InvariantCulture)).ToArray());
+            AddCells(contents.Select(c => Convert.ToString(c, CultureInfo.InvariantCulture)).ToArray());
         }
 
         // Cells spanning several columns.
@@ -201,9 +195,9 @@ namespace ReportFramework
         /// <summary>One cell over the rest of the row.</summary>
         public void AddRow(ParagraphAlignment alignment, string text) => PutMerged(ColumnCount - CurrentCellIndex, alignment, text);
 
-        public void __na5a6c21deb6b2f90f72abb58(params string[] texts) => __na5a6c21deb6b2f90f72abb58(ParagraphAlignment.Center, texts);
+        public void FillRestOfRow(params string[] texts) => FillRestOfRow(ParagraphAlignment.Center, texts);
 
-        public void __na5a6c21deb6b2f90f72abb58(ParagraphAlignment alignment, params string[] texts)
+        public void FillRestOfRow(ParagraphAlignment alignment, params string[] texts)
         {
             PutMerged(ColumnCount - CurrentCellIndex, alignment, string.Join(string.Empty, texts));
         }
@@ -214,20 +208,18 @@ namespace ReportFramework
             int count = CurrentCellIndex == 0 ? ColumnCount : ColumnCount - CurrentCellIndex;
             for (int i = 0; i < count; i++)
             {
-                __n21210903cba0f9c5fa23c515(string.Empty);
+                AddCell(string.Empty);
             }
         }
 
-        public void __nbb720010e972f9690d622485() => AddFiller();
-
         private void PutMerged(int merge, ParagraphAlignment alignment, string text)
         {
-            __nf0b2566ab65ada7f501df3a5();
-            __n75fd41004edce8c6067f03d5(Math.Max(1, Math.Min(merge, ColumnCount - CurrentCellIndex)), alignment, text ?? string.Empty);
+            BeforeCell();
+            WriteSpanningCell(Math.Max(1, Math.Min(merge, ColumnCount - CurrentCellIndex)), alignment, text ?? string.Empty);
         }
 
         // Alignment of columns: no column given means every column.
-        public void __ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment alignment, params int[] columns)
+        public void SetColumnsAlignment(ParagraphAlignment alignment, params int[] columns)
         {
             if (columns == null || columns.Length == 0)
             {
@@ -246,28 +238,24 @@ namespace ReportFramework
             }
         }
 
-        public void SetColumnsAlignment(ParagraphAlignment alignment, params int[] columns) => __ncc2967f7fbd48edf1ac2b3f5(alignment, columns);
+        public void BeginRow(ParagraphAlignment alignment, params int[] columns) => SetColumnsAlignment(alignment, columns);
 
-        public void BeginRow(ParagraphAlignment alignment, params int[] columns) => __ncc2967f7fbd48edf1ac2b3f5(alignment, columns);
+        public void AddRow(ParagraphAlignment alignment, params int[] columns) => SetColumnsAlignment(alignment, columns);
 
-        public void AddRow(ParagraphAlignment alignment, params int[] columns) => __ncc2967f7fbd48edf1ac2b3f5(alignment, columns);
+        public void SetParagraphAlignment(ParagraphAlignment alignment) => SetColumnsAlignment(alignment);
 
-        public void SetParagraphAlignment(ParagraphAlignment alignment) => __ncc2967f7fbd48edf1ac2b3f5(alignment);
+        public void AlignParagraph(ParagraphAlignment alignment) => SetColumnsAlignment(alignment);
 
-        public void AlignParagraph(ParagraphAlignment alignment) => __ncc2967f7fbd48edf1ac2b3f5(alignment);
+        public void ApplyTextAlignment(ParagraphAlignment alignment) => SetColumnsAlignment(alignment);
 
-        public void ApplyTextAlignment(ParagraphAlignment alignment) => __ncc2967f7fbd48edf1ac2b3f5(alignment);
-
-        public void SetAlignment(ParagraphAlignment alignment) => __ncc2967f7fbd48edf1ac2b3f5(alignment);
+        public void SetAlignment(ParagraphAlignment alignment) => SetColumnsAlignment(alignment);
 
         // Looks of the table: shading and borders only show in the Word/PDF output.
-        public void __nca5bf50c853b50bd87feb9dc(CellStyle style, params int[] columns)
+        public void ApplyColumnStyle(CellStyle style, params int[] columns)
         {
         }
 
-        public void ApplyColumnStyle(CellStyle style, params int[] columns) => __nca5bf50c853b50bd87feb9dc(style, columns);
-
-        public void AddMarkedRow(CellStyle style, params int[] columns) => __nca5bf50c853b50bd87feb9dc(style, columns);
+        public void AddMarkedRow(CellStyle style, params int[] columns) => ApplyColumnStyle(style, columns);
 
         public void ApplyStyle(CellStyle style, int firstRow, int lastRow)
         {
@@ -298,7 +286,7 @@ namespace ReportFramework
 
         public IReadOnlyList<ReportTableRow> Rows => rows;
 
-        public override void __n75fd41004edce8c6067f03d5(int merge, ParagraphAlignment alignment, string text)
+        public override void WriteSpanningCell(int merge, ParagraphAlignment alignment, string text)
         {
             rows.Last().Cells.Add(new ReportTableCell
             {
@@ -308,17 +296,17 @@ namespace ReportFramework
                 Value = deformatter == null ? text : deformatter.Format(text),
                 IsHeaderCell = IsHeaderRow,
             });
-            __n6854cb02fc3ec4212ee22a61(merge);
+            AdvancePosition(merge);
         }
 
-        protected override void __n45c6b2e69b6efe9e971fe05e(CellStyle style, string text)
+        protected override void WriteStyledCell(CellStyle style, string text)
         {
-            __n75fd41004edce8c6067f03d5(1, style.HorizontalAlignment, text);
+            WriteSpanningCell(1, style.HorizontalAlignment, text);
         }
 
-        protected override void __nf0b2566ab65ada7f501df3a5()
+        protected override void BeforeCell()
         {
-            if (abvs > 0 && CurrentCellIndex == 0)
+            if (WrittenColumnCount > 0 && CurrentCellIndex == 0)
             {
                 rows.Add(new ReportTableRow());
             }
@@ -335,8 +323,6 @@ namespace ReportFramework
     {
         public static void SetWidthPercent(TableWriter writer, float percent) => writer.WidthPercent = percent;
 
-        public static void aiug(TableWriter writer, float percent) => writer.WidthPercent = percent;
-
         public static void FormatContent(TableWriter writer, float percent) => writer.WidthPercent = percent;
 
         public static void ApplyLayout(TableWriter writer, float percent) => writer.WidthPercent = percent;
@@ -347,12 +333,10 @@ namespace ReportFramework
 
         public static void ApplyStandardLayout(TableWriter writer) => writer.WidthPercent = 100f;
 
-        public static void aiui(TableWriter writer) => writer.WidthPercent = 100f;
-
         /// <summary>The header rows repeat on every page.</summary>
-        public static void WriteLastRepeating(TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.abvr;
+        public static void WriteLastRepeating(TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.HeaderRowCount;
 
-        public static void MergeAndFormatTitle(TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.abvr;
+        public static void MergeAndFormatTitle(TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.HeaderRowCount;
     }
 }
 
@@ -421,8 +405,6 @@ namespace Pagination
 
         public double[] GetRelativeTableWidth() => ToArray();
 
-        public double[] abiq() => ToArray();
-
         /// <summary>Indexes of the columns after the first (label) column of each repeated group.</summary>
         public int[] GetContentColumnIndexes(int repeat)
         {
@@ -447,11 +429,9 @@ namespace Pagination
 
         public static readonly CellStyle ContentColumns = new CellStyle();
 
-        public static readonly CellStyle abhp = new CellStyle();
+        public static readonly CellStyle GroupSeparatorColumns = new CellStyle();
 
-        public static void ApplyTableStyle(ReportFramework.TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.abvr;
-
-        public static void abic(ReportFramework.TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.abvr;
+        public static void ApplyTableStyle(ReportFramework.TableWriter writer) => writer.NumberOfBoldHeaderRows = writer.HeaderRowCount;
 
         /// <summary>Marks the column of failed designs; it shows only in the Word/PDF output.</summary>
         public static void ApplyFailureStyle(ReportFramework.TableWriter writer, int column, bool hasFailures)
@@ -461,8 +441,6 @@ namespace Pagination
                 throw new ArgumentNullException(nameof(writer));
             }
         }
-
-        public static void abie(ReportFramework.TableWriter writer, int column, bool hasFailures) => ApplyFailureStyle(writer, column, hasFailures);
     }
 
     /// <summary>
@@ -480,7 +458,7 @@ namespace Pagination
             writer.AddCell(condition ? whenTrue : whenFalse);
         }
 
-        public static void aiuj(ReportFramework.TableWriter writer, bool condition, string text)
+        public static void AddCellIf(ReportFramework.TableWriter writer, bool condition, string text)
         {
             if (condition)
             {
@@ -556,6 +534,6 @@ namespace Formatting
     /// <summary>Gives the column widths, in pixels, of a table row type; null when it has none.</summary>
     public interface IColumnMapper
     {
-        int[] __n08cbecc4936e6601058cc7b4(ReportFramework.GridRowData row);
+        int[] GetColumnWidths(ReportFramework.GridRowData row);
     }
 }

@@ -482,7 +482,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text
             int[] columns = ColumnSizes(table.ColumnWidths, table.ColumnCount, width, needed);
             string rule = new string('-', columns.Sum());
             var lines = new List<string> { rule };
-            bool headerDone = table.abvr == 0;
+            bool headerDone = table.HeaderRowCount == 0;
             foreach (ReportTableRow row in rows)
             {
                 bool header = row.Cells.Any(c => c.IsHeaderCell);
@@ -510,7 +510,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text
             }
             lines.Add(rule);
             // The header of a table is kept on one page with its first row.
-            int headerLines = Math.Min(lines.Count, table.abvr + 3);
+            int headerLines = Math.Min(lines.Count, table.HeaderRowCount + 3);
             Paginator.WriteText(string.Join(Environment.NewLine, lines.Take(headerLines)), true);
             foreach (string line in lines.Skip(headerLines))
             {

@@ -31,9 +31,9 @@ namespace ReportTables
             SolverOptions solverOptions = Model.Input.SolverOptions;
             // Three columns: label, value and unit symbol. The unit column is left empty for plain
             // counts.
-            using (TableWriter cellBuilder = tableBuilder.__n78d6a4bdf62a3d512695e640(0, new double[] {110.0, 50.0, 20.0}))
+            using (TableWriter cellBuilder = tableBuilder.StartTable(0, new double[] {110.0, 50.0, 20.0}))
             {
-                DocumentStyles.abic(cellBuilder);
+                DocumentStyles.ApplyTableStyle(cellBuilder);
                 IUnitValueFormatter dimensionFormatter = UnitsMetadata.DimensionStructureFormatter;
                 string dimensionSymbol = UnitsMetadata.DimensionStructureSymbol.Symbol;
                 // The maximum mesh size is a solver input, not a mesh result, so it comes from the
@@ -42,7 +42,7 @@ namespace ReportTables
                 WriteRow(cellBuilder, Strings.StringCircleSegments, solverOptions.NumberOfSegmentsInCircle.ToString(), string.Empty);
                 // Splits the solver inputs above from the mesh statistics below. The statistics
                 // are read from the original analytical model.
-                cellBuilder.__nbb720010e972f9690d622485();
+                cellBuilder.AddFiller();
                 // Heading row for the statistics block. It is written bold with both value cells
                 // empty.
                 WriteRow(cellBuilder, Strings.StringMeshStatus, string.Empty, string.Empty, true);
@@ -60,15 +60,15 @@ namespace ReportTables
         /// </summary>
         private void WriteRow(TableWriter cellBuilder, string columnText1, string columnText2, string columnText3, bool bold = false)
         {
-            cellBuilder.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Left);
+            cellBuilder.SetColumnsAlignment(ParagraphAlignment.Left);
             // Bold is set on every call, including false, so a bold heading row does not carry its
             // weight into the rows after it.
             cellBuilder.CurrentStyle.Bold = bold;
-            cellBuilder.__n21210903cba0f9c5fa23c515(columnText1);
-            cellBuilder.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Right);
-            cellBuilder.__n21210903cba0f9c5fa23c515(columnText2);
-            cellBuilder.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Left);
-            cellBuilder.__n21210903cba0f9c5fa23c515(columnText3);
+            cellBuilder.AddCell(columnText1);
+            cellBuilder.SetColumnsAlignment(ParagraphAlignment.Right);
+            cellBuilder.AddCell(columnText2);
+            cellBuilder.SetColumnsAlignment(ParagraphAlignment.Left);
+            cellBuilder.AddCell(columnText3);
         }
     }
 }

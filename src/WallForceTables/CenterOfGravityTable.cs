@@ -30,10 +30,10 @@ namespace WallForceTables {
 
         public override void WriteTable(DocumentBuilder2 builder) {
             ColumnWidths widths = new ColumnWidths(new double[7] { 2.5, (double)3, (double)3, (double)3, (double)3, (double)3, (double)3 });
-            using (TableWriter table = builder.__n78d6a4bdf62a3d512695e640(2, widths.abiq())) {
+            using (TableWriter table = builder.StartTable(2, widths.ToArray())) {
                 this.WriteHeader(table);
                 this.WriteRows(table);
-                TableLayout.aiug(table, 100f);
+                TableLayout.SetWidthPercent(table, 100f);
             }
         }
 
@@ -51,12 +51,12 @@ namespace WallForceTables {
         private void WriteHeader(TableWriter table) {
             string forceSymbol = UnitsMetadata.ForcesForceSymbol.Symbol;
             string momentSymbol = UnitsMetadata.ForcesMomentSymbol.Symbol;
-            table.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Right);
+            table.SetColumnsAlignment(ParagraphAlignment.Right);
             // The first column holds the row labels (Loads, Reactions), so it is left aligned
             // while the numeric columns stay right aligned.
-            table.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Left, 0);
-            table.__n10afa212ce4e3ca3d9156737(new string[7] { ((string)Strings.StringSum), ((string)Strings.StringFx), ((string)Strings.StringFy), ((string)Strings.StringFz), ((string)Strings.StringMx), ((string)Strings.StringMy), ((string)Strings.StringMz) });
-            table.__n10afa212ce4e3ca3d9156737(new string[7] { string.Empty, forceSymbol, forceSymbol, forceSymbol, momentSymbol, momentSymbol, momentSymbol });
+            table.SetColumnsAlignment(ParagraphAlignment.Left, 0);
+            table.AddCells(new string[7] { ((string)Strings.StringSum), ((string)Strings.StringFx), ((string)Strings.StringFy), ((string)Strings.StringFz), ((string)Strings.StringMx), ((string)Strings.StringMy), ((string)Strings.StringMz) });
+            table.AddCells(new string[7] { string.Empty, forceSymbol, forceSymbol, forceSymbol, momentSymbol, momentSymbol, momentSymbol });
         }
 
         private void WriteRows(TableWriter table) {
@@ -69,8 +69,8 @@ namespace WallForceTables {
             // must be in the same combination order and equal length; a shorter loads list throws
             // here.
             PointLoad pointLoad = Model.Results.EngineResultsCacheInUserUnits.SumOfLoadsAtCenterOfGravity[Model.Results.EngineResultsCacheInUserUnits.SumOfRactionsAtCenterOfGravity.IndexOf(nodeReaction)];
-            table.__n10afa212ce4e3ca3d9156737(new string[7] { ((string)Strings.StringLoads), formatter.CreateDisplayValue((double)pointLoad.Px), formatter.CreateDisplayValue((double)pointLoad.Py), formatter.CreateDisplayValue((double)pointLoad.Pz), formatter2.CreateDisplayValue((double)pointLoad.Mx), formatter2.CreateDisplayValue((double)pointLoad.My), formatter2.CreateDisplayValue((double)pointLoad.Mz) });
-            table.__n10afa212ce4e3ca3d9156737(new string[7] { ((string)Strings.StringReactions), formatter.CreateDisplayValue((double)nodeReaction.Fx), formatter.CreateDisplayValue((double)nodeReaction.Fy), formatter.CreateDisplayValue((double)nodeReaction.Fz), formatter2.CreateDisplayValue((double)nodeReaction.Mx), formatter2.CreateDisplayValue((double)nodeReaction.My), formatter2.CreateDisplayValue((double)nodeReaction.Mz) });
+            table.AddCells(new string[7] { ((string)Strings.StringLoads), formatter.CreateDisplayValue((double)pointLoad.Px), formatter.CreateDisplayValue((double)pointLoad.Py), formatter.CreateDisplayValue((double)pointLoad.Pz), formatter2.CreateDisplayValue((double)pointLoad.Mx), formatter2.CreateDisplayValue((double)pointLoad.My), formatter2.CreateDisplayValue((double)pointLoad.Mz) });
+            table.AddCells(new string[7] { ((string)Strings.StringReactions), formatter.CreateDisplayValue((double)nodeReaction.Fx), formatter.CreateDisplayValue((double)nodeReaction.Fy), formatter.CreateDisplayValue((double)nodeReaction.Fz), formatter2.CreateDisplayValue((double)nodeReaction.Mx), formatter2.CreateDisplayValue((double)nodeReaction.My), formatter2.CreateDisplayValue((double)nodeReaction.Mz) });
         }
     }
 }

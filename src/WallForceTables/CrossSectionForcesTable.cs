@@ -32,13 +32,13 @@ namespace WallForceTables {
         public override void WriteTable(DocumentBuilder2 builder) {
             ColumnWidths widths = new ColumnWidths(new double[9] { 2.75, (double)3, 3.5, (double)3, (double)3, (double)3, (double)3, (double)3, (double)3 });
             // Three header rows: a grouping row, then column names, then units.
-            using (TableWriter table = builder.__n78d6a4bdf62a3d512695e640(3, widths.abiq())) {
+            using (TableWriter table = builder.StartTable(3, widths.ToArray())) {
                 this.WriteHeader(table);
                 this.WriteRows(table);
-                TableLayout.aiug(table, 100f);
+                TableLayout.SetWidthPercent(table, 100f);
                 // Applies a style at columns 2 and 5, the last column of the cross-section group
                 // and of the in-plane group, so the groups are visibly split.
-                table.__nca5bf50c853b50bd87feb9dc(DocumentStyles.abhp, new int[2] { 2, 5 });
+                table.ApplyColumnStyle(DocumentStyles.GroupSeparatorColumns, new int[2] { 2, 5 });
             }
         }
 
@@ -54,14 +54,14 @@ namespace WallForceTables {
             string dimensionSymbol = UnitsMetadata.DimensionStructureSymbol.Symbol;
             string forceSymbol = UnitsMetadata.ForcesForceSymbol.Symbol;
             string momentSymbol = UnitsMetadata.ForcesMomentSymbol.Symbol;
-            table.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Right);
+            table.SetColumnsAlignment(ParagraphAlignment.Right);
             // Each group spans three columns: section (No., Y, X centroid), in-plane (Vux, Nuy,
             // Muz), out-of-plane (Vuz, Mux, Muy).
-            table.__n75fd41004edce8c6067f03d5(3, ParagraphAlignment.Center, new string[1] { ((string)Strings.StringWallCrossection) });
-            table.__n75fd41004edce8c6067f03d5(3, ParagraphAlignment.Center, new string[1] { ((string)Strings.StringInPlaneForces) });
-            table.__n75fd41004edce8c6067f03d5(3, ParagraphAlignment.Center, new string[1] { ((string)Strings.StringOutOdPlaneForces) });
-            table.__n10afa212ce4e3ca3d9156737(new string[9] { ((string)Strings.StringNoDot), ((string)Strings.StringYCoordinate), ((string)Strings.StringXCentroid), ((string)Strings.StringVux), ((string)Strings.StringNuy), ((string)Strings.StringMuz), ((string)Strings.StringVuz), ((string)Strings.StringMux_Clean), ((string)Strings.StringMuy_Clean) });
-            table.__n10afa212ce4e3ca3d9156737(new string[9] { string.Empty, dimensionSymbol, dimensionSymbol, forceSymbol, forceSymbol, momentSymbol, forceSymbol, momentSymbol, momentSymbol });
+            table.WriteSpanningCell(3, ParagraphAlignment.Center, new string[1] { ((string)Strings.StringWallCrossection) });
+            table.WriteSpanningCell(3, ParagraphAlignment.Center, new string[1] { ((string)Strings.StringInPlaneForces) });
+            table.WriteSpanningCell(3, ParagraphAlignment.Center, new string[1] { ((string)Strings.StringOutOdPlaneForces) });
+            table.AddCells(new string[9] { ((string)Strings.StringNoDot), ((string)Strings.StringYCoordinate), ((string)Strings.StringXCentroid), ((string)Strings.StringVux), ((string)Strings.StringNuy), ((string)Strings.StringMuz), ((string)Strings.StringVuz), ((string)Strings.StringMux_Clean), ((string)Strings.StringMuy_Clean) });
+            table.AddCells(new string[9] { string.Empty, dimensionSymbol, dimensionSymbol, forceSymbol, forceSymbol, momentSymbol, forceSymbol, momentSymbol, momentSymbol });
         }
 
         private void WriteRows(TableWriter table) {
@@ -86,7 +86,7 @@ namespace WallForceTables {
                 string muz = bendingMomentPerLinearMeterFormatter.CreateDisplayValue((double)forces.Muz);
                 // Values are written in group order, not in the order they were formatted; this
                 // order must match the header.
-                table.__n10afa212ce4e3ca3d9156737(new string[9] { label, yCoordinate, xCentroid, vux, nuy, muz, vuz, mux, muy });
+                table.AddCells(new string[9] { label, yCoordinate, xCentroid, vux, nuy, muz, vuz, mux, muy });
             }
         }
     }

@@ -34,10 +34,10 @@ namespace WallForceTables {
         /// </summary>
         public override void WriteTable(DocumentBuilder2 builder) {
             ColumnWidths widths = new ColumnWidths(new double[8] { 2.5, (double)3, (double)3, (double)3, (double)3, (double)3, (double)3, (double)3 });
-            using (TableWriter table = builder.__n78d6a4bdf62a3d512695e640(2, widths.abiq())) {
+            using (TableWriter table = builder.StartTable(2, widths.ToArray())) {
                 this.WriteHeader(table);
                 this.WriteRows(table);
-                TableLayout.aiug(table, 100f);
+                TableLayout.SetWidthPercent(table, 100f);
             }
         }
 
@@ -48,12 +48,12 @@ namespace WallForceTables {
         private void WriteHeader(TableWriter table) {
             string forceSymbol = UnitsMetadata.ForcesForceSymbol.Symbol;
             string momentSymbol = UnitsMetadata.ForcesMomentSymbol.Symbol;
-            table.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Right);
+            table.SetColumnsAlignment(ParagraphAlignment.Right);
             // Column order here must match the value order in WriteRows: Nx, Vy, Vz are forces and
             // Tx, My, Mz are moments.
-            table.__n10afa212ce4e3ca3d9156737(new string[8] { ((string)Strings.StringElement), ((string)Strings.StringNode), ((string)Strings.StringNx), ((string)Strings.StringVy), ((string)Strings.StringVz), ((string)Strings.StringTx), ((string)Strings.StringMy), ((string)Strings.StringMz) });
+            table.AddCells(new string[8] { ((string)Strings.StringElement), ((string)Strings.StringNode), ((string)Strings.StringNx), ((string)Strings.StringVy), ((string)Strings.StringVz), ((string)Strings.StringTx), ((string)Strings.StringMy), ((string)Strings.StringMz) });
             // Unit row: element and node columns carry no unit, so they stay empty.
-            table.__n10afa212ce4e3ca3d9156737(new string[8] { string.Empty, string.Empty, forceSymbol, forceSymbol, forceSymbol, momentSymbol, momentSymbol, momentSymbol });
+            table.AddCells(new string[8] { string.Empty, string.Empty, forceSymbol, forceSymbol, forceSymbol, momentSymbol, momentSymbol, momentSymbol });
         }
 
         private void WriteRows(TableWriter table) {
@@ -86,8 +86,8 @@ namespace WallForceTables {
                     string endMz = momentFormatter.CreateDisplayValue((double)endForces.BMz);
                     // The element id appears only on the start row; the end row leaves it empty so
                     // the two rows read as one element.
-                    table.__n10afa212ce4e3ca3d9156737(new string[8] { forces.StiffenerElementId.ToString(), startJointId, startNx, startVy, startVz, startTx, startMy, startMz });
-                    table.__n10afa212ce4e3ca3d9156737(new string[8] { string.Empty, endJointId, endNx, endVy, endVz, endTx, endMy, endMz });
+                    table.AddCells(new string[8] { forces.StiffenerElementId.ToString(), startJointId, startNx, startVy, startVz, startTx, startMy, startMz });
+                    table.AddCells(new string[8] { string.Empty, endJointId, endNx, endVy, endVz, endTx, endMy, endMz });
                 }
             }
         }

@@ -51,7 +51,7 @@ namespace App.Reporting.Tabular
             }
         }
 
-		public int[] __n08cbecc4936e6601058cc7b4(
+		public int[] GetColumnWidths(
 		ReportFramework.GridRowData row)
 		{
 			// A null row, or a row type not listed, gives null rather than an empty array.

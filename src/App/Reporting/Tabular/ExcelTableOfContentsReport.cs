@@ -44,7 +44,7 @@ namespace App.Reporting.Tabular
 		{
 			// A null result means the row type has no fixed widths; handling that is left to the
 			// base.
-			return this.columnMapper.__n08cbecc4936e6601058cc7b4(row);
+			return this.columnMapper.GetColumnWidths(row);
 		}
 
 		protected override void BuildSections()

@@ -51,7 +51,7 @@ namespace App.Reporting.Tabular
 
 		protected override int[] __ndae66c146b3547226e4f0c24(GridRowData row)
 		{
-			return columnMapper.__n08cbecc4936e6601058cc7b4(row);
+			return columnMapper.GetColumnWidths(row);
 		}
 
 		protected override void RenderGrid(GridRenderArgs args)

@@ -74,16 +74,16 @@ namespace App.Reporting.Writers {
 
 		/// <summary>
 		/// HTML columns are always deformatted. Other cells are deformatted only in rows below
-		/// abvr. When abvr is 0, only cell 0 of each row is deformatted.
+		/// HeaderRowCount. When HeaderRowCount is 0, only cell 0 of each row is deformatted.
 		/// </summary>
-		private bool RequiresDeformat => !(CurrentRowIndex >= abvr && (abvr != 0 || CurrentCellIndex != 0)) || IsHtmlColumn;
+		private bool RequiresDeformat => !(CurrentRowIndex >= HeaderRowCount && (HeaderRowCount != 0 || CurrentCellIndex != 0)) || IsHtmlColumn;
 
 		/// <summary>
 		/// HtmlColumns needs an entry for every cell index reached.
 		/// </summary>
 		private bool IsHtmlColumn => HtmlColumns[CurrentCellIndex];
 
-		public override void __n75fd41004edce8c6067f03d5(int merge, ParagraphAlignment alignment, string text) {
+		public override void WriteSpanningCell(int merge, ParagraphAlignment alignment, string text) {
 			// Cells always go into the last row. The constructor adds a row first, so there is
 			// always a last row.
 			ReportTableRow row = rows.Last();
@@ -97,21 +97,21 @@ namespace App.Reporting.Writers {
 				Value = text
 			});
 			// Moves the position on by the merge span.
-			__n6854cb02fc3ec4212ee22a61(merge);
+			AdvancePosition(merge);
 		}
 
-		public override void __n75fd41004edce8c6067f03d5(int merge, ParagraphAlignment alignment, params string[] texts) {
+		public override void WriteSpanningCell(int merge, ParagraphAlignment alignment, params string[] texts) {
 			// The parts are joined with no separator.
-			__n75fd41004edce8c6067f03d5(merge, alignment, string.Join(string.Empty, texts));
+			WriteSpanningCell(merge, alignment, string.Join(string.Empty, texts));
 		}
 
-		protected override void __n45c6b2e69b6efe9e971fe05e(CellStyle style, string text) {
-			__n75fd41004edce8c6067f03d5(1, CurrentStyle.HorizontalAlignment, text);
+		protected override void WriteStyledCell(CellStyle style, string text) {
+			WriteSpanningCell(1, CurrentStyle.HorizontalAlignment, text);
 		}
 
-		protected override void __nf0b2566ab65ada7f501df3a5() {
+		protected override void BeforeCell() {
 			// Only insert the row if we're not at the first simply to save a singular row.
-			if (abvs > 0 && CurrentCellIndex == 0) {
+			if (WrittenColumnCount > 0 && CurrentCellIndex == 0) {
 				rows.Add(new ReportTableRow());
 			}
 		}

@@ -42,7 +42,7 @@ namespace App.Reporting.Writers {
 				throw new ArgumentNullException(nameof(writer));
 			}
 			if (condition) {
-				writer.__n21210903cba0f9c5fa23c515(text);
+				writer.AddCell(text);
 			}
 		}
 
@@ -55,7 +55,7 @@ namespace App.Reporting.Writers {
 				throw new ArgumentNullException(nameof(writer));
 			}
 			if (condition) {
-				writer.__n21210903cba0f9c5fa23c515(choice ? whenTrue : whenFalse);
+				writer.AddCell(choice ? whenTrue : whenFalse);
 			}
 		}
 
@@ -64,7 +64,7 @@ namespace App.Reporting.Writers {
 				throw new ArgumentNullException(nameof(writer));
 			}
 			if (condition) {
-				writer.__n75fd41004edce8c6067f03d5(columnSpan, alignment, text);
+				writer.WriteSpanningCell(columnSpan, alignment, text);
 			}
 		}
 
@@ -85,7 +85,7 @@ namespace App.Reporting.Writers {
 				throw new ArgumentNullException(nameof(writer));
 			}
 			for (int i = 0; i < count; i++) {
-				writer.__n21210903cba0f9c5fa23c515(string.Empty);
+				writer.AddCell(string.Empty);
 			}
 		}
 
@@ -96,7 +96,7 @@ namespace App.Reporting.Writers {
 			if (writer == null) {
 				throw new ArgumentNullException(nameof(writer));
 			}
-			writer.__n21210903cba0f9c5fa23c515(choice ? whenTrue : whenFalse);
+			writer.AddCell(choice ? whenTrue : whenFalse);
 		}
 
 		public static void SetReferenceTableWidth(this TableWriter writer, double width) {

@@ -186,7 +186,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Tabular.TelerikGrid
             int[] pixelWidths = __ndae66c146b3547226e4f0c24(args.Table);
             foreach (GridTableWriter writer in builder.Writers)
             {
-                tables.Add(new GridTable(args.Header?.HeaderPath, writer.abvr, writer.TableRows.ToList(), pixelWidths));
+                tables.Add(new GridTable(args.Header?.HeaderPath, writer.HeaderRowCount, writer.TableRows.ToList(), pixelWidths));
             }
         }
 

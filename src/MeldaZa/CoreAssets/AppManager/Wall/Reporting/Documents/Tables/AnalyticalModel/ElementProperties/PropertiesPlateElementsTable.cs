@@ -31,9 +31,9 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
 
             // Seven columns, matching the seven header entries and the seven values written per
             // row.
-            using (TableWriter cellBuilder = tableBuilder.__n78d6a4bdf62a3d512695e640(1, columnWidths.abiq()))
+            using (TableWriter cellBuilder = tableBuilder.StartTable(1, columnWidths.ToArray()))
             {
-                TableLayout.aiui(cellBuilder);
+                TableLayout.ApplyStandardLayout(cellBuilder);
                 // write headers
                 WriteHeaders(cellBuilder);
                 // write data
@@ -43,9 +43,9 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
 
         private void WriteHeaders(TableWriter cellBuilder)
         {
-            cellBuilder.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Right);
+            cellBuilder.SetColumnsAlignment(ParagraphAlignment.Right);
 
-            cellBuilder.__n10afa212ce4e3ca3d9156737(
+            cellBuilder.AddCells(
                 Strings.StringElement,
                 Strings.StringPlate,
                 Strings.StringConcrete,
@@ -87,7 +87,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
                     string crackingCoefficients = TruncateMediumText(plateDefinition.CrackingCoefficientsLabel);
                     string loaded = GetLoadedText(meshElement.ModelShape.Assignments);
 
-                    cellBuilder.__n10afa212ce4e3ca3d9156737(
+                    cellBuilder.AddCells(
                         id,
                         plateLabel,
                         concreteLabel,

@@ -29,9 +29,9 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
         {
             ColumnWidths columnWidths = new ColumnWidths(new double[] {2.5, 3.0, 3.0, 3.0, 3.0, 3.0, 2.0});
 
-            using (TableWriter cellBuilder = tableBuilder.__n78d6a4bdf62a3d512695e640(1, columnWidths.abiq()))
+            using (TableWriter cellBuilder = tableBuilder.StartTable(1, columnWidths.ToArray()))
             {
-                TableLayout.aiui(cellBuilder);
+                TableLayout.ApplyStandardLayout(cellBuilder);
                 // write headers
                 WriteHeaders(cellBuilder);
                 // write data
@@ -41,9 +41,9 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
 
         private void WriteHeaders(TableWriter cellBuilder)
         {
-            cellBuilder.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Right);
+            cellBuilder.SetColumnsAlignment(ParagraphAlignment.Right);
 
-            cellBuilder.__n10afa212ce4e3ca3d9156737(
+            cellBuilder.AddCells(
                 Strings.StringElement,
                 Strings.StringStiffener,
                 Strings.StringConcrete,
@@ -87,7 +87,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
                     string loaded =
                         GetLoadedText(stiffenerElement.LinearObject.Assignments);
 
-                    cellBuilder.__n10afa212ce4e3ca3d9156737(
+                    cellBuilder.AddCells(
                         id,
                         stiffenerLabel,
                         concreteLabel,

@@ -26,10 +26,10 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
 
         public override void WriteTable(DocumentBuilder2 builder) {
             ColumnWidths widths = new ColumnWidths(new double[9] { 2.3, (double)2, 2.5, 2.5, 2.5, 2.25, 2.5, 2.5, 0.75 });
-            using (TableWriter table = builder.__n78d6a4bdf62a3d512695e640(2, widths.abiq())) {
+            using (TableWriter table = builder.StartTable(2, widths.ToArray())) {
                 this.WriteHeader(table);
                 this.WriteRows(table);
-                TableLayout.aiug(table, 100f);
+                TableLayout.SetWidthPercent(table, 100f);
             }
         }
 
@@ -50,13 +50,13 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
             string areaSymbol = UnitsMetadata.ReinforcementAreaPerLengthSymbol.Symbol;
             string forceSymbol = UnitsMetadata.ForcesForcePerLengthSymbol.Symbol;
             string percentSymbol = UnitsMetadata.PercentSymbol.Symbol;
-            table.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Right);
+            table.SetColumnsAlignment(ParagraphAlignment.Right);
             // Column 5 holds the load combination label, which is text, so it is left aligned.
-            table.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Left, new int[1] { 5 });
+            table.SetColumnsAlignment(ParagraphAlignment.Left, new int[1] { 5 });
             // Only the moment and axial headings depend on the design code; the units and column
             // count do not.
             if (DesignCodeExtensions.IsAciDesignCodeAlt(this.Model.Input.ModelInfo.DesignCode)) {
-                table.__n10afa212ce4e3ca3d9156737(new string[9] {
+                table.AddCells(new string[9] {
                     (string)Strings.StringElement,
                     (string)Strings.StringCurtains,
                     (string)Strings.StringDirection,
@@ -68,7 +68,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
                     (string)Strings.StringTie
                 });
             } else {
-                table.__n10afa212ce4e3ca3d9156737(new string[9] {
+                table.AddCells(new string[9] {
                     (string)Strings.StringElement,
                     (string)Strings.StringCurtains,
                     (string)Strings.StringDirection,
@@ -80,7 +80,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
                     (string)Strings.StringTie
                 });
             }
-            table.__n10afa212ce4e3ca3d9156737(new string[9] { string.Empty, string.Empty, string.Empty, momentSymbol, forceSymbol, string.Empty, areaSymbol, percentSymbol, string.Empty });
+            table.AddCells(new string[9] { string.Empty, string.Empty, string.Empty, momentSymbol, forceSymbol, string.Empty, areaSymbol, percentSymbol, string.Empty });
         }
 
         private void WriteRows(TableWriter table) {
@@ -114,27 +114,27 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
                         if (envelope.DesignStatus_h == DesignStatus.Fail_RequiredRFTExceedMaximum) {
                             // Six cells are written, then the merged message fills the remaining
                             // columns of the row.
-                            table.__n10afa212ce4e3ca3d9156737(new string[6] { elementId, curtains, (string)Strings.StringHorizontal, mu_h, pu_h, comb_h });
-                            table.__na5a6c21deb6b2f90f72abb58(new string[1] { ((string)Strings.StringExceedMaximum).anmg(false) });
+                            table.AddCells(new string[6] { elementId, curtains, (string)Strings.StringHorizontal, mu_h, pu_h, comb_h });
+                            table.FillRestOfRow(new string[1] { ((string)Strings.StringExceedMaximum).anmg(false) });
                             hasExceededMaximum = true;
                         } else {
                             // Only the first three cells are written; the centred failure message
                             // spans the rest, since no forces or areas are reported.
-                            table.__n10afa212ce4e3ca3d9156737(elementId, curtains, (string)Strings.StringHorizontal);
-                            table.__na5a6c21deb6b2f90f72abb58(ParagraphAlignment.Center, new string[1] { this.GetFailureMessage(envelope.DesignStatus_h) });
+                            table.AddCells(elementId, curtains, (string)Strings.StringHorizontal);
+                            table.FillRestOfRow(ParagraphAlignment.Center, new string[1] { this.GetFailureMessage(envelope.DesignStatus_h) });
                             hasDesignFailure = true;
                         }
                     } else {
-                        table.__n10afa212ce4e3ca3d9156737(new string[9] { elementId, curtains, (string)Strings.StringHorizontal, mu_h, pu_h, comb_h, as_h, rho_h, string.Empty });
+                        table.AddCells(new string[9] { elementId, curtains, (string)Strings.StringHorizontal, mu_h, pu_h, comb_h, as_h, rho_h, string.Empty });
                     }
                     if (envelope.DesignStatus_v != DesignStatus.Pass_UseTies && envelope.DesignStatus_v != DesignStatus.DESIGN_PASS) {
                         if (envelope.DesignStatus_v == DesignStatus.Fail_RequiredRFTExceedMaximum) {
-                            table.__n10afa212ce4e3ca3d9156737(new string[6] { string.Empty, string.Empty, (string)Strings.StringVertical, mu_v, pu_v, comb_v });
-                            table.__na5a6c21deb6b2f90f72abb58(new string[1] { ((string)Strings.StringExceedMaximum).anmg(false) });
+                            table.AddCells(new string[6] { string.Empty, string.Empty, (string)Strings.StringVertical, mu_v, pu_v, comb_v });
+                            table.FillRestOfRow(new string[1] { ((string)Strings.StringExceedMaximum).anmg(false) });
                             hasExceededMaximum = true;
                         } else {
-                            table.__n10afa212ce4e3ca3d9156737(string.Empty, string.Empty, (string)Strings.StringVertical);
-                            table.__na5a6c21deb6b2f90f72abb58(ParagraphAlignment.Center, new string[1] { this.GetFailureMessage(envelope.DesignStatus_v) });
+                            table.AddCells(string.Empty, string.Empty, (string)Strings.StringVertical);
+                            table.FillRestOfRow(ParagraphAlignment.Center, new string[1] { this.GetFailureMessage(envelope.DesignStatus_v) });
                             hasDesignFailure = true;
                         }
                     } else {
@@ -143,14 +143,14 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Results.
                         if (envelope.DesignStatus_v == DesignStatus.Pass_UseTies) {
                             text = "*";
                         }
-                        table.__n10afa212ce4e3ca3d9156737(new string[9] { string.Empty, string.Empty, (string)Strings.StringVertical, mu_v, pu_v, comb_v, as_v, rho_v, text });
+                        table.AddCells(new string[9] { string.Empty, string.Empty, (string)Strings.StringVertical, mu_v, pu_v, comb_v, as_v, rho_v, text });
                     }
                 }
             }
             // These styles run after all rows, using flags set while writing, so they reflect
             // whether any row failed.
-            DocumentStyles.abie(table, 3, hasDesignFailure);
-            DocumentStyles.abie(table, 6, hasExceededMaximum);
+            DocumentStyles.ApplyFailureStyle(table, 3, hasDesignFailure);
+            DocumentStyles.ApplyFailureStyle(table, 6, hasExceededMaximum);
         }
 
         private string GetFailureMessage(DesignStatus status) {

@@ -33,7 +33,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
             // same four for the bottom edge.
             ColumnWidths columnWidths = new ColumnWidths(new double[] {6.0, 4.0, 6.0, 6.0, 6.0, 6.0, 6.0, 6.0, 6.0, 6.0});
 
-            using (TableWriter cellBuilder = tableBuilder.__n78d6a4bdf62a3d512695e640(3, columnWidths.abiq()))
+            using (TableWriter cellBuilder = tableBuilder.StartTable(3, columnWidths.ToArray()))
             {
                 // write headers
                 WriteHeaders(cellBuilder);
@@ -41,7 +41,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
                 WriteLoads(cellBuilder);
                 // Columns 1 and 5 are passed with a style. Both are Y columns, the first one of
                 // each edge group.
-                cellBuilder.__nca5bf50c853b50bd87feb9dc(DocumentStyles.abhp, new int[] {1, 5});
+                cellBuilder.ApplyColumnStyle(DocumentStyles.GroupSeparatorColumns, new int[] {1, 5});
             }
         }
 
@@ -50,21 +50,21 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
             string forceUnitSymbol = UnitsMetadata.ForcesForcePerAreaSymbol.Symbol;
             string dimensionUnitSymbol = UnitsMetadata.DimensionStructureSymbol.Symbol;
 
-            cellBuilder.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Right);
+            cellBuilder.SetColumnsAlignment(ParagraphAlignment.Right);
 
             // First header row: the element and load case headers, then one caption spanning four
             // columns for each edge group. The 4 must match the number of columns under each
             // caption in the rows below.
-            cellBuilder.__n10afa212ce4e3ca3d9156737(
+            cellBuilder.AddCells(
                 Strings.StringElement,
                 Strings.StringLoadCase);
 
-            cellBuilder.__n75fd41004edce8c6067f03d5(4, ParagraphAlignment.Center, Strings.StringTop);
-            cellBuilder.__n75fd41004edce8c6067f03d5(4, ParagraphAlignment.Center, Strings.StringBottom);
+            cellBuilder.WriteSpanningCell(4, ParagraphAlignment.Center, Strings.StringTop);
+            cellBuilder.WriteSpanningCell(4, ParagraphAlignment.Center, Strings.StringBottom);
 
             // Second header row. Its ten entries must match the column widths above, with two
             // leading blanks under element and load case.
-            cellBuilder.__n10afa212ce4e3ca3d9156737(
+            cellBuilder.AddCells(
                 string.Empty,
                 string.Empty,
                 Strings.StringY,
@@ -78,7 +78,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
 
             // Unit row: Y positions use the structure dimension unit, and the load components use
             // force per area.
-            cellBuilder.__n10afa212ce4e3ca3d9156737(
+            cellBuilder.AddCells(
                 string.Empty,
                 string.Empty,
                 dimensionUnitSymbol,
@@ -105,7 +105,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
                 if (IsInPlateRange(cellBuilder, meshElement.Id))
                 {
                     string id = meshElement.Id.ToString();
-                    cellBuilder.__n21210903cba0f9c5fa23c515(id);
+                    cellBuilder.AddCell(id);
 
                     foreach (LinearAreaLoadAssignment loadAssignment in meshElement.ModelShape.Assignments
                         .LinearAreaLoadAssignments)
@@ -138,9 +138,9 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
             // For loads after the first, an empty first cell stands in for the element id, keeping
             // the nine load values under their headers. The first load follows straight after the
             // id written by the caller.
-            CellFormatting.aiuj(cellBuilder, !isFirstLoadRow, string.Empty);
+            CellFormatting.AddCellIf(cellBuilder, !isFirstLoadRow, string.Empty);
 
-            cellBuilder.__n10afa212ce4e3ca3d9156737(loadCase, topY, topWx, topWy, topWz, bottomY, bottomWx, bottomWy, bottomWz);
+            cellBuilder.AddCells(loadCase, topY, topWx, topWy, topWz, bottomY, bottomWx, bottomWy, bottomWz);
 
             // Cleared after the row so that only an element's first load skips the padding.
             isFirstLoadRow = false;
@@ -165,7 +165,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
             // Five columns: element, load case, Wx, Wy and Wz.
             ColumnWidths columnWidths = new ColumnWidths(new double[] {6.0, 4.0, 6.0, 6.0, 6.0});
 
-            using (TableWriter cellBuilder = tableBuilder.__n78d6a4bdf62a3d512695e640(2, columnWidths.abiq()))
+            using (TableWriter cellBuilder = tableBuilder.StartTable(2, columnWidths.ToArray()))
             {
                 // write headers
                 WriteHeaders(cellBuilder);
@@ -173,8 +173,8 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
                 WriteLoads(cellBuilder);
                 // Only column 1, the load case, is passed with the style here. This differs from
                 // the linear area load table, which also passes its bottom Y column.
-                cellBuilder.__nca5bf50c853b50bd87feb9dc(DocumentStyles.abhp, new int[] {1});
-                TableLayout.aiug(cellBuilder, 48.25f);
+                cellBuilder.ApplyColumnStyle(DocumentStyles.GroupSeparatorColumns, new int[] {1});
+                TableLayout.SetWidthPercent(cellBuilder, 48.25f);
             }
         }
 
@@ -182,16 +182,16 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
         {
             string forceUnitSymbol = UnitsMetadata.ForcesForcePerAreaSymbol.Symbol;
 
-            cellBuilder.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Right);
+            cellBuilder.SetColumnsAlignment(ParagraphAlignment.Right);
 
-            cellBuilder.__n10afa212ce4e3ca3d9156737(
+            cellBuilder.AddCells(
                 Strings.StringElement,
                 Strings.StringLoadCase,
                 Strings.StringWx,
                 Strings.StringWy,
                 Strings.StringWz);
 
-            cellBuilder.__n10afa212ce4e3ca3d9156737(
+            cellBuilder.AddCells(
                 string.Empty,
                 string.Empty,
                 forceUnitSymbol,
@@ -212,7 +212,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
                 if (IsInPlateRange(cellBuilder, meshElement.Id))
                 {
                     string id = meshElement.Id.ToString();
-                    cellBuilder.__n21210903cba0f9c5fa23c515(id);
+                    cellBuilder.AddCell(id);
 
                     foreach (UniformAreaLoadAssignment areaLoadAssignment in meshElement.ModelShape.Assignments
                         .UniformAreaLoadAssignments)
@@ -233,9 +233,9 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
 
             // Pads the element column on every load after the first, so the three components stay
             // aligned with the header.
-            CellFormatting.aiuj(cellBuilder, !isFirstLoadRow, string.Empty);
+            CellFormatting.AddCellIf(cellBuilder, !isFirstLoadRow, string.Empty);
 
-            cellBuilder.__n10afa212ce4e3ca3d9156737(loadCase, wx, wy, wz);
+            cellBuilder.AddCells(loadCase, wx, wy, wz);
 
             isFirstLoadRow = false;
         }

@@ -36,13 +36,13 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
 
             // Six columns: element, load case, three load components and eccentricity. They are
             // sized from relative widths, so only their proportions matter.
-            using (TableWriter cellBuilder = tableBuilder.__n78d6a4bdf62a3d512695e640(2, columnWidths.abiq()))
+            using (TableWriter cellBuilder = tableBuilder.StartTable(2, columnWidths.ToArray()))
             {
                 // write headers
                 WriteHeaders(cellBuilder);
                 // iterate stiffeners and print defined uniform loads
                 WriteLoads(cellBuilder);
-                TableLayout.aiug(cellBuilder, 70f);
+                TableLayout.SetWidthPercent(cellBuilder, 70f);
             }
         }
 
@@ -51,9 +51,9 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
             string forceUnitSymbol = UnitsMetadata.ForcesForcePerLengthSymbol.Symbol;
             string sectionUnitSymbol = UnitsMetadata.DimensionSectionSymbol.Symbol;
 
-            cellBuilder.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Right);
+            cellBuilder.SetColumnsAlignment(ParagraphAlignment.Right);
 
-            cellBuilder.__n10afa212ce4e3ca3d9156737(Strings.StringElement,
+            cellBuilder.AddCells(Strings.StringElement,
                 Strings.StringLoadCase,
                 Strings.StringWx,
                 Strings.StringWy,
@@ -62,7 +62,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
 
             // Second header row holding only the units. The element and load case columns have no
             // unit, so they get empty strings to keep the symbols under their headers.
-            cellBuilder.__n10afa212ce4e3ca3d9156737(string.Empty,
+            cellBuilder.AddCells(string.Empty,
                 string.Empty,
                 forceUnitSymbol,
                 forceUnitSymbol,
@@ -86,7 +86,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
                 if (IsInStiffenerRange(cellBuilder, stiffenerElement.Id))
                 {
                     string id = stiffenerElement.Id.ToString();
-                    cellBuilder.__n21210903cba0f9c5fa23c515(id);
+                    cellBuilder.AddCell(id);
 
                     // Loads are written in the order of the assignment collection.
                     foreach (IUniformLineLoadAssignment uniformLineLoad in stiffenerElement
@@ -117,10 +117,10 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
             // shift one column left.
             if (!isFirstLoadRow)
             {
-                cellBuilder.__n21210903cba0f9c5fa23c515(string.Empty);
+                cellBuilder.AddCell(string.Empty);
             }
 
-            cellBuilder.__n10afa212ce4e3ca3d9156737(loadCase, wx, wy, wz, eccentricity);
+            cellBuilder.AddCells(loadCase, wx, wy, wz, eccentricity);
 
             // Cleared only after the row is written, so the padding check above sees the state
             // from before this row.
