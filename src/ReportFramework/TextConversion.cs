@@ -50,8 +50,6 @@ namespace Pagination
             return GetResult();
         }
 
-        protected string abit(string text) => Strip(text);
-
         private void Flush(string tag, StringBuilder run, IDictionary<string, string> entities)
         {
             if (run.Length == 0)
@@ -70,31 +68,21 @@ namespace Pagination
         /// <summary>True inside a superscript (unit power) tag.</summary>
         protected static bool IsUnitTag(string tag) => tag == "sup";
 
-        protected static bool abiu(string tag) => IsUnitTag(tag);
-
-        protected static bool abiw(string tag) => tag == "sub";
+        protected static bool IsSubscriptTag(string tag) => tag == "sub";
 
         /// <summary>True for an empty run, which needs no power mark.</summary>
         protected static bool IsTagNumber(string text) => string.IsNullOrEmpty(text);
 
-        protected static bool abiv(string text) => IsTagNumber(text);
-
-        // The derived converters override one of these names; each forwards to the next.
-        protected virtual void AppendToken(string currentTag, string text) => __ne139d731a676c735ee693b17(currentTag, text);
-
-        protected virtual void __ne139d731a676c735ee693b17(string currentTag, string text) => AddAlignedText(currentTag, text);
+        // The derived converters override one of these two; the first forwards to the second.
+        protected virtual void AppendToken(string currentTag, string text) => AddAlignedText(currentTag, text);
 
         protected virtual void AddAlignedText(string currentTag, string text)
         {
         }
 
-        protected virtual IDictionary<string, string> GetEntityMap() => __n369188036b45e51103aae294();
+        protected virtual IDictionary<string, string> GetEntityMap() => null;
 
-        protected virtual IDictionary<string, string> __n369188036b45e51103aae294() => null;
-
-        protected virtual string GetResult() => __n0b65f17754093e5b32fc54c3();
-
-        protected virtual string __n0b65f17754093e5b32fc54c3() => null;
+        protected virtual string GetResult() => null;
 
         protected virtual string GetDefaultFont() => null;
     }

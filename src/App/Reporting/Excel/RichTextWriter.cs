@@ -37,10 +37,10 @@ namespace App.Reporting.Excel
             return;
         }
 
-        /// <inheritdoc cref="TextConverterBase.abit"/>
+        /// <inheritdoc cref="TextConverterBase.Strip"/>
         public void Append(string text)
         {
-            abit(text);
+            Strip(text);
             return;
         }
 
@@ -52,14 +52,14 @@ namespace App.Reporting.Excel
             // passing both checks is written as superscript. A tag passing neither leaves a plain
             // run.
             IXLRichString richString = richText.AddText(text);
-            if (abiu(tag))
+            if (IsUnitTag(tag))
             {
                 // Use this since richText.SetVerticalAlignment(XLFontVerticalTextAlignmentValues.Superscript) doesn't get picked up by MS Office 'Find'
                 richString.SetVerticalAlignment(XLFontVerticalTextAlignmentValues.Superscript);
                 return;
             }
 
-            if (abiw(tag))
+            if (IsSubscriptTag(tag))
             {
                 // Use this since richText.SetVerticalAlignment(XLFontVerticalTextAlignmentValues.Subscript) doesn't get picked up by MS Office 'Find'
                 richString.SetVerticalAlignment(XLFontVerticalTextAlignmentValues.Subscript);

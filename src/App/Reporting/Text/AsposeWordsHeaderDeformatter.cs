@@ -56,7 +56,7 @@ namespace App.Reporting.Text {
 			if (string.IsNullOrWhiteSpace(text)) {
 				return text;
 			}
-			string result = abit(text);
+			string result = Strip(text);
 			// Each replacement works on the result of the one before, so a later key can match
 			// text that an earlier one produced.
 			foreach (var replacement in GetReplacements()) {
@@ -66,19 +66,19 @@ namespace App.Reporting.Text {
 			return result;
 		}
 
-		protected override void __ne139d731a676c735ee693b17(string previous, string current) {
-			// Puts "^" in front of the current text when the abiu and abiv tests hold.
-			if (abiu(previous) && !abiv(current)) {
+		protected override void AppendToken(string previous, string current) {
+			// Puts "^" in front of the current text when IsUnitTag holds and IsTagNumber does not.
+			if (IsUnitTag(previous) && !IsTagNumber(current)) {
 				output.Append("^");
 			}
 			output.Append(current);
 		}
 
-		protected override IDictionary<string, string> __n369188036b45e51103aae294() {
+		protected override IDictionary<string, string> GetEntityMap() {
 			return symbolReplacements;
 		}
 
-		protected override string __n0b65f17754093e5b32fc54c3() {
+		protected override string GetResult() {
 			return output.ToString();
 		}
 
