@@ -16,9 +16,7 @@ namespace Formatting
 
         void CheckStringAndWriteFormattedTextInDocumentBuilder(string text, StyleIdentifier style, ParagraphAlignment? alignment, string bookmarkName, bool? bold);
 
-        void __n67647829b297c868589bd1b7(string text, StyleIdentifier style, ParagraphAlignment? alignment, string bookmarkName, bool? bold);
-
-        void __n5c714b3ec3f045d39f13697f(string text, StyleIdentifier style, ParagraphAlignment alignment);
+        void WriteAligned(string text, StyleIdentifier style, ParagraphAlignment alignment);
 
         /// <summary>Writes note lines before (after = false) or after a table.</summary>
         void WriteNotes(IEnumerable<string> items, bool after, string bookmarkName);
@@ -82,12 +80,12 @@ namespace ReportFramework
         {
         }
 
-        protected void aiuy(IEnumerable<string> items, bool after, string bookmarkName)
+        protected void WriteNotes(IEnumerable<string> items, bool after, string bookmarkName)
         {
             Renderer.WriteNotes(items, after, bookmarkName);
         }
 
-        protected void aivb(GridRowData table, string bookmarkName)
+        protected void WriteTable(GridRowData table, string bookmarkName)
         {
             Renderer.WriteTable(table, bookmarkName);
         }

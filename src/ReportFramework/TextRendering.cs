@@ -375,12 +375,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text
             Paginator.WriteText(Align(plain, alignment ?? ParagraphAlignment.Left, Paginator.LineWidth), false);
         }
 
-        public void __n67647829b297c868589bd1b7(string text, StyleIdentifier style, ParagraphAlignment? alignment, string bookmarkName, bool? bold)
-        {
-            CheckStringAndWriteFormattedTextInDocumentBuilder(text, style, alignment, bookmarkName, bold);
-        }
-
-        public void __n5c714b3ec3f045d39f13697f(string text, StyleIdentifier style, ParagraphAlignment alignment)
+        public void WriteAligned(string text, StyleIdentifier style, ParagraphAlignment alignment)
         {
             CheckStringAndWriteFormattedTextInDocumentBuilder(text, style, alignment, null, null);
         }

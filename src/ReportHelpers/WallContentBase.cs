@@ -45,7 +45,7 @@ namespace ReportHelpers
 
         public void AddItemsWithOption(System.Collections.Generic.IEnumerable<string> items, bool flag, MeldaZa.CoreAssets.GUI.Reporter.Core.Data.Option option)
         {
-            aiuy(items, flag, Options.GetBookmarkName(option));
+            WriteNotes(items, flag, Options.GetBookmarkName(option));
         }
 
         /// <summary>
@@ -62,19 +62,19 @@ namespace ReportHelpers
 
         public void AddWithOption(ReportFramework.GridRowData row, MeldaZa.CoreAssets.GUI.Reporter.Core.Data.Option option)
         {
-            aivb(row, Options.GetBookmarkName(option));
+            WriteTable(row, Options.GetBookmarkName(option));
         }
 
         protected void WriteRenderMarkers()
         {
             // Writes an empty body text paragraph first, so it appears in every renderer.
-            Renderer.__n67647829b297c868589bd1b7(string.Empty, Aspose.Words.StyleIdentifier.BodyText, null, null, null);
+            Renderer.CheckStringAndWriteFormattedTextInDocumentBuilder(string.Empty, Aspose.Words.StyleIdentifier.BodyText, null, null, null);
 
             // The marker is written only for the text renderer and only when test tags are on;
             // other outputs stay unchanged.
             if (Context.Renderer is MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text.TextContentRenderer && Context.RenderXmlTestTags)
             {
-                Context.Renderer.__n5c714b3ec3f045d39f13697f('\u001E'.ToString(), Aspose.Words.StyleIdentifier.BodyText, Aspose.Words.ParagraphAlignment.Left);
+                Context.Renderer.WriteAligned('\u001E'.ToString(), Aspose.Words.StyleIdentifier.BodyText, Aspose.Words.ParagraphAlignment.Left);
             }
         }
     }

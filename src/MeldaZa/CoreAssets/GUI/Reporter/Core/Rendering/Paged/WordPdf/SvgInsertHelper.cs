@@ -382,7 +382,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
         {
           // Only the final line goes through the writer that keeps text out of the table of
           // contents; earlier lines use the general formatted writer.
-          _renderer.__n5c714b3ec3f045d39f13697f(lines[i], StyleIdentifier.BodyText, alignment);
+          _renderer.WriteAligned(lines[i], StyleIdentifier.BodyText, alignment);
         }
       }
 
