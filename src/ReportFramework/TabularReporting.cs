@@ -132,12 +132,12 @@ namespace TextReportInternals
     {
         public ReportDefinitionBase Definition { get; private set; }
 
-        protected void abjt(ReportDefinitionBase definition)
+        protected void SetDefinition(ReportDefinitionBase definition)
         {
             Definition = definition ?? throw new ArgumentNullException(nameof(definition));
         }
 
-        protected void abjs()
+        protected void ThrowIfNoDefinition()
         {
             if (Definition == null)
             {
@@ -146,28 +146,28 @@ namespace TextReportInternals
         }
 
         /// <summary>Collects the sections and writes each one.</summary>
-        protected void __n19fc281fed9012b2624eb2a1()
+        protected void WriteSections()
         {
-            abjs();
+            ThrowIfNoDefinition();
             Definition.Build();
             foreach (GridRenderArgs section in Definition.Sections)
             {
-                __na11b49eb910f815f569f4945(section);
+                WriteSection(section);
             }
             BuildSections();
         }
 
-        protected abstract void __na11b49eb910f815f569f4945(GridRenderArgs section);
+        protected abstract void WriteSection(GridRenderArgs section);
 
-        protected abstract void __n9fe24b375f4d4abb5d80def9(string name, GridRowData table);
+        protected abstract void WriteTable(string name, GridRowData table);
 
         /// <summary>Writes what follows the sections, such as a contents sheet.</summary>
-        protected virtual void __n5d50259e99b6817d12334f82()
+        protected virtual void WriteAfterSections()
         {
         }
 
         /// <summary>Column widths in pixels for a table, or null for the default widths.</summary>
-        protected virtual int[] __ndae66c146b3547226e4f0c24(GridRowData row)
+        protected virtual int[] GetColumnWidths(GridRowData row)
         {
             return null;
         }
@@ -196,18 +196,18 @@ namespace TextReportInternals
             this.writer = writer ?? throw new ArgumentNullException(nameof(writer));
         }
 
-        public void __n528ed9e72a6604d28539babf(string text) => writer.Write(text ?? string.Empty);
+        public void Write(string text) => writer.Write(text ?? string.Empty);
 
-        public void __nc8610ba66ee96f1195ac9e50() => writer.Write(Environment.NewLine);
+        public void WriteLine() => writer.Write(Environment.NewLine);
 
-        public void __nc8610ba66ee96f1195ac9e50(string line)
+        public void WriteLine(string line)
         {
-            __n528ed9e72a6604d28539babf(line);
-            __nc8610ba66ee96f1195ac9e50();
+            Write(line);
+            WriteLine();
         }
 
         /// <summary>Copies what was written to the stream.</summary>
-        public void __n323483dbc69f26ba1c31e37b(Stream sink) => writer.WriteTo(sink);
+        public void WriteTo(Stream sink) => writer.WriteTo(sink);
     }
 
     /// <summary>What a CSV export writes through: the text converter and the output.</summary>
@@ -224,7 +224,7 @@ namespace TextReportInternals
         public ExportSink Sink { get; }
 
         /// <summary>Quotes a CSV field that holds a separator, a quote or a line break.</summary>
-        public string airl(string text)
+        public string QuoteCsvField(string text)
         {
             text = text ?? string.Empty;
             if (text.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0)
@@ -256,13 +256,13 @@ namespace App.Reporting.Text
                 var fields = new List<string>();
                 foreach (ReportTableCell cell in row.Cells)
                 {
-                    fields.Add(context.airl((cell.Value ?? string.Empty).Trim()));
+                    fields.Add(context.QuoteCsvField((cell.Value ?? string.Empty).Trim()));
                     for (int i = 1; i < cell.Merge; i++)
                     {
                         fields.Add(string.Empty);
                     }
                 }
-                context.Sink.__nc8610ba66ee96f1195ac9e50(string.Join(",", fields));
+                context.Sink.WriteLine(string.Join(",", fields));
             }
         }
     }

@@ -58,8 +58,8 @@ namespace App.Reporting.Excel {
 		}
 		public void EnsureBuilt() {
 			if (!isBuilt) {
-				__n19fc281fed9012b2624eb2a1();
-				__n5d50259e99b6817d12334f82();
+				WriteSections();
+				WriteAfterSections();
 				// The flag is set only after both steps finish. If either step throws, the next
 				// call runs both steps again.
 				isBuilt = true;
@@ -80,11 +80,11 @@ namespace App.Reporting.Excel {
 			}
 			workbook.SaveAs(sink);
 		}
-		protected override void __na11b49eb910f815f569f4945(GridRenderArgs section) {
+		protected override void WriteSection(GridRenderArgs section) {
 			if (section.IsNoteOnly) {
 				return;
 			}
-			__n9fe24b375f4d4abb5d80def9(section.Header.Number, section.Table);
+			WriteTable(section.Header.Number, section.Table);
 			// The call above appends a new sheet, so the last sheet is the one for this section.
 			IXLWorksheet sheet = workbook.Worksheets.Last();
 			// This shifts the table down one row so the header path can go in A1.
@@ -100,7 +100,7 @@ namespace App.Reporting.Excel {
 			// stays on top.
 			InsertNotes(section.Notes);
 		}
-		protected override void __n9fe24b375f4d4abb5d80def9(string name, GridRowData table) {
+		protected override void WriteTable(string name, GridRowData table) {
 			if (useNumberedSheetNames) {
 				workbook.AddWorksheet($"Sheet{nextSheetNumber++}");
 			} else {
@@ -108,10 +108,10 @@ namespace App.Reporting.Excel {
 				// sheet trims the same way, which lets its links find this sheet.
 				workbook.AddWorksheet(name.TrimEnd('.', ' '));
 			}
-			cellBuilder.PixelWidths = __ndae66c146b3547226e4f0c24(table);
+			cellBuilder.PixelWidths = GetColumnWidths(table);
 			table.Accept(cellBuilder);
 		}
-		protected override void __n5d50259e99b6817d12334f82() {
+		protected override void WriteAfterSections() {
 			// The contents sheet goes in at position 1, so it is the first tab.
 			IXLWorksheet contentsSheet = workbook.Worksheets.Add(Localization.StringContents, 1);
 			contentsSheet.SetTabActive();

@@ -37,10 +37,10 @@ namespace App.Reporting.Tabular
 			this.columnMapper = new ColumnWidthProvider(model, false);
 
 			WallTabularReportDefinition wallTabularReportDefinition = new WallTabularReportDefinition(options, model, true);
-			this.abjt(wallTabularReportDefinition);
+			this.SetDefinition(wallTabularReportDefinition);
 		}
 		#region Methods
-		protected override int[] __ndae66c146b3547226e4f0c24(ReportFramework.GridRowData row)
+		protected override int[] GetColumnWidths(ReportFramework.GridRowData row)
 		{
 			// A null result means the row type has no fixed widths; handling that is left to the
 			// base.

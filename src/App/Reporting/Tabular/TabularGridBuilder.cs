@@ -37,7 +37,7 @@ namespace App.Reporting.Tabular
 			this.settings = settings;
 			// Runs with the checked definition before the column mapper is built, so anything it
 			// sets up precedes width lookups.
-			abjt(definition);
+			SetDefinition(definition);
 			// Widths always come from the PDF layout, whatever the output target.
 			columnMapper = new ColumnWidthProvider(definition.Model, reduceWidths: true);
 		}
@@ -49,7 +49,7 @@ namespace App.Reporting.Tabular
 			base.ResetTables();
 		}
 
-		protected override int[] __ndae66c146b3547226e4f0c24(GridRowData row)
+		protected override int[] GetColumnWidths(GridRowData row)
 		{
 			return columnMapper.GetColumnWidths(row);
 		}

@@ -39,7 +39,7 @@ namespace App.Reporting.Tabular
 			// The false flag here and true for the spreadsheet report mark the two outputs apart;
 			// what the flag controls is set in the report definition.
 			WallTabularReportDefinition reportDefinition = new WallTabularReportDefinition(options, model, false);
-			this.abjt(reportDefinition);
+			this.SetDefinition(reportDefinition);
 		}
 		#endregion Constructors
 

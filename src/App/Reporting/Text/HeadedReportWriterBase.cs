@@ -38,14 +38,14 @@ namespace App.Reporting.Text {
 			set => writeEmptyHeaders = value;
 		}
 		public void Write(Func<Stream> sink) {
-			// abjs runs before every build and every write.
-			abjs();
-			__n19fc281fed9012b2624eb2a1();
+			// ThrowIfNoDefinition runs before every build and every write.
+			ThrowIfNoDefinition();
+			WriteSections();
 			WriteToSink(sink);
 		}
 		public void Write(Stream sink) {
-			abjs();
-			__n19fc281fed9012b2624eb2a1();
+			ThrowIfNoDefinition();
+			WriteSections();
 			// A null stream still builds the report but writes nothing.
 			if (sink != null) {
 				WriteToSink(sink);
@@ -53,37 +53,37 @@ namespace App.Reporting.Text {
 		}
 
 		public void WriteToSink(Func<Stream> sink) {
-			abjs();
+			ThrowIfNoDefinition();
 			using(Stream stream = sink()) {
 				WriteToSink(stream);
 			}
 		}
 
 		public void WriteToSink(Stream sink) {
-			abjs();
-			Context.Sink.__n323483dbc69f26ba1c31e37b(sink);
+			ThrowIfNoDefinition();
+			Context.Sink.WriteTo(sink);
 		}
 
-		protected override void __na11b49eb910f815f569f4945(GridRenderArgs section) {
+		protected override void WriteSection(GridRenderArgs section) {
 			if (section.IsNoteOnly) {
 				WriteNotes(section.Notes);
 				return;
 			}
 			// The test checks Header, but the line written is HeaderPath.
 			if (!string.IsNullOrWhiteSpace(section.Header.Header) || WriteEmptyHeaders) {
-				Context.Sink.__nc8610ba66ee96f1195ac9e50(Bracket(section.Header.HeaderPath));
+				Context.Sink.WriteLine(Bracket(section.Header.HeaderPath));
 			}
 			WriteNotes(section.Notes);
-			__n9fe24b375f4d4abb5d80def9(section.Header.HeaderPath, section.Table);
+			WriteTable(section.Header.HeaderPath, section.Table);
 			// A blank line separates this section from the next.
-			Context.Sink.__nc8610ba66ee96f1195ac9e50();
+			Context.Sink.WriteLine();
 		}
-		protected override void __n9fe24b375f4d4abb5d80def9(string name, GridRowData table) {
+		protected override void WriteTable(string name, GridRowData table) {
 			table.Accept(spanCell);
 		}
 
 		private string Bracket(string text) {
-			return Context.airl($"[{text}]");
+			return Context.QuoteCsvField($"[{text}]");
 		}
 
 		private void WriteNotes(IEnumerable<string> notes) {
@@ -94,10 +94,10 @@ namespace App.Reporting.Text {
 					if (!string.Equals(note,
 						Environment.NewLine,
 						StringComparison.OrdinalIgnoreCase)) {
-						Context.Sink.__n528ed9e72a6604d28539babf(Bracket(Context.Deformatter.Format(note)));
+						Context.Sink.Write(Bracket(Context.Deformatter.Format(note)));
 					}
 					// Every note, including a skipped one, is followed by a line break.
-					Context.Sink.__nc8610ba66ee96f1195ac9e50();
+					Context.Sink.WriteLine();
 				}
 			}
 		}

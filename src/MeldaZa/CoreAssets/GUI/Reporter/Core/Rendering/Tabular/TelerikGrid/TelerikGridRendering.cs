@@ -166,7 +166,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Tabular.TelerikGrid
         public void PreGenerateReportTable()
         {
             ResetTables();
-            __n19fc281fed9012b2624eb2a1();
+            WriteSections();
         }
 
         protected virtual void ResetTables()
@@ -183,19 +183,19 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Tabular.TelerikGrid
             }
             var builder = new GridTableBuilder(GridRenderer?.Deformatter);
             args.Table.Accept(builder);
-            int[] pixelWidths = __ndae66c146b3547226e4f0c24(args.Table);
+            int[] pixelWidths = GetColumnWidths(args.Table);
             foreach (GridTableWriter writer in builder.Writers)
             {
                 tables.Add(new GridTable(args.Header?.HeaderPath, writer.HeaderRowCount, writer.TableRows.ToList(), pixelWidths));
             }
         }
 
-        protected override void __na11b49eb910f815f569f4945(GridRenderArgs section)
+        protected override void WriteSection(GridRenderArgs section)
         {
             RenderGrid(section);
         }
 
-        protected override void __n9fe24b375f4d4abb5d80def9(string name, GridRowData table)
+        protected override void WriteTable(string name, GridRowData table)
         {
             RenderGrid(new GridRenderArgs(new ReportHeading { HeaderPath = name }, table, null));
         }
