@@ -92,7 +92,7 @@ namespace Printing
             // Each query has its own try block, so one failure keeps the results of the others.
             try
             {
-                Status = PrinterPlaceholder.PrinterList.ajmn(PrinterName);
+                Status = PrinterPlaceholder.PrinterList.GetStatus(PrinterName);
             }
             catch
             {

@@ -41,8 +41,8 @@ namespace Printing
         public void RefreshPrinters()
         {
             InstalledPrinters.Clear();
-            InstalledPrinters.AddRange(PrinterPlaceholder.PrinterList.ajmo());
-            DefaultPrinterName = PrinterPlaceholder.PrinterList.ajmq();
+            InstalledPrinters.AddRange(PrinterPlaceholder.PrinterList.GetInstalledPrinterNames());
+            DefaultPrinterName = PrinterPlaceholder.PrinterList.GetDefaultPrinterName();
 
             var tasks = new Task[InstalledPrinters.Count];
 

@@ -52,12 +52,12 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Application
             ApplyDefaultPrinter(options);
 
             // Both option sets come from the same options object, and only AsposePaperSize changes
-            // between the two ajkc calls.
+            // between the two Clone calls.
             options.AsposePaperSize = Aspose.Words.PaperSize.Letter;
-            EnglishOptions = options.ajkc();
+            EnglishOptions = options.Clone();
 
             options.AsposePaperSize = Aspose.Words.PaperSize.A4;
-            MetricOptions = options.ajkc();
+            MetricOptions = options.Clone();
 
             isInitialized = true;
         }
@@ -81,17 +81,17 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Application
             try
             {
                 // Gets printers list 
-                var printers = PrinterPlaceholder.PrinterList.ajmo();
+                var printers = PrinterPlaceholder.PrinterList.GetInstalledPrinterNames();
                 if (printers.Count <= 0)
                 {
                     return;
                 }
 
-                var printerName = PrinterPlaceholder.PrinterList.ajmq();
+                var printerName = PrinterPlaceholder.PrinterList.GetDefaultPrinterName();
                 // A blank default name falls back to the first printer reported Ready; if none is
                 // ready, nothing is applied.
                 printerName = string.IsNullOrWhiteSpace(printerName)
-                    ? printers.FirstOrDefault(printer => (PrinterPlaceholder.PrinterList.ajmn(printer) == PrinterPlaceholder.PrinterListStatus.Ready))
+                    ? printers.FirstOrDefault(printer => (PrinterPlaceholder.PrinterList.GetStatus(printer) == PrinterPlaceholder.PrinterListStatus.Ready))
                     : printerName;
 
                 // Gets default printer and its settings

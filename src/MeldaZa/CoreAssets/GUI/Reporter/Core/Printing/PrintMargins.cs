@@ -63,7 +63,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Printing
         {
             PrintOptionsInitializer.EnsureInitialized();
             // A copy: the caller sets its own unit label and dialog service on it.
-            return (unitsSystem == ReporterUnitsSystem.SI ? PrintOptionsInitializer.MetricOptions : PrintOptionsInitializer.EnglishOptions).ajkc();
+            return (unitsSystem == ReporterUnitsSystem.SI ? PrintOptionsInitializer.MetricOptions : PrintOptionsInitializer.EnglishOptions).Clone();
         }
     }
 }

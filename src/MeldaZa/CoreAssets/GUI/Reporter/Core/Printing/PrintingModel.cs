@@ -75,7 +75,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Printing
         public MeldaZa.CoreAssets.GUI.Framework.Services.IDialogService DialogService { get; set; }
 
         /// <summary>A copy of these options.</summary>
-        public InitialPrintOptions ajkc() => (InitialPrintOptions)MemberwiseClone();
+        public InitialPrintOptions Clone() => (InitialPrintOptions)MemberwiseClone();
     }
 
     public enum PageMarginType
@@ -116,20 +116,20 @@ namespace PrinterPlaceholder
     public static class PrinterList
     {
         /// <summary>Names of the installed printers.</summary>
-        public static List<string> ajmo()
+        public static List<string> GetInstalledPrinterNames()
         {
             return PrinterSettings.InstalledPrinters.Cast<string>().ToList();
         }
 
         /// <summary>Name of the default printer, or null when there is none.</summary>
-        public static string ajmq()
+        public static string GetDefaultPrinterName()
         {
             var settings = new PrinterSettings();
             return settings.IsValid ? settings.PrinterName : null;
         }
 
         /// <summary>Ready when the printer can be used.</summary>
-        public static PrinterListStatus ajmn(string printerName)
+        public static PrinterListStatus GetStatus(string printerName)
         {
             var settings = new PrinterSettings { PrinterName = printerName };
             return settings.IsValid ? PrinterListStatus.Ready : PrinterListStatus.Unknown;
