@@ -29,6 +29,6 @@ internal sealed class ReportContentVisibilityTree : WallContentItems<ReportConte
     /// <summary>Adds the node of an option under the parent, or at the top.</summary>
     public ReportContentVisibilityOption AddContentItemInfo(Option option, string optionName, ReportContentVisibilityOption? parent, bool isHeader)
     {
-        return __naa8034f7b229753ee08db132(option, optionName, parent, isHeader);
+        return AddOption(option, optionName, parent, isHeader);
     }
 }

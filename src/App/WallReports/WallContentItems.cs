@@ -108,93 +108,93 @@ namespace App.WallReports
             // Each node is created from its option, its localized caption and its parent node;
             // default(T) marks a top-level section. Parents are always built before their
             // children, so the parent properties read here are already set.
-            coverContents = __naa8034f7b229753ee08db132(options.CoverContents, L.StringCoverAndContents, default(T), true);
-            cover = __naa8034f7b229753ee08db132(options.Cover, L.StringCover, CoverContents);
-            contents = __naa8034f7b229753ee08db132(options.Contents, L.StringContents, CoverContents);
-            project = __naa8034f7b229753ee08db132(options.Project, L.StringProject, default(T), true);
-            projectGeneralInformation = __naa8034f7b229753ee08db132(options.ProjectGeneralInformation, L.StringGeneral_Information, Project);
-            projectSolverOptions = __naa8034f7b229753ee08db132(options.ProjectSolverOptions, L.StringSolverOptions, Project);
-            definitions = __naa8034f7b229753ee08db132(options.Definitions, L.StringDefinitions, default(T), true);
+            coverContents = AddOption(options.CoverContents, L.StringCoverAndContents, default(T), true);
+            cover = AddOption(options.Cover, L.StringCover, CoverContents);
+            contents = AddOption(options.Contents, L.StringContents, CoverContents);
+            project = AddOption(options.Project, L.StringProject, default(T), true);
+            projectGeneralInformation = AddOption(options.ProjectGeneralInformation, L.StringGeneral_Information, Project);
+            projectSolverOptions = AddOption(options.ProjectSolverOptions, L.StringSolverOptions, Project);
+            definitions = AddOption(options.Definitions, L.StringDefinitions, default(T), true);
             // Nodes that have children pass true as the last argument; leaf nodes leave it out.
-            definitionsGrid = __naa8034f7b229753ee08db132(options.DefinitionsGrid, L.StringGridLines_CAMEL, Definitions, true);
-            definitionsGridVertical = __naa8034f7b229753ee08db132(options.DefinitionsGridVertical, L.StringXVertical, DefinitionsGrid);
-            definitionsGridHorizontal = __naa8034f7b229753ee08db132(options.DefinitionsGridHorizontal, L.StringYHorizontal, DefinitionsGrid);
-            definitionsObjects = __naa8034f7b229753ee08db132(options.DefinitionsObjects, L.StringObjects, Definitions, true);
-            definitionsObjectsPlates = __naa8034f7b229753ee08db132(options.DefinitionsObjectsPlates, L.StringPlates, DefinitionsObjects);
-            definitionsObjectsStiffenerProperties = __naa8034f7b229753ee08db132(options.DefinitionsObjectsStiffenerProperties, L.StringStiffenerHyphenProperties, DefinitionsObjects);
-            definitionsObjectsStiffenerGeometry = __naa8034f7b229753ee08db132(options.DefinitionsObjectsStiffenerGeometry, L.StringStiffenerHyphenGeometry, DefinitionsObjects);
-            definitionsProperties = __naa8034f7b229753ee08db132(options.DefinitionsProperties, L.StringProperties, Definitions, true);
-            definitionPropertiesConcrete = __naa8034f7b229753ee08db132(options.DefinitionPropertiesConcrete, L.StringConcrete, DefinitionsProperties);
-            definitionsPropertiesReinforcement = __naa8034f7b229753ee08db132(options.DefinitionsPropertiesReinforcement, L.StringReinforcement, DefinitionsProperties);
-            definitionsPropertiesPlateCrackingCoefficients = __naa8034f7b229753ee08db132(options.DefinitionsPropertiesPlateCrackingCoefficients, L.StringPlateCrackingCoefficients_CAMEL, DefinitionsProperties);
-            definitionsPropertiesPlateDesignCriteria = __naa8034f7b229753ee08db132(options.DefinitionsPropertiesPlateDesignCriteria, L.StringPlateDesignCriteria_CAMEL, DefinitionsProperties);
-            definitionsPropertiesStiffenerCrackingCoefficients = __naa8034f7b229753ee08db132(options.DefinitionsPropertiesStiffenerCrackingCoefficients, L.StringStiffenerCrackingCoefficients_CAMEL, DefinitionsProperties);
-            definitionsPropertiesStiffenerDesignCriteria = __naa8034f7b229753ee08db132(options.DefinitionsPropertiesStiffenerDesignCriteria, L.StringStiffenerDesignCriteria_CAMEL, DefinitionsProperties);
-            definitionsRestraints = __naa8034f7b229753ee08db132(options.DefinitionsRestraints, L.StringRestraints, Definitions, true);
-            definitionsRestraintsSupports = __naa8034f7b229753ee08db132(options.DefinitionsRestraintsSupports, L.StringSupports, DefinitionsRestraints);
-            definitionsRestraintsSprings = __naa8034f7b229753ee08db132(options.DefinitionsRestraintsSprings, L.StringSprings, DefinitionsRestraints);
-            definitionsLoads = __naa8034f7b229753ee08db132(options.DefinitionsLoads, L.StringLoadCaseCombo, Definitions, true);
-            definitionsLoadsCases = __naa8034f7b229753ee08db132(options.DefinitionsLoadsCases, L.StringLoadCases_CAMEL, DefinitionsLoads);
-            definitionsLoadsCombinations = __naa8034f7b229753ee08db132(options.DefinitionsLoadsCombinations, L.StringLoadCombinations_CAMEL, DefinitionsLoads);
-            assignments = __naa8034f7b229753ee08db132(options.Assignments, L.StringAssignments, default(T), true);
-            assignmentsNodes = __naa8034f7b229753ee08db132(options.AssignmentsNodes, L.StringNodes, Assignments);
-            assignmentsPlates = __naa8034f7b229753ee08db132(options.AssignmentsPlates, L.StringPlates, Assignments);
-            assignmentsStiffeners = __naa8034f7b229753ee08db132(options.AssignmentsStiffeners, L.StringStiffeners, Assignments);
-            assignmentsPointLoads = __naa8034f7b229753ee08db132(options.AssignmentsPointLoads, L.StringPointLoads_CAMEL, Assignments);
-            assignmentsUniformAreaLoads = __naa8034f7b229753ee08db132(options.AssignmentsUniformAreaLoads, L.StringUniformAreaLoads_CAMEL, Assignments);
-            assignmentsLinearAreaLoads = __naa8034f7b229753ee08db132(options.AssignmentsLinearAreaLoads, L.StringLinearAreaLoads_CAMEL, Assignments);
+            definitionsGrid = AddOption(options.DefinitionsGrid, L.StringGridLines_CAMEL, Definitions, true);
+            definitionsGridVertical = AddOption(options.DefinitionsGridVertical, L.StringXVertical, DefinitionsGrid);
+            definitionsGridHorizontal = AddOption(options.DefinitionsGridHorizontal, L.StringYHorizontal, DefinitionsGrid);
+            definitionsObjects = AddOption(options.DefinitionsObjects, L.StringObjects, Definitions, true);
+            definitionsObjectsPlates = AddOption(options.DefinitionsObjectsPlates, L.StringPlates, DefinitionsObjects);
+            definitionsObjectsStiffenerProperties = AddOption(options.DefinitionsObjectsStiffenerProperties, L.StringStiffenerHyphenProperties, DefinitionsObjects);
+            definitionsObjectsStiffenerGeometry = AddOption(options.DefinitionsObjectsStiffenerGeometry, L.StringStiffenerHyphenGeometry, DefinitionsObjects);
+            definitionsProperties = AddOption(options.DefinitionsProperties, L.StringProperties, Definitions, true);
+            definitionPropertiesConcrete = AddOption(options.DefinitionPropertiesConcrete, L.StringConcrete, DefinitionsProperties);
+            definitionsPropertiesReinforcement = AddOption(options.DefinitionsPropertiesReinforcement, L.StringReinforcement, DefinitionsProperties);
+            definitionsPropertiesPlateCrackingCoefficients = AddOption(options.DefinitionsPropertiesPlateCrackingCoefficients, L.StringPlateCrackingCoefficients_CAMEL, DefinitionsProperties);
+            definitionsPropertiesPlateDesignCriteria = AddOption(options.DefinitionsPropertiesPlateDesignCriteria, L.StringPlateDesignCriteria_CAMEL, DefinitionsProperties);
+            definitionsPropertiesStiffenerCrackingCoefficients = AddOption(options.DefinitionsPropertiesStiffenerCrackingCoefficients, L.StringStiffenerCrackingCoefficients_CAMEL, DefinitionsProperties);
+            definitionsPropertiesStiffenerDesignCriteria = AddOption(options.DefinitionsPropertiesStiffenerDesignCriteria, L.StringStiffenerDesignCriteria_CAMEL, DefinitionsProperties);
+            definitionsRestraints = AddOption(options.DefinitionsRestraints, L.StringRestraints, Definitions, true);
+            definitionsRestraintsSupports = AddOption(options.DefinitionsRestraintsSupports, L.StringSupports, DefinitionsRestraints);
+            definitionsRestraintsSprings = AddOption(options.DefinitionsRestraintsSprings, L.StringSprings, DefinitionsRestraints);
+            definitionsLoads = AddOption(options.DefinitionsLoads, L.StringLoadCaseCombo, Definitions, true);
+            definitionsLoadsCases = AddOption(options.DefinitionsLoadsCases, L.StringLoadCases_CAMEL, DefinitionsLoads);
+            definitionsLoadsCombinations = AddOption(options.DefinitionsLoadsCombinations, L.StringLoadCombinations_CAMEL, DefinitionsLoads);
+            assignments = AddOption(options.Assignments, L.StringAssignments, default(T), true);
+            assignmentsNodes = AddOption(options.AssignmentsNodes, L.StringNodes, Assignments);
+            assignmentsPlates = AddOption(options.AssignmentsPlates, L.StringPlates, Assignments);
+            assignmentsStiffeners = AddOption(options.AssignmentsStiffeners, L.StringStiffeners, Assignments);
+            assignmentsPointLoads = AddOption(options.AssignmentsPointLoads, L.StringPointLoads_CAMEL, Assignments);
+            assignmentsUniformAreaLoads = AddOption(options.AssignmentsUniformAreaLoads, L.StringUniformAreaLoads_CAMEL, Assignments);
+            assignmentsLinearAreaLoads = AddOption(options.AssignmentsLinearAreaLoads, L.StringLinearAreaLoads_CAMEL, Assignments);
             // The option and property names spell it "Unfiorm" while the field is spelled
             // correctly, so a search needs both spellings.
-            assignmentsUniformLineLoads = __naa8034f7b229753ee08db132(options.AssignmentsUnfiormLineLoads, L.StringUniformLineLoads_CAMEL, Assignments);
-            analyticalModel = __naa8034f7b229753ee08db132(options.AnalyticalModel, L.StringAnalyticalModel_CAMEL, default(T), true);
-            analyticalMesh = __naa8034f7b229753ee08db132(options.AnalyticalMesh, L.StringMesh, AnalyticalModel);
-            analyticalGeometry = __naa8034f7b229753ee08db132(options.AnalyticaGeometry, L.StringElementGeometry_CAMEL, AnalyticalModel, true);
-            analyticalGeometryPlateElements = __naa8034f7b229753ee08db132(options.AnalyticalGeometryPlateElements, L.StringPlateElements_CAMEL, AnalyticaGeometry);
-            analyticalGeometryStiffenerElements = __naa8034f7b229753ee08db132(options.AnalyticalGeometryStiffenerElements, L.StringStiffenerElements_CAMEL, AnalyticaGeometry);
-            analyticalProperties = __naa8034f7b229753ee08db132(options.AnalyticalProperties, L.StringElementProperties, AnalyticalModel, true);
-            analyticalPropertiesPlateElements = __naa8034f7b229753ee08db132(options.AnalyticalPropertiesPlateElements, L.StringPlateElements_CAMEL, AnalyticalProperties);
-            analyticalPropertiesStiffenerElements = __naa8034f7b229753ee08db132(options.AnalyticalPropertiesStiffenerElements, L.StringStiffenerElements_CAMEL, AnalyticalProperties);
-            analyticalLoaded = __naa8034f7b229753ee08db132(options.AnalyticalLoaded, L.StringLoadedElements, AnalyticalModel, true);
-            analyticalLoadedPlate = __naa8034f7b229753ee08db132(options.AnalyticalLoadedPlate, L.StringPlateElements_CAMEL, AnalyticalLoaded, true);
-            analyticalLoadedPlateUniformAreaLoads = __naa8034f7b229753ee08db132(options.AnalyticalLoadedPlateUniformAreaLoads, L.StringUniformAreaLoads_CAMEL, AnalyticalLoadedPlate);
-            analyticalLoadedPlateLinearAreaLoads = __naa8034f7b229753ee08db132(options.AnalyticalLoadedPlateLinearAreaLoads, L.StringLinearAreaLoads_CAMEL, AnalyticalLoadedPlate);
-            analyticalLoadedStiffener = __naa8034f7b229753ee08db132(options.AnalyticalLoadedStiff, L.StringStiffenerElements_CAMEL, AnalyticalLoaded, true);
-            analyticalLoadedStiffenerUniformLineLoads = __naa8034f7b229753ee08db132(options.AnalyticalLoadedStiffenerUnfiormLineLoads, L.StringUniformLineLoads_CAMEL, AnalyticalLoadedStiff);
-            results = __naa8034f7b229753ee08db132(options.Results, L.StringResults, default(T), true);
-            resultsSolverMessages = __naa8034f7b229753ee08db132(options.ResultsSolverMessages, L.StringSolverMessages, Results);
-            resultsEnvelope = __naa8034f7b229753ee08db132(options.ResultsEnvelope, L.StringEnvelope, Results, true);
+            assignmentsUniformLineLoads = AddOption(options.AssignmentsUnfiormLineLoads, L.StringUniformLineLoads_CAMEL, Assignments);
+            analyticalModel = AddOption(options.AnalyticalModel, L.StringAnalyticalModel_CAMEL, default(T), true);
+            analyticalMesh = AddOption(options.AnalyticalMesh, L.StringMesh, AnalyticalModel);
+            analyticalGeometry = AddOption(options.AnalyticaGeometry, L.StringElementGeometry_CAMEL, AnalyticalModel, true);
+            analyticalGeometryPlateElements = AddOption(options.AnalyticalGeometryPlateElements, L.StringPlateElements_CAMEL, AnalyticaGeometry);
+            analyticalGeometryStiffenerElements = AddOption(options.AnalyticalGeometryStiffenerElements, L.StringStiffenerElements_CAMEL, AnalyticaGeometry);
+            analyticalProperties = AddOption(options.AnalyticalProperties, L.StringElementProperties, AnalyticalModel, true);
+            analyticalPropertiesPlateElements = AddOption(options.AnalyticalPropertiesPlateElements, L.StringPlateElements_CAMEL, AnalyticalProperties);
+            analyticalPropertiesStiffenerElements = AddOption(options.AnalyticalPropertiesStiffenerElements, L.StringStiffenerElements_CAMEL, AnalyticalProperties);
+            analyticalLoaded = AddOption(options.AnalyticalLoaded, L.StringLoadedElements, AnalyticalModel, true);
+            analyticalLoadedPlate = AddOption(options.AnalyticalLoadedPlate, L.StringPlateElements_CAMEL, AnalyticalLoaded, true);
+            analyticalLoadedPlateUniformAreaLoads = AddOption(options.AnalyticalLoadedPlateUniformAreaLoads, L.StringUniformAreaLoads_CAMEL, AnalyticalLoadedPlate);
+            analyticalLoadedPlateLinearAreaLoads = AddOption(options.AnalyticalLoadedPlateLinearAreaLoads, L.StringLinearAreaLoads_CAMEL, AnalyticalLoadedPlate);
+            analyticalLoadedStiffener = AddOption(options.AnalyticalLoadedStiff, L.StringStiffenerElements_CAMEL, AnalyticalLoaded, true);
+            analyticalLoadedStiffenerUniformLineLoads = AddOption(options.AnalyticalLoadedStiffenerUnfiormLineLoads, L.StringUniformLineLoads_CAMEL, AnalyticalLoadedStiff);
+            results = AddOption(options.Results, L.StringResults, default(T), true);
+            resultsSolverMessages = AddOption(options.ResultsSolverMessages, L.StringSolverMessages, Results);
+            resultsEnvelope = AddOption(options.ResultsEnvelope, L.StringEnvelope, Results, true);
             // The envelope node for nodal displacements takes the service-displacements caption,
             // not the general nodal-displacements caption used under Service and Ultimate.
-            resultsEnvelopeNodalDisplacements = __naa8034f7b229753ee08db132(options.ResultsEnvelopeNodalDisplacements, L.StringServiceDisplacements, ResultsEnvelope);
-            resultsEnvelopePlateFlexureReinforcement = __naa8034f7b229753ee08db132(options.ResultsEnvelopePlateFlexureReinforcement, L.StringPlateFlexureReinforcement_CAMEL, ResultsEnvelope);
-            resultsEnvelopeWallShear = __naa8034f7b229753ee08db132(options.ResultsEnvelopeWallShear, L.StringWallConcreteShearStrength_CAMEL, ResultsEnvelope, true);
-            resultsEnvelopeWallInPlaneShear = __naa8034f7b229753ee08db132(options.ResultsEnvelopeWallInPlaneShear, L.StringInPlaneShear_CAMEl, ResultsEnvelopeWallShear);
-            resultsEnvelopeWallOutOfPlaneShear = __naa8034f7b229753ee08db132(options.ResultsEnvelopeWallOutOfPlaneShear, L.StringOutOfPlaneShear_CAMEL, ResultsEnvelopeWallShear);
-            resultsEnvelopeStiffenerFlexureReinforcement = __naa8034f7b229753ee08db132(options.ResultsEnvelopeStiffenerFlexureReinforcement, L.StringStiffenerFlexureReinforcement_CAMEL, ResultsEnvelope);
-            resultsEnvelopeStiffenerShearReinforcement = __naa8034f7b229753ee08db132(options.ResultsEnvelopeStiffenerShearReinforcement, L.StringStiffenerShearReinforcement_CAMEL, ResultsEnvelope);
-            resultsEnvelopeStiffenerTorsionReinforcement = __naa8034f7b229753ee08db132(options.ResultsEnvelopeStiffenerTorsionReinforcement, L.StringStiffenerTorsionReinforcement_CAMEL, ResultsEnvelope);
-            resultsEnvelopeStiffenerReinforcementSummary = __naa8034f7b229753ee08db132(options.ResultsEnvelopeStiffenerReinforcementSummary, L.StringStiffenerReinforcementSummary_CAMEL, ResultsEnvelope);
-            resultsService = __naa8034f7b229753ee08db132(options.ResultsService, L.StringService, Results, true);
+            resultsEnvelopeNodalDisplacements = AddOption(options.ResultsEnvelopeNodalDisplacements, L.StringServiceDisplacements, ResultsEnvelope);
+            resultsEnvelopePlateFlexureReinforcement = AddOption(options.ResultsEnvelopePlateFlexureReinforcement, L.StringPlateFlexureReinforcement_CAMEL, ResultsEnvelope);
+            resultsEnvelopeWallShear = AddOption(options.ResultsEnvelopeWallShear, L.StringWallConcreteShearStrength_CAMEL, ResultsEnvelope, true);
+            resultsEnvelopeWallInPlaneShear = AddOption(options.ResultsEnvelopeWallInPlaneShear, L.StringInPlaneShear_CAMEl, ResultsEnvelopeWallShear);
+            resultsEnvelopeWallOutOfPlaneShear = AddOption(options.ResultsEnvelopeWallOutOfPlaneShear, L.StringOutOfPlaneShear_CAMEL, ResultsEnvelopeWallShear);
+            resultsEnvelopeStiffenerFlexureReinforcement = AddOption(options.ResultsEnvelopeStiffenerFlexureReinforcement, L.StringStiffenerFlexureReinforcement_CAMEL, ResultsEnvelope);
+            resultsEnvelopeStiffenerShearReinforcement = AddOption(options.ResultsEnvelopeStiffenerShearReinforcement, L.StringStiffenerShearReinforcement_CAMEL, ResultsEnvelope);
+            resultsEnvelopeStiffenerTorsionReinforcement = AddOption(options.ResultsEnvelopeStiffenerTorsionReinforcement, L.StringStiffenerTorsionReinforcement_CAMEL, ResultsEnvelope);
+            resultsEnvelopeStiffenerReinforcementSummary = AddOption(options.ResultsEnvelopeStiffenerReinforcementSummary, L.StringStiffenerReinforcementSummary_CAMEL, ResultsEnvelope);
+            resultsService = AddOption(options.ResultsService, L.StringService, Results, true);
             // Unlike the envelope leaves, every service and ultimate result node is created as a
             // parent, because per-combination entries get attached under each one later.
-            resultsServiceNodalDisplacements = __naa8034f7b229753ee08db132(options.ResultsServiceNodalDisplacements, L.StringNodalDisplacements, ResultsService, true);
-            resultsServiceReactions = __naa8034f7b229753ee08db132(options.ResultsServiceReactions, L.StringReactions, ResultsService, true);
-            resultsServiceSumOfReactions = __naa8034f7b229753ee08db132(options.ResultsServiceSumOfReactions, L.StringSumOfReactions, ResultsService, true);
-            resultsServicePlateInternalForces = __naa8034f7b229753ee08db132(options.ResultsServicePlateInternalForces, L.StringPlateInternalForces_CAMEL, ResultsService, true);
-            resultsServiceStiffenerInternalForces = __naa8034f7b229753ee08db132(options.ResultsServiceStiffenerInternalForces, L.StringStiffenerInternalForces_CAMEL, ResultsService, true);
-            resultsUltimate = __naa8034f7b229753ee08db132(options.ResultsUltimate, L.StringUltimate, Results, true);
-            resultsUltimateNodalDisplacements = __naa8034f7b229753ee08db132(options.ResultsUltimateNodalDisplacements, L.StringNodalDisplacements, ResultsUltimate, true);
-            resultsUltimateReactions = __naa8034f7b229753ee08db132(options.ResultsUltimateReactions, L.StringReactions, ResultsUltimate, true);
-            resultsUltimateSumOfReactions = __naa8034f7b229753ee08db132(options.ResultsUltimateSumOfReactions, L.StringSumOfReactions, ResultsUltimate, true);
-            resultsUltimatePlateInternalForces = __naa8034f7b229753ee08db132(options.ResultsUltimatePlateInternalForces, L.StringPlateInternalForces_CAMEL, ResultsUltimate, true);
-            resultsUltimateStiffenerInternalForces = __naa8034f7b229753ee08db132(options.ResultsUltimateStiffenerInternalForces, L.StringStiffenerInternalForces_CAMEL, ResultsUltimate, true);
-            resultsUltimateWallCrossSectionalForces = __naa8034f7b229753ee08db132(options.ResultsUltimateWallCrossSectionalForces, L.StringWallCrossSectionalForces_CAMEL, ResultsUltimate, true);
+            resultsServiceNodalDisplacements = AddOption(options.ResultsServiceNodalDisplacements, L.StringNodalDisplacements, ResultsService, true);
+            resultsServiceReactions = AddOption(options.ResultsServiceReactions, L.StringReactions, ResultsService, true);
+            resultsServiceSumOfReactions = AddOption(options.ResultsServiceSumOfReactions, L.StringSumOfReactions, ResultsService, true);
+            resultsServicePlateInternalForces = AddOption(options.ResultsServicePlateInternalForces, L.StringPlateInternalForces_CAMEL, ResultsService, true);
+            resultsServiceStiffenerInternalForces = AddOption(options.ResultsServiceStiffenerInternalForces, L.StringStiffenerInternalForces_CAMEL, ResultsService, true);
+            resultsUltimate = AddOption(options.ResultsUltimate, L.StringUltimate, Results, true);
+            resultsUltimateNodalDisplacements = AddOption(options.ResultsUltimateNodalDisplacements, L.StringNodalDisplacements, ResultsUltimate, true);
+            resultsUltimateReactions = AddOption(options.ResultsUltimateReactions, L.StringReactions, ResultsUltimate, true);
+            resultsUltimateSumOfReactions = AddOption(options.ResultsUltimateSumOfReactions, L.StringSumOfReactions, ResultsUltimate, true);
+            resultsUltimatePlateInternalForces = AddOption(options.ResultsUltimatePlateInternalForces, L.StringPlateInternalForces_CAMEL, ResultsUltimate, true);
+            resultsUltimateStiffenerInternalForces = AddOption(options.ResultsUltimateStiffenerInternalForces, L.StringStiffenerInternalForces_CAMEL, ResultsUltimate, true);
+            resultsUltimateWallCrossSectionalForces = AddOption(options.ResultsUltimateWallCrossSectionalForces, L.StringWallCrossSectionalForces_CAMEL, ResultsUltimate, true);
             // The screenshots node is created only for the Model variant; for any other variant
             // the field stays default(T), so Screenshoots can return null and callers have to
             // check for it.
             if (variant == ReportVariant.Model)
             {
-                screenshots = __naa8034f7b229753ee08db132(options.Screenshoots, L.StringScreenshots, default(T), true);
+                screenshots = AddOption(options.Screenshoots, L.StringScreenshots, default(T), true);
             }
 
             // The service list gets five nodes in a fixed order, and RebuildDynamicItems pairs
@@ -395,8 +395,8 @@ namespace App.WallReports
             // come from different option sets.
             if (Type == ReportVariant.Model)
             {
-                ius(options.ResultsServiceNodalDisplacements.Children.Count, ServiceDynamicItems);
-                ius(Options.ResultsUltimateNodalDisplacements.Children.Count, UltimateDynamicItems);
+                EnableIfAnyCombination(options.ResultsServiceNodalDisplacements.Children.Count, ServiceDynamicItems);
+                EnableIfAnyCombination(Options.ResultsUltimateNodalDisplacements.Children.Count, UltimateDynamicItems);
             }
 
             return true;
@@ -423,10 +423,10 @@ namespace App.WallReports
         /// </summary>
         private bool DynamicItemsChanged(WallReportingModel model, WallDocumentContentOptions options)
         {
-            if (!ReportOptionsHelper.abgr(options.ServiceDynamicItems, ServiceDynamicItems.OfType<ReportContentVisibilityOption>().ToList(), index => GetLoadCombinationLabel(model, LoadCombinationKind.Service, index)))
+            if (!ReportOptionsHelper.NodesMatchOptions(options.ServiceDynamicItems, ServiceDynamicItems.OfType<ReportContentVisibilityOption>().ToList(), index => GetLoadCombinationLabel(model, LoadCombinationKind.Service, index)))
                 return true;
 
-            if (!ReportOptionsHelper.abgr(options.UltimateDynamicItems, UltimateDynamicItems.OfType<ReportContentVisibilityOption>().ToList(), index => GetLoadCombinationLabel(model, LoadCombinationKind.Ultimate, index)))
+            if (!ReportOptionsHelper.NodesMatchOptions(options.UltimateDynamicItems, UltimateDynamicItems.OfType<ReportContentVisibilityOption>().ToList(), index => GetLoadCombinationLabel(model, LoadCombinationKind.Ultimate, index)))
                 return true;
 
             return false;
@@ -457,7 +457,7 @@ namespace App.WallReports
 
                     // The new node is attached under p through the parent argument, so the return
                     // value is not kept.
-                    __naa8034f7b229753ee08db132(o.Children[q], quickWatch, p);
+                    AddOption(o.Children[q], quickWatch, p);
                 }
                 // If labelling throws partway through, this line is never reached and p stays
                 // cleared with notifications suspended.

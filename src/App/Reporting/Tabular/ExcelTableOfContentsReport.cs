@@ -51,7 +51,7 @@ namespace App.Reporting.Tabular
 		{
 			// Sections, and the contents bookmark set just before them, are built only when the
 			// contents option allows it; otherwise the report has no sections.
-			if (this.options.Contents.akos())
+			if (this.options.Contents.IsEnabled)
 			{
 				// Must be set before base.BuildSections so the contents bookmark is ready when
 				// sections are written.

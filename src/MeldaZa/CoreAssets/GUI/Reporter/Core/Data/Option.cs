@@ -50,8 +50,6 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Data
             return true;
         }
 
-        public bool akos() => IsEnabled;
-
         /// <summary>True when this option or any option below it is included.</summary>
         public bool AnyIncluded() => IsIncluded() || children.Any(c => c.AnyIncluded());
 

@@ -27,7 +27,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Utils
         public abstract T CreateOption(Option option, string optionName, T? parent = null, bool isHeader = false);
 
         /// <summary>Makes the node of an option and puts it under its parent, or at the top.</summary>
-        protected T __naa8034f7b229753ee08db132(Option option, string optionName, T? parent, bool isHeader = false)
+        protected T AddOption(Option option, string optionName, T? parent, bool isHeader = false)
         {
             T item = CreateOption(option, optionName, parent, isHeader);
             if (parent == null)
@@ -42,7 +42,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Utils
         }
 
         /// <summary>The per-combination nodes can be used only when there are combinations.</summary>
-        protected void ius(int combinationCount, IEnumerable<T> items)
+        protected void EnableIfAnyCombination(int combinationCount, IEnumerable<T> items)
         {
             foreach (T item in items)
             {
@@ -67,7 +67,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Utils
         /// True when the nodes still match the options: the same number of children under each,
         /// with the labels the label function gives.
         /// </summary>
-        public static bool abgr(IList<Option> options, IList<ReportContentVisibilityOption> items, Func<int, string> label)
+        public static bool NodesMatchOptions(IList<Option> options, IList<ReportContentVisibilityOption> items, Func<int, string> label)
         {
             if (options.Count != items.Count)
             {
