@@ -374,7 +374,7 @@ namespace App.WallReports
             // Pages" and 13 pages show as "~15 Pages". Math.Round uses banker's rounding, so a
             // quotient of exactly 2.5 (12.5 pages cannot occur, but a count of 25 divided by 10
             // would) is rounded to the even value.
-            double roundedPageCount = Math.Round(1.0 * (double)pageCount / 5.0) * 5.0;
+            double roundedPageCount = Math.Round(pageCount / 5.0) * 5.0;
             base.ApplicationContext.AdditionalBusyIndicatorMessage = string.Format("~{0} Pages", roundedPageCount);
         }
 

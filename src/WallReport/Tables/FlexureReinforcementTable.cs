@@ -70,11 +70,11 @@ namespace WallReport.Tables
                     continue;
                 int stiffenerId = envelope.StiffenerId;
                 string element = stiffenerId.ToString();
-                string area = areaFormatter.CreateDisplayValue((double)envelope.As);
-                string muy = momentFormatter.CreateDisplayValue((double)envelope.Muy);
-                string muz = momentFormatter.CreateDisplayValue((double)envelope.Muz);
-                string pu = forceFormatter.CreateDisplayValue((double)envelope.Pu);
-                string ratio = percentFormatter.CreateDisplayValue((double)envelope.RatioOfSteel);
+                string area = areaFormatter.CreateDisplayValue(envelope.As);
+                string muy = momentFormatter.CreateDisplayValue(envelope.Muy);
+                string muz = momentFormatter.CreateDisplayValue(envelope.Muz);
+                string pu = forceFormatter.CreateDisplayValue(envelope.Pu);
+                string ratio = percentFormatter.CreateDisplayValue(envelope.RatioOfSteel);
                 string combination = GetUltimateCombinationLabel(envelope.LoadConbinationIndex);
                 switch (envelope.DesignStatus)
                 {

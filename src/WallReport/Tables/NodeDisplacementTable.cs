@@ -76,17 +76,17 @@ namespace WallReport.Tables
                 if (false == IsInNodeRange(table, envelope.NodeId))
                     continue;
                 string node = envelope.NodeId.ToString();
-                string dxMax = formatter.CreateDisplayValue((double)envelope.Dx.MaxPositiveValue);
+                string dxMax = formatter.CreateDisplayValue(envelope.Dx.MaxPositiveValue);
                 string dxMaxCombination = GetServiceCombinationLabel(envelope.Dx.MaxPositiveLoadCombinationIndex);
-                string dxMin = formatter.CreateDisplayValue((double)envelope.Dx.MinNegativeValue);
+                string dxMin = formatter.CreateDisplayValue(envelope.Dx.MinNegativeValue);
                 string dxMinCombination = GetServiceCombinationLabel(envelope.Dx.MinNegativeLoadCombinationIndex);
-                string dyMax = formatter.CreateDisplayValue((double)envelope.Dy.MaxPositiveValue);
+                string dyMax = formatter.CreateDisplayValue(envelope.Dy.MaxPositiveValue);
                 string dyMaxCombination = GetServiceCombinationLabel(envelope.Dy.MaxPositiveLoadCombinationIndex);
-                string dyMin = formatter.CreateDisplayValue((double)envelope.Dy.MinNegativeValue);
+                string dyMin = formatter.CreateDisplayValue(envelope.Dy.MinNegativeValue);
                 string dyMinCombination = GetServiceCombinationLabel(envelope.Dy.MinNegativeLoadCombinationIndex);
-                string dzMax = formatter.CreateDisplayValue((double)envelope.Dz.MaxPositiveValue);
+                string dzMax = formatter.CreateDisplayValue(envelope.Dz.MaxPositiveValue);
                 string dzMaxCombination = GetServiceCombinationLabel(envelope.Dz.MaxPositiveLoadCombinationIndex);
-                string dzMin = formatter.CreateDisplayValue((double)envelope.Dz.MinNegativeValue);
+                string dzMin = formatter.CreateDisplayValue(envelope.Dz.MinNegativeValue);
                 string dzMinCombination = GetServiceCombinationLabel(envelope.Dz.MinNegativeLoadCombinationIndex);
                 string maxFlag = string.Empty;
                 string minFlag = string.Empty;

@@ -82,13 +82,13 @@ namespace WallReport.Tables
                 string element = stiffenerId.ToString();
                 // A near-zero As counts as a failure even when the status is a pass, so a zero
                 // area is never shown as a design value.
-                string flexureArea = MeldaZa.CoreAssets.Geometry.Helpers.PointsConverter.IsNear((double)summary.As, 0.0) || summary.DesignStatusFlexure != MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.DesignStatus.DESIGN_PASS ? MeldaZa.CoreAssets.Localizer.Strings.StringFailed_HYPHENS : areaFormatter.CreateDisplayValue((double)summary.As);
-                string torsionArea = areaFormatter.CreateDisplayValue((double)summary.Al);
-                string avsY = areaPerLengthFormatter.CreateDisplayValue((double)summary.Avs_y);
-                string avsZ = areaPerLengthFormatter.CreateDisplayValue((double)summary.Avs_z);
-                string ats = areaPerLengthFormatter.CreateDisplayValue((double)summary.Ats);
+                string flexureArea = MeldaZa.CoreAssets.Geometry.Helpers.PointsConverter.IsNear(summary.As, 0.0) || summary.DesignStatusFlexure != MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.DesignStatus.DESIGN_PASS ? MeldaZa.CoreAssets.Localizer.Strings.StringFailed_HYPHENS : areaFormatter.CreateDisplayValue(summary.As);
+                string torsionArea = areaFormatter.CreateDisplayValue(summary.Al);
+                string avsY = areaPerLengthFormatter.CreateDisplayValue(summary.Avs_y);
+                string avsZ = areaPerLengthFormatter.CreateDisplayValue(summary.Avs_z);
+                string ats = areaPerLengthFormatter.CreateDisplayValue(summary.Ats);
                 // A spacing of zero or below has no limit, so NR is shown instead of a number.
-                string maxSpacing = summary.MaxSpacing > 0f ? dimensionFormatter.CreateDisplayValue((double)summary.MaxSpacing) : MeldaZa.CoreAssets.Localizer.Strings.StringNR;
+                string maxSpacing = summary.MaxSpacing > 0f ? dimensionFormatter.CreateDisplayValue(summary.MaxSpacing) : MeldaZa.CoreAssets.Localizer.Strings.StringNR;
                 // Only the shear status decides the row layout; the flexure status affects just
                 // the As cell above.
                 switch (summary.DesignStatusShear)

@@ -70,18 +70,18 @@ namespace WallReport.Tables
                     continue;
                 int stiffenerId = envelope.StiffenerId;
                 string element = stiffenerId.ToString();
-                string avsY = areaPerLengthFormatter.CreateDisplayValue((double)envelope.Avs_y);
-                string avsZ = areaPerLengthFormatter.CreateDisplayValue((double)envelope.Avs_z);
+                string avsY = areaPerLengthFormatter.CreateDisplayValue(envelope.Avs_y);
+                string avsZ = areaPerLengthFormatter.CreateDisplayValue(envelope.Avs_z);
                 // A spacing of zero or below is shown as NR; the Y and Z limits are tested on
                 // their own.
-                string maxSpacingY = envelope.MaxSpacing_y > 0f ? dimensionFormatter.CreateDisplayValue((double)envelope.MaxSpacing_y) : MeldaZa.CoreAssets.Localizer.Strings.StringNR;
-                string maxSpacingZ = envelope.MaxSpacing_z > 0f ? dimensionFormatter.CreateDisplayValue((double)envelope.MaxSpacing_z) : MeldaZa.CoreAssets.Localizer.Strings.StringNR;
-                string puZ = forceFormatter.CreateDisplayValue((double)envelope.Pu_z);
-                string puY = forceFormatter.CreateDisplayValue((double)envelope.Pu_y);
-                string vuZ = forceFormatter.CreateDisplayValue((double)envelope.Vu_z);
-                string vuY = forceFormatter.CreateDisplayValue((double)envelope.Vu_y);
-                string tuZ = momentFormatter.CreateDisplayValue((double)envelope.Tu_z);
-                string tuY = momentFormatter.CreateDisplayValue((double)envelope.Tu_y);
+                string maxSpacingY = envelope.MaxSpacing_y > 0f ? dimensionFormatter.CreateDisplayValue(envelope.MaxSpacing_y) : MeldaZa.CoreAssets.Localizer.Strings.StringNR;
+                string maxSpacingZ = envelope.MaxSpacing_z > 0f ? dimensionFormatter.CreateDisplayValue(envelope.MaxSpacing_z) : MeldaZa.CoreAssets.Localizer.Strings.StringNR;
+                string puZ = forceFormatter.CreateDisplayValue(envelope.Pu_z);
+                string puY = forceFormatter.CreateDisplayValue(envelope.Pu_y);
+                string vuZ = forceFormatter.CreateDisplayValue(envelope.Vu_z);
+                string vuY = forceFormatter.CreateDisplayValue(envelope.Vu_y);
+                string tuZ = momentFormatter.CreateDisplayValue(envelope.Tu_z);
+                string tuY = momentFormatter.CreateDisplayValue(envelope.Tu_y);
                 // Both labels are built before the switch because the layouts below use one of
                 // them, or both.
                 string combinationY = GetUltimateCombinationLabel(envelope.LoadConbinationIndex_y);

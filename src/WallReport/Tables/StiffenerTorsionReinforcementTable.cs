@@ -89,13 +89,13 @@ namespace WallReport.Tables
                     // A case-local variable in C# shares the scope of the whole switch, so no
                     // other case may declare these names.
                     case MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.DesignStatus.DESIGN_PASS:
-                        string ats = areaPerLengthFormatter.CreateDisplayValue((double)envelope.Ats);
-                        string torsionArea = areaFormatter.CreateDisplayValue((double)envelope.Al);
-                        string maxSpacing = envelope.MaxSpacing > 0f ? dimensionFormatter.CreateDisplayValue((double)envelope.MaxSpacing) : MeldaZa.CoreAssets.Localizer.Strings.StringNR;
+                        string ats = areaPerLengthFormatter.CreateDisplayValue(envelope.Ats);
+                        string torsionArea = areaFormatter.CreateDisplayValue(envelope.Al);
+                        string maxSpacing = envelope.MaxSpacing > 0f ? dimensionFormatter.CreateDisplayValue(envelope.MaxSpacing) : MeldaZa.CoreAssets.Localizer.Strings.StringNR;
                         string combination = GetUltimateCombinationLabel(envelope.LoadCombinationIndex);
-                        string pu = forceFormatter.CreateDisplayValue((double)envelope.Pu);
-                        string tu = momentFormatter.CreateDisplayValue((double)envelope.Tu);
-                        string vu = forceFormatter.CreateDisplayValue((double)envelope.Vu);
+                        string pu = forceFormatter.CreateDisplayValue(envelope.Pu);
+                        string tu = momentFormatter.CreateDisplayValue(envelope.Tu);
+                        string vu = forceFormatter.CreateDisplayValue(envelope.Vu);
                         // Any direction other than Y or Z leaves the last cell as a single space.
                         string direction = envelope.ShearDirection == MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.ShearDirection.DIR_Y ? "(y)" : (envelope.ShearDirection == MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.ShearDirection.DIR_Z ? "(z)" : " ");
                         table.WriteRow(element, ats, torsionArea, maxSpacing, combination, pu, tu, vu, direction);

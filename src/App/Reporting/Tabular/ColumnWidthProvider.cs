@@ -284,9 +284,9 @@ namespace App.Reporting.Tabular
 		{
 			if (reduceWidths)
 			{
-				return (int)((double)width / 1.2);
+				return (int)(width / 1.2);
 			}
-			return (int)((double)width * 1.1);
+			return (int)(width * 1.1);
 		}
 		#endregion Methods
 	}
