@@ -41,8 +41,8 @@ namespace Printing
         public void RefreshPrinters()
         {
             InstalledPrinters.Clear();
-            InstalledPrinters.AddRange(PrinterPlaceholder.cum.ajmo());
-            DefaultPrinterName = PrinterPlaceholder.cum.ajmq();
+            InstalledPrinters.AddRange(PrinterPlaceholder.PrinterList.GetInstalledPrinterNames());
+            DefaultPrinterName = PrinterPlaceholder.PrinterList.GetDefaultPrinterName();
 
             var tasks = new Task[InstalledPrinters.Count];
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Aspose.Words;
-using cz;
+using ReportFramework;
 
 namespace Formatting
 {
@@ -16,9 +16,7 @@ namespace Formatting
 
         void CheckStringAndWriteFormattedTextInDocumentBuilder(string text, StyleIdentifier style, ParagraphAlignment? alignment, string bookmarkName, bool? bold);
 
-        void __n67647829b297c868589bd1b7(string text, StyleIdentifier style, ParagraphAlignment? alignment, string bookmarkName, bool? bold);
-
-        void __n5c714b3ec3f045d39f13697f(string text, StyleIdentifier style, ParagraphAlignment alignment);
+        void WriteAligned(string text, StyleIdentifier style, ParagraphAlignment alignment);
 
         /// <summary>Writes note lines before (after = false) or after a table.</summary>
         void WriteNotes(IEnumerable<string> items, bool after, string bookmarkName);
@@ -36,14 +34,14 @@ namespace Formatting
     }
 }
 
-namespace lw
+namespace ReportFramework
 {
     /// <summary>
     /// What the sections of one report run share: the renderer they write through.
     /// </summary>
-    public abstract class cso
+    public abstract class ReportContextBase
     {
-        protected cso(Formatting.IReportWriter renderer, bool renderXmlTestTags)
+        protected ReportContextBase(Formatting.IReportWriter renderer, bool renderXmlTestTags)
         {
             Renderer = renderer ?? throw new ArgumentNullException(nameof(renderer));
             RenderXmlTestTags = renderXmlTestTags;
@@ -57,11 +55,11 @@ namespace lw
     /// <summary>
     /// One part of a paged report.
     /// </summary>
-    public abstract class csl
+    public abstract class ReportPage
     {
-        private readonly cso context;
+        private readonly ReportContextBase context;
 
-        protected csl(cso context)
+        protected ReportPage(ReportContextBase context)
         {
             this.context = context ?? throw new ArgumentNullException(nameof(context));
         }
@@ -82,12 +80,12 @@ namespace lw
         {
         }
 
-        protected void aiuy(IEnumerable<string> items, bool after, string bookmarkName)
+        protected void WriteNotes(IEnumerable<string> items, bool after, string bookmarkName)
         {
             Renderer.WriteNotes(items, after, bookmarkName);
         }
 
-        protected void aivb(GridRowData table, string bookmarkName)
+        protected void WriteTable(GridRowData table, string bookmarkName)
         {
             Renderer.WriteTable(table, bookmarkName);
         }
@@ -98,11 +96,11 @@ namespace lw
     /// </summary>
     public abstract class ReportDefinitionBase
     {
-        private readonly List<csl> pages = new List<csl>();
+        private readonly List<ReportPage> pages = new List<ReportPage>();
 
-        public IReadOnlyList<csl> Pages => pages;
+        public IReadOnlyList<ReportPage> Pages => pages;
 
-        protected void AddPage(csl page)
+        protected void AddPage(ReportPage page)
         {
             pages.Add(page ?? throw new ArgumentNullException(nameof(page)));
         }

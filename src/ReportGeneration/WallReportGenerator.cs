@@ -6,9 +6,8 @@ using CoreUtilities;
 using Helpers;
 using TextReportInternals;
 using WallReportRendering;
-using jc;
-using MeldaZa.CoreAssets.GUI.Reporter.Core.Application;
-using MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf;
+using ReportFramework;
+using ReportFramework.WordPdf;
 
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;

@@ -10,7 +10,7 @@ using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.CoreAssets.Units;
 using MeldaZa.CoreAssets.Units.Formatters;
 using Pagination;
-using cz;
+using ReportFramework;
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Model;
 using MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results;
 using Conversions;
@@ -29,10 +29,10 @@ namespace WallForceTables {
 
         public override void WriteTable(DocumentBuilder2 builder) {
             ColumnWidths widths = new ColumnWidths(new double[7] { 2.5, (double)3, (double)3, (double)3, (double)3, (double)3, (double)3 });
-            using (TableWriter table = builder.__n78d6a4bdf62a3d512695e640(2, widths.abiq())) {
+            using (TableWriter table = builder.StartTable(2, widths.ToArray())) {
                 this.WriteHeader(table);
                 this.WriteRows(table);
-                TableLayout.aiug(table, 100f);
+                TableLayout.SetWidthPercent(table, 100f);
             }
         }
 
@@ -50,12 +50,12 @@ namespace WallForceTables {
         private void WriteHeader(TableWriter table) {
             string forceSymbol = UnitsMetadata.ForcesForceSymbol.Symbol;
             string momentSymbol = UnitsMetadata.ForcesMomentSymbol.Symbol;
-            table.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Right);
+            table.SetColumnsAlignment(ParagraphAlignment.Right);
             // The first column holds the row labels (Loads, Reactions), so it is left aligned
             // while the numeric columns stay right aligned.
-            table.__ncc2967f7fbd48edf1ac2b3f5(ParagraphAlignment.Left, 0);
-            table.__n10afa212ce4e3ca3d9156737(new string[7] { Strings.StringSum, Strings.StringFx, Strings.StringFy, Strings.StringFz, Strings.StringMx, Strings.StringMy, Strings.StringMz });
-            table.__n10afa212ce4e3ca3d9156737(new string[7] { string.Empty, forceSymbol, forceSymbol, forceSymbol, momentSymbol, momentSymbol, momentSymbol });
+            table.SetColumnsAlignment(ParagraphAlignment.Left, 0);
+            table.AddCells(new string[7] { Strings.StringSum, Strings.StringFx, Strings.StringFy, Strings.StringFz, Strings.StringMx, Strings.StringMy, Strings.StringMz });
+            table.AddCells(new string[7] { string.Empty, forceSymbol, forceSymbol, forceSymbol, momentSymbol, momentSymbol, momentSymbol });
         }
 
         private void WriteRows(TableWriter table) {
@@ -68,8 +68,8 @@ namespace WallForceTables {
             // must be in the same combination order and equal length; a shorter loads list throws
             // here.
             PointLoad pointLoad = Model.Results.EngineResultsCacheInUserUnits.SumOfLoadsAtCenterOfGravity[Model.Results.EngineResultsCacheInUserUnits.SumOfRactionsAtCenterOfGravity.IndexOf(nodeReaction)];
-            table.__n10afa212ce4e3ca3d9156737(new string[7] { Strings.StringLoads, formatter.CreateDisplayValue((double)pointLoad.Px), formatter.CreateDisplayValue((double)pointLoad.Py), formatter.CreateDisplayValue((double)pointLoad.Pz), formatter2.CreateDisplayValue((double)pointLoad.Mx), formatter2.CreateDisplayValue((double)pointLoad.My), formatter2.CreateDisplayValue((double)pointLoad.Mz) });
-            table.__n10afa212ce4e3ca3d9156737(new string[7] { Strings.StringReactions, formatter.CreateDisplayValue((double)nodeReaction.Fx), formatter.CreateDisplayValue((double)nodeReaction.Fy), formatter.CreateDisplayValue((double)nodeReaction.Fz), formatter2.CreateDisplayValue((double)nodeReaction.Mx), formatter2.CreateDisplayValue((double)nodeReaction.My), formatter2.CreateDisplayValue((double)nodeReaction.Mz) });
+            table.AddCells(new string[7] { Strings.StringLoads, formatter.CreateDisplayValue((double)pointLoad.Px), formatter.CreateDisplayValue((double)pointLoad.Py), formatter.CreateDisplayValue((double)pointLoad.Pz), formatter2.CreateDisplayValue((double)pointLoad.Mx), formatter2.CreateDisplayValue((double)pointLoad.My), formatter2.CreateDisplayValue((double)pointLoad.Mz) });
+            table.AddCells(new string[7] { Strings.StringReactions, formatter.CreateDisplayValue((double)nodeReaction.Fx), formatter.CreateDisplayValue((double)nodeReaction.Fy), formatter.CreateDisplayValue((double)nodeReaction.Fz), formatter2.CreateDisplayValue((double)nodeReaction.Mx), formatter2.CreateDisplayValue((double)nodeReaction.My), formatter2.CreateDisplayValue((double)nodeReaction.Mz) });
         }
     }
 }

@@ -1,5 +1,5 @@
 using Telerik.Windows.Controls;
-using Pagination;
+using ReportFramework;
 
 namespace App.GridRows
 {

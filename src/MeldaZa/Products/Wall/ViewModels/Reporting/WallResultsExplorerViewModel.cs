@@ -1,9 +1,8 @@
 using App.Reporting.Tabular;
 using App.WallReports;
 using CoreUtilities;
-using Pagination;
+using ReportFramework;
 using Helpers;
-using MeldaZa.CoreAssets.GUI.Reporter.Core.Application;
 using ReportGeneration;
 using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
