@@ -117,7 +117,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Application
             catch (Exception e)
             {
                 // Any other failure is logged as a warning, and the defaults remain.
-                Logging2.LogService.Instance.__n6731f2e1fe6b5e1b7c118d1b(LoggingLevel.Warning, () => "Unable to query default printer settings".AppendPeriod(), e);
+                Logging2.LogService.Instance.Log(LoggingLevel.Warning, () => "Unable to query default printer settings".AppendPeriod(), e);
             }
         }
     }
