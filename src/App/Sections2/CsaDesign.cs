@@ -29,46 +29,46 @@ namespace App.Sections2
 		/// </summary>
 		public byte RunDesign(bool flag, App.Support.DesignInput input)
 		{
-			byte result = MessageLogger.avde(flag, input);
+			byte result = MessageLogger.RunDesign(flag, input);
 			return result;
 		}
 
 		public byte GetResult()
 		{
-			byte result = MessageLogger.avdf();
+			byte result = MessageLogger.ClearModel();
 			return result;
 		}
 
 		/// <summary>
-		/// Being ref, the byte is marshalled back to the caller after MessageLogger.avdg runs, so
+		/// Being ref, the byte is marshalled back to the caller after MessageLogger.GetDesignStatus runs, so
 		/// any change it makes is visible there.
 		/// </summary>
 		public byte GetDesignStatus(ref byte value)
 		{
-			byte result = MessageLogger.avdg(ref value);
+			byte result = MessageLogger.GetDesignStatus(ref value);
 			return result;
 		}
 
 		public byte setEngineUnits(byte value)
 		{
-			byte result = MessageLogger.avdh(value);
+			byte result = MessageLogger.SetEngineUnits(value);
 			return result;
 		}
 
 		public byte setNumberOfNodes(int level)
 		{
-			byte result = MessageLogger.avdi(level);
+			byte result = MessageLogger.SetNumberOfNodes(level);
 			return result;
 		}
 
 		public byte setNumberOfPlates(int count)
 		{
-			byte result = MessageLogger.avdj(count);
+			byte result = MessageLogger.SetNumberOfPlates(count);
 			return result;
 		}
 
 		/// <summary>
-		/// The argument order must match MessageLogger.avdk; many adjacent parameters share a type,
+		/// The argument order must match MessageLogger.SetPlate; many adjacent parameters share a type,
 		/// so a misordering compiles and silently passes wrong values.
 		/// </summary>
 		public byte setPlate(
@@ -92,19 +92,19 @@ namespace App.Sections2
 			float value13,
 			float value14)
 		{
-			byte result = MessageLogger.avdk(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
+			byte result = MessageLogger.SetPlate(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
 			return result;
 		}
 
 		public byte setNumberOfStiffeners(int bar)
 		{
-			byte result = MessageLogger.avdl(bar);
+			byte result = MessageLogger.SetNumberOfStiffeners(bar);
 			return result;
 		}
 
 		/// <summary>
 		/// Floats and bytes are interleaved; keep this signature, the ICsaDesign member and the
-		/// avdm call in identical order.
+		/// SetStiffener call in identical order.
 		/// </summary>
 		public byte setStiffener(
 			int index,
@@ -130,19 +130,19 @@ namespace App.Sections2
 			float value16,
 			byte option5)
 		{
-			byte result = MessageLogger.avdm(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
+			byte result = MessageLogger.SetStiffener(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
 			return result;
 		}
 
 		public byte setNumberOfLoadCombinations(int grade)
 		{
-			byte result = MessageLogger.avdn(grade);
+			byte result = MessageLogger.SetNumberOfLoadCombinations(grade);
 			return result;
 		}
 
 		public byte setNumberOfCases(short value, byte option)
 		{
-			byte result = MessageLogger.avdo(value, option);
+			byte result = MessageLogger.SetCombinationLevel(value, option);
 			return result;
 		}
 
@@ -165,7 +165,7 @@ namespace App.Sections2
 			ref float value6,
 			ref short count6)
 		{
-			byte result = MessageLogger.avdp(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
+			byte result = MessageLogger.GetEnvelopedNodeDisplacements(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
 			return result;
 		}
 
@@ -188,13 +188,13 @@ namespace App.Sections2
 			ref short count2,
 			ref byte option3)
 		{
-			byte result = MessageLogger.avdq(index, ref option1, ref value1, ref value2, ref value3, ref value4, ref count1, ref option2, ref value5, ref value6, ref value7, ref value8, ref count2, ref option3);
+			byte result = MessageLogger.GetPlateDesign(index, ref option1, ref value1, ref value2, ref value3, ref value4, ref count1, ref option2, ref value5, ref value6, ref value7, ref value8, ref count2, ref option3);
 			return result;
 		}
 
 		public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option)
 		{
-			byte result = MessageLogger.avdr(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref option);
+			byte result = MessageLogger.GetStiffenerFlexure(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref option);
 			return result;
 		}
 
@@ -214,7 +214,7 @@ namespace App.Sections2
 			ref float value10,
 			ref byte option)
 		{
-			byte result = MessageLogger.avds(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref option);
+			byte result = MessageLogger.GetStiffenerShear(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref option);
 			return result;
 		}
 
@@ -230,7 +230,7 @@ namespace App.Sections2
 			ref byte option1,
 			ref byte option2)
 		{
-			byte result = MessageLogger.avdt(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
+			byte result = MessageLogger.GetStiffenerTorsion(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
 			return result;
 		}
 
@@ -245,27 +245,27 @@ namespace App.Sections2
 			ref byte option1,
 			ref byte option2)
 		{
-			byte result = MessageLogger.avdu(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
+			byte result = MessageLogger.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
 			return result;
 		}
 
 		/// <summary>
 		/// The title is passed by ref alongside an explicit length, both forwarded unchanged to
-		/// MessageLogger.avdv.
+		/// MessageLogger.LoadResults.
 		/// </summary>
 		public byte LoadResults(ref string title, int length)
 		{
-			byte result = MessageLogger.avdv(ref title, length);
+			byte result = MessageLogger.LoadResults(ref title, length);
 			return result;
 		}
 
 		/// <summary>
-		/// Title and length are both ref, so MessageLogger.avdw may replace either before
+		/// Title and length are both ref, so MessageLogger.WriteResults may replace either before
 		/// returning.
 		/// </summary>
 		public byte WriteResults(ref string title, ref int length)
 		{
-			byte result = MessageLogger.avdw(ref title, ref length);
+			byte result = MessageLogger.WriteResults(ref title, ref length);
 			return result;
 		}
 
@@ -274,37 +274,37 @@ namespace App.Sections2
 		/// </summary>
 		public byte getCodeConcreteModulusParameters(float value1, float value2, byte option, ref float result1, ref float result2)
 		{
-			byte result = MessageLogger.avdx(value1, value2, option, ref result1, ref result2);
+			byte result = MessageLogger.GetConcreteModulusParameters(value1, value2, option, ref result1, ref result2);
 			return result;
 		}
 
 		public byte setModelOptions(byte option1, byte option2)
 		{
-			byte result = MessageLogger.avdy(option1, option2);
+			byte result = MessageLogger.SetModelOptions(option1, option2);
 			return result;
 		}
 
 		public byte ComputeCapacity(byte option1, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short count, ref byte option2)
 		{
-			byte result = MessageLogger.avdz(option1, index, ref value1, ref value2, ref value3, ref value4, ref count, ref option2);
+			byte result = MessageLogger.GetPlateShearSteel(option1, index, ref value1, ref value2, ref value3, ref value4, ref count, ref option2);
 			return result;
 		}
 
 		public byte ComputeStress(byte option1, int index, ref float value1, ref float value2, ref short count, ref byte option2)
 		{
-			byte result = MessageLogger.avea(option1, index, ref value1, ref value2, ref count, ref option2);
+			byte result = MessageLogger.GetPlateFlexureSteel(option1, index, ref value1, ref value2, ref count, ref option2);
 			return result;
 		}
 
 		public byte ComputeFactor(int index, short count, byte option, ref float value1, ref float value2)
 		{
-			byte result = MessageLogger.aveb(index, count, option, ref value1, ref value2);
+			byte result = MessageLogger.GetCrackingRatios(index, count, option, ref value1, ref value2);
 			return result;
 		}
 
 		public byte ComputeLength(int index, short count, float value1, float value2)
 		{
-			byte result = MessageLogger.avec(index, count, value1, value2);
+			byte result = MessageLogger.SetCrackingRatios(index, count, value1, value2);
 			return result;
 		}
 
