@@ -13,45 +13,45 @@ namespace App.Design
 
         /// <summary>
         /// The flag and input are passed through untouched, so any null handling of input rests
-        /// with LogForwarder.avvk.
+        /// with LogForwarder.RunDesign.
         /// </summary>
         public byte RunDesign(bool flag, DesignInput input)
         {
-            byte result = LogForwarder.avvk(flag, input);
+            byte result = LogForwarder.RunDesign(flag, input);
             return result;
         }
 
         public byte Initialize()
         {
-            byte result = LogForwarder.avvl();
+            byte result = LogForwarder.ClearModel();
             return result;
         }
 
         /// <summary>
-        /// The state byte is passed by reference, so whatever LogForwarder.avvm writes into it
+        /// The state byte is passed by reference, so whatever LogForwarder.GetDesignStatus writes into it
         /// reaches the COM caller.
         /// </summary>
         public byte GetDesignStatus(ref byte state)
         {
-            byte result = LogForwarder.avvm(ref state);
+            byte result = LogForwarder.GetDesignStatus(ref state);
             return result;
         }
 
         public byte setEngineUnits(byte state)
         {
-            byte result = LogForwarder.avvn(state);
+            byte result = LogForwarder.SetEngineUnits(state);
             return result;
         }
 
         public byte setNumberOfNodes(int index)
         {
-            byte result = LogForwarder.avvo(index);
+            byte result = LogForwarder.SetNumberOfNodes(index);
             return result;
         }
 
         public byte setNumberOfPlates(int index)
         {
-            byte result = LogForwarder.avvp(index);
+            byte result = LogForwarder.SetNumberOfPlates(index);
             return result;
         }
 
@@ -61,13 +61,13 @@ namespace App.Design
         /// </summary>
         public byte setPlate(int index, float value1, float value2, float value3, float value4, byte value5, float value6, float value7, float value8, float value9, float value10, float value11, byte value12, byte value13, byte value14, float value15, float value16, float value17, float value18)
         {
-            byte result = LogForwarder.avvq(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18);
+            byte result = LogForwarder.SetPlate(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18);
             return result;
         }
 
         public byte setNumberOfStiffeners(int index)
         {
-            byte result = LogForwarder.avvr(index);
+            byte result = LogForwarder.SetNumberOfStiffeners(index);
             return result;
         }
 
@@ -77,19 +77,19 @@ namespace App.Design
         /// </summary>
         public byte setStiffener(int index, byte value1, byte value2, float value3, float value4, float value5, float value6, float value7, float value8, float value9, byte value10, float value11, float value12, float value13, float value14, float value15, byte value16, float value17, float value18, float value19, float value20, byte value21)
         {
-            byte result = LogForwarder.avvs(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18, value19, value20, value21);
+            byte result = LogForwarder.SetStiffener(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18, value19, value20, value21);
             return result;
         }
 
         public byte setNumberOfLoadCombinations(int index)
         {
-            byte result = LogForwarder.avvt(index);
+            byte result = LogForwarder.SetNumberOfLoadCombinations(index);
             return result;
         }
 
         public byte setNumberOfCases(short value1, byte value2)
         {
-            byte result = LogForwarder.avvu(value1, value2);
+            byte result = LogForwarder.SetCombinationLevel(value1, value2);
             return result;
         }
 
@@ -99,65 +99,65 @@ namespace App.Design
         /// </summary>
         public byte getEnvelopedNodeDisplacements(int index, ref float value1, ref short value2, ref float value3, ref short value4, ref float value5, ref short value6, ref float value7, ref short value8, ref float value9, ref short value10, ref float value11, ref short value12)
         {
-            byte result = LogForwarder.avvv(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12);
+            byte result = LogForwarder.GetEnvelopedNodeDisplacements(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12);
             return result;
         }
 
         public byte getDesignPlate(int index, ref byte value1, ref float value2, ref float value3, ref float value4, ref float value5, ref short value6, ref byte value7, ref float value8, ref float value9, ref float value10, ref float value11, ref short value12, ref byte value13)
         {
-            byte result = LogForwarder.avvw(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
+            byte result = LogForwarder.GetPlateDesign(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
             return result;
         }
 
         public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref byte value7)
         {
-            byte result = LogForwarder.avvx(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7);
+            byte result = LogForwarder.GetStiffenerFlexure(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7);
             return result;
         }
 
         public byte getDesignStiffShear(int index, ref float value1, ref short value2, ref float value3, ref float value4, ref float value5, ref float value6, ref float value7, ref short value8, ref float value9, ref float value10, ref float value11, ref float value12, ref byte value13)
         {
-            byte result = LogForwarder.avvy(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
+            byte result = LogForwarder.GetStiffenerShear(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
             return result;
         }
 
         public byte getTorsionNeededStif(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref float value7, ref byte value8, ref byte value9)
         {
-            byte result = LogForwarder.avvz(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9);
+            byte result = LogForwarder.GetStiffenerTorsion(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9);
             return result;
         }
 
         public byte getSegmentResultsUsage(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte value7, ref byte value8)
         {
-            byte result = LogForwarder.avwa(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8);
+            byte result = LogForwarder.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8);
             return result;
         }
 
         /// <summary>
         /// Text arrives by reference, so the string the caller holds afterwards is whatever
-        /// LogForwarder.avwb leaves in it.
+        /// LogForwarder.LoadResults leaves in it.
         /// </summary>
         public byte LoadResults(ref string text, int index)
         {
-            byte result = LogForwarder.avwb(ref text, index);
+            byte result = LogForwarder.LoadResults(ref text, index);
             return result;
         }
 
         public byte WriteResults(ref string text, ref int value)
         {
-            byte result = LogForwarder.avwc(ref text, ref value);
+            byte result = LogForwarder.WriteResults(ref text, ref value);
             return result;
         }
 
         public byte getCodeConcreteModulusParameters(float value1, float value2, byte value3, ref float value4, ref float value5)
         {
-            byte result = LogForwarder.avwd(value1, value2, value3, ref value4, ref value5);
+            byte result = LogForwarder.GetConcreteModulusParameters(value1, value2, value3, ref value4, ref value5);
             return result;
         }
 
         public byte setModelOptions(byte value1, byte value2)
         {
-            byte result = LogForwarder.avwe(value1, value2);
+            byte result = LogForwarder.SetModelOptions(value1, value2);
             return result;
         }
 
@@ -167,25 +167,25 @@ namespace App.Design
         /// </summary>
         public byte ComputeSpacing(byte mode, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short value5, ref byte value6)
         {
-            byte result = LogForwarder.avwf(mode, index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6);
+            byte result = LogForwarder.GetPlateShearSteel(mode, index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6);
             return result;
         }
 
         public byte ComputeBars(byte mode, int index, ref float value1, ref float value2, ref short value3, ref byte value4)
         {
-            byte result = LogForwarder.avwg(mode, index, ref value1, ref value2, ref value3, ref value4);
+            byte result = LogForwarder.GetPlateFlexureSteel(mode, index, ref value1, ref value2, ref value3, ref value4);
             return result;
         }
 
         public byte ComputeLoads(int index, short value1, byte value2, ref float value3, ref float value4)
         {
-            byte result = LogForwarder.avwh(index, value1, value2, ref value3, ref value4);
+            byte result = LogForwarder.GetCrackingRatios(index, value1, value2, ref value3, ref value4);
             return result;
         }
 
         public byte ComputeMoments(int index, short value1, float value2, float value3)
         {
-            byte result = LogForwarder.avwi(index, value1, value2, value3);
+            byte result = LogForwarder.SetCrackingRatios(index, value1, value2, value3);
             return result;
         }
 

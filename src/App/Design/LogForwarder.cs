@@ -12,7 +12,7 @@ namespace App.Design
 {
 	/// <summary>
 	/// The CSA A23.3-14 design engine behind CsaDesign: every facade member forwards here. Inputs
-	/// are stored 1-based in DesignState and taken in the units chosen by avvn (metric: kN, m,
+	/// are stored 1-based in DesignState and taken in the units chosen by SetEngineUnits (metric: kN, m,
 	/// kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself works in N,
 	/// mm and MPa. Members return 0 on success and 1 on error.
 	/// </summary>
@@ -24,7 +24,7 @@ namespace App.Design
 		/// Runs the design over the analysis results of the input's solver, in the progress window
 		/// when showForms is set. A failed or cancelled run leaves the design status at 0.
 		/// </summary>
-		public static byte avvk(bool showForms, DesignInput input)
+		public static byte RunDesign(bool showForms, DesignInput input)
 		{
 			DesignState.DesignPassed = 0;
 			DesignState.ErrorText = "";
@@ -50,7 +50,7 @@ namespace App.Design
 		/// <summary>
 		/// Clears the model and results of the previous run.
 		/// </summary>
-		public static byte avvl()
+		public static byte ClearModel()
 		{
 			EnvelopeCalculator.ResetState();
 			EnvelopeCalculator.ReleaseArrays();
@@ -60,7 +60,7 @@ namespace App.Design
 		/// <summary>
 		/// Status 1 when the last design run (or the loaded results) completed.
 		/// </summary>
-		public static byte avvm(ref byte state)
+		public static byte GetDesignStatus(ref byte state)
 		{
 			state = DesignState.DesignPassed;
 			return 0;
@@ -77,7 +77,7 @@ namespace App.Design
 		/// <summary>
 		/// Sets the unit factors from the input units to N, mm and MPa and the code constants.
 		/// </summary>
-		public static byte avvn(byte metric)
+		public static byte SetEngineUnits(byte metric)
 		{
 			DesignDefaults.InitializeDefaults();
 			metricUnits = metric;
@@ -111,13 +111,13 @@ namespace App.Design
 			return 0;
 		}
 
-		public static byte avvo(int count)
+		public static byte SetNumberOfNodes(int count)
 		{
 			DesignState.NodeCount = checked((short)count);
 			return 0;
 		}
 
-		public static byte avvp(int count)
+		public static byte SetNumberOfPlates(int count)
 		{
 			DesignState.LoadCount = checked((short)count);
 			DesignState.SectionAreas = new float[count + 1];
@@ -144,7 +144,7 @@ namespace App.Design
 		/// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
 		/// and vertical bars on either face.
 		/// </summary>
-		public static byte avvq(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+		public static byte SetPlate(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
 		{
 			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
 			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
@@ -173,7 +173,7 @@ namespace App.Design
 			return 0;
 		}
 
-		public static byte avvr(int count)
+		public static byte SetNumberOfStiffeners(int count)
 		{
 			DesignState.SectionCount = checked((short)count);
 			DesignState.RebarCounts = new short[count + 1];
@@ -201,7 +201,7 @@ namespace App.Design
 		/// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
 		/// (left-right, top-bottom); the last flag is not used.
 		/// </summary>
-		public static byte avvs(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+		public static byte SetStiffener(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
 		{
 			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
 			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
@@ -233,7 +233,7 @@ namespace App.Design
 			return 0;
 		}
 
-		public static byte avvt(int count)
+		public static byte SetNumberOfLoadCombinations(int count)
 		{
 			DesignState.MemberCount = checked((short)count);
 			DesignState.ActiveSectionFlags = new short[count + 1];
@@ -243,7 +243,7 @@ namespace App.Design
 		/// <summary>
 		/// The level of one combination: 0 service, 1 ultimate.
 		/// </summary>
-		public static byte avvu(short combination, byte level)
+		public static byte SetCombinationLevel(short combination, byte level)
 		{
 			if (combination < 1 || combination > DesignState.MemberCount)
 			{
@@ -257,7 +257,7 @@ namespace App.Design
 		/// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
 		/// combination.
 		/// </summary>
-		public static byte avvv(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+		public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
 		{
 			if (DesignState.JointRotations == null || node < 1 || node >= DesignState.JointRotations.Length)
 			{
@@ -283,7 +283,7 @@ namespace App.Design
 		/// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
 		/// for the vertical steel.
 		/// </summary>
-		public static byte avvw(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
 			if (DesignState.BraceStiffnessMatrix == null || index < 1 || index > DesignState.LoadCount)
 			{
@@ -310,7 +310,7 @@ namespace App.Design
 		/// Flexure of one stiffener: steel area, ratio (percent), combination, the two moments,
 		/// Pu and the status.
 		/// </summary>
-		public static byte avvx(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
+		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
 			if (DesignState.ShellThicknesses == null || index < 1 || index > DesignState.SectionCount)
 			{
@@ -331,7 +331,7 @@ namespace App.Design
 		/// Shear of one stiffener in its two directions: for each the steel area per length,
 		/// combination, Pu, Vu, the torsion Tu and the largest spacing, then the status.
 		/// </summary>
-		public static byte avvy(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
+		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
 			if (DesignState.SoilLayerDepths == null || index < 1 || index > DesignState.SectionCount)
 			{
@@ -358,7 +358,7 @@ namespace App.Design
 		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
 		/// Pu, Vu, Tu, the largest spacing, the torsion flag and the status.
 		/// </summary>
-		public static byte avvz(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
+		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
 			if (DesignState.FootingCapacities == null || index < 1 || index > DesignState.SectionCount)
 			{
@@ -382,7 +382,7 @@ namespace App.Design
 		/// transverse steel per length for shear in y and in z and for torsion, the largest
 		/// spacing both shear directions allow, then the flexure and the shear/torsion status.
 		/// </summary>
-		public static byte avwa(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
+		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
 			if (DesignState.ShellThicknesses == null || index < 1 || index > DesignState.SectionCount)
 			{
@@ -402,9 +402,9 @@ namespace App.Design
 		}
 
 		/// <summary>
-		/// Reads the design results written by avwc; 0 on success.
+		/// Reads the design results written by WriteResults; 0 on success.
 		/// </summary>
-		public static byte avwb(ref string path, int mode)
+		public static byte LoadResults(ref string path, int mode)
 		{
 			try
 			{
@@ -482,7 +482,7 @@ namespace App.Design
 		/// Writes the design results to path (a file, or a folder that gets wall0053.res) and
 		/// advances line by one.
 		/// </summary>
-		public static byte avwc(ref string path, ref int line)
+		public static byte WriteResults(ref string path, ref int line)
 		{
 			try
 			{
@@ -527,7 +527,7 @@ namespace App.Design
 		/// 2300)^1.5 (MPa, kg/m3), given back as multiplier and exponent of Ec = multiplier
 		/// f'c^exponent in the input units.
 		/// </summary>
-		public static byte avwd(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+		public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
 			unitWeight *= Weight; compressiveStrength *= Stress;
 			if (DesignState.Coefficient31 <= 0f || unitWeight <= 0f)
@@ -545,7 +545,7 @@ namespace App.Design
 		/// The wall shear design option is not read by this code; the second flag turns on the
 		/// cracked-stiffness ratios of the plates.
 		/// </summary>
-		public static byte avwe(byte shearDesign, byte crackingRatios)
+		public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
 		{
 			DesignState.ModeFlag = crackingRatios;
 			return 0;
@@ -556,7 +556,7 @@ namespace App.Design
 		/// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
 		/// combination and status.
 		/// </summary>
-		public static byte avwf(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
 			if (DesignState.PierForceMatrix == null || index < 1 || index > DesignState.LoadCount || part < 1 || part > 3)
 			{
@@ -575,7 +575,7 @@ namespace App.Design
 		/// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
 		/// before the minimum is applied: area per length, ratio (percent), combination, status.
 		/// </summary>
-		public static byte avwg(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
 			if (DesignState.WeldForces == null || index < 1 || index > DesignState.LoadCount || direction < 1 || direction > 2)
 			{
@@ -602,7 +602,7 @@ namespace App.Design
 		/// The cracked-stiffness ratios of one plate element for one combination, as kept by the
 		/// design when the cracking option is on.
 		/// </summary>
-		public static byte avwh(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+		public static byte GetCrackingRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
 		{
 			if (DesignState.ShellDampingMatrix == null || index < 1 || index > DesignState.LoadCount || combination < 1 || combination > DesignState.MemberCount)
 			{
@@ -616,7 +616,7 @@ namespace App.Design
 		/// <summary>
 		/// Sets the cracked-stiffness ratios of one plate element for one combination.
 		/// </summary>
-		public static byte avwi(int index, short combination, float ratio1, float ratio2)
+		public static byte SetCrackingRatios(int index, short combination, float ratio1, float ratio2)
 		{
 			if (DesignState.ShellDampingMatrix == null || index < 1 || index > DesignState.LoadCount || combination < 1 || combination > DesignState.MemberCount)
 			{
