@@ -289,7 +289,7 @@ namespace App.Sections
 				DesignState.RunState = 0;
 				// A return of zero is treated as success; any other value marks the design as
 				// cancelled.
-				bool flag2 = DesignSearch.awnd(null) == 0;
+				bool flag2 = DesignSearch.RunDesign(null) == 0;
 				if (flag2)
 				{
 					DesignState.DesignSucceeded = 1;

@@ -148,7 +148,7 @@ namespace App.Sections
 		/// and 1 when it stopped (no combination of a level, a solver error or a cancel), with the
 		/// reason in ErrorMessage.
 		/// </summary>
-		public static byte awnd(App.Support.DesignInput input)
+		public static byte RunDesign(App.Support.DesignInput input)
 		{
 			try
 			{

@@ -41,7 +41,7 @@ namespace App.Sections
 				FormHolder.ResetForm();
 				FormHolder.frmDesign.ShowDialog();
 			}
-			else if (DesignSearch.awnd(input) == 0)
+			else if (DesignSearch.RunDesign(input) == 0)
 			{
 				DesignState.DesignSucceeded = 1;
 			}

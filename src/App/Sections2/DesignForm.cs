@@ -311,7 +311,7 @@ namespace App.Sections2
           DesignModule.DesignState = 0;
           // The design runs synchronously inside Activated, so the form stays open only while it
           // runs and Close follows at once.
-          if (ServiceLoadModule.avct(null) == 0)
+          if (ServiceLoadModule.RunDesign(null) == 0)
           {
             // A zero return counts as a completed design; any other value counts as cancelled.
             DesignModule.DesignCompletedFlag = 1;

@@ -44,7 +44,7 @@ namespace App.Sections2
 				DesignFormHost.ResetDesignForm();
 				DesignFormHost.frmDesign.ShowDialog();
 			}
-			else if (ServiceLoadModule.avct(input) == 0)
+			else if (ServiceLoadModule.RunDesign(input) == 0)
 			{
 				DesignModule.DesignCompletedFlag = 1;
 			}

@@ -265,7 +265,7 @@ namespace App.Sections2
         /// and 1 when it stopped (no combination of a level, a solver error or a cancel), with the
         /// reason in TextValueFa.
         /// </summary>
-        public static byte avct(App.Support.DesignInput input)
+        public static byte RunDesign(App.Support.DesignInput input)
         {
             try
             {
