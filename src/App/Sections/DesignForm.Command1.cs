@@ -9,7 +9,7 @@ namespace App.Sections
 		/// Command1's click: suspends the running design (WaitWhileSuspended then holds it) or
 		/// resumes it.
 		/// </summary>
-		private void awot(object sender, EventArgs e)
+		private void Command1_Click(object sender, EventArgs e)
 		{
 			if (DesignState.RunState == 1)
 			{

@@ -46,7 +46,7 @@ namespace App.Sections
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = new EventHandler(this.awot);
+				EventHandler value2 = new EventHandler(this.Command1_Click);
 				bool flag = this._Command1 != null;
 				if (flag)
 				{

@@ -9,7 +9,7 @@ namespace App.Sections2
         /// Command1's click: suspends the running design (WaitWhileSuspended then holds it) or
         /// resumes it.
         /// </summary>
-        private void aven(object sender, EventArgs e)
+        private void Command1_Click(object sender, EventArgs e)
         {
             if (DesignModule.DesignState == 1)
             {

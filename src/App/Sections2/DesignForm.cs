@@ -69,7 +69,7 @@ namespace App.Sections2
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-          EventHandler value2 = new EventHandler(aven);
+          EventHandler value2 = new EventHandler(Command1_Click);
           Button button = this._Command1;
           if (button != null)
           {
