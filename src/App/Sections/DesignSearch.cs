@@ -97,7 +97,7 @@ namespace App.Sections
 						// Only the I, L and M outputs are tracked; N, O and P are filled by the
 						// solver but not compared. The float results are widened to double when
 						// stored.
-						byte status = DesignState.Solver.__nda5e4ea0c5f418993220b483(service, combo, ref valueI, ref valueL, ref valueM, ref valueN, ref valueO, ref valueP);
+						byte status = DesignState.Solver.GetNodeDisplacements(service, combo, ref valueI, ref valueL, ref valueM, ref valueN, ref valueO, ref valueP);
 						// Status 1 stops the whole run with error 6 and an empty message.
 						if (status == 1)
 						{

@@ -13,7 +13,7 @@ namespace App.Sections
 		/// <summary>
 		/// Displacements of one node for one combination: dx, dy, dz, rx, ry, rz.
 		/// </summary>
-		public static byte __nda5e4ea0c5f418993220b483(this AnalysisSolver solver, short node, short combination, ref float dx, ref float dy, ref float dz, ref float rx, ref float ry, ref float rz)
+		public static byte GetNodeDisplacements(this AnalysisSolver solver, short node, short combination, ref float dx, ref float dy, ref float dz, ref float rx, ref float ry, ref float rz)
 		{
 			return solver.getNodeDisplacements(node, combination, ref dx, ref dy, ref dz, ref rx, ref ry, ref rz);
 		}
