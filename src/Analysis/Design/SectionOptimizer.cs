@@ -553,7 +553,7 @@ namespace Analysis.Design
             // Solves the compression limit from AdvanceStep for the parameter. The result is
             // negative or small when there is no compression, so then it does not raise
             // MinCapacity.
-            double parameter = (-minLoad / (SharedState.athk * SharedState.athr) - TotalArea * FrictionCoefficient) / (ScaleFactor * (CompressiveStrength - FrictionCoefficient));
+            double parameter = (-minLoad / (SharedState.CompressionPhi * SharedState.AxialCapacityFactor) - TotalArea * FrictionCoefficient) / (ScaleFactor * (CompressiveStrength - FrictionCoefficient));
             if (parameter > MaxParameter)
             {
                 Status = 3;
@@ -571,7 +571,7 @@ namespace Analysis.Design
             }
             // Solves the tension limit from AdvanceStep with an extra 1 percent margin. That keeps
             // the largest tension below the point where AdvanceStep starts clipping.
-            parameter = 1.01 * maxLoad / (SharedState.athj * ScaleFactor * YieldStrength);
+            parameter = 1.01 * maxLoad / (SharedState.TensionPhi * ScaleFactor * YieldStrength);
             if (parameter > MaxParameter)
             {
                 Status = 3;
@@ -596,13 +596,13 @@ namespace Analysis.Design
                 depth = Width;
             }
             // Takes the larger of the two strength terms.
-            if (3.0 * Math.Sqrt(SharedState.atih) > SharedState.atid)
+            if (3.0 * Math.Sqrt(SharedState.ConcreteStrength) > SharedState.MinFlexuralStress)
             {
-                ShearCapacity = 3.0 * Math.Sqrt(SharedState.atih) * SpanWidth * depth / (CompressiveStrength / SharedState.athi);
+                ShearCapacity = 3.0 * Math.Sqrt(SharedState.ConcreteStrength) * SpanWidth * depth / (CompressiveStrength / SharedState.StressScale);
             }
             else
             {
-                ShearCapacity = SharedState.atid * SpanWidth * depth / (CompressiveStrength / SharedState.athi);
+                ShearCapacity = SharedState.MinFlexuralStress * SpanWidth * depth / (CompressiveStrength / SharedState.StressScale);
             }
         }
 
@@ -625,13 +625,13 @@ namespace Analysis.Design
             UpperBound = YieldStrength / Radius;
             LowerBound = -CompressiveStrength / Radius;
             // These ratios turn the section height into trial depths for three states: a bar at
-            // the tensile limit, a bar at the compressive limit, and SharedState.athx.
-            double upperDepthRatio = SharedState.athm / (SharedState.athm + UpperBound);
-            double lowerDepthRatio = SharedState.athm / (SharedState.athm + LowerBound);
-            double balancedDepthRatio = SharedState.athm / (SharedState.athm + SharedState.athx);
+            // the tensile limit, a bar at the compressive limit, and SharedState.TensionStrainLimit.
+            double upperDepthRatio = SharedState.UltimateStrain / (SharedState.UltimateStrain + UpperBound);
+            double lowerDepthRatio = SharedState.UltimateStrain / (SharedState.UltimateStrain + LowerBound);
+            double balancedDepthRatio = SharedState.UltimateStrain / (SharedState.UltimateStrain + SharedState.TensionStrainLimit);
             double blockInverse = 1.0 / BlockFactor;
-            double compressionLimit = -SharedState.athk * (TotalArea * FrictionCoefficient + CurrentLoad * (CompressiveStrength - FrictionCoefficient));
-            double tensionLimit = SharedState.athj * CurrentLoad * YieldStrength;
+            double compressionLimit = -SharedState.CompressionPhi * (TotalArea * FrictionCoefficient + CurrentLoad * (CompressiveStrength - FrictionCoefficient));
+            double tensionLimit = SharedState.TensionPhi * CurrentLoad * YieldStrength;
             bool clipped = false;
             // Forces above 95 percent of the tension limit are solved at the 95 percent level. The
             // results are then scaled down linearly. At 95 percent the reduction is 1.0, and at
@@ -677,8 +677,8 @@ namespace Analysis.Design
                 // which side of the bracket the force lies on.
                 double depth = (TopLevel - BottomLevel) * upperDepthRatio;
                 ComputeMaxDelta(ref capacity, ref depth);
-                double factor = SharedState.athk;
-                capacity = SharedState.athk * capacity;
+                double factor = SharedState.CompressionPhi;
+                capacity = SharedState.CompressionPhi * capacity;
                 if (!(Math.Abs(capacity - force) < 0.0001))
                 {
                     double lowValue;
@@ -709,8 +709,8 @@ namespace Analysis.Design
                     // The second trial narrows the bracket before the iteration starts.
                     depth = (TopLevel - BottomLevel) * balancedDepthRatio;
                     ComputeMaxDelta(ref capacity, ref depth);
-                    factor = SharedState.athj;
-                    capacity = SharedState.athj * capacity;
+                    factor = SharedState.TensionPhi;
+                    capacity = SharedState.TensionPhi * capacity;
                     if (!(Math.Abs(capacity - force) < 0.0001))
                     {
                         if (capacity > force)
@@ -1144,9 +1144,9 @@ namespace Analysis.Design
             for (short index = 1; index <= lastBar; index++)
             {
                 // Strain varies linearly with distance from the neutral axis. For example, a bar
-                // 50 below the axis at a depth of 200 gets 0.25 × SharedState.athm. Positive
+                // 50 below the axis at a depth of 200 gets 0.25 × SharedState.UltimateStrain. Positive
                 // values are tension.
-                double strain = -(SampleY[index] - neutralAxis) * SharedState.athm / depth;
+                double strain = -(SampleY[index] - neutralAxis) * SharedState.UltimateStrain / depth;
                 if (strain > UpperBound)
                 {
                     strain = UpperBound;
@@ -1189,12 +1189,12 @@ namespace Analysis.Design
 
         /// <summary>
         /// Same force sum as AccumulateForces, without moments. It returns the largest bar strain
-        /// before clipping. That return value is at least −SharedState.athm, even when there are no
+        /// before clipping. That return value is at least −SharedState.UltimateStrain, even when there are no
         /// bars.
         /// </summary>
         public static double ComputeMaxDelta(ref double force, ref double depth)
         {
-            double maxStrain = -SharedState.athm;
+            double maxStrain = -SharedState.UltimateStrain;
             double lowerLimit = TopLevel - depth * BlockFactor;
             double neutralAxis = TopLevel - depth;
             force = 0.0;
@@ -1342,7 +1342,7 @@ namespace Analysis.Design
 
             double barForce = 0.0;
             // The depth must be nonzero, because it is the divisor for the strain gradient.
-            double strainPerUnit = SharedState.athm / depth;
+            double strainPerUnit = SharedState.UltimateStrain / depth;
             double blockDepth = (1.0 - BlockFactor) * depth;
             short lastBar = checked((short)Math.Round(BarCount));
             for (short index = 1; index <= lastBar; index++)
@@ -1830,13 +1830,13 @@ namespace Analysis.Design
         {
             if (value >= SharedState.PointValues[1])
             {
-                return SharedState.athy[1];
+                return SharedState.Coefficients[1];
             }
             if (value > SharedState.PointValues[2])
             {
-                return SharedState.athy[2];
+                return SharedState.Coefficients[2];
             }
-            return SharedState.athy[3];
+            return SharedState.Coefficients[3];
         }
     }
 }

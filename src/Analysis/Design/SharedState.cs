@@ -453,24 +453,6 @@ namespace Analysis.Design
 
         public static float YieldScale { get { return FactorD; } set { FactorD = value; } }
 
-        public static float athi { get { return FactorD; } set { FactorD = value; } }
-
-        public static float athj { get { return FactorE; } set { FactorE = value; } }
-
-        public static float athk { get { return FactorF; } set { FactorF = value; } }
-
-        public static float athm { get { return FactorH; } set { FactorH = value; } }
-
-        public static float athr { get { return FactorI; } set { FactorI = value; } }
-
-        public static float athx { get { return FactorO; } set { FactorO = value; } }
-
-        public static float[] athy { get { return Coefficients; } set { Coefficients = value; } }
-
-        public static float atid { get { return SettingD; } set { SettingD = value; } }
-
-        public static double atih { get { return Scale; } set { Scale = value; } }
-
         public static FeaAnalysis.AnalysisSolver ResultSource { get { return Solver; } }
 
         /// <summary>
