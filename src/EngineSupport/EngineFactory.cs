@@ -53,7 +53,7 @@ namespace EngineSupport
         {
         }
 
-        private sealed class CSA04Engine : App.Sections2.CsaDesign, IWallDesignEngine
+        private sealed class CSA04Engine : App.Csa04Design.CsaDesign, IWallDesignEngine
         {
         }
 

@@ -7,7 +7,7 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 #endregion
-namespace App.Sections2
+namespace App.Csa04Design
 {
   #pragma warning disable CS8618
     [Microsoft.VisualBasic.CompilerServices.DesignerGenerated()]

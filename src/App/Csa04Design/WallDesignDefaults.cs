@@ -1,4 +1,4 @@
-namespace App.Sections2
+namespace App.Csa04Design
 {
   internal sealed class WallDesignDefaults
   {

@@ -2,7 +2,7 @@ using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
   /// <summary>
   /// Each pass scans load cases 1..ShortValueFn, skipping any whose ShortBufferFr entry is not 1,

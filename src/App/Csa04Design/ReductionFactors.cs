@@ -1,6 +1,6 @@
 using System;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
     internal static class ReductionFactors
     {

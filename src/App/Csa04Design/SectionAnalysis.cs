@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
 	[StandardModule]
 	internal sealed class SectionAnalysis

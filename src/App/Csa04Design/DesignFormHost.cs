@@ -2,7 +2,7 @@
 #pragma warning disable
 using System.Windows.Forms;
 #endregion
-namespace App.Sections2
+namespace App.Csa04Design
 {
     internal sealed class DesignFormHost
     {

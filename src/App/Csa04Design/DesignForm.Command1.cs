@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
     internal sealed partial class DesignForm
     {

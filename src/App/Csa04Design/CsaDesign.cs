@@ -1,7 +1,7 @@
 using System.Runtime.InteropServices;
 using Microsoft.VisualBasic;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
 	/// <summary>
 	/// This ProgId is the name scripting hosts use to create the object; it must stay distinct from

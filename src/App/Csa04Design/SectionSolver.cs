@@ -2,7 +2,7 @@ using System;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
 	[global::Microsoft.VisualBasic.CompilerServices.StandardModule]
 	internal sealed class SectionSolver

@@ -1,4 +1,4 @@
-namespace App.Sections2
+namespace App.Csa04Design
 {
     /// <summary>
     /// Builds the service-load envelope: for each section, the max and min of three result

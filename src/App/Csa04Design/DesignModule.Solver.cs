@@ -1,7 +1,7 @@
 using System;
 using FeaAnalysis;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
 	/// <summary>
 	/// The analysis results as the CSA A23.3-04 design modules read them from

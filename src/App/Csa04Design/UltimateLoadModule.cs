@@ -1,4 +1,4 @@
-namespace App.Sections2
+namespace App.Csa04Design
 {
     /// <summary>
     /// Per wall section, runs every ultimate-load combination through the section solver and stores

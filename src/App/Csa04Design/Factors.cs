@@ -1,7 +1,7 @@
 using System;
 using Microsoft.VisualBasic.CompilerServices;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
 	[StandardModule]
 	internal sealed class Factors

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Microsoft.VisualBasic;
 #endregion
-namespace App.Sections2
+namespace App.Csa04Design
 {
     [Microsoft.VisualBasic.CompilerServices.StandardModule()]
     internal sealed class DesignModule

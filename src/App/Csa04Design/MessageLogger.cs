@@ -8,7 +8,7 @@ using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using Microsoft.VisualBasic.Compatibility.VB6;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
 	/// <summary>
 	/// The CSA A23.3-04 design engine behind CsaDesign: every facade member forwards here. Inputs
