@@ -8,7 +8,7 @@ namespace App.Sections
 {
 	/// <summary>
 	/// The CSA A23.3-94 design engine behind CsaDesign: every facade member forwards here. Inputs
-	/// are stored 1-based in DesignState and taken in the units chosen by SetFlag (metric: kN, m,
+	/// are stored 1-based in DesignState and taken in the units chosen by SetEngineUnits (metric: kN, m,
 	/// kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself works in N,
 	/// mm and MPa. Members return 0 on success and 1 on error.
 	/// </summary>
@@ -29,7 +29,7 @@ namespace App.Sections
 		/// Runs the design over the analysis results of the input's solver, in the progress window
 		/// when showForms is set. A failed or cancelled run leaves the design status at 0.
 		/// </summary>
-		public static byte CheckInput(bool showForms, DesignInput input)
+		public static byte RunDesign(bool showForms, DesignInput input)
 		{
 			DesignState.DesignSucceeded = 0;
 			DesignState.ErrorMessage = "";
@@ -55,7 +55,7 @@ namespace App.Sections
 		/// <summary>
 		/// Clears the model and results of the previous run.
 		/// </summary>
-		public static byte GetStatus()
+		public static byte ClearModel()
 		{
 			DesignSearch.ResetState();
 			DesignSearch.ReleaseArrays();
@@ -65,7 +65,7 @@ namespace App.Sections
 		/// <summary>
 		/// Status 1 when the last design run (or the loaded results) completed.
 		/// </summary>
-		public static byte ReadFlag(ref byte state)
+		public static byte GetDesignStatus(ref byte state)
 		{
 			state = DesignState.DesignSucceeded;
 			return 0;
@@ -82,7 +82,7 @@ namespace App.Sections
 		/// <summary>
 		/// Sets the unit factors from the input units to N, mm and MPa and the code constants.
 		/// </summary>
-		public static byte SetFlag(byte metric)
+		public static byte SetEngineUnits(byte metric)
 		{
 			DesignDefaults.InitializeDefaults();
 			metricUnits = metric;
@@ -116,13 +116,13 @@ namespace App.Sections
 			return 0;
 		}
 
-		public static byte GetIntResult(int count)
+		public static byte SetNumberOfNodes(int count)
 		{
 			DesignState.ServiceCount = checked((short)count);
 			return 0;
 		}
 
-		public static byte GetIntCode(int count)
+		public static byte SetNumberOfPlates(int count)
 		{
 			DesignState.ItemCountA = checked((short)count);
 			DesignState.ScoreBuffer = new float[count + 1];
@@ -149,7 +149,7 @@ namespace App.Sections
 		/// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
 		/// and vertical bars on either face.
 		/// </summary>
-		public static byte ComputeSectionCapacity(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+		public static byte SetPlate(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
 		{
 			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
 			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
@@ -178,7 +178,7 @@ namespace App.Sections
 			return 0;
 		}
 
-		public static byte ComputeIndexValue(int count)
+		public static byte SetNumberOfStiffeners(int count)
 		{
 			DesignState.ItemCountB = checked((short)count);
 			DesignState.BestChoices = new short[count + 1];
@@ -206,7 +206,7 @@ namespace App.Sections
 		/// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
 		/// (left-right, top-bottom); the last flag is not used.
 		/// </summary>
-		public static byte SetDesignParameters(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+		public static byte SetStiffener(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
 		{
 			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
 			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
@@ -238,7 +238,7 @@ namespace App.Sections
 			return 0;
 		}
 
-		public static byte GetRebarSize(int count)
+		public static byte SetNumberOfLoadCombinations(int count)
 		{
 			DesignState.CombinationCount = checked((short)count);
 			DesignState.ComboMask = new short[count + 1];
@@ -248,7 +248,7 @@ namespace App.Sections
 		/// <summary>
 		/// The level of one combination: 0 service, 1 ultimate.
 		/// </summary>
-		public static byte ComputeSpacing(short combination, byte level)
+		public static byte SetCombinationLevel(short combination, byte level)
 		{
 			if (combination < 1 || combination > DesignState.CombinationCount)
 			{
@@ -262,7 +262,7 @@ namespace App.Sections
 		/// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
 		/// combination.
 		/// </summary>
-		public static byte ReadSectionProperties(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+		public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
 		{
 			if (DesignState.MaxIValues == null || node < 1 || node >= DesignState.MaxIValues.Length)
 			{
@@ -288,7 +288,7 @@ namespace App.Sections
 		/// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
 		/// for the vertical steel.
 		/// </summary>
-		public static byte ReadReinforcement(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
 			if (DesignState.MatrixE == null || index < 1 || index > DesignState.ItemCountA)
 			{
@@ -315,7 +315,7 @@ namespace App.Sections
 		/// Flexure of one stiffener: steel area, ratio (percent), combination, the two moments,
 		/// Pu and the status.
 		/// </summary>
-		public static byte ReadLoadFactors(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
+		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
 			if (DesignState.ValuesA == null || index < 1 || index > DesignState.ItemCountB)
 			{
@@ -336,7 +336,7 @@ namespace App.Sections
 		/// Shear of one stiffener in its two directions: for each the steel area per length,
 		/// combination, Pu, Vu, the torsion Tu and the largest spacing, then the status.
 		/// </summary>
-		public static byte ReadMomentValues(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
+		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
 			if (DesignState.ValuesE == null || index < 1 || index > DesignState.ItemCountB)
 			{
@@ -363,7 +363,7 @@ namespace App.Sections
 		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
 		/// Pu, Vu, Tu, the largest spacing, the torsion flag and the status.
 		/// </summary>
-		public static byte ReadShearValues(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
+		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
 			if (DesignState.ValuesO == null || index < 1 || index > DesignState.ItemCountB)
 			{
@@ -387,7 +387,7 @@ namespace App.Sections
 		/// transverse steel per length for shear in y and in z and for torsion, the largest
 		/// spacing both shear directions allow, then the flexure and the shear/torsion status.
 		/// </summary>
-		public static byte ReadDevelopmentLengths(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
+		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
 			if (DesignState.ValuesA == null || index < 1 || index > DesignState.ItemCountB)
 			{
@@ -407,9 +407,9 @@ namespace App.Sections
 		}
 
 		/// <summary>
-		/// Reads the design results written by ReadStringWithCount; 0 on success.
+		/// Reads the design results written by WriteResults; 0 on success.
 		/// </summary>
-		public static byte ReadString(ref string path, int mode)
+		public static byte LoadResults(ref string path, int mode)
 		{
 			try
 			{
@@ -487,7 +487,7 @@ namespace App.Sections
 		/// Writes the design results to path (a file, or a folder that gets wall0053.res) and
 		/// advances line by one.
 		/// </summary>
-		public static byte ReadStringWithCount(ref string path, ref int line)
+		public static byte WriteResults(ref string path, ref int line)
 		{
 			try
 			{
@@ -532,7 +532,7 @@ namespace App.Sections
 		/// 2300)^1.5 of 8.6.2.2, given back as multiplier and exponent of Ec = multiplier
 		/// f'c^exponent in the input units.
 		/// </summary>
-		public static byte ComputeBearingStress(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+		public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
 			unitWeight *= Weight; compressiveStrength *= Stress;
 			if (DesignState.ScalarAE <= 0f || unitWeight <= 0f)
@@ -550,7 +550,7 @@ namespace App.Sections
 		/// The wall shear design option is not read by this code; the second flag turns on the
 		/// cracked-stiffness ratios of the plates.
 		/// </summary>
-		public static byte SetOptions(byte shearDesign, byte crackingRatios)
+		public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
 		{
 			DesignState.UseAltResults = crackingRatios;
 			return 0;
@@ -561,7 +561,7 @@ namespace App.Sections
 		/// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
 		/// combination and status.
 		/// </summary>
-		public static byte ComputeStirrupSpacing(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
 			if (DesignState.MatrixA == null || index < 1 || index > DesignState.ItemCountA || part < 1 || part > 3)
 			{
@@ -580,7 +580,7 @@ namespace App.Sections
 		/// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
 		/// before the minimum is applied: area per length, ratio (percent), combination, status.
 		/// </summary>
-		public static byte ComputeTensionLimit(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
 			if (DesignState.TotalsA == null || index < 1 || index > DesignState.ItemCountA || direction < 1 || direction > 2)
 			{
@@ -607,7 +607,7 @@ namespace App.Sections
 		/// The cracked-stiffness ratios of one plate element for one combination, as kept by the
 		/// design when the cracking option is on.
 		/// </summary>
-		public static byte ComputeDeflection(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+		public static byte GetCrackingRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
 		{
 			if (DesignState.MatrixG == null || index < 1 || index > DesignState.ItemCountA || combination < 1 || combination > DesignState.CombinationCount)
 			{
@@ -621,7 +621,7 @@ namespace App.Sections
 		/// <summary>
 		/// Sets the cracked-stiffness ratios of one plate element for one combination.
 		/// </summary>
-		public static byte ComputeCrackWidth(int index, short combination, float ratio1, float ratio2)
+		public static byte SetCrackingRatios(int index, short combination, float ratio1, float ratio2)
 		{
 			if (DesignState.MatrixG == null || index < 1 || index > DesignState.ItemCountA || combination < 1 || combination > DesignState.CombinationCount)
 			{
