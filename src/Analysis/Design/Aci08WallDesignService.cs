@@ -22,13 +22,13 @@ namespace Analysis.Design
         /// </summary>
         public byte RunDesign(bool flag, App.Support.DesignInput input)
         {
-            byte result = Notifier.RunDesignCheck(flag, input);
+            byte result = Notifier.RunDesign(flag, input);
             return result;
         }
 
         public byte GetStatusCode()
         {
-            byte result = Notifier.GetStatusCode();
+            byte result = Notifier.ClearModel();
             return result;
         }
 
@@ -37,25 +37,25 @@ namespace Analysis.Design
         /// </summary>
         public byte GetDesignStatus(ref byte flag)
         {
-            byte result = Notifier.ReadFlag(ref flag);
+            byte result = Notifier.GetDesignStatus(ref flag);
             return result;
         }
 
         public byte setEngineUnits(byte flag)
         {
-            byte result = Notifier.SetFlag(flag);
+            byte result = Notifier.SetEngineUnits(flag);
             return result;
         }
 
         public byte setNumberOfNodes(int index)
         {
-            byte result = Notifier.GetBarSize(index);
+            byte result = Notifier.SetNumberOfNodes(index);
             return result;
         }
 
         public byte setNumberOfPlates(int index)
         {
-            byte result = Notifier.GetBarSpacing(index);
+            byte result = Notifier.SetNumberOfPlates(index);
             return result;
         }
 
@@ -66,13 +66,13 @@ namespace Analysis.Design
         /// </summary>
         public byte setPlate(int index, float arg1, float arg2, float arg3, float arg4, byte arg5, float arg6, float arg7, float arg8, float arg9, float arg10, float arg11, byte arg12, byte arg13, byte arg14, float arg15, float arg16, float arg17, float arg18)
         {
-            byte result = Notifier.ComputeShearCapacity(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18);
+            byte result = Notifier.SetPlate(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18);
             return result;
         }
 
         public byte setNumberOfStiffeners(int index)
         {
-            byte result = Notifier.GetBarArea(index);
+            byte result = Notifier.SetNumberOfStiffeners(index);
             return result;
         }
 
@@ -83,19 +83,19 @@ namespace Analysis.Design
         /// </summary>
         public byte setStiffener(int index, byte arg1, byte arg2, float arg3, float arg4, float arg5, float arg6, float arg7, float arg8, float arg9, byte arg10, float arg11, float arg12, float arg13, float arg14, float arg15, byte arg16, float arg17, float arg18, float arg19, float arg20, byte arg21)
         {
-            byte result = Notifier.ComputeFlexure(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18, arg19, arg20, arg21);
+            byte result = Notifier.SetStiffener(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18, arg19, arg20, arg21);
             return result;
         }
 
         public byte setNumberOfLoadCombinations(int index)
         {
-            byte result = Notifier.GetBarCount(index);
+            byte result = Notifier.SetNumberOfLoadCombinations(index);
             return result;
         }
 
         public byte setNumberOfCases(short arg0, byte arg1)
         {
-            byte result = Notifier.ComputeAxialLimit(arg0, arg1);
+            byte result = Notifier.SetCombinationLevel(arg0, arg1);
             return result;
         }
 
@@ -106,7 +106,7 @@ namespace Analysis.Design
         /// </summary>
         public byte getEnvelopedNodeDisplacements(int index, ref float arg1, ref short arg2, ref float arg3, ref short arg4, ref float arg5, ref short arg6, ref float arg7, ref short arg8, ref float arg9, ref short arg10, ref float arg11, ref short arg12)
         {
-            byte result = Notifier.ComputeSectionProperties(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12);
+            byte result = Notifier.GetEnvelopedNodeDisplacements(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12);
             return result;
         }
 
@@ -116,31 +116,31 @@ namespace Analysis.Design
         /// </summary>
         public byte getDesignPlate(int index, ref byte arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7, ref float arg8, ref float arg9, ref float arg10, ref float arg11, ref short arg12, ref byte arg13)
         {
-            byte result = Notifier.ComputeReinforcement(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
+            byte result = Notifier.GetPlateDesign(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
             return result;
         }
 
         public byte getDesignStiffFlex(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7)
         {
-            byte result = Notifier.ComputeBoundaryZone(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7);
+            byte result = Notifier.GetStiffenerFlexure(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7);
             return result;
         }
 
         public byte getDesignStiffShear(int index, ref float arg1, ref short arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref short arg8, ref float arg9, ref float arg10, ref float arg11, ref float arg12, ref byte arg13)
         {
-            byte result = Notifier.ComputeDetailing(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
+            byte result = Notifier.GetStiffenerShear(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
             return result;
         }
 
         public byte getTorsionNeededStif(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref byte arg8, ref byte arg9)
         {
-            byte result = Notifier.ComputeLoadCombination(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9);
+            byte result = Notifier.GetStiffenerTorsion(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9);
             return result;
         }
 
         public byte getSegmentResultsUsage(int index, ref float arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7, ref byte arg8)
         {
-            byte result = Notifier.ComputeEdgeMembers(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8);
+            byte result = Notifier.GetStiffenerTotals(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8);
             return result;
         }
 
@@ -149,7 +149,7 @@ namespace Analysis.Design
         /// </summary>
         public byte LoadResults(ref string name, int index)
         {
-            byte result = Notifier.StoreSectionIndex(ref name, index);
+            byte result = Notifier.LoadResults(ref name, index);
             return result;
         }
 
@@ -158,13 +158,13 @@ namespace Analysis.Design
         /// </summary>
         public byte WriteResults(ref string name, ref int index)
         {
-            byte result = Notifier.LoadSectionIndex(ref name, ref index);
+            byte result = Notifier.WriteResults(ref name, ref index);
             return result;
         }
 
         public byte getCodeConcreteModulusParameters(float arg0, float arg1, byte arg2, ref float arg3, ref float arg4)
         {
-            byte result = Notifier.ComputeSlenderness(arg0, arg1, arg2, ref arg3, ref arg4);
+            byte result = Notifier.GetConcreteModulusParameters(arg0, arg1, arg2, ref arg3, ref arg4);
             return result;
         }
 
@@ -173,31 +173,31 @@ namespace Analysis.Design
         /// </summary>
         public byte setModelOptions(byte arg0, byte arg1)
         {
-            byte result = Notifier.SetOptions(arg0, arg1);
+            byte result = Notifier.SetModelOptions(arg0, arg1);
             return result;
         }
 
         public byte ComputeStressBlock(byte arg0, int arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7)
         {
-            byte result = Notifier.ComputeStressBlock(arg0, arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7);
+            byte result = Notifier.GetPlateShearSteel(arg0, arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7);
             return result;
         }
 
         public byte ComputeDeflection(byte arg0, int arg1, ref float arg2, ref float arg3, ref short arg4, ref byte arg5)
         {
-            byte result = Notifier.ComputeDeflection(arg0, arg1, ref arg2, ref arg3, ref arg4, ref arg5);
+            byte result = Notifier.GetPlateFlexureSteel(arg0, arg1, ref arg2, ref arg3, ref arg4, ref arg5);
             return result;
         }
 
         public byte ComputeCrackWidth(int index, short arg1, byte arg2, ref float arg3, ref float arg4)
         {
-            byte result = Notifier.ComputeCrackWidth(index, arg1, arg2, ref arg3, ref arg4);
+            byte result = Notifier.GetCrackingRatios(index, arg1, arg2, ref arg3, ref arg4);
             return result;
         }
 
         public byte ComputeDevelopmentLength(int index, short arg1, float arg2, float arg3)
         {
-            byte result = Notifier.ComputeDevelopmentLength(index, arg1, arg2, arg3);
+            byte result = Notifier.SetCrackingRatios(index, arg1, arg2, arg3);
             return result;
         }
 

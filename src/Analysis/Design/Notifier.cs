@@ -12,7 +12,7 @@ namespace Analysis.Design
 {
     /// <summary>
     /// The ACI 318-08 design engine behind Aci08WallDesignService: every facade member forwards
-    /// here. Inputs are stored 1-based in SharedState and taken in the units chosen by SetFlag
+    /// here. Inputs are stored 1-based in SharedState and taken in the units chosen by SetEngineUnits
     /// (metric: kN, m, kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself
     /// works in lb, in and psi. Members return 0 on success and 1 on error.
     /// </summary>
@@ -32,7 +32,7 @@ namespace Analysis.Design
         /// Runs the design over the analysis results of the input's solver, in the progress window
         /// when showForms is set. A failed or cancelled run leaves the design status at 0.
         /// </summary>
-        public static byte RunDesignCheck(bool showForms, DesignInput input)
+        public static byte RunDesign(bool showForms, DesignInput input)
         {
             SharedState.ResultCode = 0;
             SharedState.ErrorText = "";
@@ -58,7 +58,7 @@ namespace Analysis.Design
         /// <summary>
         /// Clears the model and results of the previous run.
         /// </summary>
-        public static byte GetStatusCode()
+        public static byte ClearModel()
         {
             Optimizer.ResetState();
             Optimizer.ClearBuffers();
@@ -68,7 +68,7 @@ namespace Analysis.Design
         /// <summary>
         /// Status 1 when the last design run (or the loaded results) completed.
         /// </summary>
-        public static byte ReadFlag(ref byte state)
+        public static byte GetDesignStatus(ref byte state)
         {
             state = SharedState.ResultCode;
             return 0;
@@ -85,7 +85,7 @@ namespace Analysis.Design
         /// <summary>
         /// Sets the unit factors from the input units to lb, in and psi and the code constants.
         /// </summary>
-        public static byte SetFlag(byte metric)
+        public static byte SetEngineUnits(byte metric)
         {
             ParameterDefaults.InitializeDefaults();
             metricUnits = metric;
@@ -119,13 +119,13 @@ namespace Analysis.Design
             return 0;
         }
 
-        public static byte GetBarSize(int count)
+        public static byte SetNumberOfNodes(int count)
         {
             SharedState.SectionCount = checked((short)count);
             return 0;
         }
 
-        public static byte GetBarSpacing(int count)
+        public static byte SetNumberOfPlates(int count)
         {
             SharedState.MinIndex = checked((short)count);
             SharedState.FloatBufferA = new float[count + 1];
@@ -152,7 +152,7 @@ namespace Analysis.Design
         /// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
         /// and vertical bars on either face.
         /// </summary>
-        public static byte ComputeShearCapacity(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+        public static byte SetPlate(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
         {
             thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
             compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
@@ -181,7 +181,7 @@ namespace Analysis.Design
             return 0;
         }
 
-        public static byte GetBarArea(int count)
+        public static byte SetNumberOfStiffeners(int count)
         {
             SharedState.ElementCount = checked((short)count);
             SharedState.ShortBufferB = new short[count + 1];
@@ -209,7 +209,7 @@ namespace Analysis.Design
         /// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
         /// (left-right, top-bottom); the last flag is not used.
         /// </summary>
-        public static byte ComputeFlexure(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+        public static byte SetStiffener(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
         {
             webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
             longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
@@ -241,7 +241,7 @@ namespace Analysis.Design
             return 0;
         }
 
-        public static byte GetBarCount(int count)
+        public static byte SetNumberOfLoadCombinations(int count)
         {
             SharedState.LoadCount = checked((short)count);
             SharedState.ActiveFlags = new short[count + 1];
@@ -251,7 +251,7 @@ namespace Analysis.Design
         /// <summary>
         /// The level of one combination: 0 service, 1 ultimate.
         /// </summary>
-        public static byte ComputeAxialLimit(short combination, byte level)
+        public static byte SetCombinationLevel(short combination, byte level)
         {
             if (combination < 1 || combination > SharedState.LoadCount)
             {
@@ -265,7 +265,7 @@ namespace Analysis.Design
         /// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
         /// combination.
         /// </summary>
-        public static byte ComputeSectionProperties(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+        public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
         {
             if (SharedState.MaxFirstValue == null || node < 1 || node >= SharedState.MaxFirstValue.Length)
             {
@@ -291,7 +291,7 @@ namespace Analysis.Design
         /// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
         /// for the vertical steel.
         /// </summary>
-        public static byte ComputeReinforcement(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+        public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
         {
             if (SharedState.DoubleMatrixG == null || index < 1 || index > SharedState.MinIndex)
             {
@@ -318,7 +318,7 @@ namespace Analysis.Design
         /// Flexure of one stiffener: steel area, ratio (percent), combination, the two moments,
         /// Pu and the status.
         /// </summary>
-        public static byte ComputeBoundaryZone(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
+        public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
         {
             if (SharedState.DoubleBufferX == null || index < 1 || index > SharedState.ElementCount)
             {
@@ -339,7 +339,7 @@ namespace Analysis.Design
         /// Shear of one stiffener in its two directions: for each the steel area per length,
         /// combination, Pu, Vu, the torsion Tu and the largest spacing, then the status.
         /// </summary>
-        public static byte ComputeDetailing(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
+        public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
         {
             if (SharedState.DoubleBufferAB == null || index < 1 || index > SharedState.ElementCount)
             {
@@ -366,7 +366,7 @@ namespace Analysis.Design
         /// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
         /// Pu, Vu, Tu, the largest spacing, the torsion flag and the status.
         /// </summary>
-        public static byte ComputeLoadCombination(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
+        public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
         {
             if (SharedState.DoubleBufferAL == null || index < 1 || index > SharedState.ElementCount)
             {
@@ -390,7 +390,7 @@ namespace Analysis.Design
         /// transverse steel per length for shear in y and in z and for torsion, the largest
         /// spacing both shear directions allow, then the flexure and the shear/torsion status.
         /// </summary>
-        public static byte ComputeEdgeMembers(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
+        public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
         {
             if (SharedState.DoubleBufferX == null || index < 1 || index > SharedState.ElementCount)
             {
@@ -410,9 +410,9 @@ namespace Analysis.Design
         }
 
         /// <summary>
-        /// Reads the design results written by LoadSectionIndex; 0 on success.
+        /// Reads the design results written by WriteResults; 0 on success.
         /// </summary>
-        public static byte StoreSectionIndex(ref string path, int mode)
+        public static byte LoadResults(ref string path, int mode)
         {
             try
             {
@@ -490,7 +490,7 @@ namespace Analysis.Design
         /// Writes the design results to path (a file, or a folder that gets wall0053.res) and
         /// advances line by one.
         /// </summary>
-        public static byte LoadSectionIndex(ref string path, ref int line)
+        public static byte WriteResults(ref string path, ref int line)
         {
             try
             {
@@ -534,7 +534,7 @@ namespace Analysis.Design
         /// ACI 318-08 8.5.1: Ec = wc^1.5 33 sqrt(f'c) (lb/ft3, psi), given back as multiplier
         /// and exponent of Ec = multiplier f'c^exponent in the input units.
         /// </summary>
-        public static byte ComputeSlenderness(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+        public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
         {
             unitWeight *= Weight; compressiveStrength *= Stress;
             if (SharedState.AuxE <= 0f || unitWeight <= 0f)
@@ -552,7 +552,7 @@ namespace Analysis.Design
         /// The wall shear design option is not read by this code; the second flag turns on the
         /// cracked-stiffness ratios of the plates.
         /// </summary>
-        public static byte SetOptions(byte shearDesign, byte crackingRatios)
+        public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
         {
             SharedState.EngineMode = crackingRatios;
             return 0;
@@ -563,7 +563,7 @@ namespace Analysis.Design
         /// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
         /// combination and status.
         /// </summary>
-        public static byte ComputeStressBlock(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+        public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
         {
             if (SharedState.DoubleMatrixC == null || index < 1 || index > SharedState.MinIndex || part < 1 || part > 3)
             {
@@ -582,7 +582,7 @@ namespace Analysis.Design
         /// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
         /// before the minimum is applied: area per length, ratio (percent), combination, status.
         /// </summary>
-        public static byte ComputeDeflection(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+        public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
         {
             if (SharedState.DoubleBufferR == null || index < 1 || index > SharedState.MinIndex || direction < 1 || direction > 2)
             {
@@ -609,7 +609,7 @@ namespace Analysis.Design
         /// The cracked-stiffness ratios of one plate element for one combination, as kept by the
         /// design when the cracking option is on.
         /// </summary>
-        public static byte ComputeCrackWidth(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+        public static byte GetCrackingRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
         {
             if (SharedState.FloatMatrixF == null || index < 1 || index > SharedState.MinIndex || combination < 1 || combination > SharedState.LoadCount)
             {
@@ -623,7 +623,7 @@ namespace Analysis.Design
         /// <summary>
         /// Sets the cracked-stiffness ratios of one plate element for one combination.
         /// </summary>
-        public static byte ComputeDevelopmentLength(int index, short combination, float ratio1, float ratio2)
+        public static byte SetCrackingRatios(int index, short combination, float ratio1, float ratio2)
         {
             if (SharedState.FloatMatrixF == null || index < 1 || index > SharedState.MinIndex || combination < 1 || combination > SharedState.LoadCount)
             {
