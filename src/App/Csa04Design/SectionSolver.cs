@@ -982,8 +982,8 @@ namespace App.Csa04Design
 			}
 			else
 			{
-				x2 = ProfileX[(int)1];
-				y2 = ProfileY[(int)1];
+				x2 = ProfileX[1];
+				y2 = ProfileY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1046,8 +1046,8 @@ namespace App.Csa04Design
 			}
 			else
 			{
-				x2 = SectionX[(int)1];
-				y2 = SectionY[(int)1];
+				x2 = SectionX[1];
+				y2 = SectionY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1101,8 +1101,8 @@ namespace App.Csa04Design
 			}
 			else
 			{
-				x2 = ChordX[(int)1];
-				y2 = ChordY[(int)1];
+				x2 = ChordX[1];
+				y2 = ChordY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1229,8 +1229,8 @@ namespace App.Csa04Design
 			}
 			else
 			{
-				x2 = ProfileX[(int)1];
-				y2 = ProfileY[(int)1];
+				x2 = ProfileX[1];
+				y2 = ProfileY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1282,8 +1282,8 @@ namespace App.Csa04Design
 			}
 			else
 			{
-				x2 = SectionX[(int)1];
-				y2 = SectionY[(int)1];
+				x2 = SectionX[1];
+				y2 = SectionY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1335,8 +1335,8 @@ namespace App.Csa04Design
 			}
 			else
 			{
-				x2 = ChordX[(int)1];
-				y2 = ChordY[(int)1];
+				x2 = ChordX[1];
+				y2 = ChordY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1414,7 +1414,7 @@ namespace App.Csa04Design
 	public static void ComputeGeometry()
 	{
 		double pi = 4d * Math.Atan(1d);
-		double flangeThickness = FlangeThickness[(int)1];
+		double flangeThickness = FlangeThickness[1];
 		double available = Width - flangeThickness;
 		// SupportMode 1 shares the free width between two sides, so each flange may use only half
 		// of it.
@@ -1422,7 +1422,7 @@ namespace App.Csa04Design
 		{
 			available = 0.5 * available;
 		}
-		double firstFlange = FlangeWidth[(int)1];
+		double firstFlange = FlangeWidth[1];
 		// Each flange width is held to at most 4 times its thickness and at most the available
 		// width. For example, a thickness of 100 caps the width at 400.
 		if (firstFlange > 4d * flangeThickness)
@@ -1433,13 +1433,13 @@ namespace App.Csa04Design
 		{
 			firstFlange = available;
 		}
-		flangeThickness = FlangeThickness[(int)2];
+		flangeThickness = FlangeThickness[2];
 		available = Width - flangeThickness;
 		if (SupportMode == 1)
 		{
 			available = 0.5 * available;
 		}
-		double secondFlange = FlangeWidth[(int)2];
+		double secondFlange = FlangeWidth[2];
 		if (secondFlange > 4d * flangeThickness)
 		{
 			secondFlange = 4d * flangeThickness;
@@ -1450,12 +1450,12 @@ namespace App.Csa04Design
 		}
 		if (Shape == 0)
 		{
-			Energy = Width * Depth + secondFlange * FlangeThickness[(int)2] + firstFlange * FlangeThickness[(int)1];
+			Energy = Width * Depth + secondFlange * FlangeThickness[2] + firstFlange * FlangeThickness[1];
 			Length = 2d * (Width + Depth) + 2d * secondFlange + 2d * firstFlange;
 		}
 		else
 		{
-			Energy = Width * Width * pi * 0.25 + secondFlange * FlangeThickness[(int)2] + firstFlange * FlangeThickness[(int)1];
+			Energy = Width * Width * pi * 0.25 + secondFlange * FlangeThickness[2] + firstFlange * FlangeThickness[1];
 			Length = Width * pi + 2d * secondFlange + 2d * firstFlange;
 		}
 		if (BarLayout != 3)
@@ -1543,14 +1543,14 @@ namespace App.Csa04Design
 		CornerY = new double[checked((int)Math.Round(StepCount) + 1)];
 		if (Shape == 0)
 		{
-			SectionSolver.NodeX[(int)1] = -0.5 * Width;
-			SectionSolver.NodeY[(int)1] = -0.5 * Depth;
-			SectionSolver.NodeX[(int)2] = 0.5 * Width;
-			SectionSolver.NodeY[(int)2] = -0.5 * Depth;
-			SectionSolver.NodeX[(int)3] = 0.5 * Width;
-			SectionSolver.NodeY[(int)3] = 0.5 * Depth;
-			SectionSolver.NodeX[(int)4] = -0.5 * Width;
-			SectionSolver.NodeY[(int)4] = 0.5 * Depth;
+			SectionSolver.NodeX[1] = -0.5 * Width;
+			SectionSolver.NodeY[1] = -0.5 * Depth;
+			SectionSolver.NodeX[2] = 0.5 * Width;
+			SectionSolver.NodeY[2] = -0.5 * Depth;
+			SectionSolver.NodeX[3] = 0.5 * Width;
+			SectionSolver.NodeY[3] = 0.5 * Depth;
+			SectionSolver.NodeX[4] = -0.5 * Width;
+			SectionSolver.NodeY[4] = 0.5 * Depth;
 		}
 		else
 		{
@@ -1577,50 +1577,50 @@ namespace App.Csa04Design
 		double secondThickness;
 		if (Variant == 1)
 		{
-			firstWidth = SectionSolver.FlangeWidth[(int)1];
-			secondWidth = SectionSolver.FlangeWidth[(int)2];
-			firstThickness = SectionSolver.FlangeThickness[(int)1];
-			secondThickness = SectionSolver.FlangeThickness[(int)2];
-			SectionSolver.InnerY[(int)1] = -0.5 * SectionSolver.Depth;
-			SectionSolver.InnerY[(int)2] = -0.5 * SectionSolver.Depth;
-			SectionSolver.InnerY[(int)3] = -0.5 * SectionSolver.Depth - firstWidth;
-			SectionSolver.InnerY[(int)4] = -0.5 * SectionSolver.Depth - firstWidth;
-			SectionSolver.OuterY[(int)3] = 0.5 * SectionSolver.Depth;
-			SectionSolver.OuterY[(int)4] = 0.5 * SectionSolver.Depth;
-			SectionSolver.OuterY[(int)1] = 0.5 * SectionSolver.Depth + secondWidth;
-			SectionSolver.OuterY[(int)2] = 0.5 * SectionSolver.Depth + secondWidth;
+			firstWidth = SectionSolver.FlangeWidth[1];
+			secondWidth = SectionSolver.FlangeWidth[2];
+			firstThickness = SectionSolver.FlangeThickness[1];
+			secondThickness = SectionSolver.FlangeThickness[2];
+			SectionSolver.InnerY[1] = -0.5 * SectionSolver.Depth;
+			SectionSolver.InnerY[2] = -0.5 * SectionSolver.Depth;
+			SectionSolver.InnerY[3] = -0.5 * SectionSolver.Depth - firstWidth;
+			SectionSolver.InnerY[4] = -0.5 * SectionSolver.Depth - firstWidth;
+			SectionSolver.OuterY[3] = 0.5 * SectionSolver.Depth;
+			SectionSolver.OuterY[4] = 0.5 * SectionSolver.Depth;
+			SectionSolver.OuterY[1] = 0.5 * SectionSolver.Depth + secondWidth;
+			SectionSolver.OuterY[2] = 0.5 * SectionSolver.Depth + secondWidth;
 			if (SupportMode == 2)
 			{
-				SectionSolver.InnerX[(int)1] = -0.5 * SectionSolver.Width + firstThickness;
-				SectionSolver.InnerX[(int)2] = -0.5 * SectionSolver.Width;
-				SectionSolver.InnerX[(int)3] = -0.5 * SectionSolver.Width;
-				SectionSolver.InnerX[(int)4] = -0.5 * SectionSolver.Width + firstThickness;
-				SectionSolver.OuterX[(int)1] = -0.5 * SectionSolver.Width + secondThickness;
-				SectionSolver.OuterX[(int)2] = -0.5 * SectionSolver.Width;
-				SectionSolver.OuterX[(int)3] = -0.5 * SectionSolver.Width;
-				SectionSolver.OuterX[(int)4] = -0.5 * SectionSolver.Width + secondThickness;
+				SectionSolver.InnerX[1] = -0.5 * SectionSolver.Width + firstThickness;
+				SectionSolver.InnerX[2] = -0.5 * SectionSolver.Width;
+				SectionSolver.InnerX[3] = -0.5 * SectionSolver.Width;
+				SectionSolver.InnerX[4] = -0.5 * SectionSolver.Width + firstThickness;
+				SectionSolver.OuterX[1] = -0.5 * SectionSolver.Width + secondThickness;
+				SectionSolver.OuterX[2] = -0.5 * SectionSolver.Width;
+				SectionSolver.OuterX[3] = -0.5 * SectionSolver.Width;
+				SectionSolver.OuterX[4] = -0.5 * SectionSolver.Width + secondThickness;
 			}
 			else if (SupportMode == 0)
 			{
-				SectionSolver.InnerX[(int)1] = 0.5 * SectionSolver.Width;
-				SectionSolver.InnerX[(int)2] = 0.5 * SectionSolver.Width - firstThickness;
-				SectionSolver.InnerX[(int)3] = 0.5 * SectionSolver.Width - firstThickness;
-				SectionSolver.InnerX[(int)4] = 0.5 * SectionSolver.Width;
-				SectionSolver.OuterX[(int)1] = 0.5 * SectionSolver.Width;
-				SectionSolver.OuterX[(int)2] = 0.5 * SectionSolver.Width - secondThickness;
-				SectionSolver.OuterX[(int)3] = 0.5 * SectionSolver.Width - secondThickness;
-				SectionSolver.OuterX[(int)4] = 0.5 * SectionSolver.Width;
+				SectionSolver.InnerX[1] = 0.5 * SectionSolver.Width;
+				SectionSolver.InnerX[2] = 0.5 * SectionSolver.Width - firstThickness;
+				SectionSolver.InnerX[3] = 0.5 * SectionSolver.Width - firstThickness;
+				SectionSolver.InnerX[4] = 0.5 * SectionSolver.Width;
+				SectionSolver.OuterX[1] = 0.5 * SectionSolver.Width;
+				SectionSolver.OuterX[2] = 0.5 * SectionSolver.Width - secondThickness;
+				SectionSolver.OuterX[3] = 0.5 * SectionSolver.Width - secondThickness;
+				SectionSolver.OuterX[4] = 0.5 * SectionSolver.Width;
 			}
 			else
 			{
-				SectionSolver.InnerX[(int)1] = 0.5 * firstThickness;
-				SectionSolver.InnerX[(int)2] = -0.5 * firstThickness;
-				SectionSolver.InnerX[(int)3] = -0.5 * firstThickness;
-				SectionSolver.InnerX[(int)4] = 0.5 * firstThickness;
-				SectionSolver.OuterX[(int)1] = 0.5 * secondThickness;
-				SectionSolver.OuterX[(int)2] = -0.5 * secondThickness;
-				SectionSolver.OuterX[(int)3] = -0.5 * secondThickness;
-				SectionSolver.OuterX[(int)4] = 0.5 * secondThickness;
+				SectionSolver.InnerX[1] = 0.5 * firstThickness;
+				SectionSolver.InnerX[2] = -0.5 * firstThickness;
+				SectionSolver.InnerX[3] = -0.5 * firstThickness;
+				SectionSolver.InnerX[4] = 0.5 * firstThickness;
+				SectionSolver.OuterX[1] = 0.5 * secondThickness;
+				SectionSolver.OuterX[2] = -0.5 * secondThickness;
+				SectionSolver.OuterX[3] = -0.5 * secondThickness;
+				SectionSolver.OuterX[4] = 0.5 * secondThickness;
 			}
 		}
 		else
@@ -1629,22 +1629,22 @@ namespace App.Csa04Design
 			secondWidth = 0d;
 			firstThickness = 0d;
 			secondThickness = 0d;
-			SectionSolver.InnerY[(int)1] = 0d;
-			SectionSolver.InnerY[(int)2] = 0d;
-			SectionSolver.InnerY[(int)3] = 0d;
-			SectionSolver.InnerY[(int)4] = 0d;
-			SectionSolver.InnerX[(int)2] = 0d;
-			SectionSolver.InnerX[(int)3] = 0d;
-			SectionSolver.InnerX[(int)1] = 0d;
-			SectionSolver.InnerX[(int)4] = 0d;
-			SectionSolver.OuterY[(int)3] = 0d;
-			SectionSolver.OuterY[(int)4] = 0d;
-			SectionSolver.OuterY[(int)1] = 0d;
-			SectionSolver.OuterY[(int)2] = 0d;
-			SectionSolver.OuterX[(int)2] = 0d;
-			SectionSolver.OuterX[(int)3] = 0d;
-			SectionSolver.OuterX[(int)1] = 0d;
-			SectionSolver.OuterX[(int)4] = 0d;
+			SectionSolver.InnerY[1] = 0d;
+			SectionSolver.InnerY[2] = 0d;
+			SectionSolver.InnerY[3] = 0d;
+			SectionSolver.InnerY[4] = 0d;
+			SectionSolver.InnerX[2] = 0d;
+			SectionSolver.InnerX[3] = 0d;
+			SectionSolver.InnerX[1] = 0d;
+			SectionSolver.InnerX[4] = 0d;
+			SectionSolver.OuterY[3] = 0d;
+			SectionSolver.OuterY[4] = 0d;
+			SectionSolver.OuterY[1] = 0d;
+			SectionSolver.OuterY[2] = 0d;
+			SectionSolver.OuterX[2] = 0d;
+			SectionSolver.OuterX[3] = 0d;
+			SectionSolver.OuterX[1] = 0d;
+			SectionSolver.OuterX[4] = 0d;
 		}
 		// The outline area is summed by the trapezoid rule along the edges. The counterclockwise
 		// node order makes it positive.
@@ -1664,7 +1664,7 @@ namespace App.Csa04Design
 			}
 			else
 			{
-				SectionSolver.Area += 0.5 * (SectionSolver.NodeX[(int)item] + SectionSolver.NodeX[(int)1]) * (SectionSolver.NodeY[(int)1] - SectionSolver.NodeY[(int)item]);
+				SectionSolver.Area += 0.5 * (SectionSolver.NodeX[(int)item] + SectionSolver.NodeX[1]) * (SectionSolver.NodeY[1] - SectionSolver.NodeY[(int)item]);
 			}
 			item = checked((short)(item + 1));
 		}
@@ -1896,8 +1896,8 @@ namespace App.Csa04Design
 		}
 		else
 		{
-			firstMoment = SectionSolver.FlangeWidth[(int)1] * SectionSolver.FlangeThickness[(int)1] * 0.5 * (SectionSolver.Width - SectionSolver.FlangeThickness[(int)1]);
-			firstMoment += SectionSolver.FlangeWidth[(int)2] * SectionSolver.FlangeThickness[(int)2] * 0.5 * (SectionSolver.Width - SectionSolver.FlangeThickness[(int)2]);
+			firstMoment = SectionSolver.FlangeWidth[1] * SectionSolver.FlangeThickness[1] * 0.5 * (SectionSolver.Width - SectionSolver.FlangeThickness[1]);
+			firstMoment += SectionSolver.FlangeWidth[2] * SectionSolver.FlangeThickness[2] * 0.5 * (SectionSolver.Width - SectionSolver.FlangeThickness[2]);
 		}
 		if (strain >= 0d)
 		{
@@ -1923,17 +1923,17 @@ namespace App.Csa04Design
 	public static double LookupFactor(ref double value)
 	{
 		double factor;
-		if (value >= DesignModule.FloatBufferKh[(int)1])
+		if (value >= DesignModule.FloatBufferKh[1])
 		{
-			factor = DesignModule.FloatBufferKg[(int)1];
+			factor = DesignModule.FloatBufferKg[1];
 		}
-		else if (value > DesignModule.FloatBufferKh[(int)2])
+		else if (value > DesignModule.FloatBufferKh[2])
 		{
-			factor = DesignModule.FloatBufferKg[(int)2];
+			factor = DesignModule.FloatBufferKg[2];
 		}
 		else
 		{
-			factor = DesignModule.FloatBufferKg[(int)3];
+			factor = DesignModule.FloatBufferKg[3];
 		}
 		return factor;
 	}

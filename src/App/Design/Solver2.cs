@@ -7,7 +7,7 @@ namespace App.Design
 	[StandardModule]
 	internal sealed class Solver2
 	{
-		private const short AngleCount = (short)8;
+		private const short AngleCount = 8;
 
 		public static double InitialStress;
 		public static double TotalVolume;
@@ -154,17 +154,17 @@ namespace App.Design
 			double offset = 0.0;
 			double eccentricityRatio = 0.0;
 			double worst = -0.0001;
-			Status = (short)0;
+			Status = 0;
 			short memberCount = DesignState.MemberCount;
-			for (short member = (short)1; member <= memberCount; member++)
+			for (short member = 1; member <= memberCount; member++)
 			{
-				if (DesignState.ActiveSectionFlags[member] == (short)1)
+				if (DesignState.ActiveSectionFlags[member] == 1)
 				{
 					double load = Demand[member, 1];
 					UpdateStress(ref load, ref Scores[member]);
-					if (Mode == (byte)0)
+					if (Mode == 0)
 					{
-						for (short edge = (short)1; edge <= 6; edge++)
+						for (short edge = 1; edge <= 6; edge++)
 						{
 							EdgeA[edge] = Math.Abs(HorizontalLoads[edge]);
 							EdgeB[edge] = Math.Abs(VerticalLoads[edge]);
@@ -186,7 +186,7 @@ namespace App.Design
 							}
 							AngleHigh[edge] = Math.Atan(EdgeC[edge] / EdgeD[edge]);
 						}
-						for (short side = (short)1; side <= 2; side++)
+						for (short side = 1; side <= 2; side++)
 						{
 							double angle = Sensitivity[member, side];
 							double upper = Math.Abs(DemandUpper[member, side]);
@@ -201,7 +201,7 @@ namespace App.Design
 							{
 								angle = AngleLow[1];
 							}
-							for (short edge = (short)1; edge <= 6; edge++)
+							for (short edge = 1; edge <= 6; edge++)
 							{
 								double low = AngleLow[edge];
 								double high = AngleHigh[edge];
@@ -243,7 +243,7 @@ namespace App.Design
 							lower = upper;
 							upper = swap;
 						}
-						for (short side = (short)1; side <= 2; side++)
+						for (short side = 1; side <= 2; side++)
 						{
 							double stress = DemandUpper[member, side] + load * (offset - eccentricityRatio);
 							double score;
@@ -270,7 +270,7 @@ namespace App.Design
 			}
 			if (worst > 1.0)
 			{
-				Status = (short)3;
+				Status = 3;
 			}
 		}
 
@@ -328,7 +328,7 @@ namespace App.Design
 						}
 					}
 					while (!(high - low < 0.00005));
-					Status = (short)0;
+					Status = 0;
 					BestSegment = segment;
 					BestFactorA = factorA;
 					BestFactorB = factorB;
@@ -347,7 +347,7 @@ namespace App.Design
 		/// </summary>
 		public static void InitialBracket()
 		{
-			Status = (short)0;
+			Status = 0;
 			BestResponse = MinAngle * BaseArea;
 			UpperResponse = MaxAngle * BaseArea;
 			double maxLoad = 0.0;
@@ -355,9 +355,9 @@ namespace App.Design
 			short maxMember = 0;
 			short minMember = 0;
 			short memberCount = DesignState.MemberCount;
-			for (short member = (short)1; member <= memberCount; member++)
+			for (short member = 1; member <= memberCount; member++)
 			{
-				if (DesignState.ActiveSectionFlags[member] == (short)1)
+				if (DesignState.ActiveSectionFlags[member] == 1)
 				{
 					if (maxLoad < Demand[member, 1])
 					{
@@ -378,7 +378,7 @@ namespace App.Design
 			double ratio = (-minLoad / (DesignState.Coefficient06 * DesignState.Coefficient13) - Area * Mass) / (BaseArea * (TotalVolume - Mass));
 			if (ratio > MaxAngle)
 			{
-				Status = (short)3;
+				Status = 3;
 				BestSegment = minMember;
 				BestFactorA = 0.0;
 				BestFactorB = 0.0;
@@ -397,7 +397,7 @@ namespace App.Design
 				ratio = 1.01 * maxLoad / (DesignState.Coefficient05 * BaseArea * InitialStress);
 				if (ratio > MaxAngle)
 				{
-					Status = (short)3;
+					Status = 3;
 					BestSegment = maxMember;
 					BestFactorA = 0.0;
 					BestFactorB = 0.0;
@@ -472,30 +472,30 @@ namespace App.Design
 				load = 0.95 * maxLoad;
 				scaled = true;
 			}
-			for (short index = (short)1; index <= 8; index++)
+			for (short index = 1; index <= 8; index++)
 			{
 				DesignState.WaitWhileSuspended();
 				TopStress = MaxProjection[index];
 				BottomStress = MinProjection[index];
 				short pointCount = checked((short)Math.Round(PointCountA));
-				for (short p = (short)1; p <= pointCount; p++)
+				for (short p = 1; p <= pointCount; p++)
 				{
 					ProfileX[p] = RotatedY[p, index];
 					ProfileY[p] = RotatedX[p, index];
 				}
-				for (short p = (short)1; p <= 4; p++)
+				for (short p = 1; p <= 4; p++)
 				{
 					UpperXs[p] = RotatedOuterX[p, index];
 					UpperYs[p] = RotatedOuterY[p, index];
 				}
-				for (short p = (short)1; p <= 4; p++)
+				for (short p = 1; p <= 4; p++)
 				{
 					LowerXs[p] = RotatedInnerX[p, index];
 					LowerYs[p] = RotatedInnerY[p, index];
 				}
 				double width = AngleWidth[index];
 				short barCount = checked((short)Math.Round(PointCountB));
-				for (short p = (short)1; p <= barCount; p++)
+				for (short p = 1; p <= barCount; p++)
 				{
 					SampleX[p] = ArcRotatedX[p, index];
 					SampleY[p] = ArcRotatedY[p, index];
@@ -788,7 +788,7 @@ namespace App.Design
 			double endX;
 			double endHeight;
 			object height;
-			for (short i = (short)1; i <= pointCount; i++)
+			for (short i = 1; i <= pointCount; i++)
 			{
 				x1 = ProfileX[i];
 				y1 = ProfileY[i];
@@ -842,7 +842,7 @@ namespace App.Design
 					momentY = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.AddObject(momentY, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), startX * startX + endX * endX + startX * endX), 6.0)));
 				}
 			}
-			for (short i = (short)1; i <= 4; i++)
+			for (short i = 1; i <= 4; i++)
 			{
 				x1 = UpperXs[i];
 				y1 = UpperYs[i];
@@ -884,7 +884,7 @@ namespace App.Design
 					momentY = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.AddObject(momentY, Operators.DivideObject(Operators.MultiplyObject(Operators.MultiplyObject(Mass, height), startX * startX + endX * endX + startX * endX), 6.0)));
 				}
 			}
-			for (short i = (short)1; i <= 4; i++)
+			for (short i = 1; i <= 4; i++)
 			{
 				x1 = LowerXs[i];
 				y1 = LowerYs[i];
@@ -936,7 +936,7 @@ namespace App.Design
 			double barMomentX = 0.0;
 			double barMomentY = 0.0;
 			short barCount = checked((short)Math.Round(PointCountB));
-			for (short i = (short)1; i <= barCount; i++)
+			for (short i = 1; i <= barCount; i++)
 			{
 				// Bar strain is linear in distance from the neutral line and scaled so that a bar
 				// at depth "depth" below TopStress reaches Coefficient08. A depth of zero divides
@@ -1007,7 +1007,7 @@ namespace App.Design
 			double endX;
 			double endHeight;
 			double height;
-			for (short i = (short)1; i <= pointCount; i++)
+			for (short i = 1; i <= pointCount; i++)
 			{
 				x1 = ProfileX[i];
 				y1 = ProfileY[i];
@@ -1047,7 +1047,7 @@ namespace App.Design
 					force = force - Mass * height * (startX + endX) / 2.0;
 				}
 			}
-			for (short i = (short)1; i <= 4; i++)
+			for (short i = 1; i <= 4; i++)
 			{
 				x1 = UpperXs[i];
 				y1 = UpperYs[i];
@@ -1087,7 +1087,7 @@ namespace App.Design
 					force = force - Mass * height * (startX + endX) / 2.0;
 				}
 			}
-			for (short i = (short)1; i <= 4; i++)
+			for (short i = 1; i <= 4; i++)
 			{
 				x1 = LowerXs[i];
 				y1 = LowerYs[i];
@@ -1131,7 +1131,7 @@ namespace App.Design
 			double strainFactor = DesignState.Coefficient08 / depth;
 			double yieldDepth = (1.0 - StepRatio) * depth;
 			short barCount = checked((short)Math.Round(PointCountB));
-			for (short i = (short)1; i <= barCount; i++)
+			for (short i = 1; i <= barCount; i++)
 			{
 				double strain = -(SampleY[i] - neutral) * strainFactor;
 				if (maxStrain < strain)
@@ -1167,7 +1167,7 @@ namespace App.Design
 			double pi = 4.0 * Math.Atan(1.0);
 			double offset = LoadOffsets[1];
 			double available = Length - offset;
-			if (LoadType == (byte)1)
+			if (LoadType == 1)
 			{
 				available = 0.5 * available;
 			}
@@ -1182,7 +1182,7 @@ namespace App.Design
 			}
 			offset = LoadOffsets[2];
 			available = Length - offset;
-			if (LoadType == (byte)1)
+			if (LoadType == 1)
 			{
 				available = 0.5 * available;
 			}
@@ -1195,7 +1195,7 @@ namespace App.Design
 			{
 				secondLength = available;
 			}
-			if (ShapeType == (short)0)
+			if (ShapeType == 0)
 			{
 				Capacity = Length * Breadth + secondLength * LoadOffsets[2] + firstLength * LoadOffsets[1];
 				SurfacePerimeter = 2.0 * (Length + Breadth) + 2.0 * secondLength + 2.0 * firstLength;
@@ -1242,12 +1242,12 @@ namespace App.Design
 			else
 			{
 				ArmX = 0.5 * Breadth + (Breadth - 2.0 * EdgeOffsetX) / pi;
-				if (ShapeType == (short)1 && ArmX < 0.8 * Breadth)
+				if (ShapeType == 1 && ArmX < 0.8 * Breadth)
 				{
 					ArmX = 0.8 * Breadth;
 				}
 				ArmY = 0.5 * Length + (Length - 2.0 * EdgeOffsetY) / pi;
-				if (ShapeType == (short)1 && ArmY < 0.8 * Length)
+				if (ShapeType == 1 && ArmY < 0.8 * Length)
 				{
 					ArmY = 0.8 * Length;
 				}
@@ -1261,7 +1261,7 @@ namespace App.Design
 		/// </summary>
 		public static void Initialize()
 		{
-			if (ShapeType == (short)0)
+			if (ShapeType == 0)
 			{
 				PointCountA = 4.0;
 			}
@@ -1285,7 +1285,7 @@ namespace App.Design
 			PointsY = new double[checked((int)Math.Round(PointCountA) + 1)];
 			ArcX = new double[checked((int)Math.Round(PointCountB) + 1)];
 			ArcY = new double[checked((int)Math.Round(PointCountB) + 1)];
-			if (ShapeType == (short)0)
+			if (ShapeType == 0)
 			{
 				PointsX[1] = -0.5 * Length;
 				PointsY[1] = -0.5 * Breadth;
@@ -1301,7 +1301,7 @@ namespace App.Design
 				// The step is pi/12, giving 24 outline points around the circle.
 				double step = 0.26179938783333334;
 				short cornerCount = checked((short)Math.Round(PointCountA));
-				for (short index = (short)1; index <= cornerCount; index++)
+				for (short index = 1; index <= cornerCount; index++)
 				{
 					double angle = (index - 1) * step;
 					PointsX[index] = 0.5 * Length * Math.Cos(angle);
@@ -1312,7 +1312,7 @@ namespace App.Design
 			double secondMagnitude;
 			double firstOffset;
 			double secondOffset;
-			if (Mode == (byte)1)
+			if (Mode == 1)
 			{
 				firstMagnitude = LoadMagnitudes[1];
 				secondMagnitude = LoadMagnitudes[2];
@@ -1326,7 +1326,7 @@ namespace App.Design
 				InnerY[4] = 0.5 * Breadth;
 				InnerY[1] = 0.5 * Breadth + secondMagnitude;
 				InnerY[2] = 0.5 * Breadth + secondMagnitude;
-				if (LoadType == (byte)2)
+				if (LoadType == 2)
 				{
 					OuterX[1] = -0.5 * Length + firstOffset;
 					OuterX[2] = -0.5 * Length;
@@ -1337,7 +1337,7 @@ namespace App.Design
 					InnerX[3] = -0.5 * Length;
 					InnerX[4] = -0.5 * Length + secondOffset;
 				}
-				else if (LoadType == (byte)0)
+				else if (LoadType == 0)
 				{
 					OuterX[1] = 0.5 * Length;
 					OuterX[2] = 0.5 * Length - firstOffset;
@@ -1386,7 +1386,7 @@ namespace App.Design
 			Area = 0.0;
 			short pointTotal = checked((short)Math.Round(PointCountA));
 			// Shoelace area of the outline. BaseArea excludes the flanges; Area includes them.
-			for (short index = (short)1; index <= pointTotal; index++)
+			for (short index = 1; index <= pointTotal; index++)
 			{
 				if (index < PointCountA)
 				{
@@ -1407,7 +1407,7 @@ namespace App.Design
 				// Bars are centred in five equal bays. Example: Breadth=10, EdgeOffsetX=1 gives
 				// spacing 1.6 and positions -3.2 to 3.2.
 				start = -(0.5 * Breadth - EdgeOffsetX) - 0.5 * spacing;
-				for (short index = (short)1; index <= 5; index++)
+				for (short index = 1; index <= 5; index++)
 				{
 					ArcX[index] = -(0.5 * Length - EdgeOffsetY);
 					ArcX[index + 5] = -ArcX[index];
@@ -1419,7 +1419,7 @@ namespace App.Design
 			{
 				spacing = (Length - 2.0 * EdgeOffsetY) / 5.0;
 				start = -(0.5 * Length - EdgeOffsetY) - 0.5 * spacing;
-				for (short index = (short)1; index <= 5; index++)
+				for (short index = 1; index <= 5; index++)
 				{
 					ArcY[index] = -(0.5 * Breadth - EdgeOffsetX);
 					ArcY[index + 5] = -ArcY[index];
@@ -1431,7 +1431,7 @@ namespace App.Design
 			{
 				spacing = (Length - 2.0 * EdgeOffsetY) / 5.0;
 				start = -(0.5 * Length - EdgeOffsetY) - 0.5 * spacing;
-				for (short index = (short)1; index <= 5; index++)
+				for (short index = 1; index <= 5; index++)
 				{
 					ArcY[index] = -(0.5 * Breadth - EdgeOffsetX);
 					ArcY[index + 5] = -ArcY[index];
@@ -1440,7 +1440,7 @@ namespace App.Design
 				}
 				spacing = (Breadth - 2.0 * EdgeOffsetX) / 5.0;
 				start = -(0.5 * Breadth - EdgeOffsetX) - 0.5 * spacing;
-				for (short index = (short)1; index <= 5; index++)
+				for (short index = 1; index <= 5; index++)
 				{
 					ArcY[index + 10] = start + spacing * index;
 					ArcY[index + 15] = ArcY[index + 10];
@@ -1453,7 +1453,7 @@ namespace App.Design
 				double step = 6.283185308 / PointCountB;
 				double radius = 0.5 * (Length - 2.0 * EdgeOffsetY);
 				short barTotal = checked((short)Math.Round(PointCountB));
-				for (short index = (short)1; index <= barTotal; index++)
+				for (short index = 1; index <= barTotal; index++)
 				{
 					double angle = (index - 1) * step;
 					ArcX[index] = radius * Math.Cos(angle);
@@ -1485,7 +1485,7 @@ namespace App.Design
 			// Directions 1 to 7 step by pi/12 from 0 to pi/2; direction 8 is 3pi/2. Six diagram
 			// segments join consecutive directions in SolveSegments.
 			double angleStep = 0.26179938783333334;
-			for (short direction = (short)1; direction <= 8; direction++)
+			for (short direction = 1; direction <= 8; direction++)
 			{
 				// Minimum starts at 0, so AngleWidth assumes the outline spans the origin.
 				DepthResults[direction] = -1.0;
@@ -1504,7 +1504,7 @@ namespace App.Design
 				AngleCos[direction] = Math.Cos(angle);
 				AngleSin[direction] = Math.Sin(angle);
 				short outlineCount = checked((short)Math.Round(PointCountA));
-				for (short t = (short)1; t <= outlineCount; t++)
+				for (short t = 1; t <= outlineCount; t++)
 				{
 					RotatedY[t, direction] = PointsX[t] * AngleCos[direction] + PointsY[t] * AngleSin[direction];
 					RotatedX[t, direction] = -PointsX[t] * AngleSin[direction] + PointsY[t] * AngleCos[direction];
@@ -1517,7 +1517,7 @@ namespace App.Design
 						minimum = RotatedX[t, direction];
 					}
 				}
-				for (short t = (short)1; t <= 4; t++)
+				for (short t = 1; t <= 4; t++)
 				{
 					RotatedOuterX[t, direction] = OuterX[t] * AngleCos[direction] + OuterY[t] * AngleSin[direction];
 					RotatedOuterY[t, direction] = -OuterX[t] * AngleSin[direction] + OuterY[t] * AngleCos[direction];
@@ -1530,7 +1530,7 @@ namespace App.Design
 						minimum = RotatedOuterY[t, direction];
 					}
 				}
-				for (short t = (short)1; t <= 4; t++)
+				for (short t = 1; t <= 4; t++)
 				{
 					RotatedInnerX[t, direction] = InnerX[t] * AngleCos[direction] + InnerY[t] * AngleSin[direction];
 					RotatedInnerY[t, direction] = -InnerX[t] * AngleSin[direction] + InnerY[t] * AngleCos[direction];
@@ -1545,7 +1545,7 @@ namespace App.Design
 				}
 				AngleWidth[direction] = MaxProjection[direction] - minimum;
 				short arcCount = checked((short)Math.Round(PointCountB));
-				for (short t = (short)1; t <= arcCount; t++)
+				for (short t = 1; t <= arcCount; t++)
 				{
 					ArcRotatedX[t, direction] = ArcX[t] * AngleCos[direction] + ArcY[t] * AngleSin[direction];
 					ArcRotatedY[t, direction] = -ArcX[t] * AngleSin[direction] + ArcY[t] * AngleCos[direction];
@@ -1560,7 +1560,7 @@ namespace App.Design
 		public static void ComputeForces(ref double load, ref double offset, ref double eccentricityRatio)
 		{
 			double moment;
-			if (LoadType == (byte)1)
+			if (LoadType == 1)
 			{
 				moment = 0.0;
 			}
@@ -1580,7 +1580,7 @@ namespace App.Design
 				offset = moment * Mass / total;
 			}
 			eccentricityRatio = moment / Area;
-			if (LoadType == (byte)2)
+			if (LoadType == 2)
 			{
 				offset = -offset;
 				eccentricityRatio = -eccentricityRatio;

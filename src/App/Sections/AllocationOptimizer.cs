@@ -438,7 +438,7 @@ namespace App.Sections
 				}
 				if (!num11)
 				{
-					short num15 = (short)0;
+					short num15 = 0;
 					while (true)
 					{
 						num15 = (short)(num15 + 1);
@@ -561,13 +561,13 @@ namespace App.Sections
 			CurrentRatio = 0.0;
 			checked
 			{
-				BestIndex = (short)0;
+				BestIndex = 0;
 				BestValueA = 0.0;
 				BestValueB = 0.0;
 				short num5 = default(short);
 				short num6 = default(short);
 				short combinationCount = DesignState.CombinationCount;
-				for (short num7 = (short)1; num7 <= combinationCount; num7 = (short)(num7 + 1))
+				for (short num7 = 1; num7 <= combinationCount; num7 = (short)(num7 + 1))
 				{
 					// num starts at 0, so only positive maxima and negative minima are tracked;
 					// index 0 means none.
@@ -687,9 +687,9 @@ namespace App.Sections
 				}
 				// The first active combination is the default governing index; with none, an error
 				// is raised after the arrays are cleared.
-				short num = (short)0;
+				short num = 0;
 				short num27 = DesignState.CombinationCount;
-				for (short num28 = (short)1; num28 <= num27; num28 = (short)(num28 + 1))
+				for (short num28 = 1; num28 <= num27; num28 = (short)(num28 + 1))
 				{
 					if (DesignState.ComboMask[num28] == 1)
 					{
@@ -699,7 +699,7 @@ namespace App.Sections
 				}
 				short num29 = DesignState.ProgressStep;
 				short num30 = DesignState.ItemCountA;
-				for (short num31 = (short)1; num31 <= num30; num31 = (short)(num31 + 1))
+				for (short num31 = 1; num31 <= num30; num31 = (short)(num31 + 1))
 				{
 					DesignState.TotalsA[num31] = 0.0;
 					DesignState.ScratchA[num31] = 0f;
@@ -737,7 +737,7 @@ namespace App.Sections
 					Information.Err().Raise(6, null, null, null, null);
 				}
 				short num32 = DesignState.ItemCountA;
-				for (short num33 = (short)1; num33 <= num32; num33 = (short)(num33 + 1))
+				for (short num33 = 1; num33 <= num32; num33 = (short)(num33 + 1))
 				{
 					DesignState.ProgressStep = num29;
 					string text = num33 + "/" + DesignState.ItemCountA;
@@ -826,7 +826,7 @@ namespace App.Sections
 					if (StatusCode == 0)
 					{
 						short num36 = DesignState.CombinationCount;
-						for (short num37 = (short)1; num37 <= num36; num37 = (short)(num37 + 1))
+						for (short num37 = 1; num37 <= num36; num37 = (short)(num37 + 1))
 						{
 							byte b4 = DesignState.DataSource.GetSectionForces(num33, num37, ref num17, ref num3, ref num2, ref num13, ref num4, ref num14);
 							if (b4 == 1)
@@ -875,7 +875,7 @@ namespace App.Sections
 							num15 = DesignState.MinRatios[num33] * DesignState.ScalarAE;
 							z = DesignState.MaxRatios[num33] * DesignState.ScalarAK;
 							short num42 = DesignState.CombinationCount;
-							for (short num43 = (short)1; num43 <= num42; num43 = (short)(num43 + 1))
+							for (short num43 = 1; num43 <= num42; num43 = (short)(num43 + 1))
 							{
 								DesignState.MatrixG[num33, num43] = 1f;
 								DesignState.MatrixH[num33, num43] = 1f;
@@ -904,7 +904,7 @@ namespace App.Sections
 							num15 = DesignState.MinRatios[num33] * DesignState.ScalarAE;
 							z = DesignState.MaxRatios[num33] * DesignState.ScalarAK;
 							short num51 = DesignState.CombinationCount;
-							for (short num52 = (short)1; num52 <= num51; num52 = (short)(num52 + 1))
+							for (short num52 = 1; num52 <= num51; num52 = (short)(num52 + 1))
 							{
 								DesignState.MatrixG[num33, num52] = 1f;
 								DesignState.MatrixH[num33, num52] = 1f;
@@ -982,7 +982,7 @@ namespace App.Sections
 					if (StatusCode == 0)
 					{
 						short num45 = DesignState.CombinationCount;
-						for (short num46 = (short)1; num46 <= num45; num46 = (short)(num46 + 1))
+						for (short num46 = 1; num46 <= num45; num46 = (short)(num46 + 1))
 						{
 							byte b5 = DesignState.DataSource.GetSectionForces(num33, num46, ref num17, ref num3, ref num2, ref num13, ref num4, ref num14);
 							if (b5 == 1)
@@ -1008,7 +1008,7 @@ namespace App.Sections
 						if (DesignState.UseAltResults != 0)
 						{
 							short num48 = DesignState.CombinationCount;
-							for (short num49 = (short)1; num49 <= num48; num49 = (short)(num49 + 1))
+							for (short num49 = 1; num49 <= num48; num49 = (short)(num49 + 1))
 							{
 								for (short b2 = 1; b2 <= 2; b2 = (short)(b2 + 1))
 								{

@@ -912,8 +912,8 @@ namespace App.Sections
 			}
 			else
 			{
-				x2 = ProfileX[(int)1];
-				y2 = ProfileY[(int)1];
+				x2 = ProfileX[1];
+				y2 = ProfileY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -976,8 +976,8 @@ namespace App.Sections
 			}
 			else
 			{
-				x2 = SectionX[(int)1];
-				y2 = SectionY[(int)1];
+				x2 = SectionX[1];
+				y2 = SectionY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1031,8 +1031,8 @@ namespace App.Sections
 			}
 			else
 			{
-				x2 = ChordX[(int)1];
-				y2 = ChordY[(int)1];
+				x2 = ChordX[1];
+				y2 = ChordY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1159,8 +1159,8 @@ namespace App.Sections
 			}
 			else
 			{
-				x2 = ProfileX[(int)1];
-				y2 = ProfileY[(int)1];
+				x2 = ProfileX[1];
+				y2 = ProfileY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1212,8 +1212,8 @@ namespace App.Sections
 			}
 			else
 			{
-				x2 = SectionX[(int)1];
-				y2 = SectionY[(int)1];
+				x2 = SectionX[1];
+				y2 = SectionY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1265,8 +1265,8 @@ namespace App.Sections
 			}
 			else
 			{
-				x2 = ChordX[(int)1];
-				y2 = ChordY[(int)1];
+				x2 = ChordX[1];
+				y2 = ChordY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1344,7 +1344,7 @@ namespace App.Sections
 	public static void ComputeEffectiveSpans()
 	{
 		double pi = 4d * Math.Atan(1d);
-		double flangeThickness = Spans[(int)1];
+		double flangeThickness = Spans[1];
 		double available = Thickness - flangeThickness;
 		// SpanMode 1 shares the free width between two sides, so each flange may use only half
 		// of it.
@@ -1352,7 +1352,7 @@ namespace App.Sections
 		{
 			available = 0.5 * available;
 		}
-		double firstFlange = SpanLoads[(int)1];
+		double firstFlange = SpanLoads[1];
 		// Each flange width is held to at most 4 times its thickness and at most the available
 		// width. For example, a thickness of 100 caps the width at 400.
 		if (firstFlange > 4d * flangeThickness)
@@ -1363,13 +1363,13 @@ namespace App.Sections
 		{
 			firstFlange = available;
 		}
-		flangeThickness = Spans[(int)2];
+		flangeThickness = Spans[2];
 		available = Thickness - flangeThickness;
 		if (SpanMode == 1)
 		{
 			available = 0.5 * available;
 		}
-		double secondFlange = SpanLoads[(int)2];
+		double secondFlange = SpanLoads[2];
 		if (secondFlange > 4d * flangeThickness)
 		{
 			secondFlange = 4d * flangeThickness;
@@ -1381,13 +1381,13 @@ namespace App.Sections
 		if (Shape == 0)
 		{
 			Stress = Thickness * Breadth;
-			Capacity = Thickness * Breadth + secondFlange * Spans[(int)2] + firstFlange * Spans[(int)1];
+			Capacity = Thickness * Breadth + secondFlange * Spans[2] + firstFlange * Spans[1];
 			Length = 2d * (Thickness + Breadth) + 2d * secondFlange + 2d * firstFlange;
 		}
 		else
 		{
 			Stress = Thickness * Thickness * pi * 0.25;
-			Capacity = Thickness * Thickness * pi * 0.25 + secondFlange * Spans[(int)2] + firstFlange * Spans[(int)1];
+			Capacity = Thickness * Thickness * pi * 0.25 + secondFlange * Spans[2] + firstFlange * Spans[1];
 			Length = Thickness * pi + 2d * secondFlange + 2d * firstFlange;
 		}
 		if (Layout != 3)
@@ -1475,14 +1475,14 @@ namespace App.Sections
 		CornerY = new double[checked((int)Math.Round(StepCount) + 1)];
 		if (Shape == 0)
 		{
-			SectionDesigner.NodeX[(int)1] = -0.5 * Thickness;
-			SectionDesigner.NodeY[(int)1] = -0.5 * Breadth;
-			SectionDesigner.NodeX[(int)2] = 0.5 * Thickness;
-			SectionDesigner.NodeY[(int)2] = -0.5 * Breadth;
-			SectionDesigner.NodeX[(int)3] = 0.5 * Thickness;
-			SectionDesigner.NodeY[(int)3] = 0.5 * Breadth;
-			SectionDesigner.NodeX[(int)4] = -0.5 * Thickness;
-			SectionDesigner.NodeY[(int)4] = 0.5 * Breadth;
+			SectionDesigner.NodeX[1] = -0.5 * Thickness;
+			SectionDesigner.NodeY[1] = -0.5 * Breadth;
+			SectionDesigner.NodeX[2] = 0.5 * Thickness;
+			SectionDesigner.NodeY[2] = -0.5 * Breadth;
+			SectionDesigner.NodeX[3] = 0.5 * Thickness;
+			SectionDesigner.NodeY[3] = 0.5 * Breadth;
+			SectionDesigner.NodeX[4] = -0.5 * Thickness;
+			SectionDesigner.NodeY[4] = 0.5 * Breadth;
 		}
 		else
 		{
@@ -1509,50 +1509,50 @@ namespace App.Sections
 		double secondThickness;
 		if (HasSpanLoads == 1)
 		{
-			firstWidth = SectionDesigner.SpanLoads[(int)1];
-			secondWidth = SectionDesigner.SpanLoads[(int)2];
-			firstThickness = SectionDesigner.Spans[(int)1];
-			secondThickness = SectionDesigner.Spans[(int)2];
-			SectionDesigner.InnerY[(int)1] = -0.5 * SectionDesigner.Breadth;
-			SectionDesigner.InnerY[(int)2] = -0.5 * SectionDesigner.Breadth;
-			SectionDesigner.InnerY[(int)3] = -0.5 * SectionDesigner.Breadth - firstWidth;
-			SectionDesigner.InnerY[(int)4] = -0.5 * SectionDesigner.Breadth - firstWidth;
-			SectionDesigner.OuterY[(int)3] = 0.5 * SectionDesigner.Breadth;
-			SectionDesigner.OuterY[(int)4] = 0.5 * SectionDesigner.Breadth;
-			SectionDesigner.OuterY[(int)1] = 0.5 * SectionDesigner.Breadth + secondWidth;
-			SectionDesigner.OuterY[(int)2] = 0.5 * SectionDesigner.Breadth + secondWidth;
+			firstWidth = SectionDesigner.SpanLoads[1];
+			secondWidth = SectionDesigner.SpanLoads[2];
+			firstThickness = SectionDesigner.Spans[1];
+			secondThickness = SectionDesigner.Spans[2];
+			SectionDesigner.InnerY[1] = -0.5 * SectionDesigner.Breadth;
+			SectionDesigner.InnerY[2] = -0.5 * SectionDesigner.Breadth;
+			SectionDesigner.InnerY[3] = -0.5 * SectionDesigner.Breadth - firstWidth;
+			SectionDesigner.InnerY[4] = -0.5 * SectionDesigner.Breadth - firstWidth;
+			SectionDesigner.OuterY[3] = 0.5 * SectionDesigner.Breadth;
+			SectionDesigner.OuterY[4] = 0.5 * SectionDesigner.Breadth;
+			SectionDesigner.OuterY[1] = 0.5 * SectionDesigner.Breadth + secondWidth;
+			SectionDesigner.OuterY[2] = 0.5 * SectionDesigner.Breadth + secondWidth;
 			if (SpanMode == 2)
 			{
-				SectionDesigner.InnerX[(int)1] = -0.5 * SectionDesigner.Thickness + firstThickness;
-				SectionDesigner.InnerX[(int)2] = -0.5 * SectionDesigner.Thickness;
-				SectionDesigner.InnerX[(int)3] = -0.5 * SectionDesigner.Thickness;
-				SectionDesigner.InnerX[(int)4] = -0.5 * SectionDesigner.Thickness + firstThickness;
-				SectionDesigner.OuterX[(int)1] = -0.5 * SectionDesigner.Thickness + secondThickness;
-				SectionDesigner.OuterX[(int)2] = -0.5 * SectionDesigner.Thickness;
-				SectionDesigner.OuterX[(int)3] = -0.5 * SectionDesigner.Thickness;
-				SectionDesigner.OuterX[(int)4] = -0.5 * SectionDesigner.Thickness + secondThickness;
+				SectionDesigner.InnerX[1] = -0.5 * SectionDesigner.Thickness + firstThickness;
+				SectionDesigner.InnerX[2] = -0.5 * SectionDesigner.Thickness;
+				SectionDesigner.InnerX[3] = -0.5 * SectionDesigner.Thickness;
+				SectionDesigner.InnerX[4] = -0.5 * SectionDesigner.Thickness + firstThickness;
+				SectionDesigner.OuterX[1] = -0.5 * SectionDesigner.Thickness + secondThickness;
+				SectionDesigner.OuterX[2] = -0.5 * SectionDesigner.Thickness;
+				SectionDesigner.OuterX[3] = -0.5 * SectionDesigner.Thickness;
+				SectionDesigner.OuterX[4] = -0.5 * SectionDesigner.Thickness + secondThickness;
 			}
 			else if (SpanMode == 0)
 			{
-				SectionDesigner.InnerX[(int)1] = 0.5 * SectionDesigner.Thickness;
-				SectionDesigner.InnerX[(int)2] = 0.5 * SectionDesigner.Thickness - firstThickness;
-				SectionDesigner.InnerX[(int)3] = 0.5 * SectionDesigner.Thickness - firstThickness;
-				SectionDesigner.InnerX[(int)4] = 0.5 * SectionDesigner.Thickness;
-				SectionDesigner.OuterX[(int)1] = 0.5 * SectionDesigner.Thickness;
-				SectionDesigner.OuterX[(int)2] = 0.5 * SectionDesigner.Thickness - secondThickness;
-				SectionDesigner.OuterX[(int)3] = 0.5 * SectionDesigner.Thickness - secondThickness;
-				SectionDesigner.OuterX[(int)4] = 0.5 * SectionDesigner.Thickness;
+				SectionDesigner.InnerX[1] = 0.5 * SectionDesigner.Thickness;
+				SectionDesigner.InnerX[2] = 0.5 * SectionDesigner.Thickness - firstThickness;
+				SectionDesigner.InnerX[3] = 0.5 * SectionDesigner.Thickness - firstThickness;
+				SectionDesigner.InnerX[4] = 0.5 * SectionDesigner.Thickness;
+				SectionDesigner.OuterX[1] = 0.5 * SectionDesigner.Thickness;
+				SectionDesigner.OuterX[2] = 0.5 * SectionDesigner.Thickness - secondThickness;
+				SectionDesigner.OuterX[3] = 0.5 * SectionDesigner.Thickness - secondThickness;
+				SectionDesigner.OuterX[4] = 0.5 * SectionDesigner.Thickness;
 			}
 			else
 			{
-				SectionDesigner.InnerX[(int)1] = 0.5 * firstThickness;
-				SectionDesigner.InnerX[(int)2] = -0.5 * firstThickness;
-				SectionDesigner.InnerX[(int)3] = -0.5 * firstThickness;
-				SectionDesigner.InnerX[(int)4] = 0.5 * firstThickness;
-				SectionDesigner.OuterX[(int)1] = 0.5 * secondThickness;
-				SectionDesigner.OuterX[(int)2] = -0.5 * secondThickness;
-				SectionDesigner.OuterX[(int)3] = -0.5 * secondThickness;
-				SectionDesigner.OuterX[(int)4] = 0.5 * secondThickness;
+				SectionDesigner.InnerX[1] = 0.5 * firstThickness;
+				SectionDesigner.InnerX[2] = -0.5 * firstThickness;
+				SectionDesigner.InnerX[3] = -0.5 * firstThickness;
+				SectionDesigner.InnerX[4] = 0.5 * firstThickness;
+				SectionDesigner.OuterX[1] = 0.5 * secondThickness;
+				SectionDesigner.OuterX[2] = -0.5 * secondThickness;
+				SectionDesigner.OuterX[3] = -0.5 * secondThickness;
+				SectionDesigner.OuterX[4] = 0.5 * secondThickness;
 			}
 		}
 		else
@@ -1561,22 +1561,22 @@ namespace App.Sections
 			secondWidth = 0d;
 			firstThickness = 0d;
 			secondThickness = 0d;
-			SectionDesigner.InnerY[(int)1] = 0d;
-			SectionDesigner.InnerY[(int)2] = 0d;
-			SectionDesigner.InnerY[(int)3] = 0d;
-			SectionDesigner.InnerY[(int)4] = 0d;
-			SectionDesigner.InnerX[(int)2] = 0d;
-			SectionDesigner.InnerX[(int)3] = 0d;
-			SectionDesigner.InnerX[(int)1] = 0d;
-			SectionDesigner.InnerX[(int)4] = 0d;
-			SectionDesigner.OuterY[(int)3] = 0d;
-			SectionDesigner.OuterY[(int)4] = 0d;
-			SectionDesigner.OuterY[(int)1] = 0d;
-			SectionDesigner.OuterY[(int)2] = 0d;
-			SectionDesigner.OuterX[(int)2] = 0d;
-			SectionDesigner.OuterX[(int)3] = 0d;
-			SectionDesigner.OuterX[(int)1] = 0d;
-			SectionDesigner.OuterX[(int)4] = 0d;
+			SectionDesigner.InnerY[1] = 0d;
+			SectionDesigner.InnerY[2] = 0d;
+			SectionDesigner.InnerY[3] = 0d;
+			SectionDesigner.InnerY[4] = 0d;
+			SectionDesigner.InnerX[2] = 0d;
+			SectionDesigner.InnerX[3] = 0d;
+			SectionDesigner.InnerX[1] = 0d;
+			SectionDesigner.InnerX[4] = 0d;
+			SectionDesigner.OuterY[3] = 0d;
+			SectionDesigner.OuterY[4] = 0d;
+			SectionDesigner.OuterY[1] = 0d;
+			SectionDesigner.OuterY[2] = 0d;
+			SectionDesigner.OuterX[2] = 0d;
+			SectionDesigner.OuterX[3] = 0d;
+			SectionDesigner.OuterX[1] = 0d;
+			SectionDesigner.OuterX[4] = 0d;
 		}
 		// The outline area is summed by the trapezoid rule along the edges. The counterclockwise
 		// node order makes it positive.
@@ -1596,7 +1596,7 @@ namespace App.Sections
 			}
 			else
 			{
-				SectionDesigner.Area += 0.5 * (SectionDesigner.NodeX[(int)item] + SectionDesigner.NodeX[(int)1]) * (SectionDesigner.NodeY[(int)1] - SectionDesigner.NodeY[(int)item]);
+				SectionDesigner.Area += 0.5 * (SectionDesigner.NodeX[(int)item] + SectionDesigner.NodeX[1]) * (SectionDesigner.NodeY[1] - SectionDesigner.NodeY[(int)item]);
 			}
 			item = checked((short)(item + 1));
 		}
@@ -1828,8 +1828,8 @@ namespace App.Sections
 		}
 		else
 		{
-			firstMoment = SectionDesigner.SpanLoads[(int)1] * SectionDesigner.Spans[(int)1] * 0.5 * (SectionDesigner.Thickness - SectionDesigner.Spans[(int)1]);
-			firstMoment += SectionDesigner.SpanLoads[(int)2] * SectionDesigner.Spans[(int)2] * 0.5 * (SectionDesigner.Thickness - SectionDesigner.Spans[(int)2]);
+			firstMoment = SectionDesigner.SpanLoads[1] * SectionDesigner.Spans[1] * 0.5 * (SectionDesigner.Thickness - SectionDesigner.Spans[1]);
+			firstMoment += SectionDesigner.SpanLoads[2] * SectionDesigner.Spans[2] * 0.5 * (SectionDesigner.Thickness - SectionDesigner.Spans[2]);
 		}
 		if (strain >= 0d)
 		{
@@ -1855,17 +1855,17 @@ namespace App.Sections
 	public static double LookupFactor(ref double value)
 	{
 		double factor;
-		if (value >= DesignState.ParamBuffer5[(int)1])
+		if (value >= DesignState.ParamBuffer5[1])
 		{
-			factor = DesignState.ParamBuffer4[(int)1];
+			factor = DesignState.ParamBuffer4[1];
 		}
-		else if (value > DesignState.ParamBuffer5[(int)2])
+		else if (value > DesignState.ParamBuffer5[2])
 		{
-			factor = DesignState.ParamBuffer4[(int)2];
+			factor = DesignState.ParamBuffer4[2];
 		}
 		else
 		{
-			factor = DesignState.ParamBuffer4[(int)3];
+			factor = DesignState.ParamBuffer4[3];
 		}
 		return factor;
 	}
