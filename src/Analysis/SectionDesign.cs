@@ -948,7 +948,7 @@ namespace Analysis
 				result = 1.570796327;
 				if (y < 0.0)
 				{
-					result += 3.141592654;
+					result += DesignState.PiValue;
 				}
 			}
 			else if (Math.Abs(y) < 0.0001)
@@ -956,7 +956,7 @@ namespace Analysis
 				result = 0.0;
 				if (x < 0.0)
 				{
-					result += 3.141592654;
+					result += DesignState.PiValue;
 				}
 			}
 			else
@@ -966,7 +966,7 @@ namespace Analysis
 				{
 					if (y < 0.0)
 					{
-						result += 3.141592654;
+						result += DesignState.PiValue;
 					}
 				}
 				else
@@ -977,7 +977,7 @@ namespace Analysis
 					result = 6.283185308 + result;
 					if (x < 0.0)
 					{
-						result -= 3.141592654;
+						result -= DesignState.PiValue;
 					}
 				}
 			}

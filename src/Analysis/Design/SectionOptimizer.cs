@@ -798,7 +798,7 @@ namespace Analysis.Design
                 double angle = 1.570796327;
                 if (y < 0.0)
                 {
-                    angle += 3.141592654;
+                    angle += SharedState.Pi;
                 }
                 return angle;
             }
@@ -807,7 +807,7 @@ namespace Analysis.Design
                 double angle = 0.0;
                 if (x < 0.0)
                 {
-                    angle += 3.141592654;
+                    angle += SharedState.Pi;
                 }
                 return angle;
             }
@@ -817,14 +817,14 @@ namespace Analysis.Design
             {
                 if (y < 0.0)
                 {
-                    result += 3.141592654;
+                    result += SharedState.Pi;
                 }
                 return result;
             }
             result = 6.283185308 + result;
             if (x < 0.0)
             {
-                result -= 3.141592654;
+                result -= SharedState.Pi;
             }
             return result;
         }

@@ -792,7 +792,7 @@ namespace App.Csa04Design
 			angle = 1.570796327;
 			if (y < 0d)
 			{
-				angle += 3.141592654;
+				angle += DesignModule.Pi;
 			}
 		}
 		else if (Math.Abs(y) < 0.0001)
@@ -800,7 +800,7 @@ namespace App.Csa04Design
 			angle = 0d;
 			if (x < 0d)
 			{
-				angle += 3.141592654;
+				angle += DesignModule.Pi;
 			}
 		}
 		else
@@ -810,7 +810,7 @@ namespace App.Csa04Design
 			{
 				if (y < 0d)
 				{
-					angle += 3.141592654;
+					angle += DesignModule.Pi;
 				}
 			}
 			else
@@ -821,7 +821,7 @@ namespace App.Csa04Design
 				angle = 6.283185308 + angle;
 				if (x < 0d)
 				{
-					angle -= 3.141592654;
+					angle -= DesignModule.Pi;
 				}
 			}
 		}

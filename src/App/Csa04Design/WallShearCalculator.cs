@@ -31,7 +31,7 @@ namespace App.Csa04Design
       double torsionThreshold = 0.25 * crackingTorsion;
       // A fixed 35 degree strut angle; cot 35 is about 1.428, so larger values give smaller
       // torsion steel.
-      double angle = 35.0 * 3.141592654 / 180.0;
+      double angle = 35.0 * DesignModule.Pi / 180.0;
       double cotAngle = 1.0 / Math.Tan(angle);
       // Spacing is capped at 0.7 times depth and never more than 600; a depth of 1000 gives 700,
       // cut to 600.
@@ -113,7 +113,7 @@ namespace App.Csa04Design
       SectionSolver.CountB = SectionSolver.Flag;
       SectionSolver.CountC = SectionSolver.Flag;
       SectionSolver.CountD = SectionSolver.Flag;
-      double angle = 35.0 * 3.141592654 / 180.0;
+      double angle = 35.0 * DesignModule.Pi / 180.0;
       double cotAngle = 1.0 / Math.Tan(angle);
       // Shape 1 scales width and height by 0.8.
       double widthFactor = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.MultiplyObject(Microsoft.VisualBasic.Interaction.IIf(SectionSolver.Shape == 1, (object)0.8, (object)1.0), (object)SectionSolver.Width));
@@ -190,7 +190,7 @@ namespace App.Csa04Design
       SectionSolver.TotalDemand = 0.0;
       double crackingTorsion = 0.38 * SectionSolver.Mass * Math.Pow(SectionSolver.Energy, 2.0) / SectionSolver.Length;
       double torsionThreshold = 0.25 * crackingTorsion;
-      double angle = 35.0 * 3.141592654 / 180.0;
+      double angle = 35.0 * DesignModule.Pi / 180.0;
       double cotAngle = 1.0 / Math.Tan(angle);
       double enclosedArea = 0.85 * SectionSolver.SectionArea;
       short count = DesignModule.ShortValueFn;

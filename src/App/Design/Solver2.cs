@@ -627,7 +627,7 @@ namespace App.Design
 				result = 1.570796327;
 				if (y < 0.0)
 				{
-					result += 3.141592654;
+					result += DesignState.PiApprox;
 				}
 			}
 			else if (Math.Abs(y) < 0.0001)
@@ -635,7 +635,7 @@ namespace App.Design
 				result = 0.0;
 				if (x < 0.0)
 				{
-					result += 3.141592654;
+					result += DesignState.PiApprox;
 				}
 			}
 			else
@@ -645,7 +645,7 @@ namespace App.Design
 				{
 					if (y < 0.0)
 					{
-						result += 3.141592654;
+						result += DesignState.PiApprox;
 					}
 				}
 				else
@@ -655,7 +655,7 @@ namespace App.Design
 					result = 6.283185308 + result;
 					if (x < 0.0)
 					{
-						result -= 3.141592654;
+						result -= DesignState.PiApprox;
 					}
 				}
 			}

@@ -722,7 +722,7 @@ namespace App.Sections
 			angle = 1.570796327;
 			if (y < 0d)
 			{
-				angle += 3.141592654;
+				angle += DesignState.PiValue;
 			}
 		}
 		else if (Math.Abs(y) < 0.0001)
@@ -730,7 +730,7 @@ namespace App.Sections
 			angle = 0d;
 			if (x < 0d)
 			{
-				angle += 3.141592654;
+				angle += DesignState.PiValue;
 			}
 		}
 		else
@@ -740,7 +740,7 @@ namespace App.Sections
 			{
 				if (y < 0d)
 				{
-					angle += 3.141592654;
+					angle += DesignState.PiValue;
 				}
 			}
 			else
@@ -751,7 +751,7 @@ namespace App.Sections
 				angle = 6.283185308 + angle;
 				if (x < 0d)
 				{
-					angle -= 3.141592654;
+					angle -= DesignState.PiValue;
 				}
 			}
 		}
