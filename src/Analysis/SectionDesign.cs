@@ -787,7 +787,7 @@ namespace Analysis
 				axial = 0.95 * maxForce;
 				capped = true;
 			}
-			for (short angle = 1; angle <= 8; angle = (short)unchecked((int)angle + 1))
+			for (short angle = 1; angle <= AngleCount; angle = (short)unchecked((int)angle + 1))
 			{
 				DesignState.WaitWhileSuspended();
 				TopCoord = TopCoords[(int)angle];
@@ -1848,7 +1848,7 @@ namespace Analysis
 			// Angles 1 to 7 run from 0 to 90 degrees in 15-degree steps; angle 8 is 270 degrees,
 			// which faces the opposite way for the one-way check.
 			step = 0.26179938783333334;
-			for (short angle = 1; angle <= 8; angle = (short)unchecked((int)angle + 1))
+			for (short angle = 1; angle <= AngleCount; angle = (short)unchecked((int)angle + 1))
 			{
 				Force[(int)angle] = -1.0;
 				// Top and bottom start at 0, so the origin always lies within the measured range.
@@ -1856,7 +1856,7 @@ namespace Analysis
 				double bottom = 0.0;
 				BottomCoords[(int)angle] = 0.0;
 				double theta;
-				if (angle < 8)
+				if (angle < AngleCount)
 				{
 					theta = (double)unchecked((int)angle - 1) * step;
 				}

@@ -643,7 +643,7 @@ namespace Analysis.Design
                 force = 0.95 * tensionLimit;
                 clipped = true;
             }
-            for (short direction = 1; direction <= 8; direction++)
+            for (short direction = 1; direction <= DirectionCount; direction++)
             {
                 SharedState.WaitWhileSuspended();
                 // Copies this direction's rotated geometry into the shared working arrays.
@@ -1714,7 +1714,7 @@ namespace Analysis.Design
             // Directions 1 to 7 run from 0 to 90 degrees in steps of π/12. Direction 8 is at 3π/2.
             // The sector loop in SearchCriticalPoint depends on points 1 to 7 being in this order.
             angleStep = 0.26179938783333334;
-            for (short direction = 1; direction <= 8; direction++)
+            for (short direction = 1; direction <= DirectionCount; direction++)
             {
                 NodeWeight[direction] = -1.0;
                 MaxExtentY[direction] = 0.0;
@@ -1722,7 +1722,7 @@ namespace Analysis.Design
                 // origin at the least.
                 double minLevel = 0.0;
                 MinExtentY[direction] = 0.0;
-                if (direction < 8)
+                if (direction < DirectionCount)
                 {
                     angle = (direction - 1) * angleStep;
                 }

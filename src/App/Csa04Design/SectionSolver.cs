@@ -1792,7 +1792,7 @@ namespace App.Csa04Design
 			double minLevel = 0d;
 			SectionSolver.MinLevel[(int)direction] = 0d;
 			double angle;
-			if (direction < 8)
+			if (direction < DirectionCount)
 			{
 				angle = checked(direction - 1) * directionStep;
 			}
@@ -1880,7 +1880,7 @@ namespace App.Csa04Design
 			}
 			direction = checked((short)(direction + 1));
 		}
-		while (direction <= 8);
+		while (direction <= DirectionCount);
 	}
 	/// <summary>
 	/// Gives the shifts that the one-axis check in ScanCandidates adds per unit strain. shiftA is 0

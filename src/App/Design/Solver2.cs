@@ -472,7 +472,7 @@ namespace App.Design
 				load = 0.95 * maxLoad;
 				scaled = true;
 			}
-			for (short index = 1; index <= 8; index++)
+			for (short index = 1; index <= AngleCount; index++)
 			{
 				DesignState.WaitWhileSuspended();
 				TopStress = MaxProjection[index];
@@ -1485,7 +1485,7 @@ namespace App.Design
 			// Directions 1 to 7 step by pi/12 from 0 to pi/2; direction 8 is 3pi/2. Six diagram
 			// segments join consecutive directions in SolveSegments.
 			double angleStep = 0.26179938783333334;
-			for (short direction = 1; direction <= 8; direction++)
+			for (short direction = 1; direction <= AngleCount; direction++)
 			{
 				// Minimum starts at 0, so AngleWidth assumes the outline spans the origin.
 				DepthResults[direction] = -1.0;
@@ -1493,7 +1493,7 @@ namespace App.Design
 				double minimum = 0.0;
 				MinProjection[direction] = 0.0;
 				double angle;
-				if (direction < 8)
+				if (direction < AngleCount)
 				{
 					angle = (direction - 1) * angleStep;
 				}

@@ -1724,7 +1724,7 @@ namespace App.Sections
 			double minLevel = 0d;
 			SectionDesigner.MinLevel[(int)direction] = 0d;
 			double angle;
-			if (direction < 8)
+			if (direction < DirectionCount)
 			{
 				angle = checked(direction - 1) * directionStep;
 			}
@@ -1812,7 +1812,7 @@ namespace App.Sections
 			}
 			direction = checked((short)(direction + 1));
 		}
-		while (direction <= 8);
+		while (direction <= DirectionCount);
 	}
 	/// <summary>
 	/// Gives the shifts that the one-axis check in ScanCandidates adds per unit strain. shiftA is 0
