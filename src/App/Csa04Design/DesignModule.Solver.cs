@@ -53,7 +53,7 @@ namespace App.Csa04Design
 			float mx = 0f, my = 0f, mxy = 0f, nx = 0f, ny = 0f, nxy = 0f;
 			double vf = -1.0;
 			combination = 0;
-			for (short combo = 1; combo <= DesignModule.ShortValueFn; combo++)
+			for (short combo = 1; combo <= DesignModule.CombinationCount; combo++)
 			{
 				if (DesignModule.ShortBufferFr[combo] != 1)
 				{
@@ -74,21 +74,21 @@ namespace App.Csa04Design
 				return 1;
 			}
 			// Internal units: N, mm, MPa.
-			double t = DesignModule.FloatBufferFs[element] * DesignModule.FloatValueKy;
-			double fc = DesignModule.DoubleBufferFt[element] * DesignModule.FloatValueKu;
+			double t = DesignModule.FloatBufferFs[element] * DesignModule.LengthFactor;
+			double fc = DesignModule.DoubleBufferFt[element] * DesignModule.StressFactor;
 			double rootFc = Math.Sqrt(fc > DesignModule.FloatValueKd ? DesignModule.FloatValueKd : fc);
 			double phiC = WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferFu[element]);
 			double phiS = DesignModule.FloatValueJq;
 			double cotTheta = 1.0 / Math.Tan(35.0 * Math.PI / 180.0);
-			double vfInternal = vf * DesignModule.FloatValueKq;
+			double vfInternal = vf * DesignModule.ForcePerLengthFactor;
 			double vc = phiC * 0.18 * rootFc * t * 0.8;
 			double vs = vfInternal - vc;
 			passes = vfInternal <= 0.25 * phiC * fc * t * 0.8;
 			minimumRatio = 0f;
-			stressRatio = vs > 0.0 ? (float)(0.06 * rootFc / DesignModule.FloatValueKu) : 0f;
-			steelForce = vs > 0.0 ? (float)(vs / (phiS * 0.8 * cotTheta) * DesignModule.FloatValueKv / DesignModule.FloatValueKu) : 0f;
+			stressRatio = vs > 0.0 ? (float)(0.06 * rootFc / DesignModule.StressFactor) : 0f;
+			steelForce = vs > 0.0 ? (float)(vs / (phiS * 0.8 * cotTheta) * DesignModule.AreaPerLengthFactor / DesignModule.StressFactor) : 0f;
 			shear = (float)vf;
-			capacity = (float)(vc / DesignModule.FloatValueKq);
+			capacity = (float)(vc / DesignModule.ForcePerLengthFactor);
 			height = 2.5f * DesignModule.FloatBufferFs[element];
 			length = DesignModule.FloatBufferFs[element];
 			return 0;

@@ -114,9 +114,9 @@ namespace App.Csa04Design
       public static short ShortValueEx;
       public static short ShortValueEy;
       public static short ShortValueEz;
-      public static string TextValueFa;
+      public static string ErrorText;
       public static byte ByteValueFb;
-      public static byte ByteValueFc;
+      public static byte CrackingRatiosEnabled;
       /// <summary>
       /// DesignCompletedFlag is 1 only after the design returns zero, and 0 after a cancellation.
       /// </summary>
@@ -134,10 +134,10 @@ namespace App.Csa04Design
       public static string TextValueFk;
       public static string TextValueFl;
       public static FeaAnalysis.AnalysisSolver ActiveSettings;
-      public static short ShortValueFn;
-      public static short ShortValueFo;
-      public static short ShortValueFp;
-      public static short ShortValueFq;
+      public static short CombinationCount;
+      public static short NodeCount;
+      public static short PlateCount;
+      public static short StiffenerCount;
       public static short[] ShortBufferFr;
       public static float[] FloatBufferFs;
       public static double[] DoubleBufferFt;
@@ -270,17 +270,17 @@ namespace App.Csa04Design
       public static float FloatValueKn;
       public static float FloatValueKo;
       public static double DoubleValueKp;
-      public static float FloatValueKq;
-      public static float FloatValueKr;
-      public static float FloatValueKs;
-      public static float FloatValueKt;
-      public static float FloatValueKu;
-      public static float FloatValueKv;
-      public static float FloatValueKw;
-      public static float FloatValueKx;
-      public static float FloatValueKy;
+      public static float ForcePerLengthFactor;
+      public static float MomentPerLengthFactor;
+      public static float ForceFactor;
+      public static float MomentFactor;
+      public static float StressFactor;
+      public static float AreaPerLengthFactor;
+      public static float TransverseAreaPerLengthFactor;
+      public static float AreaFactor;
+      public static float LengthFactor;
       public static float FloatValueKz;
-      public static float FloatValueLa;
+      public static float DensityFactor;
       public static float[] FloatBufferKh = new float[3];
 
       // The design modules read the members above under the names below as well; each name
@@ -302,12 +302,6 @@ namespace App.Csa04Design
       public static short[,] BufferIf { get { return ShortGridIf; } set { ShortGridIf = value; } }
 
       public static float[,] BufferIg { get { return FloatGridIg; } set { FloatGridIg = value; } }
-
-      public static float ValueKs { get { return FloatValueKs; } set { FloatValueKs = value; } }
-
-      public static float ValueKy { get { return FloatValueKy; } set { FloatValueKy = value; } }
-
-      public static float ValueLa { get { return FloatValueLa; } set { FloatValueLa = value; } }
       /// <summary>
       /// statusText holds the plain status so the suspended and cancelling suffixes can be appended
       /// to it and later removed.
@@ -390,8 +384,8 @@ namespace App.Csa04Design
         // WaitWhileSuspended.
         if (DesignState == 2)
         {
-          // TextValueFa is cleared before the raise, because code after the Raise does not run.
-          TextValueFa = "";
+          // ErrorText is cleared before the raise, because code after the Raise does not run.
+          ErrorText = "";
           // The Raise sends the cancel up to the caller as a Visual Basic error, which ends the
           // run.
           Microsoft.VisualBasic.Information.Err().Raise(-2147220991, null, null, null, null);

@@ -35,7 +35,7 @@ namespace App.Csa04Design
 		public static byte RunDesign(bool showForms, DesignInput input)
 		{
 			DesignModule.DesignCompletedFlag = 0;
-			DesignModule.TextValueFa = "";
+			DesignModule.ErrorText = "";
 			DesignModule.DesignState = 0;
 			DesignModule.FormLoadedFlag = 0;
 			DesignModule.ActiveSettings = input.Solver;
@@ -48,9 +48,9 @@ namespace App.Csa04Design
 			{
 				DesignModule.DesignCompletedFlag = 1;
 			}
-			if (DesignModule.DesignCompletedFlag == 0 && !string.IsNullOrEmpty(DesignModule.TextValueFa))
+			if (DesignModule.DesignCompletedFlag == 0 && !string.IsNullOrEmpty(DesignModule.ErrorText))
 			{
-				input.Post(DesignModule.TextValueFa);
+				input.Post(DesignModule.ErrorText);
 			}
 			return 0;
 		}
@@ -91,29 +91,29 @@ namespace App.Csa04Design
 			metricUnits = metric;
 			if (metric == 1)
 			{
-				DesignModule.FloatValueKy = 1000f; // m to mm
-				DesignModule.FloatValueKu = 0.001f; // kN/m2 to MPa
-				DesignModule.FloatValueKq = 1f; // kN/m to N/mm
-				DesignModule.FloatValueKr = 1000f; // kN m/m to N mm/mm
-				DesignModule.FloatValueKs = 1000f; // kN to N
-				DesignModule.FloatValueKt = 1.0e6f; // kN m to N mm
-				DesignModule.FloatValueLa = 101.9716f; // kN/m3 to kg/m3
-				DesignModule.FloatValueKv = 0.001f; // mm2/mm to m2/m
-				DesignModule.FloatValueKw = 0.001f;
-				DesignModule.FloatValueKx = 1.0e-6f; // mm2 to m2
+				DesignModule.LengthFactor = 1000f; // m to mm
+				DesignModule.StressFactor = 0.001f; // kN/m2 to MPa
+				DesignModule.ForcePerLengthFactor = 1f; // kN/m to N/mm
+				DesignModule.MomentPerLengthFactor = 1000f; // kN m/m to N mm/mm
+				DesignModule.ForceFactor = 1000f; // kN to N
+				DesignModule.MomentFactor = 1.0e6f; // kN m to N mm
+				DesignModule.DensityFactor = 101.9716f; // kN/m3 to kg/m3
+				DesignModule.AreaPerLengthFactor = 0.001f; // mm2/mm to m2/m
+				DesignModule.TransverseAreaPerLengthFactor = 0.001f;
+				DesignModule.AreaFactor = 1.0e-6f; // mm2 to m2
 			}
 			else
 			{
-				DesignModule.FloatValueKy = 304.8f;
-				DesignModule.FloatValueKu = 0.04788026f;
-				DesignModule.FloatValueKq = 14.59390f;
-				DesignModule.FloatValueKr = 4448.222f;
-				DesignModule.FloatValueKs = 4448.222f;
-				DesignModule.FloatValueKt = 1355818f;
-				DesignModule.FloatValueLa = 16018.46f;
-				DesignModule.FloatValueKv = 0.003280840f; // mm2/mm to ft2/ft
-				DesignModule.FloatValueKw = 0.003280840f;
-				DesignModule.FloatValueKx = 1.076391e-5f; // mm2 to ft2
+				DesignModule.LengthFactor = 304.8f;
+				DesignModule.StressFactor = 0.04788026f;
+				DesignModule.ForcePerLengthFactor = 14.59390f;
+				DesignModule.MomentPerLengthFactor = 4448.222f;
+				DesignModule.ForceFactor = 4448.222f;
+				DesignModule.MomentFactor = 1355818f;
+				DesignModule.DensityFactor = 16018.46f;
+				DesignModule.AreaPerLengthFactor = 0.003280840f; // mm2/mm to ft2/ft
+				DesignModule.TransverseAreaPerLengthFactor = 0.003280840f;
+				DesignModule.AreaFactor = 1.076391e-5f; // mm2 to ft2
 			}
 			DesignModule.FloatValueKz = 1f;
 			return 0;
@@ -121,13 +121,13 @@ namespace App.Csa04Design
 
 		public static byte SetNumberOfNodes(int count)
 		{
-			DesignModule.ShortValueFo = checked((short)count);
+			DesignModule.NodeCount = checked((short)count);
 			return 0;
 		}
 
 		public static byte SetNumberOfPlates(int count)
 		{
-			DesignModule.ShortValueFp = checked((short)count);
+			DesignModule.PlateCount = checked((short)count);
 			DesignModule.FloatBufferFs = new float[count + 1];
 			DesignModule.DoubleBufferFt = new double[count + 1];
 			DesignModule.ByteBufferFu = new byte[count + 1];
@@ -156,7 +156,7 @@ namespace App.Csa04Design
 		{
 			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
 			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-			if (index < 1 || index > DesignModule.ShortValueFp)
+			if (index < 1 || index > DesignModule.PlateCount)
 			{
 				return 1;
 			}
@@ -183,7 +183,7 @@ namespace App.Csa04Design
 
 		public static byte SetNumberOfStiffeners(int count)
 		{
-			DesignModule.ShortValueFq = checked((short)count);
+			DesignModule.StiffenerCount = checked((short)count);
 			DesignModule.ShortBufferGh = new short[count + 1];
 			DesignModule.DoubleBufferGi = new double[count + 1];
 			DesignModule.DoubleBufferGj = new double[count + 1];
@@ -214,7 +214,7 @@ namespace App.Csa04Design
 			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
 			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
 			compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-			if (index < 1 || index > DesignModule.ShortValueFq)
+			if (index < 1 || index > DesignModule.StiffenerCount)
 			{
 				return 1;
 			}
@@ -243,7 +243,7 @@ namespace App.Csa04Design
 
 		public static byte SetNumberOfLoadCombinations(int count)
 		{
-			DesignModule.ShortValueFn = checked((short)count);
+			DesignModule.CombinationCount = checked((short)count);
 			DesignModule.ShortBufferFr = new short[count + 1];
 			return 0;
 		}
@@ -253,7 +253,7 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte SetCombinationLevel(short combination, byte level)
 		{
-			if (combination < 1 || combination > DesignModule.ShortValueFn)
+			if (combination < 1 || combination > DesignModule.CombinationCount)
 			{
 				return 1;
 			}
@@ -293,7 +293,7 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
-			if (DesignModule.DoubleGridIc == null || index < 1 || index > DesignModule.ShortValueFp)
+			if (DesignModule.DoubleGridIc == null || index < 1 || index > DesignModule.PlateCount)
 			{
 				return 1;
 			}
@@ -320,7 +320,7 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
-			if (DesignModule.DoubleBufferIl == null || index < 1 || index > DesignModule.ShortValueFq)
+			if (DesignModule.DoubleBufferIl == null || index < 1 || index > DesignModule.StiffenerCount)
 			{
 				return 1;
 			}
@@ -341,7 +341,7 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
-			if (DesignModule.DoubleBufferIs == null || index < 1 || index > DesignModule.ShortValueFq)
+			if (DesignModule.DoubleBufferIs == null || index < 1 || index > DesignModule.StiffenerCount)
 			{
 				return 1;
 			}
@@ -368,7 +368,7 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
-			if (DesignModule.DoubleBufferJe == null || index < 1 || index > DesignModule.ShortValueFq)
+			if (DesignModule.DoubleBufferJe == null || index < 1 || index > DesignModule.StiffenerCount)
 			{
 				return 1;
 			}
@@ -392,7 +392,7 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
-			if (DesignModule.DoubleBufferIl == null || index < 1 || index > DesignModule.ShortValueFq)
+			if (DesignModule.DoubleBufferIl == null || index < 1 || index > DesignModule.StiffenerCount)
 			{
 				return 1;
 			}
@@ -423,10 +423,10 @@ namespace App.Csa04Design
 						return 1;
 					}
 					DesignModule.DesignCompletedFlag = reader.ReadByte();
-					DesignModule.ShortValueFo = reader.ReadInt16();
-					DesignModule.ShortValueFp = reader.ReadInt16();
-					DesignModule.ShortValueFq = reader.ReadInt16();
-					DesignModule.ShortValueFn = reader.ReadInt16();
+					DesignModule.NodeCount = reader.ReadInt16();
+					DesignModule.PlateCount = reader.ReadInt16();
+					DesignModule.StiffenerCount = reader.ReadInt16();
+					DesignModule.CombinationCount = reader.ReadInt16();
 					DesignModule.ShortBufferFr = (short[])ReadArray(reader);
 					DesignModule.ShortBufferGb = (short[])ReadArray(reader);
 					DesignModule.DoubleBufferGy = (double[])ReadArray(reader);
@@ -498,10 +498,10 @@ namespace App.Csa04Design
 				{
 					writer.Write(ResultsFileTag);
 					writer.Write(DesignModule.DesignCompletedFlag);
-					writer.Write(DesignModule.ShortValueFo);
-					writer.Write(DesignModule.ShortValueFp);
-					writer.Write(DesignModule.ShortValueFq);
-					writer.Write(DesignModule.ShortValueFn);
+					writer.Write(DesignModule.NodeCount);
+					writer.Write(DesignModule.PlateCount);
+					writer.Write(DesignModule.StiffenerCount);
+					writer.Write(DesignModule.CombinationCount);
 					foreach (Array values in new Array[]
 					{
 						DesignModule.ShortBufferFr, DesignModule.ShortBufferGb,
@@ -538,12 +538,12 @@ namespace App.Csa04Design
 		public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
 			unitWeight *= Weight; compressiveStrength *= Stress;
-			if (DesignModule.FloatValueKu <= 0f || unitWeight <= 0f)
+			if (DesignModule.StressFactor <= 0f || unitWeight <= 0f)
 			{
 				return 1;
 			}
-			double density = unitWeight * DesignModule.FloatValueLa;
-			multiplier = (float)(4500.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignModule.FloatValueKu));
+			double density = unitWeight * DesignModule.DensityFactor;
+			multiplier = (float)(4500.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignModule.StressFactor));
 			exponent = 0.5f;
 			multiplier *= (float)Math.Pow(Stress, exponent - 1f);
 			return 0;
@@ -555,7 +555,7 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
 		{
-			DesignModule.ByteValueFc = crackingRatios;
+			DesignModule.CrackingRatiosEnabled = crackingRatios;
 			return 0;
 		}
 
@@ -566,7 +566,7 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
-			if (DesignModule.DoubleGridHw == null || index < 1 || index > DesignModule.ShortValueFp || part < 1 || part > 3)
+			if (DesignModule.DoubleGridHw == null || index < 1 || index > DesignModule.PlateCount || part < 1 || part > 3)
 			{
 				return 1;
 			}
@@ -585,7 +585,7 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
-			if (DesignModule.DoubleBufferHk == null || index < 1 || index > DesignModule.ShortValueFp || direction < 1 || direction > 2)
+			if (DesignModule.DoubleBufferHk == null || index < 1 || index > DesignModule.PlateCount || direction < 1 || direction > 2)
 			{
 				return 1;
 			}
@@ -612,7 +612,7 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetCrackingRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
 		{
-			if (DesignModule.FloatGridIi == null || index < 1 || index > DesignModule.ShortValueFp || combination < 1 || combination > DesignModule.ShortValueFn)
+			if (DesignModule.FloatGridIi == null || index < 1 || index > DesignModule.PlateCount || combination < 1 || combination > DesignModule.CombinationCount)
 			{
 				return 1;
 			}
@@ -626,7 +626,7 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte SetCrackingRatios(int index, short combination, float ratio1, float ratio2)
 		{
-			if (DesignModule.FloatGridIi == null || index < 1 || index > DesignModule.ShortValueFp || combination < 1 || combination > DesignModule.ShortValueFn)
+			if (DesignModule.FloatGridIi == null || index < 1 || index > DesignModule.PlateCount || combination < 1 || combination > DesignModule.CombinationCount)
 			{
 				return 1;
 			}

@@ -193,7 +193,7 @@ namespace App.Csa04Design
 			Status = 0;
 			// Starting just below zero lets a ratio of exactly zero still select a combination.
 			double maxRatio = -0.0001;
-			short num2 = DesignModule.ShortValueFn;
+			short num2 = DesignModule.CombinationCount;
 			checked
 			{
 				for (short num3 = 1; num3 <= num2; num3 = (short)unchecked(num3 + 1))
@@ -240,9 +240,9 @@ namespace App.Csa04Design
 								BestStress = Stresses[num3, num7];
 								maxRatio = num9;
 							}
-							// Detail arrays exist only when ByteValueFc is nonzero; they are
+							// Detail arrays exist only when CrackingRatiosEnabled is nonzero; they are
 							// allocated under the same condition.
-							if (DesignModule.ByteValueFc != 0)
+							if (DesignModule.CrackingRatiosEnabled != 0)
 							{
 								LayerStresses[num3, num4, num7] = FarLayerDepth;
 								LayerStrains[num3, num4, num7] = LastResult;
@@ -550,7 +550,7 @@ namespace App.Csa04Design
 			BestCombination = 0;
 			BestStress = 0.0;
 			BestStrain = 0.0;
-			short num5 = DesignModule.ShortValueFn;
+			short num5 = DesignModule.CombinationCount;
 			short num6 = default(short);
 			checked
 			{
@@ -633,39 +633,39 @@ namespace App.Csa04Design
 			double num9;
 			double num10;
 			double num11;
-			DesignModule.DoubleBufferHk = new double[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.FloatBufferHl = new float[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.ShortBufferHm = new short[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.DoubleBufferHn = new double[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.DoubleBufferHo = new double[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.ShortBufferHp = new short[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.DoubleBufferHq = new double[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.FloatBufferHr = new float[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.ShortBufferHs = new short[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.DoubleBufferHt = new double[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.DoubleBufferHu = new double[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.ShortBufferHv = new short[checked(DesignModule.ShortValueFp + 1)];
-			Strains = new double[checked(DesignModule.ShortValueFn + 1), 3];
-			Stresses = new double[checked(DesignModule.ShortValueFn + 1), 3];
-			DesignModule.DoubleGridHw = new double[checked(DesignModule.ShortValueFp + 1), 4];
-			DesignModule.DoubleGridHx = new double[checked(DesignModule.ShortValueFp + 1), 4];
-			DesignModule.ShortGridHy = new short[checked(DesignModule.ShortValueFp + 1), 4];
-			DesignModule.DoubleGridHz = new double[checked(DesignModule.ShortValueFp + 1), 4];
-			DesignModule.DoubleGridIa = new double[checked(DesignModule.ShortValueFp + 1), 4];
-			DesignModule.ShortGridIb = new short[checked(DesignModule.ShortValueFp + 1), 4];
-			DesignModule.DoubleGridIc = new double[checked(DesignModule.ShortValueFp + 1), 3];
-			DesignModule.DoubleGridId = new double[checked(DesignModule.ShortValueFp + 1), 3];
-			DesignModule.ShortGridIe = new short[checked(DesignModule.ShortValueFp + 1), 3];
-			DesignModule.ShortGridIf = new short[checked(DesignModule.ShortValueFp + 1), 3];
-			if (DesignModule.ByteValueFc != 0)
+			DesignModule.DoubleBufferHk = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.FloatBufferHl = new float[checked(DesignModule.PlateCount + 1)];
+			DesignModule.ShortBufferHm = new short[checked(DesignModule.PlateCount + 1)];
+			DesignModule.DoubleBufferHn = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.DoubleBufferHo = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.ShortBufferHp = new short[checked(DesignModule.PlateCount + 1)];
+			DesignModule.DoubleBufferHq = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.FloatBufferHr = new float[checked(DesignModule.PlateCount + 1)];
+			DesignModule.ShortBufferHs = new short[checked(DesignModule.PlateCount + 1)];
+			DesignModule.DoubleBufferHt = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.DoubleBufferHu = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.ShortBufferHv = new short[checked(DesignModule.PlateCount + 1)];
+			Strains = new double[checked(DesignModule.CombinationCount + 1), 3];
+			Stresses = new double[checked(DesignModule.CombinationCount + 1), 3];
+			DesignModule.DoubleGridHw = new double[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.DoubleGridHx = new double[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.ShortGridHy = new short[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.DoubleGridHz = new double[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.DoubleGridIa = new double[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.ShortGridIb = new short[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.DoubleGridIc = new double[checked(DesignModule.PlateCount + 1), 3];
+			DesignModule.DoubleGridId = new double[checked(DesignModule.PlateCount + 1), 3];
+			DesignModule.ShortGridIe = new short[checked(DesignModule.PlateCount + 1), 3];
+			DesignModule.ShortGridIf = new short[checked(DesignModule.PlateCount + 1), 3];
+			if (DesignModule.CrackingRatiosEnabled != 0)
 			{
-				LayerStresses = new double[checked(DesignModule.ShortValueFn + 1), 3, 3];
-				LayerStrains = new double[checked(DesignModule.ShortValueFn + 1), 3, 3];
-				DesignModule.FloatGridIi = checked(new float[DesignModule.ShortValueFp + 1, DesignModule.ShortValueFn + 1]);
-				DesignModule.FloatGridIj = checked(new float[DesignModule.ShortValueFp + 1, DesignModule.ShortValueFn + 1]);
+				LayerStresses = new double[checked(DesignModule.CombinationCount + 1), 3, 3];
+				LayerStrains = new double[checked(DesignModule.CombinationCount + 1), 3, 3];
+				DesignModule.FloatGridIi = checked(new float[DesignModule.PlateCount + 1, DesignModule.CombinationCount + 1]);
+				DesignModule.FloatGridIj = checked(new float[DesignModule.PlateCount + 1, DesignModule.CombinationCount + 1]);
 			}
 			short num = 0;
-			short num2 = DesignModule.ShortValueFn;
+			short num2 = DesignModule.CombinationCount;
 			checked
 			{
 				for (short num3 = 1; num3 <= num2; num3 = (short)unchecked(num3 + 1))
@@ -677,7 +677,7 @@ namespace App.Csa04Design
 					}
 				}
 				short savedCounter = DesignModule.ShortValueEy;
-				short num4 = DesignModule.ShortValueFp;
+				short num4 = DesignModule.PlateCount;
 				for (short num5 = 1; num5 <= num4; num5 = (short)unchecked(num5 + 1))
 				{
 					DesignModule.DoubleBufferHk[num5] = 0.0;
@@ -719,36 +719,36 @@ namespace App.Csa04Design
 				// result slot was already set to 0 before this point.
 				if (num == 0)
 				{
-					DesignModule.TextValueFa = "There is no ultimate-load combination defined";
+					DesignModule.ErrorText = "There is no ultimate-load combination defined";
 					Information.Err().Clear();
 					Information.Err().Raise(6);
 				}
-				short num6 = DesignModule.ShortValueFp;
+				short num6 = DesignModule.PlateCount;
 				for (short num7 = 1; num7 <= num6; num7 = (short)unchecked(num7 + 1))
 				{
 					// The counter is reset each section, then advanced once per direction.
 					DesignModule.ShortValueEy = savedCounter;
-					string text = num7 + "/" + DesignModule.ShortValueFp;
+					string text = num7 + "/" + DesignModule.PlateCount;
 					DesignModule.ShowCounterText(ref text);
 					System.Windows.Forms.Application.DoEvents();
 					DesignModule.WaitWhileSuspended();
-					Depth = DesignModule.FloatBufferFs[num7] * DesignModule.FloatValueKy;
-					StressBoundTop = DesignModule.DoubleBufferFv[num7] * DesignModule.FloatValueKu;
+					Depth = DesignModule.FloatBufferFs[num7] * DesignModule.LengthFactor;
+					StressBoundTop = DesignModule.DoubleBufferFv[num7] * DesignModule.StressFactor;
 					if (StressBoundTop > DesignModule.FloatValueKa)
 					{
 						StressBoundTop = DesignModule.FloatValueKa;
 					}
 					StressBoundTop *= DesignModule.FloatValueJq;
-					StressBoundBottom = DesignModule.DoubleBufferFv[num7] * DesignModule.FloatValueKu;
+					StressBoundBottom = DesignModule.DoubleBufferFv[num7] * DesignModule.StressFactor;
 					if (StressBoundBottom > DesignModule.FloatValueKb)
 					{
 						StressBoundBottom = DesignModule.FloatValueKb;
 					}
 					StressBoundBottom *= DesignModule.FloatValueJq;
-					ElasticModulus = DesignModule.FloatValueJq * DesignModule.DoubleBufferFw[num7] * DesignModule.FloatValueKu;
+					ElasticModulus = DesignModule.FloatValueJq * DesignModule.DoubleBufferFw[num7] * DesignModule.StressFactor;
 					TopStrainLimit = StressBoundTop / ElasticModulus;
 					BottomStrainLimit = StressBoundBottom / ElasticModulus;
-					DesignModule.DoubleValueKp = DesignModule.DoubleBufferFt[num7] * DesignModule.FloatValueKu;
+					DesignModule.DoubleValueKp = DesignModule.DoubleBufferFt[num7] * DesignModule.StressFactor;
 					float num8 = ReductionFactors.ComputeReductionFactorA((float)DesignModule.DoubleValueKp);
 					BlockFactor = ReductionFactors.ComputeReductionFactorB((float)DesignModule.DoubleValueKp);
 					Capacity = num8 * WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferFu[num7]) * DesignModule.DoubleValueKp;
@@ -757,25 +757,25 @@ namespace App.Csa04Design
 					byte resultCode = DesignModule.ActiveSettings.ReadSectionCapacity(num7, 1, ref n, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
 					if (resultCode == 1)
 					{
-						DesignModule.TextValueFa = "";
+						DesignModule.ErrorText = "";
 						Information.Err().Clear();
 						Information.Err().Raise(6);
 					}
-					double num21 = num14 * (DesignModule.FloatValueKu / StressBoundTop) / DesignModule.FloatValueKv;
-					num13 = (float)(num13 * (DesignModule.FloatValueKu / StressBoundTop));
+					double num21 = num14 * (DesignModule.StressFactor / StressBoundTop) / DesignModule.AreaPerLengthFactor;
+					num13 = (float)(num13 * (DesignModule.StressFactor / StressBoundTop));
 					num12 = (float)ServiceLoadModule.Larger(num12, num13);
-					num17 = num17 * DesignModule.FloatValueKy * DesignModule.FloatValueKz;
-					num18 = num18 * DesignModule.FloatValueKy * DesignModule.FloatValueKz;
+					num17 = num17 * DesignModule.LengthFactor * DesignModule.FloatValueKz;
+					num18 = num18 * DesignModule.LengthFactor * DesignModule.FloatValueKz;
 					DesignModule.ShortValueEy = checked((short)(DesignModule.ShortValueEy + 1));
 					Status = 0;
-					FirstLayerValue = DesignModule.FloatGridGc[num7, 1] * DesignModule.FloatValueKy;
+					FirstLayerValue = DesignModule.FloatGridGc[num7, 1] * DesignModule.LengthFactor;
 					if (FirstLayerValue < 1.0)
 					{
 						FirstLayerValue = 1.0;
 					}
 					if (LayerCount == 2)
 					{
-						SecondLayerValue = DesignModule.FloatGridGc[num7, 3] * DesignModule.FloatValueKy;
+						SecondLayerValue = DesignModule.FloatGridGc[num7, 3] * DesignModule.LengthFactor;
 						if (SecondLayerValue < 1.0)
 						{
 							SecondLayerValue = 1.0;
@@ -807,23 +807,23 @@ namespace App.Csa04Design
 					}
 					if (Status == 0)
 					{
-						short num22 = DesignModule.ShortValueFn;
+						short num22 = DesignModule.CombinationCount;
 						for (short num23 = 1; num23 <= num22; num23 = (short)unchecked(num23 + 1))
 						{
 							resultCode = DesignModule.ActiveSettings.ReadCombinationForces(num7, num23, ref num24, ref num25, ref num26, ref num27, ref num28, ref num29);
 							if (resultCode == 1)
 							{
-								DesignModule.TextValueFa = "";
+								DesignModule.ErrorText = "";
 								Information.Err().Clear();
 								Information.Err().Raise(6);
 							}
-							num9 = num24 * DesignModule.FloatValueKq;
-							num10 = num25 * DesignModule.FloatValueKq;
-							num11 = num26 * DesignModule.FloatValueKq;
+							num9 = num24 * DesignModule.ForcePerLengthFactor;
+							num10 = num25 * DesignModule.ForcePerLengthFactor;
+							num11 = num26 * DesignModule.ForcePerLengthFactor;
 							ComputeBounds(ref num9, ref num10, ref num11, ref Strains[num23, 1], ref Strains[num23, 2]);
-							num9 = num27 * DesignModule.FloatValueKr;
-							num10 = num28 * DesignModule.FloatValueKr;
-							num11 = num29 * DesignModule.FloatValueKr;
+							num9 = num27 * DesignModule.MomentPerLengthFactor;
+							num10 = num28 * DesignModule.MomentPerLengthFactor;
+							num11 = num29 * DesignModule.MomentPerLengthFactor;
 							ComputeBounds(ref num9, ref num10, ref num11, ref Stresses[num23, 1], ref Stresses[num23, 2]);
 						}
 						ComputeLimits();
@@ -831,7 +831,7 @@ namespace App.Csa04Design
 						{
 							num12 = 0f;
 						}
-						DesignModule.DoubleGridHw[num7, 1] = ServiceLoadModule.Larger(num21, num12 * Depth) * DesignModule.FloatValueKv;
+						DesignModule.DoubleGridHw[num7, 1] = ServiceLoadModule.Larger(num21, num12 * Depth) * DesignModule.AreaPerLengthFactor;
 						DesignModule.DoubleGridHx[num7, 1] = ServiceLoadModule.Larger(num12, num21 / Depth) * 100.0;
 						DesignModule.DoubleGridHz[num7, 1] = num15;
 						DesignModule.DoubleGridIa[num7, 1] = num16;
@@ -848,11 +848,11 @@ namespace App.Csa04Design
 						{
 							BisectNeutralAxis();
 						}
-						if (DesignModule.ByteValueFc != 0)
+						if (DesignModule.CrackingRatiosEnabled != 0)
 						{
-							num30 = DesignModule.DoubleBufferGf[num7] * DesignModule.FloatValueKu;
-							num31 = DesignModule.DoubleBufferGg[num7] * DesignModule.FloatValueLa;
-							short num32 = DesignModule.ShortValueFn;
+							num30 = DesignModule.DoubleBufferGf[num7] * DesignModule.StressFactor;
+							num31 = DesignModule.DoubleBufferGg[num7] * DesignModule.DensityFactor;
+							short num32 = DesignModule.CombinationCount;
 							for (short num33 = 1; num33 <= num32; num33 = (short)unchecked(num33 + 1))
 							{
 								DesignModule.FloatGridIi[num7, num33] = 1f;
@@ -873,11 +873,11 @@ namespace App.Csa04Design
 								while (num34 <= 2);
 							}
 						}
-						DesignModule.DoubleBufferHk[num7] = CurvatureRatio * DesignModule.FloatValueKv;
+						DesignModule.DoubleBufferHk[num7] = CurvatureRatio * DesignModule.AreaPerLengthFactor;
 						DesignModule.FloatBufferHl[num7] = (float)(ResultRatio * 100.0);
 						DesignModule.ShortBufferHm[num7] = BestCombination;
-						DesignModule.DoubleBufferHn[num7] = BestStress / DesignModule.FloatValueKr;
-						DesignModule.DoubleBufferHo[num7] = BestStrain / DesignModule.FloatValueKq;
+						DesignModule.DoubleBufferHn[num7] = BestStress / DesignModule.MomentPerLengthFactor;
+						DesignModule.DoubleBufferHo[num7] = BestStrain / DesignModule.ForcePerLengthFactor;
 						DesignModule.ShortBufferHp[num7] = Status;
 					}
 					else
@@ -906,14 +906,14 @@ namespace App.Csa04Design
 					}
 					DesignModule.ShortValueEy = checked((short)(DesignModule.ShortValueEy + 1));
 					Status = 0;
-					FirstLayerValue = DesignModule.FloatGridGc[num7, 2] * DesignModule.FloatValueKy;
+					FirstLayerValue = DesignModule.FloatGridGc[num7, 2] * DesignModule.LengthFactor;
 					if (FirstLayerValue < 1.0)
 					{
 						FirstLayerValue = 1.0;
 					}
 					if (LayerCount == 2)
 					{
-						SecondLayerValue = DesignModule.FloatGridGc[num7, 4] * DesignModule.FloatValueKy;
+						SecondLayerValue = DesignModule.FloatGridGc[num7, 4] * DesignModule.LengthFactor;
 						if (SecondLayerValue < 1.0)
 						{
 							SecondLayerValue = 1.0;
@@ -938,7 +938,7 @@ namespace App.Csa04Design
 					LowerRatio = GetMaximumRatio(num7);
 					num12 = (float)Factors.EvaluateRatio(num7, num17, num18, num21);
 					num21 = num12 * Depth;
-					DesignModule.DoubleGridHw[num7, 2] = num21 * DesignModule.FloatValueKv;
+					DesignModule.DoubleGridHw[num7, 2] = num21 * DesignModule.AreaPerLengthFactor;
 					DesignModule.DoubleGridHx[num7, 2] = num12 * 100.0;
 					DesignModule.DoubleGridHz[num7, 2] = 0.0;
 					DesignModule.DoubleGridIa[num7, 2] = 0.0;
@@ -951,25 +951,25 @@ namespace App.Csa04Design
 					}
 					if (Status == 0)
 					{
-						short num37 = DesignModule.ShortValueFn;
+						short num37 = DesignModule.CombinationCount;
 						for (short num38 = 1; num38 <= num37; num38 = (short)unchecked(num38 + 1))
 						{
 							resultCode = DesignModule.ActiveSettings.ReadCombinationForces(num7, num38, ref num24, ref num25, ref num26, ref num27, ref num28, ref num29);
 							if (resultCode == 1)
 							{
-								DesignModule.TextValueFa = "";
+								DesignModule.ErrorText = "";
 								Information.Err().Clear();
 								Information.Err().Raise(6);
 							}
 							// For direction 2, the first two force components are swapped before
 							// the bounds are computed.
-							num10 = num24 * DesignModule.FloatValueKq;
-							num9 = num25 * DesignModule.FloatValueKq;
-							num11 = num26 * DesignModule.FloatValueKq;
+							num10 = num24 * DesignModule.ForcePerLengthFactor;
+							num9 = num25 * DesignModule.ForcePerLengthFactor;
+							num11 = num26 * DesignModule.ForcePerLengthFactor;
 							ComputeBounds(ref num9, ref num10, ref num11, ref Strains[num38, 1], ref Strains[num38, 2]);
-							num10 = num27 * DesignModule.FloatValueKr;
-							num9 = num28 * DesignModule.FloatValueKr;
-							num11 = num29 * DesignModule.FloatValueKr;
+							num10 = num27 * DesignModule.MomentPerLengthFactor;
+							num9 = num28 * DesignModule.MomentPerLengthFactor;
+							num11 = num29 * DesignModule.MomentPerLengthFactor;
 							ComputeBounds(ref num9, ref num10, ref num11, ref Stresses[num38, 1], ref Stresses[num38, 2]);
 						}
 						ComputeLimits();
@@ -977,11 +977,11 @@ namespace App.Csa04Design
 						{
 							BisectNeutralAxis();
 						}
-						if (DesignModule.ByteValueFc != 0)
+						if (DesignModule.CrackingRatiosEnabled != 0)
 						{
-							num30 = DesignModule.DoubleBufferGf[num7] * DesignModule.FloatValueKu;
-							num31 = DesignModule.DoubleBufferGg[num7] * DesignModule.FloatValueLa;
-							short num39 = DesignModule.ShortValueFn;
+							num30 = DesignModule.DoubleBufferGf[num7] * DesignModule.StressFactor;
+							num31 = DesignModule.DoubleBufferGg[num7] * DesignModule.DensityFactor;
+							short num39 = DesignModule.CombinationCount;
 							for (short num40 = 1; num40 <= num39; num40 = (short)unchecked(num40 + 1))
 							{
 								if (DesignModule.FloatGridIi[num7, num40] == 0f)
@@ -1005,11 +1005,11 @@ namespace App.Csa04Design
 								while (num34 <= 2);
 							}
 						}
-						DesignModule.DoubleBufferHq[num7] = CurvatureRatio * DesignModule.FloatValueKv;
+						DesignModule.DoubleBufferHq[num7] = CurvatureRatio * DesignModule.AreaPerLengthFactor;
 						DesignModule.FloatBufferHr[num7] = (float)(ResultRatio * 100.0);
 						DesignModule.ShortBufferHs[num7] = BestCombination;
-						DesignModule.DoubleBufferHt[num7] = BestStress / DesignModule.FloatValueKr;
-						DesignModule.DoubleBufferHu[num7] = BestStrain / DesignModule.FloatValueKq;
+						DesignModule.DoubleBufferHt[num7] = BestStress / DesignModule.MomentPerLengthFactor;
+						DesignModule.DoubleBufferHu[num7] = BestStrain / DesignModule.ForcePerLengthFactor;
 						DesignModule.ShortBufferHv[num7] = Status;
 					}
 					else
@@ -1043,17 +1043,17 @@ namespace App.Csa04Design
 					resultCode = DesignModule.ActiveSettings.ReadSectionCapacity(num7, 2, ref n, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
 					if (resultCode == 1)
 					{
-						DesignModule.TextValueFa = "";
+						DesignModule.ErrorText = "";
 						Information.Err().Clear();
 						Information.Err().Raise(6);
 					}
-					num21 = num14 * (DesignModule.FloatValueKu / StressBoundTop) / DesignModule.FloatValueKv;
-					num13 = (float)(num13 * (DesignModule.FloatValueKu / StressBoundTop));
+					num21 = num14 * (DesignModule.StressFactor / StressBoundTop) / DesignModule.AreaPerLengthFactor;
+					num13 = (float)(num13 * (DesignModule.StressFactor / StressBoundTop));
 					num12 = (float)ServiceLoadModule.Larger(num12, num13);
-					num17 = num17 * DesignModule.FloatValueKy * DesignModule.FloatValueKz;
-					num18 = num18 * DesignModule.FloatValueKy * DesignModule.FloatValueKz;
+					num17 = num17 * DesignModule.LengthFactor * DesignModule.FloatValueKz;
+					num18 = num18 * DesignModule.LengthFactor * DesignModule.FloatValueKz;
 					num21 = ServiceLoadModule.Larger(num21, num12 * num18);
-					DesignModule.DoubleGridHw[num7, 3] = num21 * DesignModule.FloatValueKv;
+					DesignModule.DoubleGridHw[num7, 3] = num21 * DesignModule.AreaPerLengthFactor;
 					DesignModule.DoubleGridHx[num7, 3] = ServiceLoadModule.Larger(num12, num21 / num18) * 100.0;
 					DesignModule.DoubleGridHz[num7, 3] = num15;
 					DesignModule.DoubleGridIa[num7, 3] = num16;

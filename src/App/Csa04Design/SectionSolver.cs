@@ -213,7 +213,7 @@ namespace App.Csa04Design
 		double maxRatio = -0.0001;
 		Status = 0;
 		
-		short pointCount = DesignModule.ShortValueFn;
+		short pointCount = DesignModule.CombinationCount;
 		short point = 1;
 		while (true)
 		{
@@ -469,7 +469,7 @@ namespace App.Csa04Design
 		// maxLoad and minLoad start at 0, so only positive loads can raise the maximum and only
 		// negative loads can lower the minimum. When every load has one sign, the other extreme
 		// stays 0 and its index stays 0.
-		short pointCount = DesignModule.ShortValueFn;
+		short pointCount = DesignModule.CombinationCount;
 		short point = 1;
 		while (true)
 		{

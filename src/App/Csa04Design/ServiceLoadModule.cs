@@ -15,20 +15,20 @@ namespace App.Csa04Design
             float num4 = default(float);
             float num5 = default(float);
             float num6 = default(float);
-            DesignModule.DoubleBufferGy = new double[checked(DesignModule.ShortValueFo + 1)];
-            DesignModule.ShortBufferGz = new short[checked(DesignModule.ShortValueFo + 1)];
-            DesignModule.DoubleBufferHa = new double[checked(DesignModule.ShortValueFo + 1)];
-            DesignModule.ShortBufferHb = new short[checked(DesignModule.ShortValueFo + 1)];
-            DesignModule.DoubleBufferHc = new double[checked(DesignModule.ShortValueFo + 1)];
-            DesignModule.ShortBufferHd = new short[checked(DesignModule.ShortValueFo + 1)];
-            DesignModule.DoubleBufferHe = new double[checked(DesignModule.ShortValueFo + 1)];
-            DesignModule.ShortBufferHf = new short[checked(DesignModule.ShortValueFo + 1)];
-            DesignModule.DoubleBufferHg = new double[checked(DesignModule.ShortValueFo + 1)];
-            DesignModule.ShortBufferHh = new short[checked(DesignModule.ShortValueFo + 1)];
-            DesignModule.DoubleBufferHi = new double[checked(DesignModule.ShortValueFo + 1)];
-            DesignModule.ShortBufferHj = new short[checked(DesignModule.ShortValueFo + 1)];
+            DesignModule.DoubleBufferGy = new double[checked(DesignModule.NodeCount + 1)];
+            DesignModule.ShortBufferGz = new short[checked(DesignModule.NodeCount + 1)];
+            DesignModule.DoubleBufferHa = new double[checked(DesignModule.NodeCount + 1)];
+            DesignModule.ShortBufferHb = new short[checked(DesignModule.NodeCount + 1)];
+            DesignModule.DoubleBufferHc = new double[checked(DesignModule.NodeCount + 1)];
+            DesignModule.ShortBufferHd = new short[checked(DesignModule.NodeCount + 1)];
+            DesignModule.DoubleBufferHe = new double[checked(DesignModule.NodeCount + 1)];
+            DesignModule.ShortBufferHf = new short[checked(DesignModule.NodeCount + 1)];
+            DesignModule.DoubleBufferHg = new double[checked(DesignModule.NodeCount + 1)];
+            DesignModule.ShortBufferHh = new short[checked(DesignModule.NodeCount + 1)];
+            DesignModule.DoubleBufferHi = new double[checked(DesignModule.NodeCount + 1)];
+            DesignModule.ShortBufferHj = new short[checked(DesignModule.NodeCount + 1)];
             short num7 = 0;
-            short num8 = DesignModule.ShortValueFn;
+            short num8 = DesignModule.CombinationCount;
             short num9 = 1;
             // The first combination with ShortBufferFr 0 is taken as the service default. It is
             // stored as the governing index wherever no value beats zero.
@@ -45,15 +45,15 @@ namespace App.Csa04Design
 
             if (num7 == 0)
             {
-                DesignModule.TextValueFa = "There is no Service-load combination defined";
+                DesignModule.ErrorText = "There is no Service-load combination defined";
                 Microsoft.VisualBasic.Information.Err().Clear();
                 Microsoft.VisualBasic.Information.Err().Raise(6);
             }
 
-            short num10 = DesignModule.ShortValueFo;
+            short num10 = DesignModule.NodeCount;
             for (short num11 = 1; num11 <= num10; num11 = checked((short)unchecked(num11 + 1)))
             {
-                string text = num11.ToString() + "/" + DesignModule.ShortValueFo.ToString();
+                string text = num11.ToString() + "/" + DesignModule.NodeCount.ToString();
                 System.Windows.Forms.Application.DoEvents();
                 DesignModule.WaitWhileSuspended();
                 string text2 = text;
@@ -73,7 +73,7 @@ namespace App.Csa04Design
                 DesignModule.ShortBufferHh[num11] = num7;
                 DesignModule.DoubleBufferHi[num11] = 0.0;
                 DesignModule.ShortBufferHj[num11] = num7;
-                short num12 = DesignModule.ShortValueFn;
+                short num12 = DesignModule.CombinationCount;
                 num9 = 1;
                 while (true)
                 {
@@ -87,7 +87,7 @@ namespace App.Csa04Design
                         byte b = DesignModule.ActiveSettings.ReadServiceLoadResults(num11, num9, ref num, ref num2, ref num3, ref num4, ref num5, ref num6);
                         if (b == 1)
                         {
-                            DesignModule.TextValueFa = "";
+                            DesignModule.ErrorText = "";
                             Microsoft.VisualBasic.Information.Err().Clear();
                             Microsoft.VisualBasic.Information.Err().Raise(6);
                         }
@@ -182,10 +182,10 @@ namespace App.Csa04Design
         public static void ResetSessionData()
         {
             DesignModule.DesignCompletedFlag = 0;
-            DesignModule.ShortValueFn = 0;
-            DesignModule.ShortValueFo = 0;
-            DesignModule.ShortValueFp = 0;
-            DesignModule.ShortValueFq = 0;
+            DesignModule.CombinationCount = 0;
+            DesignModule.NodeCount = 0;
+            DesignModule.PlateCount = 0;
+            DesignModule.StiffenerCount = 0;
             DesignModule.DoubleBufferGy = null;
             DesignModule.ShortBufferGz = null;
             DesignModule.DoubleBufferHa = null;
@@ -220,9 +220,9 @@ namespace App.Csa04Design
             DesignModule.BufferId = null;
             DesignModule.BufferIe = null;
             DesignModule.BufferIf = null;
-            // This group is cleared only when ByteValueFc is nonzero. Otherwise it survives the
+            // This group is cleared only when CrackingRatiosEnabled is nonzero. Otherwise it survives the
             // reset.
-            if (DesignModule.ByteValueFc != 0)
+            if (DesignModule.CrackingRatiosEnabled != 0)
             {
                 DesignModule.BufferIg = null;
                 DesignModule.FloatGridIh = null;
@@ -263,7 +263,7 @@ namespace App.Csa04Design
         /// The design run: the service envelope of the node displacements, then every plate
         /// element and every stiffener over the ultimate combinations. Returns 0 when it completed
         /// and 1 when it stopped (no combination of a level, a solver error or a cancel), with the
-        /// reason in TextValueFa.
+        /// reason in ErrorText.
         /// </summary>
         public static byte RunDesign(App.Support.DesignInput input)
         {
@@ -282,9 +282,9 @@ namespace App.Csa04Design
             }
             catch (System.Exception ex)
             {
-                if (string.IsNullOrEmpty(DesignModule.TextValueFa) && DesignModule.DesignState != 2)
+                if (string.IsNullOrEmpty(DesignModule.ErrorText) && DesignModule.DesignState != 2)
                 {
-                    DesignModule.TextValueFa = ex.Message;
+                    DesignModule.ErrorText = ex.Message;
                 }
                 return 1;
             }

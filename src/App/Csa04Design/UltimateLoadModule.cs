@@ -3,7 +3,7 @@ namespace App.Csa04Design
     /// <summary>
     /// Per wall section, runs every ultimate-load combination through the section solver and stores
     /// capacity, shear in both directions and total demand, each with its governing combination and
-    /// status. All result arrays are 1-based and sized ShortValueFq + 1, so index 0 is never used.
+    /// status. All result arrays are 1-based and sized StiffenerCount + 1, so index 0 is never used.
     /// </summary>
     internal static class UltimateLoadModule
     {
@@ -18,50 +18,50 @@ namespace App.Csa04Design
             float[] d = new float[3];
             float[] e = new float[3];
             float[] f = new float[3];
-            DesignModule.ByteBufferIk = new byte[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIl = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.FloatBufferIm = new float[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.ShortBufferIn = new short[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIo = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIp = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIq = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.ShortBufferIr = new short[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIs = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.ShortBufferIt = new short[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIu = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIv = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIw = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIx = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIy = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.ShortBufferIz = new short[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJa = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJb = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJc = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJd = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJe = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJf = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.ShortBufferJg = new short[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJh = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJi = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJj = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.ShortBufferJk = new short[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJl = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.ShortBufferJm = new short[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.ByteBufferIk = new byte[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferIl = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.FloatBufferIm = new float[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.ShortBufferIn = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferIo = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferIp = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferIq = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.ShortBufferIr = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferIs = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.ShortBufferIt = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferIu = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferIv = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferIw = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferIx = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferIy = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.ShortBufferIz = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferJa = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferJb = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferJc = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferJd = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferJe = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferJf = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.ShortBufferJg = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferJh = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferJi = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferJj = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.ShortBufferJk = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.DoubleBufferJl = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.ShortBufferJm = new short[checked(DesignModule.StiffenerCount + 1)];
             // Per-combination solver tables are 1-based with columns 1 and 2 per direction; column
             // 0 and row 0 stay unused.
-            SectionSolver.Strains = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.SectionMoments = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.SectionForces = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.ForceX = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.ForceY = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.ResidualY = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.Weights = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.Demand = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.Curvatures = new double[checked(DesignModule.ShortValueFn + 1)];
+            SectionSolver.Strains = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.SectionMoments = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.SectionForces = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.ForceX = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.ForceY = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.ResidualY = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.Weights = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.Demand = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.Curvatures = new double[checked(DesignModule.CombinationCount + 1)];
             // Flag ends as the first combination whose ShortBufferFr entry is 1, or 0 when none
             // is. It is the default governing combination for every section.
             SectionSolver.Flag = 0;
-            short num = DesignModule.ShortValueFn;
+            short num = DesignModule.CombinationCount;
             short num2 = 1;
             while (true)
             {
@@ -76,7 +76,7 @@ namespace App.Csa04Design
                 }
                 num2 = checked((short)unchecked(num2 + 1));
             }
-            short num3 = DesignModule.ShortValueFq;
+            short num3 = DesignModule.StiffenerCount;
             short num4 = 1;
             while (true)
             {
@@ -117,16 +117,16 @@ namespace App.Csa04Design
                 num4 = checked((short)unchecked(num4 + 1));
             }
 
-            // Raising VB error 6 with TextValueFa set hands the message to the caller's error
+            // Raising VB error 6 with ErrorText set hands the message to the caller's error
             // handling. Nothing below runs without at least one ultimate combination.
             if (SectionSolver.Flag == 0)
             {
-                DesignModule.TextValueFa = "There is no ultimate-load combination defined";
+                DesignModule.ErrorText = "There is no ultimate-load combination defined";
                 Microsoft.VisualBasic.Information.Err().Clear();
                 Microsoft.VisualBasic.Information.Err().Raise(6);
             }
 
-            short num5 = DesignModule.ShortValueFq;
+            short num5 = DesignModule.StiffenerCount;
             num4 = 1;
             while (true)
             {
@@ -135,7 +135,7 @@ namespace App.Csa04Design
                     break;
                 }
 
-                string text = num4.ToString() + "/" + DesignModule.ShortValueFq.ToString();
+                string text = num4.ToString() + "/" + DesignModule.StiffenerCount.ToString();
                 string text2 = text;
                 DesignModule.ShowCounterText(ref text2);
                 // DoEvents keeps the form responsive and lets a pause request be seen by
@@ -146,8 +146,8 @@ namespace App.Csa04Design
                 // steps run only while it stays 0.
                 SectionSolver.Status = 0;
                 SectionSolver.Shape = DesignModule.ShortBufferGh[num4];
-                SectionSolver.Depth = DesignModule.DoubleBufferGj[num4] * DesignModule.ValueKy;
-                SectionSolver.Width = DesignModule.DoubleBufferGi[num4] * DesignModule.ValueKy;
+                SectionSolver.Depth = DesignModule.DoubleBufferGj[num4] * DesignModule.LengthFactor;
+                SectionSolver.Width = DesignModule.DoubleBufferGi[num4] * DesignModule.LengthFactor;
                 SectionSolver.SupportMode = DesignModule.ByteBufferGu[num4];
                 SectionSolver.FlangeWidth[1] = DesignModule.DoubleGridGv[num4, 1];
                 SectionSolver.FlangeWidth[2] = DesignModule.DoubleGridGv[num4, 2];
@@ -161,24 +161,24 @@ namespace App.Csa04Design
                     SectionSolver.Variant = 1;
                 }
 
-                // The three limits come from the same input scaled by FloatValueKu, each capped by
+                // The three limits come from the same input scaled by StressFactor, each capped by
                 // its own ceiling (Ka, Kb, Kc) before the FloatValueJq factor. Capping before
                 // scaling means the caps apply to unfactored values.
-                SectionSolver.Thickness = DesignModule.DoubleBufferGn[num4] * DesignModule.FloatValueKu;
+                SectionSolver.Thickness = DesignModule.DoubleBufferGn[num4] * DesignModule.StressFactor;
                 if (SectionSolver.Thickness > DesignModule.FloatValueKa)
                 {
                     SectionSolver.Thickness = DesignModule.FloatValueKa;
                 }
 
                 SectionSolver.Thickness *= DesignModule.FloatValueJq;
-                SectionSolver.SecondaryThickness = DesignModule.DoubleBufferGn[num4] * DesignModule.FloatValueKu;
+                SectionSolver.SecondaryThickness = DesignModule.DoubleBufferGn[num4] * DesignModule.StressFactor;
                 if (SectionSolver.SecondaryThickness > DesignModule.FloatValueKb)
                 {
                     SectionSolver.SecondaryThickness = DesignModule.FloatValueKb;
                 }
 
                 SectionSolver.SecondaryThickness *= DesignModule.FloatValueJq;
-                SectionSolver.Ratio = DesignModule.DoubleBufferGn[num4] * DesignModule.FloatValueKu;
+                SectionSolver.Ratio = DesignModule.DoubleBufferGn[num4] * DesignModule.StressFactor;
                 if (SectionSolver.Ratio > DesignModule.FloatValueKc)
                 {
                     SectionSolver.Ratio = DesignModule.FloatValueKc;
@@ -186,13 +186,13 @@ namespace App.Csa04Design
 
                 SectionSolver.Ratio *= DesignModule.FloatValueJq;
 
-                SectionSolver.Stiffness = DesignModule.FloatValueJq * DesignModule.DoubleBufferGo[num4] * DesignModule.FloatValueKu;
+                SectionSolver.Stiffness = DesignModule.FloatValueJq * DesignModule.DoubleBufferGo[num4] * DesignModule.StressFactor;
                 // Both limits divide by Stiffness, so a zero DoubleBufferGo entry gives infinities
                 // here. LowerLimit is negative by construction.
                 SectionSolver.UpperLimit = SectionSolver.Thickness / SectionSolver.Stiffness;
                 SectionSolver.LowerLimit = (0.0 - SectionSolver.SecondaryThickness) / SectionSolver.Stiffness;
 
-                double num6 = DesignModule.DoubleBufferGk[num4] * DesignModule.FloatValueKu;
+                double num6 = DesignModule.DoubleBufferGk[num4] * DesignModule.StressFactor;
                 // num6 is the scaled strength value. Factor A ranges from 0.85 down to a floor of
                 // 0.67. For example, 40 gives 0.85 − 0.06 = 0.79.
                 float num7 = ReductionFactors.ComputeReductionFactorA((float)num6);
@@ -209,20 +209,20 @@ namespace App.Csa04Design
                 SectionSolver.Load = WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferGl[num4]) * System.Math.Sqrt(SectionSolver.Spacing);
                 SectionSolver.Spacing = WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferGl[num4]) * SectionSolver.Spacing;
 
-                double num9 = DesignModule.DoubleBufferGm[num4] * DesignModule.ValueLa;
+                double num9 = DesignModule.DoubleBufferGm[num4] * DesignModule.DensityFactor;
                 double num10 = SectionSolver.LookupFactor(ref num9);
                 SectionSolver.Moment = num10 * SectionSolver.Spacing;
                 SectionSolver.Mass = num10 * SectionSolver.Load;
 
                 // num6 is converted back to unscaled units for the modulus lookup, and the result
-                // is rescaled by FloatValueKu.
-                float num11 = (float)(num6 / DesignModule.FloatValueKu);
-                SectionSolver.Pressure = WallDesignDefaults.GetElasticModulus(ref num11, ref DesignModule.ByteBufferGl[num4]) * DesignModule.FloatValueKu;
+                // is rescaled by StressFactor.
+                float num11 = (float)(num6 / DesignModule.StressFactor);
+                SectionSolver.Pressure = WallDesignDefaults.GetElasticModulus(ref num11, ref DesignModule.ByteBufferGl[num4]) * DesignModule.StressFactor;
                 SectionSolver.EdgeMode = DesignModule.BufferGr[num4];
-                SectionSolver.WidthCoverTop = DesignModule.FloatGridGs[num4, 2] * DesignModule.ValueKy;
-                SectionSolver.LengthCoverTop = DesignModule.FloatGridGs[num4, 1] * DesignModule.ValueKy;
-                SectionSolver.WidthCoverBottom = DesignModule.FloatGridGt[num4, 2] * DesignModule.ValueKy;
-                SectionSolver.LengthCoverBottom = DesignModule.FloatGridGt[num4, 1] * DesignModule.ValueKy;
+                SectionSolver.WidthCoverTop = DesignModule.FloatGridGs[num4, 2] * DesignModule.LengthFactor;
+                SectionSolver.LengthCoverTop = DesignModule.FloatGridGs[num4, 1] * DesignModule.LengthFactor;
+                SectionSolver.WidthCoverBottom = DesignModule.FloatGridGt[num4, 2] * DesignModule.LengthFactor;
+                SectionSolver.LengthCoverBottom = DesignModule.FloatGridGt[num4, 1] * DesignModule.LengthFactor;
                 // With EdgeMode 3, the shorter side's covers are copied to the longer side and
                 // increased by half the length difference. This centres the same inset on both
                 // axes. For example, Length 1.0, Width 0.6 and WidthCoverTop 0.05 give
@@ -306,7 +306,7 @@ namespace App.Csa04Design
                     SectionSolver.AxialForce = 0.0;
                     SectionSolver.InitializeTables();
 
-                    short num12 = DesignModule.ShortValueFn;
+                    short num12 = DesignModule.CombinationCount;
                     num2 = 1;
                     while (true)
                     {
@@ -321,7 +321,7 @@ namespace App.Csa04Design
                         int num13 = DesignModule.ActiveSettings.ReadUltimateLoadResults(num4, num2, ref a[1], ref b[1], ref c[1], ref d[1], ref e[1], ref f[1], ref a[2], ref b[2], ref c[2], ref d[2], ref e[2], ref f[2]);
                         if (num13 == 1)
                         {
-                            DesignModule.TextValueFa = "";
+                            DesignModule.ErrorText = "";
                             Microsoft.VisualBasic.Information.Err().Clear();
                             Microsoft.VisualBasic.Information.Err().Raise(6);
                         }
@@ -329,9 +329,9 @@ namespace App.Csa04Design
                         int num14 = 1;
                         do
                         {
-                            SectionSolver.Strains[num2, num14] = a[num14] * DesignModule.ValueKs;
-                            SectionSolver.ForceX[num2, num14] = e[num14] * DesignModule.FloatValueKt;
-                            SectionSolver.ForceY[num2, num14] = f[num14] * DesignModule.FloatValueKt;
+                            SectionSolver.Strains[num2, num14] = a[num14] * DesignModule.ForceFactor;
+                            SectionSolver.ForceX[num2, num14] = e[num14] * DesignModule.MomentFactor;
+                            SectionSolver.ForceY[num2, num14] = f[num14] * DesignModule.MomentFactor;
                             num14++;
                         }
                         while (num14 <= 2);
@@ -384,12 +384,12 @@ namespace App.Csa04Design
 
                     // Results are converted back to display units by dividing out the input scale
                     // factors used when loading them.
-                    DesignModule.DoubleBufferIl[num4] = SectionSolver.AxialCapacity * DesignModule.FloatValueKx;
+                    DesignModule.DoubleBufferIl[num4] = SectionSolver.AxialCapacity * DesignModule.AreaFactor;
                     DesignModule.FloatBufferIm[num4] = (float)(SectionSolver.ReinforcementRatio * 100.0);
                     DesignModule.ShortBufferIn[num4] = SectionSolver.GoverningCombination;
-                    DesignModule.DoubleBufferIo[num4] = SectionSolver.MomentX / DesignModule.FloatValueKt;
-                    DesignModule.DoubleBufferIp[num4] = SectionSolver.MomentY / DesignModule.FloatValueKt;
-                    DesignModule.DoubleBufferIq[num4] = SectionSolver.AxialForce / DesignModule.ValueKs;
+                    DesignModule.DoubleBufferIo[num4] = SectionSolver.MomentX / DesignModule.MomentFactor;
+                    DesignModule.DoubleBufferIp[num4] = SectionSolver.MomentY / DesignModule.MomentFactor;
+                    DesignModule.DoubleBufferIq[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
                     DesignModule.ShortBufferIr[num4] = SectionSolver.Status;
 
                     SectionSolver.ComputeGeometry();
@@ -397,7 +397,7 @@ namespace App.Csa04Design
                     // failure then does not block the shear checks, and it stays recorded in
                     // ShortBufferIr.
                     SectionSolver.Status = 0;
-                    short num16 = DesignModule.ShortValueFn;
+                    short num16 = DesignModule.CombinationCount;
                     num2 = 1;
                     while (true)
                     {
@@ -411,7 +411,7 @@ namespace App.Csa04Design
                         int num13 = DesignModule.ActiveSettings.ReadUltimateLoadResults(num4, num2, ref a[1], ref b[1], ref c[1], ref d[1], ref e[1], ref f[1], ref a[2], ref b[2], ref c[2], ref d[2], ref e[2], ref f[2]);
                         if (num13 == 1)
                         {
-                            DesignModule.TextValueFa = "";
+                            DesignModule.ErrorText = "";
                             Microsoft.VisualBasic.Information.Err().Clear();
                             Microsoft.VisualBasic.Information.Err().Raise(6);
                         }
@@ -419,8 +419,8 @@ namespace App.Csa04Design
                         int num14 = 1;
                         do
                         {
-                            SectionSolver.SectionForces[num2, num14] = b[num14] * DesignModule.ValueKs;
-                            SectionSolver.SectionMoments[num2, num14] = d[num14] * DesignModule.FloatValueKt;
+                            SectionSolver.SectionForces[num2, num14] = b[num14] * DesignModule.ForceFactor;
+                            SectionSolver.SectionMoments[num2, num14] = d[num14] * DesignModule.MomentFactor;
                             num14++;
                         }
                         while (num14 <= 2);
@@ -437,8 +437,8 @@ namespace App.Csa04Design
                     }
 
                     SectionSolver.Span = SectionSolver.Depth;
-                    // CriticalLocation −1 marks "not found". It is stored divided by ValueKy, so
-                    // an unchecked direction reports −1/ValueKy.
+                    // CriticalLocation −1 marks "not found". It is stored divided by LengthFactor, so
+                    // an unchecked direction reports −1/LengthFactor.
                     SectionSolver.CriticalLocation = -1.0;
                     SectionSolver.ShearCapacity = 0.0;
                     SectionSolver.AxialForce = 0.0;
@@ -457,15 +457,15 @@ namespace App.Csa04Design
                         }
                     }
 
-                    DesignModule.DoubleBufferIs[num4] = SectionSolver.ShearCapacity * DesignModule.FloatValueKw;
+                    DesignModule.DoubleBufferIs[num4] = SectionSolver.ShearCapacity * DesignModule.TransverseAreaPerLengthFactor;
                     DesignModule.ShortBufferIt[num4] = SectionSolver.GoverningCombination;
-                    DesignModule.DoubleBufferIu[num4] = SectionSolver.AxialForce / DesignModule.ValueKs;
-                    DesignModule.DoubleBufferIv[num4] = SectionSolver.Margin / DesignModule.FloatValueKt;
-                    DesignModule.DoubleBufferIw[num4] = SectionSolver.Tolerance / DesignModule.ValueKs;
-                    DesignModule.DoubleBufferIx[num4] = SectionSolver.CriticalLocation / DesignModule.ValueKy;
+                    DesignModule.DoubleBufferIu[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
+                    DesignModule.DoubleBufferIv[num4] = SectionSolver.Margin / DesignModule.MomentFactor;
+                    DesignModule.DoubleBufferIw[num4] = SectionSolver.Tolerance / DesignModule.ForceFactor;
+                    DesignModule.DoubleBufferIx[num4] = SectionSolver.CriticalLocation / DesignModule.LengthFactor;
                     DesignModule.ShortBufferJm[num4] = SectionSolver.Status;
 
-                    short num17 = DesignModule.ShortValueFn;
+                    short num17 = DesignModule.CombinationCount;
                     num2 = 1;
                     while (true)
                     {
@@ -477,7 +477,7 @@ namespace App.Csa04Design
                         int num13 = DesignModule.ActiveSettings.ReadUltimateLoadResults(num4, num2, ref a[1], ref b[1], ref c[1], ref d[1], ref e[1], ref f[1], ref a[2], ref b[2], ref c[2], ref d[2], ref e[2], ref f[2]);
                         if (num13 == 1)
                         {
-                            DesignModule.TextValueFa = "";
+                            DesignModule.ErrorText = "";
                             Microsoft.VisualBasic.Information.Err().Clear();
                             Microsoft.VisualBasic.Information.Err().Raise(6);
                         }
@@ -485,7 +485,7 @@ namespace App.Csa04Design
                         int num14 = 1;
                         do
                         {
-                            SectionSolver.SectionForces[num2, num14] = c[num14] * DesignModule.ValueKs;
+                            SectionSolver.SectionForces[num2, num14] = c[num14] * DesignModule.ForceFactor;
                             num14++;
                         }
                         while (num14 <= 2);
@@ -520,14 +520,14 @@ namespace App.Csa04Design
                         WallShearCalculator.FindGoverningShearSection(DesignModule.ByteBufferGl[num4]);
                     }
 
-                    DesignModule.DoubleBufferIy[num4] = SectionSolver.ShearCapacity * DesignModule.FloatValueKw;
+                    DesignModule.DoubleBufferIy[num4] = SectionSolver.ShearCapacity * DesignModule.TransverseAreaPerLengthFactor;
                     DesignModule.ShortBufferIz[num4] = SectionSolver.GoverningCombination;
-                    DesignModule.DoubleBufferJa[num4] = SectionSolver.AxialForce / DesignModule.ValueKs;
-                    DesignModule.DoubleBufferJb[num4] = SectionSolver.Margin / DesignModule.FloatValueKt;
-                    DesignModule.DoubleBufferJc[num4] = SectionSolver.Tolerance / DesignModule.ValueKs;
-                    DesignModule.DoubleBufferJd[num4] = SectionSolver.CriticalLocation / DesignModule.ValueKy;
+                    DesignModule.DoubleBufferJa[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
+                    DesignModule.DoubleBufferJb[num4] = SectionSolver.Margin / DesignModule.MomentFactor;
+                    DesignModule.DoubleBufferJc[num4] = SectionSolver.Tolerance / DesignModule.ForceFactor;
+                    DesignModule.DoubleBufferJd[num4] = SectionSolver.CriticalLocation / DesignModule.LengthFactor;
                     DesignModule.ShortBufferJm[num4] = SectionSolver.Status;
-                    short num18 = DesignModule.ShortValueFn;
+                    short num18 = DesignModule.CombinationCount;
                     num2 = 1;
                     while (true)
                     {
@@ -539,7 +539,7 @@ namespace App.Csa04Design
                         int num13 = DesignModule.ActiveSettings.ReadUltimateLoadResults(num4, num2, ref a[1], ref b[1], ref c[1], ref d[1], ref e[1], ref f[1], ref a[2], ref b[2], ref c[2], ref d[2], ref e[2], ref f[2]);
                         if (num13 == 1)
                         {
-                            DesignModule.TextValueFa = "";
+                            DesignModule.ErrorText = "";
                             Microsoft.VisualBasic.Information.Err().Clear();
                             Microsoft.VisualBasic.Information.Err().Raise(6);
                         }
@@ -549,8 +549,8 @@ namespace App.Csa04Design
                         {
                             // ResidualY and Weights take both directional force sets before the
                             // combined section demand is computed.
-                            SectionSolver.ResidualY[num2, num14] = b[num14] * DesignModule.ValueKs;
-                            SectionSolver.Weights[num2, num14] = c[num14] * DesignModule.ValueKs;
+                            SectionSolver.ResidualY[num2, num14] = b[num14] * DesignModule.ForceFactor;
+                            SectionSolver.Weights[num2, num14] = c[num14] * DesignModule.ForceFactor;
                             num14++;
                         }
                         while (num14 <= 2);
@@ -564,13 +564,13 @@ namespace App.Csa04Design
                         WallShearCalculator.ComputeTotalSectionDemand();
                     }
 
-                    DesignModule.DoubleBufferJe[num4] = SectionSolver.TotalCapacity * DesignModule.FloatValueKw;
-                    DesignModule.DoubleBufferJf[num4] = SectionSolver.TotalDemandRatio * DesignModule.FloatValueKx;
+                    DesignModule.DoubleBufferJe[num4] = SectionSolver.TotalCapacity * DesignModule.TransverseAreaPerLengthFactor;
+                    DesignModule.DoubleBufferJf[num4] = SectionSolver.TotalDemandRatio * DesignModule.AreaFactor;
                     DesignModule.ShortBufferJg[num4] = SectionSolver.GoverningCombination;
-                    DesignModule.DoubleBufferJh[num4] = SectionSolver.AxialForce / DesignModule.ValueKs;
-                    DesignModule.DoubleBufferJi[num4] = SectionSolver.Margin / DesignModule.FloatValueKt;
-                    DesignModule.DoubleBufferJj[num4] = SectionSolver.Tolerance / DesignModule.ValueKs;
-                    DesignModule.DoubleBufferJl[num4] = SectionSolver.CriticalLocation / DesignModule.ValueKy;
+                    DesignModule.DoubleBufferJh[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
+                    DesignModule.DoubleBufferJi[num4] = SectionSolver.Margin / DesignModule.MomentFactor;
+                    DesignModule.DoubleBufferJj[num4] = SectionSolver.Tolerance / DesignModule.ForceFactor;
+                    DesignModule.DoubleBufferJl[num4] = SectionSolver.CriticalLocation / DesignModule.LengthFactor;
                 }
                 else
                 {

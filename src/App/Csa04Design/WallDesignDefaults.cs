@@ -58,12 +58,12 @@ namespace App.Csa04Design
     /// </summary>
     public static float GetElasticModulus(ref float strength, ref byte materialType)
     {
-        double value = strength * DesignModule.FloatValueKu;
+        double value = strength * DesignModule.StressFactor;
         if (value > DesignModule.FloatValueKd)
         {
             value = DesignModule.FloatValueKd;
         }
-        return (float)(GetMaterialFactor(materialType) * System.Math.Sqrt(value) / DesignModule.FloatValueKu);
+        return (float)(GetMaterialFactor(materialType) * System.Math.Sqrt(value) / DesignModule.StressFactor);
     }
   }
 }

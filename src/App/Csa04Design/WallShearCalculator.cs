@@ -5,7 +5,7 @@ using System;
 namespace App.Csa04Design
 {
   /// <summary>
-  /// Each pass scans load cases 1..ShortValueFn, skipping any whose ShortBufferFr entry is not 1,
+  /// Each pass scans load cases 1..CombinationCount, skipping any whose ShortBufferFr entry is not 1,
   /// and writes its result into shared SectionSolver fields.
   /// </summary>
   internal sealed class WallShearCalculator
@@ -40,7 +40,7 @@ namespace App.Csa04Design
         maxSpacing = 600.0;
       double reducedSpacing = maxSpacing / 2.0;
       double enclosedArea = 0.85 * SectionSolver.SectionArea;
-      short count = DesignModule.ShortValueFn;
+      short count = DesignModule.CombinationCount;
       for (short index = 1; index <= count; index = checked((short)(index + 1)))
       {
         if (DesignModule.ShortBufferFr[index] == 1)
@@ -123,7 +123,7 @@ namespace App.Csa04Design
       double secondaryLimit = 0.18 * SectionSolver.Pressure * heightFactor * SectionSolver.SecondaryFactor;
       double crackingTorsion = 0.38 * SectionSolver.Mass * Math.Pow(SectionSolver.Energy, 2.0) / SectionSolver.Length;
       double torsionThreshold = 0.25 * crackingTorsion;
-      short count = DesignModule.ShortValueFn;
+      short count = DesignModule.CombinationCount;
       for (short index = 1; index <= count; index = checked((short)(index + 1)))
       {
         if (DesignModule.ShortBufferFr[index] == 1)
@@ -193,7 +193,7 @@ namespace App.Csa04Design
       double angle = 35.0 * DesignModule.Pi / 180.0;
       double cotAngle = 1.0 / Math.Tan(angle);
       double enclosedArea = 0.85 * SectionSolver.SectionArea;
-      short count = DesignModule.ShortValueFn;
+      short count = DesignModule.CombinationCount;
       for (short index = 1; index <= count; index = checked((short)(index + 1)))
       {
         if (DesignModule.ShortBufferFr[index] == 1)
@@ -231,7 +231,7 @@ namespace App.Csa04Design
     {
       double stressLimit = 0.25 * SectionSolver.Spacing;
       double maxRatio = -1.0;
-      short count = DesignModule.ShortValueFn;
+      short count = DesignModule.CombinationCount;
       for (short index = 1; index <= count; index = checked((short)(index + 1)))
       {
         if (DesignModule.ShortBufferFr[index] == 1)
