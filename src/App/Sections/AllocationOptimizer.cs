@@ -746,24 +746,24 @@ namespace App.Sections
 					// sections; other handlers may run here.
 					Application.DoEvents();
 					DesignState.WaitWhileSuspended();
-					TotalBudget = DesignState.ScoreBuffer[num33] * DesignState.ScalarAI;
-					MaxCapacity = DesignState.LowerBounds[num33] * DesignState.ScalarAE;
+					TotalBudget = DesignState.ScoreBuffer[num33] * DesignState.LengthFactor;
+					MaxCapacity = DesignState.LowerBounds[num33] * DesignState.StressFactor;
 					// Both capacities are capped before applying the ScalarD factor.
 					if (MaxCapacity > DesignState.ScalarN)
 					{
 						MaxCapacity = DesignState.ScalarN;
 					}
 					MaxCapacity *= DesignState.ScalarD;
-					PeakCapacity = DesignState.LowerBounds[num33] * DesignState.ScalarAE;
+					PeakCapacity = DesignState.LowerBounds[num33] * DesignState.StressFactor;
 					if (PeakCapacity > DesignState.ScalarO)
 					{
 						PeakCapacity = DesignState.ScalarO;
 					}
 					PeakCapacity *= DesignState.ScalarD;
-					ScaleFactor = DesignState.ScalarD * DesignState.UpperBounds[num33] * DesignState.ScalarAE;
+					ScaleFactor = DesignState.ScalarD * DesignState.UpperBounds[num33] * DesignState.StressFactor;
 					UpperRatio = MaxCapacity / ScaleFactor;
 					LowerRatio = PeakCapacity / ScaleFactor;
-					DesignState.ScalarDouble = DesignState.Weights[num33] * DesignState.ScalarAE;
+					DesignState.ScalarDouble = DesignState.Weights[num33] * DesignState.StressFactor;
 					float num34 = StrengthFactors.ComputeStressBlockAlpha((float)DesignState.ScalarDouble);
 					Coefficient = StrengthFactors.ComputeStressBlockBeta((float)DesignState.ScalarDouble);
 					SecondaryRate = num34 * DesignDefaults.GetConcreteFactor(DesignState.Flags[num33]) * DesignState.ScalarDouble;
@@ -777,14 +777,14 @@ namespace App.Sections
 						Information.Err().Raise(6, null, null, null, null);
 					}
 					// Uses MaxCapacity from this section, so it must come after that value is set.
-					double num35 = (double)num5 * (DesignState.ScalarAE / MaxCapacity) / DesignState.ScalarAF;
-					num6 = (float)((double)num6 * (DesignState.ScalarAE / MaxCapacity));
+					double num35 = (double)num5 * (DesignState.StressFactor / MaxCapacity) / DesignState.AreaPerLengthFactor;
+					num6 = (float)((double)num6 * (DesignState.StressFactor / MaxCapacity));
 					num16 = (float)DesignSearch.Maximum(num16, num6);
-					num11 = (float)(num11 * DesignState.ScalarAI * DesignState.ScalarAJ);
-					num12 = (float)(num12 * DesignState.ScalarAI * DesignState.ScalarAJ);
+					num11 = (float)(num11 * DesignState.LengthFactor * DesignState.ScalarAJ);
+					num12 = (float)(num12 * DesignState.LengthFactor * DesignState.ScalarAJ);
 					DesignState.ProgressStep = (short)(DesignState.ProgressStep + 1);
 					StatusCode = 0;
-					FirstPart = DesignState.GridScores[num33, 1] * DesignState.ScalarAI;
+					FirstPart = DesignState.GridScores[num33, 1] * DesignState.LengthFactor;
 					if (FirstPart < 1.0)
 					{
 						FirstPart = 1.0;
@@ -794,7 +794,7 @@ namespace App.Sections
 					// budget set statuses 5 and 4.
 					if (StageCount == 2)
 					{
-						SecondPart = DesignState.GridScores[num33, 3] * DesignState.ScalarAI;
+						SecondPart = DesignState.GridScores[num33, 3] * DesignState.LengthFactor;
 						if (SecondPart < 1.0)
 						{
 							SecondPart = 1.0;
@@ -835,15 +835,15 @@ namespace App.Sections
 								Information.Err().Clear();
 								Information.Err().Raise(6, null, null, null, null);
 							}
-							double num38 = num17 * DesignState.ScalarAA;
-							double num39 = num3 * DesignState.ScalarAA;
-							double num40 = num2 * DesignState.ScalarAA;
+							double num38 = num17 * DesignState.ForcePerLengthFactor;
+							double num39 = num3 * DesignState.ForcePerLengthFactor;
+							double num40 = num2 * DesignState.ForcePerLengthFactor;
 							// Note the force order: the first block passes (num17, num3), and the
 							// second pass in the later loop swaps these into num39/num38.
 							ComputeBounds(ref num38, ref num39, ref num40, ref LowerLimits[num37, 1], ref LowerLimits[num37, 2]);
-							num38 = num13 * DesignState.ScalarAB;
-							num39 = num4 * DesignState.ScalarAB;
-							num40 = num14 * DesignState.ScalarAB;
+							num38 = num13 * DesignState.MomentPerLengthFactor;
+							num39 = num4 * DesignState.MomentPerLengthFactor;
+							num40 = num14 * DesignState.MomentPerLengthFactor;
 							ComputeBounds(ref num38, ref num39, ref num40, ref UpperLimits[num37, 1], ref UpperLimits[num37, 2]);
 						}
 						// InitializeBounds may set status 3, which skips BisectAllocation but
@@ -853,7 +853,7 @@ namespace App.Sections
 						{
 							num16 = 0f;
 						}
-						DesignState.MatrixA[num33, 1] = DesignSearch.Maximum(num35, num16 * TotalBudget) * DesignState.ScalarAF;
+						DesignState.MatrixA[num33, 1] = DesignSearch.Maximum(num35, num16 * TotalBudget) * DesignState.AreaPerLengthFactor;
 						DesignState.MatrixB[num33, 1] = DesignSearch.Maximum(num16, num35 / TotalBudget) * 100.0;
 						DesignState.MatrixC[num33, 1] = num7;
 						DesignState.MatrixD[num33, 1] = num9;
@@ -872,8 +872,8 @@ namespace App.Sections
 						}
 						if (DesignState.UseAltResults != 0)
 						{
-							num15 = DesignState.MinRatios[num33] * DesignState.ScalarAE;
-							z = DesignState.MaxRatios[num33] * DesignState.ScalarAK;
+							num15 = DesignState.MinRatios[num33] * DesignState.StressFactor;
+							z = DesignState.MaxRatios[num33] * DesignState.DensityFactor;
 							short num42 = DesignState.CombinationCount;
 							for (short num43 = 1; num43 <= num42; num43 = (short)(num43 + 1))
 							{
@@ -889,11 +889,11 @@ namespace App.Sections
 								}
 							}
 						}
-						DesignState.TotalsA[num33] = CurrentQuantity * DesignState.ScalarAF;
+						DesignState.TotalsA[num33] = CurrentQuantity * DesignState.AreaPerLengthFactor;
 						DesignState.ScratchA[num33] = (float)(CurrentRatio * 100.0);
 						DesignState.RankA[num33] = BestIndex;
-						DesignState.TotalsB[num33] = BestValueA / DesignState.ScalarAB;
-						DesignState.TotalsC[num33] = BestValueB / DesignState.ScalarAA;
+						DesignState.TotalsB[num33] = BestValueA / DesignState.MomentPerLengthFactor;
+						DesignState.TotalsC[num33] = BestValueB / DesignState.ForcePerLengthFactor;
 						DesignState.RankB[num33] = StatusCode;
 					}
 					else
@@ -901,8 +901,8 @@ namespace App.Sections
 						DesignState.RankB[num33] = StatusCode;
 						if (DesignState.UseAltResults != 0)
 						{
-							num15 = DesignState.MinRatios[num33] * DesignState.ScalarAE;
-							z = DesignState.MaxRatios[num33] * DesignState.ScalarAK;
+							num15 = DesignState.MinRatios[num33] * DesignState.StressFactor;
+							z = DesignState.MaxRatios[num33] * DesignState.DensityFactor;
 							short num51 = DesignState.CombinationCount;
 							for (short num52 = 1; num52 <= num51; num52 = (short)(num52 + 1))
 							{
@@ -936,14 +936,14 @@ namespace App.Sections
 					// GetMaximumRate floor.
 					DesignState.ProgressStep = (short)(DesignState.ProgressStep + 1);
 					StatusCode = 0;
-					FirstPart = DesignState.GridScores[num33, 2] * DesignState.ScalarAI;
+					FirstPart = DesignState.GridScores[num33, 2] * DesignState.LengthFactor;
 					if (FirstPart < 1.0)
 					{
 						FirstPart = 1.0;
 					}
 					if (StageCount == 2)
 					{
-						SecondPart = DesignState.GridScores[num33, 4] * DesignState.ScalarAI;
+						SecondPart = DesignState.GridScores[num33, 4] * DesignState.LengthFactor;
 						if (SecondPart < 1.0)
 						{
 							SecondPart = 1.0;
@@ -968,7 +968,7 @@ namespace App.Sections
 					MinRate = GetMaximumRate(num33);
 					num16 = (float)SectionConstants.ComputeDefaultRatio(num33, num11, num12, num35);
 					num35 = (double)num16 * TotalBudget;
-					DesignState.MatrixA[num33, 2] = num35 * DesignState.ScalarAF;
+					DesignState.MatrixA[num33, 2] = num35 * DesignState.AreaPerLengthFactor;
 					DesignState.MatrixB[num33, 2] = (double)num16 * 100.0;
 					DesignState.MatrixC[num33, 2] = 0.0;
 					DesignState.MatrixD[num33, 2] = 0.0;
@@ -991,13 +991,13 @@ namespace App.Sections
 								Information.Err().Clear();
 								Information.Err().Raise(6, null, null, null, null);
 							}
-							double num39 = num17 * DesignState.ScalarAA;
-							double num38 = num3 * DesignState.ScalarAA;
-							double num40 = num2 * DesignState.ScalarAA;
+							double num39 = num17 * DesignState.ForcePerLengthFactor;
+							double num38 = num3 * DesignState.ForcePerLengthFactor;
+							double num40 = num2 * DesignState.ForcePerLengthFactor;
 							ComputeBounds(ref num38, ref num39, ref num40, ref LowerLimits[num46, 1], ref LowerLimits[num46, 2]);
-							num39 = num13 * DesignState.ScalarAB;
-							num38 = num4 * DesignState.ScalarAB;
-							num40 = num14 * DesignState.ScalarAB;
+							num39 = num13 * DesignState.MomentPerLengthFactor;
+							num38 = num4 * DesignState.MomentPerLengthFactor;
+							num40 = num14 * DesignState.MomentPerLengthFactor;
 							ComputeBounds(ref num38, ref num39, ref num40, ref UpperLimits[num46, 1], ref UpperLimits[num46, 2]);
 						}
 						InitializeBounds();
@@ -1020,11 +1020,11 @@ namespace App.Sections
 								}
 							}
 						}
-						DesignState.TotalsD[num33] = CurrentQuantity * DesignState.ScalarAF;
+						DesignState.TotalsD[num33] = CurrentQuantity * DesignState.AreaPerLengthFactor;
 						DesignState.ScratchB[num33] = (float)(CurrentRatio * 100.0);
 						DesignState.RankC[num33] = BestIndex;
-						DesignState.TotalsE[num33] = BestValueA / DesignState.ScalarAB;
-						DesignState.TotalsF[num33] = BestValueB / DesignState.ScalarAA;
+						DesignState.TotalsE[num33] = BestValueA / DesignState.MomentPerLengthFactor;
+						DesignState.TotalsF[num33] = BestValueB / DesignState.ForcePerLengthFactor;
 						DesignState.RankD[num33] = StatusCode;
 					}
 					else
@@ -1064,13 +1064,13 @@ namespace App.Sections
 						Information.Err().Clear();
 						Information.Err().Raise(6, null, null, null, null);
 					}
-					num35 = (double)num5 * (DesignState.ScalarAE / MaxCapacity) / DesignState.ScalarAF;
-					num6 = (float)((double)num6 * (DesignState.ScalarAE / MaxCapacity));
+					num35 = (double)num5 * (DesignState.StressFactor / MaxCapacity) / DesignState.AreaPerLengthFactor;
+					num6 = (float)((double)num6 * (DesignState.StressFactor / MaxCapacity));
 					num16 = (float)DesignSearch.Maximum(num16, num6);
-					num11 = (float)(num11 * DesignState.ScalarAI * DesignState.ScalarAJ);
-					num12 = (float)(num12 * DesignState.ScalarAI * DesignState.ScalarAJ);
+					num11 = (float)(num11 * DesignState.LengthFactor * DesignState.ScalarAJ);
+					num12 = (float)(num12 * DesignState.LengthFactor * DesignState.ScalarAJ);
 					num35 = DesignSearch.Maximum(num35, (double)num16 * num12);
-					DesignState.MatrixA[num33, 3] = num35 * DesignState.ScalarAF;
+					DesignState.MatrixA[num33, 3] = num35 * DesignState.AreaPerLengthFactor;
 					DesignState.MatrixB[num33, 3] = DesignSearch.Maximum(num16, num35 / num12) * 100.0;
 					DesignState.MatrixC[num33, 3] = num7;
 					DesignState.MatrixD[num33, 3] = num9;

@@ -59,12 +59,12 @@ namespace App.Sections
 		/// </summary>
 		public static float GetModulusFactor(ref float strength, ref byte materialType)
 		{
-			double value = strength * DesignState.ScalarAE;
+			double value = strength * DesignState.StressFactor;
 			if (value > DesignState.ScalarQ)
 			{
 				value = DesignState.ScalarQ;
 			}
-			return (float)(GetConcreteFactor(materialType) * System.Math.Sqrt(value) / DesignState.ScalarAE);
+			return (float)(GetConcreteFactor(materialType) * System.Math.Sqrt(value) / DesignState.StressFactor);
 		}
 	}
 }

@@ -74,20 +74,20 @@ namespace App.Sections
 				return 1;
 			}
 			// Internal units: N, mm, MPa.
-			double t = DesignState.ScoreBuffer[element] * DesignState.ScalarAI;
-			double fc = DesignState.Weights[element] * DesignState.ScalarAE;
+			double t = DesignState.ScoreBuffer[element] * DesignState.LengthFactor;
+			double fc = DesignState.Weights[element] * DesignState.StressFactor;
 			double rootFc = Math.Sqrt(fc > DesignState.ScalarQ ? DesignState.ScalarQ : fc);
 			double phiC = DesignDefaults.GetConcreteFactor(DesignState.Flags[element]);
 			double phiS = DesignState.ScalarD;
-			double vfInternal = vf * DesignState.ScalarAA;
+			double vfInternal = vf * DesignState.ForcePerLengthFactor;
 			double vc = 0.2 * phiC * rootFc * t * 0.8;
 			double vs = vfInternal - vc;
 			passes = vfInternal <= vc + 0.8 * phiC * rootFc * t * 0.8;
 			minimumRatio = 0f;
-			stressRatio = vs > 0.0 ? (float)(0.06 * rootFc / DesignState.ScalarAE) : 0f;
-			steelForce = vs > 0.0 ? (float)(vs / (phiS * 0.8) * DesignState.ScalarAF / DesignState.ScalarAE) : 0f;
+			stressRatio = vs > 0.0 ? (float)(0.06 * rootFc / DesignState.StressFactor) : 0f;
+			steelForce = vs > 0.0 ? (float)(vs / (phiS * 0.8) * DesignState.AreaPerLengthFactor / DesignState.StressFactor) : 0f;
 			shear = (float)vf;
-			capacity = (float)(vc / DesignState.ScalarAA);
+			capacity = (float)(vc / DesignState.ForcePerLengthFactor);
 			height = 2.5f * DesignState.ScoreBuffer[element];
 			length = DesignState.ScoreBuffer[element];
 			return 0;

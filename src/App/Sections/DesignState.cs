@@ -407,27 +407,27 @@ namespace App.Sections
 
 		public static double ScalarDouble;
 
-		public static float ScalarAA;
+		public static float ForcePerLengthFactor;
 
-		public static float ScalarAB;
+		public static float MomentPerLengthFactor;
 
-		public static float ScalarAC;
+		public static float ForceFactor;
 
-		public static float ScalarAD;
+		public static float MomentFactor;
 
-		public static float ScalarAE;
+		public static float StressFactor;
 
-		public static float ScalarAF;
+		public static float AreaPerLengthFactor;
 
-		public static float ScalarAG;
+		public static float TransverseAreaPerLengthFactor;
 
-		public static float ScalarAH;
+		public static float AreaFactor;
 
-		public static float ScalarAI;
+		public static float LengthFactor;
 
 		public static float ScalarAJ;
 
-		public static float ScalarAK;
+		public static float DensityFactor;
 
 		// The design modules read the members above under the names below as well; each name
 		// below is the same variable as the one it returns.

@@ -88,29 +88,29 @@ namespace App.Sections
 			metricUnits = metric;
 			if (metric == 1)
 			{
-				DesignState.ScalarAI = 1000f; // m to mm
-				DesignState.ScalarAE = 0.001f; // kN/m2 to MPa
-				DesignState.ScalarAA = 1f; // kN/m to N/mm
-				DesignState.ScalarAB = 1000f; // kN m/m to N mm/mm
-				DesignState.ScalarAC = 1000f; // kN to N
-				DesignState.ScalarAD = 1.0e6f; // kN m to N mm
-				DesignState.ScalarAK = 101.9716f; // kN/m3 to kg/m3
-				DesignState.ScalarAF = 0.001f; // mm2/mm to m2/m
-				DesignState.ScalarAG = 0.001f;
-				DesignState.ScalarAH = 1.0e-6f; // mm2 to m2
+				DesignState.LengthFactor = 1000f; // m to mm
+				DesignState.StressFactor = 0.001f; // kN/m2 to MPa
+				DesignState.ForcePerLengthFactor = 1f; // kN/m to N/mm
+				DesignState.MomentPerLengthFactor = 1000f; // kN m/m to N mm/mm
+				DesignState.ForceFactor = 1000f; // kN to N
+				DesignState.MomentFactor = 1.0e6f; // kN m to N mm
+				DesignState.DensityFactor = 101.9716f; // kN/m3 to kg/m3
+				DesignState.AreaPerLengthFactor = 0.001f; // mm2/mm to m2/m
+				DesignState.TransverseAreaPerLengthFactor = 0.001f;
+				DesignState.AreaFactor = 1.0e-6f; // mm2 to m2
 			}
 			else
 			{
-				DesignState.ScalarAI = 304.8f;
-				DesignState.ScalarAE = 0.04788026f;
-				DesignState.ScalarAA = 14.59390f;
-				DesignState.ScalarAB = 4448.222f;
-				DesignState.ScalarAC = 4448.222f;
-				DesignState.ScalarAD = 1355818f;
-				DesignState.ScalarAK = 16018.46f;
-				DesignState.ScalarAF = 0.003280840f; // mm2/mm to ft2/ft
-				DesignState.ScalarAG = 0.003280840f;
-				DesignState.ScalarAH = 1.076391e-5f; // mm2 to ft2
+				DesignState.LengthFactor = 304.8f;
+				DesignState.StressFactor = 0.04788026f;
+				DesignState.ForcePerLengthFactor = 14.59390f;
+				DesignState.MomentPerLengthFactor = 4448.222f;
+				DesignState.ForceFactor = 4448.222f;
+				DesignState.MomentFactor = 1355818f;
+				DesignState.DensityFactor = 16018.46f;
+				DesignState.AreaPerLengthFactor = 0.003280840f; // mm2/mm to ft2/ft
+				DesignState.TransverseAreaPerLengthFactor = 0.003280840f;
+				DesignState.AreaFactor = 1.076391e-5f; // mm2 to ft2
 			}
 			DesignState.ScalarAJ = 1f;
 			return 0;
@@ -535,12 +535,12 @@ namespace App.Sections
 		public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
 			unitWeight *= Weight; compressiveStrength *= Stress;
-			if (DesignState.ScalarAE <= 0f || unitWeight <= 0f)
+			if (DesignState.StressFactor <= 0f || unitWeight <= 0f)
 			{
 				return 1;
 			}
-			double density = unitWeight * DesignState.ScalarAK;
-			multiplier = (float)(5000.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignState.ScalarAE));
+			double density = unitWeight * DesignState.DensityFactor;
+			multiplier = (float)(5000.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignState.StressFactor));
 			exponent = 0.5f;
 			multiplier *= (float)Math.Pow(Stress, exponent - 1f);
 			return 0;

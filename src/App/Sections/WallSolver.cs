@@ -131,8 +131,8 @@ namespace App.Sections
 				DesignState.WaitWhileSuspended();
 				SectionDesigner.Status = 0;
 				SectionDesigner.Shape = DesignState.BestChoices[k];
-				SectionDesigner.Breadth = DesignState.CostMinimums[k] * DesignState.ScalarAI;
-				SectionDesigner.Thickness = DesignState.CostTotals[k] * DesignState.ScalarAI;
+				SectionDesigner.Breadth = DesignState.CostMinimums[k] * DesignState.LengthFactor;
+				SectionDesigner.Thickness = DesignState.CostTotals[k] * DesignState.LengthFactor;
 				SectionDesigner.SpanMode = DesignState.PairModes[k];
 				SectionDesigner.SpanLoads[1] = DesignState.PairCosts[k, 1];
 				SectionDesigner.SpanLoads[2] = DesignState.PairCosts[k, 2];
@@ -148,19 +148,19 @@ namespace App.Sections
 				// Each steel strength is capped at its own limit: ScalarN for flexure, ScalarO for
 				// compression and ScalarP for shear. The cap is applied before the factor ScalarD.
 				// With the defaults, 600 becomes 500, then 0.85 × 500 = 425.
-				SectionDesigner.FlexuralYield = DesignState.SignalMeans[k] * DesignState.ScalarAE;
+				SectionDesigner.FlexuralYield = DesignState.SignalMeans[k] * DesignState.StressFactor;
 				if (SectionDesigner.FlexuralYield > DesignState.ScalarN)
 				{
 					SectionDesigner.FlexuralYield = DesignState.ScalarN;
 				}
 				SectionDesigner.FlexuralYield *= DesignState.ScalarD;
-				SectionDesigner.CompressiveYield = DesignState.SignalMeans[k] * DesignState.ScalarAE;
+				SectionDesigner.CompressiveYield = DesignState.SignalMeans[k] * DesignState.StressFactor;
 				if (SectionDesigner.CompressiveYield > DesignState.ScalarO)
 				{
 					SectionDesigner.CompressiveYield = DesignState.ScalarO;
 				}
 				SectionDesigner.CompressiveYield *= DesignState.ScalarD;
-				SectionDesigner.ShearYield = DesignState.SignalMeans[k] * DesignState.ScalarAE;
+				SectionDesigner.ShearYield = DesignState.SignalMeans[k] * DesignState.StressFactor;
 				if (SectionDesigner.ShearYield > DesignState.ScalarP)
 				{
 					SectionDesigner.ShearYield = DesignState.ScalarP;
@@ -169,10 +169,10 @@ namespace App.Sections
 				// Scale is the factored modulus. YieldStrain is the factored flexural yield
 				// divided by it; for example, 425 / (0.85 × 200000) = 0.0025. Compressive strain
 				// is negative because compression is negative.
-				SectionDesigner.Scale = DesignState.ScalarD * DesignState.SignalVariances[k] * DesignState.ScalarAE;
+				SectionDesigner.Scale = DesignState.ScalarD * DesignState.SignalVariances[k] * DesignState.StressFactor;
 				SectionDesigner.YieldStrain = SectionDesigner.FlexuralYield / SectionDesigner.Scale;
 				SectionDesigner.CompressiveStrain = (0.0 - SectionDesigner.CompressiveYield) / SectionDesigner.Scale;
-				double num3 = DesignState.CostMaximums[k] * DesignState.ScalarAE;
+				double num3 = DesignState.CostMaximums[k] * DesignState.StressFactor;
 				// Alpha and beta of the stress block come from the uncapped concrete strength
 				// num3. Only the strengths derived below use the ScalarQ cap.
 				float num4 = StrengthFactors.ComputeStressBlockAlpha((float)num3);
@@ -187,19 +187,19 @@ namespace App.Sections
 				// RootStrength = factor × √min(f'c, ScalarQ).
 				SectionDesigner.RootStrength = DesignDefaults.GetConcreteFactor(DesignState.ActiveFlags[k]) * Math.Sqrt(SectionDesigner.ConcreteStrength);
 				SectionDesigner.ConcreteStrength = DesignDefaults.GetConcreteFactor(DesignState.ActiveFlags[k]) * SectionDesigner.ConcreteStrength;
-				double num5 = DesignState.SignalSums[k] * DesignState.ScalarAK;
+				double num5 = DesignState.SignalSums[k] * DesignState.DensityFactor;
 				double num6 = SectionDesigner.LookupFactor(ref num5);
 				SectionDesigner.LambdaStrength = num6 * SectionDesigner.ConcreteStrength;
 				SectionDesigner.LambdaRoot = num6 * SectionDesigner.RootStrength;
 				// num7 converts num3 back to the input units, because GetModulusFactor takes those
-				// units and its result is then rescaled with ScalarAE.
-				float num7 = (float)(num3 / (double)DesignState.ScalarAE);
-				SectionDesigner.ModulusFactor = DesignDefaults.GetModulusFactor(ref num7, ref DesignState.ActiveFlags[k]) * DesignState.ScalarAE;
+				// units and its result is then rescaled with StressFactor.
+				float num7 = (float)(num3 / (double)DesignState.StressFactor);
+				SectionDesigner.ModulusFactor = DesignDefaults.GetModulusFactor(ref num7, ref DesignState.ActiveFlags[k]) * DesignState.StressFactor;
 				SectionDesigner.Layout = DesignState.SignalIndexes[k];
-				SectionDesigner.EdgeCover = DesignState.LoadMatrix[k, 2] * DesignState.ScalarAI;
-				SectionDesigner.Cover = DesignState.LoadMatrix[k, 1] * DesignState.ScalarAI;
-				SectionDesigner.InnerCoverY = DesignState.ScaleMatrix[k, 2] * DesignState.ScalarAI;
-				SectionDesigner.InnerCoverX = DesignState.ScaleMatrix[k, 1] * DesignState.ScalarAI;
+				SectionDesigner.EdgeCover = DesignState.LoadMatrix[k, 2] * DesignState.LengthFactor;
+				SectionDesigner.Cover = DesignState.LoadMatrix[k, 1] * DesignState.LengthFactor;
+				SectionDesigner.InnerCoverY = DesignState.ScaleMatrix[k, 2] * DesignState.LengthFactor;
+				SectionDesigner.InnerCoverX = DesignState.ScaleMatrix[k, 1] * DesignState.LengthFactor;
 				// For layout 3, the cover on the longer side is increased by half the difference
 				// in dimensions. This measures every cover from a square core of the shorter side.
 				// For example, with a breadth of 400, a thickness of 200 and an edge cover of 40,
@@ -287,9 +287,9 @@ namespace App.Sections
 						short num9 = 1;
 						do
 						{
-							SectionDesigner.StrainsBase[b, num9] = left[num9] * DesignState.ScalarAC;
-							SectionDesigner.StrainsA[b, num9] = z[num9] * DesignState.ScalarAD;
-							SectionDesigner.StrainsB[b, num9] = zz[num9] * DesignState.ScalarAD;
+							SectionDesigner.StrainsBase[b, num9] = left[num9] * DesignState.ForceFactor;
+							SectionDesigner.StrainsA[b, num9] = z[num9] * DesignState.MomentFactor;
+							SectionDesigner.StrainsB[b, num9] = zz[num9] * DesignState.MomentFactor;
 							num9 = (short)unchecked(num9 + 1);
 						}
 						while (num9 <= 2);
@@ -334,12 +334,12 @@ namespace App.Sections
 					// The first group of results is copied out before ComputeEffectiveSpans runs
 					// and before Status is reset. CountsB therefore keeps the outcome of the
 					// vertical design.
-					DesignState.ValuesA[k] = SectionDesigner.SteelRatio * DesignState.ScalarAH;
+					DesignState.ValuesA[k] = SectionDesigner.SteelRatio * DesignState.AreaFactor;
 					DesignState.PercentsA[k] = (float)(SectionDesigner.Selected * 100.0);
 					DesignState.CountsA[k] = SectionDesigner.CriticalCombo;
-					DesignState.ValuesB[k] = SectionDesigner.BestLow / DesignState.ScalarAD;
-					DesignState.ValuesC[k] = SectionDesigner.BestHigh / DesignState.ScalarAD;
-					DesignState.ValuesD[k] = SectionDesigner.AxialForce / DesignState.ScalarAC;
+					DesignState.ValuesB[k] = SectionDesigner.BestLow / DesignState.MomentFactor;
+					DesignState.ValuesC[k] = SectionDesigner.BestHigh / DesignState.MomentFactor;
+					DesignState.ValuesD[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
 					DesignState.CountsB[k] = SectionDesigner.Status;
 					// Status is cleared here, so the shear and horizontal checks below run even
 					// when the vertical design failed.
@@ -360,8 +360,8 @@ namespace App.Sections
 						{
 							// This pass reloads forces for direction 1 of the shear design. It
 							// uses the top and bottom components and overwrites ForcesA.
-							SectionDesigner.ForcesA[b, num9] = top[num9] * DesignState.ScalarAC;
-							SectionDesigner.MomentsB[b, num9] = bottom[num9] * DesignState.ScalarAD;
+							SectionDesigner.ForcesA[b, num9] = top[num9] * DesignState.ForceFactor;
+							SectionDesigner.MomentsB[b, num9] = bottom[num9] * DesignState.MomentFactor;
 							num9 = (short)unchecked(num9 + 1);
 						}
 						while (num9 <= 2);
@@ -390,12 +390,12 @@ namespace App.Sections
 							CapacityCalculator.SelectFlexuralBar(DesignState.ActiveFlags[k]);
 						}
 					}
-					DesignState.ValuesE[k] = SectionDesigner.ShearSteel * DesignState.ScalarAG;
+					DesignState.ValuesE[k] = SectionDesigner.ShearSteel * DesignState.TransverseAreaPerLengthFactor;
 					DesignState.CountsC[k] = SectionDesigner.CriticalCombo;
-					DesignState.ValuesF[k] = SectionDesigner.AxialForce / DesignState.ScalarAC;
-					DesignState.ValuesG[k] = SectionDesigner.Target / DesignState.ScalarAD;
-					DesignState.ValuesH[k] = SectionDesigner.Residual / DesignState.ScalarAC;
-					DesignState.ValuesI[k] = SectionDesigner.Scale2 / DesignState.ScalarAI;
+					DesignState.ValuesF[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
+					DesignState.ValuesG[k] = SectionDesigner.Target / DesignState.MomentFactor;
+					DesignState.ValuesH[k] = SectionDesigner.Residual / DesignState.ForceFactor;
+					DesignState.ValuesI[k] = SectionDesigner.Scale2 / DesignState.LengthFactor;
 					// CountsG is written after each check, so its final value comes from the later
 					// check below.
 					DesignState.CountsG[k] = SectionDesigner.Status;
@@ -414,7 +414,7 @@ namespace App.Sections
 						{
 							// Only ForcesA changes for the second direction. MomentsB keeps the
 							// values loaded in the earlier pass.
-							SectionDesigner.ForcesA[b, num9] = right[num9] * DesignState.ScalarAC;
+							SectionDesigner.ForcesA[b, num9] = right[num9] * DesignState.ForceFactor;
 							num9 = (short)unchecked(num9 + 1);
 						}
 						while (num9 <= 2);
@@ -443,12 +443,12 @@ namespace App.Sections
 					{
 						CapacityCalculator.SelectFlexuralBar(DesignState.ActiveFlags[k]);
 					}
-					DesignState.ValuesJ[k] = SectionDesigner.ShearSteel * DesignState.ScalarAG;
+					DesignState.ValuesJ[k] = SectionDesigner.ShearSteel * DesignState.TransverseAreaPerLengthFactor;
 					DesignState.CountsD[k] = SectionDesigner.CriticalCombo;
-					DesignState.ValuesK[k] = SectionDesigner.AxialForce / DesignState.ScalarAC;
-					DesignState.ValuesL[k] = SectionDesigner.Target / DesignState.ScalarAD;
-					DesignState.ValuesM[k] = SectionDesigner.Residual / DesignState.ScalarAC;
-					DesignState.ValuesN[k] = SectionDesigner.Scale2 / DesignState.ScalarAI;
+					DesignState.ValuesK[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
+					DesignState.ValuesL[k] = SectionDesigner.Target / DesignState.MomentFactor;
+					DesignState.ValuesM[k] = SectionDesigner.Residual / DesignState.ForceFactor;
+					DesignState.ValuesN[k] = SectionDesigner.Scale2 / DesignState.LengthFactor;
 					DesignState.CountsG[k] = SectionDesigner.Status;
 					num8 = DesignState.CombinationCount;
 					for (short b = 1; b <= num8; b = (short)unchecked(b + 1))
@@ -465,8 +465,8 @@ namespace App.Sections
 						{
 							// The last pass keeps both shear components, top and right, for the
 							// secondary shear selection.
-							SectionDesigner.ForcesB[b, num9] = top[num9] * DesignState.ScalarAC;
-							SectionDesigner.ForcesC[b, num9] = right[num9] * DesignState.ScalarAC;
+							SectionDesigner.ForcesB[b, num9] = top[num9] * DesignState.ForceFactor;
+							SectionDesigner.ForcesC[b, num9] = right[num9] * DesignState.ForceFactor;
 							num9 = (short)unchecked(num9 + 1);
 						}
 						while (num9 <= 2);
@@ -477,13 +477,13 @@ namespace App.Sections
 					{
 						CapacityCalculator.SelectSecondaryShear();
 					}
-					DesignState.ValuesO[k] = SectionDesigner.Offset * DesignState.ScalarAG;
-					DesignState.ValuesP[k] = SectionDesigner.Bias * DesignState.ScalarAH;
+					DesignState.ValuesO[k] = SectionDesigner.Offset * DesignState.TransverseAreaPerLengthFactor;
+					DesignState.ValuesP[k] = SectionDesigner.Bias * DesignState.AreaFactor;
 					DesignState.CountsE[k] = SectionDesigner.CriticalCombo;
-					DesignState.ValuesQ[k] = SectionDesigner.AxialForce / DesignState.ScalarAC;
-					DesignState.ValuesR[k] = SectionDesigner.Target / DesignState.ScalarAD;
-					DesignState.ValuesS[k] = SectionDesigner.Residual / DesignState.ScalarAC;
-					DesignState.ValuesT[k] = SectionDesigner.Scale2 / DesignState.ScalarAI;
+					DesignState.ValuesQ[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
+					DesignState.ValuesR[k] = SectionDesigner.Target / DesignState.MomentFactor;
+					DesignState.ValuesS[k] = SectionDesigner.Residual / DesignState.ForceFactor;
+					DesignState.ValuesT[k] = SectionDesigner.Scale2 / DesignState.LengthFactor;
 				}
 				else
 				{
