@@ -130,8 +130,8 @@ namespace App.Design
 				DesignState.WaitWhileSuspended();
 				Solver2.Status = 0;
 				Solver2.ShapeType = DesignState.RebarCounts[section];
-				Solver2.Breadth = DesignState.SectionBreadths[section] * DesignState.Coefficient35;
-				Solver2.Length = DesignState.RebarAreas[section] * DesignState.Coefficient35;
+				Solver2.Breadth = DesignState.SectionBreadths[section] * DesignState.LengthFactor;
+				Solver2.Length = DesignState.RebarAreas[section] * DesignState.LengthFactor;
 				Solver2.LoadType = DesignState.PanelOrientations[section];
 				Solver2.LoadMagnitudes[1] = DesignState.InfluenceMatrix[section, 1];
 				Solver2.LoadMagnitudes[2] = DesignState.InfluenceMatrix[section, 2];
@@ -148,28 +148,28 @@ namespace App.Design
 				// 15 and 16), then each is scaled by Coefficient04. UpperLimit and LowerLimit are
 				// those capped values divided by the web-based TimeStep. LowerLimit is always the
 				// negative one.
-				Solver2.InitialStress = DesignState.PlateThicknesses[section] * DesignState.Coefficient31;
+				Solver2.InitialStress = DesignState.PlateThicknesses[section] * DesignState.StressFactor;
 				if (Solver2.InitialStress > DesignState.Coefficient14)
 				{
 					Solver2.InitialStress = DesignState.Coefficient14;
 				}
 				Solver2.InitialStress *= DesignState.Coefficient04;
-				Solver2.TotalVolume = DesignState.PlateThicknesses[section] * DesignState.Coefficient31;
+				Solver2.TotalVolume = DesignState.PlateThicknesses[section] * DesignState.StressFactor;
 				if (Solver2.TotalVolume > DesignState.Coefficient15)
 				{
 					Solver2.TotalVolume = DesignState.Coefficient15;
 				}
 				Solver2.TotalVolume *= DesignState.Coefficient04;
-				Solver2.SectionWidth = DesignState.PlateThicknesses[section] * DesignState.Coefficient31;
+				Solver2.SectionWidth = DesignState.PlateThicknesses[section] * DesignState.StressFactor;
 				if (Solver2.SectionWidth > DesignState.Coefficient16)
 				{
 					Solver2.SectionWidth = DesignState.Coefficient16;
 				}
 				Solver2.SectionWidth *= DesignState.Coefficient04;
-				Solver2.TimeStep = DesignState.Coefficient04 * DesignState.WebThicknesses[section] * DesignState.Coefficient31;
+				Solver2.TimeStep = DesignState.Coefficient04 * DesignState.WebThicknesses[section] * DesignState.StressFactor;
 				Solver2.UpperLimit = Solver2.InitialStress / Solver2.TimeStep;
 				Solver2.LowerLimit = -Solver2.TotalVolume / Solver2.TimeStep;
-				double concreteStrength = DesignState.ConcreteStrengths[section] * DesignState.Coefficient31;
+				double concreteStrength = DesignState.ConcreteStrengths[section] * DesignState.StressFactor;
 				float strengthFactor = MemberFactors.ConcreteStrengthFactor((float)concreteStrength);
 				Solver2.StepRatio = MemberFactors.SteelStrengthFactor((float)concreteStrength);
 				Solver2.Mass = strengthFactor * DesignDefaults.GetMaterialFactor(DesignState.SupportTypes[section]) * concreteStrength;
@@ -180,19 +180,19 @@ namespace App.Design
 				}
 				Solver2.GapWidth = DesignDefaults.GetMaterialFactor(DesignState.SupportTypes[section]) * Math.Sqrt(Solver2.SectionHeight);
 				Solver2.SectionHeight = DesignDefaults.GetMaterialFactor(DesignState.SupportTypes[section]) * Solver2.SectionHeight;
-				double density = DesignState.AggregateFactors[section] * DesignState.Coefficient37;
+				double density = DesignState.AggregateFactors[section] * DesignState.DensityFactor;
 				double coefficient = Solver2.LookupCoefficient(ref density);
 				Solver2.Viscosity = coefficient * Solver2.SectionHeight;
 				Solver2.Damping = coefficient * Solver2.GapWidth;
-				// Strength is divided back by Coefficient31 so ComputeElasticModulus gets the
+				// Strength is divided back by StressFactor so ComputeElasticModulus gets the
 				// value in its input units. Its result is then scaled again.
-				float fcu = (float)(concreteStrength / DesignState.Coefficient31);
-				Solver2.Stiffness = DesignDefaults.ComputeElasticModulus(ref fcu, ref DesignState.SupportTypes[section]) * DesignState.Coefficient31;
+				float fcu = (float)(concreteStrength / DesignState.StressFactor);
+				Solver2.Stiffness = DesignDefaults.ComputeElasticModulus(ref fcu, ref DesignState.SupportTypes[section]) * DesignState.StressFactor;
 				Solver2.SectionKind = DesignState.StiffenerCounts[section];
-				Solver2.EdgeOffsetY = DesignState.PanelLoadMatrix[section, 2] * DesignState.Coefficient35;
-				Solver2.EdgeOffsetX = DesignState.PanelLoadMatrix[section, 1] * DesignState.Coefficient35;
-				Solver2.InnerOffsetY = DesignState.PanelStressMatrix[section, 2] * DesignState.Coefficient35;
-				Solver2.InnerOffsetX = DesignState.PanelStressMatrix[section, 1] * DesignState.Coefficient35;
+				Solver2.EdgeOffsetY = DesignState.PanelLoadMatrix[section, 2] * DesignState.LengthFactor;
+				Solver2.EdgeOffsetX = DesignState.PanelLoadMatrix[section, 1] * DesignState.LengthFactor;
+				Solver2.InnerOffsetY = DesignState.PanelStressMatrix[section, 2] * DesignState.LengthFactor;
+				Solver2.InnerOffsetX = DesignState.PanelStressMatrix[section, 1] * DesignState.LengthFactor;
 				// For SectionKind 3 the offset along the longer side is moved by half the
 				// difference in sides. Example: Breadth 0.6 and Length 0.4 give EdgeOffsetX =
 				// EdgeOffsetY + 0.1. In the else branch the X values must be copied before Y is
@@ -283,9 +283,9 @@ namespace App.Design
 						short direction = 1;
 						do
 						{
-							Solver2.Demand[combination, direction] = demandValues[direction] * DesignState.Coefficient29;
-							Solver2.DemandUpper[combination, direction] = upperValues[direction] * DesignState.Coefficient30;
-							Solver2.DemandLower[combination, direction] = lowerValues[direction] * DesignState.Coefficient30;
+							Solver2.Demand[combination, direction] = demandValues[direction] * DesignState.ForceFactor;
+							Solver2.DemandUpper[combination, direction] = upperValues[direction] * DesignState.MomentFactor;
+							Solver2.DemandLower[combination, direction] = lowerValues[direction] * DesignState.MomentFactor;
 							direction++;
 						}
 						while (direction <= 2);
@@ -324,12 +324,12 @@ namespace App.Design
 					}
 					// Results are divided or multiplied by the same coefficients used to scale the
 					// inputs, so the stored values return to input units.
-					DesignState.ShellFlows[section] = Solver2.Flow * DesignState.Coefficient34;
+					DesignState.ShellFlows[section] = Solver2.Flow * DesignState.AreaFactor;
 					DesignState.ShellAngles[section] = (float)(Solver2.Angle * 100.0);
 					DesignState.ShellCombinations[section] = Solver2.BestSegment;
-					DesignState.ShellFactorsA[section] = Solver2.BestFactorA / DesignState.Coefficient30;
-					DesignState.ShellFactorsB[section] = Solver2.BestFactorB / DesignState.Coefficient30;
-					DesignState.ShellValues[section] = Solver2.BestValue / DesignState.Coefficient29;
+					DesignState.ShellFactorsA[section] = Solver2.BestFactorA / DesignState.MomentFactor;
+					DesignState.ShellFactorsB[section] = Solver2.BestFactorB / DesignState.MomentFactor;
+					DesignState.ShellValues[section] = Solver2.BestValue / DesignState.ForceFactor;
 					DesignState.ShellStatuses[section] = Solver2.Status;
 					Solver2.ComputeLimits();
 					// The status is cleared after the shell result is stored, so a shell failure
@@ -351,19 +351,19 @@ namespace App.Design
 							// ExtraB holds extraValuesB here for the primary design. The next pass
 							// overwrites it with extraValuesC before the secondary design, so
 							// these passes must stay in order.
-							Solver2.ExtraB[combination, direction] = extraValuesB[direction] * DesignState.Coefficient29;
-							Solver2.ExtraA[combination, direction] = extraValuesA[direction] * DesignState.Coefficient30;
+							Solver2.ExtraB[combination, direction] = extraValuesB[direction] * DesignState.ForceFactor;
+							Solver2.ExtraA[combination, direction] = extraValuesA[direction] * DesignState.MomentFactor;
 							direction++;
 						}
 						while (direction <= 2);
 					}
 					Solver2.DesignLoad = SectionDesigner.GetPrimaryLoad();
 					// The primary design uses Length as depth and Breadth as span. The secondary
-					// design swaps them. ShapeType 1 scales the depth by Coefficient27 in both.
+					// design swaps them. ShapeType 1 scales the depth by ForcePerLengthFactor in both.
 					Solver2.CoverDepth = Solver2.Length;
 					if (Solver2.ShapeType == 1)
 					{
-						Solver2.CoverDepth = DesignState.Coefficient27 * Solver2.CoverDepth;
+						Solver2.CoverDepth = DesignState.ForcePerLengthFactor * Solver2.CoverDepth;
 					}
 					Solver2.SpanLength = Solver2.Breadth;
 					// Bias starts at -1 and the other results at zero. A direction whose design is
@@ -385,12 +385,12 @@ namespace App.Design
 							SectionDesigner.SelectCriticalSection(DesignState.SupportTypes[section]);
 						}
 					}
-					DesignState.SoilYields[section] = Solver2.YieldValue * DesignState.Coefficient33;
+					DesignState.SoilYields[section] = Solver2.YieldValue * DesignState.TransverseAreaPerLengthFactor;
 					DesignState.SoilCombinations[section] = Solver2.BestSegment;
-					DesignState.SoilPressures[section] = Solver2.BestValue / DesignState.Coefficient29;
-					DesignState.SoilDensities[section] = Solver2.ErrorMargin / DesignState.Coefficient30;
-					DesignState.SoilCohesions[section] = Solver2.Baseline / DesignState.Coefficient29;
-					DesignState.SoilFrictions[section] = Solver2.Bias / DesignState.Coefficient35;
+					DesignState.SoilPressures[section] = Solver2.BestValue / DesignState.ForceFactor;
+					DesignState.SoilDensities[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
+					DesignState.SoilCohesions[section] = Solver2.Baseline / DesignState.ForceFactor;
+					DesignState.SoilFrictions[section] = Solver2.Bias / DesignState.LengthFactor;
 					// SectionStatuses is overwritten after each design, so it ends up holding the
 					// status left by the secondary design.
 					DesignState.SectionStatuses[section] = Solver2.Status;
@@ -407,7 +407,7 @@ namespace App.Design
 						short direction = 1;
 						do
 						{
-							Solver2.ExtraB[combination, direction] = extraValuesC[direction] * DesignState.Coefficient29;
+							Solver2.ExtraB[combination, direction] = extraValuesC[direction] * DesignState.ForceFactor;
 							direction++;
 						}
 						while (direction <= 2);
@@ -416,7 +416,7 @@ namespace App.Design
 					Solver2.CoverDepth = Solver2.Breadth;
 					if (Solver2.ShapeType == 1)
 					{
-						Solver2.CoverDepth = DesignState.Coefficient27 * Solver2.CoverDepth;
+						Solver2.CoverDepth = DesignState.ForcePerLengthFactor * Solver2.CoverDepth;
 					}
 					Solver2.SpanLength = Solver2.Length;
 					Solver2.Bias = -1.0;
@@ -436,12 +436,12 @@ namespace App.Design
 					{
 						SectionDesigner.SelectCriticalSection(DesignState.SupportTypes[section]);
 					}
-					DesignState.FootingYields[section] = Solver2.YieldValue * DesignState.Coefficient33;
+					DesignState.FootingYields[section] = Solver2.YieldValue * DesignState.TransverseAreaPerLengthFactor;
 					DesignState.FootingCounts[section] = Solver2.BestSegment;
-					DesignState.FootingDepths[section] = Solver2.BestValue / DesignState.Coefficient29;
-					DesignState.FootingLengths[section] = Solver2.ErrorMargin / DesignState.Coefficient30;
-					DesignState.FootingLoads[section] = Solver2.Baseline / DesignState.Coefficient29;
-					DesignState.FootingMoments[section] = Solver2.Bias / DesignState.Coefficient35;
+					DesignState.FootingDepths[section] = Solver2.BestValue / DesignState.ForceFactor;
+					DesignState.FootingLengths[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
+					DesignState.FootingLoads[section] = Solver2.Baseline / DesignState.ForceFactor;
+					DesignState.FootingMoments[section] = Solver2.Bias / DesignState.LengthFactor;
 					DesignState.SectionStatuses[section] = Solver2.Status;
 					short fourthLastCombination = DesignState.MemberCount;
 					for (combination = 1; combination <= fourthLastCombination; combination++)
@@ -456,8 +456,8 @@ namespace App.Design
 						short direction = 1;
 						do
 						{
-							Solver2.ExtraC[combination, direction] = extraValuesB[direction] * DesignState.Coefficient29;
-							Solver2.ExtraD[combination, direction] = extraValuesC[direction] * DesignState.Coefficient29;
+							Solver2.ExtraC[combination, direction] = extraValuesB[direction] * DesignState.ForceFactor;
+							Solver2.ExtraD[combination, direction] = extraValuesC[direction] * DesignState.ForceFactor;
 							direction++;
 						}
 						while (direction <= 2);
@@ -469,13 +469,13 @@ namespace App.Design
 					{
 						SectionDesigner.SelectShearSection();
 					}
-					DesignState.FootingCapacities[section] = Solver2.Reserve * DesignState.Coefficient33;
-					DesignState.FootingPressures[section] = Solver2.Pressure * DesignState.Coefficient34;
+					DesignState.FootingCapacities[section] = Solver2.Reserve * DesignState.TransverseAreaPerLengthFactor;
+					DesignState.FootingPressures[section] = Solver2.Pressure * DesignState.AreaFactor;
 					DesignState.FootingTypes[section] = Solver2.BestSegment;
-					DesignState.CableTensions[section] = Solver2.BestValue / DesignState.Coefficient29;
-					DesignState.CableLengths[section] = Solver2.ErrorMargin / DesignState.Coefficient30;
-					DesignState.CableSags[section] = Solver2.Baseline / DesignState.Coefficient29;
-					DesignState.TendonForces[section] = Solver2.Bias / DesignState.Coefficient35;
+					DesignState.CableTensions[section] = Solver2.BestValue / DesignState.ForceFactor;
+					DesignState.CableLengths[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
+					DesignState.CableSags[section] = Solver2.Baseline / DesignState.ForceFactor;
+					DesignState.TendonForces[section] = Solver2.Bias / DesignState.LengthFactor;
 				}
 				else
 				{

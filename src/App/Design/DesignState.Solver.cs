@@ -73,21 +73,21 @@ namespace App.Design
 				return 1;
 			}
 			// Internal units: N, mm, MPa.
-			double t = DesignState.SectionAreas[element] * DesignState.Coefficient35;
-			double fc = DesignState.NodeDepths[element] * DesignState.Coefficient31;
+			double t = DesignState.SectionAreas[element] * DesignState.LengthFactor;
+			double fc = DesignState.NodeDepths[element] * DesignState.StressFactor;
 			double rootFc = Math.Sqrt(fc > DesignState.Coefficient17 ? DesignState.Coefficient17 : fc);
 			double phiC = DesignDefaults.GetMaterialFactor(DesignState.SectionClasses[element]);
 			double phiS = DesignState.Coefficient04;
 			double cotTheta = 1.0 / Math.Tan(35.0 * Math.PI / 180.0);
-			double vfInternal = vf * DesignState.Coefficient27;
+			double vfInternal = vf * DesignState.ForcePerLengthFactor;
 			double vc = phiC * 0.18 * rootFc * t * 0.8;
 			double vs = vfInternal - vc;
 			passes = vfInternal <= 0.25 * phiC * fc * t * 0.8;
 			minimumRatio = 0f;
-			stressRatio = vs > 0.0 ? (float)(0.06 * rootFc / DesignState.Coefficient31) : 0f;
-			steelForce = vs > 0.0 ? (float)(vs / (phiS * 0.8 * cotTheta) * DesignState.Coefficient32 / DesignState.Coefficient31) : 0f;
+			stressRatio = vs > 0.0 ? (float)(0.06 * rootFc / DesignState.StressFactor) : 0f;
+			steelForce = vs > 0.0 ? (float)(vs / (phiS * 0.8 * cotTheta) * DesignState.AreaPerLengthFactor / DesignState.StressFactor) : 0f;
 			shear = (float)vf;
-			capacity = (float)(vc / DesignState.Coefficient27);
+			capacity = (float)(vc / DesignState.ForcePerLengthFactor);
 			height = 2.5f * DesignState.SectionAreas[element];
 			length = DesignState.SectionAreas[element];
 			return 0;

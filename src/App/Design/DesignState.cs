@@ -366,26 +366,26 @@ namespace App.Design
         public static float Coefficient26;
 
         public static double MomentArm;
-        public static float Coefficient27;
+        public static float ForcePerLengthFactor;
 
-        public static float Coefficient28;
+        public static float MomentPerLengthFactor;
 
-        public static float Coefficient29;
-        public static float Coefficient30;
+        public static float ForceFactor;
+        public static float MomentFactor;
 
-        public static float Coefficient31;
+        public static float StressFactor;
 
-        public static float Coefficient32;
+        public static float AreaPerLengthFactor;
 
-        public static float Coefficient33;
+        public static float TransverseAreaPerLengthFactor;
 
-        public static float Coefficient34;
+        public static float AreaFactor;
 
-        public static float Coefficient35;
+        public static float LengthFactor;
 
         public static float Coefficient36;
 
-        public static float Coefficient37;
+        public static float DensityFactor;
 
         // The design modules read the members above under the names below as well; each name
         // below is the same variable as the one it returns.

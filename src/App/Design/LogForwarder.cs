@@ -83,29 +83,29 @@ namespace App.Design
 			metricUnits = metric;
 			if (metric == 1)
 			{
-				DesignState.Coefficient35 = 1000f; // m to mm
-				DesignState.Coefficient31 = 0.001f; // kN/m2 to MPa
-				DesignState.Coefficient27 = 1f; // kN/m to N/mm
-				DesignState.Coefficient28 = 1000f; // kN m/m to N mm/mm
-				DesignState.Coefficient29 = 1000f; // kN to N
-				DesignState.Coefficient30 = 1.0e6f; // kN m to N mm
-				DesignState.Coefficient37 = 101.9716f; // kN/m3 to kg/m3
-				DesignState.Coefficient32 = 0.001f; // mm2/mm to m2/m
-				DesignState.Coefficient33 = 0.001f;
-				DesignState.Coefficient34 = 1.0e-6f; // mm2 to m2
+				DesignState.LengthFactor = 1000f; // m to mm
+				DesignState.StressFactor = 0.001f; // kN/m2 to MPa
+				DesignState.ForcePerLengthFactor = 1f; // kN/m to N/mm
+				DesignState.MomentPerLengthFactor = 1000f; // kN m/m to N mm/mm
+				DesignState.ForceFactor = 1000f; // kN to N
+				DesignState.MomentFactor = 1.0e6f; // kN m to N mm
+				DesignState.DensityFactor = 101.9716f; // kN/m3 to kg/m3
+				DesignState.AreaPerLengthFactor = 0.001f; // mm2/mm to m2/m
+				DesignState.TransverseAreaPerLengthFactor = 0.001f;
+				DesignState.AreaFactor = 1.0e-6f; // mm2 to m2
 			}
 			else
 			{
-				DesignState.Coefficient35 = 304.8f;
-				DesignState.Coefficient31 = 0.04788026f;
-				DesignState.Coefficient27 = 14.59390f;
-				DesignState.Coefficient28 = 4448.222f;
-				DesignState.Coefficient29 = 4448.222f;
-				DesignState.Coefficient30 = 1355818f;
-				DesignState.Coefficient37 = 16018.46f;
-				DesignState.Coefficient32 = 0.003280840f; // mm2/mm to ft2/ft
-				DesignState.Coefficient33 = 0.003280840f;
-				DesignState.Coefficient34 = 1.076391e-5f; // mm2 to ft2
+				DesignState.LengthFactor = 304.8f;
+				DesignState.StressFactor = 0.04788026f;
+				DesignState.ForcePerLengthFactor = 14.59390f;
+				DesignState.MomentPerLengthFactor = 4448.222f;
+				DesignState.ForceFactor = 4448.222f;
+				DesignState.MomentFactor = 1355818f;
+				DesignState.DensityFactor = 16018.46f;
+				DesignState.AreaPerLengthFactor = 0.003280840f; // mm2/mm to ft2/ft
+				DesignState.TransverseAreaPerLengthFactor = 0.003280840f;
+				DesignState.AreaFactor = 1.076391e-5f; // mm2 to ft2
 			}
 			DesignState.Coefficient36 = 1f;
 			return 0;
@@ -530,12 +530,12 @@ namespace App.Design
 		public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
 			unitWeight *= Weight; compressiveStrength *= Stress;
-			if (DesignState.Coefficient31 <= 0f || unitWeight <= 0f)
+			if (DesignState.StressFactor <= 0f || unitWeight <= 0f)
 			{
 				return 1;
 			}
-			double density = unitWeight * DesignState.Coefficient37;
-			multiplier = (float)(4500.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignState.Coefficient31));
+			double density = unitWeight * DesignState.DensityFactor;
+			multiplier = (float)(4500.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignState.StressFactor));
 			exponent = 0.5f;
 			multiplier *= (float)Math.Pow(Stress, exponent - 1f);
 			return 0;

@@ -55,12 +55,12 @@ namespace App.Design
         /// </summary>
         public static float ComputeElasticModulus(ref float strength, ref byte materialType)
         {
-            double value = strength * DesignState.Coefficient31;
+            double value = strength * DesignState.StressFactor;
             if (value > DesignState.Coefficient17)
             {
                 value = DesignState.Coefficient17;
             }
-            return (float)(GetMaterialFactor(materialType) * Math.Sqrt(value) / DesignState.Coefficient31);
+            return (float)(GetMaterialFactor(materialType) * Math.Sqrt(value) / DesignState.StressFactor);
         }
     }
 
@@ -759,8 +759,8 @@ namespace App.Design
                 // Keeps the UI responsive and honours a pause request between load cases.
                 System.Windows.Forms.Application.DoEvents();
                 DesignState.WaitWhileSuspended();
-                SectionDepth = DesignState.SectionAreas[i] * DesignState.Coefficient35;
-                ForceLimitLow = DesignState.LoadEccentricities[i] * DesignState.Coefficient31;
+                SectionDepth = DesignState.SectionAreas[i] * DesignState.LengthFactor;
+                ForceLimitLow = DesignState.LoadEccentricities[i] * DesignState.StressFactor;
                 // Both strengths are capped at Coefficient14 and Coefficient15, and then reduced
                 // by Coefficient04.
                 if (ForceLimitLow > (double)DesignState.Coefficient14)
@@ -768,18 +768,18 @@ namespace App.Design
                     ForceLimitLow = (double)DesignState.Coefficient14;
                 }
                 ForceLimitLow *= (double)DesignState.Coefficient04;
-                ForceLimitHigh = DesignState.LoadEccentricities[i] * DesignState.Coefficient31;
+                ForceLimitHigh = DesignState.LoadEccentricities[i] * DesignState.StressFactor;
                 if (ForceLimitHigh > (double)DesignState.Coefficient15)
                 {
                     ForceLimitHigh = (double)DesignState.Coefficient15;
                 }
                 ForceLimitHigh *= (double)DesignState.Coefficient04;
-                CapacityFactor = DesignState.Coefficient04 * DesignState.AxialCapacities[i] * DesignState.Coefficient31;
+                CapacityFactor = DesignState.Coefficient04 * DesignState.AxialCapacities[i] * DesignState.StressFactor;
                 // Yield strains are strength over the factored modulus, and they set the clamps in
                 // EvaluateSection.
                 CurvatureUpperLimit = ForceLimitLow / CapacityFactor;
                 CurvatureLowerLimit = ForceLimitHigh / CapacityFactor;
-                DesignState.MomentArm = DesignState.NodeDepths[i] * DesignState.Coefficient31;
+                DesignState.MomentArm = DesignState.NodeDepths[i] * DesignState.StressFactor;
                 float strengthFactor = MemberFactors.ConcreteStrengthFactor((float)DesignState.MomentArm);
                 SteelModulusRatio = MemberFactors.SteelStrengthFactor((float)DesignState.MomentArm);
                 EffectiveArea = strengthFactor * DesignDefaults.GetMaterialFactor(DesignState.SectionClasses[i]) * DesignState.MomentArm;
@@ -792,23 +792,23 @@ namespace App.Design
                     Information.Err().Clear();
                     Information.Err().Raise(6, null, null, null, null);
                 }
-                double capacity = caseForce * (DesignState.Coefficient31 / ForceLimitLow) / DesignState.Coefficient32;
-                caseRatioLimit = (float)(caseRatioLimit * (DesignState.Coefficient31 / ForceLimitLow));
+                double capacity = caseForce * (DesignState.StressFactor / ForceLimitLow) / DesignState.AreaPerLengthFactor;
+                caseRatioLimit = (float)(caseRatioLimit * (DesignState.StressFactor / ForceLimitLow));
                 caseRatio = (float)EnvelopeCalculator.Maximum(caseRatio, caseRatioLimit);
-                caseWidth = caseWidth * DesignState.Coefficient35 * DesignState.Coefficient36;
-                caseHeight = caseHeight * DesignState.Coefficient35 * DesignState.Coefficient36;
+                caseWidth = caseWidth * DesignState.LengthFactor * DesignState.Coefficient36;
+                caseHeight = caseHeight * DesignState.LengthFactor * DesignState.Coefficient36;
                 // SelectedRow advances once per direction, so it moves two steps per case, and it
                 // is reset from savedRow at the top of each case.
                 DesignState.SelectedRow = checked((short)unchecked((int)DesignState.SelectedRow + 1));
                 StatusCode = 0;
-                TopDistance = DesignState.NodeStiffnessMatrix[i, 1] * DesignState.Coefficient35;
+                TopDistance = DesignState.NodeStiffnessMatrix[i, 1] * DesignState.LengthFactor;
                 if (TopDistance < 1.0)
                 {
                     TopDistance = 1.0;
                 }
                 if (LayerCount == 2)
                 {
-                    BottomDistance = DesignState.NodeStiffnessMatrix[i, 3] * DesignState.Coefficient35;
+                    BottomDistance = DesignState.NodeStiffnessMatrix[i, 3] * DesignState.LengthFactor;
                     if (BottomDistance < 1.0)
                     {
                         BottomDistance = 1.0;
@@ -852,15 +852,15 @@ namespace App.Design
                             Information.Err().Clear();
                             Information.Err().Raise(6, null, null, null, null);
                         }
-                        double axial = memberValue1 * DesignState.Coefficient27;
-                        double reference = memberValue2 * DesignState.Coefficient27;
-                        double moment = memberValue3 * DesignState.Coefficient27;
+                        double axial = memberValue1 * DesignState.ForcePerLengthFactor;
+                        double reference = memberValue2 * DesignState.ForcePerLengthFactor;
+                        double moment = memberValue3 * DesignState.ForcePerLengthFactor;
                         // The first direction takes value1 as the axial term and value2 as the
                         // reference. The second direction swaps them.
                         ComputeBoundStrains(ref axial, ref reference, ref moment, ref UpperStrainTable[member, 1], ref UpperStrainTable[member, 2]);
-                        axial = memberValue4 * DesignState.Coefficient28;
-                        reference = memberValue5 * DesignState.Coefficient28;
-                        moment = memberValue6 * DesignState.Coefficient28;
+                        axial = memberValue4 * DesignState.MomentPerLengthFactor;
+                        reference = memberValue5 * DesignState.MomentPerLengthFactor;
+                        moment = memberValue6 * DesignState.MomentPerLengthFactor;
                         ComputeBoundStrains(ref axial, ref reference, ref moment, ref LowerStrainTable[member, 1], ref LowerStrainTable[member, 2]);
                     }
                     InitializeStrainBounds();
@@ -870,7 +870,7 @@ namespace App.Design
                     {
                         caseRatio = 0f;
                     }
-                    DesignState.CaseForces[i, 1] = EnvelopeCalculator.Maximum(capacity, caseRatio * SectionDepth) * DesignState.Coefficient32;
+                    DesignState.CaseForces[i, 1] = EnvelopeCalculator.Maximum(capacity, caseRatio * SectionDepth) * DesignState.AreaPerLengthFactor;
                     DesignState.CaseRatios[i, 1] = EnvelopeCalculator.Maximum(caseRatio, capacity / SectionDepth) * 100.0;
                     DesignState.CaseValues1[i, 1] = caseValue1;
                     DesignState.CaseValues2[i, 1] = caseValue2;
@@ -889,8 +889,8 @@ namespace App.Design
                     }
                     if (DesignState.ModeFlag != 0)
                     {
-                        deflectionLimit = DesignState.DeflectionLimits[i] * DesignState.Coefficient31;
-                        span = DesignState.Spans[i] * DesignState.Coefficient37;
+                        deflectionLimit = DesignState.DeflectionLimits[i] * DesignState.StressFactor;
+                        span = DesignState.Spans[i] * DesignState.DensityFactor;
                         short memberLimit = DesignState.MemberCount;
                         for (short member = 1; member <= memberLimit; member = (short)checked(unchecked((int)member + 1)))
                         {
@@ -906,11 +906,11 @@ namespace App.Design
                             }
                         }
                     }
-                    DesignState.WeldForces[i] = CurrentArea * (double)DesignState.Coefficient32;
+                    DesignState.WeldForces[i] = CurrentArea * (double)DesignState.AreaPerLengthFactor;
                     DesignState.WeldSizes[i] = (float)(CurrentRatio * 100.0);
                     DesignState.HoleCounts[i] = CriticalRow;
-                    DesignState.HoleDiameters[i] = CriticalSteelStrain / (double)DesignState.Coefficient28;
-                    DesignState.EdgeDistances[i] = CriticalConcreteStrain / (double)DesignState.Coefficient27;
+                    DesignState.HoleDiameters[i] = CriticalSteelStrain / (double)DesignState.MomentPerLengthFactor;
+                    DesignState.EdgeDistances[i] = CriticalConcreteStrain / (double)DesignState.ForcePerLengthFactor;
                     DesignState.ConnectorTypes[i] = StatusCode;
                 }
                 else
@@ -939,14 +939,14 @@ namespace App.Design
                 }
                 DesignState.SelectedRow = checked((short)unchecked((int)DesignState.SelectedRow + 1));
                 StatusCode = 0;
-                TopDistance = DesignState.NodeStiffnessMatrix[i, 2] * DesignState.Coefficient35;
+                TopDistance = DesignState.NodeStiffnessMatrix[i, 2] * DesignState.LengthFactor;
                 if (TopDistance < 1.0)
                 {
                     TopDistance = 1.0;
                 }
                 if (LayerCount == 2)
                 {
-                    BottomDistance = DesignState.NodeStiffnessMatrix[i, 4] * DesignState.Coefficient35;
+                    BottomDistance = DesignState.NodeStiffnessMatrix[i, 4] * DesignState.LengthFactor;
                     if (BottomDistance < 1.0)
                     {
                         BottomDistance = 1.0;
@@ -973,7 +973,7 @@ namespace App.Design
                 // than from the case record.
                 caseRatio = (float)ForceCalc.ComputeResistance(i, caseWidth, caseHeight, capacity);
                 capacity = caseRatio * SectionDepth;
-                DesignState.CaseForces[i, 2] = capacity * DesignState.Coefficient32;
+                DesignState.CaseForces[i, 2] = capacity * DesignState.AreaPerLengthFactor;
                 DesignState.CaseRatios[i, 2] = caseRatio * 100.0;
                 DesignState.CaseValues1[i, 2] = 0.0;
                 DesignState.CaseValues2[i, 2] = 0.0;
@@ -996,13 +996,13 @@ namespace App.Design
                             Information.Err().Clear();
                             Information.Err().Raise(6, null, null, null, null);
                         }
-                        double reference = memberValue1 * DesignState.Coefficient27;
-                        double axial = memberValue2 * DesignState.Coefficient27;
-                        double moment = memberValue3 * DesignState.Coefficient27;
+                        double reference = memberValue1 * DesignState.ForcePerLengthFactor;
+                        double axial = memberValue2 * DesignState.ForcePerLengthFactor;
+                        double moment = memberValue3 * DesignState.ForcePerLengthFactor;
                         ComputeBoundStrains(ref axial, ref reference, ref moment, ref UpperStrainTable[member, 1], ref UpperStrainTable[member, 2]);
-                        reference = memberValue4 * DesignState.Coefficient28;
-                        axial = memberValue5 * DesignState.Coefficient28;
-                        moment = memberValue6 * DesignState.Coefficient28;
+                        reference = memberValue4 * DesignState.MomentPerLengthFactor;
+                        axial = memberValue5 * DesignState.MomentPerLengthFactor;
+                        moment = memberValue6 * DesignState.MomentPerLengthFactor;
                         ComputeBoundStrains(ref axial, ref reference, ref moment, ref LowerStrainTable[member, 1], ref LowerStrainTable[member, 2]);
                     }
                     InitializeStrainBounds();
@@ -1012,8 +1012,8 @@ namespace App.Design
                     }
                     if (DesignState.ModeFlag != 0)
                     {
-                        deflectionLimit = DesignState.DeflectionLimits[i] * DesignState.Coefficient31;
-                        span = DesignState.Spans[i] * DesignState.Coefficient37;
+                        deflectionLimit = DesignState.DeflectionLimits[i] * DesignState.StressFactor;
+                        span = DesignState.Spans[i] * DesignState.DensityFactor;
                         short memberLimit = DesignState.MemberCount;
                         for (short member = 1; member <= memberLimit; member = (short)checked(unchecked((int)member + 1)))
                         {
@@ -1032,11 +1032,11 @@ namespace App.Design
                             }
                         }
                     }
-                    DesignState.ConnectorCapacities[i] = CurrentArea * (double)DesignState.Coefficient32;
+                    DesignState.ConnectorCapacities[i] = CurrentArea * (double)DesignState.AreaPerLengthFactor;
                     DesignState.ConnectorSpacings[i] = (float)(CurrentRatio * 100.0);
                     DesignState.AnchorCounts[i] = CriticalRow;
-                    DesignState.AnchorLoads[i] = CriticalSteelStrain / (double)DesignState.Coefficient28;
-                    DesignState.AnchorCapacities[i] = CriticalConcreteStrain / (double)DesignState.Coefficient27;
+                    DesignState.AnchorLoads[i] = CriticalSteelStrain / (double)DesignState.MomentPerLengthFactor;
+                    DesignState.AnchorCapacities[i] = CriticalConcreteStrain / (double)DesignState.ForcePerLengthFactor;
                     DesignState.AnchorStatusCodes[i] = StatusCode;
                 }
                 else
@@ -1075,13 +1075,13 @@ namespace App.Design
                     Information.Err().Clear();
                     Information.Err().Raise(6, null, null, null, null);
                 }
-                capacity = caseForce * (DesignState.Coefficient31 / ForceLimitLow) / DesignState.Coefficient32;
-                caseRatioLimit = (float)(caseRatioLimit * (DesignState.Coefficient31 / ForceLimitLow));
+                capacity = caseForce * (DesignState.StressFactor / ForceLimitLow) / DesignState.AreaPerLengthFactor;
+                caseRatioLimit = (float)(caseRatioLimit * (DesignState.StressFactor / ForceLimitLow));
                 caseRatio = (float)EnvelopeCalculator.Maximum(caseRatio, caseRatioLimit);
-                caseWidth = caseWidth * DesignState.Coefficient35 * DesignState.Coefficient36;
-                caseHeight = caseHeight * DesignState.Coefficient35 * DesignState.Coefficient36;
+                caseWidth = caseWidth * DesignState.LengthFactor * DesignState.Coefficient36;
+                caseHeight = caseHeight * DesignState.LengthFactor * DesignState.Coefficient36;
                 capacity = EnvelopeCalculator.Maximum(capacity, caseRatio * caseHeight);
-                DesignState.CaseForces[i, 3] = capacity * DesignState.Coefficient32;
+                DesignState.CaseForces[i, 3] = capacity * DesignState.AreaPerLengthFactor;
                 DesignState.CaseRatios[i, 3] = EnvelopeCalculator.Maximum(caseRatio, capacity / caseHeight) * 100.0;
                 DesignState.CaseValues1[i, 3] = caseValue1;
                 DesignState.CaseValues2[i, 3] = caseValue2;
