@@ -55,7 +55,7 @@ namespace App.Csa04Design
 			combination = 0;
 			for (short combo = 1; combo <= DesignModule.CombinationCount; combo++)
 			{
-				if (DesignModule.ShortBufferFr[combo] != 1)
+				if (DesignModule.CombinationLevels[combo] != 1)
 				{
 					continue;
 				}
@@ -74,10 +74,10 @@ namespace App.Csa04Design
 				return 1;
 			}
 			// Internal units: N, mm, MPa.
-			double t = DesignModule.FloatBufferFs[element] * DesignModule.LengthFactor;
-			double fc = DesignModule.DoubleBufferFt[element] * DesignModule.StressFactor;
+			double t = DesignModule.PlateThickness[element] * DesignModule.LengthFactor;
+			double fc = DesignModule.PlateConcreteStrength[element] * DesignModule.StressFactor;
 			double rootFc = Math.Sqrt(fc > DesignModule.FloatValueKd ? DesignModule.FloatValueKd : fc);
-			double phiC = WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferFu[element]);
+			double phiC = WallDesignDefaults.GetMaterialFactor(DesignModule.PlatePrecast[element]);
 			double phiS = DesignModule.FloatValueJq;
 			double cotTheta = 1.0 / Math.Tan(35.0 * Math.PI / 180.0);
 			double vfInternal = vf * DesignModule.ForcePerLengthFactor;
@@ -89,8 +89,8 @@ namespace App.Csa04Design
 			steelForce = vs > 0.0 ? (float)(vs / (phiS * 0.8 * cotTheta) * DesignModule.AreaPerLengthFactor / DesignModule.StressFactor) : 0f;
 			shear = (float)vf;
 			capacity = (float)(vc / DesignModule.ForcePerLengthFactor);
-			height = 2.5f * DesignModule.FloatBufferFs[element];
-			length = DesignModule.FloatBufferFs[element];
+			height = 2.5f * DesignModule.PlateThickness[element];
+			length = DesignModule.PlateThickness[element];
 			return 0;
 		}
 	}

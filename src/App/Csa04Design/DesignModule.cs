@@ -138,38 +138,38 @@ namespace App.Csa04Design
       public static short NodeCount;
       public static short PlateCount;
       public static short StiffenerCount;
-      public static short[] ShortBufferFr;
-      public static float[] FloatBufferFs;
-      public static double[] DoubleBufferFt;
-      public static byte[] ByteBufferFu;
-      public static double[] DoubleBufferFv;
-      public static double[] DoubleBufferFw;
-      public static double[] DoubleBufferFx;
-      public static double[] DoubleBufferFy;
-      public static double[] DoubleBufferFz;
-      public static double[] DoubleBufferGa;
-      public static short[] ShortBufferGb;
-      public static float[,] FloatGridGc;
-      public static byte[] ByteBufferGd;
-      public static byte[] ByteBufferGe;
-      public static double[] DoubleBufferGf;
-      public static double[] DoubleBufferGg;
-      public static short[] ShortBufferGh;
-      public static double[] DoubleBufferGi;
-      public static double[] DoubleBufferGj;
-      public static double[] DoubleBufferGk;
-      public static byte[] ByteBufferGl;
-      public static double[] DoubleBufferGm;
-      public static double[] DoubleBufferGn;
-      public static double[] DoubleBufferGo;
-      public static double[] DoubleBufferGp;
-      public static double[] DoubleBufferGq;
-      public static short[] ShortBufferGr;
-      public static float[,] FloatGridGs;
-      public static float[,] FloatGridGt;
-      public static byte[] ByteBufferGu;
-      public static double[,] DoubleGridGv;
-      public static double[,] DoubleGridGw;
+      public static short[] CombinationLevels;
+      public static float[] PlateThickness;
+      public static double[] PlateConcreteStrength;
+      public static byte[] PlatePrecast;
+      public static double[] PlateYieldStrength;
+      public static double[] PlateSteelModulus;
+      public static double[] PlateMinHorizontalRatio;
+      public static double[] PlateMaxHorizontalRatio;
+      public static double[] PlateMinVerticalRatio;
+      public static double[] PlateMaxVerticalRatio;
+      public static short[] PlateCurtains;
+      public static float[,] PlateCovers;
+      public static byte[] PlateOneCurtainInThickWalls;
+      public static byte[] PlateAllowBelowMinimum;
+      public static double[] PlateConcreteModulus;
+      public static double[] PlateUnitWeight;
+      public static short[] StiffenerSectionType;
+      public static double[] StiffenerWebHeight;
+      public static double[] StiffenerWebWidth;
+      public static double[] StiffenerConcreteStrength;
+      public static byte[] StiffenerPrecast;
+      public static double[] StiffenerUnitWeight;
+      public static double[] StiffenerYieldStrength;
+      public static double[] StiffenerSteelModulus;
+      public static double[] StiffenerMinRatio;
+      public static double[] StiffenerMaxRatio;
+      public static short[] StiffenerBarArrangement;
+      public static float[,] StiffenerLongitudinalCovers;
+      public static float[,] StiffenerTransverseCovers;
+      public static byte[] StiffenerProjection;
+      public static double[,] StiffenerFlangeWidths;
+      public static double[,] StiffenerFlangeThicknesses;
       public static short ShortValueGx;
       public static double[] DoubleBufferGy;
       public static short[] ShortBufferGz;
@@ -285,10 +285,6 @@ namespace App.Csa04Design
 
       // The design modules read the members above under the names below as well; each name
       // below is the same variable as the one it returns.
-      public static byte[] BufferGe { get { return ByteBufferGe; } set { ByteBufferGe = value; } }
-
-      public static short[] BufferGr { get { return ShortBufferGr; } set { ShortBufferGr = value; } }
-
       public static double[,] BufferIa { get { return DoubleGridIa; } set { DoubleGridIa = value; } }
 
       public static short[,] BufferIb { get { return ShortGridIb; } set { ShortGridIb = value; } }

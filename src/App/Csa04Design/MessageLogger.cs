@@ -128,21 +128,21 @@ namespace App.Csa04Design
 		public static byte SetNumberOfPlates(int count)
 		{
 			DesignModule.PlateCount = checked((short)count);
-			DesignModule.FloatBufferFs = new float[count + 1];
-			DesignModule.DoubleBufferFt = new double[count + 1];
-			DesignModule.ByteBufferFu = new byte[count + 1];
-			DesignModule.DoubleBufferFv = new double[count + 1];
-			DesignModule.DoubleBufferFw = new double[count + 1];
-			DesignModule.DoubleBufferFx = new double[count + 1];
-			DesignModule.DoubleBufferFy = new double[count + 1];
-			DesignModule.DoubleBufferFz = new double[count + 1];
-			DesignModule.DoubleBufferGa = new double[count + 1];
-			DesignModule.ShortBufferGb = new short[count + 1];
-			DesignModule.FloatGridGc = new float[count + 1, 5];
-			DesignModule.ByteBufferGd = new byte[count + 1];
-			DesignModule.ByteBufferGe = new byte[count + 1];
-			DesignModule.DoubleBufferGf = new double[count + 1];
-			DesignModule.DoubleBufferGg = new double[count + 1];
+			DesignModule.PlateThickness = new float[count + 1];
+			DesignModule.PlateConcreteStrength = new double[count + 1];
+			DesignModule.PlatePrecast = new byte[count + 1];
+			DesignModule.PlateYieldStrength = new double[count + 1];
+			DesignModule.PlateSteelModulus = new double[count + 1];
+			DesignModule.PlateMinHorizontalRatio = new double[count + 1];
+			DesignModule.PlateMaxHorizontalRatio = new double[count + 1];
+			DesignModule.PlateMinVerticalRatio = new double[count + 1];
+			DesignModule.PlateMaxVerticalRatio = new double[count + 1];
+			DesignModule.PlateCurtains = new short[count + 1];
+			DesignModule.PlateCovers = new float[count + 1, 5];
+			DesignModule.PlateOneCurtainInThickWalls = new byte[count + 1];
+			DesignModule.PlateAllowBelowMinimum = new byte[count + 1];
+			DesignModule.PlateConcreteModulus = new double[count + 1];
+			DesignModule.PlateUnitWeight = new double[count + 1];
 			return 0;
 		}
 
@@ -160,46 +160,46 @@ namespace App.Csa04Design
 			{
 				return 1;
 			}
-			DesignModule.FloatBufferFs[index] = thickness;
-			DesignModule.DoubleBufferFt[index] = compressiveStrength;
-			DesignModule.DoubleBufferGf[index] = concreteModulus;
-			DesignModule.DoubleBufferGg[index] = unitWeight;
-			DesignModule.ByteBufferFu[index] = precast;
-			DesignModule.DoubleBufferFv[index] = yieldStrength;
-			DesignModule.DoubleBufferFw[index] = steelModulus;
-			DesignModule.DoubleBufferFx[index] = minHorizontal;
-			DesignModule.DoubleBufferFy[index] = maxHorizontal;
-			DesignModule.DoubleBufferFz[index] = minVertical;
-			DesignModule.DoubleBufferGa[index] = maxVertical;
-			DesignModule.ShortBufferGb[index] = curtains;
-			DesignModule.ByteBufferGd[index] = oneCurtainInThickWalls;
-			DesignModule.ByteBufferGe[index] = allowBelowMinimum;
-			DesignModule.FloatGridGc[index, 1] = coverHorizontal;
-			DesignModule.FloatGridGc[index, 2] = coverVertical;
-			DesignModule.FloatGridGc[index, 3] = coverHorizontal2;
-			DesignModule.FloatGridGc[index, 4] = coverVertical2;
+			DesignModule.PlateThickness[index] = thickness;
+			DesignModule.PlateConcreteStrength[index] = compressiveStrength;
+			DesignModule.PlateConcreteModulus[index] = concreteModulus;
+			DesignModule.PlateUnitWeight[index] = unitWeight;
+			DesignModule.PlatePrecast[index] = precast;
+			DesignModule.PlateYieldStrength[index] = yieldStrength;
+			DesignModule.PlateSteelModulus[index] = steelModulus;
+			DesignModule.PlateMinHorizontalRatio[index] = minHorizontal;
+			DesignModule.PlateMaxHorizontalRatio[index] = maxHorizontal;
+			DesignModule.PlateMinVerticalRatio[index] = minVertical;
+			DesignModule.PlateMaxVerticalRatio[index] = maxVertical;
+			DesignModule.PlateCurtains[index] = curtains;
+			DesignModule.PlateOneCurtainInThickWalls[index] = oneCurtainInThickWalls;
+			DesignModule.PlateAllowBelowMinimum[index] = allowBelowMinimum;
+			DesignModule.PlateCovers[index, 1] = coverHorizontal;
+			DesignModule.PlateCovers[index, 2] = coverVertical;
+			DesignModule.PlateCovers[index, 3] = coverHorizontal2;
+			DesignModule.PlateCovers[index, 4] = coverVertical2;
 			return 0;
 		}
 
 		public static byte SetNumberOfStiffeners(int count)
 		{
 			DesignModule.StiffenerCount = checked((short)count);
-			DesignModule.ShortBufferGh = new short[count + 1];
-			DesignModule.DoubleBufferGi = new double[count + 1];
-			DesignModule.DoubleBufferGj = new double[count + 1];
-			DesignModule.DoubleBufferGk = new double[count + 1];
-			DesignModule.ByteBufferGl = new byte[count + 1];
-			DesignModule.DoubleBufferGm = new double[count + 1];
-			DesignModule.DoubleBufferGn = new double[count + 1];
-			DesignModule.DoubleBufferGo = new double[count + 1];
-			DesignModule.DoubleBufferGp = new double[count + 1];
-			DesignModule.DoubleBufferGq = new double[count + 1];
-			DesignModule.ShortBufferGr = new short[count + 1];
-			DesignModule.FloatGridGs = new float[count + 1, 3];
-			DesignModule.FloatGridGt = new float[count + 1, 3];
-			DesignModule.ByteBufferGu = new byte[count + 1];
-			DesignModule.DoubleGridGv = new double[count + 1, 3];
-			DesignModule.DoubleGridGw = new double[count + 1, 3];
+			DesignModule.StiffenerSectionType = new short[count + 1];
+			DesignModule.StiffenerWebHeight = new double[count + 1];
+			DesignModule.StiffenerWebWidth = new double[count + 1];
+			DesignModule.StiffenerConcreteStrength = new double[count + 1];
+			DesignModule.StiffenerPrecast = new byte[count + 1];
+			DesignModule.StiffenerUnitWeight = new double[count + 1];
+			DesignModule.StiffenerYieldStrength = new double[count + 1];
+			DesignModule.StiffenerSteelModulus = new double[count + 1];
+			DesignModule.StiffenerMinRatio = new double[count + 1];
+			DesignModule.StiffenerMaxRatio = new double[count + 1];
+			DesignModule.StiffenerBarArrangement = new short[count + 1];
+			DesignModule.StiffenerLongitudinalCovers = new float[count + 1, 3];
+			DesignModule.StiffenerTransverseCovers = new float[count + 1, 3];
+			DesignModule.StiffenerProjection = new byte[count + 1];
+			DesignModule.StiffenerFlangeWidths = new double[count + 1, 3];
+			DesignModule.StiffenerFlangeThicknesses = new double[count + 1, 3];
 			return 0;
 		}
 
@@ -218,33 +218,33 @@ namespace App.Csa04Design
 			{
 				return 1;
 			}
-			DesignModule.ShortBufferGh[index] = sectionType;
-			DesignModule.ByteBufferGu[index] = projection;
-			DesignModule.DoubleBufferGi[index] = webHeight;
-			DesignModule.DoubleBufferGj[index] = webWidth;
-			DesignModule.DoubleGridGv[index, 1] = leftFlangeWidth;
-			DesignModule.DoubleGridGw[index, 1] = leftFlangeThickness;
-			DesignModule.DoubleGridGv[index, 2] = rightFlangeWidth;
-			DesignModule.DoubleGridGw[index, 2] = rightFlangeThickness;
-			DesignModule.DoubleBufferGk[index] = compressiveStrength;
-			DesignModule.ByteBufferGl[index] = precast;
-			DesignModule.DoubleBufferGm[index] = unitWeight;
-			DesignModule.DoubleBufferGn[index] = yieldStrength;
-			DesignModule.DoubleBufferGo[index] = steelModulus;
-			DesignModule.DoubleBufferGp[index] = minRatio;
-			DesignModule.DoubleBufferGq[index] = maxRatio;
-			DesignModule.ShortBufferGr[index] = arrangement;
-			DesignModule.FloatGridGs[index, 1] = longitudinalLeftRight;
-			DesignModule.FloatGridGs[index, 2] = longitudinalTopBottom;
-			DesignModule.FloatGridGt[index, 1] = transverseLeftRight;
-			DesignModule.FloatGridGt[index, 2] = transverseTopBottom;
+			DesignModule.StiffenerSectionType[index] = sectionType;
+			DesignModule.StiffenerProjection[index] = projection;
+			DesignModule.StiffenerWebHeight[index] = webHeight;
+			DesignModule.StiffenerWebWidth[index] = webWidth;
+			DesignModule.StiffenerFlangeWidths[index, 1] = leftFlangeWidth;
+			DesignModule.StiffenerFlangeThicknesses[index, 1] = leftFlangeThickness;
+			DesignModule.StiffenerFlangeWidths[index, 2] = rightFlangeWidth;
+			DesignModule.StiffenerFlangeThicknesses[index, 2] = rightFlangeThickness;
+			DesignModule.StiffenerConcreteStrength[index] = compressiveStrength;
+			DesignModule.StiffenerPrecast[index] = precast;
+			DesignModule.StiffenerUnitWeight[index] = unitWeight;
+			DesignModule.StiffenerYieldStrength[index] = yieldStrength;
+			DesignModule.StiffenerSteelModulus[index] = steelModulus;
+			DesignModule.StiffenerMinRatio[index] = minRatio;
+			DesignModule.StiffenerMaxRatio[index] = maxRatio;
+			DesignModule.StiffenerBarArrangement[index] = arrangement;
+			DesignModule.StiffenerLongitudinalCovers[index, 1] = longitudinalLeftRight;
+			DesignModule.StiffenerLongitudinalCovers[index, 2] = longitudinalTopBottom;
+			DesignModule.StiffenerTransverseCovers[index, 1] = transverseLeftRight;
+			DesignModule.StiffenerTransverseCovers[index, 2] = transverseTopBottom;
 			return 0;
 		}
 
 		public static byte SetNumberOfLoadCombinations(int count)
 		{
 			DesignModule.CombinationCount = checked((short)count);
-			DesignModule.ShortBufferFr = new short[count + 1];
+			DesignModule.CombinationLevels = new short[count + 1];
 			return 0;
 		}
 
@@ -257,7 +257,7 @@ namespace App.Csa04Design
 			{
 				return 1;
 			}
-			DesignModule.ShortBufferFr[combination] = level;
+			DesignModule.CombinationLevels[combination] = level;
 			return 0;
 		}
 
@@ -297,7 +297,7 @@ namespace App.Csa04Design
 			{
 				return 1;
 			}
-			curtains = (byte)DesignModule.ShortBufferGb[index];
+			curtains = (byte)DesignModule.PlateCurtains[index];
 			areaH = (float)DesignModule.DoubleGridIc[index, 1];
 			ratioH = (float)DesignModule.DoubleGridId[index, 1];
 			axialH = (float)DesignModule.DoubleBufferHo[index];
@@ -427,8 +427,8 @@ namespace App.Csa04Design
 					DesignModule.PlateCount = reader.ReadInt16();
 					DesignModule.StiffenerCount = reader.ReadInt16();
 					DesignModule.CombinationCount = reader.ReadInt16();
-					DesignModule.ShortBufferFr = (short[])ReadArray(reader);
-					DesignModule.ShortBufferGb = (short[])ReadArray(reader);
+					DesignModule.CombinationLevels = (short[])ReadArray(reader);
+					DesignModule.PlateCurtains = (short[])ReadArray(reader);
 					DesignModule.DoubleBufferGy = (double[])ReadArray(reader);
 					DesignModule.ShortBufferGz = (short[])ReadArray(reader);
 					DesignModule.DoubleBufferHa = (double[])ReadArray(reader);
@@ -504,7 +504,7 @@ namespace App.Csa04Design
 					writer.Write(DesignModule.CombinationCount);
 					foreach (Array values in new Array[]
 					{
-						DesignModule.ShortBufferFr, DesignModule.ShortBufferGb,
+						DesignModule.CombinationLevels, DesignModule.PlateCurtains,
 						DesignModule.DoubleBufferGy, DesignModule.ShortBufferGz, DesignModule.DoubleBufferHa, DesignModule.ShortBufferHb,
 						DesignModule.DoubleBufferHc, DesignModule.ShortBufferHd, DesignModule.DoubleBufferHe, DesignModule.ShortBufferHf,
 						DesignModule.DoubleBufferHg, DesignModule.ShortBufferHh, DesignModule.DoubleBufferHi, DesignModule.ShortBufferHj,

@@ -183,7 +183,7 @@ namespace App.Csa04Design
 		}
 
 		/// <summary>
-		/// Tries each active combination (ShortBufferFr == 1) with both strain bounds and both
+		/// Tries each active combination (CombinationLevels == 1) with both strain bounds and both
 		/// stress bounds, i.e. four cases. It records the case with the highest ratio, and sets
 		/// Status to 3 when that ratio exceeds 1.
 		/// </summary>
@@ -233,7 +233,7 @@ namespace App.Csa04Design
 							{
 								LimitExceeded = true;
 							}
-							if (DesignModule.ShortBufferFr[num3] == 1 && num9 > maxRatio)
+							if (DesignModule.CombinationLevels[num3] == 1 && num9 > maxRatio)
 							{
 								BestCombination = num3;
 								BestStrain = Strains[num3, num4];
@@ -491,15 +491,15 @@ namespace App.Csa04Design
 		}
 
 		/// <summary>
-		/// Converts the percentage to a ratio. When ByteBufferGe is 0, a floor applies:
-		/// FloatValueKo if ByteBufferFu is set, otherwise FloatValueKk.
+		/// Converts the percentage to a ratio. When PlateAllowBelowMinimum is 0, a floor applies:
+		/// FloatValueKo if PlatePrecast is set, otherwise FloatValueKk.
 		/// </summary>
 		public static double GetMinimumRatio(short index)
 		{
-			double num = DesignModule.DoubleBufferFx[index] / 100.0;
-			if (DesignModule.ByteBufferGe[index] == 0)
+			double num = DesignModule.PlateMinHorizontalRatio[index] / 100.0;
+			if (DesignModule.PlateAllowBelowMinimum[index] == 0)
 			{
-				if (DesignModule.ByteBufferFu[index] != 0)
+				if (DesignModule.PlatePrecast[index] != 0)
 				{
 					if (num < DesignModule.FloatValueKo)
 					{
@@ -516,10 +516,10 @@ namespace App.Csa04Design
 
 		public static double GetMaximumRatio(short index)
 		{
-			double num = DesignModule.DoubleBufferFz[index] / 100.0;
-			if (DesignModule.ByteBufferGe[index] == 0)
+			double num = DesignModule.PlateMinVerticalRatio[index] / 100.0;
+			if (DesignModule.PlateAllowBelowMinimum[index] == 0)
 			{
-				if (DesignModule.ByteBufferFu[index] != 0)
+				if (DesignModule.PlatePrecast[index] != 0)
 				{
 					if (num < DesignModule.FloatValueKo)
 					{
@@ -556,7 +556,7 @@ namespace App.Csa04Design
 			{
 				for (short num7 = 1; num7 <= num5; num7 = (short)unchecked(num7 + 1))
 				{
-					if (DesignModule.ShortBufferFr[num7] == 1)
+					if (DesignModule.CombinationLevels[num7] == 1)
 					{
 						if (num3 < Strains[num7, 1])
 						{
@@ -670,7 +670,7 @@ namespace App.Csa04Design
 			{
 				for (short num3 = 1; num3 <= num2; num3 = (short)unchecked(num3 + 1))
 				{
-					if (DesignModule.ShortBufferFr[num3] == 1)
+					if (DesignModule.CombinationLevels[num3] == 1)
 					{
 						num = num3;
 						break;
@@ -732,28 +732,28 @@ namespace App.Csa04Design
 					DesignModule.ShowCounterText(ref text);
 					System.Windows.Forms.Application.DoEvents();
 					DesignModule.WaitWhileSuspended();
-					Depth = DesignModule.FloatBufferFs[num7] * DesignModule.LengthFactor;
-					StressBoundTop = DesignModule.DoubleBufferFv[num7] * DesignModule.StressFactor;
+					Depth = DesignModule.PlateThickness[num7] * DesignModule.LengthFactor;
+					StressBoundTop = DesignModule.PlateYieldStrength[num7] * DesignModule.StressFactor;
 					if (StressBoundTop > DesignModule.FloatValueKa)
 					{
 						StressBoundTop = DesignModule.FloatValueKa;
 					}
 					StressBoundTop *= DesignModule.FloatValueJq;
-					StressBoundBottom = DesignModule.DoubleBufferFv[num7] * DesignModule.StressFactor;
+					StressBoundBottom = DesignModule.PlateYieldStrength[num7] * DesignModule.StressFactor;
 					if (StressBoundBottom > DesignModule.FloatValueKb)
 					{
 						StressBoundBottom = DesignModule.FloatValueKb;
 					}
 					StressBoundBottom *= DesignModule.FloatValueJq;
-					ElasticModulus = DesignModule.FloatValueJq * DesignModule.DoubleBufferFw[num7] * DesignModule.StressFactor;
+					ElasticModulus = DesignModule.FloatValueJq * DesignModule.PlateSteelModulus[num7] * DesignModule.StressFactor;
 					TopStrainLimit = StressBoundTop / ElasticModulus;
 					BottomStrainLimit = StressBoundBottom / ElasticModulus;
-					DesignModule.DoubleValueKp = DesignModule.DoubleBufferFt[num7] * DesignModule.StressFactor;
+					DesignModule.DoubleValueKp = DesignModule.PlateConcreteStrength[num7] * DesignModule.StressFactor;
 					float num8 = ReductionFactors.ComputeReductionFactorA((float)DesignModule.DoubleValueKp);
 					BlockFactor = ReductionFactors.ComputeReductionFactorB((float)DesignModule.DoubleValueKp);
-					Capacity = num8 * WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferFu[num7]) * DesignModule.DoubleValueKp;
+					Capacity = num8 * WallDesignDefaults.GetMaterialFactor(DesignModule.PlatePrecast[num7]) * DesignModule.DoubleValueKp;
 					ScaleFactor = 1.0;
-					LayerCount = DesignModule.ShortBufferGb[num7];
+					LayerCount = DesignModule.PlateCurtains[num7];
 					byte resultCode = DesignModule.ActiveSettings.ReadSectionCapacity(num7, 1, ref n, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
 					if (resultCode == 1)
 					{
@@ -768,14 +768,14 @@ namespace App.Csa04Design
 					num18 = num18 * DesignModule.LengthFactor * DesignModule.FloatValueKz;
 					DesignModule.ShortValueEy = checked((short)(DesignModule.ShortValueEy + 1));
 					Status = 0;
-					FirstLayerValue = DesignModule.FloatGridGc[num7, 1] * DesignModule.LengthFactor;
+					FirstLayerValue = DesignModule.PlateCovers[num7, 1] * DesignModule.LengthFactor;
 					if (FirstLayerValue < 1.0)
 					{
 						FirstLayerValue = 1.0;
 					}
 					if (LayerCount == 2)
 					{
-						SecondLayerValue = DesignModule.FloatGridGc[num7, 3] * DesignModule.LengthFactor;
+						SecondLayerValue = DesignModule.PlateCovers[num7, 3] * DesignModule.LengthFactor;
 						if (SecondLayerValue < 1.0)
 						{
 							SecondLayerValue = 1.0;
@@ -790,7 +790,7 @@ namespace App.Csa04Design
 					else
 					{
 						SecondLayerValue = Depth - FirstLayerValue;
-						if (DesignModule.ByteBufferGd[num7] == 0 & Depth > DesignModule.FloatValueKi + 0.0001)
+						if (DesignModule.PlateOneCurtainInThickWalls[num7] == 0 & Depth > DesignModule.FloatValueKi + 0.0001)
 						{
 							Status = 2;
 						}
@@ -800,7 +800,7 @@ namespace App.Csa04Design
 						Status = 4;
 					}
 					LowerRatio = GetMinimumRatio(num7);
-					UpperRatio = DesignModule.DoubleBufferFy[num7] / 100.0;
+					UpperRatio = DesignModule.PlateMaxHorizontalRatio[num7] / 100.0;
 					if (LowerRatio > UpperRatio)
 					{
 						Status = 6;
@@ -827,7 +827,7 @@ namespace App.Csa04Design
 							ComputeBounds(ref num9, ref num10, ref num11, ref Stresses[num23, 1], ref Stresses[num23, 2]);
 						}
 						ComputeLimits();
-						if (DesignModule.ByteBufferGe[num7] == 1)
+						if (DesignModule.PlateAllowBelowMinimum[num7] == 1)
 						{
 							num12 = 0f;
 						}
@@ -850,8 +850,8 @@ namespace App.Csa04Design
 						}
 						if (DesignModule.CrackingRatiosEnabled != 0)
 						{
-							num30 = DesignModule.DoubleBufferGf[num7] * DesignModule.StressFactor;
-							num31 = DesignModule.DoubleBufferGg[num7] * DesignModule.DensityFactor;
+							num30 = DesignModule.PlateConcreteModulus[num7] * DesignModule.StressFactor;
+							num31 = DesignModule.PlateUnitWeight[num7] * DesignModule.DensityFactor;
 							short num32 = DesignModule.CombinationCount;
 							for (short num33 = 1; num33 <= num32; num33 = (short)unchecked(num33 + 1))
 							{
@@ -863,7 +863,7 @@ namespace App.Csa04Design
 									short num35 = 1;
 									do
 									{
-										double num36 = ReductionFactors.CalculateReductionFactor(DesignModule.DoubleValueKp, num30, num31, StressBoundTop, ElasticModulus, BlockFactor, Depth, CurvatureRatio / (double)LayerCount, LayerStresses[num33, num34, num35], LayerStrains[num33, num34, num35], Strains[num33, num34], Stresses[num33, num35], DesignModule.ShortBufferFr[num33]);
+										double num36 = ReductionFactors.CalculateReductionFactor(DesignModule.DoubleValueKp, num30, num31, StressBoundTop, ElasticModulus, BlockFactor, Depth, CurvatureRatio / (double)LayerCount, LayerStresses[num33, num34, num35], LayerStrains[num33, num34, num35], Strains[num33, num34], Stresses[num33, num35], DesignModule.CombinationLevels[num33]);
 										DesignModule.FloatGridIj[num7, num33] = (float)ServiceLoadModule.SelectBounded(DesignModule.FloatGridIj[num7, num33], num36);
 										num35 = (short)unchecked(num35 + 1);
 									}
@@ -906,14 +906,14 @@ namespace App.Csa04Design
 					}
 					DesignModule.ShortValueEy = checked((short)(DesignModule.ShortValueEy + 1));
 					Status = 0;
-					FirstLayerValue = DesignModule.FloatGridGc[num7, 2] * DesignModule.LengthFactor;
+					FirstLayerValue = DesignModule.PlateCovers[num7, 2] * DesignModule.LengthFactor;
 					if (FirstLayerValue < 1.0)
 					{
 						FirstLayerValue = 1.0;
 					}
 					if (LayerCount == 2)
 					{
-						SecondLayerValue = DesignModule.FloatGridGc[num7, 4] * DesignModule.LengthFactor;
+						SecondLayerValue = DesignModule.PlateCovers[num7, 4] * DesignModule.LengthFactor;
 						if (SecondLayerValue < 1.0)
 						{
 							SecondLayerValue = 1.0;
@@ -926,7 +926,7 @@ namespace App.Csa04Design
 					else
 					{
 						SecondLayerValue = Depth - FirstLayerValue;
-						if (DesignModule.ByteBufferGd[num7] == 0 & Depth > DesignModule.FloatValueKi + 0.0001)
+						if (DesignModule.PlateOneCurtainInThickWalls[num7] == 0 & Depth > DesignModule.FloatValueKi + 0.0001)
 						{
 							Status = 2;
 						}
@@ -944,7 +944,7 @@ namespace App.Csa04Design
 					DesignModule.DoubleGridIa[num7, 2] = 0.0;
 					DesignModule.ShortGridHy[num7, 2] = checked((short)n);
 					DesignModule.ShortGridIb[num7, 2] = 0;
-					UpperRatio = DesignModule.DoubleBufferGa[num7] / 100.0;
+					UpperRatio = DesignModule.PlateMaxVerticalRatio[num7] / 100.0;
 					if (LowerRatio > UpperRatio)
 					{
 						Status = 6;
@@ -979,8 +979,8 @@ namespace App.Csa04Design
 						}
 						if (DesignModule.CrackingRatiosEnabled != 0)
 						{
-							num30 = DesignModule.DoubleBufferGf[num7] * DesignModule.StressFactor;
-							num31 = DesignModule.DoubleBufferGg[num7] * DesignModule.DensityFactor;
+							num30 = DesignModule.PlateConcreteModulus[num7] * DesignModule.StressFactor;
+							num31 = DesignModule.PlateUnitWeight[num7] * DesignModule.DensityFactor;
 							short num39 = DesignModule.CombinationCount;
 							for (short num40 = 1; num40 <= num39; num40 = (short)unchecked(num40 + 1))
 							{
@@ -995,7 +995,7 @@ namespace App.Csa04Design
 									short num35 = 1;
 									do
 									{
-										double num36 = ReductionFactors.CalculateReductionFactor(DesignModule.DoubleValueKp, num30, num31, StressBoundTop, ElasticModulus, BlockFactor, Depth, CurvatureRatio / (double)LayerCount, LayerStresses[num40, num34, num35], LayerStrains[num40, num34, num35], Strains[num40, num34], Stresses[num40, num35], DesignModule.ShortBufferFr[num40]);
+										double num36 = ReductionFactors.CalculateReductionFactor(DesignModule.DoubleValueKp, num30, num31, StressBoundTop, ElasticModulus, BlockFactor, Depth, CurvatureRatio / (double)LayerCount, LayerStresses[num40, num34, num35], LayerStrains[num40, num34, num35], Strains[num40, num34], Stresses[num40, num35], DesignModule.CombinationLevels[num40]);
 										DesignModule.FloatGridIj[num7, num40] = (float)ServiceLoadModule.SelectBounded(DesignModule.FloatGridIj[num7, num40], num36);
 										num35 = (short)unchecked(num35 + 1);
 									}

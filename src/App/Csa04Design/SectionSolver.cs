@@ -224,7 +224,7 @@ namespace App.Csa04Design
 			
 			// Only points flagged 1 are checked. The others are skipped without touching the
 			// results.
-			if (DesignModule.ShortBufferFr[(int)point] == 1)
+			if (DesignModule.CombinationLevels[(int)point] == 1)
 			{
 				double strain = Strains[(int)point, 1];
 				// This rebuilds StressX, StressY and Residual for all eight directions at this
@@ -478,7 +478,7 @@ namespace App.Csa04Design
 				break;
 			}
 			
-			if (DesignModule.ShortBufferFr[(int)point] == 1)
+			if (DesignModule.CombinationLevels[(int)point] == 1)
 			{
 				if (maxLoad < Strains[(int)point, 1])
 				{

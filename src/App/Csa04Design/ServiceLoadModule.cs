@@ -30,11 +30,11 @@ namespace App.Csa04Design
             short num7 = 0;
             short num8 = DesignModule.CombinationCount;
             short num9 = 1;
-            // The first combination with ShortBufferFr 0 is taken as the service default. It is
+            // The first combination with CombinationLevels 0 is taken as the service default. It is
             // stored as the governing index wherever no value beats zero.
             while (num9 <= num8)
             {
-                if (DesignModule.ShortBufferFr[num9] == 0)
+                if (DesignModule.CombinationLevels[num9] == 0)
                 {
                     num7 = num9;
                     break;
@@ -82,7 +82,7 @@ namespace App.Csa04Design
                         break;
                     }
 
-                    if (DesignModule.ShortBufferFr[num9] == 0)
+                    if (DesignModule.CombinationLevels[num9] == 0)
                     {
                         byte b = DesignModule.ActiveSettings.ReadServiceLoadResults(num11, num9, ref num, ref num2, ref num3, ref num4, ref num5, ref num6);
                         if (b == 1)
@@ -142,37 +142,37 @@ namespace App.Csa04Design
         /// </summary>
         public static void ClearResultArrays()
         {
-            DesignModule.ShortBufferFr = null;
-            DesignModule.FloatBufferFs = null;
-            DesignModule.DoubleBufferFt = null;
-            DesignModule.ByteBufferFu = null;
-            DesignModule.DoubleBufferFv = null;
-            DesignModule.DoubleBufferFw = null;
-            DesignModule.DoubleBufferFx = null;
-            DesignModule.DoubleBufferFy = null;
-            DesignModule.DoubleBufferFz = null;
-            DesignModule.DoubleBufferGa = null;
-            DesignModule.FloatGridGc = null;
-            DesignModule.ShortBufferGh = null;
-            DesignModule.DoubleBufferGi = null;
-            DesignModule.DoubleBufferGj = null;
-            DesignModule.DoubleBufferGk = null;
-            DesignModule.ByteBufferGl = null;
-            DesignModule.DoubleBufferGm = null;
-            DesignModule.DoubleBufferGn = null;
-            DesignModule.DoubleBufferGo = null;
-            DesignModule.DoubleBufferGp = null;
-            DesignModule.DoubleBufferGq = null;
-            DesignModule.BufferGr = null;
-            DesignModule.FloatGridGs = null;
-            DesignModule.FloatGridGt = null;
-            DesignModule.ByteBufferGu = null;
-            DesignModule.DoubleGridGv = null;
-            DesignModule.DoubleGridGw = null;
-            DesignModule.ByteBufferGd = null;
-            DesignModule.BufferGe = null;
-            DesignModule.DoubleBufferGf = null;
-            DesignModule.DoubleBufferGg = null;
+            DesignModule.CombinationLevels = null;
+            DesignModule.PlateThickness = null;
+            DesignModule.PlateConcreteStrength = null;
+            DesignModule.PlatePrecast = null;
+            DesignModule.PlateYieldStrength = null;
+            DesignModule.PlateSteelModulus = null;
+            DesignModule.PlateMinHorizontalRatio = null;
+            DesignModule.PlateMaxHorizontalRatio = null;
+            DesignModule.PlateMinVerticalRatio = null;
+            DesignModule.PlateMaxVerticalRatio = null;
+            DesignModule.PlateCovers = null;
+            DesignModule.StiffenerSectionType = null;
+            DesignModule.StiffenerWebHeight = null;
+            DesignModule.StiffenerWebWidth = null;
+            DesignModule.StiffenerConcreteStrength = null;
+            DesignModule.StiffenerPrecast = null;
+            DesignModule.StiffenerUnitWeight = null;
+            DesignModule.StiffenerYieldStrength = null;
+            DesignModule.StiffenerSteelModulus = null;
+            DesignModule.StiffenerMinRatio = null;
+            DesignModule.StiffenerMaxRatio = null;
+            DesignModule.StiffenerBarArrangement = null;
+            DesignModule.StiffenerLongitudinalCovers = null;
+            DesignModule.StiffenerTransverseCovers = null;
+            DesignModule.StiffenerProjection = null;
+            DesignModule.StiffenerFlangeWidths = null;
+            DesignModule.StiffenerFlangeThicknesses = null;
+            DesignModule.PlateOneCurtainInThickWalls = null;
+            DesignModule.PlateAllowBelowMinimum = null;
+            DesignModule.PlateConcreteModulus = null;
+            DesignModule.PlateUnitWeight = null;
         }
 
         /// <summary>

@@ -58,7 +58,7 @@ namespace App.Csa04Design
             SectionSolver.Weights = new double[checked(DesignModule.CombinationCount + 1), 3];
             SectionSolver.Demand = new double[checked(DesignModule.CombinationCount + 1), 3];
             SectionSolver.Curvatures = new double[checked(DesignModule.CombinationCount + 1)];
-            // Flag ends as the first combination whose ShortBufferFr entry is 1, or 0 when none
+            // Flag ends as the first combination whose CombinationLevels entry is 1, or 0 when none
             // is. It is the default governing combination for every section.
             SectionSolver.Flag = 0;
             short num = DesignModule.CombinationCount;
@@ -69,7 +69,7 @@ namespace App.Csa04Design
                 {
                     break;
                 }
-                if (DesignModule.ShortBufferFr[num2] == 1)
+                if (DesignModule.CombinationLevels[num2] == 1)
                 {
                     SectionSolver.Flag = num2;
                     break;
@@ -145,14 +145,14 @@ namespace App.Csa04Design
                 // Status 0 means no problem so far. Each check below may set it nonzero, and later
                 // steps run only while it stays 0.
                 SectionSolver.Status = 0;
-                SectionSolver.Shape = DesignModule.ShortBufferGh[num4];
-                SectionSolver.Depth = DesignModule.DoubleBufferGj[num4] * DesignModule.LengthFactor;
-                SectionSolver.Width = DesignModule.DoubleBufferGi[num4] * DesignModule.LengthFactor;
-                SectionSolver.SupportMode = DesignModule.ByteBufferGu[num4];
-                SectionSolver.FlangeWidth[1] = DesignModule.DoubleGridGv[num4, 1];
-                SectionSolver.FlangeWidth[2] = DesignModule.DoubleGridGv[num4, 2];
-                SectionSolver.FlangeThickness[1] = DesignModule.DoubleGridGw[num4, 1];
-                SectionSolver.FlangeThickness[2] = DesignModule.DoubleGridGw[num4, 2];
+                SectionSolver.Shape = DesignModule.StiffenerSectionType[num4];
+                SectionSolver.Depth = DesignModule.StiffenerWebWidth[num4] * DesignModule.LengthFactor;
+                SectionSolver.Width = DesignModule.StiffenerWebHeight[num4] * DesignModule.LengthFactor;
+                SectionSolver.SupportMode = DesignModule.StiffenerProjection[num4];
+                SectionSolver.FlangeWidth[1] = DesignModule.StiffenerFlangeWidths[num4, 1];
+                SectionSolver.FlangeWidth[2] = DesignModule.StiffenerFlangeWidths[num4, 2];
+                SectionSolver.FlangeThickness[1] = DesignModule.StiffenerFlangeThicknesses[num4, 1];
+                SectionSolver.FlangeThickness[2] = DesignModule.StiffenerFlangeThicknesses[num4, 2];
                 SectionSolver.Variant = 0;
                 // Any flange wider than 0.0001 marks the section as flanged (Variant 1). The
                 // first-direction shear check is skipped for flanged sections.
@@ -164,21 +164,21 @@ namespace App.Csa04Design
                 // The three limits come from the same input scaled by StressFactor, each capped by
                 // its own ceiling (Ka, Kb, Kc) before the FloatValueJq factor. Capping before
                 // scaling means the caps apply to unfactored values.
-                SectionSolver.Thickness = DesignModule.DoubleBufferGn[num4] * DesignModule.StressFactor;
+                SectionSolver.Thickness = DesignModule.StiffenerYieldStrength[num4] * DesignModule.StressFactor;
                 if (SectionSolver.Thickness > DesignModule.FloatValueKa)
                 {
                     SectionSolver.Thickness = DesignModule.FloatValueKa;
                 }
 
                 SectionSolver.Thickness *= DesignModule.FloatValueJq;
-                SectionSolver.SecondaryThickness = DesignModule.DoubleBufferGn[num4] * DesignModule.StressFactor;
+                SectionSolver.SecondaryThickness = DesignModule.StiffenerYieldStrength[num4] * DesignModule.StressFactor;
                 if (SectionSolver.SecondaryThickness > DesignModule.FloatValueKb)
                 {
                     SectionSolver.SecondaryThickness = DesignModule.FloatValueKb;
                 }
 
                 SectionSolver.SecondaryThickness *= DesignModule.FloatValueJq;
-                SectionSolver.Ratio = DesignModule.DoubleBufferGn[num4] * DesignModule.StressFactor;
+                SectionSolver.Ratio = DesignModule.StiffenerYieldStrength[num4] * DesignModule.StressFactor;
                 if (SectionSolver.Ratio > DesignModule.FloatValueKc)
                 {
                     SectionSolver.Ratio = DesignModule.FloatValueKc;
@@ -186,18 +186,18 @@ namespace App.Csa04Design
 
                 SectionSolver.Ratio *= DesignModule.FloatValueJq;
 
-                SectionSolver.Stiffness = DesignModule.FloatValueJq * DesignModule.DoubleBufferGo[num4] * DesignModule.StressFactor;
-                // Both limits divide by Stiffness, so a zero DoubleBufferGo entry gives infinities
+                SectionSolver.Stiffness = DesignModule.FloatValueJq * DesignModule.StiffenerSteelModulus[num4] * DesignModule.StressFactor;
+                // Both limits divide by Stiffness, so a zero StiffenerSteelModulus entry gives infinities
                 // here. LowerLimit is negative by construction.
                 SectionSolver.UpperLimit = SectionSolver.Thickness / SectionSolver.Stiffness;
                 SectionSolver.LowerLimit = (0.0 - SectionSolver.SecondaryThickness) / SectionSolver.Stiffness;
 
-                double num6 = DesignModule.DoubleBufferGk[num4] * DesignModule.StressFactor;
+                double num6 = DesignModule.StiffenerConcreteStrength[num4] * DesignModule.StressFactor;
                 // num6 is the scaled strength value. Factor A ranges from 0.85 down to a floor of
                 // 0.67. For example, 40 gives 0.85 − 0.06 = 0.79.
                 float num7 = ReductionFactors.ComputeReductionFactorA((float)num6);
                 SectionSolver.Damping = ReductionFactors.ComputeReductionFactorB((float)num6);
-                SectionSolver.Hardening = num7 * WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferGl[num4]) * num6;
+                SectionSolver.Hardening = num7 * WallDesignDefaults.GetMaterialFactor(DesignModule.StiffenerPrecast[num4]) * num6;
                 SectionSolver.Spacing = num6;
                 // Spacing is capped at FloatValueKd before the square root and material factor.
                 // Load therefore uses the capped value while Hardening uses the uncapped num6.
@@ -206,10 +206,10 @@ namespace App.Csa04Design
                     SectionSolver.Spacing = DesignModule.FloatValueKd;
                 }
 
-                SectionSolver.Load = WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferGl[num4]) * System.Math.Sqrt(SectionSolver.Spacing);
-                SectionSolver.Spacing = WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferGl[num4]) * SectionSolver.Spacing;
+                SectionSolver.Load = WallDesignDefaults.GetMaterialFactor(DesignModule.StiffenerPrecast[num4]) * System.Math.Sqrt(SectionSolver.Spacing);
+                SectionSolver.Spacing = WallDesignDefaults.GetMaterialFactor(DesignModule.StiffenerPrecast[num4]) * SectionSolver.Spacing;
 
-                double num9 = DesignModule.DoubleBufferGm[num4] * DesignModule.DensityFactor;
+                double num9 = DesignModule.StiffenerUnitWeight[num4] * DesignModule.DensityFactor;
                 double num10 = SectionSolver.LookupFactor(ref num9);
                 SectionSolver.Moment = num10 * SectionSolver.Spacing;
                 SectionSolver.Mass = num10 * SectionSolver.Load;
@@ -217,12 +217,12 @@ namespace App.Csa04Design
                 // num6 is converted back to unscaled units for the modulus lookup, and the result
                 // is rescaled by StressFactor.
                 float num11 = (float)(num6 / DesignModule.StressFactor);
-                SectionSolver.Pressure = WallDesignDefaults.GetElasticModulus(ref num11, ref DesignModule.ByteBufferGl[num4]) * DesignModule.StressFactor;
-                SectionSolver.EdgeMode = DesignModule.BufferGr[num4];
-                SectionSolver.WidthCoverTop = DesignModule.FloatGridGs[num4, 2] * DesignModule.LengthFactor;
-                SectionSolver.LengthCoverTop = DesignModule.FloatGridGs[num4, 1] * DesignModule.LengthFactor;
-                SectionSolver.WidthCoverBottom = DesignModule.FloatGridGt[num4, 2] * DesignModule.LengthFactor;
-                SectionSolver.LengthCoverBottom = DesignModule.FloatGridGt[num4, 1] * DesignModule.LengthFactor;
+                SectionSolver.Pressure = WallDesignDefaults.GetElasticModulus(ref num11, ref DesignModule.StiffenerPrecast[num4]) * DesignModule.StressFactor;
+                SectionSolver.EdgeMode = DesignModule.StiffenerBarArrangement[num4];
+                SectionSolver.WidthCoverTop = DesignModule.StiffenerLongitudinalCovers[num4, 2] * DesignModule.LengthFactor;
+                SectionSolver.LengthCoverTop = DesignModule.StiffenerLongitudinalCovers[num4, 1] * DesignModule.LengthFactor;
+                SectionSolver.WidthCoverBottom = DesignModule.StiffenerTransverseCovers[num4, 2] * DesignModule.LengthFactor;
+                SectionSolver.LengthCoverBottom = DesignModule.StiffenerTransverseCovers[num4, 1] * DesignModule.LengthFactor;
                 // With EdgeMode 3, the shorter side's covers are copied to the longer side and
                 // increased by half the length difference. This centres the same inset on both
                 // axes. For example, Length 1.0, Width 0.6 and WidthCoverTop 0.05 give
@@ -291,8 +291,8 @@ namespace App.Csa04Design
                 {
                     // Inputs are percentages, so 1.5 becomes 0.015. A minimum above the maximum
                     // sets Status 6, but the solver tables are still reset below.
-                    SectionSolver.MinRatio = DesignModule.DoubleBufferGp[num4] / 100.0;
-                    SectionSolver.MaxRatio = DesignModule.DoubleBufferGq[num4] / 100.0;
+                    SectionSolver.MinRatio = DesignModule.StiffenerMinRatio[num4] / 100.0;
+                    SectionSolver.MaxRatio = DesignModule.StiffenerMaxRatio[num4] / 100.0;
                     if (SectionSolver.MinRatio > SectionSolver.MaxRatio)
                     {
                         SectionSolver.Status = 6;
@@ -339,7 +339,7 @@ namespace App.Csa04Design
                         // Only ultimate combinations get a curvature seed and force angles. The
                         // seed is 10, or 1% of the direction-1 strain when that is larger. For
                         // example, a strain of 2000 gives 20.
-                        if (DesignModule.ShortBufferFr[num2] == 1)
+                        if (DesignModule.CombinationLevels[num2] == 1)
                         {
                             SectionSolver.Curvatures[num2] = 10.0;
                             if (SectionSolver.Curvatures[num2] < 0.01 * System.Math.Abs(SectionSolver.Strains[num2, 1]))
@@ -453,7 +453,7 @@ namespace App.Csa04Design
                         WallShearCalculator.CheckShearCapacity(ref b2);
                         if (SectionSolver.Status == 0)
                         {
-                            WallShearCalculator.FindGoverningShearSection(DesignModule.ByteBufferGl[num4]);
+                            WallShearCalculator.FindGoverningShearSection(DesignModule.StiffenerPrecast[num4]);
                         }
                     }
 
@@ -517,7 +517,7 @@ namespace App.Csa04Design
 
                     if (SectionSolver.Status == 0)
                     {
-                        WallShearCalculator.FindGoverningShearSection(DesignModule.ByteBufferGl[num4]);
+                        WallShearCalculator.FindGoverningShearSection(DesignModule.StiffenerPrecast[num4]);
                     }
 
                     DesignModule.DoubleBufferIy[num4] = SectionSolver.ShearCapacity * DesignModule.TransverseAreaPerLengthFactor;

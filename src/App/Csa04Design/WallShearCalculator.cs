@@ -5,7 +5,7 @@ using System;
 namespace App.Csa04Design
 {
   /// <summary>
-  /// Each pass scans load cases 1..CombinationCount, skipping any whose ShortBufferFr entry is not 1,
+  /// Each pass scans load cases 1..CombinationCount, skipping any whose CombinationLevels entry is not 1,
   /// and writes its result into shared SectionSolver fields.
   /// </summary>
   internal sealed class WallShearCalculator
@@ -43,7 +43,7 @@ namespace App.Csa04Design
       short count = DesignModule.CombinationCount;
       for (short index = 1; index <= count; index = checked((short)(index + 1)))
       {
-        if (DesignModule.ShortBufferFr[index] == 1)
+        if (DesignModule.CombinationLevels[index] == 1)
         {
           // -2 marks a case that needs no shear steel; torsion lifts it to 0 before adding, and a
           // case with neither stays below -1 and loses to any real demand.
@@ -126,7 +126,7 @@ namespace App.Csa04Design
       short count = DesignModule.CombinationCount;
       for (short index = 1; index <= count; index = checked((short)(index + 1)))
       {
-        if (DesignModule.ShortBufferFr[index] == 1)
+        if (DesignModule.CombinationLevels[index] == 1)
         {
           double primary = 0.0;
           double primaryCopy = 0.0;
@@ -196,7 +196,7 @@ namespace App.Csa04Design
       short count = DesignModule.CombinationCount;
       for (short index = 1; index <= count; index = checked((short)(index + 1)))
       {
-        if (DesignModule.ShortBufferFr[index] == 1)
+        if (DesignModule.CombinationLevels[index] == 1)
         {
           double axial = SectionSolver.Strains[index, 1];
           double torsion = Math.Abs(SectionSolver.TorsionForces[index, 1]);
@@ -234,7 +234,7 @@ namespace App.Csa04Design
       short count = DesignModule.CombinationCount;
       for (short index = 1; index <= count; index = checked((short)(index + 1)))
       {
-        if (DesignModule.ShortBufferFr[index] == 1)
+        if (DesignModule.CombinationLevels[index] == 1)
         {
           double shear = Math.Abs(SectionSolver.ShearForces[index, 1]);
           double torsion = Math.Abs(SectionSolver.TorsionForces[index, 1]);
