@@ -267,22 +267,22 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
 		{
-			if (DesignModule.DoubleBufferGy == null || node < 1 || node >= DesignModule.DoubleBufferGy.Length)
+			if (DesignModule.MaxDx == null || node < 1 || node >= DesignModule.MaxDx.Length)
 			{
 				return 1;
 			}
-			minDx = (float)DesignModule.DoubleBufferHa[node];
-			minDxCombination = DesignModule.ShortBufferHb[node];
-			maxDx = (float)DesignModule.DoubleBufferGy[node];
-			maxDxCombination = DesignModule.ShortBufferGz[node];
-			minDy = (float)DesignModule.DoubleBufferHe[node];
-			minDyCombination = DesignModule.ShortBufferHf[node];
-			maxDy = (float)DesignModule.DoubleBufferHc[node];
-			maxDyCombination = DesignModule.ShortBufferHd[node];
-			minDz = (float)DesignModule.DoubleBufferHi[node];
-			minDzCombination = DesignModule.ShortBufferHj[node];
-			maxDz = (float)DesignModule.DoubleBufferHg[node];
-			maxDzCombination = DesignModule.ShortBufferHh[node];
+			minDx = (float)DesignModule.MinDx[node];
+			minDxCombination = DesignModule.MinDxCombination[node];
+			maxDx = (float)DesignModule.MaxDx[node];
+			maxDxCombination = DesignModule.MaxDxCombination[node];
+			minDy = (float)DesignModule.MinDy[node];
+			minDyCombination = DesignModule.MinDyCombination[node];
+			maxDy = (float)DesignModule.MaxDy[node];
+			maxDyCombination = DesignModule.MaxDyCombination[node];
+			minDz = (float)DesignModule.MinDz[node];
+			minDzCombination = DesignModule.MinDzCombination[node];
+			maxDz = (float)DesignModule.MaxDz[node];
+			maxDzCombination = DesignModule.MaxDzCombination[node];
 			return 0;
 		}
 
@@ -429,18 +429,18 @@ namespace App.Csa04Design
 					DesignModule.CombinationCount = reader.ReadInt16();
 					DesignModule.CombinationLevels = (short[])ReadArray(reader);
 					DesignModule.PlateCurtains = (short[])ReadArray(reader);
-					DesignModule.DoubleBufferGy = (double[])ReadArray(reader);
-					DesignModule.ShortBufferGz = (short[])ReadArray(reader);
-					DesignModule.DoubleBufferHa = (double[])ReadArray(reader);
-					DesignModule.ShortBufferHb = (short[])ReadArray(reader);
-					DesignModule.DoubleBufferHc = (double[])ReadArray(reader);
-					DesignModule.ShortBufferHd = (short[])ReadArray(reader);
-					DesignModule.DoubleBufferHe = (double[])ReadArray(reader);
-					DesignModule.ShortBufferHf = (short[])ReadArray(reader);
-					DesignModule.DoubleBufferHg = (double[])ReadArray(reader);
-					DesignModule.ShortBufferHh = (short[])ReadArray(reader);
-					DesignModule.DoubleBufferHi = (double[])ReadArray(reader);
-					DesignModule.ShortBufferHj = (short[])ReadArray(reader);
+					DesignModule.MaxDx = (double[])ReadArray(reader);
+					DesignModule.MaxDxCombination = (short[])ReadArray(reader);
+					DesignModule.MinDx = (double[])ReadArray(reader);
+					DesignModule.MinDxCombination = (short[])ReadArray(reader);
+					DesignModule.MaxDy = (double[])ReadArray(reader);
+					DesignModule.MaxDyCombination = (short[])ReadArray(reader);
+					DesignModule.MinDy = (double[])ReadArray(reader);
+					DesignModule.MinDyCombination = (short[])ReadArray(reader);
+					DesignModule.MaxDz = (double[])ReadArray(reader);
+					DesignModule.MaxDzCombination = (short[])ReadArray(reader);
+					DesignModule.MinDz = (double[])ReadArray(reader);
+					DesignModule.MinDzCombination = (short[])ReadArray(reader);
 					DesignModule.DoubleBufferHn = (double[])ReadArray(reader);
 					DesignModule.DoubleBufferHo = (double[])ReadArray(reader);
 					DesignModule.DoubleBufferHt = (double[])ReadArray(reader);
@@ -505,9 +505,9 @@ namespace App.Csa04Design
 					foreach (Array values in new Array[]
 					{
 						DesignModule.CombinationLevels, DesignModule.PlateCurtains,
-						DesignModule.DoubleBufferGy, DesignModule.ShortBufferGz, DesignModule.DoubleBufferHa, DesignModule.ShortBufferHb,
-						DesignModule.DoubleBufferHc, DesignModule.ShortBufferHd, DesignModule.DoubleBufferHe, DesignModule.ShortBufferHf,
-						DesignModule.DoubleBufferHg, DesignModule.ShortBufferHh, DesignModule.DoubleBufferHi, DesignModule.ShortBufferHj,
+						DesignModule.MaxDx, DesignModule.MaxDxCombination, DesignModule.MinDx, DesignModule.MinDxCombination,
+						DesignModule.MaxDy, DesignModule.MaxDyCombination, DesignModule.MinDy, DesignModule.MinDyCombination,
+						DesignModule.MaxDz, DesignModule.MaxDzCombination, DesignModule.MinDz, DesignModule.MinDzCombination,
 						DesignModule.DoubleBufferHn, DesignModule.DoubleBufferHo, DesignModule.DoubleBufferHt, DesignModule.DoubleBufferHu,
 						DesignModule.DoubleGridIc, DesignModule.DoubleGridId, DesignModule.ShortGridIe, DesignModule.ShortGridIf,
 						DesignModule.ByteBufferIk, DesignModule.DoubleBufferIl, DesignModule.FloatBufferIm, DesignModule.ShortBufferIn,

@@ -15,18 +15,18 @@ namespace App.Csa04Design
             float num4 = default(float);
             float num5 = default(float);
             float num6 = default(float);
-            DesignModule.DoubleBufferGy = new double[checked(DesignModule.NodeCount + 1)];
-            DesignModule.ShortBufferGz = new short[checked(DesignModule.NodeCount + 1)];
-            DesignModule.DoubleBufferHa = new double[checked(DesignModule.NodeCount + 1)];
-            DesignModule.ShortBufferHb = new short[checked(DesignModule.NodeCount + 1)];
-            DesignModule.DoubleBufferHc = new double[checked(DesignModule.NodeCount + 1)];
-            DesignModule.ShortBufferHd = new short[checked(DesignModule.NodeCount + 1)];
-            DesignModule.DoubleBufferHe = new double[checked(DesignModule.NodeCount + 1)];
-            DesignModule.ShortBufferHf = new short[checked(DesignModule.NodeCount + 1)];
-            DesignModule.DoubleBufferHg = new double[checked(DesignModule.NodeCount + 1)];
-            DesignModule.ShortBufferHh = new short[checked(DesignModule.NodeCount + 1)];
-            DesignModule.DoubleBufferHi = new double[checked(DesignModule.NodeCount + 1)];
-            DesignModule.ShortBufferHj = new short[checked(DesignModule.NodeCount + 1)];
+            DesignModule.MaxDx = new double[checked(DesignModule.NodeCount + 1)];
+            DesignModule.MaxDxCombination = new short[checked(DesignModule.NodeCount + 1)];
+            DesignModule.MinDx = new double[checked(DesignModule.NodeCount + 1)];
+            DesignModule.MinDxCombination = new short[checked(DesignModule.NodeCount + 1)];
+            DesignModule.MaxDy = new double[checked(DesignModule.NodeCount + 1)];
+            DesignModule.MaxDyCombination = new short[checked(DesignModule.NodeCount + 1)];
+            DesignModule.MinDy = new double[checked(DesignModule.NodeCount + 1)];
+            DesignModule.MinDyCombination = new short[checked(DesignModule.NodeCount + 1)];
+            DesignModule.MaxDz = new double[checked(DesignModule.NodeCount + 1)];
+            DesignModule.MaxDzCombination = new short[checked(DesignModule.NodeCount + 1)];
+            DesignModule.MinDz = new double[checked(DesignModule.NodeCount + 1)];
+            DesignModule.MinDzCombination = new short[checked(DesignModule.NodeCount + 1)];
             short num7 = 0;
             short num8 = DesignModule.CombinationCount;
             short num9 = 1;
@@ -61,18 +61,18 @@ namespace App.Csa04Design
                 // Extremes start at 0, not at the first value. A maximum therefore never goes
                 // below 0 and a minimum never above 0, and all-negative or all-positive data leave
                 // the default index on one side.
-                DesignModule.DoubleBufferGy[num11] = 0.0;
-                DesignModule.ShortBufferGz[num11] = num7;
-                DesignModule.DoubleBufferHa[num11] = 0.0;
-                DesignModule.ShortBufferHb[num11] = num7;
-                DesignModule.DoubleBufferHc[num11] = 0.0;
-                DesignModule.ShortBufferHd[num11] = num7;
-                DesignModule.DoubleBufferHe[num11] = 0.0;
-                DesignModule.ShortBufferHf[num11] = num7;
-                DesignModule.DoubleBufferHg[num11] = 0.0;
-                DesignModule.ShortBufferHh[num11] = num7;
-                DesignModule.DoubleBufferHi[num11] = 0.0;
-                DesignModule.ShortBufferHj[num11] = num7;
+                DesignModule.MaxDx[num11] = 0.0;
+                DesignModule.MaxDxCombination[num11] = num7;
+                DesignModule.MinDx[num11] = 0.0;
+                DesignModule.MinDxCombination[num11] = num7;
+                DesignModule.MaxDy[num11] = 0.0;
+                DesignModule.MaxDyCombination[num11] = num7;
+                DesignModule.MinDy[num11] = 0.0;
+                DesignModule.MinDyCombination[num11] = num7;
+                DesignModule.MaxDz[num11] = 0.0;
+                DesignModule.MaxDzCombination[num11] = num7;
+                DesignModule.MinDz[num11] = 0.0;
+                DesignModule.MinDzCombination[num11] = num7;
                 short num12 = DesignModule.CombinationCount;
                 num9 = 1;
                 while (true)
@@ -94,40 +94,40 @@ namespace App.Csa04Design
 
                         // Strict comparisons mean that with ties, the earliest combination
                         // reaching the extreme is kept.
-                        if ((double)num > DesignModule.DoubleBufferGy[num11])
+                        if ((double)num > DesignModule.MaxDx[num11])
                         {
-                            DesignModule.DoubleBufferGy[num11] = num;
-                            DesignModule.ShortBufferGz[num11] = num9;
+                            DesignModule.MaxDx[num11] = num;
+                            DesignModule.MaxDxCombination[num11] = num9;
                         }
 
-                        if ((double)num < DesignModule.DoubleBufferHa[num11])
+                        if ((double)num < DesignModule.MinDx[num11])
                         {
-                            DesignModule.DoubleBufferHa[num11] = num;
-                            DesignModule.ShortBufferHb[num11] = num9;
+                            DesignModule.MinDx[num11] = num;
+                            DesignModule.MinDxCombination[num11] = num9;
                         }
 
-                        if ((double)num2 > DesignModule.DoubleBufferHc[num11])
+                        if ((double)num2 > DesignModule.MaxDy[num11])
                         {
-                            DesignModule.DoubleBufferHc[num11] = num2;
-                            DesignModule.ShortBufferHd[num11] = num9;
+                            DesignModule.MaxDy[num11] = num2;
+                            DesignModule.MaxDyCombination[num11] = num9;
                         }
 
-                        if ((double)num2 < DesignModule.DoubleBufferHe[num11])
+                        if ((double)num2 < DesignModule.MinDy[num11])
                         {
-                            DesignModule.DoubleBufferHe[num11] = num2;
-                            DesignModule.ShortBufferHf[num11] = num9;
+                            DesignModule.MinDy[num11] = num2;
+                            DesignModule.MinDyCombination[num11] = num9;
                         }
 
-                        if ((double)num3 > DesignModule.DoubleBufferHg[num11])
+                        if ((double)num3 > DesignModule.MaxDz[num11])
                         {
-                            DesignModule.DoubleBufferHg[num11] = num3;
-                            DesignModule.ShortBufferHh[num11] = num9;
+                            DesignModule.MaxDz[num11] = num3;
+                            DesignModule.MaxDzCombination[num11] = num9;
                         }
 
-                        if ((double)num3 < DesignModule.DoubleBufferHi[num11])
+                        if ((double)num3 < DesignModule.MinDz[num11])
                         {
-                            DesignModule.DoubleBufferHi[num11] = num3;
-                            DesignModule.ShortBufferHj[num11] = num9;
+                            DesignModule.MinDz[num11] = num3;
+                            DesignModule.MinDzCombination[num11] = num9;
                         }
                     }
 
@@ -186,18 +186,18 @@ namespace App.Csa04Design
             DesignModule.NodeCount = 0;
             DesignModule.PlateCount = 0;
             DesignModule.StiffenerCount = 0;
-            DesignModule.DoubleBufferGy = null;
-            DesignModule.ShortBufferGz = null;
-            DesignModule.DoubleBufferHa = null;
-            DesignModule.ShortBufferHb = null;
-            DesignModule.DoubleBufferHc = null;
-            DesignModule.ShortBufferHd = null;
-            DesignModule.DoubleBufferHe = null;
-            DesignModule.ShortBufferHf = null;
-            DesignModule.DoubleBufferHg = null;
-            DesignModule.ShortBufferHh = null;
-            DesignModule.DoubleBufferHi = null;
-            DesignModule.ShortBufferHj = null;
+            DesignModule.MaxDx = null;
+            DesignModule.MaxDxCombination = null;
+            DesignModule.MinDx = null;
+            DesignModule.MinDxCombination = null;
+            DesignModule.MaxDy = null;
+            DesignModule.MaxDyCombination = null;
+            DesignModule.MinDy = null;
+            DesignModule.MinDyCombination = null;
+            DesignModule.MaxDz = null;
+            DesignModule.MaxDzCombination = null;
+            DesignModule.MinDz = null;
+            DesignModule.MinDzCombination = null;
             DesignModule.DoubleBufferHk = null;
             DesignModule.FloatBufferHl = null;
             DesignModule.ShortBufferHm = null;
