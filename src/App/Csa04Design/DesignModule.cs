@@ -183,28 +183,28 @@ namespace App.Csa04Design
       public static short[] MaxDzCombination;
       public static double[] MinDz;
       public static short[] MinDzCombination;
-      public static double[] DoubleBufferHk;
-      public static float[] FloatBufferHl;
-      public static short[] ShortBufferHm;
-      public static double[] DoubleBufferHn;
-      public static double[] DoubleBufferHo;
-      public static short[] ShortBufferHp;
-      public static double[] DoubleBufferHq;
-      public static float[] FloatBufferHr;
-      public static short[] ShortBufferHs;
-      public static double[] DoubleBufferHt;
-      public static double[] DoubleBufferHu;
-      public static short[] ShortBufferHv;
-      public static double[,] DoubleGridHw;
-      public static double[,] DoubleGridHx;
-      public static short[,] ShortGridHy;
-      public static double[,] DoubleGridHz;
-      public static double[,] DoubleGridIa;
-      public static short[,] ShortGridIb;
-      public static double[,] DoubleGridIc;
-      public static double[,] DoubleGridId;
-      public static short[,] ShortGridIe;
-      public static short[,] ShortGridIf;
+      public static double[] PlateFlexureAreaH;
+      public static float[] PlateFlexureRatioH;
+      public static short[] PlateFlexureCombinationH;
+      public static double[] PlateMomentH;
+      public static double[] PlateAxialH;
+      public static short[] PlateFlexureStatusH;
+      public static double[] PlateFlexureAreaV;
+      public static float[] PlateFlexureRatioV;
+      public static short[] PlateFlexureCombinationV;
+      public static double[] PlateMomentV;
+      public static double[] PlateAxialV;
+      public static short[] PlateFlexureStatusV;
+      public static double[,] PlateShearSteelAreas;
+      public static double[,] PlateShearSteelRatios;
+      public static short[,] PlateShearCombinations;
+      public static double[,] PlateShears;
+      public static double[,] PlateShearCapacities;
+      public static short[,] PlateShearStatuses;
+      public static double[,] PlateSteelAreas;
+      public static double[,] PlateSteelRatios;
+      public static short[,] PlateCombinations;
+      public static short[,] PlateStatuses;
       public static float[,] FloatGridIg;
       public static float[,] FloatGridIh;
       public static float[,] FloatGridIi;
@@ -285,18 +285,6 @@ namespace App.Csa04Design
 
       // The design modules read the members above under the names below as well; each name
       // below is the same variable as the one it returns.
-      public static double[,] BufferIa { get { return DoubleGridIa; } set { DoubleGridIa = value; } }
-
-      public static short[,] BufferIb { get { return ShortGridIb; } set { ShortGridIb = value; } }
-
-      public static double[,] BufferIc { get { return DoubleGridIc; } set { DoubleGridIc = value; } }
-
-      public static double[,] BufferId { get { return DoubleGridId; } set { DoubleGridId = value; } }
-
-      public static short[,] BufferIe { get { return ShortGridIe; } set { ShortGridIe = value; } }
-
-      public static short[,] BufferIf { get { return ShortGridIf; } set { ShortGridIf = value; } }
-
       public static float[,] BufferIg { get { return FloatGridIg; } set { FloatGridIg = value; } }
       /// <summary>
       /// statusText holds the plain status so the suspended and cancelling suffixes can be appended

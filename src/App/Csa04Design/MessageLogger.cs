@@ -293,23 +293,23 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
-			if (DesignModule.DoubleGridIc == null || index < 1 || index > DesignModule.PlateCount)
+			if (DesignModule.PlateSteelAreas == null || index < 1 || index > DesignModule.PlateCount)
 			{
 				return 1;
 			}
 			curtains = (byte)DesignModule.PlateCurtains[index];
-			areaH = (float)DesignModule.DoubleGridIc[index, 1];
-			ratioH = (float)DesignModule.DoubleGridId[index, 1];
-			axialH = (float)DesignModule.DoubleBufferHo[index];
-			momentH = (float)DesignModule.DoubleBufferHn[index];
-			combinationH = DesignModule.ShortGridIe[index, 1];
-			statusH = (byte)DesignModule.ShortGridIf[index, 1];
-			areaV = (float)DesignModule.DoubleGridIc[index, 2];
-			ratioV = (float)DesignModule.DoubleGridId[index, 2];
-			axialV = (float)DesignModule.DoubleBufferHu[index];
-			momentV = (float)DesignModule.DoubleBufferHt[index];
-			combinationV = DesignModule.ShortGridIe[index, 2];
-			statusV = (byte)DesignModule.ShortGridIf[index, 2];
+			areaH = (float)DesignModule.PlateSteelAreas[index, 1];
+			ratioH = (float)DesignModule.PlateSteelRatios[index, 1];
+			axialH = (float)DesignModule.PlateAxialH[index];
+			momentH = (float)DesignModule.PlateMomentH[index];
+			combinationH = DesignModule.PlateCombinations[index, 1];
+			statusH = (byte)DesignModule.PlateStatuses[index, 1];
+			areaV = (float)DesignModule.PlateSteelAreas[index, 2];
+			ratioV = (float)DesignModule.PlateSteelRatios[index, 2];
+			axialV = (float)DesignModule.PlateAxialV[index];
+			momentV = (float)DesignModule.PlateMomentV[index];
+			combinationV = DesignModule.PlateCombinations[index, 2];
+			statusV = (byte)DesignModule.PlateStatuses[index, 2];
 			areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
 			return 0;
 		}
@@ -441,14 +441,14 @@ namespace App.Csa04Design
 					DesignModule.MaxDzCombination = (short[])ReadArray(reader);
 					DesignModule.MinDz = (double[])ReadArray(reader);
 					DesignModule.MinDzCombination = (short[])ReadArray(reader);
-					DesignModule.DoubleBufferHn = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferHo = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferHt = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferHu = (double[])ReadArray(reader);
-					DesignModule.DoubleGridIc = (double[,])ReadArray(reader);
-					DesignModule.DoubleGridId = (double[,])ReadArray(reader);
-					DesignModule.ShortGridIe = (short[,])ReadArray(reader);
-					DesignModule.ShortGridIf = (short[,])ReadArray(reader);
+					DesignModule.PlateMomentH = (double[])ReadArray(reader);
+					DesignModule.PlateAxialH = (double[])ReadArray(reader);
+					DesignModule.PlateMomentV = (double[])ReadArray(reader);
+					DesignModule.PlateAxialV = (double[])ReadArray(reader);
+					DesignModule.PlateSteelAreas = (double[,])ReadArray(reader);
+					DesignModule.PlateSteelRatios = (double[,])ReadArray(reader);
+					DesignModule.PlateCombinations = (short[,])ReadArray(reader);
+					DesignModule.PlateStatuses = (short[,])ReadArray(reader);
 					DesignModule.ByteBufferIk = (byte[])ReadArray(reader);
 					DesignModule.DoubleBufferIl = (double[])ReadArray(reader);
 					DesignModule.FloatBufferIm = (float[])ReadArray(reader);
@@ -508,8 +508,8 @@ namespace App.Csa04Design
 						DesignModule.MaxDx, DesignModule.MaxDxCombination, DesignModule.MinDx, DesignModule.MinDxCombination,
 						DesignModule.MaxDy, DesignModule.MaxDyCombination, DesignModule.MinDy, DesignModule.MinDyCombination,
 						DesignModule.MaxDz, DesignModule.MaxDzCombination, DesignModule.MinDz, DesignModule.MinDzCombination,
-						DesignModule.DoubleBufferHn, DesignModule.DoubleBufferHo, DesignModule.DoubleBufferHt, DesignModule.DoubleBufferHu,
-						DesignModule.DoubleGridIc, DesignModule.DoubleGridId, DesignModule.ShortGridIe, DesignModule.ShortGridIf,
+						DesignModule.PlateMomentH, DesignModule.PlateAxialH, DesignModule.PlateMomentV, DesignModule.PlateAxialV,
+						DesignModule.PlateSteelAreas, DesignModule.PlateSteelRatios, DesignModule.PlateCombinations, DesignModule.PlateStatuses,
 						DesignModule.ByteBufferIk, DesignModule.DoubleBufferIl, DesignModule.FloatBufferIm, DesignModule.ShortBufferIn,
 						DesignModule.DoubleBufferIo, DesignModule.DoubleBufferIp, DesignModule.DoubleBufferIq, DesignModule.ShortBufferIr,
 						DesignModule.DoubleBufferIs, DesignModule.ShortBufferIt, DesignModule.DoubleBufferIu, DesignModule.DoubleBufferIv, DesignModule.DoubleBufferIw, DesignModule.DoubleBufferIx,
@@ -566,16 +566,16 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
-			if (DesignModule.DoubleGridHw == null || index < 1 || index > DesignModule.PlateCount || part < 1 || part > 3)
+			if (DesignModule.PlateShearSteelAreas == null || index < 1 || index > DesignModule.PlateCount || part < 1 || part > 3)
 			{
 				return 1;
 			}
-			area = (float)DesignModule.DoubleGridHw[index, part];
-			ratio = (float)DesignModule.DoubleGridHx[index, part];
-			shear = (float)DesignModule.DoubleGridHz[index, part];
-			capacity = (float)DesignModule.DoubleGridIa[index, part];
-			combination = DesignModule.ShortGridHy[index, part];
-			status = (byte)DesignModule.ShortGridIb[index, part];
+			area = (float)DesignModule.PlateShearSteelAreas[index, part];
+			ratio = (float)DesignModule.PlateShearSteelRatios[index, part];
+			shear = (float)DesignModule.PlateShears[index, part];
+			capacity = (float)DesignModule.PlateShearCapacities[index, part];
+			combination = DesignModule.PlateShearCombinations[index, part];
+			status = (byte)DesignModule.PlateShearStatuses[index, part];
 			return 0;
 		}
 
@@ -585,23 +585,23 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
-			if (DesignModule.DoubleBufferHk == null || index < 1 || index > DesignModule.PlateCount || direction < 1 || direction > 2)
+			if (DesignModule.PlateFlexureAreaH == null || index < 1 || index > DesignModule.PlateCount || direction < 1 || direction > 2)
 			{
 				return 1;
 			}
 			if (direction == 1)
 			{
-				area = (float)DesignModule.DoubleBufferHk[index];
-				ratio = DesignModule.FloatBufferHl[index];
-				combination = DesignModule.ShortBufferHm[index];
-				status = (byte)DesignModule.ShortBufferHp[index];
+				area = (float)DesignModule.PlateFlexureAreaH[index];
+				ratio = DesignModule.PlateFlexureRatioH[index];
+				combination = DesignModule.PlateFlexureCombinationH[index];
+				status = (byte)DesignModule.PlateFlexureStatusH[index];
 			}
 			else
 			{
-				area = (float)DesignModule.DoubleBufferHq[index];
-				ratio = DesignModule.FloatBufferHr[index];
-				combination = DesignModule.ShortBufferHs[index];
-				status = (byte)DesignModule.ShortBufferHv[index];
+				area = (float)DesignModule.PlateFlexureAreaV[index];
+				ratio = DesignModule.PlateFlexureRatioV[index];
+				combination = DesignModule.PlateFlexureCombinationV[index];
+				status = (byte)DesignModule.PlateFlexureStatusV[index];
 			}
 			return 0;
 		}

@@ -633,30 +633,30 @@ namespace App.Csa04Design
 			double num9;
 			double num10;
 			double num11;
-			DesignModule.DoubleBufferHk = new double[checked(DesignModule.PlateCount + 1)];
-			DesignModule.FloatBufferHl = new float[checked(DesignModule.PlateCount + 1)];
-			DesignModule.ShortBufferHm = new short[checked(DesignModule.PlateCount + 1)];
-			DesignModule.DoubleBufferHn = new double[checked(DesignModule.PlateCount + 1)];
-			DesignModule.DoubleBufferHo = new double[checked(DesignModule.PlateCount + 1)];
-			DesignModule.ShortBufferHp = new short[checked(DesignModule.PlateCount + 1)];
-			DesignModule.DoubleBufferHq = new double[checked(DesignModule.PlateCount + 1)];
-			DesignModule.FloatBufferHr = new float[checked(DesignModule.PlateCount + 1)];
-			DesignModule.ShortBufferHs = new short[checked(DesignModule.PlateCount + 1)];
-			DesignModule.DoubleBufferHt = new double[checked(DesignModule.PlateCount + 1)];
-			DesignModule.DoubleBufferHu = new double[checked(DesignModule.PlateCount + 1)];
-			DesignModule.ShortBufferHv = new short[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureAreaH = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureRatioH = new float[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureCombinationH = new short[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateMomentH = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateAxialH = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureStatusH = new short[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureAreaV = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureRatioV = new float[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureCombinationV = new short[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateMomentV = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateAxialV = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureStatusV = new short[checked(DesignModule.PlateCount + 1)];
 			Strains = new double[checked(DesignModule.CombinationCount + 1), 3];
 			Stresses = new double[checked(DesignModule.CombinationCount + 1), 3];
-			DesignModule.DoubleGridHw = new double[checked(DesignModule.PlateCount + 1), 4];
-			DesignModule.DoubleGridHx = new double[checked(DesignModule.PlateCount + 1), 4];
-			DesignModule.ShortGridHy = new short[checked(DesignModule.PlateCount + 1), 4];
-			DesignModule.DoubleGridHz = new double[checked(DesignModule.PlateCount + 1), 4];
-			DesignModule.DoubleGridIa = new double[checked(DesignModule.PlateCount + 1), 4];
-			DesignModule.ShortGridIb = new short[checked(DesignModule.PlateCount + 1), 4];
-			DesignModule.DoubleGridIc = new double[checked(DesignModule.PlateCount + 1), 3];
-			DesignModule.DoubleGridId = new double[checked(DesignModule.PlateCount + 1), 3];
-			DesignModule.ShortGridIe = new short[checked(DesignModule.PlateCount + 1), 3];
-			DesignModule.ShortGridIf = new short[checked(DesignModule.PlateCount + 1), 3];
+			DesignModule.PlateShearSteelAreas = new double[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.PlateShearSteelRatios = new double[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.PlateShearCombinations = new short[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.PlateShears = new double[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.PlateShearCapacities = new double[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.PlateShearStatuses = new short[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.PlateSteelAreas = new double[checked(DesignModule.PlateCount + 1), 3];
+			DesignModule.PlateSteelRatios = new double[checked(DesignModule.PlateCount + 1), 3];
+			DesignModule.PlateCombinations = new short[checked(DesignModule.PlateCount + 1), 3];
+			DesignModule.PlateStatuses = new short[checked(DesignModule.PlateCount + 1), 3];
 			if (DesignModule.CrackingRatiosEnabled != 0)
 			{
 				LayerStresses = new double[checked(DesignModule.CombinationCount + 1), 3, 3];
@@ -680,37 +680,37 @@ namespace App.Csa04Design
 				short num4 = DesignModule.PlateCount;
 				for (short num5 = 1; num5 <= num4; num5 = (short)unchecked(num5 + 1))
 				{
-					DesignModule.DoubleBufferHk[num5] = 0.0;
-					DesignModule.FloatBufferHl[num5] = 0f;
-					DesignModule.ShortBufferHm[num5] = num;
-					DesignModule.DoubleBufferHn[num5] = 0.0;
-					DesignModule.DoubleBufferHo[num5] = 0.0;
-					DesignModule.ShortBufferHp[num5] = 0;
-					DesignModule.DoubleBufferHq[num5] = 0.0;
-					DesignModule.FloatBufferHr[num5] = 0f;
-					DesignModule.ShortBufferHs[num5] = num;
-					DesignModule.DoubleBufferHt[num5] = 0.0;
-					DesignModule.DoubleBufferHu[num5] = 0.0;
-					DesignModule.ShortBufferHv[num5] = 0;
+					DesignModule.PlateFlexureAreaH[num5] = 0.0;
+					DesignModule.PlateFlexureRatioH[num5] = 0f;
+					DesignModule.PlateFlexureCombinationH[num5] = num;
+					DesignModule.PlateMomentH[num5] = 0.0;
+					DesignModule.PlateAxialH[num5] = 0.0;
+					DesignModule.PlateFlexureStatusH[num5] = 0;
+					DesignModule.PlateFlexureAreaV[num5] = 0.0;
+					DesignModule.PlateFlexureRatioV[num5] = 0f;
+					DesignModule.PlateFlexureCombinationV[num5] = num;
+					DesignModule.PlateMomentV[num5] = 0.0;
+					DesignModule.PlateAxialV[num5] = 0.0;
+					DesignModule.PlateFlexureStatusV[num5] = 0;
 					byte index = 1;
 					do
 					{
-						DesignModule.DoubleGridHw[num5, index] = 0.0;
-						DesignModule.DoubleGridHx[num5, index] = 0.0;
-						DesignModule.ShortGridHy[num5, index] = num;
-						DesignModule.DoubleGridHz[num5, index] = 0.0;
-						DesignModule.DoubleGridIa[num5, index] = 0.0;
-						DesignModule.ShortGridIb[num5, index] = 0;
+						DesignModule.PlateShearSteelAreas[num5, index] = 0.0;
+						DesignModule.PlateShearSteelRatios[num5, index] = 0.0;
+						DesignModule.PlateShearCombinations[num5, index] = num;
+						DesignModule.PlateShears[num5, index] = 0.0;
+						DesignModule.PlateShearCapacities[num5, index] = 0.0;
+						DesignModule.PlateShearStatuses[num5, index] = 0;
 						index = (byte)unchecked(index + 1);
 					}
 					while (index <= 3u);
 					index = 1;
 					do
 					{
-						DesignModule.DoubleGridIc[num5, index] = 0.0;
-						DesignModule.DoubleGridId[num5, index] = 0.0;
-						DesignModule.ShortGridIe[num5, index] = num;
-						DesignModule.ShortGridIf[num5, index] = 0;
+						DesignModule.PlateSteelAreas[num5, index] = 0.0;
+						DesignModule.PlateSteelRatios[num5, index] = 0.0;
+						DesignModule.PlateCombinations[num5, index] = num;
+						DesignModule.PlateStatuses[num5, index] = 0;
 						index = (byte)unchecked(index + 1);
 					}
 					while (index <= 2u);
@@ -831,18 +831,18 @@ namespace App.Csa04Design
 						{
 							num12 = 0f;
 						}
-						DesignModule.DoubleGridHw[num7, 1] = ServiceLoadModule.Larger(num21, num12 * Depth) * DesignModule.AreaPerLengthFactor;
-						DesignModule.DoubleGridHx[num7, 1] = ServiceLoadModule.Larger(num12, num21 / Depth) * 100.0;
-						DesignModule.DoubleGridHz[num7, 1] = num15;
-						DesignModule.DoubleGridIa[num7, 1] = num16;
-						DesignModule.ShortGridHy[num7, 1] = checked((short)n);
+						DesignModule.PlateShearSteelAreas[num7, 1] = ServiceLoadModule.Larger(num21, num12 * Depth) * DesignModule.AreaPerLengthFactor;
+						DesignModule.PlateShearSteelRatios[num7, 1] = ServiceLoadModule.Larger(num12, num21 / Depth) * 100.0;
+						DesignModule.PlateShears[num7, 1] = num15;
+						DesignModule.PlateShearCapacities[num7, 1] = num16;
+						DesignModule.PlateShearCombinations[num7, 1] = checked((short)n);
 						if (flag)
 						{
-							DesignModule.ShortGridIb[num7, 1] = 0;
+							DesignModule.PlateShearStatuses[num7, 1] = 0;
 						}
 						else
 						{
-							DesignModule.ShortGridIb[num7, 1] = 3;
+							DesignModule.PlateShearStatuses[num7, 1] = 3;
 						}
 						if (Status == 0)
 						{
@@ -873,36 +873,36 @@ namespace App.Csa04Design
 								while (num34 <= 2);
 							}
 						}
-						DesignModule.DoubleBufferHk[num7] = CurvatureRatio * DesignModule.AreaPerLengthFactor;
-						DesignModule.FloatBufferHl[num7] = (float)(ResultRatio * 100.0);
-						DesignModule.ShortBufferHm[num7] = BestCombination;
-						DesignModule.DoubleBufferHn[num7] = BestStress / DesignModule.MomentPerLengthFactor;
-						DesignModule.DoubleBufferHo[num7] = BestStrain / DesignModule.ForcePerLengthFactor;
-						DesignModule.ShortBufferHp[num7] = Status;
+						DesignModule.PlateFlexureAreaH[num7] = CurvatureRatio * DesignModule.AreaPerLengthFactor;
+						DesignModule.PlateFlexureRatioH[num7] = (float)(ResultRatio * 100.0);
+						DesignModule.PlateFlexureCombinationH[num7] = BestCombination;
+						DesignModule.PlateMomentH[num7] = BestStress / DesignModule.MomentPerLengthFactor;
+						DesignModule.PlateAxialH[num7] = BestStrain / DesignModule.ForcePerLengthFactor;
+						DesignModule.PlateFlexureStatusH[num7] = Status;
 					}
 					else
 					{
-						DesignModule.ShortBufferHp[num7] = Status;
+						DesignModule.PlateFlexureStatusH[num7] = Status;
 					}
-					if (DesignModule.DoubleBufferHk[num7] < DesignModule.DoubleGridHw[num7, 1])
+					if (DesignModule.PlateFlexureAreaH[num7] < DesignModule.PlateShearSteelAreas[num7, 1])
 					{
-						DesignModule.DoubleGridIc[num7, 1] = DesignModule.DoubleGridHw[num7, 1];
-						DesignModule.DoubleGridId[num7, 1] = DesignModule.DoubleGridHx[num7, 1];
-						DesignModule.ShortGridIe[num7, 1] = DesignModule.ShortGridHy[num7, 1];
-						DesignModule.ShortGridIf[num7, 1] = DesignModule.ShortGridIb[num7, 1];
+						DesignModule.PlateSteelAreas[num7, 1] = DesignModule.PlateShearSteelAreas[num7, 1];
+						DesignModule.PlateSteelRatios[num7, 1] = DesignModule.PlateShearSteelRatios[num7, 1];
+						DesignModule.PlateCombinations[num7, 1] = DesignModule.PlateShearCombinations[num7, 1];
+						DesignModule.PlateStatuses[num7, 1] = DesignModule.PlateShearStatuses[num7, 1];
 					}
 					else
 					{
-						DesignModule.DoubleGridIc[num7, 1] = DesignModule.DoubleBufferHk[num7];
-						DesignModule.DoubleGridId[num7, 1] = DesignModule.FloatBufferHl[num7];
-						DesignModule.ShortGridIe[num7, 1] = DesignModule.ShortBufferHm[num7];
-						DesignModule.ShortGridIf[num7, 1] = DesignModule.ShortBufferHp[num7];
+						DesignModule.PlateSteelAreas[num7, 1] = DesignModule.PlateFlexureAreaH[num7];
+						DesignModule.PlateSteelRatios[num7, 1] = DesignModule.PlateFlexureRatioH[num7];
+						DesignModule.PlateCombinations[num7, 1] = DesignModule.PlateFlexureCombinationH[num7];
+						DesignModule.PlateStatuses[num7, 1] = DesignModule.PlateFlexureStatusH[num7];
 					}
 					// A capacity reading flagged 3 forces the governing state to 3, even when the
 					// computed value governs.
-					if (DesignModule.ShortGridIb[num7, 1] == 3 || DesignModule.ShortBufferHp[num7] == 3)
+					if (DesignModule.PlateShearStatuses[num7, 1] == 3 || DesignModule.PlateFlexureStatusH[num7] == 3)
 					{
-						DesignModule.ShortGridIf[num7, 1] = 3;
+						DesignModule.PlateStatuses[num7, 1] = 3;
 					}
 					DesignModule.ShortValueEy = checked((short)(DesignModule.ShortValueEy + 1));
 					Status = 0;
@@ -938,12 +938,12 @@ namespace App.Csa04Design
 					LowerRatio = GetMaximumRatio(num7);
 					num12 = (float)Factors.EvaluateRatio(num7, num17, num18, num21);
 					num21 = num12 * Depth;
-					DesignModule.DoubleGridHw[num7, 2] = num21 * DesignModule.AreaPerLengthFactor;
-					DesignModule.DoubleGridHx[num7, 2] = num12 * 100.0;
-					DesignModule.DoubleGridHz[num7, 2] = 0.0;
-					DesignModule.DoubleGridIa[num7, 2] = 0.0;
-					DesignModule.ShortGridHy[num7, 2] = checked((short)n);
-					DesignModule.ShortGridIb[num7, 2] = 0;
+					DesignModule.PlateShearSteelAreas[num7, 2] = num21 * DesignModule.AreaPerLengthFactor;
+					DesignModule.PlateShearSteelRatios[num7, 2] = num12 * 100.0;
+					DesignModule.PlateShears[num7, 2] = 0.0;
+					DesignModule.PlateShearCapacities[num7, 2] = 0.0;
+					DesignModule.PlateShearCombinations[num7, 2] = checked((short)n);
+					DesignModule.PlateShearStatuses[num7, 2] = 0;
 					UpperRatio = DesignModule.PlateMaxVerticalRatio[num7] / 100.0;
 					if (LowerRatio > UpperRatio)
 					{
@@ -1005,40 +1005,40 @@ namespace App.Csa04Design
 								while (num34 <= 2);
 							}
 						}
-						DesignModule.DoubleBufferHq[num7] = CurvatureRatio * DesignModule.AreaPerLengthFactor;
-						DesignModule.FloatBufferHr[num7] = (float)(ResultRatio * 100.0);
-						DesignModule.ShortBufferHs[num7] = BestCombination;
-						DesignModule.DoubleBufferHt[num7] = BestStress / DesignModule.MomentPerLengthFactor;
-						DesignModule.DoubleBufferHu[num7] = BestStrain / DesignModule.ForcePerLengthFactor;
-						DesignModule.ShortBufferHv[num7] = Status;
+						DesignModule.PlateFlexureAreaV[num7] = CurvatureRatio * DesignModule.AreaPerLengthFactor;
+						DesignModule.PlateFlexureRatioV[num7] = (float)(ResultRatio * 100.0);
+						DesignModule.PlateFlexureCombinationV[num7] = BestCombination;
+						DesignModule.PlateMomentV[num7] = BestStress / DesignModule.MomentPerLengthFactor;
+						DesignModule.PlateAxialV[num7] = BestStrain / DesignModule.ForcePerLengthFactor;
+						DesignModule.PlateFlexureStatusV[num7] = Status;
 					}
 					else
 					{
-						DesignModule.ShortBufferHv[num7] = Status;
+						DesignModule.PlateFlexureStatusV[num7] = Status;
 					}
 					// A passing result whose ratio is at least FloatValueKm and whose neutral axis
 					// lay past the near layer is marked with status 1.
-					if (DesignModule.ShortBufferHv[num7] == 0 && ResultRatio >= DesignModule.FloatValueKm & LimitExceeded)
+					if (DesignModule.PlateFlexureStatusV[num7] == 0 && ResultRatio >= DesignModule.FloatValueKm & LimitExceeded)
 					{
-						DesignModule.ShortBufferHv[num7] = 1;
+						DesignModule.PlateFlexureStatusV[num7] = 1;
 					}
-					if (DesignModule.DoubleBufferHq[num7] < DesignModule.DoubleGridHw[num7, 2])
+					if (DesignModule.PlateFlexureAreaV[num7] < DesignModule.PlateShearSteelAreas[num7, 2])
 					{
-						DesignModule.DoubleGridIc[num7, 2] = DesignModule.DoubleGridHw[num7, 2];
-						DesignModule.DoubleGridId[num7, 2] = DesignModule.DoubleGridHx[num7, 2];
-						DesignModule.ShortGridIe[num7, 2] = DesignModule.ShortGridHy[num7, 2];
-						DesignModule.ShortGridIf[num7, 2] = DesignModule.ShortGridIb[num7, 2];
+						DesignModule.PlateSteelAreas[num7, 2] = DesignModule.PlateShearSteelAreas[num7, 2];
+						DesignModule.PlateSteelRatios[num7, 2] = DesignModule.PlateShearSteelRatios[num7, 2];
+						DesignModule.PlateCombinations[num7, 2] = DesignModule.PlateShearCombinations[num7, 2];
+						DesignModule.PlateStatuses[num7, 2] = DesignModule.PlateShearStatuses[num7, 2];
 					}
 					else
 					{
-						DesignModule.DoubleGridIc[num7, 2] = DesignModule.DoubleBufferHq[num7];
-						DesignModule.DoubleGridId[num7, 2] = DesignModule.FloatBufferHr[num7];
-						DesignModule.ShortGridIe[num7, 2] = DesignModule.ShortBufferHs[num7];
-						DesignModule.ShortGridIf[num7, 2] = DesignModule.ShortBufferHv[num7];
+						DesignModule.PlateSteelAreas[num7, 2] = DesignModule.PlateFlexureAreaV[num7];
+						DesignModule.PlateSteelRatios[num7, 2] = DesignModule.PlateFlexureRatioV[num7];
+						DesignModule.PlateCombinations[num7, 2] = DesignModule.PlateFlexureCombinationV[num7];
+						DesignModule.PlateStatuses[num7, 2] = DesignModule.PlateFlexureStatusV[num7];
 					}
-					if (DesignModule.ShortGridIb[num7, 2] == 3 || DesignModule.ShortBufferHv[num7] == 3)
+					if (DesignModule.PlateShearStatuses[num7, 2] == 3 || DesignModule.PlateFlexureStatusV[num7] == 3)
 					{
-						DesignModule.ShortGridIf[num7, 2] = 3;
+						DesignModule.PlateStatuses[num7, 2] = 3;
 					}
 					resultCode = DesignModule.ActiveSettings.ReadSectionCapacity(num7, 2, ref n, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
 					if (resultCode == 1)
@@ -1053,18 +1053,18 @@ namespace App.Csa04Design
 					num17 = num17 * DesignModule.LengthFactor * DesignModule.FloatValueKz;
 					num18 = num18 * DesignModule.LengthFactor * DesignModule.FloatValueKz;
 					num21 = ServiceLoadModule.Larger(num21, num12 * num18);
-					DesignModule.DoubleGridHw[num7, 3] = num21 * DesignModule.AreaPerLengthFactor;
-					DesignModule.DoubleGridHx[num7, 3] = ServiceLoadModule.Larger(num12, num21 / num18) * 100.0;
-					DesignModule.DoubleGridHz[num7, 3] = num15;
-					DesignModule.DoubleGridIa[num7, 3] = num16;
-					DesignModule.ShortGridHy[num7, 3] = checked((short)n);
+					DesignModule.PlateShearSteelAreas[num7, 3] = num21 * DesignModule.AreaPerLengthFactor;
+					DesignModule.PlateShearSteelRatios[num7, 3] = ServiceLoadModule.Larger(num12, num21 / num18) * 100.0;
+					DesignModule.PlateShears[num7, 3] = num15;
+					DesignModule.PlateShearCapacities[num7, 3] = num16;
+					DesignModule.PlateShearCombinations[num7, 3] = checked((short)n);
 					if (flag)
 					{
-						DesignModule.ShortGridIb[num7, 3] = 0;
+						DesignModule.PlateShearStatuses[num7, 3] = 0;
 					}
 					else
 					{
-						DesignModule.ShortGridIb[num7, 3] = 3;
+						DesignModule.PlateShearStatuses[num7, 3] = 3;
 					}
 				}
 			}
