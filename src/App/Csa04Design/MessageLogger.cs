@@ -320,17 +320,17 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
-			if (DesignModule.DoubleBufferIl == null || index < 1 || index > DesignModule.StiffenerCount)
+			if (DesignModule.StiffenerFlexureArea == null || index < 1 || index > DesignModule.StiffenerCount)
 			{
 				return 1;
 			}
-			area = (float)DesignModule.DoubleBufferIl[index];
-			ratio = DesignModule.FloatBufferIm[index];
-			combination = DesignModule.ShortBufferIn[index];
-			axial = (float)DesignModule.DoubleBufferIq[index];
-			moment2 = (float)DesignModule.DoubleBufferIo[index];
-			moment3 = (float)DesignModule.DoubleBufferIp[index];
-			status = (byte)DesignModule.ShortBufferIr[index];
+			area = (float)DesignModule.StiffenerFlexureArea[index];
+			ratio = DesignModule.StiffenerFlexureRatio[index];
+			combination = DesignModule.StiffenerFlexureCombination[index];
+			axial = (float)DesignModule.StiffenerFlexureAxial[index];
+			moment2 = (float)DesignModule.StiffenerMoment2[index];
+			moment3 = (float)DesignModule.StiffenerMoment3[index];
+			status = (byte)DesignModule.StiffenerFlexureStatus[index];
 			area /= SectionLength * SectionLength;
 			return 0;
 		}
@@ -341,23 +341,23 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
-			if (DesignModule.DoubleBufferIs == null || index < 1 || index > DesignModule.StiffenerCount)
+			if (DesignModule.StiffenerShearAreaY == null || index < 1 || index > DesignModule.StiffenerCount)
 			{
 				return 1;
 			}
-			area1 = (float)DesignModule.DoubleBufferIs[index];
-			combination1 = DesignModule.ShortBufferIt[index];
-			axial1 = (float)DesignModule.DoubleBufferIu[index];
-			moment1 = (float)DesignModule.DoubleBufferIv[index];
-			shear1 = (float)DesignModule.DoubleBufferIw[index];
-			spacing1 = (float)DesignModule.DoubleBufferIx[index];
-			area2 = (float)DesignModule.DoubleBufferIy[index];
-			combination2 = DesignModule.ShortBufferIz[index];
-			axial2 = (float)DesignModule.DoubleBufferJa[index];
-			moment2 = (float)DesignModule.DoubleBufferJb[index];
-			shear2 = (float)DesignModule.DoubleBufferJc[index];
-			spacing2 = (float)DesignModule.DoubleBufferJd[index];
-			status = (byte)DesignModule.ShortBufferJm[index];
+			area1 = (float)DesignModule.StiffenerShearAreaY[index];
+			combination1 = DesignModule.StiffenerShearCombinationY[index];
+			axial1 = (float)DesignModule.StiffenerShearAxialY[index];
+			moment1 = (float)DesignModule.StiffenerShearTorsionY[index];
+			shear1 = (float)DesignModule.StiffenerShearY[index];
+			spacing1 = (float)DesignModule.StiffenerShearSpacingY[index];
+			area2 = (float)DesignModule.StiffenerShearAreaZ[index];
+			combination2 = DesignModule.StiffenerShearCombinationZ[index];
+			axial2 = (float)DesignModule.StiffenerShearAxialZ[index];
+			moment2 = (float)DesignModule.StiffenerShearTorsionZ[index];
+			shear2 = (float)DesignModule.StiffenerShearZ[index];
+			spacing2 = (float)DesignModule.StiffenerShearSpacingZ[index];
+			status = (byte)DesignModule.StiffenerShearTorsionStatus[index];
 			area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
 			return 0;
 		}
@@ -368,19 +368,19 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
-			if (DesignModule.DoubleBufferJe == null || index < 1 || index > DesignModule.StiffenerCount)
+			if (DesignModule.StiffenerTorsionTransverse == null || index < 1 || index > DesignModule.StiffenerCount)
 			{
 				return 1;
 			}
-			transverse = (float)DesignModule.DoubleBufferJe[index];
-			longitudinal = (float)DesignModule.DoubleBufferJf[index];
-			combination = DesignModule.ShortBufferJg[index];
-			axial = (float)DesignModule.DoubleBufferJh[index];
-			torsion = (float)DesignModule.DoubleBufferJi[index];
-			shear = (float)DesignModule.DoubleBufferJj[index];
-			spacing = (float)DesignModule.DoubleBufferJl[index];
-			flag = DesignModule.ByteBufferIk[index];
-			status = (byte)DesignModule.ShortBufferJm[index];
+			transverse = (float)DesignModule.StiffenerTorsionTransverse[index];
+			longitudinal = (float)DesignModule.StiffenerTorsionLongitudinal[index];
+			combination = DesignModule.StiffenerTorsionCombination[index];
+			axial = (float)DesignModule.StiffenerTorsionAxial[index];
+			torsion = (float)DesignModule.StiffenerTorsion[index];
+			shear = (float)DesignModule.StiffenerTorsionShear[index];
+			spacing = (float)DesignModule.StiffenerTorsionSpacing[index];
+			flag = DesignModule.StiffenerTorsionFlag[index];
+			status = (byte)DesignModule.StiffenerShearTorsionStatus[index];
 			transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
@@ -392,18 +392,18 @@ namespace App.Csa04Design
 		/// </summary>
 		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
-			if (DesignModule.DoubleBufferIl == null || index < 1 || index > DesignModule.StiffenerCount)
+			if (DesignModule.StiffenerFlexureArea == null || index < 1 || index > DesignModule.StiffenerCount)
 			{
 				return 1;
 			}
-			flexureArea = (float)DesignModule.DoubleBufferIl[index];
-			torsionArea = (float)DesignModule.DoubleBufferJf[index];
-			torsionTransverse = (float)DesignModule.DoubleBufferJe[index];
-			shearY = (float)DesignModule.DoubleBufferIs[index];
-			shearZ = (float)DesignModule.DoubleBufferIy[index];
-			spacing = (float)Math.Min(DesignModule.DoubleBufferIx[index], DesignModule.DoubleBufferJd[index]);
-			flexureStatus = (byte)DesignModule.ShortBufferIr[index];
-			shearStatus = (byte)DesignModule.ShortBufferJm[index];
+			flexureArea = (float)DesignModule.StiffenerFlexureArea[index];
+			torsionArea = (float)DesignModule.StiffenerTorsionLongitudinal[index];
+			torsionTransverse = (float)DesignModule.StiffenerTorsionTransverse[index];
+			shearY = (float)DesignModule.StiffenerShearAreaY[index];
+			shearZ = (float)DesignModule.StiffenerShearAreaZ[index];
+			spacing = (float)Math.Min(DesignModule.StiffenerShearSpacingY[index], DesignModule.StiffenerShearSpacingZ[index]);
+			flexureStatus = (byte)DesignModule.StiffenerFlexureStatus[index];
+			shearStatus = (byte)DesignModule.StiffenerShearTorsionStatus[index];
 			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; shearY /= SectionLength * SectionLength; shearZ /= SectionLength * SectionLength;
 			torsionTransverse /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
@@ -449,34 +449,34 @@ namespace App.Csa04Design
 					DesignModule.PlateSteelRatios = (double[,])ReadArray(reader);
 					DesignModule.PlateCombinations = (short[,])ReadArray(reader);
 					DesignModule.PlateStatuses = (short[,])ReadArray(reader);
-					DesignModule.ByteBufferIk = (byte[])ReadArray(reader);
-					DesignModule.DoubleBufferIl = (double[])ReadArray(reader);
-					DesignModule.FloatBufferIm = (float[])ReadArray(reader);
-					DesignModule.ShortBufferIn = (short[])ReadArray(reader);
-					DesignModule.DoubleBufferIo = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferIp = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferIq = (double[])ReadArray(reader);
-					DesignModule.ShortBufferIr = (short[])ReadArray(reader);
-					DesignModule.DoubleBufferIs = (double[])ReadArray(reader);
-					DesignModule.ShortBufferIt = (short[])ReadArray(reader);
-					DesignModule.DoubleBufferIu = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferIv = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferIw = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferIx = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferIy = (double[])ReadArray(reader);
-					DesignModule.ShortBufferIz = (short[])ReadArray(reader);
-					DesignModule.DoubleBufferJa = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferJb = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferJc = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferJd = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferJe = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferJf = (double[])ReadArray(reader);
-					DesignModule.ShortBufferJg = (short[])ReadArray(reader);
-					DesignModule.DoubleBufferJh = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferJi = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferJj = (double[])ReadArray(reader);
-					DesignModule.DoubleBufferJl = (double[])ReadArray(reader);
-					DesignModule.ShortBufferJm = (short[])ReadArray(reader);
+					DesignModule.StiffenerTorsionFlag = (byte[])ReadArray(reader);
+					DesignModule.StiffenerFlexureArea = (double[])ReadArray(reader);
+					DesignModule.StiffenerFlexureRatio = (float[])ReadArray(reader);
+					DesignModule.StiffenerFlexureCombination = (short[])ReadArray(reader);
+					DesignModule.StiffenerMoment2 = (double[])ReadArray(reader);
+					DesignModule.StiffenerMoment3 = (double[])ReadArray(reader);
+					DesignModule.StiffenerFlexureAxial = (double[])ReadArray(reader);
+					DesignModule.StiffenerFlexureStatus = (short[])ReadArray(reader);
+					DesignModule.StiffenerShearAreaY = (double[])ReadArray(reader);
+					DesignModule.StiffenerShearCombinationY = (short[])ReadArray(reader);
+					DesignModule.StiffenerShearAxialY = (double[])ReadArray(reader);
+					DesignModule.StiffenerShearTorsionY = (double[])ReadArray(reader);
+					DesignModule.StiffenerShearY = (double[])ReadArray(reader);
+					DesignModule.StiffenerShearSpacingY = (double[])ReadArray(reader);
+					DesignModule.StiffenerShearAreaZ = (double[])ReadArray(reader);
+					DesignModule.StiffenerShearCombinationZ = (short[])ReadArray(reader);
+					DesignModule.StiffenerShearAxialZ = (double[])ReadArray(reader);
+					DesignModule.StiffenerShearTorsionZ = (double[])ReadArray(reader);
+					DesignModule.StiffenerShearZ = (double[])ReadArray(reader);
+					DesignModule.StiffenerShearSpacingZ = (double[])ReadArray(reader);
+					DesignModule.StiffenerTorsionTransverse = (double[])ReadArray(reader);
+					DesignModule.StiffenerTorsionLongitudinal = (double[])ReadArray(reader);
+					DesignModule.StiffenerTorsionCombination = (short[])ReadArray(reader);
+					DesignModule.StiffenerTorsionAxial = (double[])ReadArray(reader);
+					DesignModule.StiffenerTorsion = (double[])ReadArray(reader);
+					DesignModule.StiffenerTorsionShear = (double[])ReadArray(reader);
+					DesignModule.StiffenerTorsionSpacing = (double[])ReadArray(reader);
+					DesignModule.StiffenerShearTorsionStatus = (short[])ReadArray(reader);
 				}
 				return 0;
 			}
@@ -510,12 +510,12 @@ namespace App.Csa04Design
 						DesignModule.MaxDz, DesignModule.MaxDzCombination, DesignModule.MinDz, DesignModule.MinDzCombination,
 						DesignModule.PlateMomentH, DesignModule.PlateAxialH, DesignModule.PlateMomentV, DesignModule.PlateAxialV,
 						DesignModule.PlateSteelAreas, DesignModule.PlateSteelRatios, DesignModule.PlateCombinations, DesignModule.PlateStatuses,
-						DesignModule.ByteBufferIk, DesignModule.DoubleBufferIl, DesignModule.FloatBufferIm, DesignModule.ShortBufferIn,
-						DesignModule.DoubleBufferIo, DesignModule.DoubleBufferIp, DesignModule.DoubleBufferIq, DesignModule.ShortBufferIr,
-						DesignModule.DoubleBufferIs, DesignModule.ShortBufferIt, DesignModule.DoubleBufferIu, DesignModule.DoubleBufferIv, DesignModule.DoubleBufferIw, DesignModule.DoubleBufferIx,
-						DesignModule.DoubleBufferIy, DesignModule.ShortBufferIz, DesignModule.DoubleBufferJa, DesignModule.DoubleBufferJb, DesignModule.DoubleBufferJc, DesignModule.DoubleBufferJd,
-						DesignModule.DoubleBufferJe, DesignModule.DoubleBufferJf, DesignModule.ShortBufferJg, DesignModule.DoubleBufferJh, DesignModule.DoubleBufferJi, DesignModule.DoubleBufferJj,
-						DesignModule.DoubleBufferJl, DesignModule.ShortBufferJm
+						DesignModule.StiffenerTorsionFlag, DesignModule.StiffenerFlexureArea, DesignModule.StiffenerFlexureRatio, DesignModule.StiffenerFlexureCombination,
+						DesignModule.StiffenerMoment2, DesignModule.StiffenerMoment3, DesignModule.StiffenerFlexureAxial, DesignModule.StiffenerFlexureStatus,
+						DesignModule.StiffenerShearAreaY, DesignModule.StiffenerShearCombinationY, DesignModule.StiffenerShearAxialY, DesignModule.StiffenerShearTorsionY, DesignModule.StiffenerShearY, DesignModule.StiffenerShearSpacingY,
+						DesignModule.StiffenerShearAreaZ, DesignModule.StiffenerShearCombinationZ, DesignModule.StiffenerShearAxialZ, DesignModule.StiffenerShearTorsionZ, DesignModule.StiffenerShearZ, DesignModule.StiffenerShearSpacingZ,
+						DesignModule.StiffenerTorsionTransverse, DesignModule.StiffenerTorsionLongitudinal, DesignModule.StiffenerTorsionCombination, DesignModule.StiffenerTorsionAxial, DesignModule.StiffenerTorsion, DesignModule.StiffenerTorsionShear,
+						DesignModule.StiffenerTorsionSpacing, DesignModule.StiffenerShearTorsionStatus
 					})
 					{
 						WriteArray(writer, values);

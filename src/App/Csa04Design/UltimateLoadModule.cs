@@ -18,35 +18,35 @@ namespace App.Csa04Design
             float[] d = new float[3];
             float[] e = new float[3];
             float[] f = new float[3];
-            DesignModule.ByteBufferIk = new byte[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferIl = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.FloatBufferIm = new float[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.ShortBufferIn = new short[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferIo = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferIp = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferIq = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.ShortBufferIr = new short[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferIs = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.ShortBufferIt = new short[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferIu = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferIv = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferIw = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferIx = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferIy = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.ShortBufferIz = new short[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferJa = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferJb = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferJc = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferJd = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferJe = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferJf = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.ShortBufferJg = new short[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferJh = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferJi = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferJj = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsionFlag = new byte[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerFlexureArea = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerFlexureRatio = new float[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerFlexureCombination = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerMoment2 = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerMoment3 = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerFlexureAxial = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerFlexureStatus = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearAreaY = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearCombinationY = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearAxialY = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearTorsionY = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearY = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearSpacingY = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearAreaZ = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearCombinationZ = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearAxialZ = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearTorsionZ = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearZ = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearSpacingZ = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsionTransverse = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsionLongitudinal = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsionCombination = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsionAxial = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsion = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsionShear = new double[checked(DesignModule.StiffenerCount + 1)];
             DesignModule.ShortBufferJk = new short[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.DoubleBufferJl = new double[checked(DesignModule.StiffenerCount + 1)];
-            DesignModule.ShortBufferJm = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsionSpacing = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearTorsionStatus = new short[checked(DesignModule.StiffenerCount + 1)];
             // Per-combination solver tables are 1-based with columns 1 and 2 per direction; column
             // 0 and row 0 stay unused.
             SectionSolver.Strains = new double[checked(DesignModule.CombinationCount + 1), 3];
@@ -86,34 +86,34 @@ namespace App.Csa04Design
                 }
                 // Every section starts zeroed with Flag as its governing combination, so a section
                 // that later fails a check still reports a valid combination index.
-                DesignModule.ByteBufferIk[num4] = 0;
-                DesignModule.DoubleBufferIl[num4] = 0.0;
-                DesignModule.FloatBufferIm[num4] = 0f;
-                DesignModule.ShortBufferIn[num4] = SectionSolver.Flag;
-                DesignModule.DoubleBufferIo[num4] = 0.0;
-                DesignModule.DoubleBufferIp[num4] = 0.0;
-                DesignModule.DoubleBufferIq[num4] = 0.0;
-                DesignModule.ShortBufferIr[num4] = 0;
-                DesignModule.DoubleBufferIs[num4] = 0.0;
-                DesignModule.ShortBufferIt[num4] = SectionSolver.Flag;
-                DesignModule.DoubleBufferIu[num4] = 0.0;
-                DesignModule.DoubleBufferIv[num4] = 0.0;
-                DesignModule.DoubleBufferIw[num4] = 0.0;
-                DesignModule.DoubleBufferIx[num4] = 0.0;
-                DesignModule.DoubleBufferIy[num4] = 0.0;
-                DesignModule.ShortBufferIz[num4] = SectionSolver.Flag;
-                DesignModule.DoubleBufferJa[num4] = 0.0;
-                DesignModule.DoubleBufferJb[num4] = 0.0;
-                DesignModule.DoubleBufferJc[num4] = 0.0;
-                DesignModule.DoubleBufferJd[num4] = 0.0;
-                DesignModule.DoubleBufferJe[num4] = 0.0;
-                DesignModule.DoubleBufferJf[num4] = 0.0;
-                DesignModule.ShortBufferJg[num4] = SectionSolver.Flag;
-                DesignModule.DoubleBufferJh[num4] = 0.0;
-                DesignModule.DoubleBufferJi[num4] = 0.0;
-                DesignModule.DoubleBufferJj[num4] = 0.0;
-                DesignModule.DoubleBufferJl[num4] = 0.0;
-                DesignModule.ShortBufferJm[num4] = 0;
+                DesignModule.StiffenerTorsionFlag[num4] = 0;
+                DesignModule.StiffenerFlexureArea[num4] = 0.0;
+                DesignModule.StiffenerFlexureRatio[num4] = 0f;
+                DesignModule.StiffenerFlexureCombination[num4] = SectionSolver.Flag;
+                DesignModule.StiffenerMoment2[num4] = 0.0;
+                DesignModule.StiffenerMoment3[num4] = 0.0;
+                DesignModule.StiffenerFlexureAxial[num4] = 0.0;
+                DesignModule.StiffenerFlexureStatus[num4] = 0;
+                DesignModule.StiffenerShearAreaY[num4] = 0.0;
+                DesignModule.StiffenerShearCombinationY[num4] = SectionSolver.Flag;
+                DesignModule.StiffenerShearAxialY[num4] = 0.0;
+                DesignModule.StiffenerShearTorsionY[num4] = 0.0;
+                DesignModule.StiffenerShearY[num4] = 0.0;
+                DesignModule.StiffenerShearSpacingY[num4] = 0.0;
+                DesignModule.StiffenerShearAreaZ[num4] = 0.0;
+                DesignModule.StiffenerShearCombinationZ[num4] = SectionSolver.Flag;
+                DesignModule.StiffenerShearAxialZ[num4] = 0.0;
+                DesignModule.StiffenerShearTorsionZ[num4] = 0.0;
+                DesignModule.StiffenerShearZ[num4] = 0.0;
+                DesignModule.StiffenerShearSpacingZ[num4] = 0.0;
+                DesignModule.StiffenerTorsionTransverse[num4] = 0.0;
+                DesignModule.StiffenerTorsionLongitudinal[num4] = 0.0;
+                DesignModule.StiffenerTorsionCombination[num4] = SectionSolver.Flag;
+                DesignModule.StiffenerTorsionAxial[num4] = 0.0;
+                DesignModule.StiffenerTorsion[num4] = 0.0;
+                DesignModule.StiffenerTorsionShear[num4] = 0.0;
+                DesignModule.StiffenerTorsionSpacing[num4] = 0.0;
+                DesignModule.StiffenerShearTorsionStatus[num4] = 0;
                 num4 = checked((short)unchecked(num4 + 1));
             }
 
@@ -384,18 +384,18 @@ namespace App.Csa04Design
 
                     // Results are converted back to display units by dividing out the input scale
                     // factors used when loading them.
-                    DesignModule.DoubleBufferIl[num4] = SectionSolver.AxialCapacity * DesignModule.AreaFactor;
-                    DesignModule.FloatBufferIm[num4] = (float)(SectionSolver.ReinforcementRatio * 100.0);
-                    DesignModule.ShortBufferIn[num4] = SectionSolver.GoverningCombination;
-                    DesignModule.DoubleBufferIo[num4] = SectionSolver.MomentX / DesignModule.MomentFactor;
-                    DesignModule.DoubleBufferIp[num4] = SectionSolver.MomentY / DesignModule.MomentFactor;
-                    DesignModule.DoubleBufferIq[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
-                    DesignModule.ShortBufferIr[num4] = SectionSolver.Status;
+                    DesignModule.StiffenerFlexureArea[num4] = SectionSolver.AxialCapacity * DesignModule.AreaFactor;
+                    DesignModule.StiffenerFlexureRatio[num4] = (float)(SectionSolver.ReinforcementRatio * 100.0);
+                    DesignModule.StiffenerFlexureCombination[num4] = SectionSolver.GoverningCombination;
+                    DesignModule.StiffenerMoment2[num4] = SectionSolver.MomentX / DesignModule.MomentFactor;
+                    DesignModule.StiffenerMoment3[num4] = SectionSolver.MomentY / DesignModule.MomentFactor;
+                    DesignModule.StiffenerFlexureAxial[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
+                    DesignModule.StiffenerFlexureStatus[num4] = SectionSolver.Status;
 
                     SectionSolver.ComputeGeometry();
                     // Status is reset after the capacity results are stored. A capacity-stage
                     // failure then does not block the shear checks, and it stays recorded in
-                    // ShortBufferIr.
+                    // StiffenerFlexureStatus.
                     SectionSolver.Status = 0;
                     short num16 = DesignModule.CombinationCount;
                     num2 = 1;
@@ -457,13 +457,13 @@ namespace App.Csa04Design
                         }
                     }
 
-                    DesignModule.DoubleBufferIs[num4] = SectionSolver.ShearCapacity * DesignModule.TransverseAreaPerLengthFactor;
-                    DesignModule.ShortBufferIt[num4] = SectionSolver.GoverningCombination;
-                    DesignModule.DoubleBufferIu[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
-                    DesignModule.DoubleBufferIv[num4] = SectionSolver.Margin / DesignModule.MomentFactor;
-                    DesignModule.DoubleBufferIw[num4] = SectionSolver.Tolerance / DesignModule.ForceFactor;
-                    DesignModule.DoubleBufferIx[num4] = SectionSolver.CriticalLocation / DesignModule.LengthFactor;
-                    DesignModule.ShortBufferJm[num4] = SectionSolver.Status;
+                    DesignModule.StiffenerShearAreaY[num4] = SectionSolver.ShearCapacity * DesignModule.TransverseAreaPerLengthFactor;
+                    DesignModule.StiffenerShearCombinationY[num4] = SectionSolver.GoverningCombination;
+                    DesignModule.StiffenerShearAxialY[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
+                    DesignModule.StiffenerShearTorsionY[num4] = SectionSolver.Margin / DesignModule.MomentFactor;
+                    DesignModule.StiffenerShearY[num4] = SectionSolver.Tolerance / DesignModule.ForceFactor;
+                    DesignModule.StiffenerShearSpacingY[num4] = SectionSolver.CriticalLocation / DesignModule.LengthFactor;
+                    DesignModule.StiffenerShearTorsionStatus[num4] = SectionSolver.Status;
 
                     short num17 = DesignModule.CombinationCount;
                     num2 = 1;
@@ -493,7 +493,7 @@ namespace App.Csa04Design
                     }
 
                     // Second direction: SectionForces is refilled from c and run with argument 0.
-                    // ShortBufferJm is overwritten here, so it keeps the later status of the two
+                    // StiffenerShearTorsionStatus is overwritten here, so it keeps the later status of the two
                     // directions.
                     SectionSolver.ShearFactor = WallShearCalculator.GetSecondaryFactor();
                     SectionSolver.WebWidth = SectionSolver.Depth;
@@ -520,13 +520,13 @@ namespace App.Csa04Design
                         WallShearCalculator.FindGoverningShearSection(DesignModule.StiffenerPrecast[num4]);
                     }
 
-                    DesignModule.DoubleBufferIy[num4] = SectionSolver.ShearCapacity * DesignModule.TransverseAreaPerLengthFactor;
-                    DesignModule.ShortBufferIz[num4] = SectionSolver.GoverningCombination;
-                    DesignModule.DoubleBufferJa[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
-                    DesignModule.DoubleBufferJb[num4] = SectionSolver.Margin / DesignModule.MomentFactor;
-                    DesignModule.DoubleBufferJc[num4] = SectionSolver.Tolerance / DesignModule.ForceFactor;
-                    DesignModule.DoubleBufferJd[num4] = SectionSolver.CriticalLocation / DesignModule.LengthFactor;
-                    DesignModule.ShortBufferJm[num4] = SectionSolver.Status;
+                    DesignModule.StiffenerShearAreaZ[num4] = SectionSolver.ShearCapacity * DesignModule.TransverseAreaPerLengthFactor;
+                    DesignModule.StiffenerShearCombinationZ[num4] = SectionSolver.GoverningCombination;
+                    DesignModule.StiffenerShearAxialZ[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
+                    DesignModule.StiffenerShearTorsionZ[num4] = SectionSolver.Margin / DesignModule.MomentFactor;
+                    DesignModule.StiffenerShearZ[num4] = SectionSolver.Tolerance / DesignModule.ForceFactor;
+                    DesignModule.StiffenerShearSpacingZ[num4] = SectionSolver.CriticalLocation / DesignModule.LengthFactor;
+                    DesignModule.StiffenerShearTorsionStatus[num4] = SectionSolver.Status;
                     short num18 = DesignModule.CombinationCount;
                     num2 = 1;
                     while (true)
@@ -564,20 +564,20 @@ namespace App.Csa04Design
                         WallShearCalculator.ComputeTotalSectionDemand();
                     }
 
-                    DesignModule.DoubleBufferJe[num4] = SectionSolver.TotalCapacity * DesignModule.TransverseAreaPerLengthFactor;
-                    DesignModule.DoubleBufferJf[num4] = SectionSolver.TotalDemandRatio * DesignModule.AreaFactor;
-                    DesignModule.ShortBufferJg[num4] = SectionSolver.GoverningCombination;
-                    DesignModule.DoubleBufferJh[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
-                    DesignModule.DoubleBufferJi[num4] = SectionSolver.Margin / DesignModule.MomentFactor;
-                    DesignModule.DoubleBufferJj[num4] = SectionSolver.Tolerance / DesignModule.ForceFactor;
-                    DesignModule.DoubleBufferJl[num4] = SectionSolver.CriticalLocation / DesignModule.LengthFactor;
+                    DesignModule.StiffenerTorsionTransverse[num4] = SectionSolver.TotalCapacity * DesignModule.TransverseAreaPerLengthFactor;
+                    DesignModule.StiffenerTorsionLongitudinal[num4] = SectionSolver.TotalDemandRatio * DesignModule.AreaFactor;
+                    DesignModule.StiffenerTorsionCombination[num4] = SectionSolver.GoverningCombination;
+                    DesignModule.StiffenerTorsionAxial[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
+                    DesignModule.StiffenerTorsion[num4] = SectionSolver.Margin / DesignModule.MomentFactor;
+                    DesignModule.StiffenerTorsionShear[num4] = SectionSolver.Tolerance / DesignModule.ForceFactor;
+                    DesignModule.StiffenerTorsionSpacing[num4] = SectionSolver.CriticalLocation / DesignModule.LengthFactor;
                 }
                 else
                 {
                     // When the geometry checks fail, only the two status arrays record why. All
                     // other results keep their zero defaults.
-                    DesignModule.ShortBufferIr[num4] = SectionSolver.Status;
-                    DesignModule.ShortBufferJm[num4] = SectionSolver.Status;
+                    DesignModule.StiffenerFlexureStatus[num4] = SectionSolver.Status;
+                    DesignModule.StiffenerShearTorsionStatus[num4] = SectionSolver.Status;
                 }
 
                 num4 = checked((short)unchecked(num4 + 1));
