@@ -76,9 +76,9 @@ namespace App.Csa04Design
 			// Internal units: N, mm, MPa.
 			double t = DesignModule.PlateThickness[element] * DesignModule.LengthFactor;
 			double fc = DesignModule.PlateConcreteStrength[element] * DesignModule.StressFactor;
-			double rootFc = Math.Sqrt(fc > DesignModule.FloatValueKd ? DesignModule.FloatValueKd : fc);
+			double rootFc = Math.Sqrt(fc > DesignModule.ConcreteStrengthCap ? DesignModule.ConcreteStrengthCap : fc);
 			double phiC = WallDesignDefaults.GetMaterialFactor(DesignModule.PlatePrecast[element]);
-			double phiS = DesignModule.FloatValueJq;
+			double phiS = DesignModule.SteelFactor;
 			double cotTheta = 1.0 / Math.Tan(35.0 * Math.PI / 180.0);
 			double vfInternal = vf * DesignModule.ForcePerLengthFactor;
 			double vc = phiC * 0.18 * rootFc * t * 0.8;

@@ -238,23 +238,23 @@ namespace App.Csa04Design
       public static short[] ShortBufferJk;
       public static double[] StiffenerTorsionSpacing;
       public static short[] StiffenerShearTorsionStatus;
-      public static float FloatValueJn;
+      public static float ConcreteFactor;
       public static float FloatValueJo;
-      public static float FloatValueJp;
-      public static float FloatValueJq;
+      public static float PrecastConcreteFactor;
+      public static float SteelFactor;
       public static float FloatValueJr;
       public static float FloatValueJs;
       public static float FloatValueJt;
-      public static float FloatValueJu;
+      public static float UltimateStrain;
       public static float FloatValueJv;
       public static float FloatValueJw;
       public static float FloatValueJx;
       public static float FloatValueJy;
-      public static float FloatValueJz;
+      public static float AxialCapacityFactor;
       public static float FloatValueKa;
       public static float FloatValueKb;
       public static float FloatValueKc;
-      public static float FloatValueKd;
+      public static float ConcreteStrengthCap;
       public static float FloatValueKe;
       public static float FloatValueKf;
       /// <summary>
@@ -262,7 +262,7 @@ namespace App.Csa04Design
       /// array stays null until something assigns it.
       /// </summary>
       public static float[] FloatBufferKg = new float[4];
-      public static float FloatValueKi;
+      public static float OneCurtainMaxThickness;
       public static float FloatValueKj;
       public static float FloatValueKk;
       public static float FloatValueKl;

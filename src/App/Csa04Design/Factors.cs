@@ -20,7 +20,7 @@ namespace App.Csa04Design
 
 		public static double GetSqrtFactor(ref double layer)
 		{
-			double num = 0.2 * Math.Sqrt(DesignModule.DoubleValueKp) * SectionAnalysis.Depth / (SectionAnalysis.StressBoundTop / DesignModule.FloatValueJq);
+			double num = 0.2 * Math.Sqrt(DesignModule.DoubleValueKp) * SectionAnalysis.Depth / (SectionAnalysis.StressBoundTop / DesignModule.SteelFactor);
             return num;
 		}
 

@@ -12,9 +12,9 @@ namespace App.Csa04Design
         public static double CalculateReductionFactor(double a, double b, double c, double d, double e, double f, double g, double h, double i, double l, double m, double n, short o)
         {
             double num = ComputeReductionFactorA((float)DesignModule.DoubleValueKp);
-            // Zero values of num, FloatValueJn or a make num2 infinite, so callers must pass a
+            // Zero values of num, ConcreteFactor or a make num2 infinite, so callers must pass a
             // positive a.
-            double num2 = h * d / (num * DesignModule.FloatValueJn * a);
+            double num2 = h * d / (num * DesignModule.ConcreteFactor * a);
             double num3 = num2 / f;
             double num4;
             double num5;

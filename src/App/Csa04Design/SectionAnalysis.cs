@@ -123,7 +123,7 @@ namespace App.Csa04Design
 			// CurvatureRatio is split evenly between the layers, so each layer carries half when
 			// there are two layers.
 			double num4 = CurvatureRatio / (double)LayerCount;
-			double num5 = DesignModule.FloatValueJu * (NearLayerDepth - depth) / depth;
+			double num5 = DesignModule.UltimateStrain * (NearLayerDepth - depth) / depth;
 			double num6 = num5;
 			// The layer strain is clamped to the range [-BottomStrainLimit, TopStrainLimit] before
 			// it is multiplied by the modulus, so the stress never exceeds the yield bounds
@@ -149,7 +149,7 @@ namespace App.Csa04Design
 			double num12;
 			if (LayerCount == 2)
 			{
-				double num10 = DesignModule.FloatValueJu * (FarLayerDepth - depth) / depth;
+				double num10 = DesignModule.UltimateStrain * (FarLayerDepth - depth) / depth;
 				num6 = num10;
 				if (num6 < 0f - BottomStrainLimit)
 				{
@@ -389,16 +389,16 @@ namespace App.Csa04Design
 		public static double SolveSection(ref double force, ref double moment, ref double depth)
 		{
 			double num = default(double);
-			// BottomStrainLimit is kept below FloatValueJu so that the num10 denominator below
+			// BottomStrainLimit is kept below UltimateStrain so that the num10 denominator below
 			// stays positive.
-			if (BottomStrainLimit > DesignModule.FloatValueJu - 0.0001)
+			if (BottomStrainLimit > DesignModule.UltimateStrain - 0.0001)
 			{
-				BottomStrainLimit = DesignModule.FloatValueJu - 0.0001;
+				BottomStrainLimit = DesignModule.UltimateStrain - 0.0001;
 			}
 			double num11 = 0.0 - DesignModule.FloatValueJs * ((StressBoundBottom - Capacity) * CurvatureRatio + Capacity * Depth);
 			double num12 = num11;
 			double num13 = Depth / BlockFactor;
-			double num10 = DesignModule.FloatValueJu * FarLayerDepth / (DesignModule.FloatValueJu - BottomStrainLimit);
+			double num10 = DesignModule.UltimateStrain * FarLayerDepth / (DesignModule.UltimateStrain - BottomStrainLimit);
 			if (num13 < num10)
 			{
 				num13 = num10;
@@ -420,14 +420,14 @@ namespace App.Csa04Design
 				clamped = num17;
 				flag = true;
 			}
-			double num18 = DesignModule.FloatValueJu * FarLayerDepth / (DesignModule.FloatValueJu + TopStrainLimit);
+			double num18 = DesignModule.UltimateStrain * FarLayerDepth / (DesignModule.UltimateStrain + TopStrainLimit);
 			ComputeForces(ref num18, ref num17, ref num);
 			double num8 = DesignModule.FloatValueJs;
 			num17 *= num8;
 			bool num9;
 			if (!(num9 = UpdateBracket(ref clamped, ref num17, ref num18, ref num11, ref num14, ref num13, ref num16)))
 			{
-				num18 = DesignModule.FloatValueJu * FarLayerDepth / (DesignModule.FloatValueJu + DesignModule.FloatValueKf);
+				num18 = DesignModule.UltimateStrain * FarLayerDepth / (DesignModule.UltimateStrain + DesignModule.FloatValueKf);
 				ComputeForces(ref num18, ref num17, ref num);
 				num8 = DesignModule.FloatValueJr;
 				num17 *= num8;
@@ -572,7 +572,7 @@ namespace App.Csa04Design
 				}
 				num4 *= 1.0001;
 				num3 *= 1.0001;
-				double num8 = (0.0 - num4 / (DesignModule.FloatValueJs * DesignModule.FloatValueJz * Depth) - Capacity) / (StressBoundBottom - Capacity);
+				double num8 = (0.0 - num4 / (DesignModule.FloatValueJs * DesignModule.AxialCapacityFactor * Depth) - Capacity) / (StressBoundBottom - Capacity);
 				if (num8 > UpperRatio)
 				{
 					Status = 3;
@@ -738,14 +738,14 @@ namespace App.Csa04Design
 					{
 						StressBoundTop = DesignModule.FloatValueKa;
 					}
-					StressBoundTop *= DesignModule.FloatValueJq;
+					StressBoundTop *= DesignModule.SteelFactor;
 					StressBoundBottom = DesignModule.PlateYieldStrength[num7] * DesignModule.StressFactor;
 					if (StressBoundBottom > DesignModule.FloatValueKb)
 					{
 						StressBoundBottom = DesignModule.FloatValueKb;
 					}
-					StressBoundBottom *= DesignModule.FloatValueJq;
-					ElasticModulus = DesignModule.FloatValueJq * DesignModule.PlateSteelModulus[num7] * DesignModule.StressFactor;
+					StressBoundBottom *= DesignModule.SteelFactor;
+					ElasticModulus = DesignModule.SteelFactor * DesignModule.PlateSteelModulus[num7] * DesignModule.StressFactor;
 					TopStrainLimit = StressBoundTop / ElasticModulus;
 					BottomStrainLimit = StressBoundBottom / ElasticModulus;
 					DesignModule.DoubleValueKp = DesignModule.PlateConcreteStrength[num7] * DesignModule.StressFactor;
@@ -790,7 +790,7 @@ namespace App.Csa04Design
 					else
 					{
 						SecondLayerValue = Depth - FirstLayerValue;
-						if (DesignModule.PlateOneCurtainInThickWalls[num7] == 0 & Depth > DesignModule.FloatValueKi + 0.0001)
+						if (DesignModule.PlateOneCurtainInThickWalls[num7] == 0 & Depth > DesignModule.OneCurtainMaxThickness + 0.0001)
 						{
 							Status = 2;
 						}
@@ -926,7 +926,7 @@ namespace App.Csa04Design
 					else
 					{
 						SecondLayerValue = Depth - FirstLayerValue;
-						if (DesignModule.PlateOneCurtainInThickWalls[num7] == 0 & Depth > DesignModule.FloatValueKi + 0.0001)
+						if (DesignModule.PlateOneCurtainInThickWalls[num7] == 0 & Depth > DesignModule.OneCurtainMaxThickness + 0.0001)
 						{
 							Status = 2;
 						}

@@ -500,7 +500,7 @@ namespace App.Csa04Design
 		// This is the ratio at which the section's negative axial capacity, built as in
 		// UpdateSection's minLoad, equals minLoad. The Hardening term on the concrete area is
 		// taken off before dividing by the bar contribution per unit ratio.
-		double ratio = (-minLoad / (DesignModule.FloatValueJs * DesignModule.FloatValueJz) - Area * Hardening) / (YieldForce * (YieldStress - Hardening));
+		double ratio = (-minLoad / (DesignModule.FloatValueJs * DesignModule.AxialCapacityFactor) - Area * Hardening) / (YieldForce * (YieldStress - Hardening));
 		if (ratio > RatioMax)
 		{
 			Status = 3;
@@ -548,11 +548,11 @@ namespace App.Csa04Design
 				// The larger of the two candidate strengths is used in the force.
 				if (3d * Math.Sqrt(DesignModule.DoubleValueKp) > DesignModule.FloatValueKl)
 				{
-					Force = 3d * Math.Sqrt(DesignModule.DoubleValueKp) * EffectiveDepth * lever / (YieldStress / DesignModule.FloatValueJq);
+					Force = 3d * Math.Sqrt(DesignModule.DoubleValueKp) * EffectiveDepth * lever / (YieldStress / DesignModule.SteelFactor);
 				}
 				else
 				{
-					Force = DesignModule.FloatValueKl * EffectiveDepth * lever / (YieldStress / DesignModule.FloatValueJq);
+					Force = DesignModule.FloatValueKl * EffectiveDepth * lever / (YieldStress / DesignModule.SteelFactor);
 				}
 			}
 		}
@@ -576,9 +576,9 @@ namespace App.Csa04Design
 		LowerLimit = -YieldStress / Stiffness;
 		// Each factor turns a bar strain into a depth fraction: depth / height = Ju / (Ju +
 		// strain). This is the depth at which the extreme bar reaches that strain.
-		double upperFactor = DesignModule.FloatValueJu / (DesignModule.FloatValueJu + UpperLimit);
-		double lowerFactor = DesignModule.FloatValueJu / (DesignModule.FloatValueJu + LowerLimit);
-		double midFactor = DesignModule.FloatValueJu / (DesignModule.FloatValueJu + DesignModule.FloatValueKf);
+		double upperFactor = DesignModule.UltimateStrain / (DesignModule.UltimateStrain + UpperLimit);
+		double lowerFactor = DesignModule.UltimateStrain / (DesignModule.UltimateStrain + LowerLimit);
+		double midFactor = DesignModule.UltimateStrain / (DesignModule.UltimateStrain + DesignModule.FloatValueKf);
 		double inverseDamping = 1d / Damping;
 		// These are the axial limits of the section at the current CurrentLimit: minLoad is
 		// negative and maxLoad is positive. They bracket the root search.
@@ -1156,7 +1156,7 @@ namespace App.Csa04Design
 			// Bar strain is linear in the distance from the neutral level: Ju at distance depth, 0
 			// at the neutral level. It is clamped to [LowerLimit, UpperLimit] before it becomes a
 			// stress.
-			double barStrain = -(SurfaceZ[(int)bar] - neutralLevel) * DesignModule.FloatValueJu / depth;
+			double barStrain = -(SurfaceZ[(int)bar] - neutralLevel) * DesignModule.UltimateStrain / depth;
 			if (barStrain > UpperLimit)
 			{
 				barStrain = UpperLimit;
@@ -1205,7 +1205,7 @@ namespace App.Csa04Design
 	/// </summary>
 	public static double ComputeLoadSum(ref double axial, ref double depth)
 	{
-		double maxStrain = -DesignModule.FloatValueJu;
+		double maxStrain = -DesignModule.UltimateStrain;
 		double blockEdge = Level - depth * Damping;
 		double neutralLevel = Level - depth;
 		axial = 0d;
@@ -1372,7 +1372,7 @@ namespace App.Csa04Design
 		double barForce = 0d;
 		// depth must be nonzero here. A depth of 0 gives an infinite strain that the clamps then
 		// cap.
-		double strainPerLevel = DesignModule.FloatValueJu / depth;
+		double strainPerLevel = DesignModule.UltimateStrain / depth;
 		double blockDepth = (1d - Damping) * depth;
 		short barCount = checked((short)Math.Round(StepCount));
 		item = 1;

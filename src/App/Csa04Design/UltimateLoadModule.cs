@@ -162,7 +162,7 @@ namespace App.Csa04Design
                 }
 
                 // The three limits come from the same input scaled by StressFactor, each capped by
-                // its own ceiling (Ka, Kb, Kc) before the FloatValueJq factor. Capping before
+                // its own ceiling (Ka, Kb, Kc) before the SteelFactor factor. Capping before
                 // scaling means the caps apply to unfactored values.
                 SectionSolver.Thickness = DesignModule.StiffenerYieldStrength[num4] * DesignModule.StressFactor;
                 if (SectionSolver.Thickness > DesignModule.FloatValueKa)
@@ -170,23 +170,23 @@ namespace App.Csa04Design
                     SectionSolver.Thickness = DesignModule.FloatValueKa;
                 }
 
-                SectionSolver.Thickness *= DesignModule.FloatValueJq;
+                SectionSolver.Thickness *= DesignModule.SteelFactor;
                 SectionSolver.SecondaryThickness = DesignModule.StiffenerYieldStrength[num4] * DesignModule.StressFactor;
                 if (SectionSolver.SecondaryThickness > DesignModule.FloatValueKb)
                 {
                     SectionSolver.SecondaryThickness = DesignModule.FloatValueKb;
                 }
 
-                SectionSolver.SecondaryThickness *= DesignModule.FloatValueJq;
+                SectionSolver.SecondaryThickness *= DesignModule.SteelFactor;
                 SectionSolver.Ratio = DesignModule.StiffenerYieldStrength[num4] * DesignModule.StressFactor;
                 if (SectionSolver.Ratio > DesignModule.FloatValueKc)
                 {
                     SectionSolver.Ratio = DesignModule.FloatValueKc;
                 }
 
-                SectionSolver.Ratio *= DesignModule.FloatValueJq;
+                SectionSolver.Ratio *= DesignModule.SteelFactor;
 
-                SectionSolver.Stiffness = DesignModule.FloatValueJq * DesignModule.StiffenerSteelModulus[num4] * DesignModule.StressFactor;
+                SectionSolver.Stiffness = DesignModule.SteelFactor * DesignModule.StiffenerSteelModulus[num4] * DesignModule.StressFactor;
                 // Both limits divide by Stiffness, so a zero StiffenerSteelModulus entry gives infinities
                 // here. LowerLimit is negative by construction.
                 SectionSolver.UpperLimit = SectionSolver.Thickness / SectionSolver.Stiffness;
@@ -199,11 +199,11 @@ namespace App.Csa04Design
                 SectionSolver.Damping = ReductionFactors.ComputeReductionFactorB((float)num6);
                 SectionSolver.Hardening = num7 * WallDesignDefaults.GetMaterialFactor(DesignModule.StiffenerPrecast[num4]) * num6;
                 SectionSolver.Spacing = num6;
-                // Spacing is capped at FloatValueKd before the square root and material factor.
+                // Spacing is capped at ConcreteStrengthCap before the square root and material factor.
                 // Load therefore uses the capped value while Hardening uses the uncapped num6.
-                if (SectionSolver.Spacing > DesignModule.FloatValueKd)
+                if (SectionSolver.Spacing > DesignModule.ConcreteStrengthCap)
                 {
-                    SectionSolver.Spacing = DesignModule.FloatValueKd;
+                    SectionSolver.Spacing = DesignModule.ConcreteStrengthCap;
                 }
 
                 SectionSolver.Load = WallDesignDefaults.GetMaterialFactor(DesignModule.StiffenerPrecast[num4]) * System.Math.Sqrt(SectionSolver.Spacing);

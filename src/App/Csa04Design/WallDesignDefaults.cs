@@ -14,16 +14,16 @@ namespace App.Csa04Design
     /// </summary>
     public static void LoadDefaultParameters()
     {
-      DesignModule.FloatValueKi = 210f;
+      DesignModule.OneCurtainMaxThickness = 210f;
       DesignModule.FloatValueKj = 0.0015f;
       DesignModule.FloatValueKk = 0.002f;
       DesignModule.FloatValueKm = 0.005f;
       DesignModule.FloatValueKo = 0.001f;
-      DesignModule.FloatValueJn = 0.65f;
-      DesignModule.FloatValueJp = 0.7f;
-      DesignModule.FloatValueJu = 0.0035f;
-      DesignModule.FloatValueJq = 0.85f;
-      DesignModule.FloatValueJz = 0.8f;
+      DesignModule.ConcreteFactor = 0.65f;
+      DesignModule.PrecastConcreteFactor = 0.7f;
+      DesignModule.UltimateStrain = 0.0035f;
+      DesignModule.SteelFactor = 0.85f;
+      DesignModule.AxialCapacityFactor = 0.8f;
       DesignModule.FloatValueKa = 500f;
       DesignModule.FloatValueKb = 400f;
       DesignModule.FloatValueKf = 0.005f;
@@ -35,7 +35,7 @@ namespace App.Csa04Design
       DesignModule.FloatValueJs = 1f;
       DesignModule.FloatValueJt = 0.75f;
       DesignModule.FloatValueKc = 400f;
-      DesignModule.FloatValueKd = 60f;
+      DesignModule.ConcreteStrengthCap = 60f;
       DesignModule.FloatValueKe = 8f;
       // Index 0 of FloatBufferKg and FloatBufferKh is never set here; lookups are expected from 1.
       DesignModule.FloatBufferKg[1] = 1f;
@@ -47,21 +47,21 @@ namespace App.Csa04Design
     }
 
     /// <summary>
-    /// Material type 0 returns FloatValueJn, 0.65 by default; any other value returns FloatValueJp,
+    /// Material type 0 returns ConcreteFactor, 0.65 by default; any other value returns PrecastConcreteFactor,
     /// 0.7.
     /// </summary>
-    public static float GetMaterialFactor(byte materialType) => materialType != 0 ? DesignModule.FloatValueJp : DesignModule.FloatValueJn;
+    public static float GetMaterialFactor(byte materialType) => materialType != 0 ? DesignModule.PrecastConcreteFactor : DesignModule.ConcreteFactor;
 
     /// <summary>
     /// phi_c sqrt(f'c) in the input stress unit, f'c (input unit) converted to MPa and held at
-    /// FloatValueKd.
+    /// ConcreteStrengthCap.
     /// </summary>
     public static float GetElasticModulus(ref float strength, ref byte materialType)
     {
         double value = strength * DesignModule.StressFactor;
-        if (value > DesignModule.FloatValueKd)
+        if (value > DesignModule.ConcreteStrengthCap)
         {
-            value = DesignModule.FloatValueKd;
+            value = DesignModule.ConcreteStrengthCap;
         }
         return (float)(GetMaterialFactor(materialType) * System.Math.Sqrt(value) / DesignModule.StressFactor);
     }

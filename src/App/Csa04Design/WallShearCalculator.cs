@@ -91,7 +91,7 @@ namespace App.Csa04Design
       // applies once some case needed steel.
       if (SectionSolver.RequiredShearArea > -1.0 / 10000.0)
       {
-        double minimumArea = 0.06 * Math.Sqrt(SectionSolver.Spacing) * SectionSolver.WebWidth / (SectionSolver.Ratio / DesignModule.FloatValueJq);
+        double minimumArea = 0.06 * Math.Sqrt(SectionSolver.Spacing) * SectionSolver.WebWidth / (SectionSolver.Ratio / DesignModule.SteelFactor);
         if (SectionSolver.RequiredShearArea < minimumArea)
           SectionSolver.RequiredShearArea = minimumArea;
       }
