@@ -27,14 +27,12 @@ namespace Analysis
         /// </summary>
         public byte RunDesign(bool flag, App.Support.DesignInput input)
         {
-            byte result = MessageRelay.RunDesign(flag, input);
-            return result;
+            return MessageRelay.RunDesign(flag, input);
         }
 
         public byte GetStatusCode()
         {
-            byte result = MessageRelay.ClearModel();
-            return result;
+            return MessageRelay.ClearModel();
         }
 
         /// <summary>
@@ -42,26 +40,22 @@ namespace Analysis
         /// </summary>
         public byte GetDesignStatus(ref byte flag)
         {
-            byte result = MessageRelay.GetDesignStatus(ref flag);
-            return result;
+            return MessageRelay.GetDesignStatus(ref flag);
         }
 
         public byte setEngineUnits(byte flag)
         {
-            byte result = MessageRelay.SetEngineUnits(flag);
-            return result;
+            return MessageRelay.SetEngineUnits(flag);
         }
 
         public byte setNumberOfNodes(int index)
         {
-            byte result = MessageRelay.SetNumberOfNodes(index);
-            return result;
+            return MessageRelay.SetNumberOfNodes(index);
         }
 
         public byte setNumberOfPlates(int index)
         {
-            byte result = MessageRelay.SetNumberOfPlates(index);
-            return result;
+            return MessageRelay.SetNumberOfPlates(index);
         }
 
         /// <summary>
@@ -70,14 +64,12 @@ namespace Analysis
         /// </summary>
         public byte setPlate(int index, float arg1, float arg2, float arg3, float arg4, byte arg5, float arg6, float arg7, float arg8, float arg9, float arg10, float arg11, byte arg12, byte arg13, byte arg14, float arg15, float arg16, float arg17, float arg18)
         {
-            byte result = MessageRelay.SetPlate(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18);
-            return result;
+            return MessageRelay.SetPlate(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18);
         }
 
         public byte setNumberOfStiffeners(int index)
         {
-            byte result = MessageRelay.SetNumberOfStiffeners(index);
-            return result;
+            return MessageRelay.SetNumberOfStiffeners(index);
         }
 
         /// <summary>
@@ -87,20 +79,17 @@ namespace Analysis
         /// </summary>
         public byte setStiffener(int index, byte arg1, byte arg2, float arg3, float arg4, float arg5, float arg6, float arg7, float arg8, float arg9, byte arg10, float arg11, float arg12, float arg13, float arg14, float arg15, byte arg16, float arg17, float arg18, float arg19, float arg20, byte arg21)
         {
-            byte result = MessageRelay.SetStiffener(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18, arg19, arg20, arg21);
-            return result;
+            return MessageRelay.SetStiffener(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18, arg19, arg20, arg21);
         }
 
         public byte setNumberOfLoadCombinations(int index)
         {
-            byte result = MessageRelay.SetNumberOfLoadCombinations(index);
-            return result;
+            return MessageRelay.SetNumberOfLoadCombinations(index);
         }
 
         public byte setNumberOfCases(short arg0, byte arg1)
         {
-            byte result = MessageRelay.SetCombinationLevel(arg0, arg1);
-            return result;
+            return MessageRelay.SetCombinationLevel(arg0, arg1);
         }
 
         /// <summary>
@@ -109,8 +98,7 @@ namespace Analysis
         /// </summary>
         public byte getEnvelopedNodeDisplacements(int index, ref float arg1, ref short arg2, ref float arg3, ref short arg4, ref float arg5, ref short arg6, ref float arg7, ref short arg8, ref float arg9, ref short arg10, ref float arg11, ref short arg12)
         {
-            byte result = MessageRelay.GetEnvelopedNodeDisplacements(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12);
-            return result;
+            return MessageRelay.GetEnvelopedNodeDisplacements(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12);
         }
 
         /// <summary>
@@ -119,32 +107,27 @@ namespace Analysis
         /// </summary>
         public byte getDesignPlate(int index, ref byte arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7, ref float arg8, ref float arg9, ref float arg10, ref float arg11, ref short arg12, ref byte arg13)
         {
-            byte result = MessageRelay.GetPlateDesign(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
-            return result;
+            return MessageRelay.GetPlateDesign(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
         }
 
         public byte getDesignStiffFlex(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7)
         {
-            byte result = MessageRelay.GetStiffenerFlexure(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7);
-            return result;
+            return MessageRelay.GetStiffenerFlexure(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7);
         }
 
         public byte getDesignStiffShear(int index, ref float arg1, ref short arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref short arg8, ref float arg9, ref float arg10, ref float arg11, ref float arg12, ref byte arg13)
         {
-            byte result = MessageRelay.GetStiffenerShear(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
-            return result;
+            return MessageRelay.GetStiffenerShear(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
         }
 
         public byte getTorsionNeededStif(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref byte arg8, ref byte arg9)
         {
-            byte result = MessageRelay.GetStiffenerTorsion(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9);
-            return result;
+            return MessageRelay.GetStiffenerTorsion(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9);
         }
 
         public byte getSegmentResultsUsage(int index, ref float arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7, ref byte arg8)
         {
-            byte result = MessageRelay.GetStiffenerTotals(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8);
-            return result;
+            return MessageRelay.GetStiffenerTotals(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8);
         }
 
         /// <summary>
@@ -152,8 +135,7 @@ namespace Analysis
         /// </summary>
         public byte LoadResults(ref string name, int index)
         {
-            byte result = MessageRelay.LoadResults(ref name, index);
-            return result;
+            return MessageRelay.LoadResults(ref name, index);
         }
 
         /// <summary>
@@ -161,14 +143,12 @@ namespace Analysis
         /// </summary>
         public byte WriteResults(ref string name, ref int index)
         {
-            byte result = MessageRelay.WriteResults(ref name, ref index);
-            return result;
+            return MessageRelay.WriteResults(ref name, ref index);
         }
 
         public byte getCodeConcreteModulusParameters(float arg0, float arg1, byte arg2, ref float arg3, ref float arg4)
         {
-            byte result = MessageRelay.GetConcreteModulusParameters(arg0, arg1, arg2, ref arg3, ref arg4);
-            return result;
+            return MessageRelay.GetConcreteModulusParameters(arg0, arg1, arg2, ref arg3, ref arg4);
         }
 
         /// <summary>
@@ -176,32 +156,27 @@ namespace Analysis
         /// </summary>
         public byte setModelOptions(byte arg0, byte arg1)
         {
-            byte result = MessageRelay.SetModelOptions(arg0, arg1);
-            return result;
+            return MessageRelay.SetModelOptions(arg0, arg1);
         }
 
         public byte ComputeStressBlock(byte arg0, int arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7)
         {
-            byte result = MessageRelay.GetPlateShearSteel(arg0, arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7);
-            return result;
+            return MessageRelay.GetPlateShearSteel(arg0, arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7);
         }
 
         public byte ComputeDeflection(byte arg0, int arg1, ref float arg2, ref float arg3, ref short arg4, ref byte arg5)
         {
-            byte result = MessageRelay.GetPlateFlexureSteel(arg0, arg1, ref arg2, ref arg3, ref arg4, ref arg5);
-            return result;
+            return MessageRelay.GetPlateFlexureSteel(arg0, arg1, ref arg2, ref arg3, ref arg4, ref arg5);
         }
 
         public byte ComputeCrackWidth(int index, short arg1, byte arg2, ref float arg3, ref float arg4)
         {
-            byte result = MessageRelay.GetCrackingRatios(index, arg1, arg2, ref arg3, ref arg4);
-            return result;
+            return MessageRelay.GetCrackingRatios(index, arg1, arg2, ref arg3, ref arg4);
         }
 
         public byte ComputeDevelopmentLength(int index, short arg1, float arg2, float arg3)
         {
-            byte result = MessageRelay.SetCrackingRatios(index, arg1, arg2, arg3);
-            return result;
+            return MessageRelay.SetCrackingRatios(index, arg1, arg2, arg3);
         }
 
         /// <summary>

@@ -22,14 +22,12 @@ namespace Analysis.Design
         /// </summary>
         public byte RunDesign(bool flag, App.Support.DesignInput input)
         {
-            byte result = Notifier.RunDesign(flag, input);
-            return result;
+            return Notifier.RunDesign(flag, input);
         }
 
         public byte GetStatusCode()
         {
-            byte result = Notifier.ClearModel();
-            return result;
+            return Notifier.ClearModel();
         }
 
         /// <summary>
@@ -37,26 +35,22 @@ namespace Analysis.Design
         /// </summary>
         public byte GetDesignStatus(ref byte flag)
         {
-            byte result = Notifier.GetDesignStatus(ref flag);
-            return result;
+            return Notifier.GetDesignStatus(ref flag);
         }
 
         public byte setEngineUnits(byte flag)
         {
-            byte result = Notifier.SetEngineUnits(flag);
-            return result;
+            return Notifier.SetEngineUnits(flag);
         }
 
         public byte setNumberOfNodes(int index)
         {
-            byte result = Notifier.SetNumberOfNodes(index);
-            return result;
+            return Notifier.SetNumberOfNodes(index);
         }
 
         public byte setNumberOfPlates(int index)
         {
-            byte result = Notifier.SetNumberOfPlates(index);
-            return result;
+            return Notifier.SetNumberOfPlates(index);
         }
 
         /// <summary>
@@ -66,14 +60,12 @@ namespace Analysis.Design
         /// </summary>
         public byte setPlate(int index, float arg1, float arg2, float arg3, float arg4, byte arg5, float arg6, float arg7, float arg8, float arg9, float arg10, float arg11, byte arg12, byte arg13, byte arg14, float arg15, float arg16, float arg17, float arg18)
         {
-            byte result = Notifier.SetPlate(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18);
-            return result;
+            return Notifier.SetPlate(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18);
         }
 
         public byte setNumberOfStiffeners(int index)
         {
-            byte result = Notifier.SetNumberOfStiffeners(index);
-            return result;
+            return Notifier.SetNumberOfStiffeners(index);
         }
 
         /// <summary>
@@ -83,20 +75,17 @@ namespace Analysis.Design
         /// </summary>
         public byte setStiffener(int index, byte arg1, byte arg2, float arg3, float arg4, float arg5, float arg6, float arg7, float arg8, float arg9, byte arg10, float arg11, float arg12, float arg13, float arg14, float arg15, byte arg16, float arg17, float arg18, float arg19, float arg20, byte arg21)
         {
-            byte result = Notifier.SetStiffener(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18, arg19, arg20, arg21);
-            return result;
+            return Notifier.SetStiffener(index, arg1, arg2, arg3, arg4, arg5, arg6, arg7, arg8, arg9, arg10, arg11, arg12, arg13, arg14, arg15, arg16, arg17, arg18, arg19, arg20, arg21);
         }
 
         public byte setNumberOfLoadCombinations(int index)
         {
-            byte result = Notifier.SetNumberOfLoadCombinations(index);
-            return result;
+            return Notifier.SetNumberOfLoadCombinations(index);
         }
 
         public byte setNumberOfCases(short arg0, byte arg1)
         {
-            byte result = Notifier.SetCombinationLevel(arg0, arg1);
-            return result;
+            return Notifier.SetCombinationLevel(arg0, arg1);
         }
 
         /// <summary>
@@ -106,8 +95,7 @@ namespace Analysis.Design
         /// </summary>
         public byte getEnvelopedNodeDisplacements(int index, ref float arg1, ref short arg2, ref float arg3, ref short arg4, ref float arg5, ref short arg6, ref float arg7, ref short arg8, ref float arg9, ref short arg10, ref float arg11, ref short arg12)
         {
-            byte result = Notifier.GetEnvelopedNodeDisplacements(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12);
-            return result;
+            return Notifier.GetEnvelopedNodeDisplacements(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12);
         }
 
         /// <summary>
@@ -116,32 +104,27 @@ namespace Analysis.Design
         /// </summary>
         public byte getDesignPlate(int index, ref byte arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7, ref float arg8, ref float arg9, ref float arg10, ref float arg11, ref short arg12, ref byte arg13)
         {
-            byte result = Notifier.GetPlateDesign(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
-            return result;
+            return Notifier.GetPlateDesign(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
         }
 
         public byte getDesignStiffFlex(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7)
         {
-            byte result = Notifier.GetStiffenerFlexure(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7);
-            return result;
+            return Notifier.GetStiffenerFlexure(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7);
         }
 
         public byte getDesignStiffShear(int index, ref float arg1, ref short arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref short arg8, ref float arg9, ref float arg10, ref float arg11, ref float arg12, ref byte arg13)
         {
-            byte result = Notifier.GetStiffenerShear(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
-            return result;
+            return Notifier.GetStiffenerShear(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9, ref arg10, ref arg11, ref arg12, ref arg13);
         }
 
         public byte getTorsionNeededStif(int index, ref float arg1, ref float arg2, ref short arg3, ref float arg4, ref float arg5, ref float arg6, ref float arg7, ref byte arg8, ref byte arg9)
         {
-            byte result = Notifier.GetStiffenerTorsion(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9);
-            return result;
+            return Notifier.GetStiffenerTorsion(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8, ref arg9);
         }
 
         public byte getSegmentResultsUsage(int index, ref float arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref float arg6, ref byte arg7, ref byte arg8)
         {
-            byte result = Notifier.GetStiffenerTotals(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8);
-            return result;
+            return Notifier.GetStiffenerTotals(index, ref arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7, ref arg8);
         }
 
         /// <summary>
@@ -149,8 +132,7 @@ namespace Analysis.Design
         /// </summary>
         public byte LoadResults(ref string name, int index)
         {
-            byte result = Notifier.LoadResults(ref name, index);
-            return result;
+            return Notifier.LoadResults(ref name, index);
         }
 
         /// <summary>
@@ -158,14 +140,12 @@ namespace Analysis.Design
         /// </summary>
         public byte WriteResults(ref string name, ref int index)
         {
-            byte result = Notifier.WriteResults(ref name, ref index);
-            return result;
+            return Notifier.WriteResults(ref name, ref index);
         }
 
         public byte getCodeConcreteModulusParameters(float arg0, float arg1, byte arg2, ref float arg3, ref float arg4)
         {
-            byte result = Notifier.GetConcreteModulusParameters(arg0, arg1, arg2, ref arg3, ref arg4);
-            return result;
+            return Notifier.GetConcreteModulusParameters(arg0, arg1, arg2, ref arg3, ref arg4);
         }
 
         /// <summary>
@@ -173,32 +153,27 @@ namespace Analysis.Design
         /// </summary>
         public byte setModelOptions(byte arg0, byte arg1)
         {
-            byte result = Notifier.SetModelOptions(arg0, arg1);
-            return result;
+            return Notifier.SetModelOptions(arg0, arg1);
         }
 
         public byte ComputeStressBlock(byte arg0, int arg1, ref float arg2, ref float arg3, ref float arg4, ref float arg5, ref short arg6, ref byte arg7)
         {
-            byte result = Notifier.GetPlateShearSteel(arg0, arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7);
-            return result;
+            return Notifier.GetPlateShearSteel(arg0, arg1, ref arg2, ref arg3, ref arg4, ref arg5, ref arg6, ref arg7);
         }
 
         public byte ComputeDeflection(byte arg0, int arg1, ref float arg2, ref float arg3, ref short arg4, ref byte arg5)
         {
-            byte result = Notifier.GetPlateFlexureSteel(arg0, arg1, ref arg2, ref arg3, ref arg4, ref arg5);
-            return result;
+            return Notifier.GetPlateFlexureSteel(arg0, arg1, ref arg2, ref arg3, ref arg4, ref arg5);
         }
 
         public byte ComputeCrackWidth(int index, short arg1, byte arg2, ref float arg3, ref float arg4)
         {
-            byte result = Notifier.GetCrackingRatios(index, arg1, arg2, ref arg3, ref arg4);
-            return result;
+            return Notifier.GetCrackingRatios(index, arg1, arg2, ref arg3, ref arg4);
         }
 
         public byte ComputeDevelopmentLength(int index, short arg1, float arg2, float arg3)
         {
-            byte result = Notifier.SetCrackingRatios(index, arg1, arg2, arg3);
-            return result;
+            return Notifier.SetCrackingRatios(index, arg1, arg2, arg3);
         }
 
         /// <summary>

@@ -29,14 +29,12 @@ namespace App.Csa04Design
 		/// </summary>
 		public byte RunDesign(bool flag, App.Support.DesignInput input)
 		{
-			byte result = MessageLogger.RunDesign(flag, input);
-			return result;
+			return MessageLogger.RunDesign(flag, input);
 		}
 
 		public byte GetResult()
 		{
-			byte result = MessageLogger.ClearModel();
-			return result;
+			return MessageLogger.ClearModel();
 		}
 
 		/// <summary>
@@ -45,26 +43,22 @@ namespace App.Csa04Design
 		/// </summary>
 		public byte GetDesignStatus(ref byte value)
 		{
-			byte result = MessageLogger.GetDesignStatus(ref value);
-			return result;
+			return MessageLogger.GetDesignStatus(ref value);
 		}
 
 		public byte setEngineUnits(byte value)
 		{
-			byte result = MessageLogger.SetEngineUnits(value);
-			return result;
+			return MessageLogger.SetEngineUnits(value);
 		}
 
 		public byte setNumberOfNodes(int level)
 		{
-			byte result = MessageLogger.SetNumberOfNodes(level);
-			return result;
+			return MessageLogger.SetNumberOfNodes(level);
 		}
 
 		public byte setNumberOfPlates(int count)
 		{
-			byte result = MessageLogger.SetNumberOfPlates(count);
-			return result;
+			return MessageLogger.SetNumberOfPlates(count);
 		}
 
 		/// <summary>
@@ -92,14 +86,12 @@ namespace App.Csa04Design
 			float value13,
 			float value14)
 		{
-			byte result = MessageLogger.SetPlate(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
-			return result;
+			return MessageLogger.SetPlate(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
 		}
 
 		public byte setNumberOfStiffeners(int bar)
 		{
-			byte result = MessageLogger.SetNumberOfStiffeners(bar);
-			return result;
+			return MessageLogger.SetNumberOfStiffeners(bar);
 		}
 
 		/// <summary>
@@ -130,20 +122,17 @@ namespace App.Csa04Design
 			float value16,
 			byte option5)
 		{
-			byte result = MessageLogger.SetStiffener(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
-			return result;
+			return MessageLogger.SetStiffener(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
 		}
 
 		public byte setNumberOfLoadCombinations(int grade)
 		{
-			byte result = MessageLogger.SetNumberOfLoadCombinations(grade);
-			return result;
+			return MessageLogger.SetNumberOfLoadCombinations(grade);
 		}
 
 		public byte setNumberOfCases(short value, byte option)
 		{
-			byte result = MessageLogger.SetCombinationLevel(value, option);
-			return result;
+			return MessageLogger.SetCombinationLevel(value, option);
 		}
 
 		/// <summary>
@@ -165,8 +154,7 @@ namespace App.Csa04Design
 			ref float value6,
 			ref short count6)
 		{
-			byte result = MessageLogger.GetEnvelopedNodeDisplacements(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
-			return result;
+			return MessageLogger.GetEnvelopedNodeDisplacements(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
 		}
 
 		/// <summary>
@@ -188,14 +176,12 @@ namespace App.Csa04Design
 			ref short count2,
 			ref byte option3)
 		{
-			byte result = MessageLogger.GetPlateDesign(index, ref option1, ref value1, ref value2, ref value3, ref value4, ref count1, ref option2, ref value5, ref value6, ref value7, ref value8, ref count2, ref option3);
-			return result;
+			return MessageLogger.GetPlateDesign(index, ref option1, ref value1, ref value2, ref value3, ref value4, ref count1, ref option2, ref value5, ref value6, ref value7, ref value8, ref count2, ref option3);
 		}
 
 		public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option)
 		{
-			byte result = MessageLogger.GetStiffenerFlexure(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref option);
-			return result;
+			return MessageLogger.GetStiffenerFlexure(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref option);
 		}
 
 		public byte getDesignStiffShear(
@@ -214,8 +200,7 @@ namespace App.Csa04Design
 			ref float value10,
 			ref byte option)
 		{
-			byte result = MessageLogger.GetStiffenerShear(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref option);
-			return result;
+			return MessageLogger.GetStiffenerShear(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref option);
 		}
 
 		public byte getTorsionNeededStif(
@@ -230,8 +215,7 @@ namespace App.Csa04Design
 			ref byte option1,
 			ref byte option2)
 		{
-			byte result = MessageLogger.GetStiffenerTorsion(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
-			return result;
+			return MessageLogger.GetStiffenerTorsion(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
 		}
 
 		public byte getSegmentResultsUsage(
@@ -245,8 +229,7 @@ namespace App.Csa04Design
 			ref byte option1,
 			ref byte option2)
 		{
-			byte result = MessageLogger.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
-			return result;
+			return MessageLogger.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
 		}
 
 		/// <summary>
@@ -255,8 +238,7 @@ namespace App.Csa04Design
 		/// </summary>
 		public byte LoadResults(ref string title, int length)
 		{
-			byte result = MessageLogger.LoadResults(ref title, length);
-			return result;
+			return MessageLogger.LoadResults(ref title, length);
 		}
 
 		/// <summary>
@@ -265,8 +247,7 @@ namespace App.Csa04Design
 		/// </summary>
 		public byte WriteResults(ref string title, ref int length)
 		{
-			byte result = MessageLogger.WriteResults(ref title, ref length);
-			return result;
+			return MessageLogger.WriteResults(ref title, ref length);
 		}
 
 		/// <summary>
@@ -274,38 +255,32 @@ namespace App.Csa04Design
 		/// </summary>
 		public byte getCodeConcreteModulusParameters(float value1, float value2, byte option, ref float result1, ref float result2)
 		{
-			byte result = MessageLogger.GetConcreteModulusParameters(value1, value2, option, ref result1, ref result2);
-			return result;
+			return MessageLogger.GetConcreteModulusParameters(value1, value2, option, ref result1, ref result2);
 		}
 
 		public byte setModelOptions(byte option1, byte option2)
 		{
-			byte result = MessageLogger.SetModelOptions(option1, option2);
-			return result;
+			return MessageLogger.SetModelOptions(option1, option2);
 		}
 
 		public byte ComputeCapacity(byte option1, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short count, ref byte option2)
 		{
-			byte result = MessageLogger.GetPlateShearSteel(option1, index, ref value1, ref value2, ref value3, ref value4, ref count, ref option2);
-			return result;
+			return MessageLogger.GetPlateShearSteel(option1, index, ref value1, ref value2, ref value3, ref value4, ref count, ref option2);
 		}
 
 		public byte ComputeStress(byte option1, int index, ref float value1, ref float value2, ref short count, ref byte option2)
 		{
-			byte result = MessageLogger.GetPlateFlexureSteel(option1, index, ref value1, ref value2, ref count, ref option2);
-			return result;
+			return MessageLogger.GetPlateFlexureSteel(option1, index, ref value1, ref value2, ref count, ref option2);
 		}
 
 		public byte ComputeFactor(int index, short count, byte option, ref float value1, ref float value2)
 		{
-			byte result = MessageLogger.GetCrackingRatios(index, count, option, ref value1, ref value2);
-			return result;
+			return MessageLogger.GetCrackingRatios(index, count, option, ref value1, ref value2);
 		}
 
 		public byte ComputeLength(int index, short count, float value1, float value2)
 		{
-			byte result = MessageLogger.SetCrackingRatios(index, count, value1, value2);
-			return result;
+			return MessageLogger.SetCrackingRatios(index, count, value1, value2);
 		}
 
 		/// <summary>

@@ -17,14 +17,12 @@ namespace App.Design
         /// </summary>
         public byte RunDesign(bool flag, DesignInput input)
         {
-            byte result = LogForwarder.RunDesign(flag, input);
-            return result;
+            return LogForwarder.RunDesign(flag, input);
         }
 
         public byte Initialize()
         {
-            byte result = LogForwarder.ClearModel();
-            return result;
+            return LogForwarder.ClearModel();
         }
 
         /// <summary>
@@ -33,26 +31,22 @@ namespace App.Design
         /// </summary>
         public byte GetDesignStatus(ref byte state)
         {
-            byte result = LogForwarder.GetDesignStatus(ref state);
-            return result;
+            return LogForwarder.GetDesignStatus(ref state);
         }
 
         public byte setEngineUnits(byte state)
         {
-            byte result = LogForwarder.SetEngineUnits(state);
-            return result;
+            return LogForwarder.SetEngineUnits(state);
         }
 
         public byte setNumberOfNodes(int index)
         {
-            byte result = LogForwarder.SetNumberOfNodes(index);
-            return result;
+            return LogForwarder.SetNumberOfNodes(index);
         }
 
         public byte setNumberOfPlates(int index)
         {
-            byte result = LogForwarder.SetNumberOfPlates(index);
-            return result;
+            return LogForwarder.SetNumberOfPlates(index);
         }
 
         /// <summary>
@@ -61,14 +55,12 @@ namespace App.Design
         /// </summary>
         public byte setPlate(int index, float value1, float value2, float value3, float value4, byte value5, float value6, float value7, float value8, float value9, float value10, float value11, byte value12, byte value13, byte value14, float value15, float value16, float value17, float value18)
         {
-            byte result = LogForwarder.SetPlate(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18);
-            return result;
+            return LogForwarder.SetPlate(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18);
         }
 
         public byte setNumberOfStiffeners(int index)
         {
-            byte result = LogForwarder.SetNumberOfStiffeners(index);
-            return result;
+            return LogForwarder.SetNumberOfStiffeners(index);
         }
 
         /// <summary>
@@ -77,20 +69,17 @@ namespace App.Design
         /// </summary>
         public byte setStiffener(int index, byte value1, byte value2, float value3, float value4, float value5, float value6, float value7, float value8, float value9, byte value10, float value11, float value12, float value13, float value14, float value15, byte value16, float value17, float value18, float value19, float value20, byte value21)
         {
-            byte result = LogForwarder.SetStiffener(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18, value19, value20, value21);
-            return result;
+            return LogForwarder.SetStiffener(index, value1, value2, value3, value4, value5, value6, value7, value8, value9, value10, value11, value12, value13, value14, value15, value16, value17, value18, value19, value20, value21);
         }
 
         public byte setNumberOfLoadCombinations(int index)
         {
-            byte result = LogForwarder.SetNumberOfLoadCombinations(index);
-            return result;
+            return LogForwarder.SetNumberOfLoadCombinations(index);
         }
 
         public byte setNumberOfCases(short value1, byte value2)
         {
-            byte result = LogForwarder.SetCombinationLevel(value1, value2);
-            return result;
+            return LogForwarder.SetCombinationLevel(value1, value2);
         }
 
         /// <summary>
@@ -99,38 +88,32 @@ namespace App.Design
         /// </summary>
         public byte getEnvelopedNodeDisplacements(int index, ref float value1, ref short value2, ref float value3, ref short value4, ref float value5, ref short value6, ref float value7, ref short value8, ref float value9, ref short value10, ref float value11, ref short value12)
         {
-            byte result = LogForwarder.GetEnvelopedNodeDisplacements(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12);
-            return result;
+            return LogForwarder.GetEnvelopedNodeDisplacements(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12);
         }
 
         public byte getDesignPlate(int index, ref byte value1, ref float value2, ref float value3, ref float value4, ref float value5, ref short value6, ref byte value7, ref float value8, ref float value9, ref float value10, ref float value11, ref short value12, ref byte value13)
         {
-            byte result = LogForwarder.GetPlateDesign(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
-            return result;
+            return LogForwarder.GetPlateDesign(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
         }
 
         public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref byte value7)
         {
-            byte result = LogForwarder.GetStiffenerFlexure(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7);
-            return result;
+            return LogForwarder.GetStiffenerFlexure(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7);
         }
 
         public byte getDesignStiffShear(int index, ref float value1, ref short value2, ref float value3, ref float value4, ref float value5, ref float value6, ref float value7, ref short value8, ref float value9, ref float value10, ref float value11, ref float value12, ref byte value13)
         {
-            byte result = LogForwarder.GetStiffenerShear(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
-            return result;
+            return LogForwarder.GetStiffenerShear(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
         }
 
         public byte getTorsionNeededStif(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref float value7, ref byte value8, ref byte value9)
         {
-            byte result = LogForwarder.GetStiffenerTorsion(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9);
-            return result;
+            return LogForwarder.GetStiffenerTorsion(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9);
         }
 
         public byte getSegmentResultsUsage(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte value7, ref byte value8)
         {
-            byte result = LogForwarder.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8);
-            return result;
+            return LogForwarder.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8);
         }
 
         /// <summary>
@@ -139,26 +122,22 @@ namespace App.Design
         /// </summary>
         public byte LoadResults(ref string text, int index)
         {
-            byte result = LogForwarder.LoadResults(ref text, index);
-            return result;
+            return LogForwarder.LoadResults(ref text, index);
         }
 
         public byte WriteResults(ref string text, ref int value)
         {
-            byte result = LogForwarder.WriteResults(ref text, ref value);
-            return result;
+            return LogForwarder.WriteResults(ref text, ref value);
         }
 
         public byte getCodeConcreteModulusParameters(float value1, float value2, byte value3, ref float value4, ref float value5)
         {
-            byte result = LogForwarder.GetConcreteModulusParameters(value1, value2, value3, ref value4, ref value5);
-            return result;
+            return LogForwarder.GetConcreteModulusParameters(value1, value2, value3, ref value4, ref value5);
         }
 
         public byte setModelOptions(byte value1, byte value2)
         {
-            byte result = LogForwarder.SetModelOptions(value1, value2);
-            return result;
+            return LogForwarder.SetModelOptions(value1, value2);
         }
 
         /// <summary>
@@ -167,26 +146,22 @@ namespace App.Design
         /// </summary>
         public byte ComputeSpacing(byte mode, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short value5, ref byte value6)
         {
-            byte result = LogForwarder.GetPlateShearSteel(mode, index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6);
-            return result;
+            return LogForwarder.GetPlateShearSteel(mode, index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6);
         }
 
         public byte ComputeBars(byte mode, int index, ref float value1, ref float value2, ref short value3, ref byte value4)
         {
-            byte result = LogForwarder.GetPlateFlexureSteel(mode, index, ref value1, ref value2, ref value3, ref value4);
-            return result;
+            return LogForwarder.GetPlateFlexureSteel(mode, index, ref value1, ref value2, ref value3, ref value4);
         }
 
         public byte ComputeLoads(int index, short value1, byte value2, ref float value3, ref float value4)
         {
-            byte result = LogForwarder.GetCrackingRatios(index, value1, value2, ref value3, ref value4);
-            return result;
+            return LogForwarder.GetCrackingRatios(index, value1, value2, ref value3, ref value4);
         }
 
         public byte ComputeMoments(int index, short value1, float value2, float value3)
         {
-            byte result = LogForwarder.SetCrackingRatios(index, value1, value2, value3);
-            return result;
+            return LogForwarder.SetCrackingRatios(index, value1, value2, value3);
         }
 
         /// <summary>

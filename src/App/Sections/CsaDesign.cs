@@ -28,14 +28,12 @@ namespace App.Sections
 		/// </summary>
 		public byte RunDesign(bool validate, App.Support.DesignInput input)
 		{
-			byte result = LogHelper.RunDesign(validate, input);
-			return result;
+			return LogHelper.RunDesign(validate, input);
 		}
 
 		public byte GetStatus()
 		{
-			byte result = LogHelper.ClearModel();
-			return result;
+			return LogHelper.ClearModel();
 		}
 
 		/// <summary>
@@ -43,26 +41,22 @@ namespace App.Sections
 		/// </summary>
 		public byte GetDesignStatus(ref byte flag)
 		{
-			byte result = LogHelper.GetDesignStatus(ref flag);
-			return result;
+			return LogHelper.GetDesignStatus(ref flag);
 		}
 
 		public byte setEngineUnits(byte flag)
 		{
-			byte result = LogHelper.SetEngineUnits(flag);
-			return result;
+			return LogHelper.SetEngineUnits(flag);
 		}
 
 		public byte setNumberOfNodes(int index)
 		{
-			byte result = LogHelper.SetNumberOfNodes(index);
-			return result;
+			return LogHelper.SetNumberOfNodes(index);
 		}
 
 		public byte setNumberOfPlates(int index)
 		{
-			byte result = LogHelper.SetNumberOfPlates(index);
-			return result;
+			return LogHelper.SetNumberOfPlates(index);
 		}
 
 		/// <summary>
@@ -71,14 +65,12 @@ namespace App.Sections
 		/// </summary>
 		public byte setPlate(int index, float value1, float value2, float value3, float value4, byte option1, float value5, float value6, float value7, float value8, float value9, float value10, byte option2, byte option3, byte option4, float value11, float value12, float value13, float value14)
 		{
-			byte result = LogHelper.SetPlate(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
-			return result;
+			return LogHelper.SetPlate(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
 		}
 
 		public byte setNumberOfStiffeners(int index)
 		{
-			byte result = LogHelper.SetNumberOfStiffeners(index);
-			return result;
+			return LogHelper.SetNumberOfStiffeners(index);
 		}
 
 		/// <summary>
@@ -87,20 +79,17 @@ namespace App.Sections
 		/// </summary>
 		public byte setStiffener(int index, byte option1, byte option2, float value1, float value2, float value3, float value4, float value5, float value6, float value7, byte option3, float value8, float value9, float value10, float value11, float value12, byte option4, float value13, float value14, float value15, float value16, byte option5)
 		{
-			byte result = LogHelper.SetStiffener(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
-			return result;
+			return LogHelper.SetStiffener(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
 		}
 
 		public byte setNumberOfLoadCombinations(int index)
 		{
-			byte result = LogHelper.SetNumberOfLoadCombinations(index);
-			return result;
+			return LogHelper.SetNumberOfLoadCombinations(index);
 		}
 
 		public byte setNumberOfCases(short size, byte option)
 		{
-			byte result = LogHelper.SetCombinationLevel(size, option);
-			return result;
+			return LogHelper.SetCombinationLevel(size, option);
 		}
 
 		/// <summary>
@@ -108,44 +97,37 @@ namespace App.Sections
 		/// </summary>
 		public byte getEnvelopedNodeDisplacements(int index, ref float value1, ref short count1, ref float value2, ref short count2, ref float value3, ref short count3, ref float value4, ref short count4, ref float value5, ref short count5, ref float value6, ref short count6)
 		{
-			byte result = LogHelper.GetEnvelopedNodeDisplacements(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
-			return result;
+			return LogHelper.GetEnvelopedNodeDisplacements(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
 		}
 
 		public byte getDesignPlate(int index, ref byte flag1, ref float value1, ref float value2, ref float value3, ref float value4, ref short count1, ref byte flag2, ref float value5, ref float value6, ref float value7, ref float value8, ref short count2, ref byte flag3)
 		{
-			byte result = LogHelper.GetPlateDesign(index, ref flag1, ref value1, ref value2, ref value3, ref value4, ref count1, ref flag2, ref value5, ref value6, ref value7, ref value8, ref count2, ref flag3);
-			return result;
+			return LogHelper.GetPlateDesign(index, ref flag1, ref value1, ref value2, ref value3, ref value4, ref count1, ref flag2, ref value5, ref value6, ref value7, ref value8, ref count2, ref flag3);
 		}
 
 		public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte flag)
 		{
-			byte result = LogHelper.GetStiffenerFlexure(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref flag);
-			return result;
+			return LogHelper.GetStiffenerFlexure(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref flag);
 		}
 
 		public byte getDesignStiffShear(int index, ref float value1, ref short count1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref short count2, ref float value7, ref float value8, ref float value9, ref float value10, ref byte flag)
 		{
-			byte result = LogHelper.GetStiffenerShear(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref flag);
-			return result;
+			return LogHelper.GetStiffenerShear(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref flag);
 		}
 
 		public byte getTorsionNeededStif(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref float value6, ref byte flag1, ref byte flag2)
 		{
-			byte result = LogHelper.GetStiffenerTorsion(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref flag1, ref flag2);
-			return result;
+			return LogHelper.GetStiffenerTorsion(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref flag1, ref flag2);
 		}
 
 		public byte getSegmentResultsUsage(int index, ref float value1, ref float value2, ref float value3, ref float value4, ref float value5, ref float value6, ref byte flag1, ref byte flag2)
 		{
-			byte result = LogHelper.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref flag1, ref flag2);
-			return result;
+			return LogHelper.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref flag1, ref flag2);
 		}
 
 		public byte LoadResults(ref string text, int index)
 		{
-			byte result = LogHelper.LoadResults(ref text, index);
-			return result;
+			return LogHelper.LoadResults(ref text, index);
 		}
 
 		/// <summary>
@@ -153,44 +135,37 @@ namespace App.Sections
 		/// </summary>
 		public byte WriteResults(ref string text, ref int count)
 		{
-			byte result = LogHelper.WriteResults(ref text, ref count);
-			return result;
+			return LogHelper.WriteResults(ref text, ref count);
 		}
 
 		public byte getCodeConcreteModulusParameters(float value1, float value2, byte option, ref float output1, ref float output2)
 		{
-			byte result = LogHelper.GetConcreteModulusParameters(value1, value2, option, ref output1, ref output2);
-			return result;
+			return LogHelper.GetConcreteModulusParameters(value1, value2, option, ref output1, ref output2);
 		}
 
 		public byte setModelOptions(byte option1, byte option2)
 		{
-			byte result = LogHelper.SetModelOptions(option1, option2);
-			return result;
+			return LogHelper.SetModelOptions(option1, option2);
 		}
 
 		public byte ComputeStirrupSpacing(byte option, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short count, ref byte flag)
 		{
-			byte result = LogHelper.GetPlateShearSteel(option, index, ref value1, ref value2, ref value3, ref value4, ref count, ref flag);
-			return result;
+			return LogHelper.GetPlateShearSteel(option, index, ref value1, ref value2, ref value3, ref value4, ref count, ref flag);
 		}
 
 		public byte ComputeTensionLimit(byte option, int index, ref float value1, ref float value2, ref short count, ref byte flag)
 		{
-			byte result = LogHelper.GetPlateFlexureSteel(option, index, ref value1, ref value2, ref count, ref flag);
-			return result;
+			return LogHelper.GetPlateFlexureSteel(option, index, ref value1, ref value2, ref count, ref flag);
 		}
 
 		public byte ComputeDeflection(int index, short count, byte option, ref float value1, ref float value2)
 		{
-			byte result = LogHelper.GetCrackingRatios(index, count, option, ref value1, ref value2);
-			return result;
+			return LogHelper.GetCrackingRatios(index, count, option, ref value1, ref value2);
 		}
 
 		public byte ComputeCrackWidth(int index, short count, float value1, float value2)
 		{
-			byte result = LogHelper.SetCrackingRatios(index, count, value1, value2);
-			return result;
+			return LogHelper.SetCrackingRatios(index, count, value1, value2);
 		}
 
 		/// <summary>
