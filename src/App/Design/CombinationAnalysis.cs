@@ -22,53 +22,53 @@ namespace App.Design
 			float[] upperValues = new float[3];
 			float[] extraValuesC = new float[3];
 			float[] lowerValues = new float[3];
-			DesignState.ShellTypes = new byte[DesignState.SectionCount + 1];
-			DesignState.ShellFlows = new double[DesignState.SectionCount + 1];
-			DesignState.ShellAngles = new float[DesignState.SectionCount + 1];
-			DesignState.ShellCombinations = new short[DesignState.SectionCount + 1];
-			DesignState.ShellFactorsA = new double[DesignState.SectionCount + 1];
-			DesignState.ShellFactorsB = new double[DesignState.SectionCount + 1];
-			DesignState.ShellValues = new double[DesignState.SectionCount + 1];
-			DesignState.ShellStatuses = new short[DesignState.SectionCount + 1];
-			DesignState.SoilYields = new double[DesignState.SectionCount + 1];
-			DesignState.SoilCombinations = new short[DesignState.SectionCount + 1];
-			DesignState.SoilPressures = new double[DesignState.SectionCount + 1];
-			DesignState.SoilDensities = new double[DesignState.SectionCount + 1];
-			DesignState.SoilCohesions = new double[DesignState.SectionCount + 1];
-			DesignState.SoilFrictions = new double[DesignState.SectionCount + 1];
-			DesignState.FootingYields = new double[DesignState.SectionCount + 1];
-			DesignState.FootingCounts = new short[DesignState.SectionCount + 1];
-			DesignState.FootingDepths = new double[DesignState.SectionCount + 1];
-			DesignState.FootingLengths = new double[DesignState.SectionCount + 1];
-			DesignState.FootingLoads = new double[DesignState.SectionCount + 1];
-			DesignState.FootingMoments = new double[DesignState.SectionCount + 1];
-			DesignState.FootingCapacities = new double[DesignState.SectionCount + 1];
-			DesignState.FootingPressures = new double[DesignState.SectionCount + 1];
-			DesignState.FootingTypes = new short[DesignState.SectionCount + 1];
-			DesignState.CableTensions = new double[DesignState.SectionCount + 1];
-			DesignState.CableLengths = new double[DesignState.SectionCount + 1];
-			DesignState.CableSags = new double[DesignState.SectionCount + 1];
-			DesignState.CableCounts = new short[DesignState.SectionCount + 1];
-			DesignState.TendonForces = new double[DesignState.SectionCount + 1];
-			DesignState.SectionStatuses = new short[DesignState.SectionCount + 1];
-			Solver2.Demand = new double[DesignState.MemberCount + 1, 3];
-			Solver2.ExtraA = new double[DesignState.MemberCount + 1, 3];
-			Solver2.ExtraB = new double[DesignState.MemberCount + 1, 3];
-			Solver2.DemandUpper = new double[DesignState.MemberCount + 1, 3];
-			Solver2.DemandLower = new double[DesignState.MemberCount + 1, 3];
-			Solver2.ExtraC = new double[DesignState.MemberCount + 1, 3];
-			Solver2.ExtraD = new double[DesignState.MemberCount + 1, 3];
-			Solver2.Sensitivity = new double[DesignState.MemberCount + 1, 3];
-			Solver2.Scores = new double[DesignState.MemberCount + 1];
+			DesignState.ShellTypes = new byte[DesignState.StiffenerCount + 1];
+			DesignState.ShellFlows = new double[DesignState.StiffenerCount + 1];
+			DesignState.ShellAngles = new float[DesignState.StiffenerCount + 1];
+			DesignState.ShellCombinations = new short[DesignState.StiffenerCount + 1];
+			DesignState.ShellFactorsA = new double[DesignState.StiffenerCount + 1];
+			DesignState.ShellFactorsB = new double[DesignState.StiffenerCount + 1];
+			DesignState.ShellValues = new double[DesignState.StiffenerCount + 1];
+			DesignState.ShellStatuses = new short[DesignState.StiffenerCount + 1];
+			DesignState.SoilYields = new double[DesignState.StiffenerCount + 1];
+			DesignState.SoilCombinations = new short[DesignState.StiffenerCount + 1];
+			DesignState.SoilPressures = new double[DesignState.StiffenerCount + 1];
+			DesignState.SoilDensities = new double[DesignState.StiffenerCount + 1];
+			DesignState.SoilCohesions = new double[DesignState.StiffenerCount + 1];
+			DesignState.SoilFrictions = new double[DesignState.StiffenerCount + 1];
+			DesignState.FootingYields = new double[DesignState.StiffenerCount + 1];
+			DesignState.FootingCounts = new short[DesignState.StiffenerCount + 1];
+			DesignState.FootingDepths = new double[DesignState.StiffenerCount + 1];
+			DesignState.FootingLengths = new double[DesignState.StiffenerCount + 1];
+			DesignState.FootingLoads = new double[DesignState.StiffenerCount + 1];
+			DesignState.FootingMoments = new double[DesignState.StiffenerCount + 1];
+			DesignState.FootingCapacities = new double[DesignState.StiffenerCount + 1];
+			DesignState.FootingPressures = new double[DesignState.StiffenerCount + 1];
+			DesignState.FootingTypes = new short[DesignState.StiffenerCount + 1];
+			DesignState.CableTensions = new double[DesignState.StiffenerCount + 1];
+			DesignState.CableLengths = new double[DesignState.StiffenerCount + 1];
+			DesignState.CableSags = new double[DesignState.StiffenerCount + 1];
+			DesignState.CableCounts = new short[DesignState.StiffenerCount + 1];
+			DesignState.TendonForces = new double[DesignState.StiffenerCount + 1];
+			DesignState.SectionStatuses = new short[DesignState.StiffenerCount + 1];
+			Solver2.Demand = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.ExtraA = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.ExtraB = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.DemandUpper = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.DemandLower = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.ExtraC = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.ExtraD = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.Sensitivity = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.Scores = new double[DesignState.CombinationCount + 1];
 			Solver2.Iterations = 0;
-			short memberCount = DesignState.MemberCount;
+			short memberCount = DesignState.CombinationCount;
 			short combination;
 			// Solver2.Iterations becomes the first combination flagged 1, the first ultimate
 			// combination. It is the default "governing combination" stored for any section where
 			// nothing governs.
 			for (combination = 1; combination <= memberCount; combination++)
 			{
-				if (DesignState.ActiveSectionFlags[combination] == 1)
+				if (DesignState.CombinationLevels[combination] == 1)
 				{
 					Solver2.Iterations = combination;
 					break;
@@ -77,7 +77,7 @@ namespace App.Design
 			// Every output slot is reset before the check below raises. If the run aborts, the
 			// arrays exist and hold zeros and the default combination instead of data from an
 			// earlier run.
-			short sectionCount = DesignState.SectionCount;
+			short sectionCount = DesignState.StiffenerCount;
 			short section;
 			for (section = 1; section <= sectionCount; section++)
 			{
@@ -118,10 +118,10 @@ namespace App.Design
 				Information.Err().Clear();
 				Information.Err().Raise(6, null, null, null, null);
 			}
-			short lastSection = DesignState.SectionCount;
+			short lastSection = DesignState.StiffenerCount;
 			for (section = 1; section <= lastSection; section++)
 			{
-				string progress = section.ToString() + "/" + DesignState.SectionCount.ToString();
+				string progress = section.ToString() + "/" + DesignState.StiffenerCount.ToString();
 				string counterText = progress;
 				// DoEvents keeps the form responsive during the long loop and lets the user
 				// suspend. Any UI handler that changes DesignState can run here, between sections.
@@ -129,14 +129,14 @@ namespace App.Design
 				Application.DoEvents();
 				DesignState.WaitWhileSuspended();
 				Solver2.Status = 0;
-				Solver2.ShapeType = DesignState.RebarCounts[section];
+				Solver2.ShapeType = DesignState.StiffenerSectionType[section];
 				Solver2.Breadth = DesignState.SectionBreadths[section] * DesignState.LengthFactor;
-				Solver2.Length = DesignState.RebarAreas[section] * DesignState.LengthFactor;
-				Solver2.LoadType = DesignState.PanelOrientations[section];
-				Solver2.LoadMagnitudes[1] = DesignState.InfluenceMatrix[section, 1];
-				Solver2.LoadMagnitudes[2] = DesignState.InfluenceMatrix[section, 2];
-				Solver2.LoadOffsets[1] = DesignState.CompatibilityMatrix[section, 1];
-				Solver2.LoadOffsets[2] = DesignState.CompatibilityMatrix[section, 2];
+				Solver2.Length = DesignState.StiffenerWebHeight[section] * DesignState.LengthFactor;
+				Solver2.LoadType = DesignState.StiffenerProjection[section];
+				Solver2.LoadMagnitudes[1] = DesignState.StiffenerFlangeWidths[section, 1];
+				Solver2.LoadMagnitudes[2] = DesignState.StiffenerFlangeWidths[section, 2];
+				Solver2.LoadOffsets[1] = DesignState.StiffenerFlangeThicknesses[section, 1];
+				Solver2.LoadOffsets[2] = DesignState.StiffenerFlangeThicknesses[section, 2];
 				Solver2.Mode = 0;
 				// Any in-plane load magnitude above 0.0001 switches the section to Mode 1. In that
 				// mode the primary-direction design further down is skipped.
@@ -148,38 +148,38 @@ namespace App.Design
 				// 15 and 16), then each is scaled by Coefficient04. UpperLimit and LowerLimit are
 				// those capped values divided by the web-based TimeStep. LowerLimit is always the
 				// negative one.
-				Solver2.InitialStress = DesignState.PlateThicknesses[section] * DesignState.StressFactor;
+				Solver2.InitialStress = DesignState.StiffenerYieldStrength[section] * DesignState.StressFactor;
 				if (Solver2.InitialStress > DesignState.Coefficient14)
 				{
 					Solver2.InitialStress = DesignState.Coefficient14;
 				}
 				Solver2.InitialStress *= DesignState.Coefficient04;
-				Solver2.TotalVolume = DesignState.PlateThicknesses[section] * DesignState.StressFactor;
+				Solver2.TotalVolume = DesignState.StiffenerYieldStrength[section] * DesignState.StressFactor;
 				if (Solver2.TotalVolume > DesignState.Coefficient15)
 				{
 					Solver2.TotalVolume = DesignState.Coefficient15;
 				}
 				Solver2.TotalVolume *= DesignState.Coefficient04;
-				Solver2.SectionWidth = DesignState.PlateThicknesses[section] * DesignState.StressFactor;
+				Solver2.SectionWidth = DesignState.StiffenerYieldStrength[section] * DesignState.StressFactor;
 				if (Solver2.SectionWidth > DesignState.Coefficient16)
 				{
 					Solver2.SectionWidth = DesignState.Coefficient16;
 				}
 				Solver2.SectionWidth *= DesignState.Coefficient04;
-				Solver2.TimeStep = DesignState.Coefficient04 * DesignState.WebThicknesses[section] * DesignState.StressFactor;
+				Solver2.TimeStep = DesignState.Coefficient04 * DesignState.StiffenerSteelModulus[section] * DesignState.StressFactor;
 				Solver2.UpperLimit = Solver2.InitialStress / Solver2.TimeStep;
 				Solver2.LowerLimit = -Solver2.TotalVolume / Solver2.TimeStep;
-				double concreteStrength = DesignState.ConcreteStrengths[section] * DesignState.StressFactor;
+				double concreteStrength = DesignState.StiffenerConcreteStrength[section] * DesignState.StressFactor;
 				float strengthFactor = MemberFactors.ConcreteStrengthFactor((float)concreteStrength);
 				Solver2.StepRatio = MemberFactors.SteelStrengthFactor((float)concreteStrength);
-				Solver2.Mass = strengthFactor * DesignDefaults.GetMaterialFactor(DesignState.SupportTypes[section]) * concreteStrength;
+				Solver2.Mass = strengthFactor * DesignDefaults.GetMaterialFactor(DesignState.StiffenerPrecast[section]) * concreteStrength;
 				Solver2.SectionHeight = concreteStrength;
 				if (Solver2.SectionHeight > DesignState.Coefficient17)
 				{
 					Solver2.SectionHeight = DesignState.Coefficient17;
 				}
-				Solver2.GapWidth = DesignDefaults.GetMaterialFactor(DesignState.SupportTypes[section]) * Math.Sqrt(Solver2.SectionHeight);
-				Solver2.SectionHeight = DesignDefaults.GetMaterialFactor(DesignState.SupportTypes[section]) * Solver2.SectionHeight;
+				Solver2.GapWidth = DesignDefaults.GetMaterialFactor(DesignState.StiffenerPrecast[section]) * Math.Sqrt(Solver2.SectionHeight);
+				Solver2.SectionHeight = DesignDefaults.GetMaterialFactor(DesignState.StiffenerPrecast[section]) * Solver2.SectionHeight;
 				double density = DesignState.AggregateFactors[section] * DesignState.DensityFactor;
 				double coefficient = Solver2.LookupCoefficient(ref density);
 				Solver2.Viscosity = coefficient * Solver2.SectionHeight;
@@ -187,12 +187,12 @@ namespace App.Design
 				// Strength is divided back by StressFactor so ComputeElasticModulus gets the
 				// value in its input units. Its result is then scaled again.
 				float fcu = (float)(concreteStrength / DesignState.StressFactor);
-				Solver2.Stiffness = DesignDefaults.ComputeElasticModulus(ref fcu, ref DesignState.SupportTypes[section]) * DesignState.StressFactor;
-				Solver2.SectionKind = DesignState.StiffenerCounts[section];
-				Solver2.EdgeOffsetY = DesignState.PanelLoadMatrix[section, 2] * DesignState.LengthFactor;
-				Solver2.EdgeOffsetX = DesignState.PanelLoadMatrix[section, 1] * DesignState.LengthFactor;
-				Solver2.InnerOffsetY = DesignState.PanelStressMatrix[section, 2] * DesignState.LengthFactor;
-				Solver2.InnerOffsetX = DesignState.PanelStressMatrix[section, 1] * DesignState.LengthFactor;
+				Solver2.Stiffness = DesignDefaults.ComputeElasticModulus(ref fcu, ref DesignState.StiffenerPrecast[section]) * DesignState.StressFactor;
+				Solver2.SectionKind = DesignState.StiffenerBarArrangement[section];
+				Solver2.EdgeOffsetY = DesignState.StiffenerLongitudinalCovers[section, 2] * DesignState.LengthFactor;
+				Solver2.EdgeOffsetX = DesignState.StiffenerLongitudinalCovers[section, 1] * DesignState.LengthFactor;
+				Solver2.InnerOffsetY = DesignState.StiffenerTransverseCovers[section, 2] * DesignState.LengthFactor;
+				Solver2.InnerOffsetX = DesignState.StiffenerTransverseCovers[section, 1] * DesignState.LengthFactor;
 				// For SectionKind 3 the offset along the longer side is moved by half the
 				// difference in sides. Example: Breadth 0.6 and Length 0.4 give EdgeOffsetX =
 				// EdgeOffsetY + 0.1. In the else branch the X values must be copied before Y is
@@ -251,8 +251,8 @@ namespace App.Design
 				}
 				if (Solver2.Status == 0)
 				{
-					Solver2.MinAngle = DesignState.FlangeWidths[section] / 100.0;
-					Solver2.MaxAngle = DesignState.FlangeThicknesses[section] / 100.0;
+					Solver2.MinAngle = DesignState.StiffenerMinRatio[section] / 100.0;
+					Solver2.MaxAngle = DesignState.StiffenerMaxRatio[section] / 100.0;
 					// Status 6 (min above max angle) does not leave the branch. Initialize and the
 					// force loop still run, but bracketing and refining are skipped, so the stored
 					// shell result stays at the zero defaults.
@@ -267,7 +267,7 @@ namespace App.Design
 					Solver2.BestFactorB = 0.0;
 					Solver2.BestValue = 0.0;
 					Solver2.Initialize();
-					short lastCombination = DesignState.MemberCount;
+					short lastCombination = DesignState.CombinationCount;
 					for (combination = 1; combination <= lastCombination; combination++)
 					{
 						// Forces are re-read from InputRecord in each of the four passes. Each
@@ -289,7 +289,7 @@ namespace App.Design
 							direction++;
 						}
 						while (direction <= 2);
-						if (DesignState.ActiveSectionFlags[combination] == 1)
+						if (DesignState.CombinationLevels[combination] == 1)
 						{
 							// The score is at least 10, or 1% of the direction-1 demand if that is
 							// larger. Example: a demand of -2500 gives 25.
@@ -335,7 +335,7 @@ namespace App.Design
 					// The status is cleared after the shell result is stored, so a shell failure
 					// does not block the directional and shear designs below.
 					Solver2.Status = 0;
-					short secondLastCombination = DesignState.MemberCount;
+					short secondLastCombination = DesignState.CombinationCount;
 					for (combination = 1; combination <= secondLastCombination; combination++)
 					{
 						byte errorFlag = DesignState.InputRecord.GetUltimateForces(section, combination, ref demandValues[1], ref extraValuesB[1], ref extraValuesC[1], ref extraValuesA[1], ref upperValues[1], ref lowerValues[1], ref demandValues[2], ref extraValuesB[2], ref extraValuesC[2], ref extraValuesA[2], ref upperValues[2], ref lowerValues[2]);
@@ -382,7 +382,7 @@ namespace App.Design
 						SectionDesigner.ValidateDesignSection(ref primaryCheck);
 						if (Solver2.Status == 0)
 						{
-							SectionDesigner.SelectCriticalSection(DesignState.SupportTypes[section]);
+							SectionDesigner.SelectCriticalSection(DesignState.StiffenerPrecast[section]);
 						}
 					}
 					DesignState.SoilYields[section] = Solver2.YieldValue * DesignState.TransverseAreaPerLengthFactor;
@@ -394,7 +394,7 @@ namespace App.Design
 					// SectionStatuses is overwritten after each design, so it ends up holding the
 					// status left by the secondary design.
 					DesignState.SectionStatuses[section] = Solver2.Status;
-					short thirdLastCombination = DesignState.MemberCount;
+					short thirdLastCombination = DesignState.CombinationCount;
 					for (combination = 1; combination <= thirdLastCombination; combination++)
 					{
 						byte errorFlag = DesignState.InputRecord.GetUltimateForces(section, combination, ref demandValues[1], ref extraValuesB[1], ref extraValuesC[1], ref extraValuesA[1], ref upperValues[1], ref lowerValues[1], ref demandValues[2], ref extraValuesB[2], ref extraValuesC[2], ref extraValuesA[2], ref upperValues[2], ref lowerValues[2]);
@@ -434,7 +434,7 @@ namespace App.Design
 					}
 					if (Solver2.Status == 0)
 					{
-						SectionDesigner.SelectCriticalSection(DesignState.SupportTypes[section]);
+						SectionDesigner.SelectCriticalSection(DesignState.StiffenerPrecast[section]);
 					}
 					DesignState.FootingYields[section] = Solver2.YieldValue * DesignState.TransverseAreaPerLengthFactor;
 					DesignState.FootingCounts[section] = Solver2.BestSegment;
@@ -443,7 +443,7 @@ namespace App.Design
 					DesignState.FootingLoads[section] = Solver2.Baseline / DesignState.ForceFactor;
 					DesignState.FootingMoments[section] = Solver2.Bias / DesignState.LengthFactor;
 					DesignState.SectionStatuses[section] = Solver2.Status;
-					short fourthLastCombination = DesignState.MemberCount;
+					short fourthLastCombination = DesignState.CombinationCount;
 					for (combination = 1; combination <= fourthLastCombination; combination++)
 					{
 						byte errorFlag = DesignState.InputRecord.GetUltimateForces(section, combination, ref demandValues[1], ref extraValuesB[1], ref extraValuesC[1], ref extraValuesA[1], ref upperValues[1], ref lowerValues[1], ref demandValues[2], ref extraValuesB[2], ref extraValuesC[2], ref extraValuesA[2], ref upperValues[2], ref lowerValues[2]);
@@ -510,13 +510,13 @@ namespace App.Design
 			DesignState.BoltForces = new double[DesignState.NodeCount + 1];
 			DesignState.WeldGroupCounts = new short[DesignState.NodeCount + 1];
 			short serviceCombination = 0;
-			short memberCount = DesignState.MemberCount;
+			short memberCount = DesignState.CombinationCount;
 			short combination;
 			// The first service combination, flag 0, is the default index stored when no
 			// combination beats the initial zero.
 			for (combination = 1; combination <= memberCount; combination++)
 			{
-				if (DesignState.ActiveSectionFlags[combination] == 0)
+				if (DesignState.CombinationLevels[combination] == 0)
 				{
 					serviceCombination = combination;
 					break;
@@ -551,10 +551,10 @@ namespace App.Design
 				DesignState.BoltGroupCounts[node] = serviceCombination;
 				DesignState.BoltForces[node] = 0.0;
 				DesignState.WeldGroupCounts[node] = serviceCombination;
-				short lastCombination = DesignState.MemberCount;
+				short lastCombination = DesignState.CombinationCount;
 				for (combination = 1; combination <= lastCombination; combination++)
 				{
-					if (DesignState.ActiveSectionFlags[combination] == 0)
+					if (DesignState.CombinationLevels[combination] == 0)
 					{
 						byte errorFlag = DesignState.InputRecord.GetServiceForces(node, combination, ref valueA, ref valueB, ref valueC, ref valueD, ref valueE, ref valueF);
 						if (errorFlag == 1)
@@ -606,37 +606,37 @@ namespace App.Design
 		/// </summary>
 		public static void ReleaseArrays()
 		{
-			DesignState.ActiveSectionFlags = null;
-			DesignState.SectionAreas = null;
-			DesignState.NodeDepths = null;
-			DesignState.SectionClasses = null;
-			DesignState.LoadEccentricities = null;
-			DesignState.AxialCapacities = null;
-			DesignState.MomentCapacities = null;
-			DesignState.TorsionCapacities = null;
-			DesignState.ShearCapacities = null;
-			DesignState.BendingStresses = null;
-			DesignState.NodeStiffnessMatrix = null;
-			DesignState.RebarCounts = null;
-			DesignState.RebarAreas = null;
+			DesignState.CombinationLevels = null;
+			DesignState.PlateThickness = null;
+			DesignState.PlateConcreteStrength = null;
+			DesignState.PlatePrecast = null;
+			DesignState.PlateYieldStrength = null;
+			DesignState.PlateSteelModulus = null;
+			DesignState.PlateMinHorizontalRatio = null;
+			DesignState.PlateMaxHorizontalRatio = null;
+			DesignState.PlateMinVerticalRatio = null;
+			DesignState.PlateMaxVerticalRatio = null;
+			DesignState.PlateCovers = null;
+			DesignState.StiffenerSectionType = null;
+			DesignState.StiffenerWebHeight = null;
 			DesignState.SectionBreadths = null;
-			DesignState.ConcreteStrengths = null;
-			DesignState.SupportTypes = null;
+			DesignState.StiffenerConcreteStrength = null;
+			DesignState.StiffenerPrecast = null;
 			DesignState.AggregateFactors = null;
-			DesignState.PlateThicknesses = null;
-			DesignState.WebThicknesses = null;
-			DesignState.FlangeWidths = null;
-			DesignState.FlangeThicknesses = null;
-			DesignState.StiffenerCounts = null;
-			DesignState.PanelLoadMatrix = null;
-			DesignState.PanelStressMatrix = null;
-			DesignState.PanelOrientations = null;
-			DesignState.InfluenceMatrix = null;
-			DesignState.CompatibilityMatrix = null;
-			DesignState.ColumnTypes = null;
-			DesignState.BeamTypes = null;
-			DesignState.DeflectionLimits = null;
-			DesignState.Spans = null;
+			DesignState.StiffenerYieldStrength = null;
+			DesignState.StiffenerSteelModulus = null;
+			DesignState.StiffenerMinRatio = null;
+			DesignState.StiffenerMaxRatio = null;
+			DesignState.StiffenerBarArrangement = null;
+			DesignState.StiffenerLongitudinalCovers = null;
+			DesignState.StiffenerTransverseCovers = null;
+			DesignState.StiffenerProjection = null;
+			DesignState.StiffenerFlangeWidths = null;
+			DesignState.StiffenerFlangeThicknesses = null;
+			DesignState.PlateOneCurtainInThickWalls = null;
+			DesignState.PlateAllowBelowMinimum = null;
+			DesignState.PlateConcreteModulus = null;
+			DesignState.PlateUnitWeight = null;
 		}
 
 		/// <summary>
@@ -646,10 +646,10 @@ namespace App.Design
 		public static void ResetState()
 		{
 			DesignState.DesignPassed = 0;
-			DesignState.MemberCount = 0;
+			DesignState.CombinationCount = 0;
 			DesignState.NodeCount = 0;
-			DesignState.LoadCount = 0;
-			DesignState.SectionCount = 0;
+			DesignState.PlateCount = 0;
+			DesignState.StiffenerCount = 0;
 			DesignState.JointRotations = null;
 			DesignState.JointIndices = null;
 			DesignState.JointDisplacements = null;

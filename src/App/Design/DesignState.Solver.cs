@@ -52,9 +52,9 @@ namespace App.Design
 			float mx = 0f, my = 0f, mxy = 0f, nx = 0f, ny = 0f, nxy = 0f;
 			double vf = -1.0;
 			combination = 0;
-			for (short combo = 1; combo <= DesignState.MemberCount; combo++)
+			for (short combo = 1; combo <= DesignState.CombinationCount; combo++)
 			{
-				if (DesignState.ActiveSectionFlags[combo] != 1)
+				if (DesignState.CombinationLevels[combo] != 1)
 				{
 					continue;
 				}
@@ -73,10 +73,10 @@ namespace App.Design
 				return 1;
 			}
 			// Internal units: N, mm, MPa.
-			double t = DesignState.SectionAreas[element] * DesignState.LengthFactor;
-			double fc = DesignState.NodeDepths[element] * DesignState.StressFactor;
+			double t = DesignState.PlateThickness[element] * DesignState.LengthFactor;
+			double fc = DesignState.PlateConcreteStrength[element] * DesignState.StressFactor;
 			double rootFc = Math.Sqrt(fc > DesignState.Coefficient17 ? DesignState.Coefficient17 : fc);
-			double phiC = DesignDefaults.GetMaterialFactor(DesignState.SectionClasses[element]);
+			double phiC = DesignDefaults.GetMaterialFactor(DesignState.PlatePrecast[element]);
 			double phiS = DesignState.Coefficient04;
 			double cotTheta = 1.0 / Math.Tan(35.0 * Math.PI / 180.0);
 			double vfInternal = vf * DesignState.ForcePerLengthFactor;
@@ -88,8 +88,8 @@ namespace App.Design
 			steelForce = vs > 0.0 ? (float)(vs / (phiS * 0.8 * cotTheta) * DesignState.AreaPerLengthFactor / DesignState.StressFactor) : 0f;
 			shear = (float)vf;
 			capacity = (float)(vc / DesignState.ForcePerLengthFactor);
-			height = 2.5f * DesignState.SectionAreas[element];
-			length = DesignState.SectionAreas[element];
+			height = 2.5f * DesignState.PlateThickness[element];
+			length = DesignState.PlateThickness[element];
 			return 0;
 		}
 	}

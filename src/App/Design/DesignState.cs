@@ -81,59 +81,59 @@ namespace App.Design
 
         public static FeaAnalysis.AnalysisSolver InputRecord;
 
-        public static short MemberCount;
+        public static short CombinationCount;
 
         public static short NodeCount;
 
-        public static short LoadCount;
+        public static short PlateCount;
 
-        public static short SectionCount;
+        public static short StiffenerCount;
 
-        public static short[] ActiveSectionFlags;
+        public static short[] CombinationLevels;
 
-        public static float[] SectionAreas;
+        public static float[] PlateThickness;
 
-        public static double[] NodeDepths;
+        public static double[] PlateConcreteStrength;
 
-        public static byte[] SectionClasses;
+        public static byte[] PlatePrecast;
 
-        public static double[] LoadEccentricities;
-        public static double[] AxialCapacities;
-        public static double[] MomentCapacities;
-        public static double[] TorsionCapacities;
-        public static double[] ShearCapacities;
-        public static double[] BendingStresses;
+        public static double[] PlateYieldStrength;
+        public static double[] PlateSteelModulus;
+        public static double[] PlateMinHorizontalRatio;
+        public static double[] PlateMaxHorizontalRatio;
+        public static double[] PlateMinVerticalRatio;
+        public static double[] PlateMaxVerticalRatio;
 
-        public static short[] BraceCounts;
-        public static float[,] NodeStiffnessMatrix;
+        public static short[] PlateCurtains;
+        public static float[,] PlateCovers;
 
-        public static byte[] ColumnTypes;
-        public static byte[] BeamTypes;
-        public static double[] DeflectionLimits;
-        public static double[] Spans;
+        public static byte[] PlateOneCurtainInThickWalls;
+        public static byte[] PlateAllowBelowMinimum;
+        public static double[] PlateConcreteModulus;
+        public static double[] PlateUnitWeight;
 
-        public static short[] RebarCounts;
+        public static short[] StiffenerSectionType;
 
-        public static double[] RebarAreas;
-        public static double[] RebarSpacings;
-        public static double[] ConcreteStrengths;
+        public static double[] StiffenerWebHeight;
+        public static double[] StiffenerWebWidth;
+        public static double[] StiffenerConcreteStrength;
 
-        public static byte[] SupportTypes;
+        public static byte[] StiffenerPrecast;
 
-        public static double[] SupportStiffnesses;
-        public static double[] PlateThicknesses;
-        public static double[] WebThicknesses;
-        public static double[] FlangeWidths;
-        public static double[] FlangeThicknesses;
+        public static double[] StiffenerUnitWeight;
+        public static double[] StiffenerYieldStrength;
+        public static double[] StiffenerSteelModulus;
+        public static double[] StiffenerMinRatio;
+        public static double[] StiffenerMaxRatio;
 
-        public static short[] StiffenerCounts;
-        public static float[,] PanelLoadMatrix;
-        public static float[,] PanelStressMatrix;
+        public static short[] StiffenerBarArrangement;
+        public static float[,] StiffenerLongitudinalCovers;
+        public static float[,] StiffenerTransverseCovers;
 
-        public static byte[] PanelOrientations;
+        public static byte[] StiffenerProjection;
 
-        public static double[,] InfluenceMatrix;
-        public static double[,] CompatibilityMatrix;
+        public static double[,] StiffenerFlangeWidths;
+        public static double[,] StiffenerFlangeThicknesses;
         public static short ActiveLoadCases;
 
         public static double[] JointRotations;
@@ -389,7 +389,7 @@ namespace App.Design
 
         // The design modules read the members above under the names below as well; each name
         // below is the same variable as the one it returns.
-        public static double[] AggregateFactors { get { return SupportStiffnesses; } set { SupportStiffnesses = value; } }
+        public static double[] AggregateFactors { get { return StiffenerUnitWeight; } set { StiffenerUnitWeight = value; } }
 
         public static double[,] AnchorEmbedments { get { return PierForceMatrix; } set { PierForceMatrix = value; } }
 
@@ -429,9 +429,9 @@ namespace App.Design
 
         public static double[,] PierMoments { get { return PierStiffnessMatrix; } set { PierStiffnessMatrix = value; } }
 
-        public static double[] RatioLimits { get { return TorsionCapacities; } set { TorsionCapacities = value; } }
+        public static double[] RatioLimits { get { return PlateMaxHorizontalRatio; } set { PlateMaxHorizontalRatio = value; } }
 
-        public static double[] SectionBreadths { get { return RebarSpacings; } set { RebarSpacings = value; } }
+        public static double[] SectionBreadths { get { return StiffenerWebWidth; } set { StiffenerWebWidth = value; } }
 
         public static short[] SectionStatuses { get { return TendonCounts; } set { TendonCounts = value; } }
 

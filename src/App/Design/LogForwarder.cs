@@ -119,22 +119,22 @@ namespace App.Design
 
 		public static byte SetNumberOfPlates(int count)
 		{
-			DesignState.LoadCount = checked((short)count);
-			DesignState.SectionAreas = new float[count + 1];
-			DesignState.NodeDepths = new double[count + 1];
-			DesignState.SectionClasses = new byte[count + 1];
-			DesignState.LoadEccentricities = new double[count + 1];
-			DesignState.AxialCapacities = new double[count + 1];
-			DesignState.MomentCapacities = new double[count + 1];
-			DesignState.TorsionCapacities = new double[count + 1];
-			DesignState.ShearCapacities = new double[count + 1];
-			DesignState.BendingStresses = new double[count + 1];
-			DesignState.BraceCounts = new short[count + 1];
-			DesignState.NodeStiffnessMatrix = new float[count + 1, 5];
-			DesignState.ColumnTypes = new byte[count + 1];
-			DesignState.BeamTypes = new byte[count + 1];
-			DesignState.DeflectionLimits = new double[count + 1];
-			DesignState.Spans = new double[count + 1];
+			DesignState.PlateCount = checked((short)count);
+			DesignState.PlateThickness = new float[count + 1];
+			DesignState.PlateConcreteStrength = new double[count + 1];
+			DesignState.PlatePrecast = new byte[count + 1];
+			DesignState.PlateYieldStrength = new double[count + 1];
+			DesignState.PlateSteelModulus = new double[count + 1];
+			DesignState.PlateMinHorizontalRatio = new double[count + 1];
+			DesignState.PlateMaxHorizontalRatio = new double[count + 1];
+			DesignState.PlateMinVerticalRatio = new double[count + 1];
+			DesignState.PlateMaxVerticalRatio = new double[count + 1];
+			DesignState.PlateCurtains = new short[count + 1];
+			DesignState.PlateCovers = new float[count + 1, 5];
+			DesignState.PlateOneCurtainInThickWalls = new byte[count + 1];
+			DesignState.PlateAllowBelowMinimum = new byte[count + 1];
+			DesignState.PlateConcreteModulus = new double[count + 1];
+			DesignState.PlateUnitWeight = new double[count + 1];
 			return 0;
 		}
 
@@ -148,50 +148,50 @@ namespace App.Design
 		{
 			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
 			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-			if (index < 1 || index > DesignState.LoadCount)
+			if (index < 1 || index > DesignState.PlateCount)
 			{
 				return 1;
 			}
-			DesignState.SectionAreas[index] = thickness;
-			DesignState.NodeDepths[index] = compressiveStrength;
-			DesignState.DeflectionLimits[index] = concreteModulus;
-			DesignState.Spans[index] = unitWeight;
-			DesignState.SectionClasses[index] = precast;
-			DesignState.LoadEccentricities[index] = yieldStrength;
-			DesignState.AxialCapacities[index] = steelModulus;
-			DesignState.MomentCapacities[index] = minHorizontal;
-			DesignState.TorsionCapacities[index] = maxHorizontal;
-			DesignState.ShearCapacities[index] = minVertical;
-			DesignState.BendingStresses[index] = maxVertical;
-			DesignState.BraceCounts[index] = curtains;
-			DesignState.ColumnTypes[index] = oneCurtainInThickWalls;
-			DesignState.BeamTypes[index] = allowBelowMinimum;
-			DesignState.NodeStiffnessMatrix[index, 1] = coverHorizontal;
-			DesignState.NodeStiffnessMatrix[index, 2] = coverVertical;
-			DesignState.NodeStiffnessMatrix[index, 3] = coverHorizontal2;
-			DesignState.NodeStiffnessMatrix[index, 4] = coverVertical2;
+			DesignState.PlateThickness[index] = thickness;
+			DesignState.PlateConcreteStrength[index] = compressiveStrength;
+			DesignState.PlateConcreteModulus[index] = concreteModulus;
+			DesignState.PlateUnitWeight[index] = unitWeight;
+			DesignState.PlatePrecast[index] = precast;
+			DesignState.PlateYieldStrength[index] = yieldStrength;
+			DesignState.PlateSteelModulus[index] = steelModulus;
+			DesignState.PlateMinHorizontalRatio[index] = minHorizontal;
+			DesignState.PlateMaxHorizontalRatio[index] = maxHorizontal;
+			DesignState.PlateMinVerticalRatio[index] = minVertical;
+			DesignState.PlateMaxVerticalRatio[index] = maxVertical;
+			DesignState.PlateCurtains[index] = curtains;
+			DesignState.PlateOneCurtainInThickWalls[index] = oneCurtainInThickWalls;
+			DesignState.PlateAllowBelowMinimum[index] = allowBelowMinimum;
+			DesignState.PlateCovers[index, 1] = coverHorizontal;
+			DesignState.PlateCovers[index, 2] = coverVertical;
+			DesignState.PlateCovers[index, 3] = coverHorizontal2;
+			DesignState.PlateCovers[index, 4] = coverVertical2;
 			return 0;
 		}
 
 		public static byte SetNumberOfStiffeners(int count)
 		{
-			DesignState.SectionCount = checked((short)count);
-			DesignState.RebarCounts = new short[count + 1];
-			DesignState.RebarAreas = new double[count + 1];
-			DesignState.RebarSpacings = new double[count + 1];
-			DesignState.ConcreteStrengths = new double[count + 1];
-			DesignState.SupportTypes = new byte[count + 1];
-			DesignState.SupportStiffnesses = new double[count + 1];
-			DesignState.PlateThicknesses = new double[count + 1];
-			DesignState.WebThicknesses = new double[count + 1];
-			DesignState.FlangeWidths = new double[count + 1];
-			DesignState.FlangeThicknesses = new double[count + 1];
-			DesignState.StiffenerCounts = new short[count + 1];
-			DesignState.PanelLoadMatrix = new float[count + 1, 3];
-			DesignState.PanelStressMatrix = new float[count + 1, 3];
-			DesignState.PanelOrientations = new byte[count + 1];
-			DesignState.InfluenceMatrix = new double[count + 1, 3];
-			DesignState.CompatibilityMatrix = new double[count + 1, 3];
+			DesignState.StiffenerCount = checked((short)count);
+			DesignState.StiffenerSectionType = new short[count + 1];
+			DesignState.StiffenerWebHeight = new double[count + 1];
+			DesignState.StiffenerWebWidth = new double[count + 1];
+			DesignState.StiffenerConcreteStrength = new double[count + 1];
+			DesignState.StiffenerPrecast = new byte[count + 1];
+			DesignState.StiffenerUnitWeight = new double[count + 1];
+			DesignState.StiffenerYieldStrength = new double[count + 1];
+			DesignState.StiffenerSteelModulus = new double[count + 1];
+			DesignState.StiffenerMinRatio = new double[count + 1];
+			DesignState.StiffenerMaxRatio = new double[count + 1];
+			DesignState.StiffenerBarArrangement = new short[count + 1];
+			DesignState.StiffenerLongitudinalCovers = new float[count + 1, 3];
+			DesignState.StiffenerTransverseCovers = new float[count + 1, 3];
+			DesignState.StiffenerProjection = new byte[count + 1];
+			DesignState.StiffenerFlangeWidths = new double[count + 1, 3];
+			DesignState.StiffenerFlangeThicknesses = new double[count + 1, 3];
 			return 0;
 		}
 
@@ -206,37 +206,37 @@ namespace App.Design
 			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
 			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
 			compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-			if (index < 1 || index > DesignState.SectionCount)
+			if (index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			DesignState.RebarCounts[index] = sectionType;
-			DesignState.PanelOrientations[index] = projection;
-			DesignState.RebarAreas[index] = webHeight;
-			DesignState.RebarSpacings[index] = webWidth;
-			DesignState.InfluenceMatrix[index, 1] = leftFlangeWidth;
-			DesignState.CompatibilityMatrix[index, 1] = leftFlangeThickness;
-			DesignState.InfluenceMatrix[index, 2] = rightFlangeWidth;
-			DesignState.CompatibilityMatrix[index, 2] = rightFlangeThickness;
-			DesignState.ConcreteStrengths[index] = compressiveStrength;
-			DesignState.SupportTypes[index] = precast;
-			DesignState.SupportStiffnesses[index] = unitWeight;
-			DesignState.PlateThicknesses[index] = yieldStrength;
-			DesignState.WebThicknesses[index] = steelModulus;
-			DesignState.FlangeWidths[index] = minRatio;
-			DesignState.FlangeThicknesses[index] = maxRatio;
-			DesignState.StiffenerCounts[index] = arrangement;
-			DesignState.PanelLoadMatrix[index, 1] = longitudinalLeftRight;
-			DesignState.PanelLoadMatrix[index, 2] = longitudinalTopBottom;
-			DesignState.PanelStressMatrix[index, 1] = transverseLeftRight;
-			DesignState.PanelStressMatrix[index, 2] = transverseTopBottom;
+			DesignState.StiffenerSectionType[index] = sectionType;
+			DesignState.StiffenerProjection[index] = projection;
+			DesignState.StiffenerWebHeight[index] = webHeight;
+			DesignState.StiffenerWebWidth[index] = webWidth;
+			DesignState.StiffenerFlangeWidths[index, 1] = leftFlangeWidth;
+			DesignState.StiffenerFlangeThicknesses[index, 1] = leftFlangeThickness;
+			DesignState.StiffenerFlangeWidths[index, 2] = rightFlangeWidth;
+			DesignState.StiffenerFlangeThicknesses[index, 2] = rightFlangeThickness;
+			DesignState.StiffenerConcreteStrength[index] = compressiveStrength;
+			DesignState.StiffenerPrecast[index] = precast;
+			DesignState.StiffenerUnitWeight[index] = unitWeight;
+			DesignState.StiffenerYieldStrength[index] = yieldStrength;
+			DesignState.StiffenerSteelModulus[index] = steelModulus;
+			DesignState.StiffenerMinRatio[index] = minRatio;
+			DesignState.StiffenerMaxRatio[index] = maxRatio;
+			DesignState.StiffenerBarArrangement[index] = arrangement;
+			DesignState.StiffenerLongitudinalCovers[index, 1] = longitudinalLeftRight;
+			DesignState.StiffenerLongitudinalCovers[index, 2] = longitudinalTopBottom;
+			DesignState.StiffenerTransverseCovers[index, 1] = transverseLeftRight;
+			DesignState.StiffenerTransverseCovers[index, 2] = transverseTopBottom;
 			return 0;
 		}
 
 		public static byte SetNumberOfLoadCombinations(int count)
 		{
-			DesignState.MemberCount = checked((short)count);
-			DesignState.ActiveSectionFlags = new short[count + 1];
+			DesignState.CombinationCount = checked((short)count);
+			DesignState.CombinationLevels = new short[count + 1];
 			return 0;
 		}
 
@@ -245,11 +245,11 @@ namespace App.Design
 		/// </summary>
 		public static byte SetCombinationLevel(short combination, byte level)
 		{
-			if (combination < 1 || combination > DesignState.MemberCount)
+			if (combination < 1 || combination > DesignState.CombinationCount)
 			{
 				return 1;
 			}
-			DesignState.ActiveSectionFlags[combination] = level;
+			DesignState.CombinationLevels[combination] = level;
 			return 0;
 		}
 
@@ -285,11 +285,11 @@ namespace App.Design
 		/// </summary>
 		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
-			if (DesignState.BraceStiffnessMatrix == null || index < 1 || index > DesignState.LoadCount)
+			if (DesignState.BraceStiffnessMatrix == null || index < 1 || index > DesignState.PlateCount)
 			{
 				return 1;
 			}
-			curtains = (byte)DesignState.BraceCounts[index];
+			curtains = (byte)DesignState.PlateCurtains[index];
 			areaH = (float)DesignState.BraceStiffnessMatrix[index, 1];
 			ratioH = (float)DesignState.BraceFlexibilityMatrix[index, 1];
 			axialH = (float)DesignState.EdgeDistances[index];
@@ -312,7 +312,7 @@ namespace App.Design
 		/// </summary>
 		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
-			if (DesignState.ShellThicknesses == null || index < 1 || index > DesignState.SectionCount)
+			if (DesignState.ShellThicknesses == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
@@ -333,7 +333,7 @@ namespace App.Design
 		/// </summary>
 		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
-			if (DesignState.SoilLayerDepths == null || index < 1 || index > DesignState.SectionCount)
+			if (DesignState.SoilLayerDepths == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
@@ -360,7 +360,7 @@ namespace App.Design
 		/// </summary>
 		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
-			if (DesignState.FootingCapacities == null || index < 1 || index > DesignState.SectionCount)
+			if (DesignState.FootingCapacities == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
@@ -384,7 +384,7 @@ namespace App.Design
 		/// </summary>
 		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
-			if (DesignState.ShellThicknesses == null || index < 1 || index > DesignState.SectionCount)
+			if (DesignState.ShellThicknesses == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
@@ -416,11 +416,11 @@ namespace App.Design
 					}
 					DesignState.DesignPassed = reader.ReadByte();
 					DesignState.NodeCount = reader.ReadInt16();
-					DesignState.LoadCount = reader.ReadInt16();
-					DesignState.SectionCount = reader.ReadInt16();
-					DesignState.MemberCount = reader.ReadInt16();
-					DesignState.ActiveSectionFlags = (short[])ReadArray(reader);
-					DesignState.BraceCounts = (short[])ReadArray(reader);
+					DesignState.PlateCount = reader.ReadInt16();
+					DesignState.StiffenerCount = reader.ReadInt16();
+					DesignState.CombinationCount = reader.ReadInt16();
+					DesignState.CombinationLevels = (short[])ReadArray(reader);
+					DesignState.PlateCurtains = (short[])ReadArray(reader);
 					DesignState.JointRotations = (double[])ReadArray(reader);
 					DesignState.JointIndices = (short[])ReadArray(reader);
 					DesignState.JointDisplacements = (double[])ReadArray(reader);
@@ -491,12 +491,12 @@ namespace App.Design
 					writer.Write(ResultsFileTag);
 					writer.Write(DesignState.DesignPassed);
 					writer.Write(DesignState.NodeCount);
-					writer.Write(DesignState.LoadCount);
-					writer.Write(DesignState.SectionCount);
-					writer.Write(DesignState.MemberCount);
+					writer.Write(DesignState.PlateCount);
+					writer.Write(DesignState.StiffenerCount);
+					writer.Write(DesignState.CombinationCount);
 					foreach (Array values in new Array[]
 					{
-						DesignState.ActiveSectionFlags, DesignState.BraceCounts,
+						DesignState.CombinationLevels, DesignState.PlateCurtains,
 						DesignState.JointRotations, DesignState.JointIndices, DesignState.JointDisplacements, DesignState.MemberIds,
 						DesignState.MemberForces, DesignState.MemberGroups, DesignState.MemberLengths, DesignState.MemberSections,
 						DesignState.MemberMoments, DesignState.BoltGroupCounts, DesignState.BoltForces, DesignState.WeldGroupCounts,
@@ -558,7 +558,7 @@ namespace App.Design
 		/// </summary>
 		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
-			if (DesignState.PierForceMatrix == null || index < 1 || index > DesignState.LoadCount || part < 1 || part > 3)
+			if (DesignState.PierForceMatrix == null || index < 1 || index > DesignState.PlateCount || part < 1 || part > 3)
 			{
 				return 1;
 			}
@@ -577,7 +577,7 @@ namespace App.Design
 		/// </summary>
 		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
-			if (DesignState.WeldForces == null || index < 1 || index > DesignState.LoadCount || direction < 1 || direction > 2)
+			if (DesignState.WeldForces == null || index < 1 || index > DesignState.PlateCount || direction < 1 || direction > 2)
 			{
 				return 1;
 			}
@@ -604,7 +604,7 @@ namespace App.Design
 		/// </summary>
 		public static byte GetCrackingRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
 		{
-			if (DesignState.ShellDampingMatrix == null || index < 1 || index > DesignState.LoadCount || combination < 1 || combination > DesignState.MemberCount)
+			if (DesignState.ShellDampingMatrix == null || index < 1 || index > DesignState.PlateCount || combination < 1 || combination > DesignState.CombinationCount)
 			{
 				return 1;
 			}
@@ -618,7 +618,7 @@ namespace App.Design
 		/// </summary>
 		public static byte SetCrackingRatios(int index, short combination, float ratio1, float ratio2)
 		{
-			if (DesignState.ShellDampingMatrix == null || index < 1 || index > DesignState.LoadCount || combination < 1 || combination > DesignState.MemberCount)
+			if (DesignState.ShellDampingMatrix == null || index < 1 || index > DesignState.PlateCount || combination < 1 || combination > DesignState.CombinationCount)
 			{
 				return 1;
 			}

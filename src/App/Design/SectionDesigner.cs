@@ -72,12 +72,12 @@ namespace App.Design
             double num10 = 0.85 * Solver2.Inertia;
             checked
             {
-                short num11 = (short)DesignState.MemberCount;
+                short num11 = (short)DesignState.CombinationCount;
                 
                 
                 for (short num12 = 1; num12 <= num11; num12++)
                 {
-                    if (DesignState.ActiveSectionFlags[num12] == 1)
+                    if (DesignState.CombinationLevels[num12] == 1)
                     {
                         // -2 marks a member with no shear demand, so it only wins if no other
                         // member sets a value.
@@ -173,11 +173,11 @@ namespace App.Design
             double num8 = 0.25 * num7;
             checked
             {
-                short num9 = (short)DesignState.MemberCount;
+                short num9 = (short)DesignState.CombinationCount;
                 
                 for (short num10 = 1; num10 <= num9; num10++)
                 {
-                    if (DesignState.ActiveSectionFlags[num10] == 1)
+                    if (DesignState.CombinationLevels[num10] == 1)
                     {
                         double num11 = 0.0;
                         double num12 = 0.0;
@@ -260,12 +260,12 @@ namespace App.Design
             }
             checked
             {
-                short num6 = (short)DesignState.MemberCount;
+                short num6 = (short)DesignState.CombinationCount;
                 
                 
                 for (short num7 = 1; num7 <= num6; num7++)
                 {
-                    if (DesignState.ActiveSectionFlags[num7] == 1)
+                    if (DesignState.CombinationLevels[num7] == 1)
                     {
                         double num8 = -2.0;
                         double num9 = Solver2.Demand[num7, 1];
@@ -309,11 +309,11 @@ namespace App.Design
             double num2 = -1.0;
             checked
             {
-                short num3 = (short)DesignState.MemberCount;
+                short num3 = (short)DesignState.CombinationCount;
                 
                 for (short num4 = 1; num4 <= num3; num4++)
                 {
-                    if (DesignState.ActiveSectionFlags[num4] == 1)
+                    if (DesignState.CombinationLevels[num4] == 1)
                     {
                         double num5 = Math.Abs(Solver2.ExtraB[num4, 1]);
                         double num6 = Math.Abs(Solver2.ExtraA[num4, 1]);

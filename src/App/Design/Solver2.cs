@@ -155,10 +155,10 @@ namespace App.Design
 			double eccentricityRatio = 0.0;
 			double worst = -0.0001;
 			Status = 0;
-			short memberCount = DesignState.MemberCount;
+			short memberCount = DesignState.CombinationCount;
 			for (short member = 1; member <= memberCount; member++)
 			{
-				if (DesignState.ActiveSectionFlags[member] == 1)
+				if (DesignState.CombinationLevels[member] == 1)
 				{
 					double load = Demand[member, 1];
 					UpdateStress(ref load, ref Scores[member]);
@@ -354,10 +354,10 @@ namespace App.Design
 			double minLoad = 0.0;
 			short maxMember = 0;
 			short minMember = 0;
-			short memberCount = DesignState.MemberCount;
+			short memberCount = DesignState.CombinationCount;
 			for (short member = 1; member <= memberCount; member++)
 			{
-				if (DesignState.ActiveSectionFlags[member] == 1)
+				if (DesignState.CombinationLevels[member] == 1)
 				{
 					if (maxLoad < Demand[member, 1])
 					{

@@ -218,7 +218,7 @@ namespace App.Design
             StatusCode = 0;
             // The start below zero lets a zero ratio still select a governing row.
             double maxRatio = -0.0001;
-            short count = DesignState.MemberCount;
+            short count = DesignState.CombinationCount;
             for (short member = 1, loopTo = count; member <= loopTo; member = checked((short)unchecked((int)member + 1)))
             {
                 for (short upper = 1; upper <= 2; upper = checked((short)unchecked((int)upper + 1)))
@@ -253,7 +253,7 @@ namespace App.Design
                         {
                             ExceedsCapacity = true;
                         }
-                        if (DesignState.ActiveSectionFlags[member] == 1 & ratio > maxRatio)
+                        if (DesignState.CombinationLevels[member] == 1 & ratio > maxRatio)
                         {
                             CriticalRow = member;
                             CriticalConcreteStrain = UpperStrainTable[member, upper];
@@ -526,10 +526,10 @@ namespace App.Design
         /// </summary>
         public static double GetTensionRatio(short row)
         {
-            double ratio = DesignState.MomentCapacities[row] / 100.0;
-            if (DesignState.BeamTypes[row] == 0)
+            double ratio = DesignState.PlateMinHorizontalRatio[row] / 100.0;
+            if (DesignState.PlateAllowBelowMinimum[row] == 0)
             {
-                if (DesignState.SectionClasses[row] != 0)
+                if (DesignState.PlatePrecast[row] != 0)
                 {
                     if (ratio < (double)DesignState.Coefficient26)
                     {
@@ -546,10 +546,10 @@ namespace App.Design
 
         public static double GetCompressionRatio(short row)
         {
-            double ratio = DesignState.ShearCapacities[row] / 100.0;
-            if (DesignState.BeamTypes[row] == 0)
+            double ratio = DesignState.PlateMinVerticalRatio[row] / 100.0;
+            if (DesignState.PlateAllowBelowMinimum[row] == 0)
             {
-                if (DesignState.SectionClasses[row] != 0)
+                if (DesignState.PlatePrecast[row] != 0)
                 {
                     if (ratio < (double)DesignState.Coefficient26)
                     {
@@ -580,12 +580,12 @@ namespace App.Design
             CriticalRow = 0;
             CriticalSteelStrain = 0.0;
             CriticalConcreteStrain = 0.0;
-            short count = DesignState.MemberCount;
+            short count = DesignState.CombinationCount;
             short row = 1;
             short maxRow = 0, minRow = 0;
             for (short loopTo = count; row <= loopTo; row = checked((short)unchecked((int)row + 1)))
             {
-                if (DesignState.ActiveSectionFlags[row] == 1)
+                if (DesignState.CombinationLevels[row] == 1)
                 {
                     if (maxUpper < UpperStrainTable[row, 1])
                     {
@@ -648,7 +648,7 @@ namespace App.Design
 
         /// <summary>
         /// Runs two resistance directions per load case (row index 1 and 2) and a third case-data
-        /// record, and fills the result arrays indexed 1..LoadCount.
+        /// record, and fills the result arrays indexed 1..PlateCount.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoOptimization)]
         public static void ExecuteAnalysis()
@@ -658,51 +658,51 @@ namespace App.Design
             float caseRatio = 0f, caseRatioLimit = 0f, caseForce = 0f, caseValue1 = 0f, caseValue2 = 0f, caseWidth = 0f, caseHeight = 0f;
             float memberValue1 = 0f, memberValue2 = 0f, memberValue3 = 0f, memberValue4 = 0f, memberValue5 = 0f, memberValue6 = 0f;
             double deflectionLimit = 0.0, span = 0.0;
-            DesignState.WeldForces = new double[checked((int)DesignState.LoadCount) + 1];
-            DesignState.WeldSizes = new float[checked((int)DesignState.LoadCount) + 1];
-            DesignState.HoleCounts = new short[checked((int)DesignState.LoadCount) + 1];
-            DesignState.HoleDiameters = new double[checked((int)DesignState.LoadCount) + 1];
-            DesignState.EdgeDistances = new double[checked((int)DesignState.LoadCount) + 1];
-            DesignState.ConnectorTypes = new short[checked((int)DesignState.LoadCount) + 1];
-            DesignState.ConnectorCapacities = new double[checked((int)DesignState.LoadCount) + 1];
-            DesignState.ConnectorSpacings = new float[checked((int)DesignState.LoadCount) + 1];
-            DesignState.AnchorCounts = new short[checked((int)DesignState.LoadCount) + 1];
-            DesignState.AnchorLoads = new double[checked((int)DesignState.LoadCount) + 1];
-            DesignState.AnchorCapacities = new double[checked((int)DesignState.LoadCount) + 1];
-            DesignState.AnchorStatusCodes = new short[checked((int)DesignState.LoadCount) + 1];
-            UpperStrainTable = new double[checked((int)DesignState.MemberCount) + 1, 3];
-            LowerStrainTable = new double[checked((int)DesignState.MemberCount) + 1, 3];
-            DesignState.CaseForces = new double[checked((int)DesignState.LoadCount) + 1, 4];
-            DesignState.CaseRatios = new double[checked((int)DesignState.LoadCount) + 1, 4];
-            DesignState.CaseRows = new short[checked((int)DesignState.LoadCount) + 1, 4];
-            DesignState.CaseValues1 = new double[checked((int)DesignState.LoadCount) + 1, 4];
-            DesignState.CaseValues2 = new double[checked((int)DesignState.LoadCount) + 1, 4];
-            DesignState.PierNodeMatrix = new short[checked((int)DesignState.LoadCount) + 1, 4];
-            DesignState.GoverningForces = new double[checked((int)DesignState.LoadCount) + 1, 3];
-            DesignState.BraceFlexibilityMatrix = new double[checked((int)DesignState.LoadCount) + 1, 3];
-            DesignState.GoverningRows = new short[checked((int)DesignState.LoadCount) + 1, 3];
-            DesignState.GoverningStatus = new short[checked((int)DesignState.LoadCount) + 1, 3];
+            DesignState.WeldForces = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.WeldSizes = new float[checked((int)DesignState.PlateCount) + 1];
+            DesignState.HoleCounts = new short[checked((int)DesignState.PlateCount) + 1];
+            DesignState.HoleDiameters = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.EdgeDistances = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.ConnectorTypes = new short[checked((int)DesignState.PlateCount) + 1];
+            DesignState.ConnectorCapacities = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.ConnectorSpacings = new float[checked((int)DesignState.PlateCount) + 1];
+            DesignState.AnchorCounts = new short[checked((int)DesignState.PlateCount) + 1];
+            DesignState.AnchorLoads = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.AnchorCapacities = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.AnchorStatusCodes = new short[checked((int)DesignState.PlateCount) + 1];
+            UpperStrainTable = new double[checked((int)DesignState.CombinationCount) + 1, 3];
+            LowerStrainTable = new double[checked((int)DesignState.CombinationCount) + 1, 3];
+            DesignState.CaseForces = new double[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.CaseRatios = new double[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.CaseRows = new short[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.CaseValues1 = new double[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.CaseValues2 = new double[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.PierNodeMatrix = new short[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.GoverningForces = new double[checked((int)DesignState.PlateCount) + 1, 3];
+            DesignState.BraceFlexibilityMatrix = new double[checked((int)DesignState.PlateCount) + 1, 3];
+            DesignState.GoverningRows = new short[checked((int)DesignState.PlateCount) + 1, 3];
+            DesignState.GoverningStatus = new short[checked((int)DesignState.PlateCount) + 1, 3];
             // The step tables exist only when ModeFlag is nonzero; the capacity-ratio loops below
             // must stay behind the same flag.
             if (DesignState.ModeFlag != 0)
             {
-                StepStressTable = new double[checked((int)DesignState.MemberCount) + 1, 3, 3];
-                StepCapacityTable = new double[checked((int)DesignState.MemberCount) + 1, 3, 3];
-                DesignState.ShellDampingMatrix = new float[checked((int)DesignState.LoadCount) + 1, checked((int)DesignState.MemberCount) + 1];
-                DesignState.CapacityRatioMatrix = new float[checked((int)DesignState.LoadCount) + 1, checked((int)DesignState.MemberCount) + 1];
+                StepStressTable = new double[checked((int)DesignState.CombinationCount) + 1, 3, 3];
+                StepCapacityTable = new double[checked((int)DesignState.CombinationCount) + 1, 3, 3];
+                DesignState.ShellDampingMatrix = new float[checked((int)DesignState.PlateCount) + 1, checked((int)DesignState.CombinationCount) + 1];
+                DesignState.CapacityRatioMatrix = new float[checked((int)DesignState.PlateCount) + 1, checked((int)DesignState.CombinationCount) + 1];
             }
             short firstRow = 0;
-            short memberCount = DesignState.MemberCount;
+            short memberCount = DesignState.CombinationCount;
             for (short row = 1; row <= memberCount; row = (short)checked(unchecked((int)row + 1)))
             {
-                if (DesignState.ActiveSectionFlags[row] == 1)
+                if (DesignState.CombinationLevels[row] == 1)
                 {
                     firstRow = row;
                     break;
                 }
             }
             short savedRow = DesignState.SelectedRow;
-            short loadCount = DesignState.LoadCount;
+            short loadCount = DesignState.PlateCount;
             short i;
             byte j;
             for (i = 1; i <= loadCount; i = (short)checked(unchecked((int)i + 1)))
@@ -749,18 +749,18 @@ namespace App.Design
                 Information.Err().Clear();
                 Information.Err().Raise(6, null, null, null, null);
             }
-            short caseCount = DesignState.LoadCount;
+            short caseCount = DesignState.PlateCount;
             for (i = 1; i <= caseCount; i = (short)checked(unchecked((int)i + 1)))
             {
                 DesignState.SelectedRow = savedRow;
-                string text = i.ToString() + "/" + DesignState.LoadCount.ToString();
+                string text = i.ToString() + "/" + DesignState.PlateCount.ToString();
                 string text2 = text;
                 DesignState.ShowCounterText(ref text2);
                 // Keeps the UI responsive and honours a pause request between load cases.
                 System.Windows.Forms.Application.DoEvents();
                 DesignState.WaitWhileSuspended();
-                SectionDepth = DesignState.SectionAreas[i] * DesignState.LengthFactor;
-                ForceLimitLow = DesignState.LoadEccentricities[i] * DesignState.StressFactor;
+                SectionDepth = DesignState.PlateThickness[i] * DesignState.LengthFactor;
+                ForceLimitLow = DesignState.PlateYieldStrength[i] * DesignState.StressFactor;
                 // Both strengths are capped at Coefficient14 and Coefficient15, and then reduced
                 // by Coefficient04.
                 if (ForceLimitLow > (double)DesignState.Coefficient14)
@@ -768,23 +768,23 @@ namespace App.Design
                     ForceLimitLow = (double)DesignState.Coefficient14;
                 }
                 ForceLimitLow *= (double)DesignState.Coefficient04;
-                ForceLimitHigh = DesignState.LoadEccentricities[i] * DesignState.StressFactor;
+                ForceLimitHigh = DesignState.PlateYieldStrength[i] * DesignState.StressFactor;
                 if (ForceLimitHigh > (double)DesignState.Coefficient15)
                 {
                     ForceLimitHigh = (double)DesignState.Coefficient15;
                 }
                 ForceLimitHigh *= (double)DesignState.Coefficient04;
-                CapacityFactor = DesignState.Coefficient04 * DesignState.AxialCapacities[i] * DesignState.StressFactor;
+                CapacityFactor = DesignState.Coefficient04 * DesignState.PlateSteelModulus[i] * DesignState.StressFactor;
                 // Yield strains are strength over the factored modulus, and they set the clamps in
                 // EvaluateSection.
                 CurvatureUpperLimit = ForceLimitLow / CapacityFactor;
                 CurvatureLowerLimit = ForceLimitHigh / CapacityFactor;
-                DesignState.MomentArm = DesignState.NodeDepths[i] * DesignState.StressFactor;
+                DesignState.MomentArm = DesignState.PlateConcreteStrength[i] * DesignState.StressFactor;
                 float strengthFactor = MemberFactors.ConcreteStrengthFactor((float)DesignState.MomentArm);
                 SteelModulusRatio = MemberFactors.SteelStrengthFactor((float)DesignState.MomentArm);
-                EffectiveArea = strengthFactor * DesignDefaults.GetMaterialFactor(DesignState.SectionClasses[i]) * DesignState.MomentArm;
+                EffectiveArea = strengthFactor * DesignDefaults.GetMaterialFactor(DesignState.PlatePrecast[i]) * DesignState.MomentArm;
                 ScaleFactor = 1.0;
-                LayerCount = DesignState.BraceCounts[i];
+                LayerCount = DesignState.PlateCurtains[i];
                 byte result = DesignState.InputRecord.ReadCaseData(i, 1, ref caseRow, ref caseValid, ref caseRatio, ref caseRatioLimit, ref caseForce, ref caseValue1, ref caseValue2, ref caseWidth, ref caseHeight);
                 if (result == 1)
                 {
@@ -801,14 +801,14 @@ namespace App.Design
                 // is reset from savedRow at the top of each case.
                 DesignState.SelectedRow = checked((short)unchecked((int)DesignState.SelectedRow + 1));
                 StatusCode = 0;
-                TopDistance = DesignState.NodeStiffnessMatrix[i, 1] * DesignState.LengthFactor;
+                TopDistance = DesignState.PlateCovers[i, 1] * DesignState.LengthFactor;
                 if (TopDistance < 1.0)
                 {
                     TopDistance = 1.0;
                 }
                 if (LayerCount == 2)
                 {
-                    BottomDistance = DesignState.NodeStiffnessMatrix[i, 3] * DesignState.LengthFactor;
+                    BottomDistance = DesignState.PlateCovers[i, 3] * DesignState.LengthFactor;
                     if (BottomDistance < 1.0)
                     {
                         BottomDistance = 1.0;
@@ -825,7 +825,7 @@ namespace App.Design
                 else
                 {
                     BottomDistance = SectionDepth - TopDistance;
-                    if (DesignState.ColumnTypes[i] == 0 & SectionDepth > (double)DesignState.Coefficient20 + 0.0001)
+                    if (DesignState.PlateOneCurtainInThickWalls[i] == 0 & SectionDepth > (double)DesignState.Coefficient20 + 0.0001)
                     {
                         StatusCode = 2;
                     }
@@ -842,7 +842,7 @@ namespace App.Design
                 }
                 if (StatusCode == 0)
                 {
-                    short memberTotal = DesignState.MemberCount;
+                    short memberTotal = DesignState.CombinationCount;
                     for (short member = 1; member <= memberTotal; member = (short)checked(unchecked((int)member + 1)))
                     {
                         result = DesignState.InputRecord.ReadMemberData(i, member, ref memberValue1, ref memberValue2, ref memberValue3, ref memberValue4, ref memberValue5, ref memberValue6);
@@ -866,7 +866,7 @@ namespace App.Design
                     InitializeStrainBounds();
                     // Beam type 1 drops the case ratio, so only the capacity-derived force sets
                     // the case minimum.
-                    if (DesignState.BeamTypes[i] == 1)
+                    if (DesignState.PlateAllowBelowMinimum[i] == 1)
                     {
                         caseRatio = 0f;
                     }
@@ -889,9 +889,9 @@ namespace App.Design
                     }
                     if (DesignState.ModeFlag != 0)
                     {
-                        deflectionLimit = DesignState.DeflectionLimits[i] * DesignState.StressFactor;
-                        span = DesignState.Spans[i] * DesignState.DensityFactor;
-                        short memberLimit = DesignState.MemberCount;
+                        deflectionLimit = DesignState.PlateConcreteModulus[i] * DesignState.StressFactor;
+                        span = DesignState.PlateUnitWeight[i] * DesignState.DensityFactor;
+                        short memberLimit = DesignState.CombinationCount;
                         for (short member = 1; member <= memberLimit; member = (short)checked(unchecked((int)member + 1)))
                         {
                             DesignState.ShellDampingMatrix[i, member] = 1f;
@@ -900,7 +900,7 @@ namespace App.Design
                             {
                                 for (short lower = 1; lower <= 2; lower = checked((short)unchecked((int)lower + 1)))
                                 {
-                                    double memberRatio = MemberFactors.ComputeCapacityRatio(DesignState.MomentArm, deflectionLimit, span, ForceLimitLow, CapacityFactor, SteelModulusRatio, SectionDepth, CurrentArea / LayerCount, StepStressTable[member, upper, lower], StepCapacityTable[member, upper, lower], UpperStrainTable[member, upper], LowerStrainTable[member, lower], DesignState.ActiveSectionFlags[member]);
+                                    double memberRatio = MemberFactors.ComputeCapacityRatio(DesignState.MomentArm, deflectionLimit, span, ForceLimitLow, CapacityFactor, SteelModulusRatio, SectionDepth, CurrentArea / LayerCount, StepStressTable[member, upper, lower], StepCapacityTable[member, upper, lower], UpperStrainTable[member, upper], LowerStrainTable[member, lower], DesignState.CombinationLevels[member]);
                                     DesignState.CapacityRatioMatrix[i, member] = (float)EnvelopeCalculator.PositiveMinimum(DesignState.CapacityRatioMatrix[i, member], memberRatio);
                                 }
                             }
@@ -939,14 +939,14 @@ namespace App.Design
                 }
                 DesignState.SelectedRow = checked((short)unchecked((int)DesignState.SelectedRow + 1));
                 StatusCode = 0;
-                TopDistance = DesignState.NodeStiffnessMatrix[i, 2] * DesignState.LengthFactor;
+                TopDistance = DesignState.PlateCovers[i, 2] * DesignState.LengthFactor;
                 if (TopDistance < 1.0)
                 {
                     TopDistance = 1.0;
                 }
                 if (LayerCount == 2)
                 {
-                    BottomDistance = DesignState.NodeStiffnessMatrix[i, 4] * DesignState.LengthFactor;
+                    BottomDistance = DesignState.PlateCovers[i, 4] * DesignState.LengthFactor;
                     if (BottomDistance < 1.0)
                     {
                         BottomDistance = 1.0;
@@ -959,7 +959,7 @@ namespace App.Design
                 else
                 {
                     BottomDistance = SectionDepth - TopDistance;
-                    if (DesignState.ColumnTypes[i] == 0 & SectionDepth > (double)DesignState.Coefficient20 + 0.0001)
+                    if (DesignState.PlateOneCurtainInThickWalls[i] == 0 & SectionDepth > (double)DesignState.Coefficient20 + 0.0001)
                     {
                         StatusCode = 2;
                     }
@@ -979,14 +979,14 @@ namespace App.Design
                 DesignState.CaseValues2[i, 2] = 0.0;
                 DesignState.CaseRows[i, 2] = checked((short)caseRow);
                 DesignState.PierNodeMatrix[i, 2] = 0;
-                MaxRatio = (double)DesignState.BendingStresses[i] / 100.0;
+                MaxRatio = (double)DesignState.PlateMaxVerticalRatio[i] / 100.0;
                 if (MinRatio > MaxRatio)
                 {
                     StatusCode = 6;
                 }
                 if (StatusCode == 0)
                 {
-                    short memberTotal = DesignState.MemberCount;
+                    short memberTotal = DesignState.CombinationCount;
                     for (short member = 1; member <= memberTotal; member = (short)checked(unchecked((int)member + 1)))
                     {
                         result = DesignState.InputRecord.ReadMemberData(i, member, ref memberValue1, ref memberValue2, ref memberValue3, ref memberValue4, ref memberValue5, ref memberValue6);
@@ -1012,9 +1012,9 @@ namespace App.Design
                     }
                     if (DesignState.ModeFlag != 0)
                     {
-                        deflectionLimit = DesignState.DeflectionLimits[i] * DesignState.StressFactor;
-                        span = DesignState.Spans[i] * DesignState.DensityFactor;
-                        short memberLimit = DesignState.MemberCount;
+                        deflectionLimit = DesignState.PlateConcreteModulus[i] * DesignState.StressFactor;
+                        span = DesignState.PlateUnitWeight[i] * DesignState.DensityFactor;
+                        short memberLimit = DesignState.CombinationCount;
                         for (short member = 1; member <= memberLimit; member = (short)checked(unchecked((int)member + 1)))
                         {
                             if (DesignState.ShellDampingMatrix[i, member] == 0f)
@@ -1026,7 +1026,7 @@ namespace App.Design
                             {
                                 for (short lower = 1; lower <= 2; lower = checked((short)unchecked((int)lower + 1)))
                                 {
-                                    double memberRatio = MemberFactors.ComputeCapacityRatio(DesignState.MomentArm, deflectionLimit, span, ForceLimitLow, CapacityFactor, SteelModulusRatio, SectionDepth, CurrentArea / LayerCount, StepStressTable[member, upper, lower], StepCapacityTable[member, upper, lower], UpperStrainTable[member, upper], LowerStrainTable[member, lower], DesignState.ActiveSectionFlags[member]);
+                                    double memberRatio = MemberFactors.ComputeCapacityRatio(DesignState.MomentArm, deflectionLimit, span, ForceLimitLow, CapacityFactor, SteelModulusRatio, SectionDepth, CurrentArea / LayerCount, StepStressTable[member, upper, lower], StepCapacityTable[member, upper, lower], UpperStrainTable[member, upper], LowerStrainTable[member, lower], DesignState.CombinationLevels[member]);
                                     DesignState.CapacityRatioMatrix[i, member] = (float)EnvelopeCalculator.PositiveMinimum(DesignState.CapacityRatioMatrix[i, member], memberRatio);
                                 }
                             }
