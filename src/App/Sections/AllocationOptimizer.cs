@@ -231,9 +231,9 @@ namespace App.Sections
 							{
 								HasLimitHit = true;
 							}
-							// Only combinations with ComboMask equal to 1 can govern. The others
+							// Only combinations with CombinationLevels equal to 1 can govern. The others
 							// still fill Sensitivities and Responses when that storage is in use.
-							if (DesignState.ComboMask[num2] == 1 && num9 > num)
+							if (DesignState.CombinationLevels[num2] == 1 && num9 > num)
 							{
 								BestIndex = num2;
 								BestValueB = LowerLimits[num2, num3];
@@ -501,10 +501,10 @@ namespace App.Sections
 		{
 			checked
 			{
-				double num = DesignState.Means[a] / 100.0;
-				if (DesignState.ExcludedFlags[a] == 0)
+				double num = DesignState.PlateMinHorizontalRatio[a] / 100.0;
+				if (DesignState.PlateAllowBelowMinimum[a] == 0)
 				{
-					if (DesignState.Flags[a] != 0)
+					if (DesignState.PlatePrecast[a] != 0)
 					{
 						if (num < DesignState.ScalarZ)
 						{
@@ -521,16 +521,16 @@ namespace App.Sections
 		}
 
 		/// <summary>
-		/// Same rule as GetMinimumRate, but reads MinTotals and uses the ScalarU floor.
+		/// Same rule as GetMinimumRate, but reads PlateMinVerticalRatio and uses the ScalarU floor.
 		/// </summary>
 		public static double GetMaximumRate(short a)
 		{
 			checked
 			{
-				double num = DesignState.MinTotals[a] / 100.0;
-				if (DesignState.ExcludedFlags[a] == 0)
+				double num = DesignState.PlateMinVerticalRatio[a] / 100.0;
+				if (DesignState.PlateAllowBelowMinimum[a] == 0)
 				{
-					if (DesignState.Flags[a] != 0)
+					if (DesignState.PlatePrecast[a] != 0)
 					{
 						if (num < DesignState.ScalarZ)
 						{
@@ -571,7 +571,7 @@ namespace App.Sections
 				{
 					// num starts at 0, so only positive maxima and negative minima are tracked;
 					// index 0 means none.
-					if (DesignState.ComboMask[num7] == 1)
+					if (DesignState.CombinationLevels[num7] == 1)
 					{
 						if (num < LowerLimits[num7, 1])
 						{
@@ -654,36 +654,36 @@ namespace App.Sections
 				double num15 = default(double);
 				double z = default(double);
 				// All per-item arrays are 1-based, so they are sized count+1.
-				DesignState.TotalsA = new double[DesignState.ItemCountA + 1];
-				DesignState.ScratchA = new float[DesignState.ItemCountA + 1];
-				DesignState.RankA = new short[DesignState.ItemCountA + 1];
-				DesignState.TotalsB = new double[DesignState.ItemCountA + 1];
-				DesignState.TotalsC = new double[DesignState.ItemCountA + 1];
-				DesignState.RankB = new short[DesignState.ItemCountA + 1];
-				DesignState.TotalsD = new double[DesignState.ItemCountA + 1];
-				DesignState.ScratchB = new float[DesignState.ItemCountA + 1];
-				DesignState.RankC = new short[DesignState.ItemCountA + 1];
-				DesignState.TotalsE = new double[DesignState.ItemCountA + 1];
-				DesignState.TotalsF = new double[DesignState.ItemCountA + 1];
-				DesignState.RankD = new short[DesignState.ItemCountA + 1];
+				DesignState.TotalsA = new double[DesignState.PlateCount + 1];
+				DesignState.ScratchA = new float[DesignState.PlateCount + 1];
+				DesignState.RankA = new short[DesignState.PlateCount + 1];
+				DesignState.TotalsB = new double[DesignState.PlateCount + 1];
+				DesignState.TotalsC = new double[DesignState.PlateCount + 1];
+				DesignState.RankB = new short[DesignState.PlateCount + 1];
+				DesignState.TotalsD = new double[DesignState.PlateCount + 1];
+				DesignState.ScratchB = new float[DesignState.PlateCount + 1];
+				DesignState.RankC = new short[DesignState.PlateCount + 1];
+				DesignState.TotalsE = new double[DesignState.PlateCount + 1];
+				DesignState.TotalsF = new double[DesignState.PlateCount + 1];
+				DesignState.RankD = new short[DesignState.PlateCount + 1];
 				LowerLimits = new double[DesignState.CombinationCount + 1, 3];
 				UpperLimits = new double[DesignState.CombinationCount + 1, 3];
-				DesignState.MatrixA = new double[DesignState.ItemCountA + 1, 4];
-				DesignState.MatrixB = new double[DesignState.ItemCountA + 1, 4];
-				DesignState.IndexMatrixA = new short[DesignState.ItemCountA + 1, 4];
-				DesignState.MatrixC = new double[DesignState.ItemCountA + 1, 4];
-				DesignState.MatrixD = new double[DesignState.ItemCountA + 1, 4];
-				DesignState.IndexMatrixB = new short[DesignState.ItemCountA + 1, 4];
-				DesignState.MatrixE = new double[DesignState.ItemCountA + 1, 3];
-				DesignState.MatrixF = new double[DesignState.ItemCountA + 1, 3];
-				DesignState.IndexMatrixC = new short[DesignState.ItemCountA + 1, 3];
-				DesignState.IndexMatrixD = new short[DesignState.ItemCountA + 1, 3];
+				DesignState.MatrixA = new double[DesignState.PlateCount + 1, 4];
+				DesignState.MatrixB = new double[DesignState.PlateCount + 1, 4];
+				DesignState.IndexMatrixA = new short[DesignState.PlateCount + 1, 4];
+				DesignState.MatrixC = new double[DesignState.PlateCount + 1, 4];
+				DesignState.MatrixD = new double[DesignState.PlateCount + 1, 4];
+				DesignState.IndexMatrixB = new short[DesignState.PlateCount + 1, 4];
+				DesignState.MatrixE = new double[DesignState.PlateCount + 1, 3];
+				DesignState.MatrixF = new double[DesignState.PlateCount + 1, 3];
+				DesignState.IndexMatrixC = new short[DesignState.PlateCount + 1, 3];
+				DesignState.IndexMatrixD = new short[DesignState.PlateCount + 1, 3];
 				if (DesignState.UseAltResults != 0)
 				{
 					Sensitivities = new double[DesignState.CombinationCount + 1, 3, 3];
 					Responses = new double[DesignState.CombinationCount + 1, 3, 3];
-					DesignState.MatrixG = new float[DesignState.ItemCountA + 1, DesignState.CombinationCount + 1];
-					DesignState.MatrixH = new float[DesignState.ItemCountA + 1, DesignState.CombinationCount + 1];
+					DesignState.MatrixG = new float[DesignState.PlateCount + 1, DesignState.CombinationCount + 1];
+					DesignState.MatrixH = new float[DesignState.PlateCount + 1, DesignState.CombinationCount + 1];
 				}
 				// The first active combination is the default governing index; with none, an error
 				// is raised after the arrays are cleared.
@@ -691,14 +691,14 @@ namespace App.Sections
 				short num27 = DesignState.CombinationCount;
 				for (short num28 = 1; num28 <= num27; num28 = (short)(num28 + 1))
 				{
-					if (DesignState.ComboMask[num28] == 1)
+					if (DesignState.CombinationLevels[num28] == 1)
 					{
 						num = num28;
 						break;
 					}
 				}
 				short num29 = DesignState.ProgressStep;
-				short num30 = DesignState.ItemCountA;
+				short num30 = DesignState.PlateCount;
 				for (short num31 = 1; num31 <= num30; num31 = (short)(num31 + 1))
 				{
 					DesignState.TotalsA[num31] = 0.0;
@@ -736,39 +736,39 @@ namespace App.Sections
 					Information.Err().Clear();
 					Information.Err().Raise(6, null, null, null, null);
 				}
-				short num32 = DesignState.ItemCountA;
+				short num32 = DesignState.PlateCount;
 				for (short num33 = 1; num33 <= num32; num33 = (short)(num33 + 1))
 				{
 					DesignState.ProgressStep = num29;
-					string text = num33 + "/" + DesignState.ItemCountA;
+					string text = num33 + "/" + DesignState.PlateCount;
 					DesignState.UpdateCounter(ref text);
 					// DoEvents keeps the UI responsive and lets suspension take effect between
 					// sections; other handlers may run here.
 					Application.DoEvents();
 					DesignState.WaitWhileSuspended();
-					TotalBudget = DesignState.ScoreBuffer[num33] * DesignState.LengthFactor;
-					MaxCapacity = DesignState.LowerBounds[num33] * DesignState.StressFactor;
+					TotalBudget = DesignState.PlateThickness[num33] * DesignState.LengthFactor;
+					MaxCapacity = DesignState.PlateYieldStrength[num33] * DesignState.StressFactor;
 					// Both capacities are capped before applying the ScalarD factor.
 					if (MaxCapacity > DesignState.ScalarN)
 					{
 						MaxCapacity = DesignState.ScalarN;
 					}
 					MaxCapacity *= DesignState.ScalarD;
-					PeakCapacity = DesignState.LowerBounds[num33] * DesignState.StressFactor;
+					PeakCapacity = DesignState.PlateYieldStrength[num33] * DesignState.StressFactor;
 					if (PeakCapacity > DesignState.ScalarO)
 					{
 						PeakCapacity = DesignState.ScalarO;
 					}
 					PeakCapacity *= DesignState.ScalarD;
-					ScaleFactor = DesignState.ScalarD * DesignState.UpperBounds[num33] * DesignState.StressFactor;
+					ScaleFactor = DesignState.ScalarD * DesignState.PlateSteelModulus[num33] * DesignState.StressFactor;
 					UpperRatio = MaxCapacity / ScaleFactor;
 					LowerRatio = PeakCapacity / ScaleFactor;
-					DesignState.ScalarDouble = DesignState.Weights[num33] * DesignState.StressFactor;
+					DesignState.ScalarDouble = DesignState.PlateConcreteStrength[num33] * DesignState.StressFactor;
 					float num34 = StrengthFactors.ComputeStressBlockAlpha((float)DesignState.ScalarDouble);
 					Coefficient = StrengthFactors.ComputeStressBlockBeta((float)DesignState.ScalarDouble);
-					SecondaryRate = num34 * DesignDefaults.GetConcreteFactor(DesignState.Flags[num33]) * DesignState.ScalarDouble;
+					SecondaryRate = num34 * DesignDefaults.GetConcreteFactor(DesignState.PlatePrecast[num33]) * DesignState.ScalarDouble;
 					Scale = 1.0;
-					StageCount = DesignState.SortedIndexes[num33];
+					StageCount = DesignState.PlateCurtains[num33];
 					byte b3 = DesignState.DataSource.GetSectionLimits(num33, 1, ref num18, ref flag3, ref num16, ref num6, ref num5, ref num7, ref num9, ref num11, ref num12);
 					if (b3 == 1)
 					{
@@ -784,7 +784,7 @@ namespace App.Sections
 					num12 = (float)(num12 * DesignState.LengthFactor * DesignState.ScalarAJ);
 					DesignState.ProgressStep = (short)(DesignState.ProgressStep + 1);
 					StatusCode = 0;
-					FirstPart = DesignState.GridScores[num33, 1] * DesignState.LengthFactor;
+					FirstPart = DesignState.PlateCovers[num33, 1] * DesignState.LengthFactor;
 					if (FirstPart < 1.0)
 					{
 						FirstPart = 1.0;
@@ -794,7 +794,7 @@ namespace App.Sections
 					// budget set statuses 5 and 4.
 					if (StageCount == 2)
 					{
-						SecondPart = DesignState.GridScores[num33, 3] * DesignState.LengthFactor;
+						SecondPart = DesignState.PlateCovers[num33, 3] * DesignState.LengthFactor;
 						if (SecondPart < 1.0)
 						{
 							SecondPart = 1.0;
@@ -807,7 +807,7 @@ namespace App.Sections
 					else
 					{
 						SecondPart = TotalBudget - FirstPart;
-						if (DesignState.VisitedFlags[num33] == 0 && TotalBudget > DesignState.ScalarT + 0.0001)
+						if (DesignState.PlateOneCurtainInThickWalls[num33] == 0 && TotalBudget > DesignState.ScalarT + 0.0001)
 						{
 							StatusCode = 2;
 						}
@@ -817,7 +817,7 @@ namespace App.Sections
 						StatusCode = 4;
 					}
 					MinRate = GetMinimumRate(num33);
-					MaxRate = (double)DesignState.Deviations[num33] / 100.0;
+					MaxRate = (double)DesignState.PlateMaxHorizontalRatio[num33] / 100.0;
 					// Status 6 blocks design when the required floor exceeds the allowed maximum.
 					if (MinRate > MaxRate)
 					{
@@ -849,7 +849,7 @@ namespace App.Sections
 						// InitializeBounds may set status 3, which skips BisectAllocation but
 						// still records results.
 						InitializeBounds();
-						if (DesignState.ExcludedFlags[num33] == 1)
+						if (DesignState.PlateAllowBelowMinimum[num33] == 1)
 						{
 							num16 = 0f;
 						}
@@ -872,8 +872,8 @@ namespace App.Sections
 						}
 						if (DesignState.UseAltResults != 0)
 						{
-							num15 = DesignState.MinRatios[num33] * DesignState.StressFactor;
-							z = DesignState.MaxRatios[num33] * DesignState.DensityFactor;
+							num15 = DesignState.PlateConcreteModulus[num33] * DesignState.StressFactor;
+							z = DesignState.PlateUnitWeight[num33] * DesignState.DensityFactor;
 							short num42 = DesignState.CombinationCount;
 							for (short num43 = 1; num43 <= num42; num43 = (short)(num43 + 1))
 							{
@@ -883,7 +883,7 @@ namespace App.Sections
 								{
 									for (short num44 = 1; num44 <= 2; num44 = (short)(num44 + 1))
 									{
-										double arg4 = StrengthFactors.ComputeReductionFactor(DesignState.ScalarDouble, num15, z, MaxCapacity, ScaleFactor, Coefficient, TotalBudget, CurrentQuantity / (double)StageCount, Sensitivities[num43, b2, num44], Responses[num43, b2, num44], LowerLimits[num43, b2], UpperLimits[num43, num44], DesignState.ComboMask[num43]);
+										double arg4 = StrengthFactors.ComputeReductionFactor(DesignState.ScalarDouble, num15, z, MaxCapacity, ScaleFactor, Coefficient, TotalBudget, CurrentQuantity / (double)StageCount, Sensitivities[num43, b2, num44], Responses[num43, b2, num44], LowerLimits[num43, b2], UpperLimits[num43, num44], DesignState.CombinationLevels[num43]);
 										DesignState.MatrixH[num33, num43] = (float)DesignSearch.SelectBounded(DesignState.MatrixH[num33, num43], arg4);
 									}
 								}
@@ -901,8 +901,8 @@ namespace App.Sections
 						DesignState.RankB[num33] = StatusCode;
 						if (DesignState.UseAltResults != 0)
 						{
-							num15 = DesignState.MinRatios[num33] * DesignState.StressFactor;
-							z = DesignState.MaxRatios[num33] * DesignState.DensityFactor;
+							num15 = DesignState.PlateConcreteModulus[num33] * DesignState.StressFactor;
+							z = DesignState.PlateUnitWeight[num33] * DesignState.DensityFactor;
 							short num51 = DesignState.CombinationCount;
 							for (short num52 = 1; num52 <= num51; num52 = (short)(num52 + 1))
 							{
@@ -932,18 +932,18 @@ namespace App.Sections
 					{
 						DesignState.IndexMatrixD[num33, 1] = 3;
 					}
-					// The second pass repeats the design with GridScores columns 2 and 4 and the
+					// The second pass repeats the design with PlateCovers columns 2 and 4 and the
 					// GetMaximumRate floor.
 					DesignState.ProgressStep = (short)(DesignState.ProgressStep + 1);
 					StatusCode = 0;
-					FirstPart = DesignState.GridScores[num33, 2] * DesignState.LengthFactor;
+					FirstPart = DesignState.PlateCovers[num33, 2] * DesignState.LengthFactor;
 					if (FirstPart < 1.0)
 					{
 						FirstPart = 1.0;
 					}
 					if (StageCount == 2)
 					{
-						SecondPart = DesignState.GridScores[num33, 4] * DesignState.LengthFactor;
+						SecondPart = DesignState.PlateCovers[num33, 4] * DesignState.LengthFactor;
 						if (SecondPart < 1.0)
 						{
 							SecondPart = 1.0;
@@ -956,7 +956,7 @@ namespace App.Sections
 					else
 					{
 						SecondPart = TotalBudget - FirstPart;
-						if (DesignState.VisitedFlags[num33] == 0 && TotalBudget > DesignState.ScalarT + 0.0001)
+						if (DesignState.PlateOneCurtainInThickWalls[num33] == 0 && TotalBudget > DesignState.ScalarT + 0.0001)
 						{
 							StatusCode = 2;
 						}
@@ -974,7 +974,7 @@ namespace App.Sections
 					DesignState.MatrixD[num33, 2] = 0.0;
 					DesignState.IndexMatrixA[num33, 2] = (short)num18;
 					DesignState.IndexMatrixB[num33, 2] = 0;
-					MaxRate = (double)DesignState.MaxTotals[num33] / 100.0;
+					MaxRate = (double)DesignState.PlateMaxVerticalRatio[num33] / 100.0;
 					if (MinRate > MaxRate)
 					{
 						StatusCode = 6;
@@ -1014,7 +1014,7 @@ namespace App.Sections
 								{
 									for (short num50 = 1; num50 <= 2; num50 = (short)(num50 + 1))
 									{
-										double arg5 = StrengthFactors.ComputeReductionFactor(DesignState.ScalarDouble, num15, z, MaxCapacity, ScaleFactor, Coefficient, TotalBudget, CurrentQuantity / (double)StageCount, Sensitivities[num49, b2, num50], Responses[num49, b2, num50], LowerLimits[num49, b2], UpperLimits[num49, num50], DesignState.ComboMask[num49]);
+										double arg5 = StrengthFactors.ComputeReductionFactor(DesignState.ScalarDouble, num15, z, MaxCapacity, ScaleFactor, Coefficient, TotalBudget, CurrentQuantity / (double)StageCount, Sensitivities[num49, b2, num50], Responses[num49, b2, num50], LowerLimits[num49, b2], UpperLimits[num49, num50], DesignState.CombinationLevels[num49]);
 										DesignState.MatrixH[num33, num49] = (float)DesignSearch.SelectBounded(DesignState.MatrixH[num33, num49], arg5);
 									}
 								}

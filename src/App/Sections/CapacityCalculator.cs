@@ -25,7 +25,7 @@ namespace App.Sections
 			short num4 = DesignState.CombinationCount;
 			for (short b = 1; b <= num4; b = (short)unchecked(b + 1))
 			{
-				if (DesignState.ComboMask[b] != 1)
+				if (DesignState.CombinationLevels[b] != 1)
 				{
 					continue;
 				}
@@ -151,7 +151,7 @@ namespace App.Sections
 			short num2 = DesignState.CombinationCount;
 			for (short b = 1; b <= num2; b = (short)unchecked(b + 1))
 			{
-				if (DesignState.ComboMask[b] != 1)
+				if (DesignState.CombinationLevels[b] != 1)
 				{
 					continue;
 				}
@@ -198,7 +198,7 @@ namespace App.Sections
 			short num5 = DesignState.CombinationCount;
 			for (short b = 1; b <= num5; b = (short)unchecked(b + 1))
 			{
-				if (DesignState.ComboMask[b] != 1)
+				if (DesignState.CombinationLevels[b] != 1)
 				{
 					continue;
 				}

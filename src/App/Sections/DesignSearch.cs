@@ -13,7 +13,7 @@ namespace App.Sections
 		/// <summary>
 		/// Scans every enabled service-load combination for each service and records, per service,
 		/// the largest and smallest of three solver outputs together with the combination number
-		/// that produced each. Arrays are sized ServiceCount + 1 so services index from 1; slot 0
+		/// that produced each. Arrays are sized NodeCount + 1 so services index from 1; slot 0
 		/// is never written here.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoOptimization)]
@@ -25,19 +25,19 @@ namespace App.Sections
 			float valueN = default(float);
 			float valueO = default(float);
 			float valueP = default(float);
-			DesignState.MaxIValues = new double[checked(DesignState.ServiceCount + 1)];
-			DesignState.MaxIIndexes = new short[checked(DesignState.ServiceCount + 1)];
-			DesignState.MinIValues = new double[checked(DesignState.ServiceCount + 1)];
-			DesignState.MinIIndexes = new short[checked(DesignState.ServiceCount + 1)];
-			DesignState.MaxLValues = new double[checked(DesignState.ServiceCount + 1)];
-			DesignState.MaxLIndexes = new short[checked(DesignState.ServiceCount + 1)];
-			DesignState.MinLValues = new double[checked(DesignState.ServiceCount + 1)];
-			DesignState.MinLIndexes = new short[checked(DesignState.ServiceCount + 1)];
-			DesignState.MaxMValues = new double[checked(DesignState.ServiceCount + 1)];
-			DesignState.MaxMIndexes = new short[checked(DesignState.ServiceCount + 1)];
-			DesignState.MinMValues = new double[checked(DesignState.ServiceCount + 1)];
-			DesignState.MinMIndexes = new short[checked(DesignState.ServiceCount + 1)];
-			// Finds the first enabled combination, meaning the first whose ComboMask entry is
+			DesignState.MaxIValues = new double[checked(DesignState.NodeCount + 1)];
+			DesignState.MaxIIndexes = new short[checked(DesignState.NodeCount + 1)];
+			DesignState.MinIValues = new double[checked(DesignState.NodeCount + 1)];
+			DesignState.MinIIndexes = new short[checked(DesignState.NodeCount + 1)];
+			DesignState.MaxLValues = new double[checked(DesignState.NodeCount + 1)];
+			DesignState.MaxLIndexes = new short[checked(DesignState.NodeCount + 1)];
+			DesignState.MinLValues = new double[checked(DesignState.NodeCount + 1)];
+			DesignState.MinLIndexes = new short[checked(DesignState.NodeCount + 1)];
+			DesignState.MaxMValues = new double[checked(DesignState.NodeCount + 1)];
+			DesignState.MaxMIndexes = new short[checked(DesignState.NodeCount + 1)];
+			DesignState.MinMValues = new double[checked(DesignState.NodeCount + 1)];
+			DesignState.MinMIndexes = new short[checked(DesignState.NodeCount + 1)];
+			// Finds the first enabled combination, meaning the first whose CombinationLevels entry is
 			// zero. It seeds every index array, so a service where no result beats the zero start
 			// still reports a real combination rather than 0.
 			short firstCombo = 0;
@@ -45,7 +45,7 @@ namespace App.Sections
 			short combo = 1;
 			for (; combo <= comboCount; combo = checked((short)(combo + 1)))
 			{
-				if (DesignState.ComboMask[combo] == 0)
+				if (DesignState.CombinationLevels[combo] == 0)
 				{
 					firstCombo = combo;
 					break;
@@ -59,12 +59,12 @@ namespace App.Sections
 				Information.Err().Clear();
 				Information.Err().Raise(6, null, null, null, null);
 			}
-			short serviceCount = DesignState.ServiceCount;
+			short serviceCount = DesignState.NodeCount;
 			for (short service = 1; service <= serviceCount; service = checked((short)(service + 1)))
 			{
 				// Counter text reads "current/total", for example "3/12" on the third of twelve
 				// services.
-				string text = service.ToString() + "/" + DesignState.ServiceCount.ToString();
+				string text = service.ToString() + "/" + DesignState.NodeCount.ToString();
 				// Pumps messages and honours Suspend or Cancel once per service, before its work
 				// starts. A cancel therefore raises out of this method here, leaving earlier
 				// services filled and later ones still at their array defaults.
@@ -92,7 +92,7 @@ namespace App.Sections
 				comboCount = DesignState.CombinationCount;
 				for (combo = 1; combo <= comboCount; combo = checked((short)(combo + 1)))
 				{
-					if (DesignState.ComboMask[combo] == 0)
+					if (DesignState.CombinationLevels[combo] == 0)
 					{
 						// Only the I, L and M outputs are tracked; N, O and P are filled by the
 						// solver but not compared. The float results are widened to double when
@@ -179,37 +179,37 @@ namespace App.Sections
 		/// </summary>
 		public static void ReleaseArrays()
 		{
-			DesignState.ComboMask = null;
-			DesignState.ScoreBuffer = null;
-			DesignState.Weights = null;
-			DesignState.Flags = null;
-			DesignState.LowerBounds = null;
-			DesignState.UpperBounds = null;
-			DesignState.Means = null;
-			DesignState.Deviations = null;
-			DesignState.MinTotals = null;
-			DesignState.MaxTotals = null;
-			DesignState.GridScores = null;
-			DesignState.BestChoices = null;
-			DesignState.CostTotals = null;
-			DesignState.CostMinimums = null;
-			DesignState.CostMaximums = null;
-			DesignState.ActiveFlags = null;
-			DesignState.SignalSums = null;
-			DesignState.SignalMeans = null;
-			DesignState.SignalVariances = null;
-			DesignState.SignalMinimums = null;
-			DesignState.SignalMaximums = null;
-			DesignState.SignalIndexes = null;
-			DesignState.LoadMatrix = null;
-			DesignState.ScaleMatrix = null;
-			DesignState.PairFlags = null;
-			DesignState.PairCosts = null;
-			DesignState.PairWeights = null;
-			DesignState.VisitedFlags = null;
-			DesignState.ExcludedFlags = null;
-			DesignState.MinRatios = null;
-			DesignState.MaxRatios = null;
+			DesignState.CombinationLevels = null;
+			DesignState.PlateThickness = null;
+			DesignState.PlateConcreteStrength = null;
+			DesignState.PlatePrecast = null;
+			DesignState.PlateYieldStrength = null;
+			DesignState.PlateSteelModulus = null;
+			DesignState.PlateMinHorizontalRatio = null;
+			DesignState.PlateMaxHorizontalRatio = null;
+			DesignState.PlateMinVerticalRatio = null;
+			DesignState.PlateMaxVerticalRatio = null;
+			DesignState.PlateCovers = null;
+			DesignState.StiffenerSectionType = null;
+			DesignState.StiffenerWebHeight = null;
+			DesignState.StiffenerWebWidth = null;
+			DesignState.StiffenerConcreteStrength = null;
+			DesignState.StiffenerPrecast = null;
+			DesignState.StiffenerUnitWeight = null;
+			DesignState.StiffenerYieldStrength = null;
+			DesignState.StiffenerSteelModulus = null;
+			DesignState.StiffenerMinRatio = null;
+			DesignState.StiffenerMaxRatio = null;
+			DesignState.StiffenerBarArrangement = null;
+			DesignState.StiffenerLongitudinalCovers = null;
+			DesignState.StiffenerTransverseCovers = null;
+			DesignState.StiffenerProjection = null;
+			DesignState.StiffenerFlangeWidths = null;
+			DesignState.StiffenerFlangeThicknesses = null;
+			DesignState.PlateOneCurtainInThickWalls = null;
+			DesignState.PlateAllowBelowMinimum = null;
+			DesignState.PlateConcreteModulus = null;
+			DesignState.PlateUnitWeight = null;
 		}
 
 		/// <summary>
@@ -220,9 +220,9 @@ namespace App.Sections
 		{
 			DesignState.DesignSucceeded = 0;
 			DesignState.CombinationCount = 0;
-			DesignState.ServiceCount = 0;
-			DesignState.ItemCountA = 0;
-			DesignState.ItemCountB = 0;
+			DesignState.NodeCount = 0;
+			DesignState.PlateCount = 0;
+			DesignState.StiffenerCount = 0;
 
 			DesignState.MaxIValues = null;
 			DesignState.MaxIIndexes = null;

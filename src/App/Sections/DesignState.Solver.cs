@@ -55,7 +55,7 @@ namespace App.Sections
 			combination = 0;
 			for (short combo = 1; combo <= DesignState.CombinationCount; combo++)
 			{
-				if (DesignState.ComboMask[combo] != 1)
+				if (DesignState.CombinationLevels[combo] != 1)
 				{
 					continue;
 				}
@@ -74,10 +74,10 @@ namespace App.Sections
 				return 1;
 			}
 			// Internal units: N, mm, MPa.
-			double t = DesignState.ScoreBuffer[element] * DesignState.LengthFactor;
-			double fc = DesignState.Weights[element] * DesignState.StressFactor;
+			double t = DesignState.PlateThickness[element] * DesignState.LengthFactor;
+			double fc = DesignState.PlateConcreteStrength[element] * DesignState.StressFactor;
 			double rootFc = Math.Sqrt(fc > DesignState.ScalarQ ? DesignState.ScalarQ : fc);
-			double phiC = DesignDefaults.GetConcreteFactor(DesignState.Flags[element]);
+			double phiC = DesignDefaults.GetConcreteFactor(DesignState.PlatePrecast[element]);
 			double phiS = DesignState.ScalarD;
 			double vfInternal = vf * DesignState.ForcePerLengthFactor;
 			double vc = 0.2 * phiC * rootFc * t * 0.8;
@@ -88,8 +88,8 @@ namespace App.Sections
 			steelForce = vs > 0.0 ? (float)(vs / (phiS * 0.8) * DesignState.AreaPerLengthFactor / DesignState.StressFactor) : 0f;
 			shear = (float)vf;
 			capacity = (float)(vc / DesignState.ForcePerLengthFactor);
-			height = 2.5f * DesignState.ScoreBuffer[element];
-			length = DesignState.ScoreBuffer[element];
+			height = 2.5f * DesignState.PlateThickness[element];
+			length = DesignState.PlateThickness[element];
 			return 0;
 		}
 	}

@@ -143,79 +143,79 @@ namespace App.Sections
 
 		public static short CombinationCount;
 
-		public static short ServiceCount;
+		public static short NodeCount;
 
-		public static short ItemCountA;
+		public static short PlateCount;
 
-		public static short ItemCountB;
+		public static short StiffenerCount;
 
 		/// <summary>
 		/// Indexed by combination from 1 to CombinationCount. Zero marks an enabled combination and
 		/// any other value skips it.
 		/// </summary>
-		public static short[] ComboMask;
+		public static short[] CombinationLevels;
 
-		public static float[] ScoreBuffer;
+		public static float[] PlateThickness;
 
-		public static double[] Weights;
+		public static double[] PlateConcreteStrength;
 
-		public static byte[] Flags;
+		public static byte[] PlatePrecast;
 
-		public static double[] LowerBounds;
+		public static double[] PlateYieldStrength;
 
-		public static double[] UpperBounds;
+		public static double[] PlateSteelModulus;
 
-		public static double[] Means;
+		public static double[] PlateMinHorizontalRatio;
 
-		public static double[] Deviations;
+		public static double[] PlateMaxHorizontalRatio;
 
-		public static double[] MinTotals;
+		public static double[] PlateMinVerticalRatio;
 
-		public static double[] MaxTotals;
+		public static double[] PlateMaxVerticalRatio;
 
-		public static short[] SortedIndexes;
+		public static short[] PlateCurtains;
 
-		public static float[,] GridScores;
+		public static float[,] PlateCovers;
 
-		public static byte[] VisitedFlags;
+		public static byte[] PlateOneCurtainInThickWalls;
 
-		public static byte[] ExcludedFlags;
+		public static byte[] PlateAllowBelowMinimum;
 
-		public static double[] MinRatios;
+		public static double[] PlateConcreteModulus;
 
-		public static double[] MaxRatios;
+		public static double[] PlateUnitWeight;
 
-		public static short[] BestChoices;
+		public static short[] StiffenerSectionType;
 
-		public static double[] CostTotals;
+		public static double[] StiffenerWebHeight;
 
-		public static double[] CostMinimums;
+		public static double[] StiffenerWebWidth;
 
-		public static double[] CostMaximums;
+		public static double[] StiffenerConcreteStrength;
 
-		public static byte[] ActiveFlags;
+		public static byte[] StiffenerPrecast;
 
-		public static double[] SignalSums;
+		public static double[] StiffenerUnitWeight;
 
-		public static double[] SignalMeans;
+		public static double[] StiffenerYieldStrength;
 
-		public static double[] SignalVariances;
+		public static double[] StiffenerSteelModulus;
 
-		public static double[] SignalMinimums;
+		public static double[] StiffenerMinRatio;
 
-		public static double[] SignalMaximums;
+		public static double[] StiffenerMaxRatio;
 
-		public static short[] SignalIndexes;
+		public static short[] StiffenerBarArrangement;
 
-		public static float[,] LoadMatrix;
+		public static float[,] StiffenerLongitudinalCovers;
 
-		public static float[,] ScaleMatrix;
+		public static float[,] StiffenerTransverseCovers;
 
-		public static byte[] PairFlags;
+		public static byte[] StiffenerProjection;
 
-		public static double[,] PairCosts;
+		public static double[,] StiffenerFlangeWidths;
 
-		public static double[,] PairWeights;
+		public static double[,] StiffenerFlangeThicknesses;
 
 		public static short CurrentPair;
 
@@ -437,7 +437,7 @@ namespace App.Sections
 
 		public static float[] PercentsA { get { return FloatValuesA; } set { FloatValuesA = value; } }
 
-		public static byte[] PairModes { get { return PairFlags; } set { PairFlags = value; } }
+		public static byte[] PairModes { get { return StiffenerProjection; } set { StiffenerProjection = value; } }
 
 		public static float[,] MatrixG { get { return FloatMatrixC; } set { FloatMatrixC = value; } }
 

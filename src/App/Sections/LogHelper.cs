@@ -118,28 +118,28 @@ namespace App.Sections
 
 		public static byte SetNumberOfNodes(int count)
 		{
-			DesignState.ServiceCount = checked((short)count);
+			DesignState.NodeCount = checked((short)count);
 			return 0;
 		}
 
 		public static byte SetNumberOfPlates(int count)
 		{
-			DesignState.ItemCountA = checked((short)count);
-			DesignState.ScoreBuffer = new float[count + 1];
-			DesignState.Weights = new double[count + 1];
-			DesignState.Flags = new byte[count + 1];
-			DesignState.LowerBounds = new double[count + 1];
-			DesignState.UpperBounds = new double[count + 1];
-			DesignState.Means = new double[count + 1];
-			DesignState.Deviations = new double[count + 1];
-			DesignState.MinTotals = new double[count + 1];
-			DesignState.MaxTotals = new double[count + 1];
-			DesignState.SortedIndexes = new short[count + 1];
-			DesignState.GridScores = new float[count + 1, 5];
-			DesignState.VisitedFlags = new byte[count + 1];
-			DesignState.ExcludedFlags = new byte[count + 1];
-			DesignState.MinRatios = new double[count + 1];
-			DesignState.MaxRatios = new double[count + 1];
+			DesignState.PlateCount = checked((short)count);
+			DesignState.PlateThickness = new float[count + 1];
+			DesignState.PlateConcreteStrength = new double[count + 1];
+			DesignState.PlatePrecast = new byte[count + 1];
+			DesignState.PlateYieldStrength = new double[count + 1];
+			DesignState.PlateSteelModulus = new double[count + 1];
+			DesignState.PlateMinHorizontalRatio = new double[count + 1];
+			DesignState.PlateMaxHorizontalRatio = new double[count + 1];
+			DesignState.PlateMinVerticalRatio = new double[count + 1];
+			DesignState.PlateMaxVerticalRatio = new double[count + 1];
+			DesignState.PlateCurtains = new short[count + 1];
+			DesignState.PlateCovers = new float[count + 1, 5];
+			DesignState.PlateOneCurtainInThickWalls = new byte[count + 1];
+			DesignState.PlateAllowBelowMinimum = new byte[count + 1];
+			DesignState.PlateConcreteModulus = new double[count + 1];
+			DesignState.PlateUnitWeight = new double[count + 1];
 			return 0;
 		}
 
@@ -153,50 +153,50 @@ namespace App.Sections
 		{
 			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
 			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-			if (index < 1 || index > DesignState.ItemCountA)
+			if (index < 1 || index > DesignState.PlateCount)
 			{
 				return 1;
 			}
-			DesignState.ScoreBuffer[index] = thickness;
-			DesignState.Weights[index] = compressiveStrength;
-			DesignState.MinRatios[index] = concreteModulus;
-			DesignState.MaxRatios[index] = unitWeight;
-			DesignState.Flags[index] = precast;
-			DesignState.LowerBounds[index] = yieldStrength;
-			DesignState.UpperBounds[index] = steelModulus;
-			DesignState.Means[index] = minHorizontal;
-			DesignState.Deviations[index] = maxHorizontal;
-			DesignState.MinTotals[index] = minVertical;
-			DesignState.MaxTotals[index] = maxVertical;
-			DesignState.SortedIndexes[index] = curtains;
-			DesignState.VisitedFlags[index] = oneCurtainInThickWalls;
-			DesignState.ExcludedFlags[index] = allowBelowMinimum;
-			DesignState.GridScores[index, 1] = coverHorizontal;
-			DesignState.GridScores[index, 2] = coverVertical;
-			DesignState.GridScores[index, 3] = coverHorizontal2;
-			DesignState.GridScores[index, 4] = coverVertical2;
+			DesignState.PlateThickness[index] = thickness;
+			DesignState.PlateConcreteStrength[index] = compressiveStrength;
+			DesignState.PlateConcreteModulus[index] = concreteModulus;
+			DesignState.PlateUnitWeight[index] = unitWeight;
+			DesignState.PlatePrecast[index] = precast;
+			DesignState.PlateYieldStrength[index] = yieldStrength;
+			DesignState.PlateSteelModulus[index] = steelModulus;
+			DesignState.PlateMinHorizontalRatio[index] = minHorizontal;
+			DesignState.PlateMaxHorizontalRatio[index] = maxHorizontal;
+			DesignState.PlateMinVerticalRatio[index] = minVertical;
+			DesignState.PlateMaxVerticalRatio[index] = maxVertical;
+			DesignState.PlateCurtains[index] = curtains;
+			DesignState.PlateOneCurtainInThickWalls[index] = oneCurtainInThickWalls;
+			DesignState.PlateAllowBelowMinimum[index] = allowBelowMinimum;
+			DesignState.PlateCovers[index, 1] = coverHorizontal;
+			DesignState.PlateCovers[index, 2] = coverVertical;
+			DesignState.PlateCovers[index, 3] = coverHorizontal2;
+			DesignState.PlateCovers[index, 4] = coverVertical2;
 			return 0;
 		}
 
 		public static byte SetNumberOfStiffeners(int count)
 		{
-			DesignState.ItemCountB = checked((short)count);
-			DesignState.BestChoices = new short[count + 1];
-			DesignState.CostTotals = new double[count + 1];
-			DesignState.CostMinimums = new double[count + 1];
-			DesignState.CostMaximums = new double[count + 1];
-			DesignState.ActiveFlags = new byte[count + 1];
-			DesignState.SignalSums = new double[count + 1];
-			DesignState.SignalMeans = new double[count + 1];
-			DesignState.SignalVariances = new double[count + 1];
-			DesignState.SignalMinimums = new double[count + 1];
-			DesignState.SignalMaximums = new double[count + 1];
-			DesignState.SignalIndexes = new short[count + 1];
-			DesignState.LoadMatrix = new float[count + 1, 3];
-			DesignState.ScaleMatrix = new float[count + 1, 3];
-			DesignState.PairFlags = new byte[count + 1];
-			DesignState.PairCosts = new double[count + 1, 3];
-			DesignState.PairWeights = new double[count + 1, 3];
+			DesignState.StiffenerCount = checked((short)count);
+			DesignState.StiffenerSectionType = new short[count + 1];
+			DesignState.StiffenerWebHeight = new double[count + 1];
+			DesignState.StiffenerWebWidth = new double[count + 1];
+			DesignState.StiffenerConcreteStrength = new double[count + 1];
+			DesignState.StiffenerPrecast = new byte[count + 1];
+			DesignState.StiffenerUnitWeight = new double[count + 1];
+			DesignState.StiffenerYieldStrength = new double[count + 1];
+			DesignState.StiffenerSteelModulus = new double[count + 1];
+			DesignState.StiffenerMinRatio = new double[count + 1];
+			DesignState.StiffenerMaxRatio = new double[count + 1];
+			DesignState.StiffenerBarArrangement = new short[count + 1];
+			DesignState.StiffenerLongitudinalCovers = new float[count + 1, 3];
+			DesignState.StiffenerTransverseCovers = new float[count + 1, 3];
+			DesignState.StiffenerProjection = new byte[count + 1];
+			DesignState.StiffenerFlangeWidths = new double[count + 1, 3];
+			DesignState.StiffenerFlangeThicknesses = new double[count + 1, 3];
 			return 0;
 		}
 
@@ -211,37 +211,37 @@ namespace App.Sections
 			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
 			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
 			compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-			if (index < 1 || index > DesignState.ItemCountB)
+			if (index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			DesignState.BestChoices[index] = sectionType;
-			DesignState.PairFlags[index] = projection;
-			DesignState.CostTotals[index] = webHeight;
-			DesignState.CostMinimums[index] = webWidth;
-			DesignState.PairCosts[index, 1] = leftFlangeWidth;
-			DesignState.PairWeights[index, 1] = leftFlangeThickness;
-			DesignState.PairCosts[index, 2] = rightFlangeWidth;
-			DesignState.PairWeights[index, 2] = rightFlangeThickness;
-			DesignState.CostMaximums[index] = compressiveStrength;
-			DesignState.ActiveFlags[index] = precast;
-			DesignState.SignalSums[index] = unitWeight;
-			DesignState.SignalMeans[index] = yieldStrength;
-			DesignState.SignalVariances[index] = steelModulus;
-			DesignState.SignalMinimums[index] = minRatio;
-			DesignState.SignalMaximums[index] = maxRatio;
-			DesignState.SignalIndexes[index] = arrangement;
-			DesignState.LoadMatrix[index, 1] = longitudinalLeftRight;
-			DesignState.LoadMatrix[index, 2] = longitudinalTopBottom;
-			DesignState.ScaleMatrix[index, 1] = transverseLeftRight;
-			DesignState.ScaleMatrix[index, 2] = transverseTopBottom;
+			DesignState.StiffenerSectionType[index] = sectionType;
+			DesignState.StiffenerProjection[index] = projection;
+			DesignState.StiffenerWebHeight[index] = webHeight;
+			DesignState.StiffenerWebWidth[index] = webWidth;
+			DesignState.StiffenerFlangeWidths[index, 1] = leftFlangeWidth;
+			DesignState.StiffenerFlangeThicknesses[index, 1] = leftFlangeThickness;
+			DesignState.StiffenerFlangeWidths[index, 2] = rightFlangeWidth;
+			DesignState.StiffenerFlangeThicknesses[index, 2] = rightFlangeThickness;
+			DesignState.StiffenerConcreteStrength[index] = compressiveStrength;
+			DesignState.StiffenerPrecast[index] = precast;
+			DesignState.StiffenerUnitWeight[index] = unitWeight;
+			DesignState.StiffenerYieldStrength[index] = yieldStrength;
+			DesignState.StiffenerSteelModulus[index] = steelModulus;
+			DesignState.StiffenerMinRatio[index] = minRatio;
+			DesignState.StiffenerMaxRatio[index] = maxRatio;
+			DesignState.StiffenerBarArrangement[index] = arrangement;
+			DesignState.StiffenerLongitudinalCovers[index, 1] = longitudinalLeftRight;
+			DesignState.StiffenerLongitudinalCovers[index, 2] = longitudinalTopBottom;
+			DesignState.StiffenerTransverseCovers[index, 1] = transverseLeftRight;
+			DesignState.StiffenerTransverseCovers[index, 2] = transverseTopBottom;
 			return 0;
 		}
 
 		public static byte SetNumberOfLoadCombinations(int count)
 		{
 			DesignState.CombinationCount = checked((short)count);
-			DesignState.ComboMask = new short[count + 1];
+			DesignState.CombinationLevels = new short[count + 1];
 			return 0;
 		}
 
@@ -254,7 +254,7 @@ namespace App.Sections
 			{
 				return 1;
 			}
-			DesignState.ComboMask[combination] = level;
+			DesignState.CombinationLevels[combination] = level;
 			return 0;
 		}
 
@@ -290,11 +290,11 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
-			if (DesignState.MatrixE == null || index < 1 || index > DesignState.ItemCountA)
+			if (DesignState.MatrixE == null || index < 1 || index > DesignState.PlateCount)
 			{
 				return 1;
 			}
-			curtains = (byte)DesignState.SortedIndexes[index];
+			curtains = (byte)DesignState.PlateCurtains[index];
 			areaH = (float)DesignState.MatrixE[index, 1];
 			ratioH = (float)DesignState.MatrixF[index, 1];
 			axialH = (float)DesignState.TotalsC[index];
@@ -317,7 +317,7 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
-			if (DesignState.ValuesA == null || index < 1 || index > DesignState.ItemCountB)
+			if (DesignState.ValuesA == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
@@ -338,7 +338,7 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
-			if (DesignState.ValuesE == null || index < 1 || index > DesignState.ItemCountB)
+			if (DesignState.ValuesE == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
@@ -365,7 +365,7 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
-			if (DesignState.ValuesO == null || index < 1 || index > DesignState.ItemCountB)
+			if (DesignState.ValuesO == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
@@ -389,7 +389,7 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
-			if (DesignState.ValuesA == null || index < 1 || index > DesignState.ItemCountB)
+			if (DesignState.ValuesA == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
@@ -420,12 +420,12 @@ namespace App.Sections
 						return 1;
 					}
 					DesignState.DesignSucceeded = reader.ReadByte();
-					DesignState.ServiceCount = reader.ReadInt16();
-					DesignState.ItemCountA = reader.ReadInt16();
-					DesignState.ItemCountB = reader.ReadInt16();
+					DesignState.NodeCount = reader.ReadInt16();
+					DesignState.PlateCount = reader.ReadInt16();
+					DesignState.StiffenerCount = reader.ReadInt16();
 					DesignState.CombinationCount = reader.ReadInt16();
-					DesignState.ComboMask = (short[])ReadArray(reader);
-					DesignState.SortedIndexes = (short[])ReadArray(reader);
+					DesignState.CombinationLevels = (short[])ReadArray(reader);
+					DesignState.PlateCurtains = (short[])ReadArray(reader);
 					DesignState.MaxIValues = (double[])ReadArray(reader);
 					DesignState.MaxIIndexes = (short[])ReadArray(reader);
 					DesignState.MinIValues = (double[])ReadArray(reader);
@@ -495,13 +495,13 @@ namespace App.Sections
 				{
 					writer.Write(ResultsFileTag);
 					writer.Write(DesignState.DesignSucceeded);
-					writer.Write(DesignState.ServiceCount);
-					writer.Write(DesignState.ItemCountA);
-					writer.Write(DesignState.ItemCountB);
+					writer.Write(DesignState.NodeCount);
+					writer.Write(DesignState.PlateCount);
+					writer.Write(DesignState.StiffenerCount);
 					writer.Write(DesignState.CombinationCount);
 					foreach (Array values in new Array[]
 					{
-						DesignState.ComboMask, DesignState.SortedIndexes,
+						DesignState.CombinationLevels, DesignState.PlateCurtains,
 						DesignState.MaxIValues, DesignState.MaxIIndexes, DesignState.MinIValues, DesignState.MinIIndexes,
 						DesignState.MaxLValues, DesignState.MaxLIndexes, DesignState.MinLValues, DesignState.MinLIndexes,
 						DesignState.MaxMValues, DesignState.MaxMIndexes, DesignState.MinMValues, DesignState.MinMIndexes,
@@ -563,7 +563,7 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
-			if (DesignState.MatrixA == null || index < 1 || index > DesignState.ItemCountA || part < 1 || part > 3)
+			if (DesignState.MatrixA == null || index < 1 || index > DesignState.PlateCount || part < 1 || part > 3)
 			{
 				return 1;
 			}
@@ -582,7 +582,7 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
-			if (DesignState.TotalsA == null || index < 1 || index > DesignState.ItemCountA || direction < 1 || direction > 2)
+			if (DesignState.TotalsA == null || index < 1 || index > DesignState.PlateCount || direction < 1 || direction > 2)
 			{
 				return 1;
 			}
@@ -609,7 +609,7 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetCrackingRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
 		{
-			if (DesignState.MatrixG == null || index < 1 || index > DesignState.ItemCountA || combination < 1 || combination > DesignState.CombinationCount)
+			if (DesignState.MatrixG == null || index < 1 || index > DesignState.PlateCount || combination < 1 || combination > DesignState.CombinationCount)
 			{
 				return 1;
 			}
@@ -623,7 +623,7 @@ namespace App.Sections
 		/// </summary>
 		public static byte SetCrackingRatios(int index, short combination, float ratio1, float ratio2)
 		{
-			if (DesignState.MatrixG == null || index < 1 || index > DesignState.ItemCountA || combination < 1 || combination > DesignState.CombinationCount)
+			if (DesignState.MatrixG == null || index < 1 || index > DesignState.PlateCount || combination < 1 || combination > DesignState.CombinationCount)
 			{
 				return 1;
 			}

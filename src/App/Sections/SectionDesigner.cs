@@ -154,7 +154,7 @@ namespace App.Sections
 			
 			// Only points flagged 1 are checked. The others are skipped without touching the
 			// results.
-			if (DesignState.ComboMask[(int)point] == 1)
+			if (DesignState.CombinationLevels[(int)point] == 1)
 			{
 				double strain = StrainsBase[(int)point, 1];
 				// This rebuilds StressX, StressY and DirectionDepths for all eight directions at this
@@ -408,7 +408,7 @@ namespace App.Sections
 				break;
 			}
 			
-			if (DesignState.ComboMask[(int)point] == 1)
+			if (DesignState.CombinationLevels[(int)point] == 1)
 			{
 				if (maxLoad < StrainsBase[(int)point, 1])
 				{

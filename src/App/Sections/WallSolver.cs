@@ -10,7 +10,7 @@ namespace App.Sections
 	internal sealed class WallSolver
 	{
 		/// <summary>
-		/// Runs the wall design for every panel, 1 to ItemCountB. All result arrays are 1-based, so
+		/// Runs the wall design for every panel, 1 to StiffenerCount. All result arrays are 1-based, so
 		/// each one is sized count + 1 and slot 0 is never used. Any missing force data or a
 		/// missing ultimate combination is raised as VB error 6 to the caller.
 		/// </summary>
@@ -27,35 +27,35 @@ namespace App.Sections
 			float[] zz = new float[3];
 			// Results are reallocated on every run, so values from an earlier run never survive
 			// into this one.
-			DesignState.FlagsA = new byte[DesignState.ItemCountB + 1];
-			DesignState.ValuesA = new double[DesignState.ItemCountB + 1];
-			DesignState.PercentsA = new float[DesignState.ItemCountB + 1];
-			DesignState.CountsA = new short[DesignState.ItemCountB + 1];
-			DesignState.ValuesB = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesC = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesD = new double[DesignState.ItemCountB + 1];
-			DesignState.CountsB = new short[DesignState.ItemCountB + 1];
-			DesignState.ValuesE = new double[DesignState.ItemCountB + 1];
-			DesignState.CountsC = new short[DesignState.ItemCountB + 1];
-			DesignState.ValuesF = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesG = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesH = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesI = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesJ = new double[DesignState.ItemCountB + 1];
-			DesignState.CountsD = new short[DesignState.ItemCountB + 1];
-			DesignState.ValuesK = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesL = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesM = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesN = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesO = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesP = new double[DesignState.ItemCountB + 1];
-			DesignState.CountsE = new short[DesignState.ItemCountB + 1];
-			DesignState.ValuesQ = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesR = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesS = new double[DesignState.ItemCountB + 1];
-			DesignState.CountsF = new short[DesignState.ItemCountB + 1];
-			DesignState.ValuesT = new double[DesignState.ItemCountB + 1];
-			DesignState.CountsG = new short[DesignState.ItemCountB + 1];
+			DesignState.FlagsA = new byte[DesignState.StiffenerCount + 1];
+			DesignState.ValuesA = new double[DesignState.StiffenerCount + 1];
+			DesignState.PercentsA = new float[DesignState.StiffenerCount + 1];
+			DesignState.CountsA = new short[DesignState.StiffenerCount + 1];
+			DesignState.ValuesB = new double[DesignState.StiffenerCount + 1];
+			DesignState.ValuesC = new double[DesignState.StiffenerCount + 1];
+			DesignState.ValuesD = new double[DesignState.StiffenerCount + 1];
+			DesignState.CountsB = new short[DesignState.StiffenerCount + 1];
+			DesignState.ValuesE = new double[DesignState.StiffenerCount + 1];
+			DesignState.CountsC = new short[DesignState.StiffenerCount + 1];
+			DesignState.ValuesF = new double[DesignState.StiffenerCount + 1];
+			DesignState.ValuesG = new double[DesignState.StiffenerCount + 1];
+			DesignState.ValuesH = new double[DesignState.StiffenerCount + 1];
+			DesignState.ValuesI = new double[DesignState.StiffenerCount + 1];
+			DesignState.ValuesJ = new double[DesignState.StiffenerCount + 1];
+			DesignState.CountsD = new short[DesignState.StiffenerCount + 1];
+			DesignState.ValuesK = new double[DesignState.StiffenerCount + 1];
+			DesignState.ValuesL = new double[DesignState.StiffenerCount + 1];
+			DesignState.ValuesM = new double[DesignState.StiffenerCount + 1];
+			DesignState.ValuesN = new double[DesignState.StiffenerCount + 1];
+			DesignState.ValuesO = new double[DesignState.StiffenerCount + 1];
+			DesignState.ValuesP = new double[DesignState.StiffenerCount + 1];
+			DesignState.CountsE = new short[DesignState.StiffenerCount + 1];
+			DesignState.ValuesQ = new double[DesignState.StiffenerCount + 1];
+			DesignState.ValuesR = new double[DesignState.StiffenerCount + 1];
+			DesignState.ValuesS = new double[DesignState.StiffenerCount + 1];
+			DesignState.CountsF = new short[DesignState.StiffenerCount + 1];
+			DesignState.ValuesT = new double[DesignState.StiffenerCount + 1];
+			DesignState.CountsG = new short[DesignState.StiffenerCount + 1];
 			// Combination tables are indexed [combination, direction], with direction 1 or 2.
 			SectionDesigner.StrainsBase = new double[DesignState.CombinationCount + 1, 3];
 			SectionDesigner.MomentsB = new double[DesignState.CombinationCount + 1, 3];
@@ -67,20 +67,20 @@ namespace App.Sections
 			SectionDesigner.MomentsA = new double[DesignState.CombinationCount + 1, 3];
 			SectionDesigner.Reserves = new double[DesignState.CombinationCount + 1];
 			SectionDesigner.Count = 0;
-			// Count becomes the first combination whose ComboMask is 1. If there is none, it stays
+			// Count becomes the first combination whose CombinationLevels is 1. If there is none, it stays
 			// 0, and the check after the reset loop raises an error.
 			short j = DesignState.CombinationCount;
 			short k = 1;
 			while (k <= j)
 			{
-				if (DesignState.ComboMask[k] == 1)
+				if (DesignState.CombinationLevels[k] == 1)
 				{
 					SectionDesigner.Count = k;
 					break;
 				}
 				k = (short)unchecked(k + 1);
 			}
-			short i = DesignState.ItemCountB;
+			short i = DesignState.StiffenerCount;
 			// Every panel is reset before the error check, so even a failed run leaves each
 			// CountsX entry pointing at the first ultimate combination.
 			for (k = 1; k <= i; k = (short)unchecked(k + 1))
@@ -120,24 +120,24 @@ namespace App.Sections
 				Information.Err().Clear();
 				Information.Err().Raise(6, null, null, null, null);
 			}
-			short num = DesignState.ItemCountB;
+			short num = DesignState.StiffenerCount;
 			for (k = 1; k <= num; k = (short)unchecked(k + 1))
 			{
-				string s = (int)k + "/" + DesignState.ItemCountB;
+				string s = (int)k + "/" + DesignState.StiffenerCount;
 				DesignState.UpdateCounter(ref s);
 				// DoEvents keeps the form responsive and lets a suspend request be seen before
 				// each panel starts.
 				Application.DoEvents();
 				DesignState.WaitWhileSuspended();
 				SectionDesigner.Status = 0;
-				SectionDesigner.Shape = DesignState.BestChoices[k];
-				SectionDesigner.Breadth = DesignState.CostMinimums[k] * DesignState.LengthFactor;
-				SectionDesigner.Thickness = DesignState.CostTotals[k] * DesignState.LengthFactor;
+				SectionDesigner.Shape = DesignState.StiffenerSectionType[k];
+				SectionDesigner.Breadth = DesignState.StiffenerWebWidth[k] * DesignState.LengthFactor;
+				SectionDesigner.Thickness = DesignState.StiffenerWebHeight[k] * DesignState.LengthFactor;
 				SectionDesigner.SpanMode = DesignState.PairModes[k];
-				SectionDesigner.SpanLoads[1] = DesignState.PairCosts[k, 1];
-				SectionDesigner.SpanLoads[2] = DesignState.PairCosts[k, 2];
-				SectionDesigner.Spans[1] = DesignState.PairWeights[k, 1];
-				SectionDesigner.Spans[2] = DesignState.PairWeights[k, 2];
+				SectionDesigner.SpanLoads[1] = DesignState.StiffenerFlangeWidths[k, 1];
+				SectionDesigner.SpanLoads[2] = DesignState.StiffenerFlangeWidths[k, 2];
+				SectionDesigner.Spans[1] = DesignState.StiffenerFlangeThicknesses[k, 1];
+				SectionDesigner.Spans[2] = DesignState.StiffenerFlangeThicknesses[k, 2];
 				SectionDesigner.HasSpanLoads = 0;
 				// The 0.0001 threshold treats very small span loads as zero, so HasSpanLoads stays
 				// 0 when there are effectively no span loads.
@@ -148,19 +148,19 @@ namespace App.Sections
 				// Each steel strength is capped at its own limit: ScalarN for flexure, ScalarO for
 				// compression and ScalarP for shear. The cap is applied before the factor ScalarD.
 				// With the defaults, 600 becomes 500, then 0.85 × 500 = 425.
-				SectionDesigner.FlexuralYield = DesignState.SignalMeans[k] * DesignState.StressFactor;
+				SectionDesigner.FlexuralYield = DesignState.StiffenerYieldStrength[k] * DesignState.StressFactor;
 				if (SectionDesigner.FlexuralYield > DesignState.ScalarN)
 				{
 					SectionDesigner.FlexuralYield = DesignState.ScalarN;
 				}
 				SectionDesigner.FlexuralYield *= DesignState.ScalarD;
-				SectionDesigner.CompressiveYield = DesignState.SignalMeans[k] * DesignState.StressFactor;
+				SectionDesigner.CompressiveYield = DesignState.StiffenerYieldStrength[k] * DesignState.StressFactor;
 				if (SectionDesigner.CompressiveYield > DesignState.ScalarO)
 				{
 					SectionDesigner.CompressiveYield = DesignState.ScalarO;
 				}
 				SectionDesigner.CompressiveYield *= DesignState.ScalarD;
-				SectionDesigner.ShearYield = DesignState.SignalMeans[k] * DesignState.StressFactor;
+				SectionDesigner.ShearYield = DesignState.StiffenerYieldStrength[k] * DesignState.StressFactor;
 				if (SectionDesigner.ShearYield > DesignState.ScalarP)
 				{
 					SectionDesigner.ShearYield = DesignState.ScalarP;
@@ -169,15 +169,15 @@ namespace App.Sections
 				// Scale is the factored modulus. YieldStrain is the factored flexural yield
 				// divided by it; for example, 425 / (0.85 × 200000) = 0.0025. Compressive strain
 				// is negative because compression is negative.
-				SectionDesigner.Scale = DesignState.ScalarD * DesignState.SignalVariances[k] * DesignState.StressFactor;
+				SectionDesigner.Scale = DesignState.ScalarD * DesignState.StiffenerSteelModulus[k] * DesignState.StressFactor;
 				SectionDesigner.YieldStrain = SectionDesigner.FlexuralYield / SectionDesigner.Scale;
 				SectionDesigner.CompressiveStrain = (0.0 - SectionDesigner.CompressiveYield) / SectionDesigner.Scale;
-				double num3 = DesignState.CostMaximums[k] * DesignState.StressFactor;
+				double num3 = DesignState.StiffenerConcreteStrength[k] * DesignState.StressFactor;
 				// Alpha and beta of the stress block come from the uncapped concrete strength
 				// num3. Only the strengths derived below use the ScalarQ cap.
 				float num4 = StrengthFactors.ComputeStressBlockAlpha((float)num3);
 				SectionDesigner.Tolerance = StrengthFactors.ComputeStressBlockBeta((float)num3);
-				SectionDesigner.Friction = num4 * DesignDefaults.GetConcreteFactor(DesignState.ActiveFlags[k]) * num3;
+				SectionDesigner.Friction = num4 * DesignDefaults.GetConcreteFactor(DesignState.StiffenerPrecast[k]) * num3;
 				SectionDesigner.ConcreteStrength = num3;
 				if (SectionDesigner.ConcreteStrength > DesignState.ScalarQ)
 				{
@@ -185,21 +185,21 @@ namespace App.Sections
 				}
 				// The square root is taken of the capped strength before the factor is applied, so
 				// RootStrength = factor × √min(f'c, ScalarQ).
-				SectionDesigner.RootStrength = DesignDefaults.GetConcreteFactor(DesignState.ActiveFlags[k]) * Math.Sqrt(SectionDesigner.ConcreteStrength);
-				SectionDesigner.ConcreteStrength = DesignDefaults.GetConcreteFactor(DesignState.ActiveFlags[k]) * SectionDesigner.ConcreteStrength;
-				double num5 = DesignState.SignalSums[k] * DesignState.DensityFactor;
+				SectionDesigner.RootStrength = DesignDefaults.GetConcreteFactor(DesignState.StiffenerPrecast[k]) * Math.Sqrt(SectionDesigner.ConcreteStrength);
+				SectionDesigner.ConcreteStrength = DesignDefaults.GetConcreteFactor(DesignState.StiffenerPrecast[k]) * SectionDesigner.ConcreteStrength;
+				double num5 = DesignState.StiffenerUnitWeight[k] * DesignState.DensityFactor;
 				double num6 = SectionDesigner.LookupFactor(ref num5);
 				SectionDesigner.LambdaStrength = num6 * SectionDesigner.ConcreteStrength;
 				SectionDesigner.LambdaRoot = num6 * SectionDesigner.RootStrength;
 				// num7 converts num3 back to the input units, because GetModulusFactor takes those
 				// units and its result is then rescaled with StressFactor.
 				float num7 = (float)(num3 / (double)DesignState.StressFactor);
-				SectionDesigner.ModulusFactor = DesignDefaults.GetModulusFactor(ref num7, ref DesignState.ActiveFlags[k]) * DesignState.StressFactor;
-				SectionDesigner.Layout = DesignState.SignalIndexes[k];
-				SectionDesigner.EdgeCover = DesignState.LoadMatrix[k, 2] * DesignState.LengthFactor;
-				SectionDesigner.Cover = DesignState.LoadMatrix[k, 1] * DesignState.LengthFactor;
-				SectionDesigner.InnerCoverY = DesignState.ScaleMatrix[k, 2] * DesignState.LengthFactor;
-				SectionDesigner.InnerCoverX = DesignState.ScaleMatrix[k, 1] * DesignState.LengthFactor;
+				SectionDesigner.ModulusFactor = DesignDefaults.GetModulusFactor(ref num7, ref DesignState.StiffenerPrecast[k]) * DesignState.StressFactor;
+				SectionDesigner.Layout = DesignState.StiffenerBarArrangement[k];
+				SectionDesigner.EdgeCover = DesignState.StiffenerLongitudinalCovers[k, 2] * DesignState.LengthFactor;
+				SectionDesigner.Cover = DesignState.StiffenerLongitudinalCovers[k, 1] * DesignState.LengthFactor;
+				SectionDesigner.InnerCoverY = DesignState.StiffenerTransverseCovers[k, 2] * DesignState.LengthFactor;
+				SectionDesigner.InnerCoverX = DesignState.StiffenerTransverseCovers[k, 1] * DesignState.LengthFactor;
 				// For layout 3, the cover on the longer side is increased by half the difference
 				// in dimensions. This measures every cover from a square core of the shorter side.
 				// For example, with a breadth of 400, a thickness of 200 and an edge cover of 40,
@@ -257,8 +257,8 @@ namespace App.Sections
 				}
 				if (SectionDesigner.Status == 0)
 				{
-					SectionDesigner.Ratio = DesignState.SignalMinimums[k] / 100.0;
-					SectionDesigner.Limit = DesignState.SignalMaximums[k] / 100.0;
+					SectionDesigner.Ratio = DesignState.StiffenerMinRatio[k] / 100.0;
+					SectionDesigner.Limit = DesignState.StiffenerMaxRatio[k] / 100.0;
 					// Status 6 means the minimum ratio is above the maximum ratio. The combination
 					// loop still runs, but ComputeBounds and RefineSearch are skipped.
 					if (SectionDesigner.Ratio > SectionDesigner.Limit)
@@ -293,7 +293,7 @@ namespace App.Sections
 							num9 = (short)unchecked(num9 + 1);
 						}
 						while (num9 <= 2);
-						if (DesignState.ComboMask[b] != 1)
+						if (DesignState.CombinationLevels[b] != 1)
 						{
 							continue;
 						}
@@ -387,7 +387,7 @@ namespace App.Sections
 						CapacityCalculator.DetermineLimitState(ref b);
 						if (SectionDesigner.Status == 0)
 						{
-							CapacityCalculator.SelectFlexuralBar(DesignState.ActiveFlags[k]);
+							CapacityCalculator.SelectFlexuralBar(DesignState.StiffenerPrecast[k]);
 						}
 					}
 					DesignState.ValuesE[k] = SectionDesigner.ShearSteel * DesignState.TransverseAreaPerLengthFactor;
@@ -441,7 +441,7 @@ namespace App.Sections
 					}
 					if (SectionDesigner.Status == 0)
 					{
-						CapacityCalculator.SelectFlexuralBar(DesignState.ActiveFlags[k]);
+						CapacityCalculator.SelectFlexuralBar(DesignState.StiffenerPrecast[k]);
 					}
 					DesignState.ValuesJ[k] = SectionDesigner.ShearSteel * DesignState.TransverseAreaPerLengthFactor;
 					DesignState.CountsD[k] = SectionDesigner.CriticalCombo;
