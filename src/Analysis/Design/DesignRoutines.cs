@@ -50,53 +50,53 @@ namespace Analysis.Design
             float[] momentValues = new float[3];
             float[] momentValuesY = new float[3];
             float[] momentValuesX = new float[3];
-            SharedState.ByteBufferF = new byte[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferX = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.RatioResults = new float[checked(SharedState.ElementCount + 1)];
-            SharedState.ShortBufferH = new short[checked(SharedState.ElementCount + 1)];
-            SharedState.FlexureMomentsA = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.FlexureMomentsB = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAA = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.ShortBufferI = new short[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAB = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.ShearCasesX = new short[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAC = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.ShearTorsionX = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.ShearForcesX = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAF = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAG = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.ShearCasesY = new short[checked(SharedState.ElementCount + 1)];
-            SharedState.ShearAxialY = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAI = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAJ = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAK = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAL = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAM = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.TorsionCases = new short[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAN = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.TorsionMoments = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.TorsionShears = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.ReservedCodes = new short[checked(SharedState.ElementCount + 1)];
-            SharedState.TorsionSpacings = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.ShearErrorCodes = new short[checked(SharedState.ElementCount + 1)];
-            SectionOptimizer.SegmentAxial = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentAlpha = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentBeta = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentOffsetsY = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentOffsetsX = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentGamma = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentDelta = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentRatios = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentStress = new double[checked(SharedState.LoadCount + 1)];
+            SharedState.ByteBufferF = new byte[checked(SharedState.StiffenerCount + 1)];
+            SharedState.DoubleBufferX = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.RatioResults = new float[checked(SharedState.StiffenerCount + 1)];
+            SharedState.ShortBufferH = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.FlexureMomentsA = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.FlexureMomentsB = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.DoubleBufferAA = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.ShortBufferI = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.DoubleBufferAB = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.ShearCasesX = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.DoubleBufferAC = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.ShearTorsionX = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.ShearForcesX = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.DoubleBufferAF = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.DoubleBufferAG = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.ShearCasesY = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.ShearAxialY = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.DoubleBufferAI = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.DoubleBufferAJ = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.DoubleBufferAK = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.DoubleBufferAL = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.DoubleBufferAM = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.TorsionCases = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.DoubleBufferAN = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.TorsionMoments = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.TorsionShears = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.ReservedCodes = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.TorsionSpacings = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.ShearErrorCodes = new short[checked(SharedState.StiffenerCount + 1)];
+            SectionOptimizer.SegmentAxial = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentAlpha = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentBeta = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentOffsetsY = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentOffsetsX = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentGamma = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentDelta = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentRatios = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentStress = new double[checked(SharedState.CombinationCount + 1)];
             SectionOptimizer.FirstActiveCase = 0;
-            short loadCaseCount = SharedState.LoadCount;
+            short loadCaseCount = SharedState.CombinationCount;
             short activeCase = 1;
             // Finds the first combination flagged active. Every per-element "governing case" slot
             // starts at this case, so an element with no governing result still points at a real
             // combination.
             while (activeCase <= loadCaseCount)
             {
-                if (SharedState.ActiveFlags[activeCase] != 1)
+                if (SharedState.CombinationLevels[activeCase] != 1)
                 {
                     activeCase = checked((short)(activeCase + 1));
                 }
@@ -106,7 +106,7 @@ namespace Analysis.Design
                     break;
                 }
             }
-            short elementCount = SharedState.ElementCount;
+            short elementCount = SharedState.StiffenerCount;
             for (short i = 1; i <= elementCount; i = checked((short)(i + 1)))
             {
                 SharedState.ByteBufferF[i] = 0;
@@ -148,10 +148,10 @@ namespace Analysis.Design
                 // ErrorMessage. Nothing in this method goes on after the raise.
                 Information.Err().Raise(6, null, null, null, null);
             }
-            short elementTotal = SharedState.ElementCount;
+            short elementTotal = SharedState.StiffenerCount;
             for (short j = 1; j <= elementTotal; j = checked((short)(j + 1)))
             {
-                string progress = j.ToString() + "/" + SharedState.ElementCount.ToString();
+                string progress = j.ToString() + "/" + SharedState.StiffenerCount.ToString();
                 string progressText = progress;
                 SharedState.UpdateCounterText(ref progressText);
                 // Pumps the message loop once per element so the progress text redraws.
@@ -159,7 +159,7 @@ namespace Analysis.Design
                 System.Windows.Forms.Application.DoEvents();
                 SharedState.WaitWhileSuspended();
                 SectionOptimizer.ErrorCode = 0;
-                SectionOptimizer.ShapeType = SharedState.ShortBufferB[j];
+                SectionOptimizer.ShapeType = SharedState.StiffenerSectionType[j];
                 SectionOptimizer.Width = SharedState.WidthInputs[j] * SharedState.LengthUnit;
                 SectionOptimizer.Height = SharedState.HeightInputs[j] * SharedState.LengthUnit;
                 SectionOptimizer.Mode = SharedState.ModeInputs[j];
@@ -300,7 +300,7 @@ namespace Analysis.Design
                     SectionOptimizer.BestValueB = 0;
                     SectionOptimizer.ControllingAxial = 0;
                     SectionOptimizer.AllocateArrays();
-                    short forceCaseCount = SharedState.LoadCount;
+                    short forceCaseCount = SharedState.CombinationCount;
                     short component;
                     byte status;
                     for (short caseIndex = 1; caseIndex <= forceCaseCount; caseIndex = checked((short)(caseIndex + 1)))
@@ -323,7 +323,7 @@ namespace Analysis.Design
                             SectionOptimizer.SegmentOffsetsX[caseIndex, component] = momentValuesX[component] * SharedState.MomentUnit;
                             component = checked((short)(component + 1));
                         }
-                        if (SharedState.ActiveFlags[caseIndex] == 1)
+                        if (SharedState.CombinationLevels[caseIndex] == 1)
                         {
                             // The stress floor for an active case is 10, or 1% of the absolute
                             // axial force at point 1 if that is larger. For example, an axial
@@ -374,7 +374,7 @@ namespace Analysis.Design
                     // cleared so a flexure error does not block them.
                     SectionOptimizer.InitializeGeometry();
                     SectionOptimizer.ErrorCode = 0;
-                    short momentCaseCount = SharedState.LoadCount;
+                    short momentCaseCount = SharedState.CombinationCount;
                     for (short caseIndex = 1; caseIndex <= momentCaseCount; caseIndex = checked((short)(caseIndex + 1)))
                     {
                         status = SharedState.GetCaseForces(j, caseIndex, ref axialValues[1], ref shearValuesA[1], ref shearValuesB[1], ref momentValues[1], ref momentValuesY[1], ref momentValuesX[1], ref axialValues[2], ref shearValuesA[2], ref shearValuesB[2], ref momentValues[2], ref momentValuesY[2], ref momentValuesX[2]);
@@ -434,7 +434,7 @@ namespace Analysis.Design
                     // state after the second direction stays, and that can include an error 7
                     // carried over, because the second check runs only while ErrorCode is still 0.
                     SharedState.ShearErrorCodes[j] = SectionOptimizer.ErrorCode;
-                    short shearCaseCount = SharedState.LoadCount;
+                    short shearCaseCount = SharedState.CombinationCount;
                     short shearComponent;
                     for (short caseIndex = 1; caseIndex <= shearCaseCount; caseIndex = checked((short)(caseIndex + 1)))
                     {
@@ -485,7 +485,7 @@ namespace Analysis.Design
                     SharedState.DoubleBufferAJ[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
                     SharedState.DoubleBufferAK[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
                     SharedState.ShearErrorCodes[j] = SectionOptimizer.ErrorCode;
-                    short torsionCaseCount = SharedState.LoadCount;
+                    short torsionCaseCount = SharedState.CombinationCount;
                     short torsionComponent;
                     for (short caseIndex = 1; caseIndex <= torsionCaseCount; caseIndex = checked((short)(caseIndex + 1)))
                     {
@@ -550,11 +550,11 @@ namespace Analysis.Design
             double concreteShear = SharedState.ReductionFactor * SectionOptimizer.Gain * SectionOptimizer.EffectiveDepth * SectionOptimizer.Damping;
             double shearLimit = SharedState.ReductionFactor * SectionOptimizer.Bias * SectionOptimizer.EffectiveDepth * SectionOptimizer.Damping;
             double torsionThreshold = SharedState.ReductionFactor * SectionOptimizer.Gain * Math.Pow(SectionOptimizer.Volume, 2) / SectionOptimizer.OuterPerimeter;
-            short caseCount = SharedState.LoadCount;
+            short caseCount = SharedState.CombinationCount;
             double factor;
             for (short i = 1; i <= caseCount; i = checked((short)(i + 1)))
             {
-                if (SharedState.ActiveFlags[i] != 1)
+                if (SharedState.CombinationLevels[i] != 1)
                 {
                     continue;
                 }
@@ -716,10 +716,10 @@ namespace Analysis.Design
                 minDimension = SectionOptimizer.Width;
             }
 
-            short caseCount = SharedState.LoadCount;
+            short caseCount = SharedState.CombinationCount;
             for (short i = 1; i <= caseCount; i = checked((short)(i + 1)))
             {
-                if (SharedState.ActiveFlags[i] != 1)
+                if (SharedState.CombinationLevels[i] != 1)
                 {
                     continue;
                 }
@@ -791,11 +791,11 @@ namespace Analysis.Design
             double axialTerm = 2 * SharedState.ReductionFactor * SectionOptimizer.Gain;
             double limitTerm = 8 * SharedState.ReductionFactor * SectionOptimizer.Bias;
             double maxRatio = -1;
-            short caseCount = SharedState.LoadCount;
+            short caseCount = SharedState.CombinationCount;
             double factor;
             for (short i = 1; i <= caseCount; i = checked((short)(i + 1)))
             {
-                if (SharedState.ActiveFlags[i] != 1)
+                if (SharedState.CombinationLevels[i] != 1)
                 {
                     continue;
                 }

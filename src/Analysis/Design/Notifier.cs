@@ -121,28 +121,28 @@ namespace Analysis.Design
 
         public static byte SetNumberOfNodes(int count)
         {
-            SharedState.SectionCount = checked((short)count);
+            SharedState.NodeCount = checked((short)count);
             return 0;
         }
 
         public static byte SetNumberOfPlates(int count)
         {
-            SharedState.MinIndex = checked((short)count);
-            SharedState.FloatBufferA = new float[count + 1];
-            SharedState.DoubleBufferA = new double[count + 1];
-            SharedState.ByteBufferA = new byte[count + 1];
-            SharedState.DoubleBufferB = new double[count + 1];
-            SharedState.DoubleBufferC = new double[count + 1];
-            SharedState.DoubleBufferD = new double[count + 1];
-            SharedState.DoubleBufferE = new double[count + 1];
-            SharedState.DoubleBufferF = new double[count + 1];
-            SharedState.DoubleBufferG = new double[count + 1];
-            SharedState.ShortBufferA = new short[count + 1];
-            SharedState.FloatMatrixA = new float[count + 1, 5];
-            SharedState.ByteBufferB = new byte[count + 1];
-            SharedState.ByteBufferC = new byte[count + 1];
-            SharedState.DoubleBufferH = new double[count + 1];
-            SharedState.DoubleBufferI = new double[count + 1];
+            SharedState.PlateCount = checked((short)count);
+            SharedState.PlateThickness = new float[count + 1];
+            SharedState.PlateConcreteStrength = new double[count + 1];
+            SharedState.PlatePrecast = new byte[count + 1];
+            SharedState.PlateYieldStrength = new double[count + 1];
+            SharedState.PlateSteelModulus = new double[count + 1];
+            SharedState.PlateMinHorizontalRatio = new double[count + 1];
+            SharedState.PlateMaxHorizontalRatio = new double[count + 1];
+            SharedState.PlateMinVerticalRatio = new double[count + 1];
+            SharedState.PlateMaxVerticalRatio = new double[count + 1];
+            SharedState.PlateCurtains = new short[count + 1];
+            SharedState.PlateCovers = new float[count + 1, 5];
+            SharedState.PlateOneCurtainInThickWalls = new byte[count + 1];
+            SharedState.PlateAllowBelowMinimum = new byte[count + 1];
+            SharedState.PlateConcreteModulus = new double[count + 1];
+            SharedState.PlateUnitWeight = new double[count + 1];
             return 0;
         }
 
@@ -156,50 +156,50 @@ namespace Analysis.Design
         {
             thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
             compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-            if (index < 1 || index > SharedState.MinIndex)
+            if (index < 1 || index > SharedState.PlateCount)
             {
                 return 1;
             }
-            SharedState.FloatBufferA[index] = thickness;
-            SharedState.DoubleBufferA[index] = compressiveStrength;
-            SharedState.DoubleBufferH[index] = concreteModulus;
-            SharedState.DoubleBufferI[index] = unitWeight;
-            SharedState.ByteBufferA[index] = precast;
-            SharedState.DoubleBufferB[index] = yieldStrength;
-            SharedState.DoubleBufferC[index] = steelModulus;
-            SharedState.DoubleBufferD[index] = minHorizontal;
-            SharedState.DoubleBufferE[index] = maxHorizontal;
-            SharedState.DoubleBufferF[index] = minVertical;
-            SharedState.DoubleBufferG[index] = maxVertical;
-            SharedState.ShortBufferA[index] = curtains;
-            SharedState.ByteBufferB[index] = oneCurtainInThickWalls;
-            SharedState.ByteBufferC[index] = allowBelowMinimum;
-            SharedState.FloatMatrixA[index, 1] = coverHorizontal;
-            SharedState.FloatMatrixA[index, 2] = coverVertical;
-            SharedState.FloatMatrixA[index, 3] = coverHorizontal2;
-            SharedState.FloatMatrixA[index, 4] = coverVertical2;
+            SharedState.PlateThickness[index] = thickness;
+            SharedState.PlateConcreteStrength[index] = compressiveStrength;
+            SharedState.PlateConcreteModulus[index] = concreteModulus;
+            SharedState.PlateUnitWeight[index] = unitWeight;
+            SharedState.PlatePrecast[index] = precast;
+            SharedState.PlateYieldStrength[index] = yieldStrength;
+            SharedState.PlateSteelModulus[index] = steelModulus;
+            SharedState.PlateMinHorizontalRatio[index] = minHorizontal;
+            SharedState.PlateMaxHorizontalRatio[index] = maxHorizontal;
+            SharedState.PlateMinVerticalRatio[index] = minVertical;
+            SharedState.PlateMaxVerticalRatio[index] = maxVertical;
+            SharedState.PlateCurtains[index] = curtains;
+            SharedState.PlateOneCurtainInThickWalls[index] = oneCurtainInThickWalls;
+            SharedState.PlateAllowBelowMinimum[index] = allowBelowMinimum;
+            SharedState.PlateCovers[index, 1] = coverHorizontal;
+            SharedState.PlateCovers[index, 2] = coverVertical;
+            SharedState.PlateCovers[index, 3] = coverHorizontal2;
+            SharedState.PlateCovers[index, 4] = coverVertical2;
             return 0;
         }
 
         public static byte SetNumberOfStiffeners(int count)
         {
-            SharedState.ElementCount = checked((short)count);
-            SharedState.ShortBufferB = new short[count + 1];
-            SharedState.DoubleBufferJ = new double[count + 1];
-            SharedState.DoubleBufferK = new double[count + 1];
-            SharedState.DoubleBufferL = new double[count + 1];
-            SharedState.ByteBufferD = new byte[count + 1];
-            SharedState.DoubleBufferM = new double[count + 1];
-            SharedState.DoubleBufferN = new double[count + 1];
-            SharedState.DoubleBufferO = new double[count + 1];
-            SharedState.DoubleBufferP = new double[count + 1];
-            SharedState.DoubleBufferQ = new double[count + 1];
-            SharedState.ShortBufferC = new short[count + 1];
-            SharedState.FloatMatrixB = new float[count + 1, 3];
-            SharedState.FloatMatrixC = new float[count + 1, 3];
-            SharedState.ByteBufferE = new byte[count + 1];
-            SharedState.DoubleMatrixA = new double[count + 1, 3];
-            SharedState.DoubleMatrixB = new double[count + 1, 3];
+            SharedState.StiffenerCount = checked((short)count);
+            SharedState.StiffenerSectionType = new short[count + 1];
+            SharedState.StiffenerWebHeight = new double[count + 1];
+            SharedState.StiffenerWebWidth = new double[count + 1];
+            SharedState.StiffenerConcreteStrength = new double[count + 1];
+            SharedState.StiffenerPrecast = new byte[count + 1];
+            SharedState.StiffenerUnitWeight = new double[count + 1];
+            SharedState.StiffenerYieldStrength = new double[count + 1];
+            SharedState.StiffenerSteelModulus = new double[count + 1];
+            SharedState.StiffenerMinRatio = new double[count + 1];
+            SharedState.StiffenerMaxRatio = new double[count + 1];
+            SharedState.StiffenerBarArrangement = new short[count + 1];
+            SharedState.StiffenerLongitudinalCovers = new float[count + 1, 3];
+            SharedState.StiffenerTransverseCovers = new float[count + 1, 3];
+            SharedState.StiffenerProjection = new byte[count + 1];
+            SharedState.StiffenerFlangeWidths = new double[count + 1, 3];
+            SharedState.StiffenerFlangeThicknesses = new double[count + 1, 3];
             return 0;
         }
 
@@ -214,37 +214,37 @@ namespace Analysis.Design
             webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
             longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
             compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-            if (index < 1 || index > SharedState.ElementCount)
+            if (index < 1 || index > SharedState.StiffenerCount)
             {
                 return 1;
             }
-            SharedState.ShortBufferB[index] = sectionType;
-            SharedState.ByteBufferE[index] = projection;
-            SharedState.DoubleBufferJ[index] = webHeight;
-            SharedState.DoubleBufferK[index] = webWidth;
-            SharedState.DoubleMatrixA[index, 1] = leftFlangeWidth;
-            SharedState.DoubleMatrixB[index, 1] = leftFlangeThickness;
-            SharedState.DoubleMatrixA[index, 2] = rightFlangeWidth;
-            SharedState.DoubleMatrixB[index, 2] = rightFlangeThickness;
-            SharedState.DoubleBufferL[index] = compressiveStrength;
-            SharedState.ByteBufferD[index] = precast;
-            SharedState.DoubleBufferM[index] = unitWeight;
-            SharedState.DoubleBufferN[index] = yieldStrength;
-            SharedState.DoubleBufferO[index] = steelModulus;
-            SharedState.DoubleBufferP[index] = minRatio;
-            SharedState.DoubleBufferQ[index] = maxRatio;
-            SharedState.ShortBufferC[index] = arrangement;
-            SharedState.FloatMatrixB[index, 1] = longitudinalLeftRight;
-            SharedState.FloatMatrixB[index, 2] = longitudinalTopBottom;
-            SharedState.FloatMatrixC[index, 1] = transverseLeftRight;
-            SharedState.FloatMatrixC[index, 2] = transverseTopBottom;
+            SharedState.StiffenerSectionType[index] = sectionType;
+            SharedState.StiffenerProjection[index] = projection;
+            SharedState.StiffenerWebHeight[index] = webHeight;
+            SharedState.StiffenerWebWidth[index] = webWidth;
+            SharedState.StiffenerFlangeWidths[index, 1] = leftFlangeWidth;
+            SharedState.StiffenerFlangeThicknesses[index, 1] = leftFlangeThickness;
+            SharedState.StiffenerFlangeWidths[index, 2] = rightFlangeWidth;
+            SharedState.StiffenerFlangeThicknesses[index, 2] = rightFlangeThickness;
+            SharedState.StiffenerConcreteStrength[index] = compressiveStrength;
+            SharedState.StiffenerPrecast[index] = precast;
+            SharedState.StiffenerUnitWeight[index] = unitWeight;
+            SharedState.StiffenerYieldStrength[index] = yieldStrength;
+            SharedState.StiffenerSteelModulus[index] = steelModulus;
+            SharedState.StiffenerMinRatio[index] = minRatio;
+            SharedState.StiffenerMaxRatio[index] = maxRatio;
+            SharedState.StiffenerBarArrangement[index] = arrangement;
+            SharedState.StiffenerLongitudinalCovers[index, 1] = longitudinalLeftRight;
+            SharedState.StiffenerLongitudinalCovers[index, 2] = longitudinalTopBottom;
+            SharedState.StiffenerTransverseCovers[index, 1] = transverseLeftRight;
+            SharedState.StiffenerTransverseCovers[index, 2] = transverseTopBottom;
             return 0;
         }
 
         public static byte SetNumberOfLoadCombinations(int count)
         {
-            SharedState.LoadCount = checked((short)count);
-            SharedState.ActiveFlags = new short[count + 1];
+            SharedState.CombinationCount = checked((short)count);
+            SharedState.CombinationLevels = new short[count + 1];
             return 0;
         }
 
@@ -253,11 +253,11 @@ namespace Analysis.Design
         /// </summary>
         public static byte SetCombinationLevel(short combination, byte level)
         {
-            if (combination < 1 || combination > SharedState.LoadCount)
+            if (combination < 1 || combination > SharedState.CombinationCount)
             {
                 return 1;
             }
-            SharedState.ActiveFlags[combination] = level;
+            SharedState.CombinationLevels[combination] = level;
             return 0;
         }
 
@@ -293,11 +293,11 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
         {
-            if (SharedState.DoubleMatrixG == null || index < 1 || index > SharedState.MinIndex)
+            if (SharedState.DoubleMatrixG == null || index < 1 || index > SharedState.PlateCount)
             {
                 return 1;
             }
-            curtains = (byte)SharedState.ShortBufferA[index];
+            curtains = (byte)SharedState.PlateCurtains[index];
             areaH = (float)SharedState.DoubleMatrixG[index, 1];
             ratioH = (float)SharedState.DoubleMatrixH[index, 1];
             axialH = (float)SharedState.DoubleBufferT[index];
@@ -320,7 +320,7 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
         {
-            if (SharedState.DoubleBufferX == null || index < 1 || index > SharedState.ElementCount)
+            if (SharedState.DoubleBufferX == null || index < 1 || index > SharedState.StiffenerCount)
             {
                 return 1;
             }
@@ -341,7 +341,7 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
         {
-            if (SharedState.DoubleBufferAB == null || index < 1 || index > SharedState.ElementCount)
+            if (SharedState.DoubleBufferAB == null || index < 1 || index > SharedState.StiffenerCount)
             {
                 return 1;
             }
@@ -368,7 +368,7 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
         {
-            if (SharedState.DoubleBufferAL == null || index < 1 || index > SharedState.ElementCount)
+            if (SharedState.DoubleBufferAL == null || index < 1 || index > SharedState.StiffenerCount)
             {
                 return 1;
             }
@@ -392,7 +392,7 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
         {
-            if (SharedState.DoubleBufferX == null || index < 1 || index > SharedState.ElementCount)
+            if (SharedState.DoubleBufferX == null || index < 1 || index > SharedState.StiffenerCount)
             {
                 return 1;
             }
@@ -423,12 +423,12 @@ namespace Analysis.Design
                         return 1;
                     }
                     SharedState.ResultCode = reader.ReadByte();
-                    SharedState.SectionCount = reader.ReadInt16();
-                    SharedState.MinIndex = reader.ReadInt16();
-                    SharedState.ElementCount = reader.ReadInt16();
-                    SharedState.LoadCount = reader.ReadInt16();
-                    SharedState.ActiveFlags = (short[])ReadArray(reader);
-                    SharedState.ShortBufferA = (short[])ReadArray(reader);
+                    SharedState.NodeCount = reader.ReadInt16();
+                    SharedState.PlateCount = reader.ReadInt16();
+                    SharedState.StiffenerCount = reader.ReadInt16();
+                    SharedState.CombinationCount = reader.ReadInt16();
+                    SharedState.CombinationLevels = (short[])ReadArray(reader);
+                    SharedState.PlateCurtains = (short[])ReadArray(reader);
                     SharedState.MaxFirstValue = (double[])ReadArray(reader);
                     SharedState.MaxFirstIndex = (short[])ReadArray(reader);
                     SharedState.MinFirstValue = (double[])ReadArray(reader);
@@ -498,13 +498,13 @@ namespace Analysis.Design
                 {
                     writer.Write(ResultsFileTag);
                     writer.Write(SharedState.ResultCode);
-                    writer.Write(SharedState.SectionCount);
-                    writer.Write(SharedState.MinIndex);
-                    writer.Write(SharedState.ElementCount);
-                    writer.Write(SharedState.LoadCount);
+                    writer.Write(SharedState.NodeCount);
+                    writer.Write(SharedState.PlateCount);
+                    writer.Write(SharedState.StiffenerCount);
+                    writer.Write(SharedState.CombinationCount);
                     foreach (Array values in new Array[]
                     {
-                        SharedState.ActiveFlags, SharedState.ShortBufferA,
+                        SharedState.CombinationLevels, SharedState.PlateCurtains,
                         SharedState.MaxFirstValue, SharedState.MaxFirstIndex, SharedState.MinFirstValue, SharedState.MinFirstIndex,
                         SharedState.MaxSecondValue, SharedState.MaxSecondIndex, SharedState.MinSecondValue, SharedState.MinSecondIndex,
                         SharedState.MaxThirdValue, SharedState.MaxThirdIndex, SharedState.MinThirdValue, SharedState.MinThirdIndex,
@@ -565,7 +565,7 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
         {
-            if (SharedState.DoubleMatrixC == null || index < 1 || index > SharedState.MinIndex || part < 1 || part > 3)
+            if (SharedState.DoubleMatrixC == null || index < 1 || index > SharedState.PlateCount || part < 1 || part > 3)
             {
                 return 1;
             }
@@ -584,7 +584,7 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
         {
-            if (SharedState.DoubleBufferR == null || index < 1 || index > SharedState.MinIndex || direction < 1 || direction > 2)
+            if (SharedState.DoubleBufferR == null || index < 1 || index > SharedState.PlateCount || direction < 1 || direction > 2)
             {
                 return 1;
             }
@@ -611,7 +611,7 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetCrackingRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
         {
-            if (SharedState.FloatMatrixF == null || index < 1 || index > SharedState.MinIndex || combination < 1 || combination > SharedState.LoadCount)
+            if (SharedState.FloatMatrixF == null || index < 1 || index > SharedState.PlateCount || combination < 1 || combination > SharedState.CombinationCount)
             {
                 return 1;
             }
@@ -625,7 +625,7 @@ namespace Analysis.Design
         /// </summary>
         public static byte SetCrackingRatios(int index, short combination, float ratio1, float ratio2)
         {
-            if (SharedState.FloatMatrixF == null || index < 1 || index > SharedState.MinIndex || combination < 1 || combination > SharedState.LoadCount)
+            if (SharedState.FloatMatrixF == null || index < 1 || index > SharedState.PlateCount || combination < 1 || combination > SharedState.CombinationCount)
             {
                 return 1;
             }

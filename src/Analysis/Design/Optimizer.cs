@@ -11,8 +11,8 @@ namespace Analysis.Design
     {
         /// <summary>
         /// For each section, records the largest and smallest of the first three solver results
-        /// over every service combination, and which combination produced each. Needs SectionCount,
-        /// LoadCount, ActiveFlags and Solver set before the call.
+        /// over every service combination, and which combination produced each. Needs NodeCount,
+        /// CombinationCount, CombinationLevels and Solver set before the call.
         /// </summary>
         public static void ComputeExtremes()
         {
@@ -27,30 +27,30 @@ namespace Analysis.Design
             short section;
             short load;
 
-            // Each array gets SectionCount + 1 slots so that sections 1..SectionCount index it
+            // Each array gets NodeCount + 1 slots so that sections 1..NodeCount index it
             // directly. A count of 3 gives length 4.
-            SharedState.MaxFirstValue = new double[SharedState.SectionCount + 1];
-            SharedState.MaxFirstIndex = new short[SharedState.SectionCount + 1];
-            SharedState.MinFirstValue = new double[SharedState.SectionCount + 1];
-            SharedState.MinFirstIndex = new short[SharedState.SectionCount + 1];
-            SharedState.MaxSecondValue = new double[SharedState.SectionCount + 1];
-            SharedState.MaxSecondIndex = new short[SharedState.SectionCount + 1];
-            SharedState.MinSecondValue = new double[SharedState.SectionCount + 1];
-            SharedState.MinSecondIndex = new short[SharedState.SectionCount + 1];
-            SharedState.MaxThirdValue = new double[SharedState.SectionCount + 1];
-            SharedState.MaxThirdIndex = new short[SharedState.SectionCount + 1];
-            SharedState.MinThirdValue = new double[SharedState.SectionCount + 1];
-            SharedState.MinThirdIndex = new short[SharedState.SectionCount + 1];
+            SharedState.MaxFirstValue = new double[SharedState.NodeCount + 1];
+            SharedState.MaxFirstIndex = new short[SharedState.NodeCount + 1];
+            SharedState.MinFirstValue = new double[SharedState.NodeCount + 1];
+            SharedState.MinFirstIndex = new short[SharedState.NodeCount + 1];
+            SharedState.MaxSecondValue = new double[SharedState.NodeCount + 1];
+            SharedState.MaxSecondIndex = new short[SharedState.NodeCount + 1];
+            SharedState.MinSecondValue = new double[SharedState.NodeCount + 1];
+            SharedState.MinSecondIndex = new short[SharedState.NodeCount + 1];
+            SharedState.MaxThirdValue = new double[SharedState.NodeCount + 1];
+            SharedState.MaxThirdIndex = new short[SharedState.NodeCount + 1];
+            SharedState.MinThirdValue = new double[SharedState.NodeCount + 1];
+            SharedState.MinThirdIndex = new short[SharedState.NodeCount + 1];
 
-            // The first combination with ActiveFlags equal to 0 becomes the default index for
+            // The first combination with CombinationLevels equal to 0 becomes the default index for
             // every extreme. That way an index is valid even when no result beats the zero start
             // value.
             serviceIndex = 0;
 
-            for (load = 1; load <= SharedState.LoadCount; load++)
+            for (load = 1; load <= SharedState.CombinationCount; load++)
             {
 
-                if (SharedState.ActiveFlags[load] == 0)
+                if (SharedState.CombinationLevels[load] == 0)
                 {
 
                     serviceIndex = load;
@@ -69,12 +69,12 @@ namespace Analysis.Design
                 Information.Err().Raise(6);
             }
 
-            short sectionCount = SharedState.SectionCount;
+            short sectionCount = SharedState.NodeCount;
             for (section = 1; section <= sectionCount; section++)
             {
 
                 // Shows progress as section/total, for example "3/12".
-                string counter = section + "/" + SharedState.SectionCount;
+                string counter = section + "/" + SharedState.NodeCount;
 
                 // Pumps messages so Suspend and Cancel clicks are seen. WaitWhileSuspended blocks
                 // while suspended and raises an error when cancel has been requested, which ends
@@ -101,13 +101,13 @@ namespace Analysis.Design
                 SharedState.MinThirdValue[section] = 0;
                 SharedState.MinThirdIndex[section] = serviceIndex;
 
-                // The count is read once per section, so a change to LoadCount during DoEvents
+                // The count is read once per section, so a change to CombinationCount during DoEvents
                 // does not affect the current inner loop.
-                short loadCount = SharedState.LoadCount;
+                short loadCount = SharedState.CombinationCount;
                 for (load = 1; load <= loadCount; load++)
                 {
 
-                    if (SharedState.ActiveFlags[load] == 0)
+                    if (SharedState.CombinationLevels[load] == 0)
                     {
 
                         // A return of 1 from the solver raises error 6 with empty text. Any other
@@ -166,41 +166,41 @@ namespace Analysis.Design
 
         /// <summary>
         /// Releases the buffers by dropping their references so the collector can reclaim them.
-        /// After this, ActiveFlags is null and ComputeExtremes cannot run until it is set again.
+        /// After this, CombinationLevels is null and ComputeExtremes cannot run until it is set again.
         /// </summary>
         public static void ClearBuffers()
         {
-            SharedState.ActiveFlags = null;
-            SharedState.FloatBufferA = null;
-            SharedState.DoubleBufferA = null;
-            SharedState.ByteBufferA = null;
-            SharedState.DoubleBufferB = null;
-            SharedState.DoubleBufferC = null;
-            SharedState.DoubleBufferD = null;
-            SharedState.DoubleBufferE = null;
-            SharedState.DoubleBufferF = null;
-            SharedState.DoubleBufferG = null;
-            SharedState.FloatMatrixA = null;
-            SharedState.ShortBufferB = null;
-            SharedState.DoubleBufferJ = null;
-            SharedState.DoubleBufferK = null;
-            SharedState.DoubleBufferL = null;
-            SharedState.ByteBufferD = null;
-            SharedState.DoubleBufferM = null;
-            SharedState.DoubleBufferN = null;
-            SharedState.DoubleBufferO = null;
-            SharedState.DoubleBufferP = null;
-            SharedState.DoubleBufferQ = null;
-            SharedState.ShortBufferC = null;
-            SharedState.FloatMatrixB = null;
-            SharedState.FloatMatrixC = null;
-            SharedState.ByteBufferE = null;
-            SharedState.DoubleMatrixA = null;
-            SharedState.DoubleMatrixB = null;
-            SharedState.ByteBufferB = null;
-            SharedState.ByteBufferC = null;
-            SharedState.DoubleBufferH = null;
-            SharedState.DoubleBufferI = null;
+            SharedState.CombinationLevels = null;
+            SharedState.PlateThickness = null;
+            SharedState.PlateConcreteStrength = null;
+            SharedState.PlatePrecast = null;
+            SharedState.PlateYieldStrength = null;
+            SharedState.PlateSteelModulus = null;
+            SharedState.PlateMinHorizontalRatio = null;
+            SharedState.PlateMaxHorizontalRatio = null;
+            SharedState.PlateMinVerticalRatio = null;
+            SharedState.PlateMaxVerticalRatio = null;
+            SharedState.PlateCovers = null;
+            SharedState.StiffenerSectionType = null;
+            SharedState.StiffenerWebHeight = null;
+            SharedState.StiffenerWebWidth = null;
+            SharedState.StiffenerConcreteStrength = null;
+            SharedState.StiffenerPrecast = null;
+            SharedState.StiffenerUnitWeight = null;
+            SharedState.StiffenerYieldStrength = null;
+            SharedState.StiffenerSteelModulus = null;
+            SharedState.StiffenerMinRatio = null;
+            SharedState.StiffenerMaxRatio = null;
+            SharedState.StiffenerBarArrangement = null;
+            SharedState.StiffenerLongitudinalCovers = null;
+            SharedState.StiffenerTransverseCovers = null;
+            SharedState.StiffenerProjection = null;
+            SharedState.StiffenerFlangeWidths = null;
+            SharedState.StiffenerFlangeThicknesses = null;
+            SharedState.PlateOneCurtainInThickWalls = null;
+            SharedState.PlateAllowBelowMinimum = null;
+            SharedState.PlateConcreteModulus = null;
+            SharedState.PlateUnitWeight = null;
         }
 
         /// <summary>
@@ -210,10 +210,10 @@ namespace Analysis.Design
         public static void ResetState()
         {
             SharedState.ResultCode = 0;
-            SharedState.LoadCount = 0;
-            SharedState.SectionCount = 0;
-            SharedState.MinIndex = 0;
-            SharedState.ElementCount = 0;
+            SharedState.CombinationCount = 0;
+            SharedState.NodeCount = 0;
+            SharedState.PlateCount = 0;
+            SharedState.StiffenerCount = 0;
 
             SharedState.MaxFirstValue = null;
             SharedState.MaxFirstIndex = null;

@@ -305,10 +305,10 @@ namespace Analysis.Design
             // critical.
             double maxRatio = -0.0001;
             Status = 0;
-            short loadCount = SharedState.LoadCount;
+            short loadCount = SharedState.CombinationCount;
             for (short node = 1; node <= loadCount; node++)
             {
-                if (SharedState.ActiveFlags[node] != 1)
+                if (SharedState.CombinationLevels[node] != 1)
                 {
                     continue;
                 }
@@ -528,10 +528,10 @@ namespace Analysis.Design
             // maxLoad also stays 0.
             short maxNode = default;
             short minNode = default;
-            short loadCount = SharedState.LoadCount;
+            short loadCount = SharedState.CombinationCount;
             for (short node = 1; node <= loadCount; node++)
             {
-                if (SharedState.ActiveFlags[node] != 1)
+                if (SharedState.CombinationLevels[node] != 1)
                 {
                     continue;
                 }

@@ -43,9 +43,9 @@ namespace Analysis.Design
             float mx = 0f, my = 0f, mxy = 0f, nx = 0f, ny = 0f, nxy = 0f;
             double vu = -1.0;
             combination = 0;
-            for (short combo = 1; combo <= SharedState.LoadCount; combo++)
+            for (short combo = 1; combo <= SharedState.CombinationCount; combo++)
             {
-                if (SharedState.ActiveFlags[combo] != 1)
+                if (SharedState.CombinationLevels[combo] != 1)
                 {
                     continue;
                 }
@@ -64,13 +64,13 @@ namespace Analysis.Design
                 return 1;
             }
             // Internal units: lb, in, psi.
-            double t = SharedState.FloatBufferA[element] * SharedState.AuxI;
-            double fc = SharedState.DoubleBufferA[element] * SharedState.AuxE;
+            double t = SharedState.PlateThickness[element] * SharedState.AuxI;
+            double fc = SharedState.PlateConcreteStrength[element] * SharedState.AuxE;
             if (fc > SharedState.FactorM)
             {
                 fc = SharedState.FactorM;
             }
-            double rootFc = ParameterDefaults.GetBaseFactor(SharedState.ByteBufferA[element]) * Math.Sqrt(fc);
+            double rootFc = ParameterDefaults.GetBaseFactor(SharedState.PlatePrecast[element]) * Math.Sqrt(fc);
             double vuInternal = vu * SharedState.AuxA;
             double phi = SharedState.FactorG;
             double vc = 2.0 * rootFc * t * 0.8;
@@ -81,8 +81,8 @@ namespace Analysis.Design
             steelForce = vs > 0.0 ? (float)(vs / 0.8 * SharedState.AuxF / SharedState.AuxE) : 0f;
             shear = (float)vu;
             capacity = (float)(phi * vc / SharedState.AuxA);
-            height = 2.5f * SharedState.FloatBufferA[element];
-            length = SharedState.FloatBufferA[element];
+            height = 2.5f * SharedState.PlateThickness[element];
+            length = SharedState.PlateThickness[element];
             return 0;
         }
     }

@@ -144,46 +144,46 @@ namespace Analysis.Design
         public static string QuaternaryText;
 
         public static FeaAnalysis.AnalysisSolver Solver;
-        public static short LoadCount;
-        public static short SectionCount;
-        public static short MinIndex;
-        public static short ElementCount;
-        public static short[] ActiveFlags;
-        public static float[] FloatBufferA;
-        public static double[] DoubleBufferA;
-        public static byte[] ByteBufferA;
-        public static double[] DoubleBufferB;
-        public static double[] DoubleBufferC;
-        public static double[] DoubleBufferD;
-        public static double[] DoubleBufferE;
-        public static double[] DoubleBufferF;
-        public static double[] DoubleBufferG;
-        public static short[] ShortBufferA;
-        public static float[,] FloatMatrixA;
-        public static byte[] ByteBufferB;
-        public static byte[] ByteBufferC;
+        public static short CombinationCount;
+        public static short NodeCount;
+        public static short PlateCount;
+        public static short StiffenerCount;
+        public static short[] CombinationLevels;
+        public static float[] PlateThickness;
+        public static double[] PlateConcreteStrength;
+        public static byte[] PlatePrecast;
+        public static double[] PlateYieldStrength;
+        public static double[] PlateSteelModulus;
+        public static double[] PlateMinHorizontalRatio;
+        public static double[] PlateMaxHorizontalRatio;
+        public static double[] PlateMinVerticalRatio;
+        public static double[] PlateMaxVerticalRatio;
+        public static short[] PlateCurtains;
+        public static float[,] PlateCovers;
+        public static byte[] PlateOneCurtainInThickWalls;
+        public static byte[] PlateAllowBelowMinimum;
 
-        public static double[] DoubleBufferH;
-        public static double[] DoubleBufferI;
-        public static short[] ShortBufferB;
+        public static double[] PlateConcreteModulus;
+        public static double[] PlateUnitWeight;
+        public static short[] StiffenerSectionType;
 
-        public static double[] DoubleBufferJ;
-        public static double[] DoubleBufferK;
-        public static double[] DoubleBufferL;
-        public static byte[] ByteBufferD;
+        public static double[] StiffenerWebHeight;
+        public static double[] StiffenerWebWidth;
+        public static double[] StiffenerConcreteStrength;
+        public static byte[] StiffenerPrecast;
 
-        public static double[] DoubleBufferM;
-        public static double[] DoubleBufferN;
-        public static double[] DoubleBufferO;
-        public static double[] DoubleBufferP;
-        public static double[] DoubleBufferQ;
-        public static short[] ShortBufferC;
+        public static double[] StiffenerUnitWeight;
+        public static double[] StiffenerYieldStrength;
+        public static double[] StiffenerSteelModulus;
+        public static double[] StiffenerMinRatio;
+        public static double[] StiffenerMaxRatio;
+        public static short[] StiffenerBarArrangement;
 
-        public static float[,] FloatMatrixB;
-        public static float[,] FloatMatrixC;
-        public static byte[] ByteBufferE;
-        public static double[,] DoubleMatrixA;
-        public static double[,] DoubleMatrixB;
+        public static float[,] StiffenerLongitudinalCovers;
+        public static float[,] StiffenerTransverseCovers;
+        public static byte[] StiffenerProjection;
+        public static double[,] StiffenerFlangeWidths;
+        public static double[,] StiffenerFlangeThicknesses;
         public static short ActiveIndex;
 
         public static double[] MaxFirstValue;
@@ -321,7 +321,7 @@ namespace Analysis.Design
 
         public static float AxialCapacityFactor { get { return FactorI; } set { FactorI = value; } }
 
-        public static double[] CoefficientInputs { get { return DoubleBufferM; } set { DoubleBufferM = value; } }
+        public static double[] CoefficientInputs { get { return StiffenerUnitWeight; } set { StiffenerUnitWeight = value; } }
 
         public static float CoefficientUnit { get { return AuxK; } set { AuxK = value; } }
 
@@ -329,17 +329,17 @@ namespace Analysis.Design
 
         public static float CompressionPhi { get { return FactorF; } set { FactorF = value; } }
 
-        public static double[] ConcreteInputs { get { return DoubleBufferL; } set { DoubleBufferL = value; } }
+        public static double[] ConcreteInputs { get { return StiffenerConcreteStrength; } set { StiffenerConcreteStrength = value; } }
 
         public static double ConcreteStrength { get { return Scale; } set { Scale = value; } }
 
-        public static byte[] ConcreteTypes { get { return ByteBufferD; } set { ByteBufferD = value; } }
+        public static byte[] ConcreteTypes { get { return StiffenerPrecast; } set { StiffenerPrecast = value; } }
 
         public static float DensityFactor { get { return AuxK; } set { AuxK = value; } }
 
         public static float DepthRatio { get { return SettingF; } set { SettingF = value; } }
 
-        public static float[,] EdgeOffsetInputs { get { return FloatMatrixB; } set { FloatMatrixB = value; } }
+        public static float[,] EdgeOffsetInputs { get { return StiffenerLongitudinalCovers; } set { StiffenerLongitudinalCovers = value; } }
 
         public static string ErrorMessage { get { return ErrorText; } set { ErrorText = value; } }
 
@@ -351,7 +351,7 @@ namespace Analysis.Design
 
         public static float ForceUnit { get { return AuxC; } set { AuxC = value; } }
 
-        public static double[] HeightInputs { get { return DoubleBufferJ; } set { DoubleBufferJ = value; } }
+        public static double[] HeightInputs { get { return StiffenerWebHeight; } set { StiffenerWebHeight = value; } }
 
         public static float InertiaReduction { get { return FactorG; } set { FactorG = value; } }
 
@@ -365,7 +365,7 @@ namespace Analysis.Design
 
         public static float MaxFlexureYield { get { return FactorJ; } set { FactorJ = value; } }
 
-        public static double[] MaxRatioInputs { get { return DoubleBufferQ; } set { DoubleBufferQ = value; } }
+        public static double[] MaxRatioInputs { get { return StiffenerMaxRatio; } set { StiffenerMaxRatio = value; } }
 
         public static float MaxShearYield { get { return FactorL; } set { FactorL = value; } }
 
@@ -379,21 +379,21 @@ namespace Analysis.Design
 
         public static float MinPrimaryRatio { get { return SettingC; } set { SettingC = value; } }
 
-        public static double[] MinRatioInputs { get { return DoubleBufferP; } set { DoubleBufferP = value; } }
+        public static double[] MinRatioInputs { get { return StiffenerMinRatio; } set { StiffenerMinRatio = value; } }
 
         public static float MinSecondaryRatio { get { return SettingB; } set { SettingB = value; } }
 
-        public static byte[] ModeInputs { get { return ByteBufferE; } set { ByteBufferE = value; } }
+        public static byte[] ModeInputs { get { return StiffenerProjection; } set { StiffenerProjection = value; } }
 
-        public static double[] ModulusInputs { get { return DoubleBufferO; } set { DoubleBufferO = value; } }
+        public static double[] ModulusInputs { get { return StiffenerSteelModulus; } set { StiffenerSteelModulus = value; } }
 
         public static float MomentFactor { get { return AuxB; } set { AuxB = value; } }
 
         public static float MomentUnit { get { return AuxD; } set { AuxD = value; } }
 
-        public static double[,] OpeningInputs { get { return DoubleMatrixA; } set { DoubleMatrixA = value; } }
+        public static double[,] OpeningInputs { get { return StiffenerFlangeWidths; } set { StiffenerFlangeWidths = value; } }
 
-        public static double[,] PlateWidthInputs { get { return DoubleMatrixB; } set { DoubleMatrixB = value; } }
+        public static double[,] PlateWidthInputs { get { return StiffenerFlangeThicknesses; } set { StiffenerFlangeThicknesses = value; } }
 
         public static float[] RatioResults { get { return FloatBufferD; } set { FloatBufferD = value; } }
 
@@ -405,7 +405,7 @@ namespace Analysis.Design
 
         public static float SecondLengthFactor { get { return AuxJ; } set { AuxJ = value; } }
 
-        public static short[] ShapeInputs { get { return ShortBufferC; } set { ShortBufferC = value; } }
+        public static short[] ShapeInputs { get { return StiffenerBarArrangement; } set { StiffenerBarArrangement = value; } }
 
         public static float ShearAreaUnit { get { return AuxG; } set { AuxG = value; } }
 
@@ -445,11 +445,11 @@ namespace Analysis.Design
 
         public static float UltimateStrain { get { return FactorH; } set { FactorH = value; } }
 
-        public static float[,] WebOffsetInputs { get { return FloatMatrixC; } set { FloatMatrixC = value; } }
+        public static float[,] WebOffsetInputs { get { return StiffenerTransverseCovers; } set { StiffenerTransverseCovers = value; } }
 
-        public static double[] WidthInputs { get { return DoubleBufferK; } set { DoubleBufferK = value; } }
+        public static double[] WidthInputs { get { return StiffenerWebWidth; } set { StiffenerWebWidth = value; } }
 
-        public static double[] YieldInputs { get { return DoubleBufferN; } set { DoubleBufferN = value; } }
+        public static double[] YieldInputs { get { return StiffenerYieldStrength; } set { StiffenerYieldStrength = value; } }
 
         public static float YieldScale { get { return FactorD; } set { FactorD = value; } }
 

@@ -190,7 +190,7 @@ internal static class UltimateLoadSolver
         double neutralAxis = default(double);
         DesignStatus = 0;
         double maxRatio = -0.0001;
-        short loadCount = SharedState.LoadCount;
+        short loadCount = SharedState.CombinationCount;
         for (short load = 1; load <= loadCount; load++)
         {
             for (short axialSide = 1; axialSide <= 2; axialSide++)
@@ -228,7 +228,7 @@ internal static class UltimateLoadSolver
                     {
                         NeutralAxisBeyondSteel = true;
                     }
-                    if ((int)SharedState.ActiveFlags[(int)load] == 1 && ratio > maxRatio)
+                    if ((int)SharedState.CombinationLevels[(int)load] == 1 && ratio > maxRatio)
                     {
                         GoverningLoad = load;
                         GoverningAxial = AxialEnvelope[(int)load, (int)axialSide];
@@ -494,14 +494,14 @@ internal static class UltimateLoadSolver
 
     /// <summary>
     /// Minimum steel ratio in the first direction, input as a percentage. When the flag in
-    /// ByteBufferC is zero, a code minimum is enforced, chosen by ByteBufferA.
+    /// PlateAllowBelowMinimum is zero, a code minimum is enforced, chosen by PlatePrecast.
     /// </summary>
     public static double GetLowerLimitA(short section)
     {
-        double ratio = SharedState.DoubleBufferD[(int)section] / 100.0;
-        if ((int)SharedState.ByteBufferC[(int)section] == 0)
+        double ratio = SharedState.PlateMinHorizontalRatio[(int)section] / 100.0;
+        if ((int)SharedState.PlateAllowBelowMinimum[(int)section] == 0)
         {
-            if ((int)SharedState.ByteBufferA[(int)section] != 0)
+            if ((int)SharedState.PlatePrecast[(int)section] != 0)
             {
                 if (ratio < SharedState.MinAlternateRatio)
                 {
@@ -518,10 +518,10 @@ internal static class UltimateLoadSolver
 
     public static double GetLowerLimitB(short section)
     {
-        double ratio = SharedState.DoubleBufferF[(int)section] / 100.0;
-        if ((int)SharedState.ByteBufferC[(int)section] == 0)
+        double ratio = SharedState.PlateMinVerticalRatio[(int)section] / 100.0;
+        if ((int)SharedState.PlateAllowBelowMinimum[(int)section] == 0)
         {
-            if ((int)SharedState.ByteBufferA[(int)section] != 0)
+            if ((int)SharedState.PlatePrecast[(int)section] != 0)
             {
                 if (ratio < SharedState.MinAlternateRatio)
                 {
@@ -552,12 +552,12 @@ internal static class UltimateLoadSolver
         GoverningLoad = 0;
         GoverningForce = 0.0;
         GoverningAxial = 0.0;
-        short loadCount = SharedState.LoadCount;
+        short loadCount = SharedState.CombinationCount;
         short tensionLoad = default(short);
         short compressionLoad = default(short);
         for (short load = 1; load <= loadCount; load++)
         {
-            if ((int)SharedState.ActiveFlags[(int)load] == 1)
+            if ((int)SharedState.CombinationLevels[(int)load] == 1)
             {
                 if (maxTension < AxialEnvelope[(int)load, 1])
                 {
@@ -641,50 +641,50 @@ internal static class UltimateLoadSolver
         double valueB;
         double valueC;
         // All arrays are 1-based, so index 0 is unused.
-        SharedState.DoubleBufferR = new double[checked(SharedState.MinIndex + 1)];
-        SharedState.FloatBufferB = new float[checked(SharedState.MinIndex + 1)];
-        SharedState.ShortBufferD = new short[checked(SharedState.MinIndex + 1)];
-        SharedState.DoubleBufferS = new double[checked(SharedState.MinIndex + 1)];
-        SharedState.DoubleBufferT = new double[checked(SharedState.MinIndex + 1)];
-        SharedState.ShortBufferE = new short[checked(SharedState.MinIndex + 1)];
-        SharedState.DoubleBufferU = new double[checked(SharedState.MinIndex + 1)];
-        SharedState.FloatBufferC = new float[checked(SharedState.MinIndex + 1)];
-        SharedState.ShortBufferF = new short[checked(SharedState.MinIndex + 1)];
-        SharedState.DoubleBufferV = new double[checked(SharedState.MinIndex + 1)];
-        SharedState.DoubleBufferW = new double[checked(SharedState.MinIndex + 1)];
-        SharedState.ShortBufferG = new short[checked(SharedState.MinIndex + 1)];
-        AxialEnvelope = new double[checked(SharedState.LoadCount + 1), 3];
-        MomentEnvelope = new double[checked(SharedState.LoadCount + 1), 3];
-        SharedState.DoubleMatrixC = new double[checked(SharedState.MinIndex + 1), 4];
-        SharedState.DoubleMatrixD = new double[checked(SharedState.MinIndex + 1), 4];
-        SharedState.ShortMatrixA = new short[checked(SharedState.MinIndex + 1), 4];
-        SharedState.DoubleMatrixE = new double[checked(SharedState.MinIndex + 1), 4];
-        SharedState.DoubleMatrixF = new double[checked(SharedState.MinIndex + 1), 4];
-        SharedState.ShortMatrixB = new short[checked(SharedState.MinIndex + 1), 4];
-        SharedState.DoubleMatrixG = new double[checked(SharedState.MinIndex + 1), 3];
-        SharedState.DoubleMatrixH = new double[checked(SharedState.MinIndex + 1), 3];
-        SharedState.ShortMatrixC = new short[checked(SharedState.MinIndex + 1), 3];
-        SharedState.ShortMatrixD = new short[checked(SharedState.MinIndex + 1), 3];
+        SharedState.DoubleBufferR = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.FloatBufferB = new float[checked(SharedState.PlateCount + 1)];
+        SharedState.ShortBufferD = new short[checked(SharedState.PlateCount + 1)];
+        SharedState.DoubleBufferS = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.DoubleBufferT = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.ShortBufferE = new short[checked(SharedState.PlateCount + 1)];
+        SharedState.DoubleBufferU = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.FloatBufferC = new float[checked(SharedState.PlateCount + 1)];
+        SharedState.ShortBufferF = new short[checked(SharedState.PlateCount + 1)];
+        SharedState.DoubleBufferV = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.DoubleBufferW = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.ShortBufferG = new short[checked(SharedState.PlateCount + 1)];
+        AxialEnvelope = new double[checked(SharedState.CombinationCount + 1), 3];
+        MomentEnvelope = new double[checked(SharedState.CombinationCount + 1), 3];
+        SharedState.DoubleMatrixC = new double[checked(SharedState.PlateCount + 1), 4];
+        SharedState.DoubleMatrixD = new double[checked(SharedState.PlateCount + 1), 4];
+        SharedState.ShortMatrixA = new short[checked(SharedState.PlateCount + 1), 4];
+        SharedState.DoubleMatrixE = new double[checked(SharedState.PlateCount + 1), 4];
+        SharedState.DoubleMatrixF = new double[checked(SharedState.PlateCount + 1), 4];
+        SharedState.ShortMatrixB = new short[checked(SharedState.PlateCount + 1), 4];
+        SharedState.DoubleMatrixG = new double[checked(SharedState.PlateCount + 1), 3];
+        SharedState.DoubleMatrixH = new double[checked(SharedState.PlateCount + 1), 3];
+        SharedState.ShortMatrixC = new short[checked(SharedState.PlateCount + 1), 3];
+        SharedState.ShortMatrixD = new short[checked(SharedState.PlateCount + 1), 3];
         if (SharedState.StiffnessCheck != 0)
         {
-            DepthTable = new double[checked(SharedState.LoadCount + 1), 3, 3];
-            MomentTable = new double[checked(SharedState.LoadCount + 1), 3, 3];
-            SharedState.FloatMatrixF = checked(new float[SharedState.MinIndex + 1, SharedState.LoadCount + 1]);
-            SharedState.FloatMatrixG = checked(new float[SharedState.MinIndex + 1, SharedState.LoadCount + 1]);
+            DepthTable = new double[checked(SharedState.CombinationCount + 1), 3, 3];
+            MomentTable = new double[checked(SharedState.CombinationCount + 1), 3, 3];
+            SharedState.FloatMatrixF = checked(new float[SharedState.PlateCount + 1, SharedState.CombinationCount + 1]);
+            SharedState.FloatMatrixG = checked(new float[SharedState.PlateCount + 1, SharedState.CombinationCount + 1]);
         }
         // Sections that are never designed still report the first active load, not load 0.
         short firstActive = 0;
-        short loadCount = SharedState.LoadCount;
+        short loadCount = SharedState.CombinationCount;
         for (short load = 1; load <= loadCount; load++)
         {
-            if ((int)SharedState.ActiveFlags[(int)load] == 1)
+            if ((int)SharedState.CombinationLevels[(int)load] == 1)
             {
                 firstActive = load;
                 break;
             }
         }
         short savedIndex = SharedState.SecondIndex;
-        short sectionCount = SharedState.MinIndex;
+        short sectionCount = SharedState.PlateCount;
         for (short section = 1; section <= sectionCount; section++)
         {
             SharedState.DoubleBufferR[(int)section] = 0.0;
@@ -733,14 +733,14 @@ internal static class UltimateLoadSolver
         for (short section = 1; section <= sectionCount; section++)
         {
             SharedState.SecondIndex = savedIndex;
-            string text = section + "/" + SharedState.MinIndex;
+            string text = section + "/" + SharedState.PlateCount;
             SharedState.UpdateCounterText(ref text);
             // Pumps the UI message queue so progress updates and pause requests work during long
             // runs.
             System.Windows.Forms.Application.DoEvents();
             SharedState.WaitWhileSuspended();
-            SectionDepth = SharedState.FloatBufferA[(int)section] * SharedState.LengthFactor;
-            YieldStress = SharedState.DoubleBufferB[(int)section] * SharedState.StressFactor;
+            SectionDepth = SharedState.PlateThickness[(int)section] * SharedState.LengthFactor;
+            YieldStress = SharedState.PlateYieldStrength[(int)section] * SharedState.StressFactor;
             // Flexural yield and compression yield come from the same input but are clipped to
             // separate maxima. Both strain bounds are derived from them.
             if (YieldStress > SharedState.MaxTensionYield)
@@ -748,21 +748,21 @@ internal static class UltimateLoadSolver
                 YieldStress = SharedState.MaxTensionYield;
             }
             YieldStress *= SharedState.StressScale;
-            AxialLimitY = SharedState.DoubleBufferB[(int)section] * SharedState.StressFactor;
+            AxialLimitY = SharedState.PlateYieldStrength[(int)section] * SharedState.StressFactor;
             if (AxialLimitY > SharedState.MaxCompressionYield)
             {
                 AxialLimitY = SharedState.MaxCompressionYield;
             }
             AxialLimitY *= SharedState.StressScale;
-            ReferenceScale = SharedState.StressScale * SharedState.DoubleBufferC[(int)section] * SharedState.StressFactor;
+            ReferenceScale = SharedState.StressScale * SharedState.PlateSteelModulus[(int)section] * SharedState.StressFactor;
             UpperRatioBound = YieldStress / ReferenceScale;
             LowerRatioBound = AxialLimitY / ReferenceScale;
-            SharedState.ConcreteStrength = SharedState.DoubleBufferA[(int)section] * SharedState.StressFactor;
+            SharedState.ConcreteStrength = SharedState.PlateConcreteStrength[(int)section] * SharedState.StressFactor;
             float constantFactor = ParameterDefaults.GetConstantFactor((float)SharedState.ConcreteStrength);
             StressBlockFactor = ParameterDefaults.ClampEfficiency((float)SharedState.ConcreteStrength);
-            TensionStiffness = constantFactor * ParameterDefaults.GetBaseFactor(SharedState.ByteBufferA[(int)section]) * SharedState.ConcreteStrength;
+            TensionStiffness = constantFactor * ParameterDefaults.GetBaseFactor(SharedState.PlatePrecast[(int)section]) * SharedState.ConcreteStrength;
             LoadScale = 1.0;
-            LayerCount = SharedState.ShortBufferA[(int)section];
+            LayerCount = SharedState.PlateCurtains[(int)section];
             // Stage 1 results supply the shear area for the first direction. Wall height and
             // length are kept and used later by the second-direction shear reserve.
             byte status = SharedState.ResultSource.GetStageResults(section, 1, ref stageIndex, ref stageAdequate, ref stageRatio, ref stageMinRatio, ref stageArea, ref stageValueA, ref stageValueB, ref wallHeight, ref wallLength);
@@ -779,14 +779,14 @@ internal static class UltimateLoadSolver
             wallLength = (float)((double)wallLength * SharedState.LengthFactor * SharedState.SecondLengthFactor);
             SharedState.SecondIndex = checked((short)(SharedState.SecondIndex + 1));
             DesignStatus = 0;
-            CoverA = SharedState.FloatMatrixA[(int)section, 1] * SharedState.LengthFactor;
+            CoverA = SharedState.PlateCovers[(int)section, 1] * SharedState.LengthFactor;
             if (CoverA < 0.01)
             {
                 CoverA = 0.01;
             }
             if ((int)LayerCount == 2)
             {
-                CoverB = SharedState.FloatMatrixA[(int)section, 3] * SharedState.LengthFactor;
+                CoverB = SharedState.PlateCovers[(int)section, 3] * SharedState.LengthFactor;
                 if (CoverB < 0.01)
                 {
                     CoverB = 0.01;
@@ -801,7 +801,7 @@ internal static class UltimateLoadSolver
                 // With a single layer, CoverB is the distance from the opposite face, so both
                 // faces share one bar position.
                 CoverB = SectionDepth - CoverA;
-                if (SharedState.ByteBufferB[(int)section] == 0 && SectionDepth > SharedState.MaxSingleLayerDepth + 0.0001)
+                if (SharedState.PlateOneCurtainInThickWalls[(int)section] == 0 && SectionDepth > SharedState.MaxSingleLayerDepth + 0.0001)
                 {
                     DesignStatus = 2;
                 }
@@ -814,7 +814,7 @@ internal static class UltimateLoadSolver
             // beyond the depth, 5 for covers that overlap, 6 for a minimum above the maximum.
             // Later checks overwrite earlier ones, and any nonzero value skips the design.
             ReductionFactorA = GetLowerLimitA(section);
-            ReductionFactorB = (double)SharedState.DoubleBufferE[(int)section] / 100.0;
+            ReductionFactorB = (double)SharedState.PlateMaxHorizontalRatio[(int)section] / 100.0;
             if (ReductionFactorA > ReductionFactorB)
             {
                 DesignStatus = 6;
@@ -840,7 +840,7 @@ internal static class UltimateLoadSolver
                     ComputeBounds(ref valueA, ref valueB, ref valueC, ref MomentEnvelope[(int)load, 1], ref MomentEnvelope[(int)load, 2]);
                 }
                 ComputeGoverningPoint();
-                if ((int)SharedState.ByteBufferC[(int)section] == 1)
+                if ((int)SharedState.PlateAllowBelowMinimum[(int)section] == 1)
                 {
                     stageRatio = 0f;
                 }
@@ -867,8 +867,8 @@ internal static class UltimateLoadSolver
                 // It starts at 1 so it can only drop.
                 if (SharedState.StiffnessCheck != 0)
                 {
-                    concreteModulus = SharedState.DoubleBufferH[(int)section] * SharedState.StressFactor;
-                    densityValue = SharedState.DoubleBufferI[(int)section] * SharedState.DensityFactor;
+                    concreteModulus = SharedState.PlateConcreteModulus[(int)section] * SharedState.StressFactor;
+                    densityValue = SharedState.PlateUnitWeight[(int)section] * SharedState.DensityFactor;
                     for (short load = 1; load <= loadCount; load++)
                     {
                         SharedState.FloatMatrixF[(int)section, (int)load] = 1f;
@@ -879,7 +879,7 @@ internal static class UltimateLoadSolver
                             byte momentSide = 1;
                             do
                             {
-                                double capacity = WallCapacity.ComputeWallCapacity(SharedState.ConcreteStrength, concreteModulus, densityValue, YieldStress, ReferenceScale, StressBlockFactor, SectionDepth, SteelArea / (double)LayerCount, DepthTable[(int)load, (int)axialSide, (int)momentSide], MomentTable[(int)load, (int)axialSide, (int)momentSide], AxialEnvelope[(int)load, (int)axialSide], MomentEnvelope[(int)load, (int)momentSide], SharedState.ActiveFlags[(int)load]);
+                                double capacity = WallCapacity.ComputeWallCapacity(SharedState.ConcreteStrength, concreteModulus, densityValue, YieldStress, ReferenceScale, StressBlockFactor, SectionDepth, SteelArea / (double)LayerCount, DepthTable[(int)load, (int)axialSide, (int)momentSide], MomentTable[(int)load, (int)axialSide, (int)momentSide], AxialEnvelope[(int)load, (int)axialSide], MomentEnvelope[(int)load, (int)momentSide], SharedState.CombinationLevels[(int)load]);
                                 SharedState.FloatMatrixG[(int)section, (int)load] = (float)Optimizer.Min(SharedState.FloatMatrixG[(int)section, (int)load], capacity);
                                 momentSide = checked((byte)(momentSide + 1));
                             }
@@ -922,14 +922,14 @@ internal static class UltimateLoadSolver
             }
             SharedState.SecondIndex = checked((short)(SharedState.SecondIndex + 1));
             DesignStatus = 0;
-            CoverA = SharedState.FloatMatrixA[(int)section, 2] * SharedState.LengthFactor;
+            CoverA = SharedState.PlateCovers[(int)section, 2] * SharedState.LengthFactor;
             if (CoverA < 0.01)
             {
                 CoverA = 0.01;
             }
             if ((int)LayerCount == 2)
             {
-                CoverB = SharedState.FloatMatrixA[(int)section, 4] * SharedState.LengthFactor;
+                CoverB = SharedState.PlateCovers[(int)section, 4] * SharedState.LengthFactor;
                 if (CoverB < 0.01)
                 {
                     CoverB = 0.01;
@@ -942,7 +942,7 @@ internal static class UltimateLoadSolver
             else
             {
                 CoverB = SectionDepth - CoverA;
-                if (SharedState.ByteBufferB[(int)section] == 0 && SectionDepth > SharedState.MaxSingleLayerDepth + 0.0001)
+                if (SharedState.PlateOneCurtainInThickWalls[(int)section] == 0 && SectionDepth > SharedState.MaxSingleLayerDepth + 0.0001)
                 {
                     DesignStatus = 2;
                 }
@@ -963,7 +963,7 @@ internal static class UltimateLoadSolver
             SharedState.DoubleMatrixF[(int)section, 2] = 0.0;
             SharedState.ShortMatrixA[(int)section, 2] = checked((short)stageIndex);
             SharedState.ShortMatrixB[(int)section, 2] = 0;
-            ReductionFactorB = (double)SharedState.DoubleBufferG[(int)section] / 100.0;
+            ReductionFactorB = (double)SharedState.PlateMaxVerticalRatio[(int)section] / 100.0;
             if (ReductionFactorA > ReductionFactorB)
             {
                 DesignStatus = 6;
@@ -1001,8 +1001,8 @@ internal static class UltimateLoadSolver
                 // the first direction was not designed.
                 if (SharedState.StiffnessCheck != 0)
                 {
-                    concreteModulus = SharedState.DoubleBufferH[(int)section] * SharedState.StressFactor;
-                    densityValue = SharedState.DoubleBufferI[(int)section] * SharedState.DensityFactor;
+                    concreteModulus = SharedState.PlateConcreteModulus[(int)section] * SharedState.StressFactor;
+                    densityValue = SharedState.PlateUnitWeight[(int)section] * SharedState.DensityFactor;
                     for (short load = 1; load <= loadCount; load++)
                     {
                         if (SharedState.FloatMatrixF[(int)section, (int)load] == 0f)
@@ -1016,7 +1016,7 @@ internal static class UltimateLoadSolver
                             byte momentSide = 1;
                             do
                             {
-                                double capacity = WallCapacity.ComputeWallCapacity(SharedState.ConcreteStrength, concreteModulus, densityValue, YieldStress, ReferenceScale, StressBlockFactor, SectionDepth, SteelArea / (double)LayerCount, DepthTable[(int)load, (int)axialSide, (int)momentSide], MomentTable[(int)load, (int)axialSide, (int)momentSide], AxialEnvelope[(int)load, (int)axialSide], MomentEnvelope[(int)load, (int)momentSide], SharedState.ActiveFlags[(int)load]);
+                                double capacity = WallCapacity.ComputeWallCapacity(SharedState.ConcreteStrength, concreteModulus, densityValue, YieldStress, ReferenceScale, StressBlockFactor, SectionDepth, SteelArea / (double)LayerCount, DepthTable[(int)load, (int)axialSide, (int)momentSide], MomentTable[(int)load, (int)axialSide, (int)momentSide], AxialEnvelope[(int)load, (int)axialSide], MomentEnvelope[(int)load, (int)momentSide], SharedState.CombinationLevels[(int)load]);
                                 SharedState.FloatMatrixG[(int)section, (int)load] = (float)Optimizer.Min(SharedState.FloatMatrixG[(int)section, (int)load], capacity);
                                 momentSide = checked((byte)(momentSide + 1));
                             }
