@@ -160,13 +160,13 @@ namespace Analysis.Design
                 SharedState.WaitWhileSuspended();
                 SectionOptimizer.ErrorCode = 0;
                 SectionOptimizer.ShapeType = SharedState.StiffenerSectionType[j];
-                SectionOptimizer.Width = SharedState.WidthInputs[j] * SharedState.LengthUnit;
-                SectionOptimizer.Height = SharedState.HeightInputs[j] * SharedState.LengthUnit;
-                SectionOptimizer.Mode = SharedState.ModeInputs[j];
-                SectionOptimizer.OpeningWidths[1] = SharedState.OpeningInputs[j, 1];
-                SectionOptimizer.OpeningWidths[2] = SharedState.OpeningInputs[j, 2];
-                SectionOptimizer.PlateWidths[1] = SharedState.PlateWidthInputs[j, 1];
-                SectionOptimizer.PlateWidths[2] = SharedState.PlateWidthInputs[j, 2];
+                SectionOptimizer.Width = SharedState.StiffenerWebWidth[j] * SharedState.LengthUnit;
+                SectionOptimizer.Height = SharedState.StiffenerWebHeight[j] * SharedState.LengthUnit;
+                SectionOptimizer.Mode = SharedState.StiffenerProjection[j];
+                SectionOptimizer.OpeningWidths[1] = SharedState.StiffenerFlangeWidths[j, 1];
+                SectionOptimizer.OpeningWidths[2] = SharedState.StiffenerFlangeWidths[j, 2];
+                SectionOptimizer.PlateWidths[1] = SharedState.StiffenerFlangeThicknesses[j, 1];
+                SectionOptimizer.PlateWidths[2] = SharedState.StiffenerFlangeThicknesses[j, 2];
                 SectionOptimizer.Variant = 0;
                 // A section with either opening width above 0.0001 becomes Variant 1. The first
                 // direction's shear check is skipped for that variant.
@@ -174,7 +174,7 @@ namespace Analysis.Design
                 {
                     SectionOptimizer.Variant = 1;
                 }
-                SectionOptimizer.FlexureYield = SharedState.YieldInputs[j] * SharedState.StressUnit;
+                SectionOptimizer.FlexureYield = SharedState.StiffenerYieldStrength[j] * SharedState.StressUnit;
                 // Three yield strengths start from the same input and are clamped against
                 // different caps: flexure, compression and shear. Each is scaled by YieldScale
                 // only after clamping, so the cap applies to the unscaled value.
@@ -183,28 +183,28 @@ namespace Analysis.Design
                     SectionOptimizer.FlexureYield = SharedState.MaxFlexureYield;
                 }
                 SectionOptimizer.FlexureYield *= SharedState.YieldScale;
-                SectionOptimizer.CompressionYield = SharedState.YieldInputs[j] * SharedState.StressUnit;
+                SectionOptimizer.CompressionYield = SharedState.StiffenerYieldStrength[j] * SharedState.StressUnit;
                 if (SectionOptimizer.CompressionYield > SharedState.MaxCompressionYield)
                 {
                     SectionOptimizer.CompressionYield = SharedState.MaxCompressionYield;
                 }
                 SectionOptimizer.CompressionYield *= SharedState.YieldScale;
-                SectionOptimizer.Inertia = SharedState.YieldInputs[j] * SharedState.StressUnit;
+                SectionOptimizer.Inertia = SharedState.StiffenerYieldStrength[j] * SharedState.StressUnit;
                 if (SectionOptimizer.Inertia > SharedState.MaxShearYield)
                 {
                     SectionOptimizer.Inertia = SharedState.MaxShearYield;
                 }
                 SectionOptimizer.Inertia *= SharedState.YieldScale;
-                SectionOptimizer.Radius = SharedState.YieldScale * SharedState.ModulusInputs[j] * SharedState.StressUnit;
+                SectionOptimizer.Radius = SharedState.YieldScale * SharedState.StiffenerSteelModulus[j] * SharedState.StressUnit;
                 // UpperBound and LowerBound are strain limits, the yield stress divided by the
                 // modulus. LowerBound is negative, for compression. A zero modulus input would
                 // make both of them infinite.
                 SectionOptimizer.UpperBound = SectionOptimizer.FlexureYield / SectionOptimizer.Radius;
                 SectionOptimizer.LowerBound = -SectionOptimizer.CompressionYield / SectionOptimizer.Radius;
-                double concreteStrength = SharedState.ConcreteInputs[j] * SharedState.StressUnit;
+                double concreteStrength = SharedState.StiffenerConcreteStrength[j] * SharedState.StressUnit;
                 float strengthFactor = (float)ParameterDefaults.GetConstantFactor((float)concreteStrength);
                 SectionOptimizer.EfficiencyFactor = ParameterDefaults.ClampEfficiency((float)concreteStrength);
-                SectionOptimizer.FrictionCoefficient = strengthFactor * ParameterDefaults.GetBaseFactor(SharedState.ConcreteTypes[j]) * concreteStrength;
+                SectionOptimizer.FrictionCoefficient = strengthFactor * ParameterDefaults.GetBaseFactor(SharedState.StiffenerPrecast[j]) * concreteStrength;
                 SectionOptimizer.Stiffness = concreteStrength;
                 // Stiffness is first capped at MaxConcreteStrength. Bias then uses the square root
                 // of that capped strength. Stiffness is overwritten with the base factor times the
@@ -213,19 +213,19 @@ namespace Analysis.Design
                 {
                     SectionOptimizer.Stiffness = SharedState.MaxConcreteStrength;
                 }
-                SectionOptimizer.Bias = ParameterDefaults.GetBaseFactor(SharedState.ConcreteTypes[j]) * Math.Sqrt(SectionOptimizer.Stiffness);
-                SectionOptimizer.Stiffness = ParameterDefaults.GetBaseFactor(SharedState.ConcreteTypes[j]) * SectionOptimizer.Stiffness;
-                double coefficientInput = SharedState.CoefficientInputs[j] * SharedState.CoefficientUnit;
+                SectionOptimizer.Bias = ParameterDefaults.GetBaseFactor(SharedState.StiffenerPrecast[j]) * Math.Sqrt(SectionOptimizer.Stiffness);
+                SectionOptimizer.Stiffness = ParameterDefaults.GetBaseFactor(SharedState.StiffenerPrecast[j]) * SectionOptimizer.Stiffness;
+                double coefficientInput = SharedState.StiffenerUnitWeight[j] * SharedState.CoefficientUnit;
                 double coefficient = SectionOptimizer.LookupCoefficient(ref coefficientInput);
                 SectionOptimizer.ScaledStiffness = coefficient * SectionOptimizer.Stiffness;
                 SectionOptimizer.Offset = coefficient * SectionOptimizer.Bias;
                 float scaledStrength = (float)(concreteStrength / SharedState.StressUnit);
-                SectionOptimizer.Gain = ParameterDefaults.GetScaledStrength(ref scaledStrength, ref SharedState.ConcreteTypes[j]) * SharedState.StressUnit;
-                SectionOptimizer.SectionShape = SharedState.ShapeInputs[j];
-                SectionOptimizer.EdgeOffsetY = SharedState.EdgeOffsetInputs[j, 2] * SharedState.LengthUnit;
-                SectionOptimizer.EdgeOffsetX = SharedState.EdgeOffsetInputs[j, 1] * SharedState.LengthUnit;
-                SectionOptimizer.WebOffsetX = SharedState.WebOffsetInputs[j, 2] * SharedState.LengthUnit;
-                SectionOptimizer.WebOffsetY = SharedState.WebOffsetInputs[j, 1] * SharedState.LengthUnit;
+                SectionOptimizer.Gain = ParameterDefaults.GetScaledStrength(ref scaledStrength, ref SharedState.StiffenerPrecast[j]) * SharedState.StressUnit;
+                SectionOptimizer.SectionShape = SharedState.StiffenerBarArrangement[j];
+                SectionOptimizer.EdgeOffsetY = SharedState.StiffenerLongitudinalCovers[j, 2] * SharedState.LengthUnit;
+                SectionOptimizer.EdgeOffsetX = SharedState.StiffenerLongitudinalCovers[j, 1] * SharedState.LengthUnit;
+                SectionOptimizer.WebOffsetX = SharedState.StiffenerTransverseCovers[j, 2] * SharedState.LengthUnit;
+                SectionOptimizer.WebOffsetY = SharedState.StiffenerTransverseCovers[j, 1] * SharedState.LengthUnit;
                 // For shape 3 the shorter side's offset is taken as given. The longer side then
                 // gets half of the size difference added. For example, with Width 30, Height 20
                 // and EdgeOffsetY 2, EdgeOffsetX becomes 2 + 5 = 7.
@@ -284,8 +284,8 @@ namespace Analysis.Design
                 {
                     // The ratio inputs are percentages. For example, 1 becomes 0.01. The result
                     // ratio is turned back into a percentage when it is stored.
-                    SectionOptimizer.MinParameter = SharedState.MinRatioInputs[j] / 100;
-                    SectionOptimizer.MaxParameter = SharedState.MaxRatioInputs[j] / 100;
+                    SectionOptimizer.MinParameter = SharedState.StiffenerMinRatio[j] / 100;
+                    SectionOptimizer.MaxParameter = SharedState.StiffenerMaxRatio[j] / 100;
                     if (SectionOptimizer.MinParameter > SectionOptimizer.MaxParameter)
                     {
                         // A minimum ratio above the maximum sets error 6. This stops the flexure
@@ -421,7 +421,7 @@ namespace Analysis.Design
                         CheckCombinedStress(ref direction);
                         if (SectionOptimizer.ErrorCode == 0)
                         {
-                            FindMaxMomentCase(SharedState.ConcreteTypes[j]);
+                            FindMaxMomentCase(SharedState.StiffenerPrecast[j]);
                         }
                     }
                     SharedState.DoubleBufferAB[j] = SectionOptimizer.ResultReinforcement * SharedState.ShearAreaUnit;
@@ -476,7 +476,7 @@ namespace Analysis.Design
                     }
                     if (SectionOptimizer.ErrorCode == 0)
                     {
-                        FindMaxMomentCase(SharedState.ConcreteTypes[j]);
+                        FindMaxMomentCase(SharedState.StiffenerPrecast[j]);
                     }
                     SharedState.DoubleBufferAG[j] = SectionOptimizer.ResultReinforcement * SharedState.ShearAreaUnit;
                     SharedState.ShearCasesY[j] = SectionOptimizer.ControllingCase;

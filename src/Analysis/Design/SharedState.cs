@@ -321,25 +321,17 @@ namespace Analysis.Design
 
         public static float AxialCapacityFactor { get { return FactorI; } set { FactorI = value; } }
 
-        public static double[] CoefficientInputs { get { return StiffenerUnitWeight; } set { StiffenerUnitWeight = value; } }
-
         public static float CoefficientUnit { get { return AuxK; } set { AuxK = value; } }
 
         public static float CompressionFactor { get { return FactorF; } set { FactorF = value; } }
 
         public static float CompressionPhi { get { return FactorF; } set { FactorF = value; } }
 
-        public static double[] ConcreteInputs { get { return StiffenerConcreteStrength; } set { StiffenerConcreteStrength = value; } }
-
         public static double ConcreteStrength { get { return Scale; } set { Scale = value; } }
-
-        public static byte[] ConcreteTypes { get { return StiffenerPrecast; } set { StiffenerPrecast = value; } }
 
         public static float DensityFactor { get { return AuxK; } set { AuxK = value; } }
 
         public static float DepthRatio { get { return SettingF; } set { SettingF = value; } }
-
-        public static float[,] EdgeOffsetInputs { get { return StiffenerLongitudinalCovers; } set { StiffenerLongitudinalCovers = value; } }
 
         public static string ErrorMessage { get { return ErrorText; } set { ErrorText = value; } }
 
@@ -350,8 +342,6 @@ namespace Analysis.Design
         public static float ForceFactor { get { return AuxA; } set { AuxA = value; } }
 
         public static float ForceUnit { get { return AuxC; } set { AuxC = value; } }
-
-        public static double[] HeightInputs { get { return StiffenerWebHeight; } set { StiffenerWebHeight = value; } }
 
         public static float InertiaReduction { get { return FactorG; } set { FactorG = value; } }
 
@@ -365,8 +355,6 @@ namespace Analysis.Design
 
         public static float MaxFlexureYield { get { return FactorJ; } set { FactorJ = value; } }
 
-        public static double[] MaxRatioInputs { get { return StiffenerMaxRatio; } set { StiffenerMaxRatio = value; } }
-
         public static float MaxShearYield { get { return FactorL; } set { FactorL = value; } }
 
         public static float MaxSingleLayerDepth { get { return SettingA; } set { SettingA = value; } }
@@ -379,21 +367,11 @@ namespace Analysis.Design
 
         public static float MinPrimaryRatio { get { return SettingC; } set { SettingC = value; } }
 
-        public static double[] MinRatioInputs { get { return StiffenerMinRatio; } set { StiffenerMinRatio = value; } }
-
         public static float MinSecondaryRatio { get { return SettingB; } set { SettingB = value; } }
-
-        public static byte[] ModeInputs { get { return StiffenerProjection; } set { StiffenerProjection = value; } }
-
-        public static double[] ModulusInputs { get { return StiffenerSteelModulus; } set { StiffenerSteelModulus = value; } }
 
         public static float MomentFactor { get { return AuxB; } set { AuxB = value; } }
 
         public static float MomentUnit { get { return AuxD; } set { AuxD = value; } }
-
-        public static double[,] OpeningInputs { get { return StiffenerFlangeWidths; } set { StiffenerFlangeWidths = value; } }
-
-        public static double[,] PlateWidthInputs { get { return StiffenerFlangeThicknesses; } set { StiffenerFlangeThicknesses = value; } }
 
         public static float[] RatioResults { get { return FloatBufferD; } set { FloatBufferD = value; } }
 
@@ -404,8 +382,6 @@ namespace Analysis.Design
         public static short[] ReservedCodes { get { return ShortBufferM; } set { ShortBufferM = value; } }
 
         public static float SecondLengthFactor { get { return AuxJ; } set { AuxJ = value; } }
-
-        public static short[] ShapeInputs { get { return StiffenerBarArrangement; } set { StiffenerBarArrangement = value; } }
 
         public static float ShearAreaUnit { get { return AuxG; } set { AuxG = value; } }
 
@@ -444,12 +420,6 @@ namespace Analysis.Design
         public static double[] TorsionSpacings { get { return DoubleBufferAQ; } set { DoubleBufferAQ = value; } }
 
         public static float UltimateStrain { get { return FactorH; } set { FactorH = value; } }
-
-        public static float[,] WebOffsetInputs { get { return StiffenerTransverseCovers; } set { StiffenerTransverseCovers = value; } }
-
-        public static double[] WidthInputs { get { return StiffenerWebWidth; } set { StiffenerWebWidth = value; } }
-
-        public static double[] YieldInputs { get { return StiffenerYieldStrength; } set { StiffenerYieldStrength = value; } }
 
         public static float YieldScale { get { return FactorD; } set { FactorD = value; } }
 
