@@ -130,7 +130,7 @@ namespace App.Design
 				DesignState.WaitWhileSuspended();
 				Solver2.Status = 0;
 				Solver2.ShapeType = DesignState.StiffenerSectionType[section];
-				Solver2.Breadth = DesignState.SectionBreadths[section] * DesignState.LengthFactor;
+				Solver2.Breadth = DesignState.StiffenerWebWidth[section] * DesignState.LengthFactor;
 				Solver2.Length = DesignState.StiffenerWebHeight[section] * DesignState.LengthFactor;
 				Solver2.LoadType = DesignState.StiffenerProjection[section];
 				Solver2.LoadMagnitudes[1] = DesignState.StiffenerFlangeWidths[section, 1];
@@ -180,7 +180,7 @@ namespace App.Design
 				}
 				Solver2.GapWidth = DesignDefaults.GetMaterialFactor(DesignState.StiffenerPrecast[section]) * Math.Sqrt(Solver2.SectionHeight);
 				Solver2.SectionHeight = DesignDefaults.GetMaterialFactor(DesignState.StiffenerPrecast[section]) * Solver2.SectionHeight;
-				double density = DesignState.AggregateFactors[section] * DesignState.DensityFactor;
+				double density = DesignState.StiffenerUnitWeight[section] * DesignState.DensityFactor;
 				double coefficient = Solver2.LookupCoefficient(ref density);
 				Solver2.Viscosity = coefficient * Solver2.SectionHeight;
 				Solver2.Damping = coefficient * Solver2.GapWidth;
@@ -619,10 +619,10 @@ namespace App.Design
 			DesignState.PlateCovers = null;
 			DesignState.StiffenerSectionType = null;
 			DesignState.StiffenerWebHeight = null;
-			DesignState.SectionBreadths = null;
+			DesignState.StiffenerWebWidth = null;
 			DesignState.StiffenerConcreteStrength = null;
 			DesignState.StiffenerPrecast = null;
-			DesignState.AggregateFactors = null;
+			DesignState.StiffenerUnitWeight = null;
 			DesignState.StiffenerYieldStrength = null;
 			DesignState.StiffenerSteelModulus = null;
 			DesignState.StiffenerMinRatio = null;

@@ -389,8 +389,6 @@ namespace App.Design
 
         // The design modules read the members above under the names below as well; each name
         // below is the same variable as the one it returns.
-        public static double[] AggregateFactors { get { return StiffenerUnitWeight; } set { StiffenerUnitWeight = value; } }
-
         public static double[,] AnchorEmbedments { get { return PierForceMatrix; } set { PierForceMatrix = value; } }
 
         public static short[] AnchorSpacings { get { return PierCounts; } set { PierCounts = value; } }
@@ -428,10 +426,6 @@ namespace App.Design
         public static short[,] PierLoads { get { return PierIndexMatrix; } set { PierIndexMatrix = value; } }
 
         public static double[,] PierMoments { get { return PierStiffnessMatrix; } set { PierStiffnessMatrix = value; } }
-
-        public static double[] RatioLimits { get { return PlateMaxHorizontalRatio; } set { PlateMaxHorizontalRatio = value; } }
-
-        public static double[] SectionBreadths { get { return StiffenerWebWidth; } set { StiffenerWebWidth = value; } }
 
         public static short[] SectionStatuses { get { return TendonCounts; } set { TendonCounts = value; } }
 

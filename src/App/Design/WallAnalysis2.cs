@@ -835,7 +835,7 @@ namespace App.Design
                     StatusCode = 4;
                 }
                 MinRatio = GetTensionRatio(i);
-                MaxRatio = (double)DesignState.RatioLimits[i] / 100.0;
+                MaxRatio = (double)DesignState.PlateMaxHorizontalRatio[i] / 100.0;
                 if (MinRatio > MaxRatio)
                 {
                     StatusCode = 6;

@@ -437,8 +437,6 @@ namespace App.Sections
 
 		public static float[] PercentsA { get { return FloatValuesA; } set { FloatValuesA = value; } }
 
-		public static byte[] PairModes { get { return StiffenerProjection; } set { StiffenerProjection = value; } }
-
 		public static float[,] MatrixG { get { return FloatMatrixC; } set { FloatMatrixC = value; } }
 
 		public static float[,] MatrixH { get { return FloatMatrixD; } set { FloatMatrixD = value; } }

@@ -133,7 +133,7 @@ namespace App.Sections
 				SectionDesigner.Shape = DesignState.StiffenerSectionType[k];
 				SectionDesigner.Breadth = DesignState.StiffenerWebWidth[k] * DesignState.LengthFactor;
 				SectionDesigner.Thickness = DesignState.StiffenerWebHeight[k] * DesignState.LengthFactor;
-				SectionDesigner.SpanMode = DesignState.PairModes[k];
+				SectionDesigner.SpanMode = DesignState.StiffenerProjection[k];
 				SectionDesigner.SpanLoads[1] = DesignState.StiffenerFlangeWidths[k, 1];
 				SectionDesigner.SpanLoads[2] = DesignState.StiffenerFlangeWidths[k, 2];
 				SectionDesigner.Spans[1] = DesignState.StiffenerFlangeThicknesses[k, 1];
