@@ -20,20 +20,20 @@ namespace Analysis
             float forceD = default;
             float forceE = default;
             float forceF = default;
-            DesignState.doubleBufferI = new double[checked(DesignState.highLimit + 1)];
-            DesignState.shortBufferC = new short[checked(DesignState.highLimit + 1)];
-            DesignState.doubleBufferJ = new double[checked(DesignState.highLimit + 1)];
-            DesignState.shortBufferD = new short[checked(DesignState.highLimit + 1)];
-            DesignState.doubleBufferK = new double[checked(DesignState.highLimit + 1)];
-            DesignState.shortBufferE = new short[checked(DesignState.highLimit + 1)];
-            DesignState.doubleBufferL = new double[checked(DesignState.highLimit + 1)];
-            DesignState.shortBufferF = new short[checked(DesignState.highLimit + 1)];
-            DesignState.doubleBufferM = new double[checked(DesignState.highLimit + 1)];
-            DesignState.shortBufferG = new short[checked(DesignState.highLimit + 1)];
-            DesignState.doubleBufferN = new double[checked(DesignState.highLimit + 1)];
-            DesignState.shortBufferH = new short[checked(DesignState.highLimit + 1)];
+            DesignState.doubleBufferI = new double[checked(DesignState.nodeCount + 1)];
+            DesignState.shortBufferC = new short[checked(DesignState.nodeCount + 1)];
+            DesignState.doubleBufferJ = new double[checked(DesignState.nodeCount + 1)];
+            DesignState.shortBufferD = new short[checked(DesignState.nodeCount + 1)];
+            DesignState.doubleBufferK = new double[checked(DesignState.nodeCount + 1)];
+            DesignState.shortBufferE = new short[checked(DesignState.nodeCount + 1)];
+            DesignState.doubleBufferL = new double[checked(DesignState.nodeCount + 1)];
+            DesignState.shortBufferF = new short[checked(DesignState.nodeCount + 1)];
+            DesignState.doubleBufferM = new double[checked(DesignState.nodeCount + 1)];
+            DesignState.shortBufferG = new short[checked(DesignState.nodeCount + 1)];
+            DesignState.doubleBufferN = new double[checked(DesignState.nodeCount + 1)];
+            DesignState.shortBufferH = new short[checked(DesignState.nodeCount + 1)];
             short firstCombo = 0;
-            short comboLimit = DesignState.lowLimit;
+            short comboLimit = DesignState.combinationCount;
             short combo = 1;
             for (; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
             {
@@ -55,9 +55,9 @@ namespace Analysis
             }
 
             {
-                for (short sectionLimit = DesignState.highLimit, section = 1; section <= sectionLimit; section = checked((short)unchecked(section + 1)))
+                for (short sectionLimit = DesignState.nodeCount, section = 1; section <= sectionLimit; section = checked((short)unchecked(section + 1)))
                 {
-                    string progress = section.ToString() + "/" + DesignState.highLimit.ToString();
+                    string progress = section.ToString() + "/" + DesignState.nodeCount.ToString();
                     Application.DoEvents();
                     DesignState.WaitWhileSuspended();
                     string progressText = progress;
@@ -77,7 +77,7 @@ namespace Analysis
                     DesignState.shortBufferG[section] = firstCombo;
                     DesignState.doubleBufferN[section] = 0.0;
                     DesignState.shortBufferH[section] = firstCombo;
-                    short innerComboLimit = DesignState.lowLimit;
+                    short innerComboLimit = DesignState.combinationCount;
                     combo = 1;
                     for (; combo <= innerComboLimit; combo = checked((short)unchecked(combo + 1)))
                     {
@@ -144,35 +144,35 @@ namespace Analysis
         {
             DesignState.combinationTypes = null;
             DesignState.inputVectorA = null;
-            DesignState.sampleVectorA = null;
+            DesignState.plateConcreteStrength = null;
             DesignState.inputVectorB = null;
             DesignState.inputVectorC = null;
-            DesignState.temperatureProfileA = null;
-            DesignState.densityProfileA = null;
-            DesignState.velocityProfileA = null;
-            DesignState.heightProfileA = null;
-            DesignState.widthProfileA = null;
-            DesignState.coefficientGridA = null;
+            DesignState.plateSteelModulus = null;
+            DesignState.plateMinHorizontalRatio = null;
+            DesignState.plateMaxHorizontalRatio = null;
+            DesignState.plateMinVerticalRatio = null;
+            DesignState.plateMaxVerticalRatio = null;
+            DesignState.plateCovers = null;
             DesignState.sectionShapes = null;
-            DesignState.doubleBufferA = null;
-            DesignState.doubleBufferB = null;
-            DesignState.doubleBufferC = null;
+            DesignState.stiffenerWebHeight = null;
+            DesignState.stiffenerWebWidth = null;
+            DesignState.stiffenerConcreteStrength = null;
             DesignState.densityClasses = null;
-            DesignState.doubleBufferD = null;
-            DesignState.doubleBufferE = null;
-            DesignState.doubleBufferF = null;
-            DesignState.doubleBufferG = null;
-            DesignState.doubleBufferH = null;
+            DesignState.stiffenerUnitWeight = null;
+            DesignState.stiffenerYieldStrength = null;
+            DesignState.stiffenerSteelModulus = null;
+            DesignState.stiffenerMinRatio = null;
+            DesignState.stiffenerMaxRatio = null;
             DesignState.coverModes = null;
-            DesignState.floatGridA = null;
-            DesignState.floatGridB = null;
+            DesignState.stiffenerLongitudinalCovers = null;
+            DesignState.stiffenerTransverseCovers = null;
             DesignState.sectionOrientations = null;
             DesignState.barAreaGrid = null;
             DesignState.barSpacingGrid = null;
-            DesignState.flagsA = null;
-            DesignState.flagsB = null;
-            DesignState.ratioProfileA = null;
-            DesignState.ratioProfileB = null;
+            DesignState.plateOneCurtainInThickWalls = null;
+            DesignState.plateAllowBelowMinimum = null;
+            DesignState.plateConcreteModulus = null;
+            DesignState.plateUnitWeight = null;
         }
 
         /// <summary>
@@ -182,10 +182,10 @@ namespace Analysis
         public static void ResetDesignData()
         {
             DesignState.itemCount = 0;
-            DesignState.lowLimit = 0;
-            DesignState.highLimit = 0;
-            DesignState.stepCount = 0;
-            DesignState.gridSize = 0;
+            DesignState.combinationCount = 0;
+            DesignState.nodeCount = 0;
+            DesignState.plateCount = 0;
+            DesignState.stiffenerCount = 0;
             DesignState.doubleBufferI = null;
             DesignState.shortBufferC = null;
             DesignState.doubleBufferJ = null;

@@ -51,9 +51,9 @@ namespace Analysis
 			float mx = 0f, my = 0f, mxy = 0f, nx = 0f, ny = 0f, nxy = 0f;
 			double vu = -1.0;
 			combination = 0;
-			for (short combo = 1; combo <= DesignState.lowLimit; combo++)
+			for (short combo = 1; combo <= DesignState.combinationCount; combo++)
 			{
-				if (DesignState.indexTableA[combo] != 1)
+				if (DesignState.combinationLevels[combo] != 1)
 				{
 					continue;
 				}
@@ -72,13 +72,13 @@ namespace Analysis
 				return 1;
 			}
 			// Internal units: lb, in, psi.
-			double t = DesignState.floatSeriesA[element] * DesignState.floatValueI;
-			double fc = DesignState.sampleVectorA[element] * DesignState.floatValueE;
+			double t = DesignState.plateThickness[element] * DesignState.floatValueI;
+			double fc = DesignState.plateConcreteStrength[element] * DesignState.floatValueE;
 			if (fc > DesignState.limitB)
 			{
 				fc = DesignState.limitB;
 			}
-			double rootFc = DesignTuning.GetInitialRate(DesignState.byteBufferA[element]) * Math.Sqrt(fc);
+			double rootFc = DesignTuning.GetInitialRate(DesignState.platePrecast[element]) * Math.Sqrt(fc);
 			double vuInternal = vu * DesignState.floatValueA;
 			double phi = DesignState.lowerFactorB;
 			double vc = 2.0 * rootFc * t * 0.8;
@@ -89,8 +89,8 @@ namespace Analysis
 			steelForce = vs > 0.0 ? (float)(vs / 0.8 * DesignState.floatValueF / DesignState.floatValueE) : 0f;
 			shear = (float)vu;
 			capacity = (float)(phi * vc / DesignState.floatValueA);
-			height = 2.5f * DesignState.floatSeriesA[element];
-			length = DesignState.floatSeriesA[element];
+			height = 2.5f * DesignState.plateThickness[element];
+			length = DesignState.plateThickness[element];
 			return 0;
 		}
 	}

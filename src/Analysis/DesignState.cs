@@ -61,77 +61,77 @@ namespace Analysis
 
 		public static FeaAnalysis.AnalysisSolver dataModel;
 
-		public static short lowLimit;
+		public static short combinationCount;
 
-		public static short highLimit;
+		public static short nodeCount;
 
-		public static short stepCount;
+		public static short plateCount;
 
-		public static short gridSize;
+		public static short stiffenerCount;
 
-		public static short[] indexTableA;
+		public static short[] combinationLevels;
 
-		public static float[] floatSeriesA;
+		public static float[] plateThickness;
 
-		public static double[] sampleVectorA;
+		public static double[] plateConcreteStrength;
 
-		public static byte[] byteBufferA;
+		public static byte[] platePrecast;
 
-		public static double[] sampleVectorB;
+		public static double[] plateYieldStrength;
 
-		public static double[] temperatureProfileA;
+		public static double[] plateSteelModulus;
 
-		public static double[] densityProfileA;
+		public static double[] plateMinHorizontalRatio;
 
-		public static double[] velocityProfileA;
+		public static double[] plateMaxHorizontalRatio;
 
-		public static double[] heightProfileA;
+		public static double[] plateMinVerticalRatio;
 
-		public static double[] widthProfileA;
+		public static double[] plateMaxVerticalRatio;
 
-		public static short[] indexTableB;
+		public static short[] plateCurtains;
 
-		public static float[,] coefficientGridA;
+		public static float[,] plateCovers;
 
-		public static byte[] flagsA;
+		public static byte[] plateOneCurtainInThickWalls;
 
-		public static byte[] flagsB;
+		public static byte[] plateAllowBelowMinimum;
 
-		public static double[] ratioProfileA;
+		public static double[] plateConcreteModulus;
 
-		public static double[] ratioProfileB;
+		public static double[] plateUnitWeight;
 
-		public static short[] shortBufferA;
+		public static short[] stiffenerSectionType;
 
-		public static double[] doubleBufferA;
+		public static double[] stiffenerWebHeight;
 
-		public static double[] doubleBufferB;
+		public static double[] stiffenerWebWidth;
 
-		public static double[] doubleBufferC;
+		public static double[] stiffenerConcreteStrength;
 
-		public static byte[] flagsC;
+		public static byte[] stiffenerPrecast;
 
-		public static double[] doubleBufferD;
+		public static double[] stiffenerUnitWeight;
 
-		public static double[] doubleBufferE;
+		public static double[] stiffenerYieldStrength;
 
-		public static double[] doubleBufferF;
+		public static double[] stiffenerSteelModulus;
 
-		public static double[] doubleBufferG;
+		public static double[] stiffenerMinRatio;
 
-		public static double[] doubleBufferH;
+		public static double[] stiffenerMaxRatio;
 
-		public static short[] shortBufferB;
+		public static short[] stiffenerBarArrangement;
 
-		public static float[,] floatGridA;
+		public static float[,] stiffenerLongitudinalCovers;
 
-		public static float[,] floatGridB;
+		public static float[,] stiffenerTransverseCovers;
 
-		public static byte[] flagsD;
+		public static byte[] stiffenerProjection;
 
-		public static double[,] doubleGridA;
+		public static double[,] stiffenerFlangeWidths;
 
-		public static double[,] doubleGridB;
+		public static double[,] stiffenerFlangeThicknesses;
 
 		public static short shortLimitA;
 
@@ -381,21 +381,21 @@ namespace Analysis
 
 		public static float areaUnitFactor { get { return floatValueF; } set { floatValueF = value; } }
 
-		public static double[,] barAreaGrid { get { return doubleGridA; } set { doubleGridA = value; } }
+		public static double[,] barAreaGrid { get { return stiffenerFlangeWidths; } set { stiffenerFlangeWidths = value; } }
 
-		public static double[,] barSpacingGrid { get { return doubleGridB; } set { doubleGridB = value; } }
+		public static double[,] barSpacingGrid { get { return stiffenerFlangeThicknesses; } set { stiffenerFlangeThicknesses = value; } }
 
 		public static float coefficientFactor { get { return floatValueK; } set { floatValueK = value; } }
 
-		public static short[] combinationTypes { get { return indexTableA; } set { indexTableA = value; } }
+		public static short[] combinationTypes { get { return combinationLevels; } set { combinationLevels = value; } }
 
 		public static float compressionYieldLimit { get { return capacityB; } set { capacityB = value; } }
 
 		public static double concreteStrength { get { return doubleValueB; } set { doubleValueB = value; } }
 
-		public static short[] coverModes { get { return shortBufferB; } set { shortBufferB = value; } }
+		public static short[] coverModes { get { return stiffenerBarArrangement; } set { stiffenerBarArrangement = value; } }
 
-		public static byte[] densityClasses { get { return flagsC; } set { flagsC = value; } }
+		public static byte[] densityClasses { get { return stiffenerPrecast; } set { stiffenerPrecast = value; } }
 
 		public static float[] envelopeBufferA { get { return floatBufferA; } set { floatBufferA = value; } }
 
@@ -421,15 +421,15 @@ namespace Analysis
 
 		public static float forceFactor { get { return floatValueC; } set { floatValueC = value; } }
 
-		public static float[] inputVectorA { get { return floatSeriesA; } set { floatSeriesA = value; } }
+		public static float[] inputVectorA { get { return plateThickness; } set { plateThickness = value; } }
 
-		public static byte[] inputVectorB { get { return byteBufferA; } set { byteBufferA = value; } }
+		public static byte[] inputVectorB { get { return platePrecast; } set { platePrecast = value; } }
 
-		public static double[] inputVectorC { get { return sampleVectorB; } set { sampleVectorB = value; } }
+		public static double[] inputVectorC { get { return plateYieldStrength; } set { plateYieldStrength = value; } }
 
 		public static byte itemCount { get { return designCompleted; } set { designCompleted = value; } }
 
-		public static short[] layerCountsA { get { return indexTableB; } set { indexTableB = value; } }
+		public static short[] layerCountsA { get { return plateCurtains; } set { plateCurtains = value; } }
 
 		public static float lengthFactor { get { return floatValueI; } set { floatValueI = value; } }
 
@@ -457,15 +457,15 @@ namespace Analysis
 
 		public static byte optionalDataMode { get { return byteFlagB; } set { byteFlagB = value; } }
 
-		public static short[] pointActive { get { return indexTableA; } set { indexTableA = value; } }
+		public static short[] pointActive { get { return combinationLevels; } set { combinationLevels = value; } }
 
 		public static short progressCounter;
 
 		public static byte[] resultFlags { get { return flagsE; } set { flagsE = value; } }
 
-		public static byte[] sectionOrientations { get { return flagsD; } set { flagsD = value; } }
+		public static byte[] sectionOrientations { get { return stiffenerProjection; } set { stiffenerProjection = value; } }
 
-		public static short[] sectionShapes { get { return shortBufferA; } set { shortBufferA = value; } }
+		public static short[] sectionShapes { get { return stiffenerSectionType; } set { stiffenerSectionType = value; } }
 
 		public static short[] shearCombinationsA { get { return shortBufferO; } set { shortBufferO = value; } }
 
@@ -477,7 +477,7 @@ namespace Analysis
 
 		public static byte stiffnessCheckFlag { get { return byteFlagB; } set { byteFlagB = value; } }
 
-		public static double[] stiffnessProfileA { get { return ratioProfileB; } set { ratioProfileB = value; } }
+		public static double[] stiffnessProfileA { get { return plateUnitWeight; } set { plateUnitWeight = value; } }
 
 		public static float strainLimit { get { return stepFactor; } set { stepFactor = value; } }
 
@@ -485,7 +485,7 @@ namespace Analysis
 
 		public static float strengthLimitB { get { return capacityB; } set { capacityB = value; } }
 
-		public static double[] strengthProfileA { get { return sampleVectorB; } set { sampleVectorB = value; } }
+		public static double[] strengthProfileA { get { return plateYieldStrength; } set { plateYieldStrength = value; } }
 
 		public static float stressFactor { get { return floatValueE; } set { floatValueE = value; } }
 
@@ -493,11 +493,11 @@ namespace Analysis
 
 		public static float tensionYieldLimit { get { return capacityA; } set { capacityA = value; } }
 
-		public static float[] thicknessProfileA { get { return floatSeriesA; } set { floatSeriesA = value; } }
+		public static float[] thicknessProfileA { get { return plateThickness; } set { plateThickness = value; } }
 
 		public static short[] torsionCombinations { get { return shortBufferQ; } set { shortBufferQ = value; } }
 
-		public static byte[] typeFlagsA { get { return byteBufferA; } set { byteBufferA = value; } }
+		public static byte[] typeFlagsA { get { return platePrecast; } set { platePrecast = value; } }
 
 		public static float upperStrainLimit { get { return stepFactor; } set { stepFactor = value; } }
 

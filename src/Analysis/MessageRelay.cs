@@ -123,28 +123,28 @@ namespace Analysis
 
 		public static byte SetNumberOfNodes(int count)
 		{
-			DesignState.highLimit = checked((short)count);
+			DesignState.nodeCount = checked((short)count);
 			return 0;
 		}
 
 		public static byte SetNumberOfPlates(int count)
 		{
-			DesignState.stepCount = checked((short)count);
-			DesignState.floatSeriesA = new float[count + 1];
-			DesignState.sampleVectorA = new double[count + 1];
-			DesignState.byteBufferA = new byte[count + 1];
-			DesignState.sampleVectorB = new double[count + 1];
-			DesignState.temperatureProfileA = new double[count + 1];
-			DesignState.densityProfileA = new double[count + 1];
-			DesignState.velocityProfileA = new double[count + 1];
-			DesignState.heightProfileA = new double[count + 1];
-			DesignState.widthProfileA = new double[count + 1];
-			DesignState.indexTableB = new short[count + 1];
-			DesignState.coefficientGridA = new float[count + 1, 5];
-			DesignState.flagsA = new byte[count + 1];
-			DesignState.flagsB = new byte[count + 1];
-			DesignState.ratioProfileA = new double[count + 1];
-			DesignState.ratioProfileB = new double[count + 1];
+			DesignState.plateCount = checked((short)count);
+			DesignState.plateThickness = new float[count + 1];
+			DesignState.plateConcreteStrength = new double[count + 1];
+			DesignState.platePrecast = new byte[count + 1];
+			DesignState.plateYieldStrength = new double[count + 1];
+			DesignState.plateSteelModulus = new double[count + 1];
+			DesignState.plateMinHorizontalRatio = new double[count + 1];
+			DesignState.plateMaxHorizontalRatio = new double[count + 1];
+			DesignState.plateMinVerticalRatio = new double[count + 1];
+			DesignState.plateMaxVerticalRatio = new double[count + 1];
+			DesignState.plateCurtains = new short[count + 1];
+			DesignState.plateCovers = new float[count + 1, 5];
+			DesignState.plateOneCurtainInThickWalls = new byte[count + 1];
+			DesignState.plateAllowBelowMinimum = new byte[count + 1];
+			DesignState.plateConcreteModulus = new double[count + 1];
+			DesignState.plateUnitWeight = new double[count + 1];
 			return 0;
 		}
 
@@ -158,50 +158,50 @@ namespace Analysis
 		{
 			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
 			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-			if (index < 1 || index > DesignState.stepCount)
+			if (index < 1 || index > DesignState.plateCount)
 			{
 				return 1;
 			}
-			DesignState.floatSeriesA[index] = thickness;
-			DesignState.sampleVectorA[index] = compressiveStrength;
-			DesignState.ratioProfileA[index] = concreteModulus;
-			DesignState.ratioProfileB[index] = unitWeight;
-			DesignState.byteBufferA[index] = precast;
-			DesignState.sampleVectorB[index] = yieldStrength;
-			DesignState.temperatureProfileA[index] = steelModulus;
-			DesignState.densityProfileA[index] = minHorizontal;
-			DesignState.velocityProfileA[index] = maxHorizontal;
-			DesignState.heightProfileA[index] = minVertical;
-			DesignState.widthProfileA[index] = maxVertical;
-			DesignState.indexTableB[index] = curtains;
-			DesignState.flagsA[index] = oneCurtainInThickWalls;
-			DesignState.flagsB[index] = allowBelowMinimum;
-			DesignState.coefficientGridA[index, 1] = coverHorizontal;
-			DesignState.coefficientGridA[index, 2] = coverVertical;
-			DesignState.coefficientGridA[index, 3] = coverHorizontal2;
-			DesignState.coefficientGridA[index, 4] = coverVertical2;
+			DesignState.plateThickness[index] = thickness;
+			DesignState.plateConcreteStrength[index] = compressiveStrength;
+			DesignState.plateConcreteModulus[index] = concreteModulus;
+			DesignState.plateUnitWeight[index] = unitWeight;
+			DesignState.platePrecast[index] = precast;
+			DesignState.plateYieldStrength[index] = yieldStrength;
+			DesignState.plateSteelModulus[index] = steelModulus;
+			DesignState.plateMinHorizontalRatio[index] = minHorizontal;
+			DesignState.plateMaxHorizontalRatio[index] = maxHorizontal;
+			DesignState.plateMinVerticalRatio[index] = minVertical;
+			DesignState.plateMaxVerticalRatio[index] = maxVertical;
+			DesignState.plateCurtains[index] = curtains;
+			DesignState.plateOneCurtainInThickWalls[index] = oneCurtainInThickWalls;
+			DesignState.plateAllowBelowMinimum[index] = allowBelowMinimum;
+			DesignState.plateCovers[index, 1] = coverHorizontal;
+			DesignState.plateCovers[index, 2] = coverVertical;
+			DesignState.plateCovers[index, 3] = coverHorizontal2;
+			DesignState.plateCovers[index, 4] = coverVertical2;
 			return 0;
 		}
 
 		public static byte SetNumberOfStiffeners(int count)
 		{
-			DesignState.gridSize = checked((short)count);
-			DesignState.shortBufferA = new short[count + 1];
-			DesignState.doubleBufferA = new double[count + 1];
-			DesignState.doubleBufferB = new double[count + 1];
-			DesignState.doubleBufferC = new double[count + 1];
-			DesignState.flagsC = new byte[count + 1];
-			DesignState.doubleBufferD = new double[count + 1];
-			DesignState.doubleBufferE = new double[count + 1];
-			DesignState.doubleBufferF = new double[count + 1];
-			DesignState.doubleBufferG = new double[count + 1];
-			DesignState.doubleBufferH = new double[count + 1];
-			DesignState.shortBufferB = new short[count + 1];
-			DesignState.floatGridA = new float[count + 1, 3];
-			DesignState.floatGridB = new float[count + 1, 3];
-			DesignState.flagsD = new byte[count + 1];
-			DesignState.doubleGridA = new double[count + 1, 3];
-			DesignState.doubleGridB = new double[count + 1, 3];
+			DesignState.stiffenerCount = checked((short)count);
+			DesignState.stiffenerSectionType = new short[count + 1];
+			DesignState.stiffenerWebHeight = new double[count + 1];
+			DesignState.stiffenerWebWidth = new double[count + 1];
+			DesignState.stiffenerConcreteStrength = new double[count + 1];
+			DesignState.stiffenerPrecast = new byte[count + 1];
+			DesignState.stiffenerUnitWeight = new double[count + 1];
+			DesignState.stiffenerYieldStrength = new double[count + 1];
+			DesignState.stiffenerSteelModulus = new double[count + 1];
+			DesignState.stiffenerMinRatio = new double[count + 1];
+			DesignState.stiffenerMaxRatio = new double[count + 1];
+			DesignState.stiffenerBarArrangement = new short[count + 1];
+			DesignState.stiffenerLongitudinalCovers = new float[count + 1, 3];
+			DesignState.stiffenerTransverseCovers = new float[count + 1, 3];
+			DesignState.stiffenerProjection = new byte[count + 1];
+			DesignState.stiffenerFlangeWidths = new double[count + 1, 3];
+			DesignState.stiffenerFlangeThicknesses = new double[count + 1, 3];
 			return 0;
 		}
 
@@ -216,37 +216,37 @@ namespace Analysis
 			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
 			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
 			compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-			if (index < 1 || index > DesignState.gridSize)
+			if (index < 1 || index > DesignState.stiffenerCount)
 			{
 				return 1;
 			}
-			DesignState.shortBufferA[index] = sectionType;
-			DesignState.flagsD[index] = projection;
-			DesignState.doubleBufferA[index] = webHeight;
-			DesignState.doubleBufferB[index] = webWidth;
-			DesignState.doubleGridA[index, 1] = leftFlangeWidth;
-			DesignState.doubleGridB[index, 1] = leftFlangeThickness;
-			DesignState.doubleGridA[index, 2] = rightFlangeWidth;
-			DesignState.doubleGridB[index, 2] = rightFlangeThickness;
-			DesignState.doubleBufferC[index] = compressiveStrength;
-			DesignState.flagsC[index] = precast;
-			DesignState.doubleBufferD[index] = unitWeight;
-			DesignState.doubleBufferE[index] = yieldStrength;
-			DesignState.doubleBufferF[index] = steelModulus;
-			DesignState.doubleBufferG[index] = minRatio;
-			DesignState.doubleBufferH[index] = maxRatio;
-			DesignState.shortBufferB[index] = arrangement;
-			DesignState.floatGridA[index, 1] = longitudinalLeftRight;
-			DesignState.floatGridA[index, 2] = longitudinalTopBottom;
-			DesignState.floatGridB[index, 1] = transverseLeftRight;
-			DesignState.floatGridB[index, 2] = transverseTopBottom;
+			DesignState.stiffenerSectionType[index] = sectionType;
+			DesignState.stiffenerProjection[index] = projection;
+			DesignState.stiffenerWebHeight[index] = webHeight;
+			DesignState.stiffenerWebWidth[index] = webWidth;
+			DesignState.stiffenerFlangeWidths[index, 1] = leftFlangeWidth;
+			DesignState.stiffenerFlangeThicknesses[index, 1] = leftFlangeThickness;
+			DesignState.stiffenerFlangeWidths[index, 2] = rightFlangeWidth;
+			DesignState.stiffenerFlangeThicknesses[index, 2] = rightFlangeThickness;
+			DesignState.stiffenerConcreteStrength[index] = compressiveStrength;
+			DesignState.stiffenerPrecast[index] = precast;
+			DesignState.stiffenerUnitWeight[index] = unitWeight;
+			DesignState.stiffenerYieldStrength[index] = yieldStrength;
+			DesignState.stiffenerSteelModulus[index] = steelModulus;
+			DesignState.stiffenerMinRatio[index] = minRatio;
+			DesignState.stiffenerMaxRatio[index] = maxRatio;
+			DesignState.stiffenerBarArrangement[index] = arrangement;
+			DesignState.stiffenerLongitudinalCovers[index, 1] = longitudinalLeftRight;
+			DesignState.stiffenerLongitudinalCovers[index, 2] = longitudinalTopBottom;
+			DesignState.stiffenerTransverseCovers[index, 1] = transverseLeftRight;
+			DesignState.stiffenerTransverseCovers[index, 2] = transverseTopBottom;
 			return 0;
 		}
 
 		public static byte SetNumberOfLoadCombinations(int count)
 		{
-			DesignState.lowLimit = checked((short)count);
-			DesignState.indexTableA = new short[count + 1];
+			DesignState.combinationCount = checked((short)count);
+			DesignState.combinationLevels = new short[count + 1];
 			return 0;
 		}
 
@@ -255,11 +255,11 @@ namespace Analysis
 		/// </summary>
 		public static byte SetCombinationLevel(short combination, byte level)
 		{
-			if (combination < 1 || combination > DesignState.lowLimit)
+			if (combination < 1 || combination > DesignState.combinationCount)
 			{
 				return 1;
 			}
-			DesignState.indexTableA[combination] = level;
+			DesignState.combinationLevels[combination] = level;
 			return 0;
 		}
 
@@ -295,11 +295,11 @@ namespace Analysis
 		/// </summary>
 		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
-			if (DesignState.doubleGridG == null || index < 1 || index > DesignState.stepCount)
+			if (DesignState.doubleGridG == null || index < 1 || index > DesignState.plateCount)
 			{
 				return 1;
 			}
-			curtains = (byte)DesignState.indexTableB[index];
+			curtains = (byte)DesignState.plateCurtains[index];
 			areaH = (float)DesignState.doubleGridG[index, 1];
 			ratioH = (float)DesignState.doubleGridH[index, 1];
 			axialH = (float)DesignState.doubleBufferQ[index];
@@ -322,7 +322,7 @@ namespace Analysis
 		/// </summary>
 		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
-			if (DesignState.doubleBufferU == null || index < 1 || index > DesignState.gridSize)
+			if (DesignState.doubleBufferU == null || index < 1 || index > DesignState.stiffenerCount)
 			{
 				return 1;
 			}
@@ -343,7 +343,7 @@ namespace Analysis
 		/// </summary>
 		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
-			if (DesignState.doubleBufferY == null || index < 1 || index > DesignState.gridSize)
+			if (DesignState.doubleBufferY == null || index < 1 || index > DesignState.stiffenerCount)
 			{
 				return 1;
 			}
@@ -370,7 +370,7 @@ namespace Analysis
 		/// </summary>
 		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
-			if (DesignState.doubleBufferAI == null || index < 1 || index > DesignState.gridSize)
+			if (DesignState.doubleBufferAI == null || index < 1 || index > DesignState.stiffenerCount)
 			{
 				return 1;
 			}
@@ -394,7 +394,7 @@ namespace Analysis
 		/// </summary>
 		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
-			if (DesignState.doubleBufferU == null || index < 1 || index > DesignState.gridSize)
+			if (DesignState.doubleBufferU == null || index < 1 || index > DesignState.stiffenerCount)
 			{
 				return 1;
 			}
@@ -425,12 +425,12 @@ namespace Analysis
 						return 1;
 					}
 					DesignState.designCompleted = reader.ReadByte();
-					DesignState.highLimit = reader.ReadInt16();
-					DesignState.stepCount = reader.ReadInt16();
-					DesignState.gridSize = reader.ReadInt16();
-					DesignState.lowLimit = reader.ReadInt16();
-					DesignState.indexTableA = (short[])ReadArray(reader);
-					DesignState.indexTableB = (short[])ReadArray(reader);
+					DesignState.nodeCount = reader.ReadInt16();
+					DesignState.plateCount = reader.ReadInt16();
+					DesignState.stiffenerCount = reader.ReadInt16();
+					DesignState.combinationCount = reader.ReadInt16();
+					DesignState.combinationLevels = (short[])ReadArray(reader);
+					DesignState.plateCurtains = (short[])ReadArray(reader);
 					DesignState.doubleBufferI = (double[])ReadArray(reader);
 					DesignState.shortBufferC = (short[])ReadArray(reader);
 					DesignState.doubleBufferJ = (double[])ReadArray(reader);
@@ -500,13 +500,13 @@ namespace Analysis
 				{
 					writer.Write(ResultsFileTag);
 					writer.Write(DesignState.designCompleted);
-					writer.Write(DesignState.highLimit);
-					writer.Write(DesignState.stepCount);
-					writer.Write(DesignState.gridSize);
-					writer.Write(DesignState.lowLimit);
+					writer.Write(DesignState.nodeCount);
+					writer.Write(DesignState.plateCount);
+					writer.Write(DesignState.stiffenerCount);
+					writer.Write(DesignState.combinationCount);
 					foreach (Array values in new Array[]
 					{
-						DesignState.indexTableA, DesignState.indexTableB,
+						DesignState.combinationLevels, DesignState.plateCurtains,
 						DesignState.doubleBufferI, DesignState.shortBufferC, DesignState.doubleBufferJ, DesignState.shortBufferD,
 						DesignState.doubleBufferK, DesignState.shortBufferE, DesignState.doubleBufferL, DesignState.shortBufferF,
 						DesignState.doubleBufferM, DesignState.shortBufferG, DesignState.doubleBufferN, DesignState.shortBufferH,
@@ -567,7 +567,7 @@ namespace Analysis
 		/// </summary>
 		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
-			if (DesignState.doubleGridC == null || index < 1 || index > DesignState.stepCount || part < 1 || part > 3)
+			if (DesignState.doubleGridC == null || index < 1 || index > DesignState.plateCount || part < 1 || part > 3)
 			{
 				return 1;
 			}
@@ -586,7 +586,7 @@ namespace Analysis
 		/// </summary>
 		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
-			if (DesignState.doubleBufferO == null || index < 1 || index > DesignState.stepCount || direction < 1 || direction > 2)
+			if (DesignState.doubleBufferO == null || index < 1 || index > DesignState.plateCount || direction < 1 || direction > 2)
 			{
 				return 1;
 			}
@@ -613,7 +613,7 @@ namespace Analysis
 		/// </summary>
 		public static byte GetCrackingRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
 		{
-			if (DesignState.floatGridE == null || index < 1 || index > DesignState.stepCount || combination < 1 || combination > DesignState.lowLimit)
+			if (DesignState.floatGridE == null || index < 1 || index > DesignState.plateCount || combination < 1 || combination > DesignState.combinationCount)
 			{
 				return 1;
 			}
@@ -627,7 +627,7 @@ namespace Analysis
 		/// </summary>
 		public static byte SetCrackingRatios(int index, short combination, float ratio1, float ratio2)
 		{
-			if (DesignState.floatGridE == null || index < 1 || index > DesignState.stepCount || combination < 1 || combination > DesignState.lowLimit)
+			if (DesignState.floatGridE == null || index < 1 || index > DesignState.plateCount || combination < 1 || combination > DesignState.combinationCount)
 			{
 				return 1;
 			}

@@ -438,7 +438,7 @@ namespace Analysis
 			// as the governing point.
 			double maxRatio = -0.0001;
 			Status = 0;
-			for (short count = DesignState.lowLimit, i = 1; i <= count; i = (short)unchecked((int)i + 1))
+			for (short count = DesignState.combinationCount, i = 1; i <= count; i = (short)unchecked((int)i + 1))
 			{
 				if (DesignState.pointActive[(int)i] == 1)
 				{
@@ -658,7 +658,7 @@ namespace Analysis
 			// that extreme stays 0.
 			short maxIndex = default(short);
 			short minIndex = default(short);
-			for (short count = DesignState.lowLimit, i = 1; i <= count; i = (short)unchecked((int)i + 1))
+			for (short count = DesignState.combinationCount, i = 1; i <= count; i = (short)unchecked((int)i + 1))
 			{
 				if (DesignState.pointActive[(int)i] == 1)
 				{

@@ -25,54 +25,54 @@ namespace Analysis
             float[] momentValuesA = new float[3];
             float[] momentValuesB = new float[3];
             // Per-section result buffers are re-created on every run, so results from an earlier
-            // run never survive. The checked addition throws rather than wrapping if gridSize is
+            // run never survive. The checked addition throws rather than wrapping if stiffenerCount is
             // the largest short value.
-            DesignState.resultFlags = new byte[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferU = new double[checked(DesignState.gridSize + 1)];
-            DesignState.floatBufferC = new float[checked(DesignState.gridSize + 1)];
-            DesignState.momentCombinations = new short[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferV = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferW = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferX = new double[checked(DesignState.gridSize + 1)];
-            DesignState.momentStatuses = new short[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferY = new double[checked(DesignState.gridSize + 1)];
-            DesignState.shearCombinationsA = new short[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferZ = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAA = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAB = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAC = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAD = new double[checked(DesignState.gridSize + 1)];
-            DesignState.shearCombinationsB = new short[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAE = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAF = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAG = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAH = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAI = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAJ = new double[checked(DesignState.gridSize + 1)];
-            DesignState.torsionCombinations = new short[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAK = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAL = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAM = new double[checked(DesignState.gridSize + 1)];
+            DesignState.resultFlags = new byte[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferU = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.floatBufferC = new float[checked(DesignState.stiffenerCount + 1)];
+            DesignState.momentCombinations = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferV = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferW = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferX = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.momentStatuses = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferY = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.shearCombinationsA = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferZ = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferAA = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferAB = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferAC = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferAD = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.shearCombinationsB = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferAE = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferAF = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferAG = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferAH = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferAI = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferAJ = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.torsionCombinations = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferAK = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferAL = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferAM = new double[checked(DesignState.stiffenerCount + 1)];
             // shortBufferR is allocated here but is not touched by the reset loop below, so it
             // keeps the zero it gets on allocation.
-            DesignState.shortBufferR = new short[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAN = new double[checked(DesignState.gridSize + 1)];
-            DesignState.shortBufferS = new short[checked(DesignState.gridSize + 1)];
+            DesignState.shortBufferR = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.doubleBufferAN = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.shortBufferS = new short[checked(DesignState.stiffenerCount + 1)];
             // Per-combination force tables are indexed [combination, slot], with slots 1 and 2
             // matching the two values GetSectionForces returns.
-            SectionDesign.AxialForces = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.Torsions = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.Shears = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.MomentsA = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.MomentsB = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.GridJ = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.GridK = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.MomentAngles = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.AxialTolerances = new double[checked(DesignState.lowLimit + 1)];
+            SectionDesign.AxialForces = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.Torsions = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.Shears = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.MomentsA = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.MomentsB = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.GridJ = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.GridK = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.MomentAngles = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.AxialTolerances = new double[checked(DesignState.combinationCount + 1)];
             // ReserveQt ends up as the first combination whose type is 1 (ultimate), or 0 if none
             // exists. It is the default "governing combination" written into every result slot.
             SectionDesign.ReserveQt = 0;
-            short comboLimit = DesignState.lowLimit;
+            short comboLimit = DesignState.combinationCount;
             short combo = 1;
             for (; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
             {
@@ -86,7 +86,7 @@ namespace Analysis
             {
                 // Results are cleared before the missing-ultimate check below. Even when that
                 // check raises, every buffer is zeroed and every combination slot holds ReserveQt.
-                short sectionLimit = DesignState.gridSize;
+                short sectionLimit = DesignState.stiffenerCount;
                 short section = 1;
                 for (; section <= sectionLimit; section = checked((short)unchecked(section + 1)))
                 {
@@ -130,13 +130,13 @@ namespace Analysis
             }
 
             {
-                short sectionLimit = DesignState.gridSize;
+                short sectionLimit = DesignState.stiffenerCount;
                 short section = 1;
                 for (; section <= sectionLimit; section = checked((short)unchecked(section + 1)))
                 {
                     // Progress reads like "3/40". DoEvents keeps the form responsive and lets a
                     // pause request be honoured before each section.
-                    string progress = section.ToString() + "/" + DesignState.gridSize.ToString();
+                    string progress = section.ToString() + "/" + DesignState.stiffenerCount.ToString();
                     string progressText = progress;
                     DesignState.SetCounterText(ref progressText);
                     Application.DoEvents();
@@ -145,8 +145,8 @@ namespace Analysis
                     // any other value makes later steps skip.
                     SectionDesign.Status = 0;
                     SectionDesign.ShapeFlag = DesignState.sectionShapes[section];
-                    SectionDesign.Depth = DesignState.doubleBufferB[section] * DesignState.lengthFactor;
-                    SectionDesign.Width = DesignState.doubleBufferA[section] * DesignState.lengthFactor;
+                    SectionDesign.Depth = DesignState.stiffenerWebWidth[section] * DesignState.lengthFactor;
+                    SectionDesign.Width = DesignState.stiffenerWebHeight[section] * DesignState.lengthFactor;
                     SectionDesign.Orientation = DesignState.sectionOrientations[section];
                     SectionDesign.BarAreas[1] = DesignState.barAreaGrid[section, 1];
                     SectionDesign.BarAreas[2] = DesignState.barAreaGrid[section, 2];
@@ -163,33 +163,33 @@ namespace Analysis
                     // The three steel strengths start from the same input, each capped at its own
                     // limit before baseFactorC is applied. For example, with an input of 80 and a
                     // cap of 60 the value becomes 60 × baseFactorC.
-                    SectionDesign.TensionYield = (DesignState.doubleBufferE[section] * DesignState.stressFactor);
+                    SectionDesign.TensionYield = (DesignState.stiffenerYieldStrength[section] * DesignState.stressFactor);
                     if (SectionDesign.TensionYield > DesignState.tensionYieldLimit)
                     {
                         SectionDesign.TensionYield = DesignState.tensionYieldLimit;
                     }
 
                     SectionDesign.TensionYield *= DesignState.baseFactorC;
-                    SectionDesign.CompressionYield = (DesignState.doubleBufferE[section] * DesignState.stressFactor);
+                    SectionDesign.CompressionYield = (DesignState.stiffenerYieldStrength[section] * DesignState.stressFactor);
                     if (SectionDesign.CompressionYield > DesignState.compressionYieldLimit)
                     {
                         SectionDesign.CompressionYield = DesignState.compressionYieldLimit;
                     }
 
                     SectionDesign.CompressionYield *= DesignState.baseFactorC;
-                    SectionDesign.ShearYield = (DesignState.doubleBufferE[section] * DesignState.stressFactor);
+                    SectionDesign.ShearYield = (DesignState.stiffenerYieldStrength[section] * DesignState.stressFactor);
                     if (SectionDesign.ShearYield > DesignState.shearYieldLimit)
                     {
                         SectionDesign.ShearYield = DesignState.shearYieldLimit;
                     }
 
                     SectionDesign.ShearYield *= DesignState.baseFactorC;
-                    SectionDesign.Scale = DesignState.baseFactorC * DesignState.doubleBufferF[section] * DesignState.stressFactor;
+                    SectionDesign.Scale = DesignState.baseFactorC * DesignState.stiffenerSteelModulus[section] * DesignState.stressFactor;
                     // UpperLimit and LowerLimit express the capped tension and compression yields
-                    // as ratios of Scale. A zero doubleBufferF gives infinities here.
+                    // as ratios of Scale. A zero stiffenerSteelModulus gives infinities here.
                     SectionDesign.UpperLimit = SectionDesign.TensionYield / SectionDesign.Scale;
                     SectionDesign.LowerLimit = -SectionDesign.CompressionYield / SectionDesign.Scale;
-                    double concreteStrength = DesignState.doubleBufferC[section] * DesignState.stressFactor;
+                    double concreteStrength = DesignState.stiffenerConcreteStrength[section] * DesignState.stressFactor;
                     float defaultFactor = DesignTuning.GetDefaultFactor((float)concreteStrength);
                     SectionDesign.ClampedFactor = DesignTuning.GetClampedFactor((float)concreteStrength);
                     SectionDesign.ForceCoefficient = defaultFactor * DesignTuning.GetInitialRate(DesignState.densityClasses[section]) * concreteStrength;
@@ -204,7 +204,7 @@ namespace Analysis
 
                     SectionDesign.ReserveQ = DesignTuning.GetInitialRate(DesignState.densityClasses[section]) * Math.Sqrt(SectionDesign.ReserveH);
                     SectionDesign.ReserveH = DesignTuning.GetInitialRate(DesignState.densityClasses[section]) * SectionDesign.ReserveH;
-                    double coefficientInput = DesignState.doubleBufferD[section] * DesignState.coefficientFactor;
+                    double coefficientInput = DesignState.stiffenerUnitWeight[section] * DesignState.coefficientFactor;
                     double coefficient = SectionDesign.LookupCoefficient(ref coefficientInput);
                     SectionDesign.ScaledReserveH = coefficient * SectionDesign.ReserveH;
                     SectionDesign.ScaledReserveQ = coefficient * SectionDesign.ReserveQ;
@@ -213,10 +213,10 @@ namespace Analysis
                     float strengthInput = (float)(concreteStrength / DesignState.stressFactor);
                     SectionDesign.EffectiveStrength = DesignTuning.GetEffectiveStrength(ref strengthInput, ref DesignState.densityClasses[section]) * DesignState.stressFactor;
                     SectionDesign.CoverMode = DesignState.coverModes[section];
-                    SectionDesign.CoverWidth = DesignState.floatGridA[section, 2] * DesignState.lengthFactor;
-                    SectionDesign.CoverDepth = DesignState.floatGridA[section, 1] * DesignState.lengthFactor;
-                    SectionDesign.CoverWidthLower = DesignState.floatGridB[section, 2] * DesignState.lengthFactor;
-                    SectionDesign.CoverDepthLower = DesignState.floatGridB[section, 1] * DesignState.lengthFactor;
+                    SectionDesign.CoverWidth = DesignState.stiffenerLongitudinalCovers[section, 2] * DesignState.lengthFactor;
+                    SectionDesign.CoverDepth = DesignState.stiffenerLongitudinalCovers[section, 1] * DesignState.lengthFactor;
+                    SectionDesign.CoverWidthLower = DesignState.stiffenerTransverseCovers[section, 2] * DesignState.lengthFactor;
+                    SectionDesign.CoverDepthLower = DesignState.stiffenerTransverseCovers[section, 1] * DesignState.lengthFactor;
                     // Cover mode 3 makes the cover to the centre equal in both directions. The
                     // longer side gets half the difference in side lengths added. For example,
                     // with depth 20, width 12 and width cover 2, the depth cover becomes 2 + 0.5 ×
@@ -285,8 +285,8 @@ namespace Analysis
                     {
                         // Steel ratios are given in percent. A minimum above the maximum gives
                         // status 6, which blocks the moment design below.
-                        SectionDesign.MinRatio = DesignState.doubleBufferG[section] / 100.0;
-                        SectionDesign.MaxRatio = DesignState.doubleBufferH[section] / 100.0;
+                        SectionDesign.MinRatio = DesignState.stiffenerMinRatio[section] / 100.0;
+                        SectionDesign.MaxRatio = DesignState.stiffenerMaxRatio[section] / 100.0;
                         if (SectionDesign.MinRatio > SectionDesign.MaxRatio)
                         {
                             SectionDesign.Status = checked((byte)6);
@@ -301,7 +301,7 @@ namespace Analysis
                         SectionDesign.BestStrainB = 0.0;
                         SectionDesign.BestDepth = 0.0;
                         SectionDesign.InitializeGeometry();
-                        short momentComboLimit = DesignState.lowLimit;
+                        short momentComboLimit = DesignState.combinationCount;
                         combo = 1;
                         byte readResult;
                         short axis, angleAxis;
@@ -384,7 +384,7 @@ namespace Analysis
                         // Status is cleared so a moment-design failure does not block the shear
                         // and torsion design of the same section.
                         SectionDesign.Status = 0;
-                        short shearComboLimit = DesignState.lowLimit;
+                        short shearComboLimit = DesignState.combinationCount;
                         combo = 1;
                         for (; combo <= shearComboLimit; combo = checked((short)unchecked(combo + 1)))
                         {
@@ -449,7 +449,7 @@ namespace Analysis
                         // shortBufferS is overwritten by the second direction. When both
                         // directions run, only the later status survives.
                         DesignState.shortBufferS[section] = SectionDesign.Status;
-                        short shearComboLimitB = DesignState.lowLimit;
+                        short shearComboLimitB = DesignState.combinationCount;
                         combo = 1;
                         for (; combo <= shearComboLimitB; combo = checked((short)unchecked(combo + 1)))
                         {
@@ -507,7 +507,7 @@ namespace Analysis
                         DesignState.doubleBufferAG[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
                         DesignState.doubleBufferAH[section] = SectionDesign.Spacing / DesignState.lengthFactor;
                         DesignState.shortBufferS[section] = SectionDesign.Status;
-                        short torsionComboLimit = DesignState.lowLimit;
+                        short torsionComboLimit = DesignState.combinationCount;
                         combo = 1;
                         for (; combo <= torsionComboLimit; combo = checked((short)unchecked(combo + 1)))
                         {
@@ -586,7 +586,7 @@ namespace Analysis
             double shear;
             double torsion;
             double factor;
-            for (comboLimit = DesignState.lowLimit, combo = 1; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
+            for (comboLimit = DesignState.combinationCount, combo = 1; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
             {
                 if (DesignState.combinationTypes[combo] == 1)
                 {
@@ -756,7 +756,7 @@ namespace Analysis
             // shear is never assigned in the loop, so ReserveQr is set to 0 whenever a combination
             // wins.
             double shear = default;
-            for (comboLimit = DesignState.lowLimit, combo = 1; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
+            for (comboLimit = DesignState.combinationCount, combo = 1; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
             {
                 if (DesignState.combinationTypes[combo] == 1)
                 {
@@ -827,7 +827,7 @@ namespace Analysis
             double axialBase = 2.0 * DesignState.baseFactorA * SectionDesign.EffectiveStrength;
             double stressBase = 8.0 * DesignState.baseFactorA * SectionDesign.ReserveQ;
             double maxRatio = -1.0;
-            for (short comboLimit = DesignState.lowLimit, combo = 1; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
+            for (short comboLimit = DesignState.combinationCount, combo = 1; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
             {
                 if (DesignState.combinationTypes[combo] == 1)
                 {

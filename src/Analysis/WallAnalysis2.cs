@@ -198,7 +198,7 @@ namespace Analysis
 			// The start value is just below zero, so the first ultimate combination is always
 			// recorded even when its ratio is zero.
 			double bestRatio = -0.0001;
-			short combinationCount = DesignState.lowLimit;
+			short combinationCount = DesignState.combinationCount;
 			short combination = 1;
 			while (combination <= combinationCount)
 			{
@@ -504,13 +504,13 @@ namespace Analysis
 
 		/// <summary>
 		/// Reads the percentage for the first face and enforces a code minimum by wall type, unless
-		/// flagsB exempts the segment.
+		/// plateAllowBelowMinimum exempts the segment.
 		/// </summary>
 		public static double GetFirstSteelRatio(short index)
 		{
-			double ratio = (double)DesignState.densityProfileA[(int)index];
+			double ratio = (double)DesignState.plateMinHorizontalRatio[(int)index];
 			ratio /= 100.0;
-			if (DesignState.flagsB[(int)index] == 0)
+			if (DesignState.plateAllowBelowMinimum[(int)index] == 0)
 			{
 				if (DesignState.typeFlagsA[(int)index] != 0)
 				{
@@ -529,9 +529,9 @@ namespace Analysis
 
 		public static double GetSecondSteelRatio(short index)
 		{
-			double ratio = (double)DesignState.heightProfileA[(int)index];
+			double ratio = (double)DesignState.plateMinVerticalRatio[(int)index];
 			ratio /= 100.0;
-			if (DesignState.flagsB[(int)index] == 0)
+			if (DesignState.plateAllowBelowMinimum[(int)index] == 0)
 			{
 				if (DesignState.typeFlagsA[(int)index] != 0)
 				{
@@ -564,7 +564,7 @@ namespace Analysis
 			CriticalCombination = 0;
 			CriticalStrainA = 0.0;
 			CriticalStrainB = 0.0;
-			short count = DesignState.lowLimit;
+			short count = DesignState.combinationCount;
 			short index = 1;
 			short maxIndex = 0;
 			short minIndex = 0;
@@ -649,39 +649,39 @@ namespace Analysis
 			float loadB3 = 0f;
 			double crackStrength = 0.0;
 			double elasticModulus = 0.0;
-			DesignState.doubleBufferO = new double[checked(DesignState.stepCount + 1)];
-			DesignState.floatBufferA = new float[checked(DesignState.stepCount + 1)];
-			DesignState.shortBufferI = new short[checked(DesignState.stepCount + 1)];
-			DesignState.doubleBufferP = new double[checked(DesignState.stepCount + 1)];
-			DesignState.doubleBufferQ = new double[checked(DesignState.stepCount + 1)];
-			DesignState.shortBufferJ = new short[checked(DesignState.stepCount + 1)];
-			DesignState.doubleBufferR = new double[checked(DesignState.stepCount + 1)];
-			DesignState.floatBufferB = new float[checked(DesignState.stepCount + 1)];
-			DesignState.shortBufferK = new short[checked(DesignState.stepCount + 1)];
-			DesignState.doubleBufferS = new double[checked(DesignState.stepCount + 1)];
-			DesignState.doubleBufferT = new double[checked(DesignState.stepCount + 1)];
-			DesignState.shortBufferL = new short[checked(DesignState.stepCount + 1)];
-			PrimaryStrainLimits = new double[checked(DesignState.lowLimit + 1), 3];
-			SecondaryStrainLimits = new double[checked(DesignState.lowLimit + 1), 3];
-			DesignState.doubleGridC = new double[checked(DesignState.stepCount + 1), 4];
-			DesignState.doubleGridD = new double[checked(DesignState.stepCount + 1), 4];
-			DesignState.shortGridA = new short[checked(DesignState.stepCount + 1), 4];
-			DesignState.doubleGridE = new double[checked(DesignState.stepCount + 1), 4];
-			DesignState.doubleGridF = new double[checked(DesignState.stepCount + 1), 4];
-			DesignState.shortGridB = new short[checked(DesignState.stepCount + 1), 4];
-			DesignState.doubleGridG = new double[checked(DesignState.stepCount + 1), 3];
-			DesignState.doubleGridH = new double[checked(DesignState.stepCount + 1), 3];
-			DesignState.shortGridC = new short[checked(DesignState.stepCount + 1), 3];
-			DesignState.shortGridD = new short[checked(DesignState.stepCount + 1), 3];
+			DesignState.doubleBufferO = new double[checked(DesignState.plateCount + 1)];
+			DesignState.floatBufferA = new float[checked(DesignState.plateCount + 1)];
+			DesignState.shortBufferI = new short[checked(DesignState.plateCount + 1)];
+			DesignState.doubleBufferP = new double[checked(DesignState.plateCount + 1)];
+			DesignState.doubleBufferQ = new double[checked(DesignState.plateCount + 1)];
+			DesignState.shortBufferJ = new short[checked(DesignState.plateCount + 1)];
+			DesignState.doubleBufferR = new double[checked(DesignState.plateCount + 1)];
+			DesignState.floatBufferB = new float[checked(DesignState.plateCount + 1)];
+			DesignState.shortBufferK = new short[checked(DesignState.plateCount + 1)];
+			DesignState.doubleBufferS = new double[checked(DesignState.plateCount + 1)];
+			DesignState.doubleBufferT = new double[checked(DesignState.plateCount + 1)];
+			DesignState.shortBufferL = new short[checked(DesignState.plateCount + 1)];
+			PrimaryStrainLimits = new double[checked(DesignState.combinationCount + 1), 3];
+			SecondaryStrainLimits = new double[checked(DesignState.combinationCount + 1), 3];
+			DesignState.doubleGridC = new double[checked(DesignState.plateCount + 1), 4];
+			DesignState.doubleGridD = new double[checked(DesignState.plateCount + 1), 4];
+			DesignState.shortGridA = new short[checked(DesignState.plateCount + 1), 4];
+			DesignState.doubleGridE = new double[checked(DesignState.plateCount + 1), 4];
+			DesignState.doubleGridF = new double[checked(DesignState.plateCount + 1), 4];
+			DesignState.shortGridB = new short[checked(DesignState.plateCount + 1), 4];
+			DesignState.doubleGridG = new double[checked(DesignState.plateCount + 1), 3];
+			DesignState.doubleGridH = new double[checked(DesignState.plateCount + 1), 3];
+			DesignState.shortGridC = new short[checked(DesignState.plateCount + 1), 3];
+			DesignState.shortGridD = new short[checked(DesignState.plateCount + 1), 3];
 			if (DesignState.stiffnessCheckFlag != 0)
 			{
-				LayerDepthResults = new double[checked(DesignState.lowLimit + 1), 3, 3];
-				ResultantLoadResults = new double[checked(DesignState.lowLimit + 1), 3, 3];
-				DesignState.floatGridE = new float[checked(DesignState.stepCount + 1), checked(DesignState.lowLimit + 1)];
-				DesignState.floatGridF = new float[checked(DesignState.stepCount + 1), checked(DesignState.lowLimit + 1)];
+				LayerDepthResults = new double[checked(DesignState.combinationCount + 1), 3, 3];
+				ResultantLoadResults = new double[checked(DesignState.combinationCount + 1), 3, 3];
+				DesignState.floatGridE = new float[checked(DesignState.plateCount + 1), checked(DesignState.combinationCount + 1)];
+				DesignState.floatGridF = new float[checked(DesignState.plateCount + 1), checked(DesignState.combinationCount + 1)];
 			}
 			short firstUltimate = 0;
-			short combinationCount = DesignState.lowLimit;
+			short combinationCount = DesignState.combinationCount;
 			short combination = 1;
 			while (combination <= combinationCount)
 			{
@@ -696,7 +696,7 @@ namespace Analysis
 				}
 			}
 			short progressStart = DesignState.progressCounter;
-			short stepCount = DesignState.stepCount;
+			short stepCount = DesignState.plateCount;
 			short step = 1;
 			while (step <= stepCount)
 			{
@@ -714,7 +714,7 @@ namespace Analysis
 				DesignState.shortBufferL[(int)step] = 0;
 				if (DesignState.stiffnessCheckFlag != 0)
 				{
-					for (short c = 1; c <= DesignState.lowLimit; c++)
+					for (short c = 1; c <= DesignState.combinationCount; c++)
 					{
 						DesignState.floatGridE[(int)step, (int)c] = 1f;
 						DesignState.floatGridF[(int)step, (int)c] = 1f;
@@ -761,12 +761,12 @@ namespace Analysis
 				Information.Err().Clear();
 				Information.Err().Raise(6, null, null, null, null);
 			}
-			stepCount = DesignState.stepCount;
+			stepCount = DesignState.plateCount;
 			step = 1;
 			while (step <= stepCount)
 			{
 				DesignState.progressCounter = progressStart;
-				string text = step.ToString() + "/" + DesignState.stepCount.ToString();
+				string text = step.ToString() + "/" + DesignState.plateCount.ToString();
 				DesignState.SetCounterText(ref text);
 				Application.DoEvents();
 				DesignState.WaitWhileSuspended();
@@ -785,10 +785,10 @@ namespace Analysis
 					CompressionStrength = DesignState.strengthLimitB;
 				}
 				CompressionStrength *= DesignState.baseFactorC;
-				SteelModulus = DesignState.baseFactorC * DesignState.temperatureProfileA[(int)step] * DesignState.stressUnitFactor;
+				SteelModulus = DesignState.baseFactorC * DesignState.plateSteelModulus[(int)step] * DesignState.stressUnitFactor;
 				MaximumStrainRatio = ConcreteStrength / SteelModulus;
 				MinimumStrainRatio = CompressionStrength / SteelModulus;
-				DesignState.materialStrength = DesignState.sampleVectorA[(int)step] * DesignState.stressUnitFactor;
+				DesignState.materialStrength = DesignState.plateConcreteStrength[(int)step] * DesignState.stressUnitFactor;
 				float defaultFactor = DesignTuning.GetDefaultFactor((float)DesignState.materialStrength);
 				BlockDepthFactor = (double)DesignTuning.GetClampedFactor((float)DesignState.materialStrength);
 				LowerStiffness = (double)defaultFactor * DesignTuning.GetInitialRate(DesignState.typeFlagsA[(int)step]) * DesignState.materialStrength;
@@ -810,14 +810,14 @@ namespace Analysis
 				spacingB = spacingB * DesignState.lengthUnitFactor * DesignState.spacingUnitFactor;
 				DesignState.progressCounter = checked((short)(DesignState.progressCounter + 1));
 				DesignStatus = 0;
-				TopCoverDepth = DesignState.coefficientGridA[(int)step, 1] * DesignState.lengthUnitFactor;
+				TopCoverDepth = DesignState.plateCovers[(int)step, 1] * DesignState.lengthUnitFactor;
 				if (TopCoverDepth < 0.01)
 				{
 					TopCoverDepth = 0.01;
 				}
 				if (LayerCount == 2)
 				{
-					BottomCoverDepth = DesignState.coefficientGridA[(int)step, 3] * DesignState.lengthUnitFactor;
+					BottomCoverDepth = DesignState.plateCovers[(int)step, 3] * DesignState.lengthUnitFactor;
 					if (BottomCoverDepth < 0.01)
 					{
 						BottomCoverDepth = 0.01;
@@ -834,7 +834,7 @@ namespace Analysis
 					// A single layer sits at TopCoverDepth, so the cover on the other side is the
 					// rest of the thickness.
 					BottomCoverDepth = EffectiveDepth - TopCoverDepth;
-					if (DesignState.flagsA[(int)step] == 0 && EffectiveDepth > DesignState.scaleA + 0.0001)
+					if (DesignState.plateOneCurtainInThickWalls[(int)step] == 0 && EffectiveDepth > DesignState.scaleA + 0.0001)
 					{
 						DesignStatus = 2;
 					}
@@ -844,14 +844,14 @@ namespace Analysis
 					DesignStatus = 4;
 				}
 				MinimumSteelRatio = GetFirstSteelRatio(step);
-				MaximumSteelRatio = DesignState.velocityProfileA[(int)step] / 100.0;
+				MaximumSteelRatio = DesignState.plateMaxHorizontalRatio[(int)step] / 100.0;
 				if (MinimumSteelRatio > MaximumSteelRatio)
 				{
 					DesignStatus = 6;
 				}
 				if (DesignStatus == 0)
 				{
-					combinationCount = DesignState.lowLimit;
+					combinationCount = DesignState.combinationCount;
 					combination = 1;
 					while (combination <= combinationCount)
 					{
@@ -876,7 +876,7 @@ namespace Analysis
 						}
 					}
 					ComputeLoadLimits();
-					if (DesignState.flagsB[(int)step] == 1)
+					if (DesignState.plateAllowBelowMinimum[(int)step] == 1)
 					{
 						steelRatio = 0f;
 					}
@@ -899,9 +899,9 @@ namespace Analysis
 					}
 					if (DesignState.stiffnessCheckFlag != 0)
 					{
-						crackStrength = (double)DesignState.ratioProfileA[(int)step] * DesignState.stressUnitFactor;
+						crackStrength = (double)DesignState.plateConcreteModulus[(int)step] * DesignState.stressUnitFactor;
 						elasticModulus = (double)DesignState.stiffnessProfileA[(int)step] * DesignState.modulusUnitFactor;
-						combinationCount = DesignState.lowLimit;
+						combinationCount = DesignState.combinationCount;
 						combination = 1;
 						while (combination <= combinationCount)
 						{
@@ -965,14 +965,14 @@ namespace Analysis
 				}
 				DesignState.progressCounter = checked((short)(DesignState.progressCounter + 1));
 				DesignStatus = 0;
-				TopCoverDepth = DesignState.coefficientGridA[(int)step, 2] * DesignState.lengthUnitFactor;
+				TopCoverDepth = DesignState.plateCovers[(int)step, 2] * DesignState.lengthUnitFactor;
 				if (TopCoverDepth < 0.01)
 				{
 					TopCoverDepth = 0.01;
 				}
 				if (LayerCount == 2)
 				{
-					BottomCoverDepth = DesignState.coefficientGridA[(int)step, 4] * DesignState.lengthUnitFactor;
+					BottomCoverDepth = DesignState.plateCovers[(int)step, 4] * DesignState.lengthUnitFactor;
 					if (BottomCoverDepth < 0.01)
 					{
 						BottomCoverDepth = 0.01;
@@ -985,7 +985,7 @@ namespace Analysis
 				else
 				{
 					BottomCoverDepth = EffectiveDepth - TopCoverDepth;
-					if (DesignState.flagsA[(int)step] == 0 && EffectiveDepth > DesignState.scaleA + 0.0001)
+					if (DesignState.plateOneCurtainInThickWalls[(int)step] == 0 && EffectiveDepth > DesignState.scaleA + 0.0001)
 					{
 						DesignStatus = 2;
 					}
@@ -1005,14 +1005,14 @@ namespace Analysis
 				DesignState.doubleGridF[(int)step, 2] = 0.0;
 				DesignState.shortGridA[(int)step, 2] = checked((short)barCount);
 				DesignState.shortGridB[(int)step, 2] = 0;
-				MaximumSteelRatio = DesignState.widthProfileA[(int)step] / 100.0;
+				MaximumSteelRatio = DesignState.plateMaxVerticalRatio[(int)step] / 100.0;
 				if (MinimumSteelRatio > MaximumSteelRatio)
 				{
 					DesignStatus = 6;
 				}
 				if (DesignStatus == 0)
 				{
-					combinationCount = DesignState.lowLimit;
+					combinationCount = DesignState.combinationCount;
 					combination = 1;
 					while (combination <= combinationCount)
 					{
@@ -1045,9 +1045,9 @@ namespace Analysis
 					}
 					if (DesignState.stiffnessCheckFlag != 0)
 					{
-						crackStrength = (double)DesignState.ratioProfileA[(int)step] * DesignState.stressUnitFactor;
+						crackStrength = (double)DesignState.plateConcreteModulus[(int)step] * DesignState.stressUnitFactor;
 						elasticModulus = (double)DesignState.stiffnessProfileA[(int)step] * DesignState.modulusUnitFactor;
-						combinationCount = DesignState.lowLimit;
+						combinationCount = DesignState.combinationCount;
 						combination = 1;
 						while (combination <= combinationCount)
 						{
