@@ -381,10 +381,6 @@ namespace Analysis
 
 		public static float areaUnitFactor { get { return floatValueF; } set { floatValueF = value; } }
 
-		public static double[,] barAreaGrid { get { return stiffenerFlangeWidths; } set { stiffenerFlangeWidths = value; } }
-
-		public static double[,] barSpacingGrid { get { return stiffenerFlangeThicknesses; } set { stiffenerFlangeThicknesses = value; } }
-
 		public static float coefficientFactor { get { return floatValueK; } set { floatValueK = value; } }
 
 		public static short[] combinationTypes { get { return combinationLevels; } set { combinationLevels = value; } }
@@ -392,10 +388,6 @@ namespace Analysis
 		public static float compressionYieldLimit { get { return capacityB; } set { capacityB = value; } }
 
 		public static double concreteStrength { get { return doubleValueB; } set { doubleValueB = value; } }
-
-		public static short[] coverModes { get { return stiffenerBarArrangement; } set { stiffenerBarArrangement = value; } }
-
-		public static byte[] densityClasses { get { return stiffenerPrecast; } set { stiffenerPrecast = value; } }
 
 		public static float[] envelopeBufferA { get { return floatBufferA; } set { floatBufferA = value; } }
 
@@ -421,15 +413,7 @@ namespace Analysis
 
 		public static float forceFactor { get { return floatValueC; } set { floatValueC = value; } }
 
-		public static float[] inputVectorA { get { return plateThickness; } set { plateThickness = value; } }
-
-		public static byte[] inputVectorB { get { return platePrecast; } set { platePrecast = value; } }
-
-		public static double[] inputVectorC { get { return plateYieldStrength; } set { plateYieldStrength = value; } }
-
 		public static byte itemCount { get { return designCompleted; } set { designCompleted = value; } }
-
-		public static short[] layerCountsA { get { return plateCurtains; } set { plateCurtains = value; } }
 
 		public static float lengthFactor { get { return floatValueI; } set { floatValueI = value; } }
 
@@ -457,15 +441,9 @@ namespace Analysis
 
 		public static byte optionalDataMode { get { return byteFlagB; } set { byteFlagB = value; } }
 
-		public static short[] pointActive { get { return combinationLevels; } set { combinationLevels = value; } }
-
 		public static short progressCounter;
 
 		public static byte[] resultFlags { get { return flagsE; } set { flagsE = value; } }
-
-		public static byte[] sectionOrientations { get { return stiffenerProjection; } set { stiffenerProjection = value; } }
-
-		public static short[] sectionShapes { get { return stiffenerSectionType; } set { stiffenerSectionType = value; } }
 
 		public static short[] shearCombinationsA { get { return shortBufferO; } set { shortBufferO = value; } }
 
@@ -477,15 +455,11 @@ namespace Analysis
 
 		public static byte stiffnessCheckFlag { get { return byteFlagB; } set { byteFlagB = value; } }
 
-		public static double[] stiffnessProfileA { get { return plateUnitWeight; } set { plateUnitWeight = value; } }
-
 		public static float strainLimit { get { return stepFactor; } set { stepFactor = value; } }
 
 		public static float strengthLimitA { get { return capacityA; } set { capacityA = value; } }
 
 		public static float strengthLimitB { get { return capacityB; } set { capacityB = value; } }
-
-		public static double[] strengthProfileA { get { return plateYieldStrength; } set { plateYieldStrength = value; } }
 
 		public static float stressFactor { get { return floatValueE; } set { floatValueE = value; } }
 
@@ -493,11 +467,7 @@ namespace Analysis
 
 		public static float tensionYieldLimit { get { return capacityA; } set { capacityA = value; } }
 
-		public static float[] thicknessProfileA { get { return plateThickness; } set { plateThickness = value; } }
-
 		public static short[] torsionCombinations { get { return shortBufferQ; } set { shortBufferQ = value; } }
-
-		public static byte[] typeFlagsA { get { return platePrecast; } set { platePrecast = value; } }
 
 		public static float upperStrainLimit { get { return stepFactor; } set { stepFactor = value; } }
 

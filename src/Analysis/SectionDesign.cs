@@ -440,7 +440,7 @@ namespace Analysis
 			Status = 0;
 			for (short count = DesignState.combinationCount, i = 1; i <= count; i = (short)unchecked((int)i + 1))
 			{
-				if (DesignState.pointActive[(int)i] == 1)
+				if (DesignState.combinationLevels[(int)i] == 1)
 				{
 					double axial = LoadAxial[(int)i, 1];
 					// The axial value is passed by reference and IterateSectionState may cap it
@@ -660,7 +660,7 @@ namespace Analysis
 			short minIndex = default(short);
 			for (short count = DesignState.combinationCount, i = 1; i <= count; i = (short)unchecked((int)i + 1))
 			{
-				if (DesignState.pointActive[(int)i] == 1)
+				if (DesignState.combinationLevels[(int)i] == 1)
 				{
 					if (maxAxial < LoadAxial[(int)i, 1])
 					{

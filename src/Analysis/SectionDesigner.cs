@@ -144,14 +144,14 @@ namespace Analysis
                     // Status collects the failure code for this section. 0 means keep designing;
                     // any other value makes later steps skip.
                     SectionDesign.Status = 0;
-                    SectionDesign.ShapeFlag = DesignState.sectionShapes[section];
+                    SectionDesign.ShapeFlag = DesignState.stiffenerSectionType[section];
                     SectionDesign.Depth = DesignState.stiffenerWebWidth[section] * DesignState.lengthFactor;
                     SectionDesign.Width = DesignState.stiffenerWebHeight[section] * DesignState.lengthFactor;
-                    SectionDesign.Orientation = DesignState.sectionOrientations[section];
-                    SectionDesign.BarAreas[1] = DesignState.barAreaGrid[section, 1];
-                    SectionDesign.BarAreas[2] = DesignState.barAreaGrid[section, 2];
-                    SectionDesign.BarSpacings[1] = DesignState.barSpacingGrid[section, 1];
-                    SectionDesign.BarSpacings[2] = DesignState.barSpacingGrid[section, 2];
+                    SectionDesign.Orientation = DesignState.stiffenerProjection[section];
+                    SectionDesign.BarAreas[1] = DesignState.stiffenerFlangeWidths[section, 1];
+                    SectionDesign.BarAreas[2] = DesignState.stiffenerFlangeWidths[section, 2];
+                    SectionDesign.BarSpacings[1] = DesignState.stiffenerFlangeThicknesses[section, 1];
+                    SectionDesign.BarSpacings[2] = DesignState.stiffenerFlangeThicknesses[section, 2];
                     SectionDesign.Mode = 0;
                     // Mode becomes 1 when either given bar area is above 0.0001. In that case the
                     // first-direction shear check and design below are skipped.
@@ -192,7 +192,7 @@ namespace Analysis
                     double concreteStrength = DesignState.stiffenerConcreteStrength[section] * DesignState.stressFactor;
                     float defaultFactor = DesignTuning.GetDefaultFactor((float)concreteStrength);
                     SectionDesign.ClampedFactor = DesignTuning.GetClampedFactor((float)concreteStrength);
-                    SectionDesign.ForceCoefficient = defaultFactor * DesignTuning.GetInitialRate(DesignState.densityClasses[section]) * concreteStrength;
+                    SectionDesign.ForceCoefficient = defaultFactor * DesignTuning.GetInitialRate(DesignState.stiffenerPrecast[section]) * concreteStrength;
                     // The strength is capped at limitB before its square root is taken. This
                     // bounds both ReserveQ and ReserveH, while ForceCoefficient above uses the
                     // uncapped value.
@@ -202,8 +202,8 @@ namespace Analysis
                         SectionDesign.ReserveH = DesignState.limitB;
                     }
 
-                    SectionDesign.ReserveQ = DesignTuning.GetInitialRate(DesignState.densityClasses[section]) * Math.Sqrt(SectionDesign.ReserveH);
-                    SectionDesign.ReserveH = DesignTuning.GetInitialRate(DesignState.densityClasses[section]) * SectionDesign.ReserveH;
+                    SectionDesign.ReserveQ = DesignTuning.GetInitialRate(DesignState.stiffenerPrecast[section]) * Math.Sqrt(SectionDesign.ReserveH);
+                    SectionDesign.ReserveH = DesignTuning.GetInitialRate(DesignState.stiffenerPrecast[section]) * SectionDesign.ReserveH;
                     double coefficientInput = DesignState.stiffenerUnitWeight[section] * DesignState.coefficientFactor;
                     double coefficient = SectionDesign.LookupCoefficient(ref coefficientInput);
                     SectionDesign.ScaledReserveH = coefficient * SectionDesign.ReserveH;
@@ -211,8 +211,8 @@ namespace Analysis
                     // The strength is converted back to input units for GetEffectiveStrength, and
                     // the result is scaled again by stressFactor.
                     float strengthInput = (float)(concreteStrength / DesignState.stressFactor);
-                    SectionDesign.EffectiveStrength = DesignTuning.GetEffectiveStrength(ref strengthInput, ref DesignState.densityClasses[section]) * DesignState.stressFactor;
-                    SectionDesign.CoverMode = DesignState.coverModes[section];
+                    SectionDesign.EffectiveStrength = DesignTuning.GetEffectiveStrength(ref strengthInput, ref DesignState.stiffenerPrecast[section]) * DesignState.stressFactor;
+                    SectionDesign.CoverMode = DesignState.stiffenerBarArrangement[section];
                     SectionDesign.CoverWidth = DesignState.stiffenerLongitudinalCovers[section, 2] * DesignState.lengthFactor;
                     SectionDesign.CoverDepth = DesignState.stiffenerLongitudinalCovers[section, 1] * DesignState.lengthFactor;
                     SectionDesign.CoverWidthLower = DesignState.stiffenerTransverseCovers[section, 2] * DesignState.lengthFactor;
@@ -434,7 +434,7 @@ namespace Analysis
                             CheckCrossSectionLimit(ref direction);
                             if (SectionDesign.Status == 0)
                             {
-                                SelectBendingCase(DesignState.densityClasses[section]);
+                                SelectBendingCase(DesignState.stiffenerPrecast[section]);
                             }
                         }
 
@@ -497,7 +497,7 @@ namespace Analysis
 
                         if (SectionDesign.Status == 0)
                         {
-                            SelectBendingCase(DesignState.densityClasses[section]);
+                            SelectBendingCase(DesignState.stiffenerPrecast[section]);
                         }
 
                         DesignState.doubleBufferAD[section] = SectionDesign.ReserveQi * DesignState.areaFactor;

@@ -512,7 +512,7 @@ namespace Analysis
 			ratio /= 100.0;
 			if (DesignState.plateAllowBelowMinimum[(int)index] == 0)
 			{
-				if (DesignState.typeFlagsA[(int)index] != 0)
+				if (DesignState.platePrecast[(int)index] != 0)
 				{
 					if (ratio < DesignState.scaleG)
 					{
@@ -533,7 +533,7 @@ namespace Analysis
 			ratio /= 100.0;
 			if (DesignState.plateAllowBelowMinimum[(int)index] == 0)
 			{
-				if (DesignState.typeFlagsA[(int)index] != 0)
+				if (DesignState.platePrecast[(int)index] != 0)
 				{
 					if (ratio < DesignState.scaleG)
 					{
@@ -770,8 +770,8 @@ namespace Analysis
 				DesignState.SetCounterText(ref text);
 				Application.DoEvents();
 				DesignState.WaitWhileSuspended();
-				EffectiveDepth = DesignState.thicknessProfileA[(int)step] * DesignState.lengthUnitFactor;
-				ConcreteStrength = DesignState.strengthProfileA[(int)step] * DesignState.stressUnitFactor;
+				EffectiveDepth = DesignState.plateThickness[(int)step] * DesignState.lengthUnitFactor;
+				ConcreteStrength = DesignState.plateYieldStrength[(int)step] * DesignState.stressUnitFactor;
 				if (ConcreteStrength > DesignState.strengthLimitA)
 				{
 					ConcreteStrength = DesignState.strengthLimitA;
@@ -779,7 +779,7 @@ namespace Analysis
 				ConcreteStrength *= DesignState.baseFactorC;
 				// Comes from the same profile as ConcreteStrength but is capped by a separate
 				// limit, so the tension and compression yields can differ.
-				CompressionStrength = DesignState.strengthProfileA[(int)step] * DesignState.stressUnitFactor;
+				CompressionStrength = DesignState.plateYieldStrength[(int)step] * DesignState.stressUnitFactor;
 				if (CompressionStrength > DesignState.strengthLimitB)
 				{
 					CompressionStrength = DesignState.strengthLimitB;
@@ -791,9 +791,9 @@ namespace Analysis
 				DesignState.materialStrength = DesignState.plateConcreteStrength[(int)step] * DesignState.stressUnitFactor;
 				float defaultFactor = DesignTuning.GetDefaultFactor((float)DesignState.materialStrength);
 				BlockDepthFactor = (double)DesignTuning.GetClampedFactor((float)DesignState.materialStrength);
-				LowerStiffness = (double)defaultFactor * DesignTuning.GetInitialRate(DesignState.typeFlagsA[(int)step]) * DesignState.materialStrength;
+				LowerStiffness = (double)defaultFactor * DesignTuning.GetInitialRate(DesignState.platePrecast[(int)step]) * DesignState.materialStrength;
 				DesignScale = 1.0;
-				LayerCount = DesignState.layerCountsA[(int)step];
+				LayerCount = DesignState.plateCurtains[(int)step];
 				byte status = DesignState.dataModel.GetReinforcementData(step, 1, ref barCount, ref spacingOk, ref steelRatio, ref ratioLimit, ref steelArea, ref barSize, ref barSpacing, ref spacingA, ref spacingB);
 				if (status == 1)
 				{
@@ -900,7 +900,7 @@ namespace Analysis
 					if (DesignState.stiffnessCheckFlag != 0)
 					{
 						crackStrength = (double)DesignState.plateConcreteModulus[(int)step] * DesignState.stressUnitFactor;
-						elasticModulus = (double)DesignState.stiffnessProfileA[(int)step] * DesignState.modulusUnitFactor;
+						elasticModulus = (double)DesignState.plateUnitWeight[(int)step] * DesignState.modulusUnitFactor;
 						combinationCount = DesignState.combinationCount;
 						combination = 1;
 						while (combination <= combinationCount)
@@ -1046,7 +1046,7 @@ namespace Analysis
 					if (DesignState.stiffnessCheckFlag != 0)
 					{
 						crackStrength = (double)DesignState.plateConcreteModulus[(int)step] * DesignState.stressUnitFactor;
-						elasticModulus = (double)DesignState.stiffnessProfileA[(int)step] * DesignState.modulusUnitFactor;
+						elasticModulus = (double)DesignState.plateUnitWeight[(int)step] * DesignState.modulusUnitFactor;
 						combinationCount = DesignState.combinationCount;
 						combination = 1;
 						while (combination <= combinationCount)
