@@ -22,9 +22,9 @@ namespace App.Design
 			float[] upperValues = new float[3];
 			float[] extraValuesC = new float[3];
 			float[] lowerValues = new float[3];
-			DesignState.ShellTypes = new byte[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionFlag = new byte[DesignState.StiffenerCount + 1];
 			DesignState.ShellFlows = new double[DesignState.StiffenerCount + 1];
-			DesignState.ShellAngles = new float[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureRatio = new float[DesignState.StiffenerCount + 1];
 			DesignState.ShellCombinations = new short[DesignState.StiffenerCount + 1];
 			DesignState.ShellFactorsA = new double[DesignState.StiffenerCount + 1];
 			DesignState.ShellFactorsB = new double[DesignState.StiffenerCount + 1];
@@ -32,24 +32,24 @@ namespace App.Design
 			DesignState.ShellStatuses = new short[DesignState.StiffenerCount + 1];
 			DesignState.SoilYields = new double[DesignState.StiffenerCount + 1];
 			DesignState.SoilCombinations = new short[DesignState.StiffenerCount + 1];
-			DesignState.SoilPressures = new double[DesignState.StiffenerCount + 1];
-			DesignState.SoilDensities = new double[DesignState.StiffenerCount + 1];
-			DesignState.SoilCohesions = new double[DesignState.StiffenerCount + 1];
-			DesignState.SoilFrictions = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAxialY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearTorsionY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearSpacingY = new double[DesignState.StiffenerCount + 1];
 			DesignState.FootingYields = new double[DesignState.StiffenerCount + 1];
-			DesignState.FootingCounts = new short[DesignState.StiffenerCount + 1];
-			DesignState.FootingDepths = new double[DesignState.StiffenerCount + 1];
-			DesignState.FootingLengths = new double[DesignState.StiffenerCount + 1];
-			DesignState.FootingLoads = new double[DesignState.StiffenerCount + 1];
-			DesignState.FootingMoments = new double[DesignState.StiffenerCount + 1];
-			DesignState.FootingCapacities = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearCombinationZ = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAxialZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearTorsionZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearSpacingZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionTransverse = new double[DesignState.StiffenerCount + 1];
 			DesignState.FootingPressures = new double[DesignState.StiffenerCount + 1];
-			DesignState.FootingTypes = new short[DesignState.StiffenerCount + 1];
-			DesignState.CableTensions = new double[DesignState.StiffenerCount + 1];
-			DesignState.CableLengths = new double[DesignState.StiffenerCount + 1];
-			DesignState.CableSags = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionCombination = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionAxial = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsion = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionShear = new double[DesignState.StiffenerCount + 1];
 			DesignState.CableCounts = new short[DesignState.StiffenerCount + 1];
-			DesignState.TendonForces = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionSpacing = new double[DesignState.StiffenerCount + 1];
 			DesignState.SectionStatuses = new short[DesignState.StiffenerCount + 1];
 			Solver2.Demand = new double[DesignState.CombinationCount + 1, 3];
 			Solver2.ExtraA = new double[DesignState.CombinationCount + 1, 3];
@@ -81,9 +81,9 @@ namespace App.Design
 			short section;
 			for (section = 1; section <= sectionCount; section++)
 			{
-				DesignState.ShellTypes[section] = 0;
+				DesignState.StiffenerTorsionFlag[section] = 0;
 				DesignState.ShellFlows[section] = 0.0;
-				DesignState.ShellAngles[section] = 0f;
+				DesignState.StiffenerFlexureRatio[section] = 0f;
 				DesignState.ShellCombinations[section] = Solver2.Iterations;
 				DesignState.ShellFactorsA[section] = 0.0;
 				DesignState.ShellFactorsB[section] = 0.0;
@@ -91,23 +91,23 @@ namespace App.Design
 				DesignState.ShellStatuses[section] = 0;
 				DesignState.SoilYields[section] = 0.0;
 				DesignState.SoilCombinations[section] = Solver2.Iterations;
-				DesignState.SoilPressures[section] = 0.0;
-				DesignState.SoilDensities[section] = 0.0;
-				DesignState.SoilCohesions[section] = 0.0;
-				DesignState.SoilFrictions[section] = 0.0;
+				DesignState.StiffenerShearAxialY[section] = 0.0;
+				DesignState.StiffenerShearTorsionY[section] = 0.0;
+				DesignState.StiffenerShearY[section] = 0.0;
+				DesignState.StiffenerShearSpacingY[section] = 0.0;
 				DesignState.FootingYields[section] = 0.0;
-				DesignState.FootingCounts[section] = Solver2.Iterations;
-				DesignState.FootingDepths[section] = 0.0;
-				DesignState.FootingLengths[section] = 0.0;
-				DesignState.FootingLoads[section] = 0.0;
-				DesignState.FootingMoments[section] = 0.0;
-				DesignState.FootingCapacities[section] = 0.0;
+				DesignState.StiffenerShearCombinationZ[section] = Solver2.Iterations;
+				DesignState.StiffenerShearAxialZ[section] = 0.0;
+				DesignState.StiffenerShearTorsionZ[section] = 0.0;
+				DesignState.StiffenerShearZ[section] = 0.0;
+				DesignState.StiffenerShearSpacingZ[section] = 0.0;
+				DesignState.StiffenerTorsionTransverse[section] = 0.0;
 				DesignState.FootingPressures[section] = 0.0;
-				DesignState.FootingTypes[section] = Solver2.Iterations;
-				DesignState.CableTensions[section] = 0.0;
-				DesignState.CableLengths[section] = 0.0;
-				DesignState.CableSags[section] = 0.0;
-				DesignState.TendonForces[section] = 0.0;
+				DesignState.StiffenerTorsionCombination[section] = Solver2.Iterations;
+				DesignState.StiffenerTorsionAxial[section] = 0.0;
+				DesignState.StiffenerTorsion[section] = 0.0;
+				DesignState.StiffenerTorsionShear[section] = 0.0;
+				DesignState.StiffenerTorsionSpacing[section] = 0.0;
 				DesignState.SectionStatuses[section] = 0;
 			}
 			// Raises Visual Basic runtime error 6 through the Err object, so callers see it as an
@@ -325,7 +325,7 @@ namespace App.Design
 					// Results are divided or multiplied by the same coefficients used to scale the
 					// inputs, so the stored values return to input units.
 					DesignState.ShellFlows[section] = Solver2.Flow * DesignState.AreaFactor;
-					DesignState.ShellAngles[section] = (float)(Solver2.Angle * 100.0);
+					DesignState.StiffenerFlexureRatio[section] = (float)(Solver2.Angle * 100.0);
 					DesignState.ShellCombinations[section] = Solver2.BestSegment;
 					DesignState.ShellFactorsA[section] = Solver2.BestFactorA / DesignState.MomentFactor;
 					DesignState.ShellFactorsB[section] = Solver2.BestFactorB / DesignState.MomentFactor;
@@ -387,10 +387,10 @@ namespace App.Design
 					}
 					DesignState.SoilYields[section] = Solver2.YieldValue * DesignState.TransverseAreaPerLengthFactor;
 					DesignState.SoilCombinations[section] = Solver2.BestSegment;
-					DesignState.SoilPressures[section] = Solver2.BestValue / DesignState.ForceFactor;
-					DesignState.SoilDensities[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
-					DesignState.SoilCohesions[section] = Solver2.Baseline / DesignState.ForceFactor;
-					DesignState.SoilFrictions[section] = Solver2.Bias / DesignState.LengthFactor;
+					DesignState.StiffenerShearAxialY[section] = Solver2.BestValue / DesignState.ForceFactor;
+					DesignState.StiffenerShearTorsionY[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
+					DesignState.StiffenerShearY[section] = Solver2.Baseline / DesignState.ForceFactor;
+					DesignState.StiffenerShearSpacingY[section] = Solver2.Bias / DesignState.LengthFactor;
 					// SectionStatuses is overwritten after each design, so it ends up holding the
 					// status left by the secondary design.
 					DesignState.SectionStatuses[section] = Solver2.Status;
@@ -437,11 +437,11 @@ namespace App.Design
 						SectionDesigner.SelectCriticalSection(DesignState.StiffenerPrecast[section]);
 					}
 					DesignState.FootingYields[section] = Solver2.YieldValue * DesignState.TransverseAreaPerLengthFactor;
-					DesignState.FootingCounts[section] = Solver2.BestSegment;
-					DesignState.FootingDepths[section] = Solver2.BestValue / DesignState.ForceFactor;
-					DesignState.FootingLengths[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
-					DesignState.FootingLoads[section] = Solver2.Baseline / DesignState.ForceFactor;
-					DesignState.FootingMoments[section] = Solver2.Bias / DesignState.LengthFactor;
+					DesignState.StiffenerShearCombinationZ[section] = Solver2.BestSegment;
+					DesignState.StiffenerShearAxialZ[section] = Solver2.BestValue / DesignState.ForceFactor;
+					DesignState.StiffenerShearTorsionZ[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
+					DesignState.StiffenerShearZ[section] = Solver2.Baseline / DesignState.ForceFactor;
+					DesignState.StiffenerShearSpacingZ[section] = Solver2.Bias / DesignState.LengthFactor;
 					DesignState.SectionStatuses[section] = Solver2.Status;
 					short fourthLastCombination = DesignState.CombinationCount;
 					for (combination = 1; combination <= fourthLastCombination; combination++)
@@ -469,13 +469,13 @@ namespace App.Design
 					{
 						SectionDesigner.SelectShearSection();
 					}
-					DesignState.FootingCapacities[section] = Solver2.Reserve * DesignState.TransverseAreaPerLengthFactor;
+					DesignState.StiffenerTorsionTransverse[section] = Solver2.Reserve * DesignState.TransverseAreaPerLengthFactor;
 					DesignState.FootingPressures[section] = Solver2.Pressure * DesignState.AreaFactor;
-					DesignState.FootingTypes[section] = Solver2.BestSegment;
-					DesignState.CableTensions[section] = Solver2.BestValue / DesignState.ForceFactor;
-					DesignState.CableLengths[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
-					DesignState.CableSags[section] = Solver2.Baseline / DesignState.ForceFactor;
-					DesignState.TendonForces[section] = Solver2.Bias / DesignState.LengthFactor;
+					DesignState.StiffenerTorsionCombination[section] = Solver2.BestSegment;
+					DesignState.StiffenerTorsionAxial[section] = Solver2.BestValue / DesignState.ForceFactor;
+					DesignState.StiffenerTorsion[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
+					DesignState.StiffenerTorsionShear[section] = Solver2.Baseline / DesignState.ForceFactor;
+					DesignState.StiffenerTorsionSpacing[section] = Solver2.Bias / DesignState.LengthFactor;
 				}
 				else
 				{
@@ -497,18 +497,18 @@ namespace App.Design
 			float valueD = 0f;
 			float valueE = 0f;
 			float valueF = 0f;
-			DesignState.JointRotations = new double[DesignState.NodeCount + 1];
-			DesignState.JointIndices = new short[DesignState.NodeCount + 1];
-			DesignState.JointDisplacements = new double[DesignState.NodeCount + 1];
-			DesignState.MemberIds = new short[DesignState.NodeCount + 1];
-			DesignState.MemberForces = new double[DesignState.NodeCount + 1];
-			DesignState.MemberGroups = new short[DesignState.NodeCount + 1];
-			DesignState.MemberLengths = new double[DesignState.NodeCount + 1];
-			DesignState.MemberSections = new short[DesignState.NodeCount + 1];
-			DesignState.MemberMoments = new double[DesignState.NodeCount + 1];
-			DesignState.BoltGroupCounts = new short[DesignState.NodeCount + 1];
-			DesignState.BoltForces = new double[DesignState.NodeCount + 1];
-			DesignState.WeldGroupCounts = new short[DesignState.NodeCount + 1];
+			DesignState.MaxDx = new double[DesignState.NodeCount + 1];
+			DesignState.MaxDxCombination = new short[DesignState.NodeCount + 1];
+			DesignState.MinDx = new double[DesignState.NodeCount + 1];
+			DesignState.MinDxCombination = new short[DesignState.NodeCount + 1];
+			DesignState.MaxDy = new double[DesignState.NodeCount + 1];
+			DesignState.MaxDyCombination = new short[DesignState.NodeCount + 1];
+			DesignState.MinDy = new double[DesignState.NodeCount + 1];
+			DesignState.MinDyCombination = new short[DesignState.NodeCount + 1];
+			DesignState.MaxDz = new double[DesignState.NodeCount + 1];
+			DesignState.MaxDzCombination = new short[DesignState.NodeCount + 1];
+			DesignState.MinDz = new double[DesignState.NodeCount + 1];
+			DesignState.MinDzCombination = new short[DesignState.NodeCount + 1];
 			short serviceCombination = 0;
 			short memberCount = DesignState.CombinationCount;
 			short combination;
@@ -539,18 +539,18 @@ namespace App.Design
 				// Maxima start at 0 and minima start at 0. So a maximum is never below zero and a
 				// minimum never above zero. If all values are positive, the minimum stays 0 with
 				// the default combination.
-				DesignState.JointRotations[node] = 0.0;
-				DesignState.JointIndices[node] = serviceCombination;
-				DesignState.JointDisplacements[node] = 0.0;
-				DesignState.MemberIds[node] = serviceCombination;
-				DesignState.MemberForces[node] = 0.0;
-				DesignState.MemberGroups[node] = serviceCombination;
-				DesignState.MemberLengths[node] = 0.0;
-				DesignState.MemberSections[node] = serviceCombination;
-				DesignState.MemberMoments[node] = 0.0;
-				DesignState.BoltGroupCounts[node] = serviceCombination;
-				DesignState.BoltForces[node] = 0.0;
-				DesignState.WeldGroupCounts[node] = serviceCombination;
+				DesignState.MaxDx[node] = 0.0;
+				DesignState.MaxDxCombination[node] = serviceCombination;
+				DesignState.MinDx[node] = 0.0;
+				DesignState.MinDxCombination[node] = serviceCombination;
+				DesignState.MaxDy[node] = 0.0;
+				DesignState.MaxDyCombination[node] = serviceCombination;
+				DesignState.MinDy[node] = 0.0;
+				DesignState.MinDyCombination[node] = serviceCombination;
+				DesignState.MaxDz[node] = 0.0;
+				DesignState.MaxDzCombination[node] = serviceCombination;
+				DesignState.MinDz[node] = 0.0;
+				DesignState.MinDzCombination[node] = serviceCombination;
 				short lastCombination = DesignState.CombinationCount;
 				for (combination = 1; combination <= lastCombination; combination++)
 				{
@@ -565,35 +565,35 @@ namespace App.Design
 						}
 						// A strict comparison keeps the earliest combination when two combinations
 						// tie.
-						if (valueA > DesignState.JointRotations[node])
+						if (valueA > DesignState.MaxDx[node])
 						{
-							DesignState.JointRotations[node] = valueA;
-							DesignState.JointIndices[node] = combination;
+							DesignState.MaxDx[node] = valueA;
+							DesignState.MaxDxCombination[node] = combination;
 						}
-						if (valueA < DesignState.JointDisplacements[node])
+						if (valueA < DesignState.MinDx[node])
 						{
-							DesignState.JointDisplacements[node] = valueA;
-							DesignState.MemberIds[node] = combination;
+							DesignState.MinDx[node] = valueA;
+							DesignState.MinDxCombination[node] = combination;
 						}
-						if (valueB > DesignState.MemberForces[node])
+						if (valueB > DesignState.MaxDy[node])
 						{
-							DesignState.MemberForces[node] = valueB;
-							DesignState.MemberGroups[node] = combination;
+							DesignState.MaxDy[node] = valueB;
+							DesignState.MaxDyCombination[node] = combination;
 						}
-						if (valueB < DesignState.MemberLengths[node])
+						if (valueB < DesignState.MinDy[node])
 						{
-							DesignState.MemberLengths[node] = valueB;
-							DesignState.MemberSections[node] = combination;
+							DesignState.MinDy[node] = valueB;
+							DesignState.MinDyCombination[node] = combination;
 						}
-						if (valueC > DesignState.MemberMoments[node])
+						if (valueC > DesignState.MaxDz[node])
 						{
-							DesignState.MemberMoments[node] = valueC;
-							DesignState.BoltGroupCounts[node] = combination;
+							DesignState.MaxDz[node] = valueC;
+							DesignState.MaxDzCombination[node] = combination;
 						}
-						if (valueC < DesignState.BoltForces[node])
+						if (valueC < DesignState.MinDz[node])
 						{
-							DesignState.BoltForces[node] = valueC;
-							DesignState.WeldGroupCounts[node] = combination;
+							DesignState.MinDz[node] = valueC;
+							DesignState.MinDzCombination[node] = combination;
 						}
 					}
 				}
@@ -640,7 +640,7 @@ namespace App.Design
 		}
 
 		/// <summary>
-		/// Clears counts and result arrays. The shell matrices are released only when ModeFlag is
+		/// Clears counts and result arrays. The shell matrices are released only when CrackingRatiosEnabled is
 		/// nonzero and are kept otherwise.
 		/// </summary>
 		public static void ResetState()
@@ -650,41 +650,41 @@ namespace App.Design
 			DesignState.NodeCount = 0;
 			DesignState.PlateCount = 0;
 			DesignState.StiffenerCount = 0;
-			DesignState.JointRotations = null;
-			DesignState.JointIndices = null;
-			DesignState.JointDisplacements = null;
-			DesignState.MemberIds = null;
-			DesignState.MemberForces = null;
-			DesignState.MemberGroups = null;
-			DesignState.MemberLengths = null;
-			DesignState.MemberSections = null;
-			DesignState.MemberMoments = null;
-			DesignState.BoltGroupCounts = null;
-			DesignState.BoltForces = null;
-			DesignState.WeldGroupCounts = null;
-			DesignState.WeldForces = null;
-			DesignState.WeldSizes = null;
-			DesignState.HoleCounts = null;
-			DesignState.HoleDiameters = null;
-			DesignState.EdgeDistances = null;
-			DesignState.ConnectorTypes = null;
-			DesignState.ConnectorCapacities = null;
-			DesignState.ConnectorSpacings = null;
-			DesignState.AnchorCounts = null;
-			DesignState.AnchorLoads = null;
-			DesignState.AnchorCapacities = null;
+			DesignState.MaxDx = null;
+			DesignState.MaxDxCombination = null;
+			DesignState.MinDx = null;
+			DesignState.MinDxCombination = null;
+			DesignState.MaxDy = null;
+			DesignState.MaxDyCombination = null;
+			DesignState.MinDy = null;
+			DesignState.MinDyCombination = null;
+			DesignState.MaxDz = null;
+			DesignState.MaxDzCombination = null;
+			DesignState.MinDz = null;
+			DesignState.MinDzCombination = null;
+			DesignState.PlateFlexureAreaH = null;
+			DesignState.PlateFlexureRatioH = null;
+			DesignState.PlateFlexureCombinationH = null;
+			DesignState.PlateMomentH = null;
+			DesignState.PlateAxialH = null;
+			DesignState.PlateFlexureStatusH = null;
+			DesignState.PlateFlexureAreaV = null;
+			DesignState.PlateFlexureRatioV = null;
+			DesignState.PlateFlexureCombinationV = null;
+			DesignState.PlateMomentV = null;
+			DesignState.PlateAxialV = null;
 			DesignState.AnchorSpacings = null;
 			DesignState.AnchorEmbedments = null;
-			DesignState.PierCounts = null;
+			DesignState.PlateFlexureStatusV = null;
 			DesignState.PierLoads = null;
 			DesignState.PierMoments = null;
 			DesignState.PierCapacities = null;
-			DesignState.PierNodeMatrix = null;
-			DesignState.BraceStiffnessMatrix = null;
-			DesignState.BraceFlexibilityMatrix = null;
+			DesignState.PlateShearStatuses = null;
+			DesignState.PlateSteelAreas = null;
+			DesignState.PlateSteelRatios = null;
 			DesignState.BraceForces = null;
 			DesignState.BraceLengths = null;
-			if (DesignState.ModeFlag != 0)
+			if (DesignState.CrackingRatiosEnabled != 0)
 			{
 				DesignState.ShellMassMatrix = null;
 				DesignState.ShellStiffnessMatrix = null;
@@ -692,7 +692,7 @@ namespace App.Design
 				DesignState.ShellLoadMatrix = null;
 			}
 			DesignState.ShellFlows = null;
-			DesignState.ShellAngles = null;
+			DesignState.StiffenerFlexureRatio = null;
 			DesignState.ShellCombinations = null;
 			DesignState.ShellFactorsA = null;
 			DesignState.ShellFactorsB = null;
@@ -700,24 +700,24 @@ namespace App.Design
 			DesignState.ShellStatuses = null;
 			DesignState.SoilYields = null;
 			DesignState.SoilCombinations = null;
-			DesignState.SoilPressures = null;
-			DesignState.SoilDensities = null;
-			DesignState.SoilCohesions = null;
-			DesignState.SoilFrictions = null;
+			DesignState.StiffenerShearAxialY = null;
+			DesignState.StiffenerShearTorsionY = null;
+			DesignState.StiffenerShearY = null;
+			DesignState.StiffenerShearSpacingY = null;
 			DesignState.FootingYields = null;
-			DesignState.FootingCounts = null;
-			DesignState.FootingDepths = null;
-			DesignState.FootingLengths = null;
-			DesignState.FootingLoads = null;
-			DesignState.FootingMoments = null;
-			DesignState.FootingCapacities = null;
+			DesignState.StiffenerShearCombinationZ = null;
+			DesignState.StiffenerShearAxialZ = null;
+			DesignState.StiffenerShearTorsionZ = null;
+			DesignState.StiffenerShearZ = null;
+			DesignState.StiffenerShearSpacingZ = null;
+			DesignState.StiffenerTorsionTransverse = null;
 			DesignState.FootingPressures = null;
-			DesignState.FootingTypes = null;
-			DesignState.CableTensions = null;
-			DesignState.CableLengths = null;
-			DesignState.CableSags = null;
+			DesignState.StiffenerTorsionCombination = null;
+			DesignState.StiffenerTorsionAxial = null;
+			DesignState.StiffenerTorsion = null;
+			DesignState.StiffenerTorsionShear = null;
 			DesignState.CableCounts = null;
-			DesignState.TendonForces = null;
+			DesignState.StiffenerTorsionSpacing = null;
 			DesignState.SectionStatuses = null;
 		}
 

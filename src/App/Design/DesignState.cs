@@ -55,7 +55,7 @@ namespace App.Design
 
         public static byte ResultCode;
 
-        public static byte ModeFlag;
+        public static byte CrackingRatiosEnabled;
 
         public static byte DesignPassed;
 
@@ -136,67 +136,67 @@ namespace App.Design
         public static double[,] StiffenerFlangeThicknesses;
         public static short ActiveLoadCases;
 
-        public static double[] JointRotations;
+        public static double[] MaxDx;
 
-        public static short[] JointIndices;
+        public static short[] MaxDxCombination;
 
-        public static double[] JointDisplacements;
+        public static double[] MinDx;
 
-        public static short[] MemberIds;
+        public static short[] MinDxCombination;
 
-        public static double[] MemberForces;
+        public static double[] MaxDy;
 
-        public static short[] MemberGroups;
+        public static short[] MaxDyCombination;
 
-        public static double[] MemberLengths;
+        public static double[] MinDy;
 
-        public static short[] MemberSections;
+        public static short[] MinDyCombination;
 
-        public static double[] MemberMoments;
+        public static double[] MaxDz;
 
-        public static short[] BoltGroupCounts;
+        public static short[] MaxDzCombination;
 
-        public static double[] BoltForces;
+        public static double[] MinDz;
 
-        public static short[] WeldGroupCounts;
+        public static short[] MinDzCombination;
 
-        public static double[] WeldForces;
+        public static double[] PlateFlexureAreaH;
 
-        public static float[] WeldSizes;
+        public static float[] PlateFlexureRatioH;
 
-        public static short[] HoleCounts;
+        public static short[] PlateFlexureCombinationH;
 
-        public static double[] HoleDiameters;
-        public static double[] EdgeDistances;
+        public static double[] PlateMomentH;
+        public static double[] PlateAxialH;
 
-        public static short[] ConnectorTypes;
+        public static short[] PlateFlexureStatusH;
 
-        public static double[] ConnectorCapacities;
-        public static float[] ConnectorSpacings;
+        public static double[] PlateFlexureAreaV;
+        public static float[] PlateFlexureRatioV;
 
-        public static short[] AnchorCounts;
+        public static short[] PlateFlexureCombinationV;
 
-        public static double[] AnchorLoads;
-        public static double[] AnchorCapacities;
+        public static double[] PlateMomentV;
+        public static double[] PlateAxialV;
 
-        public static short[] PierCounts;
+        public static short[] PlateFlexureStatusV;
 
-        public static double[,] PierForceMatrix;
-        public static double[,] PierMomentMatrix;
-        public static short[,] PierIndexMatrix;
-        public static double[,] PierStiffnessMatrix;
+        public static double[,] PlateShearSteelAreas;
+        public static double[,] PlateShearSteelRatios;
+        public static short[,] PlateShearCombinations;
+        public static double[,] PlateShears;
 
-        public static double[,] BraceForceMatrix;
+        public static double[,] PlateShearCapacities;
 
-        public static short[,] PierNodeMatrix;
+        public static short[,] PlateShearStatuses;
 
-        public static double[,] BraceStiffnessMatrix;
+        public static double[,] PlateSteelAreas;
 
-        public static double[,] BraceFlexibilityMatrix;
+        public static double[,] PlateSteelRatios;
 
-        public static short[,] BraceNodeMatrix;
+        public static short[,] PlateCombinations;
 
-        public static short[,] ShellNodeMatrix;
+        public static short[,] PlateStatuses;
 
         public static float[,] ShellStressMatrix;
 
@@ -204,46 +204,46 @@ namespace App.Design
         public static float[,] ShellDampingMatrix;
         public static float[,] ShellMomentMatrix;
 
-        public static byte[] ShellTypes;
-        public static double[] ShellThicknesses;
-        public static float[] ShellAngles;
-        public static short[] ShellCounts;
-        public static double[] ShellAreas;
+        public static byte[] StiffenerTorsionFlag;
+        public static double[] StiffenerFlexureArea;
+        public static float[] StiffenerFlexureRatio;
+        public static short[] StiffenerFlexureCombination;
+        public static double[] StiffenerMoment2;
 
-        public static double[] ShellLoads;
+        public static double[] StiffenerMoment3;
 
-        public static double[] ShellMoments;
-        public static short[] SoilLayerCounts;
-        public static double[] SoilLayerDepths;
+        public static double[] StiffenerFlexureAxial;
+        public static short[] StiffenerFlexureStatus;
+        public static double[] StiffenerShearAreaY;
 
-        public static short[] SoilTypes;
+        public static short[] StiffenerShearCombinationY;
 
-        public static double[] SoilPressures;
-        public static double[] SoilDensities;
-        public static double[] SoilCohesions;
-        public static double[] SoilFrictions;
+        public static double[] StiffenerShearAxialY;
+        public static double[] StiffenerShearTorsionY;
+        public static double[] StiffenerShearY;
+        public static double[] StiffenerShearSpacingY;
 
-        public static double[] SoilModuli;
-        public static short[] FootingCounts;
-        public static double[] FootingDepths;
-        public static double[] FootingLengths;
-        public static double[] FootingLoads;
-        public static double[] FootingMoments;
-        public static double[] FootingCapacities;
+        public static double[] StiffenerShearAreaZ;
+        public static short[] StiffenerShearCombinationZ;
+        public static double[] StiffenerShearAxialZ;
+        public static double[] StiffenerShearTorsionZ;
+        public static double[] StiffenerShearZ;
+        public static double[] StiffenerShearSpacingZ;
+        public static double[] StiffenerTorsionTransverse;
 
-        public static double[] FootingWidths;
+        public static double[] StiffenerTorsionLongitudinal;
 
-        public static short[] FootingTypes;
+        public static short[] StiffenerTorsionCombination;
 
-        public static double[] CableTensions;
-        public static double[] CableLengths;
-        public static double[] CableSags;
+        public static double[] StiffenerTorsionAxial;
+        public static double[] StiffenerTorsion;
+        public static double[] StiffenerTorsionShear;
 
         public static short[] CableCounts;
 
-        public static double[] TendonForces;
+        public static double[] StiffenerTorsionSpacing;
 
-        public static short[] TendonCounts;
+        public static short[] StiffenerShearTorsionStatus;
 
         public enum DesignSide
         {
@@ -389,67 +389,67 @@ namespace App.Design
 
         // The design modules read the members above under the names below as well; each name
         // below is the same variable as the one it returns.
-        public static double[,] AnchorEmbedments { get { return PierForceMatrix; } set { PierForceMatrix = value; } }
+        public static double[,] AnchorEmbedments { get { return PlateShearSteelAreas; } set { PlateShearSteelAreas = value; } }
 
-        public static short[] AnchorSpacings { get { return PierCounts; } set { PierCounts = value; } }
+        public static short[] AnchorSpacings { get { return PlateFlexureStatusV; } set { PlateFlexureStatusV = value; } }
 
-        public static short[] AnchorStatusCodes { get { return PierCounts; } set { PierCounts = value; } }
+        public static short[] AnchorStatusCodes { get { return PlateFlexureStatusV; } set { PlateFlexureStatusV = value; } }
 
-        public static short[,] BraceForces { get { return BraceNodeMatrix; } set { BraceNodeMatrix = value; } }
+        public static short[,] BraceForces { get { return PlateCombinations; } set { PlateCombinations = value; } }
 
-        public static short[,] BraceLengths { get { return ShellNodeMatrix; } set { ShellNodeMatrix = value; } }
+        public static short[,] BraceLengths { get { return PlateStatuses; } set { PlateStatuses = value; } }
 
         public static float[,] CapacityRatioMatrix { get { return ShellMomentMatrix; } set { ShellMomentMatrix = value; } }
 
-        public static double[,] CaseForces { get { return PierForceMatrix; } set { PierForceMatrix = value; } }
+        public static double[,] CaseForces { get { return PlateShearSteelAreas; } set { PlateShearSteelAreas = value; } }
 
-        public static double[,] CaseRatios { get { return PierMomentMatrix; } set { PierMomentMatrix = value; } }
+        public static double[,] CaseRatios { get { return PlateShearSteelRatios; } set { PlateShearSteelRatios = value; } }
 
-        public static short[,] CaseRows { get { return PierIndexMatrix; } set { PierIndexMatrix = value; } }
+        public static short[,] CaseRows { get { return PlateShearCombinations; } set { PlateShearCombinations = value; } }
 
-        public static double[,] CaseValues1 { get { return PierStiffnessMatrix; } set { PierStiffnessMatrix = value; } }
+        public static double[,] CaseValues1 { get { return PlateShears; } set { PlateShears = value; } }
 
-        public static double[,] CaseValues2 { get { return BraceForceMatrix; } set { BraceForceMatrix = value; } }
+        public static double[,] CaseValues2 { get { return PlateShearCapacities; } set { PlateShearCapacities = value; } }
 
-        public static double[] FootingPressures { get { return FootingWidths; } set { FootingWidths = value; } }
+        public static double[] FootingPressures { get { return StiffenerTorsionLongitudinal; } set { StiffenerTorsionLongitudinal = value; } }
 
-        public static double[] FootingYields { get { return SoilModuli; } set { SoilModuli = value; } }
+        public static double[] FootingYields { get { return StiffenerShearAreaZ; } set { StiffenerShearAreaZ = value; } }
 
-        public static double[,] GoverningForces { get { return BraceStiffnessMatrix; } set { BraceStiffnessMatrix = value; } }
+        public static double[,] GoverningForces { get { return PlateSteelAreas; } set { PlateSteelAreas = value; } }
 
-        public static short[,] GoverningRows { get { return BraceNodeMatrix; } set { BraceNodeMatrix = value; } }
+        public static short[,] GoverningRows { get { return PlateCombinations; } set { PlateCombinations = value; } }
 
-        public static short[,] GoverningStatus { get { return ShellNodeMatrix; } set { ShellNodeMatrix = value; } }
+        public static short[,] GoverningStatus { get { return PlateStatuses; } set { PlateStatuses = value; } }
 
-        public static double[,] PierCapacities { get { return BraceForceMatrix; } set { BraceForceMatrix = value; } }
+        public static double[,] PierCapacities { get { return PlateShearCapacities; } set { PlateShearCapacities = value; } }
 
-        public static short[,] PierLoads { get { return PierIndexMatrix; } set { PierIndexMatrix = value; } }
+        public static short[,] PierLoads { get { return PlateShearCombinations; } set { PlateShearCombinations = value; } }
 
-        public static double[,] PierMoments { get { return PierStiffnessMatrix; } set { PierStiffnessMatrix = value; } }
+        public static double[,] PierMoments { get { return PlateShears; } set { PlateShears = value; } }
 
-        public static short[] SectionStatuses { get { return TendonCounts; } set { TendonCounts = value; } }
+        public static short[] SectionStatuses { get { return StiffenerShearTorsionStatus; } set { StiffenerShearTorsionStatus = value; } }
 
-        public static short[] ShellCombinations { get { return ShellCounts; } set { ShellCounts = value; } }
+        public static short[] ShellCombinations { get { return StiffenerFlexureCombination; } set { StiffenerFlexureCombination = value; } }
 
-        public static double[] ShellFactorsA { get { return ShellAreas; } set { ShellAreas = value; } }
+        public static double[] ShellFactorsA { get { return StiffenerMoment2; } set { StiffenerMoment2 = value; } }
 
-        public static double[] ShellFactorsB { get { return ShellLoads; } set { ShellLoads = value; } }
+        public static double[] ShellFactorsB { get { return StiffenerMoment3; } set { StiffenerMoment3 = value; } }
 
-        public static double[] ShellFlows { get { return ShellThicknesses; } set { ShellThicknesses = value; } }
+        public static double[] ShellFlows { get { return StiffenerFlexureArea; } set { StiffenerFlexureArea = value; } }
 
         public static float[,] ShellLoadMatrix { get { return ShellMomentMatrix; } set { ShellMomentMatrix = value; } }
 
         public static float[,] ShellMassMatrix { get { return ShellStressMatrix; } set { ShellStressMatrix = value; } }
 
-        public static short[] ShellStatuses { get { return SoilLayerCounts; } set { SoilLayerCounts = value; } }
+        public static short[] ShellStatuses { get { return StiffenerFlexureStatus; } set { StiffenerFlexureStatus = value; } }
 
         public static float[,] ShellStiffnessMatrix { get { return ShellForceMatrix; } set { ShellForceMatrix = value; } }
 
-        public static double[] ShellValues { get { return ShellMoments; } set { ShellMoments = value; } }
+        public static double[] ShellValues { get { return StiffenerFlexureAxial; } set { StiffenerFlexureAxial = value; } }
 
-        public static short[] SoilCombinations { get { return SoilTypes; } set { SoilTypes = value; } }
+        public static short[] SoilCombinations { get { return StiffenerShearCombinationY; } set { StiffenerShearCombinationY = value; } }
 
-        public static double[] SoilYields { get { return SoilLayerDepths; } set { SoilLayerDepths = value; } }
+        public static double[] SoilYields { get { return StiffenerShearAreaY; } set { StiffenerShearAreaY = value; } }
 
         private static string statusText;
 

@@ -259,22 +259,22 @@ namespace App.Design
 		/// </summary>
 		public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
 		{
-			if (DesignState.JointRotations == null || node < 1 || node >= DesignState.JointRotations.Length)
+			if (DesignState.MaxDx == null || node < 1 || node >= DesignState.MaxDx.Length)
 			{
 				return 1;
 			}
-			minDx = (float)DesignState.JointDisplacements[node];
-			minDxCombination = DesignState.MemberIds[node];
-			maxDx = (float)DesignState.JointRotations[node];
-			maxDxCombination = DesignState.JointIndices[node];
-			minDy = (float)DesignState.MemberLengths[node];
-			minDyCombination = DesignState.MemberSections[node];
-			maxDy = (float)DesignState.MemberForces[node];
-			maxDyCombination = DesignState.MemberGroups[node];
-			minDz = (float)DesignState.BoltForces[node];
-			minDzCombination = DesignState.WeldGroupCounts[node];
-			maxDz = (float)DesignState.MemberMoments[node];
-			maxDzCombination = DesignState.BoltGroupCounts[node];
+			minDx = (float)DesignState.MinDx[node];
+			minDxCombination = DesignState.MinDxCombination[node];
+			maxDx = (float)DesignState.MaxDx[node];
+			maxDxCombination = DesignState.MaxDxCombination[node];
+			minDy = (float)DesignState.MinDy[node];
+			minDyCombination = DesignState.MinDyCombination[node];
+			maxDy = (float)DesignState.MaxDy[node];
+			maxDyCombination = DesignState.MaxDyCombination[node];
+			minDz = (float)DesignState.MinDz[node];
+			minDzCombination = DesignState.MinDzCombination[node];
+			maxDz = (float)DesignState.MaxDz[node];
+			maxDzCombination = DesignState.MaxDzCombination[node];
 			return 0;
 		}
 
@@ -285,23 +285,23 @@ namespace App.Design
 		/// </summary>
 		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
-			if (DesignState.BraceStiffnessMatrix == null || index < 1 || index > DesignState.PlateCount)
+			if (DesignState.PlateSteelAreas == null || index < 1 || index > DesignState.PlateCount)
 			{
 				return 1;
 			}
 			curtains = (byte)DesignState.PlateCurtains[index];
-			areaH = (float)DesignState.BraceStiffnessMatrix[index, 1];
-			ratioH = (float)DesignState.BraceFlexibilityMatrix[index, 1];
-			axialH = (float)DesignState.EdgeDistances[index];
-			momentH = (float)DesignState.HoleDiameters[index];
-			combinationH = DesignState.BraceNodeMatrix[index, 1];
-			statusH = (byte)DesignState.ShellNodeMatrix[index, 1];
-			areaV = (float)DesignState.BraceStiffnessMatrix[index, 2];
-			ratioV = (float)DesignState.BraceFlexibilityMatrix[index, 2];
-			axialV = (float)DesignState.AnchorCapacities[index];
-			momentV = (float)DesignState.AnchorLoads[index];
-			combinationV = DesignState.BraceNodeMatrix[index, 2];
-			statusV = (byte)DesignState.ShellNodeMatrix[index, 2];
+			areaH = (float)DesignState.PlateSteelAreas[index, 1];
+			ratioH = (float)DesignState.PlateSteelRatios[index, 1];
+			axialH = (float)DesignState.PlateAxialH[index];
+			momentH = (float)DesignState.PlateMomentH[index];
+			combinationH = DesignState.PlateCombinations[index, 1];
+			statusH = (byte)DesignState.PlateStatuses[index, 1];
+			areaV = (float)DesignState.PlateSteelAreas[index, 2];
+			ratioV = (float)DesignState.PlateSteelRatios[index, 2];
+			axialV = (float)DesignState.PlateAxialV[index];
+			momentV = (float)DesignState.PlateMomentV[index];
+			combinationV = DesignState.PlateCombinations[index, 2];
+			statusV = (byte)DesignState.PlateStatuses[index, 2];
 			areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
 			return 0;
 		}
@@ -312,17 +312,17 @@ namespace App.Design
 		/// </summary>
 		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
-			if (DesignState.ShellThicknesses == null || index < 1 || index > DesignState.StiffenerCount)
+			if (DesignState.StiffenerFlexureArea == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			area = (float)DesignState.ShellThicknesses[index];
-			ratio = DesignState.ShellAngles[index];
-			combination = DesignState.ShellCounts[index];
-			axial = (float)DesignState.ShellMoments[index];
-			moment2 = (float)DesignState.ShellAreas[index];
-			moment3 = (float)DesignState.ShellLoads[index];
-			status = (byte)DesignState.SoilLayerCounts[index];
+			area = (float)DesignState.StiffenerFlexureArea[index];
+			ratio = DesignState.StiffenerFlexureRatio[index];
+			combination = DesignState.StiffenerFlexureCombination[index];
+			axial = (float)DesignState.StiffenerFlexureAxial[index];
+			moment2 = (float)DesignState.StiffenerMoment2[index];
+			moment3 = (float)DesignState.StiffenerMoment3[index];
+			status = (byte)DesignState.StiffenerFlexureStatus[index];
 			area /= SectionLength * SectionLength;
 			return 0;
 		}
@@ -333,23 +333,23 @@ namespace App.Design
 		/// </summary>
 		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
-			if (DesignState.SoilLayerDepths == null || index < 1 || index > DesignState.StiffenerCount)
+			if (DesignState.StiffenerShearAreaY == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			area1 = (float)DesignState.SoilLayerDepths[index];
-			combination1 = DesignState.SoilTypes[index];
-			axial1 = (float)DesignState.SoilPressures[index];
-			moment1 = (float)DesignState.SoilDensities[index];
-			shear1 = (float)DesignState.SoilCohesions[index];
-			spacing1 = (float)DesignState.SoilFrictions[index];
-			area2 = (float)DesignState.SoilModuli[index];
-			combination2 = DesignState.FootingCounts[index];
-			axial2 = (float)DesignState.FootingDepths[index];
-			moment2 = (float)DesignState.FootingLengths[index];
-			shear2 = (float)DesignState.FootingLoads[index];
-			spacing2 = (float)DesignState.FootingMoments[index];
-			status = (byte)DesignState.TendonCounts[index];
+			area1 = (float)DesignState.StiffenerShearAreaY[index];
+			combination1 = DesignState.StiffenerShearCombinationY[index];
+			axial1 = (float)DesignState.StiffenerShearAxialY[index];
+			moment1 = (float)DesignState.StiffenerShearTorsionY[index];
+			shear1 = (float)DesignState.StiffenerShearY[index];
+			spacing1 = (float)DesignState.StiffenerShearSpacingY[index];
+			area2 = (float)DesignState.StiffenerShearAreaZ[index];
+			combination2 = DesignState.StiffenerShearCombinationZ[index];
+			axial2 = (float)DesignState.StiffenerShearAxialZ[index];
+			moment2 = (float)DesignState.StiffenerShearTorsionZ[index];
+			shear2 = (float)DesignState.StiffenerShearZ[index];
+			spacing2 = (float)DesignState.StiffenerShearSpacingZ[index];
+			status = (byte)DesignState.StiffenerShearTorsionStatus[index];
 			area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
 			return 0;
 		}
@@ -360,19 +360,19 @@ namespace App.Design
 		/// </summary>
 		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
-			if (DesignState.FootingCapacities == null || index < 1 || index > DesignState.StiffenerCount)
+			if (DesignState.StiffenerTorsionTransverse == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			transverse = (float)DesignState.FootingCapacities[index];
-			longitudinal = (float)DesignState.FootingWidths[index];
-			combination = DesignState.FootingTypes[index];
-			axial = (float)DesignState.CableTensions[index];
-			torsion = (float)DesignState.CableLengths[index];
-			shear = (float)DesignState.CableSags[index];
-			spacing = (float)DesignState.TendonForces[index];
-			flag = DesignState.ShellTypes[index];
-			status = (byte)DesignState.TendonCounts[index];
+			transverse = (float)DesignState.StiffenerTorsionTransverse[index];
+			longitudinal = (float)DesignState.StiffenerTorsionLongitudinal[index];
+			combination = DesignState.StiffenerTorsionCombination[index];
+			axial = (float)DesignState.StiffenerTorsionAxial[index];
+			torsion = (float)DesignState.StiffenerTorsion[index];
+			shear = (float)DesignState.StiffenerTorsionShear[index];
+			spacing = (float)DesignState.StiffenerTorsionSpacing[index];
+			flag = DesignState.StiffenerTorsionFlag[index];
+			status = (byte)DesignState.StiffenerShearTorsionStatus[index];
 			transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
@@ -384,18 +384,18 @@ namespace App.Design
 		/// </summary>
 		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
-			if (DesignState.ShellThicknesses == null || index < 1 || index > DesignState.StiffenerCount)
+			if (DesignState.StiffenerFlexureArea == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			flexureArea = (float)DesignState.ShellThicknesses[index];
-			torsionArea = (float)DesignState.FootingWidths[index];
-			torsionTransverse = (float)DesignState.FootingCapacities[index];
-			shearY = (float)DesignState.SoilLayerDepths[index];
-			shearZ = (float)DesignState.SoilModuli[index];
-			spacing = (float)Math.Min(DesignState.SoilFrictions[index], DesignState.FootingMoments[index]);
-			flexureStatus = (byte)DesignState.SoilLayerCounts[index];
-			shearStatus = (byte)DesignState.TendonCounts[index];
+			flexureArea = (float)DesignState.StiffenerFlexureArea[index];
+			torsionArea = (float)DesignState.StiffenerTorsionLongitudinal[index];
+			torsionTransverse = (float)DesignState.StiffenerTorsionTransverse[index];
+			shearY = (float)DesignState.StiffenerShearAreaY[index];
+			shearZ = (float)DesignState.StiffenerShearAreaZ[index];
+			spacing = (float)Math.Min(DesignState.StiffenerShearSpacingY[index], DesignState.StiffenerShearSpacingZ[index]);
+			flexureStatus = (byte)DesignState.StiffenerFlexureStatus[index];
+			shearStatus = (byte)DesignState.StiffenerShearTorsionStatus[index];
 			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; shearY /= SectionLength * SectionLength; shearZ /= SectionLength * SectionLength;
 			torsionTransverse /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
@@ -421,54 +421,54 @@ namespace App.Design
 					DesignState.CombinationCount = reader.ReadInt16();
 					DesignState.CombinationLevels = (short[])ReadArray(reader);
 					DesignState.PlateCurtains = (short[])ReadArray(reader);
-					DesignState.JointRotations = (double[])ReadArray(reader);
-					DesignState.JointIndices = (short[])ReadArray(reader);
-					DesignState.JointDisplacements = (double[])ReadArray(reader);
-					DesignState.MemberIds = (short[])ReadArray(reader);
-					DesignState.MemberForces = (double[])ReadArray(reader);
-					DesignState.MemberGroups = (short[])ReadArray(reader);
-					DesignState.MemberLengths = (double[])ReadArray(reader);
-					DesignState.MemberSections = (short[])ReadArray(reader);
-					DesignState.MemberMoments = (double[])ReadArray(reader);
-					DesignState.BoltGroupCounts = (short[])ReadArray(reader);
-					DesignState.BoltForces = (double[])ReadArray(reader);
-					DesignState.WeldGroupCounts = (short[])ReadArray(reader);
-					DesignState.HoleDiameters = (double[])ReadArray(reader);
-					DesignState.EdgeDistances = (double[])ReadArray(reader);
-					DesignState.AnchorLoads = (double[])ReadArray(reader);
-					DesignState.AnchorCapacities = (double[])ReadArray(reader);
-					DesignState.BraceStiffnessMatrix = (double[,])ReadArray(reader);
-					DesignState.BraceFlexibilityMatrix = (double[,])ReadArray(reader);
-					DesignState.BraceNodeMatrix = (short[,])ReadArray(reader);
-					DesignState.ShellNodeMatrix = (short[,])ReadArray(reader);
-					DesignState.ShellTypes = (byte[])ReadArray(reader);
-					DesignState.ShellThicknesses = (double[])ReadArray(reader);
-					DesignState.ShellAngles = (float[])ReadArray(reader);
-					DesignState.ShellCounts = (short[])ReadArray(reader);
-					DesignState.ShellAreas = (double[])ReadArray(reader);
-					DesignState.ShellLoads = (double[])ReadArray(reader);
-					DesignState.ShellMoments = (double[])ReadArray(reader);
-					DesignState.SoilLayerCounts = (short[])ReadArray(reader);
-					DesignState.SoilLayerDepths = (double[])ReadArray(reader);
-					DesignState.SoilTypes = (short[])ReadArray(reader);
-					DesignState.SoilPressures = (double[])ReadArray(reader);
-					DesignState.SoilDensities = (double[])ReadArray(reader);
-					DesignState.SoilCohesions = (double[])ReadArray(reader);
-					DesignState.SoilFrictions = (double[])ReadArray(reader);
-					DesignState.SoilModuli = (double[])ReadArray(reader);
-					DesignState.FootingCounts = (short[])ReadArray(reader);
-					DesignState.FootingDepths = (double[])ReadArray(reader);
-					DesignState.FootingLengths = (double[])ReadArray(reader);
-					DesignState.FootingLoads = (double[])ReadArray(reader);
-					DesignState.FootingMoments = (double[])ReadArray(reader);
-					DesignState.FootingCapacities = (double[])ReadArray(reader);
-					DesignState.FootingWidths = (double[])ReadArray(reader);
-					DesignState.FootingTypes = (short[])ReadArray(reader);
-					DesignState.CableTensions = (double[])ReadArray(reader);
-					DesignState.CableLengths = (double[])ReadArray(reader);
-					DesignState.CableSags = (double[])ReadArray(reader);
-					DesignState.TendonForces = (double[])ReadArray(reader);
-					DesignState.TendonCounts = (short[])ReadArray(reader);
+					DesignState.MaxDx = (double[])ReadArray(reader);
+					DesignState.MaxDxCombination = (short[])ReadArray(reader);
+					DesignState.MinDx = (double[])ReadArray(reader);
+					DesignState.MinDxCombination = (short[])ReadArray(reader);
+					DesignState.MaxDy = (double[])ReadArray(reader);
+					DesignState.MaxDyCombination = (short[])ReadArray(reader);
+					DesignState.MinDy = (double[])ReadArray(reader);
+					DesignState.MinDyCombination = (short[])ReadArray(reader);
+					DesignState.MaxDz = (double[])ReadArray(reader);
+					DesignState.MaxDzCombination = (short[])ReadArray(reader);
+					DesignState.MinDz = (double[])ReadArray(reader);
+					DesignState.MinDzCombination = (short[])ReadArray(reader);
+					DesignState.PlateMomentH = (double[])ReadArray(reader);
+					DesignState.PlateAxialH = (double[])ReadArray(reader);
+					DesignState.PlateMomentV = (double[])ReadArray(reader);
+					DesignState.PlateAxialV = (double[])ReadArray(reader);
+					DesignState.PlateSteelAreas = (double[,])ReadArray(reader);
+					DesignState.PlateSteelRatios = (double[,])ReadArray(reader);
+					DesignState.PlateCombinations = (short[,])ReadArray(reader);
+					DesignState.PlateStatuses = (short[,])ReadArray(reader);
+					DesignState.StiffenerTorsionFlag = (byte[])ReadArray(reader);
+					DesignState.StiffenerFlexureArea = (double[])ReadArray(reader);
+					DesignState.StiffenerFlexureRatio = (float[])ReadArray(reader);
+					DesignState.StiffenerFlexureCombination = (short[])ReadArray(reader);
+					DesignState.StiffenerMoment2 = (double[])ReadArray(reader);
+					DesignState.StiffenerMoment3 = (double[])ReadArray(reader);
+					DesignState.StiffenerFlexureAxial = (double[])ReadArray(reader);
+					DesignState.StiffenerFlexureStatus = (short[])ReadArray(reader);
+					DesignState.StiffenerShearAreaY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearCombinationY = (short[])ReadArray(reader);
+					DesignState.StiffenerShearAxialY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearTorsionY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearSpacingY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearAreaZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearCombinationZ = (short[])ReadArray(reader);
+					DesignState.StiffenerShearAxialZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearTorsionZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearSpacingZ = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionTransverse = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionLongitudinal = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionCombination = (short[])ReadArray(reader);
+					DesignState.StiffenerTorsionAxial = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsion = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionShear = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionSpacing = (double[])ReadArray(reader);
+					DesignState.StiffenerShearTorsionStatus = (short[])ReadArray(reader);
 				}
 				return 0;
 			}
@@ -497,17 +497,17 @@ namespace App.Design
 					foreach (Array values in new Array[]
 					{
 						DesignState.CombinationLevels, DesignState.PlateCurtains,
-						DesignState.JointRotations, DesignState.JointIndices, DesignState.JointDisplacements, DesignState.MemberIds,
-						DesignState.MemberForces, DesignState.MemberGroups, DesignState.MemberLengths, DesignState.MemberSections,
-						DesignState.MemberMoments, DesignState.BoltGroupCounts, DesignState.BoltForces, DesignState.WeldGroupCounts,
-						DesignState.HoleDiameters, DesignState.EdgeDistances, DesignState.AnchorLoads, DesignState.AnchorCapacities,
-						DesignState.BraceStiffnessMatrix, DesignState.BraceFlexibilityMatrix, DesignState.BraceNodeMatrix, DesignState.ShellNodeMatrix,
-						DesignState.ShellTypes, DesignState.ShellThicknesses, DesignState.ShellAngles, DesignState.ShellCounts,
-						DesignState.ShellAreas, DesignState.ShellLoads, DesignState.ShellMoments, DesignState.SoilLayerCounts,
-						DesignState.SoilLayerDepths, DesignState.SoilTypes, DesignState.SoilPressures, DesignState.SoilDensities, DesignState.SoilCohesions, DesignState.SoilFrictions,
-						DesignState.SoilModuli, DesignState.FootingCounts, DesignState.FootingDepths, DesignState.FootingLengths, DesignState.FootingLoads, DesignState.FootingMoments,
-						DesignState.FootingCapacities, DesignState.FootingWidths, DesignState.FootingTypes, DesignState.CableTensions, DesignState.CableLengths, DesignState.CableSags,
-						DesignState.TendonForces, DesignState.TendonCounts
+						DesignState.MaxDx, DesignState.MaxDxCombination, DesignState.MinDx, DesignState.MinDxCombination,
+						DesignState.MaxDy, DesignState.MaxDyCombination, DesignState.MinDy, DesignState.MinDyCombination,
+						DesignState.MaxDz, DesignState.MaxDzCombination, DesignState.MinDz, DesignState.MinDzCombination,
+						DesignState.PlateMomentH, DesignState.PlateAxialH, DesignState.PlateMomentV, DesignState.PlateAxialV,
+						DesignState.PlateSteelAreas, DesignState.PlateSteelRatios, DesignState.PlateCombinations, DesignState.PlateStatuses,
+						DesignState.StiffenerTorsionFlag, DesignState.StiffenerFlexureArea, DesignState.StiffenerFlexureRatio, DesignState.StiffenerFlexureCombination,
+						DesignState.StiffenerMoment2, DesignState.StiffenerMoment3, DesignState.StiffenerFlexureAxial, DesignState.StiffenerFlexureStatus,
+						DesignState.StiffenerShearAreaY, DesignState.StiffenerShearCombinationY, DesignState.StiffenerShearAxialY, DesignState.StiffenerShearTorsionY, DesignState.StiffenerShearY, DesignState.StiffenerShearSpacingY,
+						DesignState.StiffenerShearAreaZ, DesignState.StiffenerShearCombinationZ, DesignState.StiffenerShearAxialZ, DesignState.StiffenerShearTorsionZ, DesignState.StiffenerShearZ, DesignState.StiffenerShearSpacingZ,
+						DesignState.StiffenerTorsionTransverse, DesignState.StiffenerTorsionLongitudinal, DesignState.StiffenerTorsionCombination, DesignState.StiffenerTorsionAxial, DesignState.StiffenerTorsion, DesignState.StiffenerTorsionShear,
+						DesignState.StiffenerTorsionSpacing, DesignState.StiffenerShearTorsionStatus
 					})
 					{
 						WriteArray(writer, values);
@@ -547,7 +547,7 @@ namespace App.Design
 		/// </summary>
 		public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
 		{
-			DesignState.ModeFlag = crackingRatios;
+			DesignState.CrackingRatiosEnabled = crackingRatios;
 			return 0;
 		}
 
@@ -558,16 +558,16 @@ namespace App.Design
 		/// </summary>
 		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
-			if (DesignState.PierForceMatrix == null || index < 1 || index > DesignState.PlateCount || part < 1 || part > 3)
+			if (DesignState.PlateShearSteelAreas == null || index < 1 || index > DesignState.PlateCount || part < 1 || part > 3)
 			{
 				return 1;
 			}
-			area = (float)DesignState.PierForceMatrix[index, part];
-			ratio = (float)DesignState.PierMomentMatrix[index, part];
-			shear = (float)DesignState.PierStiffnessMatrix[index, part];
-			capacity = (float)DesignState.BraceForceMatrix[index, part];
-			combination = DesignState.PierIndexMatrix[index, part];
-			status = (byte)DesignState.PierNodeMatrix[index, part];
+			area = (float)DesignState.PlateShearSteelAreas[index, part];
+			ratio = (float)DesignState.PlateShearSteelRatios[index, part];
+			shear = (float)DesignState.PlateShears[index, part];
+			capacity = (float)DesignState.PlateShearCapacities[index, part];
+			combination = DesignState.PlateShearCombinations[index, part];
+			status = (byte)DesignState.PlateShearStatuses[index, part];
 			return 0;
 		}
 
@@ -577,23 +577,23 @@ namespace App.Design
 		/// </summary>
 		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
-			if (DesignState.WeldForces == null || index < 1 || index > DesignState.PlateCount || direction < 1 || direction > 2)
+			if (DesignState.PlateFlexureAreaH == null || index < 1 || index > DesignState.PlateCount || direction < 1 || direction > 2)
 			{
 				return 1;
 			}
 			if (direction == 1)
 			{
-				area = (float)DesignState.WeldForces[index];
-				ratio = DesignState.WeldSizes[index];
-				combination = DesignState.HoleCounts[index];
-				status = (byte)DesignState.ConnectorTypes[index];
+				area = (float)DesignState.PlateFlexureAreaH[index];
+				ratio = DesignState.PlateFlexureRatioH[index];
+				combination = DesignState.PlateFlexureCombinationH[index];
+				status = (byte)DesignState.PlateFlexureStatusH[index];
 			}
 			else
 			{
-				area = (float)DesignState.ConnectorCapacities[index];
-				ratio = DesignState.ConnectorSpacings[index];
-				combination = DesignState.AnchorCounts[index];
-				status = (byte)DesignState.PierCounts[index];
+				area = (float)DesignState.PlateFlexureAreaV[index];
+				ratio = DesignState.PlateFlexureRatioV[index];
+				combination = DesignState.PlateFlexureCombinationV[index];
+				status = (byte)DesignState.PlateFlexureStatusV[index];
 			}
 			return 0;
 		}

@@ -260,7 +260,7 @@ namespace App.Design
                             CriticalSteelStrain = LowerStrainTable[member, lower];
                             maxRatio = ratio;
                         }
-                        if (DesignState.ModeFlag != 0)
+                        if (DesignState.CrackingRatiosEnabled != 0)
                         {
                             StepStressTable[member, upper, lower] = BottomStressMeasure;
                             StepCapacityTable[member, upper, lower] = LastCapacity;
@@ -658,17 +658,17 @@ namespace App.Design
             float caseRatio = 0f, caseRatioLimit = 0f, caseForce = 0f, caseValue1 = 0f, caseValue2 = 0f, caseWidth = 0f, caseHeight = 0f;
             float memberValue1 = 0f, memberValue2 = 0f, memberValue3 = 0f, memberValue4 = 0f, memberValue5 = 0f, memberValue6 = 0f;
             double deflectionLimit = 0.0, span = 0.0;
-            DesignState.WeldForces = new double[checked((int)DesignState.PlateCount) + 1];
-            DesignState.WeldSizes = new float[checked((int)DesignState.PlateCount) + 1];
-            DesignState.HoleCounts = new short[checked((int)DesignState.PlateCount) + 1];
-            DesignState.HoleDiameters = new double[checked((int)DesignState.PlateCount) + 1];
-            DesignState.EdgeDistances = new double[checked((int)DesignState.PlateCount) + 1];
-            DesignState.ConnectorTypes = new short[checked((int)DesignState.PlateCount) + 1];
-            DesignState.ConnectorCapacities = new double[checked((int)DesignState.PlateCount) + 1];
-            DesignState.ConnectorSpacings = new float[checked((int)DesignState.PlateCount) + 1];
-            DesignState.AnchorCounts = new short[checked((int)DesignState.PlateCount) + 1];
-            DesignState.AnchorLoads = new double[checked((int)DesignState.PlateCount) + 1];
-            DesignState.AnchorCapacities = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureAreaH = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureRatioH = new float[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureCombinationH = new short[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateMomentH = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateAxialH = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureStatusH = new short[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureAreaV = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureRatioV = new float[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureCombinationV = new short[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateMomentV = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateAxialV = new double[checked((int)DesignState.PlateCount) + 1];
             DesignState.AnchorStatusCodes = new short[checked((int)DesignState.PlateCount) + 1];
             UpperStrainTable = new double[checked((int)DesignState.CombinationCount) + 1, 3];
             LowerStrainTable = new double[checked((int)DesignState.CombinationCount) + 1, 3];
@@ -677,14 +677,14 @@ namespace App.Design
             DesignState.CaseRows = new short[checked((int)DesignState.PlateCount) + 1, 4];
             DesignState.CaseValues1 = new double[checked((int)DesignState.PlateCount) + 1, 4];
             DesignState.CaseValues2 = new double[checked((int)DesignState.PlateCount) + 1, 4];
-            DesignState.PierNodeMatrix = new short[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.PlateShearStatuses = new short[checked((int)DesignState.PlateCount) + 1, 4];
             DesignState.GoverningForces = new double[checked((int)DesignState.PlateCount) + 1, 3];
-            DesignState.BraceFlexibilityMatrix = new double[checked((int)DesignState.PlateCount) + 1, 3];
+            DesignState.PlateSteelRatios = new double[checked((int)DesignState.PlateCount) + 1, 3];
             DesignState.GoverningRows = new short[checked((int)DesignState.PlateCount) + 1, 3];
             DesignState.GoverningStatus = new short[checked((int)DesignState.PlateCount) + 1, 3];
-            // The step tables exist only when ModeFlag is nonzero; the capacity-ratio loops below
+            // The step tables exist only when CrackingRatiosEnabled is nonzero; the capacity-ratio loops below
             // must stay behind the same flag.
-            if (DesignState.ModeFlag != 0)
+            if (DesignState.CrackingRatiosEnabled != 0)
             {
                 StepStressTable = new double[checked((int)DesignState.CombinationCount) + 1, 3, 3];
                 StepCapacityTable = new double[checked((int)DesignState.CombinationCount) + 1, 3, 3];
@@ -707,17 +707,17 @@ namespace App.Design
             byte j;
             for (i = 1; i <= loadCount; i = (short)checked(unchecked((int)i + 1)))
             {
-                DesignState.WeldForces[i] = 0.0;
-                DesignState.WeldSizes[i] = 0.0f;
-                DesignState.HoleCounts[i] = firstRow;
-                DesignState.HoleDiameters[i] = 0.0;
-                DesignState.EdgeDistances[i] = 0.0;
-                DesignState.ConnectorTypes[i] = 0;
-                DesignState.ConnectorCapacities[i] = 0.0;
-                DesignState.ConnectorSpacings[i] = 0.0f;
-                DesignState.AnchorCounts[i] = firstRow;
-                DesignState.AnchorLoads[i] = 0.0;
-                DesignState.AnchorCapacities[i] = 0.0;
+                DesignState.PlateFlexureAreaH[i] = 0.0;
+                DesignState.PlateFlexureRatioH[i] = 0.0f;
+                DesignState.PlateFlexureCombinationH[i] = firstRow;
+                DesignState.PlateMomentH[i] = 0.0;
+                DesignState.PlateAxialH[i] = 0.0;
+                DesignState.PlateFlexureStatusH[i] = 0;
+                DesignState.PlateFlexureAreaV[i] = 0.0;
+                DesignState.PlateFlexureRatioV[i] = 0.0f;
+                DesignState.PlateFlexureCombinationV[i] = firstRow;
+                DesignState.PlateMomentV[i] = 0.0;
+                DesignState.PlateAxialV[i] = 0.0;
                 DesignState.AnchorStatusCodes[i] = 0;
                 j = 1;
                 do
@@ -727,7 +727,7 @@ namespace App.Design
                     DesignState.CaseRows[i, j] = firstRow;
                     DesignState.CaseValues1[i, j] = 0.0;
                     DesignState.CaseValues2[i, j] = 0.0;
-                    DesignState.PierNodeMatrix[i, j] = 0;
+                    DesignState.PlateShearStatuses[i, j] = 0;
                     j = checked((byte)unchecked((int)j + 1));
                 }
                 while (j <= 3);
@@ -735,7 +735,7 @@ namespace App.Design
                 do
                 {
                     DesignState.GoverningForces[i, j] = 0.0;
-                    DesignState.BraceFlexibilityMatrix[i, j] = 0.0;
+                    DesignState.PlateSteelRatios[i, j] = 0.0;
                     DesignState.GoverningRows[i, j] = firstRow;
                     DesignState.GoverningStatus[i, j] = 0;
                     j = checked((byte)unchecked((int)j + 1));
@@ -877,17 +877,17 @@ namespace App.Design
                     DesignState.CaseRows[i, 1] = checked((short)caseRow);
                     if (caseValid)
                     {
-                        DesignState.PierNodeMatrix[i, 1] = 0;
+                        DesignState.PlateShearStatuses[i, 1] = 0;
                     }
                     else
                     {
-                        DesignState.PierNodeMatrix[i, 1] = 3;
+                        DesignState.PlateShearStatuses[i, 1] = 3;
                     }
                     if (StatusCode == 0)
                     {
                         RefineNeutralAxis();
                     }
-                    if (DesignState.ModeFlag != 0)
+                    if (DesignState.CrackingRatiosEnabled != 0)
                     {
                         deflectionLimit = DesignState.PlateConcreteModulus[i] * DesignState.StressFactor;
                         span = DesignState.PlateUnitWeight[i] * DesignState.DensityFactor;
@@ -906,34 +906,34 @@ namespace App.Design
                             }
                         }
                     }
-                    DesignState.WeldForces[i] = CurrentArea * (double)DesignState.AreaPerLengthFactor;
-                    DesignState.WeldSizes[i] = (float)(CurrentRatio * 100.0);
-                    DesignState.HoleCounts[i] = CriticalRow;
-                    DesignState.HoleDiameters[i] = CriticalSteelStrain / (double)DesignState.MomentPerLengthFactor;
-                    DesignState.EdgeDistances[i] = CriticalConcreteStrain / (double)DesignState.ForcePerLengthFactor;
-                    DesignState.ConnectorTypes[i] = StatusCode;
+                    DesignState.PlateFlexureAreaH[i] = CurrentArea * (double)DesignState.AreaPerLengthFactor;
+                    DesignState.PlateFlexureRatioH[i] = (float)(CurrentRatio * 100.0);
+                    DesignState.PlateFlexureCombinationH[i] = CriticalRow;
+                    DesignState.PlateMomentH[i] = CriticalSteelStrain / (double)DesignState.MomentPerLengthFactor;
+                    DesignState.PlateAxialH[i] = CriticalConcreteStrain / (double)DesignState.ForcePerLengthFactor;
+                    DesignState.PlateFlexureStatusH[i] = StatusCode;
                 }
                 else
                 {
-                    DesignState.ConnectorTypes[i] = StatusCode;
+                    DesignState.PlateFlexureStatusH[i] = StatusCode;
                 }
                 // The governing result is the larger of the designed steel and the case minimum;
                 // status 3 from either source always propagates.
-                if (DesignState.WeldForces[i] < DesignState.CaseForces[i, 1])
+                if (DesignState.PlateFlexureAreaH[i] < DesignState.CaseForces[i, 1])
                 {
                     DesignState.GoverningForces[i, 1] = DesignState.CaseForces[i, 1];
-                    DesignState.BraceFlexibilityMatrix[i, 1] = DesignState.CaseRatios[i, 1];
+                    DesignState.PlateSteelRatios[i, 1] = DesignState.CaseRatios[i, 1];
                     DesignState.GoverningRows[i, 1] = DesignState.CaseRows[i, 1];
-                    DesignState.GoverningStatus[i, 1] = DesignState.PierNodeMatrix[i, 1];
+                    DesignState.GoverningStatus[i, 1] = DesignState.PlateShearStatuses[i, 1];
                 }
                 else
                 {
-                    DesignState.GoverningForces[i, 1] = DesignState.WeldForces[i];
-                    DesignState.BraceFlexibilityMatrix[i, 1] = DesignState.WeldSizes[i];
-                    DesignState.GoverningRows[i, 1] = DesignState.HoleCounts[i];
-                    DesignState.GoverningStatus[i, 1] = DesignState.ConnectorTypes[i];
+                    DesignState.GoverningForces[i, 1] = DesignState.PlateFlexureAreaH[i];
+                    DesignState.PlateSteelRatios[i, 1] = DesignState.PlateFlexureRatioH[i];
+                    DesignState.GoverningRows[i, 1] = DesignState.PlateFlexureCombinationH[i];
+                    DesignState.GoverningStatus[i, 1] = DesignState.PlateFlexureStatusH[i];
                 }
-                if (DesignState.PierNodeMatrix[i, 1] == 3 | DesignState.ConnectorTypes[i] == 3)
+                if (DesignState.PlateShearStatuses[i, 1] == 3 | DesignState.PlateFlexureStatusH[i] == 3)
                 {
                     DesignState.GoverningStatus[i, 1] = 3;
                 }
@@ -978,7 +978,7 @@ namespace App.Design
                 DesignState.CaseValues1[i, 2] = 0.0;
                 DesignState.CaseValues2[i, 2] = 0.0;
                 DesignState.CaseRows[i, 2] = checked((short)caseRow);
-                DesignState.PierNodeMatrix[i, 2] = 0;
+                DesignState.PlateShearStatuses[i, 2] = 0;
                 MaxRatio = (double)DesignState.PlateMaxVerticalRatio[i] / 100.0;
                 if (MinRatio > MaxRatio)
                 {
@@ -1010,7 +1010,7 @@ namespace App.Design
                     {
                         RefineNeutralAxis();
                     }
-                    if (DesignState.ModeFlag != 0)
+                    if (DesignState.CrackingRatiosEnabled != 0)
                     {
                         deflectionLimit = DesignState.PlateConcreteModulus[i] * DesignState.StressFactor;
                         span = DesignState.PlateUnitWeight[i] * DesignState.DensityFactor;
@@ -1032,11 +1032,11 @@ namespace App.Design
                             }
                         }
                     }
-                    DesignState.ConnectorCapacities[i] = CurrentArea * (double)DesignState.AreaPerLengthFactor;
-                    DesignState.ConnectorSpacings[i] = (float)(CurrentRatio * 100.0);
-                    DesignState.AnchorCounts[i] = CriticalRow;
-                    DesignState.AnchorLoads[i] = CriticalSteelStrain / (double)DesignState.MomentPerLengthFactor;
-                    DesignState.AnchorCapacities[i] = CriticalConcreteStrain / (double)DesignState.ForcePerLengthFactor;
+                    DesignState.PlateFlexureAreaV[i] = CurrentArea * (double)DesignState.AreaPerLengthFactor;
+                    DesignState.PlateFlexureRatioV[i] = (float)(CurrentRatio * 100.0);
+                    DesignState.PlateFlexureCombinationV[i] = CriticalRow;
+                    DesignState.PlateMomentV[i] = CriticalSteelStrain / (double)DesignState.MomentPerLengthFactor;
+                    DesignState.PlateAxialV[i] = CriticalConcreteStrain / (double)DesignState.ForcePerLengthFactor;
                     DesignState.AnchorStatusCodes[i] = StatusCode;
                 }
                 else
@@ -1049,21 +1049,21 @@ namespace App.Design
                 {
                     DesignState.AnchorStatusCodes[i] = 1;
                 }
-                if (DesignState.ConnectorCapacities[i] < DesignState.CaseForces[i, 2])
+                if (DesignState.PlateFlexureAreaV[i] < DesignState.CaseForces[i, 2])
                 {
                     DesignState.GoverningForces[i, 2] = DesignState.CaseForces[i, 2];
-                    DesignState.BraceFlexibilityMatrix[i, 2] = DesignState.CaseRatios[i, 2];
+                    DesignState.PlateSteelRatios[i, 2] = DesignState.CaseRatios[i, 2];
                     DesignState.GoverningRows[i, 2] = DesignState.CaseRows[i, 2];
-                    DesignState.GoverningStatus[i, 2] = DesignState.PierNodeMatrix[i, 2];
+                    DesignState.GoverningStatus[i, 2] = DesignState.PlateShearStatuses[i, 2];
                 }
                 else
                 {
-                    DesignState.GoverningForces[i, 2] = DesignState.ConnectorCapacities[i];
-                    DesignState.BraceFlexibilityMatrix[i, 2] = DesignState.ConnectorSpacings[i];
-                    DesignState.GoverningRows[i, 2] = DesignState.AnchorCounts[i];
+                    DesignState.GoverningForces[i, 2] = DesignState.PlateFlexureAreaV[i];
+                    DesignState.PlateSteelRatios[i, 2] = DesignState.PlateFlexureRatioV[i];
+                    DesignState.GoverningRows[i, 2] = DesignState.PlateFlexureCombinationV[i];
                     DesignState.GoverningStatus[i, 2] = DesignState.AnchorStatusCodes[i];
                 }
-                if (DesignState.PierNodeMatrix[i, 2] == 3 | DesignState.AnchorStatusCodes[i] == 3)
+                if (DesignState.PlateShearStatuses[i, 2] == 3 | DesignState.AnchorStatusCodes[i] == 3)
                 {
                     DesignState.GoverningStatus[i, 2] = 3;
                 }
@@ -1088,11 +1088,11 @@ namespace App.Design
                 DesignState.CaseRows[i, 3] = checked((short)caseRow);
                 if (caseValid)
                 {
-                    DesignState.PierNodeMatrix[i, 3] = 0;
+                    DesignState.PlateShearStatuses[i, 3] = 0;
                 }
                 else
                 {
-                    DesignState.PierNodeMatrix[i, 3] = 3;
+                    DesignState.PlateShearStatuses[i, 3] = 3;
                 }
             }
         }
