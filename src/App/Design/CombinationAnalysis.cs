@@ -23,34 +23,34 @@ namespace App.Design
 			float[] extraValuesC = new float[3];
 			float[] lowerValues = new float[3];
 			DesignState.StiffenerTorsionFlag = new byte[DesignState.StiffenerCount + 1];
-			DesignState.ShellFlows = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureArea = new double[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerFlexureRatio = new float[DesignState.StiffenerCount + 1];
-			DesignState.ShellCombinations = new short[DesignState.StiffenerCount + 1];
-			DesignState.ShellFactorsA = new double[DesignState.StiffenerCount + 1];
-			DesignState.ShellFactorsB = new double[DesignState.StiffenerCount + 1];
-			DesignState.ShellValues = new double[DesignState.StiffenerCount + 1];
-			DesignState.ShellStatuses = new short[DesignState.StiffenerCount + 1];
-			DesignState.SoilYields = new double[DesignState.StiffenerCount + 1];
-			DesignState.SoilCombinations = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureCombination = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerMoment2 = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerMoment3 = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureAxial = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureStatus = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAreaY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearCombinationY = new short[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerShearAxialY = new double[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerShearTorsionY = new double[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerShearY = new double[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerShearSpacingY = new double[DesignState.StiffenerCount + 1];
-			DesignState.FootingYields = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAreaZ = new double[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerShearCombinationZ = new short[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerShearAxialZ = new double[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerShearTorsionZ = new double[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerShearZ = new double[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerShearSpacingZ = new double[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerTorsionTransverse = new double[DesignState.StiffenerCount + 1];
-			DesignState.FootingPressures = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionLongitudinal = new double[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerTorsionCombination = new short[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerTorsionAxial = new double[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerTorsion = new double[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerTorsionShear = new double[DesignState.StiffenerCount + 1];
 			DesignState.CableCounts = new short[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerTorsionSpacing = new double[DesignState.StiffenerCount + 1];
-			DesignState.SectionStatuses = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearTorsionStatus = new short[DesignState.StiffenerCount + 1];
 			Solver2.Demand = new double[DesignState.CombinationCount + 1, 3];
 			Solver2.ExtraA = new double[DesignState.CombinationCount + 1, 3];
 			Solver2.ExtraB = new double[DesignState.CombinationCount + 1, 3];
@@ -82,33 +82,33 @@ namespace App.Design
 			for (section = 1; section <= sectionCount; section++)
 			{
 				DesignState.StiffenerTorsionFlag[section] = 0;
-				DesignState.ShellFlows[section] = 0.0;
+				DesignState.StiffenerFlexureArea[section] = 0.0;
 				DesignState.StiffenerFlexureRatio[section] = 0f;
-				DesignState.ShellCombinations[section] = Solver2.Iterations;
-				DesignState.ShellFactorsA[section] = 0.0;
-				DesignState.ShellFactorsB[section] = 0.0;
-				DesignState.ShellValues[section] = 0.0;
-				DesignState.ShellStatuses[section] = 0;
-				DesignState.SoilYields[section] = 0.0;
-				DesignState.SoilCombinations[section] = Solver2.Iterations;
+				DesignState.StiffenerFlexureCombination[section] = Solver2.Iterations;
+				DesignState.StiffenerMoment2[section] = 0.0;
+				DesignState.StiffenerMoment3[section] = 0.0;
+				DesignState.StiffenerFlexureAxial[section] = 0.0;
+				DesignState.StiffenerFlexureStatus[section] = 0;
+				DesignState.StiffenerShearAreaY[section] = 0.0;
+				DesignState.StiffenerShearCombinationY[section] = Solver2.Iterations;
 				DesignState.StiffenerShearAxialY[section] = 0.0;
 				DesignState.StiffenerShearTorsionY[section] = 0.0;
 				DesignState.StiffenerShearY[section] = 0.0;
 				DesignState.StiffenerShearSpacingY[section] = 0.0;
-				DesignState.FootingYields[section] = 0.0;
+				DesignState.StiffenerShearAreaZ[section] = 0.0;
 				DesignState.StiffenerShearCombinationZ[section] = Solver2.Iterations;
 				DesignState.StiffenerShearAxialZ[section] = 0.0;
 				DesignState.StiffenerShearTorsionZ[section] = 0.0;
 				DesignState.StiffenerShearZ[section] = 0.0;
 				DesignState.StiffenerShearSpacingZ[section] = 0.0;
 				DesignState.StiffenerTorsionTransverse[section] = 0.0;
-				DesignState.FootingPressures[section] = 0.0;
+				DesignState.StiffenerTorsionLongitudinal[section] = 0.0;
 				DesignState.StiffenerTorsionCombination[section] = Solver2.Iterations;
 				DesignState.StiffenerTorsionAxial[section] = 0.0;
 				DesignState.StiffenerTorsion[section] = 0.0;
 				DesignState.StiffenerTorsionShear[section] = 0.0;
 				DesignState.StiffenerTorsionSpacing[section] = 0.0;
-				DesignState.SectionStatuses[section] = 0;
+				DesignState.StiffenerShearTorsionStatus[section] = 0;
 			}
 			// Raises Visual Basic runtime error 6 through the Err object, so callers see it as an
 			// ordinary VB error. ErrorText is set first so the handler can show the reason.
@@ -324,13 +324,13 @@ namespace App.Design
 					}
 					// Results are divided or multiplied by the same coefficients used to scale the
 					// inputs, so the stored values return to input units.
-					DesignState.ShellFlows[section] = Solver2.Flow * DesignState.AreaFactor;
+					DesignState.StiffenerFlexureArea[section] = Solver2.Flow * DesignState.AreaFactor;
 					DesignState.StiffenerFlexureRatio[section] = (float)(Solver2.Angle * 100.0);
-					DesignState.ShellCombinations[section] = Solver2.BestSegment;
-					DesignState.ShellFactorsA[section] = Solver2.BestFactorA / DesignState.MomentFactor;
-					DesignState.ShellFactorsB[section] = Solver2.BestFactorB / DesignState.MomentFactor;
-					DesignState.ShellValues[section] = Solver2.BestValue / DesignState.ForceFactor;
-					DesignState.ShellStatuses[section] = Solver2.Status;
+					DesignState.StiffenerFlexureCombination[section] = Solver2.BestSegment;
+					DesignState.StiffenerMoment2[section] = Solver2.BestFactorA / DesignState.MomentFactor;
+					DesignState.StiffenerMoment3[section] = Solver2.BestFactorB / DesignState.MomentFactor;
+					DesignState.StiffenerFlexureAxial[section] = Solver2.BestValue / DesignState.ForceFactor;
+					DesignState.StiffenerFlexureStatus[section] = Solver2.Status;
 					Solver2.ComputeLimits();
 					// The status is cleared after the shell result is stored, so a shell failure
 					// does not block the directional and shear designs below.
@@ -385,15 +385,15 @@ namespace App.Design
 							SectionDesigner.SelectCriticalSection(DesignState.StiffenerPrecast[section]);
 						}
 					}
-					DesignState.SoilYields[section] = Solver2.YieldValue * DesignState.TransverseAreaPerLengthFactor;
-					DesignState.SoilCombinations[section] = Solver2.BestSegment;
+					DesignState.StiffenerShearAreaY[section] = Solver2.YieldValue * DesignState.TransverseAreaPerLengthFactor;
+					DesignState.StiffenerShearCombinationY[section] = Solver2.BestSegment;
 					DesignState.StiffenerShearAxialY[section] = Solver2.BestValue / DesignState.ForceFactor;
 					DesignState.StiffenerShearTorsionY[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
 					DesignState.StiffenerShearY[section] = Solver2.Baseline / DesignState.ForceFactor;
 					DesignState.StiffenerShearSpacingY[section] = Solver2.Bias / DesignState.LengthFactor;
-					// SectionStatuses is overwritten after each design, so it ends up holding the
+					// StiffenerShearTorsionStatus is overwritten after each design, so it ends up holding the
 					// status left by the secondary design.
-					DesignState.SectionStatuses[section] = Solver2.Status;
+					DesignState.StiffenerShearTorsionStatus[section] = Solver2.Status;
 					short thirdLastCombination = DesignState.CombinationCount;
 					for (combination = 1; combination <= thirdLastCombination; combination++)
 					{
@@ -436,13 +436,13 @@ namespace App.Design
 					{
 						SectionDesigner.SelectCriticalSection(DesignState.StiffenerPrecast[section]);
 					}
-					DesignState.FootingYields[section] = Solver2.YieldValue * DesignState.TransverseAreaPerLengthFactor;
+					DesignState.StiffenerShearAreaZ[section] = Solver2.YieldValue * DesignState.TransverseAreaPerLengthFactor;
 					DesignState.StiffenerShearCombinationZ[section] = Solver2.BestSegment;
 					DesignState.StiffenerShearAxialZ[section] = Solver2.BestValue / DesignState.ForceFactor;
 					DesignState.StiffenerShearTorsionZ[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
 					DesignState.StiffenerShearZ[section] = Solver2.Baseline / DesignState.ForceFactor;
 					DesignState.StiffenerShearSpacingZ[section] = Solver2.Bias / DesignState.LengthFactor;
-					DesignState.SectionStatuses[section] = Solver2.Status;
+					DesignState.StiffenerShearTorsionStatus[section] = Solver2.Status;
 					short fourthLastCombination = DesignState.CombinationCount;
 					for (combination = 1; combination <= fourthLastCombination; combination++)
 					{
@@ -470,7 +470,7 @@ namespace App.Design
 						SectionDesigner.SelectShearSection();
 					}
 					DesignState.StiffenerTorsionTransverse[section] = Solver2.Reserve * DesignState.TransverseAreaPerLengthFactor;
-					DesignState.FootingPressures[section] = Solver2.Pressure * DesignState.AreaFactor;
+					DesignState.StiffenerTorsionLongitudinal[section] = Solver2.Pressure * DesignState.AreaFactor;
 					DesignState.StiffenerTorsionCombination[section] = Solver2.BestSegment;
 					DesignState.StiffenerTorsionAxial[section] = Solver2.BestValue / DesignState.ForceFactor;
 					DesignState.StiffenerTorsion[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
@@ -479,8 +479,8 @@ namespace App.Design
 				}
 				else
 				{
-					DesignState.ShellStatuses[section] = Solver2.Status;
-					DesignState.SectionStatuses[section] = Solver2.Status;
+					DesignState.StiffenerFlexureStatus[section] = Solver2.Status;
+					DesignState.StiffenerShearTorsionStatus[section] = Solver2.Status;
 				}
 			}
 		}
@@ -673,17 +673,17 @@ namespace App.Design
 			DesignState.PlateFlexureCombinationV = null;
 			DesignState.PlateMomentV = null;
 			DesignState.PlateAxialV = null;
-			DesignState.AnchorSpacings = null;
-			DesignState.AnchorEmbedments = null;
 			DesignState.PlateFlexureStatusV = null;
-			DesignState.PierLoads = null;
-			DesignState.PierMoments = null;
-			DesignState.PierCapacities = null;
+			DesignState.PlateShearSteelAreas = null;
+			DesignState.PlateFlexureStatusV = null;
+			DesignState.PlateShearCombinations = null;
+			DesignState.PlateShears = null;
+			DesignState.PlateShearCapacities = null;
 			DesignState.PlateShearStatuses = null;
 			DesignState.PlateSteelAreas = null;
 			DesignState.PlateSteelRatios = null;
-			DesignState.BraceForces = null;
-			DesignState.BraceLengths = null;
+			DesignState.PlateCombinations = null;
+			DesignState.PlateStatuses = null;
 			if (DesignState.CrackingRatiosEnabled != 0)
 			{
 				DesignState.ShellMassMatrix = null;
@@ -691,34 +691,34 @@ namespace App.Design
 				DesignState.ShellDampingMatrix = null;
 				DesignState.ShellLoadMatrix = null;
 			}
-			DesignState.ShellFlows = null;
+			DesignState.StiffenerFlexureArea = null;
 			DesignState.StiffenerFlexureRatio = null;
-			DesignState.ShellCombinations = null;
-			DesignState.ShellFactorsA = null;
-			DesignState.ShellFactorsB = null;
-			DesignState.ShellValues = null;
-			DesignState.ShellStatuses = null;
-			DesignState.SoilYields = null;
-			DesignState.SoilCombinations = null;
+			DesignState.StiffenerFlexureCombination = null;
+			DesignState.StiffenerMoment2 = null;
+			DesignState.StiffenerMoment3 = null;
+			DesignState.StiffenerFlexureAxial = null;
+			DesignState.StiffenerFlexureStatus = null;
+			DesignState.StiffenerShearAreaY = null;
+			DesignState.StiffenerShearCombinationY = null;
 			DesignState.StiffenerShearAxialY = null;
 			DesignState.StiffenerShearTorsionY = null;
 			DesignState.StiffenerShearY = null;
 			DesignState.StiffenerShearSpacingY = null;
-			DesignState.FootingYields = null;
+			DesignState.StiffenerShearAreaZ = null;
 			DesignState.StiffenerShearCombinationZ = null;
 			DesignState.StiffenerShearAxialZ = null;
 			DesignState.StiffenerShearTorsionZ = null;
 			DesignState.StiffenerShearZ = null;
 			DesignState.StiffenerShearSpacingZ = null;
 			DesignState.StiffenerTorsionTransverse = null;
-			DesignState.FootingPressures = null;
+			DesignState.StiffenerTorsionLongitudinal = null;
 			DesignState.StiffenerTorsionCombination = null;
 			DesignState.StiffenerTorsionAxial = null;
 			DesignState.StiffenerTorsion = null;
 			DesignState.StiffenerTorsionShear = null;
 			DesignState.CableCounts = null;
 			DesignState.StiffenerTorsionSpacing = null;
-			DesignState.SectionStatuses = null;
+			DesignState.StiffenerShearTorsionStatus = null;
 		}
 
 		/// <summary>

@@ -389,67 +389,13 @@ namespace App.Design
 
         // The design modules read the members above under the names below as well; each name
         // below is the same variable as the one it returns.
-        public static double[,] AnchorEmbedments { get { return PlateShearSteelAreas; } set { PlateShearSteelAreas = value; } }
-
-        public static short[] AnchorSpacings { get { return PlateFlexureStatusV; } set { PlateFlexureStatusV = value; } }
-
-        public static short[] AnchorStatusCodes { get { return PlateFlexureStatusV; } set { PlateFlexureStatusV = value; } }
-
-        public static short[,] BraceForces { get { return PlateCombinations; } set { PlateCombinations = value; } }
-
-        public static short[,] BraceLengths { get { return PlateStatuses; } set { PlateStatuses = value; } }
-
         public static float[,] CapacityRatioMatrix { get { return ShellMomentMatrix; } set { ShellMomentMatrix = value; } }
-
-        public static double[,] CaseForces { get { return PlateShearSteelAreas; } set { PlateShearSteelAreas = value; } }
-
-        public static double[,] CaseRatios { get { return PlateShearSteelRatios; } set { PlateShearSteelRatios = value; } }
-
-        public static short[,] CaseRows { get { return PlateShearCombinations; } set { PlateShearCombinations = value; } }
-
-        public static double[,] CaseValues1 { get { return PlateShears; } set { PlateShears = value; } }
-
-        public static double[,] CaseValues2 { get { return PlateShearCapacities; } set { PlateShearCapacities = value; } }
-
-        public static double[] FootingPressures { get { return StiffenerTorsionLongitudinal; } set { StiffenerTorsionLongitudinal = value; } }
-
-        public static double[] FootingYields { get { return StiffenerShearAreaZ; } set { StiffenerShearAreaZ = value; } }
-
-        public static double[,] GoverningForces { get { return PlateSteelAreas; } set { PlateSteelAreas = value; } }
-
-        public static short[,] GoverningRows { get { return PlateCombinations; } set { PlateCombinations = value; } }
-
-        public static short[,] GoverningStatus { get { return PlateStatuses; } set { PlateStatuses = value; } }
-
-        public static double[,] PierCapacities { get { return PlateShearCapacities; } set { PlateShearCapacities = value; } }
-
-        public static short[,] PierLoads { get { return PlateShearCombinations; } set { PlateShearCombinations = value; } }
-
-        public static double[,] PierMoments { get { return PlateShears; } set { PlateShears = value; } }
-
-        public static short[] SectionStatuses { get { return StiffenerShearTorsionStatus; } set { StiffenerShearTorsionStatus = value; } }
-
-        public static short[] ShellCombinations { get { return StiffenerFlexureCombination; } set { StiffenerFlexureCombination = value; } }
-
-        public static double[] ShellFactorsA { get { return StiffenerMoment2; } set { StiffenerMoment2 = value; } }
-
-        public static double[] ShellFactorsB { get { return StiffenerMoment3; } set { StiffenerMoment3 = value; } }
-
-        public static double[] ShellFlows { get { return StiffenerFlexureArea; } set { StiffenerFlexureArea = value; } }
 
         public static float[,] ShellLoadMatrix { get { return ShellMomentMatrix; } set { ShellMomentMatrix = value; } }
 
         public static float[,] ShellMassMatrix { get { return ShellStressMatrix; } set { ShellStressMatrix = value; } }
 
-        public static short[] ShellStatuses { get { return StiffenerFlexureStatus; } set { StiffenerFlexureStatus = value; } }
-
         public static float[,] ShellStiffnessMatrix { get { return ShellForceMatrix; } set { ShellForceMatrix = value; } }
-
-        public static double[] ShellValues { get { return StiffenerFlexureAxial; } set { StiffenerFlexureAxial = value; } }
-
-        public static short[] SoilCombinations { get { return StiffenerShearCombinationY; } set { StiffenerShearCombinationY = value; } }
-
-        public static double[] SoilYields { get { return StiffenerShearAreaY; } set { StiffenerShearAreaY = value; } }
 
         private static string statusText;
 

@@ -669,19 +669,19 @@ namespace App.Design
             DesignState.PlateFlexureCombinationV = new short[checked((int)DesignState.PlateCount) + 1];
             DesignState.PlateMomentV = new double[checked((int)DesignState.PlateCount) + 1];
             DesignState.PlateAxialV = new double[checked((int)DesignState.PlateCount) + 1];
-            DesignState.AnchorStatusCodes = new short[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureStatusV = new short[checked((int)DesignState.PlateCount) + 1];
             UpperStrainTable = new double[checked((int)DesignState.CombinationCount) + 1, 3];
             LowerStrainTable = new double[checked((int)DesignState.CombinationCount) + 1, 3];
-            DesignState.CaseForces = new double[checked((int)DesignState.PlateCount) + 1, 4];
-            DesignState.CaseRatios = new double[checked((int)DesignState.PlateCount) + 1, 4];
-            DesignState.CaseRows = new short[checked((int)DesignState.PlateCount) + 1, 4];
-            DesignState.CaseValues1 = new double[checked((int)DesignState.PlateCount) + 1, 4];
-            DesignState.CaseValues2 = new double[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.PlateShearSteelAreas = new double[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.PlateShearSteelRatios = new double[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.PlateShearCombinations = new short[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.PlateShears = new double[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.PlateShearCapacities = new double[checked((int)DesignState.PlateCount) + 1, 4];
             DesignState.PlateShearStatuses = new short[checked((int)DesignState.PlateCount) + 1, 4];
-            DesignState.GoverningForces = new double[checked((int)DesignState.PlateCount) + 1, 3];
+            DesignState.PlateSteelAreas = new double[checked((int)DesignState.PlateCount) + 1, 3];
             DesignState.PlateSteelRatios = new double[checked((int)DesignState.PlateCount) + 1, 3];
-            DesignState.GoverningRows = new short[checked((int)DesignState.PlateCount) + 1, 3];
-            DesignState.GoverningStatus = new short[checked((int)DesignState.PlateCount) + 1, 3];
+            DesignState.PlateCombinations = new short[checked((int)DesignState.PlateCount) + 1, 3];
+            DesignState.PlateStatuses = new short[checked((int)DesignState.PlateCount) + 1, 3];
             // The step tables exist only when CrackingRatiosEnabled is nonzero; the capacity-ratio loops below
             // must stay behind the same flag.
             if (DesignState.CrackingRatiosEnabled != 0)
@@ -718,15 +718,15 @@ namespace App.Design
                 DesignState.PlateFlexureCombinationV[i] = firstRow;
                 DesignState.PlateMomentV[i] = 0.0;
                 DesignState.PlateAxialV[i] = 0.0;
-                DesignState.AnchorStatusCodes[i] = 0;
+                DesignState.PlateFlexureStatusV[i] = 0;
                 j = 1;
                 do
                 {
-                    DesignState.CaseForces[i, j] = 0.0;
-                    DesignState.CaseRatios[i, j] = 0.0;
-                    DesignState.CaseRows[i, j] = firstRow;
-                    DesignState.CaseValues1[i, j] = 0.0;
-                    DesignState.CaseValues2[i, j] = 0.0;
+                    DesignState.PlateShearSteelAreas[i, j] = 0.0;
+                    DesignState.PlateShearSteelRatios[i, j] = 0.0;
+                    DesignState.PlateShearCombinations[i, j] = firstRow;
+                    DesignState.PlateShears[i, j] = 0.0;
+                    DesignState.PlateShearCapacities[i, j] = 0.0;
                     DesignState.PlateShearStatuses[i, j] = 0;
                     j = checked((byte)unchecked((int)j + 1));
                 }
@@ -734,10 +734,10 @@ namespace App.Design
                 j = 1;
                 do
                 {
-                    DesignState.GoverningForces[i, j] = 0.0;
+                    DesignState.PlateSteelAreas[i, j] = 0.0;
                     DesignState.PlateSteelRatios[i, j] = 0.0;
-                    DesignState.GoverningRows[i, j] = firstRow;
-                    DesignState.GoverningStatus[i, j] = 0;
+                    DesignState.PlateCombinations[i, j] = firstRow;
+                    DesignState.PlateStatuses[i, j] = 0;
                     j = checked((byte)unchecked((int)j + 1));
                 }
                 while (j <= 2);
@@ -870,11 +870,11 @@ namespace App.Design
                     {
                         caseRatio = 0f;
                     }
-                    DesignState.CaseForces[i, 1] = EnvelopeCalculator.Maximum(capacity, caseRatio * SectionDepth) * DesignState.AreaPerLengthFactor;
-                    DesignState.CaseRatios[i, 1] = EnvelopeCalculator.Maximum(caseRatio, capacity / SectionDepth) * 100.0;
-                    DesignState.CaseValues1[i, 1] = caseValue1;
-                    DesignState.CaseValues2[i, 1] = caseValue2;
-                    DesignState.CaseRows[i, 1] = checked((short)caseRow);
+                    DesignState.PlateShearSteelAreas[i, 1] = EnvelopeCalculator.Maximum(capacity, caseRatio * SectionDepth) * DesignState.AreaPerLengthFactor;
+                    DesignState.PlateShearSteelRatios[i, 1] = EnvelopeCalculator.Maximum(caseRatio, capacity / SectionDepth) * 100.0;
+                    DesignState.PlateShears[i, 1] = caseValue1;
+                    DesignState.PlateShearCapacities[i, 1] = caseValue2;
+                    DesignState.PlateShearCombinations[i, 1] = checked((short)caseRow);
                     if (caseValid)
                     {
                         DesignState.PlateShearStatuses[i, 1] = 0;
@@ -919,23 +919,23 @@ namespace App.Design
                 }
                 // The governing result is the larger of the designed steel and the case minimum;
                 // status 3 from either source always propagates.
-                if (DesignState.PlateFlexureAreaH[i] < DesignState.CaseForces[i, 1])
+                if (DesignState.PlateFlexureAreaH[i] < DesignState.PlateShearSteelAreas[i, 1])
                 {
-                    DesignState.GoverningForces[i, 1] = DesignState.CaseForces[i, 1];
-                    DesignState.PlateSteelRatios[i, 1] = DesignState.CaseRatios[i, 1];
-                    DesignState.GoverningRows[i, 1] = DesignState.CaseRows[i, 1];
-                    DesignState.GoverningStatus[i, 1] = DesignState.PlateShearStatuses[i, 1];
+                    DesignState.PlateSteelAreas[i, 1] = DesignState.PlateShearSteelAreas[i, 1];
+                    DesignState.PlateSteelRatios[i, 1] = DesignState.PlateShearSteelRatios[i, 1];
+                    DesignState.PlateCombinations[i, 1] = DesignState.PlateShearCombinations[i, 1];
+                    DesignState.PlateStatuses[i, 1] = DesignState.PlateShearStatuses[i, 1];
                 }
                 else
                 {
-                    DesignState.GoverningForces[i, 1] = DesignState.PlateFlexureAreaH[i];
+                    DesignState.PlateSteelAreas[i, 1] = DesignState.PlateFlexureAreaH[i];
                     DesignState.PlateSteelRatios[i, 1] = DesignState.PlateFlexureRatioH[i];
-                    DesignState.GoverningRows[i, 1] = DesignState.PlateFlexureCombinationH[i];
-                    DesignState.GoverningStatus[i, 1] = DesignState.PlateFlexureStatusH[i];
+                    DesignState.PlateCombinations[i, 1] = DesignState.PlateFlexureCombinationH[i];
+                    DesignState.PlateStatuses[i, 1] = DesignState.PlateFlexureStatusH[i];
                 }
                 if (DesignState.PlateShearStatuses[i, 1] == 3 | DesignState.PlateFlexureStatusH[i] == 3)
                 {
-                    DesignState.GoverningStatus[i, 1] = 3;
+                    DesignState.PlateStatuses[i, 1] = 3;
                 }
                 DesignState.SelectedRow = checked((short)unchecked((int)DesignState.SelectedRow + 1));
                 StatusCode = 0;
@@ -973,11 +973,11 @@ namespace App.Design
                 // than from the case record.
                 caseRatio = (float)ForceCalc.ComputeResistance(i, caseWidth, caseHeight, capacity);
                 capacity = caseRatio * SectionDepth;
-                DesignState.CaseForces[i, 2] = capacity * DesignState.AreaPerLengthFactor;
-                DesignState.CaseRatios[i, 2] = caseRatio * 100.0;
-                DesignState.CaseValues1[i, 2] = 0.0;
-                DesignState.CaseValues2[i, 2] = 0.0;
-                DesignState.CaseRows[i, 2] = checked((short)caseRow);
+                DesignState.PlateShearSteelAreas[i, 2] = capacity * DesignState.AreaPerLengthFactor;
+                DesignState.PlateShearSteelRatios[i, 2] = caseRatio * 100.0;
+                DesignState.PlateShears[i, 2] = 0.0;
+                DesignState.PlateShearCapacities[i, 2] = 0.0;
+                DesignState.PlateShearCombinations[i, 2] = checked((short)caseRow);
                 DesignState.PlateShearStatuses[i, 2] = 0;
                 MaxRatio = (double)DesignState.PlateMaxVerticalRatio[i] / 100.0;
                 if (MinRatio > MaxRatio)
@@ -1037,35 +1037,35 @@ namespace App.Design
                     DesignState.PlateFlexureCombinationV[i] = CriticalRow;
                     DesignState.PlateMomentV[i] = CriticalSteelStrain / (double)DesignState.MomentPerLengthFactor;
                     DesignState.PlateAxialV[i] = CriticalConcreteStrain / (double)DesignState.ForcePerLengthFactor;
-                    DesignState.AnchorStatusCodes[i] = StatusCode;
+                    DesignState.PlateFlexureStatusV[i] = StatusCode;
                 }
                 else
                 {
-                    DesignState.AnchorStatusCodes[i] = StatusCode;
+                    DesignState.PlateFlexureStatusV[i] = StatusCode;
                 }
                 // A passing design at or above the Coefficient24 ratio whose neutral axis passed
                 // the tension layer is marked with status 1.
-                if (DesignState.AnchorStatusCodes[i] == 0 && CurrentRatio >= (double)DesignState.Coefficient24 & ExceedsCapacity)
+                if (DesignState.PlateFlexureStatusV[i] == 0 && CurrentRatio >= (double)DesignState.Coefficient24 & ExceedsCapacity)
                 {
-                    DesignState.AnchorStatusCodes[i] = 1;
+                    DesignState.PlateFlexureStatusV[i] = 1;
                 }
-                if (DesignState.PlateFlexureAreaV[i] < DesignState.CaseForces[i, 2])
+                if (DesignState.PlateFlexureAreaV[i] < DesignState.PlateShearSteelAreas[i, 2])
                 {
-                    DesignState.GoverningForces[i, 2] = DesignState.CaseForces[i, 2];
-                    DesignState.PlateSteelRatios[i, 2] = DesignState.CaseRatios[i, 2];
-                    DesignState.GoverningRows[i, 2] = DesignState.CaseRows[i, 2];
-                    DesignState.GoverningStatus[i, 2] = DesignState.PlateShearStatuses[i, 2];
+                    DesignState.PlateSteelAreas[i, 2] = DesignState.PlateShearSteelAreas[i, 2];
+                    DesignState.PlateSteelRatios[i, 2] = DesignState.PlateShearSteelRatios[i, 2];
+                    DesignState.PlateCombinations[i, 2] = DesignState.PlateShearCombinations[i, 2];
+                    DesignState.PlateStatuses[i, 2] = DesignState.PlateShearStatuses[i, 2];
                 }
                 else
                 {
-                    DesignState.GoverningForces[i, 2] = DesignState.PlateFlexureAreaV[i];
+                    DesignState.PlateSteelAreas[i, 2] = DesignState.PlateFlexureAreaV[i];
                     DesignState.PlateSteelRatios[i, 2] = DesignState.PlateFlexureRatioV[i];
-                    DesignState.GoverningRows[i, 2] = DesignState.PlateFlexureCombinationV[i];
-                    DesignState.GoverningStatus[i, 2] = DesignState.AnchorStatusCodes[i];
+                    DesignState.PlateCombinations[i, 2] = DesignState.PlateFlexureCombinationV[i];
+                    DesignState.PlateStatuses[i, 2] = DesignState.PlateFlexureStatusV[i];
                 }
-                if (DesignState.PlateShearStatuses[i, 2] == 3 | DesignState.AnchorStatusCodes[i] == 3)
+                if (DesignState.PlateShearStatuses[i, 2] == 3 | DesignState.PlateFlexureStatusV[i] == 3)
                 {
-                    DesignState.GoverningStatus[i, 2] = 3;
+                    DesignState.PlateStatuses[i, 2] = 3;
                 }
                 // The third case record is only scaled and stored; no design is run for it.
                 result = DesignState.InputRecord.ReadCaseData(i, 2, ref caseRow, ref caseValid, ref caseRatio, ref caseRatioLimit, ref caseForce, ref caseValue1, ref caseValue2, ref caseWidth, ref caseHeight);
@@ -1081,11 +1081,11 @@ namespace App.Design
                 caseWidth = caseWidth * DesignState.LengthFactor * DesignState.Coefficient36;
                 caseHeight = caseHeight * DesignState.LengthFactor * DesignState.Coefficient36;
                 capacity = EnvelopeCalculator.Maximum(capacity, caseRatio * caseHeight);
-                DesignState.CaseForces[i, 3] = capacity * DesignState.AreaPerLengthFactor;
-                DesignState.CaseRatios[i, 3] = EnvelopeCalculator.Maximum(caseRatio, capacity / caseHeight) * 100.0;
-                DesignState.CaseValues1[i, 3] = caseValue1;
-                DesignState.CaseValues2[i, 3] = caseValue2;
-                DesignState.CaseRows[i, 3] = checked((short)caseRow);
+                DesignState.PlateShearSteelAreas[i, 3] = capacity * DesignState.AreaPerLengthFactor;
+                DesignState.PlateShearSteelRatios[i, 3] = EnvelopeCalculator.Maximum(caseRatio, capacity / caseHeight) * 100.0;
+                DesignState.PlateShears[i, 3] = caseValue1;
+                DesignState.PlateShearCapacities[i, 3] = caseValue2;
+                DesignState.PlateShearCombinations[i, 3] = checked((short)caseRow);
                 if (caseValid)
                 {
                     DesignState.PlateShearStatuses[i, 3] = 0;
