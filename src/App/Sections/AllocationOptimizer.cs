@@ -240,7 +240,7 @@ namespace App.Sections
 								BestValueA = UpperLimits[num2, num4];
 								num = num9;
 							}
-							if (DesignState.UseAltResults != 0)
+							if (DesignState.CrackingRatiosEnabled != 0)
 							{
 								Sensitivities[num2, num3, num4] = ExposureB;
 								Responses[num2, num3, num4] = LastRate;
@@ -654,31 +654,31 @@ namespace App.Sections
 				double num15 = default(double);
 				double z = default(double);
 				// All per-item arrays are 1-based, so they are sized count+1.
-				DesignState.TotalsA = new double[DesignState.PlateCount + 1];
-				DesignState.ScratchA = new float[DesignState.PlateCount + 1];
-				DesignState.RankA = new short[DesignState.PlateCount + 1];
-				DesignState.TotalsB = new double[DesignState.PlateCount + 1];
-				DesignState.TotalsC = new double[DesignState.PlateCount + 1];
-				DesignState.RankB = new short[DesignState.PlateCount + 1];
-				DesignState.TotalsD = new double[DesignState.PlateCount + 1];
-				DesignState.ScratchB = new float[DesignState.PlateCount + 1];
-				DesignState.RankC = new short[DesignState.PlateCount + 1];
-				DesignState.TotalsE = new double[DesignState.PlateCount + 1];
-				DesignState.TotalsF = new double[DesignState.PlateCount + 1];
-				DesignState.RankD = new short[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureAreaH = new double[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureRatioH = new float[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureCombinationH = new short[DesignState.PlateCount + 1];
+				DesignState.PlateMomentH = new double[DesignState.PlateCount + 1];
+				DesignState.PlateAxialH = new double[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureStatusH = new short[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureAreaV = new double[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureRatioV = new float[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureCombinationV = new short[DesignState.PlateCount + 1];
+				DesignState.PlateMomentV = new double[DesignState.PlateCount + 1];
+				DesignState.PlateAxialV = new double[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureStatusV = new short[DesignState.PlateCount + 1];
 				LowerLimits = new double[DesignState.CombinationCount + 1, 3];
 				UpperLimits = new double[DesignState.CombinationCount + 1, 3];
-				DesignState.MatrixA = new double[DesignState.PlateCount + 1, 4];
-				DesignState.MatrixB = new double[DesignState.PlateCount + 1, 4];
-				DesignState.IndexMatrixA = new short[DesignState.PlateCount + 1, 4];
-				DesignState.MatrixC = new double[DesignState.PlateCount + 1, 4];
-				DesignState.MatrixD = new double[DesignState.PlateCount + 1, 4];
-				DesignState.IndexMatrixB = new short[DesignState.PlateCount + 1, 4];
-				DesignState.MatrixE = new double[DesignState.PlateCount + 1, 3];
-				DesignState.MatrixF = new double[DesignState.PlateCount + 1, 3];
-				DesignState.IndexMatrixC = new short[DesignState.PlateCount + 1, 3];
-				DesignState.IndexMatrixD = new short[DesignState.PlateCount + 1, 3];
-				if (DesignState.UseAltResults != 0)
+				DesignState.PlateShearSteelAreas = new double[DesignState.PlateCount + 1, 4];
+				DesignState.PlateShearSteelRatios = new double[DesignState.PlateCount + 1, 4];
+				DesignState.PlateShearCombinations = new short[DesignState.PlateCount + 1, 4];
+				DesignState.PlateShears = new double[DesignState.PlateCount + 1, 4];
+				DesignState.PlateShearCapacities = new double[DesignState.PlateCount + 1, 4];
+				DesignState.PlateShearStatuses = new short[DesignState.PlateCount + 1, 4];
+				DesignState.PlateSteelAreas = new double[DesignState.PlateCount + 1, 3];
+				DesignState.PlateSteelRatios = new double[DesignState.PlateCount + 1, 3];
+				DesignState.PlateCombinations = new short[DesignState.PlateCount + 1, 3];
+				DesignState.PlateStatuses = new short[DesignState.PlateCount + 1, 3];
+				if (DesignState.CrackingRatiosEnabled != 0)
 				{
 					Sensitivities = new double[DesignState.CombinationCount + 1, 3, 3];
 					Responses = new double[DesignState.CombinationCount + 1, 3, 3];
@@ -701,33 +701,33 @@ namespace App.Sections
 				short num30 = DesignState.PlateCount;
 				for (short num31 = 1; num31 <= num30; num31 = (short)(num31 + 1))
 				{
-					DesignState.TotalsA[num31] = 0.0;
-					DesignState.ScratchA[num31] = 0f;
-					DesignState.RankA[num31] = num;
-					DesignState.TotalsB[num31] = 0.0;
-					DesignState.TotalsC[num31] = 0.0;
-					DesignState.RankB[num31] = 0;
-					DesignState.TotalsD[num31] = 0.0;
-					DesignState.ScratchB[num31] = 0f;
-					DesignState.RankC[num31] = num;
-					DesignState.TotalsE[num31] = 0.0;
-					DesignState.TotalsF[num31] = 0.0;
-					DesignState.RankD[num31] = 0;
+					DesignState.PlateFlexureAreaH[num31] = 0.0;
+					DesignState.PlateFlexureRatioH[num31] = 0f;
+					DesignState.PlateFlexureCombinationH[num31] = num;
+					DesignState.PlateMomentH[num31] = 0.0;
+					DesignState.PlateAxialH[num31] = 0.0;
+					DesignState.PlateFlexureStatusH[num31] = 0;
+					DesignState.PlateFlexureAreaV[num31] = 0.0;
+					DesignState.PlateFlexureRatioV[num31] = 0f;
+					DesignState.PlateFlexureCombinationV[num31] = num;
+					DesignState.PlateMomentV[num31] = 0.0;
+					DesignState.PlateAxialV[num31] = 0.0;
+					DesignState.PlateFlexureStatusV[num31] = 0;
 					for (byte b = 1; b <= 3; b = (byte)(b + 1))
 					{
-						DesignState.MatrixA[num31, b] = 0.0;
-						DesignState.MatrixB[num31, b] = 0.0;
-						DesignState.IndexMatrixA[num31, b] = num;
-						DesignState.MatrixC[num31, b] = 0.0;
-						DesignState.MatrixD[num31, b] = 0.0;
-						DesignState.IndexMatrixB[num31, b] = 0;
+						DesignState.PlateShearSteelAreas[num31, b] = 0.0;
+						DesignState.PlateShearSteelRatios[num31, b] = 0.0;
+						DesignState.PlateShearCombinations[num31, b] = num;
+						DesignState.PlateShears[num31, b] = 0.0;
+						DesignState.PlateShearCapacities[num31, b] = 0.0;
+						DesignState.PlateShearStatuses[num31, b] = 0;
 					}
 					for (byte b = 1; b <= 2; b = (byte)(b + 1))
 					{
-						DesignState.MatrixE[num31, b] = 0.0;
-						DesignState.MatrixF[num31, b] = 0.0;
-						DesignState.IndexMatrixC[num31, b] = num;
-						DesignState.IndexMatrixD[num31, b] = 0;
+						DesignState.PlateSteelAreas[num31, b] = 0.0;
+						DesignState.PlateSteelRatios[num31, b] = 0.0;
+						DesignState.PlateCombinations[num31, b] = num;
+						DesignState.PlateStatuses[num31, b] = 0;
 					}
 				}
 				if (num == 0)
@@ -853,24 +853,24 @@ namespace App.Sections
 						{
 							num16 = 0f;
 						}
-						DesignState.MatrixA[num33, 1] = DesignSearch.Maximum(num35, num16 * TotalBudget) * DesignState.AreaPerLengthFactor;
-						DesignState.MatrixB[num33, 1] = DesignSearch.Maximum(num16, num35 / TotalBudget) * 100.0;
-						DesignState.MatrixC[num33, 1] = num7;
-						DesignState.MatrixD[num33, 1] = num9;
-						DesignState.IndexMatrixA[num33, 1] = (short)num18;
+						DesignState.PlateShearSteelAreas[num33, 1] = DesignSearch.Maximum(num35, num16 * TotalBudget) * DesignState.AreaPerLengthFactor;
+						DesignState.PlateShearSteelRatios[num33, 1] = DesignSearch.Maximum(num16, num35 / TotalBudget) * 100.0;
+						DesignState.PlateShears[num33, 1] = num7;
+						DesignState.PlateShearCapacities[num33, 1] = num9;
+						DesignState.PlateShearCombinations[num33, 1] = (short)num18;
 						if (flag3)
 						{
-							DesignState.IndexMatrixB[num33, 1] = 0;
+							DesignState.PlateShearStatuses[num33, 1] = 0;
 						}
 						else
 						{
-							DesignState.IndexMatrixB[num33, 1] = 3;
+							DesignState.PlateShearStatuses[num33, 1] = 3;
 						}
 						if (StatusCode == 0)
 						{
 							BisectAllocation();
 						}
-						if (DesignState.UseAltResults != 0)
+						if (DesignState.CrackingRatiosEnabled != 0)
 						{
 							num15 = DesignState.PlateConcreteModulus[num33] * DesignState.StressFactor;
 							z = DesignState.PlateUnitWeight[num33] * DesignState.DensityFactor;
@@ -889,17 +889,17 @@ namespace App.Sections
 								}
 							}
 						}
-						DesignState.TotalsA[num33] = CurrentQuantity * DesignState.AreaPerLengthFactor;
-						DesignState.ScratchA[num33] = (float)(CurrentRatio * 100.0);
-						DesignState.RankA[num33] = BestIndex;
-						DesignState.TotalsB[num33] = BestValueA / DesignState.MomentPerLengthFactor;
-						DesignState.TotalsC[num33] = BestValueB / DesignState.ForcePerLengthFactor;
-						DesignState.RankB[num33] = StatusCode;
+						DesignState.PlateFlexureAreaH[num33] = CurrentQuantity * DesignState.AreaPerLengthFactor;
+						DesignState.PlateFlexureRatioH[num33] = (float)(CurrentRatio * 100.0);
+						DesignState.PlateFlexureCombinationH[num33] = BestIndex;
+						DesignState.PlateMomentH[num33] = BestValueA / DesignState.MomentPerLengthFactor;
+						DesignState.PlateAxialH[num33] = BestValueB / DesignState.ForcePerLengthFactor;
+						DesignState.PlateFlexureStatusH[num33] = StatusCode;
 					}
 					else
 					{
-						DesignState.RankB[num33] = StatusCode;
-						if (DesignState.UseAltResults != 0)
+						DesignState.PlateFlexureStatusH[num33] = StatusCode;
+						if (DesignState.CrackingRatiosEnabled != 0)
 						{
 							num15 = DesignState.PlateConcreteModulus[num33] * DesignState.StressFactor;
 							z = DesignState.PlateUnitWeight[num33] * DesignState.DensityFactor;
@@ -913,24 +913,24 @@ namespace App.Sections
 					}
 					// The governing result is the larger of the designed amount and the detailing
 					// minimum, together with its index and status.
-					if (DesignState.TotalsA[num33] < DesignState.MatrixA[num33, 1])
+					if (DesignState.PlateFlexureAreaH[num33] < DesignState.PlateShearSteelAreas[num33, 1])
 					{
-						DesignState.MatrixE[num33, 1] = DesignState.MatrixA[num33, 1];
-						DesignState.MatrixF[num33, 1] = DesignState.MatrixB[num33, 1];
-						DesignState.IndexMatrixC[num33, 1] = DesignState.IndexMatrixA[num33, 1];
-						DesignState.IndexMatrixD[num33, 1] = DesignState.IndexMatrixB[num33, 1];
+						DesignState.PlateSteelAreas[num33, 1] = DesignState.PlateShearSteelAreas[num33, 1];
+						DesignState.PlateSteelRatios[num33, 1] = DesignState.PlateShearSteelRatios[num33, 1];
+						DesignState.PlateCombinations[num33, 1] = DesignState.PlateShearCombinations[num33, 1];
+						DesignState.PlateStatuses[num33, 1] = DesignState.PlateShearStatuses[num33, 1];
 					}
 					else
 					{
-						DesignState.MatrixE[num33, 1] = DesignState.TotalsA[num33];
-						DesignState.MatrixF[num33, 1] = DesignState.ScratchA[num33];
-						DesignState.IndexMatrixC[num33, 1] = DesignState.RankA[num33];
-						DesignState.IndexMatrixD[num33, 1] = DesignState.RankB[num33];
+						DesignState.PlateSteelAreas[num33, 1] = DesignState.PlateFlexureAreaH[num33];
+						DesignState.PlateSteelRatios[num33, 1] = DesignState.PlateFlexureRatioH[num33];
+						DesignState.PlateCombinations[num33, 1] = DesignState.PlateFlexureCombinationH[num33];
+						DesignState.PlateStatuses[num33, 1] = DesignState.PlateFlexureStatusH[num33];
 					}
 					// Status 3 from either source is kept as the governing status.
-					if (DesignState.IndexMatrixB[num33, 1] == 3 || DesignState.RankB[num33] == 3)
+					if (DesignState.PlateShearStatuses[num33, 1] == 3 || DesignState.PlateFlexureStatusH[num33] == 3)
 					{
-						DesignState.IndexMatrixD[num33, 1] = 3;
+						DesignState.PlateStatuses[num33, 1] = 3;
 					}
 					// The second pass repeats the design with PlateCovers columns 2 and 4 and the
 					// GetMaximumRate floor.
@@ -968,12 +968,12 @@ namespace App.Sections
 					MinRate = GetMaximumRate(num33);
 					num16 = (float)SectionConstants.ComputeDefaultRatio(num33, num11, num12, num35);
 					num35 = (double)num16 * TotalBudget;
-					DesignState.MatrixA[num33, 2] = num35 * DesignState.AreaPerLengthFactor;
-					DesignState.MatrixB[num33, 2] = (double)num16 * 100.0;
-					DesignState.MatrixC[num33, 2] = 0.0;
-					DesignState.MatrixD[num33, 2] = 0.0;
-					DesignState.IndexMatrixA[num33, 2] = (short)num18;
-					DesignState.IndexMatrixB[num33, 2] = 0;
+					DesignState.PlateShearSteelAreas[num33, 2] = num35 * DesignState.AreaPerLengthFactor;
+					DesignState.PlateShearSteelRatios[num33, 2] = (double)num16 * 100.0;
+					DesignState.PlateShears[num33, 2] = 0.0;
+					DesignState.PlateShearCapacities[num33, 2] = 0.0;
+					DesignState.PlateShearCombinations[num33, 2] = (short)num18;
+					DesignState.PlateShearStatuses[num33, 2] = 0;
 					MaxRate = (double)DesignState.PlateMaxVerticalRatio[num33] / 100.0;
 					if (MinRate > MaxRate)
 					{
@@ -1005,7 +1005,7 @@ namespace App.Sections
 						{
 							BisectAllocation();
 						}
-						if (DesignState.UseAltResults != 0)
+						if (DesignState.CrackingRatiosEnabled != 0)
 						{
 							short num48 = DesignState.CombinationCount;
 							for (short num49 = 1; num49 <= num48; num49 = (short)(num49 + 1))
@@ -1020,40 +1020,40 @@ namespace App.Sections
 								}
 							}
 						}
-						DesignState.TotalsD[num33] = CurrentQuantity * DesignState.AreaPerLengthFactor;
-						DesignState.ScratchB[num33] = (float)(CurrentRatio * 100.0);
-						DesignState.RankC[num33] = BestIndex;
-						DesignState.TotalsE[num33] = BestValueA / DesignState.MomentPerLengthFactor;
-						DesignState.TotalsF[num33] = BestValueB / DesignState.ForcePerLengthFactor;
-						DesignState.RankD[num33] = StatusCode;
+						DesignState.PlateFlexureAreaV[num33] = CurrentQuantity * DesignState.AreaPerLengthFactor;
+						DesignState.PlateFlexureRatioV[num33] = (float)(CurrentRatio * 100.0);
+						DesignState.PlateFlexureCombinationV[num33] = BestIndex;
+						DesignState.PlateMomentV[num33] = BestValueA / DesignState.MomentPerLengthFactor;
+						DesignState.PlateAxialV[num33] = BestValueB / DesignState.ForcePerLengthFactor;
+						DesignState.PlateFlexureStatusV[num33] = StatusCode;
 					}
 					else
 					{
-						DesignState.RankD[num33] = StatusCode;
+						DesignState.PlateFlexureStatusV[num33] = StatusCode;
 					}
 					// Status 1 marks a passing design whose ratio reaches ScalarX while a limit
 					// was exceeded.
-					if (DesignState.RankD[num33] == 0 && CurrentRatio >= DesignState.ScalarX && HasLimitHit)
+					if (DesignState.PlateFlexureStatusV[num33] == 0 && CurrentRatio >= DesignState.ScalarX && HasLimitHit)
 					{
-						DesignState.RankD[num33] = 1;
+						DesignState.PlateFlexureStatusV[num33] = 1;
 					}
-					if (DesignState.TotalsD[num33] < DesignState.MatrixA[num33, 2])
+					if (DesignState.PlateFlexureAreaV[num33] < DesignState.PlateShearSteelAreas[num33, 2])
 					{
-						DesignState.MatrixE[num33, 2] = DesignState.MatrixA[num33, 2];
-						DesignState.MatrixF[num33, 2] = DesignState.MatrixB[num33, 2];
-						DesignState.IndexMatrixC[num33, 2] = DesignState.IndexMatrixA[num33, 2];
-						DesignState.IndexMatrixD[num33, 2] = DesignState.IndexMatrixB[num33, 2];
+						DesignState.PlateSteelAreas[num33, 2] = DesignState.PlateShearSteelAreas[num33, 2];
+						DesignState.PlateSteelRatios[num33, 2] = DesignState.PlateShearSteelRatios[num33, 2];
+						DesignState.PlateCombinations[num33, 2] = DesignState.PlateShearCombinations[num33, 2];
+						DesignState.PlateStatuses[num33, 2] = DesignState.PlateShearStatuses[num33, 2];
 					}
 					else
 					{
-						DesignState.MatrixE[num33, 2] = DesignState.TotalsD[num33];
-						DesignState.MatrixF[num33, 2] = DesignState.ScratchB[num33];
-						DesignState.IndexMatrixC[num33, 2] = DesignState.RankC[num33];
-						DesignState.IndexMatrixD[num33, 2] = DesignState.RankD[num33];
+						DesignState.PlateSteelAreas[num33, 2] = DesignState.PlateFlexureAreaV[num33];
+						DesignState.PlateSteelRatios[num33, 2] = DesignState.PlateFlexureRatioV[num33];
+						DesignState.PlateCombinations[num33, 2] = DesignState.PlateFlexureCombinationV[num33];
+						DesignState.PlateStatuses[num33, 2] = DesignState.PlateFlexureStatusV[num33];
 					}
-					if (DesignState.IndexMatrixB[num33, 2] == 3 || DesignState.RankD[num33] == 3)
+					if (DesignState.PlateShearStatuses[num33, 2] == 3 || DesignState.PlateFlexureStatusV[num33] == 3)
 					{
-						DesignState.IndexMatrixD[num33, 2] = 3;
+						DesignState.PlateStatuses[num33, 2] = 3;
 					}
 					// The third row takes only the detailing minimum, which is based on num12
 					// rather than TotalBudget; num12 must be nonzero.
@@ -1070,18 +1070,18 @@ namespace App.Sections
 					num11 = (float)(num11 * DesignState.LengthFactor * DesignState.ScalarAJ);
 					num12 = (float)(num12 * DesignState.LengthFactor * DesignState.ScalarAJ);
 					num35 = DesignSearch.Maximum(num35, (double)num16 * num12);
-					DesignState.MatrixA[num33, 3] = num35 * DesignState.AreaPerLengthFactor;
-					DesignState.MatrixB[num33, 3] = DesignSearch.Maximum(num16, num35 / num12) * 100.0;
-					DesignState.MatrixC[num33, 3] = num7;
-					DesignState.MatrixD[num33, 3] = num9;
-					DesignState.IndexMatrixA[num33, 3] = (short)num18;
+					DesignState.PlateShearSteelAreas[num33, 3] = num35 * DesignState.AreaPerLengthFactor;
+					DesignState.PlateShearSteelRatios[num33, 3] = DesignSearch.Maximum(num16, num35 / num12) * 100.0;
+					DesignState.PlateShears[num33, 3] = num7;
+					DesignState.PlateShearCapacities[num33, 3] = num9;
+					DesignState.PlateShearCombinations[num33, 3] = (short)num18;
 					if (flag3)
 					{
-						DesignState.IndexMatrixB[num33, 3] = 0;
+						DesignState.PlateShearStatuses[num33, 3] = 0;
 					}
 					else
 					{
-						DesignState.IndexMatrixB[num33, 3] = 3;
+						DesignState.PlateShearStatuses[num33, 3] = 3;
 					}
 				}
 			}

@@ -25,18 +25,18 @@ namespace App.Sections
 			float valueN = default(float);
 			float valueO = default(float);
 			float valueP = default(float);
-			DesignState.MaxIValues = new double[checked(DesignState.NodeCount + 1)];
-			DesignState.MaxIIndexes = new short[checked(DesignState.NodeCount + 1)];
-			DesignState.MinIValues = new double[checked(DesignState.NodeCount + 1)];
-			DesignState.MinIIndexes = new short[checked(DesignState.NodeCount + 1)];
-			DesignState.MaxLValues = new double[checked(DesignState.NodeCount + 1)];
-			DesignState.MaxLIndexes = new short[checked(DesignState.NodeCount + 1)];
-			DesignState.MinLValues = new double[checked(DesignState.NodeCount + 1)];
-			DesignState.MinLIndexes = new short[checked(DesignState.NodeCount + 1)];
-			DesignState.MaxMValues = new double[checked(DesignState.NodeCount + 1)];
-			DesignState.MaxMIndexes = new short[checked(DesignState.NodeCount + 1)];
-			DesignState.MinMValues = new double[checked(DesignState.NodeCount + 1)];
-			DesignState.MinMIndexes = new short[checked(DesignState.NodeCount + 1)];
+			DesignState.MaxDx = new double[checked(DesignState.NodeCount + 1)];
+			DesignState.MaxDxCombination = new short[checked(DesignState.NodeCount + 1)];
+			DesignState.MinDx = new double[checked(DesignState.NodeCount + 1)];
+			DesignState.MinDxCombination = new short[checked(DesignState.NodeCount + 1)];
+			DesignState.MaxDy = new double[checked(DesignState.NodeCount + 1)];
+			DesignState.MaxDyCombination = new short[checked(DesignState.NodeCount + 1)];
+			DesignState.MinDy = new double[checked(DesignState.NodeCount + 1)];
+			DesignState.MinDyCombination = new short[checked(DesignState.NodeCount + 1)];
+			DesignState.MaxDz = new double[checked(DesignState.NodeCount + 1)];
+			DesignState.MaxDzCombination = new short[checked(DesignState.NodeCount + 1)];
+			DesignState.MinDz = new double[checked(DesignState.NodeCount + 1)];
+			DesignState.MinDzCombination = new short[checked(DesignState.NodeCount + 1)];
 			// Finds the first enabled combination, meaning the first whose CombinationLevels entry is
 			// zero. It seeds every index array, so a service where no result beats the zero start
 			// still reports a real combination rather than 0.
@@ -75,18 +75,18 @@ namespace App.Sections
 				// Extremes start at 0.0, not at the first result. A maximum that stays negative
 				// over every combination is reported as 0 with the first enabled combination as
 				// its index, and likewise a minimum that stays positive.
-				DesignState.MaxIValues[service] = 0.0;
-				DesignState.MaxIIndexes[service] = firstCombo;
-				DesignState.MinIValues[service] = 0.0;
-				DesignState.MinIIndexes[service] = firstCombo;
-				DesignState.MaxLValues[service] = 0.0;
-				DesignState.MaxLIndexes[service] = firstCombo;
-				DesignState.MinLValues[service] = 0.0;
-				DesignState.MinLIndexes[service] = firstCombo;
-				DesignState.MaxMValues[service] = 0.0;
-				DesignState.MaxMIndexes[service] = firstCombo;
-				DesignState.MinMValues[service] = 0.0;
-				DesignState.MinMIndexes[service] = firstCombo;
+				DesignState.MaxDx[service] = 0.0;
+				DesignState.MaxDxCombination[service] = firstCombo;
+				DesignState.MinDx[service] = 0.0;
+				DesignState.MinDxCombination[service] = firstCombo;
+				DesignState.MaxDy[service] = 0.0;
+				DesignState.MaxDyCombination[service] = firstCombo;
+				DesignState.MinDy[service] = 0.0;
+				DesignState.MinDyCombination[service] = firstCombo;
+				DesignState.MaxDz[service] = 0.0;
+				DesignState.MaxDzCombination[service] = firstCombo;
+				DesignState.MinDz[service] = 0.0;
+				DesignState.MinDzCombination[service] = firstCombo;
 				// CombinationCount is read again for each service, so the inner loop uses the
 				// value current when that service starts.
 				comboCount = DesignState.CombinationCount;
@@ -107,35 +107,35 @@ namespace App.Sections
 						}
 						// Strict comparisons keep the earliest combination on ties, so a later
 						// combination with an equal value does not replace the stored index.
-						if (valueI > DesignState.MaxIValues[service])
+						if (valueI > DesignState.MaxDx[service])
 						{
-							DesignState.MaxIValues[service] = valueI;
-							DesignState.MaxIIndexes[service] = combo;
+							DesignState.MaxDx[service] = valueI;
+							DesignState.MaxDxCombination[service] = combo;
 						}
-						if (valueI < DesignState.MinIValues[service])
+						if (valueI < DesignState.MinDx[service])
 						{
-							DesignState.MinIValues[service] = valueI;
-							DesignState.MinIIndexes[service] = combo;
+							DesignState.MinDx[service] = valueI;
+							DesignState.MinDxCombination[service] = combo;
 						}
-						if (valueL > DesignState.MaxLValues[service])
+						if (valueL > DesignState.MaxDy[service])
 						{
-							DesignState.MaxLValues[service] = valueL;
-							DesignState.MaxLIndexes[service] = combo;
+							DesignState.MaxDy[service] = valueL;
+							DesignState.MaxDyCombination[service] = combo;
 						}
-						if (valueL < DesignState.MinLValues[service])
+						if (valueL < DesignState.MinDy[service])
 						{
-							DesignState.MinLValues[service] = valueL;
-							DesignState.MinLIndexes[service] = combo;
+							DesignState.MinDy[service] = valueL;
+							DesignState.MinDyCombination[service] = combo;
 						}
-						if (valueM > DesignState.MaxMValues[service])
+						if (valueM > DesignState.MaxDz[service])
 						{
-							DesignState.MaxMValues[service] = valueM;
-							DesignState.MaxMIndexes[service] = combo;
+							DesignState.MaxDz[service] = valueM;
+							DesignState.MaxDzCombination[service] = combo;
 						}
-						if (valueM < DesignState.MinMValues[service])
+						if (valueM < DesignState.MinDz[service])
 						{
-							DesignState.MinMValues[service] = valueM;
-							DesignState.MinMIndexes[service] = combo;
+							DesignState.MinDz[service] = valueM;
+							DesignState.MinDzCombination[service] = combo;
 						}
 					}
 				}
@@ -224,77 +224,77 @@ namespace App.Sections
 			DesignState.PlateCount = 0;
 			DesignState.StiffenerCount = 0;
 
-			DesignState.MaxIValues = null;
-			DesignState.MaxIIndexes = null;
-			DesignState.MinIValues = null;
-			DesignState.MinIIndexes = null;
-			DesignState.MaxLValues = null;
-			DesignState.MaxLIndexes = null;
-			DesignState.MinLValues = null;
-			DesignState.MinLIndexes = null;
-			DesignState.MaxMValues = null;
-			DesignState.MaxMIndexes = null;
-			DesignState.MinMValues = null;
-			DesignState.MinMIndexes = null;
-			DesignState.TotalsA = null;
-			DesignState.ScratchA = null;
-			DesignState.RankA = null;
-			DesignState.TotalsB = null;
-			DesignState.TotalsC = null;
-			DesignState.RankB = null;
-			DesignState.TotalsD = null;
-			DesignState.ScratchB = null;
-			DesignState.RankC = null;
-			DesignState.TotalsE = null;
-			DesignState.TotalsF = null;
-			DesignState.RankD = null;
-			DesignState.MatrixA = null;
-			DesignState.MatrixB = null;
-			DesignState.IndexMatrixA = null;
-			DesignState.MatrixC = null;
-			DesignState.MatrixD = null;
-			DesignState.IndexMatrixB = null;
-			DesignState.MatrixE = null;
-			DesignState.MatrixF = null;
-			DesignState.IndexMatrixC = null;
-			DesignState.IndexMatrixD = null;
-			// The four float matrices are released only when UseAltResults is nonzero; otherwise
+			DesignState.MaxDx = null;
+			DesignState.MaxDxCombination = null;
+			DesignState.MinDx = null;
+			DesignState.MinDxCombination = null;
+			DesignState.MaxDy = null;
+			DesignState.MaxDyCombination = null;
+			DesignState.MinDy = null;
+			DesignState.MinDyCombination = null;
+			DesignState.MaxDz = null;
+			DesignState.MaxDzCombination = null;
+			DesignState.MinDz = null;
+			DesignState.MinDzCombination = null;
+			DesignState.PlateFlexureAreaH = null;
+			DesignState.PlateFlexureRatioH = null;
+			DesignState.PlateFlexureCombinationH = null;
+			DesignState.PlateMomentH = null;
+			DesignState.PlateAxialH = null;
+			DesignState.PlateFlexureStatusH = null;
+			DesignState.PlateFlexureAreaV = null;
+			DesignState.PlateFlexureRatioV = null;
+			DesignState.PlateFlexureCombinationV = null;
+			DesignState.PlateMomentV = null;
+			DesignState.PlateAxialV = null;
+			DesignState.PlateFlexureStatusV = null;
+			DesignState.PlateShearSteelAreas = null;
+			DesignState.PlateShearSteelRatios = null;
+			DesignState.PlateShearCombinations = null;
+			DesignState.PlateShears = null;
+			DesignState.PlateShearCapacities = null;
+			DesignState.PlateShearStatuses = null;
+			DesignState.PlateSteelAreas = null;
+			DesignState.PlateSteelRatios = null;
+			DesignState.PlateCombinations = null;
+			DesignState.PlateStatuses = null;
+			// The four float matrices are released only when CrackingRatiosEnabled is nonzero; otherwise
 			// they keep their current contents.
-			if (DesignState.UseAltResults != 0)
+			if (DesignState.CrackingRatiosEnabled != 0)
 			{
 				DesignState.FloatMatrixA = null;
 				DesignState.FloatMatrixB = null;
 				DesignState.FloatMatrixC = null;
 				DesignState.FloatMatrixD = null;
 			}
-			DesignState.ValuesA = null;
-			DesignState.FloatValuesA = null;
-			DesignState.CountsA = null;
-			DesignState.ValuesB = null;
-			DesignState.ValuesC = null;
-			DesignState.ValuesD = null;
-			DesignState.CountsB = null;
-			DesignState.ValuesE = null;
-			DesignState.CountsC = null;
-			DesignState.ValuesF = null;
-			DesignState.ValuesG = null;
-			DesignState.ValuesH = null;
-			DesignState.ValuesI = null;
-			DesignState.ValuesJ = null;
-			DesignState.CountsD = null;
-			DesignState.ValuesK = null;
-			DesignState.ValuesL = null;
-			DesignState.ValuesM = null;
-			DesignState.ValuesN = null;
-			DesignState.ValuesO = null;
-			DesignState.ValuesP = null;
-			DesignState.CountsE = null;
-			DesignState.ValuesQ = null;
-			DesignState.ValuesR = null;
-			DesignState.ValuesS = null;
+			DesignState.StiffenerFlexureArea = null;
+			DesignState.StiffenerFlexureRatio = null;
+			DesignState.StiffenerFlexureCombination = null;
+			DesignState.StiffenerMoment2 = null;
+			DesignState.StiffenerMoment3 = null;
+			DesignState.StiffenerFlexureAxial = null;
+			DesignState.StiffenerFlexureStatus = null;
+			DesignState.StiffenerShearAreaY = null;
+			DesignState.StiffenerShearCombinationY = null;
+			DesignState.StiffenerShearAxialY = null;
+			DesignState.StiffenerShearTorsionY = null;
+			DesignState.StiffenerShearY = null;
+			DesignState.StiffenerShearSpacingY = null;
+			DesignState.StiffenerShearAreaZ = null;
+			DesignState.StiffenerShearCombinationZ = null;
+			DesignState.StiffenerShearAxialZ = null;
+			DesignState.StiffenerShearTorsionZ = null;
+			DesignState.StiffenerShearZ = null;
+			DesignState.StiffenerShearSpacingZ = null;
+			DesignState.StiffenerTorsionTransverse = null;
+			DesignState.StiffenerTorsionLongitudinal = null;
+			DesignState.StiffenerTorsionCombination = null;
+			DesignState.StiffenerTorsionAxial = null;
+			DesignState.StiffenerTorsion = null;
+			DesignState.StiffenerTorsionShear = null;
 			DesignState.CountsF = null;
-			DesignState.ValuesT = null;
-			DesignState.CountsG = null;
+			DesignState.StiffenerTorsionSpacing = null;
+			DesignState.StiffenerShearTorsionStatus = null;
 		}
 
 		/// <summary>

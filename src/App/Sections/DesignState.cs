@@ -111,7 +111,7 @@ namespace App.Sections
 
 		public static byte ModeFlag;
 
-		public static byte UseAltResults;
+		public static byte CrackingRatiosEnabled;
 
 		public static byte DesignSucceeded;
 
@@ -219,73 +219,73 @@ namespace App.Sections
 
 		public static short CurrentPair;
 
-		public static double[] MaxIValues;
+		public static double[] MaxDx;
 
-		public static short[] MaxIIndexes;
+		public static short[] MaxDxCombination;
 
-		public static double[] MinIValues;
+		public static double[] MinDx;
 
-		public static short[] MinIIndexes;
+		public static short[] MinDxCombination;
 
-		public static double[] MaxLValues;
+		public static double[] MaxDy;
 
-		public static short[] MaxLIndexes;
+		public static short[] MaxDyCombination;
 
-		public static double[] MinLValues;
+		public static double[] MinDy;
 
-		public static short[] MinLIndexes;
+		public static short[] MinDyCombination;
 
-		public static double[] MaxMValues;
+		public static double[] MaxDz;
 
-		public static short[] MaxMIndexes;
+		public static short[] MaxDzCombination;
 
-		public static double[] MinMValues;
+		public static double[] MinDz;
 
-		public static short[] MinMIndexes;
+		public static short[] MinDzCombination;
 
-		public static double[] TotalsA;
+		public static double[] PlateFlexureAreaH;
 
-		public static float[] ScratchA;
+		public static float[] PlateFlexureRatioH;
 
-		public static short[] RankA;
+		public static short[] PlateFlexureCombinationH;
 
-		public static double[] TotalsB;
+		public static double[] PlateMomentH;
 
-		public static double[] TotalsC;
+		public static double[] PlateAxialH;
 
-		public static short[] RankB;
+		public static short[] PlateFlexureStatusH;
 
-		public static double[] TotalsD;
+		public static double[] PlateFlexureAreaV;
 
-		public static float[] ScratchB;
+		public static float[] PlateFlexureRatioV;
 
-		public static short[] RankC;
+		public static short[] PlateFlexureCombinationV;
 
-		public static double[] TotalsE;
+		public static double[] PlateMomentV;
 
-		public static double[] TotalsF;
+		public static double[] PlateAxialV;
 
-		public static short[] RankD;
+		public static short[] PlateFlexureStatusV;
 
-		public static double[,] MatrixA;
+		public static double[,] PlateShearSteelAreas;
 
-		public static double[,] MatrixB;
+		public static double[,] PlateShearSteelRatios;
 
-		public static short[,] IndexMatrixA;
+		public static short[,] PlateShearCombinations;
 
-		public static double[,] MatrixC;
+		public static double[,] PlateShears;
 
-		public static double[,] MatrixD;
+		public static double[,] PlateShearCapacities;
 
-		public static short[,] IndexMatrixB;
+		public static short[,] PlateShearStatuses;
 
-		public static double[,] MatrixE;
+		public static double[,] PlateSteelAreas;
 
-		public static double[,] MatrixF;
+		public static double[,] PlateSteelRatios;
 
-		public static short[,] IndexMatrixC;
+		public static short[,] PlateCombinations;
 
-		public static short[,] IndexMatrixD;
+		public static short[,] PlateStatuses;
 
 		public static float[,] FloatMatrixA;
 
@@ -295,63 +295,63 @@ namespace App.Sections
 
 		public static float[,] FloatMatrixD;
 
-		public static byte[] FlagsA;
+		public static byte[] StiffenerTorsionFlag;
 
-		public static double[] ValuesA;
+		public static double[] StiffenerFlexureArea;
 
-		public static float[] FloatValuesA;
+		public static float[] StiffenerFlexureRatio;
 
-		public static short[] CountsA;
+		public static short[] StiffenerFlexureCombination;
 
-		public static double[] ValuesB;
+		public static double[] StiffenerMoment2;
 
-		public static double[] ValuesC;
+		public static double[] StiffenerMoment3;
 
-		public static double[] ValuesD;
+		public static double[] StiffenerFlexureAxial;
 
-		public static short[] CountsB;
+		public static short[] StiffenerFlexureStatus;
 
-		public static double[] ValuesE;
+		public static double[] StiffenerShearAreaY;
 
-		public static short[] CountsC;
+		public static short[] StiffenerShearCombinationY;
 
-		public static double[] ValuesF;
+		public static double[] StiffenerShearAxialY;
 
-		public static double[] ValuesG;
+		public static double[] StiffenerShearTorsionY;
 
-		public static double[] ValuesH;
+		public static double[] StiffenerShearY;
 
-		public static double[] ValuesI;
+		public static double[] StiffenerShearSpacingY;
 
-		public static double[] ValuesJ;
+		public static double[] StiffenerShearAreaZ;
 
-		public static short[] CountsD;
+		public static short[] StiffenerShearCombinationZ;
 
-		public static double[] ValuesK;
+		public static double[] StiffenerShearAxialZ;
 
-		public static double[] ValuesL;
+		public static double[] StiffenerShearTorsionZ;
 
-		public static double[] ValuesM;
+		public static double[] StiffenerShearZ;
 
-		public static double[] ValuesN;
+		public static double[] StiffenerShearSpacingZ;
 
-		public static double[] ValuesO;
+		public static double[] StiffenerTorsionTransverse;
 
-		public static double[] ValuesP;
+		public static double[] StiffenerTorsionLongitudinal;
 
-		public static short[] CountsE;
+		public static short[] StiffenerTorsionCombination;
 
-		public static double[] ValuesQ;
+		public static double[] StiffenerTorsionAxial;
 
-		public static double[] ValuesR;
+		public static double[] StiffenerTorsion;
 
-		public static double[] ValuesS;
+		public static double[] StiffenerTorsionShear;
 
 		public static short[] CountsF;
 
-		public static double[] ValuesT;
+		public static double[] StiffenerTorsionSpacing;
 
-		public static short[] CountsG;
+		public static short[] StiffenerShearTorsionStatus;
 
 		public static float ScalarA;
 
@@ -435,7 +435,7 @@ namespace App.Sections
 
 		public static AnalysisSolver DataSource { get { return Solver; } set { Solver = value; } }
 
-		public static float[] PercentsA { get { return FloatValuesA; } set { FloatValuesA = value; } }
+		public static float[] PercentsA { get { return StiffenerFlexureRatio; } set { StiffenerFlexureRatio = value; } }
 
 		public static float[,] MatrixG { get { return FloatMatrixC; } set { FloatMatrixC = value; } }
 

@@ -264,22 +264,22 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
 		{
-			if (DesignState.MaxIValues == null || node < 1 || node >= DesignState.MaxIValues.Length)
+			if (DesignState.MaxDx == null || node < 1 || node >= DesignState.MaxDx.Length)
 			{
 				return 1;
 			}
-			minDx = (float)DesignState.MinIValues[node];
-			minDxCombination = DesignState.MinIIndexes[node];
-			maxDx = (float)DesignState.MaxIValues[node];
-			maxDxCombination = DesignState.MaxIIndexes[node];
-			minDy = (float)DesignState.MinLValues[node];
-			minDyCombination = DesignState.MinLIndexes[node];
-			maxDy = (float)DesignState.MaxLValues[node];
-			maxDyCombination = DesignState.MaxLIndexes[node];
-			minDz = (float)DesignState.MinMValues[node];
-			minDzCombination = DesignState.MinMIndexes[node];
-			maxDz = (float)DesignState.MaxMValues[node];
-			maxDzCombination = DesignState.MaxMIndexes[node];
+			minDx = (float)DesignState.MinDx[node];
+			minDxCombination = DesignState.MinDxCombination[node];
+			maxDx = (float)DesignState.MaxDx[node];
+			maxDxCombination = DesignState.MaxDxCombination[node];
+			minDy = (float)DesignState.MinDy[node];
+			minDyCombination = DesignState.MinDyCombination[node];
+			maxDy = (float)DesignState.MaxDy[node];
+			maxDyCombination = DesignState.MaxDyCombination[node];
+			minDz = (float)DesignState.MinDz[node];
+			minDzCombination = DesignState.MinDzCombination[node];
+			maxDz = (float)DesignState.MaxDz[node];
+			maxDzCombination = DesignState.MaxDzCombination[node];
 			return 0;
 		}
 
@@ -290,23 +290,23 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
-			if (DesignState.MatrixE == null || index < 1 || index > DesignState.PlateCount)
+			if (DesignState.PlateSteelAreas == null || index < 1 || index > DesignState.PlateCount)
 			{
 				return 1;
 			}
 			curtains = (byte)DesignState.PlateCurtains[index];
-			areaH = (float)DesignState.MatrixE[index, 1];
-			ratioH = (float)DesignState.MatrixF[index, 1];
-			axialH = (float)DesignState.TotalsC[index];
-			momentH = (float)DesignState.TotalsB[index];
-			combinationH = DesignState.IndexMatrixC[index, 1];
-			statusH = (byte)DesignState.IndexMatrixD[index, 1];
-			areaV = (float)DesignState.MatrixE[index, 2];
-			ratioV = (float)DesignState.MatrixF[index, 2];
-			axialV = (float)DesignState.TotalsF[index];
-			momentV = (float)DesignState.TotalsE[index];
-			combinationV = DesignState.IndexMatrixC[index, 2];
-			statusV = (byte)DesignState.IndexMatrixD[index, 2];
+			areaH = (float)DesignState.PlateSteelAreas[index, 1];
+			ratioH = (float)DesignState.PlateSteelRatios[index, 1];
+			axialH = (float)DesignState.PlateAxialH[index];
+			momentH = (float)DesignState.PlateMomentH[index];
+			combinationH = DesignState.PlateCombinations[index, 1];
+			statusH = (byte)DesignState.PlateStatuses[index, 1];
+			areaV = (float)DesignState.PlateSteelAreas[index, 2];
+			ratioV = (float)DesignState.PlateSteelRatios[index, 2];
+			axialV = (float)DesignState.PlateAxialV[index];
+			momentV = (float)DesignState.PlateMomentV[index];
+			combinationV = DesignState.PlateCombinations[index, 2];
+			statusV = (byte)DesignState.PlateStatuses[index, 2];
 			areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
 			return 0;
 		}
@@ -317,17 +317,17 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
-			if (DesignState.ValuesA == null || index < 1 || index > DesignState.StiffenerCount)
+			if (DesignState.StiffenerFlexureArea == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			area = (float)DesignState.ValuesA[index];
+			area = (float)DesignState.StiffenerFlexureArea[index];
 			ratio = DesignState.PercentsA[index];
-			combination = DesignState.CountsA[index];
-			axial = (float)DesignState.ValuesD[index];
-			moment2 = (float)DesignState.ValuesB[index];
-			moment3 = (float)DesignState.ValuesC[index];
-			status = (byte)DesignState.CountsB[index];
+			combination = DesignState.StiffenerFlexureCombination[index];
+			axial = (float)DesignState.StiffenerFlexureAxial[index];
+			moment2 = (float)DesignState.StiffenerMoment2[index];
+			moment3 = (float)DesignState.StiffenerMoment3[index];
+			status = (byte)DesignState.StiffenerFlexureStatus[index];
 			area /= SectionLength * SectionLength;
 			return 0;
 		}
@@ -338,23 +338,23 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
-			if (DesignState.ValuesE == null || index < 1 || index > DesignState.StiffenerCount)
+			if (DesignState.StiffenerShearAreaY == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			area1 = (float)DesignState.ValuesE[index];
-			combination1 = DesignState.CountsC[index];
-			axial1 = (float)DesignState.ValuesF[index];
-			moment1 = (float)DesignState.ValuesG[index];
-			shear1 = (float)DesignState.ValuesH[index];
-			spacing1 = (float)DesignState.ValuesI[index];
-			area2 = (float)DesignState.ValuesJ[index];
-			combination2 = DesignState.CountsD[index];
-			axial2 = (float)DesignState.ValuesK[index];
-			moment2 = (float)DesignState.ValuesL[index];
-			shear2 = (float)DesignState.ValuesM[index];
-			spacing2 = (float)DesignState.ValuesN[index];
-			status = (byte)DesignState.CountsG[index];
+			area1 = (float)DesignState.StiffenerShearAreaY[index];
+			combination1 = DesignState.StiffenerShearCombinationY[index];
+			axial1 = (float)DesignState.StiffenerShearAxialY[index];
+			moment1 = (float)DesignState.StiffenerShearTorsionY[index];
+			shear1 = (float)DesignState.StiffenerShearY[index];
+			spacing1 = (float)DesignState.StiffenerShearSpacingY[index];
+			area2 = (float)DesignState.StiffenerShearAreaZ[index];
+			combination2 = DesignState.StiffenerShearCombinationZ[index];
+			axial2 = (float)DesignState.StiffenerShearAxialZ[index];
+			moment2 = (float)DesignState.StiffenerShearTorsionZ[index];
+			shear2 = (float)DesignState.StiffenerShearZ[index];
+			spacing2 = (float)DesignState.StiffenerShearSpacingZ[index];
+			status = (byte)DesignState.StiffenerShearTorsionStatus[index];
 			area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
 			return 0;
 		}
@@ -365,19 +365,19 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
-			if (DesignState.ValuesO == null || index < 1 || index > DesignState.StiffenerCount)
+			if (DesignState.StiffenerTorsionTransverse == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			transverse = (float)DesignState.ValuesO[index];
-			longitudinal = (float)DesignState.ValuesP[index];
-			combination = DesignState.CountsE[index];
-			axial = (float)DesignState.ValuesQ[index];
-			torsion = (float)DesignState.ValuesR[index];
-			shear = (float)DesignState.ValuesS[index];
-			spacing = (float)DesignState.ValuesT[index];
-			flag = DesignState.FlagsA[index];
-			status = (byte)DesignState.CountsG[index];
+			transverse = (float)DesignState.StiffenerTorsionTransverse[index];
+			longitudinal = (float)DesignState.StiffenerTorsionLongitudinal[index];
+			combination = DesignState.StiffenerTorsionCombination[index];
+			axial = (float)DesignState.StiffenerTorsionAxial[index];
+			torsion = (float)DesignState.StiffenerTorsion[index];
+			shear = (float)DesignState.StiffenerTorsionShear[index];
+			spacing = (float)DesignState.StiffenerTorsionSpacing[index];
+			flag = DesignState.StiffenerTorsionFlag[index];
+			status = (byte)DesignState.StiffenerShearTorsionStatus[index];
 			transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
@@ -389,18 +389,18 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
-			if (DesignState.ValuesA == null || index < 1 || index > DesignState.StiffenerCount)
+			if (DesignState.StiffenerFlexureArea == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			flexureArea = (float)DesignState.ValuesA[index];
-			torsionArea = (float)DesignState.ValuesP[index];
-			torsionTransverse = (float)DesignState.ValuesO[index];
-			shearY = (float)DesignState.ValuesE[index];
-			shearZ = (float)DesignState.ValuesJ[index];
-			spacing = (float)Math.Min(DesignState.ValuesI[index], DesignState.ValuesN[index]);
-			flexureStatus = (byte)DesignState.CountsB[index];
-			shearStatus = (byte)DesignState.CountsG[index];
+			flexureArea = (float)DesignState.StiffenerFlexureArea[index];
+			torsionArea = (float)DesignState.StiffenerTorsionLongitudinal[index];
+			torsionTransverse = (float)DesignState.StiffenerTorsionTransverse[index];
+			shearY = (float)DesignState.StiffenerShearAreaY[index];
+			shearZ = (float)DesignState.StiffenerShearAreaZ[index];
+			spacing = (float)Math.Min(DesignState.StiffenerShearSpacingY[index], DesignState.StiffenerShearSpacingZ[index]);
+			flexureStatus = (byte)DesignState.StiffenerFlexureStatus[index];
+			shearStatus = (byte)DesignState.StiffenerShearTorsionStatus[index];
 			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; shearY /= SectionLength * SectionLength; shearZ /= SectionLength * SectionLength;
 			torsionTransverse /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
@@ -426,54 +426,54 @@ namespace App.Sections
 					DesignState.CombinationCount = reader.ReadInt16();
 					DesignState.CombinationLevels = (short[])ReadArray(reader);
 					DesignState.PlateCurtains = (short[])ReadArray(reader);
-					DesignState.MaxIValues = (double[])ReadArray(reader);
-					DesignState.MaxIIndexes = (short[])ReadArray(reader);
-					DesignState.MinIValues = (double[])ReadArray(reader);
-					DesignState.MinIIndexes = (short[])ReadArray(reader);
-					DesignState.MaxLValues = (double[])ReadArray(reader);
-					DesignState.MaxLIndexes = (short[])ReadArray(reader);
-					DesignState.MinLValues = (double[])ReadArray(reader);
-					DesignState.MinLIndexes = (short[])ReadArray(reader);
-					DesignState.MaxMValues = (double[])ReadArray(reader);
-					DesignState.MaxMIndexes = (short[])ReadArray(reader);
-					DesignState.MinMValues = (double[])ReadArray(reader);
-					DesignState.MinMIndexes = (short[])ReadArray(reader);
-					DesignState.TotalsB = (double[])ReadArray(reader);
-					DesignState.TotalsC = (double[])ReadArray(reader);
-					DesignState.TotalsE = (double[])ReadArray(reader);
-					DesignState.TotalsF = (double[])ReadArray(reader);
-					DesignState.MatrixE = (double[,])ReadArray(reader);
-					DesignState.MatrixF = (double[,])ReadArray(reader);
-					DesignState.IndexMatrixC = (short[,])ReadArray(reader);
-					DesignState.IndexMatrixD = (short[,])ReadArray(reader);
-					DesignState.FlagsA = (byte[])ReadArray(reader);
-					DesignState.ValuesA = (double[])ReadArray(reader);
+					DesignState.MaxDx = (double[])ReadArray(reader);
+					DesignState.MaxDxCombination = (short[])ReadArray(reader);
+					DesignState.MinDx = (double[])ReadArray(reader);
+					DesignState.MinDxCombination = (short[])ReadArray(reader);
+					DesignState.MaxDy = (double[])ReadArray(reader);
+					DesignState.MaxDyCombination = (short[])ReadArray(reader);
+					DesignState.MinDy = (double[])ReadArray(reader);
+					DesignState.MinDyCombination = (short[])ReadArray(reader);
+					DesignState.MaxDz = (double[])ReadArray(reader);
+					DesignState.MaxDzCombination = (short[])ReadArray(reader);
+					DesignState.MinDz = (double[])ReadArray(reader);
+					DesignState.MinDzCombination = (short[])ReadArray(reader);
+					DesignState.PlateMomentH = (double[])ReadArray(reader);
+					DesignState.PlateAxialH = (double[])ReadArray(reader);
+					DesignState.PlateMomentV = (double[])ReadArray(reader);
+					DesignState.PlateAxialV = (double[])ReadArray(reader);
+					DesignState.PlateSteelAreas = (double[,])ReadArray(reader);
+					DesignState.PlateSteelRatios = (double[,])ReadArray(reader);
+					DesignState.PlateCombinations = (short[,])ReadArray(reader);
+					DesignState.PlateStatuses = (short[,])ReadArray(reader);
+					DesignState.StiffenerTorsionFlag = (byte[])ReadArray(reader);
+					DesignState.StiffenerFlexureArea = (double[])ReadArray(reader);
 					DesignState.PercentsA = (float[])ReadArray(reader);
-					DesignState.CountsA = (short[])ReadArray(reader);
-					DesignState.ValuesB = (double[])ReadArray(reader);
-					DesignState.ValuesC = (double[])ReadArray(reader);
-					DesignState.ValuesD = (double[])ReadArray(reader);
-					DesignState.CountsB = (short[])ReadArray(reader);
-					DesignState.ValuesE = (double[])ReadArray(reader);
-					DesignState.CountsC = (short[])ReadArray(reader);
-					DesignState.ValuesF = (double[])ReadArray(reader);
-					DesignState.ValuesG = (double[])ReadArray(reader);
-					DesignState.ValuesH = (double[])ReadArray(reader);
-					DesignState.ValuesI = (double[])ReadArray(reader);
-					DesignState.ValuesJ = (double[])ReadArray(reader);
-					DesignState.CountsD = (short[])ReadArray(reader);
-					DesignState.ValuesK = (double[])ReadArray(reader);
-					DesignState.ValuesL = (double[])ReadArray(reader);
-					DesignState.ValuesM = (double[])ReadArray(reader);
-					DesignState.ValuesN = (double[])ReadArray(reader);
-					DesignState.ValuesO = (double[])ReadArray(reader);
-					DesignState.ValuesP = (double[])ReadArray(reader);
-					DesignState.CountsE = (short[])ReadArray(reader);
-					DesignState.ValuesQ = (double[])ReadArray(reader);
-					DesignState.ValuesR = (double[])ReadArray(reader);
-					DesignState.ValuesS = (double[])ReadArray(reader);
-					DesignState.ValuesT = (double[])ReadArray(reader);
-					DesignState.CountsG = (short[])ReadArray(reader);
+					DesignState.StiffenerFlexureCombination = (short[])ReadArray(reader);
+					DesignState.StiffenerMoment2 = (double[])ReadArray(reader);
+					DesignState.StiffenerMoment3 = (double[])ReadArray(reader);
+					DesignState.StiffenerFlexureAxial = (double[])ReadArray(reader);
+					DesignState.StiffenerFlexureStatus = (short[])ReadArray(reader);
+					DesignState.StiffenerShearAreaY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearCombinationY = (short[])ReadArray(reader);
+					DesignState.StiffenerShearAxialY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearTorsionY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearSpacingY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearAreaZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearCombinationZ = (short[])ReadArray(reader);
+					DesignState.StiffenerShearAxialZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearTorsionZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearSpacingZ = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionTransverse = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionLongitudinal = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionCombination = (short[])ReadArray(reader);
+					DesignState.StiffenerTorsionAxial = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsion = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionShear = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionSpacing = (double[])ReadArray(reader);
+					DesignState.StiffenerShearTorsionStatus = (short[])ReadArray(reader);
 				}
 				return 0;
 			}
@@ -502,17 +502,17 @@ namespace App.Sections
 					foreach (Array values in new Array[]
 					{
 						DesignState.CombinationLevels, DesignState.PlateCurtains,
-						DesignState.MaxIValues, DesignState.MaxIIndexes, DesignState.MinIValues, DesignState.MinIIndexes,
-						DesignState.MaxLValues, DesignState.MaxLIndexes, DesignState.MinLValues, DesignState.MinLIndexes,
-						DesignState.MaxMValues, DesignState.MaxMIndexes, DesignState.MinMValues, DesignState.MinMIndexes,
-						DesignState.TotalsB, DesignState.TotalsC, DesignState.TotalsE, DesignState.TotalsF,
-						DesignState.MatrixE, DesignState.MatrixF, DesignState.IndexMatrixC, DesignState.IndexMatrixD,
-						DesignState.FlagsA, DesignState.ValuesA, DesignState.PercentsA, DesignState.CountsA,
-						DesignState.ValuesB, DesignState.ValuesC, DesignState.ValuesD, DesignState.CountsB,
-						DesignState.ValuesE, DesignState.CountsC, DesignState.ValuesF, DesignState.ValuesG, DesignState.ValuesH, DesignState.ValuesI,
-						DesignState.ValuesJ, DesignState.CountsD, DesignState.ValuesK, DesignState.ValuesL, DesignState.ValuesM, DesignState.ValuesN,
-						DesignState.ValuesO, DesignState.ValuesP, DesignState.CountsE, DesignState.ValuesQ, DesignState.ValuesR, DesignState.ValuesS,
-						DesignState.ValuesT, DesignState.CountsG
+						DesignState.MaxDx, DesignState.MaxDxCombination, DesignState.MinDx, DesignState.MinDxCombination,
+						DesignState.MaxDy, DesignState.MaxDyCombination, DesignState.MinDy, DesignState.MinDyCombination,
+						DesignState.MaxDz, DesignState.MaxDzCombination, DesignState.MinDz, DesignState.MinDzCombination,
+						DesignState.PlateMomentH, DesignState.PlateAxialH, DesignState.PlateMomentV, DesignState.PlateAxialV,
+						DesignState.PlateSteelAreas, DesignState.PlateSteelRatios, DesignState.PlateCombinations, DesignState.PlateStatuses,
+						DesignState.StiffenerTorsionFlag, DesignState.StiffenerFlexureArea, DesignState.PercentsA, DesignState.StiffenerFlexureCombination,
+						DesignState.StiffenerMoment2, DesignState.StiffenerMoment3, DesignState.StiffenerFlexureAxial, DesignState.StiffenerFlexureStatus,
+						DesignState.StiffenerShearAreaY, DesignState.StiffenerShearCombinationY, DesignState.StiffenerShearAxialY, DesignState.StiffenerShearTorsionY, DesignState.StiffenerShearY, DesignState.StiffenerShearSpacingY,
+						DesignState.StiffenerShearAreaZ, DesignState.StiffenerShearCombinationZ, DesignState.StiffenerShearAxialZ, DesignState.StiffenerShearTorsionZ, DesignState.StiffenerShearZ, DesignState.StiffenerShearSpacingZ,
+						DesignState.StiffenerTorsionTransverse, DesignState.StiffenerTorsionLongitudinal, DesignState.StiffenerTorsionCombination, DesignState.StiffenerTorsionAxial, DesignState.StiffenerTorsion, DesignState.StiffenerTorsionShear,
+						DesignState.StiffenerTorsionSpacing, DesignState.StiffenerShearTorsionStatus
 					})
 					{
 						WriteArray(writer, values);
@@ -552,7 +552,7 @@ namespace App.Sections
 		/// </summary>
 		public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
 		{
-			DesignState.UseAltResults = crackingRatios;
+			DesignState.CrackingRatiosEnabled = crackingRatios;
 			return 0;
 		}
 
@@ -563,16 +563,16 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
-			if (DesignState.MatrixA == null || index < 1 || index > DesignState.PlateCount || part < 1 || part > 3)
+			if (DesignState.PlateShearSteelAreas == null || index < 1 || index > DesignState.PlateCount || part < 1 || part > 3)
 			{
 				return 1;
 			}
-			area = (float)DesignState.MatrixA[index, part];
-			ratio = (float)DesignState.MatrixB[index, part];
-			shear = (float)DesignState.MatrixC[index, part];
-			capacity = (float)DesignState.MatrixD[index, part];
-			combination = DesignState.IndexMatrixA[index, part];
-			status = (byte)DesignState.IndexMatrixB[index, part];
+			area = (float)DesignState.PlateShearSteelAreas[index, part];
+			ratio = (float)DesignState.PlateShearSteelRatios[index, part];
+			shear = (float)DesignState.PlateShears[index, part];
+			capacity = (float)DesignState.PlateShearCapacities[index, part];
+			combination = DesignState.PlateShearCombinations[index, part];
+			status = (byte)DesignState.PlateShearStatuses[index, part];
 			return 0;
 		}
 
@@ -582,23 +582,23 @@ namespace App.Sections
 		/// </summary>
 		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
-			if (DesignState.TotalsA == null || index < 1 || index > DesignState.PlateCount || direction < 1 || direction > 2)
+			if (DesignState.PlateFlexureAreaH == null || index < 1 || index > DesignState.PlateCount || direction < 1 || direction > 2)
 			{
 				return 1;
 			}
 			if (direction == 1)
 			{
-				area = (float)DesignState.TotalsA[index];
-				ratio = DesignState.ScratchA[index];
-				combination = DesignState.RankA[index];
-				status = (byte)DesignState.RankB[index];
+				area = (float)DesignState.PlateFlexureAreaH[index];
+				ratio = DesignState.PlateFlexureRatioH[index];
+				combination = DesignState.PlateFlexureCombinationH[index];
+				status = (byte)DesignState.PlateFlexureStatusH[index];
 			}
 			else
 			{
-				area = (float)DesignState.TotalsD[index];
-				ratio = DesignState.ScratchB[index];
-				combination = DesignState.RankC[index];
-				status = (byte)DesignState.RankD[index];
+				area = (float)DesignState.PlateFlexureAreaV[index];
+				ratio = DesignState.PlateFlexureRatioV[index];
+				combination = DesignState.PlateFlexureCombinationV[index];
+				status = (byte)DesignState.PlateFlexureStatusV[index];
 			}
 			return 0;
 		}

@@ -27,35 +27,35 @@ namespace App.Sections
 			float[] zz = new float[3];
 			// Results are reallocated on every run, so values from an earlier run never survive
 			// into this one.
-			DesignState.FlagsA = new byte[DesignState.StiffenerCount + 1];
-			DesignState.ValuesA = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionFlag = new byte[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureArea = new double[DesignState.StiffenerCount + 1];
 			DesignState.PercentsA = new float[DesignState.StiffenerCount + 1];
-			DesignState.CountsA = new short[DesignState.StiffenerCount + 1];
-			DesignState.ValuesB = new double[DesignState.StiffenerCount + 1];
-			DesignState.ValuesC = new double[DesignState.StiffenerCount + 1];
-			DesignState.ValuesD = new double[DesignState.StiffenerCount + 1];
-			DesignState.CountsB = new short[DesignState.StiffenerCount + 1];
-			DesignState.ValuesE = new double[DesignState.StiffenerCount + 1];
-			DesignState.CountsC = new short[DesignState.StiffenerCount + 1];
-			DesignState.ValuesF = new double[DesignState.StiffenerCount + 1];
-			DesignState.ValuesG = new double[DesignState.StiffenerCount + 1];
-			DesignState.ValuesH = new double[DesignState.StiffenerCount + 1];
-			DesignState.ValuesI = new double[DesignState.StiffenerCount + 1];
-			DesignState.ValuesJ = new double[DesignState.StiffenerCount + 1];
-			DesignState.CountsD = new short[DesignState.StiffenerCount + 1];
-			DesignState.ValuesK = new double[DesignState.StiffenerCount + 1];
-			DesignState.ValuesL = new double[DesignState.StiffenerCount + 1];
-			DesignState.ValuesM = new double[DesignState.StiffenerCount + 1];
-			DesignState.ValuesN = new double[DesignState.StiffenerCount + 1];
-			DesignState.ValuesO = new double[DesignState.StiffenerCount + 1];
-			DesignState.ValuesP = new double[DesignState.StiffenerCount + 1];
-			DesignState.CountsE = new short[DesignState.StiffenerCount + 1];
-			DesignState.ValuesQ = new double[DesignState.StiffenerCount + 1];
-			DesignState.ValuesR = new double[DesignState.StiffenerCount + 1];
-			DesignState.ValuesS = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureCombination = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerMoment2 = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerMoment3 = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureAxial = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureStatus = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAreaY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearCombinationY = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAxialY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearTorsionY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearSpacingY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAreaZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearCombinationZ = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAxialZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearTorsionZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearSpacingZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionTransverse = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionLongitudinal = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionCombination = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionAxial = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsion = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionShear = new double[DesignState.StiffenerCount + 1];
 			DesignState.CountsF = new short[DesignState.StiffenerCount + 1];
-			DesignState.ValuesT = new double[DesignState.StiffenerCount + 1];
-			DesignState.CountsG = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionSpacing = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearTorsionStatus = new short[DesignState.StiffenerCount + 1];
 			// Combination tables are indexed [combination, direction], with direction 1 or 2.
 			SectionDesigner.StrainsBase = new double[DesignState.CombinationCount + 1, 3];
 			SectionDesigner.MomentsB = new double[DesignState.CombinationCount + 1, 3];
@@ -85,34 +85,34 @@ namespace App.Sections
 			// CountsX entry pointing at the first ultimate combination.
 			for (k = 1; k <= i; k = (short)unchecked(k + 1))
 			{
-				DesignState.FlagsA[k] = 0;
-				DesignState.ValuesA[k] = 0.0;
+				DesignState.StiffenerTorsionFlag[k] = 0;
+				DesignState.StiffenerFlexureArea[k] = 0.0;
 				DesignState.PercentsA[k] = 0f;
-				DesignState.CountsA[k] = SectionDesigner.Count;
-				DesignState.ValuesB[k] = 0.0;
-				DesignState.ValuesC[k] = 0.0;
-				DesignState.ValuesD[k] = 0.0;
-				DesignState.CountsB[k] = 0;
-				DesignState.ValuesE[k] = 0.0;
-				DesignState.CountsC[k] = SectionDesigner.Count;
-				DesignState.ValuesF[k] = 0.0;
-				DesignState.ValuesG[k] = 0.0;
-				DesignState.ValuesH[k] = 0.0;
-				DesignState.ValuesI[k] = 0.0;
-				DesignState.ValuesJ[k] = 0.0;
-				DesignState.CountsD[k] = SectionDesigner.Count;
-				DesignState.ValuesK[k] = 0.0;
-				DesignState.ValuesL[k] = 0.0;
-				DesignState.ValuesM[k] = 0.0;
-				DesignState.ValuesN[k] = 0.0;
-				DesignState.ValuesO[k] = 0.0;
-				DesignState.ValuesP[k] = 0.0;
-				DesignState.CountsE[k] = SectionDesigner.Count;
-				DesignState.ValuesQ[k] = 0.0;
-				DesignState.ValuesR[k] = 0.0;
-				DesignState.ValuesS[k] = 0.0;
-				DesignState.ValuesT[k] = 0.0;
-				DesignState.CountsG[k] = 0;
+				DesignState.StiffenerFlexureCombination[k] = SectionDesigner.Count;
+				DesignState.StiffenerMoment2[k] = 0.0;
+				DesignState.StiffenerMoment3[k] = 0.0;
+				DesignState.StiffenerFlexureAxial[k] = 0.0;
+				DesignState.StiffenerFlexureStatus[k] = 0;
+				DesignState.StiffenerShearAreaY[k] = 0.0;
+				DesignState.StiffenerShearCombinationY[k] = SectionDesigner.Count;
+				DesignState.StiffenerShearAxialY[k] = 0.0;
+				DesignState.StiffenerShearTorsionY[k] = 0.0;
+				DesignState.StiffenerShearY[k] = 0.0;
+				DesignState.StiffenerShearSpacingY[k] = 0.0;
+				DesignState.StiffenerShearAreaZ[k] = 0.0;
+				DesignState.StiffenerShearCombinationZ[k] = SectionDesigner.Count;
+				DesignState.StiffenerShearAxialZ[k] = 0.0;
+				DesignState.StiffenerShearTorsionZ[k] = 0.0;
+				DesignState.StiffenerShearZ[k] = 0.0;
+				DesignState.StiffenerShearSpacingZ[k] = 0.0;
+				DesignState.StiffenerTorsionTransverse[k] = 0.0;
+				DesignState.StiffenerTorsionLongitudinal[k] = 0.0;
+				DesignState.StiffenerTorsionCombination[k] = SectionDesigner.Count;
+				DesignState.StiffenerTorsionAxial[k] = 0.0;
+				DesignState.StiffenerTorsion[k] = 0.0;
+				DesignState.StiffenerTorsionShear[k] = 0.0;
+				DesignState.StiffenerTorsionSpacing[k] = 0.0;
+				DesignState.StiffenerShearTorsionStatus[k] = 0;
 			}
 			if (SectionDesigner.Count == 0)
 			{
@@ -332,15 +332,15 @@ namespace App.Sections
 						SectionDesigner.RefineSearch();
 					}
 					// The first group of results is copied out before ComputeEffectiveSpans runs
-					// and before Status is reset. CountsB therefore keeps the outcome of the
+					// and before Status is reset. StiffenerFlexureStatus therefore keeps the outcome of the
 					// vertical design.
-					DesignState.ValuesA[k] = SectionDesigner.SteelRatio * DesignState.AreaFactor;
+					DesignState.StiffenerFlexureArea[k] = SectionDesigner.SteelRatio * DesignState.AreaFactor;
 					DesignState.PercentsA[k] = (float)(SectionDesigner.Selected * 100.0);
-					DesignState.CountsA[k] = SectionDesigner.CriticalCombo;
-					DesignState.ValuesB[k] = SectionDesigner.BestLow / DesignState.MomentFactor;
-					DesignState.ValuesC[k] = SectionDesigner.BestHigh / DesignState.MomentFactor;
-					DesignState.ValuesD[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
-					DesignState.CountsB[k] = SectionDesigner.Status;
+					DesignState.StiffenerFlexureCombination[k] = SectionDesigner.CriticalCombo;
+					DesignState.StiffenerMoment2[k] = SectionDesigner.BestLow / DesignState.MomentFactor;
+					DesignState.StiffenerMoment3[k] = SectionDesigner.BestHigh / DesignState.MomentFactor;
+					DesignState.StiffenerFlexureAxial[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
+					DesignState.StiffenerFlexureStatus[k] = SectionDesigner.Status;
 					// Status is cleared here, so the shear and horizontal checks below run even
 					// when the vertical design failed.
 					SectionDesigner.ComputeEffectiveSpans();
@@ -390,15 +390,15 @@ namespace App.Sections
 							CapacityCalculator.SelectFlexuralBar(DesignState.StiffenerPrecast[k]);
 						}
 					}
-					DesignState.ValuesE[k] = SectionDesigner.ShearSteel * DesignState.TransverseAreaPerLengthFactor;
-					DesignState.CountsC[k] = SectionDesigner.CriticalCombo;
-					DesignState.ValuesF[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
-					DesignState.ValuesG[k] = SectionDesigner.Target / DesignState.MomentFactor;
-					DesignState.ValuesH[k] = SectionDesigner.Residual / DesignState.ForceFactor;
-					DesignState.ValuesI[k] = SectionDesigner.Scale2 / DesignState.LengthFactor;
-					// CountsG is written after each check, so its final value comes from the later
+					DesignState.StiffenerShearAreaY[k] = SectionDesigner.ShearSteel * DesignState.TransverseAreaPerLengthFactor;
+					DesignState.StiffenerShearCombinationY[k] = SectionDesigner.CriticalCombo;
+					DesignState.StiffenerShearAxialY[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
+					DesignState.StiffenerShearTorsionY[k] = SectionDesigner.Target / DesignState.MomentFactor;
+					DesignState.StiffenerShearY[k] = SectionDesigner.Residual / DesignState.ForceFactor;
+					DesignState.StiffenerShearSpacingY[k] = SectionDesigner.Scale2 / DesignState.LengthFactor;
+					// StiffenerShearTorsionStatus is written after each check, so its final value comes from the later
 					// check below.
-					DesignState.CountsG[k] = SectionDesigner.Status;
+					DesignState.StiffenerShearTorsionStatus[k] = SectionDesigner.Status;
 					num8 = DesignState.CombinationCount;
 					for (short b = 1; b <= num8; b = (short)unchecked(b + 1))
 					{
@@ -443,13 +443,13 @@ namespace App.Sections
 					{
 						CapacityCalculator.SelectFlexuralBar(DesignState.StiffenerPrecast[k]);
 					}
-					DesignState.ValuesJ[k] = SectionDesigner.ShearSteel * DesignState.TransverseAreaPerLengthFactor;
-					DesignState.CountsD[k] = SectionDesigner.CriticalCombo;
-					DesignState.ValuesK[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
-					DesignState.ValuesL[k] = SectionDesigner.Target / DesignState.MomentFactor;
-					DesignState.ValuesM[k] = SectionDesigner.Residual / DesignState.ForceFactor;
-					DesignState.ValuesN[k] = SectionDesigner.Scale2 / DesignState.LengthFactor;
-					DesignState.CountsG[k] = SectionDesigner.Status;
+					DesignState.StiffenerShearAreaZ[k] = SectionDesigner.ShearSteel * DesignState.TransverseAreaPerLengthFactor;
+					DesignState.StiffenerShearCombinationZ[k] = SectionDesigner.CriticalCombo;
+					DesignState.StiffenerShearAxialZ[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
+					DesignState.StiffenerShearTorsionZ[k] = SectionDesigner.Target / DesignState.MomentFactor;
+					DesignState.StiffenerShearZ[k] = SectionDesigner.Residual / DesignState.ForceFactor;
+					DesignState.StiffenerShearSpacingZ[k] = SectionDesigner.Scale2 / DesignState.LengthFactor;
+					DesignState.StiffenerShearTorsionStatus[k] = SectionDesigner.Status;
 					num8 = DesignState.CombinationCount;
 					for (short b = 1; b <= num8; b = (short)unchecked(b + 1))
 					{
@@ -477,18 +477,18 @@ namespace App.Sections
 					{
 						CapacityCalculator.SelectSecondaryShear();
 					}
-					DesignState.ValuesO[k] = SectionDesigner.Offset * DesignState.TransverseAreaPerLengthFactor;
-					DesignState.ValuesP[k] = SectionDesigner.Bias * DesignState.AreaFactor;
-					DesignState.CountsE[k] = SectionDesigner.CriticalCombo;
-					DesignState.ValuesQ[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
-					DesignState.ValuesR[k] = SectionDesigner.Target / DesignState.MomentFactor;
-					DesignState.ValuesS[k] = SectionDesigner.Residual / DesignState.ForceFactor;
-					DesignState.ValuesT[k] = SectionDesigner.Scale2 / DesignState.LengthFactor;
+					DesignState.StiffenerTorsionTransverse[k] = SectionDesigner.Offset * DesignState.TransverseAreaPerLengthFactor;
+					DesignState.StiffenerTorsionLongitudinal[k] = SectionDesigner.Bias * DesignState.AreaFactor;
+					DesignState.StiffenerTorsionCombination[k] = SectionDesigner.CriticalCombo;
+					DesignState.StiffenerTorsionAxial[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
+					DesignState.StiffenerTorsion[k] = SectionDesigner.Target / DesignState.MomentFactor;
+					DesignState.StiffenerTorsionShear[k] = SectionDesigner.Residual / DesignState.ForceFactor;
+					DesignState.StiffenerTorsionSpacing[k] = SectionDesigner.Scale2 / DesignState.LengthFactor;
 				}
 				else
 				{
-					DesignState.CountsB[k] = SectionDesigner.Status;
-					DesignState.CountsG[k] = SectionDesigner.Status;
+					DesignState.StiffenerFlexureStatus[k] = SectionDesigner.Status;
+					DesignState.StiffenerShearTorsionStatus[k] = SectionDesigner.Status;
 				}
 			}
 		}
