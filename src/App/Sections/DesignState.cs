@@ -435,8 +435,6 @@ namespace App.Sections
 
 		public static AnalysisSolver DataSource { get { return Solver; } set { Solver = value; } }
 
-		public static float[] PercentsA { get { return StiffenerFlexureRatio; } set { StiffenerFlexureRatio = value; } }
-
 		public static float[,] MatrixG { get { return FloatMatrixC; } set { FloatMatrixC = value; } }
 
 		public static float[,] MatrixH { get { return FloatMatrixD; } set { FloatMatrixD = value; } }

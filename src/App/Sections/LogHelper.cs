@@ -322,7 +322,7 @@ namespace App.Sections
 				return 1;
 			}
 			area = (float)DesignState.StiffenerFlexureArea[index];
-			ratio = DesignState.PercentsA[index];
+			ratio = DesignState.StiffenerFlexureRatio[index];
 			combination = DesignState.StiffenerFlexureCombination[index];
 			axial = (float)DesignState.StiffenerFlexureAxial[index];
 			moment2 = (float)DesignState.StiffenerMoment2[index];
@@ -448,7 +448,7 @@ namespace App.Sections
 					DesignState.PlateStatuses = (short[,])ReadArray(reader);
 					DesignState.StiffenerTorsionFlag = (byte[])ReadArray(reader);
 					DesignState.StiffenerFlexureArea = (double[])ReadArray(reader);
-					DesignState.PercentsA = (float[])ReadArray(reader);
+					DesignState.StiffenerFlexureRatio = (float[])ReadArray(reader);
 					DesignState.StiffenerFlexureCombination = (short[])ReadArray(reader);
 					DesignState.StiffenerMoment2 = (double[])ReadArray(reader);
 					DesignState.StiffenerMoment3 = (double[])ReadArray(reader);
@@ -507,7 +507,7 @@ namespace App.Sections
 						DesignState.MaxDz, DesignState.MaxDzCombination, DesignState.MinDz, DesignState.MinDzCombination,
 						DesignState.PlateMomentH, DesignState.PlateAxialH, DesignState.PlateMomentV, DesignState.PlateAxialV,
 						DesignState.PlateSteelAreas, DesignState.PlateSteelRatios, DesignState.PlateCombinations, DesignState.PlateStatuses,
-						DesignState.StiffenerTorsionFlag, DesignState.StiffenerFlexureArea, DesignState.PercentsA, DesignState.StiffenerFlexureCombination,
+						DesignState.StiffenerTorsionFlag, DesignState.StiffenerFlexureArea, DesignState.StiffenerFlexureRatio, DesignState.StiffenerFlexureCombination,
 						DesignState.StiffenerMoment2, DesignState.StiffenerMoment3, DesignState.StiffenerFlexureAxial, DesignState.StiffenerFlexureStatus,
 						DesignState.StiffenerShearAreaY, DesignState.StiffenerShearCombinationY, DesignState.StiffenerShearAxialY, DesignState.StiffenerShearTorsionY, DesignState.StiffenerShearY, DesignState.StiffenerShearSpacingY,
 						DesignState.StiffenerShearAreaZ, DesignState.StiffenerShearCombinationZ, DesignState.StiffenerShearAxialZ, DesignState.StiffenerShearTorsionZ, DesignState.StiffenerShearZ, DesignState.StiffenerShearSpacingZ,

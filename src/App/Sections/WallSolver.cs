@@ -29,7 +29,7 @@ namespace App.Sections
 			// into this one.
 			DesignState.StiffenerTorsionFlag = new byte[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerFlexureArea = new double[DesignState.StiffenerCount + 1];
-			DesignState.PercentsA = new float[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureRatio = new float[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerFlexureCombination = new short[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerMoment2 = new double[DesignState.StiffenerCount + 1];
 			DesignState.StiffenerMoment3 = new double[DesignState.StiffenerCount + 1];
@@ -87,7 +87,7 @@ namespace App.Sections
 			{
 				DesignState.StiffenerTorsionFlag[k] = 0;
 				DesignState.StiffenerFlexureArea[k] = 0.0;
-				DesignState.PercentsA[k] = 0f;
+				DesignState.StiffenerFlexureRatio[k] = 0f;
 				DesignState.StiffenerFlexureCombination[k] = SectionDesigner.Count;
 				DesignState.StiffenerMoment2[k] = 0.0;
 				DesignState.StiffenerMoment3[k] = 0.0;
@@ -335,7 +335,7 @@ namespace App.Sections
 					// and before Status is reset. StiffenerFlexureStatus therefore keeps the outcome of the
 					// vertical design.
 					DesignState.StiffenerFlexureArea[k] = SectionDesigner.SteelRatio * DesignState.AreaFactor;
-					DesignState.PercentsA[k] = (float)(SectionDesigner.Selected * 100.0);
+					DesignState.StiffenerFlexureRatio[k] = (float)(SectionDesigner.Selected * 100.0);
 					DesignState.StiffenerFlexureCombination[k] = SectionDesigner.CriticalCombo;
 					DesignState.StiffenerMoment2[k] = SectionDesigner.BestLow / DesignState.MomentFactor;
 					DesignState.StiffenerMoment3[k] = SectionDesigner.BestHigh / DesignState.MomentFactor;
