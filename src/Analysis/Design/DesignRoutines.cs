@@ -50,30 +50,30 @@ namespace Analysis.Design
             float[] momentValues = new float[3];
             float[] momentValuesY = new float[3];
             float[] momentValuesX = new float[3];
-            SharedState.ByteBufferF = new byte[checked(SharedState.StiffenerCount + 1)];
-            SharedState.DoubleBufferX = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsionFlag = new byte[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerFlexureArea = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.RatioResults = new float[checked(SharedState.StiffenerCount + 1)];
-            SharedState.ShortBufferH = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerFlexureCombination = new short[checked(SharedState.StiffenerCount + 1)];
             SharedState.FlexureMomentsA = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.FlexureMomentsB = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.DoubleBufferAA = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.ShortBufferI = new short[checked(SharedState.StiffenerCount + 1)];
-            SharedState.DoubleBufferAB = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerFlexureAxial = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerFlexureStatus = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearAreaY = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.ShearCasesX = new short[checked(SharedState.StiffenerCount + 1)];
-            SharedState.DoubleBufferAC = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearAxialY = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.ShearTorsionX = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.ShearForcesX = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.DoubleBufferAF = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.DoubleBufferAG = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearSpacingY = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearAreaZ = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.ShearCasesY = new short[checked(SharedState.StiffenerCount + 1)];
             SharedState.ShearAxialY = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.DoubleBufferAI = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.DoubleBufferAJ = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.DoubleBufferAK = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.DoubleBufferAL = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.DoubleBufferAM = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearTorsionZ = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearZ = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearSpacingZ = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsionTransverse = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsionLongitudinal = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.TorsionCases = new short[checked(SharedState.StiffenerCount + 1)];
-            SharedState.DoubleBufferAN = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsionAxial = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.TorsionMoments = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.TorsionShears = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.ReservedCodes = new short[checked(SharedState.StiffenerCount + 1)];
@@ -109,30 +109,30 @@ namespace Analysis.Design
             short elementCount = SharedState.StiffenerCount;
             for (short i = 1; i <= elementCount; i = checked((short)(i + 1)))
             {
-                SharedState.ByteBufferF[i] = 0;
-                SharedState.DoubleBufferX[i] = 0;
+                SharedState.StiffenerTorsionFlag[i] = 0;
+                SharedState.StiffenerFlexureArea[i] = 0;
                 SharedState.RatioResults[i] = 0f;
-                SharedState.ShortBufferH[i] = SectionOptimizer.FirstActiveCase;
+                SharedState.StiffenerFlexureCombination[i] = SectionOptimizer.FirstActiveCase;
                 SharedState.FlexureMomentsA[i] = 0;
                 SharedState.FlexureMomentsB[i] = 0;
-                SharedState.DoubleBufferAA[i] = 0;
-                SharedState.ShortBufferI[i] = 0;
-                SharedState.DoubleBufferAB[i] = 0;
+                SharedState.StiffenerFlexureAxial[i] = 0;
+                SharedState.StiffenerFlexureStatus[i] = 0;
+                SharedState.StiffenerShearAreaY[i] = 0;
                 SharedState.ShearCasesX[i] = SectionOptimizer.FirstActiveCase;
-                SharedState.DoubleBufferAC[i] = 0;
+                SharedState.StiffenerShearAxialY[i] = 0;
                 SharedState.ShearTorsionX[i] = 0;
                 SharedState.ShearForcesX[i] = 0;
-                SharedState.DoubleBufferAF[i] = 0;
-                SharedState.DoubleBufferAG[i] = 0;
+                SharedState.StiffenerShearSpacingY[i] = 0;
+                SharedState.StiffenerShearAreaZ[i] = 0;
                 SharedState.ShearCasesY[i] = SectionOptimizer.FirstActiveCase;
                 SharedState.ShearAxialY[i] = 0;
-                SharedState.DoubleBufferAI[i] = 0;
-                SharedState.DoubleBufferAJ[i] = 0;
-                SharedState.DoubleBufferAK[i] = 0;
-                SharedState.DoubleBufferAL[i] = 0;
-                SharedState.DoubleBufferAM[i] = 0;
+                SharedState.StiffenerShearTorsionZ[i] = 0;
+                SharedState.StiffenerShearZ[i] = 0;
+                SharedState.StiffenerShearSpacingZ[i] = 0;
+                SharedState.StiffenerTorsionTransverse[i] = 0;
+                SharedState.StiffenerTorsionLongitudinal[i] = 0;
                 SharedState.TorsionCases[i] = SectionOptimizer.FirstActiveCase;
-                SharedState.DoubleBufferAN[i] = 0;
+                SharedState.StiffenerTorsionAxial[i] = 0;
                 SharedState.TorsionMoments[i] = 0;
                 SharedState.TorsionShears[i] = 0;
                 SharedState.TorsionSpacings[i] = 0;
@@ -361,15 +361,15 @@ namespace Analysis.Design
                         SectionOptimizer.RefineSolution();
                     }
                     // The flexure results are stored even when the solve was skipped because of an
-                    // error. In that case they hold the zeros set above, and ShortBufferI holds
+                    // error. In that case they hold the zeros set above, and StiffenerFlexureStatus holds
                     // the error code.
-                    SharedState.DoubleBufferX[j] = SectionOptimizer.ResultArea * SharedState.AreaUnit;
+                    SharedState.StiffenerFlexureArea[j] = SectionOptimizer.ResultArea * SharedState.AreaUnit;
                     SharedState.RatioResults[j] = (float)(SectionOptimizer.ResultRatio * 100);
-                    SharedState.ShortBufferH[j] = SectionOptimizer.ControllingCase;
+                    SharedState.StiffenerFlexureCombination[j] = SectionOptimizer.ControllingCase;
                     SharedState.FlexureMomentsA[j] = SectionOptimizer.BestValueA / SharedState.MomentUnit;
                     SharedState.FlexureMomentsB[j] = SectionOptimizer.BestValueB / SharedState.MomentUnit;
-                    SharedState.DoubleBufferAA[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
-                    SharedState.ShortBufferI[j] = SectionOptimizer.ErrorCode;
+                    SharedState.StiffenerFlexureAxial[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
+                    SharedState.StiffenerFlexureStatus[j] = SectionOptimizer.ErrorCode;
                     // The geometry is rebuilt for the shear and torsion passes. ErrorCode is
                     // cleared so a flexure error does not block them.
                     SectionOptimizer.InitializeGeometry();
@@ -424,12 +424,12 @@ namespace Analysis.Design
                             FindMaxMomentCase(SharedState.StiffenerPrecast[j]);
                         }
                     }
-                    SharedState.DoubleBufferAB[j] = SectionOptimizer.ResultReinforcement * SharedState.ShearAreaUnit;
+                    SharedState.StiffenerShearAreaY[j] = SectionOptimizer.ResultReinforcement * SharedState.ShearAreaUnit;
                     SharedState.ShearCasesX[j] = SectionOptimizer.ControllingCase;
-                    SharedState.DoubleBufferAC[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
+                    SharedState.StiffenerShearAxialY[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
                     SharedState.ShearTorsionX[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
                     SharedState.ShearForcesX[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
-                    SharedState.DoubleBufferAF[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
+                    SharedState.StiffenerShearSpacingY[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
                     // ShearErrorCodes is written again after the second direction. Only the error
                     // state after the second direction stays, and that can include an error 7
                     // carried over, because the second check runs only while ErrorCode is still 0.
@@ -478,12 +478,12 @@ namespace Analysis.Design
                     {
                         FindMaxMomentCase(SharedState.StiffenerPrecast[j]);
                     }
-                    SharedState.DoubleBufferAG[j] = SectionOptimizer.ResultReinforcement * SharedState.ShearAreaUnit;
+                    SharedState.StiffenerShearAreaZ[j] = SectionOptimizer.ResultReinforcement * SharedState.ShearAreaUnit;
                     SharedState.ShearCasesY[j] = SectionOptimizer.ControllingCase;
                     SharedState.ShearAxialY[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
-                    SharedState.DoubleBufferAI[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
-                    SharedState.DoubleBufferAJ[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
-                    SharedState.DoubleBufferAK[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
+                    SharedState.StiffenerShearTorsionZ[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
+                    SharedState.StiffenerShearZ[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
+                    SharedState.StiffenerShearSpacingZ[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
                     SharedState.ShearErrorCodes[j] = SectionOptimizer.ErrorCode;
                     short torsionCaseCount = SharedState.CombinationCount;
                     short torsionComponent;
@@ -515,10 +515,10 @@ namespace Analysis.Design
                     {
                         FindShearCriticalCase();
                     }
-                    SharedState.DoubleBufferAL[j] = SectionOptimizer.TorsionReinforcement * SharedState.ShearAreaUnit;
-                    SharedState.DoubleBufferAM[j] = SectionOptimizer.TorsionLongitudinal * SharedState.AreaUnit;
+                    SharedState.StiffenerTorsionTransverse[j] = SectionOptimizer.TorsionReinforcement * SharedState.ShearAreaUnit;
+                    SharedState.StiffenerTorsionLongitudinal[j] = SectionOptimizer.TorsionLongitudinal * SharedState.AreaUnit;
                     SharedState.TorsionCases[j] = SectionOptimizer.ControllingCase;
-                    SharedState.DoubleBufferAN[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
+                    SharedState.StiffenerTorsionAxial[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
                     SharedState.TorsionMoments[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
                     SharedState.TorsionShears[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
                     SharedState.TorsionSpacings[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
@@ -527,7 +527,7 @@ namespace Analysis.Design
                 {
                     // Error 5 skips every pass, so both error slots get the code and every result
                     // keeps its reset value.
-                    SharedState.ShortBufferI[j] = SectionOptimizer.ErrorCode;
+                    SharedState.StiffenerFlexureStatus[j] = SectionOptimizer.ErrorCode;
                     SharedState.ShearErrorCodes[j] = SectionOptimizer.ErrorCode;
                 }
             }

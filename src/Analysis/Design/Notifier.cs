@@ -267,22 +267,22 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
         {
-            if (SharedState.MaxFirstValue == null || node < 1 || node >= SharedState.MaxFirstValue.Length)
+            if (SharedState.MaxDx == null || node < 1 || node >= SharedState.MaxDx.Length)
             {
                 return 1;
             }
-            minDx = (float)SharedState.MinFirstValue[node];
-            minDxCombination = SharedState.MinFirstIndex[node];
-            maxDx = (float)SharedState.MaxFirstValue[node];
-            maxDxCombination = SharedState.MaxFirstIndex[node];
-            minDy = (float)SharedState.MinSecondValue[node];
-            minDyCombination = SharedState.MinSecondIndex[node];
-            maxDy = (float)SharedState.MaxSecondValue[node];
-            maxDyCombination = SharedState.MaxSecondIndex[node];
-            minDz = (float)SharedState.MinThirdValue[node];
-            minDzCombination = SharedState.MinThirdIndex[node];
-            maxDz = (float)SharedState.MaxThirdValue[node];
-            maxDzCombination = SharedState.MaxThirdIndex[node];
+            minDx = (float)SharedState.MinDx[node];
+            minDxCombination = SharedState.MinDxCombination[node];
+            maxDx = (float)SharedState.MaxDx[node];
+            maxDxCombination = SharedState.MaxDxCombination[node];
+            minDy = (float)SharedState.MinDy[node];
+            minDyCombination = SharedState.MinDyCombination[node];
+            maxDy = (float)SharedState.MaxDy[node];
+            maxDyCombination = SharedState.MaxDyCombination[node];
+            minDz = (float)SharedState.MinDz[node];
+            minDzCombination = SharedState.MinDzCombination[node];
+            maxDz = (float)SharedState.MaxDz[node];
+            maxDzCombination = SharedState.MaxDzCombination[node];
             return 0;
         }
 
@@ -293,23 +293,23 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
         {
-            if (SharedState.DoubleMatrixG == null || index < 1 || index > SharedState.PlateCount)
+            if (SharedState.PlateSteelAreas == null || index < 1 || index > SharedState.PlateCount)
             {
                 return 1;
             }
             curtains = (byte)SharedState.PlateCurtains[index];
-            areaH = (float)SharedState.DoubleMatrixG[index, 1];
-            ratioH = (float)SharedState.DoubleMatrixH[index, 1];
-            axialH = (float)SharedState.DoubleBufferT[index];
-            momentH = (float)SharedState.DoubleBufferS[index];
-            combinationH = SharedState.ShortMatrixC[index, 1];
-            statusH = (byte)SharedState.ShortMatrixD[index, 1];
-            areaV = (float)SharedState.DoubleMatrixG[index, 2];
-            ratioV = (float)SharedState.DoubleMatrixH[index, 2];
-            axialV = (float)SharedState.DoubleBufferW[index];
-            momentV = (float)SharedState.DoubleBufferV[index];
-            combinationV = SharedState.ShortMatrixC[index, 2];
-            statusV = (byte)SharedState.ShortMatrixD[index, 2];
+            areaH = (float)SharedState.PlateSteelAreas[index, 1];
+            ratioH = (float)SharedState.PlateSteelRatios[index, 1];
+            axialH = (float)SharedState.PlateAxialH[index];
+            momentH = (float)SharedState.PlateMomentH[index];
+            combinationH = SharedState.PlateCombinations[index, 1];
+            statusH = (byte)SharedState.PlateStatuses[index, 1];
+            areaV = (float)SharedState.PlateSteelAreas[index, 2];
+            ratioV = (float)SharedState.PlateSteelRatios[index, 2];
+            axialV = (float)SharedState.PlateAxialV[index];
+            momentV = (float)SharedState.PlateMomentV[index];
+            combinationV = SharedState.PlateCombinations[index, 2];
+            statusV = (byte)SharedState.PlateStatuses[index, 2];
             areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
             return 0;
         }
@@ -320,17 +320,17 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
         {
-            if (SharedState.DoubleBufferX == null || index < 1 || index > SharedState.StiffenerCount)
+            if (SharedState.StiffenerFlexureArea == null || index < 1 || index > SharedState.StiffenerCount)
             {
                 return 1;
             }
-            area = (float)SharedState.DoubleBufferX[index];
-            ratio = SharedState.FloatBufferD[index];
-            combination = SharedState.ShortBufferH[index];
-            axial = (float)SharedState.DoubleBufferAA[index];
-            moment2 = (float)SharedState.DoubleBufferY[index];
-            moment3 = (float)SharedState.DoubleBufferZ[index];
-            status = (byte)SharedState.ShortBufferI[index];
+            area = (float)SharedState.StiffenerFlexureArea[index];
+            ratio = SharedState.StiffenerFlexureRatio[index];
+            combination = SharedState.StiffenerFlexureCombination[index];
+            axial = (float)SharedState.StiffenerFlexureAxial[index];
+            moment2 = (float)SharedState.StiffenerMoment2[index];
+            moment3 = (float)SharedState.StiffenerMoment3[index];
+            status = (byte)SharedState.StiffenerFlexureStatus[index];
             area /= SectionLength * SectionLength;
             return 0;
         }
@@ -341,23 +341,23 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
         {
-            if (SharedState.DoubleBufferAB == null || index < 1 || index > SharedState.StiffenerCount)
+            if (SharedState.StiffenerShearAreaY == null || index < 1 || index > SharedState.StiffenerCount)
             {
                 return 1;
             }
-            area1 = (float)SharedState.DoubleBufferAB[index];
-            combination1 = SharedState.ShortBufferJ[index];
-            axial1 = (float)SharedState.DoubleBufferAC[index];
-            moment1 = (float)SharedState.DoubleBufferAD[index];
-            shear1 = (float)SharedState.DoubleBufferAE[index];
-            spacing1 = (float)SharedState.DoubleBufferAF[index];
-            area2 = (float)SharedState.DoubleBufferAG[index];
-            combination2 = SharedState.ShortBufferK[index];
-            axial2 = (float)SharedState.DoubleBufferAH[index];
-            moment2 = (float)SharedState.DoubleBufferAI[index];
-            shear2 = (float)SharedState.DoubleBufferAJ[index];
-            spacing2 = (float)SharedState.DoubleBufferAK[index];
-            status = (byte)SharedState.ShortBufferN[index];
+            area1 = (float)SharedState.StiffenerShearAreaY[index];
+            combination1 = SharedState.StiffenerShearCombinationY[index];
+            axial1 = (float)SharedState.StiffenerShearAxialY[index];
+            moment1 = (float)SharedState.StiffenerShearTorsionY[index];
+            shear1 = (float)SharedState.StiffenerShearY[index];
+            spacing1 = (float)SharedState.StiffenerShearSpacingY[index];
+            area2 = (float)SharedState.StiffenerShearAreaZ[index];
+            combination2 = SharedState.StiffenerShearCombinationZ[index];
+            axial2 = (float)SharedState.StiffenerShearAxialZ[index];
+            moment2 = (float)SharedState.StiffenerShearTorsionZ[index];
+            shear2 = (float)SharedState.StiffenerShearZ[index];
+            spacing2 = (float)SharedState.StiffenerShearSpacingZ[index];
+            status = (byte)SharedState.StiffenerShearTorsionStatus[index];
             area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
             return 0;
         }
@@ -368,19 +368,19 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
         {
-            if (SharedState.DoubleBufferAL == null || index < 1 || index > SharedState.StiffenerCount)
+            if (SharedState.StiffenerTorsionTransverse == null || index < 1 || index > SharedState.StiffenerCount)
             {
                 return 1;
             }
-            transverse = (float)SharedState.DoubleBufferAL[index];
-            longitudinal = (float)SharedState.DoubleBufferAM[index];
-            combination = SharedState.ShortBufferL[index];
-            axial = (float)SharedState.DoubleBufferAN[index];
-            torsion = (float)SharedState.DoubleBufferAO[index];
-            shear = (float)SharedState.DoubleBufferAP[index];
-            spacing = (float)SharedState.DoubleBufferAQ[index];
-            flag = SharedState.ByteBufferF[index];
-            status = (byte)SharedState.ShortBufferN[index];
+            transverse = (float)SharedState.StiffenerTorsionTransverse[index];
+            longitudinal = (float)SharedState.StiffenerTorsionLongitudinal[index];
+            combination = SharedState.StiffenerTorsionCombination[index];
+            axial = (float)SharedState.StiffenerTorsionAxial[index];
+            torsion = (float)SharedState.StiffenerTorsion[index];
+            shear = (float)SharedState.StiffenerTorsionShear[index];
+            spacing = (float)SharedState.StiffenerTorsionSpacing[index];
+            flag = SharedState.StiffenerTorsionFlag[index];
+            status = (byte)SharedState.StiffenerShearTorsionStatus[index];
             transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
             return 0;
         }
@@ -392,18 +392,18 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
         {
-            if (SharedState.DoubleBufferX == null || index < 1 || index > SharedState.StiffenerCount)
+            if (SharedState.StiffenerFlexureArea == null || index < 1 || index > SharedState.StiffenerCount)
             {
                 return 1;
             }
-            flexureArea = (float)SharedState.DoubleBufferX[index];
-            torsionArea = (float)SharedState.DoubleBufferAM[index];
-            torsionTransverse = (float)SharedState.DoubleBufferAL[index];
-            shearY = (float)SharedState.DoubleBufferAB[index];
-            shearZ = (float)SharedState.DoubleBufferAG[index];
-            spacing = (float)Math.Min(SharedState.DoubleBufferAF[index], SharedState.DoubleBufferAK[index]);
-            flexureStatus = (byte)SharedState.ShortBufferI[index];
-            shearStatus = (byte)SharedState.ShortBufferN[index];
+            flexureArea = (float)SharedState.StiffenerFlexureArea[index];
+            torsionArea = (float)SharedState.StiffenerTorsionLongitudinal[index];
+            torsionTransverse = (float)SharedState.StiffenerTorsionTransverse[index];
+            shearY = (float)SharedState.StiffenerShearAreaY[index];
+            shearZ = (float)SharedState.StiffenerShearAreaZ[index];
+            spacing = (float)Math.Min(SharedState.StiffenerShearSpacingY[index], SharedState.StiffenerShearSpacingZ[index]);
+            flexureStatus = (byte)SharedState.StiffenerFlexureStatus[index];
+            shearStatus = (byte)SharedState.StiffenerShearTorsionStatus[index];
             flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; shearY /= SectionLength * SectionLength; shearZ /= SectionLength * SectionLength;
             torsionTransverse /= SectionLength * SectionLength; spacing /= SectionLength;
             return 0;
@@ -429,54 +429,54 @@ namespace Analysis.Design
                     SharedState.CombinationCount = reader.ReadInt16();
                     SharedState.CombinationLevels = (short[])ReadArray(reader);
                     SharedState.PlateCurtains = (short[])ReadArray(reader);
-                    SharedState.MaxFirstValue = (double[])ReadArray(reader);
-                    SharedState.MaxFirstIndex = (short[])ReadArray(reader);
-                    SharedState.MinFirstValue = (double[])ReadArray(reader);
-                    SharedState.MinFirstIndex = (short[])ReadArray(reader);
-                    SharedState.MaxSecondValue = (double[])ReadArray(reader);
-                    SharedState.MaxSecondIndex = (short[])ReadArray(reader);
-                    SharedState.MinSecondValue = (double[])ReadArray(reader);
-                    SharedState.MinSecondIndex = (short[])ReadArray(reader);
-                    SharedState.MaxThirdValue = (double[])ReadArray(reader);
-                    SharedState.MaxThirdIndex = (short[])ReadArray(reader);
-                    SharedState.MinThirdValue = (double[])ReadArray(reader);
-                    SharedState.MinThirdIndex = (short[])ReadArray(reader);
-                    SharedState.DoubleBufferS = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferT = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferV = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferW = (double[])ReadArray(reader);
-                    SharedState.DoubleMatrixG = (double[,])ReadArray(reader);
-                    SharedState.DoubleMatrixH = (double[,])ReadArray(reader);
-                    SharedState.ShortMatrixC = (short[,])ReadArray(reader);
-                    SharedState.ShortMatrixD = (short[,])ReadArray(reader);
-                    SharedState.ByteBufferF = (byte[])ReadArray(reader);
-                    SharedState.DoubleBufferX = (double[])ReadArray(reader);
-                    SharedState.FloatBufferD = (float[])ReadArray(reader);
-                    SharedState.ShortBufferH = (short[])ReadArray(reader);
-                    SharedState.DoubleBufferY = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferZ = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAA = (double[])ReadArray(reader);
-                    SharedState.ShortBufferI = (short[])ReadArray(reader);
-                    SharedState.DoubleBufferAB = (double[])ReadArray(reader);
-                    SharedState.ShortBufferJ = (short[])ReadArray(reader);
-                    SharedState.DoubleBufferAC = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAD = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAE = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAF = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAG = (double[])ReadArray(reader);
-                    SharedState.ShortBufferK = (short[])ReadArray(reader);
-                    SharedState.DoubleBufferAH = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAI = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAJ = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAK = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAL = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAM = (double[])ReadArray(reader);
-                    SharedState.ShortBufferL = (short[])ReadArray(reader);
-                    SharedState.DoubleBufferAN = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAO = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAP = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAQ = (double[])ReadArray(reader);
-                    SharedState.ShortBufferN = (short[])ReadArray(reader);
+                    SharedState.MaxDx = (double[])ReadArray(reader);
+                    SharedState.MaxDxCombination = (short[])ReadArray(reader);
+                    SharedState.MinDx = (double[])ReadArray(reader);
+                    SharedState.MinDxCombination = (short[])ReadArray(reader);
+                    SharedState.MaxDy = (double[])ReadArray(reader);
+                    SharedState.MaxDyCombination = (short[])ReadArray(reader);
+                    SharedState.MinDy = (double[])ReadArray(reader);
+                    SharedState.MinDyCombination = (short[])ReadArray(reader);
+                    SharedState.MaxDz = (double[])ReadArray(reader);
+                    SharedState.MaxDzCombination = (short[])ReadArray(reader);
+                    SharedState.MinDz = (double[])ReadArray(reader);
+                    SharedState.MinDzCombination = (short[])ReadArray(reader);
+                    SharedState.PlateMomentH = (double[])ReadArray(reader);
+                    SharedState.PlateAxialH = (double[])ReadArray(reader);
+                    SharedState.PlateMomentV = (double[])ReadArray(reader);
+                    SharedState.PlateAxialV = (double[])ReadArray(reader);
+                    SharedState.PlateSteelAreas = (double[,])ReadArray(reader);
+                    SharedState.PlateSteelRatios = (double[,])ReadArray(reader);
+                    SharedState.PlateCombinations = (short[,])ReadArray(reader);
+                    SharedState.PlateStatuses = (short[,])ReadArray(reader);
+                    SharedState.StiffenerTorsionFlag = (byte[])ReadArray(reader);
+                    SharedState.StiffenerFlexureArea = (double[])ReadArray(reader);
+                    SharedState.StiffenerFlexureRatio = (float[])ReadArray(reader);
+                    SharedState.StiffenerFlexureCombination = (short[])ReadArray(reader);
+                    SharedState.StiffenerMoment2 = (double[])ReadArray(reader);
+                    SharedState.StiffenerMoment3 = (double[])ReadArray(reader);
+                    SharedState.StiffenerFlexureAxial = (double[])ReadArray(reader);
+                    SharedState.StiffenerFlexureStatus = (short[])ReadArray(reader);
+                    SharedState.StiffenerShearAreaY = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearCombinationY = (short[])ReadArray(reader);
+                    SharedState.StiffenerShearAxialY = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearTorsionY = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearY = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearSpacingY = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearAreaZ = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearCombinationZ = (short[])ReadArray(reader);
+                    SharedState.StiffenerShearAxialZ = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearTorsionZ = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearZ = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearSpacingZ = (double[])ReadArray(reader);
+                    SharedState.StiffenerTorsionTransverse = (double[])ReadArray(reader);
+                    SharedState.StiffenerTorsionLongitudinal = (double[])ReadArray(reader);
+                    SharedState.StiffenerTorsionCombination = (short[])ReadArray(reader);
+                    SharedState.StiffenerTorsionAxial = (double[])ReadArray(reader);
+                    SharedState.StiffenerTorsion = (double[])ReadArray(reader);
+                    SharedState.StiffenerTorsionShear = (double[])ReadArray(reader);
+                    SharedState.StiffenerTorsionSpacing = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearTorsionStatus = (short[])ReadArray(reader);
                 }
                 return 0;
             }
@@ -505,17 +505,17 @@ namespace Analysis.Design
                     foreach (Array values in new Array[]
                     {
                         SharedState.CombinationLevels, SharedState.PlateCurtains,
-                        SharedState.MaxFirstValue, SharedState.MaxFirstIndex, SharedState.MinFirstValue, SharedState.MinFirstIndex,
-                        SharedState.MaxSecondValue, SharedState.MaxSecondIndex, SharedState.MinSecondValue, SharedState.MinSecondIndex,
-                        SharedState.MaxThirdValue, SharedState.MaxThirdIndex, SharedState.MinThirdValue, SharedState.MinThirdIndex,
-                        SharedState.DoubleBufferS, SharedState.DoubleBufferT, SharedState.DoubleBufferV, SharedState.DoubleBufferW,
-                        SharedState.DoubleMatrixG, SharedState.DoubleMatrixH, SharedState.ShortMatrixC, SharedState.ShortMatrixD,
-                        SharedState.ByteBufferF, SharedState.DoubleBufferX, SharedState.FloatBufferD, SharedState.ShortBufferH,
-                        SharedState.DoubleBufferY, SharedState.DoubleBufferZ, SharedState.DoubleBufferAA, SharedState.ShortBufferI,
-                        SharedState.DoubleBufferAB, SharedState.ShortBufferJ, SharedState.DoubleBufferAC, SharedState.DoubleBufferAD, SharedState.DoubleBufferAE, SharedState.DoubleBufferAF,
-                        SharedState.DoubleBufferAG, SharedState.ShortBufferK, SharedState.DoubleBufferAH, SharedState.DoubleBufferAI, SharedState.DoubleBufferAJ, SharedState.DoubleBufferAK,
-                        SharedState.DoubleBufferAL, SharedState.DoubleBufferAM, SharedState.ShortBufferL, SharedState.DoubleBufferAN, SharedState.DoubleBufferAO, SharedState.DoubleBufferAP,
-                        SharedState.DoubleBufferAQ, SharedState.ShortBufferN
+                        SharedState.MaxDx, SharedState.MaxDxCombination, SharedState.MinDx, SharedState.MinDxCombination,
+                        SharedState.MaxDy, SharedState.MaxDyCombination, SharedState.MinDy, SharedState.MinDyCombination,
+                        SharedState.MaxDz, SharedState.MaxDzCombination, SharedState.MinDz, SharedState.MinDzCombination,
+                        SharedState.PlateMomentH, SharedState.PlateAxialH, SharedState.PlateMomentV, SharedState.PlateAxialV,
+                        SharedState.PlateSteelAreas, SharedState.PlateSteelRatios, SharedState.PlateCombinations, SharedState.PlateStatuses,
+                        SharedState.StiffenerTorsionFlag, SharedState.StiffenerFlexureArea, SharedState.StiffenerFlexureRatio, SharedState.StiffenerFlexureCombination,
+                        SharedState.StiffenerMoment2, SharedState.StiffenerMoment3, SharedState.StiffenerFlexureAxial, SharedState.StiffenerFlexureStatus,
+                        SharedState.StiffenerShearAreaY, SharedState.StiffenerShearCombinationY, SharedState.StiffenerShearAxialY, SharedState.StiffenerShearTorsionY, SharedState.StiffenerShearY, SharedState.StiffenerShearSpacingY,
+                        SharedState.StiffenerShearAreaZ, SharedState.StiffenerShearCombinationZ, SharedState.StiffenerShearAxialZ, SharedState.StiffenerShearTorsionZ, SharedState.StiffenerShearZ, SharedState.StiffenerShearSpacingZ,
+                        SharedState.StiffenerTorsionTransverse, SharedState.StiffenerTorsionLongitudinal, SharedState.StiffenerTorsionCombination, SharedState.StiffenerTorsionAxial, SharedState.StiffenerTorsion, SharedState.StiffenerTorsionShear,
+                        SharedState.StiffenerTorsionSpacing, SharedState.StiffenerShearTorsionStatus
                     })
                     {
                         WriteArray(writer, values);
@@ -554,7 +554,7 @@ namespace Analysis.Design
         /// </summary>
         public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
         {
-            SharedState.EngineMode = crackingRatios;
+            SharedState.CrackingRatiosEnabled = crackingRatios;
             return 0;
         }
 
@@ -565,16 +565,16 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
         {
-            if (SharedState.DoubleMatrixC == null || index < 1 || index > SharedState.PlateCount || part < 1 || part > 3)
+            if (SharedState.PlateShearSteelAreas == null || index < 1 || index > SharedState.PlateCount || part < 1 || part > 3)
             {
                 return 1;
             }
-            area = (float)SharedState.DoubleMatrixC[index, part];
-            ratio = (float)SharedState.DoubleMatrixD[index, part];
-            shear = (float)SharedState.DoubleMatrixE[index, part];
-            capacity = (float)SharedState.DoubleMatrixF[index, part];
-            combination = SharedState.ShortMatrixA[index, part];
-            status = (byte)SharedState.ShortMatrixB[index, part];
+            area = (float)SharedState.PlateShearSteelAreas[index, part];
+            ratio = (float)SharedState.PlateShearSteelRatios[index, part];
+            shear = (float)SharedState.PlateShears[index, part];
+            capacity = (float)SharedState.PlateShearCapacities[index, part];
+            combination = SharedState.PlateShearCombinations[index, part];
+            status = (byte)SharedState.PlateShearStatuses[index, part];
             return 0;
         }
 
@@ -584,23 +584,23 @@ namespace Analysis.Design
         /// </summary>
         public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
         {
-            if (SharedState.DoubleBufferR == null || index < 1 || index > SharedState.PlateCount || direction < 1 || direction > 2)
+            if (SharedState.PlateFlexureAreaH == null || index < 1 || index > SharedState.PlateCount || direction < 1 || direction > 2)
             {
                 return 1;
             }
             if (direction == 1)
             {
-                area = (float)SharedState.DoubleBufferR[index];
-                ratio = SharedState.FloatBufferB[index];
-                combination = SharedState.ShortBufferD[index];
-                status = (byte)SharedState.ShortBufferE[index];
+                area = (float)SharedState.PlateFlexureAreaH[index];
+                ratio = SharedState.PlateFlexureRatioH[index];
+                combination = SharedState.PlateFlexureCombinationH[index];
+                status = (byte)SharedState.PlateFlexureStatusH[index];
             }
             else
             {
-                area = (float)SharedState.DoubleBufferU[index];
-                ratio = SharedState.FloatBufferC[index];
-                combination = SharedState.ShortBufferF[index];
-                status = (byte)SharedState.ShortBufferG[index];
+                area = (float)SharedState.PlateFlexureAreaV[index];
+                ratio = SharedState.PlateFlexureRatioV[index];
+                combination = SharedState.PlateFlexureCombinationV[index];
+                status = (byte)SharedState.PlateFlexureStatusV[index];
             }
             return 0;
         }

@@ -29,18 +29,18 @@ namespace Analysis.Design
 
             // Each array gets NodeCount + 1 slots so that sections 1..NodeCount index it
             // directly. A count of 3 gives length 4.
-            SharedState.MaxFirstValue = new double[SharedState.NodeCount + 1];
-            SharedState.MaxFirstIndex = new short[SharedState.NodeCount + 1];
-            SharedState.MinFirstValue = new double[SharedState.NodeCount + 1];
-            SharedState.MinFirstIndex = new short[SharedState.NodeCount + 1];
-            SharedState.MaxSecondValue = new double[SharedState.NodeCount + 1];
-            SharedState.MaxSecondIndex = new short[SharedState.NodeCount + 1];
-            SharedState.MinSecondValue = new double[SharedState.NodeCount + 1];
-            SharedState.MinSecondIndex = new short[SharedState.NodeCount + 1];
-            SharedState.MaxThirdValue = new double[SharedState.NodeCount + 1];
-            SharedState.MaxThirdIndex = new short[SharedState.NodeCount + 1];
-            SharedState.MinThirdValue = new double[SharedState.NodeCount + 1];
-            SharedState.MinThirdIndex = new short[SharedState.NodeCount + 1];
+            SharedState.MaxDx = new double[SharedState.NodeCount + 1];
+            SharedState.MaxDxCombination = new short[SharedState.NodeCount + 1];
+            SharedState.MinDx = new double[SharedState.NodeCount + 1];
+            SharedState.MinDxCombination = new short[SharedState.NodeCount + 1];
+            SharedState.MaxDy = new double[SharedState.NodeCount + 1];
+            SharedState.MaxDyCombination = new short[SharedState.NodeCount + 1];
+            SharedState.MinDy = new double[SharedState.NodeCount + 1];
+            SharedState.MinDyCombination = new short[SharedState.NodeCount + 1];
+            SharedState.MaxDz = new double[SharedState.NodeCount + 1];
+            SharedState.MaxDzCombination = new short[SharedState.NodeCount + 1];
+            SharedState.MinDz = new double[SharedState.NodeCount + 1];
+            SharedState.MinDzCombination = new short[SharedState.NodeCount + 1];
 
             // The first combination with CombinationLevels equal to 0 becomes the default index for
             // every extreme. That way an index is valid even when no result beats the zero start
@@ -88,18 +88,18 @@ namespace Analysis.Design
                 // Max and min both start at 0 rather than at the first result. So a section whose
                 // results are all positive keeps a minimum of 0 at the default index, and one
                 // whose results are all negative keeps a maximum of 0.
-                SharedState.MaxFirstValue[section] = 0;
-                SharedState.MaxFirstIndex[section] = serviceIndex;
-                SharedState.MinFirstValue[section] = 0;
-                SharedState.MinFirstIndex[section] = serviceIndex;
-                SharedState.MaxSecondValue[section] = 0;
-                SharedState.MaxSecondIndex[section] = serviceIndex;
-                SharedState.MinSecondValue[section] = 0;
-                SharedState.MinSecondIndex[section] = serviceIndex;
-                SharedState.MaxThirdValue[section] = 0;
-                SharedState.MaxThirdIndex[section] = serviceIndex;
-                SharedState.MinThirdValue[section] = 0;
-                SharedState.MinThirdIndex[section] = serviceIndex;
+                SharedState.MaxDx[section] = 0;
+                SharedState.MaxDxCombination[section] = serviceIndex;
+                SharedState.MinDx[section] = 0;
+                SharedState.MinDxCombination[section] = serviceIndex;
+                SharedState.MaxDy[section] = 0;
+                SharedState.MaxDyCombination[section] = serviceIndex;
+                SharedState.MinDy[section] = 0;
+                SharedState.MinDyCombination[section] = serviceIndex;
+                SharedState.MaxDz[section] = 0;
+                SharedState.MaxDzCombination[section] = serviceIndex;
+                SharedState.MinDz[section] = 0;
+                SharedState.MinDzCombination[section] = serviceIndex;
 
                 // The count is read once per section, so a change to CombinationCount during DoEvents
                 // does not affect the current inner loop.
@@ -121,40 +121,40 @@ namespace Analysis.Design
 
                         // Strict comparisons mean a tie keeps the earlier combination. Results are
                         // single precision and widen to double when stored.
-                        if (first > SharedState.MaxFirstValue[section])
+                        if (first > SharedState.MaxDx[section])
                         {
-                            SharedState.MaxFirstValue[section] = first;
-                            SharedState.MaxFirstIndex[section] = load;
+                            SharedState.MaxDx[section] = first;
+                            SharedState.MaxDxCombination[section] = load;
                         }
 
-                        if (first < SharedState.MinFirstValue[section])
+                        if (first < SharedState.MinDx[section])
                         {
-                            SharedState.MinFirstValue[section] = first;
-                            SharedState.MinFirstIndex[section] = load;
+                            SharedState.MinDx[section] = first;
+                            SharedState.MinDxCombination[section] = load;
                         }
 
-                        if (second > SharedState.MaxSecondValue[section])
+                        if (second > SharedState.MaxDy[section])
                         {
-                            SharedState.MaxSecondValue[section] = second;
-                            SharedState.MaxSecondIndex[section] = load;
+                            SharedState.MaxDy[section] = second;
+                            SharedState.MaxDyCombination[section] = load;
                         }
 
-                        if (second < SharedState.MinSecondValue[section])
+                        if (second < SharedState.MinDy[section])
                         {
-                            SharedState.MinSecondValue[section] = second;
-                            SharedState.MinSecondIndex[section] = load;
+                            SharedState.MinDy[section] = second;
+                            SharedState.MinDyCombination[section] = load;
                         }
 
-                        if (third > SharedState.MaxThirdValue[section])
+                        if (third > SharedState.MaxDz[section])
                         {
-                            SharedState.MaxThirdValue[section] = third;
-                            SharedState.MaxThirdIndex[section] = load;
+                            SharedState.MaxDz[section] = third;
+                            SharedState.MaxDzCombination[section] = load;
                         }
 
-                        if (third < SharedState.MinThirdValue[section])
+                        if (third < SharedState.MinDz[section])
                         {
-                            SharedState.MinThirdValue[section] = third;
-                            SharedState.MinThirdIndex[section] = load;
+                            SharedState.MinDz[section] = third;
+                            SharedState.MinDzCombination[section] = load;
                         }
 
                     }
@@ -215,44 +215,44 @@ namespace Analysis.Design
             SharedState.PlateCount = 0;
             SharedState.StiffenerCount = 0;
 
-            SharedState.MaxFirstValue = null;
-            SharedState.MaxFirstIndex = null;
-            SharedState.MinFirstValue = null;
-            SharedState.MinFirstIndex = null;
-            SharedState.MaxSecondValue = null;
-            SharedState.MaxSecondIndex = null;
-            SharedState.MinSecondValue = null;
-            SharedState.MinSecondIndex = null;
-            SharedState.MaxThirdValue = null;
-            SharedState.MaxThirdIndex = null;
-            SharedState.MinThirdValue = null;
-            SharedState.MinThirdIndex = null;
-            SharedState.DoubleBufferR = null;
-            SharedState.FloatBufferB = null;
-            SharedState.ShortBufferD = null;
-            SharedState.DoubleBufferS = null;
-            SharedState.DoubleBufferT = null;
-            SharedState.ShortBufferE = null;
-            SharedState.DoubleBufferU = null;
-            SharedState.FloatBufferC = null;
-            SharedState.ShortBufferF = null;
-            SharedState.DoubleBufferV = null;
-            SharedState.DoubleBufferW = null;
-            SharedState.ShortBufferG = null;
-            SharedState.DoubleMatrixC = null;
-            SharedState.DoubleMatrixD = null;
-            SharedState.ShortMatrixA = null;
-            SharedState.DoubleMatrixE = null;
-            SharedState.DoubleMatrixF = null;
-            SharedState.ShortMatrixB = null;
-            SharedState.DoubleMatrixG = null;
-            SharedState.DoubleMatrixH = null;
-            SharedState.ShortMatrixC = null;
-            SharedState.ShortMatrixD = null;
+            SharedState.MaxDx = null;
+            SharedState.MaxDxCombination = null;
+            SharedState.MinDx = null;
+            SharedState.MinDxCombination = null;
+            SharedState.MaxDy = null;
+            SharedState.MaxDyCombination = null;
+            SharedState.MinDy = null;
+            SharedState.MinDyCombination = null;
+            SharedState.MaxDz = null;
+            SharedState.MaxDzCombination = null;
+            SharedState.MinDz = null;
+            SharedState.MinDzCombination = null;
+            SharedState.PlateFlexureAreaH = null;
+            SharedState.PlateFlexureRatioH = null;
+            SharedState.PlateFlexureCombinationH = null;
+            SharedState.PlateMomentH = null;
+            SharedState.PlateAxialH = null;
+            SharedState.PlateFlexureStatusH = null;
+            SharedState.PlateFlexureAreaV = null;
+            SharedState.PlateFlexureRatioV = null;
+            SharedState.PlateFlexureCombinationV = null;
+            SharedState.PlateMomentV = null;
+            SharedState.PlateAxialV = null;
+            SharedState.PlateFlexureStatusV = null;
+            SharedState.PlateShearSteelAreas = null;
+            SharedState.PlateShearSteelRatios = null;
+            SharedState.PlateShearCombinations = null;
+            SharedState.PlateShears = null;
+            SharedState.PlateShearCapacities = null;
+            SharedState.PlateShearStatuses = null;
+            SharedState.PlateSteelAreas = null;
+            SharedState.PlateSteelRatios = null;
+            SharedState.PlateCombinations = null;
+            SharedState.PlateStatuses = null;
 
-            // These four matrices are released only when EngineMode is nonzero. In mode 0 they
+            // These four matrices are released only when CrackingRatiosEnabled is nonzero. In mode 0 they
             // keep their references.
-            if (SharedState.EngineMode != 0)
+            if (SharedState.CrackingRatiosEnabled != 0)
             {
                 SharedState.FloatMatrixD = null;
                 SharedState.FloatMatrixE = null;
@@ -260,34 +260,34 @@ namespace Analysis.Design
                 SharedState.FloatMatrixG = null;
             }
 
-            SharedState.DoubleBufferX = null;
-            SharedState.FloatBufferD = null;
-            SharedState.ShortBufferH = null;
-            SharedState.DoubleBufferY = null;
-            SharedState.DoubleBufferZ = null;
-            SharedState.DoubleBufferAA = null;
-            SharedState.ShortBufferI = null;
-            SharedState.DoubleBufferAB = null;
-            SharedState.ShortBufferJ = null;
-            SharedState.DoubleBufferAC = null;
-            SharedState.DoubleBufferAD = null;
-            SharedState.DoubleBufferAE = null;
-            SharedState.DoubleBufferAF = null;
-            SharedState.DoubleBufferAG = null;
-            SharedState.ShortBufferK = null;
-            SharedState.DoubleBufferAH = null;
-            SharedState.DoubleBufferAI = null;
-            SharedState.DoubleBufferAJ = null;
-            SharedState.DoubleBufferAK = null;
-            SharedState.DoubleBufferAL = null;
-            SharedState.DoubleBufferAM = null;
-            SharedState.ShortBufferL = null;
-            SharedState.DoubleBufferAN = null;
-            SharedState.DoubleBufferAO = null;
-            SharedState.DoubleBufferAP = null;
+            SharedState.StiffenerFlexureArea = null;
+            SharedState.StiffenerFlexureRatio = null;
+            SharedState.StiffenerFlexureCombination = null;
+            SharedState.StiffenerMoment2 = null;
+            SharedState.StiffenerMoment3 = null;
+            SharedState.StiffenerFlexureAxial = null;
+            SharedState.StiffenerFlexureStatus = null;
+            SharedState.StiffenerShearAreaY = null;
+            SharedState.StiffenerShearCombinationY = null;
+            SharedState.StiffenerShearAxialY = null;
+            SharedState.StiffenerShearTorsionY = null;
+            SharedState.StiffenerShearY = null;
+            SharedState.StiffenerShearSpacingY = null;
+            SharedState.StiffenerShearAreaZ = null;
+            SharedState.StiffenerShearCombinationZ = null;
+            SharedState.StiffenerShearAxialZ = null;
+            SharedState.StiffenerShearTorsionZ = null;
+            SharedState.StiffenerShearZ = null;
+            SharedState.StiffenerShearSpacingZ = null;
+            SharedState.StiffenerTorsionTransverse = null;
+            SharedState.StiffenerTorsionLongitudinal = null;
+            SharedState.StiffenerTorsionCombination = null;
+            SharedState.StiffenerTorsionAxial = null;
+            SharedState.StiffenerTorsion = null;
+            SharedState.StiffenerTorsionShear = null;
             SharedState.ShortBufferM = null;
-            SharedState.DoubleBufferAQ = null;
-            SharedState.ShortBufferN = null;
+            SharedState.StiffenerTorsionSpacing = null;
+            SharedState.StiffenerShearTorsionStatus = null;
         }
 
         /// <summary>

@@ -122,7 +122,7 @@ namespace Analysis.Design
         public static short ThirdIndex;
         public static string ErrorText;
         public static byte StatusFlag;
-        public static byte EngineMode;
+        public static byte CrackingRatiosEnabled;
         public static byte ResultCode;
         /// <summary>
         /// Set to 1 while the design form is open. The UI helpers touch form labels only when this
@@ -186,80 +186,80 @@ namespace Analysis.Design
         public static double[,] StiffenerFlangeThicknesses;
         public static short ActiveIndex;
 
-        public static double[] MaxFirstValue;
-        public static short[] MaxFirstIndex;
-        public static double[] MinFirstValue;
-        public static short[] MinFirstIndex;
-        public static double[] MaxSecondValue;
-        public static short[] MaxSecondIndex;
-        public static double[] MinSecondValue;
-        public static short[] MinSecondIndex;
-        public static double[] MaxThirdValue;
-        public static short[] MaxThirdIndex;
-        public static double[] MinThirdValue;
-        public static short[] MinThirdIndex;
+        public static double[] MaxDx;
+        public static short[] MaxDxCombination;
+        public static double[] MinDx;
+        public static short[] MinDxCombination;
+        public static double[] MaxDy;
+        public static short[] MaxDyCombination;
+        public static double[] MinDy;
+        public static short[] MinDyCombination;
+        public static double[] MaxDz;
+        public static short[] MaxDzCombination;
+        public static double[] MinDz;
+        public static short[] MinDzCombination;
 
-        public static double[] DoubleBufferR;
-        public static float[] FloatBufferB;
-        public static short[] ShortBufferD;
+        public static double[] PlateFlexureAreaH;
+        public static float[] PlateFlexureRatioH;
+        public static short[] PlateFlexureCombinationH;
 
-        public static double[] DoubleBufferS;
-        public static double[] DoubleBufferT;
-        public static short[] ShortBufferE;
+        public static double[] PlateMomentH;
+        public static double[] PlateAxialH;
+        public static short[] PlateFlexureStatusH;
 
-        public static double[] DoubleBufferU;
-        public static float[] FloatBufferC;
-        public static short[] ShortBufferF;
-        public static double[] DoubleBufferV;
-        public static double[] DoubleBufferW;
-        public static short[] ShortBufferG;
+        public static double[] PlateFlexureAreaV;
+        public static float[] PlateFlexureRatioV;
+        public static short[] PlateFlexureCombinationV;
+        public static double[] PlateMomentV;
+        public static double[] PlateAxialV;
+        public static short[] PlateFlexureStatusV;
 
-        public static double[,] DoubleMatrixC;
-        public static double[,] DoubleMatrixD;
-        public static short[,] ShortMatrixA;
-        public static double[,] DoubleMatrixE;
-        public static double[,] DoubleMatrixF;
-        public static short[,] ShortMatrixB;
+        public static double[,] PlateShearSteelAreas;
+        public static double[,] PlateShearSteelRatios;
+        public static short[,] PlateShearCombinations;
+        public static double[,] PlateShears;
+        public static double[,] PlateShearCapacities;
+        public static short[,] PlateShearStatuses;
 
-        public static double[,] DoubleMatrixG;
-        public static double[,] DoubleMatrixH;
-        public static short[,] ShortMatrixC;
-        public static short[,] ShortMatrixD;
+        public static double[,] PlateSteelAreas;
+        public static double[,] PlateSteelRatios;
+        public static short[,] PlateCombinations;
+        public static short[,] PlateStatuses;
 
         public static float[,] FloatMatrixD;
         public static float[,] FloatMatrixE;
         public static float[,] FloatMatrixF;
         public static float[,] FloatMatrixG;
 
-        public static byte[] ByteBufferF;
-        public static double[] DoubleBufferX;
-        public static float[] FloatBufferD;
-        public static short[] ShortBufferH;
-        public static double[] DoubleBufferY;
-        public static double[] DoubleBufferZ;
-        public static double[] DoubleBufferAA;
-        public static short[] ShortBufferI;
-        public static double[] DoubleBufferAB;
-        public static short[] ShortBufferJ;
-        public static double[] DoubleBufferAC;
-        public static double[] DoubleBufferAD;
-        public static double[] DoubleBufferAE;
-        public static double[] DoubleBufferAF;
-        public static double[] DoubleBufferAG;
-        public static short[] ShortBufferK;
-        public static double[] DoubleBufferAH;
-        public static double[] DoubleBufferAI;
-        public static double[] DoubleBufferAJ;
-        public static double[] DoubleBufferAK;
-        public static double[] DoubleBufferAL;
-        public static double[] DoubleBufferAM;
-        public static short[] ShortBufferL;
-        public static double[] DoubleBufferAN;
-        public static double[] DoubleBufferAO;
-        public static double[] DoubleBufferAP;
+        public static byte[] StiffenerTorsionFlag;
+        public static double[] StiffenerFlexureArea;
+        public static float[] StiffenerFlexureRatio;
+        public static short[] StiffenerFlexureCombination;
+        public static double[] StiffenerMoment2;
+        public static double[] StiffenerMoment3;
+        public static double[] StiffenerFlexureAxial;
+        public static short[] StiffenerFlexureStatus;
+        public static double[] StiffenerShearAreaY;
+        public static short[] StiffenerShearCombinationY;
+        public static double[] StiffenerShearAxialY;
+        public static double[] StiffenerShearTorsionY;
+        public static double[] StiffenerShearY;
+        public static double[] StiffenerShearSpacingY;
+        public static double[] StiffenerShearAreaZ;
+        public static short[] StiffenerShearCombinationZ;
+        public static double[] StiffenerShearAxialZ;
+        public static double[] StiffenerShearTorsionZ;
+        public static double[] StiffenerShearZ;
+        public static double[] StiffenerShearSpacingZ;
+        public static double[] StiffenerTorsionTransverse;
+        public static double[] StiffenerTorsionLongitudinal;
+        public static short[] StiffenerTorsionCombination;
+        public static double[] StiffenerTorsionAxial;
+        public static double[] StiffenerTorsion;
+        public static double[] StiffenerTorsionShear;
         public static short[] ShortBufferM;
-        public static double[] DoubleBufferAQ;
-        public static short[] ShortBufferN;
+        public static double[] StiffenerTorsionSpacing;
+        public static short[] StiffenerShearTorsionStatus;
 
         public static float BaseFactor;
         public static float FactorB;
@@ -335,9 +335,9 @@ namespace Analysis.Design
 
         public static string ErrorMessage { get { return ErrorText; } set { ErrorText = value; } }
 
-        public static double[] FlexureMomentsA { get { return DoubleBufferY; } set { DoubleBufferY = value; } }
+        public static double[] FlexureMomentsA { get { return StiffenerMoment2; } set { StiffenerMoment2 = value; } }
 
-        public static double[] FlexureMomentsB { get { return DoubleBufferZ; } set { DoubleBufferZ = value; } }
+        public static double[] FlexureMomentsB { get { return StiffenerMoment3; } set { StiffenerMoment3 = value; } }
 
         public static float ForceFactor { get { return AuxA; } set { AuxA = value; } }
 
@@ -373,7 +373,7 @@ namespace Analysis.Design
 
         public static float MomentUnit { get { return AuxD; } set { AuxD = value; } }
 
-        public static float[] RatioResults { get { return FloatBufferD; } set { FloatBufferD = value; } }
+        public static float[] RatioResults { get { return StiffenerFlexureRatio; } set { StiffenerFlexureRatio = value; } }
 
         public static float RatioWarningLimit { get { return SettingE; } set { SettingE = value; } }
 
@@ -385,19 +385,19 @@ namespace Analysis.Design
 
         public static float ShearAreaUnit { get { return AuxG; } set { AuxG = value; } }
 
-        public static double[] ShearAxialY { get { return DoubleBufferAH; } set { DoubleBufferAH = value; } }
+        public static double[] ShearAxialY { get { return StiffenerShearAxialZ; } set { StiffenerShearAxialZ = value; } }
 
-        public static short[] ShearCasesX { get { return ShortBufferJ; } set { ShortBufferJ = value; } }
+        public static short[] ShearCasesX { get { return StiffenerShearCombinationY; } set { StiffenerShearCombinationY = value; } }
 
-        public static short[] ShearCasesY { get { return ShortBufferK; } set { ShortBufferK = value; } }
+        public static short[] ShearCasesY { get { return StiffenerShearCombinationZ; } set { StiffenerShearCombinationZ = value; } }
 
-        public static short[] ShearErrorCodes { get { return ShortBufferN; } set { ShortBufferN = value; } }
+        public static short[] ShearErrorCodes { get { return StiffenerShearTorsionStatus; } set { StiffenerShearTorsionStatus = value; } }
 
-        public static double[] ShearForcesX { get { return DoubleBufferAE; } set { DoubleBufferAE = value; } }
+        public static double[] ShearForcesX { get { return StiffenerShearY; } set { StiffenerShearY = value; } }
 
-        public static double[] ShearTorsionX { get { return DoubleBufferAD; } set { DoubleBufferAD = value; } }
+        public static double[] ShearTorsionX { get { return StiffenerShearTorsionY; } set { StiffenerShearTorsionY = value; } }
 
-        public static byte StiffnessCheck { get { return EngineMode; } set { EngineMode = value; } }
+        public static byte StiffnessCheck { get { return CrackingRatiosEnabled; } set { CrackingRatiosEnabled = value; } }
 
         public static float StressFactor { get { return AuxE; } set { AuxE = value; } }
 
@@ -411,13 +411,13 @@ namespace Analysis.Design
 
         public static float TensionStrainLimit { get { return FactorO; } set { FactorO = value; } }
 
-        public static short[] TorsionCases { get { return ShortBufferL; } set { ShortBufferL = value; } }
+        public static short[] TorsionCases { get { return StiffenerTorsionCombination; } set { StiffenerTorsionCombination = value; } }
 
-        public static double[] TorsionMoments { get { return DoubleBufferAO; } set { DoubleBufferAO = value; } }
+        public static double[] TorsionMoments { get { return StiffenerTorsion; } set { StiffenerTorsion = value; } }
 
-        public static double[] TorsionShears { get { return DoubleBufferAP; } set { DoubleBufferAP = value; } }
+        public static double[] TorsionShears { get { return StiffenerTorsionShear; } set { StiffenerTorsionShear = value; } }
 
-        public static double[] TorsionSpacings { get { return DoubleBufferAQ; } set { DoubleBufferAQ = value; } }
+        public static double[] TorsionSpacings { get { return StiffenerTorsionSpacing; } set { StiffenerTorsionSpacing = value; } }
 
         public static float UltimateStrain { get { return FactorH; } set { FactorH = value; } }
 

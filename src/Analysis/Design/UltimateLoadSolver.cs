@@ -641,30 +641,30 @@ internal static class UltimateLoadSolver
         double valueB;
         double valueC;
         // All arrays are 1-based, so index 0 is unused.
-        SharedState.DoubleBufferR = new double[checked(SharedState.PlateCount + 1)];
-        SharedState.FloatBufferB = new float[checked(SharedState.PlateCount + 1)];
-        SharedState.ShortBufferD = new short[checked(SharedState.PlateCount + 1)];
-        SharedState.DoubleBufferS = new double[checked(SharedState.PlateCount + 1)];
-        SharedState.DoubleBufferT = new double[checked(SharedState.PlateCount + 1)];
-        SharedState.ShortBufferE = new short[checked(SharedState.PlateCount + 1)];
-        SharedState.DoubleBufferU = new double[checked(SharedState.PlateCount + 1)];
-        SharedState.FloatBufferC = new float[checked(SharedState.PlateCount + 1)];
-        SharedState.ShortBufferF = new short[checked(SharedState.PlateCount + 1)];
-        SharedState.DoubleBufferV = new double[checked(SharedState.PlateCount + 1)];
-        SharedState.DoubleBufferW = new double[checked(SharedState.PlateCount + 1)];
-        SharedState.ShortBufferG = new short[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureAreaH = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureRatioH = new float[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureCombinationH = new short[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateMomentH = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateAxialH = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureStatusH = new short[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureAreaV = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureRatioV = new float[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureCombinationV = new short[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateMomentV = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateAxialV = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureStatusV = new short[checked(SharedState.PlateCount + 1)];
         AxialEnvelope = new double[checked(SharedState.CombinationCount + 1), 3];
         MomentEnvelope = new double[checked(SharedState.CombinationCount + 1), 3];
-        SharedState.DoubleMatrixC = new double[checked(SharedState.PlateCount + 1), 4];
-        SharedState.DoubleMatrixD = new double[checked(SharedState.PlateCount + 1), 4];
-        SharedState.ShortMatrixA = new short[checked(SharedState.PlateCount + 1), 4];
-        SharedState.DoubleMatrixE = new double[checked(SharedState.PlateCount + 1), 4];
-        SharedState.DoubleMatrixF = new double[checked(SharedState.PlateCount + 1), 4];
-        SharedState.ShortMatrixB = new short[checked(SharedState.PlateCount + 1), 4];
-        SharedState.DoubleMatrixG = new double[checked(SharedState.PlateCount + 1), 3];
-        SharedState.DoubleMatrixH = new double[checked(SharedState.PlateCount + 1), 3];
-        SharedState.ShortMatrixC = new short[checked(SharedState.PlateCount + 1), 3];
-        SharedState.ShortMatrixD = new short[checked(SharedState.PlateCount + 1), 3];
+        SharedState.PlateShearSteelAreas = new double[checked(SharedState.PlateCount + 1), 4];
+        SharedState.PlateShearSteelRatios = new double[checked(SharedState.PlateCount + 1), 4];
+        SharedState.PlateShearCombinations = new short[checked(SharedState.PlateCount + 1), 4];
+        SharedState.PlateShears = new double[checked(SharedState.PlateCount + 1), 4];
+        SharedState.PlateShearCapacities = new double[checked(SharedState.PlateCount + 1), 4];
+        SharedState.PlateShearStatuses = new short[checked(SharedState.PlateCount + 1), 4];
+        SharedState.PlateSteelAreas = new double[checked(SharedState.PlateCount + 1), 3];
+        SharedState.PlateSteelRatios = new double[checked(SharedState.PlateCount + 1), 3];
+        SharedState.PlateCombinations = new short[checked(SharedState.PlateCount + 1), 3];
+        SharedState.PlateStatuses = new short[checked(SharedState.PlateCount + 1), 3];
         if (SharedState.StiffnessCheck != 0)
         {
             DepthTable = new double[checked(SharedState.CombinationCount + 1), 3, 3];
@@ -687,37 +687,37 @@ internal static class UltimateLoadSolver
         short sectionCount = SharedState.PlateCount;
         for (short section = 1; section <= sectionCount; section++)
         {
-            SharedState.DoubleBufferR[(int)section] = 0.0;
-            SharedState.FloatBufferB[(int)section] = 0f;
-            SharedState.ShortBufferD[(int)section] = firstActive;
-            SharedState.DoubleBufferS[(int)section] = 0.0;
-            SharedState.DoubleBufferT[(int)section] = 0.0;
-            SharedState.ShortBufferE[(int)section] = 0;
-            SharedState.DoubleBufferU[(int)section] = 0.0;
-            SharedState.FloatBufferC[(int)section] = 0f;
-            SharedState.ShortBufferF[(int)section] = firstActive;
-            SharedState.DoubleBufferV[(int)section] = 0.0;
-            SharedState.DoubleBufferW[(int)section] = 0.0;
-            SharedState.ShortBufferG[(int)section] = 0;
+            SharedState.PlateFlexureAreaH[(int)section] = 0.0;
+            SharedState.PlateFlexureRatioH[(int)section] = 0f;
+            SharedState.PlateFlexureCombinationH[(int)section] = firstActive;
+            SharedState.PlateMomentH[(int)section] = 0.0;
+            SharedState.PlateAxialH[(int)section] = 0.0;
+            SharedState.PlateFlexureStatusH[(int)section] = 0;
+            SharedState.PlateFlexureAreaV[(int)section] = 0.0;
+            SharedState.PlateFlexureRatioV[(int)section] = 0f;
+            SharedState.PlateFlexureCombinationV[(int)section] = firstActive;
+            SharedState.PlateMomentV[(int)section] = 0.0;
+            SharedState.PlateAxialV[(int)section] = 0.0;
+            SharedState.PlateFlexureStatusV[(int)section] = 0;
             byte stage = 1;
             do
             {
-                SharedState.DoubleMatrixC[(int)section, (int)stage] = 0.0;
-                SharedState.DoubleMatrixD[(int)section, (int)stage] = 0.0;
-                SharedState.ShortMatrixA[(int)section, (int)stage] = firstActive;
-                SharedState.DoubleMatrixE[(int)section, (int)stage] = 0.0;
-                SharedState.DoubleMatrixF[(int)section, (int)stage] = 0.0;
-                SharedState.ShortMatrixB[(int)section, (int)stage] = 0;
+                SharedState.PlateShearSteelAreas[(int)section, (int)stage] = 0.0;
+                SharedState.PlateShearSteelRatios[(int)section, (int)stage] = 0.0;
+                SharedState.PlateShearCombinations[(int)section, (int)stage] = firstActive;
+                SharedState.PlateShears[(int)section, (int)stage] = 0.0;
+                SharedState.PlateShearCapacities[(int)section, (int)stage] = 0.0;
+                SharedState.PlateShearStatuses[(int)section, (int)stage] = 0;
                 stage = checked((byte)(stage + 1));
             }
             while ((uint)stage <= 3u);
             byte direction = 1;
             do
             {
-                SharedState.DoubleMatrixG[(int)section, (int)direction] = 0.0;
-                SharedState.DoubleMatrixH[(int)section, (int)direction] = 0.0;
-                SharedState.ShortMatrixC[(int)section, (int)direction] = firstActive;
-                SharedState.ShortMatrixD[(int)section, (int)direction] = 0;
+                SharedState.PlateSteelAreas[(int)section, (int)direction] = 0.0;
+                SharedState.PlateSteelRatios[(int)section, (int)direction] = 0.0;
+                SharedState.PlateCombinations[(int)section, (int)direction] = firstActive;
+                SharedState.PlateStatuses[(int)section, (int)direction] = 0;
                 direction = checked((byte)(direction + 1));
             }
             while ((uint)direction <= 2u);
@@ -846,18 +846,18 @@ internal static class UltimateLoadSolver
                 }
                 // The shear requirement is kept separately. It competes with the flexural area
                 // only when the governing pair is picked below.
-                SharedState.DoubleMatrixC[(int)section, 1] = Optimizer.Max(requiredArea, (double)stageRatio * SectionDepth) * SharedState.AreaFactor;
-                SharedState.DoubleMatrixD[(int)section, 1] = Optimizer.Max(stageRatio, requiredArea / SectionDepth) * 100.0;
-                SharedState.DoubleMatrixE[(int)section, 1] = stageValueA;
-                SharedState.DoubleMatrixF[(int)section, 1] = stageValueB;
-                SharedState.ShortMatrixA[(int)section, 1] = checked((short)stageIndex);
+                SharedState.PlateShearSteelAreas[(int)section, 1] = Optimizer.Max(requiredArea, (double)stageRatio * SectionDepth) * SharedState.AreaFactor;
+                SharedState.PlateShearSteelRatios[(int)section, 1] = Optimizer.Max(stageRatio, requiredArea / SectionDepth) * 100.0;
+                SharedState.PlateShears[(int)section, 1] = stageValueA;
+                SharedState.PlateShearCapacities[(int)section, 1] = stageValueB;
+                SharedState.PlateShearCombinations[(int)section, 1] = checked((short)stageIndex);
                 if (stageAdequate)
                 {
-                    SharedState.ShortMatrixB[(int)section, 1] = 0;
+                    SharedState.PlateShearStatuses[(int)section, 1] = 0;
                 }
                 else
                 {
-                    SharedState.ShortMatrixB[(int)section, 1] = 3;
+                    SharedState.PlateShearStatuses[(int)section, 1] = 3;
                 }
                 if (DesignStatus == 0)
                 {
@@ -889,36 +889,36 @@ internal static class UltimateLoadSolver
                         while ((uint)axialSide <= 2u);
                     }
                 }
-                SharedState.DoubleBufferR[(int)section] = SteelArea * SharedState.AreaFactor;
-                SharedState.FloatBufferB[(int)section] = (float)(SteelRatio * 100.0);
-                SharedState.ShortBufferD[(int)section] = GoverningLoad;
-                SharedState.DoubleBufferS[(int)section] = GoverningForce / SharedState.MomentFactor;
-                SharedState.DoubleBufferT[(int)section] = GoverningAxial / SharedState.ForceFactor;
-                SharedState.ShortBufferE[(int)section] = DesignStatus;
+                SharedState.PlateFlexureAreaH[(int)section] = SteelArea * SharedState.AreaFactor;
+                SharedState.PlateFlexureRatioH[(int)section] = (float)(SteelRatio * 100.0);
+                SharedState.PlateFlexureCombinationH[(int)section] = GoverningLoad;
+                SharedState.PlateMomentH[(int)section] = GoverningForce / SharedState.MomentFactor;
+                SharedState.PlateAxialH[(int)section] = GoverningAxial / SharedState.ForceFactor;
+                SharedState.PlateFlexureStatusH[(int)section] = DesignStatus;
             }
             else
             {
-                SharedState.ShortBufferE[(int)section] = DesignStatus;
+                SharedState.PlateFlexureStatusH[(int)section] = DesignStatus;
             }
             // The reported governing result is whichever of the flexural and shear requirements
             // needs more area. Status 3 from either source is always carried through.
-            if (SharedState.DoubleBufferR[(int)section] < SharedState.DoubleMatrixC[(int)section, 1])
+            if (SharedState.PlateFlexureAreaH[(int)section] < SharedState.PlateShearSteelAreas[(int)section, 1])
             {
-                SharedState.DoubleMatrixG[(int)section, 1] = SharedState.DoubleMatrixC[(int)section, 1];
-                SharedState.DoubleMatrixH[(int)section, 1] = SharedState.DoubleMatrixD[(int)section, 1];
-                SharedState.ShortMatrixC[(int)section, 1] = SharedState.ShortMatrixA[(int)section, 1];
-                SharedState.ShortMatrixD[(int)section, 1] = SharedState.ShortMatrixB[(int)section, 1];
+                SharedState.PlateSteelAreas[(int)section, 1] = SharedState.PlateShearSteelAreas[(int)section, 1];
+                SharedState.PlateSteelRatios[(int)section, 1] = SharedState.PlateShearSteelRatios[(int)section, 1];
+                SharedState.PlateCombinations[(int)section, 1] = SharedState.PlateShearCombinations[(int)section, 1];
+                SharedState.PlateStatuses[(int)section, 1] = SharedState.PlateShearStatuses[(int)section, 1];
             }
             else
             {
-                SharedState.DoubleMatrixG[(int)section, 1] = SharedState.DoubleBufferR[(int)section];
-                SharedState.DoubleMatrixH[(int)section, 1] = SharedState.FloatBufferB[(int)section];
-                SharedState.ShortMatrixC[(int)section, 1] = SharedState.ShortBufferD[(int)section];
-                SharedState.ShortMatrixD[(int)section, 1] = SharedState.ShortBufferE[(int)section];
+                SharedState.PlateSteelAreas[(int)section, 1] = SharedState.PlateFlexureAreaH[(int)section];
+                SharedState.PlateSteelRatios[(int)section, 1] = SharedState.PlateFlexureRatioH[(int)section];
+                SharedState.PlateCombinations[(int)section, 1] = SharedState.PlateFlexureCombinationH[(int)section];
+                SharedState.PlateStatuses[(int)section, 1] = SharedState.PlateFlexureStatusH[(int)section];
             }
-            if (SharedState.ShortMatrixB[(int)section, 1] == 3 || (int)SharedState.ShortBufferE[(int)section] == 3)
+            if (SharedState.PlateShearStatuses[(int)section, 1] == 3 || (int)SharedState.PlateFlexureStatusH[(int)section] == 3)
             {
-                SharedState.ShortMatrixD[(int)section, 1] = 3;
+                SharedState.PlateStatuses[(int)section, 1] = 3;
             }
             SharedState.SecondIndex = checked((short)(SharedState.SecondIndex + 1));
             DesignStatus = 0;
@@ -957,12 +957,12 @@ internal static class UltimateLoadSolver
             ReductionFactorA = GetLowerLimitB(section);
             stageRatio = (float)ResistanceHelpers.ComputeShearReserve(section, wallHeight, wallLength, requiredArea);
             requiredArea = (double)stageRatio * SectionDepth;
-            SharedState.DoubleMatrixC[(int)section, 2] = requiredArea * SharedState.AreaFactor;
-            SharedState.DoubleMatrixD[(int)section, 2] = (double)stageRatio * 100.0;
-            SharedState.DoubleMatrixE[(int)section, 2] = 0.0;
-            SharedState.DoubleMatrixF[(int)section, 2] = 0.0;
-            SharedState.ShortMatrixA[(int)section, 2] = checked((short)stageIndex);
-            SharedState.ShortMatrixB[(int)section, 2] = 0;
+            SharedState.PlateShearSteelAreas[(int)section, 2] = requiredArea * SharedState.AreaFactor;
+            SharedState.PlateShearSteelRatios[(int)section, 2] = (double)stageRatio * 100.0;
+            SharedState.PlateShears[(int)section, 2] = 0.0;
+            SharedState.PlateShearCapacities[(int)section, 2] = 0.0;
+            SharedState.PlateShearCombinations[(int)section, 2] = checked((short)stageIndex);
+            SharedState.PlateShearStatuses[(int)section, 2] = 0;
             ReductionFactorB = (double)SharedState.PlateMaxVerticalRatio[(int)section] / 100.0;
             if (ReductionFactorA > ReductionFactorB)
             {
@@ -1026,40 +1026,40 @@ internal static class UltimateLoadSolver
                         while ((uint)axialSide <= 2u);
                     }
                 }
-                SharedState.DoubleBufferU[(int)section] = SteelArea * SharedState.AreaFactor;
-                SharedState.FloatBufferC[(int)section] = (float)(SteelRatio * 100.0);
-                SharedState.ShortBufferF[(int)section] = GoverningLoad;
-                SharedState.DoubleBufferV[(int)section] = GoverningForce / SharedState.MomentFactor;
-                SharedState.DoubleBufferW[(int)section] = GoverningAxial / SharedState.ForceFactor;
-                SharedState.ShortBufferG[(int)section] = DesignStatus;
+                SharedState.PlateFlexureAreaV[(int)section] = SteelArea * SharedState.AreaFactor;
+                SharedState.PlateFlexureRatioV[(int)section] = (float)(SteelRatio * 100.0);
+                SharedState.PlateFlexureCombinationV[(int)section] = GoverningLoad;
+                SharedState.PlateMomentV[(int)section] = GoverningForce / SharedState.MomentFactor;
+                SharedState.PlateAxialV[(int)section] = GoverningAxial / SharedState.ForceFactor;
+                SharedState.PlateFlexureStatusV[(int)section] = DesignStatus;
             }
             else
             {
-                SharedState.ShortBufferG[(int)section] = DesignStatus;
+                SharedState.PlateFlexureStatusV[(int)section] = DesignStatus;
             }
             // A passing design with a high steel ratio and a neutral axis beyond the near steel is
             // downgraded to warning status 1.
-            if (SharedState.ShortBufferG[(int)section] == 0 && SteelRatio >= SharedState.RatioWarningLimit && NeutralAxisBeyondSteel)
+            if (SharedState.PlateFlexureStatusV[(int)section] == 0 && SteelRatio >= SharedState.RatioWarningLimit && NeutralAxisBeyondSteel)
             {
-                SharedState.ShortBufferG[(int)section] = 1;
+                SharedState.PlateFlexureStatusV[(int)section] = 1;
             }
-            if (SharedState.DoubleBufferU[(int)section] < SharedState.DoubleMatrixC[(int)section, 2])
+            if (SharedState.PlateFlexureAreaV[(int)section] < SharedState.PlateShearSteelAreas[(int)section, 2])
             {
-                SharedState.DoubleMatrixG[(int)section, 2] = SharedState.DoubleMatrixC[(int)section, 2];
-                SharedState.DoubleMatrixH[(int)section, 2] = SharedState.DoubleMatrixD[(int)section, 2];
-                SharedState.ShortMatrixC[(int)section, 2] = SharedState.ShortMatrixA[(int)section, 2];
-                SharedState.ShortMatrixD[(int)section, 2] = SharedState.ShortMatrixB[(int)section, 2];
+                SharedState.PlateSteelAreas[(int)section, 2] = SharedState.PlateShearSteelAreas[(int)section, 2];
+                SharedState.PlateSteelRatios[(int)section, 2] = SharedState.PlateShearSteelRatios[(int)section, 2];
+                SharedState.PlateCombinations[(int)section, 2] = SharedState.PlateShearCombinations[(int)section, 2];
+                SharedState.PlateStatuses[(int)section, 2] = SharedState.PlateShearStatuses[(int)section, 2];
             }
             else
             {
-                SharedState.DoubleMatrixG[(int)section, 2] = SharedState.DoubleBufferU[(int)section];
-                SharedState.DoubleMatrixH[(int)section, 2] = SharedState.FloatBufferC[(int)section];
-                SharedState.ShortMatrixC[(int)section, 2] = SharedState.ShortBufferF[(int)section];
-                SharedState.ShortMatrixD[(int)section, 2] = SharedState.ShortBufferG[(int)section];
+                SharedState.PlateSteelAreas[(int)section, 2] = SharedState.PlateFlexureAreaV[(int)section];
+                SharedState.PlateSteelRatios[(int)section, 2] = SharedState.PlateFlexureRatioV[(int)section];
+                SharedState.PlateCombinations[(int)section, 2] = SharedState.PlateFlexureCombinationV[(int)section];
+                SharedState.PlateStatuses[(int)section, 2] = SharedState.PlateFlexureStatusV[(int)section];
             }
-            if (SharedState.ShortMatrixB[(int)section, 2] == 3 || (int)SharedState.ShortBufferG[(int)section] == 3)
+            if (SharedState.PlateShearStatuses[(int)section, 2] == 3 || (int)SharedState.PlateFlexureStatusV[(int)section] == 3)
             {
-                SharedState.ShortMatrixD[(int)section, 2] = 3;
+                SharedState.PlateStatuses[(int)section, 2] = 3;
             }
             // Stage 2 shear is computed over the wall length, not the thickness, so its ratio is
             // measured against length.
@@ -1076,18 +1076,18 @@ internal static class UltimateLoadSolver
             wallHeight = (float)((double)wallHeight * SharedState.LengthFactor * SharedState.SecondLengthFactor);
             wallLength = (float)((double)wallLength * SharedState.LengthFactor * SharedState.SecondLengthFactor);
             requiredArea = Optimizer.Max(requiredArea, (double)stageRatio * (double)wallLength);
-            SharedState.DoubleMatrixC[(int)section, 3] = requiredArea * SharedState.AreaFactor;
-            SharedState.DoubleMatrixD[(int)section, 3] = Optimizer.Max(stageRatio, requiredArea / (double)wallLength) * 100.0;
-            SharedState.DoubleMatrixE[(int)section, 3] = stageValueA;
-            SharedState.DoubleMatrixF[(int)section, 3] = stageValueB;
-            SharedState.ShortMatrixA[(int)section, 3] = checked((short)stageIndex);
+            SharedState.PlateShearSteelAreas[(int)section, 3] = requiredArea * SharedState.AreaFactor;
+            SharedState.PlateShearSteelRatios[(int)section, 3] = Optimizer.Max(stageRatio, requiredArea / (double)wallLength) * 100.0;
+            SharedState.PlateShears[(int)section, 3] = stageValueA;
+            SharedState.PlateShearCapacities[(int)section, 3] = stageValueB;
+            SharedState.PlateShearCombinations[(int)section, 3] = checked((short)stageIndex);
             if (stageAdequate)
             {
-                SharedState.ShortMatrixB[(int)section, 3] = 0;
+                SharedState.PlateShearStatuses[(int)section, 3] = 0;
             }
             else
             {
-                SharedState.ShortMatrixB[(int)section, 3] = 3;
+                SharedState.PlateShearStatuses[(int)section, 3] = 3;
             }
         }
     }
