@@ -52,33 +52,33 @@ namespace Analysis.Design
             float[] momentValuesX = new float[3];
             SharedState.StiffenerTorsionFlag = new byte[checked(SharedState.StiffenerCount + 1)];
             SharedState.StiffenerFlexureArea = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.RatioResults = new float[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerFlexureRatio = new float[checked(SharedState.StiffenerCount + 1)];
             SharedState.StiffenerFlexureCombination = new short[checked(SharedState.StiffenerCount + 1)];
-            SharedState.FlexureMomentsA = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.FlexureMomentsB = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerMoment2 = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerMoment3 = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.StiffenerFlexureAxial = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.StiffenerFlexureStatus = new short[checked(SharedState.StiffenerCount + 1)];
             SharedState.StiffenerShearAreaY = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.ShearCasesX = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearCombinationY = new short[checked(SharedState.StiffenerCount + 1)];
             SharedState.StiffenerShearAxialY = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.ShearTorsionX = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.ShearForcesX = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearTorsionY = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearY = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.StiffenerShearSpacingY = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.StiffenerShearAreaZ = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.ShearCasesY = new short[checked(SharedState.StiffenerCount + 1)];
-            SharedState.ShearAxialY = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearCombinationZ = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearAxialZ = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.StiffenerShearTorsionZ = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.StiffenerShearZ = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.StiffenerShearSpacingZ = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.StiffenerTorsionTransverse = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.StiffenerTorsionLongitudinal = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.TorsionCases = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsionCombination = new short[checked(SharedState.StiffenerCount + 1)];
             SharedState.StiffenerTorsionAxial = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.TorsionMoments = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.TorsionShears = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsion = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsionShear = new double[checked(SharedState.StiffenerCount + 1)];
             SharedState.ReservedCodes = new short[checked(SharedState.StiffenerCount + 1)];
-            SharedState.TorsionSpacings = new double[checked(SharedState.StiffenerCount + 1)];
-            SharedState.ShearErrorCodes = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsionSpacing = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearTorsionStatus = new short[checked(SharedState.StiffenerCount + 1)];
             SectionOptimizer.SegmentAxial = new double[checked(SharedState.CombinationCount + 1), 3];
             SectionOptimizer.SegmentAlpha = new double[checked(SharedState.CombinationCount + 1), 3];
             SectionOptimizer.SegmentBeta = new double[checked(SharedState.CombinationCount + 1), 3];
@@ -111,32 +111,32 @@ namespace Analysis.Design
             {
                 SharedState.StiffenerTorsionFlag[i] = 0;
                 SharedState.StiffenerFlexureArea[i] = 0;
-                SharedState.RatioResults[i] = 0f;
+                SharedState.StiffenerFlexureRatio[i] = 0f;
                 SharedState.StiffenerFlexureCombination[i] = SectionOptimizer.FirstActiveCase;
-                SharedState.FlexureMomentsA[i] = 0;
-                SharedState.FlexureMomentsB[i] = 0;
+                SharedState.StiffenerMoment2[i] = 0;
+                SharedState.StiffenerMoment3[i] = 0;
                 SharedState.StiffenerFlexureAxial[i] = 0;
                 SharedState.StiffenerFlexureStatus[i] = 0;
                 SharedState.StiffenerShearAreaY[i] = 0;
-                SharedState.ShearCasesX[i] = SectionOptimizer.FirstActiveCase;
+                SharedState.StiffenerShearCombinationY[i] = SectionOptimizer.FirstActiveCase;
                 SharedState.StiffenerShearAxialY[i] = 0;
-                SharedState.ShearTorsionX[i] = 0;
-                SharedState.ShearForcesX[i] = 0;
+                SharedState.StiffenerShearTorsionY[i] = 0;
+                SharedState.StiffenerShearY[i] = 0;
                 SharedState.StiffenerShearSpacingY[i] = 0;
                 SharedState.StiffenerShearAreaZ[i] = 0;
-                SharedState.ShearCasesY[i] = SectionOptimizer.FirstActiveCase;
-                SharedState.ShearAxialY[i] = 0;
+                SharedState.StiffenerShearCombinationZ[i] = SectionOptimizer.FirstActiveCase;
+                SharedState.StiffenerShearAxialZ[i] = 0;
                 SharedState.StiffenerShearTorsionZ[i] = 0;
                 SharedState.StiffenerShearZ[i] = 0;
                 SharedState.StiffenerShearSpacingZ[i] = 0;
                 SharedState.StiffenerTorsionTransverse[i] = 0;
                 SharedState.StiffenerTorsionLongitudinal[i] = 0;
-                SharedState.TorsionCases[i] = SectionOptimizer.FirstActiveCase;
+                SharedState.StiffenerTorsionCombination[i] = SectionOptimizer.FirstActiveCase;
                 SharedState.StiffenerTorsionAxial[i] = 0;
-                SharedState.TorsionMoments[i] = 0;
-                SharedState.TorsionShears[i] = 0;
-                SharedState.TorsionSpacings[i] = 0;
-                SharedState.ShearErrorCodes[i] = 0;
+                SharedState.StiffenerTorsion[i] = 0;
+                SharedState.StiffenerTorsionShear[i] = 0;
+                SharedState.StiffenerTorsionSpacing[i] = 0;
+                SharedState.StiffenerShearTorsionStatus[i] = 0;
             }
             // The arrays are reset before this raise, so results left from an earlier run are
             // cleared even when the run stops here.
@@ -364,10 +364,10 @@ namespace Analysis.Design
                     // error. In that case they hold the zeros set above, and StiffenerFlexureStatus holds
                     // the error code.
                     SharedState.StiffenerFlexureArea[j] = SectionOptimizer.ResultArea * SharedState.AreaUnit;
-                    SharedState.RatioResults[j] = (float)(SectionOptimizer.ResultRatio * 100);
+                    SharedState.StiffenerFlexureRatio[j] = (float)(SectionOptimizer.ResultRatio * 100);
                     SharedState.StiffenerFlexureCombination[j] = SectionOptimizer.ControllingCase;
-                    SharedState.FlexureMomentsA[j] = SectionOptimizer.BestValueA / SharedState.MomentUnit;
-                    SharedState.FlexureMomentsB[j] = SectionOptimizer.BestValueB / SharedState.MomentUnit;
+                    SharedState.StiffenerMoment2[j] = SectionOptimizer.BestValueA / SharedState.MomentUnit;
+                    SharedState.StiffenerMoment3[j] = SectionOptimizer.BestValueB / SharedState.MomentUnit;
                     SharedState.StiffenerFlexureAxial[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
                     SharedState.StiffenerFlexureStatus[j] = SectionOptimizer.ErrorCode;
                     // The geometry is rebuilt for the shear and torsion passes. ErrorCode is
@@ -425,15 +425,15 @@ namespace Analysis.Design
                         }
                     }
                     SharedState.StiffenerShearAreaY[j] = SectionOptimizer.ResultReinforcement * SharedState.ShearAreaUnit;
-                    SharedState.ShearCasesX[j] = SectionOptimizer.ControllingCase;
+                    SharedState.StiffenerShearCombinationY[j] = SectionOptimizer.ControllingCase;
                     SharedState.StiffenerShearAxialY[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
-                    SharedState.ShearTorsionX[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
-                    SharedState.ShearForcesX[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
+                    SharedState.StiffenerShearTorsionY[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
+                    SharedState.StiffenerShearY[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
                     SharedState.StiffenerShearSpacingY[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
-                    // ShearErrorCodes is written again after the second direction. Only the error
+                    // StiffenerShearTorsionStatus is written again after the second direction. Only the error
                     // state after the second direction stays, and that can include an error 7
                     // carried over, because the second check runs only while ErrorCode is still 0.
-                    SharedState.ShearErrorCodes[j] = SectionOptimizer.ErrorCode;
+                    SharedState.StiffenerShearTorsionStatus[j] = SectionOptimizer.ErrorCode;
                     short shearCaseCount = SharedState.CombinationCount;
                     short shearComponent;
                     for (short caseIndex = 1; caseIndex <= shearCaseCount; caseIndex = checked((short)(caseIndex + 1)))
@@ -479,12 +479,12 @@ namespace Analysis.Design
                         FindMaxMomentCase(SharedState.StiffenerPrecast[j]);
                     }
                     SharedState.StiffenerShearAreaZ[j] = SectionOptimizer.ResultReinforcement * SharedState.ShearAreaUnit;
-                    SharedState.ShearCasesY[j] = SectionOptimizer.ControllingCase;
-                    SharedState.ShearAxialY[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
+                    SharedState.StiffenerShearCombinationZ[j] = SectionOptimizer.ControllingCase;
+                    SharedState.StiffenerShearAxialZ[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
                     SharedState.StiffenerShearTorsionZ[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
                     SharedState.StiffenerShearZ[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
                     SharedState.StiffenerShearSpacingZ[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
-                    SharedState.ShearErrorCodes[j] = SectionOptimizer.ErrorCode;
+                    SharedState.StiffenerShearTorsionStatus[j] = SectionOptimizer.ErrorCode;
                     short torsionCaseCount = SharedState.CombinationCount;
                     short torsionComponent;
                     for (short caseIndex = 1; caseIndex <= torsionCaseCount; caseIndex = checked((short)(caseIndex + 1)))
@@ -517,18 +517,18 @@ namespace Analysis.Design
                     }
                     SharedState.StiffenerTorsionTransverse[j] = SectionOptimizer.TorsionReinforcement * SharedState.ShearAreaUnit;
                     SharedState.StiffenerTorsionLongitudinal[j] = SectionOptimizer.TorsionLongitudinal * SharedState.AreaUnit;
-                    SharedState.TorsionCases[j] = SectionOptimizer.ControllingCase;
+                    SharedState.StiffenerTorsionCombination[j] = SectionOptimizer.ControllingCase;
                     SharedState.StiffenerTorsionAxial[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
-                    SharedState.TorsionMoments[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
-                    SharedState.TorsionShears[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
-                    SharedState.TorsionSpacings[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
+                    SharedState.StiffenerTorsion[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
+                    SharedState.StiffenerTorsionShear[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
+                    SharedState.StiffenerTorsionSpacing[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
                 }
                 else
                 {
                     // Error 5 skips every pass, so both error slots get the code and every result
                     // keeps its reset value.
                     SharedState.StiffenerFlexureStatus[j] = SectionOptimizer.ErrorCode;
-                    SharedState.ShearErrorCodes[j] = SectionOptimizer.ErrorCode;
+                    SharedState.StiffenerShearTorsionStatus[j] = SectionOptimizer.ErrorCode;
                 }
             }
         }

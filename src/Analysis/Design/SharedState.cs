@@ -335,10 +335,6 @@ namespace Analysis.Design
 
         public static string ErrorMessage { get { return ErrorText; } set { ErrorText = value; } }
 
-        public static double[] FlexureMomentsA { get { return StiffenerMoment2; } set { StiffenerMoment2 = value; } }
-
-        public static double[] FlexureMomentsB { get { return StiffenerMoment3; } set { StiffenerMoment3 = value; } }
-
         public static float ForceFactor { get { return AuxA; } set { AuxA = value; } }
 
         public static float ForceUnit { get { return AuxC; } set { AuxC = value; } }
@@ -373,8 +369,6 @@ namespace Analysis.Design
 
         public static float MomentUnit { get { return AuxD; } set { AuxD = value; } }
 
-        public static float[] RatioResults { get { return StiffenerFlexureRatio; } set { StiffenerFlexureRatio = value; } }
-
         public static float RatioWarningLimit { get { return SettingE; } set { SettingE = value; } }
 
         public static float ReductionFactor { get { return FactorB; } set { FactorB = value; } }
@@ -384,20 +378,6 @@ namespace Analysis.Design
         public static float SecondLengthFactor { get { return AuxJ; } set { AuxJ = value; } }
 
         public static float ShearAreaUnit { get { return AuxG; } set { AuxG = value; } }
-
-        public static double[] ShearAxialY { get { return StiffenerShearAxialZ; } set { StiffenerShearAxialZ = value; } }
-
-        public static short[] ShearCasesX { get { return StiffenerShearCombinationY; } set { StiffenerShearCombinationY = value; } }
-
-        public static short[] ShearCasesY { get { return StiffenerShearCombinationZ; } set { StiffenerShearCombinationZ = value; } }
-
-        public static short[] ShearErrorCodes { get { return StiffenerShearTorsionStatus; } set { StiffenerShearTorsionStatus = value; } }
-
-        public static double[] ShearForcesX { get { return StiffenerShearY; } set { StiffenerShearY = value; } }
-
-        public static double[] ShearTorsionX { get { return StiffenerShearTorsionY; } set { StiffenerShearTorsionY = value; } }
-
-        public static byte StiffnessCheck { get { return CrackingRatiosEnabled; } set { CrackingRatiosEnabled = value; } }
 
         public static float StressFactor { get { return AuxE; } set { AuxE = value; } }
 
@@ -410,14 +390,6 @@ namespace Analysis.Design
         public static float TensionPhi { get { return FactorE; } set { FactorE = value; } }
 
         public static float TensionStrainLimit { get { return FactorO; } set { FactorO = value; } }
-
-        public static short[] TorsionCases { get { return StiffenerTorsionCombination; } set { StiffenerTorsionCombination = value; } }
-
-        public static double[] TorsionMoments { get { return StiffenerTorsion; } set { StiffenerTorsion = value; } }
-
-        public static double[] TorsionShears { get { return StiffenerTorsionShear; } set { StiffenerTorsionShear = value; } }
-
-        public static double[] TorsionSpacings { get { return StiffenerTorsionSpacing; } set { StiffenerTorsionSpacing = value; } }
 
         public static float UltimateStrain { get { return FactorH; } set { FactorH = value; } }
 

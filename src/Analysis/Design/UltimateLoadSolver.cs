@@ -235,7 +235,7 @@ internal static class UltimateLoadSolver
                         GoverningForce = MomentEnvelope[(int)load, (int)momentSide];
                         maxRatio = ratio;
                     }
-                    if (SharedState.StiffnessCheck != 0)
+                    if (SharedState.CrackingRatiosEnabled != 0)
                     {
                         DepthTable[(int)load, (int)axialSide, (int)momentSide] = FarLayerDepth;
                         MomentTable[(int)load, (int)axialSide, (int)momentSide] = NominalMoment;
@@ -665,7 +665,7 @@ internal static class UltimateLoadSolver
         SharedState.PlateSteelRatios = new double[checked(SharedState.PlateCount + 1), 3];
         SharedState.PlateCombinations = new short[checked(SharedState.PlateCount + 1), 3];
         SharedState.PlateStatuses = new short[checked(SharedState.PlateCount + 1), 3];
-        if (SharedState.StiffnessCheck != 0)
+        if (SharedState.CrackingRatiosEnabled != 0)
         {
             DepthTable = new double[checked(SharedState.CombinationCount + 1), 3, 3];
             MomentTable = new double[checked(SharedState.CombinationCount + 1), 3, 3];
@@ -865,7 +865,7 @@ internal static class UltimateLoadSolver
                 }
                 // The stiffness factor is the minimum across all four envelope cases of each load.
                 // It starts at 1 so it can only drop.
-                if (SharedState.StiffnessCheck != 0)
+                if (SharedState.CrackingRatiosEnabled != 0)
                 {
                     concreteModulus = SharedState.PlateConcreteModulus[(int)section] * SharedState.StressFactor;
                     densityValue = SharedState.PlateUnitWeight[(int)section] * SharedState.DensityFactor;
@@ -999,7 +999,7 @@ internal static class UltimateLoadSolver
                 // The modulus and density are read again for this section. The stiffness factor
                 // keeps narrowing the minimum already recorded for each load, or starts at 1 when
                 // the first direction was not designed.
-                if (SharedState.StiffnessCheck != 0)
+                if (SharedState.CrackingRatiosEnabled != 0)
                 {
                     concreteModulus = SharedState.PlateConcreteModulus[(int)section] * SharedState.StressFactor;
                     densityValue = SharedState.PlateUnitWeight[(int)section] * SharedState.DensityFactor;
