@@ -20,18 +20,18 @@ namespace Analysis
             float forceD = default;
             float forceE = default;
             float forceF = default;
-            DesignState.doubleBufferI = new double[checked(DesignState.nodeCount + 1)];
-            DesignState.shortBufferC = new short[checked(DesignState.nodeCount + 1)];
-            DesignState.doubleBufferJ = new double[checked(DesignState.nodeCount + 1)];
-            DesignState.shortBufferD = new short[checked(DesignState.nodeCount + 1)];
-            DesignState.doubleBufferK = new double[checked(DesignState.nodeCount + 1)];
-            DesignState.shortBufferE = new short[checked(DesignState.nodeCount + 1)];
-            DesignState.doubleBufferL = new double[checked(DesignState.nodeCount + 1)];
-            DesignState.shortBufferF = new short[checked(DesignState.nodeCount + 1)];
-            DesignState.doubleBufferM = new double[checked(DesignState.nodeCount + 1)];
-            DesignState.shortBufferG = new short[checked(DesignState.nodeCount + 1)];
-            DesignState.doubleBufferN = new double[checked(DesignState.nodeCount + 1)];
-            DesignState.shortBufferH = new short[checked(DesignState.nodeCount + 1)];
+            DesignState.maxDx = new double[checked(DesignState.nodeCount + 1)];
+            DesignState.maxDxCombination = new short[checked(DesignState.nodeCount + 1)];
+            DesignState.minDx = new double[checked(DesignState.nodeCount + 1)];
+            DesignState.minDxCombination = new short[checked(DesignState.nodeCount + 1)];
+            DesignState.maxDy = new double[checked(DesignState.nodeCount + 1)];
+            DesignState.maxDyCombination = new short[checked(DesignState.nodeCount + 1)];
+            DesignState.minDy = new double[checked(DesignState.nodeCount + 1)];
+            DesignState.minDyCombination = new short[checked(DesignState.nodeCount + 1)];
+            DesignState.maxDz = new double[checked(DesignState.nodeCount + 1)];
+            DesignState.maxDzCombination = new short[checked(DesignState.nodeCount + 1)];
+            DesignState.minDz = new double[checked(DesignState.nodeCount + 1)];
+            DesignState.minDzCombination = new short[checked(DesignState.nodeCount + 1)];
             short firstCombo = 0;
             short comboLimit = DesignState.combinationCount;
             short combo = 1;
@@ -65,18 +65,18 @@ namespace Analysis
                     // Every envelope starts at zero, so a maximum is never below 0 and a minimum
                     // is never above 0. A section whose force is always positive reports a minimum
                     // of 0 against the first service combination.
-                    DesignState.doubleBufferI[section] = 0.0;
-                    DesignState.shortBufferC[section] = firstCombo;
-                    DesignState.doubleBufferJ[section] = 0.0;
-                    DesignState.shortBufferD[section] = firstCombo;
-                    DesignState.doubleBufferK[section] = 0.0;
-                    DesignState.shortBufferE[section] = firstCombo;
-                    DesignState.doubleBufferL[section] = 0.0;
-                    DesignState.shortBufferF[section] = firstCombo;
-                    DesignState.doubleBufferM[section] = 0.0;
-                    DesignState.shortBufferG[section] = firstCombo;
-                    DesignState.doubleBufferN[section] = 0.0;
-                    DesignState.shortBufferH[section] = firstCombo;
+                    DesignState.maxDx[section] = 0.0;
+                    DesignState.maxDxCombination[section] = firstCombo;
+                    DesignState.minDx[section] = 0.0;
+                    DesignState.minDxCombination[section] = firstCombo;
+                    DesignState.maxDy[section] = 0.0;
+                    DesignState.maxDyCombination[section] = firstCombo;
+                    DesignState.minDy[section] = 0.0;
+                    DesignState.minDyCombination[section] = firstCombo;
+                    DesignState.maxDz[section] = 0.0;
+                    DesignState.maxDzCombination[section] = firstCombo;
+                    DesignState.minDz[section] = 0.0;
+                    DesignState.minDzCombination[section] = firstCombo;
                     short innerComboLimit = DesignState.combinationCount;
                     combo = 1;
                     for (; combo <= innerComboLimit; combo = checked((short)unchecked(combo + 1)))
@@ -95,40 +95,40 @@ namespace Analysis
 
                             // Comparisons are strict, so on a tie the earlier combination keeps
                             // the slot.
-                            if (forceA > DesignState.doubleBufferI[section])
+                            if (forceA > DesignState.maxDx[section])
                             {
-                                DesignState.doubleBufferI[section] = forceA;
-                                DesignState.shortBufferC[section] = combo;
+                                DesignState.maxDx[section] = forceA;
+                                DesignState.maxDxCombination[section] = combo;
                             }
 
-                            if (forceA < DesignState.doubleBufferJ[section])
+                            if (forceA < DesignState.minDx[section])
                             {
-                                DesignState.doubleBufferJ[section] = forceA;
-                                DesignState.shortBufferD[section] = combo;
+                                DesignState.minDx[section] = forceA;
+                                DesignState.minDxCombination[section] = combo;
                             }
 
-                            if (forceB > DesignState.doubleBufferK[section])
+                            if (forceB > DesignState.maxDy[section])
                             {
-                                DesignState.doubleBufferK[section] = forceB;
-                                DesignState.shortBufferE[section] = combo;
+                                DesignState.maxDy[section] = forceB;
+                                DesignState.maxDyCombination[section] = combo;
                             }
 
-                            if (forceB < DesignState.doubleBufferL[section])
+                            if (forceB < DesignState.minDy[section])
                             {
-                                DesignState.doubleBufferL[section] = forceB;
-                                DesignState.shortBufferF[section] = combo;
+                                DesignState.minDy[section] = forceB;
+                                DesignState.minDyCombination[section] = combo;
                             }
 
-                            if (forceC > DesignState.doubleBufferM[section])
+                            if (forceC > DesignState.maxDz[section])
                             {
-                                DesignState.doubleBufferM[section] = forceC;
-                                DesignState.shortBufferG[section] = combo;
+                                DesignState.maxDz[section] = forceC;
+                                DesignState.maxDzCombination[section] = combo;
                             }
 
-                            if (forceC < DesignState.doubleBufferN[section])
+                            if (forceC < DesignState.minDz[section])
                             {
-                                DesignState.doubleBufferN[section] = forceC;
-                                DesignState.shortBufferH[section] = combo;
+                                DesignState.minDz[section] = forceC;
+                                DesignState.minDzCombination[section] = combo;
                             }
                         }
                     }
@@ -186,37 +186,37 @@ namespace Analysis
             DesignState.nodeCount = 0;
             DesignState.plateCount = 0;
             DesignState.stiffenerCount = 0;
-            DesignState.doubleBufferI = null;
-            DesignState.shortBufferC = null;
-            DesignState.doubleBufferJ = null;
-            DesignState.shortBufferD = null;
-            DesignState.doubleBufferK = null;
-            DesignState.shortBufferE = null;
-            DesignState.doubleBufferL = null;
-            DesignState.shortBufferF = null;
-            DesignState.doubleBufferM = null;
-            DesignState.shortBufferG = null;
-            DesignState.doubleBufferN = null;
-            DesignState.shortBufferH = null;
-            DesignState.doubleBufferO = null;
+            DesignState.maxDx = null;
+            DesignState.maxDxCombination = null;
+            DesignState.minDx = null;
+            DesignState.minDxCombination = null;
+            DesignState.maxDy = null;
+            DesignState.maxDyCombination = null;
+            DesignState.minDy = null;
+            DesignState.minDyCombination = null;
+            DesignState.maxDz = null;
+            DesignState.maxDzCombination = null;
+            DesignState.minDz = null;
+            DesignState.minDzCombination = null;
+            DesignState.plateFlexureAreaH = null;
             DesignState.envelopeBufferA = null;
-            DesignState.shortBufferI = null;
-            DesignState.doubleBufferP = null;
-            DesignState.doubleBufferQ = null;
+            DesignState.plateFlexureCombinationH = null;
+            DesignState.plateMomentH = null;
+            DesignState.plateAxialH = null;
             DesignState.envelopeBufferB = null;
-            DesignState.doubleBufferR = null;
-            DesignState.floatBufferB = null;
+            DesignState.plateFlexureAreaV = null;
+            DesignState.plateFlexureRatioV = null;
             DesignState.envelopeBufferC = null;
-            DesignState.doubleBufferS = null;
-            DesignState.doubleBufferT = null;
+            DesignState.plateMomentV = null;
+            DesignState.plateAxialV = null;
             DesignState.envelopeBufferD = null;
             DesignState.envelopeBufferE = null;
-            DesignState.doubleGridD = null;
-            DesignState.shortGridA = null;
-            DesignState.doubleGridE = null;
+            DesignState.plateShearSteelRatios = null;
+            DesignState.plateShearCombinations = null;
+            DesignState.plateShears = null;
             DesignState.envelopeGridA = null;
             DesignState.envelopeGridB = null;
-            DesignState.doubleGridG = null;
+            DesignState.plateSteelAreas = null;
             DesignState.envelopeGridC = null;
             DesignState.envelopeGridD = null;
             DesignState.envelopeGridE = null;
@@ -230,34 +230,34 @@ namespace Analysis
                 DesignState.optionalBufferD = null;
             }
 
-            DesignState.doubleBufferU = null;
-            DesignState.floatBufferC = null;
+            DesignState.stiffenerFlexureArea = null;
+            DesignState.stiffenerFlexureRatio = null;
             DesignState.momentCombinations = null;
-            DesignState.doubleBufferV = null;
-            DesignState.doubleBufferW = null;
-            DesignState.doubleBufferX = null;
+            DesignState.stiffenerMoment2 = null;
+            DesignState.stiffenerMoment3 = null;
+            DesignState.stiffenerFlexureAxial = null;
             DesignState.momentStatuses = null;
-            DesignState.doubleBufferY = null;
+            DesignState.stiffenerShearAreaY = null;
             DesignState.shearCombinationsA = null;
-            DesignState.doubleBufferZ = null;
-            DesignState.doubleBufferAA = null;
-            DesignState.doubleBufferAB = null;
-            DesignState.doubleBufferAC = null;
-            DesignState.doubleBufferAD = null;
+            DesignState.stiffenerShearAxialY = null;
+            DesignState.stiffenerShearTorsionY = null;
+            DesignState.stiffenerShearY = null;
+            DesignState.stiffenerShearSpacingY = null;
+            DesignState.stiffenerShearAreaZ = null;
             DesignState.shearCombinationsB = null;
-            DesignState.doubleBufferAE = null;
-            DesignState.doubleBufferAF = null;
-            DesignState.doubleBufferAG = null;
-            DesignState.doubleBufferAH = null;
-            DesignState.doubleBufferAI = null;
-            DesignState.doubleBufferAJ = null;
+            DesignState.stiffenerShearAxialZ = null;
+            DesignState.stiffenerShearTorsionZ = null;
+            DesignState.stiffenerShearZ = null;
+            DesignState.stiffenerShearSpacingZ = null;
+            DesignState.stiffenerTorsionTransverse = null;
+            DesignState.stiffenerTorsionLongitudinal = null;
             DesignState.torsionCombinations = null;
-            DesignState.doubleBufferAK = null;
-            DesignState.doubleBufferAL = null;
-            DesignState.doubleBufferAM = null;
+            DesignState.stiffenerTorsionAxial = null;
+            DesignState.stiffenerTorsion = null;
+            DesignState.stiffenerTorsionShear = null;
             DesignState.shortBufferR = null;
-            DesignState.doubleBufferAN = null;
-            DesignState.shortBufferS = null;
+            DesignState.stiffenerTorsionSpacing = null;
+            DesignState.stiffenerShearTorsionStatus = null;
         }
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace Analysis
 
 		public static byte byteFlagA;
 
-		public static byte byteFlagB;
+		public static byte crackingRatiosEnabled;
 
 		public static byte designCompleted;
 
@@ -135,73 +135,73 @@ namespace Analysis
 
 		public static short shortLimitA;
 
-		public static double[] doubleBufferI;
+		public static double[] maxDx;
 
-		public static short[] shortBufferC;
+		public static short[] maxDxCombination;
 
-		public static double[] doubleBufferJ;
+		public static double[] minDx;
 
-		public static short[] shortBufferD;
+		public static short[] minDxCombination;
 
-		public static double[] doubleBufferK;
+		public static double[] maxDy;
 
-		public static short[] shortBufferE;
+		public static short[] maxDyCombination;
 
-		public static double[] doubleBufferL;
+		public static double[] minDy;
 
-		public static short[] shortBufferF;
+		public static short[] minDyCombination;
 
-		public static double[] doubleBufferM;
+		public static double[] maxDz;
 
-		public static short[] shortBufferG;
+		public static short[] maxDzCombination;
 
-		public static double[] doubleBufferN;
+		public static double[] minDz;
 
-		public static short[] shortBufferH;
+		public static short[] minDzCombination;
 
-		public static double[] doubleBufferO;
+		public static double[] plateFlexureAreaH;
 
-		public static float[] floatBufferA;
+		public static float[] plateFlexureRatioH;
 
-		public static short[] shortBufferI;
+		public static short[] plateFlexureCombinationH;
 
-		public static double[] doubleBufferP;
+		public static double[] plateMomentH;
 
-		public static double[] doubleBufferQ;
+		public static double[] plateAxialH;
 
-		public static short[] shortBufferJ;
+		public static short[] plateFlexureStatusH;
 
-		public static double[] doubleBufferR;
+		public static double[] plateFlexureAreaV;
 
-		public static float[] floatBufferB;
+		public static float[] plateFlexureRatioV;
 
-		public static short[] shortBufferK;
+		public static short[] plateFlexureCombinationV;
 
-		public static double[] doubleBufferS;
+		public static double[] plateMomentV;
 
-		public static double[] doubleBufferT;
+		public static double[] plateAxialV;
 
-		public static short[] shortBufferL;
+		public static short[] plateFlexureStatusV;
 
-		public static double[,] doubleGridC;
+		public static double[,] plateShearSteelAreas;
 
-		public static double[,] doubleGridD;
+		public static double[,] plateShearSteelRatios;
 
-		public static short[,] shortGridA;
+		public static short[,] plateShearCombinations;
 
-		public static double[,] doubleGridE;
+		public static double[,] plateShears;
 
-		public static double[,] doubleGridF;
+		public static double[,] plateShearCapacities;
 
-		public static short[,] shortGridB;
+		public static short[,] plateShearStatuses;
 
-		public static double[,] doubleGridG;
+		public static double[,] plateSteelAreas;
 
-		public static double[,] doubleGridH;
+		public static double[,] plateSteelRatios;
 
-		public static short[,] shortGridC;
+		public static short[,] plateCombinations;
 
-		public static short[,] shortGridD;
+		public static short[,] plateStatuses;
 
 		public static float[,] floatGridC;
 
@@ -211,63 +211,63 @@ namespace Analysis
 
 		public static float[,] floatGridF;
 
-		public static byte[] flagsE;
+		public static byte[] stiffenerTorsionFlag;
 
-		public static double[] doubleBufferU;
+		public static double[] stiffenerFlexureArea;
 
-		public static float[] floatBufferC;
+		public static float[] stiffenerFlexureRatio;
 
-		public static short[] shortBufferM;
+		public static short[] stiffenerFlexureCombination;
 
-		public static double[] doubleBufferV;
+		public static double[] stiffenerMoment2;
 
-		public static double[] doubleBufferW;
+		public static double[] stiffenerMoment3;
 
-		public static double[] doubleBufferX;
+		public static double[] stiffenerFlexureAxial;
 
-		public static short[] shortBufferN;
+		public static short[] stiffenerFlexureStatus;
 
-		public static double[] doubleBufferY;
+		public static double[] stiffenerShearAreaY;
 
-		public static short[] shortBufferO;
+		public static short[] stiffenerShearCombinationY;
 
-		public static double[] doubleBufferZ;
+		public static double[] stiffenerShearAxialY;
 
-		public static double[] doubleBufferAA;
+		public static double[] stiffenerShearTorsionY;
 
-		public static double[] doubleBufferAB;
+		public static double[] stiffenerShearY;
 
-		public static double[] doubleBufferAC;
+		public static double[] stiffenerShearSpacingY;
 
-		public static double[] doubleBufferAD;
+		public static double[] stiffenerShearAreaZ;
 
-		public static short[] shortBufferP;
+		public static short[] stiffenerShearCombinationZ;
 
-		public static double[] doubleBufferAE;
+		public static double[] stiffenerShearAxialZ;
 
-		public static double[] doubleBufferAF;
+		public static double[] stiffenerShearTorsionZ;
 
-		public static double[] doubleBufferAG;
+		public static double[] stiffenerShearZ;
 
-		public static double[] doubleBufferAH;
+		public static double[] stiffenerShearSpacingZ;
 
-		public static double[] doubleBufferAI;
+		public static double[] stiffenerTorsionTransverse;
 
-		public static double[] doubleBufferAJ;
+		public static double[] stiffenerTorsionLongitudinal;
 
-		public static short[] shortBufferQ;
+		public static short[] stiffenerTorsionCombination;
 
-		public static double[] doubleBufferAK;
+		public static double[] stiffenerTorsionAxial;
 
-		public static double[] doubleBufferAL;
+		public static double[] stiffenerTorsion;
 
-		public static double[] doubleBufferAM;
+		public static double[] stiffenerTorsionShear;
 
 		public static short[] shortBufferR;
 
-		public static double[] doubleBufferAN;
+		public static double[] stiffenerTorsionSpacing;
 
-		public static short[] shortBufferS;
+		public static short[] stiffenerShearTorsionStatus;
 
 		public static float initialRate;
 
@@ -389,25 +389,25 @@ namespace Analysis
 
 		public static double concreteStrength { get { return doubleValueB; } set { doubleValueB = value; } }
 
-		public static float[] envelopeBufferA { get { return floatBufferA; } set { floatBufferA = value; } }
+		public static float[] envelopeBufferA { get { return plateFlexureRatioH; } set { plateFlexureRatioH = value; } }
 
-		public static short[] envelopeBufferB { get { return shortBufferJ; } set { shortBufferJ = value; } }
+		public static short[] envelopeBufferB { get { return plateFlexureStatusH; } set { plateFlexureStatusH = value; } }
 
-		public static short[] envelopeBufferC { get { return shortBufferK; } set { shortBufferK = value; } }
+		public static short[] envelopeBufferC { get { return plateFlexureCombinationV; } set { plateFlexureCombinationV = value; } }
 
-		public static short[] envelopeBufferD { get { return shortBufferL; } set { shortBufferL = value; } }
+		public static short[] envelopeBufferD { get { return plateFlexureStatusV; } set { plateFlexureStatusV = value; } }
 
-		public static double[,] envelopeBufferE { get { return doubleGridC; } set { doubleGridC = value; } }
+		public static double[,] envelopeBufferE { get { return plateShearSteelAreas; } set { plateShearSteelAreas = value; } }
 
-		public static double[,] envelopeGridA { get { return doubleGridF; } set { doubleGridF = value; } }
+		public static double[,] envelopeGridA { get { return plateShearCapacities; } set { plateShearCapacities = value; } }
 
-		public static short[,] envelopeGridB { get { return shortGridB; } set { shortGridB = value; } }
+		public static short[,] envelopeGridB { get { return plateShearStatuses; } set { plateShearStatuses = value; } }
 
-		public static double[,] envelopeGridC { get { return doubleGridH; } set { doubleGridH = value; } }
+		public static double[,] envelopeGridC { get { return plateSteelRatios; } set { plateSteelRatios = value; } }
 
-		public static short[,] envelopeGridD { get { return shortGridC; } set { shortGridC = value; } }
+		public static short[,] envelopeGridD { get { return plateCombinations; } set { plateCombinations = value; } }
 
-		public static short[,] envelopeGridE { get { return shortGridD; } set { shortGridD = value; } }
+		public static short[,] envelopeGridE { get { return plateStatuses; } set { plateStatuses = value; } }
 
 		public static string errorMessage { get { return resultText; } set { resultText = value; } }
 
@@ -425,11 +425,11 @@ namespace Analysis
 
 		public static float modulusUnitFactor { get { return floatValueK; } set { floatValueK = value; } }
 
-		public static short[] momentCombinations { get { return shortBufferM; } set { shortBufferM = value; } }
+		public static short[] momentCombinations { get { return stiffenerFlexureCombination; } set { stiffenerFlexureCombination = value; } }
 
 		public static float momentOutputFactor { get { return floatValueH; } set { floatValueH = value; } }
 
-		public static short[] momentStatuses { get { return shortBufferN; } set { shortBufferN = value; } }
+		public static short[] momentStatuses { get { return stiffenerFlexureStatus; } set { stiffenerFlexureStatus = value; } }
 
 		public static float[,] optionalBufferA { get { return floatGridC; } set { floatGridC = value; } }
 
@@ -439,21 +439,21 @@ namespace Analysis
 
 		public static float[,] optionalBufferD { get { return floatGridF; } set { floatGridF = value; } }
 
-		public static byte optionalDataMode { get { return byteFlagB; } set { byteFlagB = value; } }
+		public static byte optionalDataMode { get { return crackingRatiosEnabled; } set { crackingRatiosEnabled = value; } }
 
 		public static short progressCounter;
 
-		public static byte[] resultFlags { get { return flagsE; } set { flagsE = value; } }
+		public static byte[] resultFlags { get { return stiffenerTorsionFlag; } set { stiffenerTorsionFlag = value; } }
 
-		public static short[] shearCombinationsA { get { return shortBufferO; } set { shortBufferO = value; } }
+		public static short[] shearCombinationsA { get { return stiffenerShearCombinationY; } set { stiffenerShearCombinationY = value; } }
 
-		public static short[] shearCombinationsB { get { return shortBufferP; } set { shortBufferP = value; } }
+		public static short[] shearCombinationsB { get { return stiffenerShearCombinationZ; } set { stiffenerShearCombinationZ = value; } }
 
 		public static float shearYieldLimit { get { return limitA; } set { limitA = value; } }
 
 		public static float spacingUnitFactor { get { return floatValueJ; } set { floatValueJ = value; } }
 
-		public static byte stiffnessCheckFlag { get { return byteFlagB; } set { byteFlagB = value; } }
+		public static byte stiffnessCheckFlag { get { return crackingRatiosEnabled; } set { crackingRatiosEnabled = value; } }
 
 		public static float strainLimit { get { return stepFactor; } set { stepFactor = value; } }
 
@@ -467,7 +467,7 @@ namespace Analysis
 
 		public static float tensionYieldLimit { get { return capacityA; } set { capacityA = value; } }
 
-		public static short[] torsionCombinations { get { return shortBufferQ; } set { shortBufferQ = value; } }
+		public static short[] torsionCombinations { get { return stiffenerTorsionCombination; } set { stiffenerTorsionCombination = value; } }
 
 		public static float upperStrainLimit { get { return stepFactor; } set { stepFactor = value; } }
 

@@ -269,22 +269,22 @@ namespace Analysis
 		/// </summary>
 		public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
 		{
-			if (DesignState.doubleBufferI == null || node < 1 || node >= DesignState.doubleBufferI.Length)
+			if (DesignState.maxDx == null || node < 1 || node >= DesignState.maxDx.Length)
 			{
 				return 1;
 			}
-			minDx = (float)DesignState.doubleBufferJ[node];
-			minDxCombination = DesignState.shortBufferD[node];
-			maxDx = (float)DesignState.doubleBufferI[node];
-			maxDxCombination = DesignState.shortBufferC[node];
-			minDy = (float)DesignState.doubleBufferL[node];
-			minDyCombination = DesignState.shortBufferF[node];
-			maxDy = (float)DesignState.doubleBufferK[node];
-			maxDyCombination = DesignState.shortBufferE[node];
-			minDz = (float)DesignState.doubleBufferN[node];
-			minDzCombination = DesignState.shortBufferH[node];
-			maxDz = (float)DesignState.doubleBufferM[node];
-			maxDzCombination = DesignState.shortBufferG[node];
+			minDx = (float)DesignState.minDx[node];
+			minDxCombination = DesignState.minDxCombination[node];
+			maxDx = (float)DesignState.maxDx[node];
+			maxDxCombination = DesignState.maxDxCombination[node];
+			minDy = (float)DesignState.minDy[node];
+			minDyCombination = DesignState.minDyCombination[node];
+			maxDy = (float)DesignState.maxDy[node];
+			maxDyCombination = DesignState.maxDyCombination[node];
+			minDz = (float)DesignState.minDz[node];
+			minDzCombination = DesignState.minDzCombination[node];
+			maxDz = (float)DesignState.maxDz[node];
+			maxDzCombination = DesignState.maxDzCombination[node];
 			return 0;
 		}
 
@@ -295,23 +295,23 @@ namespace Analysis
 		/// </summary>
 		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
-			if (DesignState.doubleGridG == null || index < 1 || index > DesignState.plateCount)
+			if (DesignState.plateSteelAreas == null || index < 1 || index > DesignState.plateCount)
 			{
 				return 1;
 			}
 			curtains = (byte)DesignState.plateCurtains[index];
-			areaH = (float)DesignState.doubleGridG[index, 1];
-			ratioH = (float)DesignState.doubleGridH[index, 1];
-			axialH = (float)DesignState.doubleBufferQ[index];
-			momentH = (float)DesignState.doubleBufferP[index];
-			combinationH = DesignState.shortGridC[index, 1];
-			statusH = (byte)DesignState.shortGridD[index, 1];
-			areaV = (float)DesignState.doubleGridG[index, 2];
-			ratioV = (float)DesignState.doubleGridH[index, 2];
-			axialV = (float)DesignState.doubleBufferT[index];
-			momentV = (float)DesignState.doubleBufferS[index];
-			combinationV = DesignState.shortGridC[index, 2];
-			statusV = (byte)DesignState.shortGridD[index, 2];
+			areaH = (float)DesignState.plateSteelAreas[index, 1];
+			ratioH = (float)DesignState.plateSteelRatios[index, 1];
+			axialH = (float)DesignState.plateAxialH[index];
+			momentH = (float)DesignState.plateMomentH[index];
+			combinationH = DesignState.plateCombinations[index, 1];
+			statusH = (byte)DesignState.plateStatuses[index, 1];
+			areaV = (float)DesignState.plateSteelAreas[index, 2];
+			ratioV = (float)DesignState.plateSteelRatios[index, 2];
+			axialV = (float)DesignState.plateAxialV[index];
+			momentV = (float)DesignState.plateMomentV[index];
+			combinationV = DesignState.plateCombinations[index, 2];
+			statusV = (byte)DesignState.plateStatuses[index, 2];
 			areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
 			return 0;
 		}
@@ -322,17 +322,17 @@ namespace Analysis
 		/// </summary>
 		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
-			if (DesignState.doubleBufferU == null || index < 1 || index > DesignState.stiffenerCount)
+			if (DesignState.stiffenerFlexureArea == null || index < 1 || index > DesignState.stiffenerCount)
 			{
 				return 1;
 			}
-			area = (float)DesignState.doubleBufferU[index];
-			ratio = DesignState.floatBufferC[index];
-			combination = DesignState.shortBufferM[index];
-			axial = (float)DesignState.doubleBufferX[index];
-			moment2 = (float)DesignState.doubleBufferV[index];
-			moment3 = (float)DesignState.doubleBufferW[index];
-			status = (byte)DesignState.shortBufferN[index];
+			area = (float)DesignState.stiffenerFlexureArea[index];
+			ratio = DesignState.stiffenerFlexureRatio[index];
+			combination = DesignState.stiffenerFlexureCombination[index];
+			axial = (float)DesignState.stiffenerFlexureAxial[index];
+			moment2 = (float)DesignState.stiffenerMoment2[index];
+			moment3 = (float)DesignState.stiffenerMoment3[index];
+			status = (byte)DesignState.stiffenerFlexureStatus[index];
 			area /= SectionLength * SectionLength;
 			return 0;
 		}
@@ -343,23 +343,23 @@ namespace Analysis
 		/// </summary>
 		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
-			if (DesignState.doubleBufferY == null || index < 1 || index > DesignState.stiffenerCount)
+			if (DesignState.stiffenerShearAreaY == null || index < 1 || index > DesignState.stiffenerCount)
 			{
 				return 1;
 			}
-			area1 = (float)DesignState.doubleBufferY[index];
-			combination1 = DesignState.shortBufferO[index];
-			axial1 = (float)DesignState.doubleBufferZ[index];
-			moment1 = (float)DesignState.doubleBufferAA[index];
-			shear1 = (float)DesignState.doubleBufferAB[index];
-			spacing1 = (float)DesignState.doubleBufferAC[index];
-			area2 = (float)DesignState.doubleBufferAD[index];
-			combination2 = DesignState.shortBufferP[index];
-			axial2 = (float)DesignState.doubleBufferAE[index];
-			moment2 = (float)DesignState.doubleBufferAF[index];
-			shear2 = (float)DesignState.doubleBufferAG[index];
-			spacing2 = (float)DesignState.doubleBufferAH[index];
-			status = (byte)DesignState.shortBufferS[index];
+			area1 = (float)DesignState.stiffenerShearAreaY[index];
+			combination1 = DesignState.stiffenerShearCombinationY[index];
+			axial1 = (float)DesignState.stiffenerShearAxialY[index];
+			moment1 = (float)DesignState.stiffenerShearTorsionY[index];
+			shear1 = (float)DesignState.stiffenerShearY[index];
+			spacing1 = (float)DesignState.stiffenerShearSpacingY[index];
+			area2 = (float)DesignState.stiffenerShearAreaZ[index];
+			combination2 = DesignState.stiffenerShearCombinationZ[index];
+			axial2 = (float)DesignState.stiffenerShearAxialZ[index];
+			moment2 = (float)DesignState.stiffenerShearTorsionZ[index];
+			shear2 = (float)DesignState.stiffenerShearZ[index];
+			spacing2 = (float)DesignState.stiffenerShearSpacingZ[index];
+			status = (byte)DesignState.stiffenerShearTorsionStatus[index];
 			area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
 			return 0;
 		}
@@ -370,19 +370,19 @@ namespace Analysis
 		/// </summary>
 		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
-			if (DesignState.doubleBufferAI == null || index < 1 || index > DesignState.stiffenerCount)
+			if (DesignState.stiffenerTorsionTransverse == null || index < 1 || index > DesignState.stiffenerCount)
 			{
 				return 1;
 			}
-			transverse = (float)DesignState.doubleBufferAI[index];
-			longitudinal = (float)DesignState.doubleBufferAJ[index];
-			combination = DesignState.shortBufferQ[index];
-			axial = (float)DesignState.doubleBufferAK[index];
-			torsion = (float)DesignState.doubleBufferAL[index];
-			shear = (float)DesignState.doubleBufferAM[index];
-			spacing = (float)DesignState.doubleBufferAN[index];
-			flag = DesignState.flagsE[index];
-			status = (byte)DesignState.shortBufferS[index];
+			transverse = (float)DesignState.stiffenerTorsionTransverse[index];
+			longitudinal = (float)DesignState.stiffenerTorsionLongitudinal[index];
+			combination = DesignState.stiffenerTorsionCombination[index];
+			axial = (float)DesignState.stiffenerTorsionAxial[index];
+			torsion = (float)DesignState.stiffenerTorsion[index];
+			shear = (float)DesignState.stiffenerTorsionShear[index];
+			spacing = (float)DesignState.stiffenerTorsionSpacing[index];
+			flag = DesignState.stiffenerTorsionFlag[index];
+			status = (byte)DesignState.stiffenerShearTorsionStatus[index];
 			transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
@@ -394,18 +394,18 @@ namespace Analysis
 		/// </summary>
 		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
-			if (DesignState.doubleBufferU == null || index < 1 || index > DesignState.stiffenerCount)
+			if (DesignState.stiffenerFlexureArea == null || index < 1 || index > DesignState.stiffenerCount)
 			{
 				return 1;
 			}
-			flexureArea = (float)DesignState.doubleBufferU[index];
-			torsionArea = (float)DesignState.doubleBufferAJ[index];
-			torsionTransverse = (float)DesignState.doubleBufferAI[index];
-			shearY = (float)DesignState.doubleBufferY[index];
-			shearZ = (float)DesignState.doubleBufferAD[index];
-			spacing = (float)Math.Min(DesignState.doubleBufferAC[index], DesignState.doubleBufferAH[index]);
-			flexureStatus = (byte)DesignState.shortBufferN[index];
-			shearStatus = (byte)DesignState.shortBufferS[index];
+			flexureArea = (float)DesignState.stiffenerFlexureArea[index];
+			torsionArea = (float)DesignState.stiffenerTorsionLongitudinal[index];
+			torsionTransverse = (float)DesignState.stiffenerTorsionTransverse[index];
+			shearY = (float)DesignState.stiffenerShearAreaY[index];
+			shearZ = (float)DesignState.stiffenerShearAreaZ[index];
+			spacing = (float)Math.Min(DesignState.stiffenerShearSpacingY[index], DesignState.stiffenerShearSpacingZ[index]);
+			flexureStatus = (byte)DesignState.stiffenerFlexureStatus[index];
+			shearStatus = (byte)DesignState.stiffenerShearTorsionStatus[index];
 			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; shearY /= SectionLength * SectionLength; shearZ /= SectionLength * SectionLength;
 			torsionTransverse /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
@@ -431,54 +431,54 @@ namespace Analysis
 					DesignState.combinationCount = reader.ReadInt16();
 					DesignState.combinationLevels = (short[])ReadArray(reader);
 					DesignState.plateCurtains = (short[])ReadArray(reader);
-					DesignState.doubleBufferI = (double[])ReadArray(reader);
-					DesignState.shortBufferC = (short[])ReadArray(reader);
-					DesignState.doubleBufferJ = (double[])ReadArray(reader);
-					DesignState.shortBufferD = (short[])ReadArray(reader);
-					DesignState.doubleBufferK = (double[])ReadArray(reader);
-					DesignState.shortBufferE = (short[])ReadArray(reader);
-					DesignState.doubleBufferL = (double[])ReadArray(reader);
-					DesignState.shortBufferF = (short[])ReadArray(reader);
-					DesignState.doubleBufferM = (double[])ReadArray(reader);
-					DesignState.shortBufferG = (short[])ReadArray(reader);
-					DesignState.doubleBufferN = (double[])ReadArray(reader);
-					DesignState.shortBufferH = (short[])ReadArray(reader);
-					DesignState.doubleBufferP = (double[])ReadArray(reader);
-					DesignState.doubleBufferQ = (double[])ReadArray(reader);
-					DesignState.doubleBufferS = (double[])ReadArray(reader);
-					DesignState.doubleBufferT = (double[])ReadArray(reader);
-					DesignState.doubleGridG = (double[,])ReadArray(reader);
-					DesignState.doubleGridH = (double[,])ReadArray(reader);
-					DesignState.shortGridC = (short[,])ReadArray(reader);
-					DesignState.shortGridD = (short[,])ReadArray(reader);
-					DesignState.flagsE = (byte[])ReadArray(reader);
-					DesignState.doubleBufferU = (double[])ReadArray(reader);
-					DesignState.floatBufferC = (float[])ReadArray(reader);
-					DesignState.shortBufferM = (short[])ReadArray(reader);
-					DesignState.doubleBufferV = (double[])ReadArray(reader);
-					DesignState.doubleBufferW = (double[])ReadArray(reader);
-					DesignState.doubleBufferX = (double[])ReadArray(reader);
-					DesignState.shortBufferN = (short[])ReadArray(reader);
-					DesignState.doubleBufferY = (double[])ReadArray(reader);
-					DesignState.shortBufferO = (short[])ReadArray(reader);
-					DesignState.doubleBufferZ = (double[])ReadArray(reader);
-					DesignState.doubleBufferAA = (double[])ReadArray(reader);
-					DesignState.doubleBufferAB = (double[])ReadArray(reader);
-					DesignState.doubleBufferAC = (double[])ReadArray(reader);
-					DesignState.doubleBufferAD = (double[])ReadArray(reader);
-					DesignState.shortBufferP = (short[])ReadArray(reader);
-					DesignState.doubleBufferAE = (double[])ReadArray(reader);
-					DesignState.doubleBufferAF = (double[])ReadArray(reader);
-					DesignState.doubleBufferAG = (double[])ReadArray(reader);
-					DesignState.doubleBufferAH = (double[])ReadArray(reader);
-					DesignState.doubleBufferAI = (double[])ReadArray(reader);
-					DesignState.doubleBufferAJ = (double[])ReadArray(reader);
-					DesignState.shortBufferQ = (short[])ReadArray(reader);
-					DesignState.doubleBufferAK = (double[])ReadArray(reader);
-					DesignState.doubleBufferAL = (double[])ReadArray(reader);
-					DesignState.doubleBufferAM = (double[])ReadArray(reader);
-					DesignState.doubleBufferAN = (double[])ReadArray(reader);
-					DesignState.shortBufferS = (short[])ReadArray(reader);
+					DesignState.maxDx = (double[])ReadArray(reader);
+					DesignState.maxDxCombination = (short[])ReadArray(reader);
+					DesignState.minDx = (double[])ReadArray(reader);
+					DesignState.minDxCombination = (short[])ReadArray(reader);
+					DesignState.maxDy = (double[])ReadArray(reader);
+					DesignState.maxDyCombination = (short[])ReadArray(reader);
+					DesignState.minDy = (double[])ReadArray(reader);
+					DesignState.minDyCombination = (short[])ReadArray(reader);
+					DesignState.maxDz = (double[])ReadArray(reader);
+					DesignState.maxDzCombination = (short[])ReadArray(reader);
+					DesignState.minDz = (double[])ReadArray(reader);
+					DesignState.minDzCombination = (short[])ReadArray(reader);
+					DesignState.plateMomentH = (double[])ReadArray(reader);
+					DesignState.plateAxialH = (double[])ReadArray(reader);
+					DesignState.plateMomentV = (double[])ReadArray(reader);
+					DesignState.plateAxialV = (double[])ReadArray(reader);
+					DesignState.plateSteelAreas = (double[,])ReadArray(reader);
+					DesignState.plateSteelRatios = (double[,])ReadArray(reader);
+					DesignState.plateCombinations = (short[,])ReadArray(reader);
+					DesignState.plateStatuses = (short[,])ReadArray(reader);
+					DesignState.stiffenerTorsionFlag = (byte[])ReadArray(reader);
+					DesignState.stiffenerFlexureArea = (double[])ReadArray(reader);
+					DesignState.stiffenerFlexureRatio = (float[])ReadArray(reader);
+					DesignState.stiffenerFlexureCombination = (short[])ReadArray(reader);
+					DesignState.stiffenerMoment2 = (double[])ReadArray(reader);
+					DesignState.stiffenerMoment3 = (double[])ReadArray(reader);
+					DesignState.stiffenerFlexureAxial = (double[])ReadArray(reader);
+					DesignState.stiffenerFlexureStatus = (short[])ReadArray(reader);
+					DesignState.stiffenerShearAreaY = (double[])ReadArray(reader);
+					DesignState.stiffenerShearCombinationY = (short[])ReadArray(reader);
+					DesignState.stiffenerShearAxialY = (double[])ReadArray(reader);
+					DesignState.stiffenerShearTorsionY = (double[])ReadArray(reader);
+					DesignState.stiffenerShearY = (double[])ReadArray(reader);
+					DesignState.stiffenerShearSpacingY = (double[])ReadArray(reader);
+					DesignState.stiffenerShearAreaZ = (double[])ReadArray(reader);
+					DesignState.stiffenerShearCombinationZ = (short[])ReadArray(reader);
+					DesignState.stiffenerShearAxialZ = (double[])ReadArray(reader);
+					DesignState.stiffenerShearTorsionZ = (double[])ReadArray(reader);
+					DesignState.stiffenerShearZ = (double[])ReadArray(reader);
+					DesignState.stiffenerShearSpacingZ = (double[])ReadArray(reader);
+					DesignState.stiffenerTorsionTransverse = (double[])ReadArray(reader);
+					DesignState.stiffenerTorsionLongitudinal = (double[])ReadArray(reader);
+					DesignState.stiffenerTorsionCombination = (short[])ReadArray(reader);
+					DesignState.stiffenerTorsionAxial = (double[])ReadArray(reader);
+					DesignState.stiffenerTorsion = (double[])ReadArray(reader);
+					DesignState.stiffenerTorsionShear = (double[])ReadArray(reader);
+					DesignState.stiffenerTorsionSpacing = (double[])ReadArray(reader);
+					DesignState.stiffenerShearTorsionStatus = (short[])ReadArray(reader);
 				}
 				return 0;
 			}
@@ -507,17 +507,17 @@ namespace Analysis
 					foreach (Array values in new Array[]
 					{
 						DesignState.combinationLevels, DesignState.plateCurtains,
-						DesignState.doubleBufferI, DesignState.shortBufferC, DesignState.doubleBufferJ, DesignState.shortBufferD,
-						DesignState.doubleBufferK, DesignState.shortBufferE, DesignState.doubleBufferL, DesignState.shortBufferF,
-						DesignState.doubleBufferM, DesignState.shortBufferG, DesignState.doubleBufferN, DesignState.shortBufferH,
-						DesignState.doubleBufferP, DesignState.doubleBufferQ, DesignState.doubleBufferS, DesignState.doubleBufferT,
-						DesignState.doubleGridG, DesignState.doubleGridH, DesignState.shortGridC, DesignState.shortGridD,
-						DesignState.flagsE, DesignState.doubleBufferU, DesignState.floatBufferC, DesignState.shortBufferM,
-						DesignState.doubleBufferV, DesignState.doubleBufferW, DesignState.doubleBufferX, DesignState.shortBufferN,
-						DesignState.doubleBufferY, DesignState.shortBufferO, DesignState.doubleBufferZ, DesignState.doubleBufferAA, DesignState.doubleBufferAB, DesignState.doubleBufferAC,
-						DesignState.doubleBufferAD, DesignState.shortBufferP, DesignState.doubleBufferAE, DesignState.doubleBufferAF, DesignState.doubleBufferAG, DesignState.doubleBufferAH,
-						DesignState.doubleBufferAI, DesignState.doubleBufferAJ, DesignState.shortBufferQ, DesignState.doubleBufferAK, DesignState.doubleBufferAL, DesignState.doubleBufferAM,
-						DesignState.doubleBufferAN, DesignState.shortBufferS
+						DesignState.maxDx, DesignState.maxDxCombination, DesignState.minDx, DesignState.minDxCombination,
+						DesignState.maxDy, DesignState.maxDyCombination, DesignState.minDy, DesignState.minDyCombination,
+						DesignState.maxDz, DesignState.maxDzCombination, DesignState.minDz, DesignState.minDzCombination,
+						DesignState.plateMomentH, DesignState.plateAxialH, DesignState.plateMomentV, DesignState.plateAxialV,
+						DesignState.plateSteelAreas, DesignState.plateSteelRatios, DesignState.plateCombinations, DesignState.plateStatuses,
+						DesignState.stiffenerTorsionFlag, DesignState.stiffenerFlexureArea, DesignState.stiffenerFlexureRatio, DesignState.stiffenerFlexureCombination,
+						DesignState.stiffenerMoment2, DesignState.stiffenerMoment3, DesignState.stiffenerFlexureAxial, DesignState.stiffenerFlexureStatus,
+						DesignState.stiffenerShearAreaY, DesignState.stiffenerShearCombinationY, DesignState.stiffenerShearAxialY, DesignState.stiffenerShearTorsionY, DesignState.stiffenerShearY, DesignState.stiffenerShearSpacingY,
+						DesignState.stiffenerShearAreaZ, DesignState.stiffenerShearCombinationZ, DesignState.stiffenerShearAxialZ, DesignState.stiffenerShearTorsionZ, DesignState.stiffenerShearZ, DesignState.stiffenerShearSpacingZ,
+						DesignState.stiffenerTorsionTransverse, DesignState.stiffenerTorsionLongitudinal, DesignState.stiffenerTorsionCombination, DesignState.stiffenerTorsionAxial, DesignState.stiffenerTorsion, DesignState.stiffenerTorsionShear,
+						DesignState.stiffenerTorsionSpacing, DesignState.stiffenerShearTorsionStatus
 					})
 					{
 						WriteArray(writer, values);
@@ -556,7 +556,7 @@ namespace Analysis
 		/// </summary>
 		public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
 		{
-			DesignState.byteFlagB = crackingRatios;
+			DesignState.crackingRatiosEnabled = crackingRatios;
 			return 0;
 		}
 
@@ -567,16 +567,16 @@ namespace Analysis
 		/// </summary>
 		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
-			if (DesignState.doubleGridC == null || index < 1 || index > DesignState.plateCount || part < 1 || part > 3)
+			if (DesignState.plateShearSteelAreas == null || index < 1 || index > DesignState.plateCount || part < 1 || part > 3)
 			{
 				return 1;
 			}
-			area = (float)DesignState.doubleGridC[index, part];
-			ratio = (float)DesignState.doubleGridD[index, part];
-			shear = (float)DesignState.doubleGridE[index, part];
-			capacity = (float)DesignState.doubleGridF[index, part];
-			combination = DesignState.shortGridA[index, part];
-			status = (byte)DesignState.shortGridB[index, part];
+			area = (float)DesignState.plateShearSteelAreas[index, part];
+			ratio = (float)DesignState.plateShearSteelRatios[index, part];
+			shear = (float)DesignState.plateShears[index, part];
+			capacity = (float)DesignState.plateShearCapacities[index, part];
+			combination = DesignState.plateShearCombinations[index, part];
+			status = (byte)DesignState.plateShearStatuses[index, part];
 			return 0;
 		}
 
@@ -586,23 +586,23 @@ namespace Analysis
 		/// </summary>
 		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
-			if (DesignState.doubleBufferO == null || index < 1 || index > DesignState.plateCount || direction < 1 || direction > 2)
+			if (DesignState.plateFlexureAreaH == null || index < 1 || index > DesignState.plateCount || direction < 1 || direction > 2)
 			{
 				return 1;
 			}
 			if (direction == 1)
 			{
-				area = (float)DesignState.doubleBufferO[index];
-				ratio = DesignState.floatBufferA[index];
-				combination = DesignState.shortBufferI[index];
-				status = (byte)DesignState.shortBufferJ[index];
+				area = (float)DesignState.plateFlexureAreaH[index];
+				ratio = DesignState.plateFlexureRatioH[index];
+				combination = DesignState.plateFlexureCombinationH[index];
+				status = (byte)DesignState.plateFlexureStatusH[index];
 			}
 			else
 			{
-				area = (float)DesignState.doubleBufferR[index];
-				ratio = DesignState.floatBufferB[index];
-				combination = DesignState.shortBufferK[index];
-				status = (byte)DesignState.shortBufferL[index];
+				area = (float)DesignState.plateFlexureAreaV[index];
+				ratio = DesignState.plateFlexureRatioV[index];
+				combination = DesignState.plateFlexureCombinationV[index];
+				status = (byte)DesignState.plateFlexureStatusV[index];
 			}
 			return 0;
 		}

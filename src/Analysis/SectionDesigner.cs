@@ -28,36 +28,36 @@ namespace Analysis
             // run never survive. The checked addition throws rather than wrapping if stiffenerCount is
             // the largest short value.
             DesignState.resultFlags = new byte[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferU = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.floatBufferC = new float[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerFlexureArea = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerFlexureRatio = new float[checked(DesignState.stiffenerCount + 1)];
             DesignState.momentCombinations = new short[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferV = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferW = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferX = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerMoment2 = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerMoment3 = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerFlexureAxial = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.momentStatuses = new short[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferY = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearAreaY = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.shearCombinationsA = new short[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferZ = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferAA = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferAB = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferAC = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferAD = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearAxialY = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearTorsionY = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearY = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearSpacingY = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearAreaZ = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.shearCombinationsB = new short[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferAE = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferAF = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferAG = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferAH = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferAI = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferAJ = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearAxialZ = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearTorsionZ = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearZ = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearSpacingZ = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsionTransverse = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsionLongitudinal = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.torsionCombinations = new short[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferAK = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferAL = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferAM = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsionAxial = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsion = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsionShear = new double[checked(DesignState.stiffenerCount + 1)];
             // shortBufferR is allocated here but is not touched by the reset loop below, so it
             // keeps the zero it gets on allocation.
             DesignState.shortBufferR = new short[checked(DesignState.stiffenerCount + 1)];
-            DesignState.doubleBufferAN = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.shortBufferS = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsionSpacing = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearTorsionStatus = new short[checked(DesignState.stiffenerCount + 1)];
             // Per-combination force tables are indexed [combination, slot], with slots 1 and 2
             // matching the two values GetSectionForces returns.
             SectionDesign.AxialForces = new double[checked(DesignState.combinationCount + 1), 3];
@@ -91,33 +91,33 @@ namespace Analysis
                 for (; section <= sectionLimit; section = checked((short)unchecked(section + 1)))
                 {
                     DesignState.resultFlags[section] = 0;
-                    DesignState.doubleBufferU[section] = 0.0;
-                    DesignState.floatBufferC[section] = 0.0f;
+                    DesignState.stiffenerFlexureArea[section] = 0.0;
+                    DesignState.stiffenerFlexureRatio[section] = 0.0f;
                     DesignState.momentCombinations[section] = SectionDesign.ReserveQt;
-                    DesignState.doubleBufferV[section] = 0.0;
-                    DesignState.doubleBufferW[section] = 0.0;
-                    DesignState.doubleBufferX[section] = 0.0;
+                    DesignState.stiffenerMoment2[section] = 0.0;
+                    DesignState.stiffenerMoment3[section] = 0.0;
+                    DesignState.stiffenerFlexureAxial[section] = 0.0;
                     DesignState.momentStatuses[section] = 0;
-                    DesignState.doubleBufferY[section] = 0.0;
+                    DesignState.stiffenerShearAreaY[section] = 0.0;
                     DesignState.shearCombinationsA[section] = SectionDesign.ReserveQt;
-                    DesignState.doubleBufferZ[section] = 0.0;
-                    DesignState.doubleBufferAA[section] = 0.0;
-                    DesignState.doubleBufferAB[section] = 0.0;
-                    DesignState.doubleBufferAC[section] = 0.0;
-                    DesignState.doubleBufferAD[section] = 0.0;
+                    DesignState.stiffenerShearAxialY[section] = 0.0;
+                    DesignState.stiffenerShearTorsionY[section] = 0.0;
+                    DesignState.stiffenerShearY[section] = 0.0;
+                    DesignState.stiffenerShearSpacingY[section] = 0.0;
+                    DesignState.stiffenerShearAreaZ[section] = 0.0;
                     DesignState.shearCombinationsB[section] = SectionDesign.ReserveQt;
-                    DesignState.doubleBufferAE[section] = 0.0;
-                    DesignState.doubleBufferAF[section] = 0.0;
-                    DesignState.doubleBufferAG[section] = 0.0;
-                    DesignState.doubleBufferAH[section] = 0.0;
-                    DesignState.doubleBufferAI[section] = 0.0;
-                    DesignState.doubleBufferAJ[section] = 0.0;
+                    DesignState.stiffenerShearAxialZ[section] = 0.0;
+                    DesignState.stiffenerShearTorsionZ[section] = 0.0;
+                    DesignState.stiffenerShearZ[section] = 0.0;
+                    DesignState.stiffenerShearSpacingZ[section] = 0.0;
+                    DesignState.stiffenerTorsionTransverse[section] = 0.0;
+                    DesignState.stiffenerTorsionLongitudinal[section] = 0.0;
                     DesignState.torsionCombinations[section] = SectionDesign.ReserveQt;
-                    DesignState.doubleBufferAK[section] = 0.0;
-                    DesignState.doubleBufferAL[section] = 0.0;
-                    DesignState.doubleBufferAM[section] = 0.0;
-                    DesignState.doubleBufferAN[section] = 0.0;
-                    DesignState.shortBufferS[section] = 0;
+                    DesignState.stiffenerTorsionAxial[section] = 0.0;
+                    DesignState.stiffenerTorsion[section] = 0.0;
+                    DesignState.stiffenerTorsionShear[section] = 0.0;
+                    DesignState.stiffenerTorsionSpacing[section] = 0.0;
+                    DesignState.stiffenerShearTorsionStatus[section] = 0;
                 }
             }
             // With no ultimate combination, every design step would select combination 0, so the
@@ -373,12 +373,12 @@ namespace Analysis
                         // The moment results are stored even when Status is nonzero. In that case
                         // they hold the defaults set above, and the status is recorded alongside
                         // them.
-                        DesignState.doubleBufferU[section] = SectionDesign.CurrentMoment * DesignState.momentOutputFactor;
-                        DesignState.floatBufferC[section] = (float)(SectionDesign.CurrentCurvature * 100.0);
+                        DesignState.stiffenerFlexureArea[section] = SectionDesign.CurrentMoment * DesignState.momentOutputFactor;
+                        DesignState.stiffenerFlexureRatio[section] = (float)(SectionDesign.CurrentCurvature * 100.0);
                         DesignState.momentCombinations[section] = SectionDesign.BestIndex;
-                        DesignState.doubleBufferV[section] = SectionDesign.BestStrainA / DesignState.floatValueD;
-                        DesignState.doubleBufferW[section] = SectionDesign.BestStrainB / DesignState.floatValueD;
-                        DesignState.doubleBufferX[section] = SectionDesign.BestDepth / DesignState.forceFactor;
+                        DesignState.stiffenerMoment2[section] = SectionDesign.BestStrainA / DesignState.floatValueD;
+                        DesignState.stiffenerMoment3[section] = SectionDesign.BestStrainB / DesignState.floatValueD;
+                        DesignState.stiffenerFlexureAxial[section] = SectionDesign.BestDepth / DesignState.forceFactor;
                         DesignState.momentStatuses[section] = SectionDesign.Status;
                         SectionDesign.ComputeSectionProperties();
                         // Status is cleared so a moment-design failure does not block the shear
@@ -440,15 +440,15 @@ namespace Analysis
 
                         // These results are written even when the direction was skipped, so they
                         // hold the −1 spacing and zeros set above.
-                        DesignState.doubleBufferY[section] = SectionDesign.ReserveQi * DesignState.areaFactor;
+                        DesignState.stiffenerShearAreaY[section] = SectionDesign.ReserveQi * DesignState.areaFactor;
                         DesignState.shearCombinationsA[section] = SectionDesign.BestIndex;
-                        DesignState.doubleBufferZ[section] = SectionDesign.BestDepth / DesignState.forceFactor;
-                        DesignState.doubleBufferAA[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
-                        DesignState.doubleBufferAB[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
-                        DesignState.doubleBufferAC[section] = SectionDesign.Spacing / DesignState.lengthFactor;
-                        // shortBufferS is overwritten by the second direction. When both
+                        DesignState.stiffenerShearAxialY[section] = SectionDesign.BestDepth / DesignState.forceFactor;
+                        DesignState.stiffenerShearTorsionY[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
+                        DesignState.stiffenerShearY[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
+                        DesignState.stiffenerShearSpacingY[section] = SectionDesign.Spacing / DesignState.lengthFactor;
+                        // stiffenerShearTorsionStatus is overwritten by the second direction. When both
                         // directions run, only the later status survives.
-                        DesignState.shortBufferS[section] = SectionDesign.Status;
+                        DesignState.stiffenerShearTorsionStatus[section] = SectionDesign.Status;
                         short shearComboLimitB = DesignState.combinationCount;
                         combo = 1;
                         for (; combo <= shearComboLimitB; combo = checked((short)unchecked(combo + 1)))
@@ -500,13 +500,13 @@ namespace Analysis
                             SelectBendingCase(DesignState.stiffenerPrecast[section]);
                         }
 
-                        DesignState.doubleBufferAD[section] = SectionDesign.ReserveQi * DesignState.areaFactor;
+                        DesignState.stiffenerShearAreaZ[section] = SectionDesign.ReserveQi * DesignState.areaFactor;
                         DesignState.shearCombinationsB[section] = SectionDesign.BestIndex;
-                        DesignState.doubleBufferAE[section] = SectionDesign.BestDepth / DesignState.forceFactor;
-                        DesignState.doubleBufferAF[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
-                        DesignState.doubleBufferAG[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
-                        DesignState.doubleBufferAH[section] = SectionDesign.Spacing / DesignState.lengthFactor;
-                        DesignState.shortBufferS[section] = SectionDesign.Status;
+                        DesignState.stiffenerShearAxialZ[section] = SectionDesign.BestDepth / DesignState.forceFactor;
+                        DesignState.stiffenerShearTorsionZ[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
+                        DesignState.stiffenerShearZ[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
+                        DesignState.stiffenerShearSpacingZ[section] = SectionDesign.Spacing / DesignState.lengthFactor;
+                        DesignState.stiffenerShearTorsionStatus[section] = SectionDesign.Status;
                         short torsionComboLimit = DesignState.combinationCount;
                         combo = 1;
                         for (; combo <= torsionComboLimit; combo = checked((short)unchecked(combo + 1)))
@@ -541,20 +541,20 @@ namespace Analysis
 
                         // ReserveQj and ReserveQk are reset here first. If SelectShearCase is
                         // skipped because of a nonzero status, these slots take zero.
-                        DesignState.doubleBufferAI[section] = SectionDesign.ReserveQj * DesignState.areaFactor;
-                        DesignState.doubleBufferAJ[section] = SectionDesign.ReserveQk * DesignState.momentOutputFactor;
+                        DesignState.stiffenerTorsionTransverse[section] = SectionDesign.ReserveQj * DesignState.areaFactor;
+                        DesignState.stiffenerTorsionLongitudinal[section] = SectionDesign.ReserveQk * DesignState.momentOutputFactor;
                         DesignState.torsionCombinations[section] = SectionDesign.BestIndex;
-                        DesignState.doubleBufferAK[section] = SectionDesign.BestDepth / DesignState.forceFactor;
-                        DesignState.doubleBufferAL[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
-                        DesignState.doubleBufferAM[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
-                        DesignState.doubleBufferAN[section] = SectionDesign.Spacing / DesignState.lengthFactor;
+                        DesignState.stiffenerTorsionAxial[section] = SectionDesign.BestDepth / DesignState.forceFactor;
+                        DesignState.stiffenerTorsion[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
+                        DesignState.stiffenerTorsionShear[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
+                        DesignState.stiffenerTorsionSpacing[section] = SectionDesign.Spacing / DesignState.lengthFactor;
                     }
                     else
                     {
                         // When the covers fail, only the status is recorded. All other results for
                         // the section keep the values from the reset loop.
                         DesignState.momentStatuses[section] = SectionDesign.Status;
-                        DesignState.shortBufferS[section] = SectionDesign.Status;
+                        DesignState.stiffenerShearTorsionStatus[section] = SectionDesign.Status;
                     }
                 }
             }

@@ -649,30 +649,30 @@ namespace Analysis
 			float loadB3 = 0f;
 			double crackStrength = 0.0;
 			double elasticModulus = 0.0;
-			DesignState.doubleBufferO = new double[checked(DesignState.plateCount + 1)];
-			DesignState.floatBufferA = new float[checked(DesignState.plateCount + 1)];
-			DesignState.shortBufferI = new short[checked(DesignState.plateCount + 1)];
-			DesignState.doubleBufferP = new double[checked(DesignState.plateCount + 1)];
-			DesignState.doubleBufferQ = new double[checked(DesignState.plateCount + 1)];
-			DesignState.shortBufferJ = new short[checked(DesignState.plateCount + 1)];
-			DesignState.doubleBufferR = new double[checked(DesignState.plateCount + 1)];
-			DesignState.floatBufferB = new float[checked(DesignState.plateCount + 1)];
-			DesignState.shortBufferK = new short[checked(DesignState.plateCount + 1)];
-			DesignState.doubleBufferS = new double[checked(DesignState.plateCount + 1)];
-			DesignState.doubleBufferT = new double[checked(DesignState.plateCount + 1)];
-			DesignState.shortBufferL = new short[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureAreaH = new double[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureRatioH = new float[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureCombinationH = new short[checked(DesignState.plateCount + 1)];
+			DesignState.plateMomentH = new double[checked(DesignState.plateCount + 1)];
+			DesignState.plateAxialH = new double[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureStatusH = new short[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureAreaV = new double[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureRatioV = new float[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureCombinationV = new short[checked(DesignState.plateCount + 1)];
+			DesignState.plateMomentV = new double[checked(DesignState.plateCount + 1)];
+			DesignState.plateAxialV = new double[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureStatusV = new short[checked(DesignState.plateCount + 1)];
 			PrimaryStrainLimits = new double[checked(DesignState.combinationCount + 1), 3];
 			SecondaryStrainLimits = new double[checked(DesignState.combinationCount + 1), 3];
-			DesignState.doubleGridC = new double[checked(DesignState.plateCount + 1), 4];
-			DesignState.doubleGridD = new double[checked(DesignState.plateCount + 1), 4];
-			DesignState.shortGridA = new short[checked(DesignState.plateCount + 1), 4];
-			DesignState.doubleGridE = new double[checked(DesignState.plateCount + 1), 4];
-			DesignState.doubleGridF = new double[checked(DesignState.plateCount + 1), 4];
-			DesignState.shortGridB = new short[checked(DesignState.plateCount + 1), 4];
-			DesignState.doubleGridG = new double[checked(DesignState.plateCount + 1), 3];
-			DesignState.doubleGridH = new double[checked(DesignState.plateCount + 1), 3];
-			DesignState.shortGridC = new short[checked(DesignState.plateCount + 1), 3];
-			DesignState.shortGridD = new short[checked(DesignState.plateCount + 1), 3];
+			DesignState.plateShearSteelAreas = new double[checked(DesignState.plateCount + 1), 4];
+			DesignState.plateShearSteelRatios = new double[checked(DesignState.plateCount + 1), 4];
+			DesignState.plateShearCombinations = new short[checked(DesignState.plateCount + 1), 4];
+			DesignState.plateShears = new double[checked(DesignState.plateCount + 1), 4];
+			DesignState.plateShearCapacities = new double[checked(DesignState.plateCount + 1), 4];
+			DesignState.plateShearStatuses = new short[checked(DesignState.plateCount + 1), 4];
+			DesignState.plateSteelAreas = new double[checked(DesignState.plateCount + 1), 3];
+			DesignState.plateSteelRatios = new double[checked(DesignState.plateCount + 1), 3];
+			DesignState.plateCombinations = new short[checked(DesignState.plateCount + 1), 3];
+			DesignState.plateStatuses = new short[checked(DesignState.plateCount + 1), 3];
 			if (DesignState.stiffnessCheckFlag != 0)
 			{
 				LayerDepthResults = new double[checked(DesignState.combinationCount + 1), 3, 3];
@@ -700,18 +700,18 @@ namespace Analysis
 			short step = 1;
 			while (step <= stepCount)
 			{
-				DesignState.doubleBufferO[(int)step] = 0.0;
-				DesignState.floatBufferA[(int)step] = 0f;
-				DesignState.shortBufferI[(int)step] = firstUltimate;
-				DesignState.doubleBufferP[(int)step] = 0.0;
-				DesignState.doubleBufferQ[(int)step] = 0.0;
-				DesignState.shortBufferJ[(int)step] = 0;
-				DesignState.doubleBufferR[(int)step] = 0.0;
-				DesignState.floatBufferB[(int)step] = 0f;
-				DesignState.shortBufferK[(int)step] = firstUltimate;
-				DesignState.doubleBufferS[(int)step] = 0.0;
-				DesignState.doubleBufferT[(int)step] = 0.0;
-				DesignState.shortBufferL[(int)step] = 0;
+				DesignState.plateFlexureAreaH[(int)step] = 0.0;
+				DesignState.plateFlexureRatioH[(int)step] = 0f;
+				DesignState.plateFlexureCombinationH[(int)step] = firstUltimate;
+				DesignState.plateMomentH[(int)step] = 0.0;
+				DesignState.plateAxialH[(int)step] = 0.0;
+				DesignState.plateFlexureStatusH[(int)step] = 0;
+				DesignState.plateFlexureAreaV[(int)step] = 0.0;
+				DesignState.plateFlexureRatioV[(int)step] = 0f;
+				DesignState.plateFlexureCombinationV[(int)step] = firstUltimate;
+				DesignState.plateMomentV[(int)step] = 0.0;
+				DesignState.plateAxialV[(int)step] = 0.0;
+				DesignState.plateFlexureStatusV[(int)step] = 0;
 				if (DesignState.stiffnessCheckFlag != 0)
 				{
 					for (short c = 1; c <= DesignState.combinationCount; c++)
@@ -723,12 +723,12 @@ namespace Analysis
 				byte slot = 1;
 				do
 				{
-					DesignState.doubleGridC[(int)step, (int)slot] = 0.0;
-					DesignState.doubleGridD[(int)step, (int)slot] = 0.0;
-					DesignState.shortGridA[(int)step, (int)slot] = firstUltimate;
-					DesignState.doubleGridE[(int)step, (int)slot] = 0.0;
-					DesignState.doubleGridF[(int)step, (int)slot] = 0.0;
-					DesignState.shortGridB[(int)step, (int)slot] = 0;
+					DesignState.plateShearSteelAreas[(int)step, (int)slot] = 0.0;
+					DesignState.plateShearSteelRatios[(int)step, (int)slot] = 0.0;
+					DesignState.plateShearCombinations[(int)step, (int)slot] = firstUltimate;
+					DesignState.plateShears[(int)step, (int)slot] = 0.0;
+					DesignState.plateShearCapacities[(int)step, (int)slot] = 0.0;
+					DesignState.plateShearStatuses[(int)step, (int)slot] = 0;
 					checked
 					{
 						slot += 1;
@@ -738,10 +738,10 @@ namespace Analysis
 				slot = 1;
 				do
 				{
-					DesignState.doubleGridG[(int)step, (int)slot] = 0.0;
-					DesignState.doubleGridH[(int)step, (int)slot] = 0.0;
-					DesignState.shortGridC[(int)step, (int)slot] = firstUltimate;
-					DesignState.shortGridD[(int)step, (int)slot] = 0;
+					DesignState.plateSteelAreas[(int)step, (int)slot] = 0.0;
+					DesignState.plateSteelRatios[(int)step, (int)slot] = 0.0;
+					DesignState.plateCombinations[(int)step, (int)slot] = firstUltimate;
+					DesignState.plateStatuses[(int)step, (int)slot] = 0;
 					checked
 					{
 						slot += 1;
@@ -880,18 +880,18 @@ namespace Analysis
 					{
 						steelRatio = 0f;
 					}
-					DesignState.doubleGridC[(int)step, 1] = DesignHelpers.LargerOf(requiredArea, (double)steelRatio * EffectiveDepth) * DesignState.areaUnitFactor;
-					DesignState.doubleGridD[(int)step, 1] = DesignHelpers.LargerOf((double)steelRatio, requiredArea / EffectiveDepth) * 100.0;
-					DesignState.doubleGridE[(int)step, 1] = (double)barSize;
-					DesignState.doubleGridF[(int)step, 1] = (double)barSpacing;
-					DesignState.shortGridA[(int)step, 1] = checked((short)barCount);
+					DesignState.plateShearSteelAreas[(int)step, 1] = DesignHelpers.LargerOf(requiredArea, (double)steelRatio * EffectiveDepth) * DesignState.areaUnitFactor;
+					DesignState.plateShearSteelRatios[(int)step, 1] = DesignHelpers.LargerOf((double)steelRatio, requiredArea / EffectiveDepth) * 100.0;
+					DesignState.plateShears[(int)step, 1] = (double)barSize;
+					DesignState.plateShearCapacities[(int)step, 1] = (double)barSpacing;
+					DesignState.plateShearCombinations[(int)step, 1] = checked((short)barCount);
 					if (spacingOk)
 					{
-						DesignState.shortGridB[(int)step, 1] = 0;
+						DesignState.plateShearStatuses[(int)step, 1] = 0;
 					}
 					else
 					{
-						DesignState.shortGridB[(int)step, 1] = 3;
+						DesignState.plateShearStatuses[(int)step, 1] = 3;
 					}
 					if (DesignStatus == 0)
 					{
@@ -931,37 +931,37 @@ namespace Analysis
 							}
 						}
 					}
-					DesignState.doubleBufferO[(int)step] = ReinforcementArea * DesignState.areaUnitFactor;
-					DesignState.floatBufferA[(int)step] = (float)(ReinforcementRatio * 100.0);
-					DesignState.shortBufferI[(int)step] = CriticalCombination;
-					DesignState.doubleBufferP[(int)step] = CriticalStrainA / DesignState.floatValueB;
-					DesignState.doubleBufferQ[(int)step] = CriticalStrainB / DesignState.floatValueA;
-					DesignState.shortBufferJ[(int)step] = DesignStatus;
+					DesignState.plateFlexureAreaH[(int)step] = ReinforcementArea * DesignState.areaUnitFactor;
+					DesignState.plateFlexureRatioH[(int)step] = (float)(ReinforcementRatio * 100.0);
+					DesignState.plateFlexureCombinationH[(int)step] = CriticalCombination;
+					DesignState.plateMomentH[(int)step] = CriticalStrainA / DesignState.floatValueB;
+					DesignState.plateAxialH[(int)step] = CriticalStrainB / DesignState.floatValueA;
+					DesignState.plateFlexureStatusH[(int)step] = DesignStatus;
 				}
 				else
 				{
-					DesignState.shortBufferJ[(int)step] = DesignStatus;
+					DesignState.plateFlexureStatusH[(int)step] = DesignStatus;
 				}
 				// The reported value for each face is the larger of the designed and the provided
 				// reinforcement, along with the matching status.
-				if (DesignState.doubleBufferO[(int)step] < DesignState.doubleGridC[(int)step, 1])
+				if (DesignState.plateFlexureAreaH[(int)step] < DesignState.plateShearSteelAreas[(int)step, 1])
 				{
-					DesignState.doubleGridG[(int)step, 1] = DesignState.doubleGridC[(int)step, 1];
-					DesignState.doubleGridH[(int)step, 1] = DesignState.doubleGridD[(int)step, 1];
-					DesignState.shortGridC[(int)step, 1] = DesignState.shortGridA[(int)step, 1];
-					DesignState.shortGridD[(int)step, 1] = DesignState.shortGridB[(int)step, 1];
+					DesignState.plateSteelAreas[(int)step, 1] = DesignState.plateShearSteelAreas[(int)step, 1];
+					DesignState.plateSteelRatios[(int)step, 1] = DesignState.plateShearSteelRatios[(int)step, 1];
+					DesignState.plateCombinations[(int)step, 1] = DesignState.plateShearCombinations[(int)step, 1];
+					DesignState.plateStatuses[(int)step, 1] = DesignState.plateShearStatuses[(int)step, 1];
 				}
 				else
 				{
-					DesignState.doubleGridG[(int)step, 1] = DesignState.doubleBufferO[(int)step];
-					DesignState.doubleGridH[(int)step, 1] = DesignState.floatBufferA[(int)step];
-					DesignState.shortGridC[(int)step, 1] = DesignState.shortBufferI[(int)step];
-					DesignState.shortGridD[(int)step, 1] = DesignState.shortBufferJ[(int)step];
+					DesignState.plateSteelAreas[(int)step, 1] = DesignState.plateFlexureAreaH[(int)step];
+					DesignState.plateSteelRatios[(int)step, 1] = DesignState.plateFlexureRatioH[(int)step];
+					DesignState.plateCombinations[(int)step, 1] = DesignState.plateFlexureCombinationH[(int)step];
+					DesignState.plateStatuses[(int)step, 1] = DesignState.plateFlexureStatusH[(int)step];
 				}
 				// A spacing failure or a status of 3 overrides the reported status.
-				if (DesignState.shortGridB[(int)step, 1] == 3 || DesignState.shortBufferJ[(int)step] == 3)
+				if (DesignState.plateShearStatuses[(int)step, 1] == 3 || DesignState.plateFlexureStatusH[(int)step] == 3)
 				{
-					DesignState.shortGridD[(int)step, 1] = 3;
+					DesignState.plateStatuses[(int)step, 1] = 3;
 				}
 				DesignState.progressCounter = checked((short)(DesignState.progressCounter + 1));
 				DesignStatus = 0;
@@ -999,12 +999,12 @@ namespace Analysis
 				// / spacingB), not by the face 1 result.
 				steelRatio = (float)WallHelpers.ComputeCrackFactor(step, spacingA, spacingB, requiredArea);
 				requiredArea = (double)steelRatio * EffectiveDepth;
-				DesignState.doubleGridC[(int)step, 2] = requiredArea * DesignState.areaUnitFactor;
-				DesignState.doubleGridD[(int)step, 2] = (double)steelRatio * 100.0;
-				DesignState.doubleGridE[(int)step, 2] = 0.0;
-				DesignState.doubleGridF[(int)step, 2] = 0.0;
-				DesignState.shortGridA[(int)step, 2] = checked((short)barCount);
-				DesignState.shortGridB[(int)step, 2] = 0;
+				DesignState.plateShearSteelAreas[(int)step, 2] = requiredArea * DesignState.areaUnitFactor;
+				DesignState.plateShearSteelRatios[(int)step, 2] = (double)steelRatio * 100.0;
+				DesignState.plateShears[(int)step, 2] = 0.0;
+				DesignState.plateShearCapacities[(int)step, 2] = 0.0;
+				DesignState.plateShearCombinations[(int)step, 2] = checked((short)barCount);
+				DesignState.plateShearStatuses[(int)step, 2] = 0;
 				MaximumSteelRatio = DesignState.plateMaxVerticalRatio[(int)step] / 100.0;
 				if (MinimumSteelRatio > MaximumSteelRatio)
 				{
@@ -1075,40 +1075,40 @@ namespace Analysis
 							}
 						}
 					}
-					DesignState.doubleBufferR[(int)step] = ReinforcementArea * DesignState.areaUnitFactor;
-					DesignState.floatBufferB[(int)step] = (float)(ReinforcementRatio * 100.0);
-					DesignState.shortBufferK[(int)step] = CriticalCombination;
-					DesignState.doubleBufferS[(int)step] = CriticalStrainA / DesignState.floatValueB;
-					DesignState.doubleBufferT[(int)step] = CriticalStrainB / DesignState.floatValueA;
-					DesignState.shortBufferL[(int)step] = DesignStatus;
+					DesignState.plateFlexureAreaV[(int)step] = ReinforcementArea * DesignState.areaUnitFactor;
+					DesignState.plateFlexureRatioV[(int)step] = (float)(ReinforcementRatio * 100.0);
+					DesignState.plateFlexureCombinationV[(int)step] = CriticalCombination;
+					DesignState.plateMomentV[(int)step] = CriticalStrainA / DesignState.floatValueB;
+					DesignState.plateAxialV[(int)step] = CriticalStrainB / DesignState.floatValueA;
+					DesignState.plateFlexureStatusV[(int)step] = DesignStatus;
 				}
 				else
 				{
-					DesignState.shortBufferL[(int)step] = DesignStatus;
+					DesignState.plateFlexureStatusV[(int)step] = DesignStatus;
 				}
 				// Status 1 marks a segment that passes but has a high ratio while the neutral axis
 				// lies past the tension layer.
-				if (DesignState.shortBufferL[(int)step] == 0 && ReinforcementRatio >= (double)DesignState.scaleE && IsOverLimit)
+				if (DesignState.plateFlexureStatusV[(int)step] == 0 && ReinforcementRatio >= (double)DesignState.scaleE && IsOverLimit)
 				{
-					DesignState.shortBufferL[(int)step] = 1;
+					DesignState.plateFlexureStatusV[(int)step] = 1;
 				}
-				if (DesignState.doubleBufferR[(int)step] < DesignState.doubleGridC[(int)step, 2])
+				if (DesignState.plateFlexureAreaV[(int)step] < DesignState.plateShearSteelAreas[(int)step, 2])
 				{
-					DesignState.doubleGridG[(int)step, 2] = DesignState.doubleGridC[(int)step, 2];
-					DesignState.doubleGridH[(int)step, 2] = DesignState.doubleGridD[(int)step, 2];
-					DesignState.shortGridC[(int)step, 2] = DesignState.shortGridA[(int)step, 2];
-					DesignState.shortGridD[(int)step, 2] = DesignState.shortGridB[(int)step, 2];
+					DesignState.plateSteelAreas[(int)step, 2] = DesignState.plateShearSteelAreas[(int)step, 2];
+					DesignState.plateSteelRatios[(int)step, 2] = DesignState.plateShearSteelRatios[(int)step, 2];
+					DesignState.plateCombinations[(int)step, 2] = DesignState.plateShearCombinations[(int)step, 2];
+					DesignState.plateStatuses[(int)step, 2] = DesignState.plateShearStatuses[(int)step, 2];
 				}
 				else
 				{
-					DesignState.doubleGridG[(int)step, 2] = DesignState.doubleBufferR[(int)step];
-					DesignState.doubleGridH[(int)step, 2] = DesignState.floatBufferB[(int)step];
-					DesignState.shortGridC[(int)step, 2] = DesignState.shortBufferK[(int)step];
-					DesignState.shortGridD[(int)step, 2] = DesignState.shortBufferL[(int)step];
+					DesignState.plateSteelAreas[(int)step, 2] = DesignState.plateFlexureAreaV[(int)step];
+					DesignState.plateSteelRatios[(int)step, 2] = DesignState.plateFlexureRatioV[(int)step];
+					DesignState.plateCombinations[(int)step, 2] = DesignState.plateFlexureCombinationV[(int)step];
+					DesignState.plateStatuses[(int)step, 2] = DesignState.plateFlexureStatusV[(int)step];
 				}
-				if (DesignState.shortGridB[(int)step, 2] == 3 || DesignState.shortBufferL[(int)step] == 3)
+				if (DesignState.plateShearStatuses[(int)step, 2] == 3 || DesignState.plateFlexureStatusV[(int)step] == 3)
 				{
-					DesignState.shortGridD[(int)step, 2] = 3;
+					DesignState.plateStatuses[(int)step, 2] = 3;
 				}
 				status = DesignState.dataModel.GetReinforcementData(step, 2, ref barCount, ref spacingOk, ref steelRatio, ref ratioLimit, ref steelArea, ref barSize, ref barSpacing, ref spacingA, ref spacingB);
 				if (status == 1)
@@ -1125,18 +1125,18 @@ namespace Analysis
 				// For slot 3 the minimum area is the steel ratio applied over the spacingB length
 				// rather than the thickness.
 				requiredArea = DesignHelpers.LargerOf(requiredArea, (double)(steelRatio * spacingB));
-				DesignState.doubleGridC[(int)step, 3] = requiredArea * DesignState.areaUnitFactor;
-				DesignState.doubleGridD[(int)step, 3] = DesignHelpers.LargerOf((double)steelRatio, requiredArea / (double)spacingB) * 100.0;
-				DesignState.doubleGridE[(int)step, 3] = (double)barSize;
-				DesignState.doubleGridF[(int)step, 3] = (double)barSpacing;
-				DesignState.shortGridA[(int)step, 3] = checked((short)barCount);
+				DesignState.plateShearSteelAreas[(int)step, 3] = requiredArea * DesignState.areaUnitFactor;
+				DesignState.plateShearSteelRatios[(int)step, 3] = DesignHelpers.LargerOf((double)steelRatio, requiredArea / (double)spacingB) * 100.0;
+				DesignState.plateShears[(int)step, 3] = (double)barSize;
+				DesignState.plateShearCapacities[(int)step, 3] = (double)barSpacing;
+				DesignState.plateShearCombinations[(int)step, 3] = checked((short)barCount);
 				if (spacingOk)
 				{
-					DesignState.shortGridB[(int)step, 3] = 0;
+					DesignState.plateShearStatuses[(int)step, 3] = 0;
 				}
 				else
 				{
-					DesignState.shortGridB[(int)step, 3] = 3;
+					DesignState.plateShearStatuses[(int)step, 3] = 3;
 				}
 				checked
 				{
