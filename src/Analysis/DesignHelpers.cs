@@ -199,30 +199,30 @@ namespace Analysis
             DesignState.minDz = null;
             DesignState.minDzCombination = null;
             DesignState.plateFlexureAreaH = null;
-            DesignState.envelopeBufferA = null;
+            DesignState.plateFlexureRatioH = null;
             DesignState.plateFlexureCombinationH = null;
             DesignState.plateMomentH = null;
             DesignState.plateAxialH = null;
-            DesignState.envelopeBufferB = null;
+            DesignState.plateFlexureStatusH = null;
             DesignState.plateFlexureAreaV = null;
             DesignState.plateFlexureRatioV = null;
-            DesignState.envelopeBufferC = null;
+            DesignState.plateFlexureCombinationV = null;
             DesignState.plateMomentV = null;
             DesignState.plateAxialV = null;
-            DesignState.envelopeBufferD = null;
-            DesignState.envelopeBufferE = null;
+            DesignState.plateFlexureStatusV = null;
+            DesignState.plateShearSteelAreas = null;
             DesignState.plateShearSteelRatios = null;
             DesignState.plateShearCombinations = null;
             DesignState.plateShears = null;
-            DesignState.envelopeGridA = null;
-            DesignState.envelopeGridB = null;
+            DesignState.plateShearCapacities = null;
+            DesignState.plateShearStatuses = null;
             DesignState.plateSteelAreas = null;
-            DesignState.envelopeGridC = null;
-            DesignState.envelopeGridD = null;
-            DesignState.envelopeGridE = null;
-            // The optional buffers are released only when optionalDataMode is nonzero. Otherwise
+            DesignState.plateSteelRatios = null;
+            DesignState.plateCombinations = null;
+            DesignState.plateStatuses = null;
+            // The optional buffers are released only when crackingRatiosEnabled is nonzero. Otherwise
             // they keep their contents.
-            if (DesignState.optionalDataMode != 0)
+            if (DesignState.crackingRatiosEnabled != 0)
             {
                 DesignState.optionalBufferA = null;
                 DesignState.optionalBufferB = null;
@@ -232,26 +232,26 @@ namespace Analysis
 
             DesignState.stiffenerFlexureArea = null;
             DesignState.stiffenerFlexureRatio = null;
-            DesignState.momentCombinations = null;
+            DesignState.stiffenerFlexureCombination = null;
             DesignState.stiffenerMoment2 = null;
             DesignState.stiffenerMoment3 = null;
             DesignState.stiffenerFlexureAxial = null;
-            DesignState.momentStatuses = null;
+            DesignState.stiffenerFlexureStatus = null;
             DesignState.stiffenerShearAreaY = null;
-            DesignState.shearCombinationsA = null;
+            DesignState.stiffenerShearCombinationY = null;
             DesignState.stiffenerShearAxialY = null;
             DesignState.stiffenerShearTorsionY = null;
             DesignState.stiffenerShearY = null;
             DesignState.stiffenerShearSpacingY = null;
             DesignState.stiffenerShearAreaZ = null;
-            DesignState.shearCombinationsB = null;
+            DesignState.stiffenerShearCombinationZ = null;
             DesignState.stiffenerShearAxialZ = null;
             DesignState.stiffenerShearTorsionZ = null;
             DesignState.stiffenerShearZ = null;
             DesignState.stiffenerShearSpacingZ = null;
             DesignState.stiffenerTorsionTransverse = null;
             DesignState.stiffenerTorsionLongitudinal = null;
-            DesignState.torsionCombinations = null;
+            DesignState.stiffenerTorsionCombination = null;
             DesignState.stiffenerTorsionAxial = null;
             DesignState.stiffenerTorsion = null;
             DesignState.stiffenerTorsionShear = null;

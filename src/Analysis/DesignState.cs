@@ -389,26 +389,6 @@ namespace Analysis
 
 		public static double concreteStrength { get { return doubleValueB; } set { doubleValueB = value; } }
 
-		public static float[] envelopeBufferA { get { return plateFlexureRatioH; } set { plateFlexureRatioH = value; } }
-
-		public static short[] envelopeBufferB { get { return plateFlexureStatusH; } set { plateFlexureStatusH = value; } }
-
-		public static short[] envelopeBufferC { get { return plateFlexureCombinationV; } set { plateFlexureCombinationV = value; } }
-
-		public static short[] envelopeBufferD { get { return plateFlexureStatusV; } set { plateFlexureStatusV = value; } }
-
-		public static double[,] envelopeBufferE { get { return plateShearSteelAreas; } set { plateShearSteelAreas = value; } }
-
-		public static double[,] envelopeGridA { get { return plateShearCapacities; } set { plateShearCapacities = value; } }
-
-		public static short[,] envelopeGridB { get { return plateShearStatuses; } set { plateShearStatuses = value; } }
-
-		public static double[,] envelopeGridC { get { return plateSteelRatios; } set { plateSteelRatios = value; } }
-
-		public static short[,] envelopeGridD { get { return plateCombinations; } set { plateCombinations = value; } }
-
-		public static short[,] envelopeGridE { get { return plateStatuses; } set { plateStatuses = value; } }
-
 		public static string errorMessage { get { return resultText; } set { resultText = value; } }
 
 		public static float forceFactor { get { return floatValueC; } set { floatValueC = value; } }
@@ -425,11 +405,7 @@ namespace Analysis
 
 		public static float modulusUnitFactor { get { return floatValueK; } set { floatValueK = value; } }
 
-		public static short[] momentCombinations { get { return stiffenerFlexureCombination; } set { stiffenerFlexureCombination = value; } }
-
 		public static float momentOutputFactor { get { return floatValueH; } set { floatValueH = value; } }
-
-		public static short[] momentStatuses { get { return stiffenerFlexureStatus; } set { stiffenerFlexureStatus = value; } }
 
 		public static float[,] optionalBufferA { get { return floatGridC; } set { floatGridC = value; } }
 
@@ -439,21 +415,11 @@ namespace Analysis
 
 		public static float[,] optionalBufferD { get { return floatGridF; } set { floatGridF = value; } }
 
-		public static byte optionalDataMode { get { return crackingRatiosEnabled; } set { crackingRatiosEnabled = value; } }
-
 		public static short progressCounter;
-
-		public static byte[] resultFlags { get { return stiffenerTorsionFlag; } set { stiffenerTorsionFlag = value; } }
-
-		public static short[] shearCombinationsA { get { return stiffenerShearCombinationY; } set { stiffenerShearCombinationY = value; } }
-
-		public static short[] shearCombinationsB { get { return stiffenerShearCombinationZ; } set { stiffenerShearCombinationZ = value; } }
 
 		public static float shearYieldLimit { get { return limitA; } set { limitA = value; } }
 
 		public static float spacingUnitFactor { get { return floatValueJ; } set { floatValueJ = value; } }
-
-		public static byte stiffnessCheckFlag { get { return crackingRatiosEnabled; } set { crackingRatiosEnabled = value; } }
 
 		public static float strainLimit { get { return stepFactor; } set { stepFactor = value; } }
 
@@ -466,8 +432,6 @@ namespace Analysis
 		public static float stressUnitFactor { get { return floatValueE; } set { floatValueE = value; } }
 
 		public static float tensionYieldLimit { get { return capacityA; } set { capacityA = value; } }
-
-		public static short[] torsionCombinations { get { return stiffenerTorsionCombination; } set { stiffenerTorsionCombination = value; } }
 
 		public static float upperStrainLimit { get { return stepFactor; } set { stepFactor = value; } }
 

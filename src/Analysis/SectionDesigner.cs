@@ -27,29 +27,29 @@ namespace Analysis
             // Per-section result buffers are re-created on every run, so results from an earlier
             // run never survive. The checked addition throws rather than wrapping if stiffenerCount is
             // the largest short value.
-            DesignState.resultFlags = new byte[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsionFlag = new byte[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerFlexureArea = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerFlexureRatio = new float[checked(DesignState.stiffenerCount + 1)];
-            DesignState.momentCombinations = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerFlexureCombination = new short[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerMoment2 = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerMoment3 = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerFlexureAxial = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.momentStatuses = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerFlexureStatus = new short[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerShearAreaY = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.shearCombinationsA = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearCombinationY = new short[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerShearAxialY = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerShearTorsionY = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerShearY = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerShearSpacingY = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerShearAreaZ = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.shearCombinationsB = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearCombinationZ = new short[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerShearAxialZ = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerShearTorsionZ = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerShearZ = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerShearSpacingZ = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerTorsionTransverse = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerTorsionLongitudinal = new double[checked(DesignState.stiffenerCount + 1)];
-            DesignState.torsionCombinations = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsionCombination = new short[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerTorsionAxial = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerTorsion = new double[checked(DesignState.stiffenerCount + 1)];
             DesignState.stiffenerTorsionShear = new double[checked(DesignState.stiffenerCount + 1)];
@@ -90,29 +90,29 @@ namespace Analysis
                 short section = 1;
                 for (; section <= sectionLimit; section = checked((short)unchecked(section + 1)))
                 {
-                    DesignState.resultFlags[section] = 0;
+                    DesignState.stiffenerTorsionFlag[section] = 0;
                     DesignState.stiffenerFlexureArea[section] = 0.0;
                     DesignState.stiffenerFlexureRatio[section] = 0.0f;
-                    DesignState.momentCombinations[section] = SectionDesign.ReserveQt;
+                    DesignState.stiffenerFlexureCombination[section] = SectionDesign.ReserveQt;
                     DesignState.stiffenerMoment2[section] = 0.0;
                     DesignState.stiffenerMoment3[section] = 0.0;
                     DesignState.stiffenerFlexureAxial[section] = 0.0;
-                    DesignState.momentStatuses[section] = 0;
+                    DesignState.stiffenerFlexureStatus[section] = 0;
                     DesignState.stiffenerShearAreaY[section] = 0.0;
-                    DesignState.shearCombinationsA[section] = SectionDesign.ReserveQt;
+                    DesignState.stiffenerShearCombinationY[section] = SectionDesign.ReserveQt;
                     DesignState.stiffenerShearAxialY[section] = 0.0;
                     DesignState.stiffenerShearTorsionY[section] = 0.0;
                     DesignState.stiffenerShearY[section] = 0.0;
                     DesignState.stiffenerShearSpacingY[section] = 0.0;
                     DesignState.stiffenerShearAreaZ[section] = 0.0;
-                    DesignState.shearCombinationsB[section] = SectionDesign.ReserveQt;
+                    DesignState.stiffenerShearCombinationZ[section] = SectionDesign.ReserveQt;
                     DesignState.stiffenerShearAxialZ[section] = 0.0;
                     DesignState.stiffenerShearTorsionZ[section] = 0.0;
                     DesignState.stiffenerShearZ[section] = 0.0;
                     DesignState.stiffenerShearSpacingZ[section] = 0.0;
                     DesignState.stiffenerTorsionTransverse[section] = 0.0;
                     DesignState.stiffenerTorsionLongitudinal[section] = 0.0;
-                    DesignState.torsionCombinations[section] = SectionDesign.ReserveQt;
+                    DesignState.stiffenerTorsionCombination[section] = SectionDesign.ReserveQt;
                     DesignState.stiffenerTorsionAxial[section] = 0.0;
                     DesignState.stiffenerTorsion[section] = 0.0;
                     DesignState.stiffenerTorsionShear[section] = 0.0;
@@ -375,11 +375,11 @@ namespace Analysis
                         // them.
                         DesignState.stiffenerFlexureArea[section] = SectionDesign.CurrentMoment * DesignState.momentOutputFactor;
                         DesignState.stiffenerFlexureRatio[section] = (float)(SectionDesign.CurrentCurvature * 100.0);
-                        DesignState.momentCombinations[section] = SectionDesign.BestIndex;
+                        DesignState.stiffenerFlexureCombination[section] = SectionDesign.BestIndex;
                         DesignState.stiffenerMoment2[section] = SectionDesign.BestStrainA / DesignState.floatValueD;
                         DesignState.stiffenerMoment3[section] = SectionDesign.BestStrainB / DesignState.floatValueD;
                         DesignState.stiffenerFlexureAxial[section] = SectionDesign.BestDepth / DesignState.forceFactor;
-                        DesignState.momentStatuses[section] = SectionDesign.Status;
+                        DesignState.stiffenerFlexureStatus[section] = SectionDesign.Status;
                         SectionDesign.ComputeSectionProperties();
                         // Status is cleared so a moment-design failure does not block the shear
                         // and torsion design of the same section.
@@ -441,7 +441,7 @@ namespace Analysis
                         // These results are written even when the direction was skipped, so they
                         // hold the −1 spacing and zeros set above.
                         DesignState.stiffenerShearAreaY[section] = SectionDesign.ReserveQi * DesignState.areaFactor;
-                        DesignState.shearCombinationsA[section] = SectionDesign.BestIndex;
+                        DesignState.stiffenerShearCombinationY[section] = SectionDesign.BestIndex;
                         DesignState.stiffenerShearAxialY[section] = SectionDesign.BestDepth / DesignState.forceFactor;
                         DesignState.stiffenerShearTorsionY[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
                         DesignState.stiffenerShearY[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
@@ -501,7 +501,7 @@ namespace Analysis
                         }
 
                         DesignState.stiffenerShearAreaZ[section] = SectionDesign.ReserveQi * DesignState.areaFactor;
-                        DesignState.shearCombinationsB[section] = SectionDesign.BestIndex;
+                        DesignState.stiffenerShearCombinationZ[section] = SectionDesign.BestIndex;
                         DesignState.stiffenerShearAxialZ[section] = SectionDesign.BestDepth / DesignState.forceFactor;
                         DesignState.stiffenerShearTorsionZ[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
                         DesignState.stiffenerShearZ[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
@@ -543,7 +543,7 @@ namespace Analysis
                         // skipped because of a nonzero status, these slots take zero.
                         DesignState.stiffenerTorsionTransverse[section] = SectionDesign.ReserveQj * DesignState.areaFactor;
                         DesignState.stiffenerTorsionLongitudinal[section] = SectionDesign.ReserveQk * DesignState.momentOutputFactor;
-                        DesignState.torsionCombinations[section] = SectionDesign.BestIndex;
+                        DesignState.stiffenerTorsionCombination[section] = SectionDesign.BestIndex;
                         DesignState.stiffenerTorsionAxial[section] = SectionDesign.BestDepth / DesignState.forceFactor;
                         DesignState.stiffenerTorsion[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
                         DesignState.stiffenerTorsionShear[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
@@ -553,7 +553,7 @@ namespace Analysis
                     {
                         // When the covers fail, only the status is recorded. All other results for
                         // the section keep the values from the reset loop.
-                        DesignState.momentStatuses[section] = SectionDesign.Status;
+                        DesignState.stiffenerFlexureStatus[section] = SectionDesign.Status;
                         DesignState.stiffenerShearTorsionStatus[section] = SectionDesign.Status;
                     }
                 }

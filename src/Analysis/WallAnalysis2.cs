@@ -244,10 +244,10 @@ namespace Analysis
 							CriticalStrainA = SecondaryStrainLimits[(int)combination, (int)momentSide];
 							bestRatio = ratio;
 						}
-						if (DesignState.stiffnessCheckFlag != 0)
+						if (DesignState.crackingRatiosEnabled != 0)
 						{
 							// These per-case depths and resultants feed the later stiffness check.
-							// The arrays exist only when stiffnessCheckFlag is set.
+							// The arrays exist only when crackingRatiosEnabled is set.
 							LayerDepthResults[(int)combination, (int)side, (int)momentSide] = LayerDepth;
 							ResultantLoadResults[(int)combination, (int)side, (int)momentSide] = ResultantLoad;
 						}
@@ -673,7 +673,7 @@ namespace Analysis
 			DesignState.plateSteelRatios = new double[checked(DesignState.plateCount + 1), 3];
 			DesignState.plateCombinations = new short[checked(DesignState.plateCount + 1), 3];
 			DesignState.plateStatuses = new short[checked(DesignState.plateCount + 1), 3];
-			if (DesignState.stiffnessCheckFlag != 0)
+			if (DesignState.crackingRatiosEnabled != 0)
 			{
 				LayerDepthResults = new double[checked(DesignState.combinationCount + 1), 3, 3];
 				ResultantLoadResults = new double[checked(DesignState.combinationCount + 1), 3, 3];
@@ -712,7 +712,7 @@ namespace Analysis
 				DesignState.plateMomentV[(int)step] = 0.0;
 				DesignState.plateAxialV[(int)step] = 0.0;
 				DesignState.plateFlexureStatusV[(int)step] = 0;
-				if (DesignState.stiffnessCheckFlag != 0)
+				if (DesignState.crackingRatiosEnabled != 0)
 				{
 					for (short c = 1; c <= DesignState.combinationCount; c++)
 					{
@@ -897,7 +897,7 @@ namespace Analysis
 					{
 						RefineCriticalCombination();
 					}
-					if (DesignState.stiffnessCheckFlag != 0)
+					if (DesignState.crackingRatiosEnabled != 0)
 					{
 						crackStrength = (double)DesignState.plateConcreteModulus[(int)step] * DesignState.stressUnitFactor;
 						elasticModulus = (double)DesignState.plateUnitWeight[(int)step] * DesignState.modulusUnitFactor;
@@ -1043,7 +1043,7 @@ namespace Analysis
 					{
 						RefineCriticalCombination();
 					}
-					if (DesignState.stiffnessCheckFlag != 0)
+					if (DesignState.crackingRatiosEnabled != 0)
 					{
 						crackStrength = (double)DesignState.plateConcreteModulus[(int)step] * DesignState.stressUnitFactor;
 						elasticModulus = (double)DesignState.plateUnitWeight[(int)step] * DesignState.modulusUnitFactor;
