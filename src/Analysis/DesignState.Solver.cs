@@ -72,23 +72,23 @@ namespace Analysis
 				return 1;
 			}
 			// Internal units: lb, in, psi.
-			double t = DesignState.plateThickness[element] * DesignState.floatValueI;
-			double fc = DesignState.plateConcreteStrength[element] * DesignState.floatValueE;
+			double t = DesignState.plateThickness[element] * DesignState.lengthFactor;
+			double fc = DesignState.plateConcreteStrength[element] * DesignState.stressFactor;
 			if (fc > DesignState.limitB)
 			{
 				fc = DesignState.limitB;
 			}
 			double rootFc = DesignTuning.GetInitialRate(DesignState.platePrecast[element]) * Math.Sqrt(fc);
-			double vuInternal = vu * DesignState.floatValueA;
+			double vuInternal = vu * DesignState.forcePerLengthFactor;
 			double phi = DesignState.lowerFactorB;
 			double vc = 2.0 * rootFc * t * 0.8;
 			double vs = vuInternal / phi - vc;
 			passes = vuInternal <= phi * 10.0 * rootFc * t * 0.8;
 			minimumRatio = vuInternal > 0.5 * phi * vc ? 0.0025f : 0f;
 			stressRatio = 0f;
-			steelForce = vs > 0.0 ? (float)(vs / 0.8 * DesignState.floatValueF / DesignState.floatValueE) : 0f;
+			steelForce = vs > 0.0 ? (float)(vs / 0.8 * DesignState.areaPerLengthFactor / DesignState.stressFactor) : 0f;
 			shear = (float)vu;
-			capacity = (float)(phi * vc / DesignState.floatValueA);
+			capacity = (float)(phi * vc / DesignState.forcePerLengthFactor);
 			height = 2.5f * DesignState.plateThickness[element];
 			length = DesignState.plateThickness[element];
 			return 0;

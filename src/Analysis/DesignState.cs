@@ -323,27 +323,27 @@ namespace Analysis
 
 		public static double doubleValueB;
 
-		public static float floatValueA;
+		public static float forcePerLengthFactor;
 
-		public static float floatValueB;
+		public static float momentPerLengthFactor;
 
-		public static float floatValueC;
+		public static float forceFactor;
 
-		public static float floatValueD;
+		public static float momentFactor;
 
-		public static float floatValueE;
+		public static float stressFactor;
 
-		public static float floatValueF;
+		public static float areaPerLengthFactor;
 
-		public static float floatValueG;
+		public static float transverseAreaPerLengthFactor;
 
-		public static float floatValueH;
+		public static float areaFactor;
 
-		public static float floatValueI;
+		public static float lengthFactor;
 
 		public static float floatValueJ;
 
-		public static float floatValueK;
+		public static float densityFactor;
 
 		private static string currentStatus;
 
@@ -377,12 +377,6 @@ namespace Analysis
 
 		// The design modules read the members above under the names below as well; each name
 		// below is the same variable as the one it returns.
-		public static float areaFactor { get { return floatValueG; } set { floatValueG = value; } }
-
-		public static float areaUnitFactor { get { return floatValueF; } set { floatValueF = value; } }
-
-		public static float coefficientFactor { get { return floatValueK; } set { floatValueK = value; } }
-
 		public static short[] combinationTypes { get { return combinationLevels; } set { combinationLevels = value; } }
 
 		public static float compressionYieldLimit { get { return capacityB; } set { capacityB = value; } }
@@ -391,21 +385,11 @@ namespace Analysis
 
 		public static string errorMessage { get { return resultText; } set { resultText = value; } }
 
-		public static float forceFactor { get { return floatValueC; } set { floatValueC = value; } }
-
 		public static byte itemCount { get { return designCompleted; } set { designCompleted = value; } }
-
-		public static float lengthFactor { get { return floatValueI; } set { floatValueI = value; } }
-
-		public static float lengthUnitFactor { get { return floatValueI; } set { floatValueI = value; } }
 
 		public static double materialStrength { get { return doubleValueB; } set { doubleValueB = value; } }
 
 		public static float minShearStress { get { return scaleD; } set { scaleD = value; } }
-
-		public static float modulusUnitFactor { get { return floatValueK; } set { floatValueK = value; } }
-
-		public static float momentOutputFactor { get { return floatValueH; } set { floatValueH = value; } }
 
 		public static float[,] optionalBufferA { get { return floatGridC; } set { floatGridC = value; } }
 
@@ -426,10 +410,6 @@ namespace Analysis
 		public static float strengthLimitA { get { return capacityA; } set { capacityA = value; } }
 
 		public static float strengthLimitB { get { return capacityB; } set { capacityB = value; } }
-
-		public static float stressFactor { get { return floatValueE; } set { floatValueE = value; } }
-
-		public static float stressUnitFactor { get { return floatValueE; } set { floatValueE = value; } }
 
 		public static float tensionYieldLimit { get { return capacityA; } set { capacityA = value; } }
 

@@ -58,12 +58,12 @@ namespace Analysis
 		/// </summary>
 		public static float GetEffectiveStrength(ref float strokefc, ref byte no)
 		{
-			double strength = strokefc * DesignState.floatValueE;
+			double strength = strokefc * DesignState.stressFactor;
 			if (strength > DesignState.limitB)
 			{
 				strength = DesignState.limitB;
 			}
-			return (float)(GetInitialRate(no) * System.Math.Sqrt(strength) / DesignState.floatValueE);
+			return (float)(GetInitialRate(no) * System.Math.Sqrt(strength) / DesignState.stressFactor);
 		}
 
 		/// <summary>

@@ -93,29 +93,29 @@ namespace Analysis
 			metricUnits = metric;
 			if (metric == 1)
 			{
-				DesignState.floatValueI = 39.37008f; // m to in
-				DesignState.floatValueE = 0.1450377f; // kN/m2 to psi
-				DesignState.floatValueA = 5.710147f; // kN/m to lb/in
-				DesignState.floatValueB = 224.8089f; // kN m/m to lb in/in
-				DesignState.floatValueC = 224.8089f; // kN to lb
-				DesignState.floatValueD = 8850.746f; // kN m to lb in
-				DesignState.floatValueK = 6.365880f; // kN/m3 to lb/ft3
-				DesignState.floatValueF = 0.0254f; // in2/in to m2/m
-				DesignState.floatValueG = 0.0254f;
-				DesignState.floatValueH = 0.00064516f; // in2 to m2
+				DesignState.lengthFactor = 39.37008f; // m to in
+				DesignState.stressFactor = 0.1450377f; // kN/m2 to psi
+				DesignState.forcePerLengthFactor = 5.710147f; // kN/m to lb/in
+				DesignState.momentPerLengthFactor = 224.8089f; // kN m/m to lb in/in
+				DesignState.forceFactor = 224.8089f; // kN to lb
+				DesignState.momentFactor = 8850.746f; // kN m to lb in
+				DesignState.densityFactor = 6.365880f; // kN/m3 to lb/ft3
+				DesignState.areaPerLengthFactor = 0.0254f; // in2/in to m2/m
+				DesignState.transverseAreaPerLengthFactor = 0.0254f;
+				DesignState.areaFactor = 0.00064516f; // in2 to m2
 			}
 			else
 			{
-				DesignState.floatValueI = 12f;
-				DesignState.floatValueE = 6.944444f;
-				DesignState.floatValueA = 83.33334f;
-				DesignState.floatValueB = 1000f;
-				DesignState.floatValueC = 1000f;
-				DesignState.floatValueD = 12000f;
-				DesignState.floatValueK = 1000f;
-				DesignState.floatValueF = 0.08333334f; // in2/in to ft2/ft
-				DesignState.floatValueG = 0.08333334f;
-				DesignState.floatValueH = 0.006944444f; // in2 to ft2
+				DesignState.lengthFactor = 12f;
+				DesignState.stressFactor = 6.944444f;
+				DesignState.forcePerLengthFactor = 83.33334f;
+				DesignState.momentPerLengthFactor = 1000f;
+				DesignState.forceFactor = 1000f;
+				DesignState.momentFactor = 12000f;
+				DesignState.densityFactor = 1000f;
+				DesignState.areaPerLengthFactor = 0.08333334f; // in2/in to ft2/ft
+				DesignState.transverseAreaPerLengthFactor = 0.08333334f;
+				DesignState.areaFactor = 0.006944444f; // in2 to ft2
 			}
 			DesignState.floatValueJ = 1f;
 			return 0;
@@ -539,12 +539,12 @@ namespace Analysis
 		public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
 			unitWeight *= Weight; compressiveStrength *= Stress;
-			if (DesignState.floatValueE <= 0f || unitWeight <= 0f)
+			if (DesignState.stressFactor <= 0f || unitWeight <= 0f)
 			{
 				return 1;
 			}
-			double wc = unitWeight * DesignState.floatValueK;
-			multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(DesignState.floatValueE));
+			double wc = unitWeight * DesignState.densityFactor;
+			multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(DesignState.stressFactor));
 			exponent = 0.5f;
 			multiplier *= (float)Math.Pow(Stress, exponent - 1f);
 			return 0;

@@ -204,7 +204,7 @@ namespace Analysis
 
                     SectionDesign.ReserveQ = DesignTuning.GetInitialRate(DesignState.stiffenerPrecast[section]) * Math.Sqrt(SectionDesign.ReserveH);
                     SectionDesign.ReserveH = DesignTuning.GetInitialRate(DesignState.stiffenerPrecast[section]) * SectionDesign.ReserveH;
-                    double coefficientInput = DesignState.stiffenerUnitWeight[section] * DesignState.coefficientFactor;
+                    double coefficientInput = DesignState.stiffenerUnitWeight[section] * DesignState.densityFactor;
                     double coefficient = SectionDesign.LookupCoefficient(ref coefficientInput);
                     SectionDesign.ScaledReserveH = coefficient * SectionDesign.ReserveH;
                     SectionDesign.ScaledReserveQ = coefficient * SectionDesign.ReserveQ;
@@ -324,8 +324,8 @@ namespace Analysis
                             do
                             {
                                 SectionDesign.AxialForces[combo, axis] = axialValues[axis] * DesignState.forceFactor;
-                                SectionDesign.MomentsA[combo, axis] = momentValuesA[axis] * DesignState.floatValueD;
-                                SectionDesign.MomentsB[combo, axis] = momentValuesB[axis] * DesignState.floatValueD;
+                                SectionDesign.MomentsA[combo, axis] = momentValuesA[axis] * DesignState.momentFactor;
+                                SectionDesign.MomentsB[combo, axis] = momentValuesB[axis] * DesignState.momentFactor;
                                 axis = checked((short)unchecked(axis + 1));
                             }
                             while (axis <= 2);
@@ -373,11 +373,11 @@ namespace Analysis
                         // The moment results are stored even when Status is nonzero. In that case
                         // they hold the defaults set above, and the status is recorded alongside
                         // them.
-                        DesignState.stiffenerFlexureArea[section] = SectionDesign.CurrentMoment * DesignState.momentOutputFactor;
+                        DesignState.stiffenerFlexureArea[section] = SectionDesign.CurrentMoment * DesignState.areaFactor;
                         DesignState.stiffenerFlexureRatio[section] = (float)(SectionDesign.CurrentCurvature * 100.0);
                         DesignState.stiffenerFlexureCombination[section] = SectionDesign.BestIndex;
-                        DesignState.stiffenerMoment2[section] = SectionDesign.BestStrainA / DesignState.floatValueD;
-                        DesignState.stiffenerMoment3[section] = SectionDesign.BestStrainB / DesignState.floatValueD;
+                        DesignState.stiffenerMoment2[section] = SectionDesign.BestStrainA / DesignState.momentFactor;
+                        DesignState.stiffenerMoment3[section] = SectionDesign.BestStrainB / DesignState.momentFactor;
                         DesignState.stiffenerFlexureAxial[section] = SectionDesign.BestDepth / DesignState.forceFactor;
                         DesignState.stiffenerFlexureStatus[section] = SectionDesign.Status;
                         SectionDesign.ComputeSectionProperties();
@@ -403,7 +403,7 @@ namespace Analysis
                                 // overwrites this table later, while Torsions keeps the values
                                 // read here.
                                 SectionDesign.Shears[combo, axis] = shearValuesA[axis] * DesignState.forceFactor;
-                                SectionDesign.Torsions[combo, axis] = torsionValues[axis] * DesignState.floatValueD;
+                                SectionDesign.Torsions[combo, axis] = torsionValues[axis] * DesignState.momentFactor;
                                 axis = checked((short)unchecked(axis + 1));
                             }
                             while (axis <= 2);
@@ -440,10 +440,10 @@ namespace Analysis
 
                         // These results are written even when the direction was skipped, so they
                         // hold the −1 spacing and zeros set above.
-                        DesignState.stiffenerShearAreaY[section] = SectionDesign.ReserveQi * DesignState.areaFactor;
+                        DesignState.stiffenerShearAreaY[section] = SectionDesign.ReserveQi * DesignState.transverseAreaPerLengthFactor;
                         DesignState.stiffenerShearCombinationY[section] = SectionDesign.BestIndex;
                         DesignState.stiffenerShearAxialY[section] = SectionDesign.BestDepth / DesignState.forceFactor;
-                        DesignState.stiffenerShearTorsionY[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
+                        DesignState.stiffenerShearTorsionY[section] = SectionDesign.ReserveQq / DesignState.momentFactor;
                         DesignState.stiffenerShearY[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
                         DesignState.stiffenerShearSpacingY[section] = SectionDesign.Spacing / DesignState.lengthFactor;
                         // stiffenerShearTorsionStatus is overwritten by the second direction. When both
@@ -500,10 +500,10 @@ namespace Analysis
                             SelectBendingCase(DesignState.stiffenerPrecast[section]);
                         }
 
-                        DesignState.stiffenerShearAreaZ[section] = SectionDesign.ReserveQi * DesignState.areaFactor;
+                        DesignState.stiffenerShearAreaZ[section] = SectionDesign.ReserveQi * DesignState.transverseAreaPerLengthFactor;
                         DesignState.stiffenerShearCombinationZ[section] = SectionDesign.BestIndex;
                         DesignState.stiffenerShearAxialZ[section] = SectionDesign.BestDepth / DesignState.forceFactor;
-                        DesignState.stiffenerShearTorsionZ[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
+                        DesignState.stiffenerShearTorsionZ[section] = SectionDesign.ReserveQq / DesignState.momentFactor;
                         DesignState.stiffenerShearZ[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
                         DesignState.stiffenerShearSpacingZ[section] = SectionDesign.Spacing / DesignState.lengthFactor;
                         DesignState.stiffenerShearTorsionStatus[section] = SectionDesign.Status;
@@ -541,11 +541,11 @@ namespace Analysis
 
                         // ReserveQj and ReserveQk are reset here first. If SelectShearCase is
                         // skipped because of a nonzero status, these slots take zero.
-                        DesignState.stiffenerTorsionTransverse[section] = SectionDesign.ReserveQj * DesignState.areaFactor;
-                        DesignState.stiffenerTorsionLongitudinal[section] = SectionDesign.ReserveQk * DesignState.momentOutputFactor;
+                        DesignState.stiffenerTorsionTransverse[section] = SectionDesign.ReserveQj * DesignState.transverseAreaPerLengthFactor;
+                        DesignState.stiffenerTorsionLongitudinal[section] = SectionDesign.ReserveQk * DesignState.areaFactor;
                         DesignState.stiffenerTorsionCombination[section] = SectionDesign.BestIndex;
                         DesignState.stiffenerTorsionAxial[section] = SectionDesign.BestDepth / DesignState.forceFactor;
-                        DesignState.stiffenerTorsion[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
+                        DesignState.stiffenerTorsion[section] = SectionDesign.ReserveQq / DesignState.momentFactor;
                         DesignState.stiffenerTorsionShear[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
                         DesignState.stiffenerTorsionSpacing[section] = SectionDesign.Spacing / DesignState.lengthFactor;
                     }

@@ -770,8 +770,8 @@ namespace Analysis
 				DesignState.SetCounterText(ref text);
 				Application.DoEvents();
 				DesignState.WaitWhileSuspended();
-				EffectiveDepth = DesignState.plateThickness[(int)step] * DesignState.lengthUnitFactor;
-				ConcreteStrength = DesignState.plateYieldStrength[(int)step] * DesignState.stressUnitFactor;
+				EffectiveDepth = DesignState.plateThickness[(int)step] * DesignState.lengthFactor;
+				ConcreteStrength = DesignState.plateYieldStrength[(int)step] * DesignState.stressFactor;
 				if (ConcreteStrength > DesignState.strengthLimitA)
 				{
 					ConcreteStrength = DesignState.strengthLimitA;
@@ -779,16 +779,16 @@ namespace Analysis
 				ConcreteStrength *= DesignState.baseFactorC;
 				// Comes from the same profile as ConcreteStrength but is capped by a separate
 				// limit, so the tension and compression yields can differ.
-				CompressionStrength = DesignState.plateYieldStrength[(int)step] * DesignState.stressUnitFactor;
+				CompressionStrength = DesignState.plateYieldStrength[(int)step] * DesignState.stressFactor;
 				if (CompressionStrength > DesignState.strengthLimitB)
 				{
 					CompressionStrength = DesignState.strengthLimitB;
 				}
 				CompressionStrength *= DesignState.baseFactorC;
-				SteelModulus = DesignState.baseFactorC * DesignState.plateSteelModulus[(int)step] * DesignState.stressUnitFactor;
+				SteelModulus = DesignState.baseFactorC * DesignState.plateSteelModulus[(int)step] * DesignState.stressFactor;
 				MaximumStrainRatio = ConcreteStrength / SteelModulus;
 				MinimumStrainRatio = CompressionStrength / SteelModulus;
-				DesignState.materialStrength = DesignState.plateConcreteStrength[(int)step] * DesignState.stressUnitFactor;
+				DesignState.materialStrength = DesignState.plateConcreteStrength[(int)step] * DesignState.stressFactor;
 				float defaultFactor = DesignTuning.GetDefaultFactor((float)DesignState.materialStrength);
 				BlockDepthFactor = (double)DesignTuning.GetClampedFactor((float)DesignState.materialStrength);
 				LowerStiffness = (double)defaultFactor * DesignTuning.GetInitialRate(DesignState.platePrecast[(int)step]) * DesignState.materialStrength;
@@ -803,21 +803,21 @@ namespace Analysis
 				}
 				// Provided values are normalised by the design yield, so they compare with the
 				// computed area.
-				double requiredArea = (double)steelArea * (DesignState.stressUnitFactor / ConcreteStrength) / DesignState.areaUnitFactor;
-				ratioLimit = (float)((double)ratioLimit * (DesignState.stressUnitFactor / ConcreteStrength));
+				double requiredArea = (double)steelArea * (DesignState.stressFactor / ConcreteStrength) / DesignState.areaPerLengthFactor;
+				ratioLimit = (float)((double)ratioLimit * (DesignState.stressFactor / ConcreteStrength));
 				steelRatio = (float)DesignHelpers.LargerOf((double)steelRatio, (double)ratioLimit);
-				spacingA = spacingA * DesignState.lengthUnitFactor * DesignState.spacingUnitFactor;
-				spacingB = spacingB * DesignState.lengthUnitFactor * DesignState.spacingUnitFactor;
+				spacingA = spacingA * DesignState.lengthFactor * DesignState.spacingUnitFactor;
+				spacingB = spacingB * DesignState.lengthFactor * DesignState.spacingUnitFactor;
 				DesignState.progressCounter = checked((short)(DesignState.progressCounter + 1));
 				DesignStatus = 0;
-				TopCoverDepth = DesignState.plateCovers[(int)step, 1] * DesignState.lengthUnitFactor;
+				TopCoverDepth = DesignState.plateCovers[(int)step, 1] * DesignState.lengthFactor;
 				if (TopCoverDepth < 0.01)
 				{
 					TopCoverDepth = 0.01;
 				}
 				if (LayerCount == 2)
 				{
-					BottomCoverDepth = DesignState.plateCovers[(int)step, 3] * DesignState.lengthUnitFactor;
+					BottomCoverDepth = DesignState.plateCovers[(int)step, 3] * DesignState.lengthFactor;
 					if (BottomCoverDepth < 0.01)
 					{
 						BottomCoverDepth = 0.01;
@@ -862,13 +862,13 @@ namespace Analysis
 							Information.Err().Clear();
 							Information.Err().Raise(6, null, null, null, null);
 						}
-						double firstValue = (double)loadA1 * DesignState.floatValueA;
-						double secondValue = (double)loadA2 * DesignState.floatValueA;
-						double spreadValue = (double)loadA3 * DesignState.floatValueA;
+						double firstValue = (double)loadA1 * DesignState.forcePerLengthFactor;
+						double secondValue = (double)loadA2 * DesignState.forcePerLengthFactor;
+						double spreadValue = (double)loadA3 * DesignState.forcePerLengthFactor;
 						ComputeStrainBounds(ref firstValue, ref secondValue, ref spreadValue, ref PrimaryStrainLimits[(int)combination, 1], ref PrimaryStrainLimits[(int)combination, 2]);
-						firstValue = (double)loadB1 * DesignState.floatValueB;
-						secondValue = (double)loadB2 * DesignState.floatValueB;
-						spreadValue = (double)loadB3 * DesignState.floatValueB;
+						firstValue = (double)loadB1 * DesignState.momentPerLengthFactor;
+						secondValue = (double)loadB2 * DesignState.momentPerLengthFactor;
+						spreadValue = (double)loadB3 * DesignState.momentPerLengthFactor;
 						ComputeStrainBounds(ref firstValue, ref secondValue, ref spreadValue, ref SecondaryStrainLimits[(int)combination, 1], ref SecondaryStrainLimits[(int)combination, 2]);
 						checked
 						{
@@ -880,7 +880,7 @@ namespace Analysis
 					{
 						steelRatio = 0f;
 					}
-					DesignState.plateShearSteelAreas[(int)step, 1] = DesignHelpers.LargerOf(requiredArea, (double)steelRatio * EffectiveDepth) * DesignState.areaUnitFactor;
+					DesignState.plateShearSteelAreas[(int)step, 1] = DesignHelpers.LargerOf(requiredArea, (double)steelRatio * EffectiveDepth) * DesignState.areaPerLengthFactor;
 					DesignState.plateShearSteelRatios[(int)step, 1] = DesignHelpers.LargerOf((double)steelRatio, requiredArea / EffectiveDepth) * 100.0;
 					DesignState.plateShears[(int)step, 1] = (double)barSize;
 					DesignState.plateShearCapacities[(int)step, 1] = (double)barSpacing;
@@ -899,8 +899,8 @@ namespace Analysis
 					}
 					if (DesignState.crackingRatiosEnabled != 0)
 					{
-						crackStrength = (double)DesignState.plateConcreteModulus[(int)step] * DesignState.stressUnitFactor;
-						elasticModulus = (double)DesignState.plateUnitWeight[(int)step] * DesignState.modulusUnitFactor;
+						crackStrength = (double)DesignState.plateConcreteModulus[(int)step] * DesignState.stressFactor;
+						elasticModulus = (double)DesignState.plateUnitWeight[(int)step] * DesignState.densityFactor;
 						combinationCount = DesignState.combinationCount;
 						combination = 1;
 						while (combination <= combinationCount)
@@ -931,11 +931,11 @@ namespace Analysis
 							}
 						}
 					}
-					DesignState.plateFlexureAreaH[(int)step] = ReinforcementArea * DesignState.areaUnitFactor;
+					DesignState.plateFlexureAreaH[(int)step] = ReinforcementArea * DesignState.areaPerLengthFactor;
 					DesignState.plateFlexureRatioH[(int)step] = (float)(ReinforcementRatio * 100.0);
 					DesignState.plateFlexureCombinationH[(int)step] = CriticalCombination;
-					DesignState.plateMomentH[(int)step] = CriticalStrainA / DesignState.floatValueB;
-					DesignState.plateAxialH[(int)step] = CriticalStrainB / DesignState.floatValueA;
+					DesignState.plateMomentH[(int)step] = CriticalStrainA / DesignState.momentPerLengthFactor;
+					DesignState.plateAxialH[(int)step] = CriticalStrainB / DesignState.forcePerLengthFactor;
 					DesignState.plateFlexureStatusH[(int)step] = DesignStatus;
 				}
 				else
@@ -965,14 +965,14 @@ namespace Analysis
 				}
 				DesignState.progressCounter = checked((short)(DesignState.progressCounter + 1));
 				DesignStatus = 0;
-				TopCoverDepth = DesignState.plateCovers[(int)step, 2] * DesignState.lengthUnitFactor;
+				TopCoverDepth = DesignState.plateCovers[(int)step, 2] * DesignState.lengthFactor;
 				if (TopCoverDepth < 0.01)
 				{
 					TopCoverDepth = 0.01;
 				}
 				if (LayerCount == 2)
 				{
-					BottomCoverDepth = DesignState.plateCovers[(int)step, 4] * DesignState.lengthUnitFactor;
+					BottomCoverDepth = DesignState.plateCovers[(int)step, 4] * DesignState.lengthFactor;
 					if (BottomCoverDepth < 0.01)
 					{
 						BottomCoverDepth = 0.01;
@@ -999,7 +999,7 @@ namespace Analysis
 				// / spacingB), not by the face 1 result.
 				steelRatio = (float)WallHelpers.ComputeCrackFactor(step, spacingA, spacingB, requiredArea);
 				requiredArea = (double)steelRatio * EffectiveDepth;
-				DesignState.plateShearSteelAreas[(int)step, 2] = requiredArea * DesignState.areaUnitFactor;
+				DesignState.plateShearSteelAreas[(int)step, 2] = requiredArea * DesignState.areaPerLengthFactor;
 				DesignState.plateShearSteelRatios[(int)step, 2] = (double)steelRatio * 100.0;
 				DesignState.plateShears[(int)step, 2] = 0.0;
 				DesignState.plateShearCapacities[(int)step, 2] = 0.0;
@@ -1025,13 +1025,13 @@ namespace Analysis
 						}
 						// The first and second values are swapped compared with face 1, so the
 						// bounds are pivoted on the other load component.
-						double firstValue = (double)loadA2 * DesignState.floatValueA;
-						double secondValue = (double)loadA1 * DesignState.floatValueA;
-						double spreadValue = (double)loadA3 * DesignState.floatValueA;
+						double firstValue = (double)loadA2 * DesignState.forcePerLengthFactor;
+						double secondValue = (double)loadA1 * DesignState.forcePerLengthFactor;
+						double spreadValue = (double)loadA3 * DesignState.forcePerLengthFactor;
 						ComputeStrainBounds(ref firstValue, ref secondValue, ref spreadValue, ref PrimaryStrainLimits[(int)combination, 1], ref PrimaryStrainLimits[(int)combination, 2]);
-						firstValue = (double)loadB2 * DesignState.floatValueB;
-						secondValue = (double)loadB1 * DesignState.floatValueB;
-						spreadValue = (double)loadB3 * DesignState.floatValueB;
+						firstValue = (double)loadB2 * DesignState.momentPerLengthFactor;
+						secondValue = (double)loadB1 * DesignState.momentPerLengthFactor;
+						spreadValue = (double)loadB3 * DesignState.momentPerLengthFactor;
 						ComputeStrainBounds(ref firstValue, ref secondValue, ref spreadValue, ref SecondaryStrainLimits[(int)combination, 1], ref SecondaryStrainLimits[(int)combination, 2]);
 						checked
 						{
@@ -1045,8 +1045,8 @@ namespace Analysis
 					}
 					if (DesignState.crackingRatiosEnabled != 0)
 					{
-						crackStrength = (double)DesignState.plateConcreteModulus[(int)step] * DesignState.stressUnitFactor;
-						elasticModulus = (double)DesignState.plateUnitWeight[(int)step] * DesignState.modulusUnitFactor;
+						crackStrength = (double)DesignState.plateConcreteModulus[(int)step] * DesignState.stressFactor;
+						elasticModulus = (double)DesignState.plateUnitWeight[(int)step] * DesignState.densityFactor;
 						combinationCount = DesignState.combinationCount;
 						combination = 1;
 						while (combination <= combinationCount)
@@ -1075,11 +1075,11 @@ namespace Analysis
 							}
 						}
 					}
-					DesignState.plateFlexureAreaV[(int)step] = ReinforcementArea * DesignState.areaUnitFactor;
+					DesignState.plateFlexureAreaV[(int)step] = ReinforcementArea * DesignState.areaPerLengthFactor;
 					DesignState.plateFlexureRatioV[(int)step] = (float)(ReinforcementRatio * 100.0);
 					DesignState.plateFlexureCombinationV[(int)step] = CriticalCombination;
-					DesignState.plateMomentV[(int)step] = CriticalStrainA / DesignState.floatValueB;
-					DesignState.plateAxialV[(int)step] = CriticalStrainB / DesignState.floatValueA;
+					DesignState.plateMomentV[(int)step] = CriticalStrainA / DesignState.momentPerLengthFactor;
+					DesignState.plateAxialV[(int)step] = CriticalStrainB / DesignState.forcePerLengthFactor;
 					DesignState.plateFlexureStatusV[(int)step] = DesignStatus;
 				}
 				else
@@ -1117,15 +1117,15 @@ namespace Analysis
 					Information.Err().Clear();
 					Information.Err().Raise(6, null, null, null, null);
 				}
-				requiredArea = (double)steelArea * (DesignState.stressUnitFactor / ConcreteStrength) / DesignState.areaUnitFactor;
-				ratioLimit = (float)((double)ratioLimit * (DesignState.stressUnitFactor / ConcreteStrength));
+				requiredArea = (double)steelArea * (DesignState.stressFactor / ConcreteStrength) / DesignState.areaPerLengthFactor;
+				ratioLimit = (float)((double)ratioLimit * (DesignState.stressFactor / ConcreteStrength));
 				steelRatio = (float)DesignHelpers.LargerOf((double)steelRatio, (double)ratioLimit);
-				spacingA = spacingA * DesignState.lengthUnitFactor * DesignState.spacingUnitFactor;
-				spacingB = spacingB * DesignState.lengthUnitFactor * DesignState.spacingUnitFactor;
+				spacingA = spacingA * DesignState.lengthFactor * DesignState.spacingUnitFactor;
+				spacingB = spacingB * DesignState.lengthFactor * DesignState.spacingUnitFactor;
 				// For slot 3 the minimum area is the steel ratio applied over the spacingB length
 				// rather than the thickness.
 				requiredArea = DesignHelpers.LargerOf(requiredArea, (double)(steelRatio * spacingB));
-				DesignState.plateShearSteelAreas[(int)step, 3] = requiredArea * DesignState.areaUnitFactor;
+				DesignState.plateShearSteelAreas[(int)step, 3] = requiredArea * DesignState.areaPerLengthFactor;
 				DesignState.plateShearSteelRatios[(int)step, 3] = DesignHelpers.LargerOf((double)steelRatio, requiredArea / (double)spacingB) * 100.0;
 				DesignState.plateShears[(int)step, 3] = (double)barSize;
 				DesignState.plateShearCapacities[(int)step, 3] = (double)barSpacing;
