@@ -160,8 +160,8 @@ namespace Analysis.Design
                 SharedState.WaitWhileSuspended();
                 SectionOptimizer.ErrorCode = 0;
                 SectionOptimizer.ShapeType = SharedState.StiffenerSectionType[j];
-                SectionOptimizer.Width = SharedState.StiffenerWebWidth[j] * SharedState.LengthUnit;
-                SectionOptimizer.Height = SharedState.StiffenerWebHeight[j] * SharedState.LengthUnit;
+                SectionOptimizer.Width = SharedState.StiffenerWebWidth[j] * SharedState.LengthFactor;
+                SectionOptimizer.Height = SharedState.StiffenerWebHeight[j] * SharedState.LengthFactor;
                 SectionOptimizer.Mode = SharedState.StiffenerProjection[j];
                 SectionOptimizer.OpeningWidths[1] = SharedState.StiffenerFlangeWidths[j, 1];
                 SectionOptimizer.OpeningWidths[2] = SharedState.StiffenerFlangeWidths[j, 2];
@@ -174,7 +174,7 @@ namespace Analysis.Design
                 {
                     SectionOptimizer.Variant = 1;
                 }
-                SectionOptimizer.FlexureYield = SharedState.StiffenerYieldStrength[j] * SharedState.StressUnit;
+                SectionOptimizer.FlexureYield = SharedState.StiffenerYieldStrength[j] * SharedState.StressFactor;
                 // Three yield strengths start from the same input and are clamped against
                 // different caps: flexure, compression and shear. Each is scaled by YieldScale
                 // only after clamping, so the cap applies to the unscaled value.
@@ -183,25 +183,25 @@ namespace Analysis.Design
                     SectionOptimizer.FlexureYield = SharedState.MaxFlexureYield;
                 }
                 SectionOptimizer.FlexureYield *= SharedState.YieldScale;
-                SectionOptimizer.CompressionYield = SharedState.StiffenerYieldStrength[j] * SharedState.StressUnit;
+                SectionOptimizer.CompressionYield = SharedState.StiffenerYieldStrength[j] * SharedState.StressFactor;
                 if (SectionOptimizer.CompressionYield > SharedState.MaxCompressionYield)
                 {
                     SectionOptimizer.CompressionYield = SharedState.MaxCompressionYield;
                 }
                 SectionOptimizer.CompressionYield *= SharedState.YieldScale;
-                SectionOptimizer.Inertia = SharedState.StiffenerYieldStrength[j] * SharedState.StressUnit;
+                SectionOptimizer.Inertia = SharedState.StiffenerYieldStrength[j] * SharedState.StressFactor;
                 if (SectionOptimizer.Inertia > SharedState.MaxShearYield)
                 {
                     SectionOptimizer.Inertia = SharedState.MaxShearYield;
                 }
                 SectionOptimizer.Inertia *= SharedState.YieldScale;
-                SectionOptimizer.Radius = SharedState.YieldScale * SharedState.StiffenerSteelModulus[j] * SharedState.StressUnit;
+                SectionOptimizer.Radius = SharedState.YieldScale * SharedState.StiffenerSteelModulus[j] * SharedState.StressFactor;
                 // UpperBound and LowerBound are strain limits, the yield stress divided by the
                 // modulus. LowerBound is negative, for compression. A zero modulus input would
                 // make both of them infinite.
                 SectionOptimizer.UpperBound = SectionOptimizer.FlexureYield / SectionOptimizer.Radius;
                 SectionOptimizer.LowerBound = -SectionOptimizer.CompressionYield / SectionOptimizer.Radius;
-                double concreteStrength = SharedState.StiffenerConcreteStrength[j] * SharedState.StressUnit;
+                double concreteStrength = SharedState.StiffenerConcreteStrength[j] * SharedState.StressFactor;
                 float strengthFactor = (float)ParameterDefaults.GetConstantFactor((float)concreteStrength);
                 SectionOptimizer.EfficiencyFactor = ParameterDefaults.ClampEfficiency((float)concreteStrength);
                 SectionOptimizer.FrictionCoefficient = strengthFactor * ParameterDefaults.GetBaseFactor(SharedState.StiffenerPrecast[j]) * concreteStrength;
@@ -215,17 +215,17 @@ namespace Analysis.Design
                 }
                 SectionOptimizer.Bias = ParameterDefaults.GetBaseFactor(SharedState.StiffenerPrecast[j]) * Math.Sqrt(SectionOptimizer.Stiffness);
                 SectionOptimizer.Stiffness = ParameterDefaults.GetBaseFactor(SharedState.StiffenerPrecast[j]) * SectionOptimizer.Stiffness;
-                double coefficientInput = SharedState.StiffenerUnitWeight[j] * SharedState.CoefficientUnit;
+                double coefficientInput = SharedState.StiffenerUnitWeight[j] * SharedState.DensityFactor;
                 double coefficient = SectionOptimizer.LookupCoefficient(ref coefficientInput);
                 SectionOptimizer.ScaledStiffness = coefficient * SectionOptimizer.Stiffness;
                 SectionOptimizer.Offset = coefficient * SectionOptimizer.Bias;
-                float scaledStrength = (float)(concreteStrength / SharedState.StressUnit);
-                SectionOptimizer.Gain = ParameterDefaults.GetScaledStrength(ref scaledStrength, ref SharedState.StiffenerPrecast[j]) * SharedState.StressUnit;
+                float scaledStrength = (float)(concreteStrength / SharedState.StressFactor);
+                SectionOptimizer.Gain = ParameterDefaults.GetScaledStrength(ref scaledStrength, ref SharedState.StiffenerPrecast[j]) * SharedState.StressFactor;
                 SectionOptimizer.SectionShape = SharedState.StiffenerBarArrangement[j];
-                SectionOptimizer.EdgeOffsetY = SharedState.StiffenerLongitudinalCovers[j, 2] * SharedState.LengthUnit;
-                SectionOptimizer.EdgeOffsetX = SharedState.StiffenerLongitudinalCovers[j, 1] * SharedState.LengthUnit;
-                SectionOptimizer.WebOffsetX = SharedState.StiffenerTransverseCovers[j, 2] * SharedState.LengthUnit;
-                SectionOptimizer.WebOffsetY = SharedState.StiffenerTransverseCovers[j, 1] * SharedState.LengthUnit;
+                SectionOptimizer.EdgeOffsetY = SharedState.StiffenerLongitudinalCovers[j, 2] * SharedState.LengthFactor;
+                SectionOptimizer.EdgeOffsetX = SharedState.StiffenerLongitudinalCovers[j, 1] * SharedState.LengthFactor;
+                SectionOptimizer.WebOffsetX = SharedState.StiffenerTransverseCovers[j, 2] * SharedState.LengthFactor;
+                SectionOptimizer.WebOffsetY = SharedState.StiffenerTransverseCovers[j, 1] * SharedState.LengthFactor;
                 // For shape 3 the shorter side's offset is taken as given. The longer side then
                 // gets half of the size difference added. For example, with Width 30, Height 20
                 // and EdgeOffsetY 2, EdgeOffsetX becomes 2 + 5 = 7.
@@ -318,9 +318,9 @@ namespace Analysis.Design
                         component = 1;
                         while (component <= 2)
                         {
-                            SectionOptimizer.SegmentAxial[caseIndex, component] = axialValues[component] * SharedState.ForceUnit;
-                            SectionOptimizer.SegmentOffsetsY[caseIndex, component] = momentValuesY[component] * SharedState.MomentUnit;
-                            SectionOptimizer.SegmentOffsetsX[caseIndex, component] = momentValuesX[component] * SharedState.MomentUnit;
+                            SectionOptimizer.SegmentAxial[caseIndex, component] = axialValues[component] * SharedState.ForceFactor;
+                            SectionOptimizer.SegmentOffsetsY[caseIndex, component] = momentValuesY[component] * SharedState.MomentFactor;
+                            SectionOptimizer.SegmentOffsetsX[caseIndex, component] = momentValuesX[component] * SharedState.MomentFactor;
                             component = checked((short)(component + 1));
                         }
                         if (SharedState.CombinationLevels[caseIndex] == 1)
@@ -363,12 +363,12 @@ namespace Analysis.Design
                     // The flexure results are stored even when the solve was skipped because of an
                     // error. In that case they hold the zeros set above, and StiffenerFlexureStatus holds
                     // the error code.
-                    SharedState.StiffenerFlexureArea[j] = SectionOptimizer.ResultArea * SharedState.AreaUnit;
+                    SharedState.StiffenerFlexureArea[j] = SectionOptimizer.ResultArea * SharedState.AreaFactor;
                     SharedState.StiffenerFlexureRatio[j] = (float)(SectionOptimizer.ResultRatio * 100);
                     SharedState.StiffenerFlexureCombination[j] = SectionOptimizer.ControllingCase;
-                    SharedState.StiffenerMoment2[j] = SectionOptimizer.BestValueA / SharedState.MomentUnit;
-                    SharedState.StiffenerMoment3[j] = SectionOptimizer.BestValueB / SharedState.MomentUnit;
-                    SharedState.StiffenerFlexureAxial[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
+                    SharedState.StiffenerMoment2[j] = SectionOptimizer.BestValueA / SharedState.MomentFactor;
+                    SharedState.StiffenerMoment3[j] = SectionOptimizer.BestValueB / SharedState.MomentFactor;
+                    SharedState.StiffenerFlexureAxial[j] = SectionOptimizer.ControllingAxial / SharedState.ForceFactor;
                     SharedState.StiffenerFlexureStatus[j] = SectionOptimizer.ErrorCode;
                     // The geometry is rebuilt for the shear and torsion passes. ErrorCode is
                     // cleared so a flexure error does not block them.
@@ -390,8 +390,8 @@ namespace Analysis.Design
                             // In the first shear direction, Beta holds shear A and Alpha holds
                             // moment values, which FindMaxMomentCase and CheckCombinedStress read
                             // as torsion.
-                            SectionOptimizer.SegmentBeta[caseIndex, component] = shearValuesA[component] * SharedState.ForceUnit;
-                            SectionOptimizer.SegmentAlpha[caseIndex, component] = momentValues[component] * SharedState.MomentUnit;
+                            SectionOptimizer.SegmentBeta[caseIndex, component] = shearValuesA[component] * SharedState.ForceFactor;
+                            SectionOptimizer.SegmentAlpha[caseIndex, component] = momentValues[component] * SharedState.MomentFactor;
                             component = checked((short)(component + 1));
                         }
                     }
@@ -424,12 +424,12 @@ namespace Analysis.Design
                             FindMaxMomentCase(SharedState.StiffenerPrecast[j]);
                         }
                     }
-                    SharedState.StiffenerShearAreaY[j] = SectionOptimizer.ResultReinforcement * SharedState.ShearAreaUnit;
+                    SharedState.StiffenerShearAreaY[j] = SectionOptimizer.ResultReinforcement * SharedState.TransverseAreaPerLengthFactor;
                     SharedState.StiffenerShearCombinationY[j] = SectionOptimizer.ControllingCase;
-                    SharedState.StiffenerShearAxialY[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
-                    SharedState.StiffenerShearTorsionY[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
-                    SharedState.StiffenerShearY[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
-                    SharedState.StiffenerShearSpacingY[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
+                    SharedState.StiffenerShearAxialY[j] = SectionOptimizer.ControllingAxial / SharedState.ForceFactor;
+                    SharedState.StiffenerShearTorsionY[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentFactor;
+                    SharedState.StiffenerShearY[j] = SectionOptimizer.ControllingShear / SharedState.ForceFactor;
+                    SharedState.StiffenerShearSpacingY[j] = SectionOptimizer.ResultSpacing / SharedState.LengthFactor;
                     // StiffenerShearTorsionStatus is written again after the second direction. Only the error
                     // state after the second direction stays, and that can include an error 7
                     // carried over, because the second check runs only while ErrorCode is still 0.
@@ -450,7 +450,7 @@ namespace Analysis.Design
                         {
                             // The second direction replaces only Beta with shear B. Alpha keeps
                             // the torsion values loaded for the first direction.
-                            SectionOptimizer.SegmentBeta[caseIndex, shearComponent] = shearValuesB[shearComponent] * SharedState.ForceUnit;
+                            SectionOptimizer.SegmentBeta[caseIndex, shearComponent] = shearValuesB[shearComponent] * SharedState.ForceFactor;
                             shearComponent = checked((short)(shearComponent + 1));
                         }
                     }
@@ -478,12 +478,12 @@ namespace Analysis.Design
                     {
                         FindMaxMomentCase(SharedState.StiffenerPrecast[j]);
                     }
-                    SharedState.StiffenerShearAreaZ[j] = SectionOptimizer.ResultReinforcement * SharedState.ShearAreaUnit;
+                    SharedState.StiffenerShearAreaZ[j] = SectionOptimizer.ResultReinforcement * SharedState.TransverseAreaPerLengthFactor;
                     SharedState.StiffenerShearCombinationZ[j] = SectionOptimizer.ControllingCase;
-                    SharedState.StiffenerShearAxialZ[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
-                    SharedState.StiffenerShearTorsionZ[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
-                    SharedState.StiffenerShearZ[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
-                    SharedState.StiffenerShearSpacingZ[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
+                    SharedState.StiffenerShearAxialZ[j] = SectionOptimizer.ControllingAxial / SharedState.ForceFactor;
+                    SharedState.StiffenerShearTorsionZ[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentFactor;
+                    SharedState.StiffenerShearZ[j] = SectionOptimizer.ControllingShear / SharedState.ForceFactor;
+                    SharedState.StiffenerShearSpacingZ[j] = SectionOptimizer.ResultSpacing / SharedState.LengthFactor;
                     SharedState.StiffenerShearTorsionStatus[j] = SectionOptimizer.ErrorCode;
                     short torsionCaseCount = SharedState.CombinationCount;
                     short torsionComponent;
@@ -502,8 +502,8 @@ namespace Analysis.Design
                             // Gamma and Delta are filled for the torsion pass, but
                             // FindShearCriticalCase reads Alpha and Axial, which were loaded
                             // earlier.
-                            SectionOptimizer.SegmentGamma[caseIndex, torsionComponent] = shearValuesA[torsionComponent] * SharedState.ForceUnit;
-                            SectionOptimizer.SegmentDelta[caseIndex, torsionComponent] = shearValuesB[torsionComponent] * SharedState.ForceUnit;
+                            SectionOptimizer.SegmentGamma[caseIndex, torsionComponent] = shearValuesA[torsionComponent] * SharedState.ForceFactor;
+                            SectionOptimizer.SegmentDelta[caseIndex, torsionComponent] = shearValuesB[torsionComponent] * SharedState.ForceFactor;
                             torsionComponent = checked((short)(torsionComponent + 1));
                         }
                     }
@@ -515,13 +515,13 @@ namespace Analysis.Design
                     {
                         FindShearCriticalCase();
                     }
-                    SharedState.StiffenerTorsionTransverse[j] = SectionOptimizer.TorsionReinforcement * SharedState.ShearAreaUnit;
-                    SharedState.StiffenerTorsionLongitudinal[j] = SectionOptimizer.TorsionLongitudinal * SharedState.AreaUnit;
+                    SharedState.StiffenerTorsionTransverse[j] = SectionOptimizer.TorsionReinforcement * SharedState.TransverseAreaPerLengthFactor;
+                    SharedState.StiffenerTorsionLongitudinal[j] = SectionOptimizer.TorsionLongitudinal * SharedState.AreaFactor;
                     SharedState.StiffenerTorsionCombination[j] = SectionOptimizer.ControllingCase;
-                    SharedState.StiffenerTorsionAxial[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
-                    SharedState.StiffenerTorsion[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
-                    SharedState.StiffenerTorsionShear[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
-                    SharedState.StiffenerTorsionSpacing[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
+                    SharedState.StiffenerTorsionAxial[j] = SectionOptimizer.ControllingAxial / SharedState.ForceFactor;
+                    SharedState.StiffenerTorsion[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentFactor;
+                    SharedState.StiffenerTorsionShear[j] = SectionOptimizer.ControllingShear / SharedState.ForceFactor;
+                    SharedState.StiffenerTorsionSpacing[j] = SectionOptimizer.ResultSpacing / SharedState.LengthFactor;
                 }
                 else
                 {

@@ -91,29 +91,29 @@ namespace Analysis.Design
             metricUnits = metric;
             if (metric == 1)
             {
-                SharedState.AuxI = 39.37008f; // m to in
-                SharedState.AuxE = 0.1450377f; // kN/m2 to psi
-                SharedState.AuxA = 5.710147f; // kN/m to lb/in
-                SharedState.AuxB = 224.8089f; // kN m/m to lb in/in
-                SharedState.AuxC = 224.8089f; // kN to lb
-                SharedState.AuxD = 8850.746f; // kN m to lb in
-                SharedState.AuxK = 6.365880f; // kN/m3 to lb/ft3
-                SharedState.AuxF = 0.0254f; // in2/in to m2/m
-                SharedState.AuxG = 0.0254f;
-                SharedState.AuxH = 0.00064516f; // in2 to m2
+                SharedState.LengthFactor = 39.37008f; // m to in
+                SharedState.StressFactor = 0.1450377f; // kN/m2 to psi
+                SharedState.ForcePerLengthFactor = 5.710147f; // kN/m to lb/in
+                SharedState.MomentPerLengthFactor = 224.8089f; // kN m/m to lb in/in
+                SharedState.ForceFactor = 224.8089f; // kN to lb
+                SharedState.MomentFactor = 8850.746f; // kN m to lb in
+                SharedState.DensityFactor = 6.365880f; // kN/m3 to lb/ft3
+                SharedState.AreaPerLengthFactor = 0.0254f; // in2/in to m2/m
+                SharedState.TransverseAreaPerLengthFactor = 0.0254f;
+                SharedState.AreaFactor = 0.00064516f; // in2 to m2
             }
             else
             {
-                SharedState.AuxI = 12f;
-                SharedState.AuxE = 6.944444f;
-                SharedState.AuxA = 83.33334f;
-                SharedState.AuxB = 1000f;
-                SharedState.AuxC = 1000f;
-                SharedState.AuxD = 12000f;
-                SharedState.AuxK = 1000f;
-                SharedState.AuxF = 0.08333334f; // in2/in to ft2/ft
-                SharedState.AuxG = 0.08333334f;
-                SharedState.AuxH = 0.006944444f; // in2 to ft2
+                SharedState.LengthFactor = 12f;
+                SharedState.StressFactor = 6.944444f;
+                SharedState.ForcePerLengthFactor = 83.33334f;
+                SharedState.MomentPerLengthFactor = 1000f;
+                SharedState.ForceFactor = 1000f;
+                SharedState.MomentFactor = 12000f;
+                SharedState.DensityFactor = 1000f;
+                SharedState.AreaPerLengthFactor = 0.08333334f; // in2/in to ft2/ft
+                SharedState.TransverseAreaPerLengthFactor = 0.08333334f;
+                SharedState.AreaFactor = 0.006944444f; // in2 to ft2
             }
             SharedState.AuxJ = 1f;
             return 0;
@@ -537,12 +537,12 @@ namespace Analysis.Design
         public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
         {
             unitWeight *= Weight; compressiveStrength *= Stress;
-            if (SharedState.AuxE <= 0f || unitWeight <= 0f)
+            if (SharedState.StressFactor <= 0f || unitWeight <= 0f)
             {
                 return 1;
             }
-            double wc = unitWeight * SharedState.AuxK;
-            multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(SharedState.AuxE));
+            double wc = unitWeight * SharedState.DensityFactor;
+            multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(SharedState.StressFactor));
             exponent = 0.5f;
             multiplier *= (float)Math.Pow(Stress, exponent - 1f);
             return 0;

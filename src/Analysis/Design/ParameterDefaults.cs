@@ -62,12 +62,12 @@ namespace Analysis.Design
         /// </summary>
         public static float GetScaledStrength(ref float value, ref byte kind)
         {
-            double strength = value * SharedState.AuxE;
+            double strength = value * SharedState.StressFactor;
             if (strength > SharedState.FactorM)
             {
                 strength = SharedState.FactorM;
             }
-            return (float)(GetBaseFactor(kind) * System.Math.Sqrt(strength) / SharedState.AuxE);
+            return (float)(GetBaseFactor(kind) * System.Math.Sqrt(strength) / SharedState.StressFactor);
         }
 
         /// <summary>

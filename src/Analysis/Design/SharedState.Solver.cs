@@ -64,23 +64,23 @@ namespace Analysis.Design
                 return 1;
             }
             // Internal units: lb, in, psi.
-            double t = SharedState.PlateThickness[element] * SharedState.AuxI;
-            double fc = SharedState.PlateConcreteStrength[element] * SharedState.AuxE;
+            double t = SharedState.PlateThickness[element] * SharedState.LengthFactor;
+            double fc = SharedState.PlateConcreteStrength[element] * SharedState.StressFactor;
             if (fc > SharedState.FactorM)
             {
                 fc = SharedState.FactorM;
             }
             double rootFc = ParameterDefaults.GetBaseFactor(SharedState.PlatePrecast[element]) * Math.Sqrt(fc);
-            double vuInternal = vu * SharedState.AuxA;
+            double vuInternal = vu * SharedState.ForcePerLengthFactor;
             double phi = SharedState.FactorG;
             double vc = 2.0 * rootFc * t * 0.8;
             double vs = vuInternal / phi - vc;
             passes = vuInternal <= phi * 10.0 * rootFc * t * 0.8;
             minimumRatio = vuInternal > 0.5 * phi * vc ? 0.0025f : 0f;
             stressRatio = 0f;
-            steelForce = vs > 0.0 ? (float)(vs / 0.8 * SharedState.AuxF / SharedState.AuxE) : 0f;
+            steelForce = vs > 0.0 ? (float)(vs / 0.8 * SharedState.AreaPerLengthFactor / SharedState.StressFactor) : 0f;
             shear = (float)vu;
-            capacity = (float)(phi * vc / SharedState.AuxA);
+            capacity = (float)(phi * vc / SharedState.ForcePerLengthFactor);
             height = 2.5f * SharedState.PlateThickness[element];
             length = SharedState.PlateThickness[element];
             return 0;

@@ -299,29 +299,23 @@ namespace Analysis.Design
 
         public static double Scale;
 
-        public static float AuxA;
-        public static float AuxB;
+        public static float ForcePerLengthFactor;
+        public static float MomentPerLengthFactor;
 
-        public static float AuxC;
-        public static float AuxD;
+        public static float ForceFactor;
+        public static float MomentFactor;
 
-        public static float AuxE;
-        public static float AuxF;
-        public static float AuxG;
-        public static float AuxH;
-        public static float AuxI;
+        public static float StressFactor;
+        public static float AreaPerLengthFactor;
+        public static float TransverseAreaPerLengthFactor;
+        public static float AreaFactor;
+        public static float LengthFactor;
         public static float AuxJ;
-        public static float AuxK;
+        public static float DensityFactor;
 
         // The design modules read the members above under the names below as well; each name
         // below is the same variable as the one it returns.
-        public static float AreaFactor { get { return AuxF; } set { AuxF = value; } }
-
-        public static float AreaUnit { get { return AuxH; } set { AuxH = value; } }
-
         public static float AxialCapacityFactor { get { return FactorI; } set { FactorI = value; } }
-
-        public static float CoefficientUnit { get { return AuxK; } set { AuxK = value; } }
 
         public static float CompressionFactor { get { return FactorF; } set { FactorF = value; } }
 
@@ -329,21 +323,11 @@ namespace Analysis.Design
 
         public static double ConcreteStrength { get { return Scale; } set { Scale = value; } }
 
-        public static float DensityFactor { get { return AuxK; } set { AuxK = value; } }
-
         public static float DepthRatio { get { return SettingF; } set { SettingF = value; } }
 
         public static string ErrorMessage { get { return ErrorText; } set { ErrorText = value; } }
 
-        public static float ForceFactor { get { return AuxA; } set { AuxA = value; } }
-
-        public static float ForceUnit { get { return AuxC; } set { AuxC = value; } }
-
         public static float InertiaReduction { get { return FactorG; } set { FactorG = value; } }
-
-        public static float LengthFactor { get { return AuxI; } set { AuxI = value; } }
-
-        public static float LengthUnit { get { return AuxI; } set { AuxI = value; } }
 
         public static float MaxCompressionYield { get { return FactorK; } set { FactorK = value; } }
 
@@ -365,10 +349,6 @@ namespace Analysis.Design
 
         public static float MinSecondaryRatio { get { return SettingB; } set { SettingB = value; } }
 
-        public static float MomentFactor { get { return AuxB; } set { AuxB = value; } }
-
-        public static float MomentUnit { get { return AuxD; } set { AuxD = value; } }
-
         public static float RatioWarningLimit { get { return SettingE; } set { SettingE = value; } }
 
         public static float ReductionFactor { get { return FactorB; } set { FactorB = value; } }
@@ -377,13 +357,7 @@ namespace Analysis.Design
 
         public static float SecondLengthFactor { get { return AuxJ; } set { AuxJ = value; } }
 
-        public static float ShearAreaUnit { get { return AuxG; } set { AuxG = value; } }
-
-        public static float StressFactor { get { return AuxE; } set { AuxE = value; } }
-
         public static float StressScale { get { return FactorD; } set { FactorD = value; } }
-
-        public static float StressUnit { get { return AuxE; } set { AuxE = value; } }
 
         public static float TensionFactor { get { return FactorE; } set { FactorE = value; } }
 

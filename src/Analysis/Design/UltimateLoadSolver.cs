@@ -772,7 +772,7 @@ internal static class UltimateLoadSolver
                 Information.Err().Clear();
                 Information.Err().Raise(6);
             }
-            double requiredArea = stageArea * (SharedState.StressFactor / YieldStress) / SharedState.AreaFactor;
+            double requiredArea = stageArea * (SharedState.StressFactor / YieldStress) / SharedState.AreaPerLengthFactor;
             stageMinRatio = (float)((double)stageMinRatio * (SharedState.StressFactor / YieldStress));
             stageRatio = (float)Optimizer.Max(stageRatio, stageMinRatio);
             wallHeight = (float)((double)wallHeight * SharedState.LengthFactor * SharedState.SecondLengthFactor);
@@ -830,13 +830,13 @@ internal static class UltimateLoadSolver
                         Information.Err().Clear();
                         Information.Err().Raise(6);
                     }
-                    valueA = axialA * SharedState.ForceFactor;
-                    valueB = axialB * SharedState.ForceFactor;
-                    valueC = axialC * SharedState.ForceFactor;
+                    valueA = axialA * SharedState.ForcePerLengthFactor;
+                    valueB = axialB * SharedState.ForcePerLengthFactor;
+                    valueC = axialC * SharedState.ForcePerLengthFactor;
                     ComputeBounds(ref valueA, ref valueB, ref valueC, ref AxialEnvelope[(int)load, 1], ref AxialEnvelope[(int)load, 2]);
-                    valueA = momentA * SharedState.MomentFactor;
-                    valueB = momentB * SharedState.MomentFactor;
-                    valueC = momentC * SharedState.MomentFactor;
+                    valueA = momentA * SharedState.MomentPerLengthFactor;
+                    valueB = momentB * SharedState.MomentPerLengthFactor;
+                    valueC = momentC * SharedState.MomentPerLengthFactor;
                     ComputeBounds(ref valueA, ref valueB, ref valueC, ref MomentEnvelope[(int)load, 1], ref MomentEnvelope[(int)load, 2]);
                 }
                 ComputeGoverningPoint();
@@ -846,7 +846,7 @@ internal static class UltimateLoadSolver
                 }
                 // The shear requirement is kept separately. It competes with the flexural area
                 // only when the governing pair is picked below.
-                SharedState.PlateShearSteelAreas[(int)section, 1] = Optimizer.Max(requiredArea, (double)stageRatio * SectionDepth) * SharedState.AreaFactor;
+                SharedState.PlateShearSteelAreas[(int)section, 1] = Optimizer.Max(requiredArea, (double)stageRatio * SectionDepth) * SharedState.AreaPerLengthFactor;
                 SharedState.PlateShearSteelRatios[(int)section, 1] = Optimizer.Max(stageRatio, requiredArea / SectionDepth) * 100.0;
                 SharedState.PlateShears[(int)section, 1] = stageValueA;
                 SharedState.PlateShearCapacities[(int)section, 1] = stageValueB;
@@ -889,11 +889,11 @@ internal static class UltimateLoadSolver
                         while ((uint)axialSide <= 2u);
                     }
                 }
-                SharedState.PlateFlexureAreaH[(int)section] = SteelArea * SharedState.AreaFactor;
+                SharedState.PlateFlexureAreaH[(int)section] = SteelArea * SharedState.AreaPerLengthFactor;
                 SharedState.PlateFlexureRatioH[(int)section] = (float)(SteelRatio * 100.0);
                 SharedState.PlateFlexureCombinationH[(int)section] = GoverningLoad;
-                SharedState.PlateMomentH[(int)section] = GoverningForce / SharedState.MomentFactor;
-                SharedState.PlateAxialH[(int)section] = GoverningAxial / SharedState.ForceFactor;
+                SharedState.PlateMomentH[(int)section] = GoverningForce / SharedState.MomentPerLengthFactor;
+                SharedState.PlateAxialH[(int)section] = GoverningAxial / SharedState.ForcePerLengthFactor;
                 SharedState.PlateFlexureStatusH[(int)section] = DesignStatus;
             }
             else
@@ -957,7 +957,7 @@ internal static class UltimateLoadSolver
             ReductionFactorA = GetLowerLimitB(section);
             stageRatio = (float)ResistanceHelpers.ComputeShearReserve(section, wallHeight, wallLength, requiredArea);
             requiredArea = (double)stageRatio * SectionDepth;
-            SharedState.PlateShearSteelAreas[(int)section, 2] = requiredArea * SharedState.AreaFactor;
+            SharedState.PlateShearSteelAreas[(int)section, 2] = requiredArea * SharedState.AreaPerLengthFactor;
             SharedState.PlateShearSteelRatios[(int)section, 2] = (double)stageRatio * 100.0;
             SharedState.PlateShears[(int)section, 2] = 0.0;
             SharedState.PlateShearCapacities[(int)section, 2] = 0.0;
@@ -982,13 +982,13 @@ internal static class UltimateLoadSolver
                     // The first two envelope inputs are swapped compared with the first direction,
                     // so mean and other trade roles when bounds are computed for the second
                     // direction.
-                    valueB = axialA * SharedState.ForceFactor;
-                    valueA = axialB * SharedState.ForceFactor;
-                    valueC = axialC * SharedState.ForceFactor;
+                    valueB = axialA * SharedState.ForcePerLengthFactor;
+                    valueA = axialB * SharedState.ForcePerLengthFactor;
+                    valueC = axialC * SharedState.ForcePerLengthFactor;
                     ComputeBounds(ref valueA, ref valueB, ref valueC, ref AxialEnvelope[(int)load, 1], ref AxialEnvelope[(int)load, 2]);
-                    valueB = momentA * SharedState.MomentFactor;
-                    valueA = momentB * SharedState.MomentFactor;
-                    valueC = momentC * SharedState.MomentFactor;
+                    valueB = momentA * SharedState.MomentPerLengthFactor;
+                    valueA = momentB * SharedState.MomentPerLengthFactor;
+                    valueC = momentC * SharedState.MomentPerLengthFactor;
                     ComputeBounds(ref valueA, ref valueB, ref valueC, ref MomentEnvelope[(int)load, 1], ref MomentEnvelope[(int)load, 2]);
                 }
                 ComputeGoverningPoint();
@@ -1026,11 +1026,11 @@ internal static class UltimateLoadSolver
                         while ((uint)axialSide <= 2u);
                     }
                 }
-                SharedState.PlateFlexureAreaV[(int)section] = SteelArea * SharedState.AreaFactor;
+                SharedState.PlateFlexureAreaV[(int)section] = SteelArea * SharedState.AreaPerLengthFactor;
                 SharedState.PlateFlexureRatioV[(int)section] = (float)(SteelRatio * 100.0);
                 SharedState.PlateFlexureCombinationV[(int)section] = GoverningLoad;
-                SharedState.PlateMomentV[(int)section] = GoverningForce / SharedState.MomentFactor;
-                SharedState.PlateAxialV[(int)section] = GoverningAxial / SharedState.ForceFactor;
+                SharedState.PlateMomentV[(int)section] = GoverningForce / SharedState.MomentPerLengthFactor;
+                SharedState.PlateAxialV[(int)section] = GoverningAxial / SharedState.ForcePerLengthFactor;
                 SharedState.PlateFlexureStatusV[(int)section] = DesignStatus;
             }
             else
@@ -1070,13 +1070,13 @@ internal static class UltimateLoadSolver
                 Information.Err().Clear();
                 Information.Err().Raise(6);
             }
-            requiredArea = stageArea * (SharedState.StressFactor / YieldStress) / SharedState.AreaFactor;
+            requiredArea = stageArea * (SharedState.StressFactor / YieldStress) / SharedState.AreaPerLengthFactor;
             stageMinRatio = (float)((double)stageMinRatio * (SharedState.StressFactor / YieldStress));
             stageRatio = (float)Optimizer.Max(stageRatio, stageMinRatio);
             wallHeight = (float)((double)wallHeight * SharedState.LengthFactor * SharedState.SecondLengthFactor);
             wallLength = (float)((double)wallLength * SharedState.LengthFactor * SharedState.SecondLengthFactor);
             requiredArea = Optimizer.Max(requiredArea, (double)stageRatio * (double)wallLength);
-            SharedState.PlateShearSteelAreas[(int)section, 3] = requiredArea * SharedState.AreaFactor;
+            SharedState.PlateShearSteelAreas[(int)section, 3] = requiredArea * SharedState.AreaPerLengthFactor;
             SharedState.PlateShearSteelRatios[(int)section, 3] = Optimizer.Max(stageRatio, requiredArea / (double)wallLength) * 100.0;
             SharedState.PlateShears[(int)section, 3] = stageValueA;
             SharedState.PlateShearCapacities[(int)section, 3] = stageValueB;
