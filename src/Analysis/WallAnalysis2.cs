@@ -198,7 +198,7 @@ namespace Analysis
 			// The start value is just below zero, so the first ultimate combination is always
 			// recorded even when its ratio is zero.
 			double bestRatio = -0.0001;
-			short combinationCount = DesignState.lowLimit;
+			short combinationCount = DesignState.combinationCount;
 			short combination = 1;
 			while (combination <= combinationCount)
 			{
@@ -244,10 +244,10 @@ namespace Analysis
 							CriticalStrainA = SecondaryStrainLimits[(int)combination, (int)momentSide];
 							bestRatio = ratio;
 						}
-						if (DesignState.stiffnessCheckFlag != 0)
+						if (DesignState.crackingRatiosEnabled != 0)
 						{
 							// These per-case depths and resultants feed the later stiffness check.
-							// The arrays exist only when stiffnessCheckFlag is set.
+							// The arrays exist only when crackingRatiosEnabled is set.
 							LayerDepthResults[(int)combination, (int)side, (int)momentSide] = LayerDepth;
 							ResultantLoadResults[(int)combination, (int)side, (int)momentSide] = ResultantLoad;
 						}
@@ -504,15 +504,15 @@ namespace Analysis
 
 		/// <summary>
 		/// Reads the percentage for the first face and enforces a code minimum by wall type, unless
-		/// flagsB exempts the segment.
+		/// plateAllowBelowMinimum exempts the segment.
 		/// </summary>
 		public static double GetFirstSteelRatio(short index)
 		{
-			double ratio = (double)DesignState.densityProfileA[(int)index];
+			double ratio = (double)DesignState.plateMinHorizontalRatio[(int)index];
 			ratio /= 100.0;
-			if (DesignState.flagsB[(int)index] == 0)
+			if (DesignState.plateAllowBelowMinimum[(int)index] == 0)
 			{
-				if (DesignState.typeFlagsA[(int)index] != 0)
+				if (DesignState.platePrecast[(int)index] != 0)
 				{
 					if (ratio < DesignState.scaleG)
 					{
@@ -529,11 +529,11 @@ namespace Analysis
 
 		public static double GetSecondSteelRatio(short index)
 		{
-			double ratio = (double)DesignState.heightProfileA[(int)index];
+			double ratio = (double)DesignState.plateMinVerticalRatio[(int)index];
 			ratio /= 100.0;
-			if (DesignState.flagsB[(int)index] == 0)
+			if (DesignState.plateAllowBelowMinimum[(int)index] == 0)
 			{
-				if (DesignState.typeFlagsA[(int)index] != 0)
+				if (DesignState.platePrecast[(int)index] != 0)
 				{
 					if (ratio < DesignState.scaleG)
 					{
@@ -564,7 +564,7 @@ namespace Analysis
 			CriticalCombination = 0;
 			CriticalStrainA = 0.0;
 			CriticalStrainB = 0.0;
-			short count = DesignState.lowLimit;
+			short count = DesignState.combinationCount;
 			short index = 1;
 			short maxIndex = 0;
 			short minIndex = 0;
@@ -649,39 +649,39 @@ namespace Analysis
 			float loadB3 = 0f;
 			double crackStrength = 0.0;
 			double elasticModulus = 0.0;
-			DesignState.doubleBufferO = new double[checked(DesignState.stepCount + 1)];
-			DesignState.floatBufferA = new float[checked(DesignState.stepCount + 1)];
-			DesignState.shortBufferI = new short[checked(DesignState.stepCount + 1)];
-			DesignState.doubleBufferP = new double[checked(DesignState.stepCount + 1)];
-			DesignState.doubleBufferQ = new double[checked(DesignState.stepCount + 1)];
-			DesignState.shortBufferJ = new short[checked(DesignState.stepCount + 1)];
-			DesignState.doubleBufferR = new double[checked(DesignState.stepCount + 1)];
-			DesignState.floatBufferB = new float[checked(DesignState.stepCount + 1)];
-			DesignState.shortBufferK = new short[checked(DesignState.stepCount + 1)];
-			DesignState.doubleBufferS = new double[checked(DesignState.stepCount + 1)];
-			DesignState.doubleBufferT = new double[checked(DesignState.stepCount + 1)];
-			DesignState.shortBufferL = new short[checked(DesignState.stepCount + 1)];
-			PrimaryStrainLimits = new double[checked(DesignState.lowLimit + 1), 3];
-			SecondaryStrainLimits = new double[checked(DesignState.lowLimit + 1), 3];
-			DesignState.doubleGridC = new double[checked(DesignState.stepCount + 1), 4];
-			DesignState.doubleGridD = new double[checked(DesignState.stepCount + 1), 4];
-			DesignState.shortGridA = new short[checked(DesignState.stepCount + 1), 4];
-			DesignState.doubleGridE = new double[checked(DesignState.stepCount + 1), 4];
-			DesignState.doubleGridF = new double[checked(DesignState.stepCount + 1), 4];
-			DesignState.shortGridB = new short[checked(DesignState.stepCount + 1), 4];
-			DesignState.doubleGridG = new double[checked(DesignState.stepCount + 1), 3];
-			DesignState.doubleGridH = new double[checked(DesignState.stepCount + 1), 3];
-			DesignState.shortGridC = new short[checked(DesignState.stepCount + 1), 3];
-			DesignState.shortGridD = new short[checked(DesignState.stepCount + 1), 3];
-			if (DesignState.stiffnessCheckFlag != 0)
+			DesignState.plateFlexureAreaH = new double[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureRatioH = new float[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureCombinationH = new short[checked(DesignState.plateCount + 1)];
+			DesignState.plateMomentH = new double[checked(DesignState.plateCount + 1)];
+			DesignState.plateAxialH = new double[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureStatusH = new short[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureAreaV = new double[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureRatioV = new float[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureCombinationV = new short[checked(DesignState.plateCount + 1)];
+			DesignState.plateMomentV = new double[checked(DesignState.plateCount + 1)];
+			DesignState.plateAxialV = new double[checked(DesignState.plateCount + 1)];
+			DesignState.plateFlexureStatusV = new short[checked(DesignState.plateCount + 1)];
+			PrimaryStrainLimits = new double[checked(DesignState.combinationCount + 1), 3];
+			SecondaryStrainLimits = new double[checked(DesignState.combinationCount + 1), 3];
+			DesignState.plateShearSteelAreas = new double[checked(DesignState.plateCount + 1), 4];
+			DesignState.plateShearSteelRatios = new double[checked(DesignState.plateCount + 1), 4];
+			DesignState.plateShearCombinations = new short[checked(DesignState.plateCount + 1), 4];
+			DesignState.plateShears = new double[checked(DesignState.plateCount + 1), 4];
+			DesignState.plateShearCapacities = new double[checked(DesignState.plateCount + 1), 4];
+			DesignState.plateShearStatuses = new short[checked(DesignState.plateCount + 1), 4];
+			DesignState.plateSteelAreas = new double[checked(DesignState.plateCount + 1), 3];
+			DesignState.plateSteelRatios = new double[checked(DesignState.plateCount + 1), 3];
+			DesignState.plateCombinations = new short[checked(DesignState.plateCount + 1), 3];
+			DesignState.plateStatuses = new short[checked(DesignState.plateCount + 1), 3];
+			if (DesignState.crackingRatiosEnabled != 0)
 			{
-				LayerDepthResults = new double[checked(DesignState.lowLimit + 1), 3, 3];
-				ResultantLoadResults = new double[checked(DesignState.lowLimit + 1), 3, 3];
-				DesignState.floatGridE = new float[checked(DesignState.stepCount + 1), checked(DesignState.lowLimit + 1)];
-				DesignState.floatGridF = new float[checked(DesignState.stepCount + 1), checked(DesignState.lowLimit + 1)];
+				LayerDepthResults = new double[checked(DesignState.combinationCount + 1), 3, 3];
+				ResultantLoadResults = new double[checked(DesignState.combinationCount + 1), 3, 3];
+				DesignState.floatGridE = new float[checked(DesignState.plateCount + 1), checked(DesignState.combinationCount + 1)];
+				DesignState.floatGridF = new float[checked(DesignState.plateCount + 1), checked(DesignState.combinationCount + 1)];
 			}
 			short firstUltimate = 0;
-			short combinationCount = DesignState.lowLimit;
+			short combinationCount = DesignState.combinationCount;
 			short combination = 1;
 			while (combination <= combinationCount)
 			{
@@ -696,25 +696,25 @@ namespace Analysis
 				}
 			}
 			short progressStart = DesignState.progressCounter;
-			short stepCount = DesignState.stepCount;
+			short stepCount = DesignState.plateCount;
 			short step = 1;
 			while (step <= stepCount)
 			{
-				DesignState.doubleBufferO[(int)step] = 0.0;
-				DesignState.floatBufferA[(int)step] = 0f;
-				DesignState.shortBufferI[(int)step] = firstUltimate;
-				DesignState.doubleBufferP[(int)step] = 0.0;
-				DesignState.doubleBufferQ[(int)step] = 0.0;
-				DesignState.shortBufferJ[(int)step] = 0;
-				DesignState.doubleBufferR[(int)step] = 0.0;
-				DesignState.floatBufferB[(int)step] = 0f;
-				DesignState.shortBufferK[(int)step] = firstUltimate;
-				DesignState.doubleBufferS[(int)step] = 0.0;
-				DesignState.doubleBufferT[(int)step] = 0.0;
-				DesignState.shortBufferL[(int)step] = 0;
-				if (DesignState.stiffnessCheckFlag != 0)
+				DesignState.plateFlexureAreaH[(int)step] = 0.0;
+				DesignState.plateFlexureRatioH[(int)step] = 0f;
+				DesignState.plateFlexureCombinationH[(int)step] = firstUltimate;
+				DesignState.plateMomentH[(int)step] = 0.0;
+				DesignState.plateAxialH[(int)step] = 0.0;
+				DesignState.plateFlexureStatusH[(int)step] = 0;
+				DesignState.plateFlexureAreaV[(int)step] = 0.0;
+				DesignState.plateFlexureRatioV[(int)step] = 0f;
+				DesignState.plateFlexureCombinationV[(int)step] = firstUltimate;
+				DesignState.plateMomentV[(int)step] = 0.0;
+				DesignState.plateAxialV[(int)step] = 0.0;
+				DesignState.plateFlexureStatusV[(int)step] = 0;
+				if (DesignState.crackingRatiosEnabled != 0)
 				{
-					for (short c = 1; c <= DesignState.lowLimit; c++)
+					for (short c = 1; c <= DesignState.combinationCount; c++)
 					{
 						DesignState.floatGridE[(int)step, (int)c] = 1f;
 						DesignState.floatGridF[(int)step, (int)c] = 1f;
@@ -723,12 +723,12 @@ namespace Analysis
 				byte slot = 1;
 				do
 				{
-					DesignState.doubleGridC[(int)step, (int)slot] = 0.0;
-					DesignState.doubleGridD[(int)step, (int)slot] = 0.0;
-					DesignState.shortGridA[(int)step, (int)slot] = firstUltimate;
-					DesignState.doubleGridE[(int)step, (int)slot] = 0.0;
-					DesignState.doubleGridF[(int)step, (int)slot] = 0.0;
-					DesignState.shortGridB[(int)step, (int)slot] = 0;
+					DesignState.plateShearSteelAreas[(int)step, (int)slot] = 0.0;
+					DesignState.plateShearSteelRatios[(int)step, (int)slot] = 0.0;
+					DesignState.plateShearCombinations[(int)step, (int)slot] = firstUltimate;
+					DesignState.plateShears[(int)step, (int)slot] = 0.0;
+					DesignState.plateShearCapacities[(int)step, (int)slot] = 0.0;
+					DesignState.plateShearStatuses[(int)step, (int)slot] = 0;
 					checked
 					{
 						slot += 1;
@@ -738,10 +738,10 @@ namespace Analysis
 				slot = 1;
 				do
 				{
-					DesignState.doubleGridG[(int)step, (int)slot] = 0.0;
-					DesignState.doubleGridH[(int)step, (int)slot] = 0.0;
-					DesignState.shortGridC[(int)step, (int)slot] = firstUltimate;
-					DesignState.shortGridD[(int)step, (int)slot] = 0;
+					DesignState.plateSteelAreas[(int)step, (int)slot] = 0.0;
+					DesignState.plateSteelRatios[(int)step, (int)slot] = 0.0;
+					DesignState.plateCombinations[(int)step, (int)slot] = firstUltimate;
+					DesignState.plateStatuses[(int)step, (int)slot] = 0;
 					checked
 					{
 						slot += 1;
@@ -761,17 +761,17 @@ namespace Analysis
 				Information.Err().Clear();
 				Information.Err().Raise(6, null, null, null, null);
 			}
-			stepCount = DesignState.stepCount;
+			stepCount = DesignState.plateCount;
 			step = 1;
 			while (step <= stepCount)
 			{
 				DesignState.progressCounter = progressStart;
-				string text = step.ToString() + "/" + DesignState.stepCount.ToString();
+				string text = step.ToString() + "/" + DesignState.plateCount.ToString();
 				DesignState.SetCounterText(ref text);
 				Application.DoEvents();
 				DesignState.WaitWhileSuspended();
-				EffectiveDepth = DesignState.thicknessProfileA[(int)step] * DesignState.lengthUnitFactor;
-				ConcreteStrength = DesignState.strengthProfileA[(int)step] * DesignState.stressUnitFactor;
+				EffectiveDepth = DesignState.plateThickness[(int)step] * DesignState.lengthFactor;
+				ConcreteStrength = DesignState.plateYieldStrength[(int)step] * DesignState.stressFactor;
 				if (ConcreteStrength > DesignState.strengthLimitA)
 				{
 					ConcreteStrength = DesignState.strengthLimitA;
@@ -779,21 +779,21 @@ namespace Analysis
 				ConcreteStrength *= DesignState.baseFactorC;
 				// Comes from the same profile as ConcreteStrength but is capped by a separate
 				// limit, so the tension and compression yields can differ.
-				CompressionStrength = DesignState.strengthProfileA[(int)step] * DesignState.stressUnitFactor;
+				CompressionStrength = DesignState.plateYieldStrength[(int)step] * DesignState.stressFactor;
 				if (CompressionStrength > DesignState.strengthLimitB)
 				{
 					CompressionStrength = DesignState.strengthLimitB;
 				}
 				CompressionStrength *= DesignState.baseFactorC;
-				SteelModulus = DesignState.baseFactorC * DesignState.temperatureProfileA[(int)step] * DesignState.stressUnitFactor;
+				SteelModulus = DesignState.baseFactorC * DesignState.plateSteelModulus[(int)step] * DesignState.stressFactor;
 				MaximumStrainRatio = ConcreteStrength / SteelModulus;
 				MinimumStrainRatio = CompressionStrength / SteelModulus;
-				DesignState.materialStrength = DesignState.sampleVectorA[(int)step] * DesignState.stressUnitFactor;
+				DesignState.materialStrength = DesignState.plateConcreteStrength[(int)step] * DesignState.stressFactor;
 				float defaultFactor = DesignTuning.GetDefaultFactor((float)DesignState.materialStrength);
 				BlockDepthFactor = (double)DesignTuning.GetClampedFactor((float)DesignState.materialStrength);
-				LowerStiffness = (double)defaultFactor * DesignTuning.GetInitialRate(DesignState.typeFlagsA[(int)step]) * DesignState.materialStrength;
+				LowerStiffness = (double)defaultFactor * DesignTuning.GetInitialRate(DesignState.platePrecast[(int)step]) * DesignState.materialStrength;
 				DesignScale = 1.0;
-				LayerCount = DesignState.layerCountsA[(int)step];
+				LayerCount = DesignState.plateCurtains[(int)step];
 				byte status = DesignState.dataModel.GetReinforcementData(step, 1, ref barCount, ref spacingOk, ref steelRatio, ref ratioLimit, ref steelArea, ref barSize, ref barSpacing, ref spacingA, ref spacingB);
 				if (status == 1)
 				{
@@ -803,21 +803,21 @@ namespace Analysis
 				}
 				// Provided values are normalised by the design yield, so they compare with the
 				// computed area.
-				double requiredArea = (double)steelArea * (DesignState.stressUnitFactor / ConcreteStrength) / DesignState.areaUnitFactor;
-				ratioLimit = (float)((double)ratioLimit * (DesignState.stressUnitFactor / ConcreteStrength));
+				double requiredArea = (double)steelArea * (DesignState.stressFactor / ConcreteStrength) / DesignState.areaPerLengthFactor;
+				ratioLimit = (float)((double)ratioLimit * (DesignState.stressFactor / ConcreteStrength));
 				steelRatio = (float)DesignHelpers.LargerOf((double)steelRatio, (double)ratioLimit);
-				spacingA = spacingA * DesignState.lengthUnitFactor * DesignState.spacingUnitFactor;
-				spacingB = spacingB * DesignState.lengthUnitFactor * DesignState.spacingUnitFactor;
+				spacingA = spacingA * DesignState.lengthFactor * DesignState.spacingUnitFactor;
+				spacingB = spacingB * DesignState.lengthFactor * DesignState.spacingUnitFactor;
 				DesignState.progressCounter = checked((short)(DesignState.progressCounter + 1));
 				DesignStatus = 0;
-				TopCoverDepth = DesignState.coefficientGridA[(int)step, 1] * DesignState.lengthUnitFactor;
+				TopCoverDepth = DesignState.plateCovers[(int)step, 1] * DesignState.lengthFactor;
 				if (TopCoverDepth < 0.01)
 				{
 					TopCoverDepth = 0.01;
 				}
 				if (LayerCount == 2)
 				{
-					BottomCoverDepth = DesignState.coefficientGridA[(int)step, 3] * DesignState.lengthUnitFactor;
+					BottomCoverDepth = DesignState.plateCovers[(int)step, 3] * DesignState.lengthFactor;
 					if (BottomCoverDepth < 0.01)
 					{
 						BottomCoverDepth = 0.01;
@@ -834,7 +834,7 @@ namespace Analysis
 					// A single layer sits at TopCoverDepth, so the cover on the other side is the
 					// rest of the thickness.
 					BottomCoverDepth = EffectiveDepth - TopCoverDepth;
-					if (DesignState.flagsA[(int)step] == 0 && EffectiveDepth > DesignState.scaleA + 0.0001)
+					if (DesignState.plateOneCurtainInThickWalls[(int)step] == 0 && EffectiveDepth > DesignState.scaleA + 0.0001)
 					{
 						DesignStatus = 2;
 					}
@@ -844,14 +844,14 @@ namespace Analysis
 					DesignStatus = 4;
 				}
 				MinimumSteelRatio = GetFirstSteelRatio(step);
-				MaximumSteelRatio = DesignState.velocityProfileA[(int)step] / 100.0;
+				MaximumSteelRatio = DesignState.plateMaxHorizontalRatio[(int)step] / 100.0;
 				if (MinimumSteelRatio > MaximumSteelRatio)
 				{
 					DesignStatus = 6;
 				}
 				if (DesignStatus == 0)
 				{
-					combinationCount = DesignState.lowLimit;
+					combinationCount = DesignState.combinationCount;
 					combination = 1;
 					while (combination <= combinationCount)
 					{
@@ -862,13 +862,13 @@ namespace Analysis
 							Information.Err().Clear();
 							Information.Err().Raise(6, null, null, null, null);
 						}
-						double firstValue = (double)loadA1 * DesignState.floatValueA;
-						double secondValue = (double)loadA2 * DesignState.floatValueA;
-						double spreadValue = (double)loadA3 * DesignState.floatValueA;
+						double firstValue = (double)loadA1 * DesignState.forcePerLengthFactor;
+						double secondValue = (double)loadA2 * DesignState.forcePerLengthFactor;
+						double spreadValue = (double)loadA3 * DesignState.forcePerLengthFactor;
 						ComputeStrainBounds(ref firstValue, ref secondValue, ref spreadValue, ref PrimaryStrainLimits[(int)combination, 1], ref PrimaryStrainLimits[(int)combination, 2]);
-						firstValue = (double)loadB1 * DesignState.floatValueB;
-						secondValue = (double)loadB2 * DesignState.floatValueB;
-						spreadValue = (double)loadB3 * DesignState.floatValueB;
+						firstValue = (double)loadB1 * DesignState.momentPerLengthFactor;
+						secondValue = (double)loadB2 * DesignState.momentPerLengthFactor;
+						spreadValue = (double)loadB3 * DesignState.momentPerLengthFactor;
 						ComputeStrainBounds(ref firstValue, ref secondValue, ref spreadValue, ref SecondaryStrainLimits[(int)combination, 1], ref SecondaryStrainLimits[(int)combination, 2]);
 						checked
 						{
@@ -876,32 +876,32 @@ namespace Analysis
 						}
 					}
 					ComputeLoadLimits();
-					if (DesignState.flagsB[(int)step] == 1)
+					if (DesignState.plateAllowBelowMinimum[(int)step] == 1)
 					{
 						steelRatio = 0f;
 					}
-					DesignState.doubleGridC[(int)step, 1] = DesignHelpers.LargerOf(requiredArea, (double)steelRatio * EffectiveDepth) * DesignState.areaUnitFactor;
-					DesignState.doubleGridD[(int)step, 1] = DesignHelpers.LargerOf((double)steelRatio, requiredArea / EffectiveDepth) * 100.0;
-					DesignState.doubleGridE[(int)step, 1] = (double)barSize;
-					DesignState.doubleGridF[(int)step, 1] = (double)barSpacing;
-					DesignState.shortGridA[(int)step, 1] = checked((short)barCount);
+					DesignState.plateShearSteelAreas[(int)step, 1] = DesignHelpers.LargerOf(requiredArea, (double)steelRatio * EffectiveDepth) * DesignState.areaPerLengthFactor;
+					DesignState.plateShearSteelRatios[(int)step, 1] = DesignHelpers.LargerOf((double)steelRatio, requiredArea / EffectiveDepth) * 100.0;
+					DesignState.plateShears[(int)step, 1] = (double)barSize;
+					DesignState.plateShearCapacities[(int)step, 1] = (double)barSpacing;
+					DesignState.plateShearCombinations[(int)step, 1] = checked((short)barCount);
 					if (spacingOk)
 					{
-						DesignState.shortGridB[(int)step, 1] = 0;
+						DesignState.plateShearStatuses[(int)step, 1] = 0;
 					}
 					else
 					{
-						DesignState.shortGridB[(int)step, 1] = 3;
+						DesignState.plateShearStatuses[(int)step, 1] = 3;
 					}
 					if (DesignStatus == 0)
 					{
 						RefineCriticalCombination();
 					}
-					if (DesignState.stiffnessCheckFlag != 0)
+					if (DesignState.crackingRatiosEnabled != 0)
 					{
-						crackStrength = (double)DesignState.ratioProfileA[(int)step] * DesignState.stressUnitFactor;
-						elasticModulus = (double)DesignState.stiffnessProfileA[(int)step] * DesignState.modulusUnitFactor;
-						combinationCount = DesignState.lowLimit;
+						crackStrength = (double)DesignState.plateConcreteModulus[(int)step] * DesignState.stressFactor;
+						elasticModulus = (double)DesignState.plateUnitWeight[(int)step] * DesignState.densityFactor;
+						combinationCount = DesignState.combinationCount;
 						combination = 1;
 						while (combination <= combinationCount)
 						{
@@ -931,48 +931,48 @@ namespace Analysis
 							}
 						}
 					}
-					DesignState.doubleBufferO[(int)step] = ReinforcementArea * DesignState.areaUnitFactor;
-					DesignState.floatBufferA[(int)step] = (float)(ReinforcementRatio * 100.0);
-					DesignState.shortBufferI[(int)step] = CriticalCombination;
-					DesignState.doubleBufferP[(int)step] = CriticalStrainA / DesignState.floatValueB;
-					DesignState.doubleBufferQ[(int)step] = CriticalStrainB / DesignState.floatValueA;
-					DesignState.shortBufferJ[(int)step] = DesignStatus;
+					DesignState.plateFlexureAreaH[(int)step] = ReinforcementArea * DesignState.areaPerLengthFactor;
+					DesignState.plateFlexureRatioH[(int)step] = (float)(ReinforcementRatio * 100.0);
+					DesignState.plateFlexureCombinationH[(int)step] = CriticalCombination;
+					DesignState.plateMomentH[(int)step] = CriticalStrainA / DesignState.momentPerLengthFactor;
+					DesignState.plateAxialH[(int)step] = CriticalStrainB / DesignState.forcePerLengthFactor;
+					DesignState.plateFlexureStatusH[(int)step] = DesignStatus;
 				}
 				else
 				{
-					DesignState.shortBufferJ[(int)step] = DesignStatus;
+					DesignState.plateFlexureStatusH[(int)step] = DesignStatus;
 				}
 				// The reported value for each face is the larger of the designed and the provided
 				// reinforcement, along with the matching status.
-				if (DesignState.doubleBufferO[(int)step] < DesignState.doubleGridC[(int)step, 1])
+				if (DesignState.plateFlexureAreaH[(int)step] < DesignState.plateShearSteelAreas[(int)step, 1])
 				{
-					DesignState.doubleGridG[(int)step, 1] = DesignState.doubleGridC[(int)step, 1];
-					DesignState.doubleGridH[(int)step, 1] = DesignState.doubleGridD[(int)step, 1];
-					DesignState.shortGridC[(int)step, 1] = DesignState.shortGridA[(int)step, 1];
-					DesignState.shortGridD[(int)step, 1] = DesignState.shortGridB[(int)step, 1];
+					DesignState.plateSteelAreas[(int)step, 1] = DesignState.plateShearSteelAreas[(int)step, 1];
+					DesignState.plateSteelRatios[(int)step, 1] = DesignState.plateShearSteelRatios[(int)step, 1];
+					DesignState.plateCombinations[(int)step, 1] = DesignState.plateShearCombinations[(int)step, 1];
+					DesignState.plateStatuses[(int)step, 1] = DesignState.plateShearStatuses[(int)step, 1];
 				}
 				else
 				{
-					DesignState.doubleGridG[(int)step, 1] = DesignState.doubleBufferO[(int)step];
-					DesignState.doubleGridH[(int)step, 1] = DesignState.floatBufferA[(int)step];
-					DesignState.shortGridC[(int)step, 1] = DesignState.shortBufferI[(int)step];
-					DesignState.shortGridD[(int)step, 1] = DesignState.shortBufferJ[(int)step];
+					DesignState.plateSteelAreas[(int)step, 1] = DesignState.plateFlexureAreaH[(int)step];
+					DesignState.plateSteelRatios[(int)step, 1] = DesignState.plateFlexureRatioH[(int)step];
+					DesignState.plateCombinations[(int)step, 1] = DesignState.plateFlexureCombinationH[(int)step];
+					DesignState.plateStatuses[(int)step, 1] = DesignState.plateFlexureStatusH[(int)step];
 				}
 				// A spacing failure or a status of 3 overrides the reported status.
-				if (DesignState.shortGridB[(int)step, 1] == 3 || DesignState.shortBufferJ[(int)step] == 3)
+				if (DesignState.plateShearStatuses[(int)step, 1] == 3 || DesignState.plateFlexureStatusH[(int)step] == 3)
 				{
-					DesignState.shortGridD[(int)step, 1] = 3;
+					DesignState.plateStatuses[(int)step, 1] = 3;
 				}
 				DesignState.progressCounter = checked((short)(DesignState.progressCounter + 1));
 				DesignStatus = 0;
-				TopCoverDepth = DesignState.coefficientGridA[(int)step, 2] * DesignState.lengthUnitFactor;
+				TopCoverDepth = DesignState.plateCovers[(int)step, 2] * DesignState.lengthFactor;
 				if (TopCoverDepth < 0.01)
 				{
 					TopCoverDepth = 0.01;
 				}
 				if (LayerCount == 2)
 				{
-					BottomCoverDepth = DesignState.coefficientGridA[(int)step, 4] * DesignState.lengthUnitFactor;
+					BottomCoverDepth = DesignState.plateCovers[(int)step, 4] * DesignState.lengthFactor;
 					if (BottomCoverDepth < 0.01)
 					{
 						BottomCoverDepth = 0.01;
@@ -985,7 +985,7 @@ namespace Analysis
 				else
 				{
 					BottomCoverDepth = EffectiveDepth - TopCoverDepth;
-					if (DesignState.flagsA[(int)step] == 0 && EffectiveDepth > DesignState.scaleA + 0.0001)
+					if (DesignState.plateOneCurtainInThickWalls[(int)step] == 0 && EffectiveDepth > DesignState.scaleA + 0.0001)
 					{
 						DesignStatus = 2;
 					}
@@ -999,20 +999,20 @@ namespace Analysis
 				// / spacingB), not by the face 1 result.
 				steelRatio = (float)WallHelpers.ComputeCrackFactor(step, spacingA, spacingB, requiredArea);
 				requiredArea = (double)steelRatio * EffectiveDepth;
-				DesignState.doubleGridC[(int)step, 2] = requiredArea * DesignState.areaUnitFactor;
-				DesignState.doubleGridD[(int)step, 2] = (double)steelRatio * 100.0;
-				DesignState.doubleGridE[(int)step, 2] = 0.0;
-				DesignState.doubleGridF[(int)step, 2] = 0.0;
-				DesignState.shortGridA[(int)step, 2] = checked((short)barCount);
-				DesignState.shortGridB[(int)step, 2] = 0;
-				MaximumSteelRatio = DesignState.widthProfileA[(int)step] / 100.0;
+				DesignState.plateShearSteelAreas[(int)step, 2] = requiredArea * DesignState.areaPerLengthFactor;
+				DesignState.plateShearSteelRatios[(int)step, 2] = (double)steelRatio * 100.0;
+				DesignState.plateShears[(int)step, 2] = 0.0;
+				DesignState.plateShearCapacities[(int)step, 2] = 0.0;
+				DesignState.plateShearCombinations[(int)step, 2] = checked((short)barCount);
+				DesignState.plateShearStatuses[(int)step, 2] = 0;
+				MaximumSteelRatio = DesignState.plateMaxVerticalRatio[(int)step] / 100.0;
 				if (MinimumSteelRatio > MaximumSteelRatio)
 				{
 					DesignStatus = 6;
 				}
 				if (DesignStatus == 0)
 				{
-					combinationCount = DesignState.lowLimit;
+					combinationCount = DesignState.combinationCount;
 					combination = 1;
 					while (combination <= combinationCount)
 					{
@@ -1025,13 +1025,13 @@ namespace Analysis
 						}
 						// The first and second values are swapped compared with face 1, so the
 						// bounds are pivoted on the other load component.
-						double firstValue = (double)loadA2 * DesignState.floatValueA;
-						double secondValue = (double)loadA1 * DesignState.floatValueA;
-						double spreadValue = (double)loadA3 * DesignState.floatValueA;
+						double firstValue = (double)loadA2 * DesignState.forcePerLengthFactor;
+						double secondValue = (double)loadA1 * DesignState.forcePerLengthFactor;
+						double spreadValue = (double)loadA3 * DesignState.forcePerLengthFactor;
 						ComputeStrainBounds(ref firstValue, ref secondValue, ref spreadValue, ref PrimaryStrainLimits[(int)combination, 1], ref PrimaryStrainLimits[(int)combination, 2]);
-						firstValue = (double)loadB2 * DesignState.floatValueB;
-						secondValue = (double)loadB1 * DesignState.floatValueB;
-						spreadValue = (double)loadB3 * DesignState.floatValueB;
+						firstValue = (double)loadB2 * DesignState.momentPerLengthFactor;
+						secondValue = (double)loadB1 * DesignState.momentPerLengthFactor;
+						spreadValue = (double)loadB3 * DesignState.momentPerLengthFactor;
 						ComputeStrainBounds(ref firstValue, ref secondValue, ref spreadValue, ref SecondaryStrainLimits[(int)combination, 1], ref SecondaryStrainLimits[(int)combination, 2]);
 						checked
 						{
@@ -1043,11 +1043,11 @@ namespace Analysis
 					{
 						RefineCriticalCombination();
 					}
-					if (DesignState.stiffnessCheckFlag != 0)
+					if (DesignState.crackingRatiosEnabled != 0)
 					{
-						crackStrength = (double)DesignState.ratioProfileA[(int)step] * DesignState.stressUnitFactor;
-						elasticModulus = (double)DesignState.stiffnessProfileA[(int)step] * DesignState.modulusUnitFactor;
-						combinationCount = DesignState.lowLimit;
+						crackStrength = (double)DesignState.plateConcreteModulus[(int)step] * DesignState.stressFactor;
+						elasticModulus = (double)DesignState.plateUnitWeight[(int)step] * DesignState.densityFactor;
+						combinationCount = DesignState.combinationCount;
 						combination = 1;
 						while (combination <= combinationCount)
 						{
@@ -1075,40 +1075,40 @@ namespace Analysis
 							}
 						}
 					}
-					DesignState.doubleBufferR[(int)step] = ReinforcementArea * DesignState.areaUnitFactor;
-					DesignState.floatBufferB[(int)step] = (float)(ReinforcementRatio * 100.0);
-					DesignState.shortBufferK[(int)step] = CriticalCombination;
-					DesignState.doubleBufferS[(int)step] = CriticalStrainA / DesignState.floatValueB;
-					DesignState.doubleBufferT[(int)step] = CriticalStrainB / DesignState.floatValueA;
-					DesignState.shortBufferL[(int)step] = DesignStatus;
+					DesignState.plateFlexureAreaV[(int)step] = ReinforcementArea * DesignState.areaPerLengthFactor;
+					DesignState.plateFlexureRatioV[(int)step] = (float)(ReinforcementRatio * 100.0);
+					DesignState.plateFlexureCombinationV[(int)step] = CriticalCombination;
+					DesignState.plateMomentV[(int)step] = CriticalStrainA / DesignState.momentPerLengthFactor;
+					DesignState.plateAxialV[(int)step] = CriticalStrainB / DesignState.forcePerLengthFactor;
+					DesignState.plateFlexureStatusV[(int)step] = DesignStatus;
 				}
 				else
 				{
-					DesignState.shortBufferL[(int)step] = DesignStatus;
+					DesignState.plateFlexureStatusV[(int)step] = DesignStatus;
 				}
 				// Status 1 marks a segment that passes but has a high ratio while the neutral axis
 				// lies past the tension layer.
-				if (DesignState.shortBufferL[(int)step] == 0 && ReinforcementRatio >= (double)DesignState.scaleE && IsOverLimit)
+				if (DesignState.plateFlexureStatusV[(int)step] == 0 && ReinforcementRatio >= (double)DesignState.scaleE && IsOverLimit)
 				{
-					DesignState.shortBufferL[(int)step] = 1;
+					DesignState.plateFlexureStatusV[(int)step] = 1;
 				}
-				if (DesignState.doubleBufferR[(int)step] < DesignState.doubleGridC[(int)step, 2])
+				if (DesignState.plateFlexureAreaV[(int)step] < DesignState.plateShearSteelAreas[(int)step, 2])
 				{
-					DesignState.doubleGridG[(int)step, 2] = DesignState.doubleGridC[(int)step, 2];
-					DesignState.doubleGridH[(int)step, 2] = DesignState.doubleGridD[(int)step, 2];
-					DesignState.shortGridC[(int)step, 2] = DesignState.shortGridA[(int)step, 2];
-					DesignState.shortGridD[(int)step, 2] = DesignState.shortGridB[(int)step, 2];
+					DesignState.plateSteelAreas[(int)step, 2] = DesignState.plateShearSteelAreas[(int)step, 2];
+					DesignState.plateSteelRatios[(int)step, 2] = DesignState.plateShearSteelRatios[(int)step, 2];
+					DesignState.plateCombinations[(int)step, 2] = DesignState.plateShearCombinations[(int)step, 2];
+					DesignState.plateStatuses[(int)step, 2] = DesignState.plateShearStatuses[(int)step, 2];
 				}
 				else
 				{
-					DesignState.doubleGridG[(int)step, 2] = DesignState.doubleBufferR[(int)step];
-					DesignState.doubleGridH[(int)step, 2] = DesignState.floatBufferB[(int)step];
-					DesignState.shortGridC[(int)step, 2] = DesignState.shortBufferK[(int)step];
-					DesignState.shortGridD[(int)step, 2] = DesignState.shortBufferL[(int)step];
+					DesignState.plateSteelAreas[(int)step, 2] = DesignState.plateFlexureAreaV[(int)step];
+					DesignState.plateSteelRatios[(int)step, 2] = DesignState.plateFlexureRatioV[(int)step];
+					DesignState.plateCombinations[(int)step, 2] = DesignState.plateFlexureCombinationV[(int)step];
+					DesignState.plateStatuses[(int)step, 2] = DesignState.plateFlexureStatusV[(int)step];
 				}
-				if (DesignState.shortGridB[(int)step, 2] == 3 || DesignState.shortBufferL[(int)step] == 3)
+				if (DesignState.plateShearStatuses[(int)step, 2] == 3 || DesignState.plateFlexureStatusV[(int)step] == 3)
 				{
-					DesignState.shortGridD[(int)step, 2] = 3;
+					DesignState.plateStatuses[(int)step, 2] = 3;
 				}
 				status = DesignState.dataModel.GetReinforcementData(step, 2, ref barCount, ref spacingOk, ref steelRatio, ref ratioLimit, ref steelArea, ref barSize, ref barSpacing, ref spacingA, ref spacingB);
 				if (status == 1)
@@ -1117,26 +1117,26 @@ namespace Analysis
 					Information.Err().Clear();
 					Information.Err().Raise(6, null, null, null, null);
 				}
-				requiredArea = (double)steelArea * (DesignState.stressUnitFactor / ConcreteStrength) / DesignState.areaUnitFactor;
-				ratioLimit = (float)((double)ratioLimit * (DesignState.stressUnitFactor / ConcreteStrength));
+				requiredArea = (double)steelArea * (DesignState.stressFactor / ConcreteStrength) / DesignState.areaPerLengthFactor;
+				ratioLimit = (float)((double)ratioLimit * (DesignState.stressFactor / ConcreteStrength));
 				steelRatio = (float)DesignHelpers.LargerOf((double)steelRatio, (double)ratioLimit);
-				spacingA = spacingA * DesignState.lengthUnitFactor * DesignState.spacingUnitFactor;
-				spacingB = spacingB * DesignState.lengthUnitFactor * DesignState.spacingUnitFactor;
+				spacingA = spacingA * DesignState.lengthFactor * DesignState.spacingUnitFactor;
+				spacingB = spacingB * DesignState.lengthFactor * DesignState.spacingUnitFactor;
 				// For slot 3 the minimum area is the steel ratio applied over the spacingB length
 				// rather than the thickness.
 				requiredArea = DesignHelpers.LargerOf(requiredArea, (double)(steelRatio * spacingB));
-				DesignState.doubleGridC[(int)step, 3] = requiredArea * DesignState.areaUnitFactor;
-				DesignState.doubleGridD[(int)step, 3] = DesignHelpers.LargerOf((double)steelRatio, requiredArea / (double)spacingB) * 100.0;
-				DesignState.doubleGridE[(int)step, 3] = (double)barSize;
-				DesignState.doubleGridF[(int)step, 3] = (double)barSpacing;
-				DesignState.shortGridA[(int)step, 3] = checked((short)barCount);
+				DesignState.plateShearSteelAreas[(int)step, 3] = requiredArea * DesignState.areaPerLengthFactor;
+				DesignState.plateShearSteelRatios[(int)step, 3] = DesignHelpers.LargerOf((double)steelRatio, requiredArea / (double)spacingB) * 100.0;
+				DesignState.plateShears[(int)step, 3] = (double)barSize;
+				DesignState.plateShearCapacities[(int)step, 3] = (double)barSpacing;
+				DesignState.plateShearCombinations[(int)step, 3] = checked((short)barCount);
 				if (spacingOk)
 				{
-					DesignState.shortGridB[(int)step, 3] = 0;
+					DesignState.plateShearStatuses[(int)step, 3] = 0;
 				}
 				else
 				{
-					DesignState.shortGridB[(int)step, 3] = 3;
+					DesignState.plateShearStatuses[(int)step, 3] = 3;
 				}
 				checked
 				{

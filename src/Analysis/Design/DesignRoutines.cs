@@ -50,53 +50,53 @@ namespace Analysis.Design
             float[] momentValues = new float[3];
             float[] momentValuesY = new float[3];
             float[] momentValuesX = new float[3];
-            SharedState.ByteBufferF = new byte[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferX = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.RatioResults = new float[checked(SharedState.ElementCount + 1)];
-            SharedState.ShortBufferH = new short[checked(SharedState.ElementCount + 1)];
-            SharedState.FlexureMomentsA = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.FlexureMomentsB = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAA = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.ShortBufferI = new short[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAB = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.ShearCasesX = new short[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAC = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.ShearTorsionX = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.ShearForcesX = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAF = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAG = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.ShearCasesY = new short[checked(SharedState.ElementCount + 1)];
-            SharedState.ShearAxialY = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAI = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAJ = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAK = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAL = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAM = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.TorsionCases = new short[checked(SharedState.ElementCount + 1)];
-            SharedState.DoubleBufferAN = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.TorsionMoments = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.TorsionShears = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.ReservedCodes = new short[checked(SharedState.ElementCount + 1)];
-            SharedState.TorsionSpacings = new double[checked(SharedState.ElementCount + 1)];
-            SharedState.ShearErrorCodes = new short[checked(SharedState.ElementCount + 1)];
-            SectionOptimizer.SegmentAxial = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentAlpha = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentBeta = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentOffsetsY = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentOffsetsX = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentGamma = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentDelta = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentRatios = new double[checked(SharedState.LoadCount + 1), 3];
-            SectionOptimizer.SegmentStress = new double[checked(SharedState.LoadCount + 1)];
+            SharedState.StiffenerTorsionFlag = new byte[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerFlexureArea = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerFlexureRatio = new float[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerFlexureCombination = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerMoment2 = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerMoment3 = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerFlexureAxial = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerFlexureStatus = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearAreaY = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearCombinationY = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearAxialY = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearTorsionY = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearY = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearSpacingY = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearAreaZ = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearCombinationZ = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearAxialZ = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearTorsionZ = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearZ = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearSpacingZ = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsionTransverse = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsionLongitudinal = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsionCombination = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsionAxial = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsion = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsionShear = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.ReservedCodes = new short[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerTorsionSpacing = new double[checked(SharedState.StiffenerCount + 1)];
+            SharedState.StiffenerShearTorsionStatus = new short[checked(SharedState.StiffenerCount + 1)];
+            SectionOptimizer.SegmentAxial = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentAlpha = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentBeta = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentOffsetsY = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentOffsetsX = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentGamma = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentDelta = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentRatios = new double[checked(SharedState.CombinationCount + 1), 3];
+            SectionOptimizer.SegmentStress = new double[checked(SharedState.CombinationCount + 1)];
             SectionOptimizer.FirstActiveCase = 0;
-            short loadCaseCount = SharedState.LoadCount;
+            short loadCaseCount = SharedState.CombinationCount;
             short activeCase = 1;
             // Finds the first combination flagged active. Every per-element "governing case" slot
             // starts at this case, so an element with no governing result still points at a real
             // combination.
             while (activeCase <= loadCaseCount)
             {
-                if (SharedState.ActiveFlags[activeCase] != 1)
+                if (SharedState.CombinationLevels[activeCase] != 1)
                 {
                     activeCase = checked((short)(activeCase + 1));
                 }
@@ -106,37 +106,37 @@ namespace Analysis.Design
                     break;
                 }
             }
-            short elementCount = SharedState.ElementCount;
+            short elementCount = SharedState.StiffenerCount;
             for (short i = 1; i <= elementCount; i = checked((short)(i + 1)))
             {
-                SharedState.ByteBufferF[i] = 0;
-                SharedState.DoubleBufferX[i] = 0;
-                SharedState.RatioResults[i] = 0f;
-                SharedState.ShortBufferH[i] = SectionOptimizer.FirstActiveCase;
-                SharedState.FlexureMomentsA[i] = 0;
-                SharedState.FlexureMomentsB[i] = 0;
-                SharedState.DoubleBufferAA[i] = 0;
-                SharedState.ShortBufferI[i] = 0;
-                SharedState.DoubleBufferAB[i] = 0;
-                SharedState.ShearCasesX[i] = SectionOptimizer.FirstActiveCase;
-                SharedState.DoubleBufferAC[i] = 0;
-                SharedState.ShearTorsionX[i] = 0;
-                SharedState.ShearForcesX[i] = 0;
-                SharedState.DoubleBufferAF[i] = 0;
-                SharedState.DoubleBufferAG[i] = 0;
-                SharedState.ShearCasesY[i] = SectionOptimizer.FirstActiveCase;
-                SharedState.ShearAxialY[i] = 0;
-                SharedState.DoubleBufferAI[i] = 0;
-                SharedState.DoubleBufferAJ[i] = 0;
-                SharedState.DoubleBufferAK[i] = 0;
-                SharedState.DoubleBufferAL[i] = 0;
-                SharedState.DoubleBufferAM[i] = 0;
-                SharedState.TorsionCases[i] = SectionOptimizer.FirstActiveCase;
-                SharedState.DoubleBufferAN[i] = 0;
-                SharedState.TorsionMoments[i] = 0;
-                SharedState.TorsionShears[i] = 0;
-                SharedState.TorsionSpacings[i] = 0;
-                SharedState.ShearErrorCodes[i] = 0;
+                SharedState.StiffenerTorsionFlag[i] = 0;
+                SharedState.StiffenerFlexureArea[i] = 0;
+                SharedState.StiffenerFlexureRatio[i] = 0f;
+                SharedState.StiffenerFlexureCombination[i] = SectionOptimizer.FirstActiveCase;
+                SharedState.StiffenerMoment2[i] = 0;
+                SharedState.StiffenerMoment3[i] = 0;
+                SharedState.StiffenerFlexureAxial[i] = 0;
+                SharedState.StiffenerFlexureStatus[i] = 0;
+                SharedState.StiffenerShearAreaY[i] = 0;
+                SharedState.StiffenerShearCombinationY[i] = SectionOptimizer.FirstActiveCase;
+                SharedState.StiffenerShearAxialY[i] = 0;
+                SharedState.StiffenerShearTorsionY[i] = 0;
+                SharedState.StiffenerShearY[i] = 0;
+                SharedState.StiffenerShearSpacingY[i] = 0;
+                SharedState.StiffenerShearAreaZ[i] = 0;
+                SharedState.StiffenerShearCombinationZ[i] = SectionOptimizer.FirstActiveCase;
+                SharedState.StiffenerShearAxialZ[i] = 0;
+                SharedState.StiffenerShearTorsionZ[i] = 0;
+                SharedState.StiffenerShearZ[i] = 0;
+                SharedState.StiffenerShearSpacingZ[i] = 0;
+                SharedState.StiffenerTorsionTransverse[i] = 0;
+                SharedState.StiffenerTorsionLongitudinal[i] = 0;
+                SharedState.StiffenerTorsionCombination[i] = SectionOptimizer.FirstActiveCase;
+                SharedState.StiffenerTorsionAxial[i] = 0;
+                SharedState.StiffenerTorsion[i] = 0;
+                SharedState.StiffenerTorsionShear[i] = 0;
+                SharedState.StiffenerTorsionSpacing[i] = 0;
+                SharedState.StiffenerShearTorsionStatus[i] = 0;
             }
             // The arrays are reset before this raise, so results left from an earlier run are
             // cleared even when the run stops here.
@@ -148,10 +148,10 @@ namespace Analysis.Design
                 // ErrorMessage. Nothing in this method goes on after the raise.
                 Information.Err().Raise(6, null, null, null, null);
             }
-            short elementTotal = SharedState.ElementCount;
+            short elementTotal = SharedState.StiffenerCount;
             for (short j = 1; j <= elementTotal; j = checked((short)(j + 1)))
             {
-                string progress = j.ToString() + "/" + SharedState.ElementCount.ToString();
+                string progress = j.ToString() + "/" + SharedState.StiffenerCount.ToString();
                 string progressText = progress;
                 SharedState.UpdateCounterText(ref progressText);
                 // Pumps the message loop once per element so the progress text redraws.
@@ -159,14 +159,14 @@ namespace Analysis.Design
                 System.Windows.Forms.Application.DoEvents();
                 SharedState.WaitWhileSuspended();
                 SectionOptimizer.ErrorCode = 0;
-                SectionOptimizer.ShapeType = SharedState.ShortBufferB[j];
-                SectionOptimizer.Width = SharedState.WidthInputs[j] * SharedState.LengthUnit;
-                SectionOptimizer.Height = SharedState.HeightInputs[j] * SharedState.LengthUnit;
-                SectionOptimizer.Mode = SharedState.ModeInputs[j];
-                SectionOptimizer.OpeningWidths[1] = SharedState.OpeningInputs[j, 1];
-                SectionOptimizer.OpeningWidths[2] = SharedState.OpeningInputs[j, 2];
-                SectionOptimizer.PlateWidths[1] = SharedState.PlateWidthInputs[j, 1];
-                SectionOptimizer.PlateWidths[2] = SharedState.PlateWidthInputs[j, 2];
+                SectionOptimizer.ShapeType = SharedState.StiffenerSectionType[j];
+                SectionOptimizer.Width = SharedState.StiffenerWebWidth[j] * SharedState.LengthFactor;
+                SectionOptimizer.Height = SharedState.StiffenerWebHeight[j] * SharedState.LengthFactor;
+                SectionOptimizer.Mode = SharedState.StiffenerProjection[j];
+                SectionOptimizer.OpeningWidths[1] = SharedState.StiffenerFlangeWidths[j, 1];
+                SectionOptimizer.OpeningWidths[2] = SharedState.StiffenerFlangeWidths[j, 2];
+                SectionOptimizer.PlateWidths[1] = SharedState.StiffenerFlangeThicknesses[j, 1];
+                SectionOptimizer.PlateWidths[2] = SharedState.StiffenerFlangeThicknesses[j, 2];
                 SectionOptimizer.Variant = 0;
                 // A section with either opening width above 0.0001 becomes Variant 1. The first
                 // direction's shear check is skipped for that variant.
@@ -174,7 +174,7 @@ namespace Analysis.Design
                 {
                     SectionOptimizer.Variant = 1;
                 }
-                SectionOptimizer.FlexureYield = SharedState.YieldInputs[j] * SharedState.StressUnit;
+                SectionOptimizer.FlexureYield = SharedState.StiffenerYieldStrength[j] * SharedState.StressFactor;
                 // Three yield strengths start from the same input and are clamped against
                 // different caps: flexure, compression and shear. Each is scaled by YieldScale
                 // only after clamping, so the cap applies to the unscaled value.
@@ -183,28 +183,28 @@ namespace Analysis.Design
                     SectionOptimizer.FlexureYield = SharedState.MaxFlexureYield;
                 }
                 SectionOptimizer.FlexureYield *= SharedState.YieldScale;
-                SectionOptimizer.CompressionYield = SharedState.YieldInputs[j] * SharedState.StressUnit;
+                SectionOptimizer.CompressionYield = SharedState.StiffenerYieldStrength[j] * SharedState.StressFactor;
                 if (SectionOptimizer.CompressionYield > SharedState.MaxCompressionYield)
                 {
                     SectionOptimizer.CompressionYield = SharedState.MaxCompressionYield;
                 }
                 SectionOptimizer.CompressionYield *= SharedState.YieldScale;
-                SectionOptimizer.Inertia = SharedState.YieldInputs[j] * SharedState.StressUnit;
+                SectionOptimizer.Inertia = SharedState.StiffenerYieldStrength[j] * SharedState.StressFactor;
                 if (SectionOptimizer.Inertia > SharedState.MaxShearYield)
                 {
                     SectionOptimizer.Inertia = SharedState.MaxShearYield;
                 }
                 SectionOptimizer.Inertia *= SharedState.YieldScale;
-                SectionOptimizer.Radius = SharedState.YieldScale * SharedState.ModulusInputs[j] * SharedState.StressUnit;
+                SectionOptimizer.Radius = SharedState.YieldScale * SharedState.StiffenerSteelModulus[j] * SharedState.StressFactor;
                 // UpperBound and LowerBound are strain limits, the yield stress divided by the
                 // modulus. LowerBound is negative, for compression. A zero modulus input would
                 // make both of them infinite.
                 SectionOptimizer.UpperBound = SectionOptimizer.FlexureYield / SectionOptimizer.Radius;
                 SectionOptimizer.LowerBound = -SectionOptimizer.CompressionYield / SectionOptimizer.Radius;
-                double concreteStrength = SharedState.ConcreteInputs[j] * SharedState.StressUnit;
+                double concreteStrength = SharedState.StiffenerConcreteStrength[j] * SharedState.StressFactor;
                 float strengthFactor = (float)ParameterDefaults.GetConstantFactor((float)concreteStrength);
                 SectionOptimizer.EfficiencyFactor = ParameterDefaults.ClampEfficiency((float)concreteStrength);
-                SectionOptimizer.FrictionCoefficient = strengthFactor * ParameterDefaults.GetBaseFactor(SharedState.ConcreteTypes[j]) * concreteStrength;
+                SectionOptimizer.FrictionCoefficient = strengthFactor * ParameterDefaults.GetBaseFactor(SharedState.StiffenerPrecast[j]) * concreteStrength;
                 SectionOptimizer.Stiffness = concreteStrength;
                 // Stiffness is first capped at MaxConcreteStrength. Bias then uses the square root
                 // of that capped strength. Stiffness is overwritten with the base factor times the
@@ -213,19 +213,19 @@ namespace Analysis.Design
                 {
                     SectionOptimizer.Stiffness = SharedState.MaxConcreteStrength;
                 }
-                SectionOptimizer.Bias = ParameterDefaults.GetBaseFactor(SharedState.ConcreteTypes[j]) * Math.Sqrt(SectionOptimizer.Stiffness);
-                SectionOptimizer.Stiffness = ParameterDefaults.GetBaseFactor(SharedState.ConcreteTypes[j]) * SectionOptimizer.Stiffness;
-                double coefficientInput = SharedState.CoefficientInputs[j] * SharedState.CoefficientUnit;
+                SectionOptimizer.Bias = ParameterDefaults.GetBaseFactor(SharedState.StiffenerPrecast[j]) * Math.Sqrt(SectionOptimizer.Stiffness);
+                SectionOptimizer.Stiffness = ParameterDefaults.GetBaseFactor(SharedState.StiffenerPrecast[j]) * SectionOptimizer.Stiffness;
+                double coefficientInput = SharedState.StiffenerUnitWeight[j] * SharedState.DensityFactor;
                 double coefficient = SectionOptimizer.LookupCoefficient(ref coefficientInput);
                 SectionOptimizer.ScaledStiffness = coefficient * SectionOptimizer.Stiffness;
                 SectionOptimizer.Offset = coefficient * SectionOptimizer.Bias;
-                float scaledStrength = (float)(concreteStrength / SharedState.StressUnit);
-                SectionOptimizer.Gain = ParameterDefaults.GetScaledStrength(ref scaledStrength, ref SharedState.ConcreteTypes[j]) * SharedState.StressUnit;
-                SectionOptimizer.SectionShape = SharedState.ShapeInputs[j];
-                SectionOptimizer.EdgeOffsetY = SharedState.EdgeOffsetInputs[j, 2] * SharedState.LengthUnit;
-                SectionOptimizer.EdgeOffsetX = SharedState.EdgeOffsetInputs[j, 1] * SharedState.LengthUnit;
-                SectionOptimizer.WebOffsetX = SharedState.WebOffsetInputs[j, 2] * SharedState.LengthUnit;
-                SectionOptimizer.WebOffsetY = SharedState.WebOffsetInputs[j, 1] * SharedState.LengthUnit;
+                float scaledStrength = (float)(concreteStrength / SharedState.StressFactor);
+                SectionOptimizer.Gain = ParameterDefaults.GetScaledStrength(ref scaledStrength, ref SharedState.StiffenerPrecast[j]) * SharedState.StressFactor;
+                SectionOptimizer.SectionShape = SharedState.StiffenerBarArrangement[j];
+                SectionOptimizer.EdgeOffsetY = SharedState.StiffenerLongitudinalCovers[j, 2] * SharedState.LengthFactor;
+                SectionOptimizer.EdgeOffsetX = SharedState.StiffenerLongitudinalCovers[j, 1] * SharedState.LengthFactor;
+                SectionOptimizer.WebOffsetX = SharedState.StiffenerTransverseCovers[j, 2] * SharedState.LengthFactor;
+                SectionOptimizer.WebOffsetY = SharedState.StiffenerTransverseCovers[j, 1] * SharedState.LengthFactor;
                 // For shape 3 the shorter side's offset is taken as given. The longer side then
                 // gets half of the size difference added. For example, with Width 30, Height 20
                 // and EdgeOffsetY 2, EdgeOffsetX becomes 2 + 5 = 7.
@@ -284,8 +284,8 @@ namespace Analysis.Design
                 {
                     // The ratio inputs are percentages. For example, 1 becomes 0.01. The result
                     // ratio is turned back into a percentage when it is stored.
-                    SectionOptimizer.MinParameter = SharedState.MinRatioInputs[j] / 100;
-                    SectionOptimizer.MaxParameter = SharedState.MaxRatioInputs[j] / 100;
+                    SectionOptimizer.MinParameter = SharedState.StiffenerMinRatio[j] / 100;
+                    SectionOptimizer.MaxParameter = SharedState.StiffenerMaxRatio[j] / 100;
                     if (SectionOptimizer.MinParameter > SectionOptimizer.MaxParameter)
                     {
                         // A minimum ratio above the maximum sets error 6. This stops the flexure
@@ -300,7 +300,7 @@ namespace Analysis.Design
                     SectionOptimizer.BestValueB = 0;
                     SectionOptimizer.ControllingAxial = 0;
                     SectionOptimizer.AllocateArrays();
-                    short forceCaseCount = SharedState.LoadCount;
+                    short forceCaseCount = SharedState.CombinationCount;
                     short component;
                     byte status;
                     for (short caseIndex = 1; caseIndex <= forceCaseCount; caseIndex = checked((short)(caseIndex + 1)))
@@ -318,12 +318,12 @@ namespace Analysis.Design
                         component = 1;
                         while (component <= 2)
                         {
-                            SectionOptimizer.SegmentAxial[caseIndex, component] = axialValues[component] * SharedState.ForceUnit;
-                            SectionOptimizer.SegmentOffsetsY[caseIndex, component] = momentValuesY[component] * SharedState.MomentUnit;
-                            SectionOptimizer.SegmentOffsetsX[caseIndex, component] = momentValuesX[component] * SharedState.MomentUnit;
+                            SectionOptimizer.SegmentAxial[caseIndex, component] = axialValues[component] * SharedState.ForceFactor;
+                            SectionOptimizer.SegmentOffsetsY[caseIndex, component] = momentValuesY[component] * SharedState.MomentFactor;
+                            SectionOptimizer.SegmentOffsetsX[caseIndex, component] = momentValuesX[component] * SharedState.MomentFactor;
                             component = checked((short)(component + 1));
                         }
-                        if (SharedState.ActiveFlags[caseIndex] == 1)
+                        if (SharedState.CombinationLevels[caseIndex] == 1)
                         {
                             // The stress floor for an active case is 10, or 1% of the absolute
                             // axial force at point 1 if that is larger. For example, an axial
@@ -361,20 +361,20 @@ namespace Analysis.Design
                         SectionOptimizer.RefineSolution();
                     }
                     // The flexure results are stored even when the solve was skipped because of an
-                    // error. In that case they hold the zeros set above, and ShortBufferI holds
+                    // error. In that case they hold the zeros set above, and StiffenerFlexureStatus holds
                     // the error code.
-                    SharedState.DoubleBufferX[j] = SectionOptimizer.ResultArea * SharedState.AreaUnit;
-                    SharedState.RatioResults[j] = (float)(SectionOptimizer.ResultRatio * 100);
-                    SharedState.ShortBufferH[j] = SectionOptimizer.ControllingCase;
-                    SharedState.FlexureMomentsA[j] = SectionOptimizer.BestValueA / SharedState.MomentUnit;
-                    SharedState.FlexureMomentsB[j] = SectionOptimizer.BestValueB / SharedState.MomentUnit;
-                    SharedState.DoubleBufferAA[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
-                    SharedState.ShortBufferI[j] = SectionOptimizer.ErrorCode;
+                    SharedState.StiffenerFlexureArea[j] = SectionOptimizer.ResultArea * SharedState.AreaFactor;
+                    SharedState.StiffenerFlexureRatio[j] = (float)(SectionOptimizer.ResultRatio * 100);
+                    SharedState.StiffenerFlexureCombination[j] = SectionOptimizer.ControllingCase;
+                    SharedState.StiffenerMoment2[j] = SectionOptimizer.BestValueA / SharedState.MomentFactor;
+                    SharedState.StiffenerMoment3[j] = SectionOptimizer.BestValueB / SharedState.MomentFactor;
+                    SharedState.StiffenerFlexureAxial[j] = SectionOptimizer.ControllingAxial / SharedState.ForceFactor;
+                    SharedState.StiffenerFlexureStatus[j] = SectionOptimizer.ErrorCode;
                     // The geometry is rebuilt for the shear and torsion passes. ErrorCode is
                     // cleared so a flexure error does not block them.
                     SectionOptimizer.InitializeGeometry();
                     SectionOptimizer.ErrorCode = 0;
-                    short momentCaseCount = SharedState.LoadCount;
+                    short momentCaseCount = SharedState.CombinationCount;
                     for (short caseIndex = 1; caseIndex <= momentCaseCount; caseIndex = checked((short)(caseIndex + 1)))
                     {
                         status = SharedState.GetCaseForces(j, caseIndex, ref axialValues[1], ref shearValuesA[1], ref shearValuesB[1], ref momentValues[1], ref momentValuesY[1], ref momentValuesX[1], ref axialValues[2], ref shearValuesA[2], ref shearValuesB[2], ref momentValues[2], ref momentValuesY[2], ref momentValuesX[2]);
@@ -390,8 +390,8 @@ namespace Analysis.Design
                             // In the first shear direction, Beta holds shear A and Alpha holds
                             // moment values, which FindMaxMomentCase and CheckCombinedStress read
                             // as torsion.
-                            SectionOptimizer.SegmentBeta[caseIndex, component] = shearValuesA[component] * SharedState.ForceUnit;
-                            SectionOptimizer.SegmentAlpha[caseIndex, component] = momentValues[component] * SharedState.MomentUnit;
+                            SectionOptimizer.SegmentBeta[caseIndex, component] = shearValuesA[component] * SharedState.ForceFactor;
+                            SectionOptimizer.SegmentAlpha[caseIndex, component] = momentValues[component] * SharedState.MomentFactor;
                             component = checked((short)(component + 1));
                         }
                     }
@@ -421,20 +421,20 @@ namespace Analysis.Design
                         CheckCombinedStress(ref direction);
                         if (SectionOptimizer.ErrorCode == 0)
                         {
-                            FindMaxMomentCase(SharedState.ConcreteTypes[j]);
+                            FindMaxMomentCase(SharedState.StiffenerPrecast[j]);
                         }
                     }
-                    SharedState.DoubleBufferAB[j] = SectionOptimizer.ResultReinforcement * SharedState.ShearAreaUnit;
-                    SharedState.ShearCasesX[j] = SectionOptimizer.ControllingCase;
-                    SharedState.DoubleBufferAC[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
-                    SharedState.ShearTorsionX[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
-                    SharedState.ShearForcesX[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
-                    SharedState.DoubleBufferAF[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
-                    // ShearErrorCodes is written again after the second direction. Only the error
+                    SharedState.StiffenerShearAreaY[j] = SectionOptimizer.ResultReinforcement * SharedState.TransverseAreaPerLengthFactor;
+                    SharedState.StiffenerShearCombinationY[j] = SectionOptimizer.ControllingCase;
+                    SharedState.StiffenerShearAxialY[j] = SectionOptimizer.ControllingAxial / SharedState.ForceFactor;
+                    SharedState.StiffenerShearTorsionY[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentFactor;
+                    SharedState.StiffenerShearY[j] = SectionOptimizer.ControllingShear / SharedState.ForceFactor;
+                    SharedState.StiffenerShearSpacingY[j] = SectionOptimizer.ResultSpacing / SharedState.LengthFactor;
+                    // StiffenerShearTorsionStatus is written again after the second direction. Only the error
                     // state after the second direction stays, and that can include an error 7
                     // carried over, because the second check runs only while ErrorCode is still 0.
-                    SharedState.ShearErrorCodes[j] = SectionOptimizer.ErrorCode;
-                    short shearCaseCount = SharedState.LoadCount;
+                    SharedState.StiffenerShearTorsionStatus[j] = SectionOptimizer.ErrorCode;
+                    short shearCaseCount = SharedState.CombinationCount;
                     short shearComponent;
                     for (short caseIndex = 1; caseIndex <= shearCaseCount; caseIndex = checked((short)(caseIndex + 1)))
                     {
@@ -450,7 +450,7 @@ namespace Analysis.Design
                         {
                             // The second direction replaces only Beta with shear B. Alpha keeps
                             // the torsion values loaded for the first direction.
-                            SectionOptimizer.SegmentBeta[caseIndex, shearComponent] = shearValuesB[shearComponent] * SharedState.ForceUnit;
+                            SectionOptimizer.SegmentBeta[caseIndex, shearComponent] = shearValuesB[shearComponent] * SharedState.ForceFactor;
                             shearComponent = checked((short)(shearComponent + 1));
                         }
                     }
@@ -476,16 +476,16 @@ namespace Analysis.Design
                     }
                     if (SectionOptimizer.ErrorCode == 0)
                     {
-                        FindMaxMomentCase(SharedState.ConcreteTypes[j]);
+                        FindMaxMomentCase(SharedState.StiffenerPrecast[j]);
                     }
-                    SharedState.DoubleBufferAG[j] = SectionOptimizer.ResultReinforcement * SharedState.ShearAreaUnit;
-                    SharedState.ShearCasesY[j] = SectionOptimizer.ControllingCase;
-                    SharedState.ShearAxialY[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
-                    SharedState.DoubleBufferAI[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
-                    SharedState.DoubleBufferAJ[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
-                    SharedState.DoubleBufferAK[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
-                    SharedState.ShearErrorCodes[j] = SectionOptimizer.ErrorCode;
-                    short torsionCaseCount = SharedState.LoadCount;
+                    SharedState.StiffenerShearAreaZ[j] = SectionOptimizer.ResultReinforcement * SharedState.TransverseAreaPerLengthFactor;
+                    SharedState.StiffenerShearCombinationZ[j] = SectionOptimizer.ControllingCase;
+                    SharedState.StiffenerShearAxialZ[j] = SectionOptimizer.ControllingAxial / SharedState.ForceFactor;
+                    SharedState.StiffenerShearTorsionZ[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentFactor;
+                    SharedState.StiffenerShearZ[j] = SectionOptimizer.ControllingShear / SharedState.ForceFactor;
+                    SharedState.StiffenerShearSpacingZ[j] = SectionOptimizer.ResultSpacing / SharedState.LengthFactor;
+                    SharedState.StiffenerShearTorsionStatus[j] = SectionOptimizer.ErrorCode;
+                    short torsionCaseCount = SharedState.CombinationCount;
                     short torsionComponent;
                     for (short caseIndex = 1; caseIndex <= torsionCaseCount; caseIndex = checked((short)(caseIndex + 1)))
                     {
@@ -502,8 +502,8 @@ namespace Analysis.Design
                             // Gamma and Delta are filled for the torsion pass, but
                             // FindShearCriticalCase reads Alpha and Axial, which were loaded
                             // earlier.
-                            SectionOptimizer.SegmentGamma[caseIndex, torsionComponent] = shearValuesA[torsionComponent] * SharedState.ForceUnit;
-                            SectionOptimizer.SegmentDelta[caseIndex, torsionComponent] = shearValuesB[torsionComponent] * SharedState.ForceUnit;
+                            SectionOptimizer.SegmentGamma[caseIndex, torsionComponent] = shearValuesA[torsionComponent] * SharedState.ForceFactor;
+                            SectionOptimizer.SegmentDelta[caseIndex, torsionComponent] = shearValuesB[torsionComponent] * SharedState.ForceFactor;
                             torsionComponent = checked((short)(torsionComponent + 1));
                         }
                     }
@@ -515,20 +515,20 @@ namespace Analysis.Design
                     {
                         FindShearCriticalCase();
                     }
-                    SharedState.DoubleBufferAL[j] = SectionOptimizer.TorsionReinforcement * SharedState.ShearAreaUnit;
-                    SharedState.DoubleBufferAM[j] = SectionOptimizer.TorsionLongitudinal * SharedState.AreaUnit;
-                    SharedState.TorsionCases[j] = SectionOptimizer.ControllingCase;
-                    SharedState.DoubleBufferAN[j] = SectionOptimizer.ControllingAxial / SharedState.ForceUnit;
-                    SharedState.TorsionMoments[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentUnit;
-                    SharedState.TorsionShears[j] = SectionOptimizer.ControllingShear / SharedState.ForceUnit;
-                    SharedState.TorsionSpacings[j] = SectionOptimizer.ResultSpacing / SharedState.LengthUnit;
+                    SharedState.StiffenerTorsionTransverse[j] = SectionOptimizer.TorsionReinforcement * SharedState.TransverseAreaPerLengthFactor;
+                    SharedState.StiffenerTorsionLongitudinal[j] = SectionOptimizer.TorsionLongitudinal * SharedState.AreaFactor;
+                    SharedState.StiffenerTorsionCombination[j] = SectionOptimizer.ControllingCase;
+                    SharedState.StiffenerTorsionAxial[j] = SectionOptimizer.ControllingAxial / SharedState.ForceFactor;
+                    SharedState.StiffenerTorsion[j] = SectionOptimizer.ControllingTorsion / SharedState.MomentFactor;
+                    SharedState.StiffenerTorsionShear[j] = SectionOptimizer.ControllingShear / SharedState.ForceFactor;
+                    SharedState.StiffenerTorsionSpacing[j] = SectionOptimizer.ResultSpacing / SharedState.LengthFactor;
                 }
                 else
                 {
                     // Error 5 skips every pass, so both error slots get the code and every result
                     // keeps its reset value.
-                    SharedState.ShortBufferI[j] = SectionOptimizer.ErrorCode;
-                    SharedState.ShearErrorCodes[j] = SectionOptimizer.ErrorCode;
+                    SharedState.StiffenerFlexureStatus[j] = SectionOptimizer.ErrorCode;
+                    SharedState.StiffenerShearTorsionStatus[j] = SectionOptimizer.ErrorCode;
                 }
             }
         }
@@ -550,11 +550,11 @@ namespace Analysis.Design
             double concreteShear = SharedState.ReductionFactor * SectionOptimizer.Gain * SectionOptimizer.EffectiveDepth * SectionOptimizer.Damping;
             double shearLimit = SharedState.ReductionFactor * SectionOptimizer.Bias * SectionOptimizer.EffectiveDepth * SectionOptimizer.Damping;
             double torsionThreshold = SharedState.ReductionFactor * SectionOptimizer.Gain * Math.Pow(SectionOptimizer.Volume, 2) / SectionOptimizer.OuterPerimeter;
-            short caseCount = SharedState.LoadCount;
+            short caseCount = SharedState.CombinationCount;
             double factor;
             for (short i = 1; i <= caseCount; i = checked((short)(i + 1)))
             {
-                if (SharedState.ActiveFlags[i] != 1)
+                if (SharedState.CombinationLevels[i] != 1)
                 {
                     continue;
                 }
@@ -716,10 +716,10 @@ namespace Analysis.Design
                 minDimension = SectionOptimizer.Width;
             }
 
-            short caseCount = SharedState.LoadCount;
+            short caseCount = SharedState.CombinationCount;
             for (short i = 1; i <= caseCount; i = checked((short)(i + 1)))
             {
-                if (SharedState.ActiveFlags[i] != 1)
+                if (SharedState.CombinationLevels[i] != 1)
                 {
                     continue;
                 }
@@ -791,11 +791,11 @@ namespace Analysis.Design
             double axialTerm = 2 * SharedState.ReductionFactor * SectionOptimizer.Gain;
             double limitTerm = 8 * SharedState.ReductionFactor * SectionOptimizer.Bias;
             double maxRatio = -1;
-            short caseCount = SharedState.LoadCount;
+            short caseCount = SharedState.CombinationCount;
             double factor;
             for (short i = 1; i <= caseCount; i = checked((short)(i + 1)))
             {
-                if (SharedState.ActiveFlags[i] != 1)
+                if (SharedState.CombinationLevels[i] != 1)
                 {
                     continue;
                 }

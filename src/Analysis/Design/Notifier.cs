@@ -12,7 +12,7 @@ namespace Analysis.Design
 {
     /// <summary>
     /// The ACI 318-08 design engine behind Aci08WallDesignService: every facade member forwards
-    /// here. Inputs are stored 1-based in SharedState and taken in the units chosen by SetFlag
+    /// here. Inputs are stored 1-based in SharedState and taken in the units chosen by SetEngineUnits
     /// (metric: kN, m, kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself
     /// works in lb, in and psi. Members return 0 on success and 1 on error.
     /// </summary>
@@ -32,7 +32,7 @@ namespace Analysis.Design
         /// Runs the design over the analysis results of the input's solver, in the progress window
         /// when showForms is set. A failed or cancelled run leaves the design status at 0.
         /// </summary>
-        public static byte RunDesignCheck(bool showForms, DesignInput input)
+        public static byte RunDesign(bool showForms, DesignInput input)
         {
             SharedState.ResultCode = 0;
             SharedState.ErrorText = "";
@@ -58,7 +58,7 @@ namespace Analysis.Design
         /// <summary>
         /// Clears the model and results of the previous run.
         /// </summary>
-        public static byte GetStatusCode()
+        public static byte ClearModel()
         {
             Optimizer.ResetState();
             Optimizer.ClearBuffers();
@@ -68,7 +68,7 @@ namespace Analysis.Design
         /// <summary>
         /// Status 1 when the last design run (or the loaded results) completed.
         /// </summary>
-        public static byte ReadFlag(ref byte state)
+        public static byte GetDesignStatus(ref byte state)
         {
             state = SharedState.ResultCode;
             return 0;
@@ -85,64 +85,64 @@ namespace Analysis.Design
         /// <summary>
         /// Sets the unit factors from the input units to lb, in and psi and the code constants.
         /// </summary>
-        public static byte SetFlag(byte metric)
+        public static byte SetEngineUnits(byte metric)
         {
             ParameterDefaults.InitializeDefaults();
             metricUnits = metric;
             if (metric == 1)
             {
-                SharedState.AuxI = 39.37008f; // m to in
-                SharedState.AuxE = 0.1450377f; // kN/m2 to psi
-                SharedState.AuxA = 5.710147f; // kN/m to lb/in
-                SharedState.AuxB = 224.8089f; // kN m/m to lb in/in
-                SharedState.AuxC = 224.8089f; // kN to lb
-                SharedState.AuxD = 8850.746f; // kN m to lb in
-                SharedState.AuxK = 6.365880f; // kN/m3 to lb/ft3
-                SharedState.AuxF = 0.0254f; // in2/in to m2/m
-                SharedState.AuxG = 0.0254f;
-                SharedState.AuxH = 0.00064516f; // in2 to m2
+                SharedState.LengthFactor = 39.37008f; // m to in
+                SharedState.StressFactor = 0.1450377f; // kN/m2 to psi
+                SharedState.ForcePerLengthFactor = 5.710147f; // kN/m to lb/in
+                SharedState.MomentPerLengthFactor = 224.8089f; // kN m/m to lb in/in
+                SharedState.ForceFactor = 224.8089f; // kN to lb
+                SharedState.MomentFactor = 8850.746f; // kN m to lb in
+                SharedState.DensityFactor = 6.365880f; // kN/m3 to lb/ft3
+                SharedState.AreaPerLengthFactor = 0.0254f; // in2/in to m2/m
+                SharedState.TransverseAreaPerLengthFactor = 0.0254f;
+                SharedState.AreaFactor = 0.00064516f; // in2 to m2
             }
             else
             {
-                SharedState.AuxI = 12f;
-                SharedState.AuxE = 6.944444f;
-                SharedState.AuxA = 83.33334f;
-                SharedState.AuxB = 1000f;
-                SharedState.AuxC = 1000f;
-                SharedState.AuxD = 12000f;
-                SharedState.AuxK = 1000f;
-                SharedState.AuxF = 0.08333334f; // in2/in to ft2/ft
-                SharedState.AuxG = 0.08333334f;
-                SharedState.AuxH = 0.006944444f; // in2 to ft2
+                SharedState.LengthFactor = 12f;
+                SharedState.StressFactor = 6.944444f;
+                SharedState.ForcePerLengthFactor = 83.33334f;
+                SharedState.MomentPerLengthFactor = 1000f;
+                SharedState.ForceFactor = 1000f;
+                SharedState.MomentFactor = 12000f;
+                SharedState.DensityFactor = 1000f;
+                SharedState.AreaPerLengthFactor = 0.08333334f; // in2/in to ft2/ft
+                SharedState.TransverseAreaPerLengthFactor = 0.08333334f;
+                SharedState.AreaFactor = 0.006944444f; // in2 to ft2
             }
             SharedState.AuxJ = 1f;
             return 0;
         }
 
-        public static byte GetBarSize(int count)
+        public static byte SetNumberOfNodes(int count)
         {
-            SharedState.SectionCount = checked((short)count);
+            SharedState.NodeCount = checked((short)count);
             return 0;
         }
 
-        public static byte GetBarSpacing(int count)
+        public static byte SetNumberOfPlates(int count)
         {
-            SharedState.MinIndex = checked((short)count);
-            SharedState.FloatBufferA = new float[count + 1];
-            SharedState.DoubleBufferA = new double[count + 1];
-            SharedState.ByteBufferA = new byte[count + 1];
-            SharedState.DoubleBufferB = new double[count + 1];
-            SharedState.DoubleBufferC = new double[count + 1];
-            SharedState.DoubleBufferD = new double[count + 1];
-            SharedState.DoubleBufferE = new double[count + 1];
-            SharedState.DoubleBufferF = new double[count + 1];
-            SharedState.DoubleBufferG = new double[count + 1];
-            SharedState.ShortBufferA = new short[count + 1];
-            SharedState.FloatMatrixA = new float[count + 1, 5];
-            SharedState.ByteBufferB = new byte[count + 1];
-            SharedState.ByteBufferC = new byte[count + 1];
-            SharedState.DoubleBufferH = new double[count + 1];
-            SharedState.DoubleBufferI = new double[count + 1];
+            SharedState.PlateCount = checked((short)count);
+            SharedState.PlateThickness = new float[count + 1];
+            SharedState.PlateConcreteStrength = new double[count + 1];
+            SharedState.PlatePrecast = new byte[count + 1];
+            SharedState.PlateYieldStrength = new double[count + 1];
+            SharedState.PlateSteelModulus = new double[count + 1];
+            SharedState.PlateMinHorizontalRatio = new double[count + 1];
+            SharedState.PlateMaxHorizontalRatio = new double[count + 1];
+            SharedState.PlateMinVerticalRatio = new double[count + 1];
+            SharedState.PlateMaxVerticalRatio = new double[count + 1];
+            SharedState.PlateCurtains = new short[count + 1];
+            SharedState.PlateCovers = new float[count + 1, 5];
+            SharedState.PlateOneCurtainInThickWalls = new byte[count + 1];
+            SharedState.PlateAllowBelowMinimum = new byte[count + 1];
+            SharedState.PlateConcreteModulus = new double[count + 1];
+            SharedState.PlateUnitWeight = new double[count + 1];
             return 0;
         }
 
@@ -152,54 +152,54 @@ namespace Analysis.Design
         /// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
         /// and vertical bars on either face.
         /// </summary>
-        public static byte ComputeShearCapacity(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+        public static byte SetPlate(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
         {
             thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
             compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-            if (index < 1 || index > SharedState.MinIndex)
+            if (index < 1 || index > SharedState.PlateCount)
             {
                 return 1;
             }
-            SharedState.FloatBufferA[index] = thickness;
-            SharedState.DoubleBufferA[index] = compressiveStrength;
-            SharedState.DoubleBufferH[index] = concreteModulus;
-            SharedState.DoubleBufferI[index] = unitWeight;
-            SharedState.ByteBufferA[index] = precast;
-            SharedState.DoubleBufferB[index] = yieldStrength;
-            SharedState.DoubleBufferC[index] = steelModulus;
-            SharedState.DoubleBufferD[index] = minHorizontal;
-            SharedState.DoubleBufferE[index] = maxHorizontal;
-            SharedState.DoubleBufferF[index] = minVertical;
-            SharedState.DoubleBufferG[index] = maxVertical;
-            SharedState.ShortBufferA[index] = curtains;
-            SharedState.ByteBufferB[index] = oneCurtainInThickWalls;
-            SharedState.ByteBufferC[index] = allowBelowMinimum;
-            SharedState.FloatMatrixA[index, 1] = coverHorizontal;
-            SharedState.FloatMatrixA[index, 2] = coverVertical;
-            SharedState.FloatMatrixA[index, 3] = coverHorizontal2;
-            SharedState.FloatMatrixA[index, 4] = coverVertical2;
+            SharedState.PlateThickness[index] = thickness;
+            SharedState.PlateConcreteStrength[index] = compressiveStrength;
+            SharedState.PlateConcreteModulus[index] = concreteModulus;
+            SharedState.PlateUnitWeight[index] = unitWeight;
+            SharedState.PlatePrecast[index] = precast;
+            SharedState.PlateYieldStrength[index] = yieldStrength;
+            SharedState.PlateSteelModulus[index] = steelModulus;
+            SharedState.PlateMinHorizontalRatio[index] = minHorizontal;
+            SharedState.PlateMaxHorizontalRatio[index] = maxHorizontal;
+            SharedState.PlateMinVerticalRatio[index] = minVertical;
+            SharedState.PlateMaxVerticalRatio[index] = maxVertical;
+            SharedState.PlateCurtains[index] = curtains;
+            SharedState.PlateOneCurtainInThickWalls[index] = oneCurtainInThickWalls;
+            SharedState.PlateAllowBelowMinimum[index] = allowBelowMinimum;
+            SharedState.PlateCovers[index, 1] = coverHorizontal;
+            SharedState.PlateCovers[index, 2] = coverVertical;
+            SharedState.PlateCovers[index, 3] = coverHorizontal2;
+            SharedState.PlateCovers[index, 4] = coverVertical2;
             return 0;
         }
 
-        public static byte GetBarArea(int count)
+        public static byte SetNumberOfStiffeners(int count)
         {
-            SharedState.ElementCount = checked((short)count);
-            SharedState.ShortBufferB = new short[count + 1];
-            SharedState.DoubleBufferJ = new double[count + 1];
-            SharedState.DoubleBufferK = new double[count + 1];
-            SharedState.DoubleBufferL = new double[count + 1];
-            SharedState.ByteBufferD = new byte[count + 1];
-            SharedState.DoubleBufferM = new double[count + 1];
-            SharedState.DoubleBufferN = new double[count + 1];
-            SharedState.DoubleBufferO = new double[count + 1];
-            SharedState.DoubleBufferP = new double[count + 1];
-            SharedState.DoubleBufferQ = new double[count + 1];
-            SharedState.ShortBufferC = new short[count + 1];
-            SharedState.FloatMatrixB = new float[count + 1, 3];
-            SharedState.FloatMatrixC = new float[count + 1, 3];
-            SharedState.ByteBufferE = new byte[count + 1];
-            SharedState.DoubleMatrixA = new double[count + 1, 3];
-            SharedState.DoubleMatrixB = new double[count + 1, 3];
+            SharedState.StiffenerCount = checked((short)count);
+            SharedState.StiffenerSectionType = new short[count + 1];
+            SharedState.StiffenerWebHeight = new double[count + 1];
+            SharedState.StiffenerWebWidth = new double[count + 1];
+            SharedState.StiffenerConcreteStrength = new double[count + 1];
+            SharedState.StiffenerPrecast = new byte[count + 1];
+            SharedState.StiffenerUnitWeight = new double[count + 1];
+            SharedState.StiffenerYieldStrength = new double[count + 1];
+            SharedState.StiffenerSteelModulus = new double[count + 1];
+            SharedState.StiffenerMinRatio = new double[count + 1];
+            SharedState.StiffenerMaxRatio = new double[count + 1];
+            SharedState.StiffenerBarArrangement = new short[count + 1];
+            SharedState.StiffenerLongitudinalCovers = new float[count + 1, 3];
+            SharedState.StiffenerTransverseCovers = new float[count + 1, 3];
+            SharedState.StiffenerProjection = new byte[count + 1];
+            SharedState.StiffenerFlangeWidths = new double[count + 1, 3];
+            SharedState.StiffenerFlangeThicknesses = new double[count + 1, 3];
             return 0;
         }
 
@@ -209,55 +209,55 @@ namespace Analysis.Design
         /// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
         /// (left-right, top-bottom); the last flag is not used.
         /// </summary>
-        public static byte ComputeFlexure(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+        public static byte SetStiffener(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
         {
             webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
             longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
             compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-            if (index < 1 || index > SharedState.ElementCount)
+            if (index < 1 || index > SharedState.StiffenerCount)
             {
                 return 1;
             }
-            SharedState.ShortBufferB[index] = sectionType;
-            SharedState.ByteBufferE[index] = projection;
-            SharedState.DoubleBufferJ[index] = webHeight;
-            SharedState.DoubleBufferK[index] = webWidth;
-            SharedState.DoubleMatrixA[index, 1] = leftFlangeWidth;
-            SharedState.DoubleMatrixB[index, 1] = leftFlangeThickness;
-            SharedState.DoubleMatrixA[index, 2] = rightFlangeWidth;
-            SharedState.DoubleMatrixB[index, 2] = rightFlangeThickness;
-            SharedState.DoubleBufferL[index] = compressiveStrength;
-            SharedState.ByteBufferD[index] = precast;
-            SharedState.DoubleBufferM[index] = unitWeight;
-            SharedState.DoubleBufferN[index] = yieldStrength;
-            SharedState.DoubleBufferO[index] = steelModulus;
-            SharedState.DoubleBufferP[index] = minRatio;
-            SharedState.DoubleBufferQ[index] = maxRatio;
-            SharedState.ShortBufferC[index] = arrangement;
-            SharedState.FloatMatrixB[index, 1] = longitudinalLeftRight;
-            SharedState.FloatMatrixB[index, 2] = longitudinalTopBottom;
-            SharedState.FloatMatrixC[index, 1] = transverseLeftRight;
-            SharedState.FloatMatrixC[index, 2] = transverseTopBottom;
+            SharedState.StiffenerSectionType[index] = sectionType;
+            SharedState.StiffenerProjection[index] = projection;
+            SharedState.StiffenerWebHeight[index] = webHeight;
+            SharedState.StiffenerWebWidth[index] = webWidth;
+            SharedState.StiffenerFlangeWidths[index, 1] = leftFlangeWidth;
+            SharedState.StiffenerFlangeThicknesses[index, 1] = leftFlangeThickness;
+            SharedState.StiffenerFlangeWidths[index, 2] = rightFlangeWidth;
+            SharedState.StiffenerFlangeThicknesses[index, 2] = rightFlangeThickness;
+            SharedState.StiffenerConcreteStrength[index] = compressiveStrength;
+            SharedState.StiffenerPrecast[index] = precast;
+            SharedState.StiffenerUnitWeight[index] = unitWeight;
+            SharedState.StiffenerYieldStrength[index] = yieldStrength;
+            SharedState.StiffenerSteelModulus[index] = steelModulus;
+            SharedState.StiffenerMinRatio[index] = minRatio;
+            SharedState.StiffenerMaxRatio[index] = maxRatio;
+            SharedState.StiffenerBarArrangement[index] = arrangement;
+            SharedState.StiffenerLongitudinalCovers[index, 1] = longitudinalLeftRight;
+            SharedState.StiffenerLongitudinalCovers[index, 2] = longitudinalTopBottom;
+            SharedState.StiffenerTransverseCovers[index, 1] = transverseLeftRight;
+            SharedState.StiffenerTransverseCovers[index, 2] = transverseTopBottom;
             return 0;
         }
 
-        public static byte GetBarCount(int count)
+        public static byte SetNumberOfLoadCombinations(int count)
         {
-            SharedState.LoadCount = checked((short)count);
-            SharedState.ActiveFlags = new short[count + 1];
+            SharedState.CombinationCount = checked((short)count);
+            SharedState.CombinationLevels = new short[count + 1];
             return 0;
         }
 
         /// <summary>
         /// The level of one combination: 0 service, 1 ultimate.
         /// </summary>
-        public static byte ComputeAxialLimit(short combination, byte level)
+        public static byte SetCombinationLevel(short combination, byte level)
         {
-            if (combination < 1 || combination > SharedState.LoadCount)
+            if (combination < 1 || combination > SharedState.CombinationCount)
             {
                 return 1;
             }
-            SharedState.ActiveFlags[combination] = level;
+            SharedState.CombinationLevels[combination] = level;
             return 0;
         }
 
@@ -265,24 +265,24 @@ namespace Analysis.Design
         /// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
         /// combination.
         /// </summary>
-        public static byte ComputeSectionProperties(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+        public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
         {
-            if (SharedState.MaxFirstValue == null || node < 1 || node >= SharedState.MaxFirstValue.Length)
+            if (SharedState.MaxDx == null || node < 1 || node >= SharedState.MaxDx.Length)
             {
                 return 1;
             }
-            minDx = (float)SharedState.MinFirstValue[node];
-            minDxCombination = SharedState.MinFirstIndex[node];
-            maxDx = (float)SharedState.MaxFirstValue[node];
-            maxDxCombination = SharedState.MaxFirstIndex[node];
-            minDy = (float)SharedState.MinSecondValue[node];
-            minDyCombination = SharedState.MinSecondIndex[node];
-            maxDy = (float)SharedState.MaxSecondValue[node];
-            maxDyCombination = SharedState.MaxSecondIndex[node];
-            minDz = (float)SharedState.MinThirdValue[node];
-            minDzCombination = SharedState.MinThirdIndex[node];
-            maxDz = (float)SharedState.MaxThirdValue[node];
-            maxDzCombination = SharedState.MaxThirdIndex[node];
+            minDx = (float)SharedState.MinDx[node];
+            minDxCombination = SharedState.MinDxCombination[node];
+            maxDx = (float)SharedState.MaxDx[node];
+            maxDxCombination = SharedState.MaxDxCombination[node];
+            minDy = (float)SharedState.MinDy[node];
+            minDyCombination = SharedState.MinDyCombination[node];
+            maxDy = (float)SharedState.MaxDy[node];
+            maxDyCombination = SharedState.MaxDyCombination[node];
+            minDz = (float)SharedState.MinDz[node];
+            minDzCombination = SharedState.MinDzCombination[node];
+            maxDz = (float)SharedState.MaxDz[node];
+            maxDzCombination = SharedState.MaxDzCombination[node];
             return 0;
         }
 
@@ -291,25 +291,25 @@ namespace Analysis.Design
         /// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
         /// for the vertical steel.
         /// </summary>
-        public static byte ComputeReinforcement(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+        public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
         {
-            if (SharedState.DoubleMatrixG == null || index < 1 || index > SharedState.MinIndex)
+            if (SharedState.PlateSteelAreas == null || index < 1 || index > SharedState.PlateCount)
             {
                 return 1;
             }
-            curtains = (byte)SharedState.ShortBufferA[index];
-            areaH = (float)SharedState.DoubleMatrixG[index, 1];
-            ratioH = (float)SharedState.DoubleMatrixH[index, 1];
-            axialH = (float)SharedState.DoubleBufferT[index];
-            momentH = (float)SharedState.DoubleBufferS[index];
-            combinationH = SharedState.ShortMatrixC[index, 1];
-            statusH = (byte)SharedState.ShortMatrixD[index, 1];
-            areaV = (float)SharedState.DoubleMatrixG[index, 2];
-            ratioV = (float)SharedState.DoubleMatrixH[index, 2];
-            axialV = (float)SharedState.DoubleBufferW[index];
-            momentV = (float)SharedState.DoubleBufferV[index];
-            combinationV = SharedState.ShortMatrixC[index, 2];
-            statusV = (byte)SharedState.ShortMatrixD[index, 2];
+            curtains = (byte)SharedState.PlateCurtains[index];
+            areaH = (float)SharedState.PlateSteelAreas[index, 1];
+            ratioH = (float)SharedState.PlateSteelRatios[index, 1];
+            axialH = (float)SharedState.PlateAxialH[index];
+            momentH = (float)SharedState.PlateMomentH[index];
+            combinationH = SharedState.PlateCombinations[index, 1];
+            statusH = (byte)SharedState.PlateStatuses[index, 1];
+            areaV = (float)SharedState.PlateSteelAreas[index, 2];
+            ratioV = (float)SharedState.PlateSteelRatios[index, 2];
+            axialV = (float)SharedState.PlateAxialV[index];
+            momentV = (float)SharedState.PlateMomentV[index];
+            combinationV = SharedState.PlateCombinations[index, 2];
+            statusV = (byte)SharedState.PlateStatuses[index, 2];
             areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
             return 0;
         }
@@ -318,19 +318,19 @@ namespace Analysis.Design
         /// Flexure of one stiffener: steel area, ratio (percent), combination, the two moments,
         /// Pu and the status.
         /// </summary>
-        public static byte ComputeBoundaryZone(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
+        public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
         {
-            if (SharedState.DoubleBufferX == null || index < 1 || index > SharedState.ElementCount)
+            if (SharedState.StiffenerFlexureArea == null || index < 1 || index > SharedState.StiffenerCount)
             {
                 return 1;
             }
-            area = (float)SharedState.DoubleBufferX[index];
-            ratio = SharedState.FloatBufferD[index];
-            combination = SharedState.ShortBufferH[index];
-            axial = (float)SharedState.DoubleBufferAA[index];
-            moment2 = (float)SharedState.DoubleBufferY[index];
-            moment3 = (float)SharedState.DoubleBufferZ[index];
-            status = (byte)SharedState.ShortBufferI[index];
+            area = (float)SharedState.StiffenerFlexureArea[index];
+            ratio = SharedState.StiffenerFlexureRatio[index];
+            combination = SharedState.StiffenerFlexureCombination[index];
+            axial = (float)SharedState.StiffenerFlexureAxial[index];
+            moment2 = (float)SharedState.StiffenerMoment2[index];
+            moment3 = (float)SharedState.StiffenerMoment3[index];
+            status = (byte)SharedState.StiffenerFlexureStatus[index];
             area /= SectionLength * SectionLength;
             return 0;
         }
@@ -339,25 +339,25 @@ namespace Analysis.Design
         /// Shear of one stiffener in its two directions: for each the steel area per length,
         /// combination, Pu, Vu, the torsion Tu and the largest spacing, then the status.
         /// </summary>
-        public static byte ComputeDetailing(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
+        public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
         {
-            if (SharedState.DoubleBufferAB == null || index < 1 || index > SharedState.ElementCount)
+            if (SharedState.StiffenerShearAreaY == null || index < 1 || index > SharedState.StiffenerCount)
             {
                 return 1;
             }
-            area1 = (float)SharedState.DoubleBufferAB[index];
-            combination1 = SharedState.ShortBufferJ[index];
-            axial1 = (float)SharedState.DoubleBufferAC[index];
-            moment1 = (float)SharedState.DoubleBufferAD[index];
-            shear1 = (float)SharedState.DoubleBufferAE[index];
-            spacing1 = (float)SharedState.DoubleBufferAF[index];
-            area2 = (float)SharedState.DoubleBufferAG[index];
-            combination2 = SharedState.ShortBufferK[index];
-            axial2 = (float)SharedState.DoubleBufferAH[index];
-            moment2 = (float)SharedState.DoubleBufferAI[index];
-            shear2 = (float)SharedState.DoubleBufferAJ[index];
-            spacing2 = (float)SharedState.DoubleBufferAK[index];
-            status = (byte)SharedState.ShortBufferN[index];
+            area1 = (float)SharedState.StiffenerShearAreaY[index];
+            combination1 = SharedState.StiffenerShearCombinationY[index];
+            axial1 = (float)SharedState.StiffenerShearAxialY[index];
+            moment1 = (float)SharedState.StiffenerShearTorsionY[index];
+            shear1 = (float)SharedState.StiffenerShearY[index];
+            spacing1 = (float)SharedState.StiffenerShearSpacingY[index];
+            area2 = (float)SharedState.StiffenerShearAreaZ[index];
+            combination2 = SharedState.StiffenerShearCombinationZ[index];
+            axial2 = (float)SharedState.StiffenerShearAxialZ[index];
+            moment2 = (float)SharedState.StiffenerShearTorsionZ[index];
+            shear2 = (float)SharedState.StiffenerShearZ[index];
+            spacing2 = (float)SharedState.StiffenerShearSpacingZ[index];
+            status = (byte)SharedState.StiffenerShearTorsionStatus[index];
             area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
             return 0;
         }
@@ -366,21 +366,21 @@ namespace Analysis.Design
         /// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
         /// Pu, Vu, Tu, the largest spacing, the torsion flag and the status.
         /// </summary>
-        public static byte ComputeLoadCombination(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
+        public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
         {
-            if (SharedState.DoubleBufferAL == null || index < 1 || index > SharedState.ElementCount)
+            if (SharedState.StiffenerTorsionTransverse == null || index < 1 || index > SharedState.StiffenerCount)
             {
                 return 1;
             }
-            transverse = (float)SharedState.DoubleBufferAL[index];
-            longitudinal = (float)SharedState.DoubleBufferAM[index];
-            combination = SharedState.ShortBufferL[index];
-            axial = (float)SharedState.DoubleBufferAN[index];
-            torsion = (float)SharedState.DoubleBufferAO[index];
-            shear = (float)SharedState.DoubleBufferAP[index];
-            spacing = (float)SharedState.DoubleBufferAQ[index];
-            flag = SharedState.ByteBufferF[index];
-            status = (byte)SharedState.ShortBufferN[index];
+            transverse = (float)SharedState.StiffenerTorsionTransverse[index];
+            longitudinal = (float)SharedState.StiffenerTorsionLongitudinal[index];
+            combination = SharedState.StiffenerTorsionCombination[index];
+            axial = (float)SharedState.StiffenerTorsionAxial[index];
+            torsion = (float)SharedState.StiffenerTorsion[index];
+            shear = (float)SharedState.StiffenerTorsionShear[index];
+            spacing = (float)SharedState.StiffenerTorsionSpacing[index];
+            flag = SharedState.StiffenerTorsionFlag[index];
+            status = (byte)SharedState.StiffenerShearTorsionStatus[index];
             transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
             return 0;
         }
@@ -390,29 +390,29 @@ namespace Analysis.Design
         /// transverse steel per length for shear in y and in z and for torsion, the largest
         /// spacing both shear directions allow, then the flexure and the shear/torsion status.
         /// </summary>
-        public static byte ComputeEdgeMembers(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
+        public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
         {
-            if (SharedState.DoubleBufferX == null || index < 1 || index > SharedState.ElementCount)
+            if (SharedState.StiffenerFlexureArea == null || index < 1 || index > SharedState.StiffenerCount)
             {
                 return 1;
             }
-            flexureArea = (float)SharedState.DoubleBufferX[index];
-            torsionArea = (float)SharedState.DoubleBufferAM[index];
-            torsionTransverse = (float)SharedState.DoubleBufferAL[index];
-            shearY = (float)SharedState.DoubleBufferAB[index];
-            shearZ = (float)SharedState.DoubleBufferAG[index];
-            spacing = (float)Math.Min(SharedState.DoubleBufferAF[index], SharedState.DoubleBufferAK[index]);
-            flexureStatus = (byte)SharedState.ShortBufferI[index];
-            shearStatus = (byte)SharedState.ShortBufferN[index];
+            flexureArea = (float)SharedState.StiffenerFlexureArea[index];
+            torsionArea = (float)SharedState.StiffenerTorsionLongitudinal[index];
+            torsionTransverse = (float)SharedState.StiffenerTorsionTransverse[index];
+            shearY = (float)SharedState.StiffenerShearAreaY[index];
+            shearZ = (float)SharedState.StiffenerShearAreaZ[index];
+            spacing = (float)Math.Min(SharedState.StiffenerShearSpacingY[index], SharedState.StiffenerShearSpacingZ[index]);
+            flexureStatus = (byte)SharedState.StiffenerFlexureStatus[index];
+            shearStatus = (byte)SharedState.StiffenerShearTorsionStatus[index];
             flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; shearY /= SectionLength * SectionLength; shearZ /= SectionLength * SectionLength;
             torsionTransverse /= SectionLength * SectionLength; spacing /= SectionLength;
             return 0;
         }
 
         /// <summary>
-        /// Reads the design results written by LoadSectionIndex; 0 on success.
+        /// Reads the design results written by WriteResults; 0 on success.
         /// </summary>
-        public static byte StoreSectionIndex(ref string path, int mode)
+        public static byte LoadResults(ref string path, int mode)
         {
             try
             {
@@ -423,60 +423,60 @@ namespace Analysis.Design
                         return 1;
                     }
                     SharedState.ResultCode = reader.ReadByte();
-                    SharedState.SectionCount = reader.ReadInt16();
-                    SharedState.MinIndex = reader.ReadInt16();
-                    SharedState.ElementCount = reader.ReadInt16();
-                    SharedState.LoadCount = reader.ReadInt16();
-                    SharedState.ActiveFlags = (short[])ReadArray(reader);
-                    SharedState.ShortBufferA = (short[])ReadArray(reader);
-                    SharedState.MaxFirstValue = (double[])ReadArray(reader);
-                    SharedState.MaxFirstIndex = (short[])ReadArray(reader);
-                    SharedState.MinFirstValue = (double[])ReadArray(reader);
-                    SharedState.MinFirstIndex = (short[])ReadArray(reader);
-                    SharedState.MaxSecondValue = (double[])ReadArray(reader);
-                    SharedState.MaxSecondIndex = (short[])ReadArray(reader);
-                    SharedState.MinSecondValue = (double[])ReadArray(reader);
-                    SharedState.MinSecondIndex = (short[])ReadArray(reader);
-                    SharedState.MaxThirdValue = (double[])ReadArray(reader);
-                    SharedState.MaxThirdIndex = (short[])ReadArray(reader);
-                    SharedState.MinThirdValue = (double[])ReadArray(reader);
-                    SharedState.MinThirdIndex = (short[])ReadArray(reader);
-                    SharedState.DoubleBufferS = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferT = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferV = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferW = (double[])ReadArray(reader);
-                    SharedState.DoubleMatrixG = (double[,])ReadArray(reader);
-                    SharedState.DoubleMatrixH = (double[,])ReadArray(reader);
-                    SharedState.ShortMatrixC = (short[,])ReadArray(reader);
-                    SharedState.ShortMatrixD = (short[,])ReadArray(reader);
-                    SharedState.ByteBufferF = (byte[])ReadArray(reader);
-                    SharedState.DoubleBufferX = (double[])ReadArray(reader);
-                    SharedState.FloatBufferD = (float[])ReadArray(reader);
-                    SharedState.ShortBufferH = (short[])ReadArray(reader);
-                    SharedState.DoubleBufferY = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferZ = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAA = (double[])ReadArray(reader);
-                    SharedState.ShortBufferI = (short[])ReadArray(reader);
-                    SharedState.DoubleBufferAB = (double[])ReadArray(reader);
-                    SharedState.ShortBufferJ = (short[])ReadArray(reader);
-                    SharedState.DoubleBufferAC = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAD = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAE = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAF = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAG = (double[])ReadArray(reader);
-                    SharedState.ShortBufferK = (short[])ReadArray(reader);
-                    SharedState.DoubleBufferAH = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAI = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAJ = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAK = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAL = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAM = (double[])ReadArray(reader);
-                    SharedState.ShortBufferL = (short[])ReadArray(reader);
-                    SharedState.DoubleBufferAN = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAO = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAP = (double[])ReadArray(reader);
-                    SharedState.DoubleBufferAQ = (double[])ReadArray(reader);
-                    SharedState.ShortBufferN = (short[])ReadArray(reader);
+                    SharedState.NodeCount = reader.ReadInt16();
+                    SharedState.PlateCount = reader.ReadInt16();
+                    SharedState.StiffenerCount = reader.ReadInt16();
+                    SharedState.CombinationCount = reader.ReadInt16();
+                    SharedState.CombinationLevels = (short[])ReadArray(reader);
+                    SharedState.PlateCurtains = (short[])ReadArray(reader);
+                    SharedState.MaxDx = (double[])ReadArray(reader);
+                    SharedState.MaxDxCombination = (short[])ReadArray(reader);
+                    SharedState.MinDx = (double[])ReadArray(reader);
+                    SharedState.MinDxCombination = (short[])ReadArray(reader);
+                    SharedState.MaxDy = (double[])ReadArray(reader);
+                    SharedState.MaxDyCombination = (short[])ReadArray(reader);
+                    SharedState.MinDy = (double[])ReadArray(reader);
+                    SharedState.MinDyCombination = (short[])ReadArray(reader);
+                    SharedState.MaxDz = (double[])ReadArray(reader);
+                    SharedState.MaxDzCombination = (short[])ReadArray(reader);
+                    SharedState.MinDz = (double[])ReadArray(reader);
+                    SharedState.MinDzCombination = (short[])ReadArray(reader);
+                    SharedState.PlateMomentH = (double[])ReadArray(reader);
+                    SharedState.PlateAxialH = (double[])ReadArray(reader);
+                    SharedState.PlateMomentV = (double[])ReadArray(reader);
+                    SharedState.PlateAxialV = (double[])ReadArray(reader);
+                    SharedState.PlateSteelAreas = (double[,])ReadArray(reader);
+                    SharedState.PlateSteelRatios = (double[,])ReadArray(reader);
+                    SharedState.PlateCombinations = (short[,])ReadArray(reader);
+                    SharedState.PlateStatuses = (short[,])ReadArray(reader);
+                    SharedState.StiffenerTorsionFlag = (byte[])ReadArray(reader);
+                    SharedState.StiffenerFlexureArea = (double[])ReadArray(reader);
+                    SharedState.StiffenerFlexureRatio = (float[])ReadArray(reader);
+                    SharedState.StiffenerFlexureCombination = (short[])ReadArray(reader);
+                    SharedState.StiffenerMoment2 = (double[])ReadArray(reader);
+                    SharedState.StiffenerMoment3 = (double[])ReadArray(reader);
+                    SharedState.StiffenerFlexureAxial = (double[])ReadArray(reader);
+                    SharedState.StiffenerFlexureStatus = (short[])ReadArray(reader);
+                    SharedState.StiffenerShearAreaY = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearCombinationY = (short[])ReadArray(reader);
+                    SharedState.StiffenerShearAxialY = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearTorsionY = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearY = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearSpacingY = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearAreaZ = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearCombinationZ = (short[])ReadArray(reader);
+                    SharedState.StiffenerShearAxialZ = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearTorsionZ = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearZ = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearSpacingZ = (double[])ReadArray(reader);
+                    SharedState.StiffenerTorsionTransverse = (double[])ReadArray(reader);
+                    SharedState.StiffenerTorsionLongitudinal = (double[])ReadArray(reader);
+                    SharedState.StiffenerTorsionCombination = (short[])ReadArray(reader);
+                    SharedState.StiffenerTorsionAxial = (double[])ReadArray(reader);
+                    SharedState.StiffenerTorsion = (double[])ReadArray(reader);
+                    SharedState.StiffenerTorsionShear = (double[])ReadArray(reader);
+                    SharedState.StiffenerTorsionSpacing = (double[])ReadArray(reader);
+                    SharedState.StiffenerShearTorsionStatus = (short[])ReadArray(reader);
                 }
                 return 0;
             }
@@ -490,7 +490,7 @@ namespace Analysis.Design
         /// Writes the design results to path (a file, or a folder that gets wall0053.res) and
         /// advances line by one.
         /// </summary>
-        public static byte LoadSectionIndex(ref string path, ref int line)
+        public static byte WriteResults(ref string path, ref int line)
         {
             try
             {
@@ -498,24 +498,24 @@ namespace Analysis.Design
                 {
                     writer.Write(ResultsFileTag);
                     writer.Write(SharedState.ResultCode);
-                    writer.Write(SharedState.SectionCount);
-                    writer.Write(SharedState.MinIndex);
-                    writer.Write(SharedState.ElementCount);
-                    writer.Write(SharedState.LoadCount);
+                    writer.Write(SharedState.NodeCount);
+                    writer.Write(SharedState.PlateCount);
+                    writer.Write(SharedState.StiffenerCount);
+                    writer.Write(SharedState.CombinationCount);
                     foreach (Array values in new Array[]
                     {
-                        SharedState.ActiveFlags, SharedState.ShortBufferA,
-                        SharedState.MaxFirstValue, SharedState.MaxFirstIndex, SharedState.MinFirstValue, SharedState.MinFirstIndex,
-                        SharedState.MaxSecondValue, SharedState.MaxSecondIndex, SharedState.MinSecondValue, SharedState.MinSecondIndex,
-                        SharedState.MaxThirdValue, SharedState.MaxThirdIndex, SharedState.MinThirdValue, SharedState.MinThirdIndex,
-                        SharedState.DoubleBufferS, SharedState.DoubleBufferT, SharedState.DoubleBufferV, SharedState.DoubleBufferW,
-                        SharedState.DoubleMatrixG, SharedState.DoubleMatrixH, SharedState.ShortMatrixC, SharedState.ShortMatrixD,
-                        SharedState.ByteBufferF, SharedState.DoubleBufferX, SharedState.FloatBufferD, SharedState.ShortBufferH,
-                        SharedState.DoubleBufferY, SharedState.DoubleBufferZ, SharedState.DoubleBufferAA, SharedState.ShortBufferI,
-                        SharedState.DoubleBufferAB, SharedState.ShortBufferJ, SharedState.DoubleBufferAC, SharedState.DoubleBufferAD, SharedState.DoubleBufferAE, SharedState.DoubleBufferAF,
-                        SharedState.DoubleBufferAG, SharedState.ShortBufferK, SharedState.DoubleBufferAH, SharedState.DoubleBufferAI, SharedState.DoubleBufferAJ, SharedState.DoubleBufferAK,
-                        SharedState.DoubleBufferAL, SharedState.DoubleBufferAM, SharedState.ShortBufferL, SharedState.DoubleBufferAN, SharedState.DoubleBufferAO, SharedState.DoubleBufferAP,
-                        SharedState.DoubleBufferAQ, SharedState.ShortBufferN
+                        SharedState.CombinationLevels, SharedState.PlateCurtains,
+                        SharedState.MaxDx, SharedState.MaxDxCombination, SharedState.MinDx, SharedState.MinDxCombination,
+                        SharedState.MaxDy, SharedState.MaxDyCombination, SharedState.MinDy, SharedState.MinDyCombination,
+                        SharedState.MaxDz, SharedState.MaxDzCombination, SharedState.MinDz, SharedState.MinDzCombination,
+                        SharedState.PlateMomentH, SharedState.PlateAxialH, SharedState.PlateMomentV, SharedState.PlateAxialV,
+                        SharedState.PlateSteelAreas, SharedState.PlateSteelRatios, SharedState.PlateCombinations, SharedState.PlateStatuses,
+                        SharedState.StiffenerTorsionFlag, SharedState.StiffenerFlexureArea, SharedState.StiffenerFlexureRatio, SharedState.StiffenerFlexureCombination,
+                        SharedState.StiffenerMoment2, SharedState.StiffenerMoment3, SharedState.StiffenerFlexureAxial, SharedState.StiffenerFlexureStatus,
+                        SharedState.StiffenerShearAreaY, SharedState.StiffenerShearCombinationY, SharedState.StiffenerShearAxialY, SharedState.StiffenerShearTorsionY, SharedState.StiffenerShearY, SharedState.StiffenerShearSpacingY,
+                        SharedState.StiffenerShearAreaZ, SharedState.StiffenerShearCombinationZ, SharedState.StiffenerShearAxialZ, SharedState.StiffenerShearTorsionZ, SharedState.StiffenerShearZ, SharedState.StiffenerShearSpacingZ,
+                        SharedState.StiffenerTorsionTransverse, SharedState.StiffenerTorsionLongitudinal, SharedState.StiffenerTorsionCombination, SharedState.StiffenerTorsionAxial, SharedState.StiffenerTorsion, SharedState.StiffenerTorsionShear,
+                        SharedState.StiffenerTorsionSpacing, SharedState.StiffenerShearTorsionStatus
                     })
                     {
                         WriteArray(writer, values);
@@ -534,15 +534,15 @@ namespace Analysis.Design
         /// ACI 318-08 8.5.1: Ec = wc^1.5 33 sqrt(f'c) (lb/ft3, psi), given back as multiplier
         /// and exponent of Ec = multiplier f'c^exponent in the input units.
         /// </summary>
-        public static byte ComputeSlenderness(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+        public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
         {
             unitWeight *= Weight; compressiveStrength *= Stress;
-            if (SharedState.AuxE <= 0f || unitWeight <= 0f)
+            if (SharedState.StressFactor <= 0f || unitWeight <= 0f)
             {
                 return 1;
             }
-            double wc = unitWeight * SharedState.AuxK;
-            multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(SharedState.AuxE));
+            double wc = unitWeight * SharedState.DensityFactor;
+            multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(SharedState.StressFactor));
             exponent = 0.5f;
             multiplier *= (float)Math.Pow(Stress, exponent - 1f);
             return 0;
@@ -552,9 +552,9 @@ namespace Analysis.Design
         /// The wall shear design option is not read by this code; the second flag turns on the
         /// cracked-stiffness ratios of the plates.
         /// </summary>
-        public static byte SetOptions(byte shearDesign, byte crackingRatios)
+        public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
         {
-            SharedState.EngineMode = crackingRatios;
+            SharedState.CrackingRatiosEnabled = crackingRatios;
             return 0;
         }
 
@@ -563,18 +563,18 @@ namespace Analysis.Design
         /// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
         /// combination and status.
         /// </summary>
-        public static byte ComputeStressBlock(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+        public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
         {
-            if (SharedState.DoubleMatrixC == null || index < 1 || index > SharedState.MinIndex || part < 1 || part > 3)
+            if (SharedState.PlateShearSteelAreas == null || index < 1 || index > SharedState.PlateCount || part < 1 || part > 3)
             {
                 return 1;
             }
-            area = (float)SharedState.DoubleMatrixC[index, part];
-            ratio = (float)SharedState.DoubleMatrixD[index, part];
-            shear = (float)SharedState.DoubleMatrixE[index, part];
-            capacity = (float)SharedState.DoubleMatrixF[index, part];
-            combination = SharedState.ShortMatrixA[index, part];
-            status = (byte)SharedState.ShortMatrixB[index, part];
+            area = (float)SharedState.PlateShearSteelAreas[index, part];
+            ratio = (float)SharedState.PlateShearSteelRatios[index, part];
+            shear = (float)SharedState.PlateShears[index, part];
+            capacity = (float)SharedState.PlateShearCapacities[index, part];
+            combination = SharedState.PlateShearCombinations[index, part];
+            status = (byte)SharedState.PlateShearStatuses[index, part];
             return 0;
         }
 
@@ -582,25 +582,25 @@ namespace Analysis.Design
         /// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
         /// before the minimum is applied: area per length, ratio (percent), combination, status.
         /// </summary>
-        public static byte ComputeDeflection(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+        public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
         {
-            if (SharedState.DoubleBufferR == null || index < 1 || index > SharedState.MinIndex || direction < 1 || direction > 2)
+            if (SharedState.PlateFlexureAreaH == null || index < 1 || index > SharedState.PlateCount || direction < 1 || direction > 2)
             {
                 return 1;
             }
             if (direction == 1)
             {
-                area = (float)SharedState.DoubleBufferR[index];
-                ratio = SharedState.FloatBufferB[index];
-                combination = SharedState.ShortBufferD[index];
-                status = (byte)SharedState.ShortBufferE[index];
+                area = (float)SharedState.PlateFlexureAreaH[index];
+                ratio = SharedState.PlateFlexureRatioH[index];
+                combination = SharedState.PlateFlexureCombinationH[index];
+                status = (byte)SharedState.PlateFlexureStatusH[index];
             }
             else
             {
-                area = (float)SharedState.DoubleBufferU[index];
-                ratio = SharedState.FloatBufferC[index];
-                combination = SharedState.ShortBufferF[index];
-                status = (byte)SharedState.ShortBufferG[index];
+                area = (float)SharedState.PlateFlexureAreaV[index];
+                ratio = SharedState.PlateFlexureRatioV[index];
+                combination = SharedState.PlateFlexureCombinationV[index];
+                status = (byte)SharedState.PlateFlexureStatusV[index];
             }
             return 0;
         }
@@ -609,9 +609,9 @@ namespace Analysis.Design
         /// The cracked-stiffness ratios of one plate element for one combination, as kept by the
         /// design when the cracking option is on.
         /// </summary>
-        public static byte ComputeCrackWidth(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+        public static byte GetCrackingRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
         {
-            if (SharedState.FloatMatrixF == null || index < 1 || index > SharedState.MinIndex || combination < 1 || combination > SharedState.LoadCount)
+            if (SharedState.FloatMatrixF == null || index < 1 || index > SharedState.PlateCount || combination < 1 || combination > SharedState.CombinationCount)
             {
                 return 1;
             }
@@ -623,9 +623,9 @@ namespace Analysis.Design
         /// <summary>
         /// Sets the cracked-stiffness ratios of one plate element for one combination.
         /// </summary>
-        public static byte ComputeDevelopmentLength(int index, short combination, float ratio1, float ratio2)
+        public static byte SetCrackingRatios(int index, short combination, float ratio1, float ratio2)
         {
-            if (SharedState.FloatMatrixF == null || index < 1 || index > SharedState.MinIndex || combination < 1 || combination > SharedState.LoadCount)
+            if (SharedState.FloatMatrixF == null || index < 1 || index > SharedState.PlateCount || combination < 1 || combination > SharedState.CombinationCount)
             {
                 return 1;
             }

@@ -55,7 +55,7 @@ namespace App.Design
 
         public static byte ResultCode;
 
-        public static byte ModeFlag;
+        public static byte CrackingRatiosEnabled;
 
         public static byte DesignPassed;
 
@@ -81,122 +81,122 @@ namespace App.Design
 
         public static FeaAnalysis.AnalysisSolver InputRecord;
 
-        public static short MemberCount;
+        public static short CombinationCount;
 
         public static short NodeCount;
 
-        public static short LoadCount;
+        public static short PlateCount;
 
-        public static short SectionCount;
+        public static short StiffenerCount;
 
-        public static short[] ActiveSectionFlags;
+        public static short[] CombinationLevels;
 
-        public static float[] SectionAreas;
+        public static float[] PlateThickness;
 
-        public static double[] NodeDepths;
+        public static double[] PlateConcreteStrength;
 
-        public static byte[] SectionClasses;
+        public static byte[] PlatePrecast;
 
-        public static double[] LoadEccentricities;
-        public static double[] AxialCapacities;
-        public static double[] MomentCapacities;
-        public static double[] TorsionCapacities;
-        public static double[] ShearCapacities;
-        public static double[] BendingStresses;
+        public static double[] PlateYieldStrength;
+        public static double[] PlateSteelModulus;
+        public static double[] PlateMinHorizontalRatio;
+        public static double[] PlateMaxHorizontalRatio;
+        public static double[] PlateMinVerticalRatio;
+        public static double[] PlateMaxVerticalRatio;
 
-        public static short[] BraceCounts;
-        public static float[,] NodeStiffnessMatrix;
+        public static short[] PlateCurtains;
+        public static float[,] PlateCovers;
 
-        public static byte[] ColumnTypes;
-        public static byte[] BeamTypes;
-        public static double[] DeflectionLimits;
-        public static double[] Spans;
+        public static byte[] PlateOneCurtainInThickWalls;
+        public static byte[] PlateAllowBelowMinimum;
+        public static double[] PlateConcreteModulus;
+        public static double[] PlateUnitWeight;
 
-        public static short[] RebarCounts;
+        public static short[] StiffenerSectionType;
 
-        public static double[] RebarAreas;
-        public static double[] RebarSpacings;
-        public static double[] ConcreteStrengths;
+        public static double[] StiffenerWebHeight;
+        public static double[] StiffenerWebWidth;
+        public static double[] StiffenerConcreteStrength;
 
-        public static byte[] SupportTypes;
+        public static byte[] StiffenerPrecast;
 
-        public static double[] SupportStiffnesses;
-        public static double[] PlateThicknesses;
-        public static double[] WebThicknesses;
-        public static double[] FlangeWidths;
-        public static double[] FlangeThicknesses;
+        public static double[] StiffenerUnitWeight;
+        public static double[] StiffenerYieldStrength;
+        public static double[] StiffenerSteelModulus;
+        public static double[] StiffenerMinRatio;
+        public static double[] StiffenerMaxRatio;
 
-        public static short[] StiffenerCounts;
-        public static float[,] PanelLoadMatrix;
-        public static float[,] PanelStressMatrix;
+        public static short[] StiffenerBarArrangement;
+        public static float[,] StiffenerLongitudinalCovers;
+        public static float[,] StiffenerTransverseCovers;
 
-        public static byte[] PanelOrientations;
+        public static byte[] StiffenerProjection;
 
-        public static double[,] InfluenceMatrix;
-        public static double[,] CompatibilityMatrix;
+        public static double[,] StiffenerFlangeWidths;
+        public static double[,] StiffenerFlangeThicknesses;
         public static short ActiveLoadCases;
 
-        public static double[] JointRotations;
+        public static double[] MaxDx;
 
-        public static short[] JointIndices;
+        public static short[] MaxDxCombination;
 
-        public static double[] JointDisplacements;
+        public static double[] MinDx;
 
-        public static short[] MemberIds;
+        public static short[] MinDxCombination;
 
-        public static double[] MemberForces;
+        public static double[] MaxDy;
 
-        public static short[] MemberGroups;
+        public static short[] MaxDyCombination;
 
-        public static double[] MemberLengths;
+        public static double[] MinDy;
 
-        public static short[] MemberSections;
+        public static short[] MinDyCombination;
 
-        public static double[] MemberMoments;
+        public static double[] MaxDz;
 
-        public static short[] BoltGroupCounts;
+        public static short[] MaxDzCombination;
 
-        public static double[] BoltForces;
+        public static double[] MinDz;
 
-        public static short[] WeldGroupCounts;
+        public static short[] MinDzCombination;
 
-        public static double[] WeldForces;
+        public static double[] PlateFlexureAreaH;
 
-        public static float[] WeldSizes;
+        public static float[] PlateFlexureRatioH;
 
-        public static short[] HoleCounts;
+        public static short[] PlateFlexureCombinationH;
 
-        public static double[] HoleDiameters;
-        public static double[] EdgeDistances;
+        public static double[] PlateMomentH;
+        public static double[] PlateAxialH;
 
-        public static short[] ConnectorTypes;
+        public static short[] PlateFlexureStatusH;
 
-        public static double[] ConnectorCapacities;
-        public static float[] ConnectorSpacings;
+        public static double[] PlateFlexureAreaV;
+        public static float[] PlateFlexureRatioV;
 
-        public static short[] AnchorCounts;
+        public static short[] PlateFlexureCombinationV;
 
-        public static double[] AnchorLoads;
-        public static double[] AnchorCapacities;
+        public static double[] PlateMomentV;
+        public static double[] PlateAxialV;
 
-        public static short[] PierCounts;
+        public static short[] PlateFlexureStatusV;
 
-        public static double[,] PierForceMatrix;
-        public static double[,] PierMomentMatrix;
-        public static short[,] PierIndexMatrix;
-        public static double[,] PierStiffnessMatrix;
+        public static double[,] PlateShearSteelAreas;
+        public static double[,] PlateShearSteelRatios;
+        public static short[,] PlateShearCombinations;
+        public static double[,] PlateShears;
 
-        public static double[,] BraceForceMatrix;
+        public static double[,] PlateShearCapacities;
 
-        public static short[,] PierNodeMatrix;
+        public static short[,] PlateShearStatuses;
 
-        public static double[,] BraceStiffnessMatrix;
+        public static double[,] PlateSteelAreas;
 
-        public static double[,] BraceFlexibilityMatrix;
+        public static double[,] PlateSteelRatios;
 
-        public static short[,] BraceNodeMatrix;
+        public static short[,] PlateCombinations;
 
-        public static short[,] ShellNodeMatrix;
+        public static short[,] PlateStatuses;
 
         public static float[,] ShellStressMatrix;
 
@@ -204,46 +204,46 @@ namespace App.Design
         public static float[,] ShellDampingMatrix;
         public static float[,] ShellMomentMatrix;
 
-        public static byte[] ShellTypes;
-        public static double[] ShellThicknesses;
-        public static float[] ShellAngles;
-        public static short[] ShellCounts;
-        public static double[] ShellAreas;
+        public static byte[] StiffenerTorsionFlag;
+        public static double[] StiffenerFlexureArea;
+        public static float[] StiffenerFlexureRatio;
+        public static short[] StiffenerFlexureCombination;
+        public static double[] StiffenerMoment2;
 
-        public static double[] ShellLoads;
+        public static double[] StiffenerMoment3;
 
-        public static double[] ShellMoments;
-        public static short[] SoilLayerCounts;
-        public static double[] SoilLayerDepths;
+        public static double[] StiffenerFlexureAxial;
+        public static short[] StiffenerFlexureStatus;
+        public static double[] StiffenerShearAreaY;
 
-        public static short[] SoilTypes;
+        public static short[] StiffenerShearCombinationY;
 
-        public static double[] SoilPressures;
-        public static double[] SoilDensities;
-        public static double[] SoilCohesions;
-        public static double[] SoilFrictions;
+        public static double[] StiffenerShearAxialY;
+        public static double[] StiffenerShearTorsionY;
+        public static double[] StiffenerShearY;
+        public static double[] StiffenerShearSpacingY;
 
-        public static double[] SoilModuli;
-        public static short[] FootingCounts;
-        public static double[] FootingDepths;
-        public static double[] FootingLengths;
-        public static double[] FootingLoads;
-        public static double[] FootingMoments;
-        public static double[] FootingCapacities;
+        public static double[] StiffenerShearAreaZ;
+        public static short[] StiffenerShearCombinationZ;
+        public static double[] StiffenerShearAxialZ;
+        public static double[] StiffenerShearTorsionZ;
+        public static double[] StiffenerShearZ;
+        public static double[] StiffenerShearSpacingZ;
+        public static double[] StiffenerTorsionTransverse;
 
-        public static double[] FootingWidths;
+        public static double[] StiffenerTorsionLongitudinal;
 
-        public static short[] FootingTypes;
+        public static short[] StiffenerTorsionCombination;
 
-        public static double[] CableTensions;
-        public static double[] CableLengths;
-        public static double[] CableSags;
+        public static double[] StiffenerTorsionAxial;
+        public static double[] StiffenerTorsion;
+        public static double[] StiffenerTorsionShear;
 
         public static short[] CableCounts;
 
-        public static double[] TendonForces;
+        public static double[] StiffenerTorsionSpacing;
 
-        public static short[] TendonCounts;
+        public static short[] StiffenerShearTorsionStatus;
 
         public enum DesignSide
         {
@@ -366,96 +366,36 @@ namespace App.Design
         public static float Coefficient26;
 
         public static double MomentArm;
-        public static float Coefficient27;
+        public static float ForcePerLengthFactor;
 
-        public static float Coefficient28;
+        public static float MomentPerLengthFactor;
 
-        public static float Coefficient29;
-        public static float Coefficient30;
+        public static float ForceFactor;
+        public static float MomentFactor;
 
-        public static float Coefficient31;
+        public static float StressFactor;
 
-        public static float Coefficient32;
+        public static float AreaPerLengthFactor;
 
-        public static float Coefficient33;
+        public static float TransverseAreaPerLengthFactor;
 
-        public static float Coefficient34;
+        public static float AreaFactor;
 
-        public static float Coefficient35;
+        public static float LengthFactor;
 
         public static float Coefficient36;
 
-        public static float Coefficient37;
+        public static float DensityFactor;
 
         // The design modules read the members above under the names below as well; each name
         // below is the same variable as the one it returns.
-        public static double[] AggregateFactors { get { return SupportStiffnesses; } set { SupportStiffnesses = value; } }
-
-        public static double[,] AnchorEmbedments { get { return PierForceMatrix; } set { PierForceMatrix = value; } }
-
-        public static short[] AnchorSpacings { get { return PierCounts; } set { PierCounts = value; } }
-
-        public static short[] AnchorStatusCodes { get { return PierCounts; } set { PierCounts = value; } }
-
-        public static short[,] BraceForces { get { return BraceNodeMatrix; } set { BraceNodeMatrix = value; } }
-
-        public static short[,] BraceLengths { get { return ShellNodeMatrix; } set { ShellNodeMatrix = value; } }
-
         public static float[,] CapacityRatioMatrix { get { return ShellMomentMatrix; } set { ShellMomentMatrix = value; } }
-
-        public static double[,] CaseForces { get { return PierForceMatrix; } set { PierForceMatrix = value; } }
-
-        public static double[,] CaseRatios { get { return PierMomentMatrix; } set { PierMomentMatrix = value; } }
-
-        public static short[,] CaseRows { get { return PierIndexMatrix; } set { PierIndexMatrix = value; } }
-
-        public static double[,] CaseValues1 { get { return PierStiffnessMatrix; } set { PierStiffnessMatrix = value; } }
-
-        public static double[,] CaseValues2 { get { return BraceForceMatrix; } set { BraceForceMatrix = value; } }
-
-        public static double[] FootingPressures { get { return FootingWidths; } set { FootingWidths = value; } }
-
-        public static double[] FootingYields { get { return SoilModuli; } set { SoilModuli = value; } }
-
-        public static double[,] GoverningForces { get { return BraceStiffnessMatrix; } set { BraceStiffnessMatrix = value; } }
-
-        public static short[,] GoverningRows { get { return BraceNodeMatrix; } set { BraceNodeMatrix = value; } }
-
-        public static short[,] GoverningStatus { get { return ShellNodeMatrix; } set { ShellNodeMatrix = value; } }
-
-        public static double[,] PierCapacities { get { return BraceForceMatrix; } set { BraceForceMatrix = value; } }
-
-        public static short[,] PierLoads { get { return PierIndexMatrix; } set { PierIndexMatrix = value; } }
-
-        public static double[,] PierMoments { get { return PierStiffnessMatrix; } set { PierStiffnessMatrix = value; } }
-
-        public static double[] RatioLimits { get { return TorsionCapacities; } set { TorsionCapacities = value; } }
-
-        public static double[] SectionBreadths { get { return RebarSpacings; } set { RebarSpacings = value; } }
-
-        public static short[] SectionStatuses { get { return TendonCounts; } set { TendonCounts = value; } }
-
-        public static short[] ShellCombinations { get { return ShellCounts; } set { ShellCounts = value; } }
-
-        public static double[] ShellFactorsA { get { return ShellAreas; } set { ShellAreas = value; } }
-
-        public static double[] ShellFactorsB { get { return ShellLoads; } set { ShellLoads = value; } }
-
-        public static double[] ShellFlows { get { return ShellThicknesses; } set { ShellThicknesses = value; } }
 
         public static float[,] ShellLoadMatrix { get { return ShellMomentMatrix; } set { ShellMomentMatrix = value; } }
 
         public static float[,] ShellMassMatrix { get { return ShellStressMatrix; } set { ShellStressMatrix = value; } }
 
-        public static short[] ShellStatuses { get { return SoilLayerCounts; } set { SoilLayerCounts = value; } }
-
         public static float[,] ShellStiffnessMatrix { get { return ShellForceMatrix; } set { ShellForceMatrix = value; } }
-
-        public static double[] ShellValues { get { return ShellMoments; } set { ShellMoments = value; } }
-
-        public static short[] SoilCombinations { get { return SoilTypes; } set { SoilTypes = value; } }
-
-        public static double[] SoilYields { get { return SoilLayerDepths; } set { SoilLayerDepths = value; } }
 
         private static string statusText;
 

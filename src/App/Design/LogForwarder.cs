@@ -12,7 +12,7 @@ namespace App.Design
 {
 	/// <summary>
 	/// The CSA A23.3-14 design engine behind CsaDesign: every facade member forwards here. Inputs
-	/// are stored 1-based in DesignState and taken in the units chosen by avvn (metric: kN, m,
+	/// are stored 1-based in DesignState and taken in the units chosen by SetEngineUnits (metric: kN, m,
 	/// kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself works in N,
 	/// mm and MPa. Members return 0 on success and 1 on error.
 	/// </summary>
@@ -24,7 +24,7 @@ namespace App.Design
 		/// Runs the design over the analysis results of the input's solver, in the progress window
 		/// when showForms is set. A failed or cancelled run leaves the design status at 0.
 		/// </summary>
-		public static byte avvk(bool showForms, DesignInput input)
+		public static byte RunDesign(bool showForms, DesignInput input)
 		{
 			DesignState.DesignPassed = 0;
 			DesignState.ErrorText = "";
@@ -50,7 +50,7 @@ namespace App.Design
 		/// <summary>
 		/// Clears the model and results of the previous run.
 		/// </summary>
-		public static byte avvl()
+		public static byte ClearModel()
 		{
 			EnvelopeCalculator.ResetState();
 			EnvelopeCalculator.ReleaseArrays();
@@ -60,7 +60,7 @@ namespace App.Design
 		/// <summary>
 		/// Status 1 when the last design run (or the loaded results) completed.
 		/// </summary>
-		public static byte avvm(ref byte state)
+		public static byte GetDesignStatus(ref byte state)
 		{
 			state = DesignState.DesignPassed;
 			return 0;
@@ -77,64 +77,64 @@ namespace App.Design
 		/// <summary>
 		/// Sets the unit factors from the input units to N, mm and MPa and the code constants.
 		/// </summary>
-		public static byte avvn(byte metric)
+		public static byte SetEngineUnits(byte metric)
 		{
 			DesignDefaults.InitializeDefaults();
 			metricUnits = metric;
 			if (metric == 1)
 			{
-				DesignState.Coefficient35 = 1000f; // m to mm
-				DesignState.Coefficient31 = 0.001f; // kN/m2 to MPa
-				DesignState.Coefficient27 = 1f; // kN/m to N/mm
-				DesignState.Coefficient28 = 1000f; // kN m/m to N mm/mm
-				DesignState.Coefficient29 = 1000f; // kN to N
-				DesignState.Coefficient30 = 1.0e6f; // kN m to N mm
-				DesignState.Coefficient37 = 101.9716f; // kN/m3 to kg/m3
-				DesignState.Coefficient32 = 0.001f; // mm2/mm to m2/m
-				DesignState.Coefficient33 = 0.001f;
-				DesignState.Coefficient34 = 1.0e-6f; // mm2 to m2
+				DesignState.LengthFactor = 1000f; // m to mm
+				DesignState.StressFactor = 0.001f; // kN/m2 to MPa
+				DesignState.ForcePerLengthFactor = 1f; // kN/m to N/mm
+				DesignState.MomentPerLengthFactor = 1000f; // kN m/m to N mm/mm
+				DesignState.ForceFactor = 1000f; // kN to N
+				DesignState.MomentFactor = 1.0e6f; // kN m to N mm
+				DesignState.DensityFactor = 101.9716f; // kN/m3 to kg/m3
+				DesignState.AreaPerLengthFactor = 0.001f; // mm2/mm to m2/m
+				DesignState.TransverseAreaPerLengthFactor = 0.001f;
+				DesignState.AreaFactor = 1.0e-6f; // mm2 to m2
 			}
 			else
 			{
-				DesignState.Coefficient35 = 304.8f;
-				DesignState.Coefficient31 = 0.04788026f;
-				DesignState.Coefficient27 = 14.59390f;
-				DesignState.Coefficient28 = 4448.222f;
-				DesignState.Coefficient29 = 4448.222f;
-				DesignState.Coefficient30 = 1355818f;
-				DesignState.Coefficient37 = 16018.46f;
-				DesignState.Coefficient32 = 0.003280840f; // mm2/mm to ft2/ft
-				DesignState.Coefficient33 = 0.003280840f;
-				DesignState.Coefficient34 = 1.076391e-5f; // mm2 to ft2
+				DesignState.LengthFactor = 304.8f;
+				DesignState.StressFactor = 0.04788026f;
+				DesignState.ForcePerLengthFactor = 14.59390f;
+				DesignState.MomentPerLengthFactor = 4448.222f;
+				DesignState.ForceFactor = 4448.222f;
+				DesignState.MomentFactor = 1355818f;
+				DesignState.DensityFactor = 16018.46f;
+				DesignState.AreaPerLengthFactor = 0.003280840f; // mm2/mm to ft2/ft
+				DesignState.TransverseAreaPerLengthFactor = 0.003280840f;
+				DesignState.AreaFactor = 1.076391e-5f; // mm2 to ft2
 			}
 			DesignState.Coefficient36 = 1f;
 			return 0;
 		}
 
-		public static byte avvo(int count)
+		public static byte SetNumberOfNodes(int count)
 		{
 			DesignState.NodeCount = checked((short)count);
 			return 0;
 		}
 
-		public static byte avvp(int count)
+		public static byte SetNumberOfPlates(int count)
 		{
-			DesignState.LoadCount = checked((short)count);
-			DesignState.SectionAreas = new float[count + 1];
-			DesignState.NodeDepths = new double[count + 1];
-			DesignState.SectionClasses = new byte[count + 1];
-			DesignState.LoadEccentricities = new double[count + 1];
-			DesignState.AxialCapacities = new double[count + 1];
-			DesignState.MomentCapacities = new double[count + 1];
-			DesignState.TorsionCapacities = new double[count + 1];
-			DesignState.ShearCapacities = new double[count + 1];
-			DesignState.BendingStresses = new double[count + 1];
-			DesignState.BraceCounts = new short[count + 1];
-			DesignState.NodeStiffnessMatrix = new float[count + 1, 5];
-			DesignState.ColumnTypes = new byte[count + 1];
-			DesignState.BeamTypes = new byte[count + 1];
-			DesignState.DeflectionLimits = new double[count + 1];
-			DesignState.Spans = new double[count + 1];
+			DesignState.PlateCount = checked((short)count);
+			DesignState.PlateThickness = new float[count + 1];
+			DesignState.PlateConcreteStrength = new double[count + 1];
+			DesignState.PlatePrecast = new byte[count + 1];
+			DesignState.PlateYieldStrength = new double[count + 1];
+			DesignState.PlateSteelModulus = new double[count + 1];
+			DesignState.PlateMinHorizontalRatio = new double[count + 1];
+			DesignState.PlateMaxHorizontalRatio = new double[count + 1];
+			DesignState.PlateMinVerticalRatio = new double[count + 1];
+			DesignState.PlateMaxVerticalRatio = new double[count + 1];
+			DesignState.PlateCurtains = new short[count + 1];
+			DesignState.PlateCovers = new float[count + 1, 5];
+			DesignState.PlateOneCurtainInThickWalls = new byte[count + 1];
+			DesignState.PlateAllowBelowMinimum = new byte[count + 1];
+			DesignState.PlateConcreteModulus = new double[count + 1];
+			DesignState.PlateUnitWeight = new double[count + 1];
 			return 0;
 		}
 
@@ -144,54 +144,54 @@ namespace App.Design
 		/// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
 		/// and vertical bars on either face.
 		/// </summary>
-		public static byte avvq(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+		public static byte SetPlate(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
 		{
 			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
 			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-			if (index < 1 || index > DesignState.LoadCount)
+			if (index < 1 || index > DesignState.PlateCount)
 			{
 				return 1;
 			}
-			DesignState.SectionAreas[index] = thickness;
-			DesignState.NodeDepths[index] = compressiveStrength;
-			DesignState.DeflectionLimits[index] = concreteModulus;
-			DesignState.Spans[index] = unitWeight;
-			DesignState.SectionClasses[index] = precast;
-			DesignState.LoadEccentricities[index] = yieldStrength;
-			DesignState.AxialCapacities[index] = steelModulus;
-			DesignState.MomentCapacities[index] = minHorizontal;
-			DesignState.TorsionCapacities[index] = maxHorizontal;
-			DesignState.ShearCapacities[index] = minVertical;
-			DesignState.BendingStresses[index] = maxVertical;
-			DesignState.BraceCounts[index] = curtains;
-			DesignState.ColumnTypes[index] = oneCurtainInThickWalls;
-			DesignState.BeamTypes[index] = allowBelowMinimum;
-			DesignState.NodeStiffnessMatrix[index, 1] = coverHorizontal;
-			DesignState.NodeStiffnessMatrix[index, 2] = coverVertical;
-			DesignState.NodeStiffnessMatrix[index, 3] = coverHorizontal2;
-			DesignState.NodeStiffnessMatrix[index, 4] = coverVertical2;
+			DesignState.PlateThickness[index] = thickness;
+			DesignState.PlateConcreteStrength[index] = compressiveStrength;
+			DesignState.PlateConcreteModulus[index] = concreteModulus;
+			DesignState.PlateUnitWeight[index] = unitWeight;
+			DesignState.PlatePrecast[index] = precast;
+			DesignState.PlateYieldStrength[index] = yieldStrength;
+			DesignState.PlateSteelModulus[index] = steelModulus;
+			DesignState.PlateMinHorizontalRatio[index] = minHorizontal;
+			DesignState.PlateMaxHorizontalRatio[index] = maxHorizontal;
+			DesignState.PlateMinVerticalRatio[index] = minVertical;
+			DesignState.PlateMaxVerticalRatio[index] = maxVertical;
+			DesignState.PlateCurtains[index] = curtains;
+			DesignState.PlateOneCurtainInThickWalls[index] = oneCurtainInThickWalls;
+			DesignState.PlateAllowBelowMinimum[index] = allowBelowMinimum;
+			DesignState.PlateCovers[index, 1] = coverHorizontal;
+			DesignState.PlateCovers[index, 2] = coverVertical;
+			DesignState.PlateCovers[index, 3] = coverHorizontal2;
+			DesignState.PlateCovers[index, 4] = coverVertical2;
 			return 0;
 		}
 
-		public static byte avvr(int count)
+		public static byte SetNumberOfStiffeners(int count)
 		{
-			DesignState.SectionCount = checked((short)count);
-			DesignState.RebarCounts = new short[count + 1];
-			DesignState.RebarAreas = new double[count + 1];
-			DesignState.RebarSpacings = new double[count + 1];
-			DesignState.ConcreteStrengths = new double[count + 1];
-			DesignState.SupportTypes = new byte[count + 1];
-			DesignState.SupportStiffnesses = new double[count + 1];
-			DesignState.PlateThicknesses = new double[count + 1];
-			DesignState.WebThicknesses = new double[count + 1];
-			DesignState.FlangeWidths = new double[count + 1];
-			DesignState.FlangeThicknesses = new double[count + 1];
-			DesignState.StiffenerCounts = new short[count + 1];
-			DesignState.PanelLoadMatrix = new float[count + 1, 3];
-			DesignState.PanelStressMatrix = new float[count + 1, 3];
-			DesignState.PanelOrientations = new byte[count + 1];
-			DesignState.InfluenceMatrix = new double[count + 1, 3];
-			DesignState.CompatibilityMatrix = new double[count + 1, 3];
+			DesignState.StiffenerCount = checked((short)count);
+			DesignState.StiffenerSectionType = new short[count + 1];
+			DesignState.StiffenerWebHeight = new double[count + 1];
+			DesignState.StiffenerWebWidth = new double[count + 1];
+			DesignState.StiffenerConcreteStrength = new double[count + 1];
+			DesignState.StiffenerPrecast = new byte[count + 1];
+			DesignState.StiffenerUnitWeight = new double[count + 1];
+			DesignState.StiffenerYieldStrength = new double[count + 1];
+			DesignState.StiffenerSteelModulus = new double[count + 1];
+			DesignState.StiffenerMinRatio = new double[count + 1];
+			DesignState.StiffenerMaxRatio = new double[count + 1];
+			DesignState.StiffenerBarArrangement = new short[count + 1];
+			DesignState.StiffenerLongitudinalCovers = new float[count + 1, 3];
+			DesignState.StiffenerTransverseCovers = new float[count + 1, 3];
+			DesignState.StiffenerProjection = new byte[count + 1];
+			DesignState.StiffenerFlangeWidths = new double[count + 1, 3];
+			DesignState.StiffenerFlangeThicknesses = new double[count + 1, 3];
 			return 0;
 		}
 
@@ -201,55 +201,55 @@ namespace App.Design
 		/// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
 		/// (left-right, top-bottom); the last flag is not used.
 		/// </summary>
-		public static byte avvs(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+		public static byte SetStiffener(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
 		{
 			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
 			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
 			compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-			if (index < 1 || index > DesignState.SectionCount)
+			if (index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			DesignState.RebarCounts[index] = sectionType;
-			DesignState.PanelOrientations[index] = projection;
-			DesignState.RebarAreas[index] = webHeight;
-			DesignState.RebarSpacings[index] = webWidth;
-			DesignState.InfluenceMatrix[index, 1] = leftFlangeWidth;
-			DesignState.CompatibilityMatrix[index, 1] = leftFlangeThickness;
-			DesignState.InfluenceMatrix[index, 2] = rightFlangeWidth;
-			DesignState.CompatibilityMatrix[index, 2] = rightFlangeThickness;
-			DesignState.ConcreteStrengths[index] = compressiveStrength;
-			DesignState.SupportTypes[index] = precast;
-			DesignState.SupportStiffnesses[index] = unitWeight;
-			DesignState.PlateThicknesses[index] = yieldStrength;
-			DesignState.WebThicknesses[index] = steelModulus;
-			DesignState.FlangeWidths[index] = minRatio;
-			DesignState.FlangeThicknesses[index] = maxRatio;
-			DesignState.StiffenerCounts[index] = arrangement;
-			DesignState.PanelLoadMatrix[index, 1] = longitudinalLeftRight;
-			DesignState.PanelLoadMatrix[index, 2] = longitudinalTopBottom;
-			DesignState.PanelStressMatrix[index, 1] = transverseLeftRight;
-			DesignState.PanelStressMatrix[index, 2] = transverseTopBottom;
+			DesignState.StiffenerSectionType[index] = sectionType;
+			DesignState.StiffenerProjection[index] = projection;
+			DesignState.StiffenerWebHeight[index] = webHeight;
+			DesignState.StiffenerWebWidth[index] = webWidth;
+			DesignState.StiffenerFlangeWidths[index, 1] = leftFlangeWidth;
+			DesignState.StiffenerFlangeThicknesses[index, 1] = leftFlangeThickness;
+			DesignState.StiffenerFlangeWidths[index, 2] = rightFlangeWidth;
+			DesignState.StiffenerFlangeThicknesses[index, 2] = rightFlangeThickness;
+			DesignState.StiffenerConcreteStrength[index] = compressiveStrength;
+			DesignState.StiffenerPrecast[index] = precast;
+			DesignState.StiffenerUnitWeight[index] = unitWeight;
+			DesignState.StiffenerYieldStrength[index] = yieldStrength;
+			DesignState.StiffenerSteelModulus[index] = steelModulus;
+			DesignState.StiffenerMinRatio[index] = minRatio;
+			DesignState.StiffenerMaxRatio[index] = maxRatio;
+			DesignState.StiffenerBarArrangement[index] = arrangement;
+			DesignState.StiffenerLongitudinalCovers[index, 1] = longitudinalLeftRight;
+			DesignState.StiffenerLongitudinalCovers[index, 2] = longitudinalTopBottom;
+			DesignState.StiffenerTransverseCovers[index, 1] = transverseLeftRight;
+			DesignState.StiffenerTransverseCovers[index, 2] = transverseTopBottom;
 			return 0;
 		}
 
-		public static byte avvt(int count)
+		public static byte SetNumberOfLoadCombinations(int count)
 		{
-			DesignState.MemberCount = checked((short)count);
-			DesignState.ActiveSectionFlags = new short[count + 1];
+			DesignState.CombinationCount = checked((short)count);
+			DesignState.CombinationLevels = new short[count + 1];
 			return 0;
 		}
 
 		/// <summary>
 		/// The level of one combination: 0 service, 1 ultimate.
 		/// </summary>
-		public static byte avvu(short combination, byte level)
+		public static byte SetCombinationLevel(short combination, byte level)
 		{
-			if (combination < 1 || combination > DesignState.MemberCount)
+			if (combination < 1 || combination > DesignState.CombinationCount)
 			{
 				return 1;
 			}
-			DesignState.ActiveSectionFlags[combination] = level;
+			DesignState.CombinationLevels[combination] = level;
 			return 0;
 		}
 
@@ -257,24 +257,24 @@ namespace App.Design
 		/// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
 		/// combination.
 		/// </summary>
-		public static byte avvv(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+		public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
 		{
-			if (DesignState.JointRotations == null || node < 1 || node >= DesignState.JointRotations.Length)
+			if (DesignState.MaxDx == null || node < 1 || node >= DesignState.MaxDx.Length)
 			{
 				return 1;
 			}
-			minDx = (float)DesignState.JointDisplacements[node];
-			minDxCombination = DesignState.MemberIds[node];
-			maxDx = (float)DesignState.JointRotations[node];
-			maxDxCombination = DesignState.JointIndices[node];
-			minDy = (float)DesignState.MemberLengths[node];
-			minDyCombination = DesignState.MemberSections[node];
-			maxDy = (float)DesignState.MemberForces[node];
-			maxDyCombination = DesignState.MemberGroups[node];
-			minDz = (float)DesignState.BoltForces[node];
-			minDzCombination = DesignState.WeldGroupCounts[node];
-			maxDz = (float)DesignState.MemberMoments[node];
-			maxDzCombination = DesignState.BoltGroupCounts[node];
+			minDx = (float)DesignState.MinDx[node];
+			minDxCombination = DesignState.MinDxCombination[node];
+			maxDx = (float)DesignState.MaxDx[node];
+			maxDxCombination = DesignState.MaxDxCombination[node];
+			minDy = (float)DesignState.MinDy[node];
+			minDyCombination = DesignState.MinDyCombination[node];
+			maxDy = (float)DesignState.MaxDy[node];
+			maxDyCombination = DesignState.MaxDyCombination[node];
+			minDz = (float)DesignState.MinDz[node];
+			minDzCombination = DesignState.MinDzCombination[node];
+			maxDz = (float)DesignState.MaxDz[node];
+			maxDzCombination = DesignState.MaxDzCombination[node];
 			return 0;
 		}
 
@@ -283,25 +283,25 @@ namespace App.Design
 		/// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
 		/// for the vertical steel.
 		/// </summary>
-		public static byte avvw(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
-			if (DesignState.BraceStiffnessMatrix == null || index < 1 || index > DesignState.LoadCount)
+			if (DesignState.PlateSteelAreas == null || index < 1 || index > DesignState.PlateCount)
 			{
 				return 1;
 			}
-			curtains = (byte)DesignState.BraceCounts[index];
-			areaH = (float)DesignState.BraceStiffnessMatrix[index, 1];
-			ratioH = (float)DesignState.BraceFlexibilityMatrix[index, 1];
-			axialH = (float)DesignState.EdgeDistances[index];
-			momentH = (float)DesignState.HoleDiameters[index];
-			combinationH = DesignState.BraceNodeMatrix[index, 1];
-			statusH = (byte)DesignState.ShellNodeMatrix[index, 1];
-			areaV = (float)DesignState.BraceStiffnessMatrix[index, 2];
-			ratioV = (float)DesignState.BraceFlexibilityMatrix[index, 2];
-			axialV = (float)DesignState.AnchorCapacities[index];
-			momentV = (float)DesignState.AnchorLoads[index];
-			combinationV = DesignState.BraceNodeMatrix[index, 2];
-			statusV = (byte)DesignState.ShellNodeMatrix[index, 2];
+			curtains = (byte)DesignState.PlateCurtains[index];
+			areaH = (float)DesignState.PlateSteelAreas[index, 1];
+			ratioH = (float)DesignState.PlateSteelRatios[index, 1];
+			axialH = (float)DesignState.PlateAxialH[index];
+			momentH = (float)DesignState.PlateMomentH[index];
+			combinationH = DesignState.PlateCombinations[index, 1];
+			statusH = (byte)DesignState.PlateStatuses[index, 1];
+			areaV = (float)DesignState.PlateSteelAreas[index, 2];
+			ratioV = (float)DesignState.PlateSteelRatios[index, 2];
+			axialV = (float)DesignState.PlateAxialV[index];
+			momentV = (float)DesignState.PlateMomentV[index];
+			combinationV = DesignState.PlateCombinations[index, 2];
+			statusV = (byte)DesignState.PlateStatuses[index, 2];
 			areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
 			return 0;
 		}
@@ -310,19 +310,19 @@ namespace App.Design
 		/// Flexure of one stiffener: steel area, ratio (percent), combination, the two moments,
 		/// Pu and the status.
 		/// </summary>
-		public static byte avvx(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
+		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
-			if (DesignState.ShellThicknesses == null || index < 1 || index > DesignState.SectionCount)
+			if (DesignState.StiffenerFlexureArea == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			area = (float)DesignState.ShellThicknesses[index];
-			ratio = DesignState.ShellAngles[index];
-			combination = DesignState.ShellCounts[index];
-			axial = (float)DesignState.ShellMoments[index];
-			moment2 = (float)DesignState.ShellAreas[index];
-			moment3 = (float)DesignState.ShellLoads[index];
-			status = (byte)DesignState.SoilLayerCounts[index];
+			area = (float)DesignState.StiffenerFlexureArea[index];
+			ratio = DesignState.StiffenerFlexureRatio[index];
+			combination = DesignState.StiffenerFlexureCombination[index];
+			axial = (float)DesignState.StiffenerFlexureAxial[index];
+			moment2 = (float)DesignState.StiffenerMoment2[index];
+			moment3 = (float)DesignState.StiffenerMoment3[index];
+			status = (byte)DesignState.StiffenerFlexureStatus[index];
 			area /= SectionLength * SectionLength;
 			return 0;
 		}
@@ -331,25 +331,25 @@ namespace App.Design
 		/// Shear of one stiffener in its two directions: for each the steel area per length,
 		/// combination, Pu, Vu, the torsion Tu and the largest spacing, then the status.
 		/// </summary>
-		public static byte avvy(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
+		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
-			if (DesignState.SoilLayerDepths == null || index < 1 || index > DesignState.SectionCount)
+			if (DesignState.StiffenerShearAreaY == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			area1 = (float)DesignState.SoilLayerDepths[index];
-			combination1 = DesignState.SoilTypes[index];
-			axial1 = (float)DesignState.SoilPressures[index];
-			moment1 = (float)DesignState.SoilDensities[index];
-			shear1 = (float)DesignState.SoilCohesions[index];
-			spacing1 = (float)DesignState.SoilFrictions[index];
-			area2 = (float)DesignState.SoilModuli[index];
-			combination2 = DesignState.FootingCounts[index];
-			axial2 = (float)DesignState.FootingDepths[index];
-			moment2 = (float)DesignState.FootingLengths[index];
-			shear2 = (float)DesignState.FootingLoads[index];
-			spacing2 = (float)DesignState.FootingMoments[index];
-			status = (byte)DesignState.TendonCounts[index];
+			area1 = (float)DesignState.StiffenerShearAreaY[index];
+			combination1 = DesignState.StiffenerShearCombinationY[index];
+			axial1 = (float)DesignState.StiffenerShearAxialY[index];
+			moment1 = (float)DesignState.StiffenerShearTorsionY[index];
+			shear1 = (float)DesignState.StiffenerShearY[index];
+			spacing1 = (float)DesignState.StiffenerShearSpacingY[index];
+			area2 = (float)DesignState.StiffenerShearAreaZ[index];
+			combination2 = DesignState.StiffenerShearCombinationZ[index];
+			axial2 = (float)DesignState.StiffenerShearAxialZ[index];
+			moment2 = (float)DesignState.StiffenerShearTorsionZ[index];
+			shear2 = (float)DesignState.StiffenerShearZ[index];
+			spacing2 = (float)DesignState.StiffenerShearSpacingZ[index];
+			status = (byte)DesignState.StiffenerShearTorsionStatus[index];
 			area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
 			return 0;
 		}
@@ -358,21 +358,21 @@ namespace App.Design
 		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
 		/// Pu, Vu, Tu, the largest spacing, the torsion flag and the status.
 		/// </summary>
-		public static byte avvz(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
+		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
-			if (DesignState.FootingCapacities == null || index < 1 || index > DesignState.SectionCount)
+			if (DesignState.StiffenerTorsionTransverse == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			transverse = (float)DesignState.FootingCapacities[index];
-			longitudinal = (float)DesignState.FootingWidths[index];
-			combination = DesignState.FootingTypes[index];
-			axial = (float)DesignState.CableTensions[index];
-			torsion = (float)DesignState.CableLengths[index];
-			shear = (float)DesignState.CableSags[index];
-			spacing = (float)DesignState.TendonForces[index];
-			flag = DesignState.ShellTypes[index];
-			status = (byte)DesignState.TendonCounts[index];
+			transverse = (float)DesignState.StiffenerTorsionTransverse[index];
+			longitudinal = (float)DesignState.StiffenerTorsionLongitudinal[index];
+			combination = DesignState.StiffenerTorsionCombination[index];
+			axial = (float)DesignState.StiffenerTorsionAxial[index];
+			torsion = (float)DesignState.StiffenerTorsion[index];
+			shear = (float)DesignState.StiffenerTorsionShear[index];
+			spacing = (float)DesignState.StiffenerTorsionSpacing[index];
+			flag = DesignState.StiffenerTorsionFlag[index];
+			status = (byte)DesignState.StiffenerShearTorsionStatus[index];
 			transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
@@ -382,29 +382,29 @@ namespace App.Design
 		/// transverse steel per length for shear in y and in z and for torsion, the largest
 		/// spacing both shear directions allow, then the flexure and the shear/torsion status.
 		/// </summary>
-		public static byte avwa(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
+		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
-			if (DesignState.ShellThicknesses == null || index < 1 || index > DesignState.SectionCount)
+			if (DesignState.StiffenerFlexureArea == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			flexureArea = (float)DesignState.ShellThicknesses[index];
-			torsionArea = (float)DesignState.FootingWidths[index];
-			torsionTransverse = (float)DesignState.FootingCapacities[index];
-			shearY = (float)DesignState.SoilLayerDepths[index];
-			shearZ = (float)DesignState.SoilModuli[index];
-			spacing = (float)Math.Min(DesignState.SoilFrictions[index], DesignState.FootingMoments[index]);
-			flexureStatus = (byte)DesignState.SoilLayerCounts[index];
-			shearStatus = (byte)DesignState.TendonCounts[index];
+			flexureArea = (float)DesignState.StiffenerFlexureArea[index];
+			torsionArea = (float)DesignState.StiffenerTorsionLongitudinal[index];
+			torsionTransverse = (float)DesignState.StiffenerTorsionTransverse[index];
+			shearY = (float)DesignState.StiffenerShearAreaY[index];
+			shearZ = (float)DesignState.StiffenerShearAreaZ[index];
+			spacing = (float)Math.Min(DesignState.StiffenerShearSpacingY[index], DesignState.StiffenerShearSpacingZ[index]);
+			flexureStatus = (byte)DesignState.StiffenerFlexureStatus[index];
+			shearStatus = (byte)DesignState.StiffenerShearTorsionStatus[index];
 			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; shearY /= SectionLength * SectionLength; shearZ /= SectionLength * SectionLength;
 			torsionTransverse /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
 
 		/// <summary>
-		/// Reads the design results written by avwc; 0 on success.
+		/// Reads the design results written by WriteResults; 0 on success.
 		/// </summary>
-		public static byte avwb(ref string path, int mode)
+		public static byte LoadResults(ref string path, int mode)
 		{
 			try
 			{
@@ -416,59 +416,59 @@ namespace App.Design
 					}
 					DesignState.DesignPassed = reader.ReadByte();
 					DesignState.NodeCount = reader.ReadInt16();
-					DesignState.LoadCount = reader.ReadInt16();
-					DesignState.SectionCount = reader.ReadInt16();
-					DesignState.MemberCount = reader.ReadInt16();
-					DesignState.ActiveSectionFlags = (short[])ReadArray(reader);
-					DesignState.BraceCounts = (short[])ReadArray(reader);
-					DesignState.JointRotations = (double[])ReadArray(reader);
-					DesignState.JointIndices = (short[])ReadArray(reader);
-					DesignState.JointDisplacements = (double[])ReadArray(reader);
-					DesignState.MemberIds = (short[])ReadArray(reader);
-					DesignState.MemberForces = (double[])ReadArray(reader);
-					DesignState.MemberGroups = (short[])ReadArray(reader);
-					DesignState.MemberLengths = (double[])ReadArray(reader);
-					DesignState.MemberSections = (short[])ReadArray(reader);
-					DesignState.MemberMoments = (double[])ReadArray(reader);
-					DesignState.BoltGroupCounts = (short[])ReadArray(reader);
-					DesignState.BoltForces = (double[])ReadArray(reader);
-					DesignState.WeldGroupCounts = (short[])ReadArray(reader);
-					DesignState.HoleDiameters = (double[])ReadArray(reader);
-					DesignState.EdgeDistances = (double[])ReadArray(reader);
-					DesignState.AnchorLoads = (double[])ReadArray(reader);
-					DesignState.AnchorCapacities = (double[])ReadArray(reader);
-					DesignState.BraceStiffnessMatrix = (double[,])ReadArray(reader);
-					DesignState.BraceFlexibilityMatrix = (double[,])ReadArray(reader);
-					DesignState.BraceNodeMatrix = (short[,])ReadArray(reader);
-					DesignState.ShellNodeMatrix = (short[,])ReadArray(reader);
-					DesignState.ShellTypes = (byte[])ReadArray(reader);
-					DesignState.ShellThicknesses = (double[])ReadArray(reader);
-					DesignState.ShellAngles = (float[])ReadArray(reader);
-					DesignState.ShellCounts = (short[])ReadArray(reader);
-					DesignState.ShellAreas = (double[])ReadArray(reader);
-					DesignState.ShellLoads = (double[])ReadArray(reader);
-					DesignState.ShellMoments = (double[])ReadArray(reader);
-					DesignState.SoilLayerCounts = (short[])ReadArray(reader);
-					DesignState.SoilLayerDepths = (double[])ReadArray(reader);
-					DesignState.SoilTypes = (short[])ReadArray(reader);
-					DesignState.SoilPressures = (double[])ReadArray(reader);
-					DesignState.SoilDensities = (double[])ReadArray(reader);
-					DesignState.SoilCohesions = (double[])ReadArray(reader);
-					DesignState.SoilFrictions = (double[])ReadArray(reader);
-					DesignState.SoilModuli = (double[])ReadArray(reader);
-					DesignState.FootingCounts = (short[])ReadArray(reader);
-					DesignState.FootingDepths = (double[])ReadArray(reader);
-					DesignState.FootingLengths = (double[])ReadArray(reader);
-					DesignState.FootingLoads = (double[])ReadArray(reader);
-					DesignState.FootingMoments = (double[])ReadArray(reader);
-					DesignState.FootingCapacities = (double[])ReadArray(reader);
-					DesignState.FootingWidths = (double[])ReadArray(reader);
-					DesignState.FootingTypes = (short[])ReadArray(reader);
-					DesignState.CableTensions = (double[])ReadArray(reader);
-					DesignState.CableLengths = (double[])ReadArray(reader);
-					DesignState.CableSags = (double[])ReadArray(reader);
-					DesignState.TendonForces = (double[])ReadArray(reader);
-					DesignState.TendonCounts = (short[])ReadArray(reader);
+					DesignState.PlateCount = reader.ReadInt16();
+					DesignState.StiffenerCount = reader.ReadInt16();
+					DesignState.CombinationCount = reader.ReadInt16();
+					DesignState.CombinationLevels = (short[])ReadArray(reader);
+					DesignState.PlateCurtains = (short[])ReadArray(reader);
+					DesignState.MaxDx = (double[])ReadArray(reader);
+					DesignState.MaxDxCombination = (short[])ReadArray(reader);
+					DesignState.MinDx = (double[])ReadArray(reader);
+					DesignState.MinDxCombination = (short[])ReadArray(reader);
+					DesignState.MaxDy = (double[])ReadArray(reader);
+					DesignState.MaxDyCombination = (short[])ReadArray(reader);
+					DesignState.MinDy = (double[])ReadArray(reader);
+					DesignState.MinDyCombination = (short[])ReadArray(reader);
+					DesignState.MaxDz = (double[])ReadArray(reader);
+					DesignState.MaxDzCombination = (short[])ReadArray(reader);
+					DesignState.MinDz = (double[])ReadArray(reader);
+					DesignState.MinDzCombination = (short[])ReadArray(reader);
+					DesignState.PlateMomentH = (double[])ReadArray(reader);
+					DesignState.PlateAxialH = (double[])ReadArray(reader);
+					DesignState.PlateMomentV = (double[])ReadArray(reader);
+					DesignState.PlateAxialV = (double[])ReadArray(reader);
+					DesignState.PlateSteelAreas = (double[,])ReadArray(reader);
+					DesignState.PlateSteelRatios = (double[,])ReadArray(reader);
+					DesignState.PlateCombinations = (short[,])ReadArray(reader);
+					DesignState.PlateStatuses = (short[,])ReadArray(reader);
+					DesignState.StiffenerTorsionFlag = (byte[])ReadArray(reader);
+					DesignState.StiffenerFlexureArea = (double[])ReadArray(reader);
+					DesignState.StiffenerFlexureRatio = (float[])ReadArray(reader);
+					DesignState.StiffenerFlexureCombination = (short[])ReadArray(reader);
+					DesignState.StiffenerMoment2 = (double[])ReadArray(reader);
+					DesignState.StiffenerMoment3 = (double[])ReadArray(reader);
+					DesignState.StiffenerFlexureAxial = (double[])ReadArray(reader);
+					DesignState.StiffenerFlexureStatus = (short[])ReadArray(reader);
+					DesignState.StiffenerShearAreaY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearCombinationY = (short[])ReadArray(reader);
+					DesignState.StiffenerShearAxialY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearTorsionY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearSpacingY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearAreaZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearCombinationZ = (short[])ReadArray(reader);
+					DesignState.StiffenerShearAxialZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearTorsionZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearSpacingZ = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionTransverse = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionLongitudinal = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionCombination = (short[])ReadArray(reader);
+					DesignState.StiffenerTorsionAxial = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsion = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionShear = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionSpacing = (double[])ReadArray(reader);
+					DesignState.StiffenerShearTorsionStatus = (short[])ReadArray(reader);
 				}
 				return 0;
 			}
@@ -482,7 +482,7 @@ namespace App.Design
 		/// Writes the design results to path (a file, or a folder that gets wall0053.res) and
 		/// advances line by one.
 		/// </summary>
-		public static byte avwc(ref string path, ref int line)
+		public static byte WriteResults(ref string path, ref int line)
 		{
 			try
 			{
@@ -491,23 +491,23 @@ namespace App.Design
 					writer.Write(ResultsFileTag);
 					writer.Write(DesignState.DesignPassed);
 					writer.Write(DesignState.NodeCount);
-					writer.Write(DesignState.LoadCount);
-					writer.Write(DesignState.SectionCount);
-					writer.Write(DesignState.MemberCount);
+					writer.Write(DesignState.PlateCount);
+					writer.Write(DesignState.StiffenerCount);
+					writer.Write(DesignState.CombinationCount);
 					foreach (Array values in new Array[]
 					{
-						DesignState.ActiveSectionFlags, DesignState.BraceCounts,
-						DesignState.JointRotations, DesignState.JointIndices, DesignState.JointDisplacements, DesignState.MemberIds,
-						DesignState.MemberForces, DesignState.MemberGroups, DesignState.MemberLengths, DesignState.MemberSections,
-						DesignState.MemberMoments, DesignState.BoltGroupCounts, DesignState.BoltForces, DesignState.WeldGroupCounts,
-						DesignState.HoleDiameters, DesignState.EdgeDistances, DesignState.AnchorLoads, DesignState.AnchorCapacities,
-						DesignState.BraceStiffnessMatrix, DesignState.BraceFlexibilityMatrix, DesignState.BraceNodeMatrix, DesignState.ShellNodeMatrix,
-						DesignState.ShellTypes, DesignState.ShellThicknesses, DesignState.ShellAngles, DesignState.ShellCounts,
-						DesignState.ShellAreas, DesignState.ShellLoads, DesignState.ShellMoments, DesignState.SoilLayerCounts,
-						DesignState.SoilLayerDepths, DesignState.SoilTypes, DesignState.SoilPressures, DesignState.SoilDensities, DesignState.SoilCohesions, DesignState.SoilFrictions,
-						DesignState.SoilModuli, DesignState.FootingCounts, DesignState.FootingDepths, DesignState.FootingLengths, DesignState.FootingLoads, DesignState.FootingMoments,
-						DesignState.FootingCapacities, DesignState.FootingWidths, DesignState.FootingTypes, DesignState.CableTensions, DesignState.CableLengths, DesignState.CableSags,
-						DesignState.TendonForces, DesignState.TendonCounts
+						DesignState.CombinationLevels, DesignState.PlateCurtains,
+						DesignState.MaxDx, DesignState.MaxDxCombination, DesignState.MinDx, DesignState.MinDxCombination,
+						DesignState.MaxDy, DesignState.MaxDyCombination, DesignState.MinDy, DesignState.MinDyCombination,
+						DesignState.MaxDz, DesignState.MaxDzCombination, DesignState.MinDz, DesignState.MinDzCombination,
+						DesignState.PlateMomentH, DesignState.PlateAxialH, DesignState.PlateMomentV, DesignState.PlateAxialV,
+						DesignState.PlateSteelAreas, DesignState.PlateSteelRatios, DesignState.PlateCombinations, DesignState.PlateStatuses,
+						DesignState.StiffenerTorsionFlag, DesignState.StiffenerFlexureArea, DesignState.StiffenerFlexureRatio, DesignState.StiffenerFlexureCombination,
+						DesignState.StiffenerMoment2, DesignState.StiffenerMoment3, DesignState.StiffenerFlexureAxial, DesignState.StiffenerFlexureStatus,
+						DesignState.StiffenerShearAreaY, DesignState.StiffenerShearCombinationY, DesignState.StiffenerShearAxialY, DesignState.StiffenerShearTorsionY, DesignState.StiffenerShearY, DesignState.StiffenerShearSpacingY,
+						DesignState.StiffenerShearAreaZ, DesignState.StiffenerShearCombinationZ, DesignState.StiffenerShearAxialZ, DesignState.StiffenerShearTorsionZ, DesignState.StiffenerShearZ, DesignState.StiffenerShearSpacingZ,
+						DesignState.StiffenerTorsionTransverse, DesignState.StiffenerTorsionLongitudinal, DesignState.StiffenerTorsionCombination, DesignState.StiffenerTorsionAxial, DesignState.StiffenerTorsion, DesignState.StiffenerTorsionShear,
+						DesignState.StiffenerTorsionSpacing, DesignState.StiffenerShearTorsionStatus
 					})
 					{
 						WriteArray(writer, values);
@@ -527,15 +527,15 @@ namespace App.Design
 		/// 2300)^1.5 (MPa, kg/m3), given back as multiplier and exponent of Ec = multiplier
 		/// f'c^exponent in the input units.
 		/// </summary>
-		public static byte avwd(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+		public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
 			unitWeight *= Weight; compressiveStrength *= Stress;
-			if (DesignState.Coefficient31 <= 0f || unitWeight <= 0f)
+			if (DesignState.StressFactor <= 0f || unitWeight <= 0f)
 			{
 				return 1;
 			}
-			double density = unitWeight * DesignState.Coefficient37;
-			multiplier = (float)(4500.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignState.Coefficient31));
+			double density = unitWeight * DesignState.DensityFactor;
+			multiplier = (float)(4500.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignState.StressFactor));
 			exponent = 0.5f;
 			multiplier *= (float)Math.Pow(Stress, exponent - 1f);
 			return 0;
@@ -545,9 +545,9 @@ namespace App.Design
 		/// The wall shear design option is not read by this code; the second flag turns on the
 		/// cracked-stiffness ratios of the plates.
 		/// </summary>
-		public static byte avwe(byte shearDesign, byte crackingRatios)
+		public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
 		{
-			DesignState.ModeFlag = crackingRatios;
+			DesignState.CrackingRatiosEnabled = crackingRatios;
 			return 0;
 		}
 
@@ -556,18 +556,18 @@ namespace App.Design
 		/// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
 		/// combination and status.
 		/// </summary>
-		public static byte avwf(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
-			if (DesignState.PierForceMatrix == null || index < 1 || index > DesignState.LoadCount || part < 1 || part > 3)
+			if (DesignState.PlateShearSteelAreas == null || index < 1 || index > DesignState.PlateCount || part < 1 || part > 3)
 			{
 				return 1;
 			}
-			area = (float)DesignState.PierForceMatrix[index, part];
-			ratio = (float)DesignState.PierMomentMatrix[index, part];
-			shear = (float)DesignState.PierStiffnessMatrix[index, part];
-			capacity = (float)DesignState.BraceForceMatrix[index, part];
-			combination = DesignState.PierIndexMatrix[index, part];
-			status = (byte)DesignState.PierNodeMatrix[index, part];
+			area = (float)DesignState.PlateShearSteelAreas[index, part];
+			ratio = (float)DesignState.PlateShearSteelRatios[index, part];
+			shear = (float)DesignState.PlateShears[index, part];
+			capacity = (float)DesignState.PlateShearCapacities[index, part];
+			combination = DesignState.PlateShearCombinations[index, part];
+			status = (byte)DesignState.PlateShearStatuses[index, part];
 			return 0;
 		}
 
@@ -575,25 +575,25 @@ namespace App.Design
 		/// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
 		/// before the minimum is applied: area per length, ratio (percent), combination, status.
 		/// </summary>
-		public static byte avwg(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
-			if (DesignState.WeldForces == null || index < 1 || index > DesignState.LoadCount || direction < 1 || direction > 2)
+			if (DesignState.PlateFlexureAreaH == null || index < 1 || index > DesignState.PlateCount || direction < 1 || direction > 2)
 			{
 				return 1;
 			}
 			if (direction == 1)
 			{
-				area = (float)DesignState.WeldForces[index];
-				ratio = DesignState.WeldSizes[index];
-				combination = DesignState.HoleCounts[index];
-				status = (byte)DesignState.ConnectorTypes[index];
+				area = (float)DesignState.PlateFlexureAreaH[index];
+				ratio = DesignState.PlateFlexureRatioH[index];
+				combination = DesignState.PlateFlexureCombinationH[index];
+				status = (byte)DesignState.PlateFlexureStatusH[index];
 			}
 			else
 			{
-				area = (float)DesignState.ConnectorCapacities[index];
-				ratio = DesignState.ConnectorSpacings[index];
-				combination = DesignState.AnchorCounts[index];
-				status = (byte)DesignState.PierCounts[index];
+				area = (float)DesignState.PlateFlexureAreaV[index];
+				ratio = DesignState.PlateFlexureRatioV[index];
+				combination = DesignState.PlateFlexureCombinationV[index];
+				status = (byte)DesignState.PlateFlexureStatusV[index];
 			}
 			return 0;
 		}
@@ -602,9 +602,9 @@ namespace App.Design
 		/// The cracked-stiffness ratios of one plate element for one combination, as kept by the
 		/// design when the cracking option is on.
 		/// </summary>
-		public static byte avwh(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+		public static byte GetCrackingRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
 		{
-			if (DesignState.ShellDampingMatrix == null || index < 1 || index > DesignState.LoadCount || combination < 1 || combination > DesignState.MemberCount)
+			if (DesignState.ShellDampingMatrix == null || index < 1 || index > DesignState.PlateCount || combination < 1 || combination > DesignState.CombinationCount)
 			{
 				return 1;
 			}
@@ -616,9 +616,9 @@ namespace App.Design
 		/// <summary>
 		/// Sets the cracked-stiffness ratios of one plate element for one combination.
 		/// </summary>
-		public static byte avwi(int index, short combination, float ratio1, float ratio2)
+		public static byte SetCrackingRatios(int index, short combination, float ratio1, float ratio2)
 		{
-			if (DesignState.ShellDampingMatrix == null || index < 1 || index > DesignState.LoadCount || combination < 1 || combination > DesignState.MemberCount)
+			if (DesignState.ShellDampingMatrix == null || index < 1 || index > DesignState.PlateCount || combination < 1 || combination > DesignState.CombinationCount)
 			{
 				return 1;
 			}

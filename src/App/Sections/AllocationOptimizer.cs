@@ -231,16 +231,16 @@ namespace App.Sections
 							{
 								HasLimitHit = true;
 							}
-							// Only combinations with ComboMask equal to 1 can govern. The others
+							// Only combinations with CombinationLevels equal to 1 can govern. The others
 							// still fill Sensitivities and Responses when that storage is in use.
-							if (DesignState.ComboMask[num2] == 1 && num9 > num)
+							if (DesignState.CombinationLevels[num2] == 1 && num9 > num)
 							{
 								BestIndex = num2;
 								BestValueB = LowerLimits[num2, num3];
 								BestValueA = UpperLimits[num2, num4];
 								num = num9;
 							}
-							if (DesignState.UseAltResults != 0)
+							if (DesignState.CrackingRatiosEnabled != 0)
 							{
 								Sensitivities[num2, num3, num4] = ExposureB;
 								Responses[num2, num3, num4] = LastRate;
@@ -438,7 +438,7 @@ namespace App.Sections
 				}
 				if (!num11)
 				{
-					short num15 = (short)0;
+					short num15 = 0;
 					while (true)
 					{
 						num15 = (short)(num15 + 1);
@@ -501,10 +501,10 @@ namespace App.Sections
 		{
 			checked
 			{
-				double num = DesignState.Means[a] / 100.0;
-				if (DesignState.ExcludedFlags[a] == 0)
+				double num = DesignState.PlateMinHorizontalRatio[a] / 100.0;
+				if (DesignState.PlateAllowBelowMinimum[a] == 0)
 				{
-					if (DesignState.Flags[a] != 0)
+					if (DesignState.PlatePrecast[a] != 0)
 					{
 						if (num < DesignState.ScalarZ)
 						{
@@ -521,16 +521,16 @@ namespace App.Sections
 		}
 
 		/// <summary>
-		/// Same rule as GetMinimumRate, but reads MinTotals and uses the ScalarU floor.
+		/// Same rule as GetMinimumRate, but reads PlateMinVerticalRatio and uses the ScalarU floor.
 		/// </summary>
 		public static double GetMaximumRate(short a)
 		{
 			checked
 			{
-				double num = DesignState.MinTotals[a] / 100.0;
-				if (DesignState.ExcludedFlags[a] == 0)
+				double num = DesignState.PlateMinVerticalRatio[a] / 100.0;
+				if (DesignState.PlateAllowBelowMinimum[a] == 0)
 				{
-					if (DesignState.Flags[a] != 0)
+					if (DesignState.PlatePrecast[a] != 0)
 					{
 						if (num < DesignState.ScalarZ)
 						{
@@ -561,17 +561,17 @@ namespace App.Sections
 			CurrentRatio = 0.0;
 			checked
 			{
-				BestIndex = (short)0;
+				BestIndex = 0;
 				BestValueA = 0.0;
 				BestValueB = 0.0;
 				short num5 = default(short);
 				short num6 = default(short);
 				short combinationCount = DesignState.CombinationCount;
-				for (short num7 = (short)1; num7 <= combinationCount; num7 = (short)(num7 + 1))
+				for (short num7 = 1; num7 <= combinationCount; num7 = (short)(num7 + 1))
 				{
 					// num starts at 0, so only positive maxima and negative minima are tracked;
 					// index 0 means none.
-					if (DesignState.ComboMask[num7] == 1)
+					if (DesignState.CombinationLevels[num7] == 1)
 					{
 						if (num < LowerLimits[num7, 1])
 						{
@@ -654,80 +654,80 @@ namespace App.Sections
 				double num15 = default(double);
 				double z = default(double);
 				// All per-item arrays are 1-based, so they are sized count+1.
-				DesignState.TotalsA = new double[DesignState.ItemCountA + 1];
-				DesignState.ScratchA = new float[DesignState.ItemCountA + 1];
-				DesignState.RankA = new short[DesignState.ItemCountA + 1];
-				DesignState.TotalsB = new double[DesignState.ItemCountA + 1];
-				DesignState.TotalsC = new double[DesignState.ItemCountA + 1];
-				DesignState.RankB = new short[DesignState.ItemCountA + 1];
-				DesignState.TotalsD = new double[DesignState.ItemCountA + 1];
-				DesignState.ScratchB = new float[DesignState.ItemCountA + 1];
-				DesignState.RankC = new short[DesignState.ItemCountA + 1];
-				DesignState.TotalsE = new double[DesignState.ItemCountA + 1];
-				DesignState.TotalsF = new double[DesignState.ItemCountA + 1];
-				DesignState.RankD = new short[DesignState.ItemCountA + 1];
+				DesignState.PlateFlexureAreaH = new double[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureRatioH = new float[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureCombinationH = new short[DesignState.PlateCount + 1];
+				DesignState.PlateMomentH = new double[DesignState.PlateCount + 1];
+				DesignState.PlateAxialH = new double[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureStatusH = new short[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureAreaV = new double[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureRatioV = new float[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureCombinationV = new short[DesignState.PlateCount + 1];
+				DesignState.PlateMomentV = new double[DesignState.PlateCount + 1];
+				DesignState.PlateAxialV = new double[DesignState.PlateCount + 1];
+				DesignState.PlateFlexureStatusV = new short[DesignState.PlateCount + 1];
 				LowerLimits = new double[DesignState.CombinationCount + 1, 3];
 				UpperLimits = new double[DesignState.CombinationCount + 1, 3];
-				DesignState.MatrixA = new double[DesignState.ItemCountA + 1, 4];
-				DesignState.MatrixB = new double[DesignState.ItemCountA + 1, 4];
-				DesignState.IndexMatrixA = new short[DesignState.ItemCountA + 1, 4];
-				DesignState.MatrixC = new double[DesignState.ItemCountA + 1, 4];
-				DesignState.MatrixD = new double[DesignState.ItemCountA + 1, 4];
-				DesignState.IndexMatrixB = new short[DesignState.ItemCountA + 1, 4];
-				DesignState.MatrixE = new double[DesignState.ItemCountA + 1, 3];
-				DesignState.MatrixF = new double[DesignState.ItemCountA + 1, 3];
-				DesignState.IndexMatrixC = new short[DesignState.ItemCountA + 1, 3];
-				DesignState.IndexMatrixD = new short[DesignState.ItemCountA + 1, 3];
-				if (DesignState.UseAltResults != 0)
+				DesignState.PlateShearSteelAreas = new double[DesignState.PlateCount + 1, 4];
+				DesignState.PlateShearSteelRatios = new double[DesignState.PlateCount + 1, 4];
+				DesignState.PlateShearCombinations = new short[DesignState.PlateCount + 1, 4];
+				DesignState.PlateShears = new double[DesignState.PlateCount + 1, 4];
+				DesignState.PlateShearCapacities = new double[DesignState.PlateCount + 1, 4];
+				DesignState.PlateShearStatuses = new short[DesignState.PlateCount + 1, 4];
+				DesignState.PlateSteelAreas = new double[DesignState.PlateCount + 1, 3];
+				DesignState.PlateSteelRatios = new double[DesignState.PlateCount + 1, 3];
+				DesignState.PlateCombinations = new short[DesignState.PlateCount + 1, 3];
+				DesignState.PlateStatuses = new short[DesignState.PlateCount + 1, 3];
+				if (DesignState.CrackingRatiosEnabled != 0)
 				{
 					Sensitivities = new double[DesignState.CombinationCount + 1, 3, 3];
 					Responses = new double[DesignState.CombinationCount + 1, 3, 3];
-					DesignState.MatrixG = new float[DesignState.ItemCountA + 1, DesignState.CombinationCount + 1];
-					DesignState.MatrixH = new float[DesignState.ItemCountA + 1, DesignState.CombinationCount + 1];
+					DesignState.MatrixG = new float[DesignState.PlateCount + 1, DesignState.CombinationCount + 1];
+					DesignState.MatrixH = new float[DesignState.PlateCount + 1, DesignState.CombinationCount + 1];
 				}
 				// The first active combination is the default governing index; with none, an error
 				// is raised after the arrays are cleared.
-				short num = (short)0;
+				short num = 0;
 				short num27 = DesignState.CombinationCount;
-				for (short num28 = (short)1; num28 <= num27; num28 = (short)(num28 + 1))
+				for (short num28 = 1; num28 <= num27; num28 = (short)(num28 + 1))
 				{
-					if (DesignState.ComboMask[num28] == 1)
+					if (DesignState.CombinationLevels[num28] == 1)
 					{
 						num = num28;
 						break;
 					}
 				}
 				short num29 = DesignState.ProgressStep;
-				short num30 = DesignState.ItemCountA;
-				for (short num31 = (short)1; num31 <= num30; num31 = (short)(num31 + 1))
+				short num30 = DesignState.PlateCount;
+				for (short num31 = 1; num31 <= num30; num31 = (short)(num31 + 1))
 				{
-					DesignState.TotalsA[num31] = 0.0;
-					DesignState.ScratchA[num31] = 0f;
-					DesignState.RankA[num31] = num;
-					DesignState.TotalsB[num31] = 0.0;
-					DesignState.TotalsC[num31] = 0.0;
-					DesignState.RankB[num31] = 0;
-					DesignState.TotalsD[num31] = 0.0;
-					DesignState.ScratchB[num31] = 0f;
-					DesignState.RankC[num31] = num;
-					DesignState.TotalsE[num31] = 0.0;
-					DesignState.TotalsF[num31] = 0.0;
-					DesignState.RankD[num31] = 0;
+					DesignState.PlateFlexureAreaH[num31] = 0.0;
+					DesignState.PlateFlexureRatioH[num31] = 0f;
+					DesignState.PlateFlexureCombinationH[num31] = num;
+					DesignState.PlateMomentH[num31] = 0.0;
+					DesignState.PlateAxialH[num31] = 0.0;
+					DesignState.PlateFlexureStatusH[num31] = 0;
+					DesignState.PlateFlexureAreaV[num31] = 0.0;
+					DesignState.PlateFlexureRatioV[num31] = 0f;
+					DesignState.PlateFlexureCombinationV[num31] = num;
+					DesignState.PlateMomentV[num31] = 0.0;
+					DesignState.PlateAxialV[num31] = 0.0;
+					DesignState.PlateFlexureStatusV[num31] = 0;
 					for (byte b = 1; b <= 3; b = (byte)(b + 1))
 					{
-						DesignState.MatrixA[num31, b] = 0.0;
-						DesignState.MatrixB[num31, b] = 0.0;
-						DesignState.IndexMatrixA[num31, b] = num;
-						DesignState.MatrixC[num31, b] = 0.0;
-						DesignState.MatrixD[num31, b] = 0.0;
-						DesignState.IndexMatrixB[num31, b] = 0;
+						DesignState.PlateShearSteelAreas[num31, b] = 0.0;
+						DesignState.PlateShearSteelRatios[num31, b] = 0.0;
+						DesignState.PlateShearCombinations[num31, b] = num;
+						DesignState.PlateShears[num31, b] = 0.0;
+						DesignState.PlateShearCapacities[num31, b] = 0.0;
+						DesignState.PlateShearStatuses[num31, b] = 0;
 					}
 					for (byte b = 1; b <= 2; b = (byte)(b + 1))
 					{
-						DesignState.MatrixE[num31, b] = 0.0;
-						DesignState.MatrixF[num31, b] = 0.0;
-						DesignState.IndexMatrixC[num31, b] = num;
-						DesignState.IndexMatrixD[num31, b] = 0;
+						DesignState.PlateSteelAreas[num31, b] = 0.0;
+						DesignState.PlateSteelRatios[num31, b] = 0.0;
+						DesignState.PlateCombinations[num31, b] = num;
+						DesignState.PlateStatuses[num31, b] = 0;
 					}
 				}
 				if (num == 0)
@@ -736,39 +736,39 @@ namespace App.Sections
 					Information.Err().Clear();
 					Information.Err().Raise(6, null, null, null, null);
 				}
-				short num32 = DesignState.ItemCountA;
-				for (short num33 = (short)1; num33 <= num32; num33 = (short)(num33 + 1))
+				short num32 = DesignState.PlateCount;
+				for (short num33 = 1; num33 <= num32; num33 = (short)(num33 + 1))
 				{
 					DesignState.ProgressStep = num29;
-					string text = num33 + "/" + DesignState.ItemCountA;
+					string text = num33 + "/" + DesignState.PlateCount;
 					DesignState.UpdateCounter(ref text);
 					// DoEvents keeps the UI responsive and lets suspension take effect between
 					// sections; other handlers may run here.
 					Application.DoEvents();
 					DesignState.WaitWhileSuspended();
-					TotalBudget = DesignState.ScoreBuffer[num33] * DesignState.ScalarAI;
-					MaxCapacity = DesignState.LowerBounds[num33] * DesignState.ScalarAE;
+					TotalBudget = DesignState.PlateThickness[num33] * DesignState.LengthFactor;
+					MaxCapacity = DesignState.PlateYieldStrength[num33] * DesignState.StressFactor;
 					// Both capacities are capped before applying the ScalarD factor.
 					if (MaxCapacity > DesignState.ScalarN)
 					{
 						MaxCapacity = DesignState.ScalarN;
 					}
 					MaxCapacity *= DesignState.ScalarD;
-					PeakCapacity = DesignState.LowerBounds[num33] * DesignState.ScalarAE;
+					PeakCapacity = DesignState.PlateYieldStrength[num33] * DesignState.StressFactor;
 					if (PeakCapacity > DesignState.ScalarO)
 					{
 						PeakCapacity = DesignState.ScalarO;
 					}
 					PeakCapacity *= DesignState.ScalarD;
-					ScaleFactor = DesignState.ScalarD * DesignState.UpperBounds[num33] * DesignState.ScalarAE;
+					ScaleFactor = DesignState.ScalarD * DesignState.PlateSteelModulus[num33] * DesignState.StressFactor;
 					UpperRatio = MaxCapacity / ScaleFactor;
 					LowerRatio = PeakCapacity / ScaleFactor;
-					DesignState.ScalarDouble = DesignState.Weights[num33] * DesignState.ScalarAE;
+					DesignState.ScalarDouble = DesignState.PlateConcreteStrength[num33] * DesignState.StressFactor;
 					float num34 = StrengthFactors.ComputeStressBlockAlpha((float)DesignState.ScalarDouble);
 					Coefficient = StrengthFactors.ComputeStressBlockBeta((float)DesignState.ScalarDouble);
-					SecondaryRate = num34 * DesignDefaults.GetConcreteFactor(DesignState.Flags[num33]) * DesignState.ScalarDouble;
+					SecondaryRate = num34 * DesignDefaults.GetConcreteFactor(DesignState.PlatePrecast[num33]) * DesignState.ScalarDouble;
 					Scale = 1.0;
-					StageCount = DesignState.SortedIndexes[num33];
+					StageCount = DesignState.PlateCurtains[num33];
 					byte b3 = DesignState.DataSource.GetSectionLimits(num33, 1, ref num18, ref flag3, ref num16, ref num6, ref num5, ref num7, ref num9, ref num11, ref num12);
 					if (b3 == 1)
 					{
@@ -777,14 +777,14 @@ namespace App.Sections
 						Information.Err().Raise(6, null, null, null, null);
 					}
 					// Uses MaxCapacity from this section, so it must come after that value is set.
-					double num35 = (double)num5 * (DesignState.ScalarAE / MaxCapacity) / DesignState.ScalarAF;
-					num6 = (float)((double)num6 * (DesignState.ScalarAE / MaxCapacity));
+					double num35 = (double)num5 * (DesignState.StressFactor / MaxCapacity) / DesignState.AreaPerLengthFactor;
+					num6 = (float)((double)num6 * (DesignState.StressFactor / MaxCapacity));
 					num16 = (float)DesignSearch.Maximum(num16, num6);
-					num11 = (float)(num11 * DesignState.ScalarAI * DesignState.ScalarAJ);
-					num12 = (float)(num12 * DesignState.ScalarAI * DesignState.ScalarAJ);
+					num11 = (float)(num11 * DesignState.LengthFactor * DesignState.ScalarAJ);
+					num12 = (float)(num12 * DesignState.LengthFactor * DesignState.ScalarAJ);
 					DesignState.ProgressStep = (short)(DesignState.ProgressStep + 1);
 					StatusCode = 0;
-					FirstPart = DesignState.GridScores[num33, 1] * DesignState.ScalarAI;
+					FirstPart = DesignState.PlateCovers[num33, 1] * DesignState.LengthFactor;
 					if (FirstPart < 1.0)
 					{
 						FirstPart = 1.0;
@@ -794,7 +794,7 @@ namespace App.Sections
 					// budget set statuses 5 and 4.
 					if (StageCount == 2)
 					{
-						SecondPart = DesignState.GridScores[num33, 3] * DesignState.ScalarAI;
+						SecondPart = DesignState.PlateCovers[num33, 3] * DesignState.LengthFactor;
 						if (SecondPart < 1.0)
 						{
 							SecondPart = 1.0;
@@ -807,7 +807,7 @@ namespace App.Sections
 					else
 					{
 						SecondPart = TotalBudget - FirstPart;
-						if (DesignState.VisitedFlags[num33] == 0 && TotalBudget > DesignState.ScalarT + 0.0001)
+						if (DesignState.PlateOneCurtainInThickWalls[num33] == 0 && TotalBudget > DesignState.ScalarT + 0.0001)
 						{
 							StatusCode = 2;
 						}
@@ -817,7 +817,7 @@ namespace App.Sections
 						StatusCode = 4;
 					}
 					MinRate = GetMinimumRate(num33);
-					MaxRate = (double)DesignState.Deviations[num33] / 100.0;
+					MaxRate = (double)DesignState.PlateMaxHorizontalRatio[num33] / 100.0;
 					// Status 6 blocks design when the required floor exceeds the allowed maximum.
 					if (MinRate > MaxRate)
 					{
@@ -826,7 +826,7 @@ namespace App.Sections
 					if (StatusCode == 0)
 					{
 						short num36 = DesignState.CombinationCount;
-						for (short num37 = (short)1; num37 <= num36; num37 = (short)(num37 + 1))
+						for (short num37 = 1; num37 <= num36; num37 = (short)(num37 + 1))
 						{
 							byte b4 = DesignState.DataSource.GetSectionForces(num33, num37, ref num17, ref num3, ref num2, ref num13, ref num4, ref num14);
 							if (b4 == 1)
@@ -835,47 +835,47 @@ namespace App.Sections
 								Information.Err().Clear();
 								Information.Err().Raise(6, null, null, null, null);
 							}
-							double num38 = num17 * DesignState.ScalarAA;
-							double num39 = num3 * DesignState.ScalarAA;
-							double num40 = num2 * DesignState.ScalarAA;
+							double num38 = num17 * DesignState.ForcePerLengthFactor;
+							double num39 = num3 * DesignState.ForcePerLengthFactor;
+							double num40 = num2 * DesignState.ForcePerLengthFactor;
 							// Note the force order: the first block passes (num17, num3), and the
 							// second pass in the later loop swaps these into num39/num38.
 							ComputeBounds(ref num38, ref num39, ref num40, ref LowerLimits[num37, 1], ref LowerLimits[num37, 2]);
-							num38 = num13 * DesignState.ScalarAB;
-							num39 = num4 * DesignState.ScalarAB;
-							num40 = num14 * DesignState.ScalarAB;
+							num38 = num13 * DesignState.MomentPerLengthFactor;
+							num39 = num4 * DesignState.MomentPerLengthFactor;
+							num40 = num14 * DesignState.MomentPerLengthFactor;
 							ComputeBounds(ref num38, ref num39, ref num40, ref UpperLimits[num37, 1], ref UpperLimits[num37, 2]);
 						}
 						// InitializeBounds may set status 3, which skips BisectAllocation but
 						// still records results.
 						InitializeBounds();
-						if (DesignState.ExcludedFlags[num33] == 1)
+						if (DesignState.PlateAllowBelowMinimum[num33] == 1)
 						{
 							num16 = 0f;
 						}
-						DesignState.MatrixA[num33, 1] = DesignSearch.Maximum(num35, num16 * TotalBudget) * DesignState.ScalarAF;
-						DesignState.MatrixB[num33, 1] = DesignSearch.Maximum(num16, num35 / TotalBudget) * 100.0;
-						DesignState.MatrixC[num33, 1] = num7;
-						DesignState.MatrixD[num33, 1] = num9;
-						DesignState.IndexMatrixA[num33, 1] = (short)num18;
+						DesignState.PlateShearSteelAreas[num33, 1] = DesignSearch.Maximum(num35, num16 * TotalBudget) * DesignState.AreaPerLengthFactor;
+						DesignState.PlateShearSteelRatios[num33, 1] = DesignSearch.Maximum(num16, num35 / TotalBudget) * 100.0;
+						DesignState.PlateShears[num33, 1] = num7;
+						DesignState.PlateShearCapacities[num33, 1] = num9;
+						DesignState.PlateShearCombinations[num33, 1] = (short)num18;
 						if (flag3)
 						{
-							DesignState.IndexMatrixB[num33, 1] = 0;
+							DesignState.PlateShearStatuses[num33, 1] = 0;
 						}
 						else
 						{
-							DesignState.IndexMatrixB[num33, 1] = 3;
+							DesignState.PlateShearStatuses[num33, 1] = 3;
 						}
 						if (StatusCode == 0)
 						{
 							BisectAllocation();
 						}
-						if (DesignState.UseAltResults != 0)
+						if (DesignState.CrackingRatiosEnabled != 0)
 						{
-							num15 = DesignState.MinRatios[num33] * DesignState.ScalarAE;
-							z = DesignState.MaxRatios[num33] * DesignState.ScalarAK;
+							num15 = DesignState.PlateConcreteModulus[num33] * DesignState.StressFactor;
+							z = DesignState.PlateUnitWeight[num33] * DesignState.DensityFactor;
 							short num42 = DesignState.CombinationCount;
-							for (short num43 = (short)1; num43 <= num42; num43 = (short)(num43 + 1))
+							for (short num43 = 1; num43 <= num42; num43 = (short)(num43 + 1))
 							{
 								DesignState.MatrixG[num33, num43] = 1f;
 								DesignState.MatrixH[num33, num43] = 1f;
@@ -883,28 +883,28 @@ namespace App.Sections
 								{
 									for (short num44 = 1; num44 <= 2; num44 = (short)(num44 + 1))
 									{
-										double arg4 = StrengthFactors.ComputeReductionFactor(DesignState.ScalarDouble, num15, z, MaxCapacity, ScaleFactor, Coefficient, TotalBudget, CurrentQuantity / (double)StageCount, Sensitivities[num43, b2, num44], Responses[num43, b2, num44], LowerLimits[num43, b2], UpperLimits[num43, num44], DesignState.ComboMask[num43]);
+										double arg4 = StrengthFactors.ComputeReductionFactor(DesignState.ScalarDouble, num15, z, MaxCapacity, ScaleFactor, Coefficient, TotalBudget, CurrentQuantity / (double)StageCount, Sensitivities[num43, b2, num44], Responses[num43, b2, num44], LowerLimits[num43, b2], UpperLimits[num43, num44], DesignState.CombinationLevels[num43]);
 										DesignState.MatrixH[num33, num43] = (float)DesignSearch.SelectBounded(DesignState.MatrixH[num33, num43], arg4);
 									}
 								}
 							}
 						}
-						DesignState.TotalsA[num33] = CurrentQuantity * DesignState.ScalarAF;
-						DesignState.ScratchA[num33] = (float)(CurrentRatio * 100.0);
-						DesignState.RankA[num33] = BestIndex;
-						DesignState.TotalsB[num33] = BestValueA / DesignState.ScalarAB;
-						DesignState.TotalsC[num33] = BestValueB / DesignState.ScalarAA;
-						DesignState.RankB[num33] = StatusCode;
+						DesignState.PlateFlexureAreaH[num33] = CurrentQuantity * DesignState.AreaPerLengthFactor;
+						DesignState.PlateFlexureRatioH[num33] = (float)(CurrentRatio * 100.0);
+						DesignState.PlateFlexureCombinationH[num33] = BestIndex;
+						DesignState.PlateMomentH[num33] = BestValueA / DesignState.MomentPerLengthFactor;
+						DesignState.PlateAxialH[num33] = BestValueB / DesignState.ForcePerLengthFactor;
+						DesignState.PlateFlexureStatusH[num33] = StatusCode;
 					}
 					else
 					{
-						DesignState.RankB[num33] = StatusCode;
-						if (DesignState.UseAltResults != 0)
+						DesignState.PlateFlexureStatusH[num33] = StatusCode;
+						if (DesignState.CrackingRatiosEnabled != 0)
 						{
-							num15 = DesignState.MinRatios[num33] * DesignState.ScalarAE;
-							z = DesignState.MaxRatios[num33] * DesignState.ScalarAK;
+							num15 = DesignState.PlateConcreteModulus[num33] * DesignState.StressFactor;
+							z = DesignState.PlateUnitWeight[num33] * DesignState.DensityFactor;
 							short num51 = DesignState.CombinationCount;
-							for (short num52 = (short)1; num52 <= num51; num52 = (short)(num52 + 1))
+							for (short num52 = 1; num52 <= num51; num52 = (short)(num52 + 1))
 							{
 								DesignState.MatrixG[num33, num52] = 1f;
 								DesignState.MatrixH[num33, num52] = 1f;
@@ -913,37 +913,37 @@ namespace App.Sections
 					}
 					// The governing result is the larger of the designed amount and the detailing
 					// minimum, together with its index and status.
-					if (DesignState.TotalsA[num33] < DesignState.MatrixA[num33, 1])
+					if (DesignState.PlateFlexureAreaH[num33] < DesignState.PlateShearSteelAreas[num33, 1])
 					{
-						DesignState.MatrixE[num33, 1] = DesignState.MatrixA[num33, 1];
-						DesignState.MatrixF[num33, 1] = DesignState.MatrixB[num33, 1];
-						DesignState.IndexMatrixC[num33, 1] = DesignState.IndexMatrixA[num33, 1];
-						DesignState.IndexMatrixD[num33, 1] = DesignState.IndexMatrixB[num33, 1];
+						DesignState.PlateSteelAreas[num33, 1] = DesignState.PlateShearSteelAreas[num33, 1];
+						DesignState.PlateSteelRatios[num33, 1] = DesignState.PlateShearSteelRatios[num33, 1];
+						DesignState.PlateCombinations[num33, 1] = DesignState.PlateShearCombinations[num33, 1];
+						DesignState.PlateStatuses[num33, 1] = DesignState.PlateShearStatuses[num33, 1];
 					}
 					else
 					{
-						DesignState.MatrixE[num33, 1] = DesignState.TotalsA[num33];
-						DesignState.MatrixF[num33, 1] = DesignState.ScratchA[num33];
-						DesignState.IndexMatrixC[num33, 1] = DesignState.RankA[num33];
-						DesignState.IndexMatrixD[num33, 1] = DesignState.RankB[num33];
+						DesignState.PlateSteelAreas[num33, 1] = DesignState.PlateFlexureAreaH[num33];
+						DesignState.PlateSteelRatios[num33, 1] = DesignState.PlateFlexureRatioH[num33];
+						DesignState.PlateCombinations[num33, 1] = DesignState.PlateFlexureCombinationH[num33];
+						DesignState.PlateStatuses[num33, 1] = DesignState.PlateFlexureStatusH[num33];
 					}
 					// Status 3 from either source is kept as the governing status.
-					if (DesignState.IndexMatrixB[num33, 1] == 3 || DesignState.RankB[num33] == 3)
+					if (DesignState.PlateShearStatuses[num33, 1] == 3 || DesignState.PlateFlexureStatusH[num33] == 3)
 					{
-						DesignState.IndexMatrixD[num33, 1] = 3;
+						DesignState.PlateStatuses[num33, 1] = 3;
 					}
-					// The second pass repeats the design with GridScores columns 2 and 4 and the
+					// The second pass repeats the design with PlateCovers columns 2 and 4 and the
 					// GetMaximumRate floor.
 					DesignState.ProgressStep = (short)(DesignState.ProgressStep + 1);
 					StatusCode = 0;
-					FirstPart = DesignState.GridScores[num33, 2] * DesignState.ScalarAI;
+					FirstPart = DesignState.PlateCovers[num33, 2] * DesignState.LengthFactor;
 					if (FirstPart < 1.0)
 					{
 						FirstPart = 1.0;
 					}
 					if (StageCount == 2)
 					{
-						SecondPart = DesignState.GridScores[num33, 4] * DesignState.ScalarAI;
+						SecondPart = DesignState.PlateCovers[num33, 4] * DesignState.LengthFactor;
 						if (SecondPart < 1.0)
 						{
 							SecondPart = 1.0;
@@ -956,7 +956,7 @@ namespace App.Sections
 					else
 					{
 						SecondPart = TotalBudget - FirstPart;
-						if (DesignState.VisitedFlags[num33] == 0 && TotalBudget > DesignState.ScalarT + 0.0001)
+						if (DesignState.PlateOneCurtainInThickWalls[num33] == 0 && TotalBudget > DesignState.ScalarT + 0.0001)
 						{
 							StatusCode = 2;
 						}
@@ -968,13 +968,13 @@ namespace App.Sections
 					MinRate = GetMaximumRate(num33);
 					num16 = (float)SectionConstants.ComputeDefaultRatio(num33, num11, num12, num35);
 					num35 = (double)num16 * TotalBudget;
-					DesignState.MatrixA[num33, 2] = num35 * DesignState.ScalarAF;
-					DesignState.MatrixB[num33, 2] = (double)num16 * 100.0;
-					DesignState.MatrixC[num33, 2] = 0.0;
-					DesignState.MatrixD[num33, 2] = 0.0;
-					DesignState.IndexMatrixA[num33, 2] = (short)num18;
-					DesignState.IndexMatrixB[num33, 2] = 0;
-					MaxRate = (double)DesignState.MaxTotals[num33] / 100.0;
+					DesignState.PlateShearSteelAreas[num33, 2] = num35 * DesignState.AreaPerLengthFactor;
+					DesignState.PlateShearSteelRatios[num33, 2] = (double)num16 * 100.0;
+					DesignState.PlateShears[num33, 2] = 0.0;
+					DesignState.PlateShearCapacities[num33, 2] = 0.0;
+					DesignState.PlateShearCombinations[num33, 2] = (short)num18;
+					DesignState.PlateShearStatuses[num33, 2] = 0;
+					MaxRate = (double)DesignState.PlateMaxVerticalRatio[num33] / 100.0;
 					if (MinRate > MaxRate)
 					{
 						StatusCode = 6;
@@ -982,7 +982,7 @@ namespace App.Sections
 					if (StatusCode == 0)
 					{
 						short num45 = DesignState.CombinationCount;
-						for (short num46 = (short)1; num46 <= num45; num46 = (short)(num46 + 1))
+						for (short num46 = 1; num46 <= num45; num46 = (short)(num46 + 1))
 						{
 							byte b5 = DesignState.DataSource.GetSectionForces(num33, num46, ref num17, ref num3, ref num2, ref num13, ref num4, ref num14);
 							if (b5 == 1)
@@ -991,13 +991,13 @@ namespace App.Sections
 								Information.Err().Clear();
 								Information.Err().Raise(6, null, null, null, null);
 							}
-							double num39 = num17 * DesignState.ScalarAA;
-							double num38 = num3 * DesignState.ScalarAA;
-							double num40 = num2 * DesignState.ScalarAA;
+							double num39 = num17 * DesignState.ForcePerLengthFactor;
+							double num38 = num3 * DesignState.ForcePerLengthFactor;
+							double num40 = num2 * DesignState.ForcePerLengthFactor;
 							ComputeBounds(ref num38, ref num39, ref num40, ref LowerLimits[num46, 1], ref LowerLimits[num46, 2]);
-							num39 = num13 * DesignState.ScalarAB;
-							num38 = num4 * DesignState.ScalarAB;
-							num40 = num14 * DesignState.ScalarAB;
+							num39 = num13 * DesignState.MomentPerLengthFactor;
+							num38 = num4 * DesignState.MomentPerLengthFactor;
+							num40 = num14 * DesignState.MomentPerLengthFactor;
 							ComputeBounds(ref num38, ref num39, ref num40, ref UpperLimits[num46, 1], ref UpperLimits[num46, 2]);
 						}
 						InitializeBounds();
@@ -1005,55 +1005,55 @@ namespace App.Sections
 						{
 							BisectAllocation();
 						}
-						if (DesignState.UseAltResults != 0)
+						if (DesignState.CrackingRatiosEnabled != 0)
 						{
 							short num48 = DesignState.CombinationCount;
-							for (short num49 = (short)1; num49 <= num48; num49 = (short)(num49 + 1))
+							for (short num49 = 1; num49 <= num48; num49 = (short)(num49 + 1))
 							{
 								for (short b2 = 1; b2 <= 2; b2 = (short)(b2 + 1))
 								{
 									for (short num50 = 1; num50 <= 2; num50 = (short)(num50 + 1))
 									{
-										double arg5 = StrengthFactors.ComputeReductionFactor(DesignState.ScalarDouble, num15, z, MaxCapacity, ScaleFactor, Coefficient, TotalBudget, CurrentQuantity / (double)StageCount, Sensitivities[num49, b2, num50], Responses[num49, b2, num50], LowerLimits[num49, b2], UpperLimits[num49, num50], DesignState.ComboMask[num49]);
+										double arg5 = StrengthFactors.ComputeReductionFactor(DesignState.ScalarDouble, num15, z, MaxCapacity, ScaleFactor, Coefficient, TotalBudget, CurrentQuantity / (double)StageCount, Sensitivities[num49, b2, num50], Responses[num49, b2, num50], LowerLimits[num49, b2], UpperLimits[num49, num50], DesignState.CombinationLevels[num49]);
 										DesignState.MatrixH[num33, num49] = (float)DesignSearch.SelectBounded(DesignState.MatrixH[num33, num49], arg5);
 									}
 								}
 							}
 						}
-						DesignState.TotalsD[num33] = CurrentQuantity * DesignState.ScalarAF;
-						DesignState.ScratchB[num33] = (float)(CurrentRatio * 100.0);
-						DesignState.RankC[num33] = BestIndex;
-						DesignState.TotalsE[num33] = BestValueA / DesignState.ScalarAB;
-						DesignState.TotalsF[num33] = BestValueB / DesignState.ScalarAA;
-						DesignState.RankD[num33] = StatusCode;
+						DesignState.PlateFlexureAreaV[num33] = CurrentQuantity * DesignState.AreaPerLengthFactor;
+						DesignState.PlateFlexureRatioV[num33] = (float)(CurrentRatio * 100.0);
+						DesignState.PlateFlexureCombinationV[num33] = BestIndex;
+						DesignState.PlateMomentV[num33] = BestValueA / DesignState.MomentPerLengthFactor;
+						DesignState.PlateAxialV[num33] = BestValueB / DesignState.ForcePerLengthFactor;
+						DesignState.PlateFlexureStatusV[num33] = StatusCode;
 					}
 					else
 					{
-						DesignState.RankD[num33] = StatusCode;
+						DesignState.PlateFlexureStatusV[num33] = StatusCode;
 					}
 					// Status 1 marks a passing design whose ratio reaches ScalarX while a limit
 					// was exceeded.
-					if (DesignState.RankD[num33] == 0 && CurrentRatio >= DesignState.ScalarX && HasLimitHit)
+					if (DesignState.PlateFlexureStatusV[num33] == 0 && CurrentRatio >= DesignState.ScalarX && HasLimitHit)
 					{
-						DesignState.RankD[num33] = 1;
+						DesignState.PlateFlexureStatusV[num33] = 1;
 					}
-					if (DesignState.TotalsD[num33] < DesignState.MatrixA[num33, 2])
+					if (DesignState.PlateFlexureAreaV[num33] < DesignState.PlateShearSteelAreas[num33, 2])
 					{
-						DesignState.MatrixE[num33, 2] = DesignState.MatrixA[num33, 2];
-						DesignState.MatrixF[num33, 2] = DesignState.MatrixB[num33, 2];
-						DesignState.IndexMatrixC[num33, 2] = DesignState.IndexMatrixA[num33, 2];
-						DesignState.IndexMatrixD[num33, 2] = DesignState.IndexMatrixB[num33, 2];
+						DesignState.PlateSteelAreas[num33, 2] = DesignState.PlateShearSteelAreas[num33, 2];
+						DesignState.PlateSteelRatios[num33, 2] = DesignState.PlateShearSteelRatios[num33, 2];
+						DesignState.PlateCombinations[num33, 2] = DesignState.PlateShearCombinations[num33, 2];
+						DesignState.PlateStatuses[num33, 2] = DesignState.PlateShearStatuses[num33, 2];
 					}
 					else
 					{
-						DesignState.MatrixE[num33, 2] = DesignState.TotalsD[num33];
-						DesignState.MatrixF[num33, 2] = DesignState.ScratchB[num33];
-						DesignState.IndexMatrixC[num33, 2] = DesignState.RankC[num33];
-						DesignState.IndexMatrixD[num33, 2] = DesignState.RankD[num33];
+						DesignState.PlateSteelAreas[num33, 2] = DesignState.PlateFlexureAreaV[num33];
+						DesignState.PlateSteelRatios[num33, 2] = DesignState.PlateFlexureRatioV[num33];
+						DesignState.PlateCombinations[num33, 2] = DesignState.PlateFlexureCombinationV[num33];
+						DesignState.PlateStatuses[num33, 2] = DesignState.PlateFlexureStatusV[num33];
 					}
-					if (DesignState.IndexMatrixB[num33, 2] == 3 || DesignState.RankD[num33] == 3)
+					if (DesignState.PlateShearStatuses[num33, 2] == 3 || DesignState.PlateFlexureStatusV[num33] == 3)
 					{
-						DesignState.IndexMatrixD[num33, 2] = 3;
+						DesignState.PlateStatuses[num33, 2] = 3;
 					}
 					// The third row takes only the detailing minimum, which is based on num12
 					// rather than TotalBudget; num12 must be nonzero.
@@ -1064,24 +1064,24 @@ namespace App.Sections
 						Information.Err().Clear();
 						Information.Err().Raise(6, null, null, null, null);
 					}
-					num35 = (double)num5 * (DesignState.ScalarAE / MaxCapacity) / DesignState.ScalarAF;
-					num6 = (float)((double)num6 * (DesignState.ScalarAE / MaxCapacity));
+					num35 = (double)num5 * (DesignState.StressFactor / MaxCapacity) / DesignState.AreaPerLengthFactor;
+					num6 = (float)((double)num6 * (DesignState.StressFactor / MaxCapacity));
 					num16 = (float)DesignSearch.Maximum(num16, num6);
-					num11 = (float)(num11 * DesignState.ScalarAI * DesignState.ScalarAJ);
-					num12 = (float)(num12 * DesignState.ScalarAI * DesignState.ScalarAJ);
+					num11 = (float)(num11 * DesignState.LengthFactor * DesignState.ScalarAJ);
+					num12 = (float)(num12 * DesignState.LengthFactor * DesignState.ScalarAJ);
 					num35 = DesignSearch.Maximum(num35, (double)num16 * num12);
-					DesignState.MatrixA[num33, 3] = num35 * DesignState.ScalarAF;
-					DesignState.MatrixB[num33, 3] = DesignSearch.Maximum(num16, num35 / num12) * 100.0;
-					DesignState.MatrixC[num33, 3] = num7;
-					DesignState.MatrixD[num33, 3] = num9;
-					DesignState.IndexMatrixA[num33, 3] = (short)num18;
+					DesignState.PlateShearSteelAreas[num33, 3] = num35 * DesignState.AreaPerLengthFactor;
+					DesignState.PlateShearSteelRatios[num33, 3] = DesignSearch.Maximum(num16, num35 / num12) * 100.0;
+					DesignState.PlateShears[num33, 3] = num7;
+					DesignState.PlateShearCapacities[num33, 3] = num9;
+					DesignState.PlateShearCombinations[num33, 3] = (short)num18;
 					if (flag3)
 					{
-						DesignState.IndexMatrixB[num33, 3] = 0;
+						DesignState.PlateShearStatuses[num33, 3] = 0;
 					}
 					else
 					{
-						DesignState.IndexMatrixB[num33, 3] = 3;
+						DesignState.PlateShearStatuses[num33, 3] = 3;
 					}
 				}
 			}

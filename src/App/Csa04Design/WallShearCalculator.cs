@@ -2,10 +2,10 @@ using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
   /// <summary>
-  /// Each pass scans load cases 1..ShortValueFn, skipping any whose ShortBufferFr entry is not 1,
+  /// Each pass scans load cases 1..CombinationCount, skipping any whose CombinationLevels entry is not 1,
   /// and writes its result into shared SectionSolver fields.
   /// </summary>
   internal sealed class WallShearCalculator
@@ -31,7 +31,7 @@ namespace App.Sections2
       double torsionThreshold = 0.25 * crackingTorsion;
       // A fixed 35 degree strut angle; cot 35 is about 1.428, so larger values give smaller
       // torsion steel.
-      double angle = 35.0 * 3.141592654 / 180.0;
+      double angle = 35.0 * DesignModule.Pi / 180.0;
       double cotAngle = 1.0 / Math.Tan(angle);
       // Spacing is capped at 0.7 times depth and never more than 600; a depth of 1000 gives 700,
       // cut to 600.
@@ -40,10 +40,10 @@ namespace App.Sections2
         maxSpacing = 600.0;
       double reducedSpacing = maxSpacing / 2.0;
       double enclosedArea = 0.85 * SectionSolver.SectionArea;
-      short count = DesignModule.ShortValueFn;
+      short count = DesignModule.CombinationCount;
       for (short index = 1; index <= count; index = checked((short)(index + 1)))
       {
-        if (DesignModule.ShortBufferFr[index] == 1)
+        if (DesignModule.CombinationLevels[index] == 1)
         {
           // -2 marks a case that needs no shear steel; torsion lifts it to 0 before adding, and a
           // case with neither stays below -1 and loses to any real demand.
@@ -91,7 +91,7 @@ namespace App.Sections2
       // applies once some case needed steel.
       if (SectionSolver.RequiredShearArea > -1.0 / 10000.0)
       {
-        double minimumArea = 0.06 * Math.Sqrt(SectionSolver.Spacing) * SectionSolver.WebWidth / (SectionSolver.Ratio / DesignModule.FloatValueJq);
+        double minimumArea = 0.06 * Math.Sqrt(SectionSolver.Spacing) * SectionSolver.WebWidth / (SectionSolver.Ratio / DesignModule.SteelFactor);
         if (SectionSolver.RequiredShearArea < minimumArea)
           SectionSolver.RequiredShearArea = minimumArea;
       }
@@ -113,7 +113,7 @@ namespace App.Sections2
       SectionSolver.CountB = SectionSolver.Flag;
       SectionSolver.CountC = SectionSolver.Flag;
       SectionSolver.CountD = SectionSolver.Flag;
-      double angle = 35.0 * 3.141592654 / 180.0;
+      double angle = 35.0 * DesignModule.Pi / 180.0;
       double cotAngle = 1.0 / Math.Tan(angle);
       // Shape 1 scales width and height by 0.8.
       double widthFactor = Microsoft.VisualBasic.CompilerServices.Conversions.ToDouble(Operators.MultiplyObject(Microsoft.VisualBasic.Interaction.IIf(SectionSolver.Shape == 1, (object)0.8, (object)1.0), (object)SectionSolver.Width));
@@ -123,10 +123,10 @@ namespace App.Sections2
       double secondaryLimit = 0.18 * SectionSolver.Pressure * heightFactor * SectionSolver.SecondaryFactor;
       double crackingTorsion = 0.38 * SectionSolver.Mass * Math.Pow(SectionSolver.Energy, 2.0) / SectionSolver.Length;
       double torsionThreshold = 0.25 * crackingTorsion;
-      short count = DesignModule.ShortValueFn;
+      short count = DesignModule.CombinationCount;
       for (short index = 1; index <= count; index = checked((short)(index + 1)))
       {
-        if (DesignModule.ShortBufferFr[index] == 1)
+        if (DesignModule.CombinationLevels[index] == 1)
         {
           double primary = 0.0;
           double primaryCopy = 0.0;
@@ -190,13 +190,13 @@ namespace App.Sections2
       SectionSolver.TotalDemand = 0.0;
       double crackingTorsion = 0.38 * SectionSolver.Mass * Math.Pow(SectionSolver.Energy, 2.0) / SectionSolver.Length;
       double torsionThreshold = 0.25 * crackingTorsion;
-      double angle = 35.0 * 3.141592654 / 180.0;
+      double angle = 35.0 * DesignModule.Pi / 180.0;
       double cotAngle = 1.0 / Math.Tan(angle);
       double enclosedArea = 0.85 * SectionSolver.SectionArea;
-      short count = DesignModule.ShortValueFn;
+      short count = DesignModule.CombinationCount;
       for (short index = 1; index <= count; index = checked((short)(index + 1)))
       {
-        if (DesignModule.ShortBufferFr[index] == 1)
+        if (DesignModule.CombinationLevels[index] == 1)
         {
           double axial = SectionSolver.Strains[index, 1];
           double torsion = Math.Abs(SectionSolver.TorsionForces[index, 1]);
@@ -231,10 +231,10 @@ namespace App.Sections2
     {
       double stressLimit = 0.25 * SectionSolver.Spacing;
       double maxRatio = -1.0;
-      short count = DesignModule.ShortValueFn;
+      short count = DesignModule.CombinationCount;
       for (short index = 1; index <= count; index = checked((short)(index + 1)))
       {
-        if (DesignModule.ShortBufferFr[index] == 1)
+        if (DesignModule.CombinationLevels[index] == 1)
         {
           double shear = Math.Abs(SectionSolver.ShearForces[index, 1]);
           double torsion = Math.Abs(SectionSolver.TorsionForces[index, 1]);

@@ -7,7 +7,7 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 #endregion
-namespace App.Sections2
+namespace App.Csa04Design
 {
   #pragma warning disable CS8618
     [Microsoft.VisualBasic.CompilerServices.DesignerGenerated()]
@@ -69,7 +69,7 @@ namespace App.Sections2
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-          EventHandler value2 = new EventHandler(aven);
+          EventHandler value2 = new EventHandler(Command1_Click);
           Button button = this._Command1;
           if (button != null)
           {
@@ -311,7 +311,7 @@ namespace App.Sections2
           DesignModule.DesignState = 0;
           // The design runs synchronously inside Activated, so the form stays open only while it
           // runs and Close follows at once.
-          if (ServiceLoadModule.avct(null) == 0)
+          if (ServiceLoadModule.RunDesign(null) == 0)
           {
             // A zero return counts as a completed design; any other value counts as cancelled.
             DesignModule.DesignCompletedFlag = 1;

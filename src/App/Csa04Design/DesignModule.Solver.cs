@@ -1,7 +1,7 @@
 using System;
 using FeaAnalysis;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
 	/// <summary>
 	/// The analysis results as the CSA A23.3-04 design modules read them from
@@ -53,9 +53,9 @@ namespace App.Sections2
 			float mx = 0f, my = 0f, mxy = 0f, nx = 0f, ny = 0f, nxy = 0f;
 			double vf = -1.0;
 			combination = 0;
-			for (short combo = 1; combo <= DesignModule.ShortValueFn; combo++)
+			for (short combo = 1; combo <= DesignModule.CombinationCount; combo++)
 			{
-				if (DesignModule.ShortBufferFr[combo] != 1)
+				if (DesignModule.CombinationLevels[combo] != 1)
 				{
 					continue;
 				}
@@ -74,23 +74,23 @@ namespace App.Sections2
 				return 1;
 			}
 			// Internal units: N, mm, MPa.
-			double t = DesignModule.FloatBufferFs[element] * DesignModule.FloatValueKy;
-			double fc = DesignModule.DoubleBufferFt[element] * DesignModule.FloatValueKu;
-			double rootFc = Math.Sqrt(fc > DesignModule.FloatValueKd ? DesignModule.FloatValueKd : fc);
-			double phiC = WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferFu[element]);
-			double phiS = DesignModule.FloatValueJq;
+			double t = DesignModule.PlateThickness[element] * DesignModule.LengthFactor;
+			double fc = DesignModule.PlateConcreteStrength[element] * DesignModule.StressFactor;
+			double rootFc = Math.Sqrt(fc > DesignModule.ConcreteStrengthCap ? DesignModule.ConcreteStrengthCap : fc);
+			double phiC = WallDesignDefaults.GetMaterialFactor(DesignModule.PlatePrecast[element]);
+			double phiS = DesignModule.SteelFactor;
 			double cotTheta = 1.0 / Math.Tan(35.0 * Math.PI / 180.0);
-			double vfInternal = vf * DesignModule.FloatValueKq;
+			double vfInternal = vf * DesignModule.ForcePerLengthFactor;
 			double vc = phiC * 0.18 * rootFc * t * 0.8;
 			double vs = vfInternal - vc;
 			passes = vfInternal <= 0.25 * phiC * fc * t * 0.8;
 			minimumRatio = 0f;
-			stressRatio = vs > 0.0 ? (float)(0.06 * rootFc / DesignModule.FloatValueKu) : 0f;
-			steelForce = vs > 0.0 ? (float)(vs / (phiS * 0.8 * cotTheta) * DesignModule.FloatValueKv / DesignModule.FloatValueKu) : 0f;
+			stressRatio = vs > 0.0 ? (float)(0.06 * rootFc / DesignModule.StressFactor) : 0f;
+			steelForce = vs > 0.0 ? (float)(vs / (phiS * 0.8 * cotTheta) * DesignModule.AreaPerLengthFactor / DesignModule.StressFactor) : 0f;
 			shear = (float)vf;
-			capacity = (float)(vc / DesignModule.FloatValueKq);
-			height = 2.5f * DesignModule.FloatBufferFs[element];
-			length = DesignModule.FloatBufferFs[element];
+			capacity = (float)(vc / DesignModule.ForcePerLengthFactor);
+			height = 2.5f * DesignModule.PlateThickness[element];
+			length = DesignModule.PlateThickness[element];
 			return 0;
 		}
 	}

@@ -55,12 +55,12 @@ namespace App.Design
         /// </summary>
         public static float ComputeElasticModulus(ref float strength, ref byte materialType)
         {
-            double value = strength * DesignState.Coefficient31;
+            double value = strength * DesignState.StressFactor;
             if (value > DesignState.Coefficient17)
             {
                 value = DesignState.Coefficient17;
             }
-            return (float)(GetMaterialFactor(materialType) * Math.Sqrt(value) / DesignState.Coefficient31);
+            return (float)(GetMaterialFactor(materialType) * Math.Sqrt(value) / DesignState.StressFactor);
         }
     }
 
@@ -218,7 +218,7 @@ namespace App.Design
             StatusCode = 0;
             // The start below zero lets a zero ratio still select a governing row.
             double maxRatio = -0.0001;
-            short count = DesignState.MemberCount;
+            short count = DesignState.CombinationCount;
             for (short member = 1, loopTo = count; member <= loopTo; member = checked((short)unchecked((int)member + 1)))
             {
                 for (short upper = 1; upper <= 2; upper = checked((short)unchecked((int)upper + 1)))
@@ -253,14 +253,14 @@ namespace App.Design
                         {
                             ExceedsCapacity = true;
                         }
-                        if (DesignState.ActiveSectionFlags[member] == 1 & ratio > maxRatio)
+                        if (DesignState.CombinationLevels[member] == 1 & ratio > maxRatio)
                         {
                             CriticalRow = member;
                             CriticalConcreteStrain = UpperStrainTable[member, upper];
                             CriticalSteelStrain = LowerStrainTable[member, lower];
                             maxRatio = ratio;
                         }
-                        if (DesignState.ModeFlag != 0)
+                        if (DesignState.CrackingRatiosEnabled != 0)
                         {
                             StepStressTable[member, upper, lower] = BottomStressMeasure;
                             StepCapacityTable[member, upper, lower] = LastCapacity;
@@ -526,10 +526,10 @@ namespace App.Design
         /// </summary>
         public static double GetTensionRatio(short row)
         {
-            double ratio = DesignState.MomentCapacities[row] / 100.0;
-            if (DesignState.BeamTypes[row] == 0)
+            double ratio = DesignState.PlateMinHorizontalRatio[row] / 100.0;
+            if (DesignState.PlateAllowBelowMinimum[row] == 0)
             {
-                if (DesignState.SectionClasses[row] != 0)
+                if (DesignState.PlatePrecast[row] != 0)
                 {
                     if (ratio < (double)DesignState.Coefficient26)
                     {
@@ -546,10 +546,10 @@ namespace App.Design
 
         public static double GetCompressionRatio(short row)
         {
-            double ratio = DesignState.ShearCapacities[row] / 100.0;
-            if (DesignState.BeamTypes[row] == 0)
+            double ratio = DesignState.PlateMinVerticalRatio[row] / 100.0;
+            if (DesignState.PlateAllowBelowMinimum[row] == 0)
             {
-                if (DesignState.SectionClasses[row] != 0)
+                if (DesignState.PlatePrecast[row] != 0)
                 {
                     if (ratio < (double)DesignState.Coefficient26)
                     {
@@ -580,12 +580,12 @@ namespace App.Design
             CriticalRow = 0;
             CriticalSteelStrain = 0.0;
             CriticalConcreteStrain = 0.0;
-            short count = DesignState.MemberCount;
+            short count = DesignState.CombinationCount;
             short row = 1;
             short maxRow = 0, minRow = 0;
             for (short loopTo = count; row <= loopTo; row = checked((short)unchecked((int)row + 1)))
             {
-                if (DesignState.ActiveSectionFlags[row] == 1)
+                if (DesignState.CombinationLevels[row] == 1)
                 {
                     if (maxUpper < UpperStrainTable[row, 1])
                     {
@@ -648,7 +648,7 @@ namespace App.Design
 
         /// <summary>
         /// Runs two resistance directions per load case (row index 1 and 2) and a third case-data
-        /// record, and fills the result arrays indexed 1..LoadCount.
+        /// record, and fills the result arrays indexed 1..PlateCount.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoOptimization)]
         public static void ExecuteAnalysis()
@@ -658,86 +658,86 @@ namespace App.Design
             float caseRatio = 0f, caseRatioLimit = 0f, caseForce = 0f, caseValue1 = 0f, caseValue2 = 0f, caseWidth = 0f, caseHeight = 0f;
             float memberValue1 = 0f, memberValue2 = 0f, memberValue3 = 0f, memberValue4 = 0f, memberValue5 = 0f, memberValue6 = 0f;
             double deflectionLimit = 0.0, span = 0.0;
-            DesignState.WeldForces = new double[checked((int)DesignState.LoadCount) + 1];
-            DesignState.WeldSizes = new float[checked((int)DesignState.LoadCount) + 1];
-            DesignState.HoleCounts = new short[checked((int)DesignState.LoadCount) + 1];
-            DesignState.HoleDiameters = new double[checked((int)DesignState.LoadCount) + 1];
-            DesignState.EdgeDistances = new double[checked((int)DesignState.LoadCount) + 1];
-            DesignState.ConnectorTypes = new short[checked((int)DesignState.LoadCount) + 1];
-            DesignState.ConnectorCapacities = new double[checked((int)DesignState.LoadCount) + 1];
-            DesignState.ConnectorSpacings = new float[checked((int)DesignState.LoadCount) + 1];
-            DesignState.AnchorCounts = new short[checked((int)DesignState.LoadCount) + 1];
-            DesignState.AnchorLoads = new double[checked((int)DesignState.LoadCount) + 1];
-            DesignState.AnchorCapacities = new double[checked((int)DesignState.LoadCount) + 1];
-            DesignState.AnchorStatusCodes = new short[checked((int)DesignState.LoadCount) + 1];
-            UpperStrainTable = new double[checked((int)DesignState.MemberCount) + 1, 3];
-            LowerStrainTable = new double[checked((int)DesignState.MemberCount) + 1, 3];
-            DesignState.CaseForces = new double[checked((int)DesignState.LoadCount) + 1, 4];
-            DesignState.CaseRatios = new double[checked((int)DesignState.LoadCount) + 1, 4];
-            DesignState.CaseRows = new short[checked((int)DesignState.LoadCount) + 1, 4];
-            DesignState.CaseValues1 = new double[checked((int)DesignState.LoadCount) + 1, 4];
-            DesignState.CaseValues2 = new double[checked((int)DesignState.LoadCount) + 1, 4];
-            DesignState.PierNodeMatrix = new short[checked((int)DesignState.LoadCount) + 1, 4];
-            DesignState.GoverningForces = new double[checked((int)DesignState.LoadCount) + 1, 3];
-            DesignState.BraceFlexibilityMatrix = new double[checked((int)DesignState.LoadCount) + 1, 3];
-            DesignState.GoverningRows = new short[checked((int)DesignState.LoadCount) + 1, 3];
-            DesignState.GoverningStatus = new short[checked((int)DesignState.LoadCount) + 1, 3];
-            // The step tables exist only when ModeFlag is nonzero; the capacity-ratio loops below
+            DesignState.PlateFlexureAreaH = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureRatioH = new float[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureCombinationH = new short[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateMomentH = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateAxialH = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureStatusH = new short[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureAreaV = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureRatioV = new float[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureCombinationV = new short[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateMomentV = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateAxialV = new double[checked((int)DesignState.PlateCount) + 1];
+            DesignState.PlateFlexureStatusV = new short[checked((int)DesignState.PlateCount) + 1];
+            UpperStrainTable = new double[checked((int)DesignState.CombinationCount) + 1, 3];
+            LowerStrainTable = new double[checked((int)DesignState.CombinationCount) + 1, 3];
+            DesignState.PlateShearSteelAreas = new double[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.PlateShearSteelRatios = new double[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.PlateShearCombinations = new short[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.PlateShears = new double[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.PlateShearCapacities = new double[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.PlateShearStatuses = new short[checked((int)DesignState.PlateCount) + 1, 4];
+            DesignState.PlateSteelAreas = new double[checked((int)DesignState.PlateCount) + 1, 3];
+            DesignState.PlateSteelRatios = new double[checked((int)DesignState.PlateCount) + 1, 3];
+            DesignState.PlateCombinations = new short[checked((int)DesignState.PlateCount) + 1, 3];
+            DesignState.PlateStatuses = new short[checked((int)DesignState.PlateCount) + 1, 3];
+            // The step tables exist only when CrackingRatiosEnabled is nonzero; the capacity-ratio loops below
             // must stay behind the same flag.
-            if (DesignState.ModeFlag != 0)
+            if (DesignState.CrackingRatiosEnabled != 0)
             {
-                StepStressTable = new double[checked((int)DesignState.MemberCount) + 1, 3, 3];
-                StepCapacityTable = new double[checked((int)DesignState.MemberCount) + 1, 3, 3];
-                DesignState.ShellDampingMatrix = new float[checked((int)DesignState.LoadCount) + 1, checked((int)DesignState.MemberCount) + 1];
-                DesignState.CapacityRatioMatrix = new float[checked((int)DesignState.LoadCount) + 1, checked((int)DesignState.MemberCount) + 1];
+                StepStressTable = new double[checked((int)DesignState.CombinationCount) + 1, 3, 3];
+                StepCapacityTable = new double[checked((int)DesignState.CombinationCount) + 1, 3, 3];
+                DesignState.ShellDampingMatrix = new float[checked((int)DesignState.PlateCount) + 1, checked((int)DesignState.CombinationCount) + 1];
+                DesignState.CapacityRatioMatrix = new float[checked((int)DesignState.PlateCount) + 1, checked((int)DesignState.CombinationCount) + 1];
             }
             short firstRow = 0;
-            short memberCount = DesignState.MemberCount;
+            short memberCount = DesignState.CombinationCount;
             for (short row = 1; row <= memberCount; row = (short)checked(unchecked((int)row + 1)))
             {
-                if (DesignState.ActiveSectionFlags[row] == 1)
+                if (DesignState.CombinationLevels[row] == 1)
                 {
                     firstRow = row;
                     break;
                 }
             }
             short savedRow = DesignState.SelectedRow;
-            short loadCount = DesignState.LoadCount;
+            short loadCount = DesignState.PlateCount;
             short i;
             byte j;
             for (i = 1; i <= loadCount; i = (short)checked(unchecked((int)i + 1)))
             {
-                DesignState.WeldForces[i] = 0.0;
-                DesignState.WeldSizes[i] = 0.0f;
-                DesignState.HoleCounts[i] = firstRow;
-                DesignState.HoleDiameters[i] = 0.0;
-                DesignState.EdgeDistances[i] = 0.0;
-                DesignState.ConnectorTypes[i] = 0;
-                DesignState.ConnectorCapacities[i] = 0.0;
-                DesignState.ConnectorSpacings[i] = 0.0f;
-                DesignState.AnchorCounts[i] = firstRow;
-                DesignState.AnchorLoads[i] = 0.0;
-                DesignState.AnchorCapacities[i] = 0.0;
-                DesignState.AnchorStatusCodes[i] = 0;
+                DesignState.PlateFlexureAreaH[i] = 0.0;
+                DesignState.PlateFlexureRatioH[i] = 0.0f;
+                DesignState.PlateFlexureCombinationH[i] = firstRow;
+                DesignState.PlateMomentH[i] = 0.0;
+                DesignState.PlateAxialH[i] = 0.0;
+                DesignState.PlateFlexureStatusH[i] = 0;
+                DesignState.PlateFlexureAreaV[i] = 0.0;
+                DesignState.PlateFlexureRatioV[i] = 0.0f;
+                DesignState.PlateFlexureCombinationV[i] = firstRow;
+                DesignState.PlateMomentV[i] = 0.0;
+                DesignState.PlateAxialV[i] = 0.0;
+                DesignState.PlateFlexureStatusV[i] = 0;
                 j = 1;
                 do
                 {
-                    DesignState.CaseForces[i, j] = 0.0;
-                    DesignState.CaseRatios[i, j] = 0.0;
-                    DesignState.CaseRows[i, j] = firstRow;
-                    DesignState.CaseValues1[i, j] = 0.0;
-                    DesignState.CaseValues2[i, j] = 0.0;
-                    DesignState.PierNodeMatrix[i, j] = 0;
+                    DesignState.PlateShearSteelAreas[i, j] = 0.0;
+                    DesignState.PlateShearSteelRatios[i, j] = 0.0;
+                    DesignState.PlateShearCombinations[i, j] = firstRow;
+                    DesignState.PlateShears[i, j] = 0.0;
+                    DesignState.PlateShearCapacities[i, j] = 0.0;
+                    DesignState.PlateShearStatuses[i, j] = 0;
                     j = checked((byte)unchecked((int)j + 1));
                 }
                 while (j <= 3);
                 j = 1;
                 do
                 {
-                    DesignState.GoverningForces[i, j] = 0.0;
-                    DesignState.BraceFlexibilityMatrix[i, j] = 0.0;
-                    DesignState.GoverningRows[i, j] = firstRow;
-                    DesignState.GoverningStatus[i, j] = 0;
+                    DesignState.PlateSteelAreas[i, j] = 0.0;
+                    DesignState.PlateSteelRatios[i, j] = 0.0;
+                    DesignState.PlateCombinations[i, j] = firstRow;
+                    DesignState.PlateStatuses[i, j] = 0;
                     j = checked((byte)unchecked((int)j + 1));
                 }
                 while (j <= 2);
@@ -749,18 +749,18 @@ namespace App.Design
                 Information.Err().Clear();
                 Information.Err().Raise(6, null, null, null, null);
             }
-            short caseCount = DesignState.LoadCount;
+            short caseCount = DesignState.PlateCount;
             for (i = 1; i <= caseCount; i = (short)checked(unchecked((int)i + 1)))
             {
                 DesignState.SelectedRow = savedRow;
-                string text = i.ToString() + "/" + DesignState.LoadCount.ToString();
+                string text = i.ToString() + "/" + DesignState.PlateCount.ToString();
                 string text2 = text;
                 DesignState.ShowCounterText(ref text2);
                 // Keeps the UI responsive and honours a pause request between load cases.
                 System.Windows.Forms.Application.DoEvents();
                 DesignState.WaitWhileSuspended();
-                SectionDepth = DesignState.SectionAreas[i] * DesignState.Coefficient35;
-                ForceLimitLow = DesignState.LoadEccentricities[i] * DesignState.Coefficient31;
+                SectionDepth = DesignState.PlateThickness[i] * DesignState.LengthFactor;
+                ForceLimitLow = DesignState.PlateYieldStrength[i] * DesignState.StressFactor;
                 // Both strengths are capped at Coefficient14 and Coefficient15, and then reduced
                 // by Coefficient04.
                 if (ForceLimitLow > (double)DesignState.Coefficient14)
@@ -768,23 +768,23 @@ namespace App.Design
                     ForceLimitLow = (double)DesignState.Coefficient14;
                 }
                 ForceLimitLow *= (double)DesignState.Coefficient04;
-                ForceLimitHigh = DesignState.LoadEccentricities[i] * DesignState.Coefficient31;
+                ForceLimitHigh = DesignState.PlateYieldStrength[i] * DesignState.StressFactor;
                 if (ForceLimitHigh > (double)DesignState.Coefficient15)
                 {
                     ForceLimitHigh = (double)DesignState.Coefficient15;
                 }
                 ForceLimitHigh *= (double)DesignState.Coefficient04;
-                CapacityFactor = DesignState.Coefficient04 * DesignState.AxialCapacities[i] * DesignState.Coefficient31;
+                CapacityFactor = DesignState.Coefficient04 * DesignState.PlateSteelModulus[i] * DesignState.StressFactor;
                 // Yield strains are strength over the factored modulus, and they set the clamps in
                 // EvaluateSection.
                 CurvatureUpperLimit = ForceLimitLow / CapacityFactor;
                 CurvatureLowerLimit = ForceLimitHigh / CapacityFactor;
-                DesignState.MomentArm = DesignState.NodeDepths[i] * DesignState.Coefficient31;
+                DesignState.MomentArm = DesignState.PlateConcreteStrength[i] * DesignState.StressFactor;
                 float strengthFactor = MemberFactors.ConcreteStrengthFactor((float)DesignState.MomentArm);
                 SteelModulusRatio = MemberFactors.SteelStrengthFactor((float)DesignState.MomentArm);
-                EffectiveArea = strengthFactor * DesignDefaults.GetMaterialFactor(DesignState.SectionClasses[i]) * DesignState.MomentArm;
+                EffectiveArea = strengthFactor * DesignDefaults.GetMaterialFactor(DesignState.PlatePrecast[i]) * DesignState.MomentArm;
                 ScaleFactor = 1.0;
-                LayerCount = DesignState.BraceCounts[i];
+                LayerCount = DesignState.PlateCurtains[i];
                 byte result = DesignState.InputRecord.ReadCaseData(i, 1, ref caseRow, ref caseValid, ref caseRatio, ref caseRatioLimit, ref caseForce, ref caseValue1, ref caseValue2, ref caseWidth, ref caseHeight);
                 if (result == 1)
                 {
@@ -792,23 +792,23 @@ namespace App.Design
                     Information.Err().Clear();
                     Information.Err().Raise(6, null, null, null, null);
                 }
-                double capacity = caseForce * (DesignState.Coefficient31 / ForceLimitLow) / DesignState.Coefficient32;
-                caseRatioLimit = (float)(caseRatioLimit * (DesignState.Coefficient31 / ForceLimitLow));
+                double capacity = caseForce * (DesignState.StressFactor / ForceLimitLow) / DesignState.AreaPerLengthFactor;
+                caseRatioLimit = (float)(caseRatioLimit * (DesignState.StressFactor / ForceLimitLow));
                 caseRatio = (float)EnvelopeCalculator.Maximum(caseRatio, caseRatioLimit);
-                caseWidth = caseWidth * DesignState.Coefficient35 * DesignState.Coefficient36;
-                caseHeight = caseHeight * DesignState.Coefficient35 * DesignState.Coefficient36;
+                caseWidth = caseWidth * DesignState.LengthFactor * DesignState.Coefficient36;
+                caseHeight = caseHeight * DesignState.LengthFactor * DesignState.Coefficient36;
                 // SelectedRow advances once per direction, so it moves two steps per case, and it
                 // is reset from savedRow at the top of each case.
                 DesignState.SelectedRow = checked((short)unchecked((int)DesignState.SelectedRow + 1));
                 StatusCode = 0;
-                TopDistance = DesignState.NodeStiffnessMatrix[i, 1] * DesignState.Coefficient35;
+                TopDistance = DesignState.PlateCovers[i, 1] * DesignState.LengthFactor;
                 if (TopDistance < 1.0)
                 {
                     TopDistance = 1.0;
                 }
                 if (LayerCount == 2)
                 {
-                    BottomDistance = DesignState.NodeStiffnessMatrix[i, 3] * DesignState.Coefficient35;
+                    BottomDistance = DesignState.PlateCovers[i, 3] * DesignState.LengthFactor;
                     if (BottomDistance < 1.0)
                     {
                         BottomDistance = 1.0;
@@ -825,7 +825,7 @@ namespace App.Design
                 else
                 {
                     BottomDistance = SectionDepth - TopDistance;
-                    if (DesignState.ColumnTypes[i] == 0 & SectionDepth > (double)DesignState.Coefficient20 + 0.0001)
+                    if (DesignState.PlateOneCurtainInThickWalls[i] == 0 & SectionDepth > (double)DesignState.Coefficient20 + 0.0001)
                     {
                         StatusCode = 2;
                     }
@@ -835,14 +835,14 @@ namespace App.Design
                     StatusCode = 4;
                 }
                 MinRatio = GetTensionRatio(i);
-                MaxRatio = (double)DesignState.RatioLimits[i] / 100.0;
+                MaxRatio = (double)DesignState.PlateMaxHorizontalRatio[i] / 100.0;
                 if (MinRatio > MaxRatio)
                 {
                     StatusCode = 6;
                 }
                 if (StatusCode == 0)
                 {
-                    short memberTotal = DesignState.MemberCount;
+                    short memberTotal = DesignState.CombinationCount;
                     for (short member = 1; member <= memberTotal; member = (short)checked(unchecked((int)member + 1)))
                     {
                         result = DesignState.InputRecord.ReadMemberData(i, member, ref memberValue1, ref memberValue2, ref memberValue3, ref memberValue4, ref memberValue5, ref memberValue6);
@@ -852,46 +852,46 @@ namespace App.Design
                             Information.Err().Clear();
                             Information.Err().Raise(6, null, null, null, null);
                         }
-                        double axial = memberValue1 * DesignState.Coefficient27;
-                        double reference = memberValue2 * DesignState.Coefficient27;
-                        double moment = memberValue3 * DesignState.Coefficient27;
+                        double axial = memberValue1 * DesignState.ForcePerLengthFactor;
+                        double reference = memberValue2 * DesignState.ForcePerLengthFactor;
+                        double moment = memberValue3 * DesignState.ForcePerLengthFactor;
                         // The first direction takes value1 as the axial term and value2 as the
                         // reference. The second direction swaps them.
                         ComputeBoundStrains(ref axial, ref reference, ref moment, ref UpperStrainTable[member, 1], ref UpperStrainTable[member, 2]);
-                        axial = memberValue4 * DesignState.Coefficient28;
-                        reference = memberValue5 * DesignState.Coefficient28;
-                        moment = memberValue6 * DesignState.Coefficient28;
+                        axial = memberValue4 * DesignState.MomentPerLengthFactor;
+                        reference = memberValue5 * DesignState.MomentPerLengthFactor;
+                        moment = memberValue6 * DesignState.MomentPerLengthFactor;
                         ComputeBoundStrains(ref axial, ref reference, ref moment, ref LowerStrainTable[member, 1], ref LowerStrainTable[member, 2]);
                     }
                     InitializeStrainBounds();
                     // Beam type 1 drops the case ratio, so only the capacity-derived force sets
                     // the case minimum.
-                    if (DesignState.BeamTypes[i] == 1)
+                    if (DesignState.PlateAllowBelowMinimum[i] == 1)
                     {
                         caseRatio = 0f;
                     }
-                    DesignState.CaseForces[i, 1] = EnvelopeCalculator.Maximum(capacity, caseRatio * SectionDepth) * DesignState.Coefficient32;
-                    DesignState.CaseRatios[i, 1] = EnvelopeCalculator.Maximum(caseRatio, capacity / SectionDepth) * 100.0;
-                    DesignState.CaseValues1[i, 1] = caseValue1;
-                    DesignState.CaseValues2[i, 1] = caseValue2;
-                    DesignState.CaseRows[i, 1] = checked((short)caseRow);
+                    DesignState.PlateShearSteelAreas[i, 1] = EnvelopeCalculator.Maximum(capacity, caseRatio * SectionDepth) * DesignState.AreaPerLengthFactor;
+                    DesignState.PlateShearSteelRatios[i, 1] = EnvelopeCalculator.Maximum(caseRatio, capacity / SectionDepth) * 100.0;
+                    DesignState.PlateShears[i, 1] = caseValue1;
+                    DesignState.PlateShearCapacities[i, 1] = caseValue2;
+                    DesignState.PlateShearCombinations[i, 1] = checked((short)caseRow);
                     if (caseValid)
                     {
-                        DesignState.PierNodeMatrix[i, 1] = 0;
+                        DesignState.PlateShearStatuses[i, 1] = 0;
                     }
                     else
                     {
-                        DesignState.PierNodeMatrix[i, 1] = 3;
+                        DesignState.PlateShearStatuses[i, 1] = 3;
                     }
                     if (StatusCode == 0)
                     {
                         RefineNeutralAxis();
                     }
-                    if (DesignState.ModeFlag != 0)
+                    if (DesignState.CrackingRatiosEnabled != 0)
                     {
-                        deflectionLimit = DesignState.DeflectionLimits[i] * DesignState.Coefficient31;
-                        span = DesignState.Spans[i] * DesignState.Coefficient37;
-                        short memberLimit = DesignState.MemberCount;
+                        deflectionLimit = DesignState.PlateConcreteModulus[i] * DesignState.StressFactor;
+                        span = DesignState.PlateUnitWeight[i] * DesignState.DensityFactor;
+                        short memberLimit = DesignState.CombinationCount;
                         for (short member = 1; member <= memberLimit; member = (short)checked(unchecked((int)member + 1)))
                         {
                             DesignState.ShellDampingMatrix[i, member] = 1f;
@@ -900,53 +900,53 @@ namespace App.Design
                             {
                                 for (short lower = 1; lower <= 2; lower = checked((short)unchecked((int)lower + 1)))
                                 {
-                                    double memberRatio = MemberFactors.ComputeCapacityRatio(DesignState.MomentArm, deflectionLimit, span, ForceLimitLow, CapacityFactor, SteelModulusRatio, SectionDepth, CurrentArea / LayerCount, StepStressTable[member, upper, lower], StepCapacityTable[member, upper, lower], UpperStrainTable[member, upper], LowerStrainTable[member, lower], DesignState.ActiveSectionFlags[member]);
+                                    double memberRatio = MemberFactors.ComputeCapacityRatio(DesignState.MomentArm, deflectionLimit, span, ForceLimitLow, CapacityFactor, SteelModulusRatio, SectionDepth, CurrentArea / LayerCount, StepStressTable[member, upper, lower], StepCapacityTable[member, upper, lower], UpperStrainTable[member, upper], LowerStrainTable[member, lower], DesignState.CombinationLevels[member]);
                                     DesignState.CapacityRatioMatrix[i, member] = (float)EnvelopeCalculator.PositiveMinimum(DesignState.CapacityRatioMatrix[i, member], memberRatio);
                                 }
                             }
                         }
                     }
-                    DesignState.WeldForces[i] = CurrentArea * (double)DesignState.Coefficient32;
-                    DesignState.WeldSizes[i] = (float)(CurrentRatio * 100.0);
-                    DesignState.HoleCounts[i] = CriticalRow;
-                    DesignState.HoleDiameters[i] = CriticalSteelStrain / (double)DesignState.Coefficient28;
-                    DesignState.EdgeDistances[i] = CriticalConcreteStrain / (double)DesignState.Coefficient27;
-                    DesignState.ConnectorTypes[i] = StatusCode;
+                    DesignState.PlateFlexureAreaH[i] = CurrentArea * (double)DesignState.AreaPerLengthFactor;
+                    DesignState.PlateFlexureRatioH[i] = (float)(CurrentRatio * 100.0);
+                    DesignState.PlateFlexureCombinationH[i] = CriticalRow;
+                    DesignState.PlateMomentH[i] = CriticalSteelStrain / (double)DesignState.MomentPerLengthFactor;
+                    DesignState.PlateAxialH[i] = CriticalConcreteStrain / (double)DesignState.ForcePerLengthFactor;
+                    DesignState.PlateFlexureStatusH[i] = StatusCode;
                 }
                 else
                 {
-                    DesignState.ConnectorTypes[i] = StatusCode;
+                    DesignState.PlateFlexureStatusH[i] = StatusCode;
                 }
                 // The governing result is the larger of the designed steel and the case minimum;
                 // status 3 from either source always propagates.
-                if (DesignState.WeldForces[i] < DesignState.CaseForces[i, 1])
+                if (DesignState.PlateFlexureAreaH[i] < DesignState.PlateShearSteelAreas[i, 1])
                 {
-                    DesignState.GoverningForces[i, 1] = DesignState.CaseForces[i, 1];
-                    DesignState.BraceFlexibilityMatrix[i, 1] = DesignState.CaseRatios[i, 1];
-                    DesignState.GoverningRows[i, 1] = DesignState.CaseRows[i, 1];
-                    DesignState.GoverningStatus[i, 1] = DesignState.PierNodeMatrix[i, 1];
+                    DesignState.PlateSteelAreas[i, 1] = DesignState.PlateShearSteelAreas[i, 1];
+                    DesignState.PlateSteelRatios[i, 1] = DesignState.PlateShearSteelRatios[i, 1];
+                    DesignState.PlateCombinations[i, 1] = DesignState.PlateShearCombinations[i, 1];
+                    DesignState.PlateStatuses[i, 1] = DesignState.PlateShearStatuses[i, 1];
                 }
                 else
                 {
-                    DesignState.GoverningForces[i, 1] = DesignState.WeldForces[i];
-                    DesignState.BraceFlexibilityMatrix[i, 1] = DesignState.WeldSizes[i];
-                    DesignState.GoverningRows[i, 1] = DesignState.HoleCounts[i];
-                    DesignState.GoverningStatus[i, 1] = DesignState.ConnectorTypes[i];
+                    DesignState.PlateSteelAreas[i, 1] = DesignState.PlateFlexureAreaH[i];
+                    DesignState.PlateSteelRatios[i, 1] = DesignState.PlateFlexureRatioH[i];
+                    DesignState.PlateCombinations[i, 1] = DesignState.PlateFlexureCombinationH[i];
+                    DesignState.PlateStatuses[i, 1] = DesignState.PlateFlexureStatusH[i];
                 }
-                if (DesignState.PierNodeMatrix[i, 1] == 3 | DesignState.ConnectorTypes[i] == 3)
+                if (DesignState.PlateShearStatuses[i, 1] == 3 | DesignState.PlateFlexureStatusH[i] == 3)
                 {
-                    DesignState.GoverningStatus[i, 1] = 3;
+                    DesignState.PlateStatuses[i, 1] = 3;
                 }
                 DesignState.SelectedRow = checked((short)unchecked((int)DesignState.SelectedRow + 1));
                 StatusCode = 0;
-                TopDistance = DesignState.NodeStiffnessMatrix[i, 2] * DesignState.Coefficient35;
+                TopDistance = DesignState.PlateCovers[i, 2] * DesignState.LengthFactor;
                 if (TopDistance < 1.0)
                 {
                     TopDistance = 1.0;
                 }
                 if (LayerCount == 2)
                 {
-                    BottomDistance = DesignState.NodeStiffnessMatrix[i, 4] * DesignState.Coefficient35;
+                    BottomDistance = DesignState.PlateCovers[i, 4] * DesignState.LengthFactor;
                     if (BottomDistance < 1.0)
                     {
                         BottomDistance = 1.0;
@@ -959,7 +959,7 @@ namespace App.Design
                 else
                 {
                     BottomDistance = SectionDepth - TopDistance;
-                    if (DesignState.ColumnTypes[i] == 0 & SectionDepth > (double)DesignState.Coefficient20 + 0.0001)
+                    if (DesignState.PlateOneCurtainInThickWalls[i] == 0 & SectionDepth > (double)DesignState.Coefficient20 + 0.0001)
                     {
                         StatusCode = 2;
                     }
@@ -973,20 +973,20 @@ namespace App.Design
                 // than from the case record.
                 caseRatio = (float)ForceCalc.ComputeResistance(i, caseWidth, caseHeight, capacity);
                 capacity = caseRatio * SectionDepth;
-                DesignState.CaseForces[i, 2] = capacity * DesignState.Coefficient32;
-                DesignState.CaseRatios[i, 2] = caseRatio * 100.0;
-                DesignState.CaseValues1[i, 2] = 0.0;
-                DesignState.CaseValues2[i, 2] = 0.0;
-                DesignState.CaseRows[i, 2] = checked((short)caseRow);
-                DesignState.PierNodeMatrix[i, 2] = 0;
-                MaxRatio = (double)DesignState.BendingStresses[i] / 100.0;
+                DesignState.PlateShearSteelAreas[i, 2] = capacity * DesignState.AreaPerLengthFactor;
+                DesignState.PlateShearSteelRatios[i, 2] = caseRatio * 100.0;
+                DesignState.PlateShears[i, 2] = 0.0;
+                DesignState.PlateShearCapacities[i, 2] = 0.0;
+                DesignState.PlateShearCombinations[i, 2] = checked((short)caseRow);
+                DesignState.PlateShearStatuses[i, 2] = 0;
+                MaxRatio = (double)DesignState.PlateMaxVerticalRatio[i] / 100.0;
                 if (MinRatio > MaxRatio)
                 {
                     StatusCode = 6;
                 }
                 if (StatusCode == 0)
                 {
-                    short memberTotal = DesignState.MemberCount;
+                    short memberTotal = DesignState.CombinationCount;
                     for (short member = 1; member <= memberTotal; member = (short)checked(unchecked((int)member + 1)))
                     {
                         result = DesignState.InputRecord.ReadMemberData(i, member, ref memberValue1, ref memberValue2, ref memberValue3, ref memberValue4, ref memberValue5, ref memberValue6);
@@ -996,13 +996,13 @@ namespace App.Design
                             Information.Err().Clear();
                             Information.Err().Raise(6, null, null, null, null);
                         }
-                        double reference = memberValue1 * DesignState.Coefficient27;
-                        double axial = memberValue2 * DesignState.Coefficient27;
-                        double moment = memberValue3 * DesignState.Coefficient27;
+                        double reference = memberValue1 * DesignState.ForcePerLengthFactor;
+                        double axial = memberValue2 * DesignState.ForcePerLengthFactor;
+                        double moment = memberValue3 * DesignState.ForcePerLengthFactor;
                         ComputeBoundStrains(ref axial, ref reference, ref moment, ref UpperStrainTable[member, 1], ref UpperStrainTable[member, 2]);
-                        reference = memberValue4 * DesignState.Coefficient28;
-                        axial = memberValue5 * DesignState.Coefficient28;
-                        moment = memberValue6 * DesignState.Coefficient28;
+                        reference = memberValue4 * DesignState.MomentPerLengthFactor;
+                        axial = memberValue5 * DesignState.MomentPerLengthFactor;
+                        moment = memberValue6 * DesignState.MomentPerLengthFactor;
                         ComputeBoundStrains(ref axial, ref reference, ref moment, ref LowerStrainTable[member, 1], ref LowerStrainTable[member, 2]);
                     }
                     InitializeStrainBounds();
@@ -1010,11 +1010,11 @@ namespace App.Design
                     {
                         RefineNeutralAxis();
                     }
-                    if (DesignState.ModeFlag != 0)
+                    if (DesignState.CrackingRatiosEnabled != 0)
                     {
-                        deflectionLimit = DesignState.DeflectionLimits[i] * DesignState.Coefficient31;
-                        span = DesignState.Spans[i] * DesignState.Coefficient37;
-                        short memberLimit = DesignState.MemberCount;
+                        deflectionLimit = DesignState.PlateConcreteModulus[i] * DesignState.StressFactor;
+                        span = DesignState.PlateUnitWeight[i] * DesignState.DensityFactor;
+                        short memberLimit = DesignState.CombinationCount;
                         for (short member = 1; member <= memberLimit; member = (short)checked(unchecked((int)member + 1)))
                         {
                             if (DesignState.ShellDampingMatrix[i, member] == 0f)
@@ -1026,46 +1026,46 @@ namespace App.Design
                             {
                                 for (short lower = 1; lower <= 2; lower = checked((short)unchecked((int)lower + 1)))
                                 {
-                                    double memberRatio = MemberFactors.ComputeCapacityRatio(DesignState.MomentArm, deflectionLimit, span, ForceLimitLow, CapacityFactor, SteelModulusRatio, SectionDepth, CurrentArea / LayerCount, StepStressTable[member, upper, lower], StepCapacityTable[member, upper, lower], UpperStrainTable[member, upper], LowerStrainTable[member, lower], DesignState.ActiveSectionFlags[member]);
+                                    double memberRatio = MemberFactors.ComputeCapacityRatio(DesignState.MomentArm, deflectionLimit, span, ForceLimitLow, CapacityFactor, SteelModulusRatio, SectionDepth, CurrentArea / LayerCount, StepStressTable[member, upper, lower], StepCapacityTable[member, upper, lower], UpperStrainTable[member, upper], LowerStrainTable[member, lower], DesignState.CombinationLevels[member]);
                                     DesignState.CapacityRatioMatrix[i, member] = (float)EnvelopeCalculator.PositiveMinimum(DesignState.CapacityRatioMatrix[i, member], memberRatio);
                                 }
                             }
                         }
                     }
-                    DesignState.ConnectorCapacities[i] = CurrentArea * (double)DesignState.Coefficient32;
-                    DesignState.ConnectorSpacings[i] = (float)(CurrentRatio * 100.0);
-                    DesignState.AnchorCounts[i] = CriticalRow;
-                    DesignState.AnchorLoads[i] = CriticalSteelStrain / (double)DesignState.Coefficient28;
-                    DesignState.AnchorCapacities[i] = CriticalConcreteStrain / (double)DesignState.Coefficient27;
-                    DesignState.AnchorStatusCodes[i] = StatusCode;
+                    DesignState.PlateFlexureAreaV[i] = CurrentArea * (double)DesignState.AreaPerLengthFactor;
+                    DesignState.PlateFlexureRatioV[i] = (float)(CurrentRatio * 100.0);
+                    DesignState.PlateFlexureCombinationV[i] = CriticalRow;
+                    DesignState.PlateMomentV[i] = CriticalSteelStrain / (double)DesignState.MomentPerLengthFactor;
+                    DesignState.PlateAxialV[i] = CriticalConcreteStrain / (double)DesignState.ForcePerLengthFactor;
+                    DesignState.PlateFlexureStatusV[i] = StatusCode;
                 }
                 else
                 {
-                    DesignState.AnchorStatusCodes[i] = StatusCode;
+                    DesignState.PlateFlexureStatusV[i] = StatusCode;
                 }
                 // A passing design at or above the Coefficient24 ratio whose neutral axis passed
                 // the tension layer is marked with status 1.
-                if (DesignState.AnchorStatusCodes[i] == 0 && CurrentRatio >= (double)DesignState.Coefficient24 & ExceedsCapacity)
+                if (DesignState.PlateFlexureStatusV[i] == 0 && CurrentRatio >= (double)DesignState.Coefficient24 & ExceedsCapacity)
                 {
-                    DesignState.AnchorStatusCodes[i] = 1;
+                    DesignState.PlateFlexureStatusV[i] = 1;
                 }
-                if (DesignState.ConnectorCapacities[i] < DesignState.CaseForces[i, 2])
+                if (DesignState.PlateFlexureAreaV[i] < DesignState.PlateShearSteelAreas[i, 2])
                 {
-                    DesignState.GoverningForces[i, 2] = DesignState.CaseForces[i, 2];
-                    DesignState.BraceFlexibilityMatrix[i, 2] = DesignState.CaseRatios[i, 2];
-                    DesignState.GoverningRows[i, 2] = DesignState.CaseRows[i, 2];
-                    DesignState.GoverningStatus[i, 2] = DesignState.PierNodeMatrix[i, 2];
+                    DesignState.PlateSteelAreas[i, 2] = DesignState.PlateShearSteelAreas[i, 2];
+                    DesignState.PlateSteelRatios[i, 2] = DesignState.PlateShearSteelRatios[i, 2];
+                    DesignState.PlateCombinations[i, 2] = DesignState.PlateShearCombinations[i, 2];
+                    DesignState.PlateStatuses[i, 2] = DesignState.PlateShearStatuses[i, 2];
                 }
                 else
                 {
-                    DesignState.GoverningForces[i, 2] = DesignState.ConnectorCapacities[i];
-                    DesignState.BraceFlexibilityMatrix[i, 2] = DesignState.ConnectorSpacings[i];
-                    DesignState.GoverningRows[i, 2] = DesignState.AnchorCounts[i];
-                    DesignState.GoverningStatus[i, 2] = DesignState.AnchorStatusCodes[i];
+                    DesignState.PlateSteelAreas[i, 2] = DesignState.PlateFlexureAreaV[i];
+                    DesignState.PlateSteelRatios[i, 2] = DesignState.PlateFlexureRatioV[i];
+                    DesignState.PlateCombinations[i, 2] = DesignState.PlateFlexureCombinationV[i];
+                    DesignState.PlateStatuses[i, 2] = DesignState.PlateFlexureStatusV[i];
                 }
-                if (DesignState.PierNodeMatrix[i, 2] == 3 | DesignState.AnchorStatusCodes[i] == 3)
+                if (DesignState.PlateShearStatuses[i, 2] == 3 | DesignState.PlateFlexureStatusV[i] == 3)
                 {
-                    DesignState.GoverningStatus[i, 2] = 3;
+                    DesignState.PlateStatuses[i, 2] = 3;
                 }
                 // The third case record is only scaled and stored; no design is run for it.
                 result = DesignState.InputRecord.ReadCaseData(i, 2, ref caseRow, ref caseValid, ref caseRatio, ref caseRatioLimit, ref caseForce, ref caseValue1, ref caseValue2, ref caseWidth, ref caseHeight);
@@ -1075,24 +1075,24 @@ namespace App.Design
                     Information.Err().Clear();
                     Information.Err().Raise(6, null, null, null, null);
                 }
-                capacity = caseForce * (DesignState.Coefficient31 / ForceLimitLow) / DesignState.Coefficient32;
-                caseRatioLimit = (float)(caseRatioLimit * (DesignState.Coefficient31 / ForceLimitLow));
+                capacity = caseForce * (DesignState.StressFactor / ForceLimitLow) / DesignState.AreaPerLengthFactor;
+                caseRatioLimit = (float)(caseRatioLimit * (DesignState.StressFactor / ForceLimitLow));
                 caseRatio = (float)EnvelopeCalculator.Maximum(caseRatio, caseRatioLimit);
-                caseWidth = caseWidth * DesignState.Coefficient35 * DesignState.Coefficient36;
-                caseHeight = caseHeight * DesignState.Coefficient35 * DesignState.Coefficient36;
+                caseWidth = caseWidth * DesignState.LengthFactor * DesignState.Coefficient36;
+                caseHeight = caseHeight * DesignState.LengthFactor * DesignState.Coefficient36;
                 capacity = EnvelopeCalculator.Maximum(capacity, caseRatio * caseHeight);
-                DesignState.CaseForces[i, 3] = capacity * DesignState.Coefficient32;
-                DesignState.CaseRatios[i, 3] = EnvelopeCalculator.Maximum(caseRatio, capacity / caseHeight) * 100.0;
-                DesignState.CaseValues1[i, 3] = caseValue1;
-                DesignState.CaseValues2[i, 3] = caseValue2;
-                DesignState.CaseRows[i, 3] = checked((short)caseRow);
+                DesignState.PlateShearSteelAreas[i, 3] = capacity * DesignState.AreaPerLengthFactor;
+                DesignState.PlateShearSteelRatios[i, 3] = EnvelopeCalculator.Maximum(caseRatio, capacity / caseHeight) * 100.0;
+                DesignState.PlateShears[i, 3] = caseValue1;
+                DesignState.PlateShearCapacities[i, 3] = caseValue2;
+                DesignState.PlateShearCombinations[i, 3] = checked((short)caseRow);
                 if (caseValid)
                 {
-                    DesignState.PierNodeMatrix[i, 3] = 0;
+                    DesignState.PlateShearStatuses[i, 3] = 0;
                 }
                 else
                 {
-                    DesignState.PierNodeMatrix[i, 3] = 3;
+                    DesignState.PlateShearStatuses[i, 3] = 3;
                 }
             }
         }

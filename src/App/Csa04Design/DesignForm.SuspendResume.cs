@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
     internal sealed partial class DesignForm
     {
@@ -9,7 +9,7 @@ namespace App.Sections2
         /// Command1's click: suspends the running design (WaitWhileSuspended then holds it) or
         /// resumes it.
         /// </summary>
-        private void aven(object sender, EventArgs e)
+        private void Command1_Click(object sender, EventArgs e)
         {
             if (DesignModule.DesignState == 1)
             {

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
 	[StandardModule]
 	internal sealed class SectionAnalysis
@@ -123,7 +123,7 @@ namespace App.Sections2
 			// CurvatureRatio is split evenly between the layers, so each layer carries half when
 			// there are two layers.
 			double num4 = CurvatureRatio / (double)LayerCount;
-			double num5 = DesignModule.FloatValueJu * (NearLayerDepth - depth) / depth;
+			double num5 = DesignModule.UltimateStrain * (NearLayerDepth - depth) / depth;
 			double num6 = num5;
 			// The layer strain is clamped to the range [-BottomStrainLimit, TopStrainLimit] before
 			// it is multiplied by the modulus, so the stress never exceeds the yield bounds
@@ -149,7 +149,7 @@ namespace App.Sections2
 			double num12;
 			if (LayerCount == 2)
 			{
-				double num10 = DesignModule.FloatValueJu * (FarLayerDepth - depth) / depth;
+				double num10 = DesignModule.UltimateStrain * (FarLayerDepth - depth) / depth;
 				num6 = num10;
 				if (num6 < 0f - BottomStrainLimit)
 				{
@@ -183,7 +183,7 @@ namespace App.Sections2
 		}
 
 		/// <summary>
-		/// Tries each active combination (ShortBufferFr == 1) with both strain bounds and both
+		/// Tries each active combination (CombinationLevels == 1) with both strain bounds and both
 		/// stress bounds, i.e. four cases. It records the case with the highest ratio, and sets
 		/// Status to 3 when that ratio exceeds 1.
 		/// </summary>
@@ -193,7 +193,7 @@ namespace App.Sections2
 			Status = 0;
 			// Starting just below zero lets a ratio of exactly zero still select a combination.
 			double maxRatio = -0.0001;
-			short num2 = DesignModule.ShortValueFn;
+			short num2 = DesignModule.CombinationCount;
 			checked
 			{
 				for (short num3 = 1; num3 <= num2; num3 = (short)unchecked(num3 + 1))
@@ -233,16 +233,16 @@ namespace App.Sections2
 							{
 								LimitExceeded = true;
 							}
-							if (DesignModule.ShortBufferFr[num3] == 1 && num9 > maxRatio)
+							if (DesignModule.CombinationLevels[num3] == 1 && num9 > maxRatio)
 							{
 								BestCombination = num3;
 								BestStrain = Strains[num3, num4];
 								BestStress = Stresses[num3, num7];
 								maxRatio = num9;
 							}
-							// Detail arrays exist only when ByteValueFc is nonzero; they are
+							// Detail arrays exist only when CrackingRatiosEnabled is nonzero; they are
 							// allocated under the same condition.
-							if (DesignModule.ByteValueFc != 0)
+							if (DesignModule.CrackingRatiosEnabled != 0)
 							{
 								LayerStresses[num3, num4, num7] = FarLayerDepth;
 								LayerStrains[num3, num4, num7] = LastResult;
@@ -389,16 +389,16 @@ namespace App.Sections2
 		public static double SolveSection(ref double force, ref double moment, ref double depth)
 		{
 			double num = default(double);
-			// BottomStrainLimit is kept below FloatValueJu so that the num10 denominator below
+			// BottomStrainLimit is kept below UltimateStrain so that the num10 denominator below
 			// stays positive.
-			if (BottomStrainLimit > DesignModule.FloatValueJu - 0.0001)
+			if (BottomStrainLimit > DesignModule.UltimateStrain - 0.0001)
 			{
-				BottomStrainLimit = DesignModule.FloatValueJu - 0.0001;
+				BottomStrainLimit = DesignModule.UltimateStrain - 0.0001;
 			}
 			double num11 = 0.0 - DesignModule.FloatValueJs * ((StressBoundBottom - Capacity) * CurvatureRatio + Capacity * Depth);
 			double num12 = num11;
 			double num13 = Depth / BlockFactor;
-			double num10 = DesignModule.FloatValueJu * FarLayerDepth / (DesignModule.FloatValueJu - BottomStrainLimit);
+			double num10 = DesignModule.UltimateStrain * FarLayerDepth / (DesignModule.UltimateStrain - BottomStrainLimit);
 			if (num13 < num10)
 			{
 				num13 = num10;
@@ -420,14 +420,14 @@ namespace App.Sections2
 				clamped = num17;
 				flag = true;
 			}
-			double num18 = DesignModule.FloatValueJu * FarLayerDepth / (DesignModule.FloatValueJu + TopStrainLimit);
+			double num18 = DesignModule.UltimateStrain * FarLayerDepth / (DesignModule.UltimateStrain + TopStrainLimit);
 			ComputeForces(ref num18, ref num17, ref num);
 			double num8 = DesignModule.FloatValueJs;
 			num17 *= num8;
 			bool num9;
 			if (!(num9 = UpdateBracket(ref clamped, ref num17, ref num18, ref num11, ref num14, ref num13, ref num16)))
 			{
-				num18 = DesignModule.FloatValueJu * FarLayerDepth / (DesignModule.FloatValueJu + DesignModule.FloatValueKf);
+				num18 = DesignModule.UltimateStrain * FarLayerDepth / (DesignModule.UltimateStrain + DesignModule.FloatValueKf);
 				ComputeForces(ref num18, ref num17, ref num);
 				num8 = DesignModule.FloatValueJr;
 				num17 *= num8;
@@ -491,15 +491,15 @@ namespace App.Sections2
 		}
 
 		/// <summary>
-		/// Converts the percentage to a ratio. When ByteBufferGe is 0, a floor applies:
-		/// FloatValueKo if ByteBufferFu is set, otherwise FloatValueKk.
+		/// Converts the percentage to a ratio. When PlateAllowBelowMinimum is 0, a floor applies:
+		/// FloatValueKo if PlatePrecast is set, otherwise FloatValueKk.
 		/// </summary>
 		public static double GetMinimumRatio(short index)
 		{
-			double num = DesignModule.DoubleBufferFx[index] / 100.0;
-			if (DesignModule.ByteBufferGe[index] == 0)
+			double num = DesignModule.PlateMinHorizontalRatio[index] / 100.0;
+			if (DesignModule.PlateAllowBelowMinimum[index] == 0)
 			{
-				if (DesignModule.ByteBufferFu[index] != 0)
+				if (DesignModule.PlatePrecast[index] != 0)
 				{
 					if (num < DesignModule.FloatValueKo)
 					{
@@ -516,10 +516,10 @@ namespace App.Sections2
 
 		public static double GetMaximumRatio(short index)
 		{
-			double num = DesignModule.DoubleBufferFz[index] / 100.0;
-			if (DesignModule.ByteBufferGe[index] == 0)
+			double num = DesignModule.PlateMinVerticalRatio[index] / 100.0;
+			if (DesignModule.PlateAllowBelowMinimum[index] == 0)
 			{
-				if (DesignModule.ByteBufferFu[index] != 0)
+				if (DesignModule.PlatePrecast[index] != 0)
 				{
 					if (num < DesignModule.FloatValueKo)
 					{
@@ -550,13 +550,13 @@ namespace App.Sections2
 			BestCombination = 0;
 			BestStress = 0.0;
 			BestStrain = 0.0;
-			short num5 = DesignModule.ShortValueFn;
+			short num5 = DesignModule.CombinationCount;
 			short num6 = default(short);
 			checked
 			{
 				for (short num7 = 1; num7 <= num5; num7 = (short)unchecked(num7 + 1))
 				{
-					if (DesignModule.ShortBufferFr[num7] == 1)
+					if (DesignModule.CombinationLevels[num7] == 1)
 					{
 						if (num3 < Strains[num7, 1])
 						{
@@ -572,7 +572,7 @@ namespace App.Sections2
 				}
 				num4 *= 1.0001;
 				num3 *= 1.0001;
-				double num8 = (0.0 - num4 / (DesignModule.FloatValueJs * DesignModule.FloatValueJz * Depth) - Capacity) / (StressBoundBottom - Capacity);
+				double num8 = (0.0 - num4 / (DesignModule.FloatValueJs * DesignModule.AxialCapacityFactor * Depth) - Capacity) / (StressBoundBottom - Capacity);
 				if (num8 > UpperRatio)
 				{
 					Status = 3;
@@ -633,84 +633,84 @@ namespace App.Sections2
 			double num9;
 			double num10;
 			double num11;
-			DesignModule.DoubleBufferHk = new double[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.FloatBufferHl = new float[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.ShortBufferHm = new short[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.DoubleBufferHn = new double[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.DoubleBufferHo = new double[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.ShortBufferHp = new short[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.DoubleBufferHq = new double[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.FloatBufferHr = new float[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.ShortBufferHs = new short[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.DoubleBufferHt = new double[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.DoubleBufferHu = new double[checked(DesignModule.ShortValueFp + 1)];
-			DesignModule.ShortBufferHv = new short[checked(DesignModule.ShortValueFp + 1)];
-			Strains = new double[checked(DesignModule.ShortValueFn + 1), 3];
-			Stresses = new double[checked(DesignModule.ShortValueFn + 1), 3];
-			DesignModule.DoubleGridHw = new double[checked(DesignModule.ShortValueFp + 1), 4];
-			DesignModule.DoubleGridHx = new double[checked(DesignModule.ShortValueFp + 1), 4];
-			DesignModule.ShortGridHy = new short[checked(DesignModule.ShortValueFp + 1), 4];
-			DesignModule.DoubleGridHz = new double[checked(DesignModule.ShortValueFp + 1), 4];
-			DesignModule.DoubleGridIa = new double[checked(DesignModule.ShortValueFp + 1), 4];
-			DesignModule.ShortGridIb = new short[checked(DesignModule.ShortValueFp + 1), 4];
-			DesignModule.DoubleGridIc = new double[checked(DesignModule.ShortValueFp + 1), 3];
-			DesignModule.DoubleGridId = new double[checked(DesignModule.ShortValueFp + 1), 3];
-			DesignModule.ShortGridIe = new short[checked(DesignModule.ShortValueFp + 1), 3];
-			DesignModule.ShortGridIf = new short[checked(DesignModule.ShortValueFp + 1), 3];
-			if (DesignModule.ByteValueFc != 0)
+			DesignModule.PlateFlexureAreaH = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureRatioH = new float[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureCombinationH = new short[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateMomentH = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateAxialH = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureStatusH = new short[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureAreaV = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureRatioV = new float[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureCombinationV = new short[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateMomentV = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateAxialV = new double[checked(DesignModule.PlateCount + 1)];
+			DesignModule.PlateFlexureStatusV = new short[checked(DesignModule.PlateCount + 1)];
+			Strains = new double[checked(DesignModule.CombinationCount + 1), 3];
+			Stresses = new double[checked(DesignModule.CombinationCount + 1), 3];
+			DesignModule.PlateShearSteelAreas = new double[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.PlateShearSteelRatios = new double[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.PlateShearCombinations = new short[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.PlateShears = new double[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.PlateShearCapacities = new double[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.PlateShearStatuses = new short[checked(DesignModule.PlateCount + 1), 4];
+			DesignModule.PlateSteelAreas = new double[checked(DesignModule.PlateCount + 1), 3];
+			DesignModule.PlateSteelRatios = new double[checked(DesignModule.PlateCount + 1), 3];
+			DesignModule.PlateCombinations = new short[checked(DesignModule.PlateCount + 1), 3];
+			DesignModule.PlateStatuses = new short[checked(DesignModule.PlateCount + 1), 3];
+			if (DesignModule.CrackingRatiosEnabled != 0)
 			{
-				LayerStresses = new double[checked(DesignModule.ShortValueFn + 1), 3, 3];
-				LayerStrains = new double[checked(DesignModule.ShortValueFn + 1), 3, 3];
-				DesignModule.FloatGridIi = checked(new float[DesignModule.ShortValueFp + 1, DesignModule.ShortValueFn + 1]);
-				DesignModule.FloatGridIj = checked(new float[DesignModule.ShortValueFp + 1, DesignModule.ShortValueFn + 1]);
+				LayerStresses = new double[checked(DesignModule.CombinationCount + 1), 3, 3];
+				LayerStrains = new double[checked(DesignModule.CombinationCount + 1), 3, 3];
+				DesignModule.FloatGridIi = checked(new float[DesignModule.PlateCount + 1, DesignModule.CombinationCount + 1]);
+				DesignModule.FloatGridIj = checked(new float[DesignModule.PlateCount + 1, DesignModule.CombinationCount + 1]);
 			}
 			short num = 0;
-			short num2 = DesignModule.ShortValueFn;
+			short num2 = DesignModule.CombinationCount;
 			checked
 			{
 				for (short num3 = 1; num3 <= num2; num3 = (short)unchecked(num3 + 1))
 				{
-					if (DesignModule.ShortBufferFr[num3] == 1)
+					if (DesignModule.CombinationLevels[num3] == 1)
 					{
 						num = num3;
 						break;
 					}
 				}
 				short savedCounter = DesignModule.ShortValueEy;
-				short num4 = DesignModule.ShortValueFp;
+				short num4 = DesignModule.PlateCount;
 				for (short num5 = 1; num5 <= num4; num5 = (short)unchecked(num5 + 1))
 				{
-					DesignModule.DoubleBufferHk[num5] = 0.0;
-					DesignModule.FloatBufferHl[num5] = 0f;
-					DesignModule.ShortBufferHm[num5] = num;
-					DesignModule.DoubleBufferHn[num5] = 0.0;
-					DesignModule.DoubleBufferHo[num5] = 0.0;
-					DesignModule.ShortBufferHp[num5] = 0;
-					DesignModule.DoubleBufferHq[num5] = 0.0;
-					DesignModule.FloatBufferHr[num5] = 0f;
-					DesignModule.ShortBufferHs[num5] = num;
-					DesignModule.DoubleBufferHt[num5] = 0.0;
-					DesignModule.DoubleBufferHu[num5] = 0.0;
-					DesignModule.ShortBufferHv[num5] = 0;
+					DesignModule.PlateFlexureAreaH[num5] = 0.0;
+					DesignModule.PlateFlexureRatioH[num5] = 0f;
+					DesignModule.PlateFlexureCombinationH[num5] = num;
+					DesignModule.PlateMomentH[num5] = 0.0;
+					DesignModule.PlateAxialH[num5] = 0.0;
+					DesignModule.PlateFlexureStatusH[num5] = 0;
+					DesignModule.PlateFlexureAreaV[num5] = 0.0;
+					DesignModule.PlateFlexureRatioV[num5] = 0f;
+					DesignModule.PlateFlexureCombinationV[num5] = num;
+					DesignModule.PlateMomentV[num5] = 0.0;
+					DesignModule.PlateAxialV[num5] = 0.0;
+					DesignModule.PlateFlexureStatusV[num5] = 0;
 					byte index = 1;
 					do
 					{
-						DesignModule.DoubleGridHw[num5, index] = 0.0;
-						DesignModule.DoubleGridHx[num5, index] = 0.0;
-						DesignModule.ShortGridHy[num5, index] = num;
-						DesignModule.DoubleGridHz[num5, index] = 0.0;
-						DesignModule.DoubleGridIa[num5, index] = 0.0;
-						DesignModule.ShortGridIb[num5, index] = 0;
+						DesignModule.PlateShearSteelAreas[num5, index] = 0.0;
+						DesignModule.PlateShearSteelRatios[num5, index] = 0.0;
+						DesignModule.PlateShearCombinations[num5, index] = num;
+						DesignModule.PlateShears[num5, index] = 0.0;
+						DesignModule.PlateShearCapacities[num5, index] = 0.0;
+						DesignModule.PlateShearStatuses[num5, index] = 0;
 						index = (byte)unchecked(index + 1);
 					}
 					while (index <= 3u);
 					index = 1;
 					do
 					{
-						DesignModule.DoubleGridIc[num5, index] = 0.0;
-						DesignModule.DoubleGridId[num5, index] = 0.0;
-						DesignModule.ShortGridIe[num5, index] = num;
-						DesignModule.ShortGridIf[num5, index] = 0;
+						DesignModule.PlateSteelAreas[num5, index] = 0.0;
+						DesignModule.PlateSteelRatios[num5, index] = 0.0;
+						DesignModule.PlateCombinations[num5, index] = num;
+						DesignModule.PlateStatuses[num5, index] = 0;
 						index = (byte)unchecked(index + 1);
 					}
 					while (index <= 2u);
@@ -719,63 +719,63 @@ namespace App.Sections2
 				// result slot was already set to 0 before this point.
 				if (num == 0)
 				{
-					DesignModule.TextValueFa = "There is no ultimate-load combination defined";
+					DesignModule.ErrorText = "There is no ultimate-load combination defined";
 					Information.Err().Clear();
 					Information.Err().Raise(6);
 				}
-				short num6 = DesignModule.ShortValueFp;
+				short num6 = DesignModule.PlateCount;
 				for (short num7 = 1; num7 <= num6; num7 = (short)unchecked(num7 + 1))
 				{
 					// The counter is reset each section, then advanced once per direction.
 					DesignModule.ShortValueEy = savedCounter;
-					string text = num7 + "/" + DesignModule.ShortValueFp;
+					string text = num7 + "/" + DesignModule.PlateCount;
 					DesignModule.ShowCounterText(ref text);
 					System.Windows.Forms.Application.DoEvents();
 					DesignModule.WaitWhileSuspended();
-					Depth = DesignModule.FloatBufferFs[num7] * DesignModule.FloatValueKy;
-					StressBoundTop = DesignModule.DoubleBufferFv[num7] * DesignModule.FloatValueKu;
+					Depth = DesignModule.PlateThickness[num7] * DesignModule.LengthFactor;
+					StressBoundTop = DesignModule.PlateYieldStrength[num7] * DesignModule.StressFactor;
 					if (StressBoundTop > DesignModule.FloatValueKa)
 					{
 						StressBoundTop = DesignModule.FloatValueKa;
 					}
-					StressBoundTop *= DesignModule.FloatValueJq;
-					StressBoundBottom = DesignModule.DoubleBufferFv[num7] * DesignModule.FloatValueKu;
+					StressBoundTop *= DesignModule.SteelFactor;
+					StressBoundBottom = DesignModule.PlateYieldStrength[num7] * DesignModule.StressFactor;
 					if (StressBoundBottom > DesignModule.FloatValueKb)
 					{
 						StressBoundBottom = DesignModule.FloatValueKb;
 					}
-					StressBoundBottom *= DesignModule.FloatValueJq;
-					ElasticModulus = DesignModule.FloatValueJq * DesignModule.DoubleBufferFw[num7] * DesignModule.FloatValueKu;
+					StressBoundBottom *= DesignModule.SteelFactor;
+					ElasticModulus = DesignModule.SteelFactor * DesignModule.PlateSteelModulus[num7] * DesignModule.StressFactor;
 					TopStrainLimit = StressBoundTop / ElasticModulus;
 					BottomStrainLimit = StressBoundBottom / ElasticModulus;
-					DesignModule.DoubleValueKp = DesignModule.DoubleBufferFt[num7] * DesignModule.FloatValueKu;
+					DesignModule.DoubleValueKp = DesignModule.PlateConcreteStrength[num7] * DesignModule.StressFactor;
 					float num8 = ReductionFactors.ComputeReductionFactorA((float)DesignModule.DoubleValueKp);
 					BlockFactor = ReductionFactors.ComputeReductionFactorB((float)DesignModule.DoubleValueKp);
-					Capacity = num8 * WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferFu[num7]) * DesignModule.DoubleValueKp;
+					Capacity = num8 * WallDesignDefaults.GetMaterialFactor(DesignModule.PlatePrecast[num7]) * DesignModule.DoubleValueKp;
 					ScaleFactor = 1.0;
-					LayerCount = DesignModule.ShortBufferGb[num7];
+					LayerCount = DesignModule.PlateCurtains[num7];
 					byte resultCode = DesignModule.ActiveSettings.ReadSectionCapacity(num7, 1, ref n, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
 					if (resultCode == 1)
 					{
-						DesignModule.TextValueFa = "";
+						DesignModule.ErrorText = "";
 						Information.Err().Clear();
 						Information.Err().Raise(6);
 					}
-					double num21 = num14 * (DesignModule.FloatValueKu / StressBoundTop) / DesignModule.FloatValueKv;
-					num13 = (float)(num13 * (DesignModule.FloatValueKu / StressBoundTop));
+					double num21 = num14 * (DesignModule.StressFactor / StressBoundTop) / DesignModule.AreaPerLengthFactor;
+					num13 = (float)(num13 * (DesignModule.StressFactor / StressBoundTop));
 					num12 = (float)ServiceLoadModule.Larger(num12, num13);
-					num17 = num17 * DesignModule.FloatValueKy * DesignModule.FloatValueKz;
-					num18 = num18 * DesignModule.FloatValueKy * DesignModule.FloatValueKz;
+					num17 = num17 * DesignModule.LengthFactor * DesignModule.FloatValueKz;
+					num18 = num18 * DesignModule.LengthFactor * DesignModule.FloatValueKz;
 					DesignModule.ShortValueEy = checked((short)(DesignModule.ShortValueEy + 1));
 					Status = 0;
-					FirstLayerValue = DesignModule.FloatGridGc[num7, 1] * DesignModule.FloatValueKy;
+					FirstLayerValue = DesignModule.PlateCovers[num7, 1] * DesignModule.LengthFactor;
 					if (FirstLayerValue < 1.0)
 					{
 						FirstLayerValue = 1.0;
 					}
 					if (LayerCount == 2)
 					{
-						SecondLayerValue = DesignModule.FloatGridGc[num7, 3] * DesignModule.FloatValueKy;
+						SecondLayerValue = DesignModule.PlateCovers[num7, 3] * DesignModule.LengthFactor;
 						if (SecondLayerValue < 1.0)
 						{
 							SecondLayerValue = 1.0;
@@ -790,7 +790,7 @@ namespace App.Sections2
 					else
 					{
 						SecondLayerValue = Depth - FirstLayerValue;
-						if (DesignModule.ByteBufferGd[num7] == 0 & Depth > DesignModule.FloatValueKi + 0.0001)
+						if (DesignModule.PlateOneCurtainInThickWalls[num7] == 0 & Depth > DesignModule.OneCurtainMaxThickness + 0.0001)
 						{
 							Status = 2;
 						}
@@ -800,59 +800,59 @@ namespace App.Sections2
 						Status = 4;
 					}
 					LowerRatio = GetMinimumRatio(num7);
-					UpperRatio = DesignModule.DoubleBufferFy[num7] / 100.0;
+					UpperRatio = DesignModule.PlateMaxHorizontalRatio[num7] / 100.0;
 					if (LowerRatio > UpperRatio)
 					{
 						Status = 6;
 					}
 					if (Status == 0)
 					{
-						short num22 = DesignModule.ShortValueFn;
+						short num22 = DesignModule.CombinationCount;
 						for (short num23 = 1; num23 <= num22; num23 = (short)unchecked(num23 + 1))
 						{
 							resultCode = DesignModule.ActiveSettings.ReadCombinationForces(num7, num23, ref num24, ref num25, ref num26, ref num27, ref num28, ref num29);
 							if (resultCode == 1)
 							{
-								DesignModule.TextValueFa = "";
+								DesignModule.ErrorText = "";
 								Information.Err().Clear();
 								Information.Err().Raise(6);
 							}
-							num9 = num24 * DesignModule.FloatValueKq;
-							num10 = num25 * DesignModule.FloatValueKq;
-							num11 = num26 * DesignModule.FloatValueKq;
+							num9 = num24 * DesignModule.ForcePerLengthFactor;
+							num10 = num25 * DesignModule.ForcePerLengthFactor;
+							num11 = num26 * DesignModule.ForcePerLengthFactor;
 							ComputeBounds(ref num9, ref num10, ref num11, ref Strains[num23, 1], ref Strains[num23, 2]);
-							num9 = num27 * DesignModule.FloatValueKr;
-							num10 = num28 * DesignModule.FloatValueKr;
-							num11 = num29 * DesignModule.FloatValueKr;
+							num9 = num27 * DesignModule.MomentPerLengthFactor;
+							num10 = num28 * DesignModule.MomentPerLengthFactor;
+							num11 = num29 * DesignModule.MomentPerLengthFactor;
 							ComputeBounds(ref num9, ref num10, ref num11, ref Stresses[num23, 1], ref Stresses[num23, 2]);
 						}
 						ComputeLimits();
-						if (DesignModule.ByteBufferGe[num7] == 1)
+						if (DesignModule.PlateAllowBelowMinimum[num7] == 1)
 						{
 							num12 = 0f;
 						}
-						DesignModule.DoubleGridHw[num7, 1] = ServiceLoadModule.Larger(num21, num12 * Depth) * DesignModule.FloatValueKv;
-						DesignModule.DoubleGridHx[num7, 1] = ServiceLoadModule.Larger(num12, num21 / Depth) * 100.0;
-						DesignModule.DoubleGridHz[num7, 1] = num15;
-						DesignModule.DoubleGridIa[num7, 1] = num16;
-						DesignModule.ShortGridHy[num7, 1] = checked((short)n);
+						DesignModule.PlateShearSteelAreas[num7, 1] = ServiceLoadModule.Larger(num21, num12 * Depth) * DesignModule.AreaPerLengthFactor;
+						DesignModule.PlateShearSteelRatios[num7, 1] = ServiceLoadModule.Larger(num12, num21 / Depth) * 100.0;
+						DesignModule.PlateShears[num7, 1] = num15;
+						DesignModule.PlateShearCapacities[num7, 1] = num16;
+						DesignModule.PlateShearCombinations[num7, 1] = checked((short)n);
 						if (flag)
 						{
-							DesignModule.ShortGridIb[num7, 1] = 0;
+							DesignModule.PlateShearStatuses[num7, 1] = 0;
 						}
 						else
 						{
-							DesignModule.ShortGridIb[num7, 1] = 3;
+							DesignModule.PlateShearStatuses[num7, 1] = 3;
 						}
 						if (Status == 0)
 						{
 							BisectNeutralAxis();
 						}
-						if (DesignModule.ByteValueFc != 0)
+						if (DesignModule.CrackingRatiosEnabled != 0)
 						{
-							num30 = DesignModule.DoubleBufferGf[num7] * DesignModule.FloatValueKu;
-							num31 = DesignModule.DoubleBufferGg[num7] * DesignModule.FloatValueLa;
-							short num32 = DesignModule.ShortValueFn;
+							num30 = DesignModule.PlateConcreteModulus[num7] * DesignModule.StressFactor;
+							num31 = DesignModule.PlateUnitWeight[num7] * DesignModule.DensityFactor;
+							short num32 = DesignModule.CombinationCount;
 							for (short num33 = 1; num33 <= num32; num33 = (short)unchecked(num33 + 1))
 							{
 								DesignModule.FloatGridIi[num7, num33] = 1f;
@@ -863,7 +863,7 @@ namespace App.Sections2
 									short num35 = 1;
 									do
 									{
-										double num36 = ReductionFactors.CalculateReductionFactor(DesignModule.DoubleValueKp, num30, num31, StressBoundTop, ElasticModulus, BlockFactor, Depth, CurvatureRatio / (double)LayerCount, LayerStresses[num33, num34, num35], LayerStrains[num33, num34, num35], Strains[num33, num34], Stresses[num33, num35], DesignModule.ShortBufferFr[num33]);
+										double num36 = ReductionFactors.CalculateReductionFactor(DesignModule.DoubleValueKp, num30, num31, StressBoundTop, ElasticModulus, BlockFactor, Depth, CurvatureRatio / (double)LayerCount, LayerStresses[num33, num34, num35], LayerStrains[num33, num34, num35], Strains[num33, num34], Stresses[num33, num35], DesignModule.CombinationLevels[num33]);
 										DesignModule.FloatGridIj[num7, num33] = (float)ServiceLoadModule.SelectBounded(DesignModule.FloatGridIj[num7, num33], num36);
 										num35 = (short)unchecked(num35 + 1);
 									}
@@ -873,47 +873,47 @@ namespace App.Sections2
 								while (num34 <= 2);
 							}
 						}
-						DesignModule.DoubleBufferHk[num7] = CurvatureRatio * DesignModule.FloatValueKv;
-						DesignModule.FloatBufferHl[num7] = (float)(ResultRatio * 100.0);
-						DesignModule.ShortBufferHm[num7] = BestCombination;
-						DesignModule.DoubleBufferHn[num7] = BestStress / DesignModule.FloatValueKr;
-						DesignModule.DoubleBufferHo[num7] = BestStrain / DesignModule.FloatValueKq;
-						DesignModule.ShortBufferHp[num7] = Status;
+						DesignModule.PlateFlexureAreaH[num7] = CurvatureRatio * DesignModule.AreaPerLengthFactor;
+						DesignModule.PlateFlexureRatioH[num7] = (float)(ResultRatio * 100.0);
+						DesignModule.PlateFlexureCombinationH[num7] = BestCombination;
+						DesignModule.PlateMomentH[num7] = BestStress / DesignModule.MomentPerLengthFactor;
+						DesignModule.PlateAxialH[num7] = BestStrain / DesignModule.ForcePerLengthFactor;
+						DesignModule.PlateFlexureStatusH[num7] = Status;
 					}
 					else
 					{
-						DesignModule.ShortBufferHp[num7] = Status;
+						DesignModule.PlateFlexureStatusH[num7] = Status;
 					}
-					if (DesignModule.DoubleBufferHk[num7] < DesignModule.DoubleGridHw[num7, 1])
+					if (DesignModule.PlateFlexureAreaH[num7] < DesignModule.PlateShearSteelAreas[num7, 1])
 					{
-						DesignModule.DoubleGridIc[num7, 1] = DesignModule.DoubleGridHw[num7, 1];
-						DesignModule.DoubleGridId[num7, 1] = DesignModule.DoubleGridHx[num7, 1];
-						DesignModule.ShortGridIe[num7, 1] = DesignModule.ShortGridHy[num7, 1];
-						DesignModule.ShortGridIf[num7, 1] = DesignModule.ShortGridIb[num7, 1];
+						DesignModule.PlateSteelAreas[num7, 1] = DesignModule.PlateShearSteelAreas[num7, 1];
+						DesignModule.PlateSteelRatios[num7, 1] = DesignModule.PlateShearSteelRatios[num7, 1];
+						DesignModule.PlateCombinations[num7, 1] = DesignModule.PlateShearCombinations[num7, 1];
+						DesignModule.PlateStatuses[num7, 1] = DesignModule.PlateShearStatuses[num7, 1];
 					}
 					else
 					{
-						DesignModule.DoubleGridIc[num7, 1] = DesignModule.DoubleBufferHk[num7];
-						DesignModule.DoubleGridId[num7, 1] = DesignModule.FloatBufferHl[num7];
-						DesignModule.ShortGridIe[num7, 1] = DesignModule.ShortBufferHm[num7];
-						DesignModule.ShortGridIf[num7, 1] = DesignModule.ShortBufferHp[num7];
+						DesignModule.PlateSteelAreas[num7, 1] = DesignModule.PlateFlexureAreaH[num7];
+						DesignModule.PlateSteelRatios[num7, 1] = DesignModule.PlateFlexureRatioH[num7];
+						DesignModule.PlateCombinations[num7, 1] = DesignModule.PlateFlexureCombinationH[num7];
+						DesignModule.PlateStatuses[num7, 1] = DesignModule.PlateFlexureStatusH[num7];
 					}
 					// A capacity reading flagged 3 forces the governing state to 3, even when the
 					// computed value governs.
-					if (DesignModule.ShortGridIb[num7, 1] == 3 || DesignModule.ShortBufferHp[num7] == 3)
+					if (DesignModule.PlateShearStatuses[num7, 1] == 3 || DesignModule.PlateFlexureStatusH[num7] == 3)
 					{
-						DesignModule.ShortGridIf[num7, 1] = 3;
+						DesignModule.PlateStatuses[num7, 1] = 3;
 					}
 					DesignModule.ShortValueEy = checked((short)(DesignModule.ShortValueEy + 1));
 					Status = 0;
-					FirstLayerValue = DesignModule.FloatGridGc[num7, 2] * DesignModule.FloatValueKy;
+					FirstLayerValue = DesignModule.PlateCovers[num7, 2] * DesignModule.LengthFactor;
 					if (FirstLayerValue < 1.0)
 					{
 						FirstLayerValue = 1.0;
 					}
 					if (LayerCount == 2)
 					{
-						SecondLayerValue = DesignModule.FloatGridGc[num7, 4] * DesignModule.FloatValueKy;
+						SecondLayerValue = DesignModule.PlateCovers[num7, 4] * DesignModule.LengthFactor;
 						if (SecondLayerValue < 1.0)
 						{
 							SecondLayerValue = 1.0;
@@ -926,7 +926,7 @@ namespace App.Sections2
 					else
 					{
 						SecondLayerValue = Depth - FirstLayerValue;
-						if (DesignModule.ByteBufferGd[num7] == 0 & Depth > DesignModule.FloatValueKi + 0.0001)
+						if (DesignModule.PlateOneCurtainInThickWalls[num7] == 0 & Depth > DesignModule.OneCurtainMaxThickness + 0.0001)
 						{
 							Status = 2;
 						}
@@ -938,38 +938,38 @@ namespace App.Sections2
 					LowerRatio = GetMaximumRatio(num7);
 					num12 = (float)Factors.EvaluateRatio(num7, num17, num18, num21);
 					num21 = num12 * Depth;
-					DesignModule.DoubleGridHw[num7, 2] = num21 * DesignModule.FloatValueKv;
-					DesignModule.DoubleGridHx[num7, 2] = num12 * 100.0;
-					DesignModule.DoubleGridHz[num7, 2] = 0.0;
-					DesignModule.DoubleGridIa[num7, 2] = 0.0;
-					DesignModule.ShortGridHy[num7, 2] = checked((short)n);
-					DesignModule.ShortGridIb[num7, 2] = 0;
-					UpperRatio = DesignModule.DoubleBufferGa[num7] / 100.0;
+					DesignModule.PlateShearSteelAreas[num7, 2] = num21 * DesignModule.AreaPerLengthFactor;
+					DesignModule.PlateShearSteelRatios[num7, 2] = num12 * 100.0;
+					DesignModule.PlateShears[num7, 2] = 0.0;
+					DesignModule.PlateShearCapacities[num7, 2] = 0.0;
+					DesignModule.PlateShearCombinations[num7, 2] = checked((short)n);
+					DesignModule.PlateShearStatuses[num7, 2] = 0;
+					UpperRatio = DesignModule.PlateMaxVerticalRatio[num7] / 100.0;
 					if (LowerRatio > UpperRatio)
 					{
 						Status = 6;
 					}
 					if (Status == 0)
 					{
-						short num37 = DesignModule.ShortValueFn;
+						short num37 = DesignModule.CombinationCount;
 						for (short num38 = 1; num38 <= num37; num38 = (short)unchecked(num38 + 1))
 						{
 							resultCode = DesignModule.ActiveSettings.ReadCombinationForces(num7, num38, ref num24, ref num25, ref num26, ref num27, ref num28, ref num29);
 							if (resultCode == 1)
 							{
-								DesignModule.TextValueFa = "";
+								DesignModule.ErrorText = "";
 								Information.Err().Clear();
 								Information.Err().Raise(6);
 							}
 							// For direction 2, the first two force components are swapped before
 							// the bounds are computed.
-							num10 = num24 * DesignModule.FloatValueKq;
-							num9 = num25 * DesignModule.FloatValueKq;
-							num11 = num26 * DesignModule.FloatValueKq;
+							num10 = num24 * DesignModule.ForcePerLengthFactor;
+							num9 = num25 * DesignModule.ForcePerLengthFactor;
+							num11 = num26 * DesignModule.ForcePerLengthFactor;
 							ComputeBounds(ref num9, ref num10, ref num11, ref Strains[num38, 1], ref Strains[num38, 2]);
-							num10 = num27 * DesignModule.FloatValueKr;
-							num9 = num28 * DesignModule.FloatValueKr;
-							num11 = num29 * DesignModule.FloatValueKr;
+							num10 = num27 * DesignModule.MomentPerLengthFactor;
+							num9 = num28 * DesignModule.MomentPerLengthFactor;
+							num11 = num29 * DesignModule.MomentPerLengthFactor;
 							ComputeBounds(ref num9, ref num10, ref num11, ref Stresses[num38, 1], ref Stresses[num38, 2]);
 						}
 						ComputeLimits();
@@ -977,11 +977,11 @@ namespace App.Sections2
 						{
 							BisectNeutralAxis();
 						}
-						if (DesignModule.ByteValueFc != 0)
+						if (DesignModule.CrackingRatiosEnabled != 0)
 						{
-							num30 = DesignModule.DoubleBufferGf[num7] * DesignModule.FloatValueKu;
-							num31 = DesignModule.DoubleBufferGg[num7] * DesignModule.FloatValueLa;
-							short num39 = DesignModule.ShortValueFn;
+							num30 = DesignModule.PlateConcreteModulus[num7] * DesignModule.StressFactor;
+							num31 = DesignModule.PlateUnitWeight[num7] * DesignModule.DensityFactor;
+							short num39 = DesignModule.CombinationCount;
 							for (short num40 = 1; num40 <= num39; num40 = (short)unchecked(num40 + 1))
 							{
 								if (DesignModule.FloatGridIi[num7, num40] == 0f)
@@ -995,7 +995,7 @@ namespace App.Sections2
 									short num35 = 1;
 									do
 									{
-										double num36 = ReductionFactors.CalculateReductionFactor(DesignModule.DoubleValueKp, num30, num31, StressBoundTop, ElasticModulus, BlockFactor, Depth, CurvatureRatio / (double)LayerCount, LayerStresses[num40, num34, num35], LayerStrains[num40, num34, num35], Strains[num40, num34], Stresses[num40, num35], DesignModule.ShortBufferFr[num40]);
+										double num36 = ReductionFactors.CalculateReductionFactor(DesignModule.DoubleValueKp, num30, num31, StressBoundTop, ElasticModulus, BlockFactor, Depth, CurvatureRatio / (double)LayerCount, LayerStresses[num40, num34, num35], LayerStrains[num40, num34, num35], Strains[num40, num34], Stresses[num40, num35], DesignModule.CombinationLevels[num40]);
 										DesignModule.FloatGridIj[num7, num40] = (float)ServiceLoadModule.SelectBounded(DesignModule.FloatGridIj[num7, num40], num36);
 										num35 = (short)unchecked(num35 + 1);
 									}
@@ -1005,66 +1005,66 @@ namespace App.Sections2
 								while (num34 <= 2);
 							}
 						}
-						DesignModule.DoubleBufferHq[num7] = CurvatureRatio * DesignModule.FloatValueKv;
-						DesignModule.FloatBufferHr[num7] = (float)(ResultRatio * 100.0);
-						DesignModule.ShortBufferHs[num7] = BestCombination;
-						DesignModule.DoubleBufferHt[num7] = BestStress / DesignModule.FloatValueKr;
-						DesignModule.DoubleBufferHu[num7] = BestStrain / DesignModule.FloatValueKq;
-						DesignModule.ShortBufferHv[num7] = Status;
+						DesignModule.PlateFlexureAreaV[num7] = CurvatureRatio * DesignModule.AreaPerLengthFactor;
+						DesignModule.PlateFlexureRatioV[num7] = (float)(ResultRatio * 100.0);
+						DesignModule.PlateFlexureCombinationV[num7] = BestCombination;
+						DesignModule.PlateMomentV[num7] = BestStress / DesignModule.MomentPerLengthFactor;
+						DesignModule.PlateAxialV[num7] = BestStrain / DesignModule.ForcePerLengthFactor;
+						DesignModule.PlateFlexureStatusV[num7] = Status;
 					}
 					else
 					{
-						DesignModule.ShortBufferHv[num7] = Status;
+						DesignModule.PlateFlexureStatusV[num7] = Status;
 					}
 					// A passing result whose ratio is at least FloatValueKm and whose neutral axis
 					// lay past the near layer is marked with status 1.
-					if (DesignModule.ShortBufferHv[num7] == 0 && ResultRatio >= DesignModule.FloatValueKm & LimitExceeded)
+					if (DesignModule.PlateFlexureStatusV[num7] == 0 && ResultRatio >= DesignModule.FloatValueKm & LimitExceeded)
 					{
-						DesignModule.ShortBufferHv[num7] = 1;
+						DesignModule.PlateFlexureStatusV[num7] = 1;
 					}
-					if (DesignModule.DoubleBufferHq[num7] < DesignModule.DoubleGridHw[num7, 2])
+					if (DesignModule.PlateFlexureAreaV[num7] < DesignModule.PlateShearSteelAreas[num7, 2])
 					{
-						DesignModule.DoubleGridIc[num7, 2] = DesignModule.DoubleGridHw[num7, 2];
-						DesignModule.DoubleGridId[num7, 2] = DesignModule.DoubleGridHx[num7, 2];
-						DesignModule.ShortGridIe[num7, 2] = DesignModule.ShortGridHy[num7, 2];
-						DesignModule.ShortGridIf[num7, 2] = DesignModule.ShortGridIb[num7, 2];
+						DesignModule.PlateSteelAreas[num7, 2] = DesignModule.PlateShearSteelAreas[num7, 2];
+						DesignModule.PlateSteelRatios[num7, 2] = DesignModule.PlateShearSteelRatios[num7, 2];
+						DesignModule.PlateCombinations[num7, 2] = DesignModule.PlateShearCombinations[num7, 2];
+						DesignModule.PlateStatuses[num7, 2] = DesignModule.PlateShearStatuses[num7, 2];
 					}
 					else
 					{
-						DesignModule.DoubleGridIc[num7, 2] = DesignModule.DoubleBufferHq[num7];
-						DesignModule.DoubleGridId[num7, 2] = DesignModule.FloatBufferHr[num7];
-						DesignModule.ShortGridIe[num7, 2] = DesignModule.ShortBufferHs[num7];
-						DesignModule.ShortGridIf[num7, 2] = DesignModule.ShortBufferHv[num7];
+						DesignModule.PlateSteelAreas[num7, 2] = DesignModule.PlateFlexureAreaV[num7];
+						DesignModule.PlateSteelRatios[num7, 2] = DesignModule.PlateFlexureRatioV[num7];
+						DesignModule.PlateCombinations[num7, 2] = DesignModule.PlateFlexureCombinationV[num7];
+						DesignModule.PlateStatuses[num7, 2] = DesignModule.PlateFlexureStatusV[num7];
 					}
-					if (DesignModule.ShortGridIb[num7, 2] == 3 || DesignModule.ShortBufferHv[num7] == 3)
+					if (DesignModule.PlateShearStatuses[num7, 2] == 3 || DesignModule.PlateFlexureStatusV[num7] == 3)
 					{
-						DesignModule.ShortGridIf[num7, 2] = 3;
+						DesignModule.PlateStatuses[num7, 2] = 3;
 					}
 					resultCode = DesignModule.ActiveSettings.ReadSectionCapacity(num7, 2, ref n, ref flag, ref num12, ref num13, ref num14, ref num15, ref num16, ref num17, ref num18);
 					if (resultCode == 1)
 					{
-						DesignModule.TextValueFa = "";
+						DesignModule.ErrorText = "";
 						Information.Err().Clear();
 						Information.Err().Raise(6);
 					}
-					num21 = num14 * (DesignModule.FloatValueKu / StressBoundTop) / DesignModule.FloatValueKv;
-					num13 = (float)(num13 * (DesignModule.FloatValueKu / StressBoundTop));
+					num21 = num14 * (DesignModule.StressFactor / StressBoundTop) / DesignModule.AreaPerLengthFactor;
+					num13 = (float)(num13 * (DesignModule.StressFactor / StressBoundTop));
 					num12 = (float)ServiceLoadModule.Larger(num12, num13);
-					num17 = num17 * DesignModule.FloatValueKy * DesignModule.FloatValueKz;
-					num18 = num18 * DesignModule.FloatValueKy * DesignModule.FloatValueKz;
+					num17 = num17 * DesignModule.LengthFactor * DesignModule.FloatValueKz;
+					num18 = num18 * DesignModule.LengthFactor * DesignModule.FloatValueKz;
 					num21 = ServiceLoadModule.Larger(num21, num12 * num18);
-					DesignModule.DoubleGridHw[num7, 3] = num21 * DesignModule.FloatValueKv;
-					DesignModule.DoubleGridHx[num7, 3] = ServiceLoadModule.Larger(num12, num21 / num18) * 100.0;
-					DesignModule.DoubleGridHz[num7, 3] = num15;
-					DesignModule.DoubleGridIa[num7, 3] = num16;
-					DesignModule.ShortGridHy[num7, 3] = checked((short)n);
+					DesignModule.PlateShearSteelAreas[num7, 3] = num21 * DesignModule.AreaPerLengthFactor;
+					DesignModule.PlateShearSteelRatios[num7, 3] = ServiceLoadModule.Larger(num12, num21 / num18) * 100.0;
+					DesignModule.PlateShears[num7, 3] = num15;
+					DesignModule.PlateShearCapacities[num7, 3] = num16;
+					DesignModule.PlateShearCombinations[num7, 3] = checked((short)n);
 					if (flag)
 					{
-						DesignModule.ShortGridIb[num7, 3] = 0;
+						DesignModule.PlateShearStatuses[num7, 3] = 0;
 					}
 					else
 					{
-						DesignModule.ShortGridIb[num7, 3] = 3;
+						DesignModule.PlateShearStatuses[num7, 3] = 3;
 					}
 				}
 			}

@@ -1,7 +1,7 @@
 using System.Runtime.InteropServices;
 using Microsoft.VisualBasic;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
 	/// <summary>
 	/// This ProgId is the name scripting hosts use to create the object; it must stay distinct from
@@ -29,46 +29,40 @@ namespace App.Sections2
 		/// </summary>
 		public byte RunDesign(bool flag, App.Support.DesignInput input)
 		{
-			byte result = MessageLogger.avde(flag, input);
-			return result;
+			return MessageLogger.RunDesign(flag, input);
 		}
 
 		public byte GetResult()
 		{
-			byte result = MessageLogger.avdf();
-			return result;
+			return MessageLogger.ClearModel();
 		}
 
 		/// <summary>
-		/// Being ref, the byte is marshalled back to the caller after MessageLogger.avdg runs, so
+		/// Being ref, the byte is marshalled back to the caller after MessageLogger.GetDesignStatus runs, so
 		/// any change it makes is visible there.
 		/// </summary>
 		public byte GetDesignStatus(ref byte value)
 		{
-			byte result = MessageLogger.avdg(ref value);
-			return result;
+			return MessageLogger.GetDesignStatus(ref value);
 		}
 
 		public byte setEngineUnits(byte value)
 		{
-			byte result = MessageLogger.avdh(value);
-			return result;
+			return MessageLogger.SetEngineUnits(value);
 		}
 
 		public byte setNumberOfNodes(int level)
 		{
-			byte result = MessageLogger.avdi(level);
-			return result;
+			return MessageLogger.SetNumberOfNodes(level);
 		}
 
 		public byte setNumberOfPlates(int count)
 		{
-			byte result = MessageLogger.avdj(count);
-			return result;
+			return MessageLogger.SetNumberOfPlates(count);
 		}
 
 		/// <summary>
-		/// The argument order must match MessageLogger.avdk; many adjacent parameters share a type,
+		/// The argument order must match MessageLogger.SetPlate; many adjacent parameters share a type,
 		/// so a misordering compiles and silently passes wrong values.
 		/// </summary>
 		public byte setPlate(
@@ -92,19 +86,17 @@ namespace App.Sections2
 			float value13,
 			float value14)
 		{
-			byte result = MessageLogger.avdk(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
-			return result;
+			return MessageLogger.SetPlate(index, value1, value2, value3, value4, option1, value5, value6, value7, value8, value9, value10, option2, option3, option4, value11, value12, value13, value14);
 		}
 
 		public byte setNumberOfStiffeners(int bar)
 		{
-			byte result = MessageLogger.avdl(bar);
-			return result;
+			return MessageLogger.SetNumberOfStiffeners(bar);
 		}
 
 		/// <summary>
 		/// Floats and bytes are interleaved; keep this signature, the ICsaDesign member and the
-		/// avdm call in identical order.
+		/// SetStiffener call in identical order.
 		/// </summary>
 		public byte setStiffener(
 			int index,
@@ -130,20 +122,17 @@ namespace App.Sections2
 			float value16,
 			byte option5)
 		{
-			byte result = MessageLogger.avdm(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
-			return result;
+			return MessageLogger.SetStiffener(index, option1, option2, value1, value2, value3, value4, value5, value6, value7, option3, value8, value9, value10, value11, value12, option4, value13, value14, value15, value16, option5);
 		}
 
 		public byte setNumberOfLoadCombinations(int grade)
 		{
-			byte result = MessageLogger.avdn(grade);
-			return result;
+			return MessageLogger.SetNumberOfLoadCombinations(grade);
 		}
 
 		public byte setNumberOfCases(short value, byte option)
 		{
-			byte result = MessageLogger.avdo(value, option);
-			return result;
+			return MessageLogger.SetCombinationLevel(value, option);
 		}
 
 		/// <summary>
@@ -165,8 +154,7 @@ namespace App.Sections2
 			ref float value6,
 			ref short count6)
 		{
-			byte result = MessageLogger.avdp(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
-			return result;
+			return MessageLogger.GetEnvelopedNodeDisplacements(index, ref value1, ref count1, ref value2, ref count2, ref value3, ref count3, ref value4, ref count4, ref value5, ref count5, ref value6, ref count6);
 		}
 
 		/// <summary>
@@ -188,14 +176,12 @@ namespace App.Sections2
 			ref short count2,
 			ref byte option3)
 		{
-			byte result = MessageLogger.avdq(index, ref option1, ref value1, ref value2, ref value3, ref value4, ref count1, ref option2, ref value5, ref value6, ref value7, ref value8, ref count2, ref option3);
-			return result;
+			return MessageLogger.GetPlateDesign(index, ref option1, ref value1, ref value2, ref value3, ref value4, ref count1, ref option2, ref value5, ref value6, ref value7, ref value8, ref count2, ref option3);
 		}
 
 		public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option)
 		{
-			byte result = MessageLogger.avdr(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref option);
-			return result;
+			return MessageLogger.GetStiffenerFlexure(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref option);
 		}
 
 		public byte getDesignStiffShear(
@@ -214,8 +200,7 @@ namespace App.Sections2
 			ref float value10,
 			ref byte option)
 		{
-			byte result = MessageLogger.avds(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref option);
-			return result;
+			return MessageLogger.GetStiffenerShear(index, ref value1, ref count1, ref value2, ref value3, ref value4, ref value5, ref value6, ref count2, ref value7, ref value8, ref value9, ref value10, ref option);
 		}
 
 		public byte getTorsionNeededStif(
@@ -230,8 +215,7 @@ namespace App.Sections2
 			ref byte option1,
 			ref byte option2)
 		{
-			byte result = MessageLogger.avdt(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
-			return result;
+			return MessageLogger.GetStiffenerTorsion(index, ref value1, ref value2, ref count, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
 		}
 
 		public byte getSegmentResultsUsage(
@@ -245,28 +229,25 @@ namespace App.Sections2
 			ref byte option1,
 			ref byte option2)
 		{
-			byte result = MessageLogger.avdu(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
-			return result;
+			return MessageLogger.GetStiffenerTotals(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref option1, ref option2);
 		}
 
 		/// <summary>
 		/// The title is passed by ref alongside an explicit length, both forwarded unchanged to
-		/// MessageLogger.avdv.
+		/// MessageLogger.LoadResults.
 		/// </summary>
 		public byte LoadResults(ref string title, int length)
 		{
-			byte result = MessageLogger.avdv(ref title, length);
-			return result;
+			return MessageLogger.LoadResults(ref title, length);
 		}
 
 		/// <summary>
-		/// Title and length are both ref, so MessageLogger.avdw may replace either before
+		/// Title and length are both ref, so MessageLogger.WriteResults may replace either before
 		/// returning.
 		/// </summary>
 		public byte WriteResults(ref string title, ref int length)
 		{
-			byte result = MessageLogger.avdw(ref title, ref length);
-			return result;
+			return MessageLogger.WriteResults(ref title, ref length);
 		}
 
 		/// <summary>
@@ -274,38 +255,32 @@ namespace App.Sections2
 		/// </summary>
 		public byte getCodeConcreteModulusParameters(float value1, float value2, byte option, ref float result1, ref float result2)
 		{
-			byte result = MessageLogger.avdx(value1, value2, option, ref result1, ref result2);
-			return result;
+			return MessageLogger.GetConcreteModulusParameters(value1, value2, option, ref result1, ref result2);
 		}
 
 		public byte setModelOptions(byte option1, byte option2)
 		{
-			byte result = MessageLogger.avdy(option1, option2);
-			return result;
+			return MessageLogger.SetModelOptions(option1, option2);
 		}
 
 		public byte ComputeCapacity(byte option1, int index, ref float value1, ref float value2, ref float value3, ref float value4, ref short count, ref byte option2)
 		{
-			byte result = MessageLogger.avdz(option1, index, ref value1, ref value2, ref value3, ref value4, ref count, ref option2);
-			return result;
+			return MessageLogger.GetPlateShearSteel(option1, index, ref value1, ref value2, ref value3, ref value4, ref count, ref option2);
 		}
 
 		public byte ComputeStress(byte option1, int index, ref float value1, ref float value2, ref short count, ref byte option2)
 		{
-			byte result = MessageLogger.avea(option1, index, ref value1, ref value2, ref count, ref option2);
-			return result;
+			return MessageLogger.GetPlateFlexureSteel(option1, index, ref value1, ref value2, ref count, ref option2);
 		}
 
 		public byte ComputeFactor(int index, short count, byte option, ref float value1, ref float value2)
 		{
-			byte result = MessageLogger.aveb(index, count, option, ref value1, ref value2);
-			return result;
+			return MessageLogger.GetCrackingRatios(index, count, option, ref value1, ref value2);
 		}
 
 		public byte ComputeLength(int index, short count, float value1, float value2)
 		{
-			byte result = MessageLogger.avec(index, count, value1, value2);
-			return result;
+			return MessageLogger.SetCrackingRatios(index, count, value1, value2);
 		}
 
 		/// <summary>

@@ -1,9 +1,9 @@
-namespace App.Sections2
+namespace App.Csa04Design
 {
     /// <summary>
     /// Per wall section, runs every ultimate-load combination through the section solver and stores
     /// capacity, shear in both directions and total demand, each with its governing combination and
-    /// status. All result arrays are 1-based and sized ShortValueFq + 1, so index 0 is never used.
+    /// status. All result arrays are 1-based and sized StiffenerCount + 1, so index 0 is never used.
     /// </summary>
     internal static class UltimateLoadModule
     {
@@ -18,50 +18,50 @@ namespace App.Sections2
             float[] d = new float[3];
             float[] e = new float[3];
             float[] f = new float[3];
-            DesignModule.ByteBufferIk = new byte[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIl = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.FloatBufferIm = new float[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.ShortBufferIn = new short[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIo = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIp = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIq = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.ShortBufferIr = new short[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIs = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.ShortBufferIt = new short[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIu = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIv = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIw = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIx = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferIy = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.ShortBufferIz = new short[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJa = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJb = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJc = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJd = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJe = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJf = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.ShortBufferJg = new short[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJh = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJi = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJj = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.ShortBufferJk = new short[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.DoubleBufferJl = new double[checked(DesignModule.ShortValueFq + 1)];
-            DesignModule.ShortBufferJm = new short[checked(DesignModule.ShortValueFq + 1)];
+            DesignModule.StiffenerTorsionFlag = new byte[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerFlexureArea = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerFlexureRatio = new float[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerFlexureCombination = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerMoment2 = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerMoment3 = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerFlexureAxial = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerFlexureStatus = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearAreaY = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearCombinationY = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearAxialY = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearTorsionY = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearY = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearSpacingY = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearAreaZ = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearCombinationZ = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearAxialZ = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearTorsionZ = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearZ = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearSpacingZ = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsionTransverse = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsionLongitudinal = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsionCombination = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsionAxial = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsion = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsionShear = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.ShortBufferJk = new short[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerTorsionSpacing = new double[checked(DesignModule.StiffenerCount + 1)];
+            DesignModule.StiffenerShearTorsionStatus = new short[checked(DesignModule.StiffenerCount + 1)];
             // Per-combination solver tables are 1-based with columns 1 and 2 per direction; column
             // 0 and row 0 stay unused.
-            SectionSolver.Strains = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.SectionMoments = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.SectionForces = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.ForceX = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.ForceY = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.ResidualY = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.Weights = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.Demand = new double[checked(DesignModule.ShortValueFn + 1), 3];
-            SectionSolver.Curvatures = new double[checked(DesignModule.ShortValueFn + 1)];
-            // Flag ends as the first combination whose ShortBufferFr entry is 1, or 0 when none
+            SectionSolver.Strains = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.SectionMoments = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.SectionForces = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.ForceX = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.ForceY = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.ResidualY = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.Weights = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.Demand = new double[checked(DesignModule.CombinationCount + 1), 3];
+            SectionSolver.Curvatures = new double[checked(DesignModule.CombinationCount + 1)];
+            // Flag ends as the first combination whose CombinationLevels entry is 1, or 0 when none
             // is. It is the default governing combination for every section.
             SectionSolver.Flag = 0;
-            short num = DesignModule.ShortValueFn;
+            short num = DesignModule.CombinationCount;
             short num2 = 1;
             while (true)
             {
@@ -69,14 +69,14 @@ namespace App.Sections2
                 {
                     break;
                 }
-                if (DesignModule.ShortBufferFr[num2] == 1)
+                if (DesignModule.CombinationLevels[num2] == 1)
                 {
                     SectionSolver.Flag = num2;
                     break;
                 }
                 num2 = checked((short)unchecked(num2 + 1));
             }
-            short num3 = DesignModule.ShortValueFq;
+            short num3 = DesignModule.StiffenerCount;
             short num4 = 1;
             while (true)
             {
@@ -86,47 +86,47 @@ namespace App.Sections2
                 }
                 // Every section starts zeroed with Flag as its governing combination, so a section
                 // that later fails a check still reports a valid combination index.
-                DesignModule.ByteBufferIk[num4] = 0;
-                DesignModule.DoubleBufferIl[num4] = 0.0;
-                DesignModule.FloatBufferIm[num4] = 0f;
-                DesignModule.ShortBufferIn[num4] = SectionSolver.Flag;
-                DesignModule.DoubleBufferIo[num4] = 0.0;
-                DesignModule.DoubleBufferIp[num4] = 0.0;
-                DesignModule.DoubleBufferIq[num4] = 0.0;
-                DesignModule.ShortBufferIr[num4] = 0;
-                DesignModule.DoubleBufferIs[num4] = 0.0;
-                DesignModule.ShortBufferIt[num4] = SectionSolver.Flag;
-                DesignModule.DoubleBufferIu[num4] = 0.0;
-                DesignModule.DoubleBufferIv[num4] = 0.0;
-                DesignModule.DoubleBufferIw[num4] = 0.0;
-                DesignModule.DoubleBufferIx[num4] = 0.0;
-                DesignModule.DoubleBufferIy[num4] = 0.0;
-                DesignModule.ShortBufferIz[num4] = SectionSolver.Flag;
-                DesignModule.DoubleBufferJa[num4] = 0.0;
-                DesignModule.DoubleBufferJb[num4] = 0.0;
-                DesignModule.DoubleBufferJc[num4] = 0.0;
-                DesignModule.DoubleBufferJd[num4] = 0.0;
-                DesignModule.DoubleBufferJe[num4] = 0.0;
-                DesignModule.DoubleBufferJf[num4] = 0.0;
-                DesignModule.ShortBufferJg[num4] = SectionSolver.Flag;
-                DesignModule.DoubleBufferJh[num4] = 0.0;
-                DesignModule.DoubleBufferJi[num4] = 0.0;
-                DesignModule.DoubleBufferJj[num4] = 0.0;
-                DesignModule.DoubleBufferJl[num4] = 0.0;
-                DesignModule.ShortBufferJm[num4] = 0;
+                DesignModule.StiffenerTorsionFlag[num4] = 0;
+                DesignModule.StiffenerFlexureArea[num4] = 0.0;
+                DesignModule.StiffenerFlexureRatio[num4] = 0f;
+                DesignModule.StiffenerFlexureCombination[num4] = SectionSolver.Flag;
+                DesignModule.StiffenerMoment2[num4] = 0.0;
+                DesignModule.StiffenerMoment3[num4] = 0.0;
+                DesignModule.StiffenerFlexureAxial[num4] = 0.0;
+                DesignModule.StiffenerFlexureStatus[num4] = 0;
+                DesignModule.StiffenerShearAreaY[num4] = 0.0;
+                DesignModule.StiffenerShearCombinationY[num4] = SectionSolver.Flag;
+                DesignModule.StiffenerShearAxialY[num4] = 0.0;
+                DesignModule.StiffenerShearTorsionY[num4] = 0.0;
+                DesignModule.StiffenerShearY[num4] = 0.0;
+                DesignModule.StiffenerShearSpacingY[num4] = 0.0;
+                DesignModule.StiffenerShearAreaZ[num4] = 0.0;
+                DesignModule.StiffenerShearCombinationZ[num4] = SectionSolver.Flag;
+                DesignModule.StiffenerShearAxialZ[num4] = 0.0;
+                DesignModule.StiffenerShearTorsionZ[num4] = 0.0;
+                DesignModule.StiffenerShearZ[num4] = 0.0;
+                DesignModule.StiffenerShearSpacingZ[num4] = 0.0;
+                DesignModule.StiffenerTorsionTransverse[num4] = 0.0;
+                DesignModule.StiffenerTorsionLongitudinal[num4] = 0.0;
+                DesignModule.StiffenerTorsionCombination[num4] = SectionSolver.Flag;
+                DesignModule.StiffenerTorsionAxial[num4] = 0.0;
+                DesignModule.StiffenerTorsion[num4] = 0.0;
+                DesignModule.StiffenerTorsionShear[num4] = 0.0;
+                DesignModule.StiffenerTorsionSpacing[num4] = 0.0;
+                DesignModule.StiffenerShearTorsionStatus[num4] = 0;
                 num4 = checked((short)unchecked(num4 + 1));
             }
 
-            // Raising VB error 6 with TextValueFa set hands the message to the caller's error
+            // Raising VB error 6 with ErrorText set hands the message to the caller's error
             // handling. Nothing below runs without at least one ultimate combination.
             if (SectionSolver.Flag == 0)
             {
-                DesignModule.TextValueFa = "There is no ultimate-load combination defined";
+                DesignModule.ErrorText = "There is no ultimate-load combination defined";
                 Microsoft.VisualBasic.Information.Err().Clear();
                 Microsoft.VisualBasic.Information.Err().Raise(6);
             }
 
-            short num5 = DesignModule.ShortValueFq;
+            short num5 = DesignModule.StiffenerCount;
             num4 = 1;
             while (true)
             {
@@ -135,7 +135,7 @@ namespace App.Sections2
                     break;
                 }
 
-                string text = num4.ToString() + "/" + DesignModule.ShortValueFq.ToString();
+                string text = num4.ToString() + "/" + DesignModule.StiffenerCount.ToString();
                 string text2 = text;
                 DesignModule.ShowCounterText(ref text2);
                 // DoEvents keeps the form responsive and lets a pause request be seen by
@@ -145,14 +145,14 @@ namespace App.Sections2
                 // Status 0 means no problem so far. Each check below may set it nonzero, and later
                 // steps run only while it stays 0.
                 SectionSolver.Status = 0;
-                SectionSolver.Shape = DesignModule.ShortBufferGh[num4];
-                SectionSolver.Depth = DesignModule.DoubleBufferGj[num4] * DesignModule.ValueKy;
-                SectionSolver.Width = DesignModule.DoubleBufferGi[num4] * DesignModule.ValueKy;
-                SectionSolver.SupportMode = DesignModule.ByteBufferGu[num4];
-                SectionSolver.FlangeWidth[1] = DesignModule.DoubleGridGv[num4, 1];
-                SectionSolver.FlangeWidth[2] = DesignModule.DoubleGridGv[num4, 2];
-                SectionSolver.FlangeThickness[1] = DesignModule.DoubleGridGw[num4, 1];
-                SectionSolver.FlangeThickness[2] = DesignModule.DoubleGridGw[num4, 2];
+                SectionSolver.Shape = DesignModule.StiffenerSectionType[num4];
+                SectionSolver.Depth = DesignModule.StiffenerWebWidth[num4] * DesignModule.LengthFactor;
+                SectionSolver.Width = DesignModule.StiffenerWebHeight[num4] * DesignModule.LengthFactor;
+                SectionSolver.SupportMode = DesignModule.StiffenerProjection[num4];
+                SectionSolver.FlangeWidth[1] = DesignModule.StiffenerFlangeWidths[num4, 1];
+                SectionSolver.FlangeWidth[2] = DesignModule.StiffenerFlangeWidths[num4, 2];
+                SectionSolver.FlangeThickness[1] = DesignModule.StiffenerFlangeThicknesses[num4, 1];
+                SectionSolver.FlangeThickness[2] = DesignModule.StiffenerFlangeThicknesses[num4, 2];
                 SectionSolver.Variant = 0;
                 // Any flange wider than 0.0001 marks the section as flanged (Variant 1). The
                 // first-direction shear check is skipped for flanged sections.
@@ -161,68 +161,68 @@ namespace App.Sections2
                     SectionSolver.Variant = 1;
                 }
 
-                // The three limits come from the same input scaled by FloatValueKu, each capped by
-                // its own ceiling (Ka, Kb, Kc) before the FloatValueJq factor. Capping before
+                // The three limits come from the same input scaled by StressFactor, each capped by
+                // its own ceiling (Ka, Kb, Kc) before the SteelFactor factor. Capping before
                 // scaling means the caps apply to unfactored values.
-                SectionSolver.Thickness = DesignModule.DoubleBufferGn[num4] * DesignModule.FloatValueKu;
+                SectionSolver.Thickness = DesignModule.StiffenerYieldStrength[num4] * DesignModule.StressFactor;
                 if (SectionSolver.Thickness > DesignModule.FloatValueKa)
                 {
                     SectionSolver.Thickness = DesignModule.FloatValueKa;
                 }
 
-                SectionSolver.Thickness *= DesignModule.FloatValueJq;
-                SectionSolver.SecondaryThickness = DesignModule.DoubleBufferGn[num4] * DesignModule.FloatValueKu;
+                SectionSolver.Thickness *= DesignModule.SteelFactor;
+                SectionSolver.SecondaryThickness = DesignModule.StiffenerYieldStrength[num4] * DesignModule.StressFactor;
                 if (SectionSolver.SecondaryThickness > DesignModule.FloatValueKb)
                 {
                     SectionSolver.SecondaryThickness = DesignModule.FloatValueKb;
                 }
 
-                SectionSolver.SecondaryThickness *= DesignModule.FloatValueJq;
-                SectionSolver.Ratio = DesignModule.DoubleBufferGn[num4] * DesignModule.FloatValueKu;
+                SectionSolver.SecondaryThickness *= DesignModule.SteelFactor;
+                SectionSolver.Ratio = DesignModule.StiffenerYieldStrength[num4] * DesignModule.StressFactor;
                 if (SectionSolver.Ratio > DesignModule.FloatValueKc)
                 {
                     SectionSolver.Ratio = DesignModule.FloatValueKc;
                 }
 
-                SectionSolver.Ratio *= DesignModule.FloatValueJq;
+                SectionSolver.Ratio *= DesignModule.SteelFactor;
 
-                SectionSolver.Stiffness = DesignModule.FloatValueJq * DesignModule.DoubleBufferGo[num4] * DesignModule.FloatValueKu;
-                // Both limits divide by Stiffness, so a zero DoubleBufferGo entry gives infinities
+                SectionSolver.Stiffness = DesignModule.SteelFactor * DesignModule.StiffenerSteelModulus[num4] * DesignModule.StressFactor;
+                // Both limits divide by Stiffness, so a zero StiffenerSteelModulus entry gives infinities
                 // here. LowerLimit is negative by construction.
                 SectionSolver.UpperLimit = SectionSolver.Thickness / SectionSolver.Stiffness;
                 SectionSolver.LowerLimit = (0.0 - SectionSolver.SecondaryThickness) / SectionSolver.Stiffness;
 
-                double num6 = DesignModule.DoubleBufferGk[num4] * DesignModule.FloatValueKu;
+                double num6 = DesignModule.StiffenerConcreteStrength[num4] * DesignModule.StressFactor;
                 // num6 is the scaled strength value. Factor A ranges from 0.85 down to a floor of
                 // 0.67. For example, 40 gives 0.85 − 0.06 = 0.79.
                 float num7 = ReductionFactors.ComputeReductionFactorA((float)num6);
                 SectionSolver.Damping = ReductionFactors.ComputeReductionFactorB((float)num6);
-                SectionSolver.Hardening = num7 * WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferGl[num4]) * num6;
+                SectionSolver.Hardening = num7 * WallDesignDefaults.GetMaterialFactor(DesignModule.StiffenerPrecast[num4]) * num6;
                 SectionSolver.Spacing = num6;
-                // Spacing is capped at FloatValueKd before the square root and material factor.
+                // Spacing is capped at ConcreteStrengthCap before the square root and material factor.
                 // Load therefore uses the capped value while Hardening uses the uncapped num6.
-                if (SectionSolver.Spacing > DesignModule.FloatValueKd)
+                if (SectionSolver.Spacing > DesignModule.ConcreteStrengthCap)
                 {
-                    SectionSolver.Spacing = DesignModule.FloatValueKd;
+                    SectionSolver.Spacing = DesignModule.ConcreteStrengthCap;
                 }
 
-                SectionSolver.Load = WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferGl[num4]) * System.Math.Sqrt(SectionSolver.Spacing);
-                SectionSolver.Spacing = WallDesignDefaults.GetMaterialFactor(DesignModule.ByteBufferGl[num4]) * SectionSolver.Spacing;
+                SectionSolver.Load = WallDesignDefaults.GetMaterialFactor(DesignModule.StiffenerPrecast[num4]) * System.Math.Sqrt(SectionSolver.Spacing);
+                SectionSolver.Spacing = WallDesignDefaults.GetMaterialFactor(DesignModule.StiffenerPrecast[num4]) * SectionSolver.Spacing;
 
-                double num9 = DesignModule.DoubleBufferGm[num4] * DesignModule.ValueLa;
+                double num9 = DesignModule.StiffenerUnitWeight[num4] * DesignModule.DensityFactor;
                 double num10 = SectionSolver.LookupFactor(ref num9);
                 SectionSolver.Moment = num10 * SectionSolver.Spacing;
                 SectionSolver.Mass = num10 * SectionSolver.Load;
 
                 // num6 is converted back to unscaled units for the modulus lookup, and the result
-                // is rescaled by FloatValueKu.
-                float num11 = (float)(num6 / DesignModule.FloatValueKu);
-                SectionSolver.Pressure = WallDesignDefaults.GetElasticModulus(ref num11, ref DesignModule.ByteBufferGl[num4]) * DesignModule.FloatValueKu;
-                SectionSolver.EdgeMode = DesignModule.BufferGr[num4];
-                SectionSolver.WidthCoverTop = DesignModule.FloatGridGs[num4, 2] * DesignModule.ValueKy;
-                SectionSolver.LengthCoverTop = DesignModule.FloatGridGs[num4, 1] * DesignModule.ValueKy;
-                SectionSolver.WidthCoverBottom = DesignModule.FloatGridGt[num4, 2] * DesignModule.ValueKy;
-                SectionSolver.LengthCoverBottom = DesignModule.FloatGridGt[num4, 1] * DesignModule.ValueKy;
+                // is rescaled by StressFactor.
+                float num11 = (float)(num6 / DesignModule.StressFactor);
+                SectionSolver.Pressure = WallDesignDefaults.GetElasticModulus(ref num11, ref DesignModule.StiffenerPrecast[num4]) * DesignModule.StressFactor;
+                SectionSolver.EdgeMode = DesignModule.StiffenerBarArrangement[num4];
+                SectionSolver.WidthCoverTop = DesignModule.StiffenerLongitudinalCovers[num4, 2] * DesignModule.LengthFactor;
+                SectionSolver.LengthCoverTop = DesignModule.StiffenerLongitudinalCovers[num4, 1] * DesignModule.LengthFactor;
+                SectionSolver.WidthCoverBottom = DesignModule.StiffenerTransverseCovers[num4, 2] * DesignModule.LengthFactor;
+                SectionSolver.LengthCoverBottom = DesignModule.StiffenerTransverseCovers[num4, 1] * DesignModule.LengthFactor;
                 // With EdgeMode 3, the shorter side's covers are copied to the longer side and
                 // increased by half the length difference. This centres the same inset on both
                 // axes. For example, Length 1.0, Width 0.6 and WidthCoverTop 0.05 give
@@ -291,8 +291,8 @@ namespace App.Sections2
                 {
                     // Inputs are percentages, so 1.5 becomes 0.015. A minimum above the maximum
                     // sets Status 6, but the solver tables are still reset below.
-                    SectionSolver.MinRatio = DesignModule.DoubleBufferGp[num4] / 100.0;
-                    SectionSolver.MaxRatio = DesignModule.DoubleBufferGq[num4] / 100.0;
+                    SectionSolver.MinRatio = DesignModule.StiffenerMinRatio[num4] / 100.0;
+                    SectionSolver.MaxRatio = DesignModule.StiffenerMaxRatio[num4] / 100.0;
                     if (SectionSolver.MinRatio > SectionSolver.MaxRatio)
                     {
                         SectionSolver.Status = 6;
@@ -306,7 +306,7 @@ namespace App.Sections2
                     SectionSolver.AxialForce = 0.0;
                     SectionSolver.InitializeTables();
 
-                    short num12 = DesignModule.ShortValueFn;
+                    short num12 = DesignModule.CombinationCount;
                     num2 = 1;
                     while (true)
                     {
@@ -321,7 +321,7 @@ namespace App.Sections2
                         int num13 = DesignModule.ActiveSettings.ReadUltimateLoadResults(num4, num2, ref a[1], ref b[1], ref c[1], ref d[1], ref e[1], ref f[1], ref a[2], ref b[2], ref c[2], ref d[2], ref e[2], ref f[2]);
                         if (num13 == 1)
                         {
-                            DesignModule.TextValueFa = "";
+                            DesignModule.ErrorText = "";
                             Microsoft.VisualBasic.Information.Err().Clear();
                             Microsoft.VisualBasic.Information.Err().Raise(6);
                         }
@@ -329,9 +329,9 @@ namespace App.Sections2
                         int num14 = 1;
                         do
                         {
-                            SectionSolver.Strains[num2, num14] = a[num14] * DesignModule.ValueKs;
-                            SectionSolver.ForceX[num2, num14] = e[num14] * DesignModule.FloatValueKt;
-                            SectionSolver.ForceY[num2, num14] = f[num14] * DesignModule.FloatValueKt;
+                            SectionSolver.Strains[num2, num14] = a[num14] * DesignModule.ForceFactor;
+                            SectionSolver.ForceX[num2, num14] = e[num14] * DesignModule.MomentFactor;
+                            SectionSolver.ForceY[num2, num14] = f[num14] * DesignModule.MomentFactor;
                             num14++;
                         }
                         while (num14 <= 2);
@@ -339,7 +339,7 @@ namespace App.Sections2
                         // Only ultimate combinations get a curvature seed and force angles. The
                         // seed is 10, or 1% of the direction-1 strain when that is larger. For
                         // example, a strain of 2000 gives 20.
-                        if (DesignModule.ShortBufferFr[num2] == 1)
+                        if (DesignModule.CombinationLevels[num2] == 1)
                         {
                             SectionSolver.Curvatures[num2] = 10.0;
                             if (SectionSolver.Curvatures[num2] < 0.01 * System.Math.Abs(SectionSolver.Strains[num2, 1]))
@@ -384,20 +384,20 @@ namespace App.Sections2
 
                     // Results are converted back to display units by dividing out the input scale
                     // factors used when loading them.
-                    DesignModule.DoubleBufferIl[num4] = SectionSolver.AxialCapacity * DesignModule.FloatValueKx;
-                    DesignModule.FloatBufferIm[num4] = (float)(SectionSolver.ReinforcementRatio * 100.0);
-                    DesignModule.ShortBufferIn[num4] = SectionSolver.GoverningCombination;
-                    DesignModule.DoubleBufferIo[num4] = SectionSolver.MomentX / DesignModule.FloatValueKt;
-                    DesignModule.DoubleBufferIp[num4] = SectionSolver.MomentY / DesignModule.FloatValueKt;
-                    DesignModule.DoubleBufferIq[num4] = SectionSolver.AxialForce / DesignModule.ValueKs;
-                    DesignModule.ShortBufferIr[num4] = SectionSolver.Status;
+                    DesignModule.StiffenerFlexureArea[num4] = SectionSolver.AxialCapacity * DesignModule.AreaFactor;
+                    DesignModule.StiffenerFlexureRatio[num4] = (float)(SectionSolver.ReinforcementRatio * 100.0);
+                    DesignModule.StiffenerFlexureCombination[num4] = SectionSolver.GoverningCombination;
+                    DesignModule.StiffenerMoment2[num4] = SectionSolver.MomentX / DesignModule.MomentFactor;
+                    DesignModule.StiffenerMoment3[num4] = SectionSolver.MomentY / DesignModule.MomentFactor;
+                    DesignModule.StiffenerFlexureAxial[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
+                    DesignModule.StiffenerFlexureStatus[num4] = SectionSolver.Status;
 
                     SectionSolver.ComputeGeometry();
                     // Status is reset after the capacity results are stored. A capacity-stage
                     // failure then does not block the shear checks, and it stays recorded in
-                    // ShortBufferIr.
+                    // StiffenerFlexureStatus.
                     SectionSolver.Status = 0;
-                    short num16 = DesignModule.ShortValueFn;
+                    short num16 = DesignModule.CombinationCount;
                     num2 = 1;
                     while (true)
                     {
@@ -411,7 +411,7 @@ namespace App.Sections2
                         int num13 = DesignModule.ActiveSettings.ReadUltimateLoadResults(num4, num2, ref a[1], ref b[1], ref c[1], ref d[1], ref e[1], ref f[1], ref a[2], ref b[2], ref c[2], ref d[2], ref e[2], ref f[2]);
                         if (num13 == 1)
                         {
-                            DesignModule.TextValueFa = "";
+                            DesignModule.ErrorText = "";
                             Microsoft.VisualBasic.Information.Err().Clear();
                             Microsoft.VisualBasic.Information.Err().Raise(6);
                         }
@@ -419,8 +419,8 @@ namespace App.Sections2
                         int num14 = 1;
                         do
                         {
-                            SectionSolver.SectionForces[num2, num14] = b[num14] * DesignModule.ValueKs;
-                            SectionSolver.SectionMoments[num2, num14] = d[num14] * DesignModule.FloatValueKt;
+                            SectionSolver.SectionForces[num2, num14] = b[num14] * DesignModule.ForceFactor;
+                            SectionSolver.SectionMoments[num2, num14] = d[num14] * DesignModule.MomentFactor;
                             num14++;
                         }
                         while (num14 <= 2);
@@ -437,8 +437,8 @@ namespace App.Sections2
                     }
 
                     SectionSolver.Span = SectionSolver.Depth;
-                    // CriticalLocation −1 marks "not found". It is stored divided by ValueKy, so
-                    // an unchecked direction reports −1/ValueKy.
+                    // CriticalLocation −1 marks "not found". It is stored divided by LengthFactor, so
+                    // an unchecked direction reports −1/LengthFactor.
                     SectionSolver.CriticalLocation = -1.0;
                     SectionSolver.ShearCapacity = 0.0;
                     SectionSolver.AxialForce = 0.0;
@@ -453,19 +453,19 @@ namespace App.Sections2
                         WallShearCalculator.CheckShearCapacity(ref b2);
                         if (SectionSolver.Status == 0)
                         {
-                            WallShearCalculator.FindGoverningShearSection(DesignModule.ByteBufferGl[num4]);
+                            WallShearCalculator.FindGoverningShearSection(DesignModule.StiffenerPrecast[num4]);
                         }
                     }
 
-                    DesignModule.DoubleBufferIs[num4] = SectionSolver.ShearCapacity * DesignModule.FloatValueKw;
-                    DesignModule.ShortBufferIt[num4] = SectionSolver.GoverningCombination;
-                    DesignModule.DoubleBufferIu[num4] = SectionSolver.AxialForce / DesignModule.ValueKs;
-                    DesignModule.DoubleBufferIv[num4] = SectionSolver.Margin / DesignModule.FloatValueKt;
-                    DesignModule.DoubleBufferIw[num4] = SectionSolver.Tolerance / DesignModule.ValueKs;
-                    DesignModule.DoubleBufferIx[num4] = SectionSolver.CriticalLocation / DesignModule.ValueKy;
-                    DesignModule.ShortBufferJm[num4] = SectionSolver.Status;
+                    DesignModule.StiffenerShearAreaY[num4] = SectionSolver.ShearCapacity * DesignModule.TransverseAreaPerLengthFactor;
+                    DesignModule.StiffenerShearCombinationY[num4] = SectionSolver.GoverningCombination;
+                    DesignModule.StiffenerShearAxialY[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
+                    DesignModule.StiffenerShearTorsionY[num4] = SectionSolver.Margin / DesignModule.MomentFactor;
+                    DesignModule.StiffenerShearY[num4] = SectionSolver.Tolerance / DesignModule.ForceFactor;
+                    DesignModule.StiffenerShearSpacingY[num4] = SectionSolver.CriticalLocation / DesignModule.LengthFactor;
+                    DesignModule.StiffenerShearTorsionStatus[num4] = SectionSolver.Status;
 
-                    short num17 = DesignModule.ShortValueFn;
+                    short num17 = DesignModule.CombinationCount;
                     num2 = 1;
                     while (true)
                     {
@@ -477,7 +477,7 @@ namespace App.Sections2
                         int num13 = DesignModule.ActiveSettings.ReadUltimateLoadResults(num4, num2, ref a[1], ref b[1], ref c[1], ref d[1], ref e[1], ref f[1], ref a[2], ref b[2], ref c[2], ref d[2], ref e[2], ref f[2]);
                         if (num13 == 1)
                         {
-                            DesignModule.TextValueFa = "";
+                            DesignModule.ErrorText = "";
                             Microsoft.VisualBasic.Information.Err().Clear();
                             Microsoft.VisualBasic.Information.Err().Raise(6);
                         }
@@ -485,7 +485,7 @@ namespace App.Sections2
                         int num14 = 1;
                         do
                         {
-                            SectionSolver.SectionForces[num2, num14] = c[num14] * DesignModule.ValueKs;
+                            SectionSolver.SectionForces[num2, num14] = c[num14] * DesignModule.ForceFactor;
                             num14++;
                         }
                         while (num14 <= 2);
@@ -493,7 +493,7 @@ namespace App.Sections2
                     }
 
                     // Second direction: SectionForces is refilled from c and run with argument 0.
-                    // ShortBufferJm is overwritten here, so it keeps the later status of the two
+                    // StiffenerShearTorsionStatus is overwritten here, so it keeps the later status of the two
                     // directions.
                     SectionSolver.ShearFactor = WallShearCalculator.GetSecondaryFactor();
                     SectionSolver.WebWidth = SectionSolver.Depth;
@@ -517,17 +517,17 @@ namespace App.Sections2
 
                     if (SectionSolver.Status == 0)
                     {
-                        WallShearCalculator.FindGoverningShearSection(DesignModule.ByteBufferGl[num4]);
+                        WallShearCalculator.FindGoverningShearSection(DesignModule.StiffenerPrecast[num4]);
                     }
 
-                    DesignModule.DoubleBufferIy[num4] = SectionSolver.ShearCapacity * DesignModule.FloatValueKw;
-                    DesignModule.ShortBufferIz[num4] = SectionSolver.GoverningCombination;
-                    DesignModule.DoubleBufferJa[num4] = SectionSolver.AxialForce / DesignModule.ValueKs;
-                    DesignModule.DoubleBufferJb[num4] = SectionSolver.Margin / DesignModule.FloatValueKt;
-                    DesignModule.DoubleBufferJc[num4] = SectionSolver.Tolerance / DesignModule.ValueKs;
-                    DesignModule.DoubleBufferJd[num4] = SectionSolver.CriticalLocation / DesignModule.ValueKy;
-                    DesignModule.ShortBufferJm[num4] = SectionSolver.Status;
-                    short num18 = DesignModule.ShortValueFn;
+                    DesignModule.StiffenerShearAreaZ[num4] = SectionSolver.ShearCapacity * DesignModule.TransverseAreaPerLengthFactor;
+                    DesignModule.StiffenerShearCombinationZ[num4] = SectionSolver.GoverningCombination;
+                    DesignModule.StiffenerShearAxialZ[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
+                    DesignModule.StiffenerShearTorsionZ[num4] = SectionSolver.Margin / DesignModule.MomentFactor;
+                    DesignModule.StiffenerShearZ[num4] = SectionSolver.Tolerance / DesignModule.ForceFactor;
+                    DesignModule.StiffenerShearSpacingZ[num4] = SectionSolver.CriticalLocation / DesignModule.LengthFactor;
+                    DesignModule.StiffenerShearTorsionStatus[num4] = SectionSolver.Status;
+                    short num18 = DesignModule.CombinationCount;
                     num2 = 1;
                     while (true)
                     {
@@ -539,7 +539,7 @@ namespace App.Sections2
                         int num13 = DesignModule.ActiveSettings.ReadUltimateLoadResults(num4, num2, ref a[1], ref b[1], ref c[1], ref d[1], ref e[1], ref f[1], ref a[2], ref b[2], ref c[2], ref d[2], ref e[2], ref f[2]);
                         if (num13 == 1)
                         {
-                            DesignModule.TextValueFa = "";
+                            DesignModule.ErrorText = "";
                             Microsoft.VisualBasic.Information.Err().Clear();
                             Microsoft.VisualBasic.Information.Err().Raise(6);
                         }
@@ -549,8 +549,8 @@ namespace App.Sections2
                         {
                             // ResidualY and Weights take both directional force sets before the
                             // combined section demand is computed.
-                            SectionSolver.ResidualY[num2, num14] = b[num14] * DesignModule.ValueKs;
-                            SectionSolver.Weights[num2, num14] = c[num14] * DesignModule.ValueKs;
+                            SectionSolver.ResidualY[num2, num14] = b[num14] * DesignModule.ForceFactor;
+                            SectionSolver.Weights[num2, num14] = c[num14] * DesignModule.ForceFactor;
                             num14++;
                         }
                         while (num14 <= 2);
@@ -564,20 +564,20 @@ namespace App.Sections2
                         WallShearCalculator.ComputeTotalSectionDemand();
                     }
 
-                    DesignModule.DoubleBufferJe[num4] = SectionSolver.TotalCapacity * DesignModule.FloatValueKw;
-                    DesignModule.DoubleBufferJf[num4] = SectionSolver.TotalDemandRatio * DesignModule.FloatValueKx;
-                    DesignModule.ShortBufferJg[num4] = SectionSolver.GoverningCombination;
-                    DesignModule.DoubleBufferJh[num4] = SectionSolver.AxialForce / DesignModule.ValueKs;
-                    DesignModule.DoubleBufferJi[num4] = SectionSolver.Margin / DesignModule.FloatValueKt;
-                    DesignModule.DoubleBufferJj[num4] = SectionSolver.Tolerance / DesignModule.ValueKs;
-                    DesignModule.DoubleBufferJl[num4] = SectionSolver.CriticalLocation / DesignModule.ValueKy;
+                    DesignModule.StiffenerTorsionTransverse[num4] = SectionSolver.TotalCapacity * DesignModule.TransverseAreaPerLengthFactor;
+                    DesignModule.StiffenerTorsionLongitudinal[num4] = SectionSolver.TotalDemandRatio * DesignModule.AreaFactor;
+                    DesignModule.StiffenerTorsionCombination[num4] = SectionSolver.GoverningCombination;
+                    DesignModule.StiffenerTorsionAxial[num4] = SectionSolver.AxialForce / DesignModule.ForceFactor;
+                    DesignModule.StiffenerTorsion[num4] = SectionSolver.Margin / DesignModule.MomentFactor;
+                    DesignModule.StiffenerTorsionShear[num4] = SectionSolver.Tolerance / DesignModule.ForceFactor;
+                    DesignModule.StiffenerTorsionSpacing[num4] = SectionSolver.CriticalLocation / DesignModule.LengthFactor;
                 }
                 else
                 {
                     // When the geometry checks fail, only the two status arrays record why. All
                     // other results keep their zero defaults.
-                    DesignModule.ShortBufferIr[num4] = SectionSolver.Status;
-                    DesignModule.ShortBufferJm[num4] = SectionSolver.Status;
+                    DesignModule.StiffenerFlexureStatus[num4] = SectionSolver.Status;
+                    DesignModule.StiffenerShearTorsionStatus[num4] = SectionSolver.Status;
                 }
 
                 num4 = checked((short)unchecked(num4 + 1));

@@ -1,7 +1,7 @@
 using System;
 using Microsoft.VisualBasic.CompilerServices;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
 	[StandardModule]
 	internal sealed class Factors
@@ -20,7 +20,7 @@ namespace App.Sections2
 
 		public static double GetSqrtFactor(ref double layer)
 		{
-			double num = 0.2 * Math.Sqrt(DesignModule.DoubleValueKp) * SectionAnalysis.Depth / (SectionAnalysis.StressBoundTop / DesignModule.FloatValueJq);
+			double num = 0.2 * Math.Sqrt(DesignModule.DoubleValueKp) * SectionAnalysis.Depth / (SectionAnalysis.StressBoundTop / DesignModule.SteelFactor);
             return num;
 		}
 

@@ -2,7 +2,7 @@ using System;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
-namespace App.Sections2
+namespace App.Csa04Design
 {
 	[global::Microsoft.VisualBasic.CompilerServices.StandardModule]
 	internal sealed class SectionSolver
@@ -213,7 +213,7 @@ namespace App.Sections2
 		double maxRatio = -0.0001;
 		Status = 0;
 		
-		short pointCount = DesignModule.ShortValueFn;
+		short pointCount = DesignModule.CombinationCount;
 		short point = 1;
 		while (true)
 		{
@@ -224,7 +224,7 @@ namespace App.Sections2
 			
 			// Only points flagged 1 are checked. The others are skipped without touching the
 			// results.
-			if (DesignModule.ShortBufferFr[(int)point] == 1)
+			if (DesignModule.CombinationLevels[(int)point] == 1)
 			{
 				double strain = Strains[(int)point, 1];
 				// This rebuilds StressX, StressY and Residual for all eight directions at this
@@ -469,7 +469,7 @@ namespace App.Sections2
 		// maxLoad and minLoad start at 0, so only positive loads can raise the maximum and only
 		// negative loads can lower the minimum. When every load has one sign, the other extreme
 		// stays 0 and its index stays 0.
-		short pointCount = DesignModule.ShortValueFn;
+		short pointCount = DesignModule.CombinationCount;
 		short point = 1;
 		while (true)
 		{
@@ -478,7 +478,7 @@ namespace App.Sections2
 				break;
 			}
 			
-			if (DesignModule.ShortBufferFr[(int)point] == 1)
+			if (DesignModule.CombinationLevels[(int)point] == 1)
 			{
 				if (maxLoad < Strains[(int)point, 1])
 				{
@@ -500,7 +500,7 @@ namespace App.Sections2
 		// This is the ratio at which the section's negative axial capacity, built as in
 		// UpdateSection's minLoad, equals minLoad. The Hardening term on the concrete area is
 		// taken off before dividing by the bar contribution per unit ratio.
-		double ratio = (-minLoad / (DesignModule.FloatValueJs * DesignModule.FloatValueJz) - Area * Hardening) / (YieldForce * (YieldStress - Hardening));
+		double ratio = (-minLoad / (DesignModule.FloatValueJs * DesignModule.AxialCapacityFactor) - Area * Hardening) / (YieldForce * (YieldStress - Hardening));
 		if (ratio > RatioMax)
 		{
 			Status = 3;
@@ -548,11 +548,11 @@ namespace App.Sections2
 				// The larger of the two candidate strengths is used in the force.
 				if (3d * Math.Sqrt(DesignModule.DoubleValueKp) > DesignModule.FloatValueKl)
 				{
-					Force = 3d * Math.Sqrt(DesignModule.DoubleValueKp) * EffectiveDepth * lever / (YieldStress / DesignModule.FloatValueJq);
+					Force = 3d * Math.Sqrt(DesignModule.DoubleValueKp) * EffectiveDepth * lever / (YieldStress / DesignModule.SteelFactor);
 				}
 				else
 				{
-					Force = DesignModule.FloatValueKl * EffectiveDepth * lever / (YieldStress / DesignModule.FloatValueJq);
+					Force = DesignModule.FloatValueKl * EffectiveDepth * lever / (YieldStress / DesignModule.SteelFactor);
 				}
 			}
 		}
@@ -576,9 +576,9 @@ namespace App.Sections2
 		LowerLimit = -YieldStress / Stiffness;
 		// Each factor turns a bar strain into a depth fraction: depth / height = Ju / (Ju +
 		// strain). This is the depth at which the extreme bar reaches that strain.
-		double upperFactor = DesignModule.FloatValueJu / (DesignModule.FloatValueJu + UpperLimit);
-		double lowerFactor = DesignModule.FloatValueJu / (DesignModule.FloatValueJu + LowerLimit);
-		double midFactor = DesignModule.FloatValueJu / (DesignModule.FloatValueJu + DesignModule.FloatValueKf);
+		double upperFactor = DesignModule.UltimateStrain / (DesignModule.UltimateStrain + UpperLimit);
+		double lowerFactor = DesignModule.UltimateStrain / (DesignModule.UltimateStrain + LowerLimit);
+		double midFactor = DesignModule.UltimateStrain / (DesignModule.UltimateStrain + DesignModule.FloatValueKf);
 		double inverseDamping = 1d / Damping;
 		// These are the axial limits of the section at the current CurrentLimit: minLoad is
 		// negative and maxLoad is positive. They bracket the root search.
@@ -792,7 +792,7 @@ namespace App.Sections2
 			angle = 1.570796327;
 			if (y < 0d)
 			{
-				angle += 3.141592654;
+				angle += DesignModule.Pi;
 			}
 		}
 		else if (Math.Abs(y) < 0.0001)
@@ -800,7 +800,7 @@ namespace App.Sections2
 			angle = 0d;
 			if (x < 0d)
 			{
-				angle += 3.141592654;
+				angle += DesignModule.Pi;
 			}
 		}
 		else
@@ -810,7 +810,7 @@ namespace App.Sections2
 			{
 				if (y < 0d)
 				{
-					angle += 3.141592654;
+					angle += DesignModule.Pi;
 				}
 			}
 			else
@@ -821,7 +821,7 @@ namespace App.Sections2
 				angle = 6.283185308 + angle;
 				if (x < 0d)
 				{
-					angle -= 3.141592654;
+					angle -= DesignModule.Pi;
 				}
 			}
 		}
@@ -982,8 +982,8 @@ namespace App.Sections2
 			}
 			else
 			{
-				x2 = ProfileX[(int)1];
-				y2 = ProfileY[(int)1];
+				x2 = ProfileX[1];
+				y2 = ProfileY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1046,8 +1046,8 @@ namespace App.Sections2
 			}
 			else
 			{
-				x2 = SectionX[(int)1];
-				y2 = SectionY[(int)1];
+				x2 = SectionX[1];
+				y2 = SectionY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1101,8 +1101,8 @@ namespace App.Sections2
 			}
 			else
 			{
-				x2 = ChordX[(int)1];
-				y2 = ChordY[(int)1];
+				x2 = ChordX[1];
+				y2 = ChordY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1156,7 +1156,7 @@ namespace App.Sections2
 			// Bar strain is linear in the distance from the neutral level: Ju at distance depth, 0
 			// at the neutral level. It is clamped to [LowerLimit, UpperLimit] before it becomes a
 			// stress.
-			double barStrain = -(SurfaceZ[(int)bar] - neutralLevel) * DesignModule.FloatValueJu / depth;
+			double barStrain = -(SurfaceZ[(int)bar] - neutralLevel) * DesignModule.UltimateStrain / depth;
 			if (barStrain > UpperLimit)
 			{
 				barStrain = UpperLimit;
@@ -1205,7 +1205,7 @@ namespace App.Sections2
 	/// </summary>
 	public static double ComputeLoadSum(ref double axial, ref double depth)
 	{
-		double maxStrain = -DesignModule.FloatValueJu;
+		double maxStrain = -DesignModule.UltimateStrain;
 		double blockEdge = Level - depth * Damping;
 		double neutralLevel = Level - depth;
 		axial = 0d;
@@ -1229,8 +1229,8 @@ namespace App.Sections2
 			}
 			else
 			{
-				x2 = ProfileX[(int)1];
-				y2 = ProfileY[(int)1];
+				x2 = ProfileX[1];
+				y2 = ProfileY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1282,8 +1282,8 @@ namespace App.Sections2
 			}
 			else
 			{
-				x2 = SectionX[(int)1];
-				y2 = SectionY[(int)1];
+				x2 = SectionX[1];
+				y2 = SectionY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1335,8 +1335,8 @@ namespace App.Sections2
 			}
 			else
 			{
-				x2 = ChordX[(int)1];
-				y2 = ChordY[(int)1];
+				x2 = ChordX[1];
+				y2 = ChordY[1];
 			}
 			if ((y2 > neutralLevel | y1 > neutralLevel) && (y2 > blockEdge | y1 > blockEdge))
 			{
@@ -1372,7 +1372,7 @@ namespace App.Sections2
 		double barForce = 0d;
 		// depth must be nonzero here. A depth of 0 gives an infinite strain that the clamps then
 		// cap.
-		double strainPerLevel = DesignModule.FloatValueJu / depth;
+		double strainPerLevel = DesignModule.UltimateStrain / depth;
 		double blockDepth = (1d - Damping) * depth;
 		short barCount = checked((short)Math.Round(StepCount));
 		item = 1;
@@ -1414,7 +1414,7 @@ namespace App.Sections2
 	public static void ComputeGeometry()
 	{
 		double pi = 4d * Math.Atan(1d);
-		double flangeThickness = FlangeThickness[(int)1];
+		double flangeThickness = FlangeThickness[1];
 		double available = Width - flangeThickness;
 		// SupportMode 1 shares the free width between two sides, so each flange may use only half
 		// of it.
@@ -1422,7 +1422,7 @@ namespace App.Sections2
 		{
 			available = 0.5 * available;
 		}
-		double firstFlange = FlangeWidth[(int)1];
+		double firstFlange = FlangeWidth[1];
 		// Each flange width is held to at most 4 times its thickness and at most the available
 		// width. For example, a thickness of 100 caps the width at 400.
 		if (firstFlange > 4d * flangeThickness)
@@ -1433,13 +1433,13 @@ namespace App.Sections2
 		{
 			firstFlange = available;
 		}
-		flangeThickness = FlangeThickness[(int)2];
+		flangeThickness = FlangeThickness[2];
 		available = Width - flangeThickness;
 		if (SupportMode == 1)
 		{
 			available = 0.5 * available;
 		}
-		double secondFlange = FlangeWidth[(int)2];
+		double secondFlange = FlangeWidth[2];
 		if (secondFlange > 4d * flangeThickness)
 		{
 			secondFlange = 4d * flangeThickness;
@@ -1450,12 +1450,12 @@ namespace App.Sections2
 		}
 		if (Shape == 0)
 		{
-			Energy = Width * Depth + secondFlange * FlangeThickness[(int)2] + firstFlange * FlangeThickness[(int)1];
+			Energy = Width * Depth + secondFlange * FlangeThickness[2] + firstFlange * FlangeThickness[1];
 			Length = 2d * (Width + Depth) + 2d * secondFlange + 2d * firstFlange;
 		}
 		else
 		{
-			Energy = Width * Width * pi * 0.25 + secondFlange * FlangeThickness[(int)2] + firstFlange * FlangeThickness[(int)1];
+			Energy = Width * Width * pi * 0.25 + secondFlange * FlangeThickness[2] + firstFlange * FlangeThickness[1];
 			Length = Width * pi + 2d * secondFlange + 2d * firstFlange;
 		}
 		if (BarLayout != 3)
@@ -1543,14 +1543,14 @@ namespace App.Sections2
 		CornerY = new double[checked((int)Math.Round(StepCount) + 1)];
 		if (Shape == 0)
 		{
-			SectionSolver.NodeX[(int)1] = -0.5 * Width;
-			SectionSolver.NodeY[(int)1] = -0.5 * Depth;
-			SectionSolver.NodeX[(int)2] = 0.5 * Width;
-			SectionSolver.NodeY[(int)2] = -0.5 * Depth;
-			SectionSolver.NodeX[(int)3] = 0.5 * Width;
-			SectionSolver.NodeY[(int)3] = 0.5 * Depth;
-			SectionSolver.NodeX[(int)4] = -0.5 * Width;
-			SectionSolver.NodeY[(int)4] = 0.5 * Depth;
+			SectionSolver.NodeX[1] = -0.5 * Width;
+			SectionSolver.NodeY[1] = -0.5 * Depth;
+			SectionSolver.NodeX[2] = 0.5 * Width;
+			SectionSolver.NodeY[2] = -0.5 * Depth;
+			SectionSolver.NodeX[3] = 0.5 * Width;
+			SectionSolver.NodeY[3] = 0.5 * Depth;
+			SectionSolver.NodeX[4] = -0.5 * Width;
+			SectionSolver.NodeY[4] = 0.5 * Depth;
 		}
 		else
 		{
@@ -1577,50 +1577,50 @@ namespace App.Sections2
 		double secondThickness;
 		if (Variant == 1)
 		{
-			firstWidth = SectionSolver.FlangeWidth[(int)1];
-			secondWidth = SectionSolver.FlangeWidth[(int)2];
-			firstThickness = SectionSolver.FlangeThickness[(int)1];
-			secondThickness = SectionSolver.FlangeThickness[(int)2];
-			SectionSolver.InnerY[(int)1] = -0.5 * SectionSolver.Depth;
-			SectionSolver.InnerY[(int)2] = -0.5 * SectionSolver.Depth;
-			SectionSolver.InnerY[(int)3] = -0.5 * SectionSolver.Depth - firstWidth;
-			SectionSolver.InnerY[(int)4] = -0.5 * SectionSolver.Depth - firstWidth;
-			SectionSolver.OuterY[(int)3] = 0.5 * SectionSolver.Depth;
-			SectionSolver.OuterY[(int)4] = 0.5 * SectionSolver.Depth;
-			SectionSolver.OuterY[(int)1] = 0.5 * SectionSolver.Depth + secondWidth;
-			SectionSolver.OuterY[(int)2] = 0.5 * SectionSolver.Depth + secondWidth;
+			firstWidth = SectionSolver.FlangeWidth[1];
+			secondWidth = SectionSolver.FlangeWidth[2];
+			firstThickness = SectionSolver.FlangeThickness[1];
+			secondThickness = SectionSolver.FlangeThickness[2];
+			SectionSolver.InnerY[1] = -0.5 * SectionSolver.Depth;
+			SectionSolver.InnerY[2] = -0.5 * SectionSolver.Depth;
+			SectionSolver.InnerY[3] = -0.5 * SectionSolver.Depth - firstWidth;
+			SectionSolver.InnerY[4] = -0.5 * SectionSolver.Depth - firstWidth;
+			SectionSolver.OuterY[3] = 0.5 * SectionSolver.Depth;
+			SectionSolver.OuterY[4] = 0.5 * SectionSolver.Depth;
+			SectionSolver.OuterY[1] = 0.5 * SectionSolver.Depth + secondWidth;
+			SectionSolver.OuterY[2] = 0.5 * SectionSolver.Depth + secondWidth;
 			if (SupportMode == 2)
 			{
-				SectionSolver.InnerX[(int)1] = -0.5 * SectionSolver.Width + firstThickness;
-				SectionSolver.InnerX[(int)2] = -0.5 * SectionSolver.Width;
-				SectionSolver.InnerX[(int)3] = -0.5 * SectionSolver.Width;
-				SectionSolver.InnerX[(int)4] = -0.5 * SectionSolver.Width + firstThickness;
-				SectionSolver.OuterX[(int)1] = -0.5 * SectionSolver.Width + secondThickness;
-				SectionSolver.OuterX[(int)2] = -0.5 * SectionSolver.Width;
-				SectionSolver.OuterX[(int)3] = -0.5 * SectionSolver.Width;
-				SectionSolver.OuterX[(int)4] = -0.5 * SectionSolver.Width + secondThickness;
+				SectionSolver.InnerX[1] = -0.5 * SectionSolver.Width + firstThickness;
+				SectionSolver.InnerX[2] = -0.5 * SectionSolver.Width;
+				SectionSolver.InnerX[3] = -0.5 * SectionSolver.Width;
+				SectionSolver.InnerX[4] = -0.5 * SectionSolver.Width + firstThickness;
+				SectionSolver.OuterX[1] = -0.5 * SectionSolver.Width + secondThickness;
+				SectionSolver.OuterX[2] = -0.5 * SectionSolver.Width;
+				SectionSolver.OuterX[3] = -0.5 * SectionSolver.Width;
+				SectionSolver.OuterX[4] = -0.5 * SectionSolver.Width + secondThickness;
 			}
 			else if (SupportMode == 0)
 			{
-				SectionSolver.InnerX[(int)1] = 0.5 * SectionSolver.Width;
-				SectionSolver.InnerX[(int)2] = 0.5 * SectionSolver.Width - firstThickness;
-				SectionSolver.InnerX[(int)3] = 0.5 * SectionSolver.Width - firstThickness;
-				SectionSolver.InnerX[(int)4] = 0.5 * SectionSolver.Width;
-				SectionSolver.OuterX[(int)1] = 0.5 * SectionSolver.Width;
-				SectionSolver.OuterX[(int)2] = 0.5 * SectionSolver.Width - secondThickness;
-				SectionSolver.OuterX[(int)3] = 0.5 * SectionSolver.Width - secondThickness;
-				SectionSolver.OuterX[(int)4] = 0.5 * SectionSolver.Width;
+				SectionSolver.InnerX[1] = 0.5 * SectionSolver.Width;
+				SectionSolver.InnerX[2] = 0.5 * SectionSolver.Width - firstThickness;
+				SectionSolver.InnerX[3] = 0.5 * SectionSolver.Width - firstThickness;
+				SectionSolver.InnerX[4] = 0.5 * SectionSolver.Width;
+				SectionSolver.OuterX[1] = 0.5 * SectionSolver.Width;
+				SectionSolver.OuterX[2] = 0.5 * SectionSolver.Width - secondThickness;
+				SectionSolver.OuterX[3] = 0.5 * SectionSolver.Width - secondThickness;
+				SectionSolver.OuterX[4] = 0.5 * SectionSolver.Width;
 			}
 			else
 			{
-				SectionSolver.InnerX[(int)1] = 0.5 * firstThickness;
-				SectionSolver.InnerX[(int)2] = -0.5 * firstThickness;
-				SectionSolver.InnerX[(int)3] = -0.5 * firstThickness;
-				SectionSolver.InnerX[(int)4] = 0.5 * firstThickness;
-				SectionSolver.OuterX[(int)1] = 0.5 * secondThickness;
-				SectionSolver.OuterX[(int)2] = -0.5 * secondThickness;
-				SectionSolver.OuterX[(int)3] = -0.5 * secondThickness;
-				SectionSolver.OuterX[(int)4] = 0.5 * secondThickness;
+				SectionSolver.InnerX[1] = 0.5 * firstThickness;
+				SectionSolver.InnerX[2] = -0.5 * firstThickness;
+				SectionSolver.InnerX[3] = -0.5 * firstThickness;
+				SectionSolver.InnerX[4] = 0.5 * firstThickness;
+				SectionSolver.OuterX[1] = 0.5 * secondThickness;
+				SectionSolver.OuterX[2] = -0.5 * secondThickness;
+				SectionSolver.OuterX[3] = -0.5 * secondThickness;
+				SectionSolver.OuterX[4] = 0.5 * secondThickness;
 			}
 		}
 		else
@@ -1629,22 +1629,22 @@ namespace App.Sections2
 			secondWidth = 0d;
 			firstThickness = 0d;
 			secondThickness = 0d;
-			SectionSolver.InnerY[(int)1] = 0d;
-			SectionSolver.InnerY[(int)2] = 0d;
-			SectionSolver.InnerY[(int)3] = 0d;
-			SectionSolver.InnerY[(int)4] = 0d;
-			SectionSolver.InnerX[(int)2] = 0d;
-			SectionSolver.InnerX[(int)3] = 0d;
-			SectionSolver.InnerX[(int)1] = 0d;
-			SectionSolver.InnerX[(int)4] = 0d;
-			SectionSolver.OuterY[(int)3] = 0d;
-			SectionSolver.OuterY[(int)4] = 0d;
-			SectionSolver.OuterY[(int)1] = 0d;
-			SectionSolver.OuterY[(int)2] = 0d;
-			SectionSolver.OuterX[(int)2] = 0d;
-			SectionSolver.OuterX[(int)3] = 0d;
-			SectionSolver.OuterX[(int)1] = 0d;
-			SectionSolver.OuterX[(int)4] = 0d;
+			SectionSolver.InnerY[1] = 0d;
+			SectionSolver.InnerY[2] = 0d;
+			SectionSolver.InnerY[3] = 0d;
+			SectionSolver.InnerY[4] = 0d;
+			SectionSolver.InnerX[2] = 0d;
+			SectionSolver.InnerX[3] = 0d;
+			SectionSolver.InnerX[1] = 0d;
+			SectionSolver.InnerX[4] = 0d;
+			SectionSolver.OuterY[3] = 0d;
+			SectionSolver.OuterY[4] = 0d;
+			SectionSolver.OuterY[1] = 0d;
+			SectionSolver.OuterY[2] = 0d;
+			SectionSolver.OuterX[2] = 0d;
+			SectionSolver.OuterX[3] = 0d;
+			SectionSolver.OuterX[1] = 0d;
+			SectionSolver.OuterX[4] = 0d;
 		}
 		// The outline area is summed by the trapezoid rule along the edges. The counterclockwise
 		// node order makes it positive.
@@ -1664,7 +1664,7 @@ namespace App.Sections2
 			}
 			else
 			{
-				SectionSolver.Area += 0.5 * (SectionSolver.NodeX[(int)item] + SectionSolver.NodeX[(int)1]) * (SectionSolver.NodeY[(int)1] - SectionSolver.NodeY[(int)item]);
+				SectionSolver.Area += 0.5 * (SectionSolver.NodeX[(int)item] + SectionSolver.NodeX[1]) * (SectionSolver.NodeY[1] - SectionSolver.NodeY[(int)item]);
 			}
 			item = checked((short)(item + 1));
 		}
@@ -1792,7 +1792,7 @@ namespace App.Sections2
 			double minLevel = 0d;
 			SectionSolver.MinLevel[(int)direction] = 0d;
 			double angle;
-			if (direction < 8)
+			if (direction < DirectionCount)
 			{
 				angle = checked(direction - 1) * directionStep;
 			}
@@ -1880,7 +1880,7 @@ namespace App.Sections2
 			}
 			direction = checked((short)(direction + 1));
 		}
-		while (direction <= 8);
+		while (direction <= DirectionCount);
 	}
 	/// <summary>
 	/// Gives the shifts that the one-axis check in ScanCandidates adds per unit strain. shiftA is 0
@@ -1896,8 +1896,8 @@ namespace App.Sections2
 		}
 		else
 		{
-			firstMoment = SectionSolver.FlangeWidth[(int)1] * SectionSolver.FlangeThickness[(int)1] * 0.5 * (SectionSolver.Width - SectionSolver.FlangeThickness[(int)1]);
-			firstMoment += SectionSolver.FlangeWidth[(int)2] * SectionSolver.FlangeThickness[(int)2] * 0.5 * (SectionSolver.Width - SectionSolver.FlangeThickness[(int)2]);
+			firstMoment = SectionSolver.FlangeWidth[1] * SectionSolver.FlangeThickness[1] * 0.5 * (SectionSolver.Width - SectionSolver.FlangeThickness[1]);
+			firstMoment += SectionSolver.FlangeWidth[2] * SectionSolver.FlangeThickness[2] * 0.5 * (SectionSolver.Width - SectionSolver.FlangeThickness[2]);
 		}
 		if (strain >= 0d)
 		{
@@ -1923,17 +1923,17 @@ namespace App.Sections2
 	public static double LookupFactor(ref double value)
 	{
 		double factor;
-		if (value >= DesignModule.FloatBufferKh[(int)1])
+		if (value >= DesignModule.FloatBufferKh[1])
 		{
-			factor = DesignModule.FloatBufferKg[(int)1];
+			factor = DesignModule.FloatBufferKg[1];
 		}
-		else if (value > DesignModule.FloatBufferKh[(int)2])
+		else if (value > DesignModule.FloatBufferKh[2])
 		{
-			factor = DesignModule.FloatBufferKg[(int)2];
+			factor = DesignModule.FloatBufferKg[2];
 		}
 		else
 		{
-			factor = DesignModule.FloatBufferKg[(int)3];
+			factor = DesignModule.FloatBufferKg[3];
 		}
 		return factor;
 	}

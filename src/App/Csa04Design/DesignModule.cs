@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Microsoft.VisualBasic;
 #endregion
-namespace App.Sections2
+namespace App.Csa04Design
 {
     [Microsoft.VisualBasic.CompilerServices.StandardModule()]
     internal sealed class DesignModule
@@ -114,9 +114,9 @@ namespace App.Sections2
       public static short ShortValueEx;
       public static short ShortValueEy;
       public static short ShortValueEz;
-      public static string TextValueFa;
+      public static string ErrorText;
       public static byte ByteValueFb;
-      public static byte ByteValueFc;
+      public static byte CrackingRatiosEnabled;
       /// <summary>
       /// DesignCompletedFlag is 1 only after the design returns zero, and 0 after a cancellation.
       /// </summary>
@@ -134,127 +134,127 @@ namespace App.Sections2
       public static string TextValueFk;
       public static string TextValueFl;
       public static FeaAnalysis.AnalysisSolver ActiveSettings;
-      public static short ShortValueFn;
-      public static short ShortValueFo;
-      public static short ShortValueFp;
-      public static short ShortValueFq;
-      public static short[] ShortBufferFr;
-      public static float[] FloatBufferFs;
-      public static double[] DoubleBufferFt;
-      public static byte[] ByteBufferFu;
-      public static double[] DoubleBufferFv;
-      public static double[] DoubleBufferFw;
-      public static double[] DoubleBufferFx;
-      public static double[] DoubleBufferFy;
-      public static double[] DoubleBufferFz;
-      public static double[] DoubleBufferGa;
-      public static short[] ShortBufferGb;
-      public static float[,] FloatGridGc;
-      public static byte[] ByteBufferGd;
-      public static byte[] ByteBufferGe;
-      public static double[] DoubleBufferGf;
-      public static double[] DoubleBufferGg;
-      public static short[] ShortBufferGh;
-      public static double[] DoubleBufferGi;
-      public static double[] DoubleBufferGj;
-      public static double[] DoubleBufferGk;
-      public static byte[] ByteBufferGl;
-      public static double[] DoubleBufferGm;
-      public static double[] DoubleBufferGn;
-      public static double[] DoubleBufferGo;
-      public static double[] DoubleBufferGp;
-      public static double[] DoubleBufferGq;
-      public static short[] ShortBufferGr;
-      public static float[,] FloatGridGs;
-      public static float[,] FloatGridGt;
-      public static byte[] ByteBufferGu;
-      public static double[,] DoubleGridGv;
-      public static double[,] DoubleGridGw;
+      public static short CombinationCount;
+      public static short NodeCount;
+      public static short PlateCount;
+      public static short StiffenerCount;
+      public static short[] CombinationLevels;
+      public static float[] PlateThickness;
+      public static double[] PlateConcreteStrength;
+      public static byte[] PlatePrecast;
+      public static double[] PlateYieldStrength;
+      public static double[] PlateSteelModulus;
+      public static double[] PlateMinHorizontalRatio;
+      public static double[] PlateMaxHorizontalRatio;
+      public static double[] PlateMinVerticalRatio;
+      public static double[] PlateMaxVerticalRatio;
+      public static short[] PlateCurtains;
+      public static float[,] PlateCovers;
+      public static byte[] PlateOneCurtainInThickWalls;
+      public static byte[] PlateAllowBelowMinimum;
+      public static double[] PlateConcreteModulus;
+      public static double[] PlateUnitWeight;
+      public static short[] StiffenerSectionType;
+      public static double[] StiffenerWebHeight;
+      public static double[] StiffenerWebWidth;
+      public static double[] StiffenerConcreteStrength;
+      public static byte[] StiffenerPrecast;
+      public static double[] StiffenerUnitWeight;
+      public static double[] StiffenerYieldStrength;
+      public static double[] StiffenerSteelModulus;
+      public static double[] StiffenerMinRatio;
+      public static double[] StiffenerMaxRatio;
+      public static short[] StiffenerBarArrangement;
+      public static float[,] StiffenerLongitudinalCovers;
+      public static float[,] StiffenerTransverseCovers;
+      public static byte[] StiffenerProjection;
+      public static double[,] StiffenerFlangeWidths;
+      public static double[,] StiffenerFlangeThicknesses;
       public static short ShortValueGx;
-      public static double[] DoubleBufferGy;
-      public static short[] ShortBufferGz;
-      public static double[] DoubleBufferHa;
-      public static short[] ShortBufferHb;
-      public static double[] DoubleBufferHc;
-      public static short[] ShortBufferHd;
-      public static double[] DoubleBufferHe;
-      public static short[] ShortBufferHf;
-      public static double[] DoubleBufferHg;
-      public static short[] ShortBufferHh;
-      public static double[] DoubleBufferHi;
-      public static short[] ShortBufferHj;
-      public static double[] DoubleBufferHk;
-      public static float[] FloatBufferHl;
-      public static short[] ShortBufferHm;
-      public static double[] DoubleBufferHn;
-      public static double[] DoubleBufferHo;
-      public static short[] ShortBufferHp;
-      public static double[] DoubleBufferHq;
-      public static float[] FloatBufferHr;
-      public static short[] ShortBufferHs;
-      public static double[] DoubleBufferHt;
-      public static double[] DoubleBufferHu;
-      public static short[] ShortBufferHv;
-      public static double[,] DoubleGridHw;
-      public static double[,] DoubleGridHx;
-      public static short[,] ShortGridHy;
-      public static double[,] DoubleGridHz;
-      public static double[,] DoubleGridIa;
-      public static short[,] ShortGridIb;
-      public static double[,] DoubleGridIc;
-      public static double[,] DoubleGridId;
-      public static short[,] ShortGridIe;
-      public static short[,] ShortGridIf;
+      public static double[] MaxDx;
+      public static short[] MaxDxCombination;
+      public static double[] MinDx;
+      public static short[] MinDxCombination;
+      public static double[] MaxDy;
+      public static short[] MaxDyCombination;
+      public static double[] MinDy;
+      public static short[] MinDyCombination;
+      public static double[] MaxDz;
+      public static short[] MaxDzCombination;
+      public static double[] MinDz;
+      public static short[] MinDzCombination;
+      public static double[] PlateFlexureAreaH;
+      public static float[] PlateFlexureRatioH;
+      public static short[] PlateFlexureCombinationH;
+      public static double[] PlateMomentH;
+      public static double[] PlateAxialH;
+      public static short[] PlateFlexureStatusH;
+      public static double[] PlateFlexureAreaV;
+      public static float[] PlateFlexureRatioV;
+      public static short[] PlateFlexureCombinationV;
+      public static double[] PlateMomentV;
+      public static double[] PlateAxialV;
+      public static short[] PlateFlexureStatusV;
+      public static double[,] PlateShearSteelAreas;
+      public static double[,] PlateShearSteelRatios;
+      public static short[,] PlateShearCombinations;
+      public static double[,] PlateShears;
+      public static double[,] PlateShearCapacities;
+      public static short[,] PlateShearStatuses;
+      public static double[,] PlateSteelAreas;
+      public static double[,] PlateSteelRatios;
+      public static short[,] PlateCombinations;
+      public static short[,] PlateStatuses;
       public static float[,] FloatGridIg;
       public static float[,] FloatGridIh;
       public static float[,] FloatGridIi;
       public static float[,] FloatGridIj;
-      public static byte[] ByteBufferIk;
-      public static double[] DoubleBufferIl;
-      public static float[] FloatBufferIm;
-      public static short[] ShortBufferIn;
-      public static double[] DoubleBufferIo;
-      public static double[] DoubleBufferIp;
-      public static double[] DoubleBufferIq;
-      public static short[] ShortBufferIr;
-      public static double[] DoubleBufferIs;
-      public static short[] ShortBufferIt;
-      public static double[] DoubleBufferIu;
-      public static double[] DoubleBufferIv;
-      public static double[] DoubleBufferIw;
-      public static double[] DoubleBufferIx;
-      public static double[] DoubleBufferIy;
-      public static short[] ShortBufferIz;
-      public static double[] DoubleBufferJa;
-      public static double[] DoubleBufferJb;
-      public static double[] DoubleBufferJc;
-      public static double[] DoubleBufferJd;
-      public static double[] DoubleBufferJe;
-      public static double[] DoubleBufferJf;
-      public static short[] ShortBufferJg;
-      public static double[] DoubleBufferJh;
-      public static double[] DoubleBufferJi;
-      public static double[] DoubleBufferJj;
+      public static byte[] StiffenerTorsionFlag;
+      public static double[] StiffenerFlexureArea;
+      public static float[] StiffenerFlexureRatio;
+      public static short[] StiffenerFlexureCombination;
+      public static double[] StiffenerMoment2;
+      public static double[] StiffenerMoment3;
+      public static double[] StiffenerFlexureAxial;
+      public static short[] StiffenerFlexureStatus;
+      public static double[] StiffenerShearAreaY;
+      public static short[] StiffenerShearCombinationY;
+      public static double[] StiffenerShearAxialY;
+      public static double[] StiffenerShearTorsionY;
+      public static double[] StiffenerShearY;
+      public static double[] StiffenerShearSpacingY;
+      public static double[] StiffenerShearAreaZ;
+      public static short[] StiffenerShearCombinationZ;
+      public static double[] StiffenerShearAxialZ;
+      public static double[] StiffenerShearTorsionZ;
+      public static double[] StiffenerShearZ;
+      public static double[] StiffenerShearSpacingZ;
+      public static double[] StiffenerTorsionTransverse;
+      public static double[] StiffenerTorsionLongitudinal;
+      public static short[] StiffenerTorsionCombination;
+      public static double[] StiffenerTorsionAxial;
+      public static double[] StiffenerTorsion;
+      public static double[] StiffenerTorsionShear;
       public static short[] ShortBufferJk;
-      public static double[] DoubleBufferJl;
-      public static short[] ShortBufferJm;
-      public static float FloatValueJn;
+      public static double[] StiffenerTorsionSpacing;
+      public static short[] StiffenerShearTorsionStatus;
+      public static float ConcreteFactor;
       public static float FloatValueJo;
-      public static float FloatValueJp;
-      public static float FloatValueJq;
+      public static float PrecastConcreteFactor;
+      public static float SteelFactor;
       public static float FloatValueJr;
       public static float FloatValueJs;
       public static float FloatValueJt;
-      public static float FloatValueJu;
+      public static float UltimateStrain;
       public static float FloatValueJv;
       public static float FloatValueJw;
       public static float FloatValueJx;
       public static float FloatValueJy;
-      public static float FloatValueJz;
+      public static float AxialCapacityFactor;
       public static float FloatValueKa;
       public static float FloatValueKb;
       public static float FloatValueKc;
-      public static float FloatValueKd;
+      public static float ConcreteStrengthCap;
       public static float FloatValueKe;
       public static float FloatValueKf;
       /// <summary>
@@ -262,7 +262,7 @@ namespace App.Sections2
       /// array stays null until something assigns it.
       /// </summary>
       public static float[] FloatBufferKg = new float[4];
-      public static float FloatValueKi;
+      public static float OneCurtainMaxThickness;
       public static float FloatValueKj;
       public static float FloatValueKk;
       public static float FloatValueKl;
@@ -270,44 +270,22 @@ namespace App.Sections2
       public static float FloatValueKn;
       public static float FloatValueKo;
       public static double DoubleValueKp;
-      public static float FloatValueKq;
-      public static float FloatValueKr;
-      public static float FloatValueKs;
-      public static float FloatValueKt;
-      public static float FloatValueKu;
-      public static float FloatValueKv;
-      public static float FloatValueKw;
-      public static float FloatValueKx;
-      public static float FloatValueKy;
+      public static float ForcePerLengthFactor;
+      public static float MomentPerLengthFactor;
+      public static float ForceFactor;
+      public static float MomentFactor;
+      public static float StressFactor;
+      public static float AreaPerLengthFactor;
+      public static float TransverseAreaPerLengthFactor;
+      public static float AreaFactor;
+      public static float LengthFactor;
       public static float FloatValueKz;
-      public static float FloatValueLa;
+      public static float DensityFactor;
       public static float[] FloatBufferKh = new float[3];
 
       // The design modules read the members above under the names below as well; each name
       // below is the same variable as the one it returns.
-      public static byte[] BufferGe { get { return ByteBufferGe; } set { ByteBufferGe = value; } }
-
-      public static short[] BufferGr { get { return ShortBufferGr; } set { ShortBufferGr = value; } }
-
-      public static double[,] BufferIa { get { return DoubleGridIa; } set { DoubleGridIa = value; } }
-
-      public static short[,] BufferIb { get { return ShortGridIb; } set { ShortGridIb = value; } }
-
-      public static double[,] BufferIc { get { return DoubleGridIc; } set { DoubleGridIc = value; } }
-
-      public static double[,] BufferId { get { return DoubleGridId; } set { DoubleGridId = value; } }
-
-      public static short[,] BufferIe { get { return ShortGridIe; } set { ShortGridIe = value; } }
-
-      public static short[,] BufferIf { get { return ShortGridIf; } set { ShortGridIf = value; } }
-
       public static float[,] BufferIg { get { return FloatGridIg; } set { FloatGridIg = value; } }
-
-      public static float ValueKs { get { return FloatValueKs; } set { FloatValueKs = value; } }
-
-      public static float ValueKy { get { return FloatValueKy; } set { FloatValueKy = value; } }
-
-      public static float ValueLa { get { return FloatValueLa; } set { FloatValueLa = value; } }
       /// <summary>
       /// statusText holds the plain status so the suspended and cancelling suffixes can be appended
       /// to it and later removed.
@@ -390,8 +368,8 @@ namespace App.Sections2
         // WaitWhileSuspended.
         if (DesignState == 2)
         {
-          // TextValueFa is cleared before the raise, because code after the Raise does not run.
-          TextValueFa = "";
+          // ErrorText is cleared before the raise, because code after the Raise does not run.
+          ErrorText = "";
           // The Raise sends the cancel up to the caller as a Visual Basic error, which ends the
           // run.
           Microsoft.VisualBasic.Information.Err().Raise(-2147220991, null, null, null, null);

@@ -22,53 +22,53 @@ namespace App.Design
 			float[] upperValues = new float[3];
 			float[] extraValuesC = new float[3];
 			float[] lowerValues = new float[3];
-			DesignState.ShellTypes = new byte[DesignState.SectionCount + 1];
-			DesignState.ShellFlows = new double[DesignState.SectionCount + 1];
-			DesignState.ShellAngles = new float[DesignState.SectionCount + 1];
-			DesignState.ShellCombinations = new short[DesignState.SectionCount + 1];
-			DesignState.ShellFactorsA = new double[DesignState.SectionCount + 1];
-			DesignState.ShellFactorsB = new double[DesignState.SectionCount + 1];
-			DesignState.ShellValues = new double[DesignState.SectionCount + 1];
-			DesignState.ShellStatuses = new short[DesignState.SectionCount + 1];
-			DesignState.SoilYields = new double[DesignState.SectionCount + 1];
-			DesignState.SoilCombinations = new short[DesignState.SectionCount + 1];
-			DesignState.SoilPressures = new double[DesignState.SectionCount + 1];
-			DesignState.SoilDensities = new double[DesignState.SectionCount + 1];
-			DesignState.SoilCohesions = new double[DesignState.SectionCount + 1];
-			DesignState.SoilFrictions = new double[DesignState.SectionCount + 1];
-			DesignState.FootingYields = new double[DesignState.SectionCount + 1];
-			DesignState.FootingCounts = new short[DesignState.SectionCount + 1];
-			DesignState.FootingDepths = new double[DesignState.SectionCount + 1];
-			DesignState.FootingLengths = new double[DesignState.SectionCount + 1];
-			DesignState.FootingLoads = new double[DesignState.SectionCount + 1];
-			DesignState.FootingMoments = new double[DesignState.SectionCount + 1];
-			DesignState.FootingCapacities = new double[DesignState.SectionCount + 1];
-			DesignState.FootingPressures = new double[DesignState.SectionCount + 1];
-			DesignState.FootingTypes = new short[DesignState.SectionCount + 1];
-			DesignState.CableTensions = new double[DesignState.SectionCount + 1];
-			DesignState.CableLengths = new double[DesignState.SectionCount + 1];
-			DesignState.CableSags = new double[DesignState.SectionCount + 1];
-			DesignState.CableCounts = new short[DesignState.SectionCount + 1];
-			DesignState.TendonForces = new double[DesignState.SectionCount + 1];
-			DesignState.SectionStatuses = new short[DesignState.SectionCount + 1];
-			Solver2.Demand = new double[DesignState.MemberCount + 1, 3];
-			Solver2.ExtraA = new double[DesignState.MemberCount + 1, 3];
-			Solver2.ExtraB = new double[DesignState.MemberCount + 1, 3];
-			Solver2.DemandUpper = new double[DesignState.MemberCount + 1, 3];
-			Solver2.DemandLower = new double[DesignState.MemberCount + 1, 3];
-			Solver2.ExtraC = new double[DesignState.MemberCount + 1, 3];
-			Solver2.ExtraD = new double[DesignState.MemberCount + 1, 3];
-			Solver2.Sensitivity = new double[DesignState.MemberCount + 1, 3];
-			Solver2.Scores = new double[DesignState.MemberCount + 1];
+			DesignState.StiffenerTorsionFlag = new byte[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureArea = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureRatio = new float[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureCombination = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerMoment2 = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerMoment3 = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureAxial = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureStatus = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAreaY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearCombinationY = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAxialY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearTorsionY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearSpacingY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAreaZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearCombinationZ = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAxialZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearTorsionZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearSpacingZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionTransverse = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionLongitudinal = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionCombination = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionAxial = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsion = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionShear = new double[DesignState.StiffenerCount + 1];
+			DesignState.CableCounts = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionSpacing = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearTorsionStatus = new short[DesignState.StiffenerCount + 1];
+			Solver2.Demand = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.ExtraA = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.ExtraB = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.DemandUpper = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.DemandLower = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.ExtraC = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.ExtraD = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.Sensitivity = new double[DesignState.CombinationCount + 1, 3];
+			Solver2.Scores = new double[DesignState.CombinationCount + 1];
 			Solver2.Iterations = 0;
-			short memberCount = DesignState.MemberCount;
+			short memberCount = DesignState.CombinationCount;
 			short combination;
 			// Solver2.Iterations becomes the first combination flagged 1, the first ultimate
 			// combination. It is the default "governing combination" stored for any section where
 			// nothing governs.
 			for (combination = 1; combination <= memberCount; combination++)
 			{
-				if (DesignState.ActiveSectionFlags[combination] == 1)
+				if (DesignState.CombinationLevels[combination] == 1)
 				{
 					Solver2.Iterations = combination;
 					break;
@@ -77,38 +77,38 @@ namespace App.Design
 			// Every output slot is reset before the check below raises. If the run aborts, the
 			// arrays exist and hold zeros and the default combination instead of data from an
 			// earlier run.
-			short sectionCount = DesignState.SectionCount;
+			short sectionCount = DesignState.StiffenerCount;
 			short section;
 			for (section = 1; section <= sectionCount; section++)
 			{
-				DesignState.ShellTypes[section] = 0;
-				DesignState.ShellFlows[section] = 0.0;
-				DesignState.ShellAngles[section] = 0f;
-				DesignState.ShellCombinations[section] = Solver2.Iterations;
-				DesignState.ShellFactorsA[section] = 0.0;
-				DesignState.ShellFactorsB[section] = 0.0;
-				DesignState.ShellValues[section] = 0.0;
-				DesignState.ShellStatuses[section] = 0;
-				DesignState.SoilYields[section] = 0.0;
-				DesignState.SoilCombinations[section] = Solver2.Iterations;
-				DesignState.SoilPressures[section] = 0.0;
-				DesignState.SoilDensities[section] = 0.0;
-				DesignState.SoilCohesions[section] = 0.0;
-				DesignState.SoilFrictions[section] = 0.0;
-				DesignState.FootingYields[section] = 0.0;
-				DesignState.FootingCounts[section] = Solver2.Iterations;
-				DesignState.FootingDepths[section] = 0.0;
-				DesignState.FootingLengths[section] = 0.0;
-				DesignState.FootingLoads[section] = 0.0;
-				DesignState.FootingMoments[section] = 0.0;
-				DesignState.FootingCapacities[section] = 0.0;
-				DesignState.FootingPressures[section] = 0.0;
-				DesignState.FootingTypes[section] = Solver2.Iterations;
-				DesignState.CableTensions[section] = 0.0;
-				DesignState.CableLengths[section] = 0.0;
-				DesignState.CableSags[section] = 0.0;
-				DesignState.TendonForces[section] = 0.0;
-				DesignState.SectionStatuses[section] = 0;
+				DesignState.StiffenerTorsionFlag[section] = 0;
+				DesignState.StiffenerFlexureArea[section] = 0.0;
+				DesignState.StiffenerFlexureRatio[section] = 0f;
+				DesignState.StiffenerFlexureCombination[section] = Solver2.Iterations;
+				DesignState.StiffenerMoment2[section] = 0.0;
+				DesignState.StiffenerMoment3[section] = 0.0;
+				DesignState.StiffenerFlexureAxial[section] = 0.0;
+				DesignState.StiffenerFlexureStatus[section] = 0;
+				DesignState.StiffenerShearAreaY[section] = 0.0;
+				DesignState.StiffenerShearCombinationY[section] = Solver2.Iterations;
+				DesignState.StiffenerShearAxialY[section] = 0.0;
+				DesignState.StiffenerShearTorsionY[section] = 0.0;
+				DesignState.StiffenerShearY[section] = 0.0;
+				DesignState.StiffenerShearSpacingY[section] = 0.0;
+				DesignState.StiffenerShearAreaZ[section] = 0.0;
+				DesignState.StiffenerShearCombinationZ[section] = Solver2.Iterations;
+				DesignState.StiffenerShearAxialZ[section] = 0.0;
+				DesignState.StiffenerShearTorsionZ[section] = 0.0;
+				DesignState.StiffenerShearZ[section] = 0.0;
+				DesignState.StiffenerShearSpacingZ[section] = 0.0;
+				DesignState.StiffenerTorsionTransverse[section] = 0.0;
+				DesignState.StiffenerTorsionLongitudinal[section] = 0.0;
+				DesignState.StiffenerTorsionCombination[section] = Solver2.Iterations;
+				DesignState.StiffenerTorsionAxial[section] = 0.0;
+				DesignState.StiffenerTorsion[section] = 0.0;
+				DesignState.StiffenerTorsionShear[section] = 0.0;
+				DesignState.StiffenerTorsionSpacing[section] = 0.0;
+				DesignState.StiffenerShearTorsionStatus[section] = 0;
 			}
 			// Raises Visual Basic runtime error 6 through the Err object, so callers see it as an
 			// ordinary VB error. ErrorText is set first so the handler can show the reason.
@@ -118,10 +118,10 @@ namespace App.Design
 				Information.Err().Clear();
 				Information.Err().Raise(6, null, null, null, null);
 			}
-			short lastSection = DesignState.SectionCount;
+			short lastSection = DesignState.StiffenerCount;
 			for (section = 1; section <= lastSection; section++)
 			{
-				string progress = section.ToString() + "/" + DesignState.SectionCount.ToString();
+				string progress = section.ToString() + "/" + DesignState.StiffenerCount.ToString();
 				string counterText = progress;
 				// DoEvents keeps the form responsive during the long loop and lets the user
 				// suspend. Any UI handler that changes DesignState can run here, between sections.
@@ -129,14 +129,14 @@ namespace App.Design
 				Application.DoEvents();
 				DesignState.WaitWhileSuspended();
 				Solver2.Status = 0;
-				Solver2.ShapeType = DesignState.RebarCounts[section];
-				Solver2.Breadth = DesignState.SectionBreadths[section] * DesignState.Coefficient35;
-				Solver2.Length = DesignState.RebarAreas[section] * DesignState.Coefficient35;
-				Solver2.LoadType = DesignState.PanelOrientations[section];
-				Solver2.LoadMagnitudes[1] = DesignState.InfluenceMatrix[section, 1];
-				Solver2.LoadMagnitudes[2] = DesignState.InfluenceMatrix[section, 2];
-				Solver2.LoadOffsets[1] = DesignState.CompatibilityMatrix[section, 1];
-				Solver2.LoadOffsets[2] = DesignState.CompatibilityMatrix[section, 2];
+				Solver2.ShapeType = DesignState.StiffenerSectionType[section];
+				Solver2.Breadth = DesignState.StiffenerWebWidth[section] * DesignState.LengthFactor;
+				Solver2.Length = DesignState.StiffenerWebHeight[section] * DesignState.LengthFactor;
+				Solver2.LoadType = DesignState.StiffenerProjection[section];
+				Solver2.LoadMagnitudes[1] = DesignState.StiffenerFlangeWidths[section, 1];
+				Solver2.LoadMagnitudes[2] = DesignState.StiffenerFlangeWidths[section, 2];
+				Solver2.LoadOffsets[1] = DesignState.StiffenerFlangeThicknesses[section, 1];
+				Solver2.LoadOffsets[2] = DesignState.StiffenerFlangeThicknesses[section, 2];
 				Solver2.Mode = 0;
 				// Any in-plane load magnitude above 0.0001 switches the section to Mode 1. In that
 				// mode the primary-direction design further down is skipped.
@@ -148,51 +148,51 @@ namespace App.Design
 				// 15 and 16), then each is scaled by Coefficient04. UpperLimit and LowerLimit are
 				// those capped values divided by the web-based TimeStep. LowerLimit is always the
 				// negative one.
-				Solver2.InitialStress = DesignState.PlateThicknesses[section] * DesignState.Coefficient31;
+				Solver2.InitialStress = DesignState.StiffenerYieldStrength[section] * DesignState.StressFactor;
 				if (Solver2.InitialStress > DesignState.Coefficient14)
 				{
 					Solver2.InitialStress = DesignState.Coefficient14;
 				}
 				Solver2.InitialStress *= DesignState.Coefficient04;
-				Solver2.TotalVolume = DesignState.PlateThicknesses[section] * DesignState.Coefficient31;
+				Solver2.TotalVolume = DesignState.StiffenerYieldStrength[section] * DesignState.StressFactor;
 				if (Solver2.TotalVolume > DesignState.Coefficient15)
 				{
 					Solver2.TotalVolume = DesignState.Coefficient15;
 				}
 				Solver2.TotalVolume *= DesignState.Coefficient04;
-				Solver2.SectionWidth = DesignState.PlateThicknesses[section] * DesignState.Coefficient31;
+				Solver2.SectionWidth = DesignState.StiffenerYieldStrength[section] * DesignState.StressFactor;
 				if (Solver2.SectionWidth > DesignState.Coefficient16)
 				{
 					Solver2.SectionWidth = DesignState.Coefficient16;
 				}
 				Solver2.SectionWidth *= DesignState.Coefficient04;
-				Solver2.TimeStep = DesignState.Coefficient04 * DesignState.WebThicknesses[section] * DesignState.Coefficient31;
+				Solver2.TimeStep = DesignState.Coefficient04 * DesignState.StiffenerSteelModulus[section] * DesignState.StressFactor;
 				Solver2.UpperLimit = Solver2.InitialStress / Solver2.TimeStep;
 				Solver2.LowerLimit = -Solver2.TotalVolume / Solver2.TimeStep;
-				double concreteStrength = DesignState.ConcreteStrengths[section] * DesignState.Coefficient31;
+				double concreteStrength = DesignState.StiffenerConcreteStrength[section] * DesignState.StressFactor;
 				float strengthFactor = MemberFactors.ConcreteStrengthFactor((float)concreteStrength);
 				Solver2.StepRatio = MemberFactors.SteelStrengthFactor((float)concreteStrength);
-				Solver2.Mass = strengthFactor * DesignDefaults.GetMaterialFactor(DesignState.SupportTypes[section]) * concreteStrength;
+				Solver2.Mass = strengthFactor * DesignDefaults.GetMaterialFactor(DesignState.StiffenerPrecast[section]) * concreteStrength;
 				Solver2.SectionHeight = concreteStrength;
 				if (Solver2.SectionHeight > DesignState.Coefficient17)
 				{
 					Solver2.SectionHeight = DesignState.Coefficient17;
 				}
-				Solver2.GapWidth = DesignDefaults.GetMaterialFactor(DesignState.SupportTypes[section]) * Math.Sqrt(Solver2.SectionHeight);
-				Solver2.SectionHeight = DesignDefaults.GetMaterialFactor(DesignState.SupportTypes[section]) * Solver2.SectionHeight;
-				double density = DesignState.AggregateFactors[section] * DesignState.Coefficient37;
+				Solver2.GapWidth = DesignDefaults.GetMaterialFactor(DesignState.StiffenerPrecast[section]) * Math.Sqrt(Solver2.SectionHeight);
+				Solver2.SectionHeight = DesignDefaults.GetMaterialFactor(DesignState.StiffenerPrecast[section]) * Solver2.SectionHeight;
+				double density = DesignState.StiffenerUnitWeight[section] * DesignState.DensityFactor;
 				double coefficient = Solver2.LookupCoefficient(ref density);
 				Solver2.Viscosity = coefficient * Solver2.SectionHeight;
 				Solver2.Damping = coefficient * Solver2.GapWidth;
-				// Strength is divided back by Coefficient31 so ComputeElasticModulus gets the
+				// Strength is divided back by StressFactor so ComputeElasticModulus gets the
 				// value in its input units. Its result is then scaled again.
-				float fcu = (float)(concreteStrength / DesignState.Coefficient31);
-				Solver2.Stiffness = DesignDefaults.ComputeElasticModulus(ref fcu, ref DesignState.SupportTypes[section]) * DesignState.Coefficient31;
-				Solver2.SectionKind = DesignState.StiffenerCounts[section];
-				Solver2.EdgeOffsetY = DesignState.PanelLoadMatrix[section, 2] * DesignState.Coefficient35;
-				Solver2.EdgeOffsetX = DesignState.PanelLoadMatrix[section, 1] * DesignState.Coefficient35;
-				Solver2.InnerOffsetY = DesignState.PanelStressMatrix[section, 2] * DesignState.Coefficient35;
-				Solver2.InnerOffsetX = DesignState.PanelStressMatrix[section, 1] * DesignState.Coefficient35;
+				float fcu = (float)(concreteStrength / DesignState.StressFactor);
+				Solver2.Stiffness = DesignDefaults.ComputeElasticModulus(ref fcu, ref DesignState.StiffenerPrecast[section]) * DesignState.StressFactor;
+				Solver2.SectionKind = DesignState.StiffenerBarArrangement[section];
+				Solver2.EdgeOffsetY = DesignState.StiffenerLongitudinalCovers[section, 2] * DesignState.LengthFactor;
+				Solver2.EdgeOffsetX = DesignState.StiffenerLongitudinalCovers[section, 1] * DesignState.LengthFactor;
+				Solver2.InnerOffsetY = DesignState.StiffenerTransverseCovers[section, 2] * DesignState.LengthFactor;
+				Solver2.InnerOffsetX = DesignState.StiffenerTransverseCovers[section, 1] * DesignState.LengthFactor;
 				// For SectionKind 3 the offset along the longer side is moved by half the
 				// difference in sides. Example: Breadth 0.6 and Length 0.4 give EdgeOffsetX =
 				// EdgeOffsetY + 0.1. In the else branch the X values must be copied before Y is
@@ -251,8 +251,8 @@ namespace App.Design
 				}
 				if (Solver2.Status == 0)
 				{
-					Solver2.MinAngle = DesignState.FlangeWidths[section] / 100.0;
-					Solver2.MaxAngle = DesignState.FlangeThicknesses[section] / 100.0;
+					Solver2.MinAngle = DesignState.StiffenerMinRatio[section] / 100.0;
+					Solver2.MaxAngle = DesignState.StiffenerMaxRatio[section] / 100.0;
 					// Status 6 (min above max angle) does not leave the branch. Initialize and the
 					// force loop still run, but bracketing and refining are skipped, so the stored
 					// shell result stays at the zero defaults.
@@ -267,7 +267,7 @@ namespace App.Design
 					Solver2.BestFactorB = 0.0;
 					Solver2.BestValue = 0.0;
 					Solver2.Initialize();
-					short lastCombination = DesignState.MemberCount;
+					short lastCombination = DesignState.CombinationCount;
 					for (combination = 1; combination <= lastCombination; combination++)
 					{
 						// Forces are re-read from InputRecord in each of the four passes. Each
@@ -283,13 +283,13 @@ namespace App.Design
 						short direction = 1;
 						do
 						{
-							Solver2.Demand[combination, direction] = demandValues[direction] * DesignState.Coefficient29;
-							Solver2.DemandUpper[combination, direction] = upperValues[direction] * DesignState.Coefficient30;
-							Solver2.DemandLower[combination, direction] = lowerValues[direction] * DesignState.Coefficient30;
+							Solver2.Demand[combination, direction] = demandValues[direction] * DesignState.ForceFactor;
+							Solver2.DemandUpper[combination, direction] = upperValues[direction] * DesignState.MomentFactor;
+							Solver2.DemandLower[combination, direction] = lowerValues[direction] * DesignState.MomentFactor;
 							direction++;
 						}
 						while (direction <= 2);
-						if (DesignState.ActiveSectionFlags[combination] == 1)
+						if (DesignState.CombinationLevels[combination] == 1)
 						{
 							// The score is at least 10, or 1% of the direction-1 demand if that is
 							// larger. Example: a demand of -2500 gives 25.
@@ -324,18 +324,18 @@ namespace App.Design
 					}
 					// Results are divided or multiplied by the same coefficients used to scale the
 					// inputs, so the stored values return to input units.
-					DesignState.ShellFlows[section] = Solver2.Flow * DesignState.Coefficient34;
-					DesignState.ShellAngles[section] = (float)(Solver2.Angle * 100.0);
-					DesignState.ShellCombinations[section] = Solver2.BestSegment;
-					DesignState.ShellFactorsA[section] = Solver2.BestFactorA / DesignState.Coefficient30;
-					DesignState.ShellFactorsB[section] = Solver2.BestFactorB / DesignState.Coefficient30;
-					DesignState.ShellValues[section] = Solver2.BestValue / DesignState.Coefficient29;
-					DesignState.ShellStatuses[section] = Solver2.Status;
+					DesignState.StiffenerFlexureArea[section] = Solver2.Flow * DesignState.AreaFactor;
+					DesignState.StiffenerFlexureRatio[section] = (float)(Solver2.Angle * 100.0);
+					DesignState.StiffenerFlexureCombination[section] = Solver2.BestSegment;
+					DesignState.StiffenerMoment2[section] = Solver2.BestFactorA / DesignState.MomentFactor;
+					DesignState.StiffenerMoment3[section] = Solver2.BestFactorB / DesignState.MomentFactor;
+					DesignState.StiffenerFlexureAxial[section] = Solver2.BestValue / DesignState.ForceFactor;
+					DesignState.StiffenerFlexureStatus[section] = Solver2.Status;
 					Solver2.ComputeLimits();
 					// The status is cleared after the shell result is stored, so a shell failure
 					// does not block the directional and shear designs below.
 					Solver2.Status = 0;
-					short secondLastCombination = DesignState.MemberCount;
+					short secondLastCombination = DesignState.CombinationCount;
 					for (combination = 1; combination <= secondLastCombination; combination++)
 					{
 						byte errorFlag = DesignState.InputRecord.GetUltimateForces(section, combination, ref demandValues[1], ref extraValuesB[1], ref extraValuesC[1], ref extraValuesA[1], ref upperValues[1], ref lowerValues[1], ref demandValues[2], ref extraValuesB[2], ref extraValuesC[2], ref extraValuesA[2], ref upperValues[2], ref lowerValues[2]);
@@ -351,19 +351,19 @@ namespace App.Design
 							// ExtraB holds extraValuesB here for the primary design. The next pass
 							// overwrites it with extraValuesC before the secondary design, so
 							// these passes must stay in order.
-							Solver2.ExtraB[combination, direction] = extraValuesB[direction] * DesignState.Coefficient29;
-							Solver2.ExtraA[combination, direction] = extraValuesA[direction] * DesignState.Coefficient30;
+							Solver2.ExtraB[combination, direction] = extraValuesB[direction] * DesignState.ForceFactor;
+							Solver2.ExtraA[combination, direction] = extraValuesA[direction] * DesignState.MomentFactor;
 							direction++;
 						}
 						while (direction <= 2);
 					}
 					Solver2.DesignLoad = SectionDesigner.GetPrimaryLoad();
 					// The primary design uses Length as depth and Breadth as span. The secondary
-					// design swaps them. ShapeType 1 scales the depth by Coefficient27 in both.
+					// design swaps them. ShapeType 1 scales the depth by ForcePerLengthFactor in both.
 					Solver2.CoverDepth = Solver2.Length;
 					if (Solver2.ShapeType == 1)
 					{
-						Solver2.CoverDepth = DesignState.Coefficient27 * Solver2.CoverDepth;
+						Solver2.CoverDepth = DesignState.ForcePerLengthFactor * Solver2.CoverDepth;
 					}
 					Solver2.SpanLength = Solver2.Breadth;
 					// Bias starts at -1 and the other results at zero. A direction whose design is
@@ -382,19 +382,19 @@ namespace App.Design
 						SectionDesigner.ValidateDesignSection(ref primaryCheck);
 						if (Solver2.Status == 0)
 						{
-							SectionDesigner.SelectCriticalSection(DesignState.SupportTypes[section]);
+							SectionDesigner.SelectCriticalSection(DesignState.StiffenerPrecast[section]);
 						}
 					}
-					DesignState.SoilYields[section] = Solver2.YieldValue * DesignState.Coefficient33;
-					DesignState.SoilCombinations[section] = Solver2.BestSegment;
-					DesignState.SoilPressures[section] = Solver2.BestValue / DesignState.Coefficient29;
-					DesignState.SoilDensities[section] = Solver2.ErrorMargin / DesignState.Coefficient30;
-					DesignState.SoilCohesions[section] = Solver2.Baseline / DesignState.Coefficient29;
-					DesignState.SoilFrictions[section] = Solver2.Bias / DesignState.Coefficient35;
-					// SectionStatuses is overwritten after each design, so it ends up holding the
+					DesignState.StiffenerShearAreaY[section] = Solver2.YieldValue * DesignState.TransverseAreaPerLengthFactor;
+					DesignState.StiffenerShearCombinationY[section] = Solver2.BestSegment;
+					DesignState.StiffenerShearAxialY[section] = Solver2.BestValue / DesignState.ForceFactor;
+					DesignState.StiffenerShearTorsionY[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
+					DesignState.StiffenerShearY[section] = Solver2.Baseline / DesignState.ForceFactor;
+					DesignState.StiffenerShearSpacingY[section] = Solver2.Bias / DesignState.LengthFactor;
+					// StiffenerShearTorsionStatus is overwritten after each design, so it ends up holding the
 					// status left by the secondary design.
-					DesignState.SectionStatuses[section] = Solver2.Status;
-					short thirdLastCombination = DesignState.MemberCount;
+					DesignState.StiffenerShearTorsionStatus[section] = Solver2.Status;
+					short thirdLastCombination = DesignState.CombinationCount;
 					for (combination = 1; combination <= thirdLastCombination; combination++)
 					{
 						byte errorFlag = DesignState.InputRecord.GetUltimateForces(section, combination, ref demandValues[1], ref extraValuesB[1], ref extraValuesC[1], ref extraValuesA[1], ref upperValues[1], ref lowerValues[1], ref demandValues[2], ref extraValuesB[2], ref extraValuesC[2], ref extraValuesA[2], ref upperValues[2], ref lowerValues[2]);
@@ -407,7 +407,7 @@ namespace App.Design
 						short direction = 1;
 						do
 						{
-							Solver2.ExtraB[combination, direction] = extraValuesC[direction] * DesignState.Coefficient29;
+							Solver2.ExtraB[combination, direction] = extraValuesC[direction] * DesignState.ForceFactor;
 							direction++;
 						}
 						while (direction <= 2);
@@ -416,7 +416,7 @@ namespace App.Design
 					Solver2.CoverDepth = Solver2.Breadth;
 					if (Solver2.ShapeType == 1)
 					{
-						Solver2.CoverDepth = DesignState.Coefficient27 * Solver2.CoverDepth;
+						Solver2.CoverDepth = DesignState.ForcePerLengthFactor * Solver2.CoverDepth;
 					}
 					Solver2.SpanLength = Solver2.Length;
 					Solver2.Bias = -1.0;
@@ -434,16 +434,16 @@ namespace App.Design
 					}
 					if (Solver2.Status == 0)
 					{
-						SectionDesigner.SelectCriticalSection(DesignState.SupportTypes[section]);
+						SectionDesigner.SelectCriticalSection(DesignState.StiffenerPrecast[section]);
 					}
-					DesignState.FootingYields[section] = Solver2.YieldValue * DesignState.Coefficient33;
-					DesignState.FootingCounts[section] = Solver2.BestSegment;
-					DesignState.FootingDepths[section] = Solver2.BestValue / DesignState.Coefficient29;
-					DesignState.FootingLengths[section] = Solver2.ErrorMargin / DesignState.Coefficient30;
-					DesignState.FootingLoads[section] = Solver2.Baseline / DesignState.Coefficient29;
-					DesignState.FootingMoments[section] = Solver2.Bias / DesignState.Coefficient35;
-					DesignState.SectionStatuses[section] = Solver2.Status;
-					short fourthLastCombination = DesignState.MemberCount;
+					DesignState.StiffenerShearAreaZ[section] = Solver2.YieldValue * DesignState.TransverseAreaPerLengthFactor;
+					DesignState.StiffenerShearCombinationZ[section] = Solver2.BestSegment;
+					DesignState.StiffenerShearAxialZ[section] = Solver2.BestValue / DesignState.ForceFactor;
+					DesignState.StiffenerShearTorsionZ[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
+					DesignState.StiffenerShearZ[section] = Solver2.Baseline / DesignState.ForceFactor;
+					DesignState.StiffenerShearSpacingZ[section] = Solver2.Bias / DesignState.LengthFactor;
+					DesignState.StiffenerShearTorsionStatus[section] = Solver2.Status;
+					short fourthLastCombination = DesignState.CombinationCount;
 					for (combination = 1; combination <= fourthLastCombination; combination++)
 					{
 						byte errorFlag = DesignState.InputRecord.GetUltimateForces(section, combination, ref demandValues[1], ref extraValuesB[1], ref extraValuesC[1], ref extraValuesA[1], ref upperValues[1], ref lowerValues[1], ref demandValues[2], ref extraValuesB[2], ref extraValuesC[2], ref extraValuesA[2], ref upperValues[2], ref lowerValues[2]);
@@ -456,8 +456,8 @@ namespace App.Design
 						short direction = 1;
 						do
 						{
-							Solver2.ExtraC[combination, direction] = extraValuesB[direction] * DesignState.Coefficient29;
-							Solver2.ExtraD[combination, direction] = extraValuesC[direction] * DesignState.Coefficient29;
+							Solver2.ExtraC[combination, direction] = extraValuesB[direction] * DesignState.ForceFactor;
+							Solver2.ExtraD[combination, direction] = extraValuesC[direction] * DesignState.ForceFactor;
 							direction++;
 						}
 						while (direction <= 2);
@@ -469,18 +469,18 @@ namespace App.Design
 					{
 						SectionDesigner.SelectShearSection();
 					}
-					DesignState.FootingCapacities[section] = Solver2.Reserve * DesignState.Coefficient33;
-					DesignState.FootingPressures[section] = Solver2.Pressure * DesignState.Coefficient34;
-					DesignState.FootingTypes[section] = Solver2.BestSegment;
-					DesignState.CableTensions[section] = Solver2.BestValue / DesignState.Coefficient29;
-					DesignState.CableLengths[section] = Solver2.ErrorMargin / DesignState.Coefficient30;
-					DesignState.CableSags[section] = Solver2.Baseline / DesignState.Coefficient29;
-					DesignState.TendonForces[section] = Solver2.Bias / DesignState.Coefficient35;
+					DesignState.StiffenerTorsionTransverse[section] = Solver2.Reserve * DesignState.TransverseAreaPerLengthFactor;
+					DesignState.StiffenerTorsionLongitudinal[section] = Solver2.Pressure * DesignState.AreaFactor;
+					DesignState.StiffenerTorsionCombination[section] = Solver2.BestSegment;
+					DesignState.StiffenerTorsionAxial[section] = Solver2.BestValue / DesignState.ForceFactor;
+					DesignState.StiffenerTorsion[section] = Solver2.ErrorMargin / DesignState.MomentFactor;
+					DesignState.StiffenerTorsionShear[section] = Solver2.Baseline / DesignState.ForceFactor;
+					DesignState.StiffenerTorsionSpacing[section] = Solver2.Bias / DesignState.LengthFactor;
 				}
 				else
 				{
-					DesignState.ShellStatuses[section] = Solver2.Status;
-					DesignState.SectionStatuses[section] = Solver2.Status;
+					DesignState.StiffenerFlexureStatus[section] = Solver2.Status;
+					DesignState.StiffenerShearTorsionStatus[section] = Solver2.Status;
 				}
 			}
 		}
@@ -497,26 +497,26 @@ namespace App.Design
 			float valueD = 0f;
 			float valueE = 0f;
 			float valueF = 0f;
-			DesignState.JointRotations = new double[DesignState.NodeCount + 1];
-			DesignState.JointIndices = new short[DesignState.NodeCount + 1];
-			DesignState.JointDisplacements = new double[DesignState.NodeCount + 1];
-			DesignState.MemberIds = new short[DesignState.NodeCount + 1];
-			DesignState.MemberForces = new double[DesignState.NodeCount + 1];
-			DesignState.MemberGroups = new short[DesignState.NodeCount + 1];
-			DesignState.MemberLengths = new double[DesignState.NodeCount + 1];
-			DesignState.MemberSections = new short[DesignState.NodeCount + 1];
-			DesignState.MemberMoments = new double[DesignState.NodeCount + 1];
-			DesignState.BoltGroupCounts = new short[DesignState.NodeCount + 1];
-			DesignState.BoltForces = new double[DesignState.NodeCount + 1];
-			DesignState.WeldGroupCounts = new short[DesignState.NodeCount + 1];
+			DesignState.MaxDx = new double[DesignState.NodeCount + 1];
+			DesignState.MaxDxCombination = new short[DesignState.NodeCount + 1];
+			DesignState.MinDx = new double[DesignState.NodeCount + 1];
+			DesignState.MinDxCombination = new short[DesignState.NodeCount + 1];
+			DesignState.MaxDy = new double[DesignState.NodeCount + 1];
+			DesignState.MaxDyCombination = new short[DesignState.NodeCount + 1];
+			DesignState.MinDy = new double[DesignState.NodeCount + 1];
+			DesignState.MinDyCombination = new short[DesignState.NodeCount + 1];
+			DesignState.MaxDz = new double[DesignState.NodeCount + 1];
+			DesignState.MaxDzCombination = new short[DesignState.NodeCount + 1];
+			DesignState.MinDz = new double[DesignState.NodeCount + 1];
+			DesignState.MinDzCombination = new short[DesignState.NodeCount + 1];
 			short serviceCombination = 0;
-			short memberCount = DesignState.MemberCount;
+			short memberCount = DesignState.CombinationCount;
 			short combination;
 			// The first service combination, flag 0, is the default index stored when no
 			// combination beats the initial zero.
 			for (combination = 1; combination <= memberCount; combination++)
 			{
-				if (DesignState.ActiveSectionFlags[combination] == 0)
+				if (DesignState.CombinationLevels[combination] == 0)
 				{
 					serviceCombination = combination;
 					break;
@@ -539,22 +539,22 @@ namespace App.Design
 				// Maxima start at 0 and minima start at 0. So a maximum is never below zero and a
 				// minimum never above zero. If all values are positive, the minimum stays 0 with
 				// the default combination.
-				DesignState.JointRotations[node] = 0.0;
-				DesignState.JointIndices[node] = serviceCombination;
-				DesignState.JointDisplacements[node] = 0.0;
-				DesignState.MemberIds[node] = serviceCombination;
-				DesignState.MemberForces[node] = 0.0;
-				DesignState.MemberGroups[node] = serviceCombination;
-				DesignState.MemberLengths[node] = 0.0;
-				DesignState.MemberSections[node] = serviceCombination;
-				DesignState.MemberMoments[node] = 0.0;
-				DesignState.BoltGroupCounts[node] = serviceCombination;
-				DesignState.BoltForces[node] = 0.0;
-				DesignState.WeldGroupCounts[node] = serviceCombination;
-				short lastCombination = DesignState.MemberCount;
+				DesignState.MaxDx[node] = 0.0;
+				DesignState.MaxDxCombination[node] = serviceCombination;
+				DesignState.MinDx[node] = 0.0;
+				DesignState.MinDxCombination[node] = serviceCombination;
+				DesignState.MaxDy[node] = 0.0;
+				DesignState.MaxDyCombination[node] = serviceCombination;
+				DesignState.MinDy[node] = 0.0;
+				DesignState.MinDyCombination[node] = serviceCombination;
+				DesignState.MaxDz[node] = 0.0;
+				DesignState.MaxDzCombination[node] = serviceCombination;
+				DesignState.MinDz[node] = 0.0;
+				DesignState.MinDzCombination[node] = serviceCombination;
+				short lastCombination = DesignState.CombinationCount;
 				for (combination = 1; combination <= lastCombination; combination++)
 				{
-					if (DesignState.ActiveSectionFlags[combination] == 0)
+					if (DesignState.CombinationLevels[combination] == 0)
 					{
 						byte errorFlag = DesignState.InputRecord.GetServiceForces(node, combination, ref valueA, ref valueB, ref valueC, ref valueD, ref valueE, ref valueF);
 						if (errorFlag == 1)
@@ -565,35 +565,35 @@ namespace App.Design
 						}
 						// A strict comparison keeps the earliest combination when two combinations
 						// tie.
-						if (valueA > DesignState.JointRotations[node])
+						if (valueA > DesignState.MaxDx[node])
 						{
-							DesignState.JointRotations[node] = valueA;
-							DesignState.JointIndices[node] = combination;
+							DesignState.MaxDx[node] = valueA;
+							DesignState.MaxDxCombination[node] = combination;
 						}
-						if (valueA < DesignState.JointDisplacements[node])
+						if (valueA < DesignState.MinDx[node])
 						{
-							DesignState.JointDisplacements[node] = valueA;
-							DesignState.MemberIds[node] = combination;
+							DesignState.MinDx[node] = valueA;
+							DesignState.MinDxCombination[node] = combination;
 						}
-						if (valueB > DesignState.MemberForces[node])
+						if (valueB > DesignState.MaxDy[node])
 						{
-							DesignState.MemberForces[node] = valueB;
-							DesignState.MemberGroups[node] = combination;
+							DesignState.MaxDy[node] = valueB;
+							DesignState.MaxDyCombination[node] = combination;
 						}
-						if (valueB < DesignState.MemberLengths[node])
+						if (valueB < DesignState.MinDy[node])
 						{
-							DesignState.MemberLengths[node] = valueB;
-							DesignState.MemberSections[node] = combination;
+							DesignState.MinDy[node] = valueB;
+							DesignState.MinDyCombination[node] = combination;
 						}
-						if (valueC > DesignState.MemberMoments[node])
+						if (valueC > DesignState.MaxDz[node])
 						{
-							DesignState.MemberMoments[node] = valueC;
-							DesignState.BoltGroupCounts[node] = combination;
+							DesignState.MaxDz[node] = valueC;
+							DesignState.MaxDzCombination[node] = combination;
 						}
-						if (valueC < DesignState.BoltForces[node])
+						if (valueC < DesignState.MinDz[node])
 						{
-							DesignState.BoltForces[node] = valueC;
-							DesignState.WeldGroupCounts[node] = combination;
+							DesignState.MinDz[node] = valueC;
+							DesignState.MinDzCombination[node] = combination;
 						}
 					}
 				}
@@ -606,119 +606,119 @@ namespace App.Design
 		/// </summary>
 		public static void ReleaseArrays()
 		{
-			DesignState.ActiveSectionFlags = null;
-			DesignState.SectionAreas = null;
-			DesignState.NodeDepths = null;
-			DesignState.SectionClasses = null;
-			DesignState.LoadEccentricities = null;
-			DesignState.AxialCapacities = null;
-			DesignState.MomentCapacities = null;
-			DesignState.TorsionCapacities = null;
-			DesignState.ShearCapacities = null;
-			DesignState.BendingStresses = null;
-			DesignState.NodeStiffnessMatrix = null;
-			DesignState.RebarCounts = null;
-			DesignState.RebarAreas = null;
-			DesignState.SectionBreadths = null;
-			DesignState.ConcreteStrengths = null;
-			DesignState.SupportTypes = null;
-			DesignState.AggregateFactors = null;
-			DesignState.PlateThicknesses = null;
-			DesignState.WebThicknesses = null;
-			DesignState.FlangeWidths = null;
-			DesignState.FlangeThicknesses = null;
-			DesignState.StiffenerCounts = null;
-			DesignState.PanelLoadMatrix = null;
-			DesignState.PanelStressMatrix = null;
-			DesignState.PanelOrientations = null;
-			DesignState.InfluenceMatrix = null;
-			DesignState.CompatibilityMatrix = null;
-			DesignState.ColumnTypes = null;
-			DesignState.BeamTypes = null;
-			DesignState.DeflectionLimits = null;
-			DesignState.Spans = null;
+			DesignState.CombinationLevels = null;
+			DesignState.PlateThickness = null;
+			DesignState.PlateConcreteStrength = null;
+			DesignState.PlatePrecast = null;
+			DesignState.PlateYieldStrength = null;
+			DesignState.PlateSteelModulus = null;
+			DesignState.PlateMinHorizontalRatio = null;
+			DesignState.PlateMaxHorizontalRatio = null;
+			DesignState.PlateMinVerticalRatio = null;
+			DesignState.PlateMaxVerticalRatio = null;
+			DesignState.PlateCovers = null;
+			DesignState.StiffenerSectionType = null;
+			DesignState.StiffenerWebHeight = null;
+			DesignState.StiffenerWebWidth = null;
+			DesignState.StiffenerConcreteStrength = null;
+			DesignState.StiffenerPrecast = null;
+			DesignState.StiffenerUnitWeight = null;
+			DesignState.StiffenerYieldStrength = null;
+			DesignState.StiffenerSteelModulus = null;
+			DesignState.StiffenerMinRatio = null;
+			DesignState.StiffenerMaxRatio = null;
+			DesignState.StiffenerBarArrangement = null;
+			DesignState.StiffenerLongitudinalCovers = null;
+			DesignState.StiffenerTransverseCovers = null;
+			DesignState.StiffenerProjection = null;
+			DesignState.StiffenerFlangeWidths = null;
+			DesignState.StiffenerFlangeThicknesses = null;
+			DesignState.PlateOneCurtainInThickWalls = null;
+			DesignState.PlateAllowBelowMinimum = null;
+			DesignState.PlateConcreteModulus = null;
+			DesignState.PlateUnitWeight = null;
 		}
 
 		/// <summary>
-		/// Clears counts and result arrays. The shell matrices are released only when ModeFlag is
+		/// Clears counts and result arrays. The shell matrices are released only when CrackingRatiosEnabled is
 		/// nonzero and are kept otherwise.
 		/// </summary>
 		public static void ResetState()
 		{
 			DesignState.DesignPassed = 0;
-			DesignState.MemberCount = 0;
+			DesignState.CombinationCount = 0;
 			DesignState.NodeCount = 0;
-			DesignState.LoadCount = 0;
-			DesignState.SectionCount = 0;
-			DesignState.JointRotations = null;
-			DesignState.JointIndices = null;
-			DesignState.JointDisplacements = null;
-			DesignState.MemberIds = null;
-			DesignState.MemberForces = null;
-			DesignState.MemberGroups = null;
-			DesignState.MemberLengths = null;
-			DesignState.MemberSections = null;
-			DesignState.MemberMoments = null;
-			DesignState.BoltGroupCounts = null;
-			DesignState.BoltForces = null;
-			DesignState.WeldGroupCounts = null;
-			DesignState.WeldForces = null;
-			DesignState.WeldSizes = null;
-			DesignState.HoleCounts = null;
-			DesignState.HoleDiameters = null;
-			DesignState.EdgeDistances = null;
-			DesignState.ConnectorTypes = null;
-			DesignState.ConnectorCapacities = null;
-			DesignState.ConnectorSpacings = null;
-			DesignState.AnchorCounts = null;
-			DesignState.AnchorLoads = null;
-			DesignState.AnchorCapacities = null;
-			DesignState.AnchorSpacings = null;
-			DesignState.AnchorEmbedments = null;
-			DesignState.PierCounts = null;
-			DesignState.PierLoads = null;
-			DesignState.PierMoments = null;
-			DesignState.PierCapacities = null;
-			DesignState.PierNodeMatrix = null;
-			DesignState.BraceStiffnessMatrix = null;
-			DesignState.BraceFlexibilityMatrix = null;
-			DesignState.BraceForces = null;
-			DesignState.BraceLengths = null;
-			if (DesignState.ModeFlag != 0)
+			DesignState.PlateCount = 0;
+			DesignState.StiffenerCount = 0;
+			DesignState.MaxDx = null;
+			DesignState.MaxDxCombination = null;
+			DesignState.MinDx = null;
+			DesignState.MinDxCombination = null;
+			DesignState.MaxDy = null;
+			DesignState.MaxDyCombination = null;
+			DesignState.MinDy = null;
+			DesignState.MinDyCombination = null;
+			DesignState.MaxDz = null;
+			DesignState.MaxDzCombination = null;
+			DesignState.MinDz = null;
+			DesignState.MinDzCombination = null;
+			DesignState.PlateFlexureAreaH = null;
+			DesignState.PlateFlexureRatioH = null;
+			DesignState.PlateFlexureCombinationH = null;
+			DesignState.PlateMomentH = null;
+			DesignState.PlateAxialH = null;
+			DesignState.PlateFlexureStatusH = null;
+			DesignState.PlateFlexureAreaV = null;
+			DesignState.PlateFlexureRatioV = null;
+			DesignState.PlateFlexureCombinationV = null;
+			DesignState.PlateMomentV = null;
+			DesignState.PlateAxialV = null;
+			DesignState.PlateFlexureStatusV = null;
+			DesignState.PlateShearSteelAreas = null;
+			DesignState.PlateFlexureStatusV = null;
+			DesignState.PlateShearCombinations = null;
+			DesignState.PlateShears = null;
+			DesignState.PlateShearCapacities = null;
+			DesignState.PlateShearStatuses = null;
+			DesignState.PlateSteelAreas = null;
+			DesignState.PlateSteelRatios = null;
+			DesignState.PlateCombinations = null;
+			DesignState.PlateStatuses = null;
+			if (DesignState.CrackingRatiosEnabled != 0)
 			{
 				DesignState.ShellMassMatrix = null;
 				DesignState.ShellStiffnessMatrix = null;
 				DesignState.ShellDampingMatrix = null;
 				DesignState.ShellLoadMatrix = null;
 			}
-			DesignState.ShellFlows = null;
-			DesignState.ShellAngles = null;
-			DesignState.ShellCombinations = null;
-			DesignState.ShellFactorsA = null;
-			DesignState.ShellFactorsB = null;
-			DesignState.ShellValues = null;
-			DesignState.ShellStatuses = null;
-			DesignState.SoilYields = null;
-			DesignState.SoilCombinations = null;
-			DesignState.SoilPressures = null;
-			DesignState.SoilDensities = null;
-			DesignState.SoilCohesions = null;
-			DesignState.SoilFrictions = null;
-			DesignState.FootingYields = null;
-			DesignState.FootingCounts = null;
-			DesignState.FootingDepths = null;
-			DesignState.FootingLengths = null;
-			DesignState.FootingLoads = null;
-			DesignState.FootingMoments = null;
-			DesignState.FootingCapacities = null;
-			DesignState.FootingPressures = null;
-			DesignState.FootingTypes = null;
-			DesignState.CableTensions = null;
-			DesignState.CableLengths = null;
-			DesignState.CableSags = null;
+			DesignState.StiffenerFlexureArea = null;
+			DesignState.StiffenerFlexureRatio = null;
+			DesignState.StiffenerFlexureCombination = null;
+			DesignState.StiffenerMoment2 = null;
+			DesignState.StiffenerMoment3 = null;
+			DesignState.StiffenerFlexureAxial = null;
+			DesignState.StiffenerFlexureStatus = null;
+			DesignState.StiffenerShearAreaY = null;
+			DesignState.StiffenerShearCombinationY = null;
+			DesignState.StiffenerShearAxialY = null;
+			DesignState.StiffenerShearTorsionY = null;
+			DesignState.StiffenerShearY = null;
+			DesignState.StiffenerShearSpacingY = null;
+			DesignState.StiffenerShearAreaZ = null;
+			DesignState.StiffenerShearCombinationZ = null;
+			DesignState.StiffenerShearAxialZ = null;
+			DesignState.StiffenerShearTorsionZ = null;
+			DesignState.StiffenerShearZ = null;
+			DesignState.StiffenerShearSpacingZ = null;
+			DesignState.StiffenerTorsionTransverse = null;
+			DesignState.StiffenerTorsionLongitudinal = null;
+			DesignState.StiffenerTorsionCombination = null;
+			DesignState.StiffenerTorsionAxial = null;
+			DesignState.StiffenerTorsion = null;
+			DesignState.StiffenerTorsionShear = null;
 			DesignState.CableCounts = null;
-			DesignState.TendonForces = null;
-			DesignState.SectionStatuses = null;
+			DesignState.StiffenerTorsionSpacing = null;
+			DesignState.StiffenerShearTorsionStatus = null;
 		}
 
 		/// <summary>
