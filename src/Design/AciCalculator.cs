@@ -51,7 +51,7 @@ namespace Design
 		/// <summary>
 		/// Clears the model and results of the previous run.
 		/// </summary>
-		public static byte Reset()
+		public static byte ClearModel()
 		{
 			ServiceLoadDesign.ResetData();
 			ServiceLoadDesign.ReleaseArrays();
@@ -284,7 +284,7 @@ namespace Design
 		/// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
 		/// for the vertical steel.
 		/// </summary>
-		public static byte GetDesignPlate(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
 			if (DesignState.Strains == null || index < 1 || index > DesignState.GridColumns)
 			{
@@ -575,7 +575,7 @@ namespace Design
 		/// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
 		/// before the minimum is applied: area per length, ratio (percent), combination, status.
 		/// </summary>
-		public static byte GetPlateFlexure(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
 			if (DesignState.Weights == null || index < 1 || index > DesignState.GridColumns || direction < 1 || direction > 2)
 			{
@@ -602,7 +602,7 @@ namespace Design
 		/// The cracked-stiffness ratios of one plate element for one combination, as kept by the
 		/// design when the cracking option is on.
 		/// </summary>
-		public static byte GetCrackedStiffnessRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+		public static byte GetCrackingRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
 		{
 			if (DesignState.Gammas == null || index < 1 || index > DesignState.GridColumns || combination < 1 || combination > DesignState.RowCount)
 			{
@@ -616,7 +616,7 @@ namespace Design
 		/// <summary>
 		/// Sets the cracked-stiffness ratios of one plate element for one combination.
 		/// </summary>
-		public static byte SetCrackedStiffnessRatios(int index, short combination, float ratio1, float ratio2)
+		public static byte SetCrackingRatios(int index, short combination, float ratio1, float ratio2)
 		{
 			if (DesignState.Gammas == null || index < 1 || index > DesignState.GridColumns || combination < 1 || combination > DesignState.RowCount)
 			{

@@ -34,7 +34,7 @@ namespace Design
 
 		public byte GetStatus()
 		{
-			return AciCalculator.Reset();
+			return AciCalculator.ClearModel();
 		}
 
 		/// <summary>
@@ -105,7 +105,7 @@ namespace Design
 
 		public byte getDesignPlate(int index, ref byte flag1, ref float value1, ref float value2, ref float value3, ref float value4, ref short count1, ref byte flag2, ref float value5, ref float value6, ref float value7, ref float value8, ref short count2, ref byte flag3)
 		{
-			return AciCalculator.GetDesignPlate(index, ref flag1, ref value1, ref value2, ref value3, ref value4, ref count1, ref flag2, ref value5, ref value6, ref value7, ref value8, ref count2, ref flag3);
+			return AciCalculator.GetPlateDesign(index, ref flag1, ref value1, ref value2, ref value3, ref value4, ref count1, ref flag2, ref value5, ref value6, ref value7, ref value8, ref count2, ref flag3);
 		}
 
 		public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte flag)
@@ -163,17 +163,17 @@ namespace Design
 
 		public byte ComputeTensionLimit(byte option, int index, ref float value1, ref float value2, ref short count, ref byte flag)
 		{
-			return AciCalculator.GetPlateFlexure(option, index, ref value1, ref value2, ref count, ref flag);
+			return AciCalculator.GetPlateFlexureSteel(option, index, ref value1, ref value2, ref count, ref flag);
 		}
 
 		public byte ComputeDeflection(int index, short count, byte option, ref float value1, ref float value2)
 		{
-			return AciCalculator.GetCrackedStiffnessRatios(index, count, option, ref value1, ref value2);
+			return AciCalculator.GetCrackingRatios(index, count, option, ref value1, ref value2);
 		}
 
 		public byte ComputeCrackWidth(int index, short count, float value1, float value2)
 		{
-			return AciCalculator.SetCrackedStiffnessRatios(index, count, value1, value2);
+			return AciCalculator.SetCrackingRatios(index, count, value1, value2);
 		}
 
 		/// <summary>

@@ -22,7 +22,7 @@ namespace DesignAnalysis
 
         public byte Initialize()
         {
-            return MessageRelay.Reset();
+            return MessageRelay.ClearModel();
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace DesignAnalysis
 
         public byte getDesignPlate(int index, ref byte value1, ref float value2, ref float value3, ref float value4, ref float value5, ref short value6, ref byte value7, ref float value8, ref float value9, ref float value10, ref float value11, ref short value12, ref byte value13)
         {
-            return MessageRelay.GetDesignPlate(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
+            return MessageRelay.GetPlateDesign(index, ref value1, ref value2, ref value3, ref value4, ref value5, ref value6, ref value7, ref value8, ref value9, ref value10, ref value11, ref value12, ref value13);
         }
 
         public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short value3, ref float value4, ref float value5, ref float value6, ref byte value7)
@@ -147,17 +147,17 @@ namespace DesignAnalysis
 
         public byte ComputeBars(byte mode, int index, ref float value1, ref float value2, ref short value3, ref byte value4)
         {
-            return MessageRelay.GetPlateFlexure(mode, index, ref value1, ref value2, ref value3, ref value4);
+            return MessageRelay.GetPlateFlexureSteel(mode, index, ref value1, ref value2, ref value3, ref value4);
         }
 
         public byte ComputeLoads(int index, short value1, byte value2, ref float value3, ref float value4)
         {
-            return MessageRelay.GetCrackedStiffnessRatios(index, value1, value2, ref value3, ref value4);
+            return MessageRelay.GetCrackingRatios(index, value1, value2, ref value3, ref value4);
         }
 
         public byte ComputeMoments(int index, short value1, float value2, float value3)
         {
-            return MessageRelay.SetCrackedStiffnessRatios(index, value1, value2, value3);
+            return MessageRelay.SetCrackingRatios(index, value1, value2, value3);
         }
 
         /// <summary>

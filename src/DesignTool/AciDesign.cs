@@ -29,7 +29,7 @@ namespace DesignTool
 
 		public byte GetResult()
 		{
-			return StatusMessenger.Reset();
+			return StatusMessenger.ClearModel();
 		}
 
 		/// <summary>
@@ -172,7 +172,7 @@ namespace DesignTool
 			ref short count2,
 			ref byte option3)
 		{
-			return StatusMessenger.GetDesignPlate(index, ref option1, ref value1, ref value2, ref value3, ref value4, ref count1, ref option2, ref value5, ref value6, ref value7, ref value8, ref count2, ref option3);
+			return StatusMessenger.GetPlateDesign(index, ref option1, ref value1, ref value2, ref value3, ref value4, ref count1, ref option2, ref value5, ref value6, ref value7, ref value8, ref count2, ref option3);
 		}
 
 		public byte getDesignStiffFlex(int index, ref float value1, ref float value2, ref short count, ref float value3, ref float value4, ref float value5, ref byte option)
@@ -267,17 +267,17 @@ namespace DesignTool
 		
 		public byte ComputeStress(byte option1, int index, ref float value1, ref float value2, ref short count, ref byte option2)
 		{
-			return StatusMessenger.GetPlateFlexure(option1, index, ref value1, ref value2, ref count, ref option2);
+			return StatusMessenger.GetPlateFlexureSteel(option1, index, ref value1, ref value2, ref count, ref option2);
 		}
 
 		public byte ComputeFactor(int index, short count, byte option, ref float value1, ref float value2)
 		{
-			return StatusMessenger.GetCrackedStiffnessRatios(index, count, option, ref value1, ref value2);
+			return StatusMessenger.GetCrackingRatios(index, count, option, ref value1, ref value2);
 		}
 
 		public byte ComputeLength(int index, short count, float value1, float value2)
 		{
-			return StatusMessenger.SetCrackedStiffnessRatios(index, count, value1, value2);
+			return StatusMessenger.SetCrackingRatios(index, count, value1, value2);
 		}
 
 		/// <summary>

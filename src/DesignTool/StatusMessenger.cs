@@ -50,7 +50,7 @@ namespace DesignTool
 		/// <summary>
 		/// Clears the model and results of the previous run.
 		/// </summary>
-		public static byte Reset()
+		public static byte ClearModel()
 		{
 			LoadTableBuilder.ResetState();
 			LoadTableBuilder.ClearTables();
@@ -283,7 +283,7 @@ namespace DesignTool
 		/// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
 		/// for the vertical steel.
 		/// </summary>
-		public static byte GetDesignPlate(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
 			if (DesignState.MatrixE == null || index < 1 || index > DesignState.CombinationIndex)
 			{
@@ -574,7 +574,7 @@ namespace DesignTool
 		/// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
 		/// before the minimum is applied: area per length, ratio (percent), combination, status.
 		/// </summary>
-		public static byte GetPlateFlexure(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
 			if (DesignState.ResultsA == null || index < 1 || index > DesignState.CombinationIndex || direction < 1 || direction > 2)
 			{
@@ -601,7 +601,7 @@ namespace DesignTool
 		/// The cracked-stiffness ratios of one plate element for one combination, as kept by the
 		/// design when the cracking option is on.
 		/// </summary>
-		public static byte GetCrackedStiffnessRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+		public static byte GetCrackingRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
 		{
 			if (DesignState.FloatMatrixC == null || index < 1 || index > DesignState.CombinationIndex || combination < 1 || combination > DesignState.CombinationCount)
 			{
@@ -615,7 +615,7 @@ namespace DesignTool
 		/// <summary>
 		/// Sets the cracked-stiffness ratios of one plate element for one combination.
 		/// </summary>
-		public static byte SetCrackedStiffnessRatios(int index, short combination, float ratio1, float ratio2)
+		public static byte SetCrackingRatios(int index, short combination, float ratio1, float ratio2)
 		{
 			if (DesignState.FloatMatrixC == null || index < 1 || index > DesignState.CombinationIndex || combination < 1 || combination > DesignState.CombinationCount)
 			{
