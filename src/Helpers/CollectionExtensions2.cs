@@ -178,13 +178,6 @@ namespace Helpers
       AddAll(set, items);
     }
 
-    /// <summary>
-    /// Executes the provided action per each item in the collection.
-    /// </summary>
-    public static void angp<T>(IEnumerable<T> items, Action<T> action)
-    {
-      ForEachIndexed(items, action);
-    }
     #endregion
   } // CollectionExtensions2
 } // Helpers

@@ -394,7 +394,7 @@ namespace App.NodeTools
             ActiveViewport.DrawingHelper.DrawMoveIndicator(screenStart, screenEnd, EditorContext.Settings.ToolHelperColor,
                 EditorContext.Settings.MoveIndicatorSize, 2f, 1f);
             var points = InterpolatePoints(start, end);
-            CollectionExtensions2.angp(points, DrawPoint);
+            CollectionExtensions2.ForEachIndexed(points, DrawPoint);
         }
 
         private List<Point3D> InterpolatePoints(Point3D start, Point3D end)

@@ -159,14 +159,6 @@ namespace MeldaZa.CoreAssets.Infrastructure.Extensions
     } // addOrUpdateInDictionary
 
     /// <summary>
-    /// The value stored under the key, or default(TValue) when the key is absent.
-    /// </summary>
-    public static TValue angf<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
-    {
-      return dictionary.GetValue(key);
-    } // angf
-
-    /// <summary>
     /// Copies the entries of another dictionary into the dictionary, overwriting existing keys.
     /// </summary>
     /// <typeparam name="TKey">The type of the key.</typeparam>

@@ -77,7 +77,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
                     // The definition is found through the element's plate label. Its fields are
                     // read without a null check on the result.
                     PlateDefinition plateDefinition =
-                        plateDefinitionDictionary.angf(meshElement.ModelShape.Assignments.PlateLabel);
+                        plateDefinitionDictionary.GetValue(meshElement.ModelShape.Assignments.PlateLabel);
 
                     string id = meshElement.Id.ToString();
                     string plateLabel = formatter(meshElement.ModelShape.Assignments.PlateLabel);

@@ -75,7 +75,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tables.Analytic
                     // Looked up by the stiffener label assigned to the element. The fields below
                     // are read from the result without a null check.
                     StiffenerDefinition stiffenerDefinition =
-                        stiffenersDefinitions.angf(stiffenerElement.LinearObject.Assignments.StiffenerLabel);
+                        stiffenersDefinitions.GetValue(stiffenerElement.LinearObject.Assignments.StiffenerLabel);
 
                     string id = stiffenerElement.Id.ToString();
                     string stiffenerLabel =
