@@ -35,7 +35,7 @@ namespace Analysis
 
 		public static byte byteFlagA;
 
-		public static byte byteFlagB;
+		public static byte crackingRatiosEnabled;
 
 		public static byte designCompleted;
 
@@ -61,147 +61,147 @@ namespace Analysis
 
 		public static FeaAnalysis.AnalysisSolver dataModel;
 
-		public static short lowLimit;
+		public static short combinationCount;
 
-		public static short highLimit;
+		public static short nodeCount;
 
-		public static short stepCount;
+		public static short plateCount;
 
-		public static short gridSize;
+		public static short stiffenerCount;
 
-		public static short[] indexTableA;
+		public static short[] combinationLevels;
 
-		public static float[] floatSeriesA;
+		public static float[] plateThickness;
 
-		public static double[] sampleVectorA;
+		public static double[] plateConcreteStrength;
 
-		public static byte[] byteBufferA;
+		public static byte[] platePrecast;
 
-		public static double[] sampleVectorB;
+		public static double[] plateYieldStrength;
 
-		public static double[] temperatureProfileA;
+		public static double[] plateSteelModulus;
 
-		public static double[] densityProfileA;
+		public static double[] plateMinHorizontalRatio;
 
-		public static double[] velocityProfileA;
+		public static double[] plateMaxHorizontalRatio;
 
-		public static double[] heightProfileA;
+		public static double[] plateMinVerticalRatio;
 
-		public static double[] widthProfileA;
+		public static double[] plateMaxVerticalRatio;
 
-		public static short[] indexTableB;
+		public static short[] plateCurtains;
 
-		public static float[,] coefficientGridA;
+		public static float[,] plateCovers;
 
-		public static byte[] flagsA;
+		public static byte[] plateOneCurtainInThickWalls;
 
-		public static byte[] flagsB;
+		public static byte[] plateAllowBelowMinimum;
 
-		public static double[] ratioProfileA;
+		public static double[] plateConcreteModulus;
 
-		public static double[] ratioProfileB;
+		public static double[] plateUnitWeight;
 
-		public static short[] shortBufferA;
+		public static short[] stiffenerSectionType;
 
-		public static double[] doubleBufferA;
+		public static double[] stiffenerWebHeight;
 
-		public static double[] doubleBufferB;
+		public static double[] stiffenerWebWidth;
 
-		public static double[] doubleBufferC;
+		public static double[] stiffenerConcreteStrength;
 
-		public static byte[] flagsC;
+		public static byte[] stiffenerPrecast;
 
-		public static double[] doubleBufferD;
+		public static double[] stiffenerUnitWeight;
 
-		public static double[] doubleBufferE;
+		public static double[] stiffenerYieldStrength;
 
-		public static double[] doubleBufferF;
+		public static double[] stiffenerSteelModulus;
 
-		public static double[] doubleBufferG;
+		public static double[] stiffenerMinRatio;
 
-		public static double[] doubleBufferH;
+		public static double[] stiffenerMaxRatio;
 
-		public static short[] shortBufferB;
+		public static short[] stiffenerBarArrangement;
 
-		public static float[,] floatGridA;
+		public static float[,] stiffenerLongitudinalCovers;
 
-		public static float[,] floatGridB;
+		public static float[,] stiffenerTransverseCovers;
 
-		public static byte[] flagsD;
+		public static byte[] stiffenerProjection;
 
-		public static double[,] doubleGridA;
+		public static double[,] stiffenerFlangeWidths;
 
-		public static double[,] doubleGridB;
+		public static double[,] stiffenerFlangeThicknesses;
 
 		public static short shortLimitA;
 
-		public static double[] doubleBufferI;
+		public static double[] maxDx;
 
-		public static short[] shortBufferC;
+		public static short[] maxDxCombination;
 
-		public static double[] doubleBufferJ;
+		public static double[] minDx;
 
-		public static short[] shortBufferD;
+		public static short[] minDxCombination;
 
-		public static double[] doubleBufferK;
+		public static double[] maxDy;
 
-		public static short[] shortBufferE;
+		public static short[] maxDyCombination;
 
-		public static double[] doubleBufferL;
+		public static double[] minDy;
 
-		public static short[] shortBufferF;
+		public static short[] minDyCombination;
 
-		public static double[] doubleBufferM;
+		public static double[] maxDz;
 
-		public static short[] shortBufferG;
+		public static short[] maxDzCombination;
 
-		public static double[] doubleBufferN;
+		public static double[] minDz;
 
-		public static short[] shortBufferH;
+		public static short[] minDzCombination;
 
-		public static double[] doubleBufferO;
+		public static double[] plateFlexureAreaH;
 
-		public static float[] floatBufferA;
+		public static float[] plateFlexureRatioH;
 
-		public static short[] shortBufferI;
+		public static short[] plateFlexureCombinationH;
 
-		public static double[] doubleBufferP;
+		public static double[] plateMomentH;
 
-		public static double[] doubleBufferQ;
+		public static double[] plateAxialH;
 
-		public static short[] shortBufferJ;
+		public static short[] plateFlexureStatusH;
 
-		public static double[] doubleBufferR;
+		public static double[] plateFlexureAreaV;
 
-		public static float[] floatBufferB;
+		public static float[] plateFlexureRatioV;
 
-		public static short[] shortBufferK;
+		public static short[] plateFlexureCombinationV;
 
-		public static double[] doubleBufferS;
+		public static double[] plateMomentV;
 
-		public static double[] doubleBufferT;
+		public static double[] plateAxialV;
 
-		public static short[] shortBufferL;
+		public static short[] plateFlexureStatusV;
 
-		public static double[,] doubleGridC;
+		public static double[,] plateShearSteelAreas;
 
-		public static double[,] doubleGridD;
+		public static double[,] plateShearSteelRatios;
 
-		public static short[,] shortGridA;
+		public static short[,] plateShearCombinations;
 
-		public static double[,] doubleGridE;
+		public static double[,] plateShears;
 
-		public static double[,] doubleGridF;
+		public static double[,] plateShearCapacities;
 
-		public static short[,] shortGridB;
+		public static short[,] plateShearStatuses;
 
-		public static double[,] doubleGridG;
+		public static double[,] plateSteelAreas;
 
-		public static double[,] doubleGridH;
+		public static double[,] plateSteelRatios;
 
-		public static short[,] shortGridC;
+		public static short[,] plateCombinations;
 
-		public static short[,] shortGridD;
+		public static short[,] plateStatuses;
 
 		public static float[,] floatGridC;
 
@@ -211,63 +211,63 @@ namespace Analysis
 
 		public static float[,] floatGridF;
 
-		public static byte[] flagsE;
+		public static byte[] stiffenerTorsionFlag;
 
-		public static double[] doubleBufferU;
+		public static double[] stiffenerFlexureArea;
 
-		public static float[] floatBufferC;
+		public static float[] stiffenerFlexureRatio;
 
-		public static short[] shortBufferM;
+		public static short[] stiffenerFlexureCombination;
 
-		public static double[] doubleBufferV;
+		public static double[] stiffenerMoment2;
 
-		public static double[] doubleBufferW;
+		public static double[] stiffenerMoment3;
 
-		public static double[] doubleBufferX;
+		public static double[] stiffenerFlexureAxial;
 
-		public static short[] shortBufferN;
+		public static short[] stiffenerFlexureStatus;
 
-		public static double[] doubleBufferY;
+		public static double[] stiffenerShearAreaY;
 
-		public static short[] shortBufferO;
+		public static short[] stiffenerShearCombinationY;
 
-		public static double[] doubleBufferZ;
+		public static double[] stiffenerShearAxialY;
 
-		public static double[] doubleBufferAA;
+		public static double[] stiffenerShearTorsionY;
 
-		public static double[] doubleBufferAB;
+		public static double[] stiffenerShearY;
 
-		public static double[] doubleBufferAC;
+		public static double[] stiffenerShearSpacingY;
 
-		public static double[] doubleBufferAD;
+		public static double[] stiffenerShearAreaZ;
 
-		public static short[] shortBufferP;
+		public static short[] stiffenerShearCombinationZ;
 
-		public static double[] doubleBufferAE;
+		public static double[] stiffenerShearAxialZ;
 
-		public static double[] doubleBufferAF;
+		public static double[] stiffenerShearTorsionZ;
 
-		public static double[] doubleBufferAG;
+		public static double[] stiffenerShearZ;
 
-		public static double[] doubleBufferAH;
+		public static double[] stiffenerShearSpacingZ;
 
-		public static double[] doubleBufferAI;
+		public static double[] stiffenerTorsionTransverse;
 
-		public static double[] doubleBufferAJ;
+		public static double[] stiffenerTorsionLongitudinal;
 
-		public static short[] shortBufferQ;
+		public static short[] stiffenerTorsionCombination;
 
-		public static double[] doubleBufferAK;
+		public static double[] stiffenerTorsionAxial;
 
-		public static double[] doubleBufferAL;
+		public static double[] stiffenerTorsion;
 
-		public static double[] doubleBufferAM;
+		public static double[] stiffenerTorsionShear;
 
 		public static short[] shortBufferR;
 
-		public static double[] doubleBufferAN;
+		public static double[] stiffenerTorsionSpacing;
 
-		public static short[] shortBufferS;
+		public static short[] stiffenerShearTorsionStatus;
 
 		public static float initialRate;
 
@@ -323,27 +323,27 @@ namespace Analysis
 
 		public static double doubleValueB;
 
-		public static float floatValueA;
+		public static float forcePerLengthFactor;
 
-		public static float floatValueB;
+		public static float momentPerLengthFactor;
 
-		public static float floatValueC;
+		public static float forceFactor;
 
-		public static float floatValueD;
+		public static float momentFactor;
 
-		public static float floatValueE;
+		public static float stressFactor;
 
-		public static float floatValueF;
+		public static float areaPerLengthFactor;
 
-		public static float floatValueG;
+		public static float transverseAreaPerLengthFactor;
 
-		public static float floatValueH;
+		public static float areaFactor;
 
-		public static float floatValueI;
+		public static float lengthFactor;
 
 		public static float floatValueJ;
 
-		public static float floatValueK;
+		public static float densityFactor;
 
 		private static string currentStatus;
 
@@ -377,75 +377,19 @@ namespace Analysis
 
 		// The design modules read the members above under the names below as well; each name
 		// below is the same variable as the one it returns.
-		public static float areaFactor { get { return floatValueG; } set { floatValueG = value; } }
-
-		public static float areaUnitFactor { get { return floatValueF; } set { floatValueF = value; } }
-
-		public static double[,] barAreaGrid { get { return doubleGridA; } set { doubleGridA = value; } }
-
-		public static double[,] barSpacingGrid { get { return doubleGridB; } set { doubleGridB = value; } }
-
-		public static float coefficientFactor { get { return floatValueK; } set { floatValueK = value; } }
-
-		public static short[] combinationTypes { get { return indexTableA; } set { indexTableA = value; } }
+		public static short[] combinationTypes { get { return combinationLevels; } set { combinationLevels = value; } }
 
 		public static float compressionYieldLimit { get { return capacityB; } set { capacityB = value; } }
 
 		public static double concreteStrength { get { return doubleValueB; } set { doubleValueB = value; } }
 
-		public static short[] coverModes { get { return shortBufferB; } set { shortBufferB = value; } }
-
-		public static byte[] densityClasses { get { return flagsC; } set { flagsC = value; } }
-
-		public static float[] envelopeBufferA { get { return floatBufferA; } set { floatBufferA = value; } }
-
-		public static short[] envelopeBufferB { get { return shortBufferJ; } set { shortBufferJ = value; } }
-
-		public static short[] envelopeBufferC { get { return shortBufferK; } set { shortBufferK = value; } }
-
-		public static short[] envelopeBufferD { get { return shortBufferL; } set { shortBufferL = value; } }
-
-		public static double[,] envelopeBufferE { get { return doubleGridC; } set { doubleGridC = value; } }
-
-		public static double[,] envelopeGridA { get { return doubleGridF; } set { doubleGridF = value; } }
-
-		public static short[,] envelopeGridB { get { return shortGridB; } set { shortGridB = value; } }
-
-		public static double[,] envelopeGridC { get { return doubleGridH; } set { doubleGridH = value; } }
-
-		public static short[,] envelopeGridD { get { return shortGridC; } set { shortGridC = value; } }
-
-		public static short[,] envelopeGridE { get { return shortGridD; } set { shortGridD = value; } }
-
 		public static string errorMessage { get { return resultText; } set { resultText = value; } }
 
-		public static float forceFactor { get { return floatValueC; } set { floatValueC = value; } }
-
-		public static float[] inputVectorA { get { return floatSeriesA; } set { floatSeriesA = value; } }
-
-		public static byte[] inputVectorB { get { return byteBufferA; } set { byteBufferA = value; } }
-
-		public static double[] inputVectorC { get { return sampleVectorB; } set { sampleVectorB = value; } }
-
 		public static byte itemCount { get { return designCompleted; } set { designCompleted = value; } }
-
-		public static short[] layerCountsA { get { return indexTableB; } set { indexTableB = value; } }
-
-		public static float lengthFactor { get { return floatValueI; } set { floatValueI = value; } }
-
-		public static float lengthUnitFactor { get { return floatValueI; } set { floatValueI = value; } }
 
 		public static double materialStrength { get { return doubleValueB; } set { doubleValueB = value; } }
 
 		public static float minShearStress { get { return scaleD; } set { scaleD = value; } }
-
-		public static float modulusUnitFactor { get { return floatValueK; } set { floatValueK = value; } }
-
-		public static short[] momentCombinations { get { return shortBufferM; } set { shortBufferM = value; } }
-
-		public static float momentOutputFactor { get { return floatValueH; } set { floatValueH = value; } }
-
-		public static short[] momentStatuses { get { return shortBufferN; } set { shortBufferN = value; } }
 
 		public static float[,] optionalBufferA { get { return floatGridC; } set { floatGridC = value; } }
 
@@ -455,29 +399,11 @@ namespace Analysis
 
 		public static float[,] optionalBufferD { get { return floatGridF; } set { floatGridF = value; } }
 
-		public static byte optionalDataMode { get { return byteFlagB; } set { byteFlagB = value; } }
-
-		public static short[] pointActive { get { return indexTableA; } set { indexTableA = value; } }
-
 		public static short progressCounter;
-
-		public static byte[] resultFlags { get { return flagsE; } set { flagsE = value; } }
-
-		public static byte[] sectionOrientations { get { return flagsD; } set { flagsD = value; } }
-
-		public static short[] sectionShapes { get { return shortBufferA; } set { shortBufferA = value; } }
-
-		public static short[] shearCombinationsA { get { return shortBufferO; } set { shortBufferO = value; } }
-
-		public static short[] shearCombinationsB { get { return shortBufferP; } set { shortBufferP = value; } }
 
 		public static float shearYieldLimit { get { return limitA; } set { limitA = value; } }
 
 		public static float spacingUnitFactor { get { return floatValueJ; } set { floatValueJ = value; } }
-
-		public static byte stiffnessCheckFlag { get { return byteFlagB; } set { byteFlagB = value; } }
-
-		public static double[] stiffnessProfileA { get { return ratioProfileB; } set { ratioProfileB = value; } }
 
 		public static float strainLimit { get { return stepFactor; } set { stepFactor = value; } }
 
@@ -485,19 +411,7 @@ namespace Analysis
 
 		public static float strengthLimitB { get { return capacityB; } set { capacityB = value; } }
 
-		public static double[] strengthProfileA { get { return sampleVectorB; } set { sampleVectorB = value; } }
-
-		public static float stressFactor { get { return floatValueE; } set { floatValueE = value; } }
-
-		public static float stressUnitFactor { get { return floatValueE; } set { floatValueE = value; } }
-
 		public static float tensionYieldLimit { get { return capacityA; } set { capacityA = value; } }
-
-		public static float[] thicknessProfileA { get { return floatSeriesA; } set { floatSeriesA = value; } }
-
-		public static short[] torsionCombinations { get { return shortBufferQ; } set { shortBufferQ = value; } }
-
-		public static byte[] typeFlagsA { get { return byteBufferA; } set { byteBufferA = value; } }
 
 		public static float upperStrainLimit { get { return stepFactor; } set { stepFactor = value; } }
 

@@ -12,7 +12,7 @@ namespace Analysis
 {
 	/// <summary>
 	/// The ACI 318-11 design engine behind Aci11WallDesignService: every facade member forwards
-	/// here. Inputs are stored 1-based in DesignState and taken in the units chosen by SetFlag
+	/// here. Inputs are stored 1-based in DesignState and taken in the units chosen by SetEngineUnits
 	/// (metric: kN, m, kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself
 	/// works in lb, in and psi. Members return 0 on success and 1 on error.
 	/// </summary>
@@ -34,7 +34,7 @@ namespace Analysis
 		/// Runs the design over the analysis results of the input's solver, in the progress window
 		/// when showForms is set. A failed or cancelled run leaves the design status at 0.
 		/// </summary>
-		public static byte RunDesignCheck(bool showForms, DesignInput input)
+		public static byte RunDesign(bool showForms, DesignInput input)
 		{
 			DesignState.designCompleted = 0;
 			DesignState.resultText = "";
@@ -60,7 +60,7 @@ namespace Analysis
 		/// <summary>
 		/// Clears the model and results of the previous run.
 		/// </summary>
-		public static byte GetStatusCode()
+		public static byte ClearModel()
 		{
 			DesignHelpers.ResetDesignData();
 			DesignHelpers.ReleaseLoadArrays();
@@ -70,7 +70,7 @@ namespace Analysis
 		/// <summary>
 		/// Status 1 when the last design run (or the loaded results) completed.
 		/// </summary>
-		public static byte ReadFlag(ref byte state)
+		public static byte GetDesignStatus(ref byte state)
 		{
 			state = DesignState.designCompleted;
 			return 0;
@@ -87,64 +87,64 @@ namespace Analysis
 		/// <summary>
 		/// Sets the unit factors from the input units to lb, in and psi and the code constants.
 		/// </summary>
-		public static byte SetFlag(byte metric)
+		public static byte SetEngineUnits(byte metric)
 		{
 			DesignTuning.InitializeDefaults();
 			metricUnits = metric;
 			if (metric == 1)
 			{
-				DesignState.floatValueI = 39.37008f; // m to in
-				DesignState.floatValueE = 0.1450377f; // kN/m2 to psi
-				DesignState.floatValueA = 5.710147f; // kN/m to lb/in
-				DesignState.floatValueB = 224.8089f; // kN m/m to lb in/in
-				DesignState.floatValueC = 224.8089f; // kN to lb
-				DesignState.floatValueD = 8850.746f; // kN m to lb in
-				DesignState.floatValueK = 6.365880f; // kN/m3 to lb/ft3
-				DesignState.floatValueF = 0.0254f; // in2/in to m2/m
-				DesignState.floatValueG = 0.0254f;
-				DesignState.floatValueH = 0.00064516f; // in2 to m2
+				DesignState.lengthFactor = 39.37008f; // m to in
+				DesignState.stressFactor = 0.1450377f; // kN/m2 to psi
+				DesignState.forcePerLengthFactor = 5.710147f; // kN/m to lb/in
+				DesignState.momentPerLengthFactor = 224.8089f; // kN m/m to lb in/in
+				DesignState.forceFactor = 224.8089f; // kN to lb
+				DesignState.momentFactor = 8850.746f; // kN m to lb in
+				DesignState.densityFactor = 6.365880f; // kN/m3 to lb/ft3
+				DesignState.areaPerLengthFactor = 0.0254f; // in2/in to m2/m
+				DesignState.transverseAreaPerLengthFactor = 0.0254f;
+				DesignState.areaFactor = 0.00064516f; // in2 to m2
 			}
 			else
 			{
-				DesignState.floatValueI = 12f;
-				DesignState.floatValueE = 6.944444f;
-				DesignState.floatValueA = 83.33334f;
-				DesignState.floatValueB = 1000f;
-				DesignState.floatValueC = 1000f;
-				DesignState.floatValueD = 12000f;
-				DesignState.floatValueK = 1000f;
-				DesignState.floatValueF = 0.08333334f; // in2/in to ft2/ft
-				DesignState.floatValueG = 0.08333334f;
-				DesignState.floatValueH = 0.006944444f; // in2 to ft2
+				DesignState.lengthFactor = 12f;
+				DesignState.stressFactor = 6.944444f;
+				DesignState.forcePerLengthFactor = 83.33334f;
+				DesignState.momentPerLengthFactor = 1000f;
+				DesignState.forceFactor = 1000f;
+				DesignState.momentFactor = 12000f;
+				DesignState.densityFactor = 1000f;
+				DesignState.areaPerLengthFactor = 0.08333334f; // in2/in to ft2/ft
+				DesignState.transverseAreaPerLengthFactor = 0.08333334f;
+				DesignState.areaFactor = 0.006944444f; // in2 to ft2
 			}
 			DesignState.floatValueJ = 1f;
 			return 0;
 		}
 
-		public static byte GetBarSize(int count)
+		public static byte SetNumberOfNodes(int count)
 		{
-			DesignState.highLimit = checked((short)count);
+			DesignState.nodeCount = checked((short)count);
 			return 0;
 		}
 
-		public static byte GetBarSpacing(int count)
+		public static byte SetNumberOfPlates(int count)
 		{
-			DesignState.stepCount = checked((short)count);
-			DesignState.floatSeriesA = new float[count + 1];
-			DesignState.sampleVectorA = new double[count + 1];
-			DesignState.byteBufferA = new byte[count + 1];
-			DesignState.sampleVectorB = new double[count + 1];
-			DesignState.temperatureProfileA = new double[count + 1];
-			DesignState.densityProfileA = new double[count + 1];
-			DesignState.velocityProfileA = new double[count + 1];
-			DesignState.heightProfileA = new double[count + 1];
-			DesignState.widthProfileA = new double[count + 1];
-			DesignState.indexTableB = new short[count + 1];
-			DesignState.coefficientGridA = new float[count + 1, 5];
-			DesignState.flagsA = new byte[count + 1];
-			DesignState.flagsB = new byte[count + 1];
-			DesignState.ratioProfileA = new double[count + 1];
-			DesignState.ratioProfileB = new double[count + 1];
+			DesignState.plateCount = checked((short)count);
+			DesignState.plateThickness = new float[count + 1];
+			DesignState.plateConcreteStrength = new double[count + 1];
+			DesignState.platePrecast = new byte[count + 1];
+			DesignState.plateYieldStrength = new double[count + 1];
+			DesignState.plateSteelModulus = new double[count + 1];
+			DesignState.plateMinHorizontalRatio = new double[count + 1];
+			DesignState.plateMaxHorizontalRatio = new double[count + 1];
+			DesignState.plateMinVerticalRatio = new double[count + 1];
+			DesignState.plateMaxVerticalRatio = new double[count + 1];
+			DesignState.plateCurtains = new short[count + 1];
+			DesignState.plateCovers = new float[count + 1, 5];
+			DesignState.plateOneCurtainInThickWalls = new byte[count + 1];
+			DesignState.plateAllowBelowMinimum = new byte[count + 1];
+			DesignState.plateConcreteModulus = new double[count + 1];
+			DesignState.plateUnitWeight = new double[count + 1];
 			return 0;
 		}
 
@@ -154,54 +154,54 @@ namespace Analysis
 		/// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
 		/// and vertical bars on either face.
 		/// </summary>
-		public static byte ComputeShearCapacity(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+		public static byte SetPlate(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
 		{
 			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
 			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-			if (index < 1 || index > DesignState.stepCount)
+			if (index < 1 || index > DesignState.plateCount)
 			{
 				return 1;
 			}
-			DesignState.floatSeriesA[index] = thickness;
-			DesignState.sampleVectorA[index] = compressiveStrength;
-			DesignState.ratioProfileA[index] = concreteModulus;
-			DesignState.ratioProfileB[index] = unitWeight;
-			DesignState.byteBufferA[index] = precast;
-			DesignState.sampleVectorB[index] = yieldStrength;
-			DesignState.temperatureProfileA[index] = steelModulus;
-			DesignState.densityProfileA[index] = minHorizontal;
-			DesignState.velocityProfileA[index] = maxHorizontal;
-			DesignState.heightProfileA[index] = minVertical;
-			DesignState.widthProfileA[index] = maxVertical;
-			DesignState.indexTableB[index] = curtains;
-			DesignState.flagsA[index] = oneCurtainInThickWalls;
-			DesignState.flagsB[index] = allowBelowMinimum;
-			DesignState.coefficientGridA[index, 1] = coverHorizontal;
-			DesignState.coefficientGridA[index, 2] = coverVertical;
-			DesignState.coefficientGridA[index, 3] = coverHorizontal2;
-			DesignState.coefficientGridA[index, 4] = coverVertical2;
+			DesignState.plateThickness[index] = thickness;
+			DesignState.plateConcreteStrength[index] = compressiveStrength;
+			DesignState.plateConcreteModulus[index] = concreteModulus;
+			DesignState.plateUnitWeight[index] = unitWeight;
+			DesignState.platePrecast[index] = precast;
+			DesignState.plateYieldStrength[index] = yieldStrength;
+			DesignState.plateSteelModulus[index] = steelModulus;
+			DesignState.plateMinHorizontalRatio[index] = minHorizontal;
+			DesignState.plateMaxHorizontalRatio[index] = maxHorizontal;
+			DesignState.plateMinVerticalRatio[index] = minVertical;
+			DesignState.plateMaxVerticalRatio[index] = maxVertical;
+			DesignState.plateCurtains[index] = curtains;
+			DesignState.plateOneCurtainInThickWalls[index] = oneCurtainInThickWalls;
+			DesignState.plateAllowBelowMinimum[index] = allowBelowMinimum;
+			DesignState.plateCovers[index, 1] = coverHorizontal;
+			DesignState.plateCovers[index, 2] = coverVertical;
+			DesignState.plateCovers[index, 3] = coverHorizontal2;
+			DesignState.plateCovers[index, 4] = coverVertical2;
 			return 0;
 		}
 
-		public static byte GetBarArea(int count)
+		public static byte SetNumberOfStiffeners(int count)
 		{
-			DesignState.gridSize = checked((short)count);
-			DesignState.shortBufferA = new short[count + 1];
-			DesignState.doubleBufferA = new double[count + 1];
-			DesignState.doubleBufferB = new double[count + 1];
-			DesignState.doubleBufferC = new double[count + 1];
-			DesignState.flagsC = new byte[count + 1];
-			DesignState.doubleBufferD = new double[count + 1];
-			DesignState.doubleBufferE = new double[count + 1];
-			DesignState.doubleBufferF = new double[count + 1];
-			DesignState.doubleBufferG = new double[count + 1];
-			DesignState.doubleBufferH = new double[count + 1];
-			DesignState.shortBufferB = new short[count + 1];
-			DesignState.floatGridA = new float[count + 1, 3];
-			DesignState.floatGridB = new float[count + 1, 3];
-			DesignState.flagsD = new byte[count + 1];
-			DesignState.doubleGridA = new double[count + 1, 3];
-			DesignState.doubleGridB = new double[count + 1, 3];
+			DesignState.stiffenerCount = checked((short)count);
+			DesignState.stiffenerSectionType = new short[count + 1];
+			DesignState.stiffenerWebHeight = new double[count + 1];
+			DesignState.stiffenerWebWidth = new double[count + 1];
+			DesignState.stiffenerConcreteStrength = new double[count + 1];
+			DesignState.stiffenerPrecast = new byte[count + 1];
+			DesignState.stiffenerUnitWeight = new double[count + 1];
+			DesignState.stiffenerYieldStrength = new double[count + 1];
+			DesignState.stiffenerSteelModulus = new double[count + 1];
+			DesignState.stiffenerMinRatio = new double[count + 1];
+			DesignState.stiffenerMaxRatio = new double[count + 1];
+			DesignState.stiffenerBarArrangement = new short[count + 1];
+			DesignState.stiffenerLongitudinalCovers = new float[count + 1, 3];
+			DesignState.stiffenerTransverseCovers = new float[count + 1, 3];
+			DesignState.stiffenerProjection = new byte[count + 1];
+			DesignState.stiffenerFlangeWidths = new double[count + 1, 3];
+			DesignState.stiffenerFlangeThicknesses = new double[count + 1, 3];
 			return 0;
 		}
 
@@ -211,55 +211,55 @@ namespace Analysis
 		/// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
 		/// (left-right, top-bottom); the last flag is not used.
 		/// </summary>
-		public static byte ComputeFlexure(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+		public static byte SetStiffener(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
 		{
 			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
 			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
 			compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-			if (index < 1 || index > DesignState.gridSize)
+			if (index < 1 || index > DesignState.stiffenerCount)
 			{
 				return 1;
 			}
-			DesignState.shortBufferA[index] = sectionType;
-			DesignState.flagsD[index] = projection;
-			DesignState.doubleBufferA[index] = webHeight;
-			DesignState.doubleBufferB[index] = webWidth;
-			DesignState.doubleGridA[index, 1] = leftFlangeWidth;
-			DesignState.doubleGridB[index, 1] = leftFlangeThickness;
-			DesignState.doubleGridA[index, 2] = rightFlangeWidth;
-			DesignState.doubleGridB[index, 2] = rightFlangeThickness;
-			DesignState.doubleBufferC[index] = compressiveStrength;
-			DesignState.flagsC[index] = precast;
-			DesignState.doubleBufferD[index] = unitWeight;
-			DesignState.doubleBufferE[index] = yieldStrength;
-			DesignState.doubleBufferF[index] = steelModulus;
-			DesignState.doubleBufferG[index] = minRatio;
-			DesignState.doubleBufferH[index] = maxRatio;
-			DesignState.shortBufferB[index] = arrangement;
-			DesignState.floatGridA[index, 1] = longitudinalLeftRight;
-			DesignState.floatGridA[index, 2] = longitudinalTopBottom;
-			DesignState.floatGridB[index, 1] = transverseLeftRight;
-			DesignState.floatGridB[index, 2] = transverseTopBottom;
+			DesignState.stiffenerSectionType[index] = sectionType;
+			DesignState.stiffenerProjection[index] = projection;
+			DesignState.stiffenerWebHeight[index] = webHeight;
+			DesignState.stiffenerWebWidth[index] = webWidth;
+			DesignState.stiffenerFlangeWidths[index, 1] = leftFlangeWidth;
+			DesignState.stiffenerFlangeThicknesses[index, 1] = leftFlangeThickness;
+			DesignState.stiffenerFlangeWidths[index, 2] = rightFlangeWidth;
+			DesignState.stiffenerFlangeThicknesses[index, 2] = rightFlangeThickness;
+			DesignState.stiffenerConcreteStrength[index] = compressiveStrength;
+			DesignState.stiffenerPrecast[index] = precast;
+			DesignState.stiffenerUnitWeight[index] = unitWeight;
+			DesignState.stiffenerYieldStrength[index] = yieldStrength;
+			DesignState.stiffenerSteelModulus[index] = steelModulus;
+			DesignState.stiffenerMinRatio[index] = minRatio;
+			DesignState.stiffenerMaxRatio[index] = maxRatio;
+			DesignState.stiffenerBarArrangement[index] = arrangement;
+			DesignState.stiffenerLongitudinalCovers[index, 1] = longitudinalLeftRight;
+			DesignState.stiffenerLongitudinalCovers[index, 2] = longitudinalTopBottom;
+			DesignState.stiffenerTransverseCovers[index, 1] = transverseLeftRight;
+			DesignState.stiffenerTransverseCovers[index, 2] = transverseTopBottom;
 			return 0;
 		}
 
-		public static byte GetBarCount(int count)
+		public static byte SetNumberOfLoadCombinations(int count)
 		{
-			DesignState.lowLimit = checked((short)count);
-			DesignState.indexTableA = new short[count + 1];
+			DesignState.combinationCount = checked((short)count);
+			DesignState.combinationLevels = new short[count + 1];
 			return 0;
 		}
 
 		/// <summary>
 		/// The level of one combination: 0 service, 1 ultimate.
 		/// </summary>
-		public static byte ComputeAxialLimit(short combination, byte level)
+		public static byte SetCombinationLevel(short combination, byte level)
 		{
-			if (combination < 1 || combination > DesignState.lowLimit)
+			if (combination < 1 || combination > DesignState.combinationCount)
 			{
 				return 1;
 			}
-			DesignState.indexTableA[combination] = level;
+			DesignState.combinationLevels[combination] = level;
 			return 0;
 		}
 
@@ -267,24 +267,24 @@ namespace Analysis
 		/// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
 		/// combination.
 		/// </summary>
-		public static byte ComputeSectionProperties(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+		public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
 		{
-			if (DesignState.doubleBufferI == null || node < 1 || node >= DesignState.doubleBufferI.Length)
+			if (DesignState.maxDx == null || node < 1 || node >= DesignState.maxDx.Length)
 			{
 				return 1;
 			}
-			minDx = (float)DesignState.doubleBufferJ[node];
-			minDxCombination = DesignState.shortBufferD[node];
-			maxDx = (float)DesignState.doubleBufferI[node];
-			maxDxCombination = DesignState.shortBufferC[node];
-			minDy = (float)DesignState.doubleBufferL[node];
-			minDyCombination = DesignState.shortBufferF[node];
-			maxDy = (float)DesignState.doubleBufferK[node];
-			maxDyCombination = DesignState.shortBufferE[node];
-			minDz = (float)DesignState.doubleBufferN[node];
-			minDzCombination = DesignState.shortBufferH[node];
-			maxDz = (float)DesignState.doubleBufferM[node];
-			maxDzCombination = DesignState.shortBufferG[node];
+			minDx = (float)DesignState.minDx[node];
+			minDxCombination = DesignState.minDxCombination[node];
+			maxDx = (float)DesignState.maxDx[node];
+			maxDxCombination = DesignState.maxDxCombination[node];
+			minDy = (float)DesignState.minDy[node];
+			minDyCombination = DesignState.minDyCombination[node];
+			maxDy = (float)DesignState.maxDy[node];
+			maxDyCombination = DesignState.maxDyCombination[node];
+			minDz = (float)DesignState.minDz[node];
+			minDzCombination = DesignState.minDzCombination[node];
+			maxDz = (float)DesignState.maxDz[node];
+			maxDzCombination = DesignState.maxDzCombination[node];
 			return 0;
 		}
 
@@ -293,25 +293,25 @@ namespace Analysis
 		/// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
 		/// for the vertical steel.
 		/// </summary>
-		public static byte ComputeReinforcement(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
-			if (DesignState.doubleGridG == null || index < 1 || index > DesignState.stepCount)
+			if (DesignState.plateSteelAreas == null || index < 1 || index > DesignState.plateCount)
 			{
 				return 1;
 			}
-			curtains = (byte)DesignState.indexTableB[index];
-			areaH = (float)DesignState.doubleGridG[index, 1];
-			ratioH = (float)DesignState.doubleGridH[index, 1];
-			axialH = (float)DesignState.doubleBufferQ[index];
-			momentH = (float)DesignState.doubleBufferP[index];
-			combinationH = DesignState.shortGridC[index, 1];
-			statusH = (byte)DesignState.shortGridD[index, 1];
-			areaV = (float)DesignState.doubleGridG[index, 2];
-			ratioV = (float)DesignState.doubleGridH[index, 2];
-			axialV = (float)DesignState.doubleBufferT[index];
-			momentV = (float)DesignState.doubleBufferS[index];
-			combinationV = DesignState.shortGridC[index, 2];
-			statusV = (byte)DesignState.shortGridD[index, 2];
+			curtains = (byte)DesignState.plateCurtains[index];
+			areaH = (float)DesignState.plateSteelAreas[index, 1];
+			ratioH = (float)DesignState.plateSteelRatios[index, 1];
+			axialH = (float)DesignState.plateAxialH[index];
+			momentH = (float)DesignState.plateMomentH[index];
+			combinationH = DesignState.plateCombinations[index, 1];
+			statusH = (byte)DesignState.plateStatuses[index, 1];
+			areaV = (float)DesignState.plateSteelAreas[index, 2];
+			ratioV = (float)DesignState.plateSteelRatios[index, 2];
+			axialV = (float)DesignState.plateAxialV[index];
+			momentV = (float)DesignState.plateMomentV[index];
+			combinationV = DesignState.plateCombinations[index, 2];
+			statusV = (byte)DesignState.plateStatuses[index, 2];
 			areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
 			return 0;
 		}
@@ -320,19 +320,19 @@ namespace Analysis
 		/// Flexure of one stiffener: steel area, ratio (percent), combination, the two moments,
 		/// Pu and the status.
 		/// </summary>
-		public static byte ComputeBoundaryZone(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
+		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
-			if (DesignState.doubleBufferU == null || index < 1 || index > DesignState.gridSize)
+			if (DesignState.stiffenerFlexureArea == null || index < 1 || index > DesignState.stiffenerCount)
 			{
 				return 1;
 			}
-			area = (float)DesignState.doubleBufferU[index];
-			ratio = DesignState.floatBufferC[index];
-			combination = DesignState.shortBufferM[index];
-			axial = (float)DesignState.doubleBufferX[index];
-			moment2 = (float)DesignState.doubleBufferV[index];
-			moment3 = (float)DesignState.doubleBufferW[index];
-			status = (byte)DesignState.shortBufferN[index];
+			area = (float)DesignState.stiffenerFlexureArea[index];
+			ratio = DesignState.stiffenerFlexureRatio[index];
+			combination = DesignState.stiffenerFlexureCombination[index];
+			axial = (float)DesignState.stiffenerFlexureAxial[index];
+			moment2 = (float)DesignState.stiffenerMoment2[index];
+			moment3 = (float)DesignState.stiffenerMoment3[index];
+			status = (byte)DesignState.stiffenerFlexureStatus[index];
 			area /= SectionLength * SectionLength;
 			return 0;
 		}
@@ -341,25 +341,25 @@ namespace Analysis
 		/// Shear of one stiffener in its two directions: for each the steel area per length,
 		/// combination, Pu, Vu, the torsion Tu and the largest spacing, then the status.
 		/// </summary>
-		public static byte ComputeDetailing(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
+		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
-			if (DesignState.doubleBufferY == null || index < 1 || index > DesignState.gridSize)
+			if (DesignState.stiffenerShearAreaY == null || index < 1 || index > DesignState.stiffenerCount)
 			{
 				return 1;
 			}
-			area1 = (float)DesignState.doubleBufferY[index];
-			combination1 = DesignState.shortBufferO[index];
-			axial1 = (float)DesignState.doubleBufferZ[index];
-			moment1 = (float)DesignState.doubleBufferAA[index];
-			shear1 = (float)DesignState.doubleBufferAB[index];
-			spacing1 = (float)DesignState.doubleBufferAC[index];
-			area2 = (float)DesignState.doubleBufferAD[index];
-			combination2 = DesignState.shortBufferP[index];
-			axial2 = (float)DesignState.doubleBufferAE[index];
-			moment2 = (float)DesignState.doubleBufferAF[index];
-			shear2 = (float)DesignState.doubleBufferAG[index];
-			spacing2 = (float)DesignState.doubleBufferAH[index];
-			status = (byte)DesignState.shortBufferS[index];
+			area1 = (float)DesignState.stiffenerShearAreaY[index];
+			combination1 = DesignState.stiffenerShearCombinationY[index];
+			axial1 = (float)DesignState.stiffenerShearAxialY[index];
+			moment1 = (float)DesignState.stiffenerShearTorsionY[index];
+			shear1 = (float)DesignState.stiffenerShearY[index];
+			spacing1 = (float)DesignState.stiffenerShearSpacingY[index];
+			area2 = (float)DesignState.stiffenerShearAreaZ[index];
+			combination2 = DesignState.stiffenerShearCombinationZ[index];
+			axial2 = (float)DesignState.stiffenerShearAxialZ[index];
+			moment2 = (float)DesignState.stiffenerShearTorsionZ[index];
+			shear2 = (float)DesignState.stiffenerShearZ[index];
+			spacing2 = (float)DesignState.stiffenerShearSpacingZ[index];
+			status = (byte)DesignState.stiffenerShearTorsionStatus[index];
 			area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
 			return 0;
 		}
@@ -368,21 +368,21 @@ namespace Analysis
 		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
 		/// Pu, Vu, Tu, the largest spacing, the torsion flag and the status.
 		/// </summary>
-		public static byte ComputeLoadCombination(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
+		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
-			if (DesignState.doubleBufferAI == null || index < 1 || index > DesignState.gridSize)
+			if (DesignState.stiffenerTorsionTransverse == null || index < 1 || index > DesignState.stiffenerCount)
 			{
 				return 1;
 			}
-			transverse = (float)DesignState.doubleBufferAI[index];
-			longitudinal = (float)DesignState.doubleBufferAJ[index];
-			combination = DesignState.shortBufferQ[index];
-			axial = (float)DesignState.doubleBufferAK[index];
-			torsion = (float)DesignState.doubleBufferAL[index];
-			shear = (float)DesignState.doubleBufferAM[index];
-			spacing = (float)DesignState.doubleBufferAN[index];
-			flag = DesignState.flagsE[index];
-			status = (byte)DesignState.shortBufferS[index];
+			transverse = (float)DesignState.stiffenerTorsionTransverse[index];
+			longitudinal = (float)DesignState.stiffenerTorsionLongitudinal[index];
+			combination = DesignState.stiffenerTorsionCombination[index];
+			axial = (float)DesignState.stiffenerTorsionAxial[index];
+			torsion = (float)DesignState.stiffenerTorsion[index];
+			shear = (float)DesignState.stiffenerTorsionShear[index];
+			spacing = (float)DesignState.stiffenerTorsionSpacing[index];
+			flag = DesignState.stiffenerTorsionFlag[index];
+			status = (byte)DesignState.stiffenerShearTorsionStatus[index];
 			transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
@@ -392,29 +392,29 @@ namespace Analysis
 		/// transverse steel per length for shear in y and in z and for torsion, the largest
 		/// spacing both shear directions allow, then the flexure and the shear/torsion status.
 		/// </summary>
-		public static byte ComputeEdgeMembers(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
+		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
-			if (DesignState.doubleBufferU == null || index < 1 || index > DesignState.gridSize)
+			if (DesignState.stiffenerFlexureArea == null || index < 1 || index > DesignState.stiffenerCount)
 			{
 				return 1;
 			}
-			flexureArea = (float)DesignState.doubleBufferU[index];
-			torsionArea = (float)DesignState.doubleBufferAJ[index];
-			torsionTransverse = (float)DesignState.doubleBufferAI[index];
-			shearY = (float)DesignState.doubleBufferY[index];
-			shearZ = (float)DesignState.doubleBufferAD[index];
-			spacing = (float)Math.Min(DesignState.doubleBufferAC[index], DesignState.doubleBufferAH[index]);
-			flexureStatus = (byte)DesignState.shortBufferN[index];
-			shearStatus = (byte)DesignState.shortBufferS[index];
+			flexureArea = (float)DesignState.stiffenerFlexureArea[index];
+			torsionArea = (float)DesignState.stiffenerTorsionLongitudinal[index];
+			torsionTransverse = (float)DesignState.stiffenerTorsionTransverse[index];
+			shearY = (float)DesignState.stiffenerShearAreaY[index];
+			shearZ = (float)DesignState.stiffenerShearAreaZ[index];
+			spacing = (float)Math.Min(DesignState.stiffenerShearSpacingY[index], DesignState.stiffenerShearSpacingZ[index]);
+			flexureStatus = (byte)DesignState.stiffenerFlexureStatus[index];
+			shearStatus = (byte)DesignState.stiffenerShearTorsionStatus[index];
 			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; shearY /= SectionLength * SectionLength; shearZ /= SectionLength * SectionLength;
 			torsionTransverse /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
 
 		/// <summary>
-		/// Reads the design results written by LoadSectionIndex; 0 on success.
+		/// Reads the design results written by WriteResults; 0 on success.
 		/// </summary>
-		public static byte StoreSectionIndex(ref string path, int mode)
+		public static byte LoadResults(ref string path, int mode)
 		{
 			try
 			{
@@ -425,60 +425,60 @@ namespace Analysis
 						return 1;
 					}
 					DesignState.designCompleted = reader.ReadByte();
-					DesignState.highLimit = reader.ReadInt16();
-					DesignState.stepCount = reader.ReadInt16();
-					DesignState.gridSize = reader.ReadInt16();
-					DesignState.lowLimit = reader.ReadInt16();
-					DesignState.indexTableA = (short[])ReadArray(reader);
-					DesignState.indexTableB = (short[])ReadArray(reader);
-					DesignState.doubleBufferI = (double[])ReadArray(reader);
-					DesignState.shortBufferC = (short[])ReadArray(reader);
-					DesignState.doubleBufferJ = (double[])ReadArray(reader);
-					DesignState.shortBufferD = (short[])ReadArray(reader);
-					DesignState.doubleBufferK = (double[])ReadArray(reader);
-					DesignState.shortBufferE = (short[])ReadArray(reader);
-					DesignState.doubleBufferL = (double[])ReadArray(reader);
-					DesignState.shortBufferF = (short[])ReadArray(reader);
-					DesignState.doubleBufferM = (double[])ReadArray(reader);
-					DesignState.shortBufferG = (short[])ReadArray(reader);
-					DesignState.doubleBufferN = (double[])ReadArray(reader);
-					DesignState.shortBufferH = (short[])ReadArray(reader);
-					DesignState.doubleBufferP = (double[])ReadArray(reader);
-					DesignState.doubleBufferQ = (double[])ReadArray(reader);
-					DesignState.doubleBufferS = (double[])ReadArray(reader);
-					DesignState.doubleBufferT = (double[])ReadArray(reader);
-					DesignState.doubleGridG = (double[,])ReadArray(reader);
-					DesignState.doubleGridH = (double[,])ReadArray(reader);
-					DesignState.shortGridC = (short[,])ReadArray(reader);
-					DesignState.shortGridD = (short[,])ReadArray(reader);
-					DesignState.flagsE = (byte[])ReadArray(reader);
-					DesignState.doubleBufferU = (double[])ReadArray(reader);
-					DesignState.floatBufferC = (float[])ReadArray(reader);
-					DesignState.shortBufferM = (short[])ReadArray(reader);
-					DesignState.doubleBufferV = (double[])ReadArray(reader);
-					DesignState.doubleBufferW = (double[])ReadArray(reader);
-					DesignState.doubleBufferX = (double[])ReadArray(reader);
-					DesignState.shortBufferN = (short[])ReadArray(reader);
-					DesignState.doubleBufferY = (double[])ReadArray(reader);
-					DesignState.shortBufferO = (short[])ReadArray(reader);
-					DesignState.doubleBufferZ = (double[])ReadArray(reader);
-					DesignState.doubleBufferAA = (double[])ReadArray(reader);
-					DesignState.doubleBufferAB = (double[])ReadArray(reader);
-					DesignState.doubleBufferAC = (double[])ReadArray(reader);
-					DesignState.doubleBufferAD = (double[])ReadArray(reader);
-					DesignState.shortBufferP = (short[])ReadArray(reader);
-					DesignState.doubleBufferAE = (double[])ReadArray(reader);
-					DesignState.doubleBufferAF = (double[])ReadArray(reader);
-					DesignState.doubleBufferAG = (double[])ReadArray(reader);
-					DesignState.doubleBufferAH = (double[])ReadArray(reader);
-					DesignState.doubleBufferAI = (double[])ReadArray(reader);
-					DesignState.doubleBufferAJ = (double[])ReadArray(reader);
-					DesignState.shortBufferQ = (short[])ReadArray(reader);
-					DesignState.doubleBufferAK = (double[])ReadArray(reader);
-					DesignState.doubleBufferAL = (double[])ReadArray(reader);
-					DesignState.doubleBufferAM = (double[])ReadArray(reader);
-					DesignState.doubleBufferAN = (double[])ReadArray(reader);
-					DesignState.shortBufferS = (short[])ReadArray(reader);
+					DesignState.nodeCount = reader.ReadInt16();
+					DesignState.plateCount = reader.ReadInt16();
+					DesignState.stiffenerCount = reader.ReadInt16();
+					DesignState.combinationCount = reader.ReadInt16();
+					DesignState.combinationLevels = (short[])ReadArray(reader);
+					DesignState.plateCurtains = (short[])ReadArray(reader);
+					DesignState.maxDx = (double[])ReadArray(reader);
+					DesignState.maxDxCombination = (short[])ReadArray(reader);
+					DesignState.minDx = (double[])ReadArray(reader);
+					DesignState.minDxCombination = (short[])ReadArray(reader);
+					DesignState.maxDy = (double[])ReadArray(reader);
+					DesignState.maxDyCombination = (short[])ReadArray(reader);
+					DesignState.minDy = (double[])ReadArray(reader);
+					DesignState.minDyCombination = (short[])ReadArray(reader);
+					DesignState.maxDz = (double[])ReadArray(reader);
+					DesignState.maxDzCombination = (short[])ReadArray(reader);
+					DesignState.minDz = (double[])ReadArray(reader);
+					DesignState.minDzCombination = (short[])ReadArray(reader);
+					DesignState.plateMomentH = (double[])ReadArray(reader);
+					DesignState.plateAxialH = (double[])ReadArray(reader);
+					DesignState.plateMomentV = (double[])ReadArray(reader);
+					DesignState.plateAxialV = (double[])ReadArray(reader);
+					DesignState.plateSteelAreas = (double[,])ReadArray(reader);
+					DesignState.plateSteelRatios = (double[,])ReadArray(reader);
+					DesignState.plateCombinations = (short[,])ReadArray(reader);
+					DesignState.plateStatuses = (short[,])ReadArray(reader);
+					DesignState.stiffenerTorsionFlag = (byte[])ReadArray(reader);
+					DesignState.stiffenerFlexureArea = (double[])ReadArray(reader);
+					DesignState.stiffenerFlexureRatio = (float[])ReadArray(reader);
+					DesignState.stiffenerFlexureCombination = (short[])ReadArray(reader);
+					DesignState.stiffenerMoment2 = (double[])ReadArray(reader);
+					DesignState.stiffenerMoment3 = (double[])ReadArray(reader);
+					DesignState.stiffenerFlexureAxial = (double[])ReadArray(reader);
+					DesignState.stiffenerFlexureStatus = (short[])ReadArray(reader);
+					DesignState.stiffenerShearAreaY = (double[])ReadArray(reader);
+					DesignState.stiffenerShearCombinationY = (short[])ReadArray(reader);
+					DesignState.stiffenerShearAxialY = (double[])ReadArray(reader);
+					DesignState.stiffenerShearTorsionY = (double[])ReadArray(reader);
+					DesignState.stiffenerShearY = (double[])ReadArray(reader);
+					DesignState.stiffenerShearSpacingY = (double[])ReadArray(reader);
+					DesignState.stiffenerShearAreaZ = (double[])ReadArray(reader);
+					DesignState.stiffenerShearCombinationZ = (short[])ReadArray(reader);
+					DesignState.stiffenerShearAxialZ = (double[])ReadArray(reader);
+					DesignState.stiffenerShearTorsionZ = (double[])ReadArray(reader);
+					DesignState.stiffenerShearZ = (double[])ReadArray(reader);
+					DesignState.stiffenerShearSpacingZ = (double[])ReadArray(reader);
+					DesignState.stiffenerTorsionTransverse = (double[])ReadArray(reader);
+					DesignState.stiffenerTorsionLongitudinal = (double[])ReadArray(reader);
+					DesignState.stiffenerTorsionCombination = (short[])ReadArray(reader);
+					DesignState.stiffenerTorsionAxial = (double[])ReadArray(reader);
+					DesignState.stiffenerTorsion = (double[])ReadArray(reader);
+					DesignState.stiffenerTorsionShear = (double[])ReadArray(reader);
+					DesignState.stiffenerTorsionSpacing = (double[])ReadArray(reader);
+					DesignState.stiffenerShearTorsionStatus = (short[])ReadArray(reader);
 				}
 				return 0;
 			}
@@ -492,7 +492,7 @@ namespace Analysis
 		/// Writes the design results to path (a file, or a folder that gets wall0053.res) and
 		/// advances line by one.
 		/// </summary>
-		public static byte LoadSectionIndex(ref string path, ref int line)
+		public static byte WriteResults(ref string path, ref int line)
 		{
 			try
 			{
@@ -500,24 +500,24 @@ namespace Analysis
 				{
 					writer.Write(ResultsFileTag);
 					writer.Write(DesignState.designCompleted);
-					writer.Write(DesignState.highLimit);
-					writer.Write(DesignState.stepCount);
-					writer.Write(DesignState.gridSize);
-					writer.Write(DesignState.lowLimit);
+					writer.Write(DesignState.nodeCount);
+					writer.Write(DesignState.plateCount);
+					writer.Write(DesignState.stiffenerCount);
+					writer.Write(DesignState.combinationCount);
 					foreach (Array values in new Array[]
 					{
-						DesignState.indexTableA, DesignState.indexTableB,
-						DesignState.doubleBufferI, DesignState.shortBufferC, DesignState.doubleBufferJ, DesignState.shortBufferD,
-						DesignState.doubleBufferK, DesignState.shortBufferE, DesignState.doubleBufferL, DesignState.shortBufferF,
-						DesignState.doubleBufferM, DesignState.shortBufferG, DesignState.doubleBufferN, DesignState.shortBufferH,
-						DesignState.doubleBufferP, DesignState.doubleBufferQ, DesignState.doubleBufferS, DesignState.doubleBufferT,
-						DesignState.doubleGridG, DesignState.doubleGridH, DesignState.shortGridC, DesignState.shortGridD,
-						DesignState.flagsE, DesignState.doubleBufferU, DesignState.floatBufferC, DesignState.shortBufferM,
-						DesignState.doubleBufferV, DesignState.doubleBufferW, DesignState.doubleBufferX, DesignState.shortBufferN,
-						DesignState.doubleBufferY, DesignState.shortBufferO, DesignState.doubleBufferZ, DesignState.doubleBufferAA, DesignState.doubleBufferAB, DesignState.doubleBufferAC,
-						DesignState.doubleBufferAD, DesignState.shortBufferP, DesignState.doubleBufferAE, DesignState.doubleBufferAF, DesignState.doubleBufferAG, DesignState.doubleBufferAH,
-						DesignState.doubleBufferAI, DesignState.doubleBufferAJ, DesignState.shortBufferQ, DesignState.doubleBufferAK, DesignState.doubleBufferAL, DesignState.doubleBufferAM,
-						DesignState.doubleBufferAN, DesignState.shortBufferS
+						DesignState.combinationLevels, DesignState.plateCurtains,
+						DesignState.maxDx, DesignState.maxDxCombination, DesignState.minDx, DesignState.minDxCombination,
+						DesignState.maxDy, DesignState.maxDyCombination, DesignState.minDy, DesignState.minDyCombination,
+						DesignState.maxDz, DesignState.maxDzCombination, DesignState.minDz, DesignState.minDzCombination,
+						DesignState.plateMomentH, DesignState.plateAxialH, DesignState.plateMomentV, DesignState.plateAxialV,
+						DesignState.plateSteelAreas, DesignState.plateSteelRatios, DesignState.plateCombinations, DesignState.plateStatuses,
+						DesignState.stiffenerTorsionFlag, DesignState.stiffenerFlexureArea, DesignState.stiffenerFlexureRatio, DesignState.stiffenerFlexureCombination,
+						DesignState.stiffenerMoment2, DesignState.stiffenerMoment3, DesignState.stiffenerFlexureAxial, DesignState.stiffenerFlexureStatus,
+						DesignState.stiffenerShearAreaY, DesignState.stiffenerShearCombinationY, DesignState.stiffenerShearAxialY, DesignState.stiffenerShearTorsionY, DesignState.stiffenerShearY, DesignState.stiffenerShearSpacingY,
+						DesignState.stiffenerShearAreaZ, DesignState.stiffenerShearCombinationZ, DesignState.stiffenerShearAxialZ, DesignState.stiffenerShearTorsionZ, DesignState.stiffenerShearZ, DesignState.stiffenerShearSpacingZ,
+						DesignState.stiffenerTorsionTransverse, DesignState.stiffenerTorsionLongitudinal, DesignState.stiffenerTorsionCombination, DesignState.stiffenerTorsionAxial, DesignState.stiffenerTorsion, DesignState.stiffenerTorsionShear,
+						DesignState.stiffenerTorsionSpacing, DesignState.stiffenerShearTorsionStatus
 					})
 					{
 						WriteArray(writer, values);
@@ -536,15 +536,15 @@ namespace Analysis
 		/// ACI 318-11 8.5.1: Ec = wc^1.5 33 sqrt(f'c) (lb/ft3, psi), given back as multiplier
 		/// and exponent of Ec = multiplier f'c^exponent in the input units.
 		/// </summary>
-		public static byte ComputeSlenderness(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+		public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
 			unitWeight *= Weight; compressiveStrength *= Stress;
-			if (DesignState.floatValueE <= 0f || unitWeight <= 0f)
+			if (DesignState.stressFactor <= 0f || unitWeight <= 0f)
 			{
 				return 1;
 			}
-			double wc = unitWeight * DesignState.floatValueK;
-			multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(DesignState.floatValueE));
+			double wc = unitWeight * DesignState.densityFactor;
+			multiplier = (float)(33.0 * Math.Pow(wc, 1.5) / Math.Sqrt(DesignState.stressFactor));
 			exponent = 0.5f;
 			multiplier *= (float)Math.Pow(Stress, exponent - 1f);
 			return 0;
@@ -554,9 +554,9 @@ namespace Analysis
 		/// The wall shear design option is not read by this code; the second flag turns on the
 		/// cracked-stiffness ratios of the plates.
 		/// </summary>
-		public static byte SetOptions(byte shearDesign, byte crackingRatios)
+		public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
 		{
-			DesignState.byteFlagB = crackingRatios;
+			DesignState.crackingRatiosEnabled = crackingRatios;
 			return 0;
 		}
 
@@ -565,18 +565,18 @@ namespace Analysis
 		/// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
 		/// combination and status.
 		/// </summary>
-		public static byte ComputeStressBlock(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
-			if (DesignState.doubleGridC == null || index < 1 || index > DesignState.stepCount || part < 1 || part > 3)
+			if (DesignState.plateShearSteelAreas == null || index < 1 || index > DesignState.plateCount || part < 1 || part > 3)
 			{
 				return 1;
 			}
-			area = (float)DesignState.doubleGridC[index, part];
-			ratio = (float)DesignState.doubleGridD[index, part];
-			shear = (float)DesignState.doubleGridE[index, part];
-			capacity = (float)DesignState.doubleGridF[index, part];
-			combination = DesignState.shortGridA[index, part];
-			status = (byte)DesignState.shortGridB[index, part];
+			area = (float)DesignState.plateShearSteelAreas[index, part];
+			ratio = (float)DesignState.plateShearSteelRatios[index, part];
+			shear = (float)DesignState.plateShears[index, part];
+			capacity = (float)DesignState.plateShearCapacities[index, part];
+			combination = DesignState.plateShearCombinations[index, part];
+			status = (byte)DesignState.plateShearStatuses[index, part];
 			return 0;
 		}
 
@@ -584,25 +584,25 @@ namespace Analysis
 		/// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
 		/// before the minimum is applied: area per length, ratio (percent), combination, status.
 		/// </summary>
-		public static byte ComputeDeflection(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
-			if (DesignState.doubleBufferO == null || index < 1 || index > DesignState.stepCount || direction < 1 || direction > 2)
+			if (DesignState.plateFlexureAreaH == null || index < 1 || index > DesignState.plateCount || direction < 1 || direction > 2)
 			{
 				return 1;
 			}
 			if (direction == 1)
 			{
-				area = (float)DesignState.doubleBufferO[index];
-				ratio = DesignState.floatBufferA[index];
-				combination = DesignState.shortBufferI[index];
-				status = (byte)DesignState.shortBufferJ[index];
+				area = (float)DesignState.plateFlexureAreaH[index];
+				ratio = DesignState.plateFlexureRatioH[index];
+				combination = DesignState.plateFlexureCombinationH[index];
+				status = (byte)DesignState.plateFlexureStatusH[index];
 			}
 			else
 			{
-				area = (float)DesignState.doubleBufferR[index];
-				ratio = DesignState.floatBufferB[index];
-				combination = DesignState.shortBufferK[index];
-				status = (byte)DesignState.shortBufferL[index];
+				area = (float)DesignState.plateFlexureAreaV[index];
+				ratio = DesignState.plateFlexureRatioV[index];
+				combination = DesignState.plateFlexureCombinationV[index];
+				status = (byte)DesignState.plateFlexureStatusV[index];
 			}
 			return 0;
 		}
@@ -611,9 +611,9 @@ namespace Analysis
 		/// The cracked-stiffness ratios of one plate element for one combination, as kept by the
 		/// design when the cracking option is on.
 		/// </summary>
-		public static byte ComputeCrackWidth(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+		public static byte GetCrackingRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
 		{
-			if (DesignState.floatGridE == null || index < 1 || index > DesignState.stepCount || combination < 1 || combination > DesignState.lowLimit)
+			if (DesignState.floatGridE == null || index < 1 || index > DesignState.plateCount || combination < 1 || combination > DesignState.combinationCount)
 			{
 				return 1;
 			}
@@ -625,9 +625,9 @@ namespace Analysis
 		/// <summary>
 		/// Sets the cracked-stiffness ratios of one plate element for one combination.
 		/// </summary>
-		public static byte ComputeDevelopmentLength(int index, short combination, float ratio1, float ratio2)
+		public static byte SetCrackingRatios(int index, short combination, float ratio1, float ratio2)
 		{
-			if (DesignState.floatGridE == null || index < 1 || index > DesignState.stepCount || combination < 1 || combination > DesignState.lowLimit)
+			if (DesignState.floatGridE == null || index < 1 || index > DesignState.plateCount || combination < 1 || combination > DesignState.combinationCount)
 			{
 				return 1;
 			}

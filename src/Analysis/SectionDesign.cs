@@ -438,9 +438,9 @@ namespace Analysis
 			// as the governing point.
 			double maxRatio = -0.0001;
 			Status = 0;
-			for (short count = DesignState.lowLimit, i = 1; i <= count; i = (short)unchecked((int)i + 1))
+			for (short count = DesignState.combinationCount, i = 1; i <= count; i = (short)unchecked((int)i + 1))
 			{
-				if (DesignState.pointActive[(int)i] == 1)
+				if (DesignState.combinationLevels[(int)i] == 1)
 				{
 					double axial = LoadAxial[(int)i, 1];
 					// The axial value is passed by reference and IterateSectionState may cap it
@@ -658,9 +658,9 @@ namespace Analysis
 			// that extreme stays 0.
 			short maxIndex = default(short);
 			short minIndex = default(short);
-			for (short count = DesignState.lowLimit, i = 1; i <= count; i = (short)unchecked((int)i + 1))
+			for (short count = DesignState.combinationCount, i = 1; i <= count; i = (short)unchecked((int)i + 1))
 			{
-				if (DesignState.pointActive[(int)i] == 1)
+				if (DesignState.combinationLevels[(int)i] == 1)
 				{
 					if (maxAxial < LoadAxial[(int)i, 1])
 					{
@@ -787,7 +787,7 @@ namespace Analysis
 				axial = 0.95 * maxForce;
 				capped = true;
 			}
-			for (short angle = 1; angle <= 8; angle = (short)unchecked((int)angle + 1))
+			for (short angle = 1; angle <= AngleCount; angle = (short)unchecked((int)angle + 1))
 			{
 				DesignState.WaitWhileSuspended();
 				TopCoord = TopCoords[(int)angle];
@@ -948,7 +948,7 @@ namespace Analysis
 				result = 1.570796327;
 				if (y < 0.0)
 				{
-					result += 3.141592654;
+					result += DesignState.PiValue;
 				}
 			}
 			else if (Math.Abs(y) < 0.0001)
@@ -956,7 +956,7 @@ namespace Analysis
 				result = 0.0;
 				if (x < 0.0)
 				{
-					result += 3.141592654;
+					result += DesignState.PiValue;
 				}
 			}
 			else
@@ -966,7 +966,7 @@ namespace Analysis
 				{
 					if (y < 0.0)
 					{
-						result += 3.141592654;
+						result += DesignState.PiValue;
 					}
 				}
 				else
@@ -977,7 +977,7 @@ namespace Analysis
 					result = 6.283185308 + result;
 					if (x < 0.0)
 					{
-						result -= 3.141592654;
+						result -= DesignState.PiValue;
 					}
 				}
 			}
@@ -1848,7 +1848,7 @@ namespace Analysis
 			// Angles 1 to 7 run from 0 to 90 degrees in 15-degree steps; angle 8 is 270 degrees,
 			// which faces the opposite way for the one-way check.
 			step = 0.26179938783333334;
-			for (short angle = 1; angle <= 8; angle = (short)unchecked((int)angle + 1))
+			for (short angle = 1; angle <= AngleCount; angle = (short)unchecked((int)angle + 1))
 			{
 				Force[(int)angle] = -1.0;
 				// Top and bottom start at 0, so the origin always lies within the measured range.
@@ -1856,7 +1856,7 @@ namespace Analysis
 				double bottom = 0.0;
 				BottomCoords[(int)angle] = 0.0;
 				double theta;
-				if (angle < 8)
+				if (angle < AngleCount)
 				{
 					theta = (double)unchecked((int)angle - 1) * step;
 				}

@@ -25,54 +25,54 @@ namespace Analysis
             float[] momentValuesA = new float[3];
             float[] momentValuesB = new float[3];
             // Per-section result buffers are re-created on every run, so results from an earlier
-            // run never survive. The checked addition throws rather than wrapping if gridSize is
+            // run never survive. The checked addition throws rather than wrapping if stiffenerCount is
             // the largest short value.
-            DesignState.resultFlags = new byte[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferU = new double[checked(DesignState.gridSize + 1)];
-            DesignState.floatBufferC = new float[checked(DesignState.gridSize + 1)];
-            DesignState.momentCombinations = new short[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferV = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferW = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferX = new double[checked(DesignState.gridSize + 1)];
-            DesignState.momentStatuses = new short[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferY = new double[checked(DesignState.gridSize + 1)];
-            DesignState.shearCombinationsA = new short[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferZ = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAA = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAB = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAC = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAD = new double[checked(DesignState.gridSize + 1)];
-            DesignState.shearCombinationsB = new short[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAE = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAF = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAG = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAH = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAI = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAJ = new double[checked(DesignState.gridSize + 1)];
-            DesignState.torsionCombinations = new short[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAK = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAL = new double[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAM = new double[checked(DesignState.gridSize + 1)];
+            DesignState.stiffenerTorsionFlag = new byte[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerFlexureArea = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerFlexureRatio = new float[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerFlexureCombination = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerMoment2 = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerMoment3 = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerFlexureAxial = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerFlexureStatus = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearAreaY = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearCombinationY = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearAxialY = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearTorsionY = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearY = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearSpacingY = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearAreaZ = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearCombinationZ = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearAxialZ = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearTorsionZ = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearZ = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearSpacingZ = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsionTransverse = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsionLongitudinal = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsionCombination = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsionAxial = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsion = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsionShear = new double[checked(DesignState.stiffenerCount + 1)];
             // shortBufferR is allocated here but is not touched by the reset loop below, so it
             // keeps the zero it gets on allocation.
-            DesignState.shortBufferR = new short[checked(DesignState.gridSize + 1)];
-            DesignState.doubleBufferAN = new double[checked(DesignState.gridSize + 1)];
-            DesignState.shortBufferS = new short[checked(DesignState.gridSize + 1)];
+            DesignState.shortBufferR = new short[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerTorsionSpacing = new double[checked(DesignState.stiffenerCount + 1)];
+            DesignState.stiffenerShearTorsionStatus = new short[checked(DesignState.stiffenerCount + 1)];
             // Per-combination force tables are indexed [combination, slot], with slots 1 and 2
             // matching the two values GetSectionForces returns.
-            SectionDesign.AxialForces = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.Torsions = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.Shears = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.MomentsA = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.MomentsB = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.GridJ = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.GridK = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.MomentAngles = new double[checked(DesignState.lowLimit + 1), 3];
-            SectionDesign.AxialTolerances = new double[checked(DesignState.lowLimit + 1)];
+            SectionDesign.AxialForces = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.Torsions = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.Shears = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.MomentsA = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.MomentsB = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.GridJ = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.GridK = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.MomentAngles = new double[checked(DesignState.combinationCount + 1), 3];
+            SectionDesign.AxialTolerances = new double[checked(DesignState.combinationCount + 1)];
             // ReserveQt ends up as the first combination whose type is 1 (ultimate), or 0 if none
             // exists. It is the default "governing combination" written into every result slot.
             SectionDesign.ReserveQt = 0;
-            short comboLimit = DesignState.lowLimit;
+            short comboLimit = DesignState.combinationCount;
             short combo = 1;
             for (; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
             {
@@ -86,38 +86,38 @@ namespace Analysis
             {
                 // Results are cleared before the missing-ultimate check below. Even when that
                 // check raises, every buffer is zeroed and every combination slot holds ReserveQt.
-                short sectionLimit = DesignState.gridSize;
+                short sectionLimit = DesignState.stiffenerCount;
                 short section = 1;
                 for (; section <= sectionLimit; section = checked((short)unchecked(section + 1)))
                 {
-                    DesignState.resultFlags[section] = 0;
-                    DesignState.doubleBufferU[section] = 0.0;
-                    DesignState.floatBufferC[section] = 0.0f;
-                    DesignState.momentCombinations[section] = SectionDesign.ReserveQt;
-                    DesignState.doubleBufferV[section] = 0.0;
-                    DesignState.doubleBufferW[section] = 0.0;
-                    DesignState.doubleBufferX[section] = 0.0;
-                    DesignState.momentStatuses[section] = 0;
-                    DesignState.doubleBufferY[section] = 0.0;
-                    DesignState.shearCombinationsA[section] = SectionDesign.ReserveQt;
-                    DesignState.doubleBufferZ[section] = 0.0;
-                    DesignState.doubleBufferAA[section] = 0.0;
-                    DesignState.doubleBufferAB[section] = 0.0;
-                    DesignState.doubleBufferAC[section] = 0.0;
-                    DesignState.doubleBufferAD[section] = 0.0;
-                    DesignState.shearCombinationsB[section] = SectionDesign.ReserveQt;
-                    DesignState.doubleBufferAE[section] = 0.0;
-                    DesignState.doubleBufferAF[section] = 0.0;
-                    DesignState.doubleBufferAG[section] = 0.0;
-                    DesignState.doubleBufferAH[section] = 0.0;
-                    DesignState.doubleBufferAI[section] = 0.0;
-                    DesignState.doubleBufferAJ[section] = 0.0;
-                    DesignState.torsionCombinations[section] = SectionDesign.ReserveQt;
-                    DesignState.doubleBufferAK[section] = 0.0;
-                    DesignState.doubleBufferAL[section] = 0.0;
-                    DesignState.doubleBufferAM[section] = 0.0;
-                    DesignState.doubleBufferAN[section] = 0.0;
-                    DesignState.shortBufferS[section] = 0;
+                    DesignState.stiffenerTorsionFlag[section] = 0;
+                    DesignState.stiffenerFlexureArea[section] = 0.0;
+                    DesignState.stiffenerFlexureRatio[section] = 0.0f;
+                    DesignState.stiffenerFlexureCombination[section] = SectionDesign.ReserveQt;
+                    DesignState.stiffenerMoment2[section] = 0.0;
+                    DesignState.stiffenerMoment3[section] = 0.0;
+                    DesignState.stiffenerFlexureAxial[section] = 0.0;
+                    DesignState.stiffenerFlexureStatus[section] = 0;
+                    DesignState.stiffenerShearAreaY[section] = 0.0;
+                    DesignState.stiffenerShearCombinationY[section] = SectionDesign.ReserveQt;
+                    DesignState.stiffenerShearAxialY[section] = 0.0;
+                    DesignState.stiffenerShearTorsionY[section] = 0.0;
+                    DesignState.stiffenerShearY[section] = 0.0;
+                    DesignState.stiffenerShearSpacingY[section] = 0.0;
+                    DesignState.stiffenerShearAreaZ[section] = 0.0;
+                    DesignState.stiffenerShearCombinationZ[section] = SectionDesign.ReserveQt;
+                    DesignState.stiffenerShearAxialZ[section] = 0.0;
+                    DesignState.stiffenerShearTorsionZ[section] = 0.0;
+                    DesignState.stiffenerShearZ[section] = 0.0;
+                    DesignState.stiffenerShearSpacingZ[section] = 0.0;
+                    DesignState.stiffenerTorsionTransverse[section] = 0.0;
+                    DesignState.stiffenerTorsionLongitudinal[section] = 0.0;
+                    DesignState.stiffenerTorsionCombination[section] = SectionDesign.ReserveQt;
+                    DesignState.stiffenerTorsionAxial[section] = 0.0;
+                    DesignState.stiffenerTorsion[section] = 0.0;
+                    DesignState.stiffenerTorsionShear[section] = 0.0;
+                    DesignState.stiffenerTorsionSpacing[section] = 0.0;
+                    DesignState.stiffenerShearTorsionStatus[section] = 0;
                 }
             }
             // With no ultimate combination, every design step would select combination 0, so the
@@ -130,13 +130,13 @@ namespace Analysis
             }
 
             {
-                short sectionLimit = DesignState.gridSize;
+                short sectionLimit = DesignState.stiffenerCount;
                 short section = 1;
                 for (; section <= sectionLimit; section = checked((short)unchecked(section + 1)))
                 {
                     // Progress reads like "3/40". DoEvents keeps the form responsive and lets a
                     // pause request be honoured before each section.
-                    string progress = section.ToString() + "/" + DesignState.gridSize.ToString();
+                    string progress = section.ToString() + "/" + DesignState.stiffenerCount.ToString();
                     string progressText = progress;
                     DesignState.SetCounterText(ref progressText);
                     Application.DoEvents();
@@ -144,14 +144,14 @@ namespace Analysis
                     // Status collects the failure code for this section. 0 means keep designing;
                     // any other value makes later steps skip.
                     SectionDesign.Status = 0;
-                    SectionDesign.ShapeFlag = DesignState.sectionShapes[section];
-                    SectionDesign.Depth = DesignState.doubleBufferB[section] * DesignState.lengthFactor;
-                    SectionDesign.Width = DesignState.doubleBufferA[section] * DesignState.lengthFactor;
-                    SectionDesign.Orientation = DesignState.sectionOrientations[section];
-                    SectionDesign.BarAreas[1] = DesignState.barAreaGrid[section, 1];
-                    SectionDesign.BarAreas[2] = DesignState.barAreaGrid[section, 2];
-                    SectionDesign.BarSpacings[1] = DesignState.barSpacingGrid[section, 1];
-                    SectionDesign.BarSpacings[2] = DesignState.barSpacingGrid[section, 2];
+                    SectionDesign.ShapeFlag = DesignState.stiffenerSectionType[section];
+                    SectionDesign.Depth = DesignState.stiffenerWebWidth[section] * DesignState.lengthFactor;
+                    SectionDesign.Width = DesignState.stiffenerWebHeight[section] * DesignState.lengthFactor;
+                    SectionDesign.Orientation = DesignState.stiffenerProjection[section];
+                    SectionDesign.BarAreas[1] = DesignState.stiffenerFlangeWidths[section, 1];
+                    SectionDesign.BarAreas[2] = DesignState.stiffenerFlangeWidths[section, 2];
+                    SectionDesign.BarSpacings[1] = DesignState.stiffenerFlangeThicknesses[section, 1];
+                    SectionDesign.BarSpacings[2] = DesignState.stiffenerFlangeThicknesses[section, 2];
                     SectionDesign.Mode = 0;
                     // Mode becomes 1 when either given bar area is above 0.0001. In that case the
                     // first-direction shear check and design below are skipped.
@@ -163,36 +163,36 @@ namespace Analysis
                     // The three steel strengths start from the same input, each capped at its own
                     // limit before baseFactorC is applied. For example, with an input of 80 and a
                     // cap of 60 the value becomes 60 × baseFactorC.
-                    SectionDesign.TensionYield = (DesignState.doubleBufferE[section] * DesignState.stressFactor);
+                    SectionDesign.TensionYield = (DesignState.stiffenerYieldStrength[section] * DesignState.stressFactor);
                     if (SectionDesign.TensionYield > DesignState.tensionYieldLimit)
                     {
                         SectionDesign.TensionYield = DesignState.tensionYieldLimit;
                     }
 
                     SectionDesign.TensionYield *= DesignState.baseFactorC;
-                    SectionDesign.CompressionYield = (DesignState.doubleBufferE[section] * DesignState.stressFactor);
+                    SectionDesign.CompressionYield = (DesignState.stiffenerYieldStrength[section] * DesignState.stressFactor);
                     if (SectionDesign.CompressionYield > DesignState.compressionYieldLimit)
                     {
                         SectionDesign.CompressionYield = DesignState.compressionYieldLimit;
                     }
 
                     SectionDesign.CompressionYield *= DesignState.baseFactorC;
-                    SectionDesign.ShearYield = (DesignState.doubleBufferE[section] * DesignState.stressFactor);
+                    SectionDesign.ShearYield = (DesignState.stiffenerYieldStrength[section] * DesignState.stressFactor);
                     if (SectionDesign.ShearYield > DesignState.shearYieldLimit)
                     {
                         SectionDesign.ShearYield = DesignState.shearYieldLimit;
                     }
 
                     SectionDesign.ShearYield *= DesignState.baseFactorC;
-                    SectionDesign.Scale = DesignState.baseFactorC * DesignState.doubleBufferF[section] * DesignState.stressFactor;
+                    SectionDesign.Scale = DesignState.baseFactorC * DesignState.stiffenerSteelModulus[section] * DesignState.stressFactor;
                     // UpperLimit and LowerLimit express the capped tension and compression yields
-                    // as ratios of Scale. A zero doubleBufferF gives infinities here.
+                    // as ratios of Scale. A zero stiffenerSteelModulus gives infinities here.
                     SectionDesign.UpperLimit = SectionDesign.TensionYield / SectionDesign.Scale;
                     SectionDesign.LowerLimit = -SectionDesign.CompressionYield / SectionDesign.Scale;
-                    double concreteStrength = DesignState.doubleBufferC[section] * DesignState.stressFactor;
+                    double concreteStrength = DesignState.stiffenerConcreteStrength[section] * DesignState.stressFactor;
                     float defaultFactor = DesignTuning.GetDefaultFactor((float)concreteStrength);
                     SectionDesign.ClampedFactor = DesignTuning.GetClampedFactor((float)concreteStrength);
-                    SectionDesign.ForceCoefficient = defaultFactor * DesignTuning.GetInitialRate(DesignState.densityClasses[section]) * concreteStrength;
+                    SectionDesign.ForceCoefficient = defaultFactor * DesignTuning.GetInitialRate(DesignState.stiffenerPrecast[section]) * concreteStrength;
                     // The strength is capped at limitB before its square root is taken. This
                     // bounds both ReserveQ and ReserveH, while ForceCoefficient above uses the
                     // uncapped value.
@@ -202,21 +202,21 @@ namespace Analysis
                         SectionDesign.ReserveH = DesignState.limitB;
                     }
 
-                    SectionDesign.ReserveQ = DesignTuning.GetInitialRate(DesignState.densityClasses[section]) * Math.Sqrt(SectionDesign.ReserveH);
-                    SectionDesign.ReserveH = DesignTuning.GetInitialRate(DesignState.densityClasses[section]) * SectionDesign.ReserveH;
-                    double coefficientInput = DesignState.doubleBufferD[section] * DesignState.coefficientFactor;
+                    SectionDesign.ReserveQ = DesignTuning.GetInitialRate(DesignState.stiffenerPrecast[section]) * Math.Sqrt(SectionDesign.ReserveH);
+                    SectionDesign.ReserveH = DesignTuning.GetInitialRate(DesignState.stiffenerPrecast[section]) * SectionDesign.ReserveH;
+                    double coefficientInput = DesignState.stiffenerUnitWeight[section] * DesignState.densityFactor;
                     double coefficient = SectionDesign.LookupCoefficient(ref coefficientInput);
                     SectionDesign.ScaledReserveH = coefficient * SectionDesign.ReserveH;
                     SectionDesign.ScaledReserveQ = coefficient * SectionDesign.ReserveQ;
                     // The strength is converted back to input units for GetEffectiveStrength, and
                     // the result is scaled again by stressFactor.
                     float strengthInput = (float)(concreteStrength / DesignState.stressFactor);
-                    SectionDesign.EffectiveStrength = DesignTuning.GetEffectiveStrength(ref strengthInput, ref DesignState.densityClasses[section]) * DesignState.stressFactor;
-                    SectionDesign.CoverMode = DesignState.coverModes[section];
-                    SectionDesign.CoverWidth = DesignState.floatGridA[section, 2] * DesignState.lengthFactor;
-                    SectionDesign.CoverDepth = DesignState.floatGridA[section, 1] * DesignState.lengthFactor;
-                    SectionDesign.CoverWidthLower = DesignState.floatGridB[section, 2] * DesignState.lengthFactor;
-                    SectionDesign.CoverDepthLower = DesignState.floatGridB[section, 1] * DesignState.lengthFactor;
+                    SectionDesign.EffectiveStrength = DesignTuning.GetEffectiveStrength(ref strengthInput, ref DesignState.stiffenerPrecast[section]) * DesignState.stressFactor;
+                    SectionDesign.CoverMode = DesignState.stiffenerBarArrangement[section];
+                    SectionDesign.CoverWidth = DesignState.stiffenerLongitudinalCovers[section, 2] * DesignState.lengthFactor;
+                    SectionDesign.CoverDepth = DesignState.stiffenerLongitudinalCovers[section, 1] * DesignState.lengthFactor;
+                    SectionDesign.CoverWidthLower = DesignState.stiffenerTransverseCovers[section, 2] * DesignState.lengthFactor;
+                    SectionDesign.CoverDepthLower = DesignState.stiffenerTransverseCovers[section, 1] * DesignState.lengthFactor;
                     // Cover mode 3 makes the cover to the centre equal in both directions. The
                     // longer side gets half the difference in side lengths added. For example,
                     // with depth 20, width 12 and width cover 2, the depth cover becomes 2 + 0.5 ×
@@ -285,8 +285,8 @@ namespace Analysis
                     {
                         // Steel ratios are given in percent. A minimum above the maximum gives
                         // status 6, which blocks the moment design below.
-                        SectionDesign.MinRatio = DesignState.doubleBufferG[section] / 100.0;
-                        SectionDesign.MaxRatio = DesignState.doubleBufferH[section] / 100.0;
+                        SectionDesign.MinRatio = DesignState.stiffenerMinRatio[section] / 100.0;
+                        SectionDesign.MaxRatio = DesignState.stiffenerMaxRatio[section] / 100.0;
                         if (SectionDesign.MinRatio > SectionDesign.MaxRatio)
                         {
                             SectionDesign.Status = checked((byte)6);
@@ -301,7 +301,7 @@ namespace Analysis
                         SectionDesign.BestStrainB = 0.0;
                         SectionDesign.BestDepth = 0.0;
                         SectionDesign.InitializeGeometry();
-                        short momentComboLimit = DesignState.lowLimit;
+                        short momentComboLimit = DesignState.combinationCount;
                         combo = 1;
                         byte readResult;
                         short axis, angleAxis;
@@ -324,8 +324,8 @@ namespace Analysis
                             do
                             {
                                 SectionDesign.AxialForces[combo, axis] = axialValues[axis] * DesignState.forceFactor;
-                                SectionDesign.MomentsA[combo, axis] = momentValuesA[axis] * DesignState.floatValueD;
-                                SectionDesign.MomentsB[combo, axis] = momentValuesB[axis] * DesignState.floatValueD;
+                                SectionDesign.MomentsA[combo, axis] = momentValuesA[axis] * DesignState.momentFactor;
+                                SectionDesign.MomentsB[combo, axis] = momentValuesB[axis] * DesignState.momentFactor;
                                 axis = checked((short)unchecked(axis + 1));
                             }
                             while (axis <= 2);
@@ -373,18 +373,18 @@ namespace Analysis
                         // The moment results are stored even when Status is nonzero. In that case
                         // they hold the defaults set above, and the status is recorded alongside
                         // them.
-                        DesignState.doubleBufferU[section] = SectionDesign.CurrentMoment * DesignState.momentOutputFactor;
-                        DesignState.floatBufferC[section] = (float)(SectionDesign.CurrentCurvature * 100.0);
-                        DesignState.momentCombinations[section] = SectionDesign.BestIndex;
-                        DesignState.doubleBufferV[section] = SectionDesign.BestStrainA / DesignState.floatValueD;
-                        DesignState.doubleBufferW[section] = SectionDesign.BestStrainB / DesignState.floatValueD;
-                        DesignState.doubleBufferX[section] = SectionDesign.BestDepth / DesignState.forceFactor;
-                        DesignState.momentStatuses[section] = SectionDesign.Status;
+                        DesignState.stiffenerFlexureArea[section] = SectionDesign.CurrentMoment * DesignState.areaFactor;
+                        DesignState.stiffenerFlexureRatio[section] = (float)(SectionDesign.CurrentCurvature * 100.0);
+                        DesignState.stiffenerFlexureCombination[section] = SectionDesign.BestIndex;
+                        DesignState.stiffenerMoment2[section] = SectionDesign.BestStrainA / DesignState.momentFactor;
+                        DesignState.stiffenerMoment3[section] = SectionDesign.BestStrainB / DesignState.momentFactor;
+                        DesignState.stiffenerFlexureAxial[section] = SectionDesign.BestDepth / DesignState.forceFactor;
+                        DesignState.stiffenerFlexureStatus[section] = SectionDesign.Status;
                         SectionDesign.ComputeSectionProperties();
                         // Status is cleared so a moment-design failure does not block the shear
                         // and torsion design of the same section.
                         SectionDesign.Status = 0;
-                        short shearComboLimit = DesignState.lowLimit;
+                        short shearComboLimit = DesignState.combinationCount;
                         combo = 1;
                         for (; combo <= shearComboLimit; combo = checked((short)unchecked(combo + 1)))
                         {
@@ -403,7 +403,7 @@ namespace Analysis
                                 // overwrites this table later, while Torsions keeps the values
                                 // read here.
                                 SectionDesign.Shears[combo, axis] = shearValuesA[axis] * DesignState.forceFactor;
-                                SectionDesign.Torsions[combo, axis] = torsionValues[axis] * DesignState.floatValueD;
+                                SectionDesign.Torsions[combo, axis] = torsionValues[axis] * DesignState.momentFactor;
                                 axis = checked((short)unchecked(axis + 1));
                             }
                             while (axis <= 2);
@@ -434,22 +434,22 @@ namespace Analysis
                             CheckCrossSectionLimit(ref direction);
                             if (SectionDesign.Status == 0)
                             {
-                                SelectBendingCase(DesignState.densityClasses[section]);
+                                SelectBendingCase(DesignState.stiffenerPrecast[section]);
                             }
                         }
 
                         // These results are written even when the direction was skipped, so they
                         // hold the −1 spacing and zeros set above.
-                        DesignState.doubleBufferY[section] = SectionDesign.ReserveQi * DesignState.areaFactor;
-                        DesignState.shearCombinationsA[section] = SectionDesign.BestIndex;
-                        DesignState.doubleBufferZ[section] = SectionDesign.BestDepth / DesignState.forceFactor;
-                        DesignState.doubleBufferAA[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
-                        DesignState.doubleBufferAB[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
-                        DesignState.doubleBufferAC[section] = SectionDesign.Spacing / DesignState.lengthFactor;
-                        // shortBufferS is overwritten by the second direction. When both
+                        DesignState.stiffenerShearAreaY[section] = SectionDesign.ReserveQi * DesignState.transverseAreaPerLengthFactor;
+                        DesignState.stiffenerShearCombinationY[section] = SectionDesign.BestIndex;
+                        DesignState.stiffenerShearAxialY[section] = SectionDesign.BestDepth / DesignState.forceFactor;
+                        DesignState.stiffenerShearTorsionY[section] = SectionDesign.ReserveQq / DesignState.momentFactor;
+                        DesignState.stiffenerShearY[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
+                        DesignState.stiffenerShearSpacingY[section] = SectionDesign.Spacing / DesignState.lengthFactor;
+                        // stiffenerShearTorsionStatus is overwritten by the second direction. When both
                         // directions run, only the later status survives.
-                        DesignState.shortBufferS[section] = SectionDesign.Status;
-                        short shearComboLimitB = DesignState.lowLimit;
+                        DesignState.stiffenerShearTorsionStatus[section] = SectionDesign.Status;
+                        short shearComboLimitB = DesignState.combinationCount;
                         combo = 1;
                         for (; combo <= shearComboLimitB; combo = checked((short)unchecked(combo + 1)))
                         {
@@ -497,17 +497,17 @@ namespace Analysis
 
                         if (SectionDesign.Status == 0)
                         {
-                            SelectBendingCase(DesignState.densityClasses[section]);
+                            SelectBendingCase(DesignState.stiffenerPrecast[section]);
                         }
 
-                        DesignState.doubleBufferAD[section] = SectionDesign.ReserveQi * DesignState.areaFactor;
-                        DesignState.shearCombinationsB[section] = SectionDesign.BestIndex;
-                        DesignState.doubleBufferAE[section] = SectionDesign.BestDepth / DesignState.forceFactor;
-                        DesignState.doubleBufferAF[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
-                        DesignState.doubleBufferAG[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
-                        DesignState.doubleBufferAH[section] = SectionDesign.Spacing / DesignState.lengthFactor;
-                        DesignState.shortBufferS[section] = SectionDesign.Status;
-                        short torsionComboLimit = DesignState.lowLimit;
+                        DesignState.stiffenerShearAreaZ[section] = SectionDesign.ReserveQi * DesignState.transverseAreaPerLengthFactor;
+                        DesignState.stiffenerShearCombinationZ[section] = SectionDesign.BestIndex;
+                        DesignState.stiffenerShearAxialZ[section] = SectionDesign.BestDepth / DesignState.forceFactor;
+                        DesignState.stiffenerShearTorsionZ[section] = SectionDesign.ReserveQq / DesignState.momentFactor;
+                        DesignState.stiffenerShearZ[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
+                        DesignState.stiffenerShearSpacingZ[section] = SectionDesign.Spacing / DesignState.lengthFactor;
+                        DesignState.stiffenerShearTorsionStatus[section] = SectionDesign.Status;
+                        short torsionComboLimit = DesignState.combinationCount;
                         combo = 1;
                         for (; combo <= torsionComboLimit; combo = checked((short)unchecked(combo + 1)))
                         {
@@ -541,20 +541,20 @@ namespace Analysis
 
                         // ReserveQj and ReserveQk are reset here first. If SelectShearCase is
                         // skipped because of a nonzero status, these slots take zero.
-                        DesignState.doubleBufferAI[section] = SectionDesign.ReserveQj * DesignState.areaFactor;
-                        DesignState.doubleBufferAJ[section] = SectionDesign.ReserveQk * DesignState.momentOutputFactor;
-                        DesignState.torsionCombinations[section] = SectionDesign.BestIndex;
-                        DesignState.doubleBufferAK[section] = SectionDesign.BestDepth / DesignState.forceFactor;
-                        DesignState.doubleBufferAL[section] = SectionDesign.ReserveQq / DesignState.floatValueD;
-                        DesignState.doubleBufferAM[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
-                        DesignState.doubleBufferAN[section] = SectionDesign.Spacing / DesignState.lengthFactor;
+                        DesignState.stiffenerTorsionTransverse[section] = SectionDesign.ReserveQj * DesignState.transverseAreaPerLengthFactor;
+                        DesignState.stiffenerTorsionLongitudinal[section] = SectionDesign.ReserveQk * DesignState.areaFactor;
+                        DesignState.stiffenerTorsionCombination[section] = SectionDesign.BestIndex;
+                        DesignState.stiffenerTorsionAxial[section] = SectionDesign.BestDepth / DesignState.forceFactor;
+                        DesignState.stiffenerTorsion[section] = SectionDesign.ReserveQq / DesignState.momentFactor;
+                        DesignState.stiffenerTorsionShear[section] = SectionDesign.ReserveQr / DesignState.forceFactor;
+                        DesignState.stiffenerTorsionSpacing[section] = SectionDesign.Spacing / DesignState.lengthFactor;
                     }
                     else
                     {
                         // When the covers fail, only the status is recorded. All other results for
                         // the section keep the values from the reset loop.
-                        DesignState.momentStatuses[section] = SectionDesign.Status;
-                        DesignState.shortBufferS[section] = SectionDesign.Status;
+                        DesignState.stiffenerFlexureStatus[section] = SectionDesign.Status;
+                        DesignState.stiffenerShearTorsionStatus[section] = SectionDesign.Status;
                     }
                 }
             }
@@ -586,7 +586,7 @@ namespace Analysis
             double shear;
             double torsion;
             double factor;
-            for (comboLimit = DesignState.lowLimit, combo = 1; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
+            for (comboLimit = DesignState.combinationCount, combo = 1; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
             {
                 if (DesignState.combinationTypes[combo] == 1)
                 {
@@ -756,7 +756,7 @@ namespace Analysis
             // shear is never assigned in the loop, so ReserveQr is set to 0 whenever a combination
             // wins.
             double shear = default;
-            for (comboLimit = DesignState.lowLimit, combo = 1; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
+            for (comboLimit = DesignState.combinationCount, combo = 1; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
             {
                 if (DesignState.combinationTypes[combo] == 1)
                 {
@@ -827,7 +827,7 @@ namespace Analysis
             double axialBase = 2.0 * DesignState.baseFactorA * SectionDesign.EffectiveStrength;
             double stressBase = 8.0 * DesignState.baseFactorA * SectionDesign.ReserveQ;
             double maxRatio = -1.0;
-            for (short comboLimit = DesignState.lowLimit, combo = 1; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
+            for (short comboLimit = DesignState.combinationCount, combo = 1; combo <= comboLimit; combo = checked((short)unchecked(combo + 1)))
             {
                 if (DesignState.combinationTypes[combo] == 1)
                 {

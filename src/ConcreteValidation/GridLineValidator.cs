@@ -1,9 +1,8 @@
 using System.Linq;
-using App.WallModel2;
+using App.WallModelValidation;
 using EditorSupport;
 using FluentValidation.Results;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Definitions;

@@ -6,8 +6,7 @@ using Exceptions;
 using Failures;
 using FileEvents;
 using LegacyImport;
-using LegacyImport2;
-using Services2;
+using EditorServices;
 using Shell;
 using MeldaZa.CoreAssets.AppManager.Wall.Storage;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
@@ -19,7 +18,7 @@ using MeldaZa.CoreAssets.GUI.Framework.Tools;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
 using ViewEvents;
 using WallStorage;
-using hq;
+using ProjectFileTypes;
 
 namespace EditorSupport
 {

@@ -153,12 +153,12 @@ namespace EditorSupport
                 // as wall with the project extension.
                 value = Alphaleonis.Win32.Filesystem.Path.ChangeExtension(
                     value,
-                    hq.FileExtensionInfo.InputFileExtension);
+                    ProjectFileTypes.FileExtensionInfo.InputFileExtension);
 
                 return Alphaleonis.Win32.Filesystem.Path.GetFileName(value);
             }
 
-            return $"Untitled.{hq.FileExtensionInfo.InputFileExtension}";
+            return $"Untitled.{ProjectFileTypes.FileExtensionInfo.InputFileExtension}";
         }
         #endregion
 
@@ -175,7 +175,7 @@ namespace EditorSupport
                 // Model is never null; TryReplaceModel checks too, before raising any event.
                 if (value == null)
                 {
-                    throw new ArgumentNullException(nameof(value), StringExtensions.anlz("The model cannot be null"));
+                    throw new ArgumentNullException(nameof(value), StringExtensions.Localize("The model cannot be null"));
                 }
 
                 // Assigning the same instance raises no notification.

@@ -1,8 +1,6 @@
 namespace Geometry
 {
-	using ah;
-
-	using gk;
+	using DxfImport.Drawing;
 
 	using MeldaZa.CoreAssets.DataExchange.ExternFormat;
 
@@ -39,14 +37,14 @@ namespace Geometry
 			}
 		}
 
-		public ArcVertex(bsl point)
+		public ArcVertex(DrawingPoint point)
 		{
 			this.Point = point;
 
 			this.Arc = null;
 		}
 
-		public ArcVertex(bsl point, bsa arc)
+		public ArcVertex(DrawingPoint point, DrawingArc arc)
 		{
 			this.Point = point;
 

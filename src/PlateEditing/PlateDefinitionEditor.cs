@@ -9,15 +9,15 @@ using System.Runtime.CompilerServices;
 using Forms;
 using WallInfrastructure;
 using MeldaZa.Products.Wall.Model;
-using App.WallModel2;
+using App.WallModelValidation;
 
 namespace PlateEditing
 {
 	/// <summary>
 	/// Validation rules for this form come from the type named in this attribute.
 	/// </summary>
-	[kg.Validator(typeof(kx.IPlateValidator), true)]
-	internal sealed class PlateDefinitionEditor : Forms.BindableFormBase<PlatePropertiesEditorViewModel>, System.ComponentModel.INotifyPropertyChanged, System.ComponentModel.INotifyDataErrorInfo, WallUnitsModel.IModelCopyable, MeldaZa.CoreAssets.AppManager.Wall.StorageModel.IDefinition, az.IPlateDefinitionModel, MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions.IPlateDefinition
+	[MeldaZa.Products.Wall.Model.Validation.Core.Validator(typeof(MeldaZa.Products.Wall.Model.Validation.Core.IPlateValidator), true)]
+	internal sealed class PlateDefinitionEditor : Forms.BindableFormBase<PlatePropertiesEditorViewModel>, System.ComponentModel.INotifyPropertyChanged, System.ComponentModel.INotifyDataErrorInfo, WallUnitsModel.IModelCopyable, MeldaZa.CoreAssets.AppManager.Wall.StorageModel.IDefinition, MeldaZa.Products.Wall.Model.Validation.Core.IPlateDefinitionModel, MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions.IPlateDefinition
 	{
 		private string label;
 
@@ -31,7 +31,7 @@ namespace PlateEditing
 
 		private MeldaZa.Products.Wall.Model.Entities.Definitions.PlateDesignCriteriaDefinitionModel designCriteriaDefinition;
 
-		private readonly App.WallModel2.WallLimits limits = new App.WallModel2.WallLimits();
+		private readonly App.WallModelValidation.WallLimits limits = new App.WallModelValidation.WallLimits();
 
 		private bool isLoading;
 

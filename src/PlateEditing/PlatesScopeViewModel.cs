@@ -1,7 +1,7 @@
 using MeldaZa.Products.Wall.Editor.Plates;
 using MeldaZa.Products.Wall.ViewModels.DisplayOptions;
 using App.Diagrams;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
 using MeldaZa.CoreAssets.Wall.Core.Rendering.Core;
 using MeldaZa.Products.Wall.Viewports.API;
@@ -28,7 +28,7 @@ namespace PlateEditing
         private readonly DisplayOptionsPopupViewModel displayOptionsPopup;
         private readonly Telerik.Windows.Controls.DelegateCommand goToNextCategoryCommand;
         private readonly Telerik.Windows.Controls.DelegateCommand goToPreviousCategoryCommand;
-        public PlatesScopeViewModel(System.Lazy<PlatesView> view, Services2.IServiceContainer services, SlabTools.ToolbarControl toolbar, AreaLoadEditorContext areaLoadEditorContext, Gui.Wall.Selection.IValidatable validatable, DisplayOptionsViewModelFactory2 displayOptionsFactory) : base(view, services)
+        public PlatesScopeViewModel(System.Lazy<PlatesView> view, EditorServices.IServiceContainer services, SlabTools.ToolbarControl toolbar, AreaLoadEditorContext areaLoadEditorContext, Gui.Wall.Selection.IValidatable validatable, DisplayOptionsViewModelFactory2 displayOptionsFactory) : base(view, services)
         {
             this.toolbar = toolbar;
             this.areaLoadEditorContext = areaLoadEditorContext;

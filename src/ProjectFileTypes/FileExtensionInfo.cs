@@ -1,5 +1,5 @@
 using System;
-namespace hq
+namespace ProjectFileTypes
 {
   /// <summary>
   /// Helpers for wall file extensions.
@@ -141,4 +141,4 @@ namespace hq
     /// </summary>
     private static readonly string LegacyTestExtension = "wa4";
   } // FileExtensionInfo
-} // hq
+} // ProjectFileTypes

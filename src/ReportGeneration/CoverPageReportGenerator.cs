@@ -2,9 +2,9 @@ using Aspose.Words;
 
 using System.IO;
 
-using Helpers2;
+using Helpers;
 using Pagination;
-using jc;
+using ReportFramework;
 
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Pages;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.Misc;

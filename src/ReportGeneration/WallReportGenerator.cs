@@ -3,12 +3,11 @@ using System.IO;
 
 using App.Reporting.Tabular;
 using CoreUtilities;
-using Helpers2;
+using Helpers;
 using TextReportInternals;
 using WallReportRendering;
-using jc;
-using kz;
-using bh;
+using ReportFramework;
+using ReportFramework.WordPdf;
 
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;

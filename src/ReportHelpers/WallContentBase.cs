@@ -7,7 +7,7 @@ namespace ReportHelpers
     /// Base for report sections; it exposes the model and options of the shared context and turns
     /// an option into its bookmark name before passing items on.
     /// </summary>
-    internal abstract class ReportSectionBase : lw.csl
+    internal abstract class ReportSectionBase : ReportFramework.ReportPage
     {
         private readonly ReportContext context;
 
@@ -45,36 +45,36 @@ namespace ReportHelpers
 
         public void AddItemsWithOption(System.Collections.Generic.IEnumerable<string> items, bool flag, MeldaZa.CoreAssets.GUI.Reporter.Core.Data.Option option)
         {
-            aiuy(items, flag, Options.GetBookmarkName(option));
+            WriteNotes(items, flag, Options.GetBookmarkName(option));
         }
 
         /// <summary>
         /// Always returns null and ApplyLayout does nothing, so no row gets a layout from here.
         /// </summary>
-        protected MeshLoading.RowOperationResult GetLayoutFor(cz.GridRowData row)
+        protected MeshLoading.RowOperationResult GetLayoutFor(ReportFramework.GridRowData row)
         {
             return null;
         }
 
-        protected void ApplyLayout(cz.GridRowData row, MeshLoading.RowOperationResult result)
+        protected void ApplyLayout(ReportFramework.GridRowData row, MeshLoading.RowOperationResult result)
         {
         }
 
-        public void AddWithOption(cz.GridRowData row, MeldaZa.CoreAssets.GUI.Reporter.Core.Data.Option option)
+        public void AddWithOption(ReportFramework.GridRowData row, MeldaZa.CoreAssets.GUI.Reporter.Core.Data.Option option)
         {
-            aivb(row, Options.GetBookmarkName(option));
+            WriteTable(row, Options.GetBookmarkName(option));
         }
 
         protected void WriteRenderMarkers()
         {
             // Writes an empty body text paragraph first, so it appears in every renderer.
-            Renderer.__n67647829b297c868589bd1b7(string.Empty, Aspose.Words.StyleIdentifier.BodyText, null, null, null);
+            Renderer.CheckStringAndWriteFormattedTextInDocumentBuilder(string.Empty, Aspose.Words.StyleIdentifier.BodyText, null, null, null);
 
             // The marker is written only for the text renderer and only when test tags are on;
             // other outputs stay unchanged.
             if (Context.Renderer is MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.Text.TextContentRenderer && Context.RenderXmlTestTags)
             {
-                Context.Renderer.__n5c714b3ec3f045d39f13697f('\u001E'.ToString(), Aspose.Words.StyleIdentifier.BodyText, Aspose.Words.ParagraphAlignment.Left);
+                Context.Renderer.WriteAligned('\u001E'.ToString(), Aspose.Words.StyleIdentifier.BodyText, Aspose.Words.ParagraphAlignment.Left);
             }
         }
     }
@@ -82,7 +82,7 @@ namespace ReportHelpers
     /// <summary>
     /// Holds the options, model and settings shared by every section in one report run.
     /// </summary>
-    public sealed class ReportContext : lw.cso
+    public sealed class ReportContext : ReportFramework.ReportContextBase
     {
         private readonly MeldaZa.CoreAssets.AppManager.Wall.Reporting.WallDocumentContentOptions options;
         private readonly MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.WallReportingModel model;

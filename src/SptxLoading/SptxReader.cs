@@ -1,8 +1,8 @@
 using System.IO;
 using System;
 using System.Text;
-using Configuration2;
-using Helpers2;
+using MeldaZa.CoreAssets.DataExchange.SPTX.Serializer;
+using Helpers;
 using Sptx.Documents;
 
 namespace SptxLoading

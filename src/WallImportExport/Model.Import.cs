@@ -1,13 +1,12 @@
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Data.Validation;
-using dl;
+using MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common;
 using EditorSupport;
 using Gui.Input;
-using LoadCases2;
 using Prompts;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads;

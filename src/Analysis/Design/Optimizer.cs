@@ -11,8 +11,8 @@ namespace Analysis.Design
     {
         /// <summary>
         /// For each section, records the largest and smallest of the first three solver results
-        /// over every service combination, and which combination produced each. Needs SectionCount,
-        /// LoadCount, ActiveFlags and Solver set before the call.
+        /// over every service combination, and which combination produced each. Needs NodeCount,
+        /// CombinationCount, CombinationLevels and Solver set before the call.
         /// </summary>
         public static void ComputeExtremes()
         {
@@ -27,30 +27,30 @@ namespace Analysis.Design
             short section;
             short load;
 
-            // Each array gets SectionCount + 1 slots so that sections 1..SectionCount index it
+            // Each array gets NodeCount + 1 slots so that sections 1..NodeCount index it
             // directly. A count of 3 gives length 4.
-            SharedState.MaxFirstValue = new double[SharedState.SectionCount + 1];
-            SharedState.MaxFirstIndex = new short[SharedState.SectionCount + 1];
-            SharedState.MinFirstValue = new double[SharedState.SectionCount + 1];
-            SharedState.MinFirstIndex = new short[SharedState.SectionCount + 1];
-            SharedState.MaxSecondValue = new double[SharedState.SectionCount + 1];
-            SharedState.MaxSecondIndex = new short[SharedState.SectionCount + 1];
-            SharedState.MinSecondValue = new double[SharedState.SectionCount + 1];
-            SharedState.MinSecondIndex = new short[SharedState.SectionCount + 1];
-            SharedState.MaxThirdValue = new double[SharedState.SectionCount + 1];
-            SharedState.MaxThirdIndex = new short[SharedState.SectionCount + 1];
-            SharedState.MinThirdValue = new double[SharedState.SectionCount + 1];
-            SharedState.MinThirdIndex = new short[SharedState.SectionCount + 1];
+            SharedState.MaxDx = new double[SharedState.NodeCount + 1];
+            SharedState.MaxDxCombination = new short[SharedState.NodeCount + 1];
+            SharedState.MinDx = new double[SharedState.NodeCount + 1];
+            SharedState.MinDxCombination = new short[SharedState.NodeCount + 1];
+            SharedState.MaxDy = new double[SharedState.NodeCount + 1];
+            SharedState.MaxDyCombination = new short[SharedState.NodeCount + 1];
+            SharedState.MinDy = new double[SharedState.NodeCount + 1];
+            SharedState.MinDyCombination = new short[SharedState.NodeCount + 1];
+            SharedState.MaxDz = new double[SharedState.NodeCount + 1];
+            SharedState.MaxDzCombination = new short[SharedState.NodeCount + 1];
+            SharedState.MinDz = new double[SharedState.NodeCount + 1];
+            SharedState.MinDzCombination = new short[SharedState.NodeCount + 1];
 
-            // The first combination with ActiveFlags equal to 0 becomes the default index for
+            // The first combination with CombinationLevels equal to 0 becomes the default index for
             // every extreme. That way an index is valid even when no result beats the zero start
             // value.
             serviceIndex = 0;
 
-            for (load = 1; load <= SharedState.LoadCount; load++)
+            for (load = 1; load <= SharedState.CombinationCount; load++)
             {
 
-                if (SharedState.ActiveFlags[load] == 0)
+                if (SharedState.CombinationLevels[load] == 0)
                 {
 
                     serviceIndex = load;
@@ -69,12 +69,12 @@ namespace Analysis.Design
                 Information.Err().Raise(6);
             }
 
-            short sectionCount = SharedState.SectionCount;
+            short sectionCount = SharedState.NodeCount;
             for (section = 1; section <= sectionCount; section++)
             {
 
                 // Shows progress as section/total, for example "3/12".
-                string counter = section + "/" + SharedState.SectionCount;
+                string counter = section + "/" + SharedState.NodeCount;
 
                 // Pumps messages so Suspend and Cancel clicks are seen. WaitWhileSuspended blocks
                 // while suspended and raises an error when cancel has been requested, which ends
@@ -88,26 +88,26 @@ namespace Analysis.Design
                 // Max and min both start at 0 rather than at the first result. So a section whose
                 // results are all positive keeps a minimum of 0 at the default index, and one
                 // whose results are all negative keeps a maximum of 0.
-                SharedState.MaxFirstValue[section] = 0;
-                SharedState.MaxFirstIndex[section] = serviceIndex;
-                SharedState.MinFirstValue[section] = 0;
-                SharedState.MinFirstIndex[section] = serviceIndex;
-                SharedState.MaxSecondValue[section] = 0;
-                SharedState.MaxSecondIndex[section] = serviceIndex;
-                SharedState.MinSecondValue[section] = 0;
-                SharedState.MinSecondIndex[section] = serviceIndex;
-                SharedState.MaxThirdValue[section] = 0;
-                SharedState.MaxThirdIndex[section] = serviceIndex;
-                SharedState.MinThirdValue[section] = 0;
-                SharedState.MinThirdIndex[section] = serviceIndex;
+                SharedState.MaxDx[section] = 0;
+                SharedState.MaxDxCombination[section] = serviceIndex;
+                SharedState.MinDx[section] = 0;
+                SharedState.MinDxCombination[section] = serviceIndex;
+                SharedState.MaxDy[section] = 0;
+                SharedState.MaxDyCombination[section] = serviceIndex;
+                SharedState.MinDy[section] = 0;
+                SharedState.MinDyCombination[section] = serviceIndex;
+                SharedState.MaxDz[section] = 0;
+                SharedState.MaxDzCombination[section] = serviceIndex;
+                SharedState.MinDz[section] = 0;
+                SharedState.MinDzCombination[section] = serviceIndex;
 
-                // The count is read once per section, so a change to LoadCount during DoEvents
+                // The count is read once per section, so a change to CombinationCount during DoEvents
                 // does not affect the current inner loop.
-                short loadCount = SharedState.LoadCount;
+                short loadCount = SharedState.CombinationCount;
                 for (load = 1; load <= loadCount; load++)
                 {
 
-                    if (SharedState.ActiveFlags[load] == 0)
+                    if (SharedState.CombinationLevels[load] == 0)
                     {
 
                         // A return of 1 from the solver raises error 6 with empty text. Any other
@@ -121,40 +121,40 @@ namespace Analysis.Design
 
                         // Strict comparisons mean a tie keeps the earlier combination. Results are
                         // single precision and widen to double when stored.
-                        if (first > SharedState.MaxFirstValue[section])
+                        if (first > SharedState.MaxDx[section])
                         {
-                            SharedState.MaxFirstValue[section] = first;
-                            SharedState.MaxFirstIndex[section] = load;
+                            SharedState.MaxDx[section] = first;
+                            SharedState.MaxDxCombination[section] = load;
                         }
 
-                        if (first < SharedState.MinFirstValue[section])
+                        if (first < SharedState.MinDx[section])
                         {
-                            SharedState.MinFirstValue[section] = first;
-                            SharedState.MinFirstIndex[section] = load;
+                            SharedState.MinDx[section] = first;
+                            SharedState.MinDxCombination[section] = load;
                         }
 
-                        if (second > SharedState.MaxSecondValue[section])
+                        if (second > SharedState.MaxDy[section])
                         {
-                            SharedState.MaxSecondValue[section] = second;
-                            SharedState.MaxSecondIndex[section] = load;
+                            SharedState.MaxDy[section] = second;
+                            SharedState.MaxDyCombination[section] = load;
                         }
 
-                        if (second < SharedState.MinSecondValue[section])
+                        if (second < SharedState.MinDy[section])
                         {
-                            SharedState.MinSecondValue[section] = second;
-                            SharedState.MinSecondIndex[section] = load;
+                            SharedState.MinDy[section] = second;
+                            SharedState.MinDyCombination[section] = load;
                         }
 
-                        if (third > SharedState.MaxThirdValue[section])
+                        if (third > SharedState.MaxDz[section])
                         {
-                            SharedState.MaxThirdValue[section] = third;
-                            SharedState.MaxThirdIndex[section] = load;
+                            SharedState.MaxDz[section] = third;
+                            SharedState.MaxDzCombination[section] = load;
                         }
 
-                        if (third < SharedState.MinThirdValue[section])
+                        if (third < SharedState.MinDz[section])
                         {
-                            SharedState.MinThirdValue[section] = third;
-                            SharedState.MinThirdIndex[section] = load;
+                            SharedState.MinDz[section] = third;
+                            SharedState.MinDzCombination[section] = load;
                         }
 
                     }
@@ -166,41 +166,41 @@ namespace Analysis.Design
 
         /// <summary>
         /// Releases the buffers by dropping their references so the collector can reclaim them.
-        /// After this, ActiveFlags is null and ComputeExtremes cannot run until it is set again.
+        /// After this, CombinationLevels is null and ComputeExtremes cannot run until it is set again.
         /// </summary>
         public static void ClearBuffers()
         {
-            SharedState.ActiveFlags = null;
-            SharedState.FloatBufferA = null;
-            SharedState.DoubleBufferA = null;
-            SharedState.ByteBufferA = null;
-            SharedState.DoubleBufferB = null;
-            SharedState.DoubleBufferC = null;
-            SharedState.DoubleBufferD = null;
-            SharedState.DoubleBufferE = null;
-            SharedState.DoubleBufferF = null;
-            SharedState.DoubleBufferG = null;
-            SharedState.FloatMatrixA = null;
-            SharedState.ShortBufferB = null;
-            SharedState.DoubleBufferJ = null;
-            SharedState.DoubleBufferK = null;
-            SharedState.DoubleBufferL = null;
-            SharedState.ByteBufferD = null;
-            SharedState.DoubleBufferM = null;
-            SharedState.DoubleBufferN = null;
-            SharedState.DoubleBufferO = null;
-            SharedState.DoubleBufferP = null;
-            SharedState.DoubleBufferQ = null;
-            SharedState.ShortBufferC = null;
-            SharedState.FloatMatrixB = null;
-            SharedState.FloatMatrixC = null;
-            SharedState.ByteBufferE = null;
-            SharedState.DoubleMatrixA = null;
-            SharedState.DoubleMatrixB = null;
-            SharedState.ByteBufferB = null;
-            SharedState.ByteBufferC = null;
-            SharedState.DoubleBufferH = null;
-            SharedState.DoubleBufferI = null;
+            SharedState.CombinationLevels = null;
+            SharedState.PlateThickness = null;
+            SharedState.PlateConcreteStrength = null;
+            SharedState.PlatePrecast = null;
+            SharedState.PlateYieldStrength = null;
+            SharedState.PlateSteelModulus = null;
+            SharedState.PlateMinHorizontalRatio = null;
+            SharedState.PlateMaxHorizontalRatio = null;
+            SharedState.PlateMinVerticalRatio = null;
+            SharedState.PlateMaxVerticalRatio = null;
+            SharedState.PlateCovers = null;
+            SharedState.StiffenerSectionType = null;
+            SharedState.StiffenerWebHeight = null;
+            SharedState.StiffenerWebWidth = null;
+            SharedState.StiffenerConcreteStrength = null;
+            SharedState.StiffenerPrecast = null;
+            SharedState.StiffenerUnitWeight = null;
+            SharedState.StiffenerYieldStrength = null;
+            SharedState.StiffenerSteelModulus = null;
+            SharedState.StiffenerMinRatio = null;
+            SharedState.StiffenerMaxRatio = null;
+            SharedState.StiffenerBarArrangement = null;
+            SharedState.StiffenerLongitudinalCovers = null;
+            SharedState.StiffenerTransverseCovers = null;
+            SharedState.StiffenerProjection = null;
+            SharedState.StiffenerFlangeWidths = null;
+            SharedState.StiffenerFlangeThicknesses = null;
+            SharedState.PlateOneCurtainInThickWalls = null;
+            SharedState.PlateAllowBelowMinimum = null;
+            SharedState.PlateConcreteModulus = null;
+            SharedState.PlateUnitWeight = null;
         }
 
         /// <summary>
@@ -210,49 +210,49 @@ namespace Analysis.Design
         public static void ResetState()
         {
             SharedState.ResultCode = 0;
-            SharedState.LoadCount = 0;
-            SharedState.SectionCount = 0;
-            SharedState.MinIndex = 0;
-            SharedState.ElementCount = 0;
+            SharedState.CombinationCount = 0;
+            SharedState.NodeCount = 0;
+            SharedState.PlateCount = 0;
+            SharedState.StiffenerCount = 0;
 
-            SharedState.MaxFirstValue = null;
-            SharedState.MaxFirstIndex = null;
-            SharedState.MinFirstValue = null;
-            SharedState.MinFirstIndex = null;
-            SharedState.MaxSecondValue = null;
-            SharedState.MaxSecondIndex = null;
-            SharedState.MinSecondValue = null;
-            SharedState.MinSecondIndex = null;
-            SharedState.MaxThirdValue = null;
-            SharedState.MaxThirdIndex = null;
-            SharedState.MinThirdValue = null;
-            SharedState.MinThirdIndex = null;
-            SharedState.DoubleBufferR = null;
-            SharedState.FloatBufferB = null;
-            SharedState.ShortBufferD = null;
-            SharedState.DoubleBufferS = null;
-            SharedState.DoubleBufferT = null;
-            SharedState.ShortBufferE = null;
-            SharedState.DoubleBufferU = null;
-            SharedState.FloatBufferC = null;
-            SharedState.ShortBufferF = null;
-            SharedState.DoubleBufferV = null;
-            SharedState.DoubleBufferW = null;
-            SharedState.ShortBufferG = null;
-            SharedState.DoubleMatrixC = null;
-            SharedState.DoubleMatrixD = null;
-            SharedState.ShortMatrixA = null;
-            SharedState.DoubleMatrixE = null;
-            SharedState.DoubleMatrixF = null;
-            SharedState.ShortMatrixB = null;
-            SharedState.DoubleMatrixG = null;
-            SharedState.DoubleMatrixH = null;
-            SharedState.ShortMatrixC = null;
-            SharedState.ShortMatrixD = null;
+            SharedState.MaxDx = null;
+            SharedState.MaxDxCombination = null;
+            SharedState.MinDx = null;
+            SharedState.MinDxCombination = null;
+            SharedState.MaxDy = null;
+            SharedState.MaxDyCombination = null;
+            SharedState.MinDy = null;
+            SharedState.MinDyCombination = null;
+            SharedState.MaxDz = null;
+            SharedState.MaxDzCombination = null;
+            SharedState.MinDz = null;
+            SharedState.MinDzCombination = null;
+            SharedState.PlateFlexureAreaH = null;
+            SharedState.PlateFlexureRatioH = null;
+            SharedState.PlateFlexureCombinationH = null;
+            SharedState.PlateMomentH = null;
+            SharedState.PlateAxialH = null;
+            SharedState.PlateFlexureStatusH = null;
+            SharedState.PlateFlexureAreaV = null;
+            SharedState.PlateFlexureRatioV = null;
+            SharedState.PlateFlexureCombinationV = null;
+            SharedState.PlateMomentV = null;
+            SharedState.PlateAxialV = null;
+            SharedState.PlateFlexureStatusV = null;
+            SharedState.PlateShearSteelAreas = null;
+            SharedState.PlateShearSteelRatios = null;
+            SharedState.PlateShearCombinations = null;
+            SharedState.PlateShears = null;
+            SharedState.PlateShearCapacities = null;
+            SharedState.PlateShearStatuses = null;
+            SharedState.PlateSteelAreas = null;
+            SharedState.PlateSteelRatios = null;
+            SharedState.PlateCombinations = null;
+            SharedState.PlateStatuses = null;
 
-            // These four matrices are released only when EngineMode is nonzero. In mode 0 they
+            // These four matrices are released only when CrackingRatiosEnabled is nonzero. In mode 0 they
             // keep their references.
-            if (SharedState.EngineMode != 0)
+            if (SharedState.CrackingRatiosEnabled != 0)
             {
                 SharedState.FloatMatrixD = null;
                 SharedState.FloatMatrixE = null;
@@ -260,34 +260,34 @@ namespace Analysis.Design
                 SharedState.FloatMatrixG = null;
             }
 
-            SharedState.DoubleBufferX = null;
-            SharedState.FloatBufferD = null;
-            SharedState.ShortBufferH = null;
-            SharedState.DoubleBufferY = null;
-            SharedState.DoubleBufferZ = null;
-            SharedState.DoubleBufferAA = null;
-            SharedState.ShortBufferI = null;
-            SharedState.DoubleBufferAB = null;
-            SharedState.ShortBufferJ = null;
-            SharedState.DoubleBufferAC = null;
-            SharedState.DoubleBufferAD = null;
-            SharedState.DoubleBufferAE = null;
-            SharedState.DoubleBufferAF = null;
-            SharedState.DoubleBufferAG = null;
-            SharedState.ShortBufferK = null;
-            SharedState.DoubleBufferAH = null;
-            SharedState.DoubleBufferAI = null;
-            SharedState.DoubleBufferAJ = null;
-            SharedState.DoubleBufferAK = null;
-            SharedState.DoubleBufferAL = null;
-            SharedState.DoubleBufferAM = null;
-            SharedState.ShortBufferL = null;
-            SharedState.DoubleBufferAN = null;
-            SharedState.DoubleBufferAO = null;
-            SharedState.DoubleBufferAP = null;
+            SharedState.StiffenerFlexureArea = null;
+            SharedState.StiffenerFlexureRatio = null;
+            SharedState.StiffenerFlexureCombination = null;
+            SharedState.StiffenerMoment2 = null;
+            SharedState.StiffenerMoment3 = null;
+            SharedState.StiffenerFlexureAxial = null;
+            SharedState.StiffenerFlexureStatus = null;
+            SharedState.StiffenerShearAreaY = null;
+            SharedState.StiffenerShearCombinationY = null;
+            SharedState.StiffenerShearAxialY = null;
+            SharedState.StiffenerShearTorsionY = null;
+            SharedState.StiffenerShearY = null;
+            SharedState.StiffenerShearSpacingY = null;
+            SharedState.StiffenerShearAreaZ = null;
+            SharedState.StiffenerShearCombinationZ = null;
+            SharedState.StiffenerShearAxialZ = null;
+            SharedState.StiffenerShearTorsionZ = null;
+            SharedState.StiffenerShearZ = null;
+            SharedState.StiffenerShearSpacingZ = null;
+            SharedState.StiffenerTorsionTransverse = null;
+            SharedState.StiffenerTorsionLongitudinal = null;
+            SharedState.StiffenerTorsionCombination = null;
+            SharedState.StiffenerTorsionAxial = null;
+            SharedState.StiffenerTorsion = null;
+            SharedState.StiffenerTorsionShear = null;
             SharedState.ShortBufferM = null;
-            SharedState.DoubleBufferAQ = null;
-            SharedState.ShortBufferN = null;
+            SharedState.StiffenerTorsionSpacing = null;
+            SharedState.StiffenerShearTorsionStatus = null;
         }
 
         /// <summary>

@@ -122,7 +122,7 @@ namespace Analysis.Design
         public static short ThirdIndex;
         public static string ErrorText;
         public static byte StatusFlag;
-        public static byte EngineMode;
+        public static byte CrackingRatiosEnabled;
         public static byte ResultCode;
         /// <summary>
         /// Set to 1 while the design form is open. The UI helpers touch form labels only when this
@@ -144,122 +144,122 @@ namespace Analysis.Design
         public static string QuaternaryText;
 
         public static FeaAnalysis.AnalysisSolver Solver;
-        public static short LoadCount;
-        public static short SectionCount;
-        public static short MinIndex;
-        public static short ElementCount;
-        public static short[] ActiveFlags;
-        public static float[] FloatBufferA;
-        public static double[] DoubleBufferA;
-        public static byte[] ByteBufferA;
-        public static double[] DoubleBufferB;
-        public static double[] DoubleBufferC;
-        public static double[] DoubleBufferD;
-        public static double[] DoubleBufferE;
-        public static double[] DoubleBufferF;
-        public static double[] DoubleBufferG;
-        public static short[] ShortBufferA;
-        public static float[,] FloatMatrixA;
-        public static byte[] ByteBufferB;
-        public static byte[] ByteBufferC;
+        public static short CombinationCount;
+        public static short NodeCount;
+        public static short PlateCount;
+        public static short StiffenerCount;
+        public static short[] CombinationLevels;
+        public static float[] PlateThickness;
+        public static double[] PlateConcreteStrength;
+        public static byte[] PlatePrecast;
+        public static double[] PlateYieldStrength;
+        public static double[] PlateSteelModulus;
+        public static double[] PlateMinHorizontalRatio;
+        public static double[] PlateMaxHorizontalRatio;
+        public static double[] PlateMinVerticalRatio;
+        public static double[] PlateMaxVerticalRatio;
+        public static short[] PlateCurtains;
+        public static float[,] PlateCovers;
+        public static byte[] PlateOneCurtainInThickWalls;
+        public static byte[] PlateAllowBelowMinimum;
 
-        public static double[] DoubleBufferH;
-        public static double[] DoubleBufferI;
-        public static short[] ShortBufferB;
+        public static double[] PlateConcreteModulus;
+        public static double[] PlateUnitWeight;
+        public static short[] StiffenerSectionType;
 
-        public static double[] DoubleBufferJ;
-        public static double[] DoubleBufferK;
-        public static double[] DoubleBufferL;
-        public static byte[] ByteBufferD;
+        public static double[] StiffenerWebHeight;
+        public static double[] StiffenerWebWidth;
+        public static double[] StiffenerConcreteStrength;
+        public static byte[] StiffenerPrecast;
 
-        public static double[] DoubleBufferM;
-        public static double[] DoubleBufferN;
-        public static double[] DoubleBufferO;
-        public static double[] DoubleBufferP;
-        public static double[] DoubleBufferQ;
-        public static short[] ShortBufferC;
+        public static double[] StiffenerUnitWeight;
+        public static double[] StiffenerYieldStrength;
+        public static double[] StiffenerSteelModulus;
+        public static double[] StiffenerMinRatio;
+        public static double[] StiffenerMaxRatio;
+        public static short[] StiffenerBarArrangement;
 
-        public static float[,] FloatMatrixB;
-        public static float[,] FloatMatrixC;
-        public static byte[] ByteBufferE;
-        public static double[,] DoubleMatrixA;
-        public static double[,] DoubleMatrixB;
+        public static float[,] StiffenerLongitudinalCovers;
+        public static float[,] StiffenerTransverseCovers;
+        public static byte[] StiffenerProjection;
+        public static double[,] StiffenerFlangeWidths;
+        public static double[,] StiffenerFlangeThicknesses;
         public static short ActiveIndex;
 
-        public static double[] MaxFirstValue;
-        public static short[] MaxFirstIndex;
-        public static double[] MinFirstValue;
-        public static short[] MinFirstIndex;
-        public static double[] MaxSecondValue;
-        public static short[] MaxSecondIndex;
-        public static double[] MinSecondValue;
-        public static short[] MinSecondIndex;
-        public static double[] MaxThirdValue;
-        public static short[] MaxThirdIndex;
-        public static double[] MinThirdValue;
-        public static short[] MinThirdIndex;
+        public static double[] MaxDx;
+        public static short[] MaxDxCombination;
+        public static double[] MinDx;
+        public static short[] MinDxCombination;
+        public static double[] MaxDy;
+        public static short[] MaxDyCombination;
+        public static double[] MinDy;
+        public static short[] MinDyCombination;
+        public static double[] MaxDz;
+        public static short[] MaxDzCombination;
+        public static double[] MinDz;
+        public static short[] MinDzCombination;
 
-        public static double[] DoubleBufferR;
-        public static float[] FloatBufferB;
-        public static short[] ShortBufferD;
+        public static double[] PlateFlexureAreaH;
+        public static float[] PlateFlexureRatioH;
+        public static short[] PlateFlexureCombinationH;
 
-        public static double[] DoubleBufferS;
-        public static double[] DoubleBufferT;
-        public static short[] ShortBufferE;
+        public static double[] PlateMomentH;
+        public static double[] PlateAxialH;
+        public static short[] PlateFlexureStatusH;
 
-        public static double[] DoubleBufferU;
-        public static float[] FloatBufferC;
-        public static short[] ShortBufferF;
-        public static double[] DoubleBufferV;
-        public static double[] DoubleBufferW;
-        public static short[] ShortBufferG;
+        public static double[] PlateFlexureAreaV;
+        public static float[] PlateFlexureRatioV;
+        public static short[] PlateFlexureCombinationV;
+        public static double[] PlateMomentV;
+        public static double[] PlateAxialV;
+        public static short[] PlateFlexureStatusV;
 
-        public static double[,] DoubleMatrixC;
-        public static double[,] DoubleMatrixD;
-        public static short[,] ShortMatrixA;
-        public static double[,] DoubleMatrixE;
-        public static double[,] DoubleMatrixF;
-        public static short[,] ShortMatrixB;
+        public static double[,] PlateShearSteelAreas;
+        public static double[,] PlateShearSteelRatios;
+        public static short[,] PlateShearCombinations;
+        public static double[,] PlateShears;
+        public static double[,] PlateShearCapacities;
+        public static short[,] PlateShearStatuses;
 
-        public static double[,] DoubleMatrixG;
-        public static double[,] DoubleMatrixH;
-        public static short[,] ShortMatrixC;
-        public static short[,] ShortMatrixD;
+        public static double[,] PlateSteelAreas;
+        public static double[,] PlateSteelRatios;
+        public static short[,] PlateCombinations;
+        public static short[,] PlateStatuses;
 
         public static float[,] FloatMatrixD;
         public static float[,] FloatMatrixE;
         public static float[,] FloatMatrixF;
         public static float[,] FloatMatrixG;
 
-        public static byte[] ByteBufferF;
-        public static double[] DoubleBufferX;
-        public static float[] FloatBufferD;
-        public static short[] ShortBufferH;
-        public static double[] DoubleBufferY;
-        public static double[] DoubleBufferZ;
-        public static double[] DoubleBufferAA;
-        public static short[] ShortBufferI;
-        public static double[] DoubleBufferAB;
-        public static short[] ShortBufferJ;
-        public static double[] DoubleBufferAC;
-        public static double[] DoubleBufferAD;
-        public static double[] DoubleBufferAE;
-        public static double[] DoubleBufferAF;
-        public static double[] DoubleBufferAG;
-        public static short[] ShortBufferK;
-        public static double[] DoubleBufferAH;
-        public static double[] DoubleBufferAI;
-        public static double[] DoubleBufferAJ;
-        public static double[] DoubleBufferAK;
-        public static double[] DoubleBufferAL;
-        public static double[] DoubleBufferAM;
-        public static short[] ShortBufferL;
-        public static double[] DoubleBufferAN;
-        public static double[] DoubleBufferAO;
-        public static double[] DoubleBufferAP;
+        public static byte[] StiffenerTorsionFlag;
+        public static double[] StiffenerFlexureArea;
+        public static float[] StiffenerFlexureRatio;
+        public static short[] StiffenerFlexureCombination;
+        public static double[] StiffenerMoment2;
+        public static double[] StiffenerMoment3;
+        public static double[] StiffenerFlexureAxial;
+        public static short[] StiffenerFlexureStatus;
+        public static double[] StiffenerShearAreaY;
+        public static short[] StiffenerShearCombinationY;
+        public static double[] StiffenerShearAxialY;
+        public static double[] StiffenerShearTorsionY;
+        public static double[] StiffenerShearY;
+        public static double[] StiffenerShearSpacingY;
+        public static double[] StiffenerShearAreaZ;
+        public static short[] StiffenerShearCombinationZ;
+        public static double[] StiffenerShearAxialZ;
+        public static double[] StiffenerShearTorsionZ;
+        public static double[] StiffenerShearZ;
+        public static double[] StiffenerShearSpacingZ;
+        public static double[] StiffenerTorsionTransverse;
+        public static double[] StiffenerTorsionLongitudinal;
+        public static short[] StiffenerTorsionCombination;
+        public static double[] StiffenerTorsionAxial;
+        public static double[] StiffenerTorsion;
+        public static double[] StiffenerTorsionShear;
         public static short[] ShortBufferM;
-        public static double[] DoubleBufferAQ;
-        public static short[] ShortBufferN;
+        public static double[] StiffenerTorsionSpacing;
+        public static short[] StiffenerShearTorsionStatus;
 
         public static float BaseFactor;
         public static float FactorB;
@@ -299,73 +299,41 @@ namespace Analysis.Design
 
         public static double Scale;
 
-        public static float AuxA;
-        public static float AuxB;
+        public static float ForcePerLengthFactor;
+        public static float MomentPerLengthFactor;
 
-        public static float AuxC;
-        public static float AuxD;
+        public static float ForceFactor;
+        public static float MomentFactor;
 
-        public static float AuxE;
-        public static float AuxF;
-        public static float AuxG;
-        public static float AuxH;
-        public static float AuxI;
+        public static float StressFactor;
+        public static float AreaPerLengthFactor;
+        public static float TransverseAreaPerLengthFactor;
+        public static float AreaFactor;
+        public static float LengthFactor;
         public static float AuxJ;
-        public static float AuxK;
+        public static float DensityFactor;
 
         // The design modules read the members above under the names below as well; each name
         // below is the same variable as the one it returns.
-        public static float AreaFactor { get { return AuxF; } set { AuxF = value; } }
-
-        public static float AreaUnit { get { return AuxH; } set { AuxH = value; } }
-
         public static float AxialCapacityFactor { get { return FactorI; } set { FactorI = value; } }
-
-        public static double[] CoefficientInputs { get { return DoubleBufferM; } set { DoubleBufferM = value; } }
-
-        public static float CoefficientUnit { get { return AuxK; } set { AuxK = value; } }
 
         public static float CompressionFactor { get { return FactorF; } set { FactorF = value; } }
 
         public static float CompressionPhi { get { return FactorF; } set { FactorF = value; } }
 
-        public static double[] ConcreteInputs { get { return DoubleBufferL; } set { DoubleBufferL = value; } }
-
         public static double ConcreteStrength { get { return Scale; } set { Scale = value; } }
-
-        public static byte[] ConcreteTypes { get { return ByteBufferD; } set { ByteBufferD = value; } }
-
-        public static float DensityFactor { get { return AuxK; } set { AuxK = value; } }
 
         public static float DepthRatio { get { return SettingF; } set { SettingF = value; } }
 
-        public static float[,] EdgeOffsetInputs { get { return FloatMatrixB; } set { FloatMatrixB = value; } }
-
         public static string ErrorMessage { get { return ErrorText; } set { ErrorText = value; } }
 
-        public static double[] FlexureMomentsA { get { return DoubleBufferY; } set { DoubleBufferY = value; } }
-
-        public static double[] FlexureMomentsB { get { return DoubleBufferZ; } set { DoubleBufferZ = value; } }
-
-        public static float ForceFactor { get { return AuxA; } set { AuxA = value; } }
-
-        public static float ForceUnit { get { return AuxC; } set { AuxC = value; } }
-
-        public static double[] HeightInputs { get { return DoubleBufferJ; } set { DoubleBufferJ = value; } }
-
         public static float InertiaReduction { get { return FactorG; } set { FactorG = value; } }
-
-        public static float LengthFactor { get { return AuxI; } set { AuxI = value; } }
-
-        public static float LengthUnit { get { return AuxI; } set { AuxI = value; } }
 
         public static float MaxCompressionYield { get { return FactorK; } set { FactorK = value; } }
 
         public static float MaxConcreteStrength { get { return FactorM; } set { FactorM = value; } }
 
         public static float MaxFlexureYield { get { return FactorJ; } set { FactorJ = value; } }
-
-        public static double[] MaxRatioInputs { get { return DoubleBufferQ; } set { DoubleBufferQ = value; } }
 
         public static float MaxShearYield { get { return FactorL; } set { FactorL = value; } }
 
@@ -379,23 +347,7 @@ namespace Analysis.Design
 
         public static float MinPrimaryRatio { get { return SettingC; } set { SettingC = value; } }
 
-        public static double[] MinRatioInputs { get { return DoubleBufferP; } set { DoubleBufferP = value; } }
-
         public static float MinSecondaryRatio { get { return SettingB; } set { SettingB = value; } }
-
-        public static byte[] ModeInputs { get { return ByteBufferE; } set { ByteBufferE = value; } }
-
-        public static double[] ModulusInputs { get { return DoubleBufferO; } set { DoubleBufferO = value; } }
-
-        public static float MomentFactor { get { return AuxB; } set { AuxB = value; } }
-
-        public static float MomentUnit { get { return AuxD; } set { AuxD = value; } }
-
-        public static double[,] OpeningInputs { get { return DoubleMatrixA; } set { DoubleMatrixA = value; } }
-
-        public static double[,] PlateWidthInputs { get { return DoubleMatrixB; } set { DoubleMatrixB = value; } }
-
-        public static float[] RatioResults { get { return FloatBufferD; } set { FloatBufferD = value; } }
 
         public static float RatioWarningLimit { get { return SettingE; } set { SettingE = value; } }
 
@@ -405,29 +357,7 @@ namespace Analysis.Design
 
         public static float SecondLengthFactor { get { return AuxJ; } set { AuxJ = value; } }
 
-        public static short[] ShapeInputs { get { return ShortBufferC; } set { ShortBufferC = value; } }
-
-        public static float ShearAreaUnit { get { return AuxG; } set { AuxG = value; } }
-
-        public static double[] ShearAxialY { get { return DoubleBufferAH; } set { DoubleBufferAH = value; } }
-
-        public static short[] ShearCasesX { get { return ShortBufferJ; } set { ShortBufferJ = value; } }
-
-        public static short[] ShearCasesY { get { return ShortBufferK; } set { ShortBufferK = value; } }
-
-        public static short[] ShearErrorCodes { get { return ShortBufferN; } set { ShortBufferN = value; } }
-
-        public static double[] ShearForcesX { get { return DoubleBufferAE; } set { DoubleBufferAE = value; } }
-
-        public static double[] ShearTorsionX { get { return DoubleBufferAD; } set { DoubleBufferAD = value; } }
-
-        public static byte StiffnessCheck { get { return EngineMode; } set { EngineMode = value; } }
-
-        public static float StressFactor { get { return AuxE; } set { AuxE = value; } }
-
         public static float StressScale { get { return FactorD; } set { FactorD = value; } }
-
-        public static float StressUnit { get { return AuxE; } set { AuxE = value; } }
 
         public static float TensionFactor { get { return FactorE; } set { FactorE = value; } }
 
@@ -435,41 +365,9 @@ namespace Analysis.Design
 
         public static float TensionStrainLimit { get { return FactorO; } set { FactorO = value; } }
 
-        public static short[] TorsionCases { get { return ShortBufferL; } set { ShortBufferL = value; } }
-
-        public static double[] TorsionMoments { get { return DoubleBufferAO; } set { DoubleBufferAO = value; } }
-
-        public static double[] TorsionShears { get { return DoubleBufferAP; } set { DoubleBufferAP = value; } }
-
-        public static double[] TorsionSpacings { get { return DoubleBufferAQ; } set { DoubleBufferAQ = value; } }
-
         public static float UltimateStrain { get { return FactorH; } set { FactorH = value; } }
 
-        public static float[,] WebOffsetInputs { get { return FloatMatrixC; } set { FloatMatrixC = value; } }
-
-        public static double[] WidthInputs { get { return DoubleBufferK; } set { DoubleBufferK = value; } }
-
-        public static double[] YieldInputs { get { return DoubleBufferN; } set { DoubleBufferN = value; } }
-
         public static float YieldScale { get { return FactorD; } set { FactorD = value; } }
-
-        public static float athi { get { return FactorD; } set { FactorD = value; } }
-
-        public static float athj { get { return FactorE; } set { FactorE = value; } }
-
-        public static float athk { get { return FactorF; } set { FactorF = value; } }
-
-        public static float athm { get { return FactorH; } set { FactorH = value; } }
-
-        public static float athr { get { return FactorI; } set { FactorI = value; } }
-
-        public static float athx { get { return FactorO; } set { FactorO = value; } }
-
-        public static float[] athy { get { return Coefficients; } set { Coefficients = value; } }
-
-        public static float atid { get { return SettingD; } set { SettingD = value; } }
-
-        public static double atih { get { return Scale; } set { Scale = value; } }
 
         public static FeaAnalysis.AnalysisSolver ResultSource { get { return Solver; } }
 

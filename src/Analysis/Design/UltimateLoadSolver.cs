@@ -190,7 +190,7 @@ internal static class UltimateLoadSolver
         double neutralAxis = default(double);
         DesignStatus = 0;
         double maxRatio = -0.0001;
-        short loadCount = SharedState.LoadCount;
+        short loadCount = SharedState.CombinationCount;
         for (short load = 1; load <= loadCount; load++)
         {
             for (short axialSide = 1; axialSide <= 2; axialSide++)
@@ -228,14 +228,14 @@ internal static class UltimateLoadSolver
                     {
                         NeutralAxisBeyondSteel = true;
                     }
-                    if ((int)SharedState.ActiveFlags[(int)load] == 1 && ratio > maxRatio)
+                    if ((int)SharedState.CombinationLevels[(int)load] == 1 && ratio > maxRatio)
                     {
                         GoverningLoad = load;
                         GoverningAxial = AxialEnvelope[(int)load, (int)axialSide];
                         GoverningForce = MomentEnvelope[(int)load, (int)momentSide];
                         maxRatio = ratio;
                     }
-                    if (SharedState.StiffnessCheck != 0)
+                    if (SharedState.CrackingRatiosEnabled != 0)
                     {
                         DepthTable[(int)load, (int)axialSide, (int)momentSide] = FarLayerDepth;
                         MomentTable[(int)load, (int)axialSide, (int)momentSide] = NominalMoment;
@@ -494,14 +494,14 @@ internal static class UltimateLoadSolver
 
     /// <summary>
     /// Minimum steel ratio in the first direction, input as a percentage. When the flag in
-    /// ByteBufferC is zero, a code minimum is enforced, chosen by ByteBufferA.
+    /// PlateAllowBelowMinimum is zero, a code minimum is enforced, chosen by PlatePrecast.
     /// </summary>
     public static double GetLowerLimitA(short section)
     {
-        double ratio = SharedState.DoubleBufferD[(int)section] / 100.0;
-        if ((int)SharedState.ByteBufferC[(int)section] == 0)
+        double ratio = SharedState.PlateMinHorizontalRatio[(int)section] / 100.0;
+        if ((int)SharedState.PlateAllowBelowMinimum[(int)section] == 0)
         {
-            if ((int)SharedState.ByteBufferA[(int)section] != 0)
+            if ((int)SharedState.PlatePrecast[(int)section] != 0)
             {
                 if (ratio < SharedState.MinAlternateRatio)
                 {
@@ -518,10 +518,10 @@ internal static class UltimateLoadSolver
 
     public static double GetLowerLimitB(short section)
     {
-        double ratio = SharedState.DoubleBufferF[(int)section] / 100.0;
-        if ((int)SharedState.ByteBufferC[(int)section] == 0)
+        double ratio = SharedState.PlateMinVerticalRatio[(int)section] / 100.0;
+        if ((int)SharedState.PlateAllowBelowMinimum[(int)section] == 0)
         {
-            if ((int)SharedState.ByteBufferA[(int)section] != 0)
+            if ((int)SharedState.PlatePrecast[(int)section] != 0)
             {
                 if (ratio < SharedState.MinAlternateRatio)
                 {
@@ -552,12 +552,12 @@ internal static class UltimateLoadSolver
         GoverningLoad = 0;
         GoverningForce = 0.0;
         GoverningAxial = 0.0;
-        short loadCount = SharedState.LoadCount;
+        short loadCount = SharedState.CombinationCount;
         short tensionLoad = default(short);
         short compressionLoad = default(short);
         for (short load = 1; load <= loadCount; load++)
         {
-            if ((int)SharedState.ActiveFlags[(int)load] == 1)
+            if ((int)SharedState.CombinationLevels[(int)load] == 1)
             {
                 if (maxTension < AxialEnvelope[(int)load, 1])
                 {
@@ -641,83 +641,83 @@ internal static class UltimateLoadSolver
         double valueB;
         double valueC;
         // All arrays are 1-based, so index 0 is unused.
-        SharedState.DoubleBufferR = new double[checked(SharedState.MinIndex + 1)];
-        SharedState.FloatBufferB = new float[checked(SharedState.MinIndex + 1)];
-        SharedState.ShortBufferD = new short[checked(SharedState.MinIndex + 1)];
-        SharedState.DoubleBufferS = new double[checked(SharedState.MinIndex + 1)];
-        SharedState.DoubleBufferT = new double[checked(SharedState.MinIndex + 1)];
-        SharedState.ShortBufferE = new short[checked(SharedState.MinIndex + 1)];
-        SharedState.DoubleBufferU = new double[checked(SharedState.MinIndex + 1)];
-        SharedState.FloatBufferC = new float[checked(SharedState.MinIndex + 1)];
-        SharedState.ShortBufferF = new short[checked(SharedState.MinIndex + 1)];
-        SharedState.DoubleBufferV = new double[checked(SharedState.MinIndex + 1)];
-        SharedState.DoubleBufferW = new double[checked(SharedState.MinIndex + 1)];
-        SharedState.ShortBufferG = new short[checked(SharedState.MinIndex + 1)];
-        AxialEnvelope = new double[checked(SharedState.LoadCount + 1), 3];
-        MomentEnvelope = new double[checked(SharedState.LoadCount + 1), 3];
-        SharedState.DoubleMatrixC = new double[checked(SharedState.MinIndex + 1), 4];
-        SharedState.DoubleMatrixD = new double[checked(SharedState.MinIndex + 1), 4];
-        SharedState.ShortMatrixA = new short[checked(SharedState.MinIndex + 1), 4];
-        SharedState.DoubleMatrixE = new double[checked(SharedState.MinIndex + 1), 4];
-        SharedState.DoubleMatrixF = new double[checked(SharedState.MinIndex + 1), 4];
-        SharedState.ShortMatrixB = new short[checked(SharedState.MinIndex + 1), 4];
-        SharedState.DoubleMatrixG = new double[checked(SharedState.MinIndex + 1), 3];
-        SharedState.DoubleMatrixH = new double[checked(SharedState.MinIndex + 1), 3];
-        SharedState.ShortMatrixC = new short[checked(SharedState.MinIndex + 1), 3];
-        SharedState.ShortMatrixD = new short[checked(SharedState.MinIndex + 1), 3];
-        if (SharedState.StiffnessCheck != 0)
+        SharedState.PlateFlexureAreaH = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureRatioH = new float[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureCombinationH = new short[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateMomentH = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateAxialH = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureStatusH = new short[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureAreaV = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureRatioV = new float[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureCombinationV = new short[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateMomentV = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateAxialV = new double[checked(SharedState.PlateCount + 1)];
+        SharedState.PlateFlexureStatusV = new short[checked(SharedState.PlateCount + 1)];
+        AxialEnvelope = new double[checked(SharedState.CombinationCount + 1), 3];
+        MomentEnvelope = new double[checked(SharedState.CombinationCount + 1), 3];
+        SharedState.PlateShearSteelAreas = new double[checked(SharedState.PlateCount + 1), 4];
+        SharedState.PlateShearSteelRatios = new double[checked(SharedState.PlateCount + 1), 4];
+        SharedState.PlateShearCombinations = new short[checked(SharedState.PlateCount + 1), 4];
+        SharedState.PlateShears = new double[checked(SharedState.PlateCount + 1), 4];
+        SharedState.PlateShearCapacities = new double[checked(SharedState.PlateCount + 1), 4];
+        SharedState.PlateShearStatuses = new short[checked(SharedState.PlateCount + 1), 4];
+        SharedState.PlateSteelAreas = new double[checked(SharedState.PlateCount + 1), 3];
+        SharedState.PlateSteelRatios = new double[checked(SharedState.PlateCount + 1), 3];
+        SharedState.PlateCombinations = new short[checked(SharedState.PlateCount + 1), 3];
+        SharedState.PlateStatuses = new short[checked(SharedState.PlateCount + 1), 3];
+        if (SharedState.CrackingRatiosEnabled != 0)
         {
-            DepthTable = new double[checked(SharedState.LoadCount + 1), 3, 3];
-            MomentTable = new double[checked(SharedState.LoadCount + 1), 3, 3];
-            SharedState.FloatMatrixF = checked(new float[SharedState.MinIndex + 1, SharedState.LoadCount + 1]);
-            SharedState.FloatMatrixG = checked(new float[SharedState.MinIndex + 1, SharedState.LoadCount + 1]);
+            DepthTable = new double[checked(SharedState.CombinationCount + 1), 3, 3];
+            MomentTable = new double[checked(SharedState.CombinationCount + 1), 3, 3];
+            SharedState.FloatMatrixF = checked(new float[SharedState.PlateCount + 1, SharedState.CombinationCount + 1]);
+            SharedState.FloatMatrixG = checked(new float[SharedState.PlateCount + 1, SharedState.CombinationCount + 1]);
         }
         // Sections that are never designed still report the first active load, not load 0.
         short firstActive = 0;
-        short loadCount = SharedState.LoadCount;
+        short loadCount = SharedState.CombinationCount;
         for (short load = 1; load <= loadCount; load++)
         {
-            if ((int)SharedState.ActiveFlags[(int)load] == 1)
+            if ((int)SharedState.CombinationLevels[(int)load] == 1)
             {
                 firstActive = load;
                 break;
             }
         }
         short savedIndex = SharedState.SecondIndex;
-        short sectionCount = SharedState.MinIndex;
+        short sectionCount = SharedState.PlateCount;
         for (short section = 1; section <= sectionCount; section++)
         {
-            SharedState.DoubleBufferR[(int)section] = 0.0;
-            SharedState.FloatBufferB[(int)section] = 0f;
-            SharedState.ShortBufferD[(int)section] = firstActive;
-            SharedState.DoubleBufferS[(int)section] = 0.0;
-            SharedState.DoubleBufferT[(int)section] = 0.0;
-            SharedState.ShortBufferE[(int)section] = 0;
-            SharedState.DoubleBufferU[(int)section] = 0.0;
-            SharedState.FloatBufferC[(int)section] = 0f;
-            SharedState.ShortBufferF[(int)section] = firstActive;
-            SharedState.DoubleBufferV[(int)section] = 0.0;
-            SharedState.DoubleBufferW[(int)section] = 0.0;
-            SharedState.ShortBufferG[(int)section] = 0;
+            SharedState.PlateFlexureAreaH[(int)section] = 0.0;
+            SharedState.PlateFlexureRatioH[(int)section] = 0f;
+            SharedState.PlateFlexureCombinationH[(int)section] = firstActive;
+            SharedState.PlateMomentH[(int)section] = 0.0;
+            SharedState.PlateAxialH[(int)section] = 0.0;
+            SharedState.PlateFlexureStatusH[(int)section] = 0;
+            SharedState.PlateFlexureAreaV[(int)section] = 0.0;
+            SharedState.PlateFlexureRatioV[(int)section] = 0f;
+            SharedState.PlateFlexureCombinationV[(int)section] = firstActive;
+            SharedState.PlateMomentV[(int)section] = 0.0;
+            SharedState.PlateAxialV[(int)section] = 0.0;
+            SharedState.PlateFlexureStatusV[(int)section] = 0;
             byte stage = 1;
             do
             {
-                SharedState.DoubleMatrixC[(int)section, (int)stage] = 0.0;
-                SharedState.DoubleMatrixD[(int)section, (int)stage] = 0.0;
-                SharedState.ShortMatrixA[(int)section, (int)stage] = firstActive;
-                SharedState.DoubleMatrixE[(int)section, (int)stage] = 0.0;
-                SharedState.DoubleMatrixF[(int)section, (int)stage] = 0.0;
-                SharedState.ShortMatrixB[(int)section, (int)stage] = 0;
+                SharedState.PlateShearSteelAreas[(int)section, (int)stage] = 0.0;
+                SharedState.PlateShearSteelRatios[(int)section, (int)stage] = 0.0;
+                SharedState.PlateShearCombinations[(int)section, (int)stage] = firstActive;
+                SharedState.PlateShears[(int)section, (int)stage] = 0.0;
+                SharedState.PlateShearCapacities[(int)section, (int)stage] = 0.0;
+                SharedState.PlateShearStatuses[(int)section, (int)stage] = 0;
                 stage = checked((byte)(stage + 1));
             }
             while ((uint)stage <= 3u);
             byte direction = 1;
             do
             {
-                SharedState.DoubleMatrixG[(int)section, (int)direction] = 0.0;
-                SharedState.DoubleMatrixH[(int)section, (int)direction] = 0.0;
-                SharedState.ShortMatrixC[(int)section, (int)direction] = firstActive;
-                SharedState.ShortMatrixD[(int)section, (int)direction] = 0;
+                SharedState.PlateSteelAreas[(int)section, (int)direction] = 0.0;
+                SharedState.PlateSteelRatios[(int)section, (int)direction] = 0.0;
+                SharedState.PlateCombinations[(int)section, (int)direction] = firstActive;
+                SharedState.PlateStatuses[(int)section, (int)direction] = 0;
                 direction = checked((byte)(direction + 1));
             }
             while ((uint)direction <= 2u);
@@ -733,14 +733,14 @@ internal static class UltimateLoadSolver
         for (short section = 1; section <= sectionCount; section++)
         {
             SharedState.SecondIndex = savedIndex;
-            string text = section + "/" + SharedState.MinIndex;
+            string text = section + "/" + SharedState.PlateCount;
             SharedState.UpdateCounterText(ref text);
             // Pumps the UI message queue so progress updates and pause requests work during long
             // runs.
             System.Windows.Forms.Application.DoEvents();
             SharedState.WaitWhileSuspended();
-            SectionDepth = SharedState.FloatBufferA[(int)section] * SharedState.LengthFactor;
-            YieldStress = SharedState.DoubleBufferB[(int)section] * SharedState.StressFactor;
+            SectionDepth = SharedState.PlateThickness[(int)section] * SharedState.LengthFactor;
+            YieldStress = SharedState.PlateYieldStrength[(int)section] * SharedState.StressFactor;
             // Flexural yield and compression yield come from the same input but are clipped to
             // separate maxima. Both strain bounds are derived from them.
             if (YieldStress > SharedState.MaxTensionYield)
@@ -748,21 +748,21 @@ internal static class UltimateLoadSolver
                 YieldStress = SharedState.MaxTensionYield;
             }
             YieldStress *= SharedState.StressScale;
-            AxialLimitY = SharedState.DoubleBufferB[(int)section] * SharedState.StressFactor;
+            AxialLimitY = SharedState.PlateYieldStrength[(int)section] * SharedState.StressFactor;
             if (AxialLimitY > SharedState.MaxCompressionYield)
             {
                 AxialLimitY = SharedState.MaxCompressionYield;
             }
             AxialLimitY *= SharedState.StressScale;
-            ReferenceScale = SharedState.StressScale * SharedState.DoubleBufferC[(int)section] * SharedState.StressFactor;
+            ReferenceScale = SharedState.StressScale * SharedState.PlateSteelModulus[(int)section] * SharedState.StressFactor;
             UpperRatioBound = YieldStress / ReferenceScale;
             LowerRatioBound = AxialLimitY / ReferenceScale;
-            SharedState.ConcreteStrength = SharedState.DoubleBufferA[(int)section] * SharedState.StressFactor;
+            SharedState.ConcreteStrength = SharedState.PlateConcreteStrength[(int)section] * SharedState.StressFactor;
             float constantFactor = ParameterDefaults.GetConstantFactor((float)SharedState.ConcreteStrength);
             StressBlockFactor = ParameterDefaults.ClampEfficiency((float)SharedState.ConcreteStrength);
-            TensionStiffness = constantFactor * ParameterDefaults.GetBaseFactor(SharedState.ByteBufferA[(int)section]) * SharedState.ConcreteStrength;
+            TensionStiffness = constantFactor * ParameterDefaults.GetBaseFactor(SharedState.PlatePrecast[(int)section]) * SharedState.ConcreteStrength;
             LoadScale = 1.0;
-            LayerCount = SharedState.ShortBufferA[(int)section];
+            LayerCount = SharedState.PlateCurtains[(int)section];
             // Stage 1 results supply the shear area for the first direction. Wall height and
             // length are kept and used later by the second-direction shear reserve.
             byte status = SharedState.ResultSource.GetStageResults(section, 1, ref stageIndex, ref stageAdequate, ref stageRatio, ref stageMinRatio, ref stageArea, ref stageValueA, ref stageValueB, ref wallHeight, ref wallLength);
@@ -772,21 +772,21 @@ internal static class UltimateLoadSolver
                 Information.Err().Clear();
                 Information.Err().Raise(6);
             }
-            double requiredArea = stageArea * (SharedState.StressFactor / YieldStress) / SharedState.AreaFactor;
+            double requiredArea = stageArea * (SharedState.StressFactor / YieldStress) / SharedState.AreaPerLengthFactor;
             stageMinRatio = (float)((double)stageMinRatio * (SharedState.StressFactor / YieldStress));
             stageRatio = (float)Optimizer.Max(stageRatio, stageMinRatio);
             wallHeight = (float)((double)wallHeight * SharedState.LengthFactor * SharedState.SecondLengthFactor);
             wallLength = (float)((double)wallLength * SharedState.LengthFactor * SharedState.SecondLengthFactor);
             SharedState.SecondIndex = checked((short)(SharedState.SecondIndex + 1));
             DesignStatus = 0;
-            CoverA = SharedState.FloatMatrixA[(int)section, 1] * SharedState.LengthFactor;
+            CoverA = SharedState.PlateCovers[(int)section, 1] * SharedState.LengthFactor;
             if (CoverA < 0.01)
             {
                 CoverA = 0.01;
             }
             if ((int)LayerCount == 2)
             {
-                CoverB = SharedState.FloatMatrixA[(int)section, 3] * SharedState.LengthFactor;
+                CoverB = SharedState.PlateCovers[(int)section, 3] * SharedState.LengthFactor;
                 if (CoverB < 0.01)
                 {
                     CoverB = 0.01;
@@ -801,7 +801,7 @@ internal static class UltimateLoadSolver
                 // With a single layer, CoverB is the distance from the opposite face, so both
                 // faces share one bar position.
                 CoverB = SectionDepth - CoverA;
-                if (SharedState.ByteBufferB[(int)section] == 0 && SectionDepth > SharedState.MaxSingleLayerDepth + 0.0001)
+                if (SharedState.PlateOneCurtainInThickWalls[(int)section] == 0 && SectionDepth > SharedState.MaxSingleLayerDepth + 0.0001)
                 {
                     DesignStatus = 2;
                 }
@@ -814,7 +814,7 @@ internal static class UltimateLoadSolver
             // beyond the depth, 5 for covers that overlap, 6 for a minimum above the maximum.
             // Later checks overwrite earlier ones, and any nonzero value skips the design.
             ReductionFactorA = GetLowerLimitA(section);
-            ReductionFactorB = (double)SharedState.DoubleBufferE[(int)section] / 100.0;
+            ReductionFactorB = (double)SharedState.PlateMaxHorizontalRatio[(int)section] / 100.0;
             if (ReductionFactorA > ReductionFactorB)
             {
                 DesignStatus = 6;
@@ -830,34 +830,34 @@ internal static class UltimateLoadSolver
                         Information.Err().Clear();
                         Information.Err().Raise(6);
                     }
-                    valueA = axialA * SharedState.ForceFactor;
-                    valueB = axialB * SharedState.ForceFactor;
-                    valueC = axialC * SharedState.ForceFactor;
+                    valueA = axialA * SharedState.ForcePerLengthFactor;
+                    valueB = axialB * SharedState.ForcePerLengthFactor;
+                    valueC = axialC * SharedState.ForcePerLengthFactor;
                     ComputeBounds(ref valueA, ref valueB, ref valueC, ref AxialEnvelope[(int)load, 1], ref AxialEnvelope[(int)load, 2]);
-                    valueA = momentA * SharedState.MomentFactor;
-                    valueB = momentB * SharedState.MomentFactor;
-                    valueC = momentC * SharedState.MomentFactor;
+                    valueA = momentA * SharedState.MomentPerLengthFactor;
+                    valueB = momentB * SharedState.MomentPerLengthFactor;
+                    valueC = momentC * SharedState.MomentPerLengthFactor;
                     ComputeBounds(ref valueA, ref valueB, ref valueC, ref MomentEnvelope[(int)load, 1], ref MomentEnvelope[(int)load, 2]);
                 }
                 ComputeGoverningPoint();
-                if ((int)SharedState.ByteBufferC[(int)section] == 1)
+                if ((int)SharedState.PlateAllowBelowMinimum[(int)section] == 1)
                 {
                     stageRatio = 0f;
                 }
                 // The shear requirement is kept separately. It competes with the flexural area
                 // only when the governing pair is picked below.
-                SharedState.DoubleMatrixC[(int)section, 1] = Optimizer.Max(requiredArea, (double)stageRatio * SectionDepth) * SharedState.AreaFactor;
-                SharedState.DoubleMatrixD[(int)section, 1] = Optimizer.Max(stageRatio, requiredArea / SectionDepth) * 100.0;
-                SharedState.DoubleMatrixE[(int)section, 1] = stageValueA;
-                SharedState.DoubleMatrixF[(int)section, 1] = stageValueB;
-                SharedState.ShortMatrixA[(int)section, 1] = checked((short)stageIndex);
+                SharedState.PlateShearSteelAreas[(int)section, 1] = Optimizer.Max(requiredArea, (double)stageRatio * SectionDepth) * SharedState.AreaPerLengthFactor;
+                SharedState.PlateShearSteelRatios[(int)section, 1] = Optimizer.Max(stageRatio, requiredArea / SectionDepth) * 100.0;
+                SharedState.PlateShears[(int)section, 1] = stageValueA;
+                SharedState.PlateShearCapacities[(int)section, 1] = stageValueB;
+                SharedState.PlateShearCombinations[(int)section, 1] = checked((short)stageIndex);
                 if (stageAdequate)
                 {
-                    SharedState.ShortMatrixB[(int)section, 1] = 0;
+                    SharedState.PlateShearStatuses[(int)section, 1] = 0;
                 }
                 else
                 {
-                    SharedState.ShortMatrixB[(int)section, 1] = 3;
+                    SharedState.PlateShearStatuses[(int)section, 1] = 3;
                 }
                 if (DesignStatus == 0)
                 {
@@ -865,10 +865,10 @@ internal static class UltimateLoadSolver
                 }
                 // The stiffness factor is the minimum across all four envelope cases of each load.
                 // It starts at 1 so it can only drop.
-                if (SharedState.StiffnessCheck != 0)
+                if (SharedState.CrackingRatiosEnabled != 0)
                 {
-                    concreteModulus = SharedState.DoubleBufferH[(int)section] * SharedState.StressFactor;
-                    densityValue = SharedState.DoubleBufferI[(int)section] * SharedState.DensityFactor;
+                    concreteModulus = SharedState.PlateConcreteModulus[(int)section] * SharedState.StressFactor;
+                    densityValue = SharedState.PlateUnitWeight[(int)section] * SharedState.DensityFactor;
                     for (short load = 1; load <= loadCount; load++)
                     {
                         SharedState.FloatMatrixF[(int)section, (int)load] = 1f;
@@ -879,7 +879,7 @@ internal static class UltimateLoadSolver
                             byte momentSide = 1;
                             do
                             {
-                                double capacity = WallCapacity.ComputeWallCapacity(SharedState.ConcreteStrength, concreteModulus, densityValue, YieldStress, ReferenceScale, StressBlockFactor, SectionDepth, SteelArea / (double)LayerCount, DepthTable[(int)load, (int)axialSide, (int)momentSide], MomentTable[(int)load, (int)axialSide, (int)momentSide], AxialEnvelope[(int)load, (int)axialSide], MomentEnvelope[(int)load, (int)momentSide], SharedState.ActiveFlags[(int)load]);
+                                double capacity = WallCapacity.ComputeWallCapacity(SharedState.ConcreteStrength, concreteModulus, densityValue, YieldStress, ReferenceScale, StressBlockFactor, SectionDepth, SteelArea / (double)LayerCount, DepthTable[(int)load, (int)axialSide, (int)momentSide], MomentTable[(int)load, (int)axialSide, (int)momentSide], AxialEnvelope[(int)load, (int)axialSide], MomentEnvelope[(int)load, (int)momentSide], SharedState.CombinationLevels[(int)load]);
                                 SharedState.FloatMatrixG[(int)section, (int)load] = (float)Optimizer.Min(SharedState.FloatMatrixG[(int)section, (int)load], capacity);
                                 momentSide = checked((byte)(momentSide + 1));
                             }
@@ -889,47 +889,47 @@ internal static class UltimateLoadSolver
                         while ((uint)axialSide <= 2u);
                     }
                 }
-                SharedState.DoubleBufferR[(int)section] = SteelArea * SharedState.AreaFactor;
-                SharedState.FloatBufferB[(int)section] = (float)(SteelRatio * 100.0);
-                SharedState.ShortBufferD[(int)section] = GoverningLoad;
-                SharedState.DoubleBufferS[(int)section] = GoverningForce / SharedState.MomentFactor;
-                SharedState.DoubleBufferT[(int)section] = GoverningAxial / SharedState.ForceFactor;
-                SharedState.ShortBufferE[(int)section] = DesignStatus;
+                SharedState.PlateFlexureAreaH[(int)section] = SteelArea * SharedState.AreaPerLengthFactor;
+                SharedState.PlateFlexureRatioH[(int)section] = (float)(SteelRatio * 100.0);
+                SharedState.PlateFlexureCombinationH[(int)section] = GoverningLoad;
+                SharedState.PlateMomentH[(int)section] = GoverningForce / SharedState.MomentPerLengthFactor;
+                SharedState.PlateAxialH[(int)section] = GoverningAxial / SharedState.ForcePerLengthFactor;
+                SharedState.PlateFlexureStatusH[(int)section] = DesignStatus;
             }
             else
             {
-                SharedState.ShortBufferE[(int)section] = DesignStatus;
+                SharedState.PlateFlexureStatusH[(int)section] = DesignStatus;
             }
             // The reported governing result is whichever of the flexural and shear requirements
             // needs more area. Status 3 from either source is always carried through.
-            if (SharedState.DoubleBufferR[(int)section] < SharedState.DoubleMatrixC[(int)section, 1])
+            if (SharedState.PlateFlexureAreaH[(int)section] < SharedState.PlateShearSteelAreas[(int)section, 1])
             {
-                SharedState.DoubleMatrixG[(int)section, 1] = SharedState.DoubleMatrixC[(int)section, 1];
-                SharedState.DoubleMatrixH[(int)section, 1] = SharedState.DoubleMatrixD[(int)section, 1];
-                SharedState.ShortMatrixC[(int)section, 1] = SharedState.ShortMatrixA[(int)section, 1];
-                SharedState.ShortMatrixD[(int)section, 1] = SharedState.ShortMatrixB[(int)section, 1];
+                SharedState.PlateSteelAreas[(int)section, 1] = SharedState.PlateShearSteelAreas[(int)section, 1];
+                SharedState.PlateSteelRatios[(int)section, 1] = SharedState.PlateShearSteelRatios[(int)section, 1];
+                SharedState.PlateCombinations[(int)section, 1] = SharedState.PlateShearCombinations[(int)section, 1];
+                SharedState.PlateStatuses[(int)section, 1] = SharedState.PlateShearStatuses[(int)section, 1];
             }
             else
             {
-                SharedState.DoubleMatrixG[(int)section, 1] = SharedState.DoubleBufferR[(int)section];
-                SharedState.DoubleMatrixH[(int)section, 1] = SharedState.FloatBufferB[(int)section];
-                SharedState.ShortMatrixC[(int)section, 1] = SharedState.ShortBufferD[(int)section];
-                SharedState.ShortMatrixD[(int)section, 1] = SharedState.ShortBufferE[(int)section];
+                SharedState.PlateSteelAreas[(int)section, 1] = SharedState.PlateFlexureAreaH[(int)section];
+                SharedState.PlateSteelRatios[(int)section, 1] = SharedState.PlateFlexureRatioH[(int)section];
+                SharedState.PlateCombinations[(int)section, 1] = SharedState.PlateFlexureCombinationH[(int)section];
+                SharedState.PlateStatuses[(int)section, 1] = SharedState.PlateFlexureStatusH[(int)section];
             }
-            if (SharedState.ShortMatrixB[(int)section, 1] == 3 || (int)SharedState.ShortBufferE[(int)section] == 3)
+            if (SharedState.PlateShearStatuses[(int)section, 1] == 3 || (int)SharedState.PlateFlexureStatusH[(int)section] == 3)
             {
-                SharedState.ShortMatrixD[(int)section, 1] = 3;
+                SharedState.PlateStatuses[(int)section, 1] = 3;
             }
             SharedState.SecondIndex = checked((short)(SharedState.SecondIndex + 1));
             DesignStatus = 0;
-            CoverA = SharedState.FloatMatrixA[(int)section, 2] * SharedState.LengthFactor;
+            CoverA = SharedState.PlateCovers[(int)section, 2] * SharedState.LengthFactor;
             if (CoverA < 0.01)
             {
                 CoverA = 0.01;
             }
             if ((int)LayerCount == 2)
             {
-                CoverB = SharedState.FloatMatrixA[(int)section, 4] * SharedState.LengthFactor;
+                CoverB = SharedState.PlateCovers[(int)section, 4] * SharedState.LengthFactor;
                 if (CoverB < 0.01)
                 {
                     CoverB = 0.01;
@@ -942,7 +942,7 @@ internal static class UltimateLoadSolver
             else
             {
                 CoverB = SectionDepth - CoverA;
-                if (SharedState.ByteBufferB[(int)section] == 0 && SectionDepth > SharedState.MaxSingleLayerDepth + 0.0001)
+                if (SharedState.PlateOneCurtainInThickWalls[(int)section] == 0 && SectionDepth > SharedState.MaxSingleLayerDepth + 0.0001)
                 {
                     DesignStatus = 2;
                 }
@@ -957,13 +957,13 @@ internal static class UltimateLoadSolver
             ReductionFactorA = GetLowerLimitB(section);
             stageRatio = (float)ResistanceHelpers.ComputeShearReserve(section, wallHeight, wallLength, requiredArea);
             requiredArea = (double)stageRatio * SectionDepth;
-            SharedState.DoubleMatrixC[(int)section, 2] = requiredArea * SharedState.AreaFactor;
-            SharedState.DoubleMatrixD[(int)section, 2] = (double)stageRatio * 100.0;
-            SharedState.DoubleMatrixE[(int)section, 2] = 0.0;
-            SharedState.DoubleMatrixF[(int)section, 2] = 0.0;
-            SharedState.ShortMatrixA[(int)section, 2] = checked((short)stageIndex);
-            SharedState.ShortMatrixB[(int)section, 2] = 0;
-            ReductionFactorB = (double)SharedState.DoubleBufferG[(int)section] / 100.0;
+            SharedState.PlateShearSteelAreas[(int)section, 2] = requiredArea * SharedState.AreaPerLengthFactor;
+            SharedState.PlateShearSteelRatios[(int)section, 2] = (double)stageRatio * 100.0;
+            SharedState.PlateShears[(int)section, 2] = 0.0;
+            SharedState.PlateShearCapacities[(int)section, 2] = 0.0;
+            SharedState.PlateShearCombinations[(int)section, 2] = checked((short)stageIndex);
+            SharedState.PlateShearStatuses[(int)section, 2] = 0;
+            ReductionFactorB = (double)SharedState.PlateMaxVerticalRatio[(int)section] / 100.0;
             if (ReductionFactorA > ReductionFactorB)
             {
                 DesignStatus = 6;
@@ -982,13 +982,13 @@ internal static class UltimateLoadSolver
                     // The first two envelope inputs are swapped compared with the first direction,
                     // so mean and other trade roles when bounds are computed for the second
                     // direction.
-                    valueB = axialA * SharedState.ForceFactor;
-                    valueA = axialB * SharedState.ForceFactor;
-                    valueC = axialC * SharedState.ForceFactor;
+                    valueB = axialA * SharedState.ForcePerLengthFactor;
+                    valueA = axialB * SharedState.ForcePerLengthFactor;
+                    valueC = axialC * SharedState.ForcePerLengthFactor;
                     ComputeBounds(ref valueA, ref valueB, ref valueC, ref AxialEnvelope[(int)load, 1], ref AxialEnvelope[(int)load, 2]);
-                    valueB = momentA * SharedState.MomentFactor;
-                    valueA = momentB * SharedState.MomentFactor;
-                    valueC = momentC * SharedState.MomentFactor;
+                    valueB = momentA * SharedState.MomentPerLengthFactor;
+                    valueA = momentB * SharedState.MomentPerLengthFactor;
+                    valueC = momentC * SharedState.MomentPerLengthFactor;
                     ComputeBounds(ref valueA, ref valueB, ref valueC, ref MomentEnvelope[(int)load, 1], ref MomentEnvelope[(int)load, 2]);
                 }
                 ComputeGoverningPoint();
@@ -999,10 +999,10 @@ internal static class UltimateLoadSolver
                 // The modulus and density are read again for this section. The stiffness factor
                 // keeps narrowing the minimum already recorded for each load, or starts at 1 when
                 // the first direction was not designed.
-                if (SharedState.StiffnessCheck != 0)
+                if (SharedState.CrackingRatiosEnabled != 0)
                 {
-                    concreteModulus = SharedState.DoubleBufferH[(int)section] * SharedState.StressFactor;
-                    densityValue = SharedState.DoubleBufferI[(int)section] * SharedState.DensityFactor;
+                    concreteModulus = SharedState.PlateConcreteModulus[(int)section] * SharedState.StressFactor;
+                    densityValue = SharedState.PlateUnitWeight[(int)section] * SharedState.DensityFactor;
                     for (short load = 1; load <= loadCount; load++)
                     {
                         if (SharedState.FloatMatrixF[(int)section, (int)load] == 0f)
@@ -1016,7 +1016,7 @@ internal static class UltimateLoadSolver
                             byte momentSide = 1;
                             do
                             {
-                                double capacity = WallCapacity.ComputeWallCapacity(SharedState.ConcreteStrength, concreteModulus, densityValue, YieldStress, ReferenceScale, StressBlockFactor, SectionDepth, SteelArea / (double)LayerCount, DepthTable[(int)load, (int)axialSide, (int)momentSide], MomentTable[(int)load, (int)axialSide, (int)momentSide], AxialEnvelope[(int)load, (int)axialSide], MomentEnvelope[(int)load, (int)momentSide], SharedState.ActiveFlags[(int)load]);
+                                double capacity = WallCapacity.ComputeWallCapacity(SharedState.ConcreteStrength, concreteModulus, densityValue, YieldStress, ReferenceScale, StressBlockFactor, SectionDepth, SteelArea / (double)LayerCount, DepthTable[(int)load, (int)axialSide, (int)momentSide], MomentTable[(int)load, (int)axialSide, (int)momentSide], AxialEnvelope[(int)load, (int)axialSide], MomentEnvelope[(int)load, (int)momentSide], SharedState.CombinationLevels[(int)load]);
                                 SharedState.FloatMatrixG[(int)section, (int)load] = (float)Optimizer.Min(SharedState.FloatMatrixG[(int)section, (int)load], capacity);
                                 momentSide = checked((byte)(momentSide + 1));
                             }
@@ -1026,40 +1026,40 @@ internal static class UltimateLoadSolver
                         while ((uint)axialSide <= 2u);
                     }
                 }
-                SharedState.DoubleBufferU[(int)section] = SteelArea * SharedState.AreaFactor;
-                SharedState.FloatBufferC[(int)section] = (float)(SteelRatio * 100.0);
-                SharedState.ShortBufferF[(int)section] = GoverningLoad;
-                SharedState.DoubleBufferV[(int)section] = GoverningForce / SharedState.MomentFactor;
-                SharedState.DoubleBufferW[(int)section] = GoverningAxial / SharedState.ForceFactor;
-                SharedState.ShortBufferG[(int)section] = DesignStatus;
+                SharedState.PlateFlexureAreaV[(int)section] = SteelArea * SharedState.AreaPerLengthFactor;
+                SharedState.PlateFlexureRatioV[(int)section] = (float)(SteelRatio * 100.0);
+                SharedState.PlateFlexureCombinationV[(int)section] = GoverningLoad;
+                SharedState.PlateMomentV[(int)section] = GoverningForce / SharedState.MomentPerLengthFactor;
+                SharedState.PlateAxialV[(int)section] = GoverningAxial / SharedState.ForcePerLengthFactor;
+                SharedState.PlateFlexureStatusV[(int)section] = DesignStatus;
             }
             else
             {
-                SharedState.ShortBufferG[(int)section] = DesignStatus;
+                SharedState.PlateFlexureStatusV[(int)section] = DesignStatus;
             }
             // A passing design with a high steel ratio and a neutral axis beyond the near steel is
             // downgraded to warning status 1.
-            if (SharedState.ShortBufferG[(int)section] == 0 && SteelRatio >= SharedState.RatioWarningLimit && NeutralAxisBeyondSteel)
+            if (SharedState.PlateFlexureStatusV[(int)section] == 0 && SteelRatio >= SharedState.RatioWarningLimit && NeutralAxisBeyondSteel)
             {
-                SharedState.ShortBufferG[(int)section] = 1;
+                SharedState.PlateFlexureStatusV[(int)section] = 1;
             }
-            if (SharedState.DoubleBufferU[(int)section] < SharedState.DoubleMatrixC[(int)section, 2])
+            if (SharedState.PlateFlexureAreaV[(int)section] < SharedState.PlateShearSteelAreas[(int)section, 2])
             {
-                SharedState.DoubleMatrixG[(int)section, 2] = SharedState.DoubleMatrixC[(int)section, 2];
-                SharedState.DoubleMatrixH[(int)section, 2] = SharedState.DoubleMatrixD[(int)section, 2];
-                SharedState.ShortMatrixC[(int)section, 2] = SharedState.ShortMatrixA[(int)section, 2];
-                SharedState.ShortMatrixD[(int)section, 2] = SharedState.ShortMatrixB[(int)section, 2];
+                SharedState.PlateSteelAreas[(int)section, 2] = SharedState.PlateShearSteelAreas[(int)section, 2];
+                SharedState.PlateSteelRatios[(int)section, 2] = SharedState.PlateShearSteelRatios[(int)section, 2];
+                SharedState.PlateCombinations[(int)section, 2] = SharedState.PlateShearCombinations[(int)section, 2];
+                SharedState.PlateStatuses[(int)section, 2] = SharedState.PlateShearStatuses[(int)section, 2];
             }
             else
             {
-                SharedState.DoubleMatrixG[(int)section, 2] = SharedState.DoubleBufferU[(int)section];
-                SharedState.DoubleMatrixH[(int)section, 2] = SharedState.FloatBufferC[(int)section];
-                SharedState.ShortMatrixC[(int)section, 2] = SharedState.ShortBufferF[(int)section];
-                SharedState.ShortMatrixD[(int)section, 2] = SharedState.ShortBufferG[(int)section];
+                SharedState.PlateSteelAreas[(int)section, 2] = SharedState.PlateFlexureAreaV[(int)section];
+                SharedState.PlateSteelRatios[(int)section, 2] = SharedState.PlateFlexureRatioV[(int)section];
+                SharedState.PlateCombinations[(int)section, 2] = SharedState.PlateFlexureCombinationV[(int)section];
+                SharedState.PlateStatuses[(int)section, 2] = SharedState.PlateFlexureStatusV[(int)section];
             }
-            if (SharedState.ShortMatrixB[(int)section, 2] == 3 || (int)SharedState.ShortBufferG[(int)section] == 3)
+            if (SharedState.PlateShearStatuses[(int)section, 2] == 3 || (int)SharedState.PlateFlexureStatusV[(int)section] == 3)
             {
-                SharedState.ShortMatrixD[(int)section, 2] = 3;
+                SharedState.PlateStatuses[(int)section, 2] = 3;
             }
             // Stage 2 shear is computed over the wall length, not the thickness, so its ratio is
             // measured against length.
@@ -1070,24 +1070,24 @@ internal static class UltimateLoadSolver
                 Information.Err().Clear();
                 Information.Err().Raise(6);
             }
-            requiredArea = stageArea * (SharedState.StressFactor / YieldStress) / SharedState.AreaFactor;
+            requiredArea = stageArea * (SharedState.StressFactor / YieldStress) / SharedState.AreaPerLengthFactor;
             stageMinRatio = (float)((double)stageMinRatio * (SharedState.StressFactor / YieldStress));
             stageRatio = (float)Optimizer.Max(stageRatio, stageMinRatio);
             wallHeight = (float)((double)wallHeight * SharedState.LengthFactor * SharedState.SecondLengthFactor);
             wallLength = (float)((double)wallLength * SharedState.LengthFactor * SharedState.SecondLengthFactor);
             requiredArea = Optimizer.Max(requiredArea, (double)stageRatio * (double)wallLength);
-            SharedState.DoubleMatrixC[(int)section, 3] = requiredArea * SharedState.AreaFactor;
-            SharedState.DoubleMatrixD[(int)section, 3] = Optimizer.Max(stageRatio, requiredArea / (double)wallLength) * 100.0;
-            SharedState.DoubleMatrixE[(int)section, 3] = stageValueA;
-            SharedState.DoubleMatrixF[(int)section, 3] = stageValueB;
-            SharedState.ShortMatrixA[(int)section, 3] = checked((short)stageIndex);
+            SharedState.PlateShearSteelAreas[(int)section, 3] = requiredArea * SharedState.AreaPerLengthFactor;
+            SharedState.PlateShearSteelRatios[(int)section, 3] = Optimizer.Max(stageRatio, requiredArea / (double)wallLength) * 100.0;
+            SharedState.PlateShears[(int)section, 3] = stageValueA;
+            SharedState.PlateShearCapacities[(int)section, 3] = stageValueB;
+            SharedState.PlateShearCombinations[(int)section, 3] = checked((short)stageIndex);
             if (stageAdequate)
             {
-                SharedState.ShortMatrixB[(int)section, 3] = 0;
+                SharedState.PlateShearStatuses[(int)section, 3] = 0;
             }
             else
             {
-                SharedState.ShortMatrixB[(int)section, 3] = 3;
+                SharedState.PlateShearStatuses[(int)section, 3] = 3;
             }
         }
     }

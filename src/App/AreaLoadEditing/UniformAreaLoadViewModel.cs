@@ -1,8 +1,8 @@
 namespace App.AreaLoadEditing {
     using WallInfrastructure;
-    using Services2;
+    using EditorServices;
     using App.Diagrams;
-    using Helpers2;
+    using Helpers;
     using System.Windows.Controls;
     using System;
     using MeldaZa.Products.Wall.Resources;

@@ -8,11 +8,11 @@ using System.ComponentModel;
 
 using EditorSupport;
 
-using jo;
+using EditorContracts;
 
-using LinearAreaLoads2;
+using LinearAreaLoads;
 
-using Services2;
+using EditorServices;
 
 using Wall.Editor.DisplayOptions;
 

@@ -8,8 +8,7 @@ using devDept.Eyeshot;
 using devDept.Geometry;
 using EditorEvents;
 using EditorSupport;
-using gq;
-using jo;
+using EditorContracts;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.Geometry.Helpers;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
@@ -326,7 +325,7 @@ namespace App.NodeTools
         {
             if (state == CircularToolState.AwaitingRadius)
             {
-                ShowDynamicInput(Strings.StringSpecifyRadius.anmp() +
+                ShowDynamicInput(Strings.StringSpecifyRadius.AppendTrailingSpace() +
                                   GetOptionForPrompt(), true, false, true);
             }
         }
@@ -447,7 +446,7 @@ namespace App.NodeTools
         {
             if (addType != MultipleNodesType.NodesCount)
             {
-                return Project.Model.Units.Metadata.DimensionStructureFormatter.CreateDisplayValue(nodesSpacing).anmp() +
+                return Project.Model.Units.Metadata.DimensionStructureFormatter.CreateDisplayValue(nodesSpacing).AppendTrailingSpace() +
                        Project.Model.Units.Metadata.DimensionStructureSymbol.Symbol;
             }
 

@@ -8,9 +8,8 @@ using devDept.Eyeshot;
 using devDept.Geometry;
 using EditorEvents;
 using EditorSupport;
-using gq;
-using Helpers2;
-using jo;
+using Helpers;
+using EditorContracts;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
@@ -98,7 +97,7 @@ namespace App.NodeTools
             {
                 startPoint = inputPoint;
                 state = LinearToolState.AwaitingEnd;
-                ShowDynamicInput(Strings.StringSpecifyEndPoint.anmp() +
+                ShowDynamicInput(Strings.StringSpecifyEndPoint.AppendTrailingSpace() +
                                   "(" + GetOptionAsString() + ")", true, false, true);
                 Editor.DynamicInput.HandleEditorMousePositionChanged(inputPoint);
                 base.CommitPoint(inputPoint, movePointer);
@@ -178,7 +177,7 @@ namespace App.NodeTools
             // Any mode except count is shown as a spacing with the model's length unit.
             if (addType != MultipleNodesType.NodesCount)
             {
-                return Project.Model.Units.Metadata.DimensionStructureFormatter.CreateDisplayValue(nodesSpacing).anmp() +
+                return Project.Model.Units.Metadata.DimensionStructureFormatter.CreateDisplayValue(nodesSpacing).AppendTrailingSpace() +
                        Project.Model.Units.Metadata.DimensionStructureSymbol.Symbol;
             }
 
@@ -210,7 +209,7 @@ namespace App.NodeTools
             // does not show the option.
             if (state == LinearToolState.AwaitingEnd)
             {
-                Editor.DynamicInput.SetPrompt(Strings.StringSpecifyEndPoint.anmp() +
+                Editor.DynamicInput.SetPrompt(Strings.StringSpecifyEndPoint.AppendTrailingSpace() +
                                               "(" + GetOptionAsString() + ")");
             }
         }
@@ -395,7 +394,7 @@ namespace App.NodeTools
             ActiveViewport.DrawingHelper.DrawMoveIndicator(screenStart, screenEnd, EditorContext.Settings.ToolHelperColor,
                 EditorContext.Settings.MoveIndicatorSize, 2f, 1f);
             var points = InterpolatePoints(start, end);
-            CollectionExtensions2.angp(points, DrawPoint);
+            CollectionExtensions2.ForEachIndexed(points, DrawPoint);
         }
 
         private List<Point3D> InterpolatePoints(Point3D start, Point3D end)

@@ -1,8 +1,7 @@
 using App.Diagrams;
 
-using gq;
 
-using jo;
+using EditorContracts;
 
 using Telerik.Windows.Controls;
 

@@ -46,7 +46,7 @@ namespace App.Sections
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = new EventHandler(this.awot);
+				EventHandler value2 = new EventHandler(this.Command1_Click);
 				bool flag = this._Command1 != null;
 				if (flag)
 				{
@@ -289,7 +289,7 @@ namespace App.Sections
 				DesignState.RunState = 0;
 				// A return of zero is treated as success; any other value marks the design as
 				// cancelled.
-				bool flag2 = DesignSearch.awnd(null) == 0;
+				bool flag2 = DesignSearch.RunDesign(null) == 0;
 				if (flag2)
 				{
 					DesignState.DesignSucceeded = 1;

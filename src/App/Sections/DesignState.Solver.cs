@@ -13,7 +13,7 @@ namespace App.Sections
 		/// <summary>
 		/// Displacements of one node for one combination: dx, dy, dz, rx, ry, rz.
 		/// </summary>
-		public static byte __nda5e4ea0c5f418993220b483(this AnalysisSolver solver, short node, short combination, ref float dx, ref float dy, ref float dz, ref float rx, ref float ry, ref float rz)
+		public static byte GetNodeDisplacements(this AnalysisSolver solver, short node, short combination, ref float dx, ref float dy, ref float dz, ref float rx, ref float ry, ref float rz)
 		{
 			return solver.getNodeDisplacements(node, combination, ref dx, ref dy, ref dz, ref rx, ref ry, ref rz);
 		}
@@ -55,7 +55,7 @@ namespace App.Sections
 			combination = 0;
 			for (short combo = 1; combo <= DesignState.CombinationCount; combo++)
 			{
-				if (DesignState.ComboMask[combo] != 1)
+				if (DesignState.CombinationLevels[combo] != 1)
 				{
 					continue;
 				}
@@ -74,22 +74,22 @@ namespace App.Sections
 				return 1;
 			}
 			// Internal units: N, mm, MPa.
-			double t = DesignState.ScoreBuffer[element] * DesignState.ScalarAI;
-			double fc = DesignState.Weights[element] * DesignState.ScalarAE;
+			double t = DesignState.PlateThickness[element] * DesignState.LengthFactor;
+			double fc = DesignState.PlateConcreteStrength[element] * DesignState.StressFactor;
 			double rootFc = Math.Sqrt(fc > DesignState.ScalarQ ? DesignState.ScalarQ : fc);
-			double phiC = DesignDefaults.GetConcreteFactor(DesignState.Flags[element]);
+			double phiC = DesignDefaults.GetConcreteFactor(DesignState.PlatePrecast[element]);
 			double phiS = DesignState.ScalarD;
-			double vfInternal = vf * DesignState.ScalarAA;
+			double vfInternal = vf * DesignState.ForcePerLengthFactor;
 			double vc = 0.2 * phiC * rootFc * t * 0.8;
 			double vs = vfInternal - vc;
 			passes = vfInternal <= vc + 0.8 * phiC * rootFc * t * 0.8;
 			minimumRatio = 0f;
-			stressRatio = vs > 0.0 ? (float)(0.06 * rootFc / DesignState.ScalarAE) : 0f;
-			steelForce = vs > 0.0 ? (float)(vs / (phiS * 0.8) * DesignState.ScalarAF / DesignState.ScalarAE) : 0f;
+			stressRatio = vs > 0.0 ? (float)(0.06 * rootFc / DesignState.StressFactor) : 0f;
+			steelForce = vs > 0.0 ? (float)(vs / (phiS * 0.8) * DesignState.AreaPerLengthFactor / DesignState.StressFactor) : 0f;
 			shear = (float)vf;
-			capacity = (float)(vc / DesignState.ScalarAA);
-			height = 2.5f * DesignState.ScoreBuffer[element];
-			length = DesignState.ScoreBuffer[element];
+			capacity = (float)(vc / DesignState.ForcePerLengthFactor);
+			height = 2.5f * DesignState.PlateThickness[element];
+			length = DesignState.PlateThickness[element];
 			return 0;
 		}
 	}

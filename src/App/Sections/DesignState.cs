@@ -111,7 +111,7 @@ namespace App.Sections
 
 		public static byte ModeFlag;
 
-		public static byte UseAltResults;
+		public static byte CrackingRatiosEnabled;
 
 		public static byte DesignSucceeded;
 
@@ -143,149 +143,149 @@ namespace App.Sections
 
 		public static short CombinationCount;
 
-		public static short ServiceCount;
+		public static short NodeCount;
 
-		public static short ItemCountA;
+		public static short PlateCount;
 
-		public static short ItemCountB;
+		public static short StiffenerCount;
 
 		/// <summary>
 		/// Indexed by combination from 1 to CombinationCount. Zero marks an enabled combination and
 		/// any other value skips it.
 		/// </summary>
-		public static short[] ComboMask;
+		public static short[] CombinationLevels;
 
-		public static float[] ScoreBuffer;
+		public static float[] PlateThickness;
 
-		public static double[] Weights;
+		public static double[] PlateConcreteStrength;
 
-		public static byte[] Flags;
+		public static byte[] PlatePrecast;
 
-		public static double[] LowerBounds;
+		public static double[] PlateYieldStrength;
 
-		public static double[] UpperBounds;
+		public static double[] PlateSteelModulus;
 
-		public static double[] Means;
+		public static double[] PlateMinHorizontalRatio;
 
-		public static double[] Deviations;
+		public static double[] PlateMaxHorizontalRatio;
 
-		public static double[] MinTotals;
+		public static double[] PlateMinVerticalRatio;
 
-		public static double[] MaxTotals;
+		public static double[] PlateMaxVerticalRatio;
 
-		public static short[] SortedIndexes;
+		public static short[] PlateCurtains;
 
-		public static float[,] GridScores;
+		public static float[,] PlateCovers;
 
-		public static byte[] VisitedFlags;
+		public static byte[] PlateOneCurtainInThickWalls;
 
-		public static byte[] ExcludedFlags;
+		public static byte[] PlateAllowBelowMinimum;
 
-		public static double[] MinRatios;
+		public static double[] PlateConcreteModulus;
 
-		public static double[] MaxRatios;
+		public static double[] PlateUnitWeight;
 
-		public static short[] BestChoices;
+		public static short[] StiffenerSectionType;
 
-		public static double[] CostTotals;
+		public static double[] StiffenerWebHeight;
 
-		public static double[] CostMinimums;
+		public static double[] StiffenerWebWidth;
 
-		public static double[] CostMaximums;
+		public static double[] StiffenerConcreteStrength;
 
-		public static byte[] ActiveFlags;
+		public static byte[] StiffenerPrecast;
 
-		public static double[] SignalSums;
+		public static double[] StiffenerUnitWeight;
 
-		public static double[] SignalMeans;
+		public static double[] StiffenerYieldStrength;
 
-		public static double[] SignalVariances;
+		public static double[] StiffenerSteelModulus;
 
-		public static double[] SignalMinimums;
+		public static double[] StiffenerMinRatio;
 
-		public static double[] SignalMaximums;
+		public static double[] StiffenerMaxRatio;
 
-		public static short[] SignalIndexes;
+		public static short[] StiffenerBarArrangement;
 
-		public static float[,] LoadMatrix;
+		public static float[,] StiffenerLongitudinalCovers;
 
-		public static float[,] ScaleMatrix;
+		public static float[,] StiffenerTransverseCovers;
 
-		public static byte[] PairFlags;
+		public static byte[] StiffenerProjection;
 
-		public static double[,] PairCosts;
+		public static double[,] StiffenerFlangeWidths;
 
-		public static double[,] PairWeights;
+		public static double[,] StiffenerFlangeThicknesses;
 
 		public static short CurrentPair;
 
-		public static double[] MaxIValues;
+		public static double[] MaxDx;
 
-		public static short[] MaxIIndexes;
+		public static short[] MaxDxCombination;
 
-		public static double[] MinIValues;
+		public static double[] MinDx;
 
-		public static short[] MinIIndexes;
+		public static short[] MinDxCombination;
 
-		public static double[] MaxLValues;
+		public static double[] MaxDy;
 
-		public static short[] MaxLIndexes;
+		public static short[] MaxDyCombination;
 
-		public static double[] MinLValues;
+		public static double[] MinDy;
 
-		public static short[] MinLIndexes;
+		public static short[] MinDyCombination;
 
-		public static double[] MaxMValues;
+		public static double[] MaxDz;
 
-		public static short[] MaxMIndexes;
+		public static short[] MaxDzCombination;
 
-		public static double[] MinMValues;
+		public static double[] MinDz;
 
-		public static short[] MinMIndexes;
+		public static short[] MinDzCombination;
 
-		public static double[] TotalsA;
+		public static double[] PlateFlexureAreaH;
 
-		public static float[] ScratchA;
+		public static float[] PlateFlexureRatioH;
 
-		public static short[] RankA;
+		public static short[] PlateFlexureCombinationH;
 
-		public static double[] TotalsB;
+		public static double[] PlateMomentH;
 
-		public static double[] TotalsC;
+		public static double[] PlateAxialH;
 
-		public static short[] RankB;
+		public static short[] PlateFlexureStatusH;
 
-		public static double[] TotalsD;
+		public static double[] PlateFlexureAreaV;
 
-		public static float[] ScratchB;
+		public static float[] PlateFlexureRatioV;
 
-		public static short[] RankC;
+		public static short[] PlateFlexureCombinationV;
 
-		public static double[] TotalsE;
+		public static double[] PlateMomentV;
 
-		public static double[] TotalsF;
+		public static double[] PlateAxialV;
 
-		public static short[] RankD;
+		public static short[] PlateFlexureStatusV;
 
-		public static double[,] MatrixA;
+		public static double[,] PlateShearSteelAreas;
 
-		public static double[,] MatrixB;
+		public static double[,] PlateShearSteelRatios;
 
-		public static short[,] IndexMatrixA;
+		public static short[,] PlateShearCombinations;
 
-		public static double[,] MatrixC;
+		public static double[,] PlateShears;
 
-		public static double[,] MatrixD;
+		public static double[,] PlateShearCapacities;
 
-		public static short[,] IndexMatrixB;
+		public static short[,] PlateShearStatuses;
 
-		public static double[,] MatrixE;
+		public static double[,] PlateSteelAreas;
 
-		public static double[,] MatrixF;
+		public static double[,] PlateSteelRatios;
 
-		public static short[,] IndexMatrixC;
+		public static short[,] PlateCombinations;
 
-		public static short[,] IndexMatrixD;
+		public static short[,] PlateStatuses;
 
 		public static float[,] FloatMatrixA;
 
@@ -295,63 +295,63 @@ namespace App.Sections
 
 		public static float[,] FloatMatrixD;
 
-		public static byte[] FlagsA;
+		public static byte[] StiffenerTorsionFlag;
 
-		public static double[] ValuesA;
+		public static double[] StiffenerFlexureArea;
 
-		public static float[] FloatValuesA;
+		public static float[] StiffenerFlexureRatio;
 
-		public static short[] CountsA;
+		public static short[] StiffenerFlexureCombination;
 
-		public static double[] ValuesB;
+		public static double[] StiffenerMoment2;
 
-		public static double[] ValuesC;
+		public static double[] StiffenerMoment3;
 
-		public static double[] ValuesD;
+		public static double[] StiffenerFlexureAxial;
 
-		public static short[] CountsB;
+		public static short[] StiffenerFlexureStatus;
 
-		public static double[] ValuesE;
+		public static double[] StiffenerShearAreaY;
 
-		public static short[] CountsC;
+		public static short[] StiffenerShearCombinationY;
 
-		public static double[] ValuesF;
+		public static double[] StiffenerShearAxialY;
 
-		public static double[] ValuesG;
+		public static double[] StiffenerShearTorsionY;
 
-		public static double[] ValuesH;
+		public static double[] StiffenerShearY;
 
-		public static double[] ValuesI;
+		public static double[] StiffenerShearSpacingY;
 
-		public static double[] ValuesJ;
+		public static double[] StiffenerShearAreaZ;
 
-		public static short[] CountsD;
+		public static short[] StiffenerShearCombinationZ;
 
-		public static double[] ValuesK;
+		public static double[] StiffenerShearAxialZ;
 
-		public static double[] ValuesL;
+		public static double[] StiffenerShearTorsionZ;
 
-		public static double[] ValuesM;
+		public static double[] StiffenerShearZ;
 
-		public static double[] ValuesN;
+		public static double[] StiffenerShearSpacingZ;
 
-		public static double[] ValuesO;
+		public static double[] StiffenerTorsionTransverse;
 
-		public static double[] ValuesP;
+		public static double[] StiffenerTorsionLongitudinal;
 
-		public static short[] CountsE;
+		public static short[] StiffenerTorsionCombination;
 
-		public static double[] ValuesQ;
+		public static double[] StiffenerTorsionAxial;
 
-		public static double[] ValuesR;
+		public static double[] StiffenerTorsion;
 
-		public static double[] ValuesS;
+		public static double[] StiffenerTorsionShear;
 
 		public static short[] CountsF;
 
-		public static double[] ValuesT;
+		public static double[] StiffenerTorsionSpacing;
 
-		public static short[] CountsG;
+		public static short[] StiffenerShearTorsionStatus;
 
 		public static float ScalarA;
 
@@ -407,37 +407,33 @@ namespace App.Sections
 
 		public static double ScalarDouble;
 
-		public static float ScalarAA;
+		public static float ForcePerLengthFactor;
 
-		public static float ScalarAB;
+		public static float MomentPerLengthFactor;
 
-		public static float ScalarAC;
+		public static float ForceFactor;
 
-		public static float ScalarAD;
+		public static float MomentFactor;
 
-		public static float ScalarAE;
+		public static float StressFactor;
 
-		public static float ScalarAF;
+		public static float AreaPerLengthFactor;
 
-		public static float ScalarAG;
+		public static float TransverseAreaPerLengthFactor;
 
-		public static float ScalarAH;
+		public static float AreaFactor;
 
-		public static float ScalarAI;
+		public static float LengthFactor;
 
 		public static float ScalarAJ;
 
-		public static float ScalarAK;
+		public static float DensityFactor;
 
 		// The design modules read the members above under the names below as well; each name
 		// below is the same variable as the one it returns.
 		public static AnalysisSolver Results { get { return Solver; } set { Solver = value; } }
 
 		public static AnalysisSolver DataSource { get { return Solver; } set { Solver = value; } }
-
-		public static float[] PercentsA { get { return FloatValuesA; } set { FloatValuesA = value; } }
-
-		public static byte[] PairModes { get { return PairFlags; } set { PairFlags = value; } }
 
 		public static float[,] MatrixG { get { return FloatMatrixC; } set { FloatMatrixC = value; } }
 

@@ -8,7 +8,7 @@ namespace App.Sections
 {
 	/// <summary>
 	/// The CSA A23.3-94 design engine behind CsaDesign: every facade member forwards here. Inputs
-	/// are stored 1-based in DesignState and taken in the units chosen by SetFlag (metric: kN, m,
+	/// are stored 1-based in DesignState and taken in the units chosen by SetEngineUnits (metric: kN, m,
 	/// kN/m2 and kN/m3; otherwise kip, ft, kip/ft2 and kip/ft3); the design itself works in N,
 	/// mm and MPa. Members return 0 on success and 1 on error.
 	/// </summary>
@@ -29,7 +29,7 @@ namespace App.Sections
 		/// Runs the design over the analysis results of the input's solver, in the progress window
 		/// when showForms is set. A failed or cancelled run leaves the design status at 0.
 		/// </summary>
-		public static byte CheckInput(bool showForms, DesignInput input)
+		public static byte RunDesign(bool showForms, DesignInput input)
 		{
 			DesignState.DesignSucceeded = 0;
 			DesignState.ErrorMessage = "";
@@ -41,7 +41,7 @@ namespace App.Sections
 				FormHolder.ResetForm();
 				FormHolder.frmDesign.ShowDialog();
 			}
-			else if (DesignSearch.awnd(input) == 0)
+			else if (DesignSearch.RunDesign(input) == 0)
 			{
 				DesignState.DesignSucceeded = 1;
 			}
@@ -55,7 +55,7 @@ namespace App.Sections
 		/// <summary>
 		/// Clears the model and results of the previous run.
 		/// </summary>
-		public static byte GetStatus()
+		public static byte ClearModel()
 		{
 			DesignSearch.ResetState();
 			DesignSearch.ReleaseArrays();
@@ -65,7 +65,7 @@ namespace App.Sections
 		/// <summary>
 		/// Status 1 when the last design run (or the loaded results) completed.
 		/// </summary>
-		public static byte ReadFlag(ref byte state)
+		public static byte GetDesignStatus(ref byte state)
 		{
 			state = DesignState.DesignSucceeded;
 			return 0;
@@ -82,64 +82,64 @@ namespace App.Sections
 		/// <summary>
 		/// Sets the unit factors from the input units to N, mm and MPa and the code constants.
 		/// </summary>
-		public static byte SetFlag(byte metric)
+		public static byte SetEngineUnits(byte metric)
 		{
 			DesignDefaults.InitializeDefaults();
 			metricUnits = metric;
 			if (metric == 1)
 			{
-				DesignState.ScalarAI = 1000f; // m to mm
-				DesignState.ScalarAE = 0.001f; // kN/m2 to MPa
-				DesignState.ScalarAA = 1f; // kN/m to N/mm
-				DesignState.ScalarAB = 1000f; // kN m/m to N mm/mm
-				DesignState.ScalarAC = 1000f; // kN to N
-				DesignState.ScalarAD = 1.0e6f; // kN m to N mm
-				DesignState.ScalarAK = 101.9716f; // kN/m3 to kg/m3
-				DesignState.ScalarAF = 0.001f; // mm2/mm to m2/m
-				DesignState.ScalarAG = 0.001f;
-				DesignState.ScalarAH = 1.0e-6f; // mm2 to m2
+				DesignState.LengthFactor = 1000f; // m to mm
+				DesignState.StressFactor = 0.001f; // kN/m2 to MPa
+				DesignState.ForcePerLengthFactor = 1f; // kN/m to N/mm
+				DesignState.MomentPerLengthFactor = 1000f; // kN m/m to N mm/mm
+				DesignState.ForceFactor = 1000f; // kN to N
+				DesignState.MomentFactor = 1.0e6f; // kN m to N mm
+				DesignState.DensityFactor = 101.9716f; // kN/m3 to kg/m3
+				DesignState.AreaPerLengthFactor = 0.001f; // mm2/mm to m2/m
+				DesignState.TransverseAreaPerLengthFactor = 0.001f;
+				DesignState.AreaFactor = 1.0e-6f; // mm2 to m2
 			}
 			else
 			{
-				DesignState.ScalarAI = 304.8f;
-				DesignState.ScalarAE = 0.04788026f;
-				DesignState.ScalarAA = 14.59390f;
-				DesignState.ScalarAB = 4448.222f;
-				DesignState.ScalarAC = 4448.222f;
-				DesignState.ScalarAD = 1355818f;
-				DesignState.ScalarAK = 16018.46f;
-				DesignState.ScalarAF = 0.003280840f; // mm2/mm to ft2/ft
-				DesignState.ScalarAG = 0.003280840f;
-				DesignState.ScalarAH = 1.076391e-5f; // mm2 to ft2
+				DesignState.LengthFactor = 304.8f;
+				DesignState.StressFactor = 0.04788026f;
+				DesignState.ForcePerLengthFactor = 14.59390f;
+				DesignState.MomentPerLengthFactor = 4448.222f;
+				DesignState.ForceFactor = 4448.222f;
+				DesignState.MomentFactor = 1355818f;
+				DesignState.DensityFactor = 16018.46f;
+				DesignState.AreaPerLengthFactor = 0.003280840f; // mm2/mm to ft2/ft
+				DesignState.TransverseAreaPerLengthFactor = 0.003280840f;
+				DesignState.AreaFactor = 1.076391e-5f; // mm2 to ft2
 			}
 			DesignState.ScalarAJ = 1f;
 			return 0;
 		}
 
-		public static byte GetIntResult(int count)
+		public static byte SetNumberOfNodes(int count)
 		{
-			DesignState.ServiceCount = checked((short)count);
+			DesignState.NodeCount = checked((short)count);
 			return 0;
 		}
 
-		public static byte GetIntCode(int count)
+		public static byte SetNumberOfPlates(int count)
 		{
-			DesignState.ItemCountA = checked((short)count);
-			DesignState.ScoreBuffer = new float[count + 1];
-			DesignState.Weights = new double[count + 1];
-			DesignState.Flags = new byte[count + 1];
-			DesignState.LowerBounds = new double[count + 1];
-			DesignState.UpperBounds = new double[count + 1];
-			DesignState.Means = new double[count + 1];
-			DesignState.Deviations = new double[count + 1];
-			DesignState.MinTotals = new double[count + 1];
-			DesignState.MaxTotals = new double[count + 1];
-			DesignState.SortedIndexes = new short[count + 1];
-			DesignState.GridScores = new float[count + 1, 5];
-			DesignState.VisitedFlags = new byte[count + 1];
-			DesignState.ExcludedFlags = new byte[count + 1];
-			DesignState.MinRatios = new double[count + 1];
-			DesignState.MaxRatios = new double[count + 1];
+			DesignState.PlateCount = checked((short)count);
+			DesignState.PlateThickness = new float[count + 1];
+			DesignState.PlateConcreteStrength = new double[count + 1];
+			DesignState.PlatePrecast = new byte[count + 1];
+			DesignState.PlateYieldStrength = new double[count + 1];
+			DesignState.PlateSteelModulus = new double[count + 1];
+			DesignState.PlateMinHorizontalRatio = new double[count + 1];
+			DesignState.PlateMaxHorizontalRatio = new double[count + 1];
+			DesignState.PlateMinVerticalRatio = new double[count + 1];
+			DesignState.PlateMaxVerticalRatio = new double[count + 1];
+			DesignState.PlateCurtains = new short[count + 1];
+			DesignState.PlateCovers = new float[count + 1, 5];
+			DesignState.PlateOneCurtainInThickWalls = new byte[count + 1];
+			DesignState.PlateAllowBelowMinimum = new byte[count + 1];
+			DesignState.PlateConcreteModulus = new double[count + 1];
+			DesignState.PlateUnitWeight = new double[count + 1];
 			return 0;
 		}
 
@@ -149,54 +149,54 @@ namespace App.Sections
 		/// curtains, the one-curtain and below-minimum options, and the covers of the horizontal
 		/// and vertical bars on either face.
 		/// </summary>
-		public static byte ComputeSectionCapacity(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
+		public static byte SetPlate(int index, float thickness, float compressiveStrength, float concreteModulus, float unitWeight, byte precast, float yieldStrength, float steelModulus, float minHorizontal, float maxHorizontal, float minVertical, float maxVertical, byte curtains, byte oneCurtainInThickWalls, byte allowBelowMinimum, float coverHorizontal, float coverVertical, float coverHorizontal2, float coverVertical2)
 		{
 			thickness *= SectionLength; coverHorizontal *= SectionLength; coverVertical *= SectionLength; coverHorizontal2 *= SectionLength; coverVertical2 *= SectionLength;
 			compressiveStrength *= Stress; concreteModulus *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-			if (index < 1 || index > DesignState.ItemCountA)
+			if (index < 1 || index > DesignState.PlateCount)
 			{
 				return 1;
 			}
-			DesignState.ScoreBuffer[index] = thickness;
-			DesignState.Weights[index] = compressiveStrength;
-			DesignState.MinRatios[index] = concreteModulus;
-			DesignState.MaxRatios[index] = unitWeight;
-			DesignState.Flags[index] = precast;
-			DesignState.LowerBounds[index] = yieldStrength;
-			DesignState.UpperBounds[index] = steelModulus;
-			DesignState.Means[index] = minHorizontal;
-			DesignState.Deviations[index] = maxHorizontal;
-			DesignState.MinTotals[index] = minVertical;
-			DesignState.MaxTotals[index] = maxVertical;
-			DesignState.SortedIndexes[index] = curtains;
-			DesignState.VisitedFlags[index] = oneCurtainInThickWalls;
-			DesignState.ExcludedFlags[index] = allowBelowMinimum;
-			DesignState.GridScores[index, 1] = coverHorizontal;
-			DesignState.GridScores[index, 2] = coverVertical;
-			DesignState.GridScores[index, 3] = coverHorizontal2;
-			DesignState.GridScores[index, 4] = coverVertical2;
+			DesignState.PlateThickness[index] = thickness;
+			DesignState.PlateConcreteStrength[index] = compressiveStrength;
+			DesignState.PlateConcreteModulus[index] = concreteModulus;
+			DesignState.PlateUnitWeight[index] = unitWeight;
+			DesignState.PlatePrecast[index] = precast;
+			DesignState.PlateYieldStrength[index] = yieldStrength;
+			DesignState.PlateSteelModulus[index] = steelModulus;
+			DesignState.PlateMinHorizontalRatio[index] = minHorizontal;
+			DesignState.PlateMaxHorizontalRatio[index] = maxHorizontal;
+			DesignState.PlateMinVerticalRatio[index] = minVertical;
+			DesignState.PlateMaxVerticalRatio[index] = maxVertical;
+			DesignState.PlateCurtains[index] = curtains;
+			DesignState.PlateOneCurtainInThickWalls[index] = oneCurtainInThickWalls;
+			DesignState.PlateAllowBelowMinimum[index] = allowBelowMinimum;
+			DesignState.PlateCovers[index, 1] = coverHorizontal;
+			DesignState.PlateCovers[index, 2] = coverVertical;
+			DesignState.PlateCovers[index, 3] = coverHorizontal2;
+			DesignState.PlateCovers[index, 4] = coverVertical2;
 			return 0;
 		}
 
-		public static byte ComputeIndexValue(int count)
+		public static byte SetNumberOfStiffeners(int count)
 		{
-			DesignState.ItemCountB = checked((short)count);
-			DesignState.BestChoices = new short[count + 1];
-			DesignState.CostTotals = new double[count + 1];
-			DesignState.CostMinimums = new double[count + 1];
-			DesignState.CostMaximums = new double[count + 1];
-			DesignState.ActiveFlags = new byte[count + 1];
-			DesignState.SignalSums = new double[count + 1];
-			DesignState.SignalMeans = new double[count + 1];
-			DesignState.SignalVariances = new double[count + 1];
-			DesignState.SignalMinimums = new double[count + 1];
-			DesignState.SignalMaximums = new double[count + 1];
-			DesignState.SignalIndexes = new short[count + 1];
-			DesignState.LoadMatrix = new float[count + 1, 3];
-			DesignState.ScaleMatrix = new float[count + 1, 3];
-			DesignState.PairFlags = new byte[count + 1];
-			DesignState.PairCosts = new double[count + 1, 3];
-			DesignState.PairWeights = new double[count + 1, 3];
+			DesignState.StiffenerCount = checked((short)count);
+			DesignState.StiffenerSectionType = new short[count + 1];
+			DesignState.StiffenerWebHeight = new double[count + 1];
+			DesignState.StiffenerWebWidth = new double[count + 1];
+			DesignState.StiffenerConcreteStrength = new double[count + 1];
+			DesignState.StiffenerPrecast = new byte[count + 1];
+			DesignState.StiffenerUnitWeight = new double[count + 1];
+			DesignState.StiffenerYieldStrength = new double[count + 1];
+			DesignState.StiffenerSteelModulus = new double[count + 1];
+			DesignState.StiffenerMinRatio = new double[count + 1];
+			DesignState.StiffenerMaxRatio = new double[count + 1];
+			DesignState.StiffenerBarArrangement = new short[count + 1];
+			DesignState.StiffenerLongitudinalCovers = new float[count + 1, 3];
+			DesignState.StiffenerTransverseCovers = new float[count + 1, 3];
+			DesignState.StiffenerProjection = new byte[count + 1];
+			DesignState.StiffenerFlangeWidths = new double[count + 1, 3];
+			DesignState.StiffenerFlangeThicknesses = new double[count + 1, 3];
 			return 0;
 		}
 
@@ -206,55 +206,55 @@ namespace App.Sections
 		/// maximum ratio (percent), bar arrangement, the longitudinal then transverse covers
 		/// (left-right, top-bottom); the last flag is not used.
 		/// </summary>
-		public static byte SetDesignParameters(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
+		public static byte SetStiffener(int index, byte sectionType, byte projection, float webHeight, float webWidth, float leftFlangeWidth, float leftFlangeThickness, float rightFlangeWidth, float rightFlangeThickness, float compressiveStrength, byte precast, float unitWeight, float yieldStrength, float steelModulus, float minRatio, float maxRatio, byte arrangement, float longitudinalLeftRight, float longitudinalTopBottom, float transverseLeftRight, float transverseTopBottom, byte unused)
 		{
 			webHeight *= SectionLength; webWidth *= SectionLength; leftFlangeWidth *= SectionLength; leftFlangeThickness *= SectionLength; rightFlangeWidth *= SectionLength; rightFlangeThickness *= SectionLength;
 			longitudinalLeftRight *= SectionLength; longitudinalTopBottom *= SectionLength; transverseLeftRight *= SectionLength; transverseTopBottom *= SectionLength;
 			compressiveStrength *= Stress; yieldStrength *= Stress; steelModulus *= Stress; unitWeight *= Weight;
-			if (index < 1 || index > DesignState.ItemCountB)
+			if (index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			DesignState.BestChoices[index] = sectionType;
-			DesignState.PairFlags[index] = projection;
-			DesignState.CostTotals[index] = webHeight;
-			DesignState.CostMinimums[index] = webWidth;
-			DesignState.PairCosts[index, 1] = leftFlangeWidth;
-			DesignState.PairWeights[index, 1] = leftFlangeThickness;
-			DesignState.PairCosts[index, 2] = rightFlangeWidth;
-			DesignState.PairWeights[index, 2] = rightFlangeThickness;
-			DesignState.CostMaximums[index] = compressiveStrength;
-			DesignState.ActiveFlags[index] = precast;
-			DesignState.SignalSums[index] = unitWeight;
-			DesignState.SignalMeans[index] = yieldStrength;
-			DesignState.SignalVariances[index] = steelModulus;
-			DesignState.SignalMinimums[index] = minRatio;
-			DesignState.SignalMaximums[index] = maxRatio;
-			DesignState.SignalIndexes[index] = arrangement;
-			DesignState.LoadMatrix[index, 1] = longitudinalLeftRight;
-			DesignState.LoadMatrix[index, 2] = longitudinalTopBottom;
-			DesignState.ScaleMatrix[index, 1] = transverseLeftRight;
-			DesignState.ScaleMatrix[index, 2] = transverseTopBottom;
+			DesignState.StiffenerSectionType[index] = sectionType;
+			DesignState.StiffenerProjection[index] = projection;
+			DesignState.StiffenerWebHeight[index] = webHeight;
+			DesignState.StiffenerWebWidth[index] = webWidth;
+			DesignState.StiffenerFlangeWidths[index, 1] = leftFlangeWidth;
+			DesignState.StiffenerFlangeThicknesses[index, 1] = leftFlangeThickness;
+			DesignState.StiffenerFlangeWidths[index, 2] = rightFlangeWidth;
+			DesignState.StiffenerFlangeThicknesses[index, 2] = rightFlangeThickness;
+			DesignState.StiffenerConcreteStrength[index] = compressiveStrength;
+			DesignState.StiffenerPrecast[index] = precast;
+			DesignState.StiffenerUnitWeight[index] = unitWeight;
+			DesignState.StiffenerYieldStrength[index] = yieldStrength;
+			DesignState.StiffenerSteelModulus[index] = steelModulus;
+			DesignState.StiffenerMinRatio[index] = minRatio;
+			DesignState.StiffenerMaxRatio[index] = maxRatio;
+			DesignState.StiffenerBarArrangement[index] = arrangement;
+			DesignState.StiffenerLongitudinalCovers[index, 1] = longitudinalLeftRight;
+			DesignState.StiffenerLongitudinalCovers[index, 2] = longitudinalTopBottom;
+			DesignState.StiffenerTransverseCovers[index, 1] = transverseLeftRight;
+			DesignState.StiffenerTransverseCovers[index, 2] = transverseTopBottom;
 			return 0;
 		}
 
-		public static byte GetRebarSize(int count)
+		public static byte SetNumberOfLoadCombinations(int count)
 		{
 			DesignState.CombinationCount = checked((short)count);
-			DesignState.ComboMask = new short[count + 1];
+			DesignState.CombinationLevels = new short[count + 1];
 			return 0;
 		}
 
 		/// <summary>
 		/// The level of one combination: 0 service, 1 ultimate.
 		/// </summary>
-		public static byte ComputeSpacing(short combination, byte level)
+		public static byte SetCombinationLevel(short combination, byte level)
 		{
 			if (combination < 1 || combination > DesignState.CombinationCount)
 			{
 				return 1;
 			}
-			DesignState.ComboMask[combination] = level;
+			DesignState.CombinationLevels[combination] = level;
 			return 0;
 		}
 
@@ -262,24 +262,24 @@ namespace App.Sections
 		/// Service envelope of one node: minimum then maximum of dx, dy and dz, each with its
 		/// combination.
 		/// </summary>
-		public static byte ReadSectionProperties(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
+		public static byte GetEnvelopedNodeDisplacements(int node, ref float minDx, ref short minDxCombination, ref float maxDx, ref short maxDxCombination, ref float minDy, ref short minDyCombination, ref float maxDy, ref short maxDyCombination, ref float minDz, ref short minDzCombination, ref float maxDz, ref short maxDzCombination)
 		{
-			if (DesignState.MaxIValues == null || node < 1 || node >= DesignState.MaxIValues.Length)
+			if (DesignState.MaxDx == null || node < 1 || node >= DesignState.MaxDx.Length)
 			{
 				return 1;
 			}
-			minDx = (float)DesignState.MinIValues[node];
-			minDxCombination = DesignState.MinIIndexes[node];
-			maxDx = (float)DesignState.MaxIValues[node];
-			maxDxCombination = DesignState.MaxIIndexes[node];
-			minDy = (float)DesignState.MinLValues[node];
-			minDyCombination = DesignState.MinLIndexes[node];
-			maxDy = (float)DesignState.MaxLValues[node];
-			maxDyCombination = DesignState.MaxLIndexes[node];
-			minDz = (float)DesignState.MinMValues[node];
-			minDzCombination = DesignState.MinMIndexes[node];
-			maxDz = (float)DesignState.MaxMValues[node];
-			maxDzCombination = DesignState.MaxMIndexes[node];
+			minDx = (float)DesignState.MinDx[node];
+			minDxCombination = DesignState.MinDxCombination[node];
+			maxDx = (float)DesignState.MaxDx[node];
+			maxDxCombination = DesignState.MaxDxCombination[node];
+			minDy = (float)DesignState.MinDy[node];
+			minDyCombination = DesignState.MinDyCombination[node];
+			maxDy = (float)DesignState.MaxDy[node];
+			maxDyCombination = DesignState.MaxDyCombination[node];
+			minDz = (float)DesignState.MinDz[node];
+			minDzCombination = DesignState.MinDzCombination[node];
+			maxDz = (float)DesignState.MaxDz[node];
+			maxDzCombination = DesignState.MaxDzCombination[node];
 			return 0;
 		}
 
@@ -288,25 +288,25 @@ namespace App.Sections
 		/// per length, ratio (percent), Pu and Mu per length, combination and status, then the same
 		/// for the vertical steel.
 		/// </summary>
-		public static byte ReadReinforcement(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
+		public static byte GetPlateDesign(int index, ref byte curtains, ref float areaH, ref float ratioH, ref float axialH, ref float momentH, ref short combinationH, ref byte statusH, ref float areaV, ref float ratioV, ref float axialV, ref float momentV, ref short combinationV, ref byte statusV)
 		{
-			if (DesignState.MatrixE == null || index < 1 || index > DesignState.ItemCountA)
+			if (DesignState.PlateSteelAreas == null || index < 1 || index > DesignState.PlateCount)
 			{
 				return 1;
 			}
-			curtains = (byte)DesignState.SortedIndexes[index];
-			areaH = (float)DesignState.MatrixE[index, 1];
-			ratioH = (float)DesignState.MatrixF[index, 1];
-			axialH = (float)DesignState.TotalsC[index];
-			momentH = (float)DesignState.TotalsB[index];
-			combinationH = DesignState.IndexMatrixC[index, 1];
-			statusH = (byte)DesignState.IndexMatrixD[index, 1];
-			areaV = (float)DesignState.MatrixE[index, 2];
-			ratioV = (float)DesignState.MatrixF[index, 2];
-			axialV = (float)DesignState.TotalsF[index];
-			momentV = (float)DesignState.TotalsE[index];
-			combinationV = DesignState.IndexMatrixC[index, 2];
-			statusV = (byte)DesignState.IndexMatrixD[index, 2];
+			curtains = (byte)DesignState.PlateCurtains[index];
+			areaH = (float)DesignState.PlateSteelAreas[index, 1];
+			ratioH = (float)DesignState.PlateSteelRatios[index, 1];
+			axialH = (float)DesignState.PlateAxialH[index];
+			momentH = (float)DesignState.PlateMomentH[index];
+			combinationH = DesignState.PlateCombinations[index, 1];
+			statusH = (byte)DesignState.PlateStatuses[index, 1];
+			areaV = (float)DesignState.PlateSteelAreas[index, 2];
+			ratioV = (float)DesignState.PlateSteelRatios[index, 2];
+			axialV = (float)DesignState.PlateAxialV[index];
+			momentV = (float)DesignState.PlateMomentV[index];
+			combinationV = DesignState.PlateCombinations[index, 2];
+			statusV = (byte)DesignState.PlateStatuses[index, 2];
 			areaH /= SectionLength * SectionLength; areaV /= SectionLength * SectionLength;
 			return 0;
 		}
@@ -315,19 +315,19 @@ namespace App.Sections
 		/// Flexure of one stiffener: steel area, ratio (percent), combination, the two moments,
 		/// Pu and the status.
 		/// </summary>
-		public static byte ReadLoadFactors(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
+		public static byte GetStiffenerFlexure(int index, ref float area, ref float ratio, ref short combination, ref float moment2, ref float moment3, ref float axial, ref byte status)
 		{
-			if (DesignState.ValuesA == null || index < 1 || index > DesignState.ItemCountB)
+			if (DesignState.StiffenerFlexureArea == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			area = (float)DesignState.ValuesA[index];
-			ratio = DesignState.PercentsA[index];
-			combination = DesignState.CountsA[index];
-			axial = (float)DesignState.ValuesD[index];
-			moment2 = (float)DesignState.ValuesB[index];
-			moment3 = (float)DesignState.ValuesC[index];
-			status = (byte)DesignState.CountsB[index];
+			area = (float)DesignState.StiffenerFlexureArea[index];
+			ratio = DesignState.StiffenerFlexureRatio[index];
+			combination = DesignState.StiffenerFlexureCombination[index];
+			axial = (float)DesignState.StiffenerFlexureAxial[index];
+			moment2 = (float)DesignState.StiffenerMoment2[index];
+			moment3 = (float)DesignState.StiffenerMoment3[index];
+			status = (byte)DesignState.StiffenerFlexureStatus[index];
 			area /= SectionLength * SectionLength;
 			return 0;
 		}
@@ -336,25 +336,25 @@ namespace App.Sections
 		/// Shear of one stiffener in its two directions: for each the steel area per length,
 		/// combination, Pu, Vu, the torsion Tu and the largest spacing, then the status.
 		/// </summary>
-		public static byte ReadMomentValues(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
+		public static byte GetStiffenerShear(int index, ref float area1, ref short combination1, ref float axial1, ref float shear1, ref float moment1, ref float spacing1, ref float area2, ref short combination2, ref float axial2, ref float shear2, ref float moment2, ref float spacing2, ref byte status)
 		{
-			if (DesignState.ValuesE == null || index < 1 || index > DesignState.ItemCountB)
+			if (DesignState.StiffenerShearAreaY == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			area1 = (float)DesignState.ValuesE[index];
-			combination1 = DesignState.CountsC[index];
-			axial1 = (float)DesignState.ValuesF[index];
-			moment1 = (float)DesignState.ValuesG[index];
-			shear1 = (float)DesignState.ValuesH[index];
-			spacing1 = (float)DesignState.ValuesI[index];
-			area2 = (float)DesignState.ValuesJ[index];
-			combination2 = DesignState.CountsD[index];
-			axial2 = (float)DesignState.ValuesK[index];
-			moment2 = (float)DesignState.ValuesL[index];
-			shear2 = (float)DesignState.ValuesM[index];
-			spacing2 = (float)DesignState.ValuesN[index];
-			status = (byte)DesignState.CountsG[index];
+			area1 = (float)DesignState.StiffenerShearAreaY[index];
+			combination1 = DesignState.StiffenerShearCombinationY[index];
+			axial1 = (float)DesignState.StiffenerShearAxialY[index];
+			moment1 = (float)DesignState.StiffenerShearTorsionY[index];
+			shear1 = (float)DesignState.StiffenerShearY[index];
+			spacing1 = (float)DesignState.StiffenerShearSpacingY[index];
+			area2 = (float)DesignState.StiffenerShearAreaZ[index];
+			combination2 = DesignState.StiffenerShearCombinationZ[index];
+			axial2 = (float)DesignState.StiffenerShearAxialZ[index];
+			moment2 = (float)DesignState.StiffenerShearTorsionZ[index];
+			shear2 = (float)DesignState.StiffenerShearZ[index];
+			spacing2 = (float)DesignState.StiffenerShearSpacingZ[index];
+			status = (byte)DesignState.StiffenerShearTorsionStatus[index];
 			area1 /= SectionLength * SectionLength; area2 /= SectionLength * SectionLength; spacing1 /= SectionLength; spacing2 /= SectionLength;
 			return 0;
 		}
@@ -363,21 +363,21 @@ namespace App.Sections
 		/// Torsion of one stiffener: transverse steel per length, longitudinal steel, combination,
 		/// Pu, Vu, Tu, the largest spacing, the torsion flag and the status.
 		/// </summary>
-		public static byte ReadShearValues(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
+		public static byte GetStiffenerTorsion(int index, ref float transverse, ref float longitudinal, ref short combination, ref float axial, ref float shear, ref float torsion, ref float spacing, ref byte flag, ref byte status)
 		{
-			if (DesignState.ValuesO == null || index < 1 || index > DesignState.ItemCountB)
+			if (DesignState.StiffenerTorsionTransverse == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			transverse = (float)DesignState.ValuesO[index];
-			longitudinal = (float)DesignState.ValuesP[index];
-			combination = DesignState.CountsE[index];
-			axial = (float)DesignState.ValuesQ[index];
-			torsion = (float)DesignState.ValuesR[index];
-			shear = (float)DesignState.ValuesS[index];
-			spacing = (float)DesignState.ValuesT[index];
-			flag = DesignState.FlagsA[index];
-			status = (byte)DesignState.CountsG[index];
+			transverse = (float)DesignState.StiffenerTorsionTransverse[index];
+			longitudinal = (float)DesignState.StiffenerTorsionLongitudinal[index];
+			combination = DesignState.StiffenerTorsionCombination[index];
+			axial = (float)DesignState.StiffenerTorsionAxial[index];
+			torsion = (float)DesignState.StiffenerTorsion[index];
+			shear = (float)DesignState.StiffenerTorsionShear[index];
+			spacing = (float)DesignState.StiffenerTorsionSpacing[index];
+			flag = DesignState.StiffenerTorsionFlag[index];
+			status = (byte)DesignState.StiffenerShearTorsionStatus[index];
 			transverse /= SectionLength * SectionLength; longitudinal /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
@@ -387,29 +387,29 @@ namespace App.Sections
 		/// transverse steel per length for shear in y and in z and for torsion, the largest
 		/// spacing both shear directions allow, then the flexure and the shear/torsion status.
 		/// </summary>
-		public static byte ReadDevelopmentLengths(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
+		public static byte GetStiffenerTotals(int index, ref float flexureArea, ref float torsionArea, ref float shearY, ref float shearZ, ref float torsionTransverse, ref float spacing, ref byte flexureStatus, ref byte shearStatus)
 		{
-			if (DesignState.ValuesA == null || index < 1 || index > DesignState.ItemCountB)
+			if (DesignState.StiffenerFlexureArea == null || index < 1 || index > DesignState.StiffenerCount)
 			{
 				return 1;
 			}
-			flexureArea = (float)DesignState.ValuesA[index];
-			torsionArea = (float)DesignState.ValuesP[index];
-			torsionTransverse = (float)DesignState.ValuesO[index];
-			shearY = (float)DesignState.ValuesE[index];
-			shearZ = (float)DesignState.ValuesJ[index];
-			spacing = (float)Math.Min(DesignState.ValuesI[index], DesignState.ValuesN[index]);
-			flexureStatus = (byte)DesignState.CountsB[index];
-			shearStatus = (byte)DesignState.CountsG[index];
+			flexureArea = (float)DesignState.StiffenerFlexureArea[index];
+			torsionArea = (float)DesignState.StiffenerTorsionLongitudinal[index];
+			torsionTransverse = (float)DesignState.StiffenerTorsionTransverse[index];
+			shearY = (float)DesignState.StiffenerShearAreaY[index];
+			shearZ = (float)DesignState.StiffenerShearAreaZ[index];
+			spacing = (float)Math.Min(DesignState.StiffenerShearSpacingY[index], DesignState.StiffenerShearSpacingZ[index]);
+			flexureStatus = (byte)DesignState.StiffenerFlexureStatus[index];
+			shearStatus = (byte)DesignState.StiffenerShearTorsionStatus[index];
 			flexureArea /= SectionLength * SectionLength; torsionArea /= SectionLength * SectionLength; shearY /= SectionLength * SectionLength; shearZ /= SectionLength * SectionLength;
 			torsionTransverse /= SectionLength * SectionLength; spacing /= SectionLength;
 			return 0;
 		}
 
 		/// <summary>
-		/// Reads the design results written by ReadStringWithCount; 0 on success.
+		/// Reads the design results written by WriteResults; 0 on success.
 		/// </summary>
-		public static byte ReadString(ref string path, int mode)
+		public static byte LoadResults(ref string path, int mode)
 		{
 			try
 			{
@@ -420,60 +420,60 @@ namespace App.Sections
 						return 1;
 					}
 					DesignState.DesignSucceeded = reader.ReadByte();
-					DesignState.ServiceCount = reader.ReadInt16();
-					DesignState.ItemCountA = reader.ReadInt16();
-					DesignState.ItemCountB = reader.ReadInt16();
+					DesignState.NodeCount = reader.ReadInt16();
+					DesignState.PlateCount = reader.ReadInt16();
+					DesignState.StiffenerCount = reader.ReadInt16();
 					DesignState.CombinationCount = reader.ReadInt16();
-					DesignState.ComboMask = (short[])ReadArray(reader);
-					DesignState.SortedIndexes = (short[])ReadArray(reader);
-					DesignState.MaxIValues = (double[])ReadArray(reader);
-					DesignState.MaxIIndexes = (short[])ReadArray(reader);
-					DesignState.MinIValues = (double[])ReadArray(reader);
-					DesignState.MinIIndexes = (short[])ReadArray(reader);
-					DesignState.MaxLValues = (double[])ReadArray(reader);
-					DesignState.MaxLIndexes = (short[])ReadArray(reader);
-					DesignState.MinLValues = (double[])ReadArray(reader);
-					DesignState.MinLIndexes = (short[])ReadArray(reader);
-					DesignState.MaxMValues = (double[])ReadArray(reader);
-					DesignState.MaxMIndexes = (short[])ReadArray(reader);
-					DesignState.MinMValues = (double[])ReadArray(reader);
-					DesignState.MinMIndexes = (short[])ReadArray(reader);
-					DesignState.TotalsB = (double[])ReadArray(reader);
-					DesignState.TotalsC = (double[])ReadArray(reader);
-					DesignState.TotalsE = (double[])ReadArray(reader);
-					DesignState.TotalsF = (double[])ReadArray(reader);
-					DesignState.MatrixE = (double[,])ReadArray(reader);
-					DesignState.MatrixF = (double[,])ReadArray(reader);
-					DesignState.IndexMatrixC = (short[,])ReadArray(reader);
-					DesignState.IndexMatrixD = (short[,])ReadArray(reader);
-					DesignState.FlagsA = (byte[])ReadArray(reader);
-					DesignState.ValuesA = (double[])ReadArray(reader);
-					DesignState.PercentsA = (float[])ReadArray(reader);
-					DesignState.CountsA = (short[])ReadArray(reader);
-					DesignState.ValuesB = (double[])ReadArray(reader);
-					DesignState.ValuesC = (double[])ReadArray(reader);
-					DesignState.ValuesD = (double[])ReadArray(reader);
-					DesignState.CountsB = (short[])ReadArray(reader);
-					DesignState.ValuesE = (double[])ReadArray(reader);
-					DesignState.CountsC = (short[])ReadArray(reader);
-					DesignState.ValuesF = (double[])ReadArray(reader);
-					DesignState.ValuesG = (double[])ReadArray(reader);
-					DesignState.ValuesH = (double[])ReadArray(reader);
-					DesignState.ValuesI = (double[])ReadArray(reader);
-					DesignState.ValuesJ = (double[])ReadArray(reader);
-					DesignState.CountsD = (short[])ReadArray(reader);
-					DesignState.ValuesK = (double[])ReadArray(reader);
-					DesignState.ValuesL = (double[])ReadArray(reader);
-					DesignState.ValuesM = (double[])ReadArray(reader);
-					DesignState.ValuesN = (double[])ReadArray(reader);
-					DesignState.ValuesO = (double[])ReadArray(reader);
-					DesignState.ValuesP = (double[])ReadArray(reader);
-					DesignState.CountsE = (short[])ReadArray(reader);
-					DesignState.ValuesQ = (double[])ReadArray(reader);
-					DesignState.ValuesR = (double[])ReadArray(reader);
-					DesignState.ValuesS = (double[])ReadArray(reader);
-					DesignState.ValuesT = (double[])ReadArray(reader);
-					DesignState.CountsG = (short[])ReadArray(reader);
+					DesignState.CombinationLevels = (short[])ReadArray(reader);
+					DesignState.PlateCurtains = (short[])ReadArray(reader);
+					DesignState.MaxDx = (double[])ReadArray(reader);
+					DesignState.MaxDxCombination = (short[])ReadArray(reader);
+					DesignState.MinDx = (double[])ReadArray(reader);
+					DesignState.MinDxCombination = (short[])ReadArray(reader);
+					DesignState.MaxDy = (double[])ReadArray(reader);
+					DesignState.MaxDyCombination = (short[])ReadArray(reader);
+					DesignState.MinDy = (double[])ReadArray(reader);
+					DesignState.MinDyCombination = (short[])ReadArray(reader);
+					DesignState.MaxDz = (double[])ReadArray(reader);
+					DesignState.MaxDzCombination = (short[])ReadArray(reader);
+					DesignState.MinDz = (double[])ReadArray(reader);
+					DesignState.MinDzCombination = (short[])ReadArray(reader);
+					DesignState.PlateMomentH = (double[])ReadArray(reader);
+					DesignState.PlateAxialH = (double[])ReadArray(reader);
+					DesignState.PlateMomentV = (double[])ReadArray(reader);
+					DesignState.PlateAxialV = (double[])ReadArray(reader);
+					DesignState.PlateSteelAreas = (double[,])ReadArray(reader);
+					DesignState.PlateSteelRatios = (double[,])ReadArray(reader);
+					DesignState.PlateCombinations = (short[,])ReadArray(reader);
+					DesignState.PlateStatuses = (short[,])ReadArray(reader);
+					DesignState.StiffenerTorsionFlag = (byte[])ReadArray(reader);
+					DesignState.StiffenerFlexureArea = (double[])ReadArray(reader);
+					DesignState.StiffenerFlexureRatio = (float[])ReadArray(reader);
+					DesignState.StiffenerFlexureCombination = (short[])ReadArray(reader);
+					DesignState.StiffenerMoment2 = (double[])ReadArray(reader);
+					DesignState.StiffenerMoment3 = (double[])ReadArray(reader);
+					DesignState.StiffenerFlexureAxial = (double[])ReadArray(reader);
+					DesignState.StiffenerFlexureStatus = (short[])ReadArray(reader);
+					DesignState.StiffenerShearAreaY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearCombinationY = (short[])ReadArray(reader);
+					DesignState.StiffenerShearAxialY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearTorsionY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearSpacingY = (double[])ReadArray(reader);
+					DesignState.StiffenerShearAreaZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearCombinationZ = (short[])ReadArray(reader);
+					DesignState.StiffenerShearAxialZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearTorsionZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearZ = (double[])ReadArray(reader);
+					DesignState.StiffenerShearSpacingZ = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionTransverse = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionLongitudinal = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionCombination = (short[])ReadArray(reader);
+					DesignState.StiffenerTorsionAxial = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsion = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionShear = (double[])ReadArray(reader);
+					DesignState.StiffenerTorsionSpacing = (double[])ReadArray(reader);
+					DesignState.StiffenerShearTorsionStatus = (short[])ReadArray(reader);
 				}
 				return 0;
 			}
@@ -487,7 +487,7 @@ namespace App.Sections
 		/// Writes the design results to path (a file, or a folder that gets wall0053.res) and
 		/// advances line by one.
 		/// </summary>
-		public static byte ReadStringWithCount(ref string path, ref int line)
+		public static byte WriteResults(ref string path, ref int line)
 		{
 			try
 			{
@@ -495,24 +495,24 @@ namespace App.Sections
 				{
 					writer.Write(ResultsFileTag);
 					writer.Write(DesignState.DesignSucceeded);
-					writer.Write(DesignState.ServiceCount);
-					writer.Write(DesignState.ItemCountA);
-					writer.Write(DesignState.ItemCountB);
+					writer.Write(DesignState.NodeCount);
+					writer.Write(DesignState.PlateCount);
+					writer.Write(DesignState.StiffenerCount);
 					writer.Write(DesignState.CombinationCount);
 					foreach (Array values in new Array[]
 					{
-						DesignState.ComboMask, DesignState.SortedIndexes,
-						DesignState.MaxIValues, DesignState.MaxIIndexes, DesignState.MinIValues, DesignState.MinIIndexes,
-						DesignState.MaxLValues, DesignState.MaxLIndexes, DesignState.MinLValues, DesignState.MinLIndexes,
-						DesignState.MaxMValues, DesignState.MaxMIndexes, DesignState.MinMValues, DesignState.MinMIndexes,
-						DesignState.TotalsB, DesignState.TotalsC, DesignState.TotalsE, DesignState.TotalsF,
-						DesignState.MatrixE, DesignState.MatrixF, DesignState.IndexMatrixC, DesignState.IndexMatrixD,
-						DesignState.FlagsA, DesignState.ValuesA, DesignState.PercentsA, DesignState.CountsA,
-						DesignState.ValuesB, DesignState.ValuesC, DesignState.ValuesD, DesignState.CountsB,
-						DesignState.ValuesE, DesignState.CountsC, DesignState.ValuesF, DesignState.ValuesG, DesignState.ValuesH, DesignState.ValuesI,
-						DesignState.ValuesJ, DesignState.CountsD, DesignState.ValuesK, DesignState.ValuesL, DesignState.ValuesM, DesignState.ValuesN,
-						DesignState.ValuesO, DesignState.ValuesP, DesignState.CountsE, DesignState.ValuesQ, DesignState.ValuesR, DesignState.ValuesS,
-						DesignState.ValuesT, DesignState.CountsG
+						DesignState.CombinationLevels, DesignState.PlateCurtains,
+						DesignState.MaxDx, DesignState.MaxDxCombination, DesignState.MinDx, DesignState.MinDxCombination,
+						DesignState.MaxDy, DesignState.MaxDyCombination, DesignState.MinDy, DesignState.MinDyCombination,
+						DesignState.MaxDz, DesignState.MaxDzCombination, DesignState.MinDz, DesignState.MinDzCombination,
+						DesignState.PlateMomentH, DesignState.PlateAxialH, DesignState.PlateMomentV, DesignState.PlateAxialV,
+						DesignState.PlateSteelAreas, DesignState.PlateSteelRatios, DesignState.PlateCombinations, DesignState.PlateStatuses,
+						DesignState.StiffenerTorsionFlag, DesignState.StiffenerFlexureArea, DesignState.StiffenerFlexureRatio, DesignState.StiffenerFlexureCombination,
+						DesignState.StiffenerMoment2, DesignState.StiffenerMoment3, DesignState.StiffenerFlexureAxial, DesignState.StiffenerFlexureStatus,
+						DesignState.StiffenerShearAreaY, DesignState.StiffenerShearCombinationY, DesignState.StiffenerShearAxialY, DesignState.StiffenerShearTorsionY, DesignState.StiffenerShearY, DesignState.StiffenerShearSpacingY,
+						DesignState.StiffenerShearAreaZ, DesignState.StiffenerShearCombinationZ, DesignState.StiffenerShearAxialZ, DesignState.StiffenerShearTorsionZ, DesignState.StiffenerShearZ, DesignState.StiffenerShearSpacingZ,
+						DesignState.StiffenerTorsionTransverse, DesignState.StiffenerTorsionLongitudinal, DesignState.StiffenerTorsionCombination, DesignState.StiffenerTorsionAxial, DesignState.StiffenerTorsion, DesignState.StiffenerTorsionShear,
+						DesignState.StiffenerTorsionSpacing, DesignState.StiffenerShearTorsionStatus
 					})
 					{
 						WriteArray(writer, values);
@@ -532,15 +532,15 @@ namespace App.Sections
 		/// 2300)^1.5 of 8.6.2.2, given back as multiplier and exponent of Ec = multiplier
 		/// f'c^exponent in the input units.
 		/// </summary>
-		public static byte ComputeBearingStress(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
+		public static byte GetConcreteModulusParameters(float unitWeight, float compressiveStrength, byte precast, ref float multiplier, ref float exponent)
 		{
 			unitWeight *= Weight; compressiveStrength *= Stress;
-			if (DesignState.ScalarAE <= 0f || unitWeight <= 0f)
+			if (DesignState.StressFactor <= 0f || unitWeight <= 0f)
 			{
 				return 1;
 			}
-			double density = unitWeight * DesignState.ScalarAK;
-			multiplier = (float)(5000.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignState.ScalarAE));
+			double density = unitWeight * DesignState.DensityFactor;
+			multiplier = (float)(5000.0 * Math.Pow(density / 2300.0, 1.5) / Math.Sqrt(DesignState.StressFactor));
 			exponent = 0.5f;
 			multiplier *= (float)Math.Pow(Stress, exponent - 1f);
 			return 0;
@@ -550,9 +550,9 @@ namespace App.Sections
 		/// The wall shear design option is not read by this code; the second flag turns on the
 		/// cracked-stiffness ratios of the plates.
 		/// </summary>
-		public static byte SetOptions(byte shearDesign, byte crackingRatios)
+		public static byte SetModelOptions(byte shearDesign, byte crackingRatios)
 		{
-			DesignState.UseAltResults = crackingRatios;
+			DesignState.CrackingRatiosEnabled = crackingRatios;
 			return 0;
 		}
 
@@ -561,18 +561,18 @@ namespace App.Sections
 		/// vertical, 3 vertical over the length): area per length, ratio (percent), Vu, phi Vc,
 		/// combination and status.
 		/// </summary>
-		public static byte ComputeStirrupSpacing(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
+		public static byte GetPlateShearSteel(byte part, int index, ref float area, ref float ratio, ref float shear, ref float capacity, ref short combination, ref byte status)
 		{
-			if (DesignState.MatrixA == null || index < 1 || index > DesignState.ItemCountA || part < 1 || part > 3)
+			if (DesignState.PlateShearSteelAreas == null || index < 1 || index > DesignState.PlateCount || part < 1 || part > 3)
 			{
 				return 1;
 			}
-			area = (float)DesignState.MatrixA[index, part];
-			ratio = (float)DesignState.MatrixB[index, part];
-			shear = (float)DesignState.MatrixC[index, part];
-			capacity = (float)DesignState.MatrixD[index, part];
-			combination = DesignState.IndexMatrixA[index, part];
-			status = (byte)DesignState.IndexMatrixB[index, part];
+			area = (float)DesignState.PlateShearSteelAreas[index, part];
+			ratio = (float)DesignState.PlateShearSteelRatios[index, part];
+			shear = (float)DesignState.PlateShears[index, part];
+			capacity = (float)DesignState.PlateShearCapacities[index, part];
+			combination = DesignState.PlateShearCombinations[index, part];
+			status = (byte)DesignState.PlateShearStatuses[index, part];
 			return 0;
 		}
 
@@ -580,25 +580,25 @@ namespace App.Sections
 		/// The flexural design of one direction (1 horizontal, 2 vertical) of a plate element,
 		/// before the minimum is applied: area per length, ratio (percent), combination, status.
 		/// </summary>
-		public static byte ComputeTensionLimit(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
+		public static byte GetPlateFlexureSteel(byte direction, int index, ref float area, ref float ratio, ref short combination, ref byte status)
 		{
-			if (DesignState.TotalsA == null || index < 1 || index > DesignState.ItemCountA || direction < 1 || direction > 2)
+			if (DesignState.PlateFlexureAreaH == null || index < 1 || index > DesignState.PlateCount || direction < 1 || direction > 2)
 			{
 				return 1;
 			}
 			if (direction == 1)
 			{
-				area = (float)DesignState.TotalsA[index];
-				ratio = DesignState.ScratchA[index];
-				combination = DesignState.RankA[index];
-				status = (byte)DesignState.RankB[index];
+				area = (float)DesignState.PlateFlexureAreaH[index];
+				ratio = DesignState.PlateFlexureRatioH[index];
+				combination = DesignState.PlateFlexureCombinationH[index];
+				status = (byte)DesignState.PlateFlexureStatusH[index];
 			}
 			else
 			{
-				area = (float)DesignState.TotalsD[index];
-				ratio = DesignState.ScratchB[index];
-				combination = DesignState.RankC[index];
-				status = (byte)DesignState.RankD[index];
+				area = (float)DesignState.PlateFlexureAreaV[index];
+				ratio = DesignState.PlateFlexureRatioV[index];
+				combination = DesignState.PlateFlexureCombinationV[index];
+				status = (byte)DesignState.PlateFlexureStatusV[index];
 			}
 			return 0;
 		}
@@ -607,9 +607,9 @@ namespace App.Sections
 		/// The cracked-stiffness ratios of one plate element for one combination, as kept by the
 		/// design when the cracking option is on.
 		/// </summary>
-		public static byte ComputeDeflection(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
+		public static byte GetCrackingRatios(int index, short combination, byte unused, ref float ratio1, ref float ratio2)
 		{
-			if (DesignState.MatrixG == null || index < 1 || index > DesignState.ItemCountA || combination < 1 || combination > DesignState.CombinationCount)
+			if (DesignState.MatrixG == null || index < 1 || index > DesignState.PlateCount || combination < 1 || combination > DesignState.CombinationCount)
 			{
 				return 1;
 			}
@@ -621,9 +621,9 @@ namespace App.Sections
 		/// <summary>
 		/// Sets the cracked-stiffness ratios of one plate element for one combination.
 		/// </summary>
-		public static byte ComputeCrackWidth(int index, short combination, float ratio1, float ratio2)
+		public static byte SetCrackingRatios(int index, short combination, float ratio1, float ratio2)
 		{
-			if (DesignState.MatrixG == null || index < 1 || index > DesignState.ItemCountA || combination < 1 || combination > DesignState.CombinationCount)
+			if (DesignState.MatrixG == null || index < 1 || index > DesignState.PlateCount || combination < 1 || combination > DesignState.CombinationCount)
 			{
 				return 1;
 			}

@@ -10,7 +10,7 @@ namespace App.Sections
 	internal sealed class WallSolver
 	{
 		/// <summary>
-		/// Runs the wall design for every panel, 1 to ItemCountB. All result arrays are 1-based, so
+		/// Runs the wall design for every panel, 1 to StiffenerCount. All result arrays are 1-based, so
 		/// each one is sized count + 1 and slot 0 is never used. Any missing force data or a
 		/// missing ultimate combination is raised as VB error 6 to the caller.
 		/// </summary>
@@ -27,35 +27,35 @@ namespace App.Sections
 			float[] zz = new float[3];
 			// Results are reallocated on every run, so values from an earlier run never survive
 			// into this one.
-			DesignState.FlagsA = new byte[DesignState.ItemCountB + 1];
-			DesignState.ValuesA = new double[DesignState.ItemCountB + 1];
-			DesignState.PercentsA = new float[DesignState.ItemCountB + 1];
-			DesignState.CountsA = new short[DesignState.ItemCountB + 1];
-			DesignState.ValuesB = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesC = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesD = new double[DesignState.ItemCountB + 1];
-			DesignState.CountsB = new short[DesignState.ItemCountB + 1];
-			DesignState.ValuesE = new double[DesignState.ItemCountB + 1];
-			DesignState.CountsC = new short[DesignState.ItemCountB + 1];
-			DesignState.ValuesF = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesG = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesH = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesI = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesJ = new double[DesignState.ItemCountB + 1];
-			DesignState.CountsD = new short[DesignState.ItemCountB + 1];
-			DesignState.ValuesK = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesL = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesM = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesN = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesO = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesP = new double[DesignState.ItemCountB + 1];
-			DesignState.CountsE = new short[DesignState.ItemCountB + 1];
-			DesignState.ValuesQ = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesR = new double[DesignState.ItemCountB + 1];
-			DesignState.ValuesS = new double[DesignState.ItemCountB + 1];
-			DesignState.CountsF = new short[DesignState.ItemCountB + 1];
-			DesignState.ValuesT = new double[DesignState.ItemCountB + 1];
-			DesignState.CountsG = new short[DesignState.ItemCountB + 1];
+			DesignState.StiffenerTorsionFlag = new byte[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureArea = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureRatio = new float[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureCombination = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerMoment2 = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerMoment3 = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureAxial = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerFlexureStatus = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAreaY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearCombinationY = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAxialY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearTorsionY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearSpacingY = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAreaZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearCombinationZ = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearAxialZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearTorsionZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearSpacingZ = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionTransverse = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionLongitudinal = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionCombination = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionAxial = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsion = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionShear = new double[DesignState.StiffenerCount + 1];
+			DesignState.CountsF = new short[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerTorsionSpacing = new double[DesignState.StiffenerCount + 1];
+			DesignState.StiffenerShearTorsionStatus = new short[DesignState.StiffenerCount + 1];
 			// Combination tables are indexed [combination, direction], with direction 1 or 2.
 			SectionDesigner.StrainsBase = new double[DesignState.CombinationCount + 1, 3];
 			SectionDesigner.MomentsB = new double[DesignState.CombinationCount + 1, 3];
@@ -67,52 +67,52 @@ namespace App.Sections
 			SectionDesigner.MomentsA = new double[DesignState.CombinationCount + 1, 3];
 			SectionDesigner.Reserves = new double[DesignState.CombinationCount + 1];
 			SectionDesigner.Count = 0;
-			// Count becomes the first combination whose ComboMask is 1. If there is none, it stays
+			// Count becomes the first combination whose CombinationLevels is 1. If there is none, it stays
 			// 0, and the check after the reset loop raises an error.
 			short j = DesignState.CombinationCount;
 			short k = 1;
 			while (k <= j)
 			{
-				if (DesignState.ComboMask[k] == 1)
+				if (DesignState.CombinationLevels[k] == 1)
 				{
 					SectionDesigner.Count = k;
 					break;
 				}
 				k = (short)unchecked(k + 1);
 			}
-			short i = DesignState.ItemCountB;
+			short i = DesignState.StiffenerCount;
 			// Every panel is reset before the error check, so even a failed run leaves each
 			// CountsX entry pointing at the first ultimate combination.
 			for (k = 1; k <= i; k = (short)unchecked(k + 1))
 			{
-				DesignState.FlagsA[k] = 0;
-				DesignState.ValuesA[k] = 0.0;
-				DesignState.PercentsA[k] = 0f;
-				DesignState.CountsA[k] = SectionDesigner.Count;
-				DesignState.ValuesB[k] = 0.0;
-				DesignState.ValuesC[k] = 0.0;
-				DesignState.ValuesD[k] = 0.0;
-				DesignState.CountsB[k] = 0;
-				DesignState.ValuesE[k] = 0.0;
-				DesignState.CountsC[k] = SectionDesigner.Count;
-				DesignState.ValuesF[k] = 0.0;
-				DesignState.ValuesG[k] = 0.0;
-				DesignState.ValuesH[k] = 0.0;
-				DesignState.ValuesI[k] = 0.0;
-				DesignState.ValuesJ[k] = 0.0;
-				DesignState.CountsD[k] = SectionDesigner.Count;
-				DesignState.ValuesK[k] = 0.0;
-				DesignState.ValuesL[k] = 0.0;
-				DesignState.ValuesM[k] = 0.0;
-				DesignState.ValuesN[k] = 0.0;
-				DesignState.ValuesO[k] = 0.0;
-				DesignState.ValuesP[k] = 0.0;
-				DesignState.CountsE[k] = SectionDesigner.Count;
-				DesignState.ValuesQ[k] = 0.0;
-				DesignState.ValuesR[k] = 0.0;
-				DesignState.ValuesS[k] = 0.0;
-				DesignState.ValuesT[k] = 0.0;
-				DesignState.CountsG[k] = 0;
+				DesignState.StiffenerTorsionFlag[k] = 0;
+				DesignState.StiffenerFlexureArea[k] = 0.0;
+				DesignState.StiffenerFlexureRatio[k] = 0f;
+				DesignState.StiffenerFlexureCombination[k] = SectionDesigner.Count;
+				DesignState.StiffenerMoment2[k] = 0.0;
+				DesignState.StiffenerMoment3[k] = 0.0;
+				DesignState.StiffenerFlexureAxial[k] = 0.0;
+				DesignState.StiffenerFlexureStatus[k] = 0;
+				DesignState.StiffenerShearAreaY[k] = 0.0;
+				DesignState.StiffenerShearCombinationY[k] = SectionDesigner.Count;
+				DesignState.StiffenerShearAxialY[k] = 0.0;
+				DesignState.StiffenerShearTorsionY[k] = 0.0;
+				DesignState.StiffenerShearY[k] = 0.0;
+				DesignState.StiffenerShearSpacingY[k] = 0.0;
+				DesignState.StiffenerShearAreaZ[k] = 0.0;
+				DesignState.StiffenerShearCombinationZ[k] = SectionDesigner.Count;
+				DesignState.StiffenerShearAxialZ[k] = 0.0;
+				DesignState.StiffenerShearTorsionZ[k] = 0.0;
+				DesignState.StiffenerShearZ[k] = 0.0;
+				DesignState.StiffenerShearSpacingZ[k] = 0.0;
+				DesignState.StiffenerTorsionTransverse[k] = 0.0;
+				DesignState.StiffenerTorsionLongitudinal[k] = 0.0;
+				DesignState.StiffenerTorsionCombination[k] = SectionDesigner.Count;
+				DesignState.StiffenerTorsionAxial[k] = 0.0;
+				DesignState.StiffenerTorsion[k] = 0.0;
+				DesignState.StiffenerTorsionShear[k] = 0.0;
+				DesignState.StiffenerTorsionSpacing[k] = 0.0;
+				DesignState.StiffenerShearTorsionStatus[k] = 0;
 			}
 			if (SectionDesigner.Count == 0)
 			{
@@ -120,24 +120,24 @@ namespace App.Sections
 				Information.Err().Clear();
 				Information.Err().Raise(6, null, null, null, null);
 			}
-			short num = DesignState.ItemCountB;
+			short num = DesignState.StiffenerCount;
 			for (k = 1; k <= num; k = (short)unchecked(k + 1))
 			{
-				string s = (int)k + "/" + DesignState.ItemCountB;
+				string s = (int)k + "/" + DesignState.StiffenerCount;
 				DesignState.UpdateCounter(ref s);
 				// DoEvents keeps the form responsive and lets a suspend request be seen before
 				// each panel starts.
 				Application.DoEvents();
 				DesignState.WaitWhileSuspended();
 				SectionDesigner.Status = 0;
-				SectionDesigner.Shape = DesignState.BestChoices[k];
-				SectionDesigner.Breadth = DesignState.CostMinimums[k] * DesignState.ScalarAI;
-				SectionDesigner.Thickness = DesignState.CostTotals[k] * DesignState.ScalarAI;
-				SectionDesigner.SpanMode = DesignState.PairModes[k];
-				SectionDesigner.SpanLoads[1] = DesignState.PairCosts[k, 1];
-				SectionDesigner.SpanLoads[2] = DesignState.PairCosts[k, 2];
-				SectionDesigner.Spans[1] = DesignState.PairWeights[k, 1];
-				SectionDesigner.Spans[2] = DesignState.PairWeights[k, 2];
+				SectionDesigner.Shape = DesignState.StiffenerSectionType[k];
+				SectionDesigner.Breadth = DesignState.StiffenerWebWidth[k] * DesignState.LengthFactor;
+				SectionDesigner.Thickness = DesignState.StiffenerWebHeight[k] * DesignState.LengthFactor;
+				SectionDesigner.SpanMode = DesignState.StiffenerProjection[k];
+				SectionDesigner.SpanLoads[1] = DesignState.StiffenerFlangeWidths[k, 1];
+				SectionDesigner.SpanLoads[2] = DesignState.StiffenerFlangeWidths[k, 2];
+				SectionDesigner.Spans[1] = DesignState.StiffenerFlangeThicknesses[k, 1];
+				SectionDesigner.Spans[2] = DesignState.StiffenerFlangeThicknesses[k, 2];
 				SectionDesigner.HasSpanLoads = 0;
 				// The 0.0001 threshold treats very small span loads as zero, so HasSpanLoads stays
 				// 0 when there are effectively no span loads.
@@ -148,19 +148,19 @@ namespace App.Sections
 				// Each steel strength is capped at its own limit: ScalarN for flexure, ScalarO for
 				// compression and ScalarP for shear. The cap is applied before the factor ScalarD.
 				// With the defaults, 600 becomes 500, then 0.85 × 500 = 425.
-				SectionDesigner.FlexuralYield = DesignState.SignalMeans[k] * DesignState.ScalarAE;
+				SectionDesigner.FlexuralYield = DesignState.StiffenerYieldStrength[k] * DesignState.StressFactor;
 				if (SectionDesigner.FlexuralYield > DesignState.ScalarN)
 				{
 					SectionDesigner.FlexuralYield = DesignState.ScalarN;
 				}
 				SectionDesigner.FlexuralYield *= DesignState.ScalarD;
-				SectionDesigner.CompressiveYield = DesignState.SignalMeans[k] * DesignState.ScalarAE;
+				SectionDesigner.CompressiveYield = DesignState.StiffenerYieldStrength[k] * DesignState.StressFactor;
 				if (SectionDesigner.CompressiveYield > DesignState.ScalarO)
 				{
 					SectionDesigner.CompressiveYield = DesignState.ScalarO;
 				}
 				SectionDesigner.CompressiveYield *= DesignState.ScalarD;
-				SectionDesigner.ShearYield = DesignState.SignalMeans[k] * DesignState.ScalarAE;
+				SectionDesigner.ShearYield = DesignState.StiffenerYieldStrength[k] * DesignState.StressFactor;
 				if (SectionDesigner.ShearYield > DesignState.ScalarP)
 				{
 					SectionDesigner.ShearYield = DesignState.ScalarP;
@@ -169,15 +169,15 @@ namespace App.Sections
 				// Scale is the factored modulus. YieldStrain is the factored flexural yield
 				// divided by it; for example, 425 / (0.85 × 200000) = 0.0025. Compressive strain
 				// is negative because compression is negative.
-				SectionDesigner.Scale = DesignState.ScalarD * DesignState.SignalVariances[k] * DesignState.ScalarAE;
+				SectionDesigner.Scale = DesignState.ScalarD * DesignState.StiffenerSteelModulus[k] * DesignState.StressFactor;
 				SectionDesigner.YieldStrain = SectionDesigner.FlexuralYield / SectionDesigner.Scale;
 				SectionDesigner.CompressiveStrain = (0.0 - SectionDesigner.CompressiveYield) / SectionDesigner.Scale;
-				double num3 = DesignState.CostMaximums[k] * DesignState.ScalarAE;
+				double num3 = DesignState.StiffenerConcreteStrength[k] * DesignState.StressFactor;
 				// Alpha and beta of the stress block come from the uncapped concrete strength
 				// num3. Only the strengths derived below use the ScalarQ cap.
 				float num4 = StrengthFactors.ComputeStressBlockAlpha((float)num3);
 				SectionDesigner.Tolerance = StrengthFactors.ComputeStressBlockBeta((float)num3);
-				SectionDesigner.Friction = num4 * DesignDefaults.GetConcreteFactor(DesignState.ActiveFlags[k]) * num3;
+				SectionDesigner.Friction = num4 * DesignDefaults.GetConcreteFactor(DesignState.StiffenerPrecast[k]) * num3;
 				SectionDesigner.ConcreteStrength = num3;
 				if (SectionDesigner.ConcreteStrength > DesignState.ScalarQ)
 				{
@@ -185,21 +185,21 @@ namespace App.Sections
 				}
 				// The square root is taken of the capped strength before the factor is applied, so
 				// RootStrength = factor × √min(f'c, ScalarQ).
-				SectionDesigner.RootStrength = DesignDefaults.GetConcreteFactor(DesignState.ActiveFlags[k]) * Math.Sqrt(SectionDesigner.ConcreteStrength);
-				SectionDesigner.ConcreteStrength = DesignDefaults.GetConcreteFactor(DesignState.ActiveFlags[k]) * SectionDesigner.ConcreteStrength;
-				double num5 = DesignState.SignalSums[k] * DesignState.ScalarAK;
+				SectionDesigner.RootStrength = DesignDefaults.GetConcreteFactor(DesignState.StiffenerPrecast[k]) * Math.Sqrt(SectionDesigner.ConcreteStrength);
+				SectionDesigner.ConcreteStrength = DesignDefaults.GetConcreteFactor(DesignState.StiffenerPrecast[k]) * SectionDesigner.ConcreteStrength;
+				double num5 = DesignState.StiffenerUnitWeight[k] * DesignState.DensityFactor;
 				double num6 = SectionDesigner.LookupFactor(ref num5);
 				SectionDesigner.LambdaStrength = num6 * SectionDesigner.ConcreteStrength;
 				SectionDesigner.LambdaRoot = num6 * SectionDesigner.RootStrength;
 				// num7 converts num3 back to the input units, because GetModulusFactor takes those
-				// units and its result is then rescaled with ScalarAE.
-				float num7 = (float)(num3 / (double)DesignState.ScalarAE);
-				SectionDesigner.ModulusFactor = DesignDefaults.GetModulusFactor(ref num7, ref DesignState.ActiveFlags[k]) * DesignState.ScalarAE;
-				SectionDesigner.Layout = DesignState.SignalIndexes[k];
-				SectionDesigner.EdgeCover = DesignState.LoadMatrix[k, 2] * DesignState.ScalarAI;
-				SectionDesigner.Cover = DesignState.LoadMatrix[k, 1] * DesignState.ScalarAI;
-				SectionDesigner.InnerCoverY = DesignState.ScaleMatrix[k, 2] * DesignState.ScalarAI;
-				SectionDesigner.InnerCoverX = DesignState.ScaleMatrix[k, 1] * DesignState.ScalarAI;
+				// units and its result is then rescaled with StressFactor.
+				float num7 = (float)(num3 / (double)DesignState.StressFactor);
+				SectionDesigner.ModulusFactor = DesignDefaults.GetModulusFactor(ref num7, ref DesignState.StiffenerPrecast[k]) * DesignState.StressFactor;
+				SectionDesigner.Layout = DesignState.StiffenerBarArrangement[k];
+				SectionDesigner.EdgeCover = DesignState.StiffenerLongitudinalCovers[k, 2] * DesignState.LengthFactor;
+				SectionDesigner.Cover = DesignState.StiffenerLongitudinalCovers[k, 1] * DesignState.LengthFactor;
+				SectionDesigner.InnerCoverY = DesignState.StiffenerTransverseCovers[k, 2] * DesignState.LengthFactor;
+				SectionDesigner.InnerCoverX = DesignState.StiffenerTransverseCovers[k, 1] * DesignState.LengthFactor;
 				// For layout 3, the cover on the longer side is increased by half the difference
 				// in dimensions. This measures every cover from a square core of the shorter side.
 				// For example, with a breadth of 400, a thickness of 200 and an edge cover of 40,
@@ -257,8 +257,8 @@ namespace App.Sections
 				}
 				if (SectionDesigner.Status == 0)
 				{
-					SectionDesigner.Ratio = DesignState.SignalMinimums[k] / 100.0;
-					SectionDesigner.Limit = DesignState.SignalMaximums[k] / 100.0;
+					SectionDesigner.Ratio = DesignState.StiffenerMinRatio[k] / 100.0;
+					SectionDesigner.Limit = DesignState.StiffenerMaxRatio[k] / 100.0;
 					// Status 6 means the minimum ratio is above the maximum ratio. The combination
 					// loop still runs, but ComputeBounds and RefineSearch are skipped.
 					if (SectionDesigner.Ratio > SectionDesigner.Limit)
@@ -287,13 +287,13 @@ namespace App.Sections
 						short num9 = 1;
 						do
 						{
-							SectionDesigner.StrainsBase[b, num9] = left[num9] * DesignState.ScalarAC;
-							SectionDesigner.StrainsA[b, num9] = z[num9] * DesignState.ScalarAD;
-							SectionDesigner.StrainsB[b, num9] = zz[num9] * DesignState.ScalarAD;
+							SectionDesigner.StrainsBase[b, num9] = left[num9] * DesignState.ForceFactor;
+							SectionDesigner.StrainsA[b, num9] = z[num9] * DesignState.MomentFactor;
+							SectionDesigner.StrainsB[b, num9] = zz[num9] * DesignState.MomentFactor;
 							num9 = (short)unchecked(num9 + 1);
 						}
 						while (num9 <= 2);
-						if (DesignState.ComboMask[b] != 1)
+						if (DesignState.CombinationLevels[b] != 1)
 						{
 							continue;
 						}
@@ -332,15 +332,15 @@ namespace App.Sections
 						SectionDesigner.RefineSearch();
 					}
 					// The first group of results is copied out before ComputeEffectiveSpans runs
-					// and before Status is reset. CountsB therefore keeps the outcome of the
+					// and before Status is reset. StiffenerFlexureStatus therefore keeps the outcome of the
 					// vertical design.
-					DesignState.ValuesA[k] = SectionDesigner.SteelRatio * DesignState.ScalarAH;
-					DesignState.PercentsA[k] = (float)(SectionDesigner.Selected * 100.0);
-					DesignState.CountsA[k] = SectionDesigner.CriticalCombo;
-					DesignState.ValuesB[k] = SectionDesigner.BestLow / DesignState.ScalarAD;
-					DesignState.ValuesC[k] = SectionDesigner.BestHigh / DesignState.ScalarAD;
-					DesignState.ValuesD[k] = SectionDesigner.AxialForce / DesignState.ScalarAC;
-					DesignState.CountsB[k] = SectionDesigner.Status;
+					DesignState.StiffenerFlexureArea[k] = SectionDesigner.SteelRatio * DesignState.AreaFactor;
+					DesignState.StiffenerFlexureRatio[k] = (float)(SectionDesigner.Selected * 100.0);
+					DesignState.StiffenerFlexureCombination[k] = SectionDesigner.CriticalCombo;
+					DesignState.StiffenerMoment2[k] = SectionDesigner.BestLow / DesignState.MomentFactor;
+					DesignState.StiffenerMoment3[k] = SectionDesigner.BestHigh / DesignState.MomentFactor;
+					DesignState.StiffenerFlexureAxial[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
+					DesignState.StiffenerFlexureStatus[k] = SectionDesigner.Status;
 					// Status is cleared here, so the shear and horizontal checks below run even
 					// when the vertical design failed.
 					SectionDesigner.ComputeEffectiveSpans();
@@ -360,8 +360,8 @@ namespace App.Sections
 						{
 							// This pass reloads forces for direction 1 of the shear design. It
 							// uses the top and bottom components and overwrites ForcesA.
-							SectionDesigner.ForcesA[b, num9] = top[num9] * DesignState.ScalarAC;
-							SectionDesigner.MomentsB[b, num9] = bottom[num9] * DesignState.ScalarAD;
+							SectionDesigner.ForcesA[b, num9] = top[num9] * DesignState.ForceFactor;
+							SectionDesigner.MomentsB[b, num9] = bottom[num9] * DesignState.MomentFactor;
 							num9 = (short)unchecked(num9 + 1);
 						}
 						while (num9 <= 2);
@@ -387,18 +387,18 @@ namespace App.Sections
 						CapacityCalculator.DetermineLimitState(ref b);
 						if (SectionDesigner.Status == 0)
 						{
-							CapacityCalculator.SelectFlexuralBar(DesignState.ActiveFlags[k]);
+							CapacityCalculator.SelectFlexuralBar(DesignState.StiffenerPrecast[k]);
 						}
 					}
-					DesignState.ValuesE[k] = SectionDesigner.ShearSteel * DesignState.ScalarAG;
-					DesignState.CountsC[k] = SectionDesigner.CriticalCombo;
-					DesignState.ValuesF[k] = SectionDesigner.AxialForce / DesignState.ScalarAC;
-					DesignState.ValuesG[k] = SectionDesigner.Target / DesignState.ScalarAD;
-					DesignState.ValuesH[k] = SectionDesigner.Residual / DesignState.ScalarAC;
-					DesignState.ValuesI[k] = SectionDesigner.Scale2 / DesignState.ScalarAI;
-					// CountsG is written after each check, so its final value comes from the later
+					DesignState.StiffenerShearAreaY[k] = SectionDesigner.ShearSteel * DesignState.TransverseAreaPerLengthFactor;
+					DesignState.StiffenerShearCombinationY[k] = SectionDesigner.CriticalCombo;
+					DesignState.StiffenerShearAxialY[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
+					DesignState.StiffenerShearTorsionY[k] = SectionDesigner.Target / DesignState.MomentFactor;
+					DesignState.StiffenerShearY[k] = SectionDesigner.Residual / DesignState.ForceFactor;
+					DesignState.StiffenerShearSpacingY[k] = SectionDesigner.Scale2 / DesignState.LengthFactor;
+					// StiffenerShearTorsionStatus is written after each check, so its final value comes from the later
 					// check below.
-					DesignState.CountsG[k] = SectionDesigner.Status;
+					DesignState.StiffenerShearTorsionStatus[k] = SectionDesigner.Status;
 					num8 = DesignState.CombinationCount;
 					for (short b = 1; b <= num8; b = (short)unchecked(b + 1))
 					{
@@ -414,7 +414,7 @@ namespace App.Sections
 						{
 							// Only ForcesA changes for the second direction. MomentsB keeps the
 							// values loaded in the earlier pass.
-							SectionDesigner.ForcesA[b, num9] = right[num9] * DesignState.ScalarAC;
+							SectionDesigner.ForcesA[b, num9] = right[num9] * DesignState.ForceFactor;
 							num9 = (short)unchecked(num9 + 1);
 						}
 						while (num9 <= 2);
@@ -441,15 +441,15 @@ namespace App.Sections
 					}
 					if (SectionDesigner.Status == 0)
 					{
-						CapacityCalculator.SelectFlexuralBar(DesignState.ActiveFlags[k]);
+						CapacityCalculator.SelectFlexuralBar(DesignState.StiffenerPrecast[k]);
 					}
-					DesignState.ValuesJ[k] = SectionDesigner.ShearSteel * DesignState.ScalarAG;
-					DesignState.CountsD[k] = SectionDesigner.CriticalCombo;
-					DesignState.ValuesK[k] = SectionDesigner.AxialForce / DesignState.ScalarAC;
-					DesignState.ValuesL[k] = SectionDesigner.Target / DesignState.ScalarAD;
-					DesignState.ValuesM[k] = SectionDesigner.Residual / DesignState.ScalarAC;
-					DesignState.ValuesN[k] = SectionDesigner.Scale2 / DesignState.ScalarAI;
-					DesignState.CountsG[k] = SectionDesigner.Status;
+					DesignState.StiffenerShearAreaZ[k] = SectionDesigner.ShearSteel * DesignState.TransverseAreaPerLengthFactor;
+					DesignState.StiffenerShearCombinationZ[k] = SectionDesigner.CriticalCombo;
+					DesignState.StiffenerShearAxialZ[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
+					DesignState.StiffenerShearTorsionZ[k] = SectionDesigner.Target / DesignState.MomentFactor;
+					DesignState.StiffenerShearZ[k] = SectionDesigner.Residual / DesignState.ForceFactor;
+					DesignState.StiffenerShearSpacingZ[k] = SectionDesigner.Scale2 / DesignState.LengthFactor;
+					DesignState.StiffenerShearTorsionStatus[k] = SectionDesigner.Status;
 					num8 = DesignState.CombinationCount;
 					for (short b = 1; b <= num8; b = (short)unchecked(b + 1))
 					{
@@ -465,8 +465,8 @@ namespace App.Sections
 						{
 							// The last pass keeps both shear components, top and right, for the
 							// secondary shear selection.
-							SectionDesigner.ForcesB[b, num9] = top[num9] * DesignState.ScalarAC;
-							SectionDesigner.ForcesC[b, num9] = right[num9] * DesignState.ScalarAC;
+							SectionDesigner.ForcesB[b, num9] = top[num9] * DesignState.ForceFactor;
+							SectionDesigner.ForcesC[b, num9] = right[num9] * DesignState.ForceFactor;
 							num9 = (short)unchecked(num9 + 1);
 						}
 						while (num9 <= 2);
@@ -477,18 +477,18 @@ namespace App.Sections
 					{
 						CapacityCalculator.SelectSecondaryShear();
 					}
-					DesignState.ValuesO[k] = SectionDesigner.Offset * DesignState.ScalarAG;
-					DesignState.ValuesP[k] = SectionDesigner.Bias * DesignState.ScalarAH;
-					DesignState.CountsE[k] = SectionDesigner.CriticalCombo;
-					DesignState.ValuesQ[k] = SectionDesigner.AxialForce / DesignState.ScalarAC;
-					DesignState.ValuesR[k] = SectionDesigner.Target / DesignState.ScalarAD;
-					DesignState.ValuesS[k] = SectionDesigner.Residual / DesignState.ScalarAC;
-					DesignState.ValuesT[k] = SectionDesigner.Scale2 / DesignState.ScalarAI;
+					DesignState.StiffenerTorsionTransverse[k] = SectionDesigner.Offset * DesignState.TransverseAreaPerLengthFactor;
+					DesignState.StiffenerTorsionLongitudinal[k] = SectionDesigner.Bias * DesignState.AreaFactor;
+					DesignState.StiffenerTorsionCombination[k] = SectionDesigner.CriticalCombo;
+					DesignState.StiffenerTorsionAxial[k] = SectionDesigner.AxialForce / DesignState.ForceFactor;
+					DesignState.StiffenerTorsion[k] = SectionDesigner.Target / DesignState.MomentFactor;
+					DesignState.StiffenerTorsionShear[k] = SectionDesigner.Residual / DesignState.ForceFactor;
+					DesignState.StiffenerTorsionSpacing[k] = SectionDesigner.Scale2 / DesignState.LengthFactor;
 				}
 				else
 				{
-					DesignState.CountsB[k] = SectionDesigner.Status;
-					DesignState.CountsG[k] = SectionDesigner.Status;
+					DesignState.StiffenerFlexureStatus[k] = SectionDesigner.Status;
+					DesignState.StiffenerShearTorsionStatus[k] = SectionDesigner.Status;
 				}
 			}
 		}

@@ -2,11 +2,11 @@ using App.WallReports;
 using EditorSupport;
 using EngineSupport;
 using Failures;
-using jo;
+using EditorContracts;
 using MeshLoading;
 using Panels;
 using Runtime.Utilities;
-using Services2;
+using EditorServices;
 using WallInfrastructure;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.Solver;
@@ -30,9 +30,9 @@ namespace WallAnalysis.Presentation
     /// <summary>
     /// View model of the analysis progress window that runs the solver.
     /// </summary>
-    internal sealed class AnalysisProgressViewModel : ViewModel2<bcq>,
+    internal sealed class AnalysisProgressViewModel : ViewModel2<ISolverProcessingWindowView>,
         INotifyPropertyChanged,
-        IViewHost<bcq>,
+        IViewHost<ISolverProcessingWindowView>,
         ISolverProcessingWindow,
         ExecutorBase,
         IEngineEventSink
@@ -74,7 +74,7 @@ namespace WallAnalysis.Presentation
         /// Default Constructor
         /// </summary>
         #region Constructor
-        public AnalysisProgressViewModel(Lazy<bcq> valueFactory, IServiceContainer services
+        public AnalysisProgressViewModel(Lazy<ISolverProcessingWindowView> valueFactory, IServiceContainer services
             , IChangeTracker changeTracker
             , IProjectController projectController
             , ISolverController solverResultsService
@@ -515,9 +515,9 @@ namespace WallAnalysis.Presentation
                 // validated before starting.
                 if (Project.Model.SolverOptions.RunOption == RunOption.Design)
                 {
-                    var wsrePresenter = new SolverExecutor(this, TokenCancellationSignal.None, FileSystem);
+                    var solverExecutor = new SolverExecutor(this, TokenCancellationSignal.None, FileSystem);
                     var solFilePath = SolverExecutor.GetResultsDirectory(Project.CurrentlyLoadedFilePath);
-                    if (!wsrePresenter.ValidateModelFiles(Project.Model.ToStorageModel(), solFilePath))
+                    if (!solverExecutor.ValidateModelFiles(Project.Model.ToStorageModel(), solFilePath))
                     {
                         DialogService.Error(DialogService.ActiveWindow, Strings.StringCannotExecuteDesign.GetLocalizedString().AppendNewLine().AppendNewLine() + Strings.StringAnalysisIsNotDone.GetLocalizedString());
                         return false;

@@ -12,7 +12,7 @@ namespace WallReport.Tables
         {
         }
 
-        public override void WriteTable(cz.DocumentBuilder2 builder)
+        public override void WriteTable(ReportFramework.DocumentBuilder2 builder)
         {
             // The last width is kept small because it only holds a direction mark such as "(y)".
             Pagination.ColumnWidths widths = new Pagination.ColumnWidths(new double[9]
@@ -27,11 +27,11 @@ namespace WallReport.Tables
                 2.5,
                 0.5
             });
-            using (cz.TableWriter table = builder.StartTable(2, widths.GetWidths()))
+            using (ReportFramework.TableWriter table = builder.StartTable(2, widths.GetWidths()))
             {
                 this.WriteHeader(table);
                 this.WriteRows(table);
-                cz.TableLayout.SetWidthPercent(table, 100f);
+                ReportFramework.TableLayout.SetWidthPercent(table, 100f);
             }
         }
 
@@ -43,7 +43,7 @@ namespace WallReport.Tables
             };
         }
 
-        private void WriteHeader(cz.TableWriter table)
+        private void WriteHeader(ReportFramework.TableWriter table)
         {
             string areaPerLengthSymbol = UnitsMetadata.ReinforcementAreaPerLengthSymbol.Symbol;
             string areaSymbol = UnitsMetadata.ReinforcementAreaSymbol.Symbol;
@@ -57,7 +57,7 @@ namespace WallReport.Tables
             table.WriteRow(string.Empty, areaPerLengthSymbol, areaSymbol, dimensionSymbol, string.Empty, forceSymbol, momentSymbol, forceSymbol, string.Empty);
         }
 
-        private void WriteRows(cz.TableWriter table)
+        private void WriteRows(ReportFramework.TableWriter table)
         {
             MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaPerLengthFormatter = UnitsMetadata.ReinforcementAreaPerLengthFormatter;
             MeldaZa.CoreAssets.Units.Formatters.IUnitValueFormatter areaFormatter = UnitsMetadata.ReinforcementAreaFormatter;
@@ -89,13 +89,13 @@ namespace WallReport.Tables
                     // A case-local variable in C# shares the scope of the whole switch, so no
                     // other case may declare these names.
                     case MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.DesignStatus.DESIGN_PASS:
-                        string ats = areaPerLengthFormatter.CreateDisplayValue((double)envelope.Ats);
-                        string torsionArea = areaFormatter.CreateDisplayValue((double)envelope.Al);
-                        string maxSpacing = envelope.MaxSpacing > 0f ? dimensionFormatter.CreateDisplayValue((double)envelope.MaxSpacing) : MeldaZa.CoreAssets.Localizer.Strings.StringNR;
+                        string ats = areaPerLengthFormatter.CreateDisplayValue(envelope.Ats);
+                        string torsionArea = areaFormatter.CreateDisplayValue(envelope.Al);
+                        string maxSpacing = envelope.MaxSpacing > 0f ? dimensionFormatter.CreateDisplayValue(envelope.MaxSpacing) : MeldaZa.CoreAssets.Localizer.Strings.StringNR;
                         string combination = GetUltimateCombinationLabel(envelope.LoadCombinationIndex);
-                        string pu = forceFormatter.CreateDisplayValue((double)envelope.Pu);
-                        string tu = momentFormatter.CreateDisplayValue((double)envelope.Tu);
-                        string vu = forceFormatter.CreateDisplayValue((double)envelope.Vu);
+                        string pu = forceFormatter.CreateDisplayValue(envelope.Pu);
+                        string tu = momentFormatter.CreateDisplayValue(envelope.Tu);
+                        string vu = forceFormatter.CreateDisplayValue(envelope.Vu);
                         // Any direction other than Y or Z leaves the last cell as a single space.
                         string direction = envelope.ShearDirection == MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.ShearDirection.DIR_Y ? "(y)" : (envelope.ShearDirection == MeldaZa.Kernel.CoreAssets.Engine.Wall.DataClasses.Results.ShearDirection.DIR_Z ? "(z)" : " ");
                         table.WriteRow(element, ats, torsionArea, maxSpacing, combination, pu, tu, vu, direction);

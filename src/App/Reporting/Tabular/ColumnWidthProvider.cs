@@ -51,8 +51,8 @@ namespace App.Reporting.Tabular
             }
         }
 
-		public int[] __n08cbecc4936e6601058cc7b4(
-		cz.GridRowData row)
+		public int[] GetColumnWidths(
+		ReportFramework.GridRowData row)
 		{
 			// A null row, or a row type not listed, gives null rather than an empty array.
 			if (row == null)
@@ -284,9 +284,9 @@ namespace App.Reporting.Tabular
 		{
 			if (reduceWidths)
 			{
-				return (int)((double)width / 1.2);
+				return (int)(width / 1.2);
 			}
-			return (int)((double)width * 1.1);
+			return (int)(width * 1.1);
 		}
 		#endregion Methods
 	}

@@ -37,21 +37,21 @@ namespace App.Reporting.Tabular
 			this.columnMapper = new ColumnWidthProvider(model, false);
 
 			WallTabularReportDefinition wallTabularReportDefinition = new WallTabularReportDefinition(options, model, true);
-			this.abjt(wallTabularReportDefinition);
+			this.SetDefinition(wallTabularReportDefinition);
 		}
 		#region Methods
-		protected override int[] __ndae66c146b3547226e4f0c24(cz.GridRowData row)
+		protected override int[] GetColumnWidths(ReportFramework.GridRowData row)
 		{
 			// A null result means the row type has no fixed widths; handling that is left to the
 			// base.
-			return this.columnMapper.__n08cbecc4936e6601058cc7b4(row);
+			return this.columnMapper.GetColumnWidths(row);
 		}
 
 		protected override void BuildSections()
 		{
 			// Sections, and the contents bookmark set just before them, are built only when the
 			// contents option allows it; otherwise the report has no sections.
-			if (this.options.Contents.akos())
+			if (this.options.Contents.IsEnabled)
 			{
 				// Must be set before base.BuildSections so the contents bookmark is ready when
 				// sections are written.
@@ -60,7 +60,7 @@ namespace App.Reporting.Tabular
 			}
 		}
 
-		protected override void AddParagraph(string text, cz.GridRowData row)
+		protected override void AddParagraph(string text, ReportFramework.GridRowData row)
 		{
 			base.AddParagraph(text, row);
 		}

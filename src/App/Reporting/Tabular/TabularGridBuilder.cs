@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using cp;
-using cz;
+using TextReportInternals;
+using ReportFramework;
 using Formatting;
-using fz;
 using ReportHelpers;
 using ReportGeneration;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Documents.Tabular;
@@ -38,7 +37,7 @@ namespace App.Reporting.Tabular
 			this.settings = settings;
 			// Runs with the checked definition before the column mapper is built, so anything it
 			// sets up precedes width lookups.
-			abjt(definition);
+			SetDefinition(definition);
 			// Widths always come from the PDF layout, whatever the output target.
 			columnMapper = new ColumnWidthProvider(definition.Model, reduceWidths: true);
 		}
@@ -50,9 +49,9 @@ namespace App.Reporting.Tabular
 			base.ResetTables();
 		}
 
-		protected override int[] __ndae66c146b3547226e4f0c24(GridRowData row)
+		protected override int[] GetColumnWidths(GridRowData row)
 		{
-			return columnMapper.__n08cbecc4936e6601058cc7b4(row);
+			return columnMapper.GetColumnWidths(row);
 		}
 
 		protected override void RenderGrid(GridRenderArgs args)

@@ -4,9 +4,9 @@ namespace Gui.Wall.Selection
 	using MeldaZa.CoreAssets.GUI.Framework.UndoRedo.API;
 	using MeldaZa.Products.Wall.Editor.Loads.LinearAreaLoad;
 	using global::EditorSupport;
-	using global::LinearAreaLoads2;
+	using global::LinearAreaLoads;
 	using global::ViewportState;
-	using global::Wall.LoadCases3;
+	using global::LoadCaseSelection;
 
 	/// <summary>
 	/// Adds nothing to the base editor. It only exposes the base IsValid through IValidatable, so

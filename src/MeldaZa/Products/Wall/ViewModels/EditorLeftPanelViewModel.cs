@@ -1,8 +1,8 @@
 using System;
 using System.ComponentModel;
-using jo;
+using EditorContracts;
 using Panels;
-using Services2;
+using EditorServices;
 using ShellContracts;
 
 namespace MeldaZa.Products.Wall.ViewModels

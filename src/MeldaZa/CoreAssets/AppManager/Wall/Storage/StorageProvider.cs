@@ -337,11 +337,11 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Storage
                     }
                 }
             }
-            catch (DefaultErrorException scvf)
+            catch (DefaultErrorException exception)
             {
                 // A stream that is not a readable archive, such as a new empty file, counts as
                 // safe to overwrite; any other failure propagates.
-                if (scvf.ErrorCode != ErrorCode.WrongFormat)
+                if (exception.ErrorCode != ErrorCode.WrongFormat)
                 {
                     throw;
                 }
@@ -368,12 +368,12 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Storage
         /// </summary>
         private SaveFormat? GetInputFileFormat(string path)
         {
-            if (hq.FileExtensionInfo.IsLegacyInputFile(path))
+            if (ProjectFileTypes.FileExtensionInfo.IsLegacyInputFile(path))
             {
                 return SaveFormat.Legacy;
             }
 
-            if (hq.FileExtensionInfo.HasWalxExtension(path))
+            if (ProjectFileTypes.FileExtensionInfo.HasWalxExtension(path))
             {
                 return SaveFormat.Json;
             }

@@ -1,4 +1,4 @@
-using jo;
+using EditorContracts;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -28,20 +28,20 @@ using MeldaZa.Products.Wall.Model.Entities;
 using MeldaZa.Products.Wall.ViewModels.DisplayOptions;
 using MeldaZa.Products.Wall.Viewports;
 using MeldaZa.Products.Wall.Viewports.API;
-using ViewportHost2;
+using ViewportState;
 using WallAnalysis.Presentation;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.Geometry.Helpers;
 using MeldaZa.Products.Wall.Editor.Core;
 using App.Diagrams;
-using App.WallModel2;
+using App.WallModelValidation;
 using App.WallReports;
 using Conversions;
 using EditorSupport;
 using ExecuteScopeBindings;
-using Helpers2;
+using Helpers;
 using SchemaAndOptions;
-using Services2;
+using EditorServices;
 using ViewEvents;
 using Wall.Editor.DisplayOptions;
 using WallInfrastructure;
@@ -1081,7 +1081,7 @@ namespace MeldaZa.Products.Wall.Editor.Execute
 		private bool SetAndValidateProperty([CallerMemberName] string propertyName = null)
 		{
 			// A new validator is built for each call, so it always sees the current project.
-			return ValidateProperty((kx.IValidatable)new ExecuteScopeValidator(Project), propertyName);
+			return ValidateProperty((MeldaZa.Products.Wall.Model.Validation.Core.IValidatable)new ExecuteScopeValidator(Project), propertyName);
 		}
 
 		private bool HandleAspectRatioExceeded()

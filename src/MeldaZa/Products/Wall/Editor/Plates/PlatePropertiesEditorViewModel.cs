@@ -5,12 +5,12 @@ using CustomEntities;
 using EditorSupport;
 using Gui.Wall.Selection;
 using Fclp.Internals.Extensions;
-using LinearAreaLoads2;
+using LinearAreaLoads;
 using MathHelpers;
 using PlateEditing;
 using SchemaAndOptions;
 using SelectScopeViewModels;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
@@ -34,7 +34,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
-using Validation2;
 using PolygonType = MeldaZa.CoreAssets.AppManager.Wall.StorageModel.PolygonType;
 
 namespace MeldaZa.Products.Wall.Editor.Plates

@@ -4,8 +4,8 @@ namespace MeldaZa.Products.Wall.Editor.Project
     using global::App.UnitDisplay;
     using global::Data.Validation;
     using EditorSupport;
-    using jo;
-    using Services2;
+    using EditorContracts;
+    using EditorServices;
     using ProjectScope;
     using WallInfrastructure;
     using global::Wall.Editor.DisplayOptions;

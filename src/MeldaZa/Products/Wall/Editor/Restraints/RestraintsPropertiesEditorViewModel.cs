@@ -84,7 +84,7 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
         /// Wires the panel to the restraint writer, the two definition forms and the project and
         /// message-bus events; the event subscriptions made here are never removed in this class.
         /// </summary>
-        public RestraintsPropertiesEditorViewModel(Services2.IServiceContainer services, IRestraintModelWriter restraintsEditorContext, IPanelView view)
+        public RestraintsPropertiesEditorViewModel(EditorServices.IServiceContainer services, IRestraintModelWriter restraintsEditorContext, IPanelView view)
             : base(services, view)
         {
             RestraintsEditorContext = restraintsEditorContext;
@@ -610,12 +610,12 @@ namespace MeldaZa.Products.Wall.Editor.Restraints
 
         private void OnGoToDefinitionsSupport(object parameter)
         {
-            ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(new DefinitionItem(Validation2.DefinitionKind.Support, SelectedSupportDefinition));
+            ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(new DefinitionItem(DefinitionKind.Support, SelectedSupportDefinition));
         }
 
         private void OnGoToDefinitionsSpring(object parameter)
         {
-            ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(new DefinitionItem(Validation2.DefinitionKind.Spring, SelectedSpringDefinition));
+            ((ICommand)Services.Commands.OpenDefinitionsWithParameters).Execute(new DefinitionItem(DefinitionKind.Spring, SelectedSpringDefinition));
         }
 
         private bool CanExecuteClearSprings(object parameter)

@@ -32,14 +32,13 @@ namespace MeldaZa.Products.Wall.Editor.Templates
 
     using global::App.Diagrams;
     using CustomEntities;
-    using jo;
+    using EditorContracts;
     using EditorSupport;
-    using Services2;
+    using EditorServices;
     using TemplateParsing;
     using TemplateResults;
     using TemplatesScope;
-    using cx;
-    using ViewportHost2;
+    using ViewportState;
     using WallDefinitions;
     using WallInfrastructure;
 

@@ -11,23 +11,23 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
     using CollectionItemChangedEventArgs =
         MeldaZa.CoreAssets.GUI.Framework.Collections.CollectionItemChangedEventArgs;
 
-    internal sealed class ConcretePanelViewModel : DefinitionViewModelBase<ConcreteDefinitionModel, Views2.ConcretePanelView2>,
+    internal sealed class ConcretePanelViewModel : DefinitionViewModelBase<ConcreteDefinitionModel, MeldaZa.Products.Wall.Views.Definitions.ConcretePanelView2>,
         System.ComponentModel.INotifyPropertyChanged,
-        WallInfrastructure.IViewHost<Views2.ConcretePanelView2>,
+        WallInfrastructure.IViewHost<MeldaZa.Products.Wall.Views.Definitions.ConcretePanelView2>,
         MeldaZa.Products.Wall.ViewModels.Core.API.IProjectDataPanel,
-        Validation2.IDefinitionPanel,
-        Validation2.IConcretePanel
+        IDefinitionPanel,
+        IConcretePanel
     {
         private readonly IDefinitionsContext definitionsContext;
         private readonly IWallLimits definitionsLimits;
-        private readonly kx.ConcreteDefinitionValidator concreteValidator;
+        private readonly MeldaZa.Products.Wall.Model.Validation.Core.ConcreteDefinitionValidator concreteValidator;
 
         public ConcretePanelViewModel(
-            Lazy<Views2.ConcretePanelView2> view,
-            Services2.IServiceContainer services,
+            Lazy<MeldaZa.Products.Wall.Views.Definitions.ConcretePanelView2> view,
+            EditorServices.IServiceContainer services,
             IDefinitionsContext definitionsContext,
             IWallLimits wallLimits,
-            kx.ConcreteDefinitionValidator concreteValidator)
+            MeldaZa.Products.Wall.Model.Validation.Core.ConcreteDefinitionValidator concreteValidator)
             : base(Strings.StringConcrete, view, services, definitionsContext)
         {
             this.definitionsContext = definitionsContext;
@@ -124,7 +124,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             if (args.PropertyName == nameof(ConcreteDefinitionModel.CompressiveStrength) ||
                 args.PropertyName == nameof(ConcreteDefinitionModel.DensityAndUnitWeight))
             {
-                if (args.Item is az.ConcreteItem concrete)
+                if (args.Item is MeldaZa.Products.Wall.Model.Validation.Core.ConcreteItem concrete)
                 {
                     concrete.YoungModulus = this.GetYoungModulus(concrete.CompressiveStrength, concrete.DensityAndUnitWeight);
                 }

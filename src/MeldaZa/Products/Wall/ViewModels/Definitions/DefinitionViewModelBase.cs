@@ -9,11 +9,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using EditorSupport;
-using Helpers2;
+using Helpers;
 using Panels;
-using Services2;
-using Validation2;
-using Views2;
+using EditorServices;
+using MeldaZa.Products.Wall.Views.Definitions;
 using WallUnitsModel;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 using MeldaZa.Products.Wall.Model;
@@ -223,7 +222,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
         {
             get
             {
-                return Strings.StringDefinitionUsedInTheModelOrOtherDefinitionSCannotBeDeleted.anlz();
+                return Strings.StringDefinitionUsedInTheModelOrOtherDefinitionSCannotBeDeleted.Localize();
             }
         }
 
@@ -930,7 +929,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             // ItemsSelector is null unless a derived panel overrides it. Reading or writing rows
             // needs it, so its absence fails at once.
             if (this.ItemsSelector == null)
-                throw new InvalidOperationException((this.GetType().Name + ": ItemsSelector not defined").anlz());
+                throw new InvalidOperationException((this.GetType().Name + ": ItemsSelector not defined").Localize());
         }
 
         private void AutoSizeColumns(object param)
@@ -944,7 +943,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             }
             catch (Exception e)
             {
-                this.Services.ErrorsHandler.HandleUnexpectedException("Could not size columns".anlz(), e, new OperationSourceInfo(Strings.StringGrid));
+                this.Services.ErrorsHandler.HandleUnexpectedException("Could not size columns".Localize(), e, new OperationSourceInfo(Strings.StringGrid));
             }
         }
 
@@ -968,7 +967,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
             }
             catch (Exception e)
             {
-                this.Services.ErrorsHandler.HandleUnexpectedException("Could not autosize columns".anlz(), e, new OperationSourceInfo(Strings.StringGrid));
+                this.Services.ErrorsHandler.HandleUnexpectedException("Could not autosize columns".Localize(), e, new OperationSourceInfo(Strings.StringGrid));
             }
         }
 

@@ -1,4 +1,4 @@
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -7,7 +7,6 @@ using System.Windows;
 using CustomEntities;
 using EditorSupport;
 using Fclp.Internals.Extensions;
-using LoadCases2;
 using SelectScopeViewModels;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
 using MeldaZa.CoreAssets.AppFramework.Mvvm;
@@ -21,8 +20,7 @@ using MeldaZa.Products.Wall.ViewModels.Core;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
 using MeldaZa.Products.Wall.ViewModels.Dto;
 using Telerik.Windows.Controls;
-using Validation2;
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions {
     internal sealed class DefinitionsWindowViewModel : TreeWindowViewModelBase<IDefinitionsView>, DefinitionsViewModel {
@@ -71,7 +69,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
         private bool ShouldShowLoadCasesWarning =>
             this.loadCasesContext.LoadCasesModified && (!this.loadCasesContext.UltimateLoadCombinationsVisited || !this.loadCasesContext.ServiceLoadCombinationsVisited);
 
-        public DefinitionsWindowViewModel(Lazy<IDefinitionsView> view, Services2.IServiceContainer services, EditorService editorService, IDefinitionsContext definitionsContext, LoadsContext2 loadCasesContext,
+        public DefinitionsWindowViewModel(Lazy<IDefinitionsView> view, EditorServices.IServiceContainer services, EditorService editorService, IDefinitionsContext definitionsContext, LoadsContext2 loadCasesContext,
                                           IPanelCommands2 platePanel, IPanelLifecycle stiffenerPanel, IReinforcementDefinitionPanel reinforcementPanel,
                                           IStiffenerCrackingCoefficientPanel stiffenerCrackingCoefficientPanel, IPanelValidation plateDesignCriteriaPanel,ISupportsPanel supportsPanel,
                                           ISpringDefinitionPanel springPanel, IConcretePanel concretePanel, IPanelCommands plateCrackingCoefficientPanel, IDefinitionViewModel loadCasePanel, ICommitableData serviceLoadCombinationPanel,

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using CoreUtilities;
 using SchemaAndOptions;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Data;
@@ -17,8 +17,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Model.Validation.API;
-using Validation2;
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions
 {

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using CoreUtilities;
 using SchemaAndOptions;
-using Services2;
+using EditorServices;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
@@ -10,8 +10,8 @@ using MeldaZa.CoreAssets.GUI.Framework.Collections;
 using MeldaZa.CoreAssets.Localizer;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.ViewModels.Core.API;
-using kx;
-using Views2;
+using MeldaZa.Products.Wall.Model.Validation.Core;
+using MeldaZa.Products.Wall.Views.Definitions;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions
 {

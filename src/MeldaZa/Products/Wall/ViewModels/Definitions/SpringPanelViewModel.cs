@@ -5,16 +5,15 @@ using System.Linq;
 using Core.API;
 using CoreUtilities;
 using SchemaAndOptions;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.Products.Wall.Model;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
-using Validation2;
-using kx;
-using Views2;
+using MeldaZa.Products.Wall.Model.Validation.Core;
+using MeldaZa.Products.Wall.Views.Definitions;
 using Strings = CoreAssets.Localizer.Strings;
 
 /// <summary>

@@ -1,8 +1,7 @@
-using Validation2;
-using Services2;
-using kx;
+using EditorServices;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using SchemaAndOptions;
-using Views2;
+using MeldaZa.Products.Wall.Views.Definitions;
 using CoreUtilities;
 using System;
 using System.Linq;

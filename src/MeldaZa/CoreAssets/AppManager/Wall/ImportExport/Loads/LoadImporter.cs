@@ -1,14 +1,14 @@
 namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads;
 using System.Collections.Generic;
 using System.Linq;
-using App.WallModel2;
+using App.WallModelValidation;
 using AppManager.Wall.Core;
 using AppManager.Wall.IO.Loads;
 using AppManager.Wall.StorageModel;
 using AppManager.Wall.StorageModel.Entities;
 using AppManager.Wall.StorageModel.Entities.Assignments;
 using AppManager.Wall.StorageModel.Entities.Definitions;
-using dl;
+using MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Common;
 using global::MeldaZa.CoreAssets.Geometry.Helpers;
 using Infrastructure.Data;
 using Infrastructure.Extensions;
@@ -49,7 +49,7 @@ public sealed class LoadImporter : ICombinationImporter
         // prove empty still pass this check.
         if (loadCaseDefinitions.Any() == false && loadPoints.Any() == false)
         {
-            var error = Strings.StringNothingToImport.anma();
+            var error = Strings.StringNothingToImport.Localize();
 
             return new ImportResult
             {

@@ -52,12 +52,12 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Application
             ApplyDefaultPrinter(options);
 
             // Both option sets come from the same options object, and only AsposePaperSize changes
-            // between the two ajkc calls.
+            // between the two Clone calls.
             options.AsposePaperSize = Aspose.Words.PaperSize.Letter;
-            EnglishOptions = options.ajkc();
+            EnglishOptions = options.Clone();
 
             options.AsposePaperSize = Aspose.Words.PaperSize.A4;
-            MetricOptions = options.ajkc();
+            MetricOptions = options.Clone();
 
             isInitialized = true;
         }
@@ -81,17 +81,17 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Application
             try
             {
                 // Gets printers list 
-                var printers = PrinterPlaceholder.cum.ajmo();
+                var printers = PrinterPlaceholder.PrinterList.GetInstalledPrinterNames();
                 if (printers.Count <= 0)
                 {
                     return;
                 }
 
-                var printerName = PrinterPlaceholder.cum.ajmq();
+                var printerName = PrinterPlaceholder.PrinterList.GetDefaultPrinterName();
                 // A blank default name falls back to the first printer reported Ready; if none is
                 // ready, nothing is applied.
                 printerName = string.IsNullOrWhiteSpace(printerName)
-                    ? printers.FirstOrDefault(printer => (PrinterPlaceholder.cum.ajmn(printer) == PrinterPlaceholder.cul.Ready))
+                    ? printers.FirstOrDefault(printer => (PrinterPlaceholder.PrinterList.GetStatus(printer) == PrinterPlaceholder.PrinterListStatus.Ready))
                     : printerName;
 
                 // Gets default printer and its settings
@@ -117,7 +117,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Application
             catch (Exception e)
             {
                 // Any other failure is logged as a warning, and the defaults remain.
-                Logging2.LogService.Instance.__n6731f2e1fe6b5e1b7c118d1b(LoggingLevel.Warning, () => "Unable to query default printer settings".AppendPeriod(), e);
+                Logging2.LogService.Instance.Log(LoggingLevel.Warning, () => "Unable to query default printer settings".AppendPeriod(), e);
             }
         }
     }

@@ -9,7 +9,7 @@ using CustomEntities;
 using EditorSupport;
 using GridSpacing;
 using Panels;
-using Services2;
+using EditorServices;
 using MeldaZa.CoreAssets.AppManager.Wall.Core;
 using MeldaZa.CoreAssets.AppManager.Wall.Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
@@ -27,7 +27,7 @@ using WallInfrastructure;
 
 namespace MeldaZa.Products.Wall.Editor.Grid.Generator;
 
-internal sealed class GridGeneratorViewModel : ViewModel2<jo.IGridGeneratorView>, INotifyPropertyChanged, IViewHost<jo.IGridGeneratorView>, jo.IGridGeneratorViewModel
+internal sealed class GridGeneratorViewModel : ViewModel2<EditorContracts.IGridGeneratorView>, INotifyPropertyChanged, IViewHost<EditorContracts.IGridGeneratorView>, EditorContracts.IGridGeneratorViewModel
 {
 	private readonly IWallLimits _wallLimits;
 
@@ -191,7 +191,7 @@ internal sealed class GridGeneratorViewModel : ViewModel2<jo.IGridGeneratorView>
 		}
 	}
 
-	public GridGeneratorViewModel(Lazy<jo.IGridGeneratorView> view, IServiceContainer services, IWallLimits wallLimits)
+	public GridGeneratorViewModel(Lazy<EditorContracts.IGridGeneratorView> view, IServiceContainer services, IWallLimits wallLimits)
 		: base(view, services)
 	{
 		_wallLimits = wallLimits;
@@ -276,7 +276,7 @@ internal sealed class GridGeneratorViewModel : ViewModel2<jo.IGridGeneratorView>
 		// Parse failures are swallowed so val stays null and turn into a format error below
 		// instead of an exception.
 		Ignore.Run<Exception>(new Action(() => val = _spacingParser.ParseSpacings(base.Project.Model.Units.Metadata.DimensionStructureFormatter, spacing)), (ILogger)null);
-		kx.GridLineRules issuesRegistry = base.Services.Validators.GridLineValidator;
+		MeldaZa.Products.Wall.Model.Validation.Core.GridLineRules issuesRegistry = base.Services.Validators.GridLineValidator;
 		if (string.IsNullOrWhiteSpace(spacing) || val == null)
 		{
 			AddError(propertyName, Strings.StringInvalidSpacingValueFormat.ToDisplayText());

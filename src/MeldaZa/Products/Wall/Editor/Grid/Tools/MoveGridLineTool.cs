@@ -8,8 +8,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
     using global::App.Diagrams;
     using devDept.Geometry;
     using GeometryCalculations;
-    using gq;
-    using jo;
+    using EditorContracts;
     using Palettes;
     using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
     using MeldaZa.CoreAssets.GUI.Framework.Collections;

@@ -1,11 +1,8 @@
-using Wall.LoadCases3;
+using LoadCaseSelection;
 using EditorSupport;
 using ViewportState;
-using LoadCases2;
-using LinearAreaLoads2;
-using cb;
+using LinearAreaLoads;
 using Gui.Wall.Selection;
-using Validation3;
 using Conversions;
 using PlateDesign;
 using UnitFormatting;

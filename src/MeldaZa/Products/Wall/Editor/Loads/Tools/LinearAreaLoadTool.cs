@@ -2,9 +2,9 @@ namespace MeldaZa.Products.Wall.Editor.Loads.Tools;
 
 using global::App.Diagrams;
 using devDept.Geometry;
-using gq;
-using jo;
-using LinearAreaLoads2;
+using EditorContracts;
+using LinearAreaLoads;
+using LoadEditorTools;
 using SelectScopeViewModels;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.Geometry.Data;

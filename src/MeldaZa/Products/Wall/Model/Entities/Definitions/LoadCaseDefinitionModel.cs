@@ -1,8 +1,6 @@
 using System;
-using az;
 using Data.Validation;
-using kg;
-using kx;
+using MeldaZa.Products.Wall.Model.Validation.Core;
 using ReportHelpers;
 using SchemaAndOptions;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
@@ -206,7 +204,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Definitions
                 }
 
                 // This string must be with no spaces between.
-                return this.loadCase.HtmlSerializer() + TruncationExtensions.Truncate(this.Label);
+                return this.loadCase.NonBreakingSpaceBeforeIfNonEmpty() + TruncationExtensions.Truncate(this.Label);
             }
         }
 
@@ -226,7 +224,7 @@ namespace MeldaZa.Products.Wall.Model.Entities.Definitions
                 }
 
                 // This string must be with no spaces between.
-                return this.loadCase.HtmlSerializer() + this.Label;
+                return this.loadCase.NonBreakingSpaceBeforeIfNonEmpty() + this.Label;
             }
         }
 

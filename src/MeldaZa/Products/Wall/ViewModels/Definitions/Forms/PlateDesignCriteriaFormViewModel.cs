@@ -5,11 +5,9 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.CoreAssets.Infrastructure.Extensions;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.Products.Wall.Model.Validation.API;
-using az;
 using Forms;
-using kg;
-using Validation2;
-using Views2;
+using MeldaZa.Products.Wall.Model.Validation.Core;
+using MeldaZa.Products.Wall.Views.Definitions;
 using WallUnitsModel;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions.Forms
@@ -160,7 +158,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions.Forms
 
             // The label text is chosen before the null check, so the thickness wording follows the
             // project's unit system even when no definition is selected.
-            AllowOneCurtainText = (ViewModel.Project.Model.ModelInfo.UnitSystem == MeldaZa.CoreAssets.Units.UnitSystem.SIMetric) ? StringExtensions.anlz(CoreAssets.Localizer.Strings.StringAllowOneCurtainInWallsThickerThan250Mm) : StringExtensions.anlz(CoreAssets.Localizer.Strings.StringAllowOneCurtainInWallsThickerThan10In);
+            AllowOneCurtainText = (ViewModel.Project.Model.ModelInfo.UnitSystem == MeldaZa.CoreAssets.Units.UnitSystem.SIMetric) ? StringExtensions.Localize(CoreAssets.Localizer.Strings.StringAllowOneCurtainInWallsThickerThan250Mm) : StringExtensions.Localize(CoreAssets.Localizer.Strings.StringAllowOneCurtainInWallsThickerThan10In);
 
             // With no selected definition the fields keep their previous values.
             if (model == null) return;

@@ -4,11 +4,9 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Definitions;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 using MeldaZa.Products.Wall.Model.Validation.API;
-using az;
 using Forms;
-using kg;
-using Validation2;
-using Views2;
+using MeldaZa.Products.Wall.Model.Validation.Core;
+using MeldaZa.Products.Wall.Views.Definitions;
 using WallUnitsModel;
 
 namespace MeldaZa.Products.Wall.ViewModels.Definitions.Forms

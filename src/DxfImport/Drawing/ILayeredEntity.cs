@@ -1,0 +1,9 @@
+namespace DxfImport.Drawing
+{
+    /// <summary>
+    /// A drawing entity on a layer.
+    /// </summary>
+    internal interface ILayeredEntity
+    {
+    }
+}

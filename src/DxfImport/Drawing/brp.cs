@@ -1,9 +1,0 @@
-namespace gk
-{
-    /// <summary>
-    /// A ray of a drawing.
-    /// </summary>
-    internal interface brp
-    {
-    }
-}

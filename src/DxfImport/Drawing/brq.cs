@@ -1,9 +1,0 @@
-namespace gk
-{
-    /// <summary>
-    /// A layer a drawing entity lies on.
-    /// </summary>
-    internal interface brq
-    {
-    }
-}

@@ -1,9 +1,0 @@
-namespace gk
-{
-    /// <summary>
-    /// A drawing entity on a layer.
-    /// </summary>
-    internal interface brv
-    {
-    }
-}

@@ -1,9 +1,0 @@
-namespace ah
-{
-    /// <summary>
-    /// A drawing read from an outside file.
-    /// </summary>
-    internal interface bry
-    {
-    }
-}

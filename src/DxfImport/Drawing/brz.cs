@@ -1,9 +1,0 @@
-namespace ah
-{
-    /// <summary>
-    /// The drawing a reader reads into.
-    /// </summary>
-    internal interface brz
-    {
-    }
-}
