@@ -580,7 +580,7 @@ namespace Design
 				capped = true;
 			}
 
-			for (short angle = 1; angle <= 8; angle++)
+			for (short angle = 1; angle <= AngleCount; angle++)
 			{
 				DesignState.WaitWhileSuspended();
 				TopFiber = MaxOffset[angle];
@@ -1617,14 +1617,14 @@ namespace Design
 			LowerChordZ = new double[5];
 			double angleStep = 6.283185308 / 24d;
 			// Orientations 1–7 run in 15° steps from 0 to 90°, and orientation 8 is 270°.
-			for (short angleIndex = 1; angleIndex <= 8; angleIndex++)
+			for (short angleIndex = 1; angleIndex <= AngleCount; angleIndex++)
 			{
 				NeutralDepths[angleIndex] = -1d;
 				MaxOffset[angleIndex] = 0d;
 				double minOffset = 0d;
 				MinOffset[angleIndex] = 0d;
 				double angle;
-				if (angleIndex < 8)
+				if (angleIndex < AngleCount)
 				{
 					angle = (angleIndex - 1) * angleStep;
 				}

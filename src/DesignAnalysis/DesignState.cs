@@ -749,7 +749,7 @@ internal sealed class DesignState
             scaled = true;
         }
 
-        for (short direction = 1; direction <= 8; direction++)
+        for (short direction = 1; direction <= DirectionCount; direction++)
         {
             DesignState2.WaitWhileSuspended();
             TopFiber = TopFibers[direction];
@@ -1848,7 +1848,7 @@ internal sealed class DesignState
         // Directions 1 to 7 run from 0 to pi/2 in steps of pi/12. Direction 8 is 3*pi/2, which
         // gives the opposite uniaxial limit used with point 7 in the flanged check.
         double directionStep = 0.26179938783333334;
-        for (short direction = 1; direction <= 8; direction++)
+        for (short direction = 1; direction <= DirectionCount; direction++)
         {
             NeutralAxisDepths[direction] = -1.0;
             // TopFibers, lowest and LowestBars start at 0 rather than at the first vertex. This
@@ -1857,7 +1857,7 @@ internal sealed class DesignState
             double lowest = 0.0;
             LowestBars[direction] = 0.0;
             double angle;
-            if (direction < 8)
+            if (direction < DirectionCount)
             {
                 angle = checked(direction - 1) * directionStep;
             }
