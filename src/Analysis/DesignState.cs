@@ -341,7 +341,7 @@ namespace Analysis
 
 		public static float lengthFactor;
 
-		public static float floatValueJ;
+		public static float spacingUnitFactor;
 
 		public static float densityFactor;
 
@@ -402,8 +402,6 @@ namespace Analysis
 		public static short progressCounter;
 
 		public static float shearYieldLimit { get { return limitA; } set { limitA = value; } }
-
-		public static float spacingUnitFactor { get { return floatValueJ; } set { floatValueJ = value; } }
 
 		public static float strainLimit { get { return stepFactor; } set { stepFactor = value; } }
 

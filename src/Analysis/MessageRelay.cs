@@ -117,7 +117,7 @@ namespace Analysis
 				DesignState.transverseAreaPerLengthFactor = 0.08333334f;
 				DesignState.areaFactor = 0.006944444f; // in2 to ft2
 			}
-			DesignState.floatValueJ = 1f;
+			DesignState.spacingUnitFactor = 1f;
 			return 0;
 		}
 

@@ -905,8 +905,6 @@ namespace Analysis
 						combination = 1;
 						while (combination <= combinationCount)
 						{
-							DesignState.floatGridE[(int)step, (int)combination] = 1f;
-							DesignState.floatGridF[(int)step, (int)combination] = 1f;
 							short sideA = 1;
 							while (sideA <= 2)
 							{

@@ -115,7 +115,7 @@ namespace Analysis.Design
                 SharedState.TransverseAreaPerLengthFactor = 0.08333334f;
                 SharedState.AreaFactor = 0.006944444f; // in2 to ft2
             }
-            SharedState.AuxJ = 1f;
+            SharedState.SecondLengthFactor = 1f;
             return 0;
         }
 

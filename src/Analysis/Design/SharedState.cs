@@ -310,7 +310,7 @@ namespace Analysis.Design
         public static float TransverseAreaPerLengthFactor;
         public static float AreaFactor;
         public static float LengthFactor;
-        public static float AuxJ;
+        public static float SecondLengthFactor;
         public static float DensityFactor;
 
         // The design modules read the members above under the names below as well; each name
@@ -354,8 +354,6 @@ namespace Analysis.Design
         public static float ReductionFactor { get { return FactorB; } set { FactorB = value; } }
 
         public static short[] ReservedCodes { get { return ShortBufferM; } set { ShortBufferM = value; } }
-
-        public static float SecondLengthFactor { get { return AuxJ; } set { AuxJ = value; } }
 
         public static float StressScale { get { return FactorD; } set { FactorD = value; } }
 
