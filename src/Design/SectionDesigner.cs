@@ -751,13 +751,9 @@ namespace Design
 					}
 					if (DesignState.StiffnessMode != 0)
 					{
-						crackingModulus = DesignState.CrackingModuli[wall] * DesignState.StressUnit;
-						crackingInertia = DesignState.CrackingInertias[wall] * DesignState.InertiaUnit;
 						short stiffnessCount = DesignState.CombinationCount;
 						for (short combination = 1; combination <= stiffnessCount; combination++)
 						{
-							DesignState.Gammas[wall, combination] = 1f;
-							DesignState.StiffnessFactors[wall, combination] = 1f;
 							for (short axialCase = 1; axialCase <= 2; axialCase++)
 							{
 								for (short momentCase = 1; momentCase <= 2; momentCase++)

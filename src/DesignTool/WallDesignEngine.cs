@@ -925,8 +925,6 @@ internal static class WallDesignEngine
                     loadCount = DesignState.CombinationCount;
                     for (short load = 1; load <= loadCount; load++)
                     {
-                        DesignState.FloatMatrixC[combination, load] = 1f;
-                        DesignState.FloatMatrixD[combination, load] = 1f;
                         for (short side = 1; side <= 2; side++)
                         {
                             for (short face = 1; face <= 2; face++)
