@@ -765,7 +765,7 @@ namespace App.Csa04Design
 			StressX[(int)direction] = factor * (momentX * SinTable[(int)direction] + momentY * CosTable[(int)direction]);
 			Residual[(int)direction] = depth;
 			direction = checked((short)(direction + 1));
-			if (direction > 8)
+			if (direction > DirectionCount)
 			{
 				break;
 			}

@@ -695,7 +695,7 @@ namespace App.Sections
 			StressX[(int)direction] = factor * (momentX * SinTable[(int)direction] + momentY * CosTable[(int)direction]);
 			DirectionDepths[(int)direction] = depth;
 			direction = checked((short)(direction + 1));
-			if (direction > 8)
+			if (direction > DirectionCount)
 			{
 				break;
 			}
