@@ -1,7 +1,7 @@
 namespace App.Csa04Design
 {
     /// <summary>
-    /// Builds the service-load envelope: for each section, the max and min of three result
+    /// Builds the service-load envelope: for each node, the max and min of three result
     /// components over all service combinations, plus which combination set each one.
     /// </summary>
     internal static class ServiceLoadModule

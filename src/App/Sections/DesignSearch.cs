@@ -11,20 +11,20 @@ namespace App.Sections
 	internal sealed partial class DesignSearch
 	{
 		/// <summary>
-		/// Scans every enabled service-load combination for each service and records, per service,
+		/// Scans every enabled service-load combination for each node and records, per node,
 		/// the largest and smallest of three solver outputs together with the combination number
-		/// that produced each. Arrays are sized NodeCount + 1 so services index from 1; slot 0
+		/// that produced each. Arrays are sized NodeCount + 1 so nodes index from 1; slot 0
 		/// is never written here.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoOptimization)]
 		public static void RunDesignSearch()
 		{
-			float valueI = default(float);
-			float valueL = default(float);
-			float valueM = default(float);
-			float valueN = default(float);
-			float valueO = default(float);
-			float valueP = default(float);
+			float dx = default(float);
+			float dy = default(float);
+			float dz = default(float);
+			float rx = default(float);
+			float ry = default(float);
+			float rz = default(float);
 			DesignState.MaxDx = new double[checked(DesignState.NodeCount + 1)];
 			DesignState.MaxDxCombination = new short[checked(DesignState.NodeCount + 1)];
 			DesignState.MinDx = new double[checked(DesignState.NodeCount + 1)];
@@ -38,7 +38,7 @@ namespace App.Sections
 			DesignState.MinDz = new double[checked(DesignState.NodeCount + 1)];
 			DesignState.MinDzCombination = new short[checked(DesignState.NodeCount + 1)];
 			// Finds the first enabled combination, meaning the first whose CombinationLevels entry is
-			// zero. It seeds every index array, so a service where no result beats the zero start
+			// zero. It seeds every index array, so a node where no result beats the zero start
 			// still reports a real combination rather than 0.
 			short firstCombo = 0;
 			short comboCount = DesignState.CombinationCount;
@@ -51,21 +51,21 @@ namespace App.Sections
 					break;
 				}
 			}
-			// Zero means no combination has a zero mask, including when CombinationCount is zero.
-			// The run stops with error 6 and this message before any service is visited.
+			// Zero means no combination has level 0 (service), also when CombinationCount is zero.
+			// The run stops with error 6 and this message before any node is visited.
 			if (firstCombo == 0)
 			{
 				DesignState.ErrorMessage = "There is no Service-load combination defined";
 				Information.Err().Clear();
 				Information.Err().Raise(6, null, null, null, null);
 			}
-			short serviceCount = DesignState.NodeCount;
-			for (short service = 1; service <= serviceCount; service = checked((short)(service + 1)))
+			short nodeCount = DesignState.NodeCount;
+			for (short node = 1; node <= nodeCount; node = checked((short)(node + 1)))
 			{
 				// Counter text reads "current/total", for example "3/12" on the third of twelve
 				// services.
-				string text = service.ToString() + "/" + DesignState.NodeCount.ToString();
-				// Pumps messages and honours Suspend or Cancel once per service, before its work
+				string text = node.ToString() + "/" + DesignState.NodeCount.ToString();
+				// Pumps messages and honours Suspend or Cancel once per node, before its work
 				// starts. A cancel therefore raises out of this method here, leaving earlier
 				// services filled and later ones still at their array defaults.
 				Application.DoEvents();
@@ -75,29 +75,29 @@ namespace App.Sections
 				// Extremes start at 0.0, not at the first result. A maximum that stays negative
 				// over every combination is reported as 0 with the first enabled combination as
 				// its index, and likewise a minimum that stays positive.
-				DesignState.MaxDx[service] = 0.0;
-				DesignState.MaxDxCombination[service] = firstCombo;
-				DesignState.MinDx[service] = 0.0;
-				DesignState.MinDxCombination[service] = firstCombo;
-				DesignState.MaxDy[service] = 0.0;
-				DesignState.MaxDyCombination[service] = firstCombo;
-				DesignState.MinDy[service] = 0.0;
-				DesignState.MinDyCombination[service] = firstCombo;
-				DesignState.MaxDz[service] = 0.0;
-				DesignState.MaxDzCombination[service] = firstCombo;
-				DesignState.MinDz[service] = 0.0;
-				DesignState.MinDzCombination[service] = firstCombo;
-				// CombinationCount is read again for each service, so the inner loop uses the
-				// value current when that service starts.
+				DesignState.MaxDx[node] = 0.0;
+				DesignState.MaxDxCombination[node] = firstCombo;
+				DesignState.MinDx[node] = 0.0;
+				DesignState.MinDxCombination[node] = firstCombo;
+				DesignState.MaxDy[node] = 0.0;
+				DesignState.MaxDyCombination[node] = firstCombo;
+				DesignState.MinDy[node] = 0.0;
+				DesignState.MinDyCombination[node] = firstCombo;
+				DesignState.MaxDz[node] = 0.0;
+				DesignState.MaxDzCombination[node] = firstCombo;
+				DesignState.MinDz[node] = 0.0;
+				DesignState.MinDzCombination[node] = firstCombo;
+				// CombinationCount is read again for each node, so the inner loop uses the
+				// value current when that node starts.
 				comboCount = DesignState.CombinationCount;
 				for (combo = 1; combo <= comboCount; combo = checked((short)(combo + 1)))
 				{
 					if (DesignState.CombinationLevels[combo] == 0)
 					{
-						// Only the I, L and M outputs are tracked; N, O and P are filled by the
+						// Only dx, dy and dz are tracked; rx, ry and rz are filled by the
 						// solver but not compared. The float results are widened to double when
 						// stored.
-						byte status = DesignState.Solver.GetNodeDisplacements(service, combo, ref valueI, ref valueL, ref valueM, ref valueN, ref valueO, ref valueP);
+						byte status = DesignState.Solver.GetNodeDisplacements(node, combo, ref dx, ref dy, ref dz, ref rx, ref ry, ref rz);
 						// Status 1 stops the whole run with error 6 and an empty message.
 						if (status == 1)
 						{
@@ -107,35 +107,35 @@ namespace App.Sections
 						}
 						// Strict comparisons keep the earliest combination on ties, so a later
 						// combination with an equal value does not replace the stored index.
-						if (valueI > DesignState.MaxDx[service])
+						if (dx > DesignState.MaxDx[node])
 						{
-							DesignState.MaxDx[service] = valueI;
-							DesignState.MaxDxCombination[service] = combo;
+							DesignState.MaxDx[node] = dx;
+							DesignState.MaxDxCombination[node] = combo;
 						}
-						if (valueI < DesignState.MinDx[service])
+						if (dx < DesignState.MinDx[node])
 						{
-							DesignState.MinDx[service] = valueI;
-							DesignState.MinDxCombination[service] = combo;
+							DesignState.MinDx[node] = dx;
+							DesignState.MinDxCombination[node] = combo;
 						}
-						if (valueL > DesignState.MaxDy[service])
+						if (dy > DesignState.MaxDy[node])
 						{
-							DesignState.MaxDy[service] = valueL;
-							DesignState.MaxDyCombination[service] = combo;
+							DesignState.MaxDy[node] = dy;
+							DesignState.MaxDyCombination[node] = combo;
 						}
-						if (valueL < DesignState.MinDy[service])
+						if (dy < DesignState.MinDy[node])
 						{
-							DesignState.MinDy[service] = valueL;
-							DesignState.MinDyCombination[service] = combo;
+							DesignState.MinDy[node] = dy;
+							DesignState.MinDyCombination[node] = combo;
 						}
-						if (valueM > DesignState.MaxDz[service])
+						if (dz > DesignState.MaxDz[node])
 						{
-							DesignState.MaxDz[service] = valueM;
-							DesignState.MaxDzCombination[service] = combo;
+							DesignState.MaxDz[node] = dz;
+							DesignState.MaxDzCombination[node] = combo;
 						}
-						if (valueM < DesignState.MinDz[service])
+						if (dz < DesignState.MinDz[node])
 						{
-							DesignState.MinDz[service] = valueM;
-							DesignState.MinDzCombination[service] = combo;
+							DesignState.MinDz[node] = dz;
+							DesignState.MinDzCombination[node] = combo;
 						}
 					}
 				}
@@ -174,7 +174,7 @@ namespace App.Sections
 		}
 
 		/// <summary>
-		/// Drops the combination mask and the per-run working arrays so they can be reclaimed.
+		/// Drops the combination levels and the per-run working arrays so they can be reclaimed.
 		/// Everything that reads them must reallocate before the next use.
 		/// </summary>
 		public static void ReleaseArrays()

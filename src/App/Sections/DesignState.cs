@@ -150,8 +150,8 @@ namespace App.Sections
 		public static short StiffenerCount;
 
 		/// <summary>
-		/// Indexed by combination from 1 to CombinationCount. Zero marks an enabled combination and
-		/// any other value skips it.
+		/// Indexed by combination from 1 to CombinationCount: 0 a service combination, 1 an
+		/// ultimate one.
 		/// </summary>
 		public static short[] CombinationLevels;
 
