@@ -657,7 +657,7 @@ namespace App.Design
             bool caseValid = false;
             float caseRatio = 0f, caseRatioLimit = 0f, caseForce = 0f, caseValue1 = 0f, caseValue2 = 0f, caseWidth = 0f, caseHeight = 0f;
             float memberValue1 = 0f, memberValue2 = 0f, memberValue3 = 0f, memberValue4 = 0f, memberValue5 = 0f, memberValue6 = 0f;
-            double deflectionLimit = 0.0, span = 0.0;
+            double concreteModulus = 0.0, unitWeight = 0.0;
             DesignState.PlateFlexureAreaH = new double[checked((int)DesignState.PlateCount) + 1];
             DesignState.PlateFlexureRatioH = new float[checked((int)DesignState.PlateCount) + 1];
             DesignState.PlateFlexureCombinationH = new short[checked((int)DesignState.PlateCount) + 1];
@@ -889,8 +889,8 @@ namespace App.Design
                     }
                     if (DesignState.CrackingRatiosEnabled != 0)
                     {
-                        deflectionLimit = DesignState.PlateConcreteModulus[i] * DesignState.StressFactor;
-                        span = DesignState.PlateUnitWeight[i] * DesignState.DensityFactor;
+                        concreteModulus = DesignState.PlateConcreteModulus[i] * DesignState.StressFactor;
+                        unitWeight = DesignState.PlateUnitWeight[i] * DesignState.DensityFactor;
                         short memberLimit = DesignState.CombinationCount;
                         for (short member = 1; member <= memberLimit; member = (short)checked(unchecked((int)member + 1)))
                         {
@@ -900,7 +900,7 @@ namespace App.Design
                             {
                                 for (short lower = 1; lower <= 2; lower = checked((short)unchecked((int)lower + 1)))
                                 {
-                                    double memberRatio = MemberFactors.ComputeCapacityRatio(DesignState.MomentArm, deflectionLimit, span, ForceLimitLow, CapacityFactor, SteelModulusRatio, SectionDepth, CurrentArea / LayerCount, StepStressTable[member, upper, lower], StepCapacityTable[member, upper, lower], UpperStrainTable[member, upper], LowerStrainTable[member, lower], DesignState.CombinationLevels[member]);
+                                    double memberRatio = MemberFactors.ComputeCapacityRatio(DesignState.MomentArm, concreteModulus, unitWeight, ForceLimitLow, CapacityFactor, SteelModulusRatio, SectionDepth, CurrentArea / LayerCount, StepStressTable[member, upper, lower], StepCapacityTable[member, upper, lower], UpperStrainTable[member, upper], LowerStrainTable[member, lower], DesignState.CombinationLevels[member]);
                                     DesignState.CapacityRatioMatrix[i, member] = (float)EnvelopeCalculator.PositiveMinimum(DesignState.CapacityRatioMatrix[i, member], memberRatio);
                                 }
                             }
@@ -1012,8 +1012,8 @@ namespace App.Design
                     }
                     if (DesignState.CrackingRatiosEnabled != 0)
                     {
-                        deflectionLimit = DesignState.PlateConcreteModulus[i] * DesignState.StressFactor;
-                        span = DesignState.PlateUnitWeight[i] * DesignState.DensityFactor;
+                        concreteModulus = DesignState.PlateConcreteModulus[i] * DesignState.StressFactor;
+                        unitWeight = DesignState.PlateUnitWeight[i] * DesignState.DensityFactor;
                         short memberLimit = DesignState.CombinationCount;
                         for (short member = 1; member <= memberLimit; member = (short)checked(unchecked((int)member + 1)))
                         {
@@ -1026,7 +1026,7 @@ namespace App.Design
                             {
                                 for (short lower = 1; lower <= 2; lower = checked((short)unchecked((int)lower + 1)))
                                 {
-                                    double memberRatio = MemberFactors.ComputeCapacityRatio(DesignState.MomentArm, deflectionLimit, span, ForceLimitLow, CapacityFactor, SteelModulusRatio, SectionDepth, CurrentArea / LayerCount, StepStressTable[member, upper, lower], StepCapacityTable[member, upper, lower], UpperStrainTable[member, upper], LowerStrainTable[member, lower], DesignState.CombinationLevels[member]);
+                                    double memberRatio = MemberFactors.ComputeCapacityRatio(DesignState.MomentArm, concreteModulus, unitWeight, ForceLimitLow, CapacityFactor, SteelModulusRatio, SectionDepth, CurrentArea / LayerCount, StepStressTable[member, upper, lower], StepCapacityTable[member, upper, lower], UpperStrainTable[member, upper], LowerStrainTable[member, lower], DesignState.CombinationLevels[member]);
                                     DesignState.CapacityRatioMatrix[i, member] = (float)EnvelopeCalculator.PositiveMinimum(DesignState.CapacityRatioMatrix[i, member], memberRatio);
                                 }
                             }
