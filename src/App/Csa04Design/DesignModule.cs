@@ -283,9 +283,6 @@ namespace App.Csa04Design
       public static float DensityFactor;
       public static float[] FloatBufferKh = new float[3];
 
-      // The design modules read the members above under the names below as well; each name
-      // below is the same variable as the one it returns.
-      public static float[,] BufferIg { get { return FloatGridIg; } set { FloatGridIg = value; } }
       /// <summary>
       /// statusText holds the plain status so the suspended and cancelling suffixes can be appended
       /// to it and later removed.

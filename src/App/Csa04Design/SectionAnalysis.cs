@@ -494,7 +494,7 @@ namespace App.Csa04Design
 		/// Converts the percentage to a ratio. When PlateAllowBelowMinimum is 0, a floor applies:
 		/// FloatValueKo if PlatePrecast is set, otherwise FloatValueKk.
 		/// </summary>
-		public static double GetMinimumRatio(short index)
+		public static double GetMinimumHorizontalRatio(short index)
 		{
 			double num = DesignModule.PlateMinHorizontalRatio[index] / 100.0;
 			if (DesignModule.PlateAllowBelowMinimum[index] == 0)
@@ -514,7 +514,7 @@ namespace App.Csa04Design
 			return num;
 		}
 
-		public static double GetMaximumRatio(short index)
+		public static double GetMinimumVerticalRatio(short index)
 		{
 			double num = DesignModule.PlateMinVerticalRatio[index] / 100.0;
 			if (DesignModule.PlateAllowBelowMinimum[index] == 0)
@@ -799,7 +799,7 @@ namespace App.Csa04Design
 					{
 						Status = 4;
 					}
-					LowerRatio = GetMinimumRatio(num7);
+					LowerRatio = GetMinimumHorizontalRatio(num7);
 					UpperRatio = DesignModule.PlateMaxHorizontalRatio[num7] / 100.0;
 					if (LowerRatio > UpperRatio)
 					{
@@ -935,7 +935,7 @@ namespace App.Csa04Design
 					{
 						Status = 4;
 					}
-					LowerRatio = GetMaximumRatio(num7);
+					LowerRatio = GetMinimumVerticalRatio(num7);
 					num12 = (float)Factors.EvaluateRatio(num7, num17, num18, num21);
 					num21 = num12 * Depth;
 					DesignModule.PlateShearSteelAreas[num7, 2] = num21 * DesignModule.AreaPerLengthFactor;

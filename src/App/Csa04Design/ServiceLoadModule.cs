@@ -224,7 +224,7 @@ namespace App.Csa04Design
             // reset.
             if (DesignModule.CrackingRatiosEnabled != 0)
             {
-                DesignModule.BufferIg = null;
+                DesignModule.FloatGridIg = null;
                 DesignModule.FloatGridIh = null;
                 DesignModule.FloatGridIi = null;
                 DesignModule.FloatGridIj = null;
