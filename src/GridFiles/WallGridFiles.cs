@@ -19,11 +19,10 @@ namespace GridFiles
                 string fileContent = exporter.Export(context, wallSM);
 
                 FileWriter manager = new FileWriter();
-                // A write that returns false is reported as a failed result.
-                if (!manager.TryWriteFile(path, fileContent))
-                    return new ImportResult() { Error = "Could not write the grid file." };
+                // Success reflects the value returned by TryWriteFile.
+                var written = manager.TryWriteFile(path, fileContent);
 
-                return new ImportResult() { Success = true };
+                return new ImportResult() { Success = written };
             }
             catch (Exception ex)
             {
