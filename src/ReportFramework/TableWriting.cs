@@ -94,7 +94,7 @@ namespace ReportFramework
 
         public float PreferredWidth { get; set; }
 
-        public ReportFramework.AutoSizeMode AutoSizeMode { get; set; }
+        public AutoSizeMode AutoSizeMode { get; set; }
 
         public bool IsHeaderRow => CurrentRowIndex < HeaderRowCount;
 

@@ -171,7 +171,7 @@ namespace TextReportInternals
         /// <summary>Current number of each heading level, 1 to 4.</summary>
         public int[] HeadingNumbers { get; } = new int[4];
 
-        public ReportFramework.ImagePrintOptions PrintOptions { get; set; }
+        public ImagePrintOptions PrintOptions { get; set; }
 
         /// <summary>Headings of the former rendering, for the table of contents.</summary>
         public List<ReportHeading> PreviousHeadings { get; set; } = new List<ReportHeading>();
@@ -200,7 +200,7 @@ namespace TextReportInternals
         /// The lines a page of the text report holds for the print options, and the page size in
         /// points (default lines and a Letter page without options).
         /// </summary>
-        public static void CalculateCollectionMetrics(ReportFramework.ImagePrintOptions printOptions, out int rowsPerPage, out double pageWidth, out double pageHeight)
+        public static void CalculateCollectionMetrics(ImagePrintOptions printOptions, out int rowsPerPage, out double pageWidth, out double pageHeight)
         {
             pageWidth = 612;
             pageHeight = 792;
@@ -227,7 +227,7 @@ namespace TextReportInternals
         }
 
         /// <summary>The lines a page holds for the print options, and the left and right margins.</summary>
-        public static void FromPrintOptions(ReportFramework.ImagePrintOptions printOptions, out int linesPerPage, out double leftMargin, out double rightMargin)
+        public static void FromPrintOptions(ImagePrintOptions printOptions, out int linesPerPage, out double leftMargin, out double rightMargin)
         {
             CalculateCollectionMetrics(printOptions, out linesPerPage, out _, out _);
             leftMargin = printOptions?.Margins?.Left ?? 0;
@@ -255,12 +255,12 @@ namespace TextReportInternals
             this.definition = definition ?? throw new ArgumentNullException(nameof(definition));
         }
 
-        public void ApplyPrintOptions(ReportFramework.ImagePrintOptions printOptions)
+        public void ApplyPrintOptions(ImagePrintOptions printOptions)
         {
             DocumentContext.PrintOptions = printOptions;
         }
 
-        public void Render(ReportFramework.ImagePrintOptions printOptions)
+        public void Render(ImagePrintOptions printOptions)
         {
             ApplyPrintOptions(printOptions);
             RenderPages();

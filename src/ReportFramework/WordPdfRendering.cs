@@ -21,7 +21,7 @@ namespace ReportFramework.WordPdf
 
         public Document Document => Builder?.Document;
 
-        public ReportFramework.ImagePrintOptions PrintOptions { get; set; }
+        public ImagePrintOptions PrintOptions { get; set; }
 
         public bool IncludeCover { get; set; }
 
@@ -337,13 +337,13 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
             this.definition = definition ?? throw new ArgumentNullException(nameof(definition));
         }
 
-        public void ApplyPrintOptions(ReportFramework.ImagePrintOptions printOptions)
+        public void ApplyPrintOptions(ImagePrintOptions printOptions)
         {
             source.PrintOptions = printOptions;
         }
 
         /// <summary>Builds the document with the given print settings.</summary>
-        public void Generate(ReportFramework.ImagePrintOptions printOptions)
+        public void Generate(ImagePrintOptions printOptions)
         {
             ApplyPrintOptions(printOptions);
             Build();
@@ -389,7 +389,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
         }
 
         /// <summary>Sets paper size and orientation of the current section from the print options.</summary>
-        public static void SetupPage(DocumentBuilder builder, ReportFramework.ImagePrintOptions printOptions)
+        public static void SetupPage(DocumentBuilder builder, ImagePrintOptions printOptions)
         {
             if (printOptions == null)
             {
@@ -400,7 +400,7 @@ namespace MeldaZa.CoreAssets.GUI.Reporter.Core.Rendering.Paged.WordPdf
         }
 
         /// <summary>Sets up the current section's page and numbers its pages from 1.</summary>
-        public static void ResetPageNumbering(DocumentBuilder builder, ReportFramework.ImagePrintOptions printOptions)
+        public static void ResetPageNumbering(DocumentBuilder builder, ImagePrintOptions printOptions)
         {
             SetupPage(builder, printOptions);
             builder.CurrentSection.PageSetup.RestartPageNumbering = true;

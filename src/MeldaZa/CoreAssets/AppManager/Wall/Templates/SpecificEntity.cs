@@ -1,6 +1,5 @@
 using System;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
-using MeldaZa.CoreAssets.AppManager.Wall.Templates;
 using MeldaZa.CoreAssets.Units;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.Templates

@@ -21,7 +21,7 @@ namespace MeldaZa.Products.Wall.Viewports.API
         {
             // Use Lazy loading because this view will not be shown until the first time it is actually used
             var viewportOverlayView = new Lazy<IViewportOverlayView>(() => new ViewportOverlayView());
-            return new ViewportState.OverlayPresenter(viewportOverlayView, _services);
+            return new OverlayPresenter(viewportOverlayView, _services);
         }
     }
 }

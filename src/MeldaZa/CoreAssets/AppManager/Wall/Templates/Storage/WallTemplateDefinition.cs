@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using MeldaZa.CoreAssets.AppManager.Wall.Templates;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.Templates.Storage
 {

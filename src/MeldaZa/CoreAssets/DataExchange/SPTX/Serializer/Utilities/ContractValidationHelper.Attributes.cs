@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
-using MeldaZa.CoreAssets.DataExchange.SPTX.Serializer;
 using MeldaZa.CoreAssets.DataExchange.SPTX.Serializer.Attributes;
 
 namespace MeldaZa.CoreAssets.DataExchange.SPTX.Serializer.Utilities

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
-using MeldaZa.Products.Wall.Model.Entities.Assignments;
 using MeldaZa.Products.Wall.Model.Entities.Definitions;
 
 namespace MeldaZa.Products.Wall.Model.Entities.Assignments

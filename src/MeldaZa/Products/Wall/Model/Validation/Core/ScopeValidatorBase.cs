@@ -1,5 +1,4 @@
 using FluentValidation.Results;
-using MeldaZa.Products.Wall.Model.Validation.Core;
 
 namespace MeldaZa.Products.Wall.Model.Validation.Core
 {

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
-using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments;
 
 namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Assignments
 {

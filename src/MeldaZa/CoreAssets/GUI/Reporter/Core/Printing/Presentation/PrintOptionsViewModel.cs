@@ -67,7 +67,7 @@ public sealed class PrintOptionsViewModel : PrintOptionsViewModelBase
     public DelegateCommand EditMarginsCommand { get; }
 
     /// <summary>Shows the paper, orientation and margins of the options, and the default printer.</summary>
-    public void Load(ReportFramework.ImagePrintOptions options, bool usCustomary)
+    public void Load(ImagePrintOptions options, bool usCustomary)
     {
         PrinterName = PrinterSettingsInitializer.Instance.DefaultPrinterName;
         PaperSize = options.PaperSize;
@@ -92,7 +92,7 @@ public sealed class PrintOptionsViewModel : PrintOptionsViewModelBase
     }
 
     /// <summary>Writes the chosen paper and orientation into the options and returns them.</summary>
-    public ReportFramework.ImagePrintOptions ApplyPageTo(ReportFramework.ImagePrintOptions options)
+    public ImagePrintOptions ApplyPageTo(ImagePrintOptions options)
     {
         options.PaperSize = PaperSize;
         options.Orientation = Orientation;
@@ -100,7 +100,7 @@ public sealed class PrintOptionsViewModel : PrintOptionsViewModelBase
     }
 
     /// <summary>Writes the chosen paper, orientation and margins into the options and returns them.</summary>
-    public ReportFramework.ImagePrintOptions ApplyTo(ReportFramework.ImagePrintOptions options)
+    public ImagePrintOptions ApplyTo(ImagePrintOptions options)
     {
         ApplyPageTo(options);
         Margins.ApplyTo(options.Margins);

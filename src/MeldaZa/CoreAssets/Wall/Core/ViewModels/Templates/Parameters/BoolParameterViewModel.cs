@@ -1,6 +1,5 @@
 using MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine.Runtime;
 using MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine;
-using MeldaZa.CoreAssets.Wall.Core.ViewModels.Templates;
 using System.Globalization;
 
 namespace MeldaZa.CoreAssets.Wall.Core.ViewModels.Templates.Parameters
