@@ -216,12 +216,12 @@ namespace Conversions
 			Point3D top = new(minX, maxY);
 			// countX is the number of rows stacked along Y, and countY is the number of points
 			// along each row in X.
-			List<Point3D> rowStarts = countX == 1 ? new List<Point3D> { bottom + Vector3D.Subtract(top, bottom) * 0.5 } : CreateInterpolatedLine(bottom, top, countX).ToList();
+			List<Point3D> rowStarts = CreateInterpolatedLine(bottom, top, countX).ToList();
 			for (int q = 0; q < countX; q++)
 			{
 				Point3D rowStart = rowStarts[q];
 				Point3D rowEnd = new(maxX, rowStart.Y);
-				List<Point3D> row = countY == 1 ? new List<Point3D> { rowStart + Vector3D.Subtract(rowEnd, rowStart) * 0.5 } : CreateInterpolatedLine(rowStart, rowEnd, countY).ToList();
+				List<Point3D> row = CreateInterpolatedLine(rowStart, rowEnd, countY).ToList();
 				// The first and last rows always keep both end points. Their middle points depend
 				// on includeStart, includeEnd or includeEdges.
 				if (q == 0)
@@ -280,9 +280,12 @@ namespace Conversions
 
 		public static IEnumerable<Point3D> CreateInterpolatedLine(Point3D a, Point3D b, int c)
 		{
-			// Requires c of at least 2 so that the first and last points land exactly on a and b;
-			// callers handle a count of 1 themselves. With c = 5 the fractions are 0, 0.25, 0.5,
-			// 0.75 and 1.
+			// A count of 1 gives the midpoint. Otherwise the first and last points land exactly on
+			// a and b; with c = 5 the fractions are 0, 0.25, 0.5, 0.75 and 1.
+			if (c == 1)
+			{
+				return new[] { a + Vector3D.Subtract(b, a) * 0.5 };
+			}
 			return Enumerable.Range(0, c)
 				.Select(index => index * (1.0 / (c - 1.0)))
 				.Select(fraction => Lerp(a, b, fraction));

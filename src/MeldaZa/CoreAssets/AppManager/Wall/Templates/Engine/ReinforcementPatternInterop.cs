@@ -43,11 +43,6 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.Templates.Engine
         public static MyPoint[] CreateSpacedPattern(double startX, double startY, double endX, double endY, double barsNumber)
         {
             // A single bar sits halfway, as a single row does in CreateRectangleOutline.
-            if ((int)barsNumber == 1)
-            {
-                return new[] { new MyPoint((startX + endX) / 2, (startY + endY) / 2) };
-            }
-
             return ConvertPoints(PathPointFactory.CreateInterpolatedLine(new global::devDept.Geometry.Point3D(startX, startY), new global::devDept.Geometry.Point3D(endX, endY), (int)barsNumber));
         }
 
