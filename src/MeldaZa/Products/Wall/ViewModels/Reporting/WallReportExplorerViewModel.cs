@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Windows;
-using System.Windows.Threading;
 using App.WallReports;
 using ReportFramework;
 using Records;
@@ -12,6 +11,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.Geometry.Meshing;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model;
 using MeldaZa.CoreAssets.AppManager.Wall.Reporting.Model.Misc;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Basic;
 using MeldaZa.CoreAssets.GUI.Framework.Core;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Data;
 using MeldaZa.CoreAssets.GUI.Reporter.Core.Presentation.Navigation;
@@ -88,13 +88,12 @@ namespace MeldaZa.Products.Wall.ViewModels.Reporting
             // Selection changes are throttled so that a burst of clicks leads to only one recount,
             // 500 ms after the last change; the handle is kept so the subscription can be
             // disposed.
-            var dispatcher = Dispatcher.CurrentDispatcher;
             resultMessagesChangedChangedDisposable = Observable
                 .FromEventPattern<EventHandler<EventArgs>, EventArgs>(
                     handler => SelectionChanged += handler,
                     handler => SelectionChanged -= handler)
                 .Throttle(TimeSpan.FromMilliseconds(500))
-                .Subscribe(e => { dispatcher.BeginInvoke(new Action(UpdateDeveloperHelp)); });
+                .Subscribe(e => LayoutHelper.BeginInvokeOnApplicationThread(UpdateDeveloperHelp));
         }
 
         public void ApplyReportingModel(WallReportingModel model)
