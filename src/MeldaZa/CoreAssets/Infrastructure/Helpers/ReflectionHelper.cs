@@ -455,15 +455,17 @@ namespace MeldaZa.CoreAssets.Infrastructure.Helpers
             {
                 result = item;
                 PropertyInfo propertyInfo = null;
+                System.Collections.IList list = null;
+                int index = 0;
                 if (indexer && IsIndexProperty(name))
                 {
-                    var index = ExtractIndex(name);
+                    index = ExtractIndex(name);
                     var propertyName = ExtractPropertyName(name);
                     propertyInfo = type.GetProperty(propertyName);
-                    item = propertyInfo.GetValue(item, null);
-                    // For an indexed segment, propertyInfo stays the collection property, so
-                    // writing at the last segment goes through the collection's indexer.
-                    item = ((System.Collections.IList)item)[index];
+                    // For an indexed segment the collection is kept, so writing at the last
+                    // segment goes through the collection's indexer.
+                    list = (System.Collections.IList)propertyInfo.GetValue(item, null);
+                    item = list[index];
                 }
                 else
                 {
@@ -473,9 +475,9 @@ namespace MeldaZa.CoreAssets.Infrastructure.Helpers
 
                 if (name == paths.Last())
                 {
-                    if (indexer && IsIndexProperty(name))
+                    if (list != null)
                     {
-                        ((System.Collections.IList)propertyInfo.GetValue(result, null))[ExtractIndex(name)] = value;
+                        list[index] = value;
                     }
                     else
                     {
