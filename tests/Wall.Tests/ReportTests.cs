@@ -381,6 +381,24 @@ namespace Wall.Tests
             Assert.Equal(56.692913, page.TopMargin, 5);
         }
 
+        /// <summary>
+        /// The report explorer switches the contents option off for formats without contents;
+        /// the spreadsheet report is still made, with its sheets.
+        /// </summary>
+        [Fact]
+        public void ExcelReportIsMadeWithTheContentsOptionOff()
+        {
+            WallReportingModel model = CreateReportingModel(MinimalProject.Create(), null);
+            WallDocumentContentOptions options = CreateOptions(model);
+            options.Contents.IsEnabled = false;
+            var settings = new ReportSettings { XlsReportPath = Path.Combine(folder, "minimal.xlsx") };
+            var store = new MemorySettings();
+
+            new WallReportGenerator(new ReporterUserSettings(null, store, store), new FileSystemService()).GenerateReports(model, settings, options);
+
+            Assert.Contains("Plt-200", ReadCells(settings.XlsReportPath));
+        }
+
         [Fact]
         public void ResultsTableExportsToExcel()
         {

@@ -49,15 +49,10 @@ namespace App.Reporting.Tabular
 
 		protected override void BuildSections()
 		{
-			// Sections, and the contents bookmark set just before them, are built only when the
-			// contents option allows it; otherwise the report has no sections.
-			if (this.options.Contents.IsEnabled)
-			{
-				// Must be set before base.BuildSections so the contents bookmark is ready when
-				// sections are written.
-				this.TableOfContentsBookmarkName = this.options.Contents.BookmarkName;
-				base.BuildSections();
-			}
+			// The contents sheet, written after the sections whatever the contents option says,
+			// takes this bookmark, so it is always set.
+			this.TableOfContentsBookmarkName = this.options.Contents.BookmarkName;
+			base.BuildSections();
 		}
 
 		protected override void AddParagraph(string text, ReportFramework.GridRowData row)
