@@ -23,12 +23,12 @@ namespace App.Reporting.Writers {
 		}
 
 		public static void SetFitToWindow(this TableWriter writer) {
-			writer.AutoSizeMode = AutoSizeMode.FitContentAutomatically;
+			writer.AutoSizeMode = AutoSizeMode.FitPageAutomatically;
 			writer.TableAlignment = TableAlignment.Left;
 		}
 
 		public static void SetFitToContents(this TableWriter writer) {
-			writer.AutoSizeMode = AutoSizeMode.FitPageAutomatically;
+			writer.AutoSizeMode = AutoSizeMode.FitContentAutomatically;
 			writer.TableAlignment = TableAlignment.Center;
 		}
 	}
