@@ -91,6 +91,8 @@ namespace CustomEntities
                     return Strings.StringReinforcement;
                 case TextCategory.DesignCriteria:
                     return Strings.StringDesignParam;
+                case TextCategory.CrackingCoefficient:
+                    return Strings.StringCrackingCoeff;
                 // Any category without a case above lands here and throws.
                 default:
                     throw new System.ArgumentOutOfRangeException(nameof(category), category, null);

@@ -89,5 +89,15 @@ namespace Wall.Tests
             Assert.Equal(10.0, rest.BoundingBoxData.MaxX, 9);
             Assert.Equal(39.95, rest.SqlGeometry.STArea().Value, 6);
         }
+
+        /// <summary>
+        /// The caption of the diagrams names the label category shown on plates; cracking
+        /// coefficients is one of the plate label choices.
+        /// </summary>
+        [Fact]
+        public void CrackingCoefficientLabelCategoryHasATitle()
+        {
+            Assert.Equal("Cracking coeff", CustomEntities.CategoryLabelHelper.GetCategoryTitle(Palettes.TextCategory.CrackingCoefficient));
+        }
     }
 }
