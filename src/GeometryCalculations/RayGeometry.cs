@@ -84,7 +84,7 @@ namespace GeometryCalculations
 
             var inverseDeterminant = 1 / determinant;
             // A vertex lying exactly along the ray counts as a hit before the barycentric test;
-            // distance is then measured along X only, so direction.X must not be zero.
+            // distance is then the vertex's distance from the origin in lengths of direction.
             if (IsVertexOnRay(origin, direction, vertex0, out distance))
             {
                 return true;
@@ -317,7 +317,7 @@ namespace GeometryCalculations
         {
             if (HaveSameDirection(direction, new Vector3D2(vertex.X - origin.X, vertex.Y - origin.Y, vertex.Z - origin.Z)))
             {
-                distance = (vertex.X - origin.X) / direction.X;
+                distance = GeometryHelper.GetDistance(origin, vertex) / direction.Length;
                 return true;
             }
 

@@ -91,6 +91,17 @@ namespace Wall.Tests
         }
 
         /// <summary>
+        /// A ray straight down the Z axis onto a corner of a triangle hits it, 5 along the ray.
+        /// </summary>
+        [Fact]
+        public void RayAlongZThroughATriangleCornerHitsAtItsDistance()
+        {
+            Assert.True(GeometryCalculations.RayGeometry.RayIntersectsTriangle(new Point3D(0, 0, 5), new Vector3D2(0, 0, -1),
+                new Point3D(0, 0, 0), new Point3D(1, 0, 0), new Point3D(0, 1, 0), out double distance));
+            Assert.Equal(5.0, distance, 9);
+        }
+
+        /// <summary>
         /// The caption of the diagrams names the label category shown on plates; cracking
         /// coefficients is one of the plate label choices.
         /// </summary>
