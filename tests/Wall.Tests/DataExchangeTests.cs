@@ -146,6 +146,27 @@ namespace Wall.Tests
         }
 
         [Fact]
+        public void PointLoads_MzIsWrittenWithTheMomentPrecision()
+        {
+            var model = CreateModel();
+            model.Units.ForcesForcePrecision = 1;
+            model.Units.ForcesMomentPrecision = 3;
+            var node = new Node(new Point(1.5, 2.25)) { Id = 1 };
+            node.Assignments.PointLoads.Add(new PointLoadAssignment { LoadCase = "A", Mz = 1.125 });
+            model.Nodes.Add(node);
+            string file = PathOf("loads.txt");
+
+            var exported = LoadsTransferFacade.ExportLoads(model, file);
+            var target = CreateModel();
+            var imported = LoadsTransferFacade.ImportLoads(target, file);
+
+            Assert.True(exported.Success, exported.Error);
+            Assert.True(imported.Success, imported.Error);
+            var load = Assert.Single(target.Nodes.SelectMany(n => n.Assignments.PointLoads));
+            Assert.Equal(1.125, load.Mz, 6);
+        }
+
+        [Fact]
         public void LoadsImport_MalformedLoadLine_IsReported()
         {
             var model = CreateModel();

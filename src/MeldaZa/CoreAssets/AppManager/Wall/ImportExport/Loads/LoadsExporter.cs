@@ -125,7 +125,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.ImportExport.Loads
 
                     writer.Append((load?.Mx ?? 0).ToString(forcesMomentFormat, CultureInfo.InvariantCulture));
                     writer.Append((load?.My ?? 0).ToString(forcesMomentFormat, CultureInfo.InvariantCulture));
-                    writer.Append((load?.Mz ?? 0).ToString(forcesForceFormat, CultureInfo.InvariantCulture));
+                    writer.Append((load?.Mz ?? 0).ToString(forcesMomentFormat, CultureInfo.InvariantCulture));
 
                     writer.NewLine();
                 }
