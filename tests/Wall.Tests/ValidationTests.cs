@@ -99,6 +99,18 @@ namespace Wall.Tests
         }
 
         [Fact]
+        public void TooManyStiffenerCrackingCoefficientDefinitionsAreRefused()
+        {
+            var model = MinimalProject.Create();
+            for (int i = 0; i < 256; i++)
+                model.StiffenerCrackingCoefficientDefinitions.Add(new StiffenerCrackingCoefficientDefinition("SCC-" + i, 1, 1, 1, 1));
+
+            var result = new WallCapacityValidator(WallLimits.Instance).Validate(model);
+
+            Assert.Equal("No. of stiffener cracking coefficient definitions should be less or equal to 255", Assert.Single(result.Errors).ErrorMessage);
+        }
+
+        [Fact]
         public void AModelWithoutCombinationsIsRefused()
         {
             var model = MinimalProject.Create();

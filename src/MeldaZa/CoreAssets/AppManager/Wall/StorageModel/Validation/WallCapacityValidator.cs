@@ -44,7 +44,7 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation
             RuleFor(x => x.StiffenerDefinitions).Must(AtMostNofStiffenerDefinitions).WithMessage(StiffenerDefinitionsMessage);
 
             RuleFor(x => x.StiffenerDesignCriteriaDefinitions).Must(AtMostNofStiffenerDesignCriteriaDefinitions).WithMessage(StiffenerDesignCriteriaDefinitionsMessage);
-            RuleFor(x => x.StiffenerDefinitions).Must(AtMostNofStiffenerCrackingCoefficientDefinitions).WithMessage(StiffenerCrackingCoefficientDefinitionsMessage);
+            RuleFor(x => x.StiffenerCrackingCoefficientDefinitions).Must(AtMostNofStiffenerCrackingCoefficientDefinitions).WithMessage(StiffenerCrackingCoefficientDefinitionsMessage);
 
             RuleFor(x => x.LoadCaseDefinitions).Must(AtMostNofLoadCaseDefinitions).WithMessage(LoadCaseDefinitionsMessage);
             // This rule takes the whole model because the limit applies to service and ultimate
@@ -142,10 +142,10 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation
             Strings.StringNoOfStiffenerDesignCriteriaDefinitionsShouldBeLessOrEqualTo0.Format(wallLimits.StiffenerDesignCriteriaDefinitions)
                 .MakeFirstLetterCapital();
 
-        private bool AtMostNofStiffenerCrackingCoefficientDefinitions(System.Collections.Generic.List<StiffenerDefinition> sds) => sds.Count <= wallLimits.StiffenerDefinitions;
+        private bool AtMostNofStiffenerCrackingCoefficientDefinitions(System.Collections.Generic.List<StiffenerCrackingCoefficientDefinition> sccs) => sccs.Count <= wallLimits.StiffenerCrackingCoefficientDefinitions;
 
         private string StiffenerCrackingCoefficientDefinitionsMessage(WallStorageModel model) =>
-            Strings.StringNo_of_stiffener_cracking_coefficient_definitions_should_be_less_or_equal_to__0_.Format(wallLimits.StiffenerDefinitions)
+            Strings.StringNo_of_stiffener_cracking_coefficient_definitions_should_be_less_or_equal_to__0_.Format(wallLimits.StiffenerCrackingCoefficientDefinitions)
                 .MakeFirstLetterCapital();
 
 
