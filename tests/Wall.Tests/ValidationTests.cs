@@ -82,6 +82,32 @@ namespace Wall.Tests
                 "Stiffeners support definition with label Pinned not defined", ValidationErrorCode.SupportNotDefined, 1);
         }
 
+        /// <summary>
+        /// The pre-solve message names the field a failure is about, as the solve command shows it.
+        /// </summary>
+        [Fact]
+        public void AFailureIsFormattedWithItsField()
+        {
+            void Check(System.Action<WallStorageModel> change, string field)
+            {
+                var model = MinimalProject.Create();
+                change(model);
+
+                var result = Validate(model);
+
+                Assert.False(result.IsValid);
+                string text = ValidationErrorsFormatter.FormatFailure(Assert.Single(result.Errors), WallStorageExtensions.ToReportModel(model));
+                Assert.Contains(" - " + field + " - ", text);
+            }
+
+            Check(m => m.Plates[0].Assignments.LinearAreaLoadAssignments.Add(new LinearAreaLoadAssignment { LoadCase = "Q", TopY = 1, TopWz = -5, BottomY = 0, BottomWz = -5 }),
+                Strings.StringLoadCase);
+            Check(m => m.Nodes.Add(new Node(new Point(1.5, 1.2)) { Id = 7, Assignments = { SpringLabel = "Spr-9" } }),
+                Strings.StringSpring);
+            Check(m => m.LinearObjects[0].Assignments.SupportLabel = "Pinned",
+                Strings.StringSupport);
+        }
+
         [Fact]
         public void AConcreteWithAnOutOfRangeStrengthIsRefused()
         {

@@ -248,17 +248,19 @@ namespace MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Validation.Core
                     return Strings.StringWz;
 
                 case ValidationErrorCode.EccentricityEz:
-                    return Strings.StringEccentricityEz;
-                // These eccentricity codes return labels unrelated to their names (load case,
-                // stiffener, support, spring). The displayed text comes from these strings, not
-                // from the code names.
                 case ValidationErrorCode.EccentricityLeftEz1:
-                    return Strings.StringLoadCase;
                 case ValidationErrorCode.EccentricityRightEz2:
-                    return Strings.StringStiffener;
                 case ValidationErrorCode.EccentricityEzSupports:
-                    return Strings.StringSupport;
                 case ValidationErrorCode.EccentricityEzSupportsLeft:
+                    return Strings.StringEccentricityEz;
+                // An area load, stiffener or node naming a definition the model does not hold.
+                case ValidationErrorCode.LoadCaseNotDefined:
+                    return Strings.StringLoadCase;
+                case ValidationErrorCode.StiffenerNotDefined:
+                    return Strings.StringStiffener;
+                case ValidationErrorCode.SupportNotDefined:
+                    return Strings.StringSupport;
+                case ValidationErrorCode.SpringNotDefined:
                     return Strings.StringSpring;
                 case ValidationErrorCode.NodeRestraintsEz:
                     return Strings.StringEz;
