@@ -82,6 +82,32 @@ namespace Wall.Tests
                 "Stiffeners support definition with label Pinned not defined", ValidationErrorCode.SupportNotDefined, 1);
         }
 
+        /// <summary>
+        /// The pre-solve message names the field a failure is about, as the solve command shows it.
+        /// </summary>
+        [Fact]
+        public void AFailureIsFormattedWithItsField()
+        {
+            void Check(System.Action<WallStorageModel> change, string field)
+            {
+                var model = MinimalProject.Create();
+                change(model);
+
+                var result = Validate(model);
+
+                Assert.False(result.IsValid);
+                string text = ValidationErrorsFormatter.FormatFailure(Assert.Single(result.Errors), WallStorageExtensions.ToReportModel(model));
+                Assert.Contains(" - " + field + " - ", text);
+            }
+
+            Check(m => m.Plates[0].Assignments.LinearAreaLoadAssignments.Add(new LinearAreaLoadAssignment { LoadCase = "Q", TopY = 1, TopWz = -5, BottomY = 0, BottomWz = -5 }),
+                Strings.StringLoadCase);
+            Check(m => m.Nodes.Add(new Node(new Point(1.5, 1.2)) { Id = 7, Assignments = { SpringLabel = "Spr-9" } }),
+                Strings.StringSpring);
+            Check(m => m.LinearObjects[0].Assignments.SupportLabel = "Pinned",
+                Strings.StringSupport);
+        }
+
         [Fact]
         public void AConcreteWithAnOutOfRangeStrengthIsRefused()
         {
@@ -96,6 +122,18 @@ namespace Wall.Tests
             Assert.Equal(string.Format(Strings.StringTheValueShallBeGreaterOrEqualToXAndSmallerOrEqualToY, "3.50", "138.00"), failure.ErrorMessage);
             var metadata = Assert.IsType<ValidatedItemMetadata>(failure.CustomState);
             Assert.Equal(ValidationErrorCode.CompressiveStrength, metadata.Property);
+        }
+
+        [Fact]
+        public void TooManyStiffenerCrackingCoefficientDefinitionsAreRefused()
+        {
+            var model = MinimalProject.Create();
+            for (int i = 0; i < 256; i++)
+                model.StiffenerCrackingCoefficientDefinitions.Add(new StiffenerCrackingCoefficientDefinition("SCC-" + i, 1, 1, 1, 1));
+
+            var result = new WallCapacityValidator(WallLimits.Instance).Validate(model);
+
+            Assert.Equal("No. of stiffener cracking coefficient definitions should be less or equal to 255", Assert.Single(result.Errors).ErrorMessage);
         }
 
         [Fact]
