@@ -55,7 +55,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.CodeEditor.SptxEditor
 		private bool loadedOnce;
 		private DispatcherTimer dispatcherTimer;
 		private readonly FoldingManager foldingManager;
-		private readonly SptxTextColorizer textColorizer;
+		private readonly SptxTextColorizer textColorizer = new SptxTextColorizer();
 
 		private SptxRegionStrategy sptxRegionStrategy;
 		private SearchAndReplacePanel searchAndReplacePanel;
