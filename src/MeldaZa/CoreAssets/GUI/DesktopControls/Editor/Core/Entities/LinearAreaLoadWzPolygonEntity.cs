@@ -70,9 +70,9 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
                 Vertices[triangle.V3] = point;
             }
 
-            Compile(new CompileParams(Editor));
             Regen(0);
             UpdateNormals();
+            Compile(new CompileParams(Editor));
         }
 
         private double CalculateDistanceAtPoint(Point3D point, double screenToWorld)
