@@ -10,6 +10,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
 using MeldaZa.CoreAssets.Geometry.Data;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools.Helpers;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo;
@@ -279,6 +280,21 @@ namespace Wall.Tests
             Assert.Equal(new[] { (0.0, 0.0), (3.0, 0.0), (4.0, 3.0), (0.0, 2.4) }, shape.GetPolygon(0).Points2D.Select(p => (p.X, p.Y)).Distinct());
             // Shoelace area of (0,0) (3,0) (4,3) (0,2.4): (9 + 9.6) / 2.
             Assert.Equal(9.3, GeometryConverter.ToPolygonGeometry(shape.ToPlate()).Area, 6);
+        }
+
+        /// <summary>
+        /// EyeshotBoundingBoxDataLight.Rotate turns the corners about the centre and takes the
+        /// limits that enclose them: a 2 by 2 box turned 45 degrees either way spans 2 * sqrt(2).
+        /// </summary>
+        [Fact]
+        public void AClockwiseTurnGrowsTheBoundingBoxAsACounterclockwiseOneDoes()
+        {
+            var clockwise = new EyeshotBoundingBoxDataLight(-1, 1, -1, 1).Rotate(-45);
+
+            Assert.Equal(-System.Math.Sqrt(2), clockwise.MinX, 9);
+            Assert.Equal(System.Math.Sqrt(2), clockwise.MaxX, 9);
+            Assert.Equal(-System.Math.Sqrt(2), clockwise.MinY, 9);
+            Assert.Equal(System.Math.Sqrt(2), clockwise.MaxY, 9);
         }
 
         /// <summary>

@@ -282,9 +282,9 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core
         /// <param name="angleDeg"></param>
         public EyeshotBoundingBoxDataLight Rotate(double angleDeg)
         {
-            // Angles below 0.001 degrees return the box unchanged, so small rotations cost
-            // nothing.
-            if (angleDeg < 0.001) return this;
+            // Angles below 0.001 degrees either way return the box unchanged, so small rotations
+            // cost nothing.
+            if (Math.Abs(angleDeg) < 0.001) return this;
             // Each corner is turned about the current Center; the new limits are then the extremes
             // of the four turned corners.
             BottomLeft = EyeshotHelper.Rotate(BottomLeft, Center, angleDeg);
