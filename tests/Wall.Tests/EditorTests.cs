@@ -297,6 +297,15 @@ namespace Wall.Tests
             Assert.Equal(System.Math.Sqrt(2), clockwise.MaxY, 9);
         }
 
+        [Fact]
+        public void ATurnedBoundingBoxGivesTheSizeOfItsNewLimits()
+        {
+            var turned = new EyeshotBoundingBoxDataLight(-1, 1, -1, 1).Rotate(45);
+
+            Assert.Equal(2 * System.Math.Sqrt(2), turned.Width, 9);
+            Assert.Equal(2 * System.Math.Sqrt(2), turned.Height, 9);
+        }
+
         /// <summary>
         /// Saves the project as a storage copy and restores it as a new model, as
         /// MainWindowViewModel (a WPF view model) does for the undo manager.
