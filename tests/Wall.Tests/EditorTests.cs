@@ -12,6 +12,7 @@ using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
 using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools.Helpers;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo;
 using MeldaZa.CoreAssets.Units;
@@ -304,6 +305,26 @@ namespace Wall.Tests
 
             Assert.Equal(2 * System.Math.Sqrt(2), turned.Width, 9);
             Assert.Equal(2 * System.Math.Sqrt(2), turned.Height, 9);
+        }
+
+        /// <summary>
+        /// LoadsArrowGeometryFactory.GetArrowGeometry: the offset moves an arrow by the same
+        /// amount whichever way it points.
+        /// </summary>
+        [Fact]
+        public void AReversedArrowIsMovedByItsOffset()
+        {
+            var factory = new LoadsArrowGeometryFactory();
+            var parameters = factory.DefaultHorizontalParameters;
+            parameters.Direction = ArrowDirection.Negative;
+            var unmoved = factory.GetArrowGeometry(parameters).SelectMany(p => p).ToList();
+
+            parameters.OffsetX = 10;
+            parameters.OffsetY = 5;
+            var moved = factory.GetArrowGeometry(parameters).SelectMany(p => p).ToList();
+
+            Assert.Equal(unmoved.Select(p => (System.Math.Round(p.X + 10, 9), System.Math.Round(p.Y + 5, 9))),
+                moved.Select(p => (System.Math.Round(p.X, 9), System.Math.Round(p.Y, 9))));
         }
 
         /// <summary>

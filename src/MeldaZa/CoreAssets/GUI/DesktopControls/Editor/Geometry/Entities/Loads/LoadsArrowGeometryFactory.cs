@@ -198,8 +198,6 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads
 			// the arrow's actual direction.
 			Rotate(new[]{arrow}, arrowParameters.RotationAxis, arrowParameters.RotationAngleDeg);
 
-			Translate(result, arrowParameters.OffsetX, arrowParameters.OffsetY, arrowParameters.OffsetZ);
-
 			if (arrowParameters.Direction == ArrowDirection.Negative)
 			{
 				// Rotating by 180 degrees reverses the arrow. The shift of headOffset along the
@@ -208,6 +206,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads
 				Translate(result, arrow.X * headOffset, arrow.Y * headOffset, 
 					arrow.Z * headOffset);
 			}
+
+			Translate(result, arrowParameters.OffsetX, arrowParameters.OffsetY, arrowParameters.OffsetZ);
 			if (arrowParameters.OriginAlignment == ArrowOriginAlignment.Negative)
 			{
 				// Shifting back by the full length makes the arrow end at the origin instead of
