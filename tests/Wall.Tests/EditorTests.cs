@@ -13,6 +13,7 @@ using MeldaZa.CoreAssets.Geometry.Data;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools.Helpers;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo;
 using MeldaZa.CoreAssets.Units;
@@ -328,6 +329,22 @@ namespace Wall.Tests
         }
 
         /// <summary>
+        /// The snapping cache (SnappingProviderCache) takes the crossings of shape edges with each
+        /// other and with the grid lines; only parallel vertical or horizontal pairs are skipped.
+        /// </summary>
+        [Fact]
+        public void SnappingFindsTheCrossingOfSegmentsThatAreNotVertical()
+        {
+            var cache = new SnappingCache();
+            var horizontal = new SegmentData(new Point(0, 1), new Point(4, 1));
+            var diagonal = new SegmentData(new Point(0, 0), new Point(4, 4));
+            var otherDiagonal = new SegmentData(new Point(0, 4), new Point(4, 0));
+
+            Assert.Equal(new[] { (1.0, 1.0), (3.0, 1.0) }, cache.Intersections(horizontal, diagonal, otherDiagonal).Select(p => (p.X, p.Y)));
+            Assert.Equal(new[] { (2.0, 2.0) }, cache.Intersections(diagonal, otherDiagonal).Select(p => (p.X, p.Y)));
+        }
+
+        /// <summary>
         /// Saves the project as a storage copy and restores it as a new model, as
         /// MainWindowViewModel (a WPF view model) does for the undo manager.
         /// </summary>
@@ -341,6 +358,18 @@ namespace Wall.Tests
 
             public void RestoreState(IMemento memento, UndoManagerFlags flags) =>
                 project.TryReplaceModel(new WallModel(((WallModelMemento)memento).Model), true);
+        }
+
+        private sealed class SnappingCache : EyeshotSnappingCacheBase
+        {
+            public SnappingCache() : base(100, 100) { }
+
+            public List<devDept.Geometry.Point3D> Intersections(SegmentData segment, params SegmentData[] others)
+            {
+                var sink = new List<devDept.Geometry.Point3D>();
+                GetSegmentToSegmentsIntersections(sink, segment, others);
+                return sink;
+            }
         }
     }
 }

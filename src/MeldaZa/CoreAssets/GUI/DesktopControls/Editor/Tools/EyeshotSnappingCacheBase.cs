@@ -39,9 +39,9 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools
 
             foreach (SegmentData other in otherSegments)
             {
-                // Only pairs where exactly one segment is vertical are tested, so parallel
-                // vertical pairs are skipped.
-                if (segment.Overlaps(other) && isVertical != other.IsVerticalFast)
+                // Pairs of two vertical segments are skipped, since they cannot cross at a
+                // single point.
+                if (segment.Overlaps(other) && (!isVertical || !other.IsVerticalFast))
                 {
                     // Pairs of two horizontal segments are skipped, since they cannot cross at a
                     // single point.
