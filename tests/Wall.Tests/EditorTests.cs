@@ -10,7 +10,10 @@ using MeldaZa.CoreAssets.AppManager.Wall.Helpers;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel;
 using MeldaZa.CoreAssets.AppManager.Wall.StorageModel.Entities.Others;
 using MeldaZa.CoreAssets.Geometry.Data;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Geometry.Entities.Loads;
+using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools;
 using MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Tools.Helpers;
 using MeldaZa.CoreAssets.GUI.Framework.UndoRedo;
 using MeldaZa.CoreAssets.Units;
@@ -282,6 +285,66 @@ namespace Wall.Tests
         }
 
         /// <summary>
+        /// EyeshotBoundingBoxDataLight.Rotate turns the corners about the centre and takes the
+        /// limits that enclose them: a 2 by 2 box turned 45 degrees either way spans 2 * sqrt(2).
+        /// </summary>
+        [Fact]
+        public void AClockwiseTurnGrowsTheBoundingBoxAsACounterclockwiseOneDoes()
+        {
+            var clockwise = new EyeshotBoundingBoxDataLight(-1, 1, -1, 1).Rotate(-45);
+
+            Assert.Equal(-System.Math.Sqrt(2), clockwise.MinX, 9);
+            Assert.Equal(System.Math.Sqrt(2), clockwise.MaxX, 9);
+            Assert.Equal(-System.Math.Sqrt(2), clockwise.MinY, 9);
+            Assert.Equal(System.Math.Sqrt(2), clockwise.MaxY, 9);
+        }
+
+        [Fact]
+        public void ATurnedBoundingBoxGivesTheSizeOfItsNewLimits()
+        {
+            var turned = new EyeshotBoundingBoxDataLight(-1, 1, -1, 1).Rotate(45);
+
+            Assert.Equal(2 * System.Math.Sqrt(2), turned.Width, 9);
+            Assert.Equal(2 * System.Math.Sqrt(2), turned.Height, 9);
+        }
+
+        /// <summary>
+        /// LoadsArrowGeometryFactory.GetArrowGeometry: the offset moves an arrow by the same
+        /// amount whichever way it points.
+        /// </summary>
+        [Fact]
+        public void AReversedArrowIsMovedByItsOffset()
+        {
+            var factory = new LoadsArrowGeometryFactory();
+            var parameters = factory.DefaultHorizontalParameters;
+            parameters.Direction = ArrowDirection.Negative;
+            var unmoved = factory.GetArrowGeometry(parameters).SelectMany(p => p).ToList();
+
+            parameters.OffsetX = 10;
+            parameters.OffsetY = 5;
+            var moved = factory.GetArrowGeometry(parameters).SelectMany(p => p).ToList();
+
+            Assert.Equal(unmoved.Select(p => (System.Math.Round(p.X + 10, 9), System.Math.Round(p.Y + 5, 9))),
+                moved.Select(p => (System.Math.Round(p.X, 9), System.Math.Round(p.Y, 9))));
+        }
+
+        /// <summary>
+        /// The snapping cache (SnappingProviderCache) takes the crossings of shape edges with each
+        /// other and with the grid lines; only parallel vertical or horizontal pairs are skipped.
+        /// </summary>
+        [Fact]
+        public void SnappingFindsTheCrossingOfSegmentsThatAreNotVertical()
+        {
+            var cache = new SnappingCache();
+            var horizontal = new SegmentData(new Point(0, 1), new Point(4, 1));
+            var diagonal = new SegmentData(new Point(0, 0), new Point(4, 4));
+            var otherDiagonal = new SegmentData(new Point(0, 4), new Point(4, 0));
+
+            Assert.Equal(new[] { (1.0, 1.0), (3.0, 1.0) }, cache.Intersections(horizontal, diagonal, otherDiagonal).Select(p => (p.X, p.Y)));
+            Assert.Equal(new[] { (2.0, 2.0) }, cache.Intersections(diagonal, otherDiagonal).Select(p => (p.X, p.Y)));
+        }
+
+        /// <summary>
         /// Saves the project as a storage copy and restores it as a new model, as
         /// MainWindowViewModel (a WPF view model) does for the undo manager.
         /// </summary>
@@ -295,6 +358,18 @@ namespace Wall.Tests
 
             public void RestoreState(IMemento memento, UndoManagerFlags flags) =>
                 project.TryReplaceModel(new WallModel(((WallModelMemento)memento).Model), true);
+        }
+
+        private sealed class SnappingCache : EyeshotSnappingCacheBase
+        {
+            public SnappingCache() : base(100, 100) { }
+
+            public List<devDept.Geometry.Point3D> Intersections(SegmentData segment, params SegmentData[] others)
+            {
+                var sink = new List<devDept.Geometry.Point3D>();
+                GetSegmentToSegmentsIntersections(sink, segment, others);
+                return sink;
+            }
         }
     }
 }

@@ -282,9 +282,9 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core
         /// <param name="angleDeg"></param>
         public EyeshotBoundingBoxDataLight Rotate(double angleDeg)
         {
-            // Angles below 0.001 degrees return the box unchanged, so small rotations cost
-            // nothing.
-            if (angleDeg < 0.001) return this;
+            // Angles below 0.001 degrees either way return the box unchanged, so small rotations
+            // cost nothing.
+            if (Math.Abs(angleDeg) < 0.001) return this;
             // Each corner is turned about the current Center; the new limits are then the extremes
             // of the four turned corners.
             BottomLeft = EyeshotHelper.Rotate(BottomLeft, Center, angleDeg);
@@ -305,12 +305,14 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core
             MaxY = Math.Max(
                 Math.Max(BottomLeft.Y, BottomRight.Y),
                 Math.Max(TopLeft.Y, TopRight.Y));
-            // The corners are rebuilt axis-aligned from the new limits, so the box never stores a
-            // tilted shape.
+            // The corners and sizes are rebuilt axis-aligned from the new limits, so the box never
+            // stores a tilted shape.
             BottomLeft = new Point3D(MinX, MinY);
             BottomRight = new Point3D(MaxX, MinY);
             TopLeft = new Point3D(MinX, MaxY);
             TopRight = new Point3D(MaxX, MaxY);
+            Width = MaxX - MinX;
+            Height = MaxY - MinY;
             return this;
         }
 
