@@ -48,9 +48,8 @@ namespace MeldaZa.Products.Wall.Editor.Select.Tools
             WallModelHelper.RoundAllCoordinates(editorControl.ProjectContext);
             editorControl.Snapping.Cache.UpdateFromModelArgs(editorControl.ProjectContext);
 
-            // Each copy step filled the selection with its copies. That selection is cleared here,
-            // before the second snapshot is taken.
-            editorControl.Selection.TryClearSelection();
+            // Each copy step filled the selection with its copies, without raising events. The
+            // selection state is brought up to date with them before the second snapshot is taken.
             editorControl.Selection.State.UpdateSelection();
 
             var afterCopyHash = WallModelHelper.SerializeModel(editorControl.ProjectContext.Model, false);
