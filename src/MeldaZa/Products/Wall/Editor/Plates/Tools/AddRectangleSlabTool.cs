@@ -178,9 +178,9 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
                 // otherwise only snapping is applied.
                 planePosition = _ShouldSetCameraSideways() && _firstPoint is object ? SnapPoint(SnapMode.Default, _UseOrthoToDeterminePosition(planePosition)) : SnapPoint(SnapMode.Default, planePosition);
 
-                // A click that lands, within snap tolerance, on the first corner in both X and Y
-                // returns here, because _ValuesAreAcceptable is true only when the two points
-                // coincide.
+                // A click within snap tolerance of the first corner in X or in Y returns here,
+                // because _ValuesAreAcceptable is true only when the two points differ on both
+                // axes.
                 if (_state == RectangleToolStage.AwaitingSecondPoint && !_ValuesAreAcceptable(planePosition))
                 {
                     return;
@@ -398,8 +398,8 @@ namespace MeldaZa.Products.Wall.Editor.Plates.Tools
 
         private bool _ValuesAreAcceptable(Point3D secondPoint)
         {
-            // Both coordinates must match within snap tolerance, so a point that differs on only
-            // one axis is not caught here.
+            // Both coordinates must differ by more than the snap tolerance, so a corner on the
+            // first corner's row or column, which would give a zero-size side, is refused too.
             return IsBeyondTolerance(_firstPoint.X, secondPoint.X, EditorContext.Snapping.GetSnapTolerance()) && IsBeyondTolerance(_firstPoint.Y, secondPoint.Y, EditorContext.Snapping.GetSnapTolerance());
         }
 
