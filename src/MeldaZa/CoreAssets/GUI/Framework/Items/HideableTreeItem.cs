@@ -12,9 +12,9 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Items
         #region Properties
 
         /// <summary>
-        /// Both flags start false, so a new item is hidden and disabled until a caller sets them.
+        /// Both flags start true, so a new item is shown and enabled until a caller clears them.
         /// </summary>
-        private bool isVisible;
+        private bool isVisible = true;
         /// <inheritdoc />
         public bool IsVisible
         {
@@ -32,7 +32,7 @@ namespace MeldaZa.CoreAssets.GUI.Framework.Items
             }
         }
 
-        private bool isEnabled;
+        private bool isEnabled = true;
         /// <inheritdoc />
         public bool IsEnabled
         {
