@@ -308,9 +308,9 @@ namespace MeldaZa.Products.Wall.Editor.Results.Contours
 
                     // A stored Scale is reused, so a value the user has set survives redraws of
                     // the same result.
-                    sourceScale = source.Scale;
+                    sourceScale = source?.Scale;
 
-                    if (sourceScale == null)
+                    if (sourceScale == null && source != null)
                     {
                         double valueX = CalculateMaxForDirection(item, minMax, PointAxis.X, geometryData);
                         double valueY = CalculateMaxForDirection(item, minMax2, PointAxis.Y, geometryData);
