@@ -32,7 +32,8 @@ namespace MeldaZa.Products.Wall.ViewModels.Core.API
         void CommitChanges();
 
         /// <summary>
-        /// Releases the panel's resources; it should not be used afterwards.
+        /// Releases the panel's rows to the model. The panel stays in use: deactivation, validation
+        /// and commit call it, and a deactivated panel is activated again.
         /// </summary>
         void ReleaseResources();
         void OnPanelActivated();
