@@ -121,8 +121,10 @@ namespace Wall.Tests
         public void PointLoads_ExportedThenImported_AreEqual()
         {
             var model = CreateModel();
+            // Moments are written with their own precision, finer here than the forces' 3 decimals.
+            model.Units.ForcesMomentPrecision = 5;
             var node = new Node(new Point(1.5, 2.25)) { Id = 1 };
-            node.Assignments.PointLoads.Add(new PointLoadAssignment { LoadCase = "A", Px = 10, Py = -2.5, Pz = 4.125, Mx = 1.5 });
+            node.Assignments.PointLoads.Add(new PointLoadAssignment { LoadCase = "A", Px = 10, Py = -2.5, Pz = 4.125, Mx = 1.5, Mz = 1.12345 });
             model.Nodes.Add(node);
             string file = PathOf("loads.txt");
 
@@ -142,28 +144,7 @@ namespace Wall.Tests
             Assert.Equal(-2.5, load.Py, 6);
             Assert.Equal(4.125, load.Pz, 6);
             Assert.Equal(1.5, load.Mx, 6);
-            Assert.Equal(0, load.Mz, 6);
-        }
-
-        [Fact]
-        public void PointLoads_MzIsWrittenWithTheMomentPrecision()
-        {
-            var model = CreateModel();
-            model.Units.ForcesForcePrecision = 1;
-            model.Units.ForcesMomentPrecision = 3;
-            var node = new Node(new Point(1.5, 2.25)) { Id = 1 };
-            node.Assignments.PointLoads.Add(new PointLoadAssignment { LoadCase = "A", Mz = 1.125 });
-            model.Nodes.Add(node);
-            string file = PathOf("loads.txt");
-
-            var exported = LoadsTransferFacade.ExportLoads(model, file);
-            var target = CreateModel();
-            var imported = LoadsTransferFacade.ImportLoads(target, file);
-
-            Assert.True(exported.Success, exported.Error);
-            Assert.True(imported.Success, imported.Error);
-            var load = Assert.Single(target.Nodes.SelectMany(n => n.Assignments.PointLoads));
-            Assert.Equal(1.125, load.Mz, 6);
+            Assert.Equal(1.12345, load.Mz, 6);
         }
 
         [Fact]

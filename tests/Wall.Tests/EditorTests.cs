@@ -286,7 +286,8 @@ namespace Wall.Tests
 
         /// <summary>
         /// EyeshotBoundingBoxDataLight.Rotate turns the corners about the centre and takes the
-        /// limits that enclose them: a 2 by 2 box turned 45 degrees either way spans 2 * sqrt(2).
+        /// limits and size that enclose them: a 2 by 2 box turned 45 degrees either way spans
+        /// 2 * sqrt(2).
         /// </summary>
         [Fact]
         public void AClockwiseTurnGrowsTheBoundingBoxAsACounterclockwiseOneDoes()
@@ -297,15 +298,8 @@ namespace Wall.Tests
             Assert.Equal(System.Math.Sqrt(2), clockwise.MaxX, 9);
             Assert.Equal(-System.Math.Sqrt(2), clockwise.MinY, 9);
             Assert.Equal(System.Math.Sqrt(2), clockwise.MaxY, 9);
-        }
-
-        [Fact]
-        public void ATurnedBoundingBoxGivesTheSizeOfItsNewLimits()
-        {
-            var turned = new EyeshotBoundingBoxDataLight(-1, 1, -1, 1).Rotate(45);
-
-            Assert.Equal(2 * System.Math.Sqrt(2), turned.Width, 9);
-            Assert.Equal(2 * System.Math.Sqrt(2), turned.Height, 9);
+            Assert.Equal(2 * System.Math.Sqrt(2), clockwise.Width, 9);
+            Assert.Equal(2 * System.Math.Sqrt(2), clockwise.Height, 9);
         }
 
         /// <summary>
