@@ -57,10 +57,10 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
                 Vertices[triangle.V3] = top3;
             }
 
-            // Compiling before regenerating is needed so the new vertex positions reach the
+            // Regenerating before compiling is needed so the new vertex positions reach the
             // graphics data.
-            Compile(new CompileParams(Editor));
             Regen(0);
+            Compile(new CompileParams(Editor));
         }
 
         /// <summary>
