@@ -305,14 +305,9 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core
             MaxY = Math.Max(
                 Math.Max(BottomLeft.Y, BottomRight.Y),
                 Math.Max(TopLeft.Y, TopRight.Y));
-            // The corners and sizes are rebuilt axis-aligned from the new limits, so the box never
-            // stores a tilted shape.
-            BottomLeft = new Point3D(MinX, MinY);
-            BottomRight = new Point3D(MaxX, MinY);
-            TopLeft = new Point3D(MinX, MaxY);
-            TopRight = new Point3D(MaxX, MaxY);
-            Width = MaxX - MinX;
-            Height = MaxY - MinY;
+            // The corners, centre and sizes are rebuilt axis-aligned from the new limits, so the
+            // box never stores a tilted shape.
+            Construct();
             return this;
         }
 
