@@ -404,10 +404,10 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
         /// The elevation of the diagrams, also used as offset of the 3D representation.
         /// </param>
         /// <param name="fillPositive">
-        /// The fill flag passed for diagram parts with negative values.
+        /// The fill flag passed for diagram parts with positive values.
         /// </param>
         /// <param name="fillNegative">
-        /// The fill flag passed for diagram parts with positive values.
+        /// The fill flag passed for diagram parts with negative values.
         /// </param>
         /// <param name="applyColor">
         /// The action applying the colors to each created diagram.
@@ -490,14 +490,14 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
                 // polygons.
                 if (ComputeRoundedArea(baseStart, pointOfIntersection, valueStart) >= areaTolerance)
                 {
-                    DiagramResult diagram = CreateColoredDiagram(valueAbove >= 0d ? fillNegative : fillPositive, valueAbove, 0d, valueAbove, baseStart, valueStart, pointOfIntersection);
+                    DiagramResult diagram = CreateColoredDiagram(valueAbove >= 0d ? fillPositive : fillNegative, valueAbove, 0d, valueAbove, baseStart, valueStart, pointOfIntersection);
                     AddDiagramEntities(defaultViewEntities, diagram);
 
                     // When no raised version is requested, the flat diagram is reused for the
                     // rotated view, so both lists hold the same entities.
                     if (diagramSetup.Render3D)
                     {
-                        diagram = CreateColoredDiagram(valueAbove >= 0d ? fillNegative : fillPositive, valueAbove, 0d, valueAbove, offsetBaseStart, raisedStart, offsetIntersection);
+                        diagram = CreateColoredDiagram(valueAbove >= 0d ? fillPositive : fillNegative, valueAbove, 0d, valueAbove, offsetBaseStart, raisedStart, offsetIntersection);
                     }
 
                     AddDiagramEntities(rotatedViewEntities, diagram);
@@ -507,12 +507,12 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
                 // produces only one triangle.
                 if (ComputeRoundedArea(baseEnd, pointOfIntersection, valueEnd) >= areaTolerance)
                 {
-                    DiagramResult diagram = CreateColoredDiagram(valueBelow >= 0d ? fillNegative : fillPositive, 0d, valueBelow, valueBelow, baseEnd, valueEnd, pointOfIntersection);
+                    DiagramResult diagram = CreateColoredDiagram(valueBelow >= 0d ? fillPositive : fillNegative, 0d, valueBelow, valueBelow, baseEnd, valueEnd, pointOfIntersection);
                     AddDiagramEntities(defaultViewEntities, diagram);
 
                     if (diagramSetup.Render3D)
                     {
-                        diagram = CreateColoredDiagram(valueBelow >= 0d ? fillNegative : fillPositive, 0d, valueBelow, valueBelow, offsetBaseEnd, raisedEnd, offsetIntersection);
+                        diagram = CreateColoredDiagram(valueBelow >= 0d ? fillPositive : fillNegative, 0d, valueBelow, valueBelow, offsetBaseEnd, raisedEnd, offsetIntersection);
                     }
 
                     AddDiagramEntities(rotatedViewEntities, diagram);
@@ -534,7 +534,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
 
                 // The four points go round the quadrilateral: base end, value end, value start,
                 // base start.
-                DiagramResult diagram = CreateColoredDiagram(sign >= 0 ? fillNegative : fillPositive, valueAbove, valueBelow, sign, baseEnd, valueEnd, valueStart, baseStart);
+                DiagramResult diagram = CreateColoredDiagram(sign >= 0 ? fillPositive : fillNegative, valueAbove, valueBelow, sign, baseEnd, valueEnd, valueStart, baseStart);
                 AddDiagramEntities(defaultViewEntities, diagram);
 
                 if (diagramSetup.Render3D)
@@ -542,7 +542,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
                     // The raised copy keeps X at the offset base line and puts the scaled values
                     // into Z. The diagram then stands out of the wall plane when the camera is
                     // rotated.
-                    diagram = CreateColoredDiagram(sign >= 0 ? fillNegative : fillPositive, valueAbove, valueBelow, sign, offsetBaseEnd, raisedEnd, raisedStart, offsetBaseStart);
+                    diagram = CreateColoredDiagram(sign >= 0 ? fillPositive : fillNegative, valueAbove, valueBelow, sign, offsetBaseEnd, raisedEnd, raisedStart, offsetBaseStart);
                 }
 
                 AddDiagramEntities(rotatedViewEntities, diagram);
