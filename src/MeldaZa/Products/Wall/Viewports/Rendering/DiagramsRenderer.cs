@@ -466,7 +466,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
             {
                 // Both points share X = center, so this is the vertical base line x = center. The
                 // second point only needs a Y that differs from the first.
-                var centerLine = new EyeshotGeneralLineEquation(new Point2D(center, 0d), new Point2D(center, center * 2d), false);
+                var centerLine = new EyeshotGeneralLineEquation(new Point2D(center, 0d), new Point2D(center, 1d), false);
                 var valueLine = new EyeshotGeneralLineEquation(valueStart, valueEnd, false);
 
                 Point2D intersection = valueLine.Intersection(centerLine);
