@@ -3,6 +3,7 @@ using System.Linq;
 using App.Bootstrap;
 using App.UnitDisplay;
 using ConcreteValidation;
+using PlateDesign;
 using Conversions;
 using EditorSupport;
 using MeldaZa.Products.Wall.Model.Validation.Core;
@@ -336,6 +337,22 @@ namespace Wall.Tests
 
             Assert.Equal(new[] { (1.0, 1.0), (3.0, 1.0) }, cache.Intersections(horizontal, diagonal, otherDiagonal).Select(p => (p.X, p.Y)));
             Assert.Equal(new[] { (2.0, 2.0) }, cache.Intersections(diagonal, otherDiagonal).Select(p => (p.X, p.Y)));
+        }
+
+        /// <summary>
+        /// DrawingGridControl.ComputeGridSize: the grid is a square centred on the origin, so its
+        /// edge may reach twice the farthest position a model may hold; a member half-way to that
+        /// position gets its 2.5 times extent.
+        /// </summary>
+        [Fact]
+        public void TheDrawingGridCoversAFarMember()
+        {
+            var project = CreateProject();
+            double farthest = DesignDefaults.GetLengthLowerBound(project.Model.Units.DimensionStructure);
+            var storage = project.Model.ToStorageModel();
+            storage.LinearObjects.Add(new LinearObject(new Point(0, 0), new Point(farthest / 2, 0)));
+
+            Assert.Equal(1.25 * farthest, App.Diagrams.DrawingGridControl.ComputeGridSize(new WallModel(storage), 500), 6);
         }
 
         /// <summary>

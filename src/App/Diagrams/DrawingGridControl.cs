@@ -121,7 +121,7 @@ namespace App.Diagrams
             var sceneSize = modelMaxExtent * 2 * 1.25;
             double size = Math.Max(graphicsSize, sceneSize);
 
-            double globalMaxSize = DesignDefaults.GetLengthLowerBound(model.Units.DimensionStructure);
+            double globalMaxSize = DesignDefaults.GetLengthUpperBound(model.Units.DimensionStructure);
             // Size is never negative here, so only the upper bound takes effect.
             return RangeMergeExtensions.Clamp(size, -globalMaxSize, globalMaxSize);
         }
