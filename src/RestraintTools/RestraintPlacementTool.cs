@@ -246,8 +246,8 @@ namespace RestraintTools
                                 node = Project.Model.CreateNode();
                                 node.Location = new Point(point.X, point.Y);
                                 Project.Model.Nodes.Add(node);
-                                selection.AddNode(node);
                             }
+                            selection.AddNode(node);
                         }
 
                         // The snapping cache has to learn about new nodes before later snaps, or
