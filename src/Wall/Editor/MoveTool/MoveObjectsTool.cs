@@ -251,10 +251,8 @@ namespace Wall.Editor.MoveTool
 
             Services.MouseAndKeyboard.CommitOrCancelEditionInApplication();
 
-            // The offset is taken from the last tracked end point, which mouse moves and
-            // coordinate entry keep updated, not from the point passed in; newPoint only decides
-            // whether the move counts.
-            var vector = Converter.ConvertI2D(_endPoint - _startPoint);
+            // The offset runs from the base point to the committed point.
+            var vector = Converter.ConvertI2D(newPoint - _startPoint);
 
             vector = NtsGeometryHelper.RoundCoordinate(vector);
 
