@@ -336,7 +336,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
         {
             // The position is written and the grid order rebuilt only in this branch. Otherwise
             // only the offset vector lines are cleared.
-            if (this.Equals(newPosition, gridLine.Location, this.EditorContext.Snapping.GetSnapTolerance()))
+            if (!this.Equals(newPosition, gridLine.Location, this.EditorContext.Snapping.GetSnapTolerance()))
             {
                 gridLine.Location = newPosition;
 
