@@ -231,7 +231,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                     var offsetLoc = this.GetOffsetLocation(gridLine);
                     if (offsetLoc != null)
                     {
-                        if (this.Equals(gridLine.Location, offsetLoc.Value, tol) || overrideSnaps)
+                        if (!this.Equals(gridLine.Location, offsetLoc.Value, tol) || overrideSnaps)
                         {
                             offset = offsetLoc.Value - gridLine.Location;
                             var gl = (GridLineModel)gridLine.ModelCopy();
@@ -456,10 +456,10 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                 return false;
             }
 
-            // A typed coordinate (promptLock) must match the base point exactly. A mouse pick may
-            // be off by the snapping tolerance.
+            // A typed coordinate (promptLock) must differ from the base point at all. A mouse pick
+            // must lie farther from it than the snapping tolerance.
             var tol = promptLock ? 0 : this.EditorContext.Snapping.GetSnapTolerance();
-            return this.Equals(this.moveStartBasePoint, point, tol);
+            return !this.Equals(this.moveStartBasePoint, point, tol);
         }
 
         /// <summary>
