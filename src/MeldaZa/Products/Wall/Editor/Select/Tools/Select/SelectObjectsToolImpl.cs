@@ -345,7 +345,7 @@ internal sealed class SelectObjectsToolImpl : BaseToolWithChildren, IEditorTool,
     public override void HandleDynamicInputCoordinateCommited(DynamicInputCoordinateEventArgs args)
     {
         base.HandleDynamicInputCoordinateCommited(args);
-        if (TryCommitDynamicInput(args)) return;
+        if (TryCommitDynamicInput(args) || _state != ToolState.MovingSelection) return;
 
         // A typed coordinate ends the drag at once with that exact point as the target, without
         // snapping.
