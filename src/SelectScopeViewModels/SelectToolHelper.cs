@@ -15,7 +15,7 @@ namespace SelectScopeViewModels
 
         /// <summary>
         /// Pushes pending definition changes to the model and redraws every view that shows the
-        /// selection; the active editor is used here without a null check.
+        /// selection; without an active editor only the shared views are refreshed.
         /// </summary>
         public static void RefreshViewports(EditorServices.IServiceContainer services, SelectStateInvalidator invalidator)
         {
@@ -25,17 +25,20 @@ namespace SelectScopeViewModels
             bool wallAssigned = MeldaZa.Products.Wall.Model.WallModelHelper.ApplyDefinitionChanges(services.ProjectContext);
             // Temporary assignments are cleared only after ApplyDefinitionChanges has used them.
             services.ProjectContext.TemporaryAssignments.ClearAll();
-            activeEditor.EditorContext.Selection.State.UpdateSelection();
-            activeEditor.EditorContext.Selection.ClearExcludedTypes();
-            SelectToolHelper.ResetEditorState(activeEditor.EditorContext);
-            using (services.Viewports.ActiveEditor.Renderer.BeginRenderScope())
+            if (activeEditor != null)
+            {
+                activeEditor.EditorContext.Selection.State.UpdateSelection();
+                activeEditor.EditorContext.Selection.ClearExcludedTypes();
+                SelectToolHelper.ResetEditorState(activeEditor.EditorContext);
+            }
+            using (services.Viewports.ActiveEditor?.Renderer.BeginRenderScope())
             {
                 if (wallAssigned)
                 {
                     ((CustomEntities.ViewportRenderer)services.Viewports.Renderer).RenderView(true, false, true);
                 }
-                services.Viewports.ActiveEditor.Renderer.NodesRenderer.Render();
-                services.Viewports.ActiveEditor.Renderer.InvalidateEditor();
+                services.Viewports.ActiveEditor?.Renderer.NodesRenderer.Render();
+                services.Viewports.ActiveEditor?.Renderer.InvalidateEditor();
                 services.MessageBus.OnEditorNodesSelectionChanged();
                 // Loads are kept, not invalidated, because only the selection display changed
                 // here.
