@@ -72,7 +72,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Data
             return propertyName != null && errors.ContainsKey(propertyName);
         }
 
-        public void ClearErrors()
+        public virtual void ClearErrors()
         {
             foreach (string propertyName in errors.Keys.ToList())
             {

@@ -168,7 +168,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions
         }
 
         /// <inheritdoc />
-        public void ClearErrors()
+        public override void ClearErrors()
         {
             base.ClearErrors();
             // The form keeps its own errors, so they are cleared along with the panel's.

@@ -165,7 +165,7 @@ internal sealed class StiffenerDesignCriteriaPanelViewModel :
 		return base.CheckHasErrors() || FormViewModel.HasErrors || HasErrors;
 	}
 
-	public new void ClearErrors()
+	public override void ClearErrors()
 	{
 		base.ClearErrors();
 		FormViewModel.ClearErrors();

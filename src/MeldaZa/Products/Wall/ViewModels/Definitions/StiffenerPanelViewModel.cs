@@ -227,7 +227,7 @@ namespace MeldaZa.Products.Wall.ViewModels.Definitions {
 			return base.CheckHasErrors() || FormViewModel.HasErrors || HasErrors;
 		}
 
-		public new void ClearErrors()
+		public override void ClearErrors()
 		{
 			base.ClearErrors();
 			FormViewModel.ClearErrors();
