@@ -43,8 +43,8 @@ namespace WallAnalysis.Presentation
         /// </summary>
         private readonly NonBlockingLock solverLock = new MeldaZa.CoreAssets.Infrastructure.NonBlockingLock();
         /// <summary>
-        /// Null until a solve ends, true after a solved model; the close handler compares against
-        /// false, so a null value skips the visibility reset.
+        /// Null until a solve ends, true after a solved model and false after an unsolved one; the
+        /// close handler resets the visibility only on false.
         /// </summary>
         private bool? solveSucceeded;
         private readonly IChangeTracker changeTracker;
@@ -639,6 +639,7 @@ namespace WallAnalysis.Presentation
                 }
                 else
                 {
+                    solveSucceeded = false;
                     // Marking the model NeverDesigned keeps the results scope from activating
                     // after an unsolved run.
                     solverController.State = SolverState.Idle;
