@@ -504,12 +504,9 @@ namespace WallAnalysis.Presentation
 
         private bool CanRunSolver()
         {
-            if (CanRunSolver_ExistingFile() && !changeTracker.HasChanges)
-                return true;
-
-            // A missing file or unsaved edits force a save. If the save is declined or fails, or
-            // the file still does not exist, the run is refused.
-            if (projectController.SaveProject().GetValueOrDefault() && CanRunSolver_ExistingFile())
+            // A saved, unchanged file runs as it is; a missing file or unsaved edits force a save.
+            // If the save is declined or fails, or the file still does not exist, the run is refused.
+            if ((CanRunSolver_ExistingFile() && !changeTracker.HasChanges) || (projectController.SaveProject().GetValueOrDefault() && CanRunSolver_ExistingFile()))
             {
                 // A design-only run needs earlier analysis output on disk, so that output is
                 // validated before starting.
