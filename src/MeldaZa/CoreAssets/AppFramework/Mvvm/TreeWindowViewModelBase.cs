@@ -465,9 +465,9 @@ namespace MeldaZa.CoreAssets.AppFramework.Mvvm
                 return;
             }
 
-            // The selected panel gets OnClosing before all panels are closed, letting it finish
-            // its work first.
-            this.SelectedTreeItem?.Panel?.OnPanelDeactivated();
+            // The shown (active) panel is deactivated before all panels are closed, letting it
+            // finish its work first; a selected header leaves the last active panel shown.
+            this.ActiveTreeItem?.Panel?.OnPanelDeactivated();
             foreach (IProjectDataPanel panel in panels)
             {
                 panel.OnWindowClosing();
