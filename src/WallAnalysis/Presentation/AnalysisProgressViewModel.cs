@@ -43,8 +43,8 @@ namespace WallAnalysis.Presentation
         /// </summary>
         private readonly NonBlockingLock solverLock = new MeldaZa.CoreAssets.Infrastructure.NonBlockingLock();
         /// <summary>
-        /// Null until a solve ends, true after a solved model; the close handler compares against
-        /// false, so a null value skips the visibility reset.
+        /// Null until a solve ends, true after a solved model and false after an unsolved one; the
+        /// close handler resets the visibility only on false.
         /// </summary>
         private bool? solveSucceeded;
         private readonly IChangeTracker changeTracker;
@@ -504,12 +504,9 @@ namespace WallAnalysis.Presentation
 
         private bool CanRunSolver()
         {
-            if (CanRunSolver_ExistingFile() && !changeTracker.HasChanges)
-                return true;
-
-            // A missing file or unsaved edits force a save. If the save is declined or fails, or
-            // the file still does not exist, the run is refused.
-            if (projectController.SaveProject().GetValueOrDefault() && CanRunSolver_ExistingFile())
+            // A saved, unchanged file runs as it is; a missing file or unsaved edits force a save.
+            // If the save is declined or fails, or the file still does not exist, the run is refused.
+            if ((CanRunSolver_ExistingFile() && !changeTracker.HasChanges) || (projectController.SaveProject().GetValueOrDefault() && CanRunSolver_ExistingFile()))
             {
                 // A design-only run needs earlier analysis output on disk, so that output is
                 // validated before starting.
@@ -639,6 +636,7 @@ namespace WallAnalysis.Presentation
                 }
                 else
                 {
+                    solveSucceeded = false;
                     // Marking the model NeverDesigned keeps the results scope from activating
                     // after an unsolved run.
                     solverController.State = SolverState.Idle;
