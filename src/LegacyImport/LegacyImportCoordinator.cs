@@ -216,6 +216,11 @@ namespace LegacyImport
                     updateMessageText(MeldaZa.CoreAssets.Localizer.Strings.StringImportingCompleted, progress);
                     break;
 
+                case EditorSlot.LargeNumberOfElements:
+                    // The window shows its own warning text for this value.
+                    updateMessageText(string.Empty, progress);
+                    break;
+
                 case EditorSlot.FinishedAndFailed:
                 // Terminal failure states already have their message set by
                 // importFinishedWithError.
