@@ -221,6 +221,25 @@ namespace LegacyImport
                     updateMessageText(string.Empty, progress);
                     break;
 
+                case EditorSlot.LoadingFile:
+                case EditorSlot.UpdatingModelVersion:
+                case EditorSlot.ConvertingBasicPlates:
+                case EditorSlot.MergingConvertedElements:
+                case EditorSlot.BuildingFinalDomainModel:
+                case EditorSlot.ResolvingNonOverlappingPlates:
+                case EditorSlot.MergingSimilarPlates:
+                case EditorSlot.CheckingImportedData:
+                case EditorSlot.BuildingBasicPlates:
+                case EditorSlot.CreatingGroups:
+                case EditorSlot.ConvertingPlates:
+                case EditorSlot.ResolvingOverlaps:
+                case EditorSlot.SimplifyingOpenings:
+                case EditorSlot.BuildingFinalModel:
+                case EditorSlot.Done:
+                    // The storage provider's own stages have no step in the window, so they show
+                    // nothing.
+                    break;
+
                 case EditorSlot.FinishedAndFailed:
                 // Terminal failure states already have their message set by
                 // importFinishedWithError.
