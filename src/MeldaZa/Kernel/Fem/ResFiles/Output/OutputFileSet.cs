@@ -84,7 +84,7 @@ namespace MeldaZa.Kernel.Fem.ResFiles.Output
 
 		public OutputFile[] GetExistingFiles()
 		{
-			return this.Files.Values.Where((OutputFile file) => file != null).ToArray<OutputFile>();
+			return this.Files.Values.Where((OutputFile file) => file != null && file.Exists).ToArray<OutputFile>();
 		}
 	}
 }
