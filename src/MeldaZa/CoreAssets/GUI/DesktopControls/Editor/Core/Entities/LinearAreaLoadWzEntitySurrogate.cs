@@ -38,6 +38,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
         public LinearAreaLoadData LinearAreaLoad { get; set; }
         public double MaxAbsWzLoadValue { get; set; }
         public double YLocationOfZeroWz { get; set; }
+        public double UniformAreaLoadLayerOffset { get; set; }
+        public double LinearAreaLoadLayerOffset { get; set; }
 
         protected override Entity ConvertToObject()
         {
@@ -49,7 +51,9 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
                 UniformAreaLoadWzValue = UniformAreaLoadWzValue,
                 MaxAbsWzLoadValue = MaxAbsWzLoadValue,
                 YLocationOfZeroWz = YLocationOfZeroWz,
-                LinearAreaLoad = LinearAreaLoad
+                LinearAreaLoad = LinearAreaLoad,
+                UniformAreaLoadLayerOffset = UniformAreaLoadLayerOffset,
+                LinearAreaLoadLayerOffset = LinearAreaLoadLayerOffset
             };
             // Runs after the custom properties are set, so the base entity data is restored on the
             // finished object.
@@ -75,6 +79,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
                 Scale = customAreaLoadEntity.CustomScale;
                 YLocationOfZeroWz = customAreaLoadEntity.YLocationOfZeroWz;
                 LinearAreaLoad = customAreaLoadEntity.LinearAreaLoad;
+                UniformAreaLoadLayerOffset = customAreaLoadEntity.UniformAreaLoadLayerOffset;
+                LinearAreaLoadLayerOffset = customAreaLoadEntity.LinearAreaLoadLayerOffset;
             }
 
             base.CopyDataFromObject(entity);
