@@ -21,6 +21,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
         public double Scale { get; set; }
         public double WzLoadValue { get; set; }
         public double MaxAbsWzLoadValue { get; set; }
+        public double LayerOffset { get; set; }
 
         /// <summary>
         /// The constructor restores the bounding box, editor and mesh; the remaining values are set
@@ -34,7 +35,8 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
                 VisualOrder = VisualOrder,
                 CustomScale = Scale,
                 WzLoadValue = WzLoadValue,
-                MaxAbsWzLoadValue = MaxAbsWzLoadValue
+                MaxAbsWzLoadValue = MaxAbsWzLoadValue,
+                LayerOffset = LayerOffset
             };
 
             CopyDataToObject(entity);
@@ -55,6 +57,7 @@ namespace MeldaZa.CoreAssets.GUI.DesktopControls.Editor.Core.Entities
                 MaxAbsWzLoadValue = loadsWzArrowsEntity.MaxAbsWzLoadValue;
                 ArrowsColor = loadsWzArrowsEntity.ArrowsColor;
                 Scale = loadsWzArrowsEntity.CustomScale;
+                LayerOffset = loadsWzArrowsEntity.LayerOffset;
             }
 
             base.CopyDataFromObject(entity);
