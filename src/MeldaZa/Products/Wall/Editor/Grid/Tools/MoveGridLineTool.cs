@@ -231,7 +231,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
                     var offsetLoc = this.GetOffsetLocation(gridLine);
                     if (offsetLoc != null)
                     {
-                        if (!this.Equals(gridLine.Location, offsetLoc.Value, tol) || overrideSnaps)
+                        if (IsBeyondTolerance(gridLine.Location, offsetLoc.Value, tol) || overrideSnaps)
                         {
                             offset = offsetLoc.Value - gridLine.Location;
                             var gl = (GridLineModel)gridLine.ModelCopy();
@@ -336,7 +336,7 @@ namespace MeldaZa.Products.Wall.Editor.Grid.Tools
         {
             // The position is written and the grid order rebuilt only in this branch. Otherwise
             // only the offset vector lines are cleared.
-            if (!this.Equals(newPosition, gridLine.Location, this.EditorContext.Snapping.GetSnapTolerance()))
+            if (IsBeyondTolerance(newPosition, gridLine.Location, this.EditorContext.Snapping.GetSnapTolerance()))
             {
                 gridLine.Location = newPosition;
 
