@@ -17,8 +17,10 @@ namespace App.Geometry
         Y,
         Z,
         Xyz,
-        Undeformed,
-        DeformedContourLocal,
+        // Dxyz contours move points by a vector: the work unit builds a ContourResult for them
+        // and the combined displacement renderer draws it.
+        Undeformed = Xyz,
+        DeformedContourLocal = Xyz,
         Support,
         Tangential,
         Vertical,

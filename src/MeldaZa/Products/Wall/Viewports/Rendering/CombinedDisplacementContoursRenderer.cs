@@ -63,7 +63,7 @@ namespace MeldaZa.Products.Wall.Viewports.Rendering
             var drawingContours = EditorContext.Contours.Data as ContourResult;
             var selectedContour = EditorContext.Contours.SelectedItem as ContourTreeItem;
             if (!shouldRenderContours) return;
-            // Only the undeformed contour direction is drawn here; any other direction, or no
+            // Only Dxyz displacement contours are drawn here; any other direction, or no
             // selected contour, leaves nothing rendered.
             if (selectedContour?.DeformationDirection != PointAxis.Undeformed) return;
             // Snap items are rebuilt on every render; clearing after the early returns keeps the
